@@ -1,0 +1,49 @@
+using SimulationEnvironmentControls.Models.DomQuoteObjectCreators;
+
+using System;
+using System.Collections.Generic;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Integration;
+using EmulatorBasedHelper;
+using TradingPlatform.BusinessLayer.Utils;
+
+namespace SimulationEnvironmentControls.Models.QuotesHolderCreators.Dom;
+
+/// <summary>
+/// Emits a single quote per bar pair: bid at the first bar's Open, ask at the second bar's Open,
+/// each carrying its bar's full volume.
+/// </summary>
+internal sealed class QuotesHolderCreatorDomFromBarBidAskOpen : QuotesHolderCreatorDomBase
+{
+    public QuotesHolderCreatorDomFromBarBidAskOpen(MessageSymbol messageSymbol, bool useCustomDomSize, double customDomSize) : base(messageSymbol, useCustomDomSize, customDomSize)
+    {
+    }
+
+    public override IEnumerable<QuotesHolder> GenerateQuotesMsgs(IHistoryItem[] quoteGeneratorCacheItem)
+    {
+        // Both slots must be bars, otherwise nothing is produced.
+        if (quoteGeneratorCacheItem[0] is not HistoryItemBar item1)
+        {
+            return Array.Empty<QuotesHolder>();
+        }
+        if (quoteGeneratorCacheItem[1] is not HistoryItemBar item2)
+        {
+            return Array.Empty<QuotesHolder>();
+        }
+
+        return
+        [
+            new QuotesHolder
+            {
+                // No QuoteTime is set here, unlike the other creators, which stamp the bar's left
+                // time.
+                Dom = new DomWrapper
+                {
+                    SymbolId = messageSymbol.Id,
+                    Bids = [new PriceLevelItem { Id = "0", Price = item1.Open, Size = CorrectSize(double.IsNaN(item1.Volume) ? item1.Ticks : item1.Volume) }],
+                    Asks = [new PriceLevelItem { Id = "0", Price = item2.Open, Size = CorrectSize(double.IsNaN(item2.Volume) ? item2.Ticks : item2.Volume) }]
+                }
+            }
+        ];
+    }
+}

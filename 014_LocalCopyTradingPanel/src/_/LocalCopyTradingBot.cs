@@ -1,0 +1,482 @@
+using LocalCopyTradingPanel.BusinessLayer;
+using LocalCopyTradingPanel.BusinessLayer.Logging;
+using LocalCopyTradingPanel.BusinessLayer.SymbolsMapping;
+using LocalCopyTradingPanel.Misc;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Utils.Extensions;
+using TradingPlatform.PresentationLayer.Plugins;
+
+namespace 쓠;
+
+/// <summary>
+/// Bot that mirrors its own account's trading to the linked dependency accounts through one of two
+/// algorithms, chosen by AlgorithmType and rebuilt when that type changes after Initialize.
+/// </summary>
+internal class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlatform.BusinessLayer.IUniqueID, 쓠쒑, 쓠쓞
+{
+	private string _name;
+
+	private string _description;
+
+	private 쓠쓵[] _dependencies;
+
+	private CopyTradingAlgorithmType _algorithmType;
+
+	private 쓠쓳 _algorithm;
+
+	private string _logsFolderPath;
+
+	private readonly LocalCopyTradingBotSettings _botSettings;
+
+	private bool _isInitialized;
+
+	public string UniqueId { get; private set; }
+
+	[TradingPlatform.BusinessLayer.DataBinding.Bindable("name")]
+	public string Name
+	{
+		get
+		{
+			return _name;
+		}
+		set
+		{
+			base.SetValue(ref _name, value);
+		}
+	}
+
+	string 쓠쒑.BotName => Name;
+
+	[TradingPlatform.BusinessLayer.DataBinding.Bindable("description")]
+	public string Description
+	{
+		get
+		{
+			return _description;
+		}
+		set
+		{
+			base.SetValue(ref _description, value);
+		}
+	}
+
+	[TradingPlatform.BusinessLayer.DataBinding.Bindable("items")]
+	public 쓠쓵[] Dependencies
+	{
+		get
+		{
+			return _dependencies;
+		}
+		set
+		{
+			base.SetValue(ref _dependencies, value);
+		}
+	}
+
+	/// <summary>
+	/// Dependencies that are active, have an account, and whose account is in Real state.
+	/// </summary>
+	public IEnumerable<쓠쓵> ActiveDependencies => Dependencies.Where((e) => e.IsActive && e.Account != null && e.Account.State == TradingPlatform.BusinessLayer.BusinessObjectState.Real);
+
+	public override TradingPlatform.BusinessLayer.Connection Connection
+	{
+		get
+		{
+			return base.Connection;
+		}
+		set
+		{
+			base.Connection = value;
+			if (_algorithm != null)
+			{
+				_algorithm.ParenorviFenion = value;
+			}
+			// Changing the connection can make a dependency point at this bot's own account, so
+			// such dependencies are cleared right away.
+			ResetConflictingDependencies();
+		}
+	}
+
+	public ILocalCopyLogger Logger { get; private set; }
+
+	internal DateTime? ClearLogsDateTime { get; set; }
+
+	private CopyTradingAlgorithmType AlgorithmType
+	{
+		get
+		{
+			return _algorithmType;
+		}
+		set
+		{
+			// Skips rebuilding only when an algorithm already exists and the type is unchanged, so
+			// the first assignment always records the type.
+			if (_algorithm != null && _algorithmType == value)
+			{
+				return;
+			}
+			_algorithmType = value;
+			// Before Initialize the type is only stored; Initialize builds the algorithm, so the
+			// constructor and settings restore never create one early.
+			if (!_isInitialized)
+			{
+				return;
+			}
+			CreateAlgorithm();
+		}
+	}
+
+	LocalCopyTradingBotSettings 쓠쒑.Settings => _botSettings;
+
+	public event EventHandler<LocalCopyTradingEventArgs> Event;
+
+	public LocalCopyTradingBot()
+	{
+		UniqueId = Guid.NewGuid().ToShortString();
+		Dependencies = Array.Empty<쓠쓵>();
+		SymbolsMapper = new CopyTradingSymbolsMapper();
+		_botSettings = new LocalCopyTradingBotSettings();
+		AlgorithmType = CopyTradingAlgorithmType.PortfolioCopying;
+	}
+
+	public void Initialize()
+	{
+		_logsFolderPath = GetLogsFolderPath();
+		string path = System.IO.Path.Combine(_logsFolderPath, a.bd.쓙());
+		Logger = new LocalCopyLogger(new TradingPlatform.BusinessLayer.LoggerConfig
+		{
+			LoggerName = Name + a.bd.쒇쓱() + UniqueId + a.bd.쓱(),
+			OutputFolderPath = path,
+			Scope = TradingPlatform.BusinessLayer.LoggerScope.File
+		}, _botSettings);
+		Logger.NewLog += new System.EventHandler<LocalCopyTradingPanel.Misc.LocalCopyTradingEventArgs>(OnLoggerNewLog);
+		base.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(OnBotPropertyChanged);
+		CreateAlgorithm();
+		// Set after CreateAlgorithm so that later AlgorithmType changes rebuild the algorithm
+		// instead of only storing the type.
+		_isInitialized = true;
+		Logger.DebugLog(Connection?.Name, a.bd.쒇쓃(), a.bd.쒇쒡());
+	}
+
+	private void CreateAlgorithm()
+	{
+		// The old algorithm is unsubscribed and disposed before its replacement is assigned, so
+		// only one instance raises the stopped event.
+		DisposeAlgorithm();
+		쓠쓳 algorithm;
+		if (AlgorithmType == CopyTradingAlgorithmType.RequestCopying)
+		{
+			algorithm = new 쓠쒐(this);
+		}
+		else
+		{
+			algorithm = new 쓠쓑(this);
+		}
+		_algorithm = algorithm;
+		_algorithm.ParenorviFenion = Connection;
+		_algorithm.쒵();
+		_algorithm.쒵(new EventHandler(OnAlgorithmStopped));
+	}
+
+	private void DisposeAlgorithm()
+	{
+		if (_algorithm == null)
+		{
+			return;
+		}
+		_algorithm.쓢(new EventHandler(OnAlgorithmStopped));
+		_algorithm.Dispose();
+	}
+
+	protected internal override void ReinitializeCache()
+	{
+		쓠쓵[] array = Dependencies;
+		foreach (쓠쓵 obj in array)
+		{
+			obj.ReinitializeCache();
+		}
+		base.ReinitializeCache();
+	}
+
+	public override bool IsOrderLinked(string orderId)
+	{
+		return Dependencies.Any((e) => e.IsOrderLinked(orderId));
+	}
+
+	public override void OnConnectionStateChanged(TradingPlatform.BusinessLayer.Connection connection, TradingPlatform.BusinessLayer.ConnectionStateChangedEventArgs e)
+	{
+		base.OnConnectionStateChanged(connection, e);
+		if (!IsActive)
+		{
+			return;
+		}
+		// Symbol maps on other connections are refreshed on any state change while the bot is
+		// active.
+		IEnumerable<쓠쓵> enumerable = Dependencies.Where((d) => d.ConnectionId != ConnectionId);
+		foreach (쓠쓵 item in enumerable)
+		{
+			item.SymbolsMapper.UpdateMaps();
+		}
+		// When every dependency shares the bot's connection there is nothing to ask about, so no
+		// prompt appears.
+		if (Dependencies.All((d) => d.ConnectionId == ConnectionId))
+		{
+			return;
+		}
+		// Ignores changes on connections that neither the bot nor any dependency uses.
+		if (connection.Id != ConnectionId && Dependencies.All((d) => d.ConnectionId != connection.Id))
+		{
+			return;
+		}
+		switch (e.NewState)
+		{
+		case TradingPlatform.BusinessLayer.ConnectionState.Disconnected:
+		case TradingPlatform.BusinessLayer.ConnectionState.Disconnecting:
+		case TradingPlatform.BusinessLayer.ConnectionState.ConnectionLost:
+		{
+			// Asks only on a drop from Connected, so repeated transitions between down states do
+			// not prompt again; any answer but Yes deactivates the bot.
+			if (e.PreviousState == TradingPlatform.BusinessLayer.ConnectionState.Connected)
+			{
+				TradingPlatform.PresentationLayer.Plugins.Application.Instance.Notifications.ShowConfirmation($"{connection.Name}{a.bd.쒁()}{TradingPlatform.BusinessLayer.loc._(a.bd.쒇쒪())}{a.bd.쒨()}{Name}{a.bd.쒇쒣()}", (result) =>
+				{
+					if (result == TradingPlatform.PresentationLayer.Plugins.MessageBoxResult.Yes)
+					{
+						return;
+					}
+					IsActive = false;
+				});
+			}
+			break;
+		}
+		}
+	}
+
+	public override string ToString()
+	{
+		return Connection?.Name;
+	}
+
+	public override void Dispose()
+	{
+		// Algorithm and logger are released before Connection is set to null; that setter still
+		// runs ResetConflictingDependencies, which uses Logger.
+		base.Dispose();
+		DisposeAlgorithm();
+		base.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(OnBotPropertyChanged);
+		if (Logger != null)
+		{
+			Logger.NewLog -= new System.EventHandler<LocalCopyTradingPanel.Misc.LocalCopyTradingEventArgs>(OnLoggerNewLog);
+			Logger.Dispose();
+		}
+		Connection = null;
+		쓠쓵[] array = Dependencies;
+		foreach (쓠쓵 obj in array)
+		{
+			obj.Dispose();
+		}
+	}
+
+	private void OnBotPropertyChanged(object e, PropertyChangedEventArgs x)
+	{
+		string propertyName = x.PropertyName;
+		if (propertyName == a.bd.쓢쓑())
+		{
+			OnActivityChanged();
+			return;
+		}
+		if (!(propertyName == a.bd.쓢쓴()))
+		{
+			return;
+		}
+		UpdateLogsFolder();
+	}
+
+	/// <summary>
+	/// The algorithm stopping on its own deactivates the bot as well.
+	/// </summary>
+	private void OnAlgorithmStopped(object e, EventArgs x)
+	{
+		IsActive = false;
+		쓠쓐.Instance.쓢(this);
+	}
+
+	public void ResetConflictingDependencies()
+	{
+		쓠쓵[] array = Dependencies.Where(IsSameAccount).ToArray();
+		if (!array.Any())
+		{
+			return;
+		}
+		쓠쓵[] array2 = array;
+		foreach (쓠쓵 obj in array2)
+		{
+			// Clearing the account drops the dependency from ActiveDependencies, which requires a
+			// non-null account in Real state.
+			obj.Account = null;
+			Logger.LogError(obj.ToString(), a.bd.쒇쓆(), null, a.bd.쒇쓲());
+		}
+	}
+
+	public List<TradingPlatform.BusinessLayer.LocalCopyTradingLoggerEvent> GetHistory(DateTime e, DateTime x)
+	{
+		return Logger.GetHistory(e, x);
+	}
+
+	private bool IsSameAccount(쓠쓵 e)
+	{
+		// A dependency conflicts only when it is on the same connection and its account id equals
+		// this bot's; two null accounts also count as equal.
+		if (e.ConnectionId == ConnectionId)
+		{
+			return e.Account?.Id == Account?.Id;
+		}
+		return false;
+	}
+
+	private void OnActivityChanged()
+	{
+		if (IsActive)
+		{
+			Logger.LogSystem(ToString(), TradingPlatform.BusinessLayer.loc._(a.bd.쒇쓥()), a.bd.쒇쒺());
+		}
+		else
+		{
+			Logger.LogSystem(ToString(), TradingPlatform.BusinessLayer.loc._(a.bd.쒇쒧()), a.bd.쒇쒺());
+			쓠쓵[] array = Dependencies;
+			foreach (쓠쓵 obj in array)
+			{
+				obj.쒇();
+			}
+		}
+		// Runs on every activity change, after inactive dependencies have been handled.
+		_algorithm.쓢();
+	}
+
+	private void UpdateLogsFolder()
+	{
+		string text = GetLogsFolderPath();
+		if (_logsFolderPath == text)
+		{
+			return;
+		}
+		// The logger moves to the new folder first; a failed copy or delete is logged and the new
+		// path is still kept.
+		Logger.ChangeFolderPath(text);
+		try
+		{
+			TradingPlatform.PresentationLayer.Plugins.FilesHelper.CopyFolder(_logsFolderPath, text);
+			System.IO.Directory.Delete(_logsFolderPath, recursive: true);
+		}
+		catch (Exception ex)
+		{
+			TradingPlatform.BusinessLayer.Core.Instance.Loggers.Log(ex);
+		}
+		_logsFolderPath = text;
+	}
+
+	private string GetLogsFolderPath()
+	{
+		// The folder name holds both Name and UniqueId, so renaming the bot moves its logs through
+		// UpdateLogsFolder.
+		return System.IO.Path.Combine(TradingPlatform.PresentationLayer.Plugins.FilesHelper.PathLogsFolder, a.bd.쒇쓚(), Name + a.bd.쒇쓱() + UniqueId + a.bd.쓱());
+	}
+
+	private void OnLoggerNewLog(object e, LocalCopyTradingEventArgs x)
+	{
+		Event?.Invoke(this, x);
+	}
+
+	public override IList<TradingPlatform.BusinessLayer.SettingItem> Settings
+	{
+		get
+		{
+			IList<TradingPlatform.BusinessLayer.SettingItem> settings = base.Settings;
+			// Identity, text, symbol mapping and dependencies are stored as hidden items; only the
+			// algorithm selector is shown.
+			settings.Add(new TradingPlatform.BusinessLayer.SettingItemString(a.bd.쒇쓣(), UniqueId)
+			{
+				VisibilityMode = TradingPlatform.BusinessLayer.VisibilityMode.Hidden
+			});
+			settings.Add(new TradingPlatform.BusinessLayer.SettingItemString(a.bd.쒴(), Name)
+			{
+				VisibilityMode = TradingPlatform.BusinessLayer.VisibilityMode.Hidden
+			});
+			settings.Add(new TradingPlatform.BusinessLayer.SettingItemString(a.bd.쒆(), Description)
+			{
+				VisibilityMode = TradingPlatform.BusinessLayer.VisibilityMode.Hidden
+			});
+			settings.Add(new TradingPlatform.BusinessLayer.SettingItemGroup(a.bd.쒇쒭(), SymbolsMapper.Settings)
+			{
+				VisibilityMode = TradingPlatform.BusinessLayer.VisibilityMode.Hidden
+			});
+			// Each dependency is saved as its own nested group so the setter can rebuild it from
+			// that group.
+			settings.Add(new TradingPlatform.BusinessLayer.SettingItemGroup(a.bd.쒇쓇(), Dependencies.Select<쓠쓵, TradingPlatform.BusinessLayer.SettingItem>((e) => new TradingPlatform.BusinessLayer.SettingItemGroup(a.bd.쒇쓦(), e.Settings)).ToList())
+			{
+				VisibilityMode = TradingPlatform.BusinessLayer.VisibilityMode.Hidden
+			});
+			List<TradingPlatform.BusinessLayer.SelectItem> values = Enum.GetValues<CopyTradingAlgorithmType>().Select((CopyTradingAlgorithmType e) => new TradingPlatform.BusinessLayer.SelectItem(TradingPlatform.BusinessLayer.loc._(e.GetDescription()), (int)e)).ToList();
+			settings.Add(new TradingPlatform.BusinessLayer.SettingItemSelectorLocalized(a.bd.쓀쑻(), (int)AlgorithmType, values)
+			{
+				Text = TradingPlatform.BusinessLayer.loc._(a.bd.쒇쒚())
+			});
+			settings.AddRange(_botSettings.Settings);
+			return settings;
+		}
+		set
+		{
+			base.Settings = value;
+			// Each value falls back to the current one when its item is absent.
+			UniqueId = value.GetValueOrDefault(UniqueId, a.bd.쒇쓣());
+			Name = value.GetValueOrDefault(Name, a.bd.쒴());
+			Description = value.GetValueOrDefault(Description, a.bd.쒆());
+			IList<TradingPlatform.BusinessLayer.SettingItem> value2;
+			// A settings list with more than one item but no algorithm entry selects
+			// RequestCopying; otherwise the stored value is read, falling back to 1 when it is
+			// absent.
+			if (value.Count > 1 && !value.TryGetValue(a.bd.쓀쑻(), out int value3))
+			{
+				AlgorithmType = CopyTradingAlgorithmType.RequestCopying;
+			}
+			else
+			{
+				AlgorithmType = (CopyTradingAlgorithmType)value.GetValueOrDefault(1, a.bd.쓀쑻());
+			}
+			_botSettings.Settings = value;
+			if (value.TryGetValue(a.bd.쒇쒭(), out value2))
+			{
+				SymbolsMapper.Settings = value2;
+			}
+			if (value.TryGetItemByName(a.bd.쒇쓇(), out TradingPlatform.BusinessLayer.SettingItem value4))
+			{
+				IList<TradingPlatform.BusinessLayer.SettingItem> list = value4.Value as IList<TradingPlatform.BusinessLayer.SettingItem>;
+				if (list != null)
+				{
+					List<쓠쓵> list2 = new List<쓠쓵>();
+					foreach (TradingPlatform.BusinessLayer.SettingItem item in list)
+					{
+						// Entries that do not hold a nested settings list are skipped rather than
+						// turned into empty dependencies.
+						if (!(item.Value is IList<TradingPlatform.BusinessLayer.SettingItem> value5))
+						{
+							continue;
+						}
+						쓠쓵 e = new 쓠쓵(this)
+						{
+							Settings = value5
+						};
+						list2.Add(e);
+					}
+					// Dependencies are replaced only when a dependency group is present; otherwise
+					// the existing ones are kept.
+					Dependencies = list2.ToArray();
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,349 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using LocalCopyTradingPanel.BusinessLayer.Logging;
+using LocalCopyTradingPanel.Misc.Extensions;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Utils;
+
+namespace 쓠;
+
+abstract class RequestProcessorBase
+	: IDisposable
+{
+    const long TimerPeriod = 1000L;
+    static readonly string[] ExcludedSettingNames =
+    [
+        a.bd.쓀쒢(),
+        a.bd.쓀쓡(),
+        a.bd.쓀쓵(),
+        a.bd.쓀쓌(),
+        a.bd.쓀쓑(),
+        a.bd.쓀쒐(),
+        a.bd.쓀쓷(),
+        a.bd.쓀쓒(),
+        a.bd.쓴쒗(),
+        a.bd.쓀쒑(),
+    ];
+
+    Connection parenorviFenion;
+    internal event EventHandler Changed;
+    public virtual
+        Connection ParenorviFenion
+    {
+        get => parenorviFenion;
+        set => parenorviFenion = value;
+    }
+
+    protected readonly 쓠쒑 bot = default;
+    protected readonly ILocalCopyLogger logger = default;
+    protected readonly ActionBufferedProcessor actionProcessor = default;
+    protected readonly ParallelOptions parallelOptions = default;
+    readonly Timer timer;
+    readonly Dictionary<쓠쓵, HashSet<string>> usedPositionIds = [];
+
+
+    protected RequestProcessorBase(쓠쒑 e)
+    {
+        this.bot = e;
+        this.logger = e.Logger;
+        this.actionProcessor = new ActionBufferedProcessor();
+        this.parallelOptions = new() { MaxDegreeOfParallelism = Environment.ProcessorCount };
+        this.timer = new(this.OnTimer);
+    }
+
+    public virtual void Start()
+    {
+        // Start does nothing while the bot is inactive; Refresh is the call that also stops
+        // processing.
+        if (this.bot.IsActive)
+        {
+            this.actionProcessor.Start();
+            // The timer fires OnTimer one second after starting and every second after that;
+            // Change(-1, -1) in Refresh stops it.
+            this.timer.Change(TimerPeriod, TimerPeriod);
+        }
+    }
+    public virtual void Refresh()
+    {
+        if (this.bot.IsActive)
+        {
+            this.actionProcessor.Start();
+            this.timer.Change(TimerPeriod, TimerPeriod);
+        }
+        else
+        {
+            this.actionProcessor.Stop();
+            this.timer.Change(-1, -1);
+            // Used-position marks are dropped only when the bot goes inactive, so a restarted bot
+            // can match positions again from a clean state.
+            this.usedPositionIds.Clear();
+        }
+    }
+    /// <summary>
+    /// Dispose stops the action processor but leaves the timer as it is.
+    /// </summary>
+    public virtual void Dispose()
+    {
+        this.actionProcessor.Stop();
+    }
+    protected virtual void OnTimer(object e)
+    {
+    }
+
+    protected void CancelAllOrders(
+        쓠쓵 e,
+        CancelAllOpenOrdersRequests.CancelAllOpenOrdersOnSymbolRequest x)
+    {
+        // The symbol is looked up on the key first; the core lookup by id is only a fallback, and
+        // a symbol found by neither throws.
+        if (!e.쒵(
+            x.SymbolComplexIdentifier, out var by))
+        {
+            by = Core.Instance
+                .GetSymbol(
+                new()
+                {
+                    SymbolId = x.SymbolComplexIdentifier.SymbolId
+                });
+        }
+        if (by == null)
+        {
+            throw new InvalidOperationException(
+                a.bd.쓴쒳()
+                + x.SymbolComplexIdentifier.SymbolId);
+        }
+
+        Core.Instance.AdvancedTradingOperations
+            .CancelOrders(
+            by,
+            GetSendingSource());
+
+        this.logger
+            .LogTrading(
+            e.Connection?.Name,
+            쓠쓵.쒵(x),
+            a.bd.쓴쒴());
+    }
+    protected void CancelAllOrders(
+        쓠쓵 e,
+        CancelAllOpenOrdersRequests.CancelAllOpenOrdersOnAccountRequest x)
+    {
+        Core.Instance.AdvancedTradingOperations
+            .CancelOrders(
+            e.Account,
+            GetSendingSource());
+
+        this.logger
+            .LogTrading(
+            e.Connection?.Name,
+            쓠쓵.쒵(x),
+            a.bd.쓴쒸());
+    }
+    protected void CancelAllOrders(
+        쓠쓵 e,
+        CancelAllOpenOrdersRequests.CancelAllOpenOrdersOnSymbolAndAccountRequest x)
+    {
+        // Unlike the symbol-only overload, this fallback lookup is bound to the key's connection,
+        // and the cancel is limited to that account.
+        if (!e.쒵(
+            x.SymbolComplexIdentifier, out var by))
+        {
+            by = Core.Instance
+                .GetSymbol(
+                new()
+                {
+                    SymbolId = x.SymbolComplexIdentifier.SymbolId,
+                    SendingSource = GetSendingSource(),
+                },
+                e.ConnectionId);
+        }
+        if (by == null)
+        {
+            throw new InvalidOperationException(
+                $"{a.bd.쓴쒋()}{x.SymbolComplexIdentifier}");
+        }
+
+        Core.Instance.AdvancedTradingOperations
+            .CancelOrders(
+            by,
+            e.Account,
+            GetSendingSource());
+
+        this.logger
+            .LogTrading(
+            e.Connection?.Name,
+            쓠쓵.쒵(x),
+            a.bd.쓴쒆());
+    }
+
+    protected static
+        void RoundPrices(OrderRequestParameters e)
+    {
+        var orp = e;
+
+        if (!orp.Price.IsNanOrDefault())
+        {
+            orp.Price = orp.Symbol.RoundPriceToTickSize(orp.Price);
+        }
+        if (!orp.TriggerPrice.IsNanOrDefault())
+        {
+            orp.TriggerPrice = orp.Symbol.RoundPriceToTickSize(orp.TriggerPrice);
+        }
+
+        RoundHolders(orp.StopLossItems);
+        RoundHolders(orp.TakeProfitItems);
+
+
+        void RoundHolders(
+            IList<SlTpHolder> holders)
+        {
+            if (holders == null) return;
+            // Each holder is rebuilt rather than edited in place, so the list slot is replaced;
+            // only absolute prices are rounded, because offset-based holders carry no price level
+            // to snap to the tick size.
+            for (var i = 0;
+                 i < holders.Count;
+                 i++)
+            {
+                var holder = holders[i];
+                if (holder.PriceMeasurement == PriceMeasurement.Absolute)
+                {
+                    var price = orp.Symbol.RoundPriceToTickSize(holder.Price);
+                    holders[i] = holder.Type == CloseOrderType.StopLoss
+                        ? SlTpHolder.CreateSL(price, holder.PriceMeasurement, holder.IsTrailing, holder.Quantity, holder.QuantityPercentage)
+                        : SlTpHolder.CreateTP(price, holder.PriceMeasurement, holder.Quantity, holder.QuantityPercentage);
+                }
+            }
+        }
+    }
+    protected void CopyAdditionalParameters(
+        OrderRequestParameters e,
+        OrderRequestParameters x)
+    {
+        // Without an order type there are no settings to fetch, so the target's additional
+        // parameters are left untouched.
+        if (x.OrderType == null) return;
+        var lis
+            = x.OrderType.GetOrderSettings(
+            x,
+            new() { DisplayQuantityInLots = true });
+        // Settings whose names appear in ExcludedSettingNames are left out, so the target order
+        // keeps its own values for them instead of taking the source's.
+        var li_slot_as_is
+            = lis.Where(
+                v => !ExcludedSettingNames.Contains(v.Name))
+            .ToList();
+
+        // The source order's additional parameters are written over the target's own settings, and
+        // the filtered list then replaces the target's AdditionalParameters wholesale.
+        li_slot_as_is.UpdateValues(
+            e.AdditionalParameters,
+            false);
+
+        x.AdditionalParameters
+            = li_slot_as_is;
+    }
+    protected static string FormatRequest(RequestParameters e)
+    {
+        // Request types 10 and 9 have no named member here, so they are matched by their numeric
+        // values; any other type prints its enum name.
+        var sb = new StringBuilder(e.Type switch
+        {
+            RequestType.PlaceOrder => a.bd.쓴쒱(),
+            RequestType.ModifyOrder => a.bd.쓴쓩(),
+            (RequestType)10 => a.bd.쓴쒅(),
+            (RequestType)9 => a.bd.쓴쓭(),
+            _ => e.Type.ToString(),
+        });
+        switch (e)
+        {
+            // ModifyOrderRequestParameters is matched before OrderRequestParameters, which keeps
+            // the modify-specific formatting from being shadowed by the base-class case.
+            case ModifyOrderRequestParameters mr:
+                sb.Append(
+                    a.bd.쒨() +
+                    쓠쓍.쒵(mr) +
+                    a.bd.쓱());
+                break;
+            case OrderRequestParameters or:
+                sb.Append(
+                    a.bd.쒨() +
+                    쓠쓍.쒵(or) +
+                    a.bd.쓱());
+                break;
+            case CancelOrderRequestParameters cr:
+                sb.Append(
+                    a.bd.쒨() +
+                    cr.Order.Format() +
+                    a.bd.쓱());
+                break;
+            default:
+                break;
+        }
+        return sb.ToString();
+    }
+
+    protected bool TryFindPosition(
+        쓠쓵 e,
+        Symbol symbol,
+        Side side,
+        out Position target)
+    {
+        // The first open position on the same symbol, account and side that has not already been
+        // claimed for this key wins, so two copies never attach to the same position.
+        target =
+            e.Connection
+            .BusinessObjects.Positions
+            .FirstOrDefault(
+            v
+                => v.Symbol.IsSameAs(symbol)
+                    && v.Account.Equals(e.Account)
+                    && v.Side == side
+                    && !this.IsPositionUsed(e, v));
+        return target != null;
+    }
+    bool IsPositionUsed(
+        쓠쓵 e,
+        Position position)
+    {
+        return this.usedPositionIds
+            .TryGetValue(
+            e,
+            out var hs)
+        && hs.Contains(
+            position.UniqueId);
+    }
+    /// <summary>
+    /// A set is created the first time a key is seen; adding an id twice has no further effect.
+    /// </summary>
+    protected void MarkPositionUsed(
+        쓠쓵 e,
+        Position position)
+    {
+        if (!this.usedPositionIds.TryGetValue(
+            e, out var hs))
+        {
+            this.usedPositionIds.Add(e, hs = []);
+        }
+        hs.Add(position.UniqueId);
+    }
+    protected void OnChanged()
+    {
+        this.Changed?.Invoke(this, EventArgs.Empty);
+    }
+    /// <summary>
+    /// The source tag is the concrete processor's type name followed by the bot name in delimiters,
+    /// so cancels and orders can be traced back to the bot that sent them.
+    /// </summary>
+    protected string GetSendingSource()
+    {
+        return this.GetType().Name
+            + a.bd.쒨()
+            + this.bot.BotName
+            + a.bd.쓱();
+    }
+}

@@ -1,0 +1,365 @@
+using ForwardCurvePanel.BusinessObjects;
+using System;
+using System.Collections.Generic;
+using System.Drawing.Drawing2D;
+using System.Drawing.Text;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using TradingPlatform.BusinessLayer;
+
+namespace 쓺
+{
+	/// <summary>
+	/// Forward curve for one futures root on one exchange and connection: real contract points plus
+	/// user custom points, kept sorted by expiration date.
+	/// </summary>
+	internal sealed class ForwardCurveRoot : IDisposable
+	{
+		public string Root
+		{
+			get
+			{
+				return root;
+			}
+			private set
+			{
+				root = value;
+			}
+		}
+
+		public string ExchangeID
+		{
+			get
+			{
+				return exchangeId;
+			}
+			private set
+			{
+				exchangeId = value;
+			}
+		}
+
+		public string ConnectionID
+		{
+			get
+			{
+				return connectionId;
+			}
+			private set
+			{
+				connectionId = value;
+			}
+		}
+
+		public bool ShowFairPrice
+		{
+			get
+			{
+				return showFairPrice;
+			}
+			set
+			{
+				showFairPrice = value;
+			}
+		}
+
+		public Symbol CustomSpotSymbol
+		{
+			get
+			{
+				return customSpotSymbol;
+			}
+			set
+			{
+				customSpotSymbol = value;
+				// Pushes the new spot symbol into every existing point, including null when it is
+				// cleared.
+				foreach (쓺쒠 item in ExpDates)
+				{
+					item.쓢(value);
+				}
+			}
+		}
+
+		public List<쓺쒠> ExpDates
+		{
+			get
+			{
+				return expDates;
+			}
+			private set
+			{
+				expDates = value;
+			}
+		}
+
+		public event Action OnRootChanged;
+
+		public string FullName
+		{
+			get
+			{
+				return fullName;
+			}
+			private set
+			{
+				fullName = value;
+			}
+		}
+
+		public bool IsValidState
+		{
+			get
+			{
+				return !isInvalid;
+			}
+		}
+
+		public bool IsReloading
+		{
+			get
+			{
+				return isReloading;
+			}
+			private set
+			{
+				isReloading = value;
+			}
+		}
+
+		public int ReloadingPercent
+		{
+			get
+			{
+				return reloadingPercent;
+			}
+			private set
+			{
+				reloadingPercent = value;
+			}
+		}
+
+		public ForwardCurveRoot(string root, string exchangeId, string connectionId)
+		{
+			Root = root;
+			ExchangeID = exchangeId;
+			ConnectionID = connectionId;
+			ExpDates = new List<쓺쒠>();
+			isInvalid = true;
+			ShowFairPrice = true;
+			Connection connection = Core.Instance.Connections[connectionId];
+			if (connection != null)
+			{
+				// Display name adds the connection name when that connection exists; otherwise it
+				// is the bare root.
+				FullName = Root + a.k.쓂() + connection.Name + a.k.쒽();
+				return;
+			}
+			FullName = Root;
+		}
+
+		public void Dispose()
+		{
+			if (cancellationSource != null)
+			{
+				cancellationSource.Cancel();
+			}
+			foreach (쓺쒠 item in ExpDates)
+			{
+				item.Dispose();
+			}
+		}
+
+		public 쓺쒠 AddCustomItem(쓺쒠 source)
+		{
+			쓺쒠 item;
+			if (source != null)
+			{
+				// A copy placed one day after the source item, so sorting puts it right after that
+				// item; it keeps the source symbol and price.
+				item = new 쓺쒠(ForwardCurveExpDateItemType.Custom, source.Symbol, source.ExpDate.AddDays(1.0), source.Price);
+			}
+			else
+			{
+				// With no source the point starts at the current UTC time with a zero price and no
+				// symbol.
+				item = new 쓺쒠(ForwardCurveExpDateItemType.Custom, null, Core.Instance.TimeUtils.DateTimeUtcNow, 0.0);
+			}
+			if (CustomSpotSymbol != null)
+			{
+				item.쓢(CustomSpotSymbol);
+			}
+			ExpDates.Add(item);
+			SortExpDates();
+			return item;
+		}
+
+		public void RemoveItem(쓺쒠 item)
+		{
+			if (item == null)
+			{
+				return;
+			}
+			ExpDates.Remove(item);
+		}
+
+		public void SortExpDates()
+		{
+			// Builds a new sorted list and replaces the old one instead of sorting in place.
+			ExpDates = (from item in ExpDates
+						orderby item.ExpDate
+						select item).ToList<쓺쒠>();
+		}
+
+		public void Reload(int count)
+		{
+			// Only an invalidated root reloads; calling Reload again without Invalidate does
+			// nothing.
+			if (isInvalid)
+			{
+				Connection connection = Core.Instance.Connections[ConnectionID];
+				// After a first successful start, later reloads go ahead even while the connection
+				// is down.
+				if ((connection != null && connection.State == ConnectionState.Connected) || wasLoaded)
+				{
+					// Cancels any load still running so an older task cannot overwrite the newer
+					// result.
+					if (cancellationSource != null)
+					{
+						cancellationSource.Cancel();
+					}
+					cancellationSource = new CancellationTokenSource();
+					CancellationToken token = cancellationSource.Token;
+					Task.Factory.StartNew(delegate ()
+					{
+						this.LoadContracts(token, count);
+					}, token);
+					// Cleared as soon as the task is queued, not when it finishes, so a failed
+					// load stays valid until Invalidate is called again.
+					isInvalid = false;
+					wasLoaded = true;
+				}
+			}
+		}
+
+		public void Invalidate()
+		{
+			isInvalid = true;
+		}
+
+		private void LoadContracts(CancellationToken token, int count)
+		{
+			try
+			{
+				IsReloading = true;
+				ReloadingPercent = 0;
+				// Custom points survive a reload; real points are rebuilt from the contract list.
+				List<쓺쒠> lst = (from item in ExpDates
+								 where item.ItemType == ForwardCurveExpDateItemType.Custom
+								 select item).ToList<쓺쒠>();
+				IList<Symbol> list = Core.Instance.GetFutureContracts(Root, ExchangeID, ConnectionID);
+				if (list == null)
+				{
+					list = new List<Symbol>();
+				}
+				if (token.IsCancellationRequested)
+				{
+					return;
+				}
+				// Keeps only forward contracts with a known expiration, nearest first, at most
+				// count of them; count of zero or less gives an empty curve.
+				list = (from contract in list
+						where contract.FutureContractType == FutureContractType.FuturesForwards
+						where contract.ExpirationDate != DateTime.MinValue
+						orderby contract.ExpirationDate
+						select contract).Take(count).ToList<Symbol>();
+				for (int i = 0; i < list.Count; i++)
+				{
+					list[i] = Core.Instance.GetSymbol(list[i].CreateInfo());
+					if (token.IsCancellationRequested)
+					{
+						return;
+					}
+					IsReloading = true;
+					// Percent of contracts resolved before this one, so it reaches at most 90 for
+					// ten contracts and never 100.
+					ReloadingPercent = (int)((double)i / (double)list.Count * 100.0);
+				}
+				if (CustomSpotSymbol != null)
+				{
+					CustomSpotSymbol = Core.Instance.GetSymbol(CustomSpotSymbol.CreateInfo());
+				}
+				List<쓺쒠> list2 = new List<쓺쒠>();
+				foreach (Symbol symbol in list)
+				{
+					쓺쒠 item = new 쓺쒠(ForwardCurveExpDateItemType.Real, symbol);
+					if (CustomSpotSymbol != null)
+					{
+						item.쓢(CustomSpotSymbol);
+					}
+					list2.Add(item);
+				}
+				Symbol symbol2 = null;
+				// Custom points are bound to the first real contract's symbol, or to null when no
+				// contracts were loaded.
+				쓺쒠 firstWithSymbol = list2.FirstOrDefault((쓺쒠 item) => item.Symbol != null);
+				if (firstWithSymbol != null)
+				{
+					symbol2 = firstWithSymbol.Symbol;
+				}
+				foreach (쓺쒠 customItem in lst)
+				{
+					customItem.쒵(symbol2);
+				}
+				lst.AddRange(list2);
+				// A cancelled load leaves ExpDates untouched and raises no event.
+				if (token.IsCancellationRequested)
+				{
+					return;
+				}
+				ExpDates = lst;
+				SortExpDates();
+				// Raised on the background task thread, not the UI thread.
+				Action onRootChanged = this.OnRootChanged;
+				if (onRootChanged != null)
+				{
+					onRootChanged();
+				}
+			}
+			catch (Exception ex)
+			{
+				Core.Instance.Loggers.Log(ex, null, LoggingLevel.Error, null);
+			}
+			finally
+			{
+				IsReloading = false;
+				ReloadingPercent = 0;
+			}
+		}
+
+		private string root;
+
+		private string exchangeId;
+
+		private string connectionId;
+
+		private bool showFairPrice;
+
+		private bool wasLoaded;
+
+		private Symbol customSpotSymbol;
+
+		private List<쓺쒠> expDates;
+
+		private bool isInvalid;
+
+		private CancellationTokenSource cancellationSource;
+
+		private string fullName;
+
+		private bool isReloading;
+
+		private int reloadingPercent;
+	}
+}

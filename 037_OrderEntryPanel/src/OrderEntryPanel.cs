@@ -1,0 +1,604 @@
+using a;
+using OrderEntryPanel.Business;
+using OrderEntryPanel.Business.ButtonActions;
+using OrderEntryPanel.DataProviders;
+using OrderEntryPanel.Models;
+using OrderEntryPanel.Models.TPOrderSides;
+using OrderEntryPanel.PresentationLayer.Controls;
+using OrderEntryPanel.ViewModels;
+using OrderEntryPanel.ViewModels.ClipboardControls;
+using OrderEntryPanel.ViewModels.ModifyScreens;
+using OrderEntryPanel.ViewModels.TPOrderSides;
+using OrderEntryPanel.Views;
+using OrderEntryPanel.Views.ModifyScreens;
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Plugins.Brokerage_Interaction.Focus_Order_Placement;
+using TradingPlatform.PresentationLayer.Plugins.OrderEntry;
+using TradingPlatform.PresentationLayer.Plugins.PluginsSynchronization;
+using TradingPlatform.PresentationLayer.Plugins.Services.Events;
+using TradingPlatform.PresentationLayer.Plugins.Services.Linking;
+using TradingPlatform.PresentationLayer.Plugins.Table;
+
+namespace OrderEntryPanel
+{
+    public class ClosePositionScreen : PositionScreen<ClosePositionViewModel, ClosePositionScreenView>
+    {
+        public static PluginInfo GetInfo()
+        {
+            return new PluginInfo
+            {
+                Name = bm.쒵(),
+                FolderName = bm.쓢(),
+                Title = loc.key(bm.쓀()),
+                TemplateName = bm.쓴(),
+                WindowParameters = new NativeWindowParameters(NativeWindowParameters.Screen)
+                {
+                    HeaderVisible = true,
+                    WindowDefaultPositionType = NativeWindowDefaultPositionType.CurrentScreenMiddle,
+                }
+            };
+
+        }
+    }
+
+    public class EmbeddedOrderEntryPanel : OrderEntryPanel<EmbeddedOrderEntryViewModel, EmbeddedOrderEntryView>
+    {
+        public static PluginInfo GetInfo()
+        {
+            return new PluginInfo
+            {
+                Name = bm.쒇(),
+                FolderName = bm.쓢(),
+                TemplateName = bm.쑻(),
+                Group = PluginGroup.QuickOrderImmediately,
+                SortIndex = 0,
+                WindowParameters = new NativeWindowParameters(NativeWindowParameters.Panel)
+                {
+                    AllowsTransparency = true,
+                    ResizeMode = NativeResizeMode.WithoutResize,
+                    ShowInTaskbar = false,
+                    HeaderVisible = false
+                },
+                SupportedEvents = [bm.쒁(), bm.쓺(), bm.쓠(), bm.쒤(), bm.쓖()]
+            };
+        }
+
+        /// <summary>
+        /// The panel is right-aligned until stored settings say otherwise.
+        /// </summary>
+        private EmbeddedOrderEntryPanelAlignment _alignment = EmbeddedOrderEntryPanelAlignment.Right;
+
+        public override Size DefaultSize => new Size(165, base.DefaultSize.Height);
+
+        [SharedMember]
+        public override Symbol CurrentSymbol
+        {
+            get => base.CurrentSymbol;
+            set => base.CurrentSymbol = value;
+        }
+
+        [SharedMember]
+        public override Account CurrentAccount
+        {
+            get => base.CurrentAccount;
+            set => base.CurrentAccount = value;
+        }
+
+        [SharedMember]
+        public double Quantity
+        {
+            get => EOPPluginModelInternal.Quantity;
+            set => EOPPluginModelInternal.Quantity = value;
+        }
+
+        [SharedMember]
+        public string QuickButtons
+        {
+            get => EOPPluginModelInternal.QuickButtons;
+            set => EOPPluginModelInternal.QuickButtons = value;
+        }
+
+        [SharedMember]
+        public bool IsTradingLocked
+        {
+            get => EOPPluginModelInternal.IsTradingLockedManually;
+            set => EOPPluginModelInternal.IsTradingLockedManually = value;
+        }
+
+        [SharedMember]
+        public string SendingSource
+        {
+            get => EOPPluginModelInternal.SendingSource;
+            set => EOPPluginModelInternal.SendingSource = value;
+        }
+
+        [SharedMember]
+        public int Width
+        {
+            get => EOPPluginModelInternal.Width;
+            set
+            {
+                EOPPluginModelInternal.Width = value;
+
+                if (Window?.Layout != null)
+                {
+                    // Layout changes are marshalled onto the window's thread; while no layout
+                    // exists, only the model value is stored.
+                    Window.Invoke(() => Window.Layout.Width = Width);
+                }
+            }
+        }
+
+        [SharedMember]
+        public EmbeddedOrderEntryPanelAlignment Alignment
+        {
+            get => _alignment;
+
+            private set => _alignment = value;
+        }
+
+        [SharedMember]
+        public bool IsDefaultTemplateExists => OrderEntryViewModel.IsDefaultTemplateExists;
+
+        private const string SlimParamName = "slim";
+        private const string NoLabelsParamName = "nolabels";
+
+        private const int DefaultWidth = 113;
+        private const int SlimWidth = 53;
+
+        [SharedMember]
+        public PlaceOrderRequestParameters GetCurrentPlaceOrderParameters(OrderType orderType)
+        {
+            var parameters = EOPPluginModelInternal.GetOrderParameters();
+            // A null order type keeps whatever type the panel already has selected.
+            if (orderType != null)
+            {
+                parameters.OrderTypeId = orderType.Id;
+            }
+
+            parameters = EOPPluginModelInternal.PrepareOrderParameters(parameters);
+
+            // The parameters describe the panel's current order setup rather than a priced order,
+            // so price, trigger price and trail offset are cleared to NaN and left for the caller
+            // to fill.
+            parameters.Price = double.NaN;
+            parameters.TriggerPrice = double.NaN;
+            parameters.TrailOffset = double.NaN;
+
+            // The cast yields null when the prepared parameters are not place-order parameters.
+            return parameters as PlaceOrderRequestParameters;
+        }
+
+        /// <summary>
+        /// The flip, slim and no-labels states are pushed to the view again whenever child mode
+        /// changes, so its markup matches the model.
+        /// </summary>
+        protected override void OnChildModeChanged()
+        {
+            base.OnChildModeChanged();
+
+            UpdateFlip();
+            UpdateSlimParameter();
+            UpdateNoLabelsParameter();
+        }
+
+        /// <summary>
+        /// The base handler always runs first; only the keys listed here add panel-specific work,
+        /// and any other key returns after the base call.
+        /// </summary>
+        private protected override void SendEvent(string key)
+        {
+            base.SendEvent(key);
+
+            Action action;
+
+            if (key == bm.쓯())
+            {
+                action = SendSymbol;
+            }
+            else if (key == bm.쒉())
+            {
+                action = SendPortfolio;
+            }
+            else if (key == bm.쒊())
+            {
+                action = SendKeyValues;
+            }
+            else if (key == bm.쓏())
+            {
+                action = UpdateFlip;
+            }
+            else if (key == bm.쒹())
+            {
+                action = UpdateSlimParameter;
+            }
+            else if (key == bm.쒜())
+            {
+                action = UpdateNoLabelsParameter;
+            }
+            else
+            {
+                return;
+            }
+
+            action.Invoke();
+        }
+
+        [SharedMember]
+        public bool TryPlaceOrder(OrderRequestParameters requestParameters, Action onSuccessCallback = null)
+        {
+            // When the model is not yet available this reports false instead of throwing, so
+            // callers can treat it like a rejected order.
+            return EOPPluginModelInternal?.ProcessOrder(requestParameters, onSuccessCallback) ?? false;
+        }
+
+        [SharedMember]
+        public object ExecuteAction
+        {
+            set => EOPPluginModelInternal.ExecuteCommand(value);
+        }
+
+        private void SendSymbol()
+        {
+            RizeEvent(bm.쒁(), CurrentSymbol);
+        }
+
+        private void SendPortfolio()
+        {
+            RizeEvent(bm.쓺(), CurrentAccount);
+        }
+
+        private void SendKeyValues()
+        {
+            RizeEvent(bm.쓠(), EOPPluginModelInternal.AdditionalParameters
+                .DeepCopy()
+                .ToList());
+        }
+
+        private void UpdateFlip()
+        {
+            Window?.Browser?.UpdateHtml(bm.쒌(), HtmlAction.SetAttribute,
+                bm.쓮() + EOPPluginModelInternal.IsSwitchSidesEnabled.ToString().ToLower() + bm.쑾());
+        }
+
+        private void UpdateSlimParameter()
+        {
+            Window?.Browser?.UpdateHtml(bm.쒌(), 
+                EOPPluginModelInternal.IsSlimModeEnabled ? HtmlAction.Enable : HtmlAction.Disable, bm.쒿());
+            // Slim mode narrows the panel from 113 to 53; setting Width also resizes the window
+            // layout when one exists.
+            Width = EOPPluginModelInternal.IsSlimModeEnabled ? SlimWidth : DefaultWidth;
+            // Labels are localized again after the width change, presumably because the text has
+            // to suit the new mode.
+            Localize();
+
+            // The parent plugin's layout is refreshed on its own window thread so the host reflows
+            // around the panel's new width.
+            if (ParentPlugin is Plugin plugin && plugin.Window is not null)
+            {
+                plugin.Window.Invoke(plugin.UpdateLayout);
+            }
+        }
+
+        private void UpdateNoLabelsParameter()
+        {
+            Window?.Browser?.UpdateHtml(bm.쒌(), 
+                EOPPluginModelInternal.IsNoLabelsEnabled ? HtmlAction.Enable : HtmlAction.Disable, bm.쓎());
+        }
+
+        public override IList<SettingItem> Settings
+        {
+            get
+            {
+                var settings = base.Settings;
+
+                // This setting is hidden from the settings screen but stays in the list, so stored
+                // values still round-trip.
+                var txtLay = settings.GetItemByName(bm.쓤());
+                txtLay.VisibilityMode = VisibilityMode.ManuallyHidden;
+
+                settings.Add(new SettingItemSelectorLocalized(bm.쒮(), Alignment,
+                    new List<SelectItem>
+                    {
+                        new SelectItem(bm.쒏(), EmbeddedOrderEntryPanelAlignment.Right),
+                        new SelectItem(bm.쒥(), EmbeddedOrderEntryPanelAlignment.Left)
+                    })
+                    {
+                        Text = bm.쒮()
+                    });
+
+                return settings;
+            }
+            set
+            {
+                // Alignment is read before the base settings are applied; a missing or unparsable
+                // value leaves the current alignment as it was.
+                if (value.TryGetValue(bm.쒮(), out EmbeddedOrderEntryPanelAlignment alignment))
+                {
+                    Alignment = alignment;
+                }
+
+                base.Settings = value;
+            }
+        }
+
+        private protected override List<NativeMenuItem> TaskBarMenuinit()
+        {
+            var menuItemsList = base.TaskBarMenuinit();
+
+            // A separator is added only when the base menu already has items, so the menu never
+            // starts with a separator.
+            if (menuItemsList.Count > 0)
+            {
+                menuItemsList.Add(new NativeMenuSeparator());
+            }
+
+            menuItemsList.Add(new NativeMenuItem
+            {
+                Text = loc.@_(bm.쒀(), null, bm.쒍()),
+                Action = (NativeMenuItemHandler)TaskBarMenuHide
+            });
+
+            menuItemsList.Add(new NativeMenuItem
+            {
+                Text = loc.@_(bm.쑽(), null, bm.쒍()),
+                IsCheckable = true,
+                Checked = EOPPluginModelInternal.IsSwitchSidesEnabled,
+                Action = (NativeMenuItemHandler)SwitchSidesApply
+            });
+
+            menuItemsList.Add(new NativeMenuItem
+            {
+                Text = loc.@_(bm.쓈(), null, bm.쒍()),
+                IsCheckable = true,
+                Checked = EOPPluginModelInternal.IsSlimModeEnabled,
+                Action = (NativeMenuItemHandler)SwitchSlimModeApply
+            });
+
+            menuItemsList.Add(new NativeMenuItem
+            {
+                Text = loc.@_(bm.쓛(), null, bm.쒍()),
+                IsCheckable = true,
+                Checked = EOPPluginModelInternal.IsNoLabelsEnabled,
+                Action = (NativeMenuItemHandler)SwitchNoLabelsModeApply
+            });
+
+            menuItemsList.Add(new NativeMenuItem
+            {
+                Text = loc.@_(bm.쓸(), null, bm.쒍()),
+                Items =
+                [
+                    CreateGroupButtonContainsSingleAction(EOPPluginModelInternal.SellAskAction, EOPPluginModelInternal.BuyAskAction),
+                    CreateGroupButtonContainsSingleAction(EOPPluginModelInternal.SellBidAction, EOPPluginModelInternal.BuyBidAction),
+                    CreateGroupButtonContainsSingleAction(EOPPluginModelInternal.SellMarketAction, EOPPluginModelInternal.BuyMarketAction),
+                    CreateGroupButtonContainsSingleAction(EOPPluginModelInternal.FlattenAction),
+                    CreateGroupButtonContainsSingleAction(EOPPluginModelInternal.ClosePositionsAction),
+                    CreateGroupButtonContainsSingleAction(EOPPluginModelInternal.ReverseAction),
+                    CreateGroupButtonContainsSingleAction(EOPPluginModelInternal.BreakEventAction),
+                    CreateGroupButtonContainsSingleAction(EOPPluginModelInternal.AdjustSlTpAction),
+                    CreateGroupButtonContainsSingleAction(EOPPluginModelInternal.ReverseAndCancelAction),
+                    CreateGroupButtonContainsSingleAction(EOPPluginModelInternal.CancelAllOrdersAction),
+                    CreateGroupButtonContainsSingleAction(EOPPluginModelInternal.CancelBuyAction),
+                    CreateGroupButtonContainsSingleAction(EOPPluginModelInternal.CancelSellAction),
+                    CreateGroupButtonContainsSingleAction(EOPPluginModelInternal.CancelLimitsAction),
+                    CreateGroupButtonContainsSingleAction(EOPPluginModelInternal.CancelStopsAction),
+                    new NativeMenuItem
+                    {
+                        Text = loc.@_(bm.쒄(), null, bm.쒍()),
+                        Action = ShowHideAccountLookupAction,
+                        Checked = EOPPluginModelInternal.ShowAccountLookup,
+                        ClickType = NativeMenuClickType.Item,
+                        IsCheckable = true
+                    }
+                ]
+            });
+
+            menuItemsList.Add(new NativeMenuItem
+            {
+                Text = loc.@_(bm.쒓(), null, bm.쒍()),
+                Action = (NativeMenuItemHandler)TaskBarMenuSettings
+            });
+
+            return menuItemsList;
+        }
+
+        /// <summary>
+        /// Paired buy and sell actions share one menu entry. The entry is shown checked only when
+        /// none of the actions is hidden, and it is visible when at least one action is visible.
+        /// </summary>
+        private NativeMenuItem CreateGroupButtonContainsSingleAction(params ButtonAction[] buttonActions)
+        {
+            return new NativeMenuItem
+            {
+                Text = loc.@_(buttonActions.First().ContextMenuName, null, bm.쒍()),
+                ClickType = NativeMenuClickType.Item,
+                IsCheckable = true,
+                Checked = buttonActions.All(a => !a.Hidden),
+                Visible = buttonActions.Any(a => a.Visible),
+                Action = _ =>
+                {
+                    // Each action's hidden flag is flipped on its own, so a pair whose flags have
+                    // drifted apart stays mismatched after the toggle.
+                    foreach (var buttonAction in buttonActions)
+                    {
+                        buttonAction.Hidden = !buttonAction.Hidden;
+                    }
+                }
+            };
+        }
+
+        public override void OnKeyDown(NativeKeyEventArgs ev)
+        {
+            base.OnKeyDown(ev);
+
+            if (ev.Handled)
+            {
+                return;
+            }
+
+
+            // Only the top-row digits D0–D9 and the numpad digits NumPad0–NumPad9 pick a quantity
+            // preset; any other key falls through to the base handling unchanged.
+            if (!((ev.Key >= NativeKey.D0 && ev.Key <= NativeKey.D9)
+                || (ev.Key >= NativeKey.NumPad0 && ev.Key <= NativeKey.NumPad9)))
+            {
+                return;
+            }
+
+
+            // A digit typed into a focused input box belongs to that input, so the panel must not
+            // also treat it as a preset shortcut.
+            if (IsAnyInputFocused(this, ev))
+            {
+                return;
+            }
+
+            // NumPad keys sit above D9 in the enum, so a key past D9 is measured from NumPad0 and
+            // the rest from D0; both rows therefore map to the same preset index 0–9, for example
+            // NumPad3 and D3 both give 3.
+            DataProvider.ActivateQuantity(ev.Key > NativeKey.D9
+                ? ev.Key - NativeKey.NumPad0
+                : ev.Key - NativeKey.D0);
+
+            // Marking the key handled keeps the same digit from being processed again further up
+            // the chain.
+            ev.Handled = true;
+        }
+
+        private protected override OrderEntryLinkingArgument GetOrderEntryLinkingArgument()
+        {
+            var template = base.GetOrderEntryLinkingArgument();
+
+            // The side-swap setting is specific to this panel's layout, so it is removed before
+            // the template is shared with linked panels and never flips their sides.
+            if (template.OrderParameters is not null &&
+                template.OrderParameters.TryGetItemByName(bm.쒦(), out var SwitchOrderSides))
+            {
+                template.OrderParameters.Remove(SwitchOrderSides);
+            }
+
+            return template;
+        }
+
+        private protected override void HandlingOrderEntryLinkingArgument(OrderEntryLinkingArgument orderEntryLinkingArgument)
+        {
+            // A linking argument without order parameters is ignored entirely, including the base
+            // handling.
+            if(orderEntryLinkingArgument.OrderParameters is null)
+            {
+                return;
+            }
+
+            // The same setting is stripped from incoming templates, so a linked panel can never
+            // change this panel's side layout.
+            if(orderEntryLinkingArgument.OrderParameters.TryGetItemByName(bm.쒦(), out var SwitchOrderSides))
+            {
+                orderEntryLinkingArgument.OrderParameters.Remove(SwitchOrderSides);
+            }
+
+            base.HandlingOrderEntryLinkingArgument(orderEntryLinkingArgument);
+        }
+
+        private void TaskBarMenuHide(NativeMenuItem item)
+        {
+            // Hiding is requested through an event with the value false, not by closing the window
+            // directly.
+            RizeEvent(bm.쒤(), false);
+        }
+
+        private void SwitchSidesApply(NativeMenuItem item)
+        {
+            EOPPluginModelInternal.IsSwitchSidesEnabled = item.Checked;
+        }
+
+        private void SwitchSlimModeApply(NativeMenuItem item)
+        {
+            EOPPluginModelInternal.IsSlimModeEnabled = item.Checked;
+        }
+
+        private void SwitchNoLabelsModeApply(NativeMenuItem item)
+        {
+            EOPPluginModelInternal.IsNoLabelsEnabled = item.Checked;
+        }
+
+        private void ShowHideAccountLookupAction(NativeMenuItem item)
+        {
+            // This toggles the model value instead of reading item.Checked, unlike the other
+            // checkable entries.
+            EOPPluginModelInternal.ShowAccountLookup = !EOPPluginModelInternal.ShowAccountLookup;
+        }
+
+        private void TaskBarMenuSettings(NativeMenuItem item)
+        {
+            RizeEvent(bm.쓖());
+        }
+    }
+
+    public class ModifyOrderScreen : OrderEntry<ModifyOrderViewModel, ModifyOrderScreenView>
+    {
+        public static PluginInfo GetInfo()
+        {
+            return new PluginInfo
+            {
+                Name = bm.쓧(),
+                FolderName = bm.쓢(),
+                Title = loc.key(bm.쓗()),
+                TemplateName = bm.쒷(),
+                WindowParameters = new NativeWindowParameters(NativeWindowParameters.Screen)
+                {
+                    HeaderVisible = true,
+                    WindowDefaultPositionType = NativeWindowDefaultPositionType.CurrentScreenMiddle
+                }
+            };
+        }
+
+        public override void Initialize()
+        {
+            base.Initialize();
+
+            // The window and plugin folder are handed to the model and data provider after base
+            // initialization, when Window and PluginInfo are available.
+            EOPPluginModelInternal.Window = Window;
+            DataProvider.PluginFolder = PluginInfo.FolderName;
+        }
+
+        private protected override OrderEntryModel Init(PluginParameters parameters = null)
+        {
+            // Without an order in the parameters the screen opens with empty modify parameters,
+            // and the model's Order is not set.
+            if (parameters is null || !parameters.TryGetValue(bm.쓝(), out IOrder order))
+            {
+                return new OrderEntryModel
+                {
+                    OrderParameters = new ModifyOrderRequestParameters()
+                };
+            }
+
+            // The model keeps the original order so that later edits can refer back to it.
+            EOPPluginModelInternal.Order = order;
+
+            return new OrderEntryModel
+            {
+                OrderParameters = new ModifyOrderRequestParameters(order)
+                {
+                    Quantity = order.RemainingQuantity
+                },
+                BracketsParameters = new OrderEntryBracketsParameters
+                {
+                    MultipleBracketsSettings = new BracketsSettings
+                    {
+                        StopLossItems = order.StopLossItems,
+                        TakeProfitItems = order.TakeProfitItems
+                    }
+                }
+            };
+        }
+
+        public override Size DefaultSize => new(339, 816);
+    }
+}

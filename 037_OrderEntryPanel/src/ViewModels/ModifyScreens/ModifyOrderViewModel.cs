@@ -1,0 +1,477 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Collections.Generic;
+using System.Linq;
+using OrderEntryPanel.ViewModels;
+using System.Threading.Tasks;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.PresentationLayer.Plugins.OrderEntry;
+using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.BusinessLayer.DataBinding;
+using TradingPlatform.BusinessLayer.Utils;
+
+namespace OrderEntryPanel.ViewModels.ModifyScreens
+{
+    /// <summary>
+    /// The view model for the panel allowing positions partial close.
+    /// </summary>
+    public class ClosePositionViewModel : PositionViewModel
+    {
+        #region Properties
+
+        /// <summary>
+        /// The quantity to close.
+        /// </summary>
+        [Bindable("quantity")]
+        private decimal Quantity
+        {
+            get => quantity;
+            set => SetValue(ref quantity, value);
+        }
+        private decimal quantity;
+
+        /// <summary>
+        /// The minimum value of the lot.
+        /// </summary>
+        [Bindable("minimum")]
+        private decimal Minimum
+        {
+            get => minimum;
+            set => SetValue(ref minimum, value);
+        }
+        private decimal minimum;
+
+        /// <summary>
+        /// The maximum value of the lot.
+        /// </summary>
+        [Bindable("maximum")]
+        private decimal Maximum
+        {
+            get => maximum;
+            set => SetValue(ref maximum, value);
+        }
+        private decimal maximum;
+
+        /// <summary>
+        /// The increment for the lot.
+        /// </summary>
+        [Bindable("increment")]
+        private decimal Increment
+        {
+            get => increment;
+            set => SetValue(ref increment, value);
+        }
+        private decimal increment;
+
+        /// <summary>
+        /// The count of decimal places allowed in the lot.
+        /// </summary>
+        [Bindable("decimalPlaces")]
+        private int DecimalPlaces
+        {
+            get => decimalPlaces;
+            set => SetValue(ref decimalPlaces, value);
+        }
+        private int decimalPlaces;
+
+        #region Error
+
+        /// <summary>
+        /// The text of an error message hint.
+        /// </summary>
+        [Bindable("error")]
+        private string Error
+        {
+            get => error;
+            set => SetValue(ref error, value);
+        }
+        private string error;
+
+        #endregion
+
+        private protected virtual string ConfirmationHeaderText => PluginStrings.LocalClosePosition;
+
+        #region AllowClosePositionQuantity
+
+        [Bindable("allowClosePositionQuantity")]
+        private bool AllowClosePositionQuantity
+        {
+            get { return allowClosePositionQuantity; }
+            set
+            {
+                // The HTML is only updated on a real change. Setting the same value again does
+                // nothing.
+                if (!SetValue(ref allowClosePositionQuantity, value))
+                    return;
+
+                // Adds or removes the close-quantity style depending on whether the rules manager
+                // allows a partial quantity.
+                this.Window?.Browser?.UpdateHtml(PluginStrings.AllowClosePositionQuantity, this.AllowClosePositionQuantity ? HtmlAction.Add : HtmlAction.Remove, TPStyle.ButtonClosePositionStyle);
+            }
+        }
+        private bool allowClosePositionQuantity;
+
+        #endregion
+
+        #endregion Properties
+
+        #region Methods
+
+        /// <summary>
+        /// Initializes the partial close panel context.
+        /// </summary>
+        /// <param name="model">The model of the panel.</param>
+        public override void Populate(OrderEntryModel model)
+        {
+            base.Populate(model);
+
+            // Quantities are shown either in lots or in units of the base asset. With lots off,
+            // every lot value is multiplied by LotSize. For example, LotSize 100000, MinLot 0.01
+            // and a 2-lot position give Minimum 1000, Maximum 200000 and Quantity 200000.
+            decimal quantityUnit = DisplayQuantityInLots ? 1 : (decimal)this.Symbol.LotSize;
+            // The step follows the same display mode: LotStep when showing lots, NotionalValueStep
+            // when showing units.
+            decimal quantityStep = DisplayQuantityInLots ? (decimal)this.Symbol.LotStep : (decimal)this.Symbol.NotionalValueStep;
+
+            this.Minimum = (decimal)this.Symbol.MinLot * quantityUnit;
+            this.Maximum = (decimal)this.Position.Quantity * quantityUnit;
+            this.Increment = quantityStep;
+            // The decimal places are taken from the step, so the editor can't offer finer values
+            // than one increment.
+            this.DecimalPlaces = CoreMath.GetValuePrecision(quantityStep);
+            // The close quantity starts at the whole position. If the confirmation below is
+            // skipped, the full position is closed.
+            this.Quantity = (decimal)this.Position.Quantity * quantityUnit;
+            this.AllowClosePositionQuantity = Core.Instance.RulesManager.IsAllowed(PluginStrings.AllowClosePositionQuantity, this.Position.Account, this.Position.Symbol).Status == TradingOperationStatus.Allowed;
+
+            // Only an explicit false skips the panel. A missing or non-bool setting keeps the
+            // confirmation step.
+            object showConfirmationSetting = Application.Instance.Settings.GetSettingValue(PluginStrings.ShowConfirmations);
+            if (showConfirmationSetting is bool allowConfirmationSetting && !allowConfirmationSetting)
+            {
+                // Closes straight away with the values just set, before the user can edit
+                // anything.
+                Call(null);
+            }
+        }
+
+        /// <summary>
+        /// Closes the position, or shows the current error instead.
+        /// </summary>
+        private protected override void Call(object? e)
+        {
+            // While an error hint is set, the close is not sent and the window stays open.
+            if (!string.IsNullOrEmpty(this.Error))
+            {
+                Application.Instance.Notifications.ShowError(this.Error, null);
+                return;
+            }
+
+            // The request runs on a background task. The window closes without waiting for the
+            // result.
+            this.ClosePositionAsync();
+            this.Window.Close();
+        }
+
+        /// <summary>
+        /// Asynchronously closes current position.
+        /// </summary>
+        private protected virtual void ClosePositionAsync()
+        {
+            // The quantity is read before the task starts, so the request uses the value present
+            // at confirmation.
+            double closeQuantity = GetCloseQuantity();
+
+            if (this.Position != null)
+            {
+                Task.Factory.StartNew(() =>
+                {
+                    Core.Instance.ClosePosition(new ClosePositionRequestParameters
+                    {
+                        Position = this.Position,
+                        CloseQuantity = closeQuantity,
+                        SendingSource = PluginStrings.OrderEntryPanelModule
+                    });
+
+                    // The position is cleared once the close request has been made.
+                    this.Position = null;
+                });
+            }
+        }
+
+        private protected double GetCloseQuantity()
+        {
+            // This converts back to lots for the request. With LotSize 100000, a displayed 50000
+            // becomes 0.5 lots.
+            return this.DisplayQuantityInLots ? (double)Quantity : (double)(Quantity / (decimal)Symbol.LotSize);
+        }
+
+        #endregion
+    }
+}
+
+namespace OrderEntryPanel.ViewModels.ModifyScreens
+{
+    /// <summary>
+    /// The view model for the order modification panel.
+    /// </summary>
+    public class ModifyOrderViewModel : RegularOrderEntryViewModel
+    {
+        #region Properties
+
+        /// <summary>
+        /// The selected side.
+        /// </summary>
+        [Bindable("side")]
+        private Side Side
+        {
+            get => side;
+            set => SetValue(ref side, value);
+        }
+        private Side side;
+
+        #region AllowModifyOrderType
+
+        [Bindable("allowModifyOrderType")]
+        private bool AllowModifyOrderType
+        {
+            get { return allowModifyOrderType; }
+            set
+            {
+                if (!SetValue(ref allowModifyOrderType, value))
+                    return;
+
+                // Adds or removes the order-type style, according to the AllowModifyOrderType
+                // rule.
+                this.Window?.Browser?.UpdateHtml(PluginStrings.ModifyOrderType, this.AllowModifyOrderType ? HtmlAction.Add : HtmlAction.Remove, TPStyle.ButtonModifyOrderStyle);
+            }
+        }
+        private bool allowModifyOrderType;
+
+        #endregion
+
+        #region Order
+
+        /// <summary>
+        /// The order which will be modified.
+        /// </summary>
+        [Bindable("order")]
+        public IOrder? Order
+        {
+            get => order;
+            set
+            {
+                if (!SetValue(ref order, value))
+                    return;
+
+                // Side follows the assigned order. Clearing the order keeps the last side.
+                if (this.Order != null)
+                    this.Side = this.Order.Side;
+            }
+        }
+        private IOrder? order;
+
+        #endregion
+
+        #endregion
+
+        #region Constructor
+
+        /// <summary>
+        /// Default constructor for ModifyOrderViewModel.
+        /// </summary>
+        public ModifyOrderViewModel()
+        {
+            // These subscriptions are removed in Dispose. Both must stay paired, or the view model
+            // keeps receiving events after the panel is gone.
+            Core.Instance.OrderRemoved += Instance_OnOrderRemoved;
+            Core.Instance.LocalOrders.Updated += Instance_OnLocalOrdersUpdated;
+        }
+
+        #endregion
+
+        #region Methods
+
+        private protected override void InitializeForOrder(OrderEntryModel model)
+        {
+            base.InitializeForOrder(model);
+
+            // The settings are rebuilt from the order's own parameters, so the fields start from
+            // the order being edited.
+            var parameters = OrderType.GetOrderSettings(model.OrderParameters, new FormatSettings { DisplayQuantityInLots = DisplayQuantityInLots });
+            parameters.UpdateValues(model.OrderParameters.AdditionalParameters);
+            this.UpdateFavoritesWhenChanged(parameters);
+
+            // The order-type switch is enabled by the account rule alone.
+            this.AllowModifyOrderType = Core.Instance.RulesManager.IsAllowed(PluginStrings.AllowModifyOrderType, this.Account).Status == TradingOperationStatus.Allowed;
+        }
+
+        private protected override void InitializeOrderTypes()
+        {
+            var orderTypes = GetOrderTypes();
+            this.OrderTypes = orderTypes;
+        }
+
+        private protected override void InitializeBrowserData()
+        {
+            // Browser data is not built while populating. It is initialised after population ends.
+            if (this.IsPopulatingNow)
+                return;
+
+            base.InitializeBrowserData();
+        }
+
+        private protected override void UpdateFavoritesWhenChanged(IList<SettingItem> parameters)
+        {
+            // The order's stored additional info overrides the parameter values before the base
+            // class applies favourites.
+            if (Order?.AdditionalInfo?.Count > 0)
+            {
+                parameters.UpdateValues(Order.AdditionalInfo);
+            }
+
+            base.UpdateFavoritesWhenChanged(parameters);
+
+            // The rule results are evaluated per account, symbol and order type, and applied to
+            // the matching fields below. Fields that are missing are left untouched.
+            var allowModifyTimeInForce = Core.Instance.RulesManager.IsAllowed(PluginStrings.AllowModifyTimeInForce, this.Account, this.Symbol, OrderType).Status == TradingOperationStatus.Allowed;
+            var allowModifyExpirationDate = Core.Instance.RulesManager.IsAllowed(PluginStrings.AllowModifyExpirationDate, this.Account, this.Symbol, OrderType).Status == TradingOperationStatus.Allowed;
+            
+            if (this.AdditionalParameters.TryGetItemByName(Strings.TimeInForce, out var timeInForce))
+            {
+                timeInForce.Enabled = allowModifyTimeInForce;
+            }
+
+            if (this.AdditionalParameters.TryGetItemByName(PluginStrings.Expiration, out var expiration))
+            {
+                expiration.Enabled = allowModifyTimeInForce;
+            }
+
+            if (this.AdditionalParameters.TryGetItemByName(PluginStrings.ExpirationDate, out var expirationDate))
+            {
+                expirationDate.Visible = allowModifyTimeInForce;
+            }
+
+            if (this.AdditionalParameters.TryGetItemByName(PluginStrings.Tag, out var tag))
+            {
+                tag.Enabled = allowModifyExpirationDate;
+            }
+
+            if (this.AdditionalParameters.TryGetItemByName(PluginStrings.Comment, out var comment))
+            {
+                comment.Enabled = allowModifyExpirationDate;
+            }
+        }
+
+        /// <summary>
+        /// Gets order parameters of ModifyOrder.
+        /// </summary>
+        public override OrderRequestParameters GetOrderParameters()
+        {
+            // Without an order there is nothing to modify, so no parameters are returned.
+            if (this.Order == null)
+                return null;
+
+            var parameters = base.GetOrderParameters();
+
+            if (parameters is ModifyOrderRequestParameters modifyOrderParameters)
+                modifyOrderParameters.OrderId = this.Order?.Id;
+
+            return parameters;
+        }
+
+        internal override bool SendOrder(OrderRequestParameters parameters, Action? onSuccess = null)
+        {
+            // Invalid parameters are rejected before any confirmation is shown.
+            if (!parameters.IsValid())
+                return false;
+
+            this.Call(parameters.OrderType.GetConfirmMessage(parameters, new FormatSettings { DisplayQuantityInLots = DisplayQuantityInLots }), callbackResult =>
+            {
+                // Only an explicit Yes sends the modification. Any other answer leaves the panel
+                // open.
+                if (callbackResult != MessageBoxResult.Yes)
+                    return;
+
+                // The order is cleared before sending. That way, a removal event caused by this
+                // modification finds no order and shows no "no longer exists" message.
+                this.Order = null;
+
+                Core.Instance.ModifyOrder(parameters as ModifyOrderRequestParameters);
+                this.Window.Close();
+            }, "Reason:"
+            );
+
+            // True means the confirmation was shown, not that the modification succeeded.
+            return true;
+        }
+
+        public override void Dispose()
+        {
+            Core.Instance.OrderRemoved -= Instance_OnOrderRemoved;
+            Core.Instance.LocalOrders.Updated -= Instance_OnLocalOrdersUpdated;
+
+            base.Dispose();
+        }
+
+        private protected override OrderRequestParameters? GetInitialOrderParameters()
+        {
+            var modifyOrderParameters = new ModifyOrderRequestParameters(this.Order);
+
+            // Stop loss and take profit items are emptied, so the modify request starts without
+            // them.
+            modifyOrderParameters.StopLossItems.Clear();
+            modifyOrderParameters.TakeProfitItems.Clear();
+
+            return modifyOrderParameters;
+        }
+
+        private void Instance_OnOrderRemoved(Order e)
+        {
+            this.ClearOrdersCache(e);
+        }
+
+        private void Instance_OnLocalOrdersUpdated(object sender, TradingPlatform.BusinessLayer.LocalOrders.LocalOrderEventArgs e)
+        {
+            // Only deletions of local orders matter here.
+            if (e.Lifecycle != EntityLifecycle.Deleted)
+                return;
+
+            this.ClearOrdersCache(e.LocalOrder);
+        }
+
+        private void ClearOrdersCache(ITradingObject e)
+        {
+            if (this.Order == null)
+                return;
+
+            // Events for other orders are ignored.
+            if (this.Order.Id != e.Id)
+                return;
+
+
+            // The order is cleared before the message box appears, so any later event for the same
+            // id returns early instead of showing the box again.
+            this.Order = null;
+
+            Application.Instance.Notifications.ShowMessageBox(new MessageBoxParameters
+            {
+                Message = loc._("Order no longer exists.", null, PluginStrings.OrdersPanelDomain),
+                Buttons = MessageBoxButton.Ok
+            }, null);
+
+            this.Window.Close();
+        }
+
+        private protected override void Cancel(object? e)
+        {
+            // The order is cleared first, so events arriving while the panel closes trigger no "no
+            // longer exists" message.
+            this.Order = null;
+
+            base.Cancel(e);
+        }
+
+        #endregion
+    }
+}

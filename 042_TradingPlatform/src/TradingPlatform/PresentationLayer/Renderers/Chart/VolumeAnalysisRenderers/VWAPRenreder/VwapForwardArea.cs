@@ -1,0 +1,220 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using TradingPlatform.BusinessLayer.Abstractions;
+using 쓢;
+
+namespace TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRenderers.VWAPRenreder;
+
+/// <summary>
+/// One range's forward lines: the VWAP line, paired upper and lower deviation lines, and
+/// permissible-deviation bands.
+/// </summary>
+internal class VwapForwardArea : IDisposable
+{
+	private IVwapHistoryItem vwapItem;
+
+	private VwapForwardLine vwapLine;
+
+	public IList<VwapDeviationForwardLine> DeviationLines;
+
+	private IList<VwapForwardLine> upMpd;
+
+	private IList<VwapForwardLine> downMpd;
+
+	public VwapForwardLine VwapLine
+	{
+		get
+		{
+			return vwapLine;
+		}
+		private set
+		{
+			vwapLine = value;
+		}
+	}
+
+	public IList<VwapForwardLine> UpMpd
+	{
+		get
+		{
+			return upMpd;
+		}
+		set
+		{
+			upMpd = value;
+		}
+	}
+
+	public IList<VwapForwardLine> DownMpd
+	{
+		get
+		{
+			return downMpd;
+		}
+		set
+		{
+			downMpd = value;
+		}
+	}
+
+	/// <summary>
+	/// Yields in a fixed order: VWAP line, upper deviation lines, up bands, then down bands.
+	/// </summary>
+	public IEnumerable<VwapForwardLine> Lines
+	{
+		get
+		{
+			if (VwapLine != null)
+			{
+				yield return VwapLine;
+			}
+			if (DeviationLines != null)
+			{
+				foreach (VwapDeviationForwardLine item in DeviationLines)
+				{
+					yield return item;
+				}
+			}
+			if (UpMpd != null && UpMpd.Count > 0)
+			{
+				foreach (VwapForwardLine item2 in UpMpd)
+				{
+					yield return item2;
+				}
+			}
+			if (DownMpd == null || DownMpd.Count <= 0)
+			{
+				yield break;
+			}
+			foreach (VwapForwardLine item3 in DownMpd)
+			{
+				yield return item3;
+			}
+		}
+	}
+
+	public void Initialize(IVwapHistoryItem item)
+	{
+		UpdateVwapLine(item);
+	}
+
+	/// <summary>
+	/// Needs vwapItem set by Initialize first. Each upper line points to the previous pair, and
+	/// every line after the first is marked limited.
+	/// </summary>
+	public void CreateDeviationLines(List<쓢쒫> enabledDeviation)
+	{
+		List<VwapDeviationForwardLine> list = new List<VwapDeviationForwardLine>();
+		VwapDeviationForwardLine previousUpperLine = null;
+		VwapForwardLine previousLowerLine = null;
+		foreach (쓢쒫 item in enabledDeviation)
+		{
+			VwapDeviationForwardLine upperLine = new VwapDeviationForwardLine(item.Id)
+			{
+				Price = 쓢쓳.쒵(vwapItem, item.쒵(vwapItem)),
+				StartTimeTicks = vwapItem.TicksLeft,
+				Type = 쓢쓞.쓸쒄,
+				PreviousUpperLine = previousUpperLine,
+				PreviousLowerLine = previousLowerLine,
+				IsLimited = (previousUpperLine != null)
+			};
+			VwapForwardLine lowerLine = new VwapForwardLine
+			{
+				Price = 쓢쓳.쒵(vwapItem, -item.쒵(vwapItem)),
+				StartTimeTicks = vwapItem.TicksLeft,
+				Type = 쓢쓞.쓸쒄
+			};
+			// The lower line is reachable only through its upper line, not on its own through
+			// Lines.
+			upperLine.LowerLine = lowerLine;
+			list.Add(upperLine);
+			previousUpperLine = upperLine;
+			previousLowerLine = lowerLine;
+		}
+		DeviationLines = list;
+	}
+
+	public void CreateMpdLines(int count, double deviationValue)
+	{
+		List<VwapForwardLine> list = new List<VwapForwardLine>();
+		List<VwapForwardLine> list2 = new List<VwapForwardLine>();
+		// Band i uses multiplier i + 1; with count 1 there is one band on each side.
+		for (int i = 0; i < count; i++)
+		{
+			list.Add(new VwapForwardLine
+			{
+				Price = 쓢쓳.쒵(vwapItem, deviationValue, i + 1),
+				StartTimeTicks = vwapItem.TicksLeft,
+				Type = 쓢쓞.쓸쒓
+			});
+			list2.Add(new VwapForwardLine
+			{
+				Price = 쓢쓳.쒵(vwapItem, -deviationValue, i + 1),
+				StartTimeTicks = vwapItem.TicksLeft,
+				Type = 쓢쓞.쓸쒓
+			});
+		}
+		UpMpd = list;
+		DownMpd = list2;
+	}
+
+	internal void Update(IVwapHistoryItem item, List<쓢쒫> deviations, double mpdValue)
+	{
+		UpdateVwapLine(item);
+		if (DeviationLines != null)
+		{
+			foreach (쓢쒫 deviation in deviations)
+			{
+				// Throws if an enabled deviation has no line with its id, for example when
+				// settings changed since the lines were created.
+				VwapDeviationForwardLine upperLine = DeviationLines.First((VwapDeviationForwardLine s) => s.DeviationId == deviation.Id);
+				upperLine.Price = 쓢쓳.쒵(item, deviation.쒵(item));
+				upperLine.StartTimeTicks = item.TicksLeft;
+				VwapForwardLine lowerLine = upperLine.LowerLine;
+				lowerLine.Price = 쓢쓳.쒵(item, -deviation.쒵(item));
+				lowerLine.StartTimeTicks = item.TicksLeft;
+			}
+		}
+		if (UpMpd != null && DownMpd != null)
+		{
+			int count = UpMpd.Count;
+			// UpMpd and DownMpd are always built in pairs, so they share one count.
+			for (int i = 0; i < count; i++)
+			{
+				VwapForwardLine set = UpMpd[i];
+				set.Price = 쓢쓳.쒵(item, mpdValue, i + 1);
+				set.StartTimeTicks = item.TicksLeft;
+				VwapForwardLine set2 = DownMpd[i];
+				set2.Price = 쓢쓳.쒵(item, -mpdValue, i + 1);
+				set2.StartTimeTicks = item.TicksLeft;
+			}
+		}
+	}
+
+	private void UpdateVwapLine(IVwapHistoryItem item)
+	{
+		vwapItem = item;
+		if (VwapLine == null)
+		{
+			VwapForwardLine line = new VwapForwardLine
+			{
+				Type = 쓢쓞.쓸쓸
+			};
+			VwapLine = line;
+		}
+		// Price and start move to the latest item while IsClosed and the end time stay as they
+		// were.
+		VwapLine.Price = item.Value;
+		VwapLine.StartTimeTicks = item.TicksLeft;
+	}
+
+	public void Dispose()
+	{
+		vwapItem = null;
+		VwapLine = null;
+		DeviationLines?.Clear();
+		UpMpd?.Clear();
+		DownMpd?.Clear();
+	}
+}

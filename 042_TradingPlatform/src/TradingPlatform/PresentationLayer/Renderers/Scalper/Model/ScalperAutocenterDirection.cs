@@ -1,0 +1,9 @@
+namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Model
+{
+    public enum ScalperAutocenterDirection
+    {
+        None,
+        Up, 
+        Down        
+    }
+}

@@ -1,0 +1,13 @@
+namespace TradingPlatform.PresentationLayer.Renderers.Table
+{
+    /// <summary>
+    /// AbsoluteSum differs from Sum: for example, -2 and 3 give 1 as Sum and 5 as AbsoluteSum.
+    /// </summary>
+    public enum AdvancedDataGridViewTextBoxColumnTotalType
+    {
+        Sum,
+        Average,
+        Number,
+        AbsoluteSum
+    }
+}

@@ -1,0 +1,15 @@
+namespace TradingPlatform.PresentationLayer.Renderers.Table
+{
+    /// <summary>
+    /// Empty is the default, a cell with no control.
+    /// </summary>
+    public enum ControlType
+    {
+        Empty,
+        Link,
+        CheckBox,
+        Button,
+        EditPlugin,
+        Histogram,
+    }
+}

@@ -1,0 +1,14 @@
+namespace TradingPlatform.PresentationLayer.Renderers.Table
+{
+    /// <summary>
+    /// Chooses how cell values are parsed before they are compared.
+    /// </summary>
+    public enum TableComparingType
+    {
+        String,
+        Int,
+        Double,
+        Long,
+        DateTime
+    } 
+}

@@ -1,0 +1,12 @@
+namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
+{
+    public enum ToolBarRendererButtonItemColorStyle
+    {
+        /// <summary>
+        /// Custom is listed first, so it is the default value rather than Default.
+        /// </summary>
+        Custom,
+        Default,
+        Accent
+    }
+}

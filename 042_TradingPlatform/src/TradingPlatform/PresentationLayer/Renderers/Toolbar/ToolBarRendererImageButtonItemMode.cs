@@ -1,0 +1,11 @@
+namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
+{
+    /// <summary>
+    /// Chooses whether the button draws a bitmap image or a glyph.
+    /// </summary>
+    public enum ToolBarRendererImageButtonItemMode
+    {
+        Image,
+        Glyph
+    }
+}

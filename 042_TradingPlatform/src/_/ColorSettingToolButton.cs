@@ -1,0 +1,23 @@
+namespace 쓴;
+
+using System.Drawing;
+using TradingPlatform.BusinessLayer;
+
+/// <summary>
+/// Colour button that reads and writes a plain colour setting item.
+/// </summary>
+class ColorSettingToolButton : 쓀.ColorToolButton
+{
+    protected override string TooltipKey => this.SettingItem.Text;
+
+    public override Color Color
+    {
+        get => (Color) this.SettingItem.Value;
+        protected set => this.쒵(this.SettingItem.Name, value);
+    }
+
+    public ColorSettingToolButton(SettingItemColor item)
+    {
+        this.쓍쒊 = item;
+    }
+}

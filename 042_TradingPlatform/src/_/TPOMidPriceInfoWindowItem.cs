@@ -1,0 +1,39 @@
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.PresentationLayer.Renderers;
+using TradingPlatform.PresentationLayer.Renderers.Chart;
+using TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow;
+
+namespace 쓀 {
+
+/// <summary>
+/// Info-window field with the profile's mid-point level, formatted by the instrument's price rules.
+/// </summary>
+internal class TPOMidPriceInfoWindowItem : 쓀쒌
+{
+  protected override string LongName
+  {
+    get
+    {
+      return loc.key("Mid-Price");
+    }
+  }
+
+  protected override string ShortName
+  {
+    get
+    {
+      return loc.key("Mid");
+    }
+  }
+
+  public TPOMidPriceInfoWindowItem(TradingPlatform.PresentationLayer.Renderers.Chart.Chart chart)
+    : base(chart)
+  {
+  }
+
+  protected override string 쒵(InfoWindowData data)
+  {
+    return data.TPOItem == null ? base.쒵(data) : SymbolExtensions.FormatPrice(쓳쓴.Instrument, data.TPOItem.MidPointLevel, 쓳쓴.Model);
+  }
+}
+}

@@ -1,0 +1,40 @@
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow;
+
+namespace 쓀 {
+
+/// <summary>
+/// Info-window field with the profile's RF value as plain text.
+/// </summary>
+internal class TPORFInfoWindowItem : 쓀쒌
+{
+  protected override string LongName
+  {
+    get
+    {
+      return loc.key("RF");
+    }
+  }
+
+  protected override string ShortName
+  {
+    get
+    {
+      return loc.key("RF");
+    }
+  }
+
+  public TPORFInfoWindowItem(TradingPlatform.PresentationLayer.Renderers.Chart.Chart chart)
+    : base(chart)
+  {
+  }
+
+  /// <summary>
+  /// ToString uses the current culture.
+  /// </summary>
+  protected override string 쒵(InfoWindowData data)
+  {
+    return data.TPOItem == null ? base.쒵(data) : data.TPOItem.RF.ToString();
+  }
+}
+}

@@ -1,0 +1,48 @@
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow;
+using TradingPlatform.PresentationLayer.Renderers.Chart.TPO;
+using 쓢;
+
+namespace 쓀 {
+/// <summary>
+/// Info-window field with the profile's start date in the current time zone; HeaderSortIndex 0 puts
+/// it before the start time.
+/// </summary>
+internal class TPOStartDateInfoWindowItem : 쓀쒌, 쓢쒗
+{
+  protected override string LongName
+  {
+    get
+    {
+      return loc.key("Start Date");
+    }
+  }
+
+  protected override string ShortName
+  {
+    get
+    {
+      return loc.key("Start D");
+    }
+  }
+
+  public TPOStartDateInfoWindowItem(TradingPlatform.PresentationLayer.Renderers.Chart.Chart chart)
+    : base(chart)
+  {
+  }
+
+  public int HeaderSortIndex => 0;
+
+  /// <summary>
+  /// Items with no TPO data use the base text.
+  /// </summary>
+  protected override string 쒵(InfoWindowData data)
+  {
+    if (data.TPOItem == null)
+      return base.쒵(data);
+    return Core.Instance.TimeUtils.GetFormatedDate(Core.Instance.TimeUtils.ConvertFromUTCToTimeZone(data.TPOItem.LeftTime, 쓳쓴.CurrentTimeZone));
+  }
+
+  public bool DrawLabel => false;
+}
+}

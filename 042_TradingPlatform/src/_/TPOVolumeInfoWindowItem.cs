@@ -1,0 +1,41 @@
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.PresentationLayer.Renderers;
+using TradingPlatform.PresentationLayer.Renderers.Chart;
+using TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow;
+using TradingPlatform.PresentationLayer.Renderers.Chart.TPO;
+
+namespace 쓀 {
+
+/// <summary>
+/// Info-window field with the profile's total volume, shown as a quantity that may be in lots.
+/// </summary>
+internal class TPOVolumeInfoWindowItem : 쓀쒌
+{
+  protected override string LongName
+  {
+    get
+    {
+      return loc.key("Num. Of Volume");
+    }
+  }
+
+  protected override string ShortName
+  {
+    get
+    {
+      return loc.key("Vol. #");
+    }
+  }
+
+  public TPOVolumeInfoWindowItem(TradingPlatform.PresentationLayer.Renderers.Chart.Chart chart)
+    : base(chart)
+  {
+  }
+
+  protected override string 쒵(InfoWindowData data)
+  {
+    TPOChartItemVolumeInfo itemVolumeInfo = data.TPOItem?.GetTPOChartItemVolumeInfo(this.Series.CashItem.historicalData, 쓳쓴.CurrentSessionContainer);
+    return itemVolumeInfo == null ? base.쒵(data) : 쓳쓴.FormattedValueProvider.FormatQuantity(itemVolumeInfo.TotalVolume, 쓳쓴.Instrument, VolumeAnalysisUtils.DisplayInLots);
+  }
+}
+}

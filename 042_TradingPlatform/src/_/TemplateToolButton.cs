@@ -1,0 +1,140 @@
+namespace 쓀;
+
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Renderers.Chart;
+
+/// <summary>
+/// Button that lists saved templates for the drawing's type and applies the one the user picks.
+/// </summary>
+class TemplateToolButton : 쓢.쓢쒘, 쓢.쓢쓉, 쓢.쓢쓀, IComparer<object>
+{
+    internal Chart Chart { get; private set; }
+
+    private const string IconGlyph = "\uE98B";
+    private readonly string tooltipKey = loc.key(g.pe.쒌쓟());
+
+    private bool isMenuExpanded;
+
+    public TemplateToolButton(Chart chart)
+    {
+        Chart = chart;
+    }
+
+    /// <summary>
+    /// The smallest sort index keeps this button first in the toolbar.
+    /// </summary>
+    public override int SortIndex => int.MinValue;
+    protected override string TooltipKey => this.tooltipKey;
+
+    protected override string DefaultImage => g.pe.쒌쒪();
+
+    public override void Update(IList<SettingItem> settings)
+    {
+    }
+
+    public override bool IsVisible => ToolView.dataCacheTool.IsCloneAllowed;
+
+    public bool IsContextMenuExpanded
+    {
+        get => this.isMenuExpanded;
+        // The setter does nothing, so the expanded flag is only changed by building the menu and
+        // by the menu-closed callback.
+        set { }
+    }
+
+    public IEnumerable<쓢.쓢쒇> 쒵()
+    {
+        var result = new List<쓢.쓢쒇>();
+
+        var presets = global::쓢.쓢쓅.Instance.쒵(ToolView.dataCacheTool.Type);
+        var defaultStrategies = Application.Instance.Settings.GetDefaultSettings(TemplateType.Indicator, ToolView.dataCacheTool.Name);
+        // With no presets and no default settings the menu still gets one entry with a default
+        // value, so it never opens empty.
+        if (presets.Length == 0 && defaultStrategies == null)
+        {
+            result.Add(new 쓢.쓢쒇(loc._(g.pe.쒌쒣(), default, g.pe.쒌쓆()), default));
+        }
+        else
+        {
+            if (defaultStrategies != null)
+            {
+                // Default settings come first, and their value is the settings list itself rather
+                // than a name.
+                result.Add(new 쓢.쓢쒇(loc._(g.pe.쓢쒻(), default, g.pe.쒌쓆()), defaultStrategies));
+            }
+
+            foreach (var preset in presets)
+            {
+                result.Add(new 쓢.쓢쒇(preset.Name, preset.Name));
+            }
+        }
+
+        return result;
+    }
+
+    public virtual void 쒵(object value)
+    {
+        // A string value is a preset name, and a name with no matching preset is ignored; a
+        // settings list replaces the drawing's settings directly.
+        if (value is string templateName)
+        {
+            var presetStrategy = global::쓢.쓢쓅.Instance.쒵(ToolView.dataCacheTool.Type).FirstOrDefault(x => x.Name == templateName);
+            if (presetStrategy is not null)
+            {
+                global::쓢.쓢쓅.Instance.쒵(presetStrategy, ToolView.dataCacheTool, this.Chart);
+            }
+        }
+        else if (value is IList<SettingItem> items)
+        {
+            ToolView.dataCacheTool.Settings = items;
+        }
+    }
+
+    public bool 쒵(쓢.쓢쒇 item)
+    {
+        return false;
+    }
+
+    public int Compare(object x, object y)
+    {
+        return String.CompareOrdinal(Convert.ToString(x), Convert.ToString(y));
+    }
+
+    public NativeContextMenu 쓢()
+    {
+        var menu = new NativeContextMenu(Array.Empty<NativeMenuItem>())
+        {
+            OnClosedCallback = this.OnMenuClosed
+        };
+
+        // While a menu is already open, an empty menu is returned so the items are not listed
+        // twice; the flag resets only when the menu closes.
+        if (!this.isMenuExpanded)
+        {
+            foreach (var item in this.쒵())
+            {
+                menu.Items.Add(new NativeMenuItem
+                {
+                    Text = item.Text,
+                    Tag = item.Value,
+                    Action = this.OnMenuItemClicked
+                });
+            }
+
+            this.isMenuExpanded = true;
+        }
+
+        return menu;
+    }
+
+    void OnMenuClosed()
+    {
+        this.isMenuExpanded = false;
+    }
+
+    void OnMenuItemClicked(NativeMenuItem menuItem)
+    {
+        this.쒵(menuItem.Tag);
+    }
+}

@@ -1,0 +1,66 @@
+namespace StringResources
+{
+    [System.Runtime.InteropServices.StructLayout(
+        System.Runtime.InteropServices.LayoutKind.Auto,
+        CharSet = System.Runtime.InteropServices.CharSet.Auto)]
+    internal class EncodedStrings
+    {
+        static EncodedStrings()
+        {
+            // One cache slot per accessor, indexed 0 to 6.
+            stringCache = new string[7];
+            encodedData = new byte[]
+            {
+                0xF9, 0xDF, 0xC9, 0xDB, 0xDA, 0xCA, 0xDE, 0x83, 0xC7, 0xDB,
+                0xC5, 0xE8, 0xC8, 0xD1, 0xC5, 0xC9, 0xD3, 0xDF, 0x98, 0xD8,
+                0xD9, 0xD8, 0xCE, 0xD8, 0xD5, 0xD2, 0xC4, 0xD8, 0xD9, 0xD9,
+                0x94, 0x98, 0xAA, 0xC8, 0xE9, 0xE7, 0xEE, 0xFB, 0xAC, 0xEE,
+                0xF0, 0xE6, 0xE1, 0xF5, 0xE3, 0xA7, 0xE6, 0xE4, 0xE9, 0xFE,
+                0xB8, 0xF8, 0xF9, 0xF8, 0xEE, 0xF8, 0xF5, 0xF2, 0xE4, 0xFE,
+                0xE4, 0xB7, 0xF2, 0xFA, 0x98, 0xCB, 0x98, 0x8C, 0x9C, 0x86,
+                0x83, 0x89, 0xC2, 0x8B, 0x89, 0x92, 0x92, 0x88, 0x96, 0x9C,
+                0xB2, 0x94, 0x94, 0x9D, 0x9B, 0x8D, 0xB4, 0x94, 0x81, 0x87,
+                0x9F, 0x83, 0x8F, 0xC2, 0xC7, 0xC4, 0xFF, 0xF8, 0xFB, 0x8B,
+                0xF9, 0xF6, 0xF5, 0xFA, 0x83, 0xFB, 0x81, 0xF0, 0x82, 0x86,
+                0xF3, 0xF0, 0x9E, 0xED, 0xEC, 0xE0, 0xE6, 0xEA, 0xE5, 0xE5,
+                0x94, 0xE1, 0x91, 0x94, 0x95, 0xE1, 0xED, 0x91, 0x1A, 0x1D,
+                0x6A, 0x6B, 0x1B, 0x1A, 0x1C, 0x1D, 0x16, 0x17, 0x62, 0x14,
+                0x16, 0x16, 0x65, 0x12, 0x02, 0x0A, 0x79, 0x7A, 0x7B, 0x7E,
+                0x0E, 0x7C, 0x07, 0x00, 0x00, 0x05, 0x77, 0x71, 0x03, 0x05,
+                0x4C, 0x33, 0x3B, 0x3E, 0x3C, 0x39, 0x3C, 0x4F, 0x35, 0x34,
+                0x35, 0x40, 0x3E
+            };
+            // The mask is the byte index XOR 0xAA. Because XOR undoes itself, the same pass both
+            // encodes and decodes, so the buffer must be decoded exactly once.
+            for (var i = 0; i < encodedData.Length; i++) encodedData[i] = (byte)(encodedData[i]
+                ^ i ^ 0xAA);
+        }
+
+        /// <summary>
+        /// Decodes a UTF-8 slice and caches it. Concurrent first calls may each decode, but they
+        /// store the same value.
+        /// </summary>
+        private static string Load(int index, int offset, int length)
+        {
+            var value = System.Text.Encoding.UTF8.GetString(encodedData, offset, length);
+            stringCache[index] = value;
+            return value;
+        }
+
+        /// <summary>
+        /// The offset and length pairs must tile the buffer without overlap. The last string ends
+        /// at 133 + 40 = 173, which equals the buffer length.
+        /// </summary>
+        public static string PrimaryFileName() => stringCache[0] ?? Load(0, 0, 11);
+        public static string WrongAggregationMessage() => stringCache[1] ?? Load(1, 11, 22);
+        public static string ProcessorNotCreatedMessage() => stringCache[2] ?? Load(2, 33, 40);
+        public static string HistoryHolderParam() => stringCache[3] ?? Load(3, 73, 13);
+        public static string HistoryParam() => stringCache[4] ?? Load(4, 86, 7);
+        public static string PrimaryThumbprint() => stringCache[5] ?? Load(5, 93, 40);
+        public static string SecondaryThumbprint() => stringCache[6] ?? Load(6, 133, 40);
+
+        internal static byte[] encodedData;
+
+        internal static string[] stringCache;
+    }
+}

@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using System.Globalization;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.PresentationLayer.Renderers.Table;
+
+namespace OrderPlacingStrategiesPanel
+{
+    internal sealed class OrderPlacingStrategiesLogsTableItem : TableItem
+    {
+        private readonly LoggerEvent loggerEvent;
+
+        private static readonly List<TableColumnDefinition> columns = new()
+        {
+            new TableColumnDefinition(loc.key(Strings.TABLE_COLUMN_DATETIME), TableComparingType.DateTime, 20, true, false),
+            new TableColumnDefinition(loc.key(Strings.TABLE_COLUMN_TYPE), TableComparingType.Text, 10, true, false),
+            new TableColumnDefinition(loc.key(Strings.TABLE_COLUMN_EVENT), TableComparingType.Text, 90, true, false)
+        };
+
+        public override List<TableColumnDefinition> ColumnsDefinition => columns;
+
+        /// <summary>
+        /// Leaves the event null, so GetCellValue would throw for any column until an event is
+        /// given.
+        /// </summary>
+        public OrderPlacingStrategiesLogsTableItem()
+        {
+        }
+
+        public OrderPlacingStrategiesLogsTableItem(LoggerEvent loggerEvent)
+        {
+            this.loggerEvent = loggerEvent;
+        }
+
+        public override (object value, string formattedValue) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
+        {
+            string nfv = null;
+            object nv = null;
+
+            switch (columnIndex)
+            {
+                case 0:
+                    // The raw date is kept as value for DateTime sorting; only the displayed text
+                    // is converted from UTC to the selected time zone.
+                    nv = this.loggerEvent.Date;
+                    nfv = Core.Instance.TimeUtils.ConvertFromUTCToSelectedTimeZone(this.loggerEvent.Date).ToString(Strings.SHORT_DATE_LONG_TIME_WITH_MS, CultureInfo.DefaultThreadCurrentUICulture);
+                    break;
+                case 1:
+                    nv = this.loggerEvent.Type;
+                    break;
+                case 2:
+                    nv = this.loggerEvent.Event;
+                    break;
+            }
+
+            // Other columns fall back to ToString; an unknown column index returns null for both
+            // value and text.
+            if (RequireFormattedValue && nfv == null && nv != null)
+                nfv = nv.ToString();
+
+            return new(nv, nfv);
+        }
+    }
+}

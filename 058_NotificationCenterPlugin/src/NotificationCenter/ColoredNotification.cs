@@ -1,0 +1,15 @@
+using System.Drawing;
+
+namespace NotificationCenter
+{
+	/// <summary>
+	/// A notification that carries its own background and text colours, which are fixed once it is
+	/// created.
+	/// </summary>
+	internal sealed class ColoredNotification : NotificationBase
+	{
+		public Color BackgroundColour { get; init; }
+
+		public Color TextColour { get; init; }
+	}
+}

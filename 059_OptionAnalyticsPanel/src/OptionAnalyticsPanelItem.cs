@@ -1,0 +1,673 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using OptionAnalyticsPanel.Business;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Options;
+using TradingPlatform.PresentationLayer.Plugins.WatchlistPanel;
+using TradingPlatform.PresentationLayer.Renderers.Table;
+
+namespace OptionAnalyticsPanel
+{
+    class OptionAnalyticsPanelItem: WatchlistPanelItem
+    {
+        public OptionAnalyticsPanelItem(PaperModifyRequest r, OptionPaperPositionInfo x
+            , WatchlistPanelButtonAction[] y) : base(r)
+        {
+            // Without a symbol the request, position info and buttons are never stored. Every
+            // position-based column then falls back to its empty or NaN branch.
+            if (CurrentSymbol == null)
+                return;
+            DataObject = r;
+            AdditionalInfo = x;
+            Buttons = y;
+            // For a futures row the related symbol comes from GetOption. For an option row it
+            // comes from the underlier. The second lookup runs only when the first found nothing.
+            if (CurrentSymbol.SymbolType is SymbolType.Futures)
+            {
+                _option = CurrentSymbol.GetOption();
+            }
+
+            // _option feeds the underlying columns and the quote subscription. It stays null for
+            // other symbol types, and those columns then show the root or empty text.
+            if (_option == null && CurrentSymbol.SymbolType is SymbolType.Options && CurrentSymbol.Underlier != null)
+            {
+                _option = CurrentSymbol.Underlier;
+            }
+        }
+
+        public override List<TableColumnDefinition> ColumnsDefinition => OptionAnalyticsPanelDefaultValues.ColumnsDefinition; 
+        public override (object, string) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
+        {
+            string f = null;
+            object r = null;
+
+            if (Request == null)
+                return (r, f);
+            switch (columnIndex)
+            {
+                case (int)OptionAnalyticsPanelColumnCodes.Symbol:
+                    if (Request.Symbol != null)
+                    {
+                        r = Request.Symbol.Name;
+                    }
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.Description:
+                    if (Request.Symbol != null)
+                    {
+                        r = Request.Symbol.Description;
+                    }
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.Type:
+                    if (Request.Symbol != null)
+                    {
+                        r = Request.Symbol.SymbolType;
+                    }
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.Expiration:
+                    if (Request.Symbol != null && Request.Symbol.ExpirationDate != default)
+                    {
+                        r = Core.Instance.TimeUtils.GetFormatedDate(Request.Symbol.ExpirationDate);
+                    }
+                    else
+                    {
+                        // NaN marks a missing expiration. With no formatted text set, the fallback
+                        // turns it into an empty cell.
+                        r = double.NaN;
+                    }
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.DTE:
+                    if (Request.Symbol != null && Request.Symbol.ExpirationDate != default)
+                    {
+                        r = OptionMath.CalculateDaysToExpire(Request.Symbol.ExpirationDate);
+                    }
+                    else
+                    {
+                        // A numeric zero keeps the column sortable as numbers, and the empty text
+                        // hides it.
+                        r = 0;
+                        f = string.Empty;
+                    }
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.Strike:
+                    r = Request.Symbol.StrikePrice;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.Side:
+                    r = Request.Side;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.Size:
+                    r = Request.Quantity;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.IV:
+
+                    // IV is a fraction shown as a percentage. Example: 0.2534 is shown as
+                    // "25.34%". NaN keeps no text here and ends up empty.
+                    r = IV;
+                    if (!double.IsNaN(IV))
+                    {
+                        f =  (100 * IV).Format(2) +"%";
+                    }
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.Delta:
+
+                    r = Delta;
+                    if (!double.IsNaN(Delta))
+                    {
+                        f = Delta.FormatOption();
+                    }
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.Gamma:
+                    r = Gamma;
+                    if (!double.IsNaN(Gamma))
+                    {
+                        f = Gamma.FormatOption();
+                    }
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.Theta:
+                    r = Theta;
+                    if (!double.IsNaN(Theta))
+                    {
+                        f = Theta.FormatOption();
+                    }
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.Vega:
+                    r = Vega;
+                    if (!double.IsNaN(Vega))
+                    {
+                        f = Vega.FormatOption();
+                    }
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.Rho:
+                    r = Rho;
+                    if (!double.IsNaN(Rho))
+                    {
+                        f = Rho.FormatOption();
+                    }
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.Exchange:
+                    r = Request.Symbol?.Exchange?.ExchangeName;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.Last:
+                    if (double.IsNaN(Request.Symbol.Last))
+                    {
+                        f = string.Empty;
+                    }
+                    else
+                    {
+                        f = Request.Symbol.FormatPrice(Request.Symbol.Last);
+                    }
+
+                    r = Request.Symbol.Last;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.LastSize:
+                    if (double.IsNaN(Request.Symbol.LastSize))
+                    {
+                        f = string.Empty;
+                    }
+                    else
+                    {
+                        f = Request.Symbol.FormatQuantity(Request.Symbol.LastSize, OptionAnalyticsPanelDefaultValues.DisplayQuantityInLots, OptionAnalyticsPanelDefaultValues.AbbreviateVolumes);
+                    }
+
+                    r = Request.Symbol.LastSize;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.LastTime:
+                    if (Request.Symbol.LastDateTime == default)
+                    {
+                        f = string.Empty;
+                    }
+                    else
+                    {
+                        f = Core.Instance.TimeUtils.ConvertFromUTCToSelectedTimeZone(Request.Symbol.LastDateTime).ToString();
+                    }
+
+                    r = Request.Symbol.LastDateTime;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.QuoteTime:
+                    // When both times are missing, the raw value stays a DateTime so the column
+                    // sorts on one type.
+                    if (Request.Symbol == null || (Request.Symbol.LastDateTime == default && Request.Symbol.QuoteDateTime == default))
+                    {
+                        f = string.Empty;
+                        r = default(DateTime);
+                        break;
+                    }
+                    // Shows whichever came later, the last trade or the last quote, by comparing
+                    // ticks. Example: last trade 10:00:05 and quote 10:00:07 give 10:00:07. A
+                    // missing one is default, with zero ticks, so it never wins.
+                    r = new DateTime(Math.Max(Request.Symbol.LastDateTime.Ticks,
+                        Request.Symbol.QuoteDateTime.Ticks));
+                    f = Core.Instance.TimeUtils.ConvertFromUTCToSelectedTimeZone((DateTime)r).ToLongTimeString();
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.Bid:
+                    if (double.IsNaN(Request.Symbol.Bid))
+                    {
+                        f = string.Empty;
+                    }
+                    else
+                    {
+                        f = Request.Symbol.FormatPrice(Request.Symbol.Bid);
+                    }
+
+                    r = Request.Symbol.Bid;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.BidSize:
+                    if (double.IsNaN(Request.Symbol.BidSize))
+                    {
+                        f = string.Empty;
+                    }
+                    else
+                    {
+                        f = Request.Symbol.FormatQuantity(Request.Symbol.BidSize, OptionAnalyticsPanelDefaultValues.DisplayQuantityInLots, OptionAnalyticsPanelDefaultValues.AbbreviateVolumes);
+                    }
+
+                    r = Request.Symbol.BidSize;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.Ask:
+                    if (double.IsNaN(Request.Symbol.Ask))
+                    {
+                        f = string.Empty;
+                    }
+                    else
+                    {
+                        f = Request.Symbol.FormatPrice(Request.Symbol.Ask);
+                    }
+
+                    r = Request.Symbol.Ask;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.AskSize:
+                    if (double.IsNaN(Request.Symbol.AskSize))
+                    {
+                        f = string.Empty;
+                    }
+                    else
+                    {
+                        f = Request.Symbol.FormatQuantity(Request.Symbol.AskSize, OptionAnalyticsPanelDefaultValues.DisplayQuantityInLots, OptionAnalyticsPanelDefaultValues.AbbreviateVolumes);
+                    }
+
+                    r = Request.Symbol.AskSize;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.Spread:
+                    double d = Request.Symbol.Spread;
+                    if (double.IsNaN(d))
+                    {
+                        f = string.Empty;
+                    }
+                    else
+                    {
+                        // The spread is shown with no decimals, while the spread percentage below
+                        // uses two.
+                        f = d.Format(0);
+                    }
+
+                    r = d;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.SpreadPerc:
+                    double d1 = Request.Symbol.SpreadPercentage;
+                    if (double.IsNaN(d1))
+                    {
+                        f = string.Empty;
+                    }
+                    else
+                    {
+                        f = d1.Format(2);
+                    }
+
+                    r = d1;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.Open:
+                    if (double.IsNaN(Request.Symbol.Open))
+                    {
+                        f = string.Empty;
+                    }
+                    else
+                    {
+                        f = Request.Symbol.FormatPrice(Request.Symbol.Open);
+                    }
+
+                    r = Request.Symbol.Open;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.High:
+                    if (double.IsNaN(Request.Symbol.High))
+                    {
+                        f = string.Empty;
+                    }
+                    else
+                    {
+                        f = Request.Symbol.FormatPrice(Request.Symbol.High);
+                    }
+
+                    r = Request.Symbol.High;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.Low:
+                    if (double.IsNaN(Request.Symbol.Low))
+                    {
+                        f = string.Empty;
+                    }
+                    else
+                    {
+                        f = Request.Symbol.FormatPrice(Request.Symbol.Low);
+                    }
+
+                    r = Request.Symbol.Low;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.PrevClose:
+                    if (double.IsNaN(Request.Symbol.PrevClose))
+                    {
+                        f = string.Empty;
+                    }
+                    else
+                    {
+                        f = Request.Symbol.FormatPrice(Request.Symbol.PrevClose);
+                    }
+
+                    r = Request.Symbol.PrevClose;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.PrevSettlement:
+                    if (double.IsNaN(Request.Symbol.PrevSettlement))
+                    {
+                        f = string.Empty;
+                    }
+                    else
+                    {
+                        f = Request.Symbol.FormatPrice(Request.Symbol.PrevSettlement);
+                    }
+
+                    r = Request.Symbol.PrevSettlement;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.Volume:
+                    // Zero volume is hidden as well as NaN, unlike the other quantity columns,
+                    // which hide only NaN.
+                    if (Request.Symbol.Volume.IsNanOrDefault())
+                    {
+                        f = string.Empty;
+                    }
+                    else
+                    {
+                        f = Request.Symbol.FormatQuantity(Request.Symbol.Volume, OptionAnalyticsPanelDefaultValues.DisplayQuantityInLots, OptionAnalyticsPanelDefaultValues.AbbreviateVolumes);
+                    }
+
+                    r = Request.Symbol.Volume;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.OpenInterest:
+                    if (double.IsNaN(Request.Symbol.OpenInterest))
+                    {
+                        f = string.Empty;
+                    }
+                    else
+                    {
+                        f = Request.Symbol.FormatQuantity(Request.Symbol.OpenInterest, OptionAnalyticsPanelDefaultValues.DisplayQuantityInLots, OptionAnalyticsPanelDefaultValues.AbbreviateVolumes);
+                    }
+
+                    r = Request.Symbol.OpenInterest;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.AverageTradedPrice:
+                    if (double.IsNaN(Request.Symbol.AverageTradedPrice))
+                    {
+                        f = string.Empty;
+                    }
+                    else
+                    {
+                        f = Request.Symbol.FormatPrice(Request.Symbol.AverageTradedPrice);
+                    }
+
+                    r = Request.Symbol.AverageTradedPrice;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.Trades:
+                    // A count of zero shows as an empty cell while the raw value stays 0 for
+                    // sorting.
+                    if (Request.Symbol.Trades == 0)
+                    {
+                        f = string.Empty;
+                    }
+                    else
+                    {
+                        f = Request.Symbol.Trades.ToString();
+                    }
+
+                    r = Request.Symbol.Trades;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.Ticks:
+                    if (Request.Symbol.Ticks == 0)
+                    {
+                        f = string.Empty;
+                    }
+                    else
+                    {
+                        f = Request.Symbol.Ticks.ToString();
+                    }
+
+                    r = Request.Symbol.Ticks;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.OpenQuantity:
+                    if (AdditionalInfo != null && CurrentSymbol != null)
+                    {
+                        r = AdditionalInfo.OpenQuantity;
+                        f = CurrentSymbol.FormatQuantity(AdditionalInfo.OpenQuantity, OptionAnalyticsPanelDefaultValues.DisplayQuantityInLots, OptionAnalyticsPanelDefaultValues.AbbreviateVolumes);
+                    }
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.OpenPrice:
+                    if (AdditionalInfo != null)
+                    {
+                        r = AdditionalInfo?.OpenPrice;
+                        f = CurrentSymbol.FormatPrice(AdditionalInfo.OpenPrice);
+                    }
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.UnrealizedPL:
+
+                    if (AdditionalInfo != null)
+                    {
+                        if (CurrentSymbol?.QuotingCurrency != null)
+                        {
+                            var net = AdditionalInfo.TotalNetQuantity;
+                            double res = 0;
+                            // A flat position has nothing open to mark, so the result is the
+                            // realized difference between total sell and total buy value.
+                            if (net == 0)
+                            {
+                                res = AdditionalInfo.TotalSellValue - AdditionalInfo.TotalBuyValue;
+                            }
+                            else if (net > 0)
+                            {
+                                // With a net long position the open part is marked at the bid and
+                                // the closed part is booked at average sell minus average buy.
+                                // Example: bought 5 at 2.00, sold 3 at 2.50, bid 2.20, lot size
+                                // 100: (2.20 - 2.00) * 2 * 100 + (2.50 - 2.00) * 3 * 100 = 40 +
+                                // 150 = 190.
+                                res = (CurrentSymbol.Bid - AdditionalInfo.BuyAveragePrice) *
+                                    Math.Abs(net) * CurrentSymbol.LotSize + (AdditionalInfo.SellAveragePrice -
+                                    AdditionalInfo.BuyAveragePrice) * (AdditionalInfo.TotalBuyQuantity - Math.Abs(net)) * CurrentSymbol.LotSize;
+                            }
+                            else if (net < 0)
+                            {
+                                // With a net short position the open part is marked at the ask,
+                                // since buying back pays the ask. The closed part is booked as
+                                // (average sell - average buy) times the sold quantity left over
+                                // after the open part. Example: sold 4 at 3.00, bought 1 at 2.60,
+                                // ask 2.80, lot size 100: (3.00 - 2.80) * 3 * 100 + 0.40 * 1 * 100
+                                // = 60 + 40 = 100.
+                                res = (AdditionalInfo.SellAveragePrice - CurrentSymbol.Ask) * Math.Abs(net) * CurrentSymbol.LotSize + (AdditionalInfo.SellAveragePrice - AdditionalInfo.BuyAveragePrice) * (AdditionalInfo.TotalSellQuantity - Math.Abs(net)) * CurrentSymbol.LotSize;
+                            }
+
+                            r = res;
+                            f = CurrentSymbol.QuotingCurrency.FormatPriceWithCurrency(res, true);
+                            break;
+                        }
+                    }
+                    // Reached when there is no position info or no quoting currency. NaN makes the
+                    // fallback at the end show an empty cell.
+                    r = double.NaN;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.PaperPositionComment:
+
+                    if (AdditionalInfo != null && !string.IsNullOrEmpty(AdditionalInfo.Comment))
+                    {
+                        r = AdditionalInfo.Comment;
+                    }
+                    else
+                    {
+                        // Without a comment the cell takes the column's default value with empty
+                        // text.
+                        f = string.Empty;
+                        r = GetDefaultValueForColumn(columnIndex);
+                    }
+
+                    break;
+
+                case (int)OptionAnalyticsPanelColumnCodes.Connection:
+                    r = Core.Instance.Connections[Request.Symbol.ConnectionId]?.Name;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.Underlying:
+
+                    // The related symbol's name is preferred. Without it the contract root is
+                    // shown, and an empty root gives empty text.
+                    if (_option != null)
+                    {
+                        r = _option.Name;
+                        f = _option.Name;
+                    }
+                    else
+                    {
+                        r = CurrentSymbol.Root;
+                        if (string.IsNullOrEmpty(CurrentSymbol.Root))
+                        {
+                            f = string.Empty;
+                        }
+                        else
+                        {
+                            f = CurrentSymbol.Root;
+                        }
+                    }
+
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.UnderlyingLast:
+
+                    // NaN is the raw value when there is no related symbol, and a zero or NaN
+                    // price gives empty text.
+                    r = _option?.Last ?? double.NaN;
+                    if (_option != null && !_option.Last.IsNanOrDefault())
+                    {
+                        f = _option.FormatPrice(_option.Last);
+                    }
+                    else
+                    {
+                        f = string.Empty;
+                    }
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.UnderlyingBid:
+
+                    r = _option?.Bid ?? double.NaN;
+                    if (_option !=null && !_option.Bid.IsNanOrDefault())
+                    {
+                        f = _option.FormatPrice(_option.Bid);
+                    }
+                    else
+                    {
+                        f = string.Empty;
+                    }
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.UnderlyingAsk:
+
+                    r = _option?.Ask ?? double.NaN;
+                    if (_option != null && !_option.Ask.IsNanOrDefault())
+                    {
+                        f = _option.FormatPrice(_option.Ask);
+                    }
+                    else
+                    {
+                        f = string.Empty;
+                    }
+                    break;
+                // The button columns read fixed positions, so Buttons is expected to hold at least
+                // three actions in this order.
+                case (int)OptionAnalyticsPanelColumnCodes.ButtonOne:
+                    r = Buttons[0].LocalizedCode;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.ButtonTwo:
+                    r = Buttons[1].LocalizedCode;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.ButtonThree:
+                    r = Buttons[2].LocalizedCode;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.ButtonFour:
+                    // The fourth button column has no action behind it and shows an empty string.
+                    r = string.Empty;
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.StrategyID:
+                    // A single space is shown for rows that are not strategy items, so the cell is
+                    // not empty.
+                    r = IsStrategyItem ? Request.StrategyId : Strings.Space();
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.Quantity:
+                    if (CurrentSymbol != null)
+                    {
+                        r = Request.TradingQuantity;
+                        f = CurrentSymbol.FormatQuantity(Request.TradingQuantity, OptionAnalyticsPanelDefaultValues.DisplayQuantityInLots, OptionAnalyticsPanelDefaultValues.AbbreviateVolumes);
+                    }
+                    else
+                    {
+                        r = double.NaN;
+                    }
+                    break;
+                case (int)OptionAnalyticsPanelColumnCodes.ActiveFuturesSymbols:
+                    r = string.Empty;
+                    break;
+                // Returns null for both value and text, so the fallback leaves the cell untouched.
+                case (int)OptionAnalyticsPanelColumnCodes.Select:
+                    break;
+            }
+            // This is the shared fallback for cells that set only a raw value. A double that is
+            // NaN or zero shows as an empty string, so zero greeks or prices are hidden, not
+            // printed as 0.
+            if (RequireFormattedValue && f == null && r != null)
+            {
+                if (r is double value && value.IsNanOrDefault())
+                    f = string.Empty;
+                else
+                    f = r.ToString();
+            }
+            return (r, f);
+        }
+
+
+
+        #region ISubscribeUI implementation
+        /// <summary>
+        /// Listens to last, quote and day-bar events of the related symbol, because the underlying
+        /// columns read its live prices. This row's own symbol is handled by the base class.
+        /// </summary>
+        public override void Subscribe()
+        {
+            base.Subscribe();
+            if (_option != null)
+            {
+                _option.NewLast += NewInfoQuoteHandlerData;
+                _option.NewQuote += NewInfoQuoteHandlerData;
+                _option.NewDayBar += NewInfoQuoteHandlerData;
+                // Records that handlers were attached, so Unsubscribe removes only what Subscribe
+                // added. Repeated Unsubscribe calls are then harmless.
+                flag = true;
+            }
+        }
+
+        public override void Unsubscribe()
+        {
+            base.Unsubscribe();
+            if (_option != null && flag)
+            {
+                _option.NewLast -= NewInfoQuoteHandlerData;
+                _option.NewQuote -= NewInfoQuoteHandlerData;
+                _option.NewDayBar -= NewInfoQuoteHandlerData;
+                flag = false;
+            }
+        }
+
+        #endregion
+        #region private members
+
+        private Symbol _option;
+        private bool flag;
+
+        /// <summary>
+        /// Any of the three events only asks the row to refresh. The symbol and message are not
+        /// read, so all events share one handler.
+        /// </summary>
+        private void NewInfoQuoteHandlerData(Symbol symbol, MessageQuote args)
+        {
+            OnUpdate();
+        }
+        #endregion
+
+        #region Properties
+
+        public OptionPaperPositionInfo AdditionalInfo { get; set; }
+
+
+
+        /// <summary>
+        /// An empty comment reads back as null, so callers see one value for "no comment". Setting
+        /// does nothing while there is no position info.
+        /// </summary>
+        public string Comment
+        {
+            get
+            {
+                if (AdditionalInfo != null && !string.IsNullOrEmpty(AdditionalInfo.Comment))
+                {
+                    return AdditionalInfo.Comment;
+                }
+                return null;
+            }
+            set
+            {
+                if (AdditionalInfo != null)
+                {
+                    AdditionalInfo.Comment = value;
+                }
+            }
+        }
+
+        private WatchlistPanelButtonAction[] Buttons { get; }
+        #endregion
+    }
+}

@@ -1,0 +1,58 @@
+namespace OptionAnalyticsPanel.Strategies
+{
+    using OptionAnalyticsPanel.Resources;
+    using OptionAnalyticsPanel.Strategies.Common;
+    using System.IO;
+    using TradingPlatform.BusinessLayer;
+
+    /// <summary>
+    /// Neutral template that buys one call and one put.
+    /// </summary>
+    internal class LongStraddleStrategy : OptionStrategy
+    {
+        public override string Name => StrategyTexts.LongStraddleName();
+
+        public override string GroupName => StrategyTexts.NeutralGroupName();
+
+        public override string RelativeImagePath => Path.Combine(StrategyTexts.ImageFolder(), StrategyTexts.LongStraddleImage());
+
+        /// <summary>
+        /// Shares StraddleDescription with ShortStraddleStrategy and LongVolatilityDefinition with
+        /// LongStrangleStrategy.
+        /// </summary>
+        public override string Description => StrategyTexts.StraddleDescription();
+
+        /// <summary>
+        /// UseSameATMPrice makes both legs share one at-the-money strike; neither leg sets its own
+        /// offset.
+        /// </summary>
+        public override StrategyStructure Structure => new()
+        {
+            Definition = StrategyTexts.LongVolatilityDefinition(),
+            Rule = new()
+            {
+                AllowedSymbolTypes = new[] { OptionSymbolType.Call, OptionSymbolType.Put },
+                UseSameATMPrice = true,
+            },
+            Legs = new()
+                {
+                    new()
+                    {
+                        // Call first, then put, both bought with quantity 1.
+                        Quantity = 1,
+                        Side = Side.Buy,
+                        OptionType = OptionSymbolType.Call,
+                    },
+                    new()
+                    {
+                        Quantity = 1,
+                        Side = Side.Buy,
+                        OptionType = OptionSymbolType.Put,
+                    },
+                },
+        };
+
+        public override OptionStrategy CreateInstance()
+            => new LongStraddleStrategy();
+    }
+}

@@ -1,0 +1,53 @@
+namespace OptionAnalyticsPanel.Strategies
+{
+    using OptionAnalyticsPanel.Resources;
+    using OptionAnalyticsPanel.Strategies.Common;
+    using System.IO;
+    using TradingPlatform.BusinessLayer;
+
+    /// <summary>
+    /// Neutral template that buys one call and one put, the same legs as LongStraddleStrategy.
+    /// </summary>
+    internal class LongStrangleStrategy : OptionStrategy
+    {
+        public override string Name => StrategyTexts.LongStrangleName();
+
+        public override string GroupName => StrategyTexts.NeutralGroupName();
+
+        public override string RelativeImagePath => Path.Combine(StrategyTexts.ImageFolder(), StrategyTexts.LongStrangleImage());
+
+        public override string Description => StrategyTexts.LongStrangleDescription();
+
+        /// <summary>
+        /// Unlike the long straddle, this rule leaves UseSameATMPrice unset. It reuses
+        /// LongVolatilityDefinition.
+        /// </summary>
+        public override StrategyStructure Structure => new()
+        {
+            Definition = StrategyTexts.LongVolatilityDefinition(),
+            Rule = new()
+            {
+                AllowedSymbolTypes = new[] { OptionSymbolType.Call, OptionSymbolType.Put },
+            },
+            Legs = new()
+                {
+                    new()
+                    {
+                        // Neither leg sets an offset; call comes first, then put.
+                        Quantity = 1,
+                        Side = Side.Buy,
+                        OptionType = OptionSymbolType.Call,
+                    },
+                    new()
+                    {
+                        Quantity = 1,
+                        Side = Side.Buy,
+                        OptionType = OptionSymbolType.Put,
+                    },
+                },
+        };
+
+        public override OptionStrategy CreateInstance()
+            => new LongStrangleStrategy();
+    }
+}

@@ -1,0 +1,65 @@
+using 쓠;
+using System.Collections.Generic;
+using System.IO;
+using TradingPlatform.BusinessLayer;
+
+namespace OptionAnalyticsPanel.Strategies
+{
+    /// <summary> Put butterfly strategy </summary>
+    internal class PutButterflyStrategy : 쓠쓅
+    {
+        /// <inheritdoc />
+        public override string Name => a.ax.쒇쓺();
+
+        /// <inheritdoc />
+        public override string GroupName => a.ax.쓀쒣();
+
+        /// <inheritdoc />
+        public override string RelativeImagePath => Path.Combine(a.ax.쓴쓫(), a.ax.쒇쓠());
+
+        /// <inheritdoc />
+        public override string Description => a.ax.쓴쒰();
+
+        /// <inheritdoc />
+        public override 쓠쒰 Structure => new 쓠쒰
+        {
+            Definition = a.ax.쒇쒤(),
+            Legs = new List<쓠쓁>
+            {
+                new 쓠쓁
+                {
+                    // Uses a 1-2-1 pattern at offsets -5, ATM and +5. The bought legs (1+1)
+                    // balance the two sold units.
+                    Quantity = 1,
+                    Side = Side.Buy,
+                    OptionType = 쓠쒂.쓢쒤쒦,
+                    ATMPriceOffset = -5,
+                },
+                new 쓠쓁
+                {
+                    Quantity = 2,
+                    Side = Side.Sell,
+                    OptionType = 쓠쒂.쓢쒤쒦,
+                },
+                new 쓠쓁
+                {
+                    Quantity = 1,
+                    Side = Side.Buy,
+                    OptionType = 쓠쒂.쓢쒤쒦,
+                    ATMPriceOffset = 5,
+                },
+            },
+            Rule = new StrategyRule
+            {
+                AllowedSymbolTypes = new[] { default(쓠쒂) },
+            }
+        };
+
+        /// <inheritdoc />
+        public override 쓠쓅 쒵()
+        {
+            // Returns a fresh instance; no state is shared with this one.
+            return new PutButterflyStrategy();
+        }
+    }
+}

@@ -1,0 +1,60 @@
+namespace OptionAnalyticsPanel.Strategies
+{
+    using OptionAnalyticsPanel.Resources;
+    using OptionAnalyticsPanel.Strategies.Common;
+    using System.IO;
+    using TradingPlatform.BusinessLayer;
+
+    /// <summary>
+    /// Combination template: sold underlying, bought call and sold put.
+    /// </summary>
+    internal class ReversalStrategy : OptionStrategy
+    {
+        public override string Name => StrategyTexts.ReversalName();
+
+        public override string GroupName => StrategyTexts.CombinationGroupName();
+
+        public override string RelativeImagePath => Path.Combine(StrategyTexts.ImageFolder(), StrategyTexts.ReversalImage());
+
+        public override string Description => StrategyTexts.ReversalDescription();
+
+        /// <summary>
+        /// UseSameATMPrice binds the call and the put to one shared at-the-money strike. Neither
+        /// option leg sets an offset.
+        /// </summary>
+        public override StrategyStructure Structure => new()
+        {
+            Definition = StrategyTexts.ReversalDefinition(),
+            Rule = new()
+            {
+                AllowedSymbolTypes = new[] { OptionSymbolType.Call, OptionSymbolType.Put },
+                UseSameATMPrice = true,
+            },
+            Legs = new()
+                {
+                    new()
+                    {
+                        // Underlying leg first, then call, then put, each with quantity 1.
+                        Quantity = 1,
+                        Side = Side.Sell,
+                        OptionType = OptionSymbolType.Underlying,
+                    },
+                    new()
+                    {
+                        Quantity = 1,
+                        Side = Side.Buy,
+                        OptionType = OptionSymbolType.Call,
+                    },
+                    new()
+                    {
+                        Quantity = 1,
+                        Side = Side.Sell,
+                        OptionType = OptionSymbolType.Put,
+                    },
+                },
+        };
+
+        public override OptionStrategy CreateInstance()
+            => new ReversalStrategy();
+    }
+}

@@ -1,0 +1,65 @@
+namespace OptionAnalyticsPanel.Strategies
+{
+    using OptionAnalyticsPanel.Resources;
+    using OptionAnalyticsPanel.Strategies.Common;
+    using System.IO;
+    using TradingPlatform.BusinessLayer;
+
+    /// <summary>
+    /// Neutral put-only butterfly: puts at offsets -5 and +5 are sold, and the middle leg is
+    /// bought.
+    /// </summary>
+    internal class ShortPutButterflyStrategy : OptionStrategy
+    {
+        public override string Name => StrategyTexts.ShortPutButterflyName();
+
+        public override string GroupName => StrategyTexts.NeutralGroupName();
+
+        public override string RelativeImagePath => Path.Combine(StrategyTexts.ImageFolder(), StrategyTexts.ShortPutButterflyImage());
+
+        /// <summary>
+        /// Shares ButterflyDescription with ShortCallButterflyStrategy.
+        /// </summary>
+        public override string Description => StrategyTexts.ButterflyDescription();
+
+        /// <summary>
+        /// Quantities 1, 2, 1 keep the sides equal: two bought puts against two sold.
+        /// </summary>
+        public override StrategyStructure Structure => new()
+        {
+            Definition = StrategyTexts.ShortPutButterflyDefinition(),
+            Rule = new()
+            {
+                AllowedSymbolTypes = new[] { OptionSymbolType.Put },
+            },
+            Legs = new()
+                {
+                    new()
+                    {
+                        // Legs run from offset -5 through the middle leg, which sets no offset, to
+                        // +5. Only the middle leg has quantity 2.
+                        Quantity = 1,
+                        Side = Side.Sell,
+                        OptionType = OptionSymbolType.Put,
+                        ATMPriceOffset = -5,
+                    },
+                    new()
+                    {
+                        Quantity = 2,
+                        Side = Side.Buy,
+                        OptionType = OptionSymbolType.Put,
+                    },
+                    new()
+                    {
+                        Quantity = 1,
+                        Side = Side.Sell,
+                        OptionType = OptionSymbolType.Put,
+                        ATMPriceOffset = 5,
+                    },
+                },
+        };
+
+        public override OptionStrategy CreateInstance()
+            => new ShortPutButterflyStrategy();
+    }
+}

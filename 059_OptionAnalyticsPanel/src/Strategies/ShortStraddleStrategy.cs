@@ -1,0 +1,58 @@
+namespace OptionAnalyticsPanel.Strategies
+{
+    using OptionAnalyticsPanel.Resources;
+    using OptionAnalyticsPanel.Strategies.Common;
+    using System.IO;
+    using TradingPlatform.BusinessLayer;
+
+    /// <summary>
+    /// Neutral template that sells one call and one put, the side-flipped form of
+    /// LongStraddleStrategy.
+    /// </summary>
+    internal class ShortStraddleStrategy : OptionStrategy
+    {
+        public override string Name => StrategyTexts.ShortStraddleName();
+
+        public override string GroupName => StrategyTexts.NeutralGroupName();
+
+        public override string RelativeImagePath => Path.Combine(StrategyTexts.ImageFolder(), StrategyTexts.ShortStraddleImage());
+
+        /// <summary>
+        /// Shares StraddleDescription with LongStraddleStrategy.
+        /// </summary>
+        public override string Description => StrategyTexts.StraddleDescription();
+
+        /// <summary>
+        /// UseSameATMPrice makes both legs share one at-the-money strike; neither leg sets an
+        /// offset.
+        /// </summary>
+        public override StrategyStructure Structure => new()
+        {
+            Definition = StrategyTexts.ShortVolatilityDefinition(),
+            Rule = new()
+            {
+                AllowedSymbolTypes = new[] { OptionSymbolType.Call, OptionSymbolType.Put },
+                UseSameATMPrice = true,
+            },
+            Legs = new()
+                {
+                    new()
+                    {
+                        // Call first, then put, both sold with quantity 1.
+                        Quantity = 1,
+                        Side = Side.Sell,
+                        OptionType = OptionSymbolType.Call,
+                    },
+                    new()
+                    {
+                        Quantity = 1,
+                        Side = Side.Sell,
+                        OptionType = OptionSymbolType.Put,
+                    },
+                },
+        };
+
+        public override OptionStrategy CreateInstance()
+            => new ShortStraddleStrategy();
+    }
+}

@@ -1,0 +1,325 @@
+namespace StrategyManagerPanel.Management;
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using TradingPlatform.BusinessLayer;
+
+internal sealed class StrategyManager : IDisposable
+{
+	private readonly Dictionary<Strategy, StrategyItem> strategies;
+
+	private readonly Dictionary<ScriptKey, IList<SettingItem>> copiedSettings;
+
+	public event Action<Strategy> StrategyCreated;
+
+	public event Action<StrategyItem> StrategyAdded;
+
+	public event Action<StrategyItem> StrategyRemoved;
+
+	public event Action<StrategyItem> StrategyStateChanged;
+
+	public event Action<StrategyItem> SelectedStrategyChanged;
+
+	public event Action<StrategyItem> StrategySettingsChanged;
+
+	public event Action<StrategyItem> StrategyScriptUpdated;
+
+	public event Action<StrategyItem, LoggerEvent> StrategyLogAdded;
+
+	private StrategyItem selectedStrategy;
+
+	public StrategyItem SelectedStrategy
+	{
+		get
+		{
+			return selectedStrategy;
+		}
+		private set
+		{
+			selectedStrategy = value;
+		}
+	}
+
+	public bool HasStoppedStrategies
+	{
+		get
+		{
+			return strategies.Values.Any((StrategyItem s) => !s.IsRunning);
+		}
+	}
+
+	public bool HasWorkingStrategies
+	{
+		get
+		{
+			return strategies.Values.Any((StrategyItem s) => s.IsRunning);
+		}
+	}
+
+	public bool HasNewVersionAvailableStrategies
+	{
+		get
+		{
+			return strategies.Values.Any((StrategyItem s) => s.NewVersionAvailable);
+		}
+	}
+
+	public StrategyManager()
+	{
+		strategies = new Dictionary<Strategy, StrategyItem>();
+		copiedSettings = new Dictionary<ScriptKey, IList<SettingItem>>();
+
+		Core.Instance.Strategies.StrategyRemoved += OnStrategyRemoved;
+		Core.Instance.Strategies.StrategyCreated += OnStrategyCreated;
+		Core.Instance.Strategies.StrategyStateChanged += OnStrategyStateChanged;
+		Core.Instance.Strategies.ScriptUpdated += OnScriptUpdated;
+	}
+
+	internal void AddStrategy(Strategy s)
+	{
+		s.NewLog += OnStrategyNewLog;
+		s.SettingsChanged += OnStrategySettingsChanged;
+		var num = GetNextIndex(s);
+		var value = new StrategyItem(s, num);
+		strategies[s] = value;
+		// Written after the item is stored and before StrategyAdded fires, so handlers already
+		// find the item in the dictionary.
+		Core.Instance.Loggers.Log(a.m.쒓(), a.m.쒦() + s.Name + a.m.쓧(), LoggingLevel.Trace, null);
+		StrategyAdded?.Invoke(value);
+	}
+
+	internal void CreateStrategy(StrategyInfo s)
+	{
+		var obj = Core.Instance.Strategies.CreateStrategy(s);
+		StrategyCreated?.Invoke(obj);
+	}
+
+	internal static void DeleteStrategy(Strategy s)
+	{
+		Core.Instance.Strategies.DeleteStrategy(s);
+		Core.Instance.Loggers.Log(a.m.쒓(), a.m.쒦() + s.Name + a.m.쓗(), LoggingLevel.Trace, null);
+	}
+
+	internal void SelectStrategy(Strategy s)
+	{
+		if (s == null)
+		{
+			SelectedStrategy = null;
+			SelectedStrategyChanged?.Invoke(null);
+		}
+		else if (strategies.TryGetValue(s, out var value) && SelectedStrategy != value)
+		{
+			SelectedStrategy = value;
+			SelectedStrategyChanged?.Invoke(value);
+		}
+	}
+
+	internal void UpdateStrategy(StrategyItem s)
+	{
+		// The running state must be read before the strategy is stopped and deleted, because it
+		// decides whether the replacement gets started.
+		var wasRunning = s.IsRunning;
+		if (wasRunning)
+		{
+			s.Stop();
+		}
+
+		// Settings are taken before deletion so they can be put on the new instance built from the
+		// current script version.
+		var settings = s.Strategy.Settings;
+		DeleteStrategy(s.Strategy);
+
+		var strategyInfo = Core.Instance.Strategies.All.FirstOrDefault(delegate(StrategyInfo info)
+		{
+			var key = info.Key;
+			ExecutionEntity strategy = s.Strategy;
+			return key == strategy.Key;
+		});
+		// If no script with the same key exists any more, the old strategy stays deleted and
+		// nothing replaces it.
+		if (strategyInfo == null)
+		{
+			return;
+		}
+
+		var script = Core.Instance.Strategies.CreateStrategy(strategyInfo);
+		script.Settings = settings;
+		// Starting the new strategy relies on OnStrategyCreated having already added it during
+		// CreateStrategy; if it is not in the dictionary, it stays stopped.
+		if (wasRunning && strategies.TryGetValue(script, out var value))
+		{
+			value.Start();
+		}
+
+		Core.Instance.Loggers.Log(a.m.쒓(), a.m.쒦() + s.Strategy.Name + a.m.쒷(), LoggingLevel.Trace, null);
+	}
+
+	internal void StopAll()
+	{
+		foreach (var item in strategies.Values)
+		{
+			item.Stop();
+		}
+	}
+
+	internal void StartAll()
+	{
+		foreach (var item in strategies.Values)
+		{
+			item.Start();
+		}
+	}
+
+	internal void UpdateAllStrategies()
+	{
+		// The candidates are copied into an array first, because UpdateStrategy removes and adds
+		// dictionary entries while the loop runs.
+		foreach (var item in (from s in strategies.Values
+			where s.NewVersionAvailable
+			select s).ToArray())
+		{
+			UpdateStrategy(item);
+		}
+	}
+
+	internal bool HasCopiedSettings(ScriptKey s)
+	{
+		return copiedSettings.ContainsKey(s);
+	}
+
+	internal void CopySettings(StrategyItem s)
+	{
+		// Only one set of copied settings is kept, so copying from one strategy drops the settings
+		// copied from any other script.
+		copiedSettings.Clear();
+		// The list is stored by reference, so later edits to the source strategy's settings may
+		// show up in the copy.
+		copiedSettings[s.Strategy.Key] = s.Strategy.Settings;
+	}
+
+	internal bool TryGetCopiedSettings(ScriptKey s, out IList<SettingItem> t)
+	{
+		return copiedSettings.TryGetValue(s, out t);
+	}
+
+	void IDisposable.Dispose()
+	{
+		Core.Instance.Strategies.StrategyRemoved -= OnStrategyRemoved;
+		Core.Instance.Strategies.StrategyCreated -= OnStrategyCreated;
+		Core.Instance.Strategies.StrategyStateChanged -= OnStrategyStateChanged;
+		Core.Instance.Strategies.ScriptUpdated -= OnScriptUpdated;
+		strategies.Clear();
+	}
+
+	private void OnStrategyNewLog(Strategy s, StrategyEventArgs t)
+	{
+		if (strategies.TryGetValue(s, out var value))
+		{
+			value.Logs.Add(t.LoggerEvent);
+			if (SelectedStrategy != null && value.Equals(SelectedStrategy))
+			{
+				StrategyLogAdded?.Invoke(value, t.LoggerEvent);
+			}
+		}
+	}
+
+	private void OnStrategySettingsChanged(Strategy s)
+	{
+		if (strategies.TryGetValue(s, out var value))
+		{
+			StrategySettingsChanged?.Invoke(value);
+		}
+	}
+
+	private void OnStrategyRemoved(Strategy s)
+	{
+		// Handlers are detached even for strategies this manager never tracked, which does no harm
+		// because removing a handler that was never added has no effect.
+		s.NewLog -= OnStrategyNewLog;
+		s.SettingsChanged -= OnStrategySettingsChanged;
+		if (strategies.TryGetValue(s, out var value))
+		{
+			strategies.Remove(s);
+			StrategyRemoved?.Invoke(value);
+		}
+	}
+
+	private void OnStrategyCreated(Strategy s)
+	{
+		if (!strategies.ContainsKey(s))
+		{
+			AddStrategy(s);
+		}
+	}
+
+	private void OnStrategyStateChanged(Strategy s, StrategyEventArgs t)
+	{
+		if (strategies.TryGetValue(s, out var value))
+		{
+			StrategyStateChanged?.Invoke(value);
+			var text = a.m.쓝();
+			var text2 = a.m.쓝();
+			foreach (var settingItem in s.Settings)
+			{
+				if (settingItem is SettingItemSymbol settingItemSymbol && settingItemSymbol.Value is Symbol symbol)
+				{
+					text = symbol.Name;
+					continue;
+				}
+
+				if (settingItem is SettingItemAccount settingItemAccount && settingItemAccount.Value is Account account)
+				{
+					text2 = account.Name;
+				}
+			}
+
+			var loggers = Core.Instance.Loggers;
+			var tag = a.m.쒓();
+			var defaultInterpolatedStringHandler = new DefaultInterpolatedStringHandler(44, 4);
+			defaultInterpolatedStringHandler.AppendLiteral(a.m.쒦());
+			defaultInterpolatedStringHandler.AppendFormatted(s.Name);
+			defaultInterpolatedStringHandler.AppendLiteral(a.m.쒙());
+			defaultInterpolatedStringHandler.AppendFormatted(t.StrategyState);
+			defaultInterpolatedStringHandler.AppendLiteral(a.m.쓍());
+			defaultInterpolatedStringHandler.AppendFormatted(text);
+			defaultInterpolatedStringHandler.AppendLiteral(a.m.쓞());
+			defaultInterpolatedStringHandler.AppendFormatted(text2);
+			defaultInterpolatedStringHandler.AppendLiteral(a.m.쓐());
+			loggers.Log(tag, defaultInterpolatedStringHandler.ToStringAndClear(), LoggingLevel.Trace, null);
+		}
+	}
+
+	private void OnScriptUpdated(ScriptInfo s, ScriptInfoEventArgs t)
+	{
+		// The values are copied to a list so that handlers can add or remove strategies without
+		// breaking the loop.
+		foreach (var item in strategies.Values.ToList())
+		{
+			if (item.Strategy.Key.Equals(s.Key))
+			{
+				StrategyScriptUpdated?.Invoke(item);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Returns the lowest free index among strategies with the same script key, so gaps are reused.
+	/// With indexes 1, 2 and 4 taken, the result is 3; with none taken, it is 1.
+	/// </summary>
+	private int GetNextIndex(Strategy s)
+	{
+		var list = (from p in strategies.Values
+			where p.Strategy.Key.Equals(s.Key)
+			select p.Index).ToList();
+		list.Sort();
+		int num = 1;
+		while (list.Contains(num))
+		{
+			num++;
+		}
+
+		return num;
+	}
+}

@@ -1,0 +1,39 @@
+using System;
+
+namespace 쓺
+{
+    /// <summary>
+    /// Provides time format data depending on current culture
+    /// </summary>
+    internal class TimeFormatTracker : 쓺쒃
+    {
+        private const string HourFormatSymbol = "h";
+        private 쓺쓅 _format;
+
+        public TimeFormatTracker()
+            => _format = GetTimeFormat();
+
+        internal 쓺쓅 GetTimeFormat()
+        {
+            // The format is chosen by whether the culture's short time pattern contains the marker
+            // string.
+            if (System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern.Contains(a.k.쒰()))
+                return 쓺쓅.쒘쒧;
+
+            return 쓺쓅.쒘쓚;
+        }
+
+        bool 쓺쒃.쒵()
+        {
+            var now = GetTimeFormat();
+
+            // The stored format is updated only on a change, so each switch is reported exactly
+            // once.
+            var changed = !now.Equals(_format);
+            if (changed)
+                _format = now;
+
+            return changed;
+        }
+    }
+}

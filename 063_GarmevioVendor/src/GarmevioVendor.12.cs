@@ -1,0 +1,8 @@
+using TradingPlatform.BusinessLayer.Integration;
+
+namespace GarmevioVendor
+{
+    public sealed partial class GarmevioVendor : Vendor
+    {
+    }
+}

@@ -1,0 +1,482 @@
+namespace 쒁
+{
+    using System;
+    using System.Collections.Generic;
+    using System.IO;
+    using System.Linq;
+    using System.Threading;
+    using BacktestOptimizePanel;
+    using SimulationEnvironmentControls.Models;
+    using TradingPlatform.BusinessLayer;
+    using TradingPlatform.BusinessLayer.Serialization;
+    using TradingPlatform.BusinessLayer.Integration;
+    using ConsoleStartup;
+    using TradingPlatform.PresentationLayer.Plugins;
+
+    internal sealed class 쒁쓦 : 쒁쒣
+    {
+        private bool is_optimization;
+        private float progressValue;
+        private CancellationTokenSource cancellationTokenSource;
+        private readonly ConsoleStartupOptions startupOptions;
+        private readonly SnapshotData snapshotData;
+
+        private DateTime lastQuoteTime;
+        private static readonly 쒁쒰 environmentManager;
+
+        public Action 쓙쓢 = null;
+
+        public Action<LoggerEvent> 쓙쓀 = null;
+        public Action<List<StrategyMetric>> 쓙쓴 = null;
+        public Action<SnapshotData> 쓙쒇 = null;
+        public Action<BacktestingState> 쓙쑻 = null;
+        public Action 쓙쒁 = null;
+
+        public override float CurrentProgressValuePercent
+        {
+            get { return progressValue; }
+        }
+
+        public override DateTime CurrentProgressValueDate
+        {
+            get { return lastQuoteTime; }
+        }
+
+        public override bool IsVisualizationActive
+        {
+            get => connection != null;
+        }
+
+        static 쒁쓦()
+        {
+            environmentManager = new 쒁쒰();
+        }
+
+        /// <summary>
+        /// Creates an instance of the 쒁쓦 class, which is responsible for managing 
+        /// the backtesting control and visualization processes within the trading 
+        /// platform. It sets up communication with the core platform and configures 
+        /// components required for running a simulation and visualizing backtest results.
+        /// </summary>
+        public 쒁쓦(쒁쓆 strategyInfo, 쒁쒺 backtestingIteractionOptions, ConsoleStartupOptions startupOptions, SnapshotData snapshotData) : base(strategyInfo)
+        {
+            // The subscription is made once per instance and is never removed in the code shown.
+            // OnCustomMessage filters on the connection id instead.
+            Core.Instance.SubscribeToCustomMessages(
+				this.OnCustomMessage,
+                new[] { 667, 666, 5, 6, 17 });
+            this.bactestingIteractionOptions = backtestingIteractionOptions;
+            this.startupOptions = startupOptions;
+            this.snapshotData = snapshotData;
+        }
+
+        /// <summary>
+        /// Launches the backtesting engine by establishing a connection, configuring 
+        /// settings, and initiating the backtest process. This method sets up the 
+        /// connection with the backtesting system and applies the necessary parameters.  
+        /// Side effects: initializes and starts a connection to the backtesting environment
+        /// </summary>
+        public override void 쒵()
+        {
+            // Only a test that has never been started can be launched. A second call while
+            // processing, or after finishing, does nothing.
+            if (strategyInfo.State != BacktestingState.None)
+            {
+                return;
+            }
+
+            쓙쑻?.Invoke(BacktestingState.Processing);
+
+            // A non-empty OptimizationId switches off snapshots on completion and on stop, and is
+            // also passed to the emulator.
+            is_optimization = !string.IsNullOrEmpty(strategyInfo.Metadata.OptimizationId);
+
+            try
+            {
+                var stateDonwnCTS = new CancellationTokenSource();
+                var cancellationToken = stateDonwnCTS.Token;
+                // Stored before the environment step, so that 쓢 can cancel a preparation that is
+                // still in progress.
+                cancellationTokenSource = stateDonwnCTS;
+
+                var progress = new Progress<string>(this.OnPreparationProgress);
+
+                var stateDownStep = environmentManager.쒵(
+                    strategyInfo.Metadata.Id,
+                    strategyInfo.backtestingEnvironment,
+                    cancellationToken,
+                    progress
+                );
+
+                // If cancellation happened, stop here.
+                if (cancellationToken.IsCancellationRequested)
+                {
+                    return;
+                }
+
+                var connectionInfo = Core.Instance.Connections
+                .CreateTechnicalConnectionInfo(strategyInfo.StrategyInfo.Name + a.ai.쓢쓶(), a.ai.쓢쓂(), strategyInfo.Metadata.Id);
+                var backtestingConnection = Core.Instance.Connections.CreateConnection(connectionInfo);
+
+
+
+                // Assigned before Connect, so that the state, progress and message handlers
+                // already see this connection.
+                connection = backtestingConnection;
+                backtestingConnection.Type = ConnectionType.Backtesting;
+                // Connection Settings
+
+                backtestingConnection.StateChanged += this.OnConnectionStateChanged;
+                backtestingConnection.ConnectingProgressChanged += this.OnConnectingProgressChanged;
+                var connectionSettings = backtestingConnection.Settings;
+
+                if (connectionSettings.GetItemByName(a.ai.쓢쒽()) is SettingItemObject startupOptionsSettingItemObject)
+                {
+                    startupOptionsSettingItemObject.Value = startupOptions;
+                }
+
+                if (connectionSettings.GetItemByName(a.ai.쓛()) is SettingItemString scriptKeySettingItemString)
+                {
+                    scriptKeySettingItemString.Value = this.strategyInfo.StrategyInfo.Key.ToString();
+                }
+
+                if (connectionSettings.GetItemByName(a.ai.쓸()) is SettingItemObject stategySettingsSettingItemObject)
+                {
+                    stategySettingsSettingItemObject.Value = strategyInfo.StrategySettings;
+                }
+
+                if (connectionSettings.GetItemByName(a.ai.쓢쓨()) is SettingItemBoolean isTestItemBoolean)
+                {
+                    // Non-interactive runs are flagged so that playback does not wait for speed or
+                    // step input.
+                    isTestItemBoolean.Value = !this.bactestingIteractionOptions.IsInteractive;
+                }
+
+                if (connectionSettings.GetItemByName(a.ai.쓢쒎()) is SettingItemInteger testIdSettingItemInteger)
+                {
+                    testIdSettingItemInteger.Value = 0;
+                }
+
+                if (connectionSettings.GetItemByName(a.ai.쓢쓔()) is SettingItemDateTime settingItemDateTime1)
+                {
+                    settingItemDateTime1.Value = strategyInfo.backtestingEnvironment.From;
+                }
+
+                if (connectionSettings.GetItemByName(a.ai.쓢쓓()) is SettingItemDateTime settingItemDateTime2)
+                {
+                    settingItemDateTime2.Value = strategyInfo.backtestingEnvironment.To;
+                }
+
+                if (connectionSettings.GetItemByName(a.ai.쓢쓫()) is SettingItemDateTime settingItemDateTime3)
+                {
+                    // Get start quote generation time or default
+                    settingItemDateTime3.Value = strategyInfo.backtestingEnvironment.UseSepareteQuoteGenerationStartDateTime
+                        ? strategyInfo.backtestingEnvironment.QuoteGenerationStartDateTime
+                        : strategyInfo.backtestingEnvironment.From;
+                }
+
+                if (connectionSettings.GetItemByName(a.ai.쓢쑼()) is SettingItemObject settingItemObject0)
+                {
+                    settingItemObject0.Value = new EmulatorBasedHelper.CustomRequests.SetHistoryPlayerSpeedRequest() { HistoryPlayerSpeed = bactestingIteractionOptions.Speed.HistoryPlayerSpeed, Delay = bactestingIteractionOptions.Speed.Delay };
+                }
+
+                if (connectionSettings.GetItemByName(a.ai.쓢쒬()) is SettingItemBoolean isOptimizationItemBoolean)
+                {
+                    isOptimizationItemBoolean.Value = is_optimization;
+                }
+
+                if (connectionSettings.GetItemByName(a.ai.쓢쒨()) is SettingItemObject settingItemObject1)
+                {
+                    // Only symbols in the Fair state and of the market-replay item type are sent.
+                    // Others get no fee or clearing parameters.
+                    settingItemObject1.Value = this.strategyInfo.backtestingEnvironment.SymbolItems.Where(item => item.Symbol is Symbol symbol && symbol.State == BusinessObjectState.Fair).OfType<SymboltemMarketReplay>().Select(item => new EmulatorBasedHelper.SymbolAdditionalParametersParameters() { UniqueId = item.UniqueId, Fee = new EmulatorBasedHelper.FeeCalculationSettings(item.Fee), ClearingParameters = new EmulatorBasedHelper.ClearingParameters(item.ClearingParameters) }).ToList();
+                }
+
+                if (connectionSettings.GetItemByName(a.ai.쓢쓱()) is SettingItemObject settingItemObject2)
+                {
+                    settingItemObject2.Value = snapshotData;
+                }
+
+                if (connectionSettings.GetItemByName(a.ai.쓢쓃()) is SettingItemString settingItemString1)
+                {
+                    // The value returned by the environment preparation step is used as a
+                    // directory base.
+                    settingItemString1.Value = Path.Combine(stateDownStep, a.ai.쓢쒡());
+                }
+
+                if (connectionSettings.GetItemByName(a.ai.쓢쒪()) is SettingItemString settingItemString2)
+                {
+                    settingItemString2.Value = this.strategyInfo.쒕쓴;
+                }
+
+                // The settings object is written back so that the connection picks up the edited
+                // values before Connect.
+                backtestingConnection.Settings = connectionSettings;
+                var conReult = backtestingConnection.Connect();
+
+
+                // A failed connect is only reported. The state stays Processing until 쓢 runs,
+                // which the Fail state handler may trigger.
+                if (conReult.State == ConnectionState.Fail)
+                {
+                    쒛쒰?.Invoke(conReult.Message);
+                }
+            }
+            catch (Exception ex)
+            {
+                쒛쒰?.Invoke(ex.Message);
+                Core.Instance.Loggers.Log(ex);
+            }
+
+        }
+
+        /// <summary>
+        /// Stops and cleans up the backtester engine and its visualization process.
+        /// Does nothing if the backtester is not running.
+        /// Cancels all tasks, releases resources, and disconnects the connection.
+        /// </summary>
+        public override void 쓢()
+        {
+            // Stops a running or finished test. Calls in any other state, including a repeated
+            // call after Cancelled, do nothing.
+            if (strategyInfo.State != BacktestingState.Processing && strategyInfo.State != BacktestingState.Finished)
+            {
+                return;
+            }
+
+            if (strategyInfo.State == BacktestingState.Processing)
+            {
+                쓙쑻?.Invoke(BacktestingState.Cancelling);
+            }
+
+            if (cancellationTokenSource != null)
+            {
+                cancellationTokenSource.Cancel();
+                cancellationTokenSource.Dispose();
+                cancellationTokenSource = null;
+            }
+
+            // Cleared so that speed changes after stopping are ignored.
+            bactestingIteractionOptions = null;
+
+            if (connection != null)
+            {
+                // The snapshot must be taken before Disconnect, while the connection still holds
+                // its data.
+                if (!is_optimization)
+                {
+                    TakeSnapshot();
+                }
+                // The handlers are detached first so that Disconnect does not raise a
+                // ConnectionLost or Fail event that calls this method again.
+                connection.StateChanged -= this.OnConnectionStateChanged;
+                connection.ConnectingProgressChanged -= this.OnConnectingProgressChanged;
+                connection.Disconnect();
+                Core.Instance.Connections.RemoveConnection(connection);
+                connection = null;
+            }
+
+            environmentManager.쒵(strategyInfo.Metadata.Id, strategyInfo.backtestingEnvironment);
+
+            // Only a run that was stopped while processing ends as Cancelled. A finished run keeps
+            // its Finished state.
+            if (strategyInfo.State == BacktestingState.Cancelling)
+            {
+                쓙쑻?.Invoke(BacktestingState.Cancelled);
+            }
+
+            쓙쒁?.Invoke();
+        }
+
+        public override void 쒵(EmulatorBasedHelper.CustomRequests.SetHistoryPlayerSpeedRequest speed)
+        {
+            // The speed is stored even when there is no connection yet. It is ignored after
+            // stopping and for non-interactive runs.
+            if (bactestingIteractionOptions == null)
+            {
+                return;
+            }
+            
+            if (!bactestingIteractionOptions.IsInteractive)
+            {
+                return;
+            }
+            
+            bactestingIteractionOptions.Speed = speed;
+
+            connection?.SendCustomRequest(speed);
+        }
+
+        public override void 쓀()
+        {
+            if (connection == null)
+            {
+                return;
+            }
+
+            // Steps are sent only while the connection is connected. Send errors are logged and
+            // not rethrown.
+            if (connection.State != ConnectionState.Connected)
+            {
+                return;
+            }
+
+            try
+            {
+                connection.SendCustomRequest(new EmulatorBasedHelper.CustomRequests.HistoryPlayerStepRequest());
+            }
+            catch (Exception ex)
+            {
+                Core.Instance.Loggers.Log(ex);
+            }
+        }
+
+        public override NativeContextMenu 쓴()
+        {
+            var menu = new NativeContextMenu();
+            menu.Items.AddRange(base.쒇());
+            return menu;
+        }
+
+        /// <summary>
+        /// Handles state changes of the backtester connection.
+        /// Stops the backtester if the connection is lost or fails.
+        /// </summary>
+        private void OnConnectionStateChanged(object sender, ConnectionStateChangedEventArgs e)
+        {
+            var currentState = e.NewState;
+            switch (currentState)
+            {
+                // A lost or failed connection goes through the normal stop path, which also
+                // snapshots non-optimization runs.
+                case ConnectionState.ConnectionLost:
+                case ConnectionState.Fail:
+                    쓢();
+                    break;
+                default:
+                    break;
+
+            }
+        }
+
+        private void OnConnectingProgressChanged(object sender, ConnectionConnectingProgressChangedEventArgs e)
+        {
+            쓙쓀?.Invoke(new LoggerEvent { Date = Core.Instance.TimeUtils.DateTimeUtcNow, Event = e.Progress, Type = LoggingLevel.Trading });
+        }
+
+        /// <summary>
+        /// Handles custom messages sent by the backtesting system. 
+        /// Processes incoming data and logs or updates visualization based on the 
+        /// message's content and type, ensuring proper tracking and feedback during 
+        /// the backtesting operation.  
+        /// Side effects: logs data or modifies internal state based on message type.
+        /// </summary>
+        private void OnCustomMessage(TradingPlatform.BusinessLayer.Integration.CustomMessage message)
+        {
+            // Messages arrive for every connection on the core. Only those from this instance's
+            // own connection are handled, and nothing is handled before it exists or after 쓢
+            // clears it.
+            if (connection == null)
+            {
+                return;
+            }
+
+            if (message.ConnectionId != connection.Id)
+            {
+                return;
+            }
+
+            // Progress messages return early so that they never reach the log, metrics or result
+            // branches below.
+            if (message is EmulatorBasedHelper.CustomMessages.CustomMessageEmulatorProgress customMessageEmulatorProgress)
+            {
+                var oldDate = lastQuoteTime;
+
+                lastQuoteTime = customMessageEmulatorProgress.LastQuoteTime;
+
+                var curValue = progressValue;
+                // Fraction of the test range already played, 0..1, not a percentage despite the
+                // property name. Example: From 00:00, To 10:00, last quote 02:30 gives 0.25. A
+                // zero-length range (From equal to To) divides by zero ticks.
+                progressValue = (float)((customMessageEmulatorProgress.LastQuoteTime - strategyInfo.backtestingEnvironment.From).Ticks * 1.0f / (strategyInfo.backtestingEnvironment.To - strategyInfo.backtestingEnvironment.From).Ticks);
+
+                // Listeners are notified when the fraction moved by less than 0.01 or the quote
+                // clock jumped by more than a second. Both are measured against the values held
+                // before this message.
+                if (CurrentProgressValuePercent - curValue < 0.01 || lastQuoteTime - oldDate > TimeSpan.FromSeconds(1))
+                {
+                    쓙쓢?.Invoke();
+                }
+
+                return;
+            }
+            else if (message is EmulatorBasedHelper.CustomMessages.CustomMessageAllQuotesHaveBeenSent)
+            {
+                // The emulator has sent every quote, so progress is pinned to exactly 1 and the
+                // date to the range end. This does not depend on the last progress message
+                // received.
+                progressValue = 1;
+                lastQuoteTime = strategyInfo.backtestingEnvironment.To;
+
+                쓙쓢?.Invoke();
+
+                // Optimization runs stop here without a snapshot, a Finished state or the
+                // environment call. Their end is left to the result message or to 쓢.
+                if (is_optimization)
+                {
+                    return;
+                }
+
+                this.TakeSnapshot();
+
+                쓙쑻?.Invoke(BacktestingState.Finished);
+
+                // Runs after the snapshot, which still reads from the live connection.
+                environmentManager.쒵(strategyInfo.Metadata.Id, strategyInfo.backtestingEnvironment);
+
+                return;
+            }
+
+            if (message is ConsoleTransportProtocol.StrategyLogCustomMessage)
+            {
+                var logData = message as ConsoleTransportProtocol.StrategyLogCustomMessage;
+                쓙쓀?.Invoke(new LoggerEvent { Date = logData.Time, Event = logData.Event, Type = logData.EventType });
+            }
+            else if (message is ConsoleTransportProtocol.StrategyMetricsCustomMessage)
+            {
+                var logData = message as ConsoleTransportProtocol.StrategyMetricsCustomMessage;
+                쓙쓴?.Invoke(logData.Metrics);
+            }
+            else if (message is ConsoleTransportProtocol.BacktestingResultCustormMessage BactestingCustormMessage)
+            {
+                쓙쒇?.Invoke(BactestingCustormMessage.Result);
+                쓙쑻?.Invoke(BacktestingState.Finished);
+                strategyInfo.쓢();
+            }
+        }
+
+        /// <summary>
+        /// Retrieves the current data snapshot from the backtester connection 
+        /// and passes it on for further analysis.
+        /// </summary>
+        private void TakeSnapshot()
+        {
+            var data = SnapshotData.Create(connection);
+            쓙쒇?.Invoke(data);
+        }
+
+        /// <summary>
+        /// The manager is static and shared by every instance, yet the first instance to be
+        /// finalized disposes it for all of them.
+        /// </summary>
+        ~쒁쓦()
+        {
+            environmentManager.Dispose();
+        }
+
+        private void OnPreparationProgress(string progress)
+        {
+            쓙쓀?.Invoke(new LoggerEvent { Date = Core.Instance.TimeUtils.DateTimeUtcNow, Event = progress, Type = LoggingLevel.Trading });
+        }
+    }
+}

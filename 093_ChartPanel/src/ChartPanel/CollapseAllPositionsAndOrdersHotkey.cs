@@ -1,0 +1,19 @@
+using TradingPlatform.BusinessLayer.Utils.Extensions;
+using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Plugins.Hotkeys;
+
+namespace ChartPanel
+{
+    /// <summary>
+    /// Forwards the key press to a panel method named by a.bj; the key and modifiers are ignored
+    /// and it always reports handled.
+    /// </summary>
+    public class CollapseAllPositionsAndOrdersHotkey : Hotkey
+    {
+        public override bool Execute(TradingPlatform.BusinessLayer.NativeKey key, TradingPlatform.BusinessLayer.NativeModifierKeys modifierKeys)
+        {
+            Panel.CallMethod(a.bj.쑻쒥());
+            return true;
+        }
+    }
+}

@@ -1,0 +1,66 @@
+namespace PointsAndFigures
+{
+  using TradingPlatform.BusinessLayer;
+
+  internal static class HistoryItemExtensions
+  {
+    /// <summary>
+    /// Converts a bar, tick or last-trade item into a PriceBar that keeps the item's time range.
+    /// Any other item type gives false.
+    /// </summary>
+    public static bool TryGetBar(this IHistoryItem diggerItem, Symbol symbol, HistoryType historyType, out PriceBar bar)
+    {
+      bar = new PriceBar()
+      {
+        TicksLeft = diggerItem.TicksLeft,
+        TicksRight = diggerItem.TicksRight
+      };
+
+      if (diggerItem is HistoryItemBar historyItemBar)
+      {
+        // For bars, the close is the price, and the high and low keep the bar's range.
+        bar.Price = historyItemBar.Close;
+        bar.High = historyItemBar.High;
+        bar.Low = historyItemBar.Low;
+        bar.Volume = historyItemBar.Volume;
+        bar.QuoteAssetVolume = historyItemBar.QuoteAssetVolume;
+        bar.Ticks = historyItemBar.Ticks;
+        bar.OpenInterest = historyItemBar.OpenInterest;
+        bar.FundingRate = historyItemBar.FundingRate;
+        return true;
+      }
+
+      if (diggerItem is HistoryItemTick historyItemTick)
+      {
+        // Tick items use the bid only for Bid history. Every other history type uses the ask and
+        // its size.
+        if (historyType == HistoryType.Bid)
+        {
+          bar.Price = bar.High = bar.Low = (double) historyItemTick.Bid;
+          bar.Volume = historyItemTick.BidSize;
+        }
+        else
+        {
+          bar.Price = bar.High = bar.Low = (double) historyItemTick.Ask;
+          bar.Volume = historyItemTick.AskSize;
+        }
+
+        // A single tick or trade always counts as one tick, with a high and low equal to its
+        // price.
+        bar.Ticks = 1L;
+        return true;
+      }
+
+      if (!(diggerItem is HistoryItemLast historyItemLast))
+        return false;
+
+      bar.Price = bar.High = bar.Low = historyItemLast.Price;
+      bar.Volume = historyItemLast.Volume;
+      bar.QuoteAssetVolume = historyItemLast.QuoteAssetVolume;
+      bar.Ticks = 1L;
+      bar.OpenInterest = historyItemLast.OpenInterest;
+      bar.FundingRate = historyItemLast.FundingRate;
+      return true;
+    }
+  }
+}

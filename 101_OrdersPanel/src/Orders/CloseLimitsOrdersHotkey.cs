@@ -1,0 +1,27 @@
+namespace OrdersPanel.Orders
+{
+    using OrdersPanel;
+    using TradingPlatform.BusinessLayer;
+    using TradingPlatform.PresentationLayer.Plugins.Hotkeys;
+
+    /// <summary>
+    /// Hotkey with no default key that cancels orders whose type behaves as a limit.
+    /// </summary>
+    public class CloseLimitsOrdersHotkey : Hotkey
+    {
+        private const string HOTKEY_ID = "CLOSE_LIMITS_ORDERS_HOTKEY";
+
+        public CloseLimitsOrdersHotkey()
+            : base(new HotkeyInformation(NativeKey.None, NativeModifierKeys.None, loc.key("Close_Limits_Orders"), "Close limits orders"))
+        {
+        }
+
+        public override void Action(object sender)
+        {
+            // Runs only for an orders panel; the cancel runs on a background task.
+            if (sender as OrdersPanel == null)
+                return;
+            System.Threading.Tasks.Task.Factory.StartNew(() => Core.Instance.AdvancedTradingOperations.CancelOrders(OrderTypeBehavior.Limit, HOTKEY_ID));
+        }
+    }
+}

@@ -1,0 +1,33 @@
+namespace TradingPlatform.PresentationLayer
+{
+    /// <summary>
+    /// Represent the state of version manager.
+    /// </summary>
+    public enum VersionManagerState
+    {
+        /// <summary>
+        /// Latest version is installed.
+        /// </summary>
+        VersionIsUpToDate,
+        /// <summary>
+        /// Checking for available updates.
+        /// </summary>
+        CheckingForUpdates,
+        /// <summary>
+        /// New version is available for update.
+        /// </summary>
+        NewVersionIsAvailable,
+        /// <summary>
+        /// New version is downloading.
+        /// </summary>
+        Downloading,
+        /// <summary>
+        /// New version is extracting.
+        /// </summary>
+        Extracting,
+        /// <summary>
+        /// New version is ready for update.
+        /// </summary>
+        ReadyForUpdate,
+    }
+}

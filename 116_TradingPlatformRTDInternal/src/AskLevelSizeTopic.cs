@@ -1,0 +1,12 @@
+using System;
+using System.Linq;
+using TradingPlatform.RTD.Protocol;
+using TradingPlatform.BusinessLayer;
+
+namespace TradingPlatform.RTD.Internal;
+
+internal sealed class AskLevelSizeTopic : Level2Topic
+{
+    public AskLevelSizeTopic(int topicId, Action<RtdMessageDataBase> dataHandler, string symbolName, int levelIndex, string connectionName) : base(topicId, dataHandler, symbolName, connectionName, levelIndex) { }
+    protected override double GetValue() => CurrentSymbol!.DepthOfMarket.GetDepthOfMarketAggregatedCollections().Asks.ElementAtOrDefault(LevelIndex)?.Size ?? double.NaN;
+}

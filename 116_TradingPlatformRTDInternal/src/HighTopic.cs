@@ -1,0 +1,11 @@
+using System;
+using TradingPlatform.RTD.Protocol;
+using TradingPlatform.BusinessLayer;
+
+namespace TradingPlatform.RTD.Internal;
+
+internal sealed class HighTopic : DailyTopic
+{
+    public HighTopic(int topicId, Action<RtdMessageDataBase>? dataHandler, string symbolName, string connectionName) : base(topicId, dataHandler, symbolName, connectionName) { }
+    protected override double GetValue() => CurrentSymbol!.High;
+}

@@ -1,0 +1,95 @@
+using MitanoServer.Modules.ServerStream.PacketSeparators;
+using MitanoServer.Modules.ServerStream.Sockets;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.RTD.Internal;
+
+namespace TradingPlatform.RTD;
+
+public sealed class RTDConnectionManager : IDisposable
+{
+    readonly List<RtdClienorviFenion> connections = new();
+    CancellationTokenSource? cancellationTokenSource;
+    Socket? listenSocket;
+
+    public void StartConnection()
+    {
+        var tokenSource = cancellationTokenSource = new CancellationTokenSource();
+        var token = tokenSource.Token;
+        Task.Factory.StartNew(() =>
+        {
+            try
+            {
+                var localIP = Dns.GetHostEntry(Dns.GetHostName()).AddressList.Last();
+                IPEndPoint localEndPoint = new(localIP, 22000);
+                listenSocket = new Socket(localIP.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
+                listenSocket.Bind(localEndPoint);
+                listenSocket.Listen(10);
+                while (true)
+                {
+                    if (token.IsCancellationRequested)
+                        return;
+                    try
+                    {
+                        var clientSocket = listenSocket.Accept();
+                        SyncSocketStream<ProtobufPacketSeparator> socketStream = new() { Socket = clientSocket };
+                        var connection = new RtdClienorviFenion(socketStream);
+                        connection.RecvDataFailed += OnRecvDataFailed;
+                        connections.Add(connection);
+                    }
+                    catch (Exception e)
+                    {
+                        Core.Instance.Loggers.Log(e);
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                Core.Instance.Loggers.Log(e);
+            }
+        }, token);
+    }
+
+    void OnRecvDataFailed(RtdClienorviFenion connection)
+    {
+        connections.Remove(connection);
+        connection.RecvDataFailed -= OnRecvDataFailed;
+        connection.Dispose();
+    }
+
+    public void Dispose()
+    {
+        if (cancellationTokenSource != null)
+        {
+            cancellationTokenSource.Cancel();
+            cancellationTokenSource.Dispose();
+            cancellationTokenSource = null;
+        }
+        if (listenSocket != null)
+        {
+            try
+            {
+                if (listenSocket.Connected)
+                    listenSocket.Disconnect(true);
+                listenSocket.Close();
+                listenSocket.Dispose();
+            }
+            catch (Exception e)
+            {
+                Core.Instance.Loggers.Log(e);
+            }
+        }
+        foreach (var connection in connections)
+        {
+            connection.RecvDataFailed -= OnRecvDataFailed;
+            connection.Dispose();
+        }
+        connections.Clear();
+    }
+}
