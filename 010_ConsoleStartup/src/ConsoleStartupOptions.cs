@@ -7,6 +7,11 @@ namespace ConsoleStartup
     /// </summary>
     public class ConsoleStartupOptions
     {
+        /// <summary>
+        /// Name of the connection setting that turns the quick backtesting mode on.
+        /// </summary>
+        public const string QUICK_BACKTESTING_MODE_NAME = "QuickBacktestingMode";
+
         [Option('a', "address", Required = true, HelpText =  "Set address to start listener at console")]
         public string SocketAddress { get; set; }
 

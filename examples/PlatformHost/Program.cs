@@ -1,0 +1,34 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace PlatformHost
+{
+    /// <summary>
+    /// Starts the program: loads and registers the modules, then runs the command asked for.
+    /// With no arguments it prints what the modules offer.
+    /// </summary>
+    public static class Program
+    {
+        /// <summary>Commands: name, usage, handler. Each part adds its own when it joins the start.</summary>
+        public static readonly List<(string Name, string Usage, Func<ModuleRegistry, string[], int> Run)> Commands = new()
+        {
+            ("list", "list                      print what the modules offer", (registry, _) => { registry.Print(Console.Out); return 0; }),
+        };
+
+        public static int Main(string[] args)
+        {
+            var registry = ModuleRegistry.Load(AppContext.BaseDirectory);
+            string name = args.Length == 0 ? "list" : args[0];
+            var command = Commands.FirstOrDefault(c => c.Name == name);
+            if (command.Run == null)
+            {
+                Console.Error.WriteLine("Usage: PlatformHost <command> [arguments]");
+                foreach (var c in Commands)
+                    Console.Error.WriteLine("  " + c.Usage);
+                return 2;
+            }
+            return command.Run(registry, args.Skip(1).ToArray());
+        }
+    }
+}
