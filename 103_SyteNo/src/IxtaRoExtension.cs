@@ -8,7 +8,7 @@ using static SyteNo.StringTable;
 namespace SyteNo
 {
     [Obfuscation(Exclude = true)]
-    internal class IxtaRoExtension
+    internal static class IxtaRoExtension
     {
         /// <summary>
         /// Maps a platform history period to a (base unit id, multiplier) pair. For example, a
@@ -49,7 +49,7 @@ namespace SyteNo
             return (Base: periodMultiplier, Multiplier: periodId);
         }
 
-        public static OrderStatus GetOrderStatus(IxtaRoOrderStatus status)
+        public static OrderStatus GetOrderStatus(this IxtaRoOrderStatus status)
         {
             switch (status)
             {
@@ -75,7 +75,7 @@ namespace SyteNo
             }
         }
 
-        public static string GetOrderTypeId(IxtaRoOrderType type)
+        public static string GetOrderTypeId(this IxtaRoOrderType type)
         {
             switch (type)
             {

@@ -8,7 +8,7 @@ namespace SyteNo
 	/// and has no instance fields.
 	/// </summary>
 	[StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
-	internal class StringTable
+	internal partial class StringTable
 	{
 		/// <summary>
 		/// All entries are packed back to back into one buffer. Each accessor reads its own slice,

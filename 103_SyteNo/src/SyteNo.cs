@@ -46,6 +46,7 @@ namespace SyteNo
         private readonly object lockObject;
         private RulesProviderBase rulesProvider;
         private string? cachedUserName;
+        private string? cachedAuditAddress;
 
         public SyteNo() : base()
         {
@@ -98,7 +99,9 @@ namespace SyteNo
                             new SettingItemSelectorLocalized(
                                 TradingPlatform.BusinessLayer.API.PROPERTY_SERVER,
                                 availableServers.First(),
-                                availableServers)
+                                availableServers),
+                            new SettingItemString(TradingPlatform.BusinessLayer.API.PROPERTY_SERVER_ADDRESS, string.Empty),
+                            new SettingItemString(TradingPlatform.BusinessLayer.API.PROPERTY_AUDIT_ADDRESS, string.Empty),
                         })
                 },
             };
@@ -149,8 +152,13 @@ namespace SyteNo
 
             rulesProvider = new RulesDefaultProvider();
 
-            // The client is built from the chosen server's REST and the two realtime endpoints.
-            var serverSettings = IxtaRoUtils.CreateClientSettings(server.RestEndpoint, server.MarketRTD, server.UserRTD);
+            // The client is built from the chosen server's REST and the two realtime endpoints, or from
+            // the server address that the settings give (its hubs below it).
+            string serverAddress = connectionSettings.GetItemByPath(TradingPlatform.BusinessLayer.API.LOGIN_GROUP, TradingPlatform.BusinessLayer.API.PROPERTY_SERVER_ADDRESS)?.Value as string;
+            cachedAuditAddress = connectionSettings.GetItemByPath(TradingPlatform.BusinessLayer.API.LOGIN_GROUP, TradingPlatform.BusinessLayer.API.PROPERTY_AUDIT_ADDRESS)?.Value as string;
+            var serverSettings = string.IsNullOrEmpty(serverAddress)
+                ? IxtaRoUtils.CreateClientSettings(server.RestEndpoint, server.MarketRTD, server.UserRTD)
+                : new IxtaRoClientSettings(serverAddress, serverAddress + TradingPlatform.BusinessLayer.API.MARKET_HUB_PATH, serverAddress + TradingPlatform.BusinessLayer.API.USER_HUB_PATH);
 
             client = new IxtaRoClient(userName, password, serverSettings);
             // Connect order: sign in, load visible accounts, then for each one cache its open
@@ -630,7 +638,7 @@ namespace SyteNo
             {
                 AccountId = _accountId,
                 ContractId = contract.Id,
-                Side = parameters.Side == Side.Buy ? (uint)IxtaRoSide.Buy : (uint)IxtaRoSide.Sell,
+                Side = parameters.Side == Side.Buy ? (int)IxtaRoSide.Buy : (int)IxtaRoSide.Sell,
                 Size = (int)parameters.Quantity,
             };
 
@@ -1048,7 +1056,7 @@ namespace SyteNo
             lastTimeCache[symbol.Id] = _ticks;
             PushMessage(new Last(symbol.Id, last.Price, last.Size, new DateTime(_ticks, DateTimeKind.Utc))
             {
-                AggressorFlag = last.Side == IxtaRoSide.Buy ? AggressorFlag.Buy : AggressorFlag.Sell,
+                AggressorFlag = last.Side == IxtaRoGatewayTradeType.Buy ? AggressorFlag.Buy : AggressorFlag.Sell,
             });
         }
 
@@ -1445,7 +1453,7 @@ namespace SyteNo
         [System.Diagnostics.Conditional("telvifen_licences")]
         void ReportLoginUserAudit(CancellationToken token)
         {
-            UsersAudit.UsersAuditManager manager = new UsersAudit.UsersAuditManager(TradingPlatform.BusinessLayer.API.VENDOR_NAME,
+            UsersAudit.UsersAuditManager manager = new UsersAudit.UsersAuditManager(cachedAuditAddress,
                 TradingPlatform.BusinessLayer.API.ONLINE_AUDIT_KEY,
                 TradingPlatform.BusinessLayer.API.ONLINE_AUDIT_IV);
 

@@ -301,8 +301,8 @@ namespace SyteNo.API.Clients
                 ContractId = contractId,
                 StartTime = startTime,
                 EndTime = endTime,
-                Unit = aggregationData.Unit,
-                UnitNumber = aggregationData.UnitNumber,
+                Unit = aggregationData.Base,
+                UnitNumber = aggregationData.Multiplier,
                 Limit = MAX_CANDLE_HISTORY_BAR_COUNT,
                 IncludePartialBar = true,
             };
@@ -423,7 +423,7 @@ namespace SyteNo.API.Clients
                 EndTimestamp = endTime
             };
 
-            var responseBase = this.SendPrivatePostRequest<IxtaRoRestResponseOrders>(this.settings.RestEndPoint, "/api/Order/searchOpen", req, token);
+            var responseBase = this.SendPrivatePostRequest<IxtaRoRestResponseOrders>(this.settings.RestEndPoint, "/api/Order/search", req, token);
             if (responseBase == null)
             {
                 error = "Received NULL response";

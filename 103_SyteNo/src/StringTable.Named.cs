@@ -1,0 +1,106 @@
+namespace SyteNo
+{
+    /// <summary>
+    /// Getters that the callers name and that the table lacks: each returns its own name (its text is not in the repo).
+    /// </summary>
+    internal partial class StringTable
+    {
+        internal static string https_protocol() => nameof(https_protocol);
+        internal static string api_subdomain() => nameof(api_subdomain);
+        internal static string ServerName01() => nameof(ServerName01);
+        internal static string RestDomain01() => nameof(RestDomain01);
+        internal static string MarketHub01() => nameof(MarketHub01);
+        internal static string UserHub01() => nameof(UserHub01);
+        internal static string ServerName02() => nameof(ServerName02);
+        internal static string RestDomain02() => nameof(RestDomain02);
+        internal static string MarketHub02() => nameof(MarketHub02);
+        internal static string UserHub02() => nameof(UserHub02);
+        internal static string ServerName03() => nameof(ServerName03);
+        internal static string RestDomain03() => nameof(RestDomain03);
+        internal static string MarketHub03() => nameof(MarketHub03);
+        internal static string UserHub03() => nameof(UserHub03);
+        internal static string ServerName04() => nameof(ServerName04);
+        internal static string RestDomain04() => nameof(RestDomain04);
+        internal static string MarketHub04() => nameof(MarketHub04);
+        internal static string UserHub04() => nameof(UserHub04);
+        internal static string ServerName05() => nameof(ServerName05);
+        internal static string RestDomain05() => nameof(RestDomain05);
+        internal static string MarketHub05() => nameof(MarketHub05);
+        internal static string UserHub05() => nameof(UserHub05);
+        internal static string ServerName06() => nameof(ServerName06);
+        internal static string RestDomain06() => nameof(RestDomain06);
+        internal static string MarketHub06() => nameof(MarketHub06);
+        internal static string UserHub06() => nameof(UserHub06);
+        internal static string ServerName07() => nameof(ServerName07);
+        internal static string RestDomain07() => nameof(RestDomain07);
+        internal static string MarketHub07() => nameof(MarketHub07);
+        internal static string UserHub07() => nameof(UserHub07);
+        internal static string ServerName08() => nameof(ServerName08);
+        internal static string RestDomain08() => nameof(RestDomain08);
+        internal static string MarketHub08() => nameof(MarketHub08);
+        internal static string UserHub08() => nameof(UserHub08);
+        internal static string ServerName09() => nameof(ServerName09);
+        internal static string RestDomain09() => nameof(RestDomain09);
+        internal static string MarketHub09() => nameof(MarketHub09);
+        internal static string UserHub09() => nameof(UserHub09);
+        internal static string ServerName10() => nameof(ServerName10);
+        internal static string RestDomain10() => nameof(RestDomain10);
+        internal static string MarketHub10() => nameof(MarketHub10);
+        internal static string UserHub10() => nameof(UserHub10);
+        internal static string ServerName11() => nameof(ServerName11);
+        internal static string RestDomain11() => nameof(RestDomain11);
+        internal static string MarketHub11() => nameof(MarketHub11);
+        internal static string UserHub11() => nameof(UserHub11);
+        internal static string ServerName12() => nameof(ServerName12);
+        internal static string RestDomain12() => nameof(RestDomain12);
+        internal static string MarketHub12() => nameof(MarketHub12);
+        internal static string UserHub12() => nameof(UserHub12);
+        internal static string ServerName13() => nameof(ServerName13);
+        internal static string RestDomain13() => nameof(RestDomain13);
+        internal static string MarketHub13() => nameof(MarketHub13);
+        internal static string UserHub13() => nameof(UserHub13);
+        internal static string ServerName14() => nameof(ServerName14);
+        internal static string RestDomain14() => nameof(RestDomain14);
+        internal static string MarketHub14() => nameof(MarketHub14);
+        internal static string UserHub14() => nameof(UserHub14);
+        internal static string ServerName15() => nameof(ServerName15);
+        internal static string RestDomain15() => nameof(RestDomain15);
+        internal static string MarketHub15() => nameof(MarketHub15);
+        internal static string UserHub15() => nameof(UserHub15);
+        internal static string ServerName16() => nameof(ServerName16);
+        internal static string RestDomain16() => nameof(RestDomain16);
+        internal static string MarketHub16() => nameof(MarketHub16);
+        internal static string UserHub16() => nameof(UserHub16);
+        internal static string ServerName17() => nameof(ServerName17);
+        internal static string RestDomain17() => nameof(RestDomain17);
+        internal static string MarketHub17() => nameof(MarketHub17);
+        internal static string UserHub17() => nameof(UserHub17);
+        internal static string ServerName18() => nameof(ServerName18);
+        internal static string RestDomain18() => nameof(RestDomain18);
+        internal static string MarketHub18() => nameof(MarketHub18);
+        internal static string UserHub18() => nameof(UserHub18);
+        internal static string ServerName19() => nameof(ServerName19);
+        internal static string RestDomain19() => nameof(RestDomain19);
+        internal static string MarketHub19() => nameof(MarketHub19);
+        internal static string UserHub19() => nameof(UserHub19);
+        internal static string ServerName20() => nameof(ServerName20);
+        internal static string RestDomain20() => nameof(RestDomain20);
+        internal static string MarketHub20() => nameof(MarketHub20);
+        internal static string UserHub20() => nameof(UserHub20);
+        internal static string BrandedApplicationName() => nameof(BrandedApplicationName);
+        internal static string BrandedServerName() => nameof(BrandedServerName);
+        internal static string BrandedRestDomain() => nameof(BrandedRestDomain);
+        internal static string BrandedMarketHub() => nameof(BrandedMarketHub);
+        internal static string BrandedUserHub() => nameof(BrandedUserHub);
+        internal static string _Unknown_HistoryAggregation() => nameof(_Unknown_HistoryAggregation);
+        internal static string _Limit_() => nameof(_Limit_);
+        internal static string Market() => nameof(Market);
+        internal static string _Stop_Limit_() => nameof(_Stop_Limit_);
+        internal static string _Stop() => nameof(_Stop);
+        internal static string _Trailing_Stop_() => nameof(_Trailing_Stop_);
+        internal static string Unknown() => nameof(Unknown);
+        internal static string StrictlySignedFileName() => nameof(StrictlySignedFileName);
+        internal static string StrictThumbprint() => nameof(StrictThumbprint);
+        internal static string DefaultThumbprint() => nameof(DefaultThumbprint);
+    }
+}

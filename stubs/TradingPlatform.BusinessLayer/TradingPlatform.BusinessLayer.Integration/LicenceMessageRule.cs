@@ -1,0 +1,9 @@
+// Stand-in for the trading platform's API: a rule naming a licence package that the connection needs.
+using TradingPlatform.BusinessLayer;
+
+namespace TradingPlatform.BusinessLayer.Integration
+{
+    public class LicenceMessageRule : MessageRule
+    {
+    }
+}

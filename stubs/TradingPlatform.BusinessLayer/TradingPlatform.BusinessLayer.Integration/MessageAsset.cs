@@ -1,0 +1,12 @@
+// Stand-in for the trading platform's API: an asset (currency) a vendor offers.
+using TradingPlatform.BusinessLayer;
+
+namespace TradingPlatform.BusinessLayer.Integration
+{
+    public class MessageAsset : Message
+    {
+        public string Id { get; set; }
+        public string Name { get; set; }
+        public double MinimumChange { get; set; }
+    }
+}

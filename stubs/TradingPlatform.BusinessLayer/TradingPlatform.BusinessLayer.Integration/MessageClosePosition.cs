@@ -1,0 +1,10 @@
+// Stand-in for the trading platform's API: tells that a position was closed.
+using TradingPlatform.BusinessLayer;
+
+namespace TradingPlatform.BusinessLayer.Integration
+{
+    public class MessageClosePosition : Message
+    {
+        public string PositionId { get; set; }
+    }
+}

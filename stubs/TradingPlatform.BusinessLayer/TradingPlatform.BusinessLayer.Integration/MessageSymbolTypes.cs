@@ -1,0 +1,10 @@
+// Stand-in for the trading platform's API: the symbol types a vendor offers.
+using TradingPlatform.BusinessLayer;
+
+namespace TradingPlatform.BusinessLayer.Integration
+{
+    public class MessageSymbolTypes : Message
+    {
+        public SymbolType[] SymbolTypes { get; set; }
+    }
+}

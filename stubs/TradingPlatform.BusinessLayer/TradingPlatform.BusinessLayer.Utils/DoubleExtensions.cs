@@ -1,0 +1,11 @@
+// Stand-in for the trading platform's API: small checks on prices and quantities.
+using System;
+using TradingPlatform.BusinessLayer;
+
+namespace TradingPlatform.BusinessLayer.Utils
+{
+    public static class DoubleExtensions
+    {
+        public static bool IsNanOrDefault(this double value) => double.IsNaN(value) || value == default;
+    }
+}

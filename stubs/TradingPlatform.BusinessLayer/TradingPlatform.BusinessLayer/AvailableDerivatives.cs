@@ -1,0 +1,11 @@
+// Stand-in for the trading platform's API: whether a symbol has futures or options.
+
+namespace TradingPlatform.BusinessLayer
+{
+    public enum AvailableDerivatives
+    {
+        None,
+        Present,
+        NotPresent,
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the trading platform's API: a request to close (part of) a position.
+
+namespace TradingPlatform.BusinessLayer
+{
+    public class ClosePositionRequestParameters : RequestParameters
+    {
+        public Position Position { get; set; }
+        public double CloseQuantity { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the trading platform's API: a request for a root's futures contracts.
+
+namespace TradingPlatform.BusinessLayer
+{
+    public class GetFutureContractsRequestParameters : RequestParameters
+    {
+        public string Root { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the trading platform's API: the limit order type.
+
+namespace TradingPlatform.BusinessLayer
+{
+    public class LimitOrderType : OrderType
+    {
+        public LimitOrderType(params TimeInForce[] allowedTimeInForce) : base(Limit, OrderTypeBehavior.Limit, allowedTimeInForce) { }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the trading platform's API: the market order type.
+
+namespace TradingPlatform.BusinessLayer
+{
+    public class MarketOrderType : OrderType
+    {
+        public MarketOrderType(params TimeInForce[] allowedTimeInForce) : base(Market, OrderTypeBehavior.Market, allowedTimeInForce) { }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the trading platform's API: how positions of a symbol are netted.
+
+namespace TradingPlatform.BusinessLayer
+{
+    public enum NettingType
+    {
+        Undefined,
+        OnePosition,
+        MultiPosition,
+    }
+}

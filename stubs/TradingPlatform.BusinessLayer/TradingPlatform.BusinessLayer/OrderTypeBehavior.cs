@@ -1,0 +1,13 @@
+// Stand-in for the trading platform's API: what an order type does (how it fills).
+
+namespace TradingPlatform.BusinessLayer
+{
+    public enum OrderTypeBehavior
+    {
+        Market,
+        Limit,
+        Stop,
+        StopLimit,
+        TrailingStop,
+    }
+}

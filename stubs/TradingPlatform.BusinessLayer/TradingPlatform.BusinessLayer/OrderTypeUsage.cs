@@ -1,0 +1,13 @@
+// Stand-in for the trading platform's API: where an order type may be used.
+using System;
+
+namespace TradingPlatform.BusinessLayer
+{
+    [Flags]
+    public enum OrderTypeUsage
+    {
+        Order = 1,
+        CloseOrder = 2,
+        All = Order | CloseOrder,
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the trading platform's API: a request for the orders history.
+using System;
+
+namespace TradingPlatform.BusinessLayer
+{
+    public class OrdersHistoryRequestParameters : RequestParameters
+    {
+        public DateTime From { get; set; }
+        public DateTime To { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the trading platform's API: a position's profit and loss.
+
+namespace TradingPlatform.BusinessLayer
+{
+    public class PnL
+    {
+        public PnLItem GrossPnL { get; set; }
+        public PnLItem NetPnL { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the trading platform's API: a cell of a report row.
+using System;
+
+namespace TradingPlatform.BusinessLayer
+{
+    public class ReportCell
+    {
+        public object Value { get; set; }
+        public string FormattedValue { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the trading platform's API: a request to generate a report.
+
+namespace TradingPlatform.BusinessLayer
+{
+    public class ReportRequestParameters : RequestParameters
+    {
+        public ReportType ReportType { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the trading platform's API: a symbol search.
+
+namespace TradingPlatform.BusinessLayer
+{
+    public class SearchSymbolsRequestParameters : RequestParameters
+    {
+        public string FilterName { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the trading platform's API: a group of settings; its value is the list of its items.
+using System.Collections.Generic;
+
+namespace TradingPlatform.BusinessLayer
+{
+    public class SettingItemGroup : SettingItem
+    {
+        public SettingItemGroup(string name, IList<SettingItem> items) : base(name, items) { }
+
+        public IList<SettingItem> Items => this.Value as IList<SettingItem>;
+    }
+}

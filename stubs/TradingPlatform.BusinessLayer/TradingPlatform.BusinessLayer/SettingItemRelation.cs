@@ -1,0 +1,8 @@
+// Stand-in for the trading platform's API: a relation that ties a setting to another setting's value.
+
+namespace TradingPlatform.BusinessLayer
+{
+    public abstract partial class SettingItemRelation
+    {
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the trading platform's API: a setting that holds a symbol.
+
+namespace TradingPlatform.BusinessLayer
+{
+    public class SettingItemSymbol : SettingItem
+    {
+        public SettingItemSymbol(string name, Symbol value = null) : base(name, value) { }
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for the trading platform's API: the kind of a symbol.
+
+namespace TradingPlatform.BusinessLayer
+{
+    public enum SymbolType
+    {
+        Unknown,
+        Forex,
+        Equities,
+        Futures,
+        Options,
+        Crypto,
+        CFD,
+        Indexes,
+        Spreads,
+        Synthetic,
+    }
+}

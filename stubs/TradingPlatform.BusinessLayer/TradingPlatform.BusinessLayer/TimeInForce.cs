@@ -1,0 +1,14 @@
+// Stand-in for the trading platform's API: how long an order stays working.
+
+namespace TradingPlatform.BusinessLayer
+{
+    public enum TimeInForce
+    {
+        Default,
+        Day,
+        GTC,
+        IOC,
+        FOK,
+        GTD,
+    }
+}

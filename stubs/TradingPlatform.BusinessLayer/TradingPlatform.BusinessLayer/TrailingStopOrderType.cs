@@ -1,0 +1,9 @@
+// Stand-in for the trading platform's API: the trailing stop order type.
+
+namespace TradingPlatform.BusinessLayer
+{
+    public class TrailingStopOrderType : OrderType
+    {
+        public TrailingStopOrderType(params TimeInForce[] allowedTimeInForce) : base(TrailingStop, OrderTypeBehavior.TrailingStop, allowedTimeInForce) { }
+    }
+}
