@@ -14,6 +14,7 @@ namespace PlatformHost
         public static readonly List<(string Name, string Usage, Func<ModuleRegistry, string[], int> Run)> Commands = new()
         {
             ("list", "list                      print what the modules offer", (registry, _) => { registry.Print(Console.Out); return 0; }),
+            ("open", "open <plug-in> [seconds=N] [png=FOLDER] [key=value ...]   open a plug-in by its GetInfo name in a window", PresentationCommands.Open),
         };
 
         public static int Main(string[] args)

@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using TradingPlatform.PresentationLayer.Plugins;
+
+namespace PlatformHost
+{
+    /// <summary>
+    /// The platform's part for plug-ins: opens one by its GetInfo() name in a stand-in window, gives it its
+    /// parameters, runs it for the seconds asked and prints what its window shows.
+    /// </summary>
+    public static class PresentationCommands
+    {
+        /// <summary>open &lt;name&gt; [seconds=N] [png=FOLDER] [key=value ...]</summary>
+        public static int Open(ModuleRegistry registry, string[] args)
+        {
+            if (args.Length == 0)
+            {
+                Console.Error.WriteLine("open: the plug-in's name is missing");
+                return 2;
+            }
+            var options = ParseKeyValues(args.Skip(1));
+            var type = FindPlugin(registry, args[0]);
+            if (type == null)
+            {
+                Console.Error.WriteLine($"open: no plug-in named '{args[0]}' is registered");
+                return 1;
+            }
+
+            double seconds = options.Remove("seconds", out string s) ? double.Parse(s, CultureInfo.InvariantCulture) : 1;
+            options.Remove("png", out string pngFolder);
+            var parameters = new PluginParameters();
+            foreach (var option in options)
+                parameters[option.Key] = option.Value;
+
+            var window = NativeWindow.Open(type, parameters);
+            window.Run(TimeSpan.FromSeconds(seconds));
+            window.Describe(Console.Out);
+            if (pngFolder != null)
+                foreach (string file in window.SaveImages(pngFolder))
+                    Console.WriteLine("Saved " + file);
+            window.Close(PluginClosingContext.Application);
+            return 0;
+        }
+
+        /// <summary>The plug-in whose GetInfo() gives this name (or whose type has it).</summary>
+        public static Type FindPlugin(ModuleRegistry registry, string name)
+        {
+            foreach (var offer in registry.Offers.Where(o => o.Kind == "plug-in"))
+            {
+                var getInfo = offer.Type.GetMethod("GetInfo", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static, Type.EmptyTypes);
+                if (getInfo?.Invoke(null, null) is PluginInfo info && info.Name == name || offer.Name == name || offer.Type.FullName == name)
+                    return offer.Type;
+            }
+            return null;
+        }
+
+        /// <summary>Reads key=value arguments (a later key wins).</summary>
+        public static Dictionary<string, string> ParseKeyValues(IEnumerable<string> args)
+        {
+            var values = new Dictionary<string, string>(StringComparer.Ordinal);
+            foreach (string arg in args)
+            {
+                int i = arg.IndexOf('=');
+                if (i <= 0)
+                    throw new ArgumentException($"'{arg}' is not key=value");
+                values[arg.Substring(0, i)] = arg.Substring(i + 1);
+            }
+            return values;
+        }
+    }
+}

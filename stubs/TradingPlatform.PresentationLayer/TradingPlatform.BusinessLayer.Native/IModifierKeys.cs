@@ -1,0 +1,8 @@
+// Stand-in for the trading platform's API: a native control that tells which modifier keys are held.
+namespace TradingPlatform.BusinessLayer.Native
+{
+    public interface IModifierKeys
+    {
+        NativeModifierKeys ModifierKeys { get; }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the trading platform's API: something whose texts are set again when the language changes.
+namespace TradingPlatform.PresentationLayer.Plugins
+{
+    public interface ILocalizable
+    {
+        void Localize();
+    }
+}

@@ -1,0 +1,145 @@
+// Stand-in for the trading platform's API: the window that the platform opens a plug-in in. It runs the plug-in's life
+// cycle as the platform does (Initialize, Populate, timer ticks, Dispose) and keeps what the plug-in shows.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using TradingPlatform.BusinessLayer.Native;
+
+namespace TradingPlatform.PresentationLayer.Plugins
+{
+    public class NativeWindow : INativeWindow
+    {
+        private readonly Queue<Action> pending = new Queue<Action>();
+
+        public NativeWindow(PluginInfo info)
+        {
+            this.Info = info;
+            this.Title = info?.Title ?? info?.Name;
+        }
+
+        public PluginInfo Info { get; }
+        public Plugin Plugin { get; private set; }
+        public string Title { get; set; }
+        public NativeBrowser Browser { get; } = new NativeBrowser();
+        public Size Size { get; set; }
+        public Point Position { get; set; }
+        public Rectangle Bounds => new Rectangle(this.Position, this.Size);
+        public bool IsVisibleNative => !this.IsClosed;
+        public bool IsClosed { get; private set; }
+        public PluginClosingContext ClosingContext { get; private set; }
+        public List<RenderingNativeControl> RenderingControls { get; } = new List<RenderingNativeControl>();
+
+        /// <summary>Creates the plug-in of this type, opens it in a new window and populates it with the parameters.</summary>
+        public static NativeWindow Open(Type pluginType, PluginParameters parameters = null)
+        {
+            var getInfo = pluginType.GetMethod("GetInfo", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static, Type.EmptyTypes);
+            var info = (PluginInfo)getInfo?.Invoke(null, null);
+            var plugin = (Plugin)Activator.CreateInstance(pluginType, true);
+            return Open(plugin, info, parameters);
+        }
+
+        public static NativeWindow Open(Plugin plugin, PluginInfo info, PluginParameters parameters = null)
+        {
+            var window = new NativeWindow(info) { Plugin = plugin };
+            window.Size = plugin.DefaultSize;
+            plugin.Info = info;
+            plugin.Window = window;
+            plugin.Initialize();
+            plugin.Populate(parameters ?? new PluginParameters());
+            window.Pump();
+            return window;
+        }
+
+        public IRenderingNativeControl CreateRenderingControl(string id)
+        {
+            var control = new RenderingNativeControl(id, this.Size);
+            this.RenderingControls.Add(control);
+            return control;
+        }
+
+        public void Invoke(Action action) => action();
+
+        public void InvokeAsync(Action action)
+        {
+            lock (this.pending)
+                this.pending.Enqueue(action);
+        }
+
+        /// <summary>Runs what was posted with InvokeAsync.</summary>
+        public void Pump()
+        {
+            while (true)
+            {
+                Action action;
+                lock (this.pending)
+                {
+                    if (this.pending.Count == 0)
+                        return;
+                    action = this.pending.Dequeue();
+                }
+                action();
+            }
+        }
+
+        /// <summary>The UI loop for the time given: animation ticks, the plug-in's async timer each second, posted work.</summary>
+        public void Run(TimeSpan duration)
+        {
+            var watch = Stopwatch.StartNew();
+            var nextTimer = TimeSpan.Zero;
+            while (!this.IsClosed && watch.Elapsed < duration)
+            {
+                if (watch.Elapsed >= nextTimer)
+                {
+                    this.Plugin?.OnAsyncTimer();
+                    nextTimer += TimeSpan.FromSeconds(1);
+                }
+                Application.Instance.OnAnimationTimerTick();
+                this.Pump();
+                Thread.Sleep(40);
+            }
+        }
+
+        public void Close(PluginClosingContext context = default)
+        {
+            if (this.IsClosed)
+                return;
+            this.IsClosed = true;
+            this.ClosingContext = context;
+            this.Plugin?.Dispose();
+        }
+
+        /// <summary>Prints what the window shows: its title, size, HTML elements and rendering controls.</summary>
+        public void Describe(TextWriter output)
+        {
+            output.WriteLine($"Window: {this.Title} ({this.Size.Width}x{this.Size.Height}){(this.IsClosed ? " closed" : string.Empty)}");
+            output.WriteLine($"HTML elements: {this.Browser.Elements.Count}");
+            foreach (var element in this.Browser.Elements)
+                output.WriteLine($"  #{element.Key}: {element.Value}");
+            foreach (var control in this.RenderingControls)
+                output.WriteLine($"Rendering control {control.Id}: {control.Renderer?.GetType().Name ?? "no renderer"} {control.Size.Width}x{control.Size.Height}");
+        }
+
+        /// <summary>Saves what each renderer draws as PNG into the folder; returns the files written.</summary>
+        public List<string> SaveImages(string folder)
+        {
+            Directory.CreateDirectory(folder);
+            var files = new List<string>();
+            foreach (var control in this.RenderingControls)
+            {
+                var image = control.GetImage();
+                if (image == null)
+                    continue;
+                string file = Path.Combine(folder, $"{Sanitize(this.Info?.Name ?? "window")}_{Sanitize(control.Id)}.png");
+                image.Save(file, System.Drawing.Imaging.ImageFormat.Png);
+                files.Add(file);
+            }
+            return files;
+        }
+
+        private static string Sanitize(string name) => new string((name ?? "control").Select(c => char.IsLetterOrDigit(c) ? c : '_').ToArray());
+    }
+}

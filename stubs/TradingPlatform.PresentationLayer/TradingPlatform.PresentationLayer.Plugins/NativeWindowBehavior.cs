@@ -1,0 +1,41 @@
+// Stand-in for the trading platform's API: how a native window behaves.
+namespace TradingPlatform.PresentationLayer.Plugins
+{
+    public enum NativeWindowBehavior
+    {
+        ActiveGlobalDock,
+        AlwaysOnTop,
+        Combo,
+        CurrentVersionWindowOnly,
+        Custom,
+        Default,
+        DialogWindow,
+        FixedSizeAndPosition,
+        Floating,
+        FloatingConstructor,
+        Form,
+        Free,
+        Menu,
+        MinMax,
+        Modal,
+        ModalWindow,
+        Movable,
+        NOT_SINGLETON,
+        NonActivating,
+        None,
+        Normal,
+        OwnerWindow,
+        PopUp,
+        Popup,
+        PopupPanel,
+        Screen,
+        SingleInstance,
+        SingleWindow,
+        Standalone,
+        ToolWindow,
+        Tooltip,
+        UniquePerSymbol,
+        WS_POPUPWINDOW,
+        Window,
+    }
+}

@@ -1,0 +1,54 @@
+// Stand-in for the trading platform's API: the base of a panel or screen plug-in. The platform creates it from its
+// GetInfo(), gives it a window, then calls Initialize, Populate, OnAsyncTimer on each tick, and Dispose.
+using System;
+using System.Drawing;
+using TradingPlatform.BusinessLayer.Native;
+
+namespace TradingPlatform.PresentationLayer.Plugins
+{
+    public abstract partial class Plugin : ILocalizable, IDisposable
+    {
+        /// <summary>The size of one cell of the platform's workspace grid.</summary>
+        public static Size UnitSize { get; } = new Size(300, 200);
+
+        public INativeWindow Window { get; set; }
+
+        public PluginInfo Info { get; set; }
+
+        public PluginParameters Parameters { get; private set; }
+
+        public virtual Size DefaultSize => UnitSize;
+
+        public virtual bool UseCloseConfirmation => false;
+
+        public virtual void Initialize()
+        {
+        }
+
+        public virtual void Populate(PluginParameters args = null) => this.Parameters = args;
+
+        public virtual void Localize()
+        {
+        }
+
+        public virtual void OnAsyncTimer()
+        {
+        }
+
+        public virtual void OnThemeChanged()
+        {
+        }
+
+        public virtual void OnLayoutUpdated()
+        {
+        }
+
+        public virtual void OnKeyDown(NativeKeyEventArgs ev)
+        {
+        }
+
+        public virtual void Dispose()
+        {
+        }
+    }
+}

@@ -1,0 +1,20 @@
+// Stand-in for the trading platform's API: the plain tree renderer of lookup panels, over the tree base of folder 001.
+using TradingPlatform.BusinessLayer.Native;
+
+namespace TradingPlatform.PresentationLayer.Renderers.GDI.Tree
+{
+    public class Tree : AbstractTree<TreeNode>, IHaveNodes
+    {
+        public Tree(IRenderingNativeControl native)
+            : base(native)
+        {
+            this._nodes = new NodesCollection<TreeNode>();
+            this.CallAfterCreated();
+        }
+
+        public NodesCollection<TreeNode> Nodes => this._nodes;
+
+        /// <summary>Lays the nodes out again and repaints.</summary>
+        public void Layout() => this.SuspendDrawing = false;
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the trading platform's API: a node dropped on another node of a tree.
+namespace TradingPlatform.PresentationLayer.Renderers.GDI.Tree
+{
+    public class TreeDragDropEvents
+    {
+        public TreeNode Node { get; set; }
+        public TreeNode DragNode { get; set; }
+    }
+}
