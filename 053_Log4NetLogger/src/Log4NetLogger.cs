@@ -328,7 +328,9 @@ namespace Log4NetLogger
 
         /// <summary>
         /// The file name is the folder joined directly to a resource suffix, so the folder path
-        /// must end with a separator. MinimalLock lets other readers open the file between writes.
+        /// must end with a separator; the date goes before that suffix's extension, giving the
+        /// dated *.log files that history and cleanup read. MinimalLock lets other readers open the
+        /// file between writes.
         /// </summary>
         private AppenderSkeleton CreateAppender()
         {
@@ -340,7 +342,8 @@ namespace Log4NetLogger
                 File = this.outputFolder + Resources.LogAllInserter,
                 Encoding = Encoding.UTF8,
                 RollingStyle = RollingFileAppender.RollingMode.Date,
-                StaticLogFileName = false
+                StaticLogFileName = false,
+                PreserveLogFileNameExtension = true
             };
 
             return appender;

@@ -1,0 +1,8 @@
+// Stand-in for the trading platform's API: a local copy-trading log entry, with its connection.
+namespace TradingPlatform.BusinessLayer
+{
+    public class LocalCopyTradingLoggerEvent : LoggerEvent
+    {
+        public string ConnectionName { get; set; }
+    }
+}
