@@ -1,8 +1,8 @@
-// Stand-in for the trading platform's API: the core's loggers.
+// Stand-in for the trading platform's API: Core's loggers (see LoggersManager).
 namespace TradingPlatform.BusinessLayer
 {
     public sealed partial class Core
     {
-        public Loggers Loggers { get; } = new Loggers();
+        public LoggersManager Loggers { get; } = new LoggersManager();
     }
 }
