@@ -5,7 +5,6 @@ namespace TradingPlatform.BusinessLayer
 {
     public sealed partial class Core
     {
-        public Loggers Loggers { get; } = new Loggers();
         public TimeUtils TimeUtils { get; } = new TimeUtils();
         public Licences Licences { get; } = new Licences();
         public BrandingInformation BrandingInformation { get; } = new BrandingInformation();
