@@ -16,6 +16,7 @@ namespace PlatformHost
             ("list", "list                      print what the modules offer", (registry, _) => { registry.Print(Console.Out); return 0; }),
             ("open", "open <plug-in> [seconds=N] [png=FOLDER] [key=value ...]   open a plug-in by its GetInfo name in a window", PresentationCommands.Open),
             ("log", LoggerCommands.Usage, LoggerCommands.Log),
+            ("dialog", DialogCommands.Usage, DialogCommands.Dialog),
         };
 
         public static int Main(string[] args)

@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using TradingPlatform.BusinessLayer.Native;
+using TradingPlatform.PresentationLayer.Plugins;
+
+namespace PlatformHost
+{
+    /// <summary>
+    /// The platform's part for dialogs: opens a dialog plug-in as its caller would (with the parameters and callbacks
+    /// that the caller passes), then plays the user's part (clicks, typed text, keys) and prints what the callbacks
+    /// receive and what the window shows. The dialogs name their parameter keys and element ids with their own string
+    /// getters, so "@Getter" stands for what the module's getter of that name returns.
+    /// </summary>
+    public static class DialogCommands
+    {
+        public const string Usage = "dialog <plug-in> [@Key=value ...] [click=@Id] [input=@Id:text] [event=@Id:@Event[:arg]] [key=Enter] ...   open a dialog as its caller does and act as the user";
+
+        /// <summary>
+        /// dialog &lt;name&gt; then, in order: parameters (key=value, where the value is text, int:N, bool:B, list:a,b,
+        /// action, action&lt;Type&gt;, renamable:Name) and user actions (click=id, input=id:text, event=id:event[:arg], key=NativeKey).
+        /// </summary>
+        public static int Dialog(ModuleRegistry registry, string[] args)
+        {
+            if (args.Length == 0)
+            {
+                Console.Error.WriteLine("Usage: PlatformHost " + Usage);
+                return 2;
+            }
+            var type = PresentationCommands.FindPlugin(registry, args[0]);
+            if (type == null)
+            {
+                Console.Error.WriteLine($"dialog: no plug-in named '{args[0]}' is registered");
+                return 1;
+            }
+
+            var parameters = new PluginParameters();
+            var actions = new List<(string Name, string Value)>();
+            foreach (string arg in args.Skip(1))
+            {
+                int i = arg.IndexOf('=');
+                if (i <= 0)
+                    throw new ArgumentException($"'{arg}' is not key=value");
+                string key = arg.Substring(0, i), value = arg.Substring(i + 1);
+                if (key is "click" or "input" or "key" or "event")
+                    actions.Add((key, value));
+                else
+                    parameters[Resolve(type, key)] = Value(type, value, Console.Out);
+            }
+
+            var window = NativeWindow.Open(type, parameters);
+            foreach (var (name, value) in actions)
+            {
+                window.Pump();
+                Act(window, type, name, value);
+            }
+            window.Pump();
+            window.Describe(Console.Out);
+            return 0;
+        }
+
+        /// <summary>One user action on the dialog's window.</summary>
+        public static void Act(NativeWindow window, Type pluginType, string action, string value)
+        {
+            string[] parts = value.Split(':', 3);
+            switch (action)
+            {
+                case "click":
+                    window.Browser.RaiseEvent(Resolve(pluginType, parts[0]), "click");
+                    break;
+                case "input":
+                    window.Browser.RaiseEvent(Resolve(pluginType, parts[0]) + "_value", "change", parts.Length > 1 ? value.Substring(parts[0].Length + 1) : string.Empty);
+                    window.Browser.RaiseEvent(Resolve(pluginType, parts[0]) + "_value", "input", parts.Length > 1 ? value.Substring(parts[0].Length + 1) : string.Empty);
+                    break;
+                case "event":
+                    window.Browser.RaiseEvent(Resolve(pluginType, parts[0]), Resolve(pluginType, parts[1]), parts.Length > 2 ? parts[2] : null);
+                    break;
+                case "key":
+                    window.Plugin.OnKeyDown(new NativeKeyEventArgs(Enum.Parse<NativeKey>(value, true)));
+                    break;
+            }
+        }
+
+        /// <summary>"@Getter" gives what the plug-in module's string getter of that name returns; other text stays.</summary>
+        public static string Resolve(Type pluginType, string text)
+        {
+            if (string.IsNullOrEmpty(text) || text[0] != '@')
+                return text;
+            string name = text.Substring(1);
+            const BindingFlags statics = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static;
+            foreach (var type in pluginType.Assembly.GetTypes())
+            {
+                if (type.GetMethod(name, statics, Type.EmptyTypes) is MethodInfo method && method.ReturnType == typeof(string))
+                    return (string)method.Invoke(null, null);
+                if (type.GetProperty(name, statics) is PropertyInfo property && property.PropertyType == typeof(string))
+                    return (string)property.GetValue(null);
+            }
+            throw new ArgumentException($"The module of {pluginType.Name} has no string getter {name}");
+        }
+
+        /// <summary>A parameter's value as the caller passes it; callbacks print what they receive.</summary>
+        public static object Value(Type pluginType, string text, System.IO.TextWriter output)
+        {
+            int i = text.IndexOf(':');
+            string kind = i < 0 ? text : text.Substring(0, i), rest = i < 0 ? string.Empty : text.Substring(i + 1);
+            switch (kind)
+            {
+                case "int":
+                    return int.Parse(rest, CultureInfo.InvariantCulture);
+                case "bool":
+                    return bool.Parse(rest);
+                case "list":
+                    return rest.Split(',', StringSplitOptions.RemoveEmptyEntries).ToList();
+                case "action":
+                    return new Action(() => output.WriteLine("callback()"));
+            }
+            if (kind.StartsWith("action<") && kind.EndsWith(">"))
+            {
+                var argType = FindType(kind.Substring(7, kind.Length - 8));
+                var print = typeof(DialogCommands).GetMethod(nameof(Printer), BindingFlags.NonPublic | BindingFlags.Static).MakeGenericMethod(argType);
+                return print.Invoke(null, new object[] { output });
+            }
+            return Resolve(pluginType, text);
+        }
+
+        private static Action<T> Printer<T>(System.IO.TextWriter output) =>
+            value => output.WriteLine($"callback({(value?.GetType().GetProperty("Name")?.GetValue(value) ?? value)})");
+
+        private static Type FindType(string name) => name switch
+        {
+            "int" => typeof(int),
+            "string" => typeof(string),
+            "object" => typeof(object),
+            _ => AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetName().Name.StartsWith("TradingPlatform"))
+                .SelectMany(a => a.GetTypes()).First(t => t.Name == name),
+        };
+    }
+}
