@@ -14,6 +14,7 @@ namespace PlatformHost
         public static readonly List<(string Name, string Usage, Func<ModuleRegistry, string[], int> Run)> Commands = new()
         {
             ("list", "list                      print what the modules offer", (registry, _) => { registry.Print(Console.Out); return 0; }),
+            ("storage", "storage <storage> <database file> <interval.json>   save the interval in a local storage, print what it reads back", StorageCommands.Run),
         };
 
         public static int Main(string[] args)

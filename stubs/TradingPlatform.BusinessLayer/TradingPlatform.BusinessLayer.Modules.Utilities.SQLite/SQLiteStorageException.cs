@@ -1,0 +1,13 @@
+// Stand-in for the trading platform's API: the error a local storage raises for what its file doesn't hold.
+using System;
+
+namespace TradingPlatform.BusinessLayer.Modules.Utilities.SQLite
+{
+    public class SQLiteStorageException : Exception
+    {
+        public SQLiteStorageException(string message)
+            : base(message)
+        {
+        }
+    }
+}
