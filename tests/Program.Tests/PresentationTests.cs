@@ -2,6 +2,7 @@ using System.Drawing;
 using System.Linq;
 using TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using TradingPlatform.PresentationLayer.Renderers.GDI.Tree;
 using TradingPlatform.PresentationLayer.Renderers.Table;
 using Xunit;
@@ -53,6 +54,26 @@ namespace Program.Tests
             Assert.Equal(CheckState.Indeterminate, group.CheckState);
             tree.SetNodeCheckState(group.Nodes[1], CheckState.Checked);
             Assert.Equal(CheckState.Checked, group.CheckState);
+        }
+    
+        [Fact]
+        public void TextBoxControllerShowsItsTextAndTakesTheUsersInput()
+        {
+            var browser = new NativeBrowser();
+            var textBox = new TextBoxViewController(browser, "name");
+            textBox.Initialize();
+            textBox.Text = "first";
+            Assert.Equal("first", browser["name_value"].Values["SetValueString"]);
+
+            int changes = 0;
+            textBox.OnTextChanged += () => changes++;
+            Assert.True(browser.RaiseEvent("name_value", "change", "typed"));
+            Assert.Equal("typed", textBox.Text);
+            Assert.Equal(1, changes);
+
+            textBox.Dispose();
+            Assert.False(browser.RaiseEvent("name_value", "change", "again"));
+            Assert.DoesNotContain(textBox, browser.ViewControllers);
         }
     }
 }

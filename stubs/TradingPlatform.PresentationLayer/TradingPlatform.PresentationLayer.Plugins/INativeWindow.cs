@@ -9,6 +9,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
     {
         string Title { get; set; }
         NativeBrowser Browser { get; }
+        ClipboardManager ClipboardManager { get; }
         Size Size { get; set; }
         Point Position { get; set; }
         Rectangle Bounds { get; }

@@ -12,6 +12,9 @@ namespace TradingPlatform.PresentationLayer.Plugins
 
         public SortedDictionary<string, HtmlElementState> Elements { get; } = new SortedDictionary<string, HtmlElementState>(StringComparer.Ordinal);
 
+        /// <summary>The view controllers bound to this view (they add themselves when made, and leave when disposed).</summary>
+        public List<ViewControllers.ViewController> ViewControllers { get; } = new List<ViewControllers.ViewController>();
+
         public HtmlElementState this[string elementId] => this.Elements.TryGetValue(elementId, out var state) ? state : null;
 
         public void UpdateHtml(string elementId, HtmlAction action, object value = null)

@@ -25,6 +25,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
         public Plugin Plugin { get; private set; }
         public string Title { get; set; }
         public NativeBrowser Browser { get; } = new NativeBrowser();
+        public ClipboardManager ClipboardManager { get; } = new ClipboardManager();
         public Size Size { get; set; }
         public Point Position { get; set; }
         public Rectangle Bounds => new Rectangle(this.Position, this.Size);
@@ -119,8 +120,19 @@ namespace TradingPlatform.PresentationLayer.Plugins
             output.WriteLine($"HTML elements: {this.Browser.Elements.Count}");
             foreach (var element in this.Browser.Elements)
                 output.WriteLine($"  #{element.Key}: {element.Value}");
+            output.WriteLine($"View controllers: {this.Browser.ViewControllers.Count}");
+            foreach (var controller in this.Browser.ViewControllers)
+                output.WriteLine("  " + controller);
             foreach (var control in this.RenderingControls)
+            {
                 output.WriteLine($"Rendering control {control.Id}: {control.Renderer?.GetType().Name ?? "no renderer"} {control.Size.Width}x{control.Size.Height}");
+                if (control.Renderer is Renderers.Table.Table table)
+                {
+                    output.WriteLine($"  rows: {table.RowsArray.Count}");
+                    foreach (var row in table.RowsArray)
+                        output.WriteLine("  | " + row);
+                }
+            }
         }
 
         /// <summary>Saves what each renderer draws as PNG into the folder; returns the files written.</summary>

@@ -43,7 +43,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 		private readonly string HR;
 
 		public SeparatorTemplateViewController(IHtmlBindable bindedObject, string key)
-			: base(bindedObject, TemplateName.CustomActionsSeparatorTemplate, null)
+			: base(bindedObject, ViewControllers.TemplateName.CustomActionsSeparatorTemplate, null)
 		{
 			this.key = key;
 			// Child element ids are derived from ElementId, so each separator instance addresses

@@ -6,7 +6,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 	/// Base for controllers that insert their own HTML template on initialize and remove that
 	/// element on dispose.
 	/// </summary>
-	public abstract class TemplateViewController : ViewController, ILocalizable
+	public abstract partial class TemplateViewController : ViewController, ILocalizable
 	{
 		private readonly string templateName;
 		protected string TemplateName => templateName;

@@ -1,0 +1,119 @@
+// Stand-in for the trading platform's API: the base of the controllers that bind a value to an element of a plug-in's
+// HTML view. Initialize adds the element's handlers, Populate writes the current state, Dispose removes the handlers.
+using System;
+using System.Collections.Generic;
+
+namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
+{
+    public abstract class ViewController : IDisposable
+    {
+        private bool enabled = true;
+        private bool visible = true;
+        private bool subscribed;
+
+        protected ViewController(IHtmlBindable bindedObject, string elementId)
+        {
+            this.BindedObject = bindedObject;
+            this.ElementId = elementId;
+            this.VisibilityElementId = elementId;
+            (bindedObject as NativeBrowser)?.ViewControllers.Add(this);
+        }
+
+        public IHtmlBindable BindedObject { get; }
+
+        public string ElementId { get; protected set; }
+
+        /// <summary>The element shown or hidden with <see cref="Visible"/>.</summary>
+        protected string VisibilityElementId { get; set; }
+
+        protected string LabelId => this.ElementId + "_label";
+
+        protected string ValueId => this.ElementId + "_value";
+
+        public virtual string Tooltip { get; set; }
+
+        public bool Enabled
+        {
+            get => this.enabled;
+            set
+            {
+                if (this.SetValue(ref this.enabled, value))
+                    this.UpdateEnability();
+            }
+        }
+
+        public bool Visible
+        {
+            get => this.visible;
+            set
+            {
+                if (this.SetValue(ref this.visible, value))
+                    this.UpdateVisibility();
+            }
+        }
+
+        public bool IsInitialized { get; private set; }
+
+        public override string ToString() => $"{this.GetType().Name} #{this.ElementId}{(this.Enabled ? string.Empty : " disabled")}{(this.Visible ? string.Empty : " hidden")}";
+
+        /// <summary>Raised when the controller's value changes, by the user or by code.</summary>
+        public event Action ValueChanged;
+
+        public void Initialize()
+        {
+            this.OnInitialize();
+            this.IsInitialized = true;
+        }
+
+        public void Populate() => this.OnPopulate();
+
+        protected virtual void OnInitialize()
+        {
+            if (this.subscribed)
+                return;
+            this.SubscribeEvents();
+            this.subscribed = true;
+        }
+
+        protected virtual void OnPopulate()
+        {
+            this.UpdateEnability();
+            this.UpdateVisibility();
+        }
+
+        protected virtual void SubscribeEvents()
+        {
+        }
+
+        protected virtual void UnsubscribeEvents()
+        {
+        }
+
+        protected virtual void UpdateEnability()
+        {
+        }
+
+        protected virtual void UpdateVisibility() =>
+            this.BindedObject.UpdateHtml(this.VisibilityElementId, this.visible ? HtmlAction.Show : HtmlAction.Hide);
+
+        protected void OnValueChanged() => this.ValueChanged?.Invoke();
+
+        /// <summary>Stores the value; false when it was equal already.</summary>
+        protected bool SetValue<T>(ref T field, T value)
+        {
+            if (EqualityComparer<T>.Default.Equals(field, value))
+                return false;
+            field = value;
+            return true;
+        }
+
+        public virtual void Dispose()
+        {
+            (this.BindedObject as NativeBrowser)?.ViewControllers.Remove(this);
+            if (!this.subscribed)
+                return;
+            this.UnsubscribeEvents();
+            this.subscribed = false;
+        }
+    }
+}

@@ -1,0 +1,142 @@
+// Stand-in for the trading platform's API: the other half of folder 042's partial Table (its fields, constructor, rows
+// and drawing): a plain grid that draws a header and one line per row from its items' cells.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Native;
+using TradingPlatform.PresentationLayer.Plugins;
+
+namespace TradingPlatform.PresentationLayer.Renderers.Table
+{
+    public partial class Table : Renderer
+    {
+        public const int RowHeight = 20;
+
+        protected readonly List<TableColumn> tableColumns = new List<TableColumn>();
+        protected List<TableColumn> sortedColumns = new List<TableColumn>();
+        protected readonly List<TableRow> rows = new List<TableRow>();
+        protected readonly BufferedGraphic bgCanvas;
+        private bool suspendDrawing;
+
+        public Table(IRenderingNativeControl native, ClipboardManager clipboardManager = null)
+            : base(native)
+        {
+            this.ClipboardManager = clipboardManager;
+            this.bgCanvas = new BufferedGraphic(this.Draw, base.Refresh, native.DisposeImage, native.IsDisplayed, BufferedGraphicRequiredThreadType.RenderingThread);
+            this.OnResize();
+        }
+
+        public ClipboardManager ClipboardManager { get; }
+
+        /// <summary>Columns in the order they were made.</summary>
+        protected List<TableColumn> columns => this.tableColumns;
+
+        public List<TableRow> RowsArray => this.rows;
+
+        public string NoDataMessage { get; set; }
+
+        public List<TableItem> SelectedItems => this.rows.Where(r => r.Selected && r.item != null).Select(r => r.item).ToList();
+
+        public bool SuspendDrawing
+        {
+            get => this.suspendDrawing;
+            set
+            {
+                this.suspendDrawing = value;
+                if (!value)
+                    this.Layout();
+            }
+        }
+
+        public event EventHandler SelectionChanged;
+
+        /// <summary>Adds a row for the item; the first item gives the table its columns.</summary>
+        public TableRow AddItem(TableItem item)
+        {
+            if (this.tableColumns.Count == 0)
+            {
+                foreach (var definition in item.ColumnsDefinition)
+                    this.tableColumns.Add(new TableColumn(this.tableColumns.Count, definition));
+                this.sortedColumns = this.tableColumns.ToList();
+            }
+            var row = new TableRow(item);
+            this.rows.Add(row);
+            this.Layout();
+            return row;
+        }
+
+        public void RemoveItem(TableItem item)
+        {
+            this.rows.RemoveAll(r => r.item == item);
+            this.Layout();
+        }
+
+        public void ClearAll()
+        {
+            this.rows.Clear();
+            this.Layout();
+        }
+
+        public void SelectRow(TableRow row, bool addToSelection = false)
+        {
+            foreach (var r in this.rows)
+                r.Selected = r == row || addToSelection && r.Selected;
+            this.SelectionChanged?.Invoke(this, EventArgs.Empty);
+            this.Layout();
+        }
+
+        /// <summary>Repaints the table.</summary>
+        public void Layout()
+        {
+            if (!this.suspendDrawing)
+                this.bgCanvas.IsDirty = true;
+        }
+
+        public override void OnResize()
+        {
+            this.bgCanvas.Resize(this.Bounds.Width, this.Bounds.Height);
+            this.Layout();
+        }
+
+        public override nint Render() => this.bgCanvas.CurrentImage;
+
+        private void Draw(Graphics graphics)
+        {
+            var theme = Application.Instance.Themes.SelectedTheme;
+            var font = Resources.Fonts.TableDefault;
+            graphics.Clear(theme.SecondaryBackColor);
+            using var text = new SolidBrush(theme.PrimaryTextColor);
+            using var header = new SolidBrush(theme.MiddleBackColor);
+            using var selected = new SolidBrush(theme.AccentColor);
+            var visibleColumns = this.sortedColumns.Where(c => c.visible && !c.Hidden).ToList();
+
+            graphics.FillRectangle(header, 0, 0, this.Bounds.Width, RowHeight);
+            float x = 0;
+            foreach (var column in visibleColumns)
+            {
+                graphics.DrawString(column.HeaderText, font, text, new RectangleF(x + 2, 3, (float)column.Width - 4, RowHeight - 3));
+                x += (float)column.Width;
+            }
+
+            if (this.rows.Count == 0 && !string.IsNullOrEmpty(this.NoDataMessage))
+                graphics.DrawString(this.NoDataMessage, font, text, 4, RowHeight + 4);
+
+            int y = RowHeight;
+            foreach (var row in this.rows.Where(r => r.Visible))
+            {
+                if (row.Selected)
+                    graphics.FillRectangle(selected, 0, y, this.Bounds.Width, RowHeight);
+                x = 0;
+                foreach (var column in visibleColumns)
+                {
+                    string cell = column.Index < row.Cells.Count ? row.Cells[column.Index].ToString() : row is TableGroupRow && x == 0 ? row.ToString() : string.Empty;
+                    graphics.DrawString(cell, font, text, new RectangleF(x + 2, y + 3, (float)column.Width - 4, RowHeight - 3));
+                    x += (float)column.Width;
+                }
+                y += RowHeight;
+            }
+        }
+    }
+}
