@@ -4,14 +4,13 @@ using System.Data;
 using System.Data.Common;
 using System.Data.SQLite;
 using System.Linq;
-using SQLiteUtilities;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Integration;
 using TradingPlatform.BusinessLayer.Modules.Utilities.SQLite;
 using TradingPlatform.BusinessLayer.Modules.Utilities.SQLite.Extensions;
 using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.BusinessLayer.Utils.Storage;
-using static TradingPlatform.BusinessLayer.Utils.UserTradesLocalStorage;
+using TradingPlatform.BusinessLayer.Utils.UserTradesLocalStorage;
 
 namespace SQLiteUserTradesLocalStorage
 {

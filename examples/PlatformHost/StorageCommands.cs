@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text.Json;
 using System.Text.Json.Serialization;
+using System.Text.Json.Serialization.Metadata;
 
 namespace PlatformHost
 {
@@ -18,8 +19,19 @@ namespace PlatformHost
         private static readonly JsonSerializerOptions Json = new()
         {
             WriteIndented = true,
+            NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals,
             Converters = { new JsonStringEnumConverter() },
+            // Messages made for one symbol (new MessageOrderHistory(symbolId)) are created as the storages
+            // create them, and their properties, the symbol's included, are then set from the file.
+            TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { CreateBySymbolId } },
         };
+
+        private static void CreateBySymbolId(JsonTypeInfo info)
+        {
+            var constructor = info.Kind == JsonTypeInfoKind.Object && info.CreateObject == null ? info.Type.GetConstructor(new[] { typeof(string) }) : null;
+            if (constructor != null)
+                info.CreateObject = () => constructor.Invoke(new object[] { null });
+        }
 
         public static int Run(ModuleRegistry registry, string[] args)
         {

@@ -4,8 +4,11 @@ using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Integration;
 using TradingPlatform.BusinessLayer.Modules.Utilities.SQLite;
 using TradingPlatform.BusinessLayer.Utils;
+using TradingPlatform.BusinessLayer.Utils.Storage;
+using TradingPlatform.BusinessLayer.Utils.UserTradesLocalStorage;
 using TradingPlatform.BusinessLayer.VolumeAnalysis.Storage;
 using Xunit;
 
@@ -131,6 +134,148 @@ namespace Program.Tests
             var unknown = new VolumeAnalysisDescription { SymbolId = "NQ", Period = new Period(BasePeriod.Minute, 1) };
             Assert.Throws<SQLiteStorageException>(() => storage.Load(unknown, Minutes(0, 3)));
             Assert.Empty(storage.GetInfo(unknown).StoredIntervals);
+        }
+
+        #endregion
+
+        #region 020 user trades
+
+        private static MessageTrade Trade(int minute, string id = null) => new()
+        {
+            TradeId = id ?? $"T{minute}",
+            SymbolId = "ES",
+            AccountId = "A1",
+            DateTime = T0.AddMinutes(minute),
+            Price = 5000 + minute,
+            Quantity = 2,
+            Side = minute % 2 == 0 ? Side.Buy : Side.Sell,
+            PositionImpactType = PositionImpactType.Open,
+            Fee = new PnLItem { AssetID = "USD", Value = 1.5 },
+            GrossPnl = minute % 2 == 0 ? null : new PnLItem { AssetID = "USD", Value = 10 },
+            OrderId = $"O{minute}",
+            OrderTypeId = "Limit",
+            Comment = "c",
+        };
+
+        private static SQLiteUserTradesLocalStorage.SQLiteUserTradesLocalStorage ConnectTrades(string file)
+        {
+            var storage = new SQLiteUserTradesLocalStorage.SQLiteUserTradesLocalStorage();
+            storage.Connect(file);
+            return storage;
+        }
+
+        [Fact]
+        public void UserTradesSavedInBatchesAreReadBackWithTheirStoredInterval()
+        {
+            var storage = ConnectTrades(File("trades.db"));
+            storage.Save(new UserTradesInterval { Interval = Minutes(0, 30), Trades = Enumerable.Range(0, 23).Select(m => Trade(m)).ToList() });
+
+            var trades = ConnectTrades(File("trades.db")).Load(Minutes(0, 30)).Trades.OrderBy(t => t.DateTime).ToList();
+
+            Assert.Equal(Enumerable.Range(0, 23).Select(m => $"T{m}"), trades.Select(t => t.TradeId));
+            var trade = trades[1];
+            Assert.Equal(("ES", "A1", T0.AddMinutes(1), 5001.0, 2.0, Side.Sell, PositionImpactType.Open, "O1", "Limit", "c", string.Empty),
+                (trade.SymbolId, trade.AccountId, trade.DateTime, trade.Price, trade.Quantity, trade.Side, trade.PositionImpactType, trade.OrderId, trade.OrderTypeId, trade.Comment, trade.PositionId));
+            Assert.Equal((10.0, "USD", 1.5), (trade.GrossPnl.Value, trade.GrossPnl.AssetID, trade.Fee.Value));
+            Assert.Null(trades[0].GrossPnl);
+            Assert.Null(trades[0].NetPnl);
+            Assert.Equal(new[] { Minutes(0, 30) }, storage.GetInfo().StoredIntervals);
+        }
+
+        [Fact]
+        public void UserTradesOldSchemaIsDroppedAndRecreated()
+        {
+            string file = File("trades.db");
+            Execute(file, "CREATE TABLE USER_TRADES (trade_id VARCHAR(100), time BIGINT)", $"INSERT INTO USER_TRADES VALUES ('old', {T0.Ticks})", "CREATE TABLE REQUEST (\"from\" BIGINT)");
+
+            var storage = ConnectTrades(file);
+            storage.Save(new UserTradesInterval { Interval = Minutes(5, 6), Trades = new List<MessageTrade> { Trade(5) } });
+
+            Assert.Equal(1L, Scalar(file, "PRAGMA user_version"));
+            Assert.Equal(new[] { "T5" }, storage.Load(Minutes(0, 10)).Trades.Select(t => t.TradeId));
+        }
+
+        [Fact]
+        public void UserTradesResavedRangeReplacesItsTradesMergesIntervalsAndDeleteClearsThem()
+        {
+            var storage = ConnectTrades(File("trades.db"));
+            storage.Save(new UserTradesInterval { Interval = Minutes(0, 10), Trades = Enumerable.Range(0, 10).Select(m => Trade(m)).ToList() });
+            storage.Save(new UserTradesInterval { Interval = Minutes(5, 20), Trades = new List<MessageTrade> { Trade(5, "again"), Trade(15) } });
+
+            Assert.Equal(new[] { Minutes(0, 20) }, storage.GetInfo().StoredIntervals);
+            Assert.Equal(new[] { "T0", "T1", "T2", "T3", "T4", "again", "T15" }, storage.Load(Minutes(0, 20)).Trades.OrderBy(t => t.DateTime).Select(t => t.TradeId));
+
+            storage.Delete(Minutes(0, 15));
+
+            Assert.Equal(new[] { "T15" }, storage.Load(Minutes(0, 20)).Trades.Select(t => t.TradeId));
+            Assert.Empty(storage.GetInfo().StoredIntervals);
+        }
+
+        #endregion
+
+        #region 098 orders history
+
+        private static MessageOrderHistory Order(int minute) => new("ES")
+        {
+            OrderId = $"O{minute}",
+            AccountId = "A1",
+            LastUpdateTime = T0.AddMinutes(minute),
+            Status = OrderStatus.Filled,
+            OriginalStatus = "FILLED",
+            OrderTypeId = "Limit",
+            TotalQuantity = 3,
+            FilledQuantity = 1,
+            Side = Side.Sell,
+            TimeInForce = TimeInForce.GTC,
+            ExpirationTime = T0.AddDays(1),
+            Price = 5000 + minute,
+            TriggerPrice = double.NaN,
+            TrailOffset = double.NaN,
+            AverageFillPrice = 5000.5,
+            PositionId = "P1",
+            GroupId = "G1",
+            Comment = "c",
+        };
+
+        private static SQLiteOrdersHistoryLocalStorage.SQLiteOrdersHistoryLocalStorage ConnectOrders(string file)
+        {
+            var storage = new SQLiteOrdersHistoryLocalStorage.SQLiteOrdersHistoryLocalStorage();
+            storage.Connect(file);
+            return storage;
+        }
+
+        [Fact]
+        public void OrdersHistorySavedInBatchesIsReadBackHalfOpenWithItsStoredInterval()
+        {
+            var storage = ConnectOrders(File("orders.db"));
+            storage.Save(new OrdersHistoryInterval { Interval = Minutes(0, 30), OrdersHistory = Enumerable.Range(0, 12).Select(Order).ToList() });
+
+            var orders = ConnectOrders(File("orders.db")).Load(Minutes(0, 11)).OrdersHistory.OrderBy(o => o.LastUpdateTime).ToList();
+
+            Assert.Equal(Enumerable.Range(0, 11).Select(m => $"O{m}"), orders.Select(o => o.OrderId));
+            var order = orders[2];
+            Assert.Equal(("ES", "A1", T0.AddMinutes(2), OrderStatus.Filled, "FILLED", "Limit", 3.0, 1.0, Side.Sell, TimeInForce.GTC, T0.AddDays(1)),
+                (order.SymbolId, order.AccountId, order.LastUpdateTime, order.Status, order.OriginalStatus, order.OrderTypeId, order.TotalQuantity, order.FilledQuantity, order.Side, order.TimeInForce, order.ExpirationTime));
+            Assert.Equal((5002.0, double.NaN, double.NaN, 5000.5, "P1", "G1", "c"),
+                (order.Price, order.TriggerPrice, order.TrailOffset, order.AverageFillPrice, order.PositionId, order.GroupId, order.Comment));
+            Assert.Equal(new[] { Minutes(0, 30) }, storage.GetInfo().StoredIntervals);
+        }
+
+        [Fact]
+        public void OrdersHistoryResavedRangeReplacesItsOrdersMergesIntervalsAndDeleteClearsThem()
+        {
+            var storage = ConnectOrders(File("orders.db"));
+            storage.Save(new OrdersHistoryInterval { Interval = Minutes(0, 10), OrdersHistory = Enumerable.Range(0, 10).Select(Order).ToList() });
+            storage.Save(new OrdersHistoryInterval { Interval = Minutes(20, 30), OrdersHistory = new List<MessageOrderHistory> { Order(25) } });
+            storage.Save(new OrdersHistoryInterval { Interval = Minutes(5, 20), OrdersHistory = new List<MessageOrderHistory> { Order(15) } });
+
+            Assert.Equal(new[] { Minutes(0, 30) }, storage.GetInfo().StoredIntervals);
+            Assert.Equal(new[] { "O0", "O1", "O2", "O3", "O4", "O15", "O25" }, storage.Load(Minutes(0, 30)).OrdersHistory.OrderBy(o => o.LastUpdateTime).Select(o => o.OrderId));
+
+            storage.Delete(Minutes(0, 20));
+
+            Assert.Equal(new[] { "O25" }, storage.Load(Minutes(0, 30)).OrdersHistory.Select(o => o.OrderId));
+            Assert.Empty(storage.GetInfo().StoredIntervals);
         }
 
         #endregion

@@ -4,7 +4,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.BusinessLayer.Integration
 {
-    public class MessageOpenOrder : Message
+    public partial class MessageOpenOrder : Message
     {
         public MessageOpenOrder(string symbolId) => this.SymbolId = symbolId;
 

@@ -3,7 +3,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.BusinessLayer.Integration
 {
-    public class MessageOrderHistory : MessageOpenOrder
+    public partial class MessageOrderHistory : MessageOpenOrder
     {
         public MessageOrderHistory(MessageOpenOrder order) : base(order.SymbolId)
         {

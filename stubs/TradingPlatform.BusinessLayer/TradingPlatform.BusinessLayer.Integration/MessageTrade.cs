@@ -4,7 +4,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.BusinessLayer.Integration
 {
-    public class MessageTrade : Message
+    public partial class MessageTrade : Message
     {
         public string TradeId { get; set; }
         public string AccountId { get; set; }
