@@ -17,6 +17,14 @@ public sealed class RTDConnectionManager : IDisposable
     readonly List<RtdClienorviFenion> connections = new();
     CancellationTokenSource? cancellationTokenSource;
     Socket? listenSocket;
+    readonly IPEndPoint? endPoint;
+
+    public RTDConnectionManager() { }
+    // Listens on the given address instead of the host's last address, port 22000.
+    public RTDConnectionManager(IPEndPoint endPoint) => this.endPoint = endPoint;
+
+    // Where the server listens, once it does.
+    public EndPoint? LocalEndPoint { get; private set; }
 
     public void StartConnection()
     {
@@ -26,11 +34,11 @@ public sealed class RTDConnectionManager : IDisposable
         {
             try
             {
-                var localIP = Dns.GetHostEntry(Dns.GetHostName()).AddressList.Last();
-                IPEndPoint localEndPoint = new(localIP, 22000);
-                listenSocket = new Socket(localIP.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
+                IPEndPoint localEndPoint = endPoint ?? new(Dns.GetHostEntry(Dns.GetHostName()).AddressList.Last(), 22000);
+                listenSocket = new Socket(localEndPoint.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
                 listenSocket.Bind(localEndPoint);
                 listenSocket.Listen(10);
+                LocalEndPoint = listenSocket.LocalEndPoint;
                 while (true)
                 {
                     if (token.IsCancellationRequested)

@@ -1,0 +1,9 @@
+using ProtoBuf;
+
+namespace TradingPlatform.RTD.Protocol;
+
+// The add-in drops a topic.
+[ProtoContract]
+public sealed class RtdMessageDataDisconnect : RtdMessageDataBase
+{
+}
