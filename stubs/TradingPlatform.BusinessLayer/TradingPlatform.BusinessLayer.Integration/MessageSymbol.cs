@@ -33,5 +33,8 @@ namespace TradingPlatform.BusinessLayer.Integration
         public FutureContractType FutureContractType { get; set; }
         public AvailableDerivatives AvailableFutures { get; set; }
         public AvailableDerivatives AvailableOptions { get; set; }
+        public double StrikePrice { get; set; } = double.NaN;
+        public OptionType OptionType { get; set; }
+        public string UnderlierId { get; set; }
     }
 }

@@ -20,5 +20,10 @@ namespace TradingPlatform.BusinessLayer
         public double Change { get; set; } = double.NaN;
         public double ChangePercentage { get; set; } = double.NaN;
         public double Volume { get; set; } = double.NaN;
+        public double Last { get; set; } = double.NaN;
+        public double LastSize { get; set; } = double.NaN;
+        public double PreviousClose { get; set; } = double.NaN;
+        public double PrevSettlementPrice { get; set; } = double.NaN;
+        public double OpenInterest { get; set; } = double.NaN;
     }
 }

@@ -122,6 +122,9 @@ namespace TradingPlatform.BusinessLayer
             this.MinLot = message.MinLot;
             this.MaxLot = message.MaxLot;
             this.ExpirationDate = message.ExpirationDate;
+            this.StrikePrice = message.StrikePrice;
+            this.OptionType = message.OptionType;
+            this.UnderlierId = message.UnderlierId;
         }
 
         internal void OnQuote(Quote quote)
@@ -142,17 +145,30 @@ namespace TradingPlatform.BusinessLayer
             this.newLast?.Invoke(this, last);
         }
 
+        // A day bar updates only the values that it carries (a vendor may send one value at a time).
         internal void OnDayBar(DayBar dayBar)
         {
-            this.Open = dayBar.Open;
-            this.High = dayBar.High;
-            this.Low = dayBar.Low;
-            this.Change = dayBar.Change;
-            this.ChangePercentage = dayBar.ChangePercentage;
-            this.Volume = dayBar.Volume;
+            static double Keep(double value, double old) => double.IsNaN(value) ? old : value;
+            this.Open = Keep(dayBar.Open, this.Open);
+            this.High = Keep(dayBar.High, this.High);
+            this.Low = Keep(dayBar.Low, this.Low);
+            this.Change = Keep(dayBar.Change, this.Change);
+            this.ChangePercentage = Keep(dayBar.ChangePercentage, this.ChangePercentage);
+            this.Volume = Keep(dayBar.Volume, this.Volume);
+            this.PrevClose = Keep(dayBar.PreviousClose, this.PrevClose);
+            this.PrevSettlement = Keep(dayBar.PrevSettlementPrice, this.PrevSettlement);
+            this.OpenInterest = Keep(dayBar.OpenInterest, this.OpenInterest);
+            this.NewDayBar?.Invoke(this, dayBar);
         }
 
-        internal void OnLevel2(Level2Quote level2, DOMQuote dom) => this.newLevel2?.Invoke(this, level2, dom);
+        internal void OnLevel2(Level2Quote level2, DOMQuote dom)
+        {
+            if (dom != null)
+                this.DepthOfMarket.Apply(dom);
+            if (level2 != null)
+                this.DepthOfMarket.Apply(level2);
+            this.newLevel2?.Invoke(this, level2, dom);
+        }
 
         /// <summary>The price a number of ticks away from the given one.</summary>
         public double CalculatePrice(double price, double offsetInTicks) => price + offsetInTicks * this.TickSize;

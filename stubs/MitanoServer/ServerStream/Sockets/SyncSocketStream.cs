@@ -12,8 +12,15 @@ namespace MitanoServer.Modules.ServerStream.Sockets
         private readonly object sendLock = new object();
         private Socket socket;
         private volatile bool disconnecting;
+        private EventHandler<StreamEventArgs> dataReceived;
+        private Socket reading;
 
-        public event EventHandler<StreamEventArgs> DataReceived;
+        // Reading starts once both the socket and a receiver are there, so that no packet is lost.
+        public event EventHandler<StreamEventArgs> DataReceived
+        {
+            add { lock (this.sendLock) this.dataReceived += value; this.StartReading(); }
+            remove { lock (this.sendLock) this.dataReceived -= value; }
+        }
         public event EventHandler<StreamEventArgs> StateChanged;
 
         public StreamState State { get; private set; }
@@ -33,8 +40,21 @@ namespace MitanoServer.Modules.ServerStream.Sockets
                 this.socket = value;
                 this.disconnecting = false;
                 this.SetState(StreamState.Connected);
-                new Thread(() => this.Read(value)) { IsBackground = true, Name = nameof(SyncSocketStream<T>) }.Start();
+                this.StartReading();
             }
+        }
+
+        private void StartReading()
+        {
+            Socket source;
+            lock (this.sendLock)
+            {
+                source = this.socket;
+                if (source == null || this.dataReceived == null || this.reading == source)
+                    return;
+                this.reading = source;
+            }
+            new Thread(() => this.Read(source)) { IsBackground = true, Name = nameof(SyncSocketStream<T>) }.Start();
         }
 
         public void Connect(EndPoint endPoint)
@@ -89,7 +109,7 @@ namespace MitanoServer.Modules.ServerStream.Sockets
                     if (count == 0)
                         break;
                     foreach (var packet in separator.Add(buffer, count))
-                        this.DataReceived?.Invoke(this, new StreamEventArgs(packet, this.State));
+                        this.dataReceived?.Invoke(this, new StreamEventArgs(packet, this.State));
                 }
             }
             catch (SocketException) { }
