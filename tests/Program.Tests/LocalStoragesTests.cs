@@ -211,6 +211,19 @@ namespace Program.Tests
             Assert.Empty(storage.GetInfo().StoredIntervals);
         }
 
+        [Fact]
+        public void UserTradesFailedSaveLeavesTheStoredTradesAndIntervalsAsTheyWere()
+        {
+            var storage = ConnectTrades(File("trades.db"));
+            storage.Save(new UserTradesInterval { Interval = Minutes(0, 10), Trades = new List<MessageTrade> { Trade(1), Trade(2) } });
+
+            var duplicateIds = new UserTradesInterval { Interval = Minutes(0, 30), Trades = new List<MessageTrade> { Trade(3, "same"), Trade(20, "same") } };
+            Assert.Throws<SQLiteException>(() => storage.Save(duplicateIds));
+
+            Assert.Equal(new[] { "T1", "T2" }, storage.Load(Minutes(0, 30)).Trades.OrderBy(t => t.DateTime).Select(t => t.TradeId));
+            Assert.Equal(new[] { Minutes(0, 10) }, storage.GetInfo().StoredIntervals);
+        }
+
         #endregion
 
         #region 098 orders history

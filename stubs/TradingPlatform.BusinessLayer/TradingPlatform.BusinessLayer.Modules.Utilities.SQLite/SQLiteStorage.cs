@@ -27,9 +27,6 @@ namespace TradingPlatform.BusinessLayer.Modules.Utilities.SQLite
 
         protected void ExecuteTransaction(Action<SQLiteConnection, SQLiteTransaction> action)
         {
-            if (this.connectionString == null)
-                throw new SQLiteStorageException("The storage is not connected to a file");
-
             using var connection = new SQLiteConnection(this.connectionString);
             connection.Open();
             using var transaction = connection.BeginTransaction();
