@@ -1,0 +1,30 @@
+// Stand-in for the trading platform's API: the settings of Power Trades zone detection.
+using System;
+namespace TradingPlatform.BusinessLayer.PowerTrades
+{
+    public interface IPowerTradesBaseSettings
+    {
+        /// <summary>Longest zone, in seconds.</summary>
+        double TimeInterval { get; }
+
+        /// <summary>Time over which the basis volume is averaged, in seconds.</summary>
+        double BasisVolumeInterval { get; }
+
+        /// <summary>Highest zone, in ticks.</summary>
+        double MaxZoneHeight { get; }
+
+        double MinZoneHeight { get; }
+
+        double TotalVolume { get; }
+
+        double DeltaFilter { get; }
+
+        double BasisRatioFilter { get; }
+
+        double MinTradeVolume { get; }
+
+        double MaxTradeVolume { get; }
+
+        double? CustomTickSize { get; }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the trading platform's API: order-book snapshots once a period.
+using System;
+namespace TradingPlatform.BusinessLayer
+{
+    public class HistoryAggregationDomByTime : HistoryAggregation
+    {
+        public HistoryAggregationDomByTime(Period period) => this.Period = period;
+
+        public Period Period { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the trading platform's API: order-book level changes as they come.
+using System;
+namespace TradingPlatform.BusinessLayer
+{
+    public class HistoryAggregationLevel2 : HistoryAggregation
+    {
+    }
+}

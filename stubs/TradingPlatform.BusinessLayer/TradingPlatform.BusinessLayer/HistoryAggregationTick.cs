@@ -1,0 +1,11 @@
+// Stand-in for the trading platform's API: ticks as they come.
+using System;
+namespace TradingPlatform.BusinessLayer
+{
+    public class HistoryAggregationTick : HistoryAggregation
+    {
+        public HistoryAggregationTick(HistoryType historyType) => this.HistoryType = historyType;
+
+        public HistoryType HistoryType { get; set; }
+    }
+}

@@ -1,0 +1,39 @@
+// Stand-in for the trading platform's API: an OHLC bar of history.
+using System;
+namespace TradingPlatform.BusinessLayer
+{
+    public class HistoryItemBar : HistoryItem
+    {
+        public double Open { get; set; } = double.NaN;
+
+        public double High { get; set; } = double.NaN;
+
+        public double Low { get; set; } = double.NaN;
+
+        public double Close { get; set; } = double.NaN;
+
+        public double Volume { get; set; }
+
+        public double QuoteAssetVolume { get; set; }
+
+        public long Ticks { get; set; }
+
+        public double OpenInterest { get; set; } = double.NaN;
+
+        public double FundingRate { get; set; } = double.NaN;
+
+        public override double this[PriceType priceType] => priceType switch
+        {
+            PriceType.Open => this.Open,
+            PriceType.High => this.High,
+            PriceType.Low => this.Low,
+            PriceType.Close or PriceType.Last or PriceType.Bid or PriceType.Ask or PriceType.Mark => this.Close,
+            PriceType.Volume or PriceType.Size => this.Volume,
+            PriceType.QuoteAssetVolume or PriceType.QuoteVolume => this.QuoteAssetVolume,
+            PriceType.Ticks => this.Ticks,
+            PriceType.OpenInterest => this.OpenInterest,
+            PriceType.FundingRate => this.FundingRate,
+            _ => double.NaN,
+        };
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the trading platform's API: the kind of prices a history holds.
+namespace TradingPlatform.BusinessLayer
+{
+    public enum HistoryType
+    {
+        Last,
+        Bid,
+        Ask,
+        BidAsk,
+        MidPoint,
+        Midpoint = MidPoint,
+        Mark,
+        Footprint,
+    }
+}

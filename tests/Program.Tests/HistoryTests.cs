@@ -1,0 +1,185 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using HistoryProcessorVwap.Calculation;
+using HistoryProcessorVwap.Models;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Utils;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// The history processors as the platform runs them: it creates the processor registered for the
+    /// request's aggregation, hands it the source history and live quotes, and passes on its events.
+    /// Processors whose static constructor checks their signature (and ends the process here) are not
+    /// touched; see the issue note.
+    /// </summary>
+    public class HistoryTests
+    {
+        private static readonly DateTime T0 = new DateTime(2026, 3, 2, 10, 0, 0, DateTimeKind.Utc);
+
+        static HistoryTests()
+        {
+            var aggregations = Core.Instance.HistoryAggregations;
+            aggregations.Register(typeof(HistoryProcesorLevel2.HistoryProcessorLevel2));
+            aggregations.Register(typeof(HistoryProcessorTickLastAggregated.HistoryProcessorTickLastAggregated));
+            aggregations.Register(typeof(HistoryProcessorDomByTime.HistoryProcessorDomAggregated));
+            // The platform's tick processor (081) checks its signature on first use; this plays its part.
+            aggregations.Register(typeof(HistoryAggregationTick), typeof(TickPassThrough));
+        }
+
+        private static IHistoryProcessor Create(HistoryAggregation aggregation, out List<(string Kind, IHistoryItem Item)> events)
+        {
+            var processor = Core.Instance.HistoryAggregations.CreateHistoryProcessor(new HistoryRequestParameters { Aggregation = aggregation, Symbol = new Symbol { Id = "S" } });
+            var log = events = new List<(string, IHistoryItem)>();
+            processor.NewHistoryItem += (_, e) => log.Add(("new", e.HistoryItem));
+            processor.HistoryItemUpdated += (_, e) => log.Add(("updated", e.HistoryItem));
+            return processor;
+        }
+
+        private static HistoryItemLast Trade(int second, double price, double volume, AggressorFlag side) =>
+            new HistoryItemLast { TicksLeft = T0.AddSeconds(second).Ticks, Price = price, Volume = volume, AggressorFlag = side };
+
+        private static HistoryItemLevel2 Level(int second, QuotePriceType side, string id, double price, double size, bool closed = false) =>
+            new HistoryItemLevel2 { TicksLeft = T0.AddSeconds(second).Ticks, PriceType = side, Id = id, Price = price, Size = size, Closed = closed };
+
+        [Fact]
+        public void Level2PassesStoredHistoryAndTurnsLiveDomIntoAsksThenBids()
+        {
+            var processor = Create(HistoryProcesorLevel2.HistoryProcessorLevel2.GetInfo(), out var events);
+            var stored = new List<IHistoryItem> { Level(0, QuotePriceType.Bid, "1", 99, 5) };
+            Assert.Same(stored, processor.AggregateHistory(new HistoryHolder(new HistoryRequestParameters { Aggregation = new HistoryAggregationLevel2() }, stored)));
+
+            var dom = new DOMQuote("S", T0);
+            dom.Bids.Add(new Level2Quote(QuotePriceType.Bid, "S", "b", 99, 2, T0));
+            dom.Asks.Add(new Level2Quote(QuotePriceType.Ask, "S", "a", 101, 3, T0));
+            processor.ProcessQuote(dom);
+
+            Assert.Equal(new[] { QuotePriceType.Ask, QuotePriceType.Bid }, events.Select(e => ((HistoryItemLevel2)e.Item).PriceType));
+            Assert.Equal(SubscribeQuoteType.Level2, processor.GetSubscribeQuoteType);
+        }
+
+        [Fact]
+        public void TickLastAggregatedMergesSamePriceAndSideWithinTheDelay()
+        {
+            var processor = Create(new HistoryAggregationTickLastAggregated { TimeDelay = TimeSpan.FromSeconds(2) }, out var events);
+            var ticks = new List<IHistoryItem>
+            {
+                Trade(0, 10, 1, AggressorFlag.Buy), Trade(1, 10, 2, AggressorFlag.Buy),   // merged
+                Trade(1, 10, 4, AggressorFlag.Sell),                                       // other side
+                Trade(5, 10, 8, AggressorFlag.Sell),                                       // past the delay
+            };
+            var result = processor.AggregateHistory(new HistoryHolder(new HistoryRequestParameters { Aggregation = new HistoryAggregationTick(HistoryType.Last) }, ticks));
+            Assert.Equal(new double[] { 3, 4, 8 }, result.Cast<HistoryItemLast>().Select(t => t.Volume));
+
+            processor.ProcessQuote(new Last("S", 10, 16, T0.AddSeconds(6)) { AggressorFlag = AggressorFlag.Sell });
+            processor.ProcessQuote(new Last("S", 11, 1, T0.AddSeconds(6)) { AggressorFlag = AggressorFlag.Sell });
+            Assert.Equal(new[] { "updated", "new" }, events.Select(e => e.Kind));
+            Assert.Equal(24, ((HistoryItemLast)events[0].Item).Volume);
+        }
+
+        [Fact]
+        public void TickLastAggregatedRefusesOtherSourceHistory()
+        {
+            var processor = Create(new HistoryAggregationTickLastAggregated(), out _);
+            Assert.Throws<InvalidOperationException>(() => processor.AggregateHistory(new HistoryHolder(new HistoryRequestParameters { Aggregation = new HistoryAggregationTick(HistoryType.Bid) }, new List<IHistoryItem>())));
+            Assert.Throws<InvalidOperationException>(() => new HistoryProcessorTickLastAggregated.HistoryProcessorTickLastAggregated().Initialize(
+                new HistoryRequestParameters { Aggregation = new HistoryAggregationTick(HistoryType.Last) }));
+        }
+
+        [Fact]
+        public void DomAggregatedMergesEqualPricesSortsAndCapsEachSecondsBook()
+        {
+            var processor = Create(new HistoryAggregationDomAggregated(Period.SECOND1) { PriceLevelsLimit = 2 }, out var events);
+            var changes = new List<IHistoryItem>
+            {
+                Level(0, QuotePriceType.Bid, "1", 99, 5), Level(0, QuotePriceType.Bid, "2", 99, 1), Level(0, QuotePriceType.Bid, "3", 100, 2),
+                Level(0, QuotePriceType.Bid, "4", 98, 7), Level(0, QuotePriceType.Ask, "5", 101, 3),
+                Level(1, QuotePriceType.Bid, "3", 100, 0, closed: true),
+            };
+            var books = processor.AggregateHistory(new HistoryHolder(new HistoryRequestParameters { Aggregation = new HistoryAggregationLevel2() }, changes)).Cast<HistoryItemDom>().ToList();
+
+            Assert.Equal(2, books.Count);
+            Assert.Equal(new[] { (100.0, 2.0), (99.0, 6.0) }, books[0].Bids.Select(l => (l.Price, l.Size)));
+            Assert.Equal(new[] { (99.0, 6.0), (98.0, 7.0) }, books[1].Bids.Select(l => (l.Price, l.Size)));
+            Assert.Equal(101, books[1].Asks.Single().Price);
+
+            processor.ProcessQuote(new Level2Quote(QuotePriceType.Ask, "S", "6", 102, 1, T0.AddSeconds(1.5)));
+            processor.ProcessQuote(new Level2Quote(QuotePriceType.Ask, "S", "7", 100.5, 1, T0.AddSeconds(2)));
+            Assert.Equal(new[] { "updated", "new" }, events.Select(e => e.Kind));
+            Assert.Equal(new[] { 100.5, 101 }, ((HistoryItemDom)events[1].Item).Asks.Select(l => l.Price));
+        }
+
+        [Fact]
+        public void DomAggregatedRefusesNegativeLevelLimit()
+        {
+            Assert.Throws<InvalidOperationException>(() => Core.Instance.HistoryAggregations.CreateHistoryProcessor(
+                new HistoryRequestParameters { Aggregation = new HistoryAggregationDomAggregated(Period.SECOND1) { PriceLevelsLimit = -1 } }));
+        }
+
+        [Fact]
+        public void VwapCoreAccumulatesEachRangeAndReplacesAnUpdatedBar()
+        {
+            var vwap = new VwapItemInternal(VwapCalculationType.StandardVWAP, VwapStdCalculationType.VWAPVariance);
+            vwap.StartNewRange(new Interval<DateTime>(T0, T0.AddDays(1)));
+            vwap.Update(new Point(T0, 10, 1));
+            vwap.Update(new Point(T0.AddMinutes(1), 30, 1));
+            vwap.Update(new Point(T0.AddMinutes(1), 20, 3), isNewBar: false);
+
+            var last = vwap.CurrentRange.GetLastVwap();
+            Assert.Equal(17.5, last.Value, 6);
+            Assert.Equal(4, last.CumulativeVolume);
+            Assert.Equal(Math.Sqrt((100 + 3 * 400) / 4.0 - 17.5 * 17.5), last.STDCoefficient, 6);
+            Assert.Equal(VwapDirection.Up, last.Direction);
+
+            var first = vwap.CurrentRange;
+            vwap.StartNewRange(new Interval<DateTime>(T0.AddDays(1), T0.AddDays(2)));
+            Assert.True(first.IsCompleted);
+            vwap.Update(new Point(T0.AddDays(1), 50, 2));
+            Assert.Equal(50, vwap.CurrentRange.GetLastVwap().Value);
+        }
+
+        [Fact]
+        public void RollingVwapCoversTheCurrentBarAndThePeriodBarsBeforeIt()
+        {
+            var vwap = new VwapItemInternal(VwapCalculationType.RollingVWAP, VwapStdCalculationType.StandardDeviation, 2);
+            vwap.StartNewRange(new Interval<DateTime>(T0, T0.AddDays(1)));
+            for (int i = 0; i < 4; i++)
+                vwap.Update(new Point(T0.AddMinutes(i), 10 * (i + 1), 1));
+            Assert.Equal((20 + 30 + 40) / 3.0, vwap.CurrentRange.GetLastVwap().Value, 6);
+        }
+
+        private sealed class Point : IVWAPSourceItem
+        {
+            public Point(DateTime time, double price, double size)
+            {
+                this.Time = time;
+                this.Price = this.Close = price;
+                this.Size = size;
+            }
+
+            public DateTime Time { get; }
+
+            public double Price { get; }
+
+            public double Size { get; }
+
+            public double Close { get; set; }
+
+            public object Clone() => this.MemberwiseClone();
+        }
+
+        /// <summary>Plays the platform's tick processor: stored ticks as they are, live trades as new items.</summary>
+        private sealed class TickPassThrough : HistoryProcessor
+        {
+            public override IList<IHistoryItem> AggregateHistory(HistoryHolder historyHolder) => historyHolder.History;
+
+            public override void ProcessQuote(MessageQuote messageQuote)
+            {
+                if (messageQuote is Last last)
+                    this.OnNewHistoryItem(new HistoryEventArgs { HistoryItem = new HistoryItemLast { TicksLeft = last.Time.Ticks, Price = last.Price, Volume = last.Size, AggressorFlag = last.AggressorFlag } });
+            }
+        }
+    }
+}
