@@ -25,13 +25,14 @@ namespace Program.Tests
             aggregations.Register(typeof(HistoryProcesorLevel2.HistoryProcessorLevel2));
             aggregations.Register(typeof(HistoryProcessorTickLastAggregated.HistoryProcessorTickLastAggregated));
             aggregations.Register(typeof(HistoryProcessorDomByTime.HistoryProcessorDomAggregated));
+            aggregations.Register(typeof(HistoryProcessorDomByUpdatesCount.HistoryProcessorDomByUpdatesCount));
             // The platform's tick processor (081) checks its signature on first use; this plays its part.
             aggregations.Register(typeof(HistoryAggregationTick), typeof(TickPassThrough));
         }
 
         private static IHistoryProcessor Create(HistoryAggregation aggregation, out List<(string Kind, IHistoryItem Item)> events)
         {
-            var processor = Core.Instance.HistoryAggregations.CreateHistoryProcessor(new HistoryRequestParameters { Aggregation = aggregation, Symbol = new Symbol { Id = "S" } });
+            var processor = Core.Instance.HistoryAggregations.CreateHistoryProcessor(new HistoryRequestParameters { Aggregation = aggregation });
             var log = events = new List<(string, IHistoryItem)>();
             processor.NewHistoryItem += (_, e) => log.Add(("new", e.HistoryItem));
             processor.HistoryItemUpdated += (_, e) => log.Add(("updated", e.HistoryItem));
@@ -109,6 +110,40 @@ namespace Program.Tests
             processor.ProcessQuote(new Level2Quote(QuotePriceType.Ask, "S", "7", 100.5, 1, T0.AddSeconds(2)));
             Assert.Equal(new[] { "updated", "new" }, events.Select(e => e.Kind));
             Assert.Equal(new[] { 100.5, 101 }, ((HistoryItemDom)events[1].Item).Asks.Select(l => l.Price));
+        }
+
+        [Fact]
+        public void DomByUpdatesCountSnapshotsTheBookEveryNChanges()
+        {
+            var processor = Create(new HistoryAggregationDomByUpdatesCount(2), out var events);
+            var changes = new List<IHistoryItem>
+            {
+                Level(0, QuotePriceType.Bid, "1", 99, 5), Level(1, QuotePriceType.Ask, "2", 101, 3),
+                Level(2, QuotePriceType.Bid, "1", 99, 0, closed: true), Level(3, QuotePriceType.Bid, "3", 98, 1),
+                Level(4, QuotePriceType.Ask, "4", 102, 1),
+            };
+            var books = processor.AggregateHistory(new HistoryHolder(new HistoryRequestParameters { Aggregation = new HistoryAggregationLevel2() }, changes)).Cast<HistoryItemDom>().ToList();
+
+            Assert.Equal(2, books.Count);
+            Assert.Equal((99.0, 101.0), (books[0].Bids.Single().Price, books[0].Asks.Single().Price));
+            Assert.Equal(98, books[1].Bids.Single().Price);
+
+            processor.ProcessQuote(new Level2Quote(QuotePriceType.Ask, "S", "5", 103, 1, T0.AddSeconds(5)));
+            Assert.Equal(new[] { "new" }, events.Select(e => e.Kind));
+            Assert.Equal(new[] { 101.0, 102, 103 }, ((HistoryItemDom)events[0].Item).Asks.Select(l => l.Price));
+
+            // Stored snapshots of a count that doesn't divide the requested one are refused.
+            var resample = Create(new HistoryAggregationDomByUpdatesCount(5), out _);
+            Assert.ThrowsAny<ArgumentException>(() => resample.AggregateHistory(new HistoryHolder(new HistoryRequestParameters { Aggregation = new HistoryAggregationDomByUpdatesCount(2) }, new List<IHistoryItem>())));
+        }
+
+        [Fact]
+        public void DomAggregatedOverATickPeriodTakesEveryNUpdates()
+        {
+            var processor = Create(new HistoryAggregationDomAggregated(new Period(BasePeriod.Tick, 2)), out _);
+            var changes = new List<IHistoryItem> { Level(0, QuotePriceType.Ask, "1", 102, 1), Level(0, QuotePriceType.Ask, "2", 101, 1), Level(1, QuotePriceType.Ask, "3", 100, 1) };
+            var book = processor.AggregateHistory(new HistoryHolder(new HistoryRequestParameters { Aggregation = new HistoryAggregationLevel2() }, changes)).Cast<HistoryItemDom>().Single();
+            Assert.Equal(new[] { 101.0, 102 }, book.Asks.Select(l => l.Price));
         }
 
         [Fact]

@@ -1,4 +1,5 @@
-// Stand-in for the trading platform's API: the side that initiated a trade.
+// Stand-in for the trading platform's API: which side started a trade.
+
 namespace TradingPlatform.BusinessLayer
 {
     public enum AggressorFlag

@@ -1,4 +1,5 @@
 // Stand-in for the trading platform's API: the unit of a period.
+
 namespace TradingPlatform.BusinessLayer
 {
     public enum BasePeriod

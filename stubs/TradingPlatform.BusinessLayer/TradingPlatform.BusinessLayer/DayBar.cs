@@ -12,5 +12,17 @@ namespace TradingPlatform.BusinessLayer
         public double OpenInterest { get; set; } = double.NaN;
 
         public double FundingRate { get; set; } = double.NaN;
+
+        public double Open { get; set; } = double.NaN;
+
+        public double High { get; set; } = double.NaN;
+
+        public double Low { get; set; } = double.NaN;
+
+        public double Change { get; set; } = double.NaN;
+
+        public double ChangePercentage { get; set; } = double.NaN;
+
+        public double Volume { get; set; } = double.NaN;
     }
 }

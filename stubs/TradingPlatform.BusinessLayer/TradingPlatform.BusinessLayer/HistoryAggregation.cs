@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public abstract class HistoryAggregation
+    public abstract partial class HistoryAggregation
     {
         public const string TIME = "Time";
 

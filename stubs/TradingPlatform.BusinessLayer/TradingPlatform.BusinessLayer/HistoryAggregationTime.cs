@@ -2,9 +2,9 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public class HistoryAggregationTime : HistoryAggregation
+    public partial class HistoryAggregationTime : HistoryAggregation
     {
-        public HistoryAggregationTime(Period period, HistoryType historyType)
+        public HistoryAggregationTime(Period period, HistoryType historyType = HistoryType.Last)
         {
             this.Period = period;
             this.HistoryType = historyType;

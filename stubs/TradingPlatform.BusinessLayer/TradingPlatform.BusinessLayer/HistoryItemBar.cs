@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public class HistoryItemBar : HistoryItem
+    public partial class HistoryItemBar : HistoryItem
     {
         public double Open { get; set; } = double.NaN;
 
@@ -31,6 +31,9 @@ namespace TradingPlatform.BusinessLayer
             PriceType.Volume or PriceType.Size => this.Volume,
             PriceType.QuoteAssetVolume or PriceType.QuoteVolume => this.QuoteAssetVolume,
             PriceType.Ticks => this.Ticks,
+            PriceType.Median => (this.High + this.Low) / 2,
+            PriceType.Typical => (this.High + this.Low + this.Close) / 3,
+            PriceType.Weighted => (this.High + this.Low + 2 * this.Close) / 4,
             PriceType.OpenInterest => this.OpenInterest,
             PriceType.FundingRate => this.FundingRate,
             _ => double.NaN,

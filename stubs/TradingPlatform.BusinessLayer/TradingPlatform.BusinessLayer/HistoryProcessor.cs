@@ -6,9 +6,9 @@ namespace TradingPlatform.BusinessLayer
 {
     public abstract class HistoryProcessor : IHistoryProcessor
     {
-        public event EventHandler<HistoryEventArgs> NewHistoryItem;
+        public event HistoryEventHandler NewHistoryItem;
 
-        public event EventHandler<HistoryEventArgs> HistoryItemUpdated;
+        public event HistoryEventHandler HistoryItemUpdated;
 
         public HistoryRequestParameters HistoryRequestParameters { get; private set; }
 

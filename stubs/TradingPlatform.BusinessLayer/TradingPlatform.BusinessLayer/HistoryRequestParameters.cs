@@ -3,7 +3,7 @@ using System;
 using System.Threading;
 namespace TradingPlatform.BusinessLayer
 {
-    public class HistoryRequestParameters
+    public partial class HistoryRequestParameters : RequestParameters
     {
         public HistoryRequestParameters()
         {
@@ -16,17 +16,24 @@ namespace TradingPlatform.BusinessLayer
             this.FromTime = other.FromTime;
             this.ToTime = other.ToTime;
             this.CancellationToken = other.CancellationToken;
+            this.RequestId = other.RequestId;
+            this.SymbolId = other.SymbolId;
+            this.HistoryType = other.HistoryType;
         }
 
+        private string symbolId;
+
         public Symbol Symbol { get; set; }
+
+        public string SymbolId { get => this.Symbol?.Id ?? this.symbolId; set => this.symbolId = value; }
+
+        public HistoryType HistoryType { get; set; }
 
         public HistoryAggregation Aggregation { get; set; }
 
         public DateTime FromTime { get; set; }
 
         public DateTime ToTime { get; set; }
-
-        public CancellationToken CancellationToken { get; set; }
 
         public HistoryRequestParameters Copy => new HistoryRequestParameters(this);
     }

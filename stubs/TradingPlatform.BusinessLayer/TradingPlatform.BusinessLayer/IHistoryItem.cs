@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public interface IHistoryItem : ICloneable
+    public partial interface IHistoryItem : ICloneable
     {
         DateTime TimeLeft { get; }
 

@@ -5,9 +5,9 @@ namespace TradingPlatform.BusinessLayer
 {
     public interface IHistoryProcessor : IDisposable
     {
-        event EventHandler<HistoryEventArgs> NewHistoryItem;
+        event HistoryEventHandler NewHistoryItem;
 
-        event EventHandler<HistoryEventArgs> HistoryItemUpdated;
+        event HistoryEventHandler HistoryItemUpdated;
 
         SubscribeQuoteType? GetSubscribeQuoteType { get; }
 

@@ -1,19 +1,25 @@
-// Stand-in for the trading platform's API: a bar period: a unit and a multiplier, compared by length.
+// Stand-in for the trading platform's API: a bar period: a unit and a multiplier.
 using System;
+
 namespace TradingPlatform.BusinessLayer
 {
-    public readonly struct Period : IComparable<Period>
+    public readonly partial struct Period : IEquatable<Period>
     {
         public static readonly Period TICK1 = new Period(BasePeriod.Tick, 1);
         public static readonly Period SECOND1 = new Period(BasePeriod.Second, 1);
         public static readonly Period MIN1 = new Period(BasePeriod.Minute, 1);
+        public static readonly Period MIN3 = new Period(BasePeriod.Minute, 3);
+        public static readonly Period MIN5 = new Period(BasePeriod.Minute, 5);
         public static readonly Period MIN15 = new Period(BasePeriod.Minute, 15);
+        public static readonly Period MIN30 = new Period(BasePeriod.Minute, 30);
         public static readonly Period HOUR1 = new Period(BasePeriod.Hour, 1);
+        public static readonly Period HOUR2 = new Period(BasePeriod.Hour, 2);
+        public static readonly Period HOUR4 = new Period(BasePeriod.Hour, 4);
+        public static readonly Period HOUR6 = new Period(BasePeriod.Hour, 6);
+        public static readonly Period HOUR12 = new Period(BasePeriod.Hour, 12);
         public static readonly Period DAY1 = new Period(BasePeriod.Day, 1);
-
-        public BasePeriod BasePeriod { get; }
-
-        public int PeriodMultiplier { get; }
+        public static readonly Period WEEK1 = new Period(BasePeriod.Week, 1);
+        public static readonly Period MONTH1 = new Period(BasePeriod.Month, 1);
 
         public Period(BasePeriod basePeriod, int periodMultiplier)
         {
@@ -21,40 +27,27 @@ namespace TradingPlatform.BusinessLayer
             this.PeriodMultiplier = periodMultiplier;
         }
 
-        public Period(HeikenAshiSource source, int periodMultiplier)
-            : this((BasePeriod)source, periodMultiplier)
-        {
-        }
+        public BasePeriod BasePeriod { get; }
+        public int PeriodMultiplier { get; }
 
-        /// <summary>Length of one bar in ticks (a month counts 30 days, a year 365; a tick period has none).</summary>
-        public long Ticks => this.PeriodMultiplier * this.BasePeriod switch
+        /// <summary>The period's length (months as 30 days, years as 365); zero for ticks.</summary>
+        public TimeSpan Duration => this.BasePeriod switch
         {
-            BasePeriod.Second => TimeSpan.TicksPerSecond,
-            BasePeriod.Minute => TimeSpan.TicksPerMinute,
-            BasePeriod.Hour => TimeSpan.TicksPerHour,
-            BasePeriod.Day => TimeSpan.TicksPerDay,
-            BasePeriod.Week => 7 * TimeSpan.TicksPerDay,
-            BasePeriod.Month => 30 * TimeSpan.TicksPerDay,
-            BasePeriod.Year => 365 * TimeSpan.TicksPerDay,
-            _ => 0,
+            BasePeriod.Second => TimeSpan.FromSeconds(this.PeriodMultiplier),
+            BasePeriod.Minute => TimeSpan.FromMinutes(this.PeriodMultiplier),
+            BasePeriod.Hour => TimeSpan.FromHours(this.PeriodMultiplier),
+            BasePeriod.Day => TimeSpan.FromDays(this.PeriodMultiplier),
+            BasePeriod.Week => TimeSpan.FromDays(7 * this.PeriodMultiplier),
+            BasePeriod.Month => TimeSpan.FromDays(30 * this.PeriodMultiplier),
+            BasePeriod.Year => TimeSpan.FromDays(365 * this.PeriodMultiplier),
+            _ => TimeSpan.Zero,
         };
 
-        public int CompareTo(Period other) => this.BasePeriod == BasePeriod.Tick && other.BasePeriod == BasePeriod.Tick
-            ? this.PeriodMultiplier.CompareTo(other.PeriodMultiplier)
-            : this.Ticks.CompareTo(other.Ticks);
-
-        public static bool operator >(Period a, Period b) => a.CompareTo(b) > 0;
-
-        public static bool operator <(Period a, Period b) => a.CompareTo(b) < 0;
-
-        public static bool operator ==(Period a, Period b) => a.BasePeriod == b.BasePeriod && a.PeriodMultiplier == b.PeriodMultiplier;
-
-        public static bool operator !=(Period a, Period b) => !(a == b);
-
-        public override bool Equals(object obj) => obj is Period p && p == this;
-
-        public override int GetHashCode() => HashCode.Combine(this.BasePeriod, this.PeriodMultiplier);
-
+        public bool Equals(Period other) => this.BasePeriod == other.BasePeriod && this.PeriodMultiplier == other.PeriodMultiplier;
+        public override bool Equals(object obj) => obj is Period other && this.Equals(other);
+        public override int GetHashCode() => ((int)this.BasePeriod * 397) ^ this.PeriodMultiplier;
+        public static bool operator ==(Period left, Period right) => left.Equals(right);
+        public static bool operator !=(Period left, Period right) => !left.Equals(right);
         public override string ToString() => $"{this.PeriodMultiplier} {this.BasePeriod}";
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the trading platform's API: the side of an order-book level.
+// Stand-in for the trading platform's API: the side of a quote level.
+
 namespace TradingPlatform.BusinessLayer
 {
     public enum QuotePriceType

@@ -4,19 +4,14 @@ namespace TradingPlatform.BusinessLayer
 {
     public partial class Symbol
     {
-        public HistoryMetadata HistoryMetadata { get; set; } = new HistoryMetadata();
-
-        /// <summary>The prices that the symbol's history is built from by default.</summary>
-        public HistoryType HistoryType { get; set; } = HistoryType.Last;
+        /// <summary>What history the symbol's connection can give.</summary>
+        public HistoryMetadata HistoryMetadata => this.Connection?.HistoryMetadata;
 
         public bool AllowCalculateRealtimeTrades { get; set; } = true;
 
         public bool AllowCalculateRealtimeTicks { get; set; } = true;
 
         public DeltaCalculationType DeltaCalculationType { get; set; }
-
-        /// <summary>The price the given number of ticks away from a price.</summary>
-        public double CalculatePrice(double price, double ticks) => Math.Round(price + ticks * this.TickSize, 10);
 
         /// <summary>The number of ticks from one price to another.</summary>
         public double CalculateTicks(double fromPrice, double toPrice) => Math.Round((toPrice - fromPrice) / this.TickSize, 6);
