@@ -1,8 +1,7 @@
-// Stand-in for the trading platform's API: a range between two values.
-
+// Stand-in for the trading platform's API: a range of values (times, prices) from From to To.
 namespace TradingPlatform.BusinessLayer.Utils
 {
-    public readonly struct Interval<T>
+    public partial struct Interval<T>
     {
         public Interval(T from, T to)
         {
@@ -10,8 +9,9 @@ namespace TradingPlatform.BusinessLayer.Utils
             this.To = to;
         }
 
-        public T From { get; }
+        public T From { get; init; }
+        public T To { get; init; }
 
-        public T To { get; }
+        public override string ToString() => $"[{this.From}, {this.To})";
     }
 }
