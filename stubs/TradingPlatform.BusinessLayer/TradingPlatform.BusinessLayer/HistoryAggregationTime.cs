@@ -1,5 +1,5 @@
-// Stand-in for the trading platform's API: time bars of one period.
-
+// Stand-in for the trading platform's API: time bars of a period.
+using System;
 namespace TradingPlatform.BusinessLayer
 {
     public partial class HistoryAggregationTime : HistoryAggregation
@@ -10,9 +10,12 @@ namespace TradingPlatform.BusinessLayer
             this.HistoryType = historyType;
         }
 
-        public Period Period { get; }
-        public HistoryType HistoryType { get; }
+        public Period Period { get; set; }
+
+        public HistoryType HistoryType { get; set; }
+
         public override string Name => TIME;
+
         public override Period GetPeriod => this.Period;
     }
 }

@@ -1,5 +1,4 @@
-// Stand-in for the trading platform's API: which value of a history item.
-
+// Stand-in for the trading platform's API: the value read from a history item.
 namespace TradingPlatform.BusinessLayer
 {
     public enum PriceType
@@ -8,10 +7,22 @@ namespace TradingPlatform.BusinessLayer
         High,
         Low,
         Close,
+        Bid,
+        Ask,
+        Last,
+        Mark,
         Volume,
         Median,
         Typical,
         Weighted,
+        Size,
         Ticks,
+        QuoteAssetVolume,
+        QuoteVolume,
+        OpenInterest,
+        FundingRate,
+        FundingRateSettlement,
+        AggressorFlag,
+        TickDirection,
     }
 }
