@@ -27,8 +27,8 @@ namespace TradingPlatform.BusinessLayer
             this.PeriodMultiplier = periodMultiplier;
         }
 
-        public BasePeriod BasePeriod { get; }
-        public int PeriodMultiplier { get; }
+        public BasePeriod BasePeriod { get; init; }
+        public int PeriodMultiplier { get; init; }
 
         /// <summary>The period's length (months as 30 days, years as 365); zero for ticks.</summary>
         public TimeSpan Duration => this.BasePeriod switch
