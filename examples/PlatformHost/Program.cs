@@ -17,6 +17,7 @@ namespace PlatformHost
             ("storage", "storage <storage> <database file> <interval.json>   save the interval in a local storage, print what it reads back", StorageCommands.Run),
             ("open", "open <plug-in> [seconds=N] [png=FOLDER] [key=value ...]   open a plug-in by its GetInfo name in a window", PresentationCommands.Open),
             ("log", LoggerCommands.Usage, LoggerCommands.Log),
+            ("connect", ConnectionCommands.Usage, ConnectionCommands.Connect),
         };
 
         public static int Main(string[] args)

@@ -67,8 +67,6 @@ namespace TradingPlatform.BusinessLayer
                 result = ConnectionResult.CreateFail(ex.Message, null);
             }
             this.LastConnectionResult = result;
-            if (!result.Success)
-                this.Vendor.Disconnect();
             this.SetState(result.Success ? ConnectionState.Connected : ConnectionState.Fail);
             return result;
         }

@@ -26,7 +26,9 @@ namespace TradingPlatform.BusinessLayer
         {
             lock (this.sync)
             {
-                this.vendors[metaData.VendorName] = (metaData, create);
+                if (this.vendors.ContainsKey(metaData.VendorName))
+                return;
+            this.vendors[metaData.VendorName] = (metaData, create);
                 foreach (var info in metaData.GetDefaultConnections?.Invoke() ?? new List<ConnectionInfo>())
                     this.connectionsInfo.Add(info);
             }

@@ -49,8 +49,8 @@ class IxtaRoRTDSubscriber
         }
         else
         {
-            // On an existing quote only the prices and not the time are updated, so Time keeps its
-            // first value.
+            // On an existing quote the prices that the update carries and its time are updated.
+            QuoteItem.Time = time;
             if (ask.HasValue)
                 QuoteItem.Ask = ask.Value;
             if (bid.HasValue)

@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Integration;
+
+namespace PlatformHost
+{
+    /// <summary>The platform's part for connections: register a module's vendor, connect it, trade on it.</summary>
+    public static class ConnectionCommands
+    {
+        public const string Usage = "connect <vendor> [data=FILE] [Setting=value ...] [symbol=NAME] [order=buy|sell,TYPE,QTY[,PRICE]] [seconds=N]   connect a vendor (data=FILE: its stand-in servers on that file), print what it loads and pushes";
+
+        public static int Connect(ModuleRegistry registry, string[] args)
+        {
+            if (args.Length < 1)
+            {
+                Console.Error.WriteLine("Usage: PlatformHost " + Usage);
+                return 2;
+            }
+            var options = PresentationCommands.ParseKeyValues(args.Skip(1));
+            using var standIns = options.Remove("data", out string data) ? new StandIns(data, options) : null;
+            double seconds = options.Remove("seconds", out string s) ? double.Parse(s, CultureInfo.InvariantCulture) : 3;
+            options.Remove("symbol", out string symbolName);
+            options.Remove("order", out string order);
+
+            Core.Instance.OrderAdded += o => Console.WriteLine($"order added: {o.Id} {o.Side} {o.TotalQuantity} {o.Symbol} {o.OrderTypeId} price={o.Price} trigger={o.TriggerPrice} {o.Status}");
+            Core.Instance.OrderRemoved += o => Console.WriteLine($"order removed: {o.Id}");
+            Core.Instance.PositionAdded += p => Console.WriteLine($"position: {p.Id} {p.Side} {p.Quantity} {p.Symbol} @ {p.OpenPrice}");
+            Core.Instance.PositionRemoved += p => Console.WriteLine($"position closed: {p.Id}");
+            Core.Instance.TradeAdded += t => Console.WriteLine($"trade: {t.Id} {t.Side} {t.Quantity} {t.Symbol} @ {t.Price} pnl={t.GrossPnl?.Value}");
+
+            var connection = CreateConnection(registry, args[0], options);
+            var result = connection.Connect();
+            Console.WriteLine($"{connection.Name}: {connection.State} {result.Message}");
+            if (!result.Success)
+                return 1;
+            try
+            {
+                foreach (var account in Core.Instance.Accounts)
+                    Console.WriteLine($"account: {account.Id} {account.Name} balance={account.Balance}");
+                foreach (var symbol in Core.Instance.Symbols)
+                    Console.WriteLine($"symbol: {symbol.Id} {symbol.Name} tick={symbol.TickSize} expires={symbol.ExpirationDate:yyyy-MM-dd}");
+                var traded = symbolName == null ? null : Core.Instance.Symbols.FirstOrDefault(x => x.Name == symbolName) ?? throw new ArgumentException($"No symbol named '{symbolName}'");
+                if (traded != null)
+                    traded.NewQuote += (x, q) => Console.WriteLine($"quote: {x.Name} bid={q.Bid} ask={q.Ask}");
+                if (order != null)
+                    Console.WriteLine("place: " + Describe(Core.Instance.PlaceOrder(ParseOrder(order, traded))));
+                Thread.Sleep(TimeSpan.FromSeconds(seconds));
+                return 0;
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
+        }
+
+        public static string Describe(TradingOperationResult result) => $"{result.Status} {result.OrderId}{result.Message}";
+
+        /// <summary>buy|sell,TYPE,QTY[,PRICE] on the symbol, for the connection's first account (price: the limit or the stop price).</summary>
+        public static PlaceOrderRequestParameters ParseOrder(string order, Symbol symbol)
+        {
+            string[] parts = order.Split(',');
+            var parameters = new PlaceOrderRequestParameters
+            {
+                Symbol = symbol ?? throw new ArgumentException("order= needs symbol="),
+                Account = Core.Instance.Accounts.First(a => a.Connection == symbol.Connection),
+                Side = Enum.Parse<Side>(parts[0], true),
+                OrderTypeId = symbol.Connection.OrderTypes.First(t => string.Equals(t.Id.Replace(" ", ""), parts[1], StringComparison.OrdinalIgnoreCase)).Id,
+                Quantity = double.Parse(parts[2], CultureInfo.InvariantCulture),
+            };
+            if (parts.Length > 3)
+                parameters.Price = parameters.TriggerPrice = double.Parse(parts[3], CultureInfo.InvariantCulture);
+            return parameters;
+        }
+
+        /// <summary>Registers the vendor (by its static GetVendorMetaData) and creates its connection with the settings given by name.</summary>
+        public static Connection CreateConnection(ModuleRegistry registry, string vendorName, IDictionary<string, string> settings)
+        {
+            var type = registry.Find("vendor", vendorName);
+            var metaData = (VendorMetaData)type.GetMethod("GetVendorMetaData", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static, Type.EmptyTypes).Invoke(null, null);
+            Core.Instance.Connections.RegisterVendor(metaData, () => (Vendor)Activator.CreateInstance(type));
+            var info = Core.Instance.Connections.ConnectionsInfo.First(i => i.VendorName == metaData.VendorName);
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = info.Name, VendorName = info.VendorName, IconPath = info.IconPath });
+            foreach (var (key, value) in settings)
+            {
+                var item = Flatten(connection.Info.Settings).FirstOrDefault(i => i.Name == key) ?? throw new ArgumentException($"No setting named '{key}'");
+                item.Value = item switch
+                {
+                    SettingItemPassword => new PasswordHolder(value, false, key),
+                    SettingItemSelectorLocalized selector => selector.Items.First(i => i.Text == value || Equals(i.Value?.ToString(), value)),
+                    _ => value,
+                };
+            }
+            return connection;
+        }
+
+        private static IEnumerable<SettingItem> Flatten(IEnumerable<SettingItem> items) =>
+            items.SelectMany(i => i is SettingItemGroup g ? Flatten(g.Items).Prepend(i) : new[] { i });
+
+        /// <summary>The 103 connection's stand-in servers (its server on the data file, the audit gateway), with their addresses set in the settings.</summary>
+        public sealed class StandIns : IDisposable
+        {
+            private readonly Microsoft.AspNetCore.Builder.WebApplication server;
+            private readonly Microsoft.AspNetCore.Builder.WebApplication audit;
+
+            public StandIns(string dataFile, IDictionary<string, string> settings)
+            {
+                this.server = SyteNoServer.StandInServer.Start(SyteNoServer.MarketData.Load(dataFile));
+                this.audit = UsersAuditGateway.AuditGateway.Start().App;
+                settings["ServerAddress"] = SyteNoServer.StandInServer.Address(this.server);
+                settings["AuditAddress"] = this.audit.Urls.First();
+            }
+
+            public void Dispose()
+            {
+                this.server.StopAsync().GetAwaiter().GetResult();
+                this.audit.StopAsync().GetAwaiter().GetResult();
+            }
+        }
+    }
+}
