@@ -1,14 +1,17 @@
-// Stand-in for the trading platform's API: how history items are built (by time, ticks, ...).
-
+// Stand-in for the trading platform's API: how history is aggregated; the platform creates the processor registered for it.
+using System;
 namespace TradingPlatform.BusinessLayer
 {
     public abstract partial class HistoryAggregation
     {
         public const string TIME = "Time";
 
-        public abstract string Name { get; }
+        /// <summary>The aggregation's name: its type name after "HistoryAggregation" (e.g. "Tick", "Time").</summary>
+        public virtual string Name => this.GetType().Name.Replace(nameof(HistoryAggregation), string.Empty);
 
-        /// <summary>The period that this aggregation builds its bars by.</summary>
-        public abstract Period GetPeriod { get; }
+        /// <summary>The period that this aggregation builds its bars by (none for those that build by other measures).</summary>
+        public virtual Period GetPeriod => default;
+
+        public override string ToString() => this.Name;
     }
 }

@@ -1,13 +1,15 @@
-// Stand-in for the trading platform's API: which prices a symbol's history is built from.
-
+// Stand-in for the trading platform's API: the kind of prices a history holds.
 namespace TradingPlatform.BusinessLayer
 {
     public enum HistoryType
     {
+        Last,
         Bid,
         Ask,
-        Last,
         BidAsk,
+        MidPoint,
+        Midpoint = MidPoint,
         Mark,
+        Footprint,
     }
 }
