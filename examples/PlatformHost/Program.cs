@@ -18,6 +18,7 @@ namespace PlatformHost
             ("open", "open <plug-in> [seconds=N] [png=FOLDER] [key=value ...]   open a plug-in by its GetInfo name in a window", PresentationCommands.Open),
             ("log", LoggerCommands.Usage, LoggerCommands.Log),
             ("dialog", DialogCommands.Usage, DialogCommands.Dialog),
+            ("connect", ConnectionCommands.Usage, ConnectionCommands.Connect),
         };
 
         public static int Main(string[] args)
