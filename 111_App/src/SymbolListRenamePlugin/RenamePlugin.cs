@@ -138,7 +138,7 @@ namespace SymbolListRenamePlugin
         private void ValidateNameInput()
         {
             string text = string.Empty;
-            if (renamable.IsNameAllowed(tbx_new_name.Text, out text))
+            if (renamable.IsNameAllowed(tbx_new_name.Text, ref text))
             {
                 button_start.Enabled = true;
             }

@@ -10,5 +10,7 @@ namespace TradingPlatform.BusinessLayer
         Disconnecting,
         Disconnected,
         Fail,
+        Verifying,
+        Error,
     }
 }

@@ -6,6 +6,7 @@ namespace TradingPlatform.BusinessLayer.Native
         None = 0,
         Enter = 13,
         Return = 13,
+        KEY_ENTER = 13,
         Pause = 19,
         Escape = 27,
         Esc = 27,

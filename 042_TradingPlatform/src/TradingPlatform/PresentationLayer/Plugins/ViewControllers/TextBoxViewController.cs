@@ -3,7 +3,7 @@ using TradingPlatform.BusinessLayer.DataBinding;
 
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
-	public class TextBoxViewController : ViewController
+	public partial class TextBoxViewController : ViewController
 	{
 		[Bindable("label")]
 		public string Label

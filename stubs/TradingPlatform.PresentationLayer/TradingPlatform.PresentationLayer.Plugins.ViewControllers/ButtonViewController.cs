@@ -1,0 +1,46 @@
+// Stand-in for the trading platform's API: a button of a plug-in's HTML view: its caption, and Click when the user
+// clicks it while it is enabled.
+using System;
+
+namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
+{
+    public class ButtonViewController : ViewController
+    {
+        private string text;
+
+        public ButtonViewController(IHtmlBindable bindedObject, string elementId)
+            : base(bindedObject, elementId)
+        {
+        }
+
+        public event EventHandler Click;
+
+        public string Text
+        {
+            get => this.text;
+            set
+            {
+                if (this.SetValue(ref this.text, value))
+                    this.BindedObject.UpdateHtml(this.ElementId, HtmlAction.SetInnerHtml, value);
+            }
+        }
+
+        protected override void OnPopulate()
+        {
+            base.OnPopulate();
+            this.BindedObject.UpdateHtml(this.ElementId, HtmlAction.SetInnerHtml, this.text);
+        }
+
+        protected override void SubscribeEvents() => this.BindedObject.AddEventHandler(this.ElementId, JavaScriptEvent.Click, this.OnClick, true);
+
+        protected override void UnsubscribeEvents() => this.BindedObject.RemoveEventHandler(this.ElementId, JavaScriptEvent.Click, this.OnClick);
+
+        protected override void UpdateEnability() => this.BindedObject.UpdateHtml(this.ElementId, HtmlAction.SetDisabled, !this.Enabled);
+
+        private void OnClick(string elementId, object args)
+        {
+            if (this.Enabled)
+                this.Click?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}
