@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
-using TradingPlatform.BusinessLayer.Native;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Settings.OTP;
 using TradingPlatform.PresentationLayer.Plugins;
 
 namespace PlatformHost
@@ -20,7 +21,8 @@ namespace PlatformHost
 
         /// <summary>
         /// dialog &lt;name&gt; then, in order: parameters (key=value, where the value is text, int:N, bool:B, list:a,b,
-        /// action, action&lt;Type&gt;, renamable:Name) and user actions (click=id, input=id:text, event=id:event[:arg], key=NativeKey).
+        /// action, action&lt;Type&gt;, renamable:Name, items:key=value;..., otp), general settings (setting=key:value),
+        /// licences=connect, and user actions (click=id, input=id:text, event=id:event[:arg], key=NativeKey).
         /// </summary>
         public static int Dialog(ModuleRegistry registry, string[] args)
         {
@@ -38,6 +40,7 @@ namespace PlatformHost
 
             var parameters = new PluginParameters();
             var actions = new List<(string Name, string Value)>();
+            Application.Instance.CommandSent += command => Console.WriteLine($"command: {command.GetType().Name}{(command is ApplicationCommandPlaySound s ? " " + s.SoundName : string.Empty)}");
             foreach (string arg in args.Skip(1))
             {
                 int i = arg.IndexOf('=');
@@ -46,11 +49,18 @@ namespace PlatformHost
                 string key = arg.Substring(0, i), value = arg.Substring(i + 1);
                 if (key is "click" or "input" or "key" or "event")
                     actions.Add((key, value));
+                else if (key == "setting")
+                    Application.Instance.Settings.SetSettingValue(Resolve(type, value.Split(':')[0]), value.Substring(value.IndexOf(':') + 1));
+                else if (key == "licences" && value == "connect")
+                    Core.Instance.Licences.ConnectToAuthServer();
                 else
                     parameters[Resolve(type, key)] = Value(type, value, Console.Out);
             }
 
             var window = NativeWindow.Open(type, parameters);
+            window.Plugin.Localize();
+            // The platform exits by closing its windows in the application's context.
+            Application.Instance.CommandSent += command => { if (command is ApplicationCommandExitApplication) window.Close(PluginClosingContext.Application); };
             foreach (var (name, value) in actions)
             {
                 window.Pump();
@@ -58,6 +68,10 @@ namespace PlatformHost
             }
             window.Pump();
             window.Describe(Console.Out);
+            foreach (var (message, title) in Application.Instance.Notifications.Errors)
+                Console.WriteLine($"error notification: {message}{(title != null ? " (" + title + ")" : string.Empty)}");
+            if (window.ClipboardManager.Text != null)
+                Console.WriteLine("clipboard: " + window.ClipboardManager.Text);
             return 0;
         }
 
@@ -71,8 +85,8 @@ namespace PlatformHost
                     window.Browser.RaiseEvent(Resolve(pluginType, parts[0]), "click");
                     break;
                 case "input":
-                    window.Browser.RaiseEvent(Resolve(pluginType, parts[0]) + "_value", "change", parts.Length > 1 ? value.Substring(parts[0].Length + 1) : string.Empty);
                     window.Browser.RaiseEvent(Resolve(pluginType, parts[0]) + "_value", "input", parts.Length > 1 ? value.Substring(parts[0].Length + 1) : string.Empty);
+                    window.Browser.RaiseEvent(Resolve(pluginType, parts[0]) + "_value", "change", parts.Length > 1 ? value.Substring(parts[0].Length + 1) : string.Empty);
                     break;
                 case "event":
                     window.Browser.RaiseEvent(Resolve(pluginType, parts[0]), Resolve(pluginType, parts[1]), parts.Length > 2 ? parts[2] : null);
@@ -115,6 +129,14 @@ namespace PlatformHost
                     return rest.Split(',', StringSplitOptions.RemoveEmptyEntries).ToList();
                 case "action":
                     return new Action(() => output.WriteLine("callback()"));
+                case "renamable":
+                    return new Renamable { Name = rest };
+                case "items":
+                    return rest.Split(';', StringSplitOptions.RemoveEmptyEntries).Select(row => row.Split('=', 2)).Select(kv => new DealTicketItem { Key = kv[0], FormattedValue = kv.Length > 1 ? kv[1] : string.Empty }).ToList();
+                case "otp":
+                    var holder = new OTPHolder();
+                    holder.Callback = () => output.WriteLine($"callback(OTPValue={holder.OTPValue ?? "null"})");
+                    return holder;
             }
             if (kind.StartsWith("action<") && kind.EndsWith(">"))
             {

@@ -3,8 +3,18 @@ using System.IO;
 using PlatformHost;
 using TradingPlatform.PresentationLayer.Plugins;
 using Xunit;
+using System.Collections.Generic;
+using System.Threading;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Settings.OTP;
+using ApplicationLocked = global::ApplicationLockedPlugin.ApplicationLockedPlugin;
+using Breakeven = global::BreakevenParametersPlugin.BreakevenParametersPlugin;
 using ConfirmationPopup = global::ConfirmationPopupPlugin.ConfirmationPopupPlugin;
+using DealTicketDetails = global::DealTicketDetailInfoPlugin.DealTicketDetailInfoPlugin;
+using LicenceState = global::LicenceManagerStatePlugin.LicenceManagerStatePlugin;
+using OTP = global::SymbolListRenamePlugin.OTPPlugin;
 using PluginHover = global::PluginHoverPlugin.PluginHoverPlugin;
+using Rename = global::SymbolListRenamePlugin.RenamePlugin;
 
 namespace Program.Tests
 {
@@ -42,6 +52,148 @@ namespace Program.Tests
             window.Browser.RaiseEvent(Id<ConfirmationPopup>("SendConfirmationPopup"), Id<ConfirmationPopup>("MessageToPlugin"));
 
             Assert.Equal(1, confirmed);
+            Assert.True(window.IsClosed);
+        }
+
+        /// <summary>What the user types into a text box: its input element raises input, then change.</summary>
+        private static void Type(NativeWindow window, string textBoxId, string text)
+        {
+            window.Browser.RaiseEvent(textBoxId + "_value", "input", text);
+            window.Browser.RaiseEvent(textBoxId + "_value", "change", text);
+        }
+
+        [Fact]
+        public void OtpDialogSubmitsTheTypedCodeAndCancelClearsIt()
+        {
+            var holder = new OTPHolder { OTPValue = "old" };
+            var seen = new List<string>();
+            holder.Callback = () => seen.Add(holder.OTPValue);
+            var parameters = new PluginParameters().Add(Id<OTP>("OtpHolderParam"), holder).Add(Id<OTP>("TitleParam"), "Broker login");
+
+            var window = NativeWindow.Open(typeof(OTP), parameters);
+            Assert.Equal("Broker login", window.Title);
+            Type(window, Id<OTP>("RenameBoxId"), "123456");
+            window.Browser.RaiseEvent(Id<OTP>("SubmitButtonId"), "click");
+            Assert.Equal(new[] { "123456" }, seen);
+            Assert.True(window.IsClosed);
+
+            window = NativeWindow.Open(typeof(OTP), parameters);
+            window.Browser.RaiseEvent(Id<OTP>("CancelButtonId"), "click");
+            Assert.Equal(new[] { "123456", null }, seen);
+            Assert.Null(holder.OTPValue);
+        }
+
+        [Fact]
+        public void DealTicketDetailsShowTheRowsAndCopyThemToTheClipboard()
+        {
+            var items = new List<DealTicketItem> { new DealTicketItem { Key = "Symbol", FormattedValue = "EUR/USD" }, new DealTicketItem { Key = "Quantity", FormattedValue = "1.5" } };
+            var window = NativeWindow.Open(typeof(DealTicketDetails), new PluginParameters()
+                .Add(Id<DealTicketDetails>("CaptionParam"), "Order placed")
+                .Add(Id<DealTicketDetails>("ItemsParam"), items));
+            string row1 = Id<DealTicketDetails>("RowIdPrefix") + "1";
+            Assert.Equal("1.5", window.Browser[row1 + Id<DealTicketDetails>("ValueSuffix")].Values["SetInnerHtml"]);
+            Assert.Equal("Order placed", window.Browser[Id<DealTicketDetails>("HeaderElementId")].Values["SetInnerHtml"]);
+
+            window.Browser.RaiseEvent(Id<DealTicketDetails>("CopyButtonId"), "click");
+            Assert.True(SpinWait.SpinUntil(() => window.ClipboardManager.Text != null, 5000));
+            Assert.StartsWith("Symbol" + Id<DealTicketDetails>("Separator") + "EUR/USD", window.ClipboardManager.Text);
+            Assert.Contains("Quantity" + Id<DealTicketDetails>("Separator") + "1.5", window.ClipboardManager.Text);
+
+            window.Browser.RaiseEvent(Id<DealTicketDetails>("CloseButtonId"), "click");
+            Assert.True(window.IsClosed);
+        }
+
+        [Fact]
+        public void BreakevenDialogPassesTheTypedOffsetOnEnter()
+        {
+            var offsets = new List<int>();
+            var window = NativeWindow.Open(typeof(Breakeven), new PluginParameters(Id<Breakeven>("CallbackParameterKey"), new Action<int>(offsets.Add)));
+
+            Type(window, Id<Breakeven>("ValueInputId"), "250");
+            window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Enter));
+
+            Assert.Equal(new[] { 250 }, offsets);
+            Assert.True(window.IsClosed);
+        }
+
+        [Fact]
+        public void LockScreenUnlocksOnlyWithTheStoredPinAndRefusesToClose()
+        {
+            Application.Instance.Settings.SetSettingValue(Id<ApplicationLocked>("PasswordSettingKey"), "1234");
+            int unlocked = 0;
+            var window = NativeWindow.Open(typeof(ApplicationLocked), new PluginParameters(Id<ApplicationLocked>("UnlockCallbackKey"), new Action(() => unlocked++)));
+
+            ((INativeWindow)window).Close(PluginClosingContext.UserInteractiveClose);
+            Assert.False(window.IsClosed);
+
+            Type(window, "textBox", "1111");
+            window.Browser.RaiseEvent("unlock", "click");
+            Assert.Equal(0, unlocked);
+            Assert.False(window.IsClosed);
+            Assert.Contains(Application.Instance.Notifications.Errors, e => e.Message == Id<ApplicationLocked>("WrongPasswordMessage"));
+
+            Type(window, "textBox", " 1234 ");
+            window.Browser.RaiseEvent("unlock", "click");
+            Assert.Equal(1, unlocked);
+            Assert.True(window.IsClosed);
+        }
+
+        [Fact]
+        public void LockScreenWithNoStoredPinAcceptsAnyInputAndItsExitButtonAsksTheApplicationToExit()
+        {
+            Application.Instance.Settings.SetSettingValue(Id<ApplicationLocked>("PasswordSettingKey"), null);
+            var commands = new List<ApplicationCommand>();
+            Action<ApplicationCommand> record = commands.Add;
+            Application.Instance.CommandSent += record;
+            try
+            {
+                var window = NativeWindow.Open(typeof(ApplicationLocked));
+                window.Browser.RaiseEvent("exit", "click");
+                window.Pump();
+                Assert.Contains(commands, c => c is ApplicationCommandExitApplication);
+
+                Type(window, "textBox", "anything");
+                window.Browser.RaiseEvent("unlock", "click");
+                Assert.True(window.IsClosed);
+            }
+            finally
+            {
+                Application.Instance.CommandSent -= record;
+            }
+        }
+
+        [Fact]
+        public void LicenceStateWindowShowsTheRefusedLoginAndItsButtonRetries()
+        {
+            Core.Instance.Licences.ConnectToAuthServer();
+            var window = NativeWindow.Open(typeof(LicenceState));
+
+            Assert.Equal(Core.Instance.Licences.LastErrorText, window.Browser[Id<LicenceState>("DescriptionElementId")].Values["SetValue"]);
+            Assert.True(window.Browser[Id<LicenceState>("LoginButtonId")].Visible);
+
+            window.Browser.RaiseEvent(Id<LicenceState>("LoginButtonId"), "click");
+            Assert.True(window.IsClosed);
+            Assert.Equal(ConnectionState.Error, Core.Instance.Licences.State);
+        }
+
+        [Fact]
+        public void RenameDialogRenamesWithAnAllowedNameOnly()
+        {
+            var renamable = new Renamable { Name = "Old", ExcludeNames = new List<string> { "Taken" } };
+            var renamed = new List<IRenamable>();
+            var window = NativeWindow.Open(typeof(Rename), new PluginParameters()
+                .Add(Id<Rename>("RenamableKey"), renamable)
+                .Add(Id<Rename>("OnStartKey"), new Action<IRenamable>(renamed.Add)));
+
+            Type(window, Id<Rename>("NewNameTextBoxId"), "Taken");
+            window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Enter));
+            Assert.False(window.IsClosed);
+            Assert.NotEmpty(window.Browser[Id<Rename>("NewNameTextBoxId") + "_error"].Values["SetInnerHtml"]);
+
+            Type(window, Id<Rename>("NewNameTextBoxId"), "New");
+            window.Browser.RaiseEvent(Id<Rename>("StartButtonId"), "click");
+            Assert.Equal("New", renamable.Name);
+            Assert.Same(renamable, Assert.Single(renamed));
             Assert.True(window.IsClosed);
         }
     }

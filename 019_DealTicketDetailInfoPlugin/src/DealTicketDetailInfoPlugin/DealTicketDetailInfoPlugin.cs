@@ -166,8 +166,8 @@ public sealed class DealTicketDetailInfoPlugin : Plugin
         var text = this.copySource;
         Thread thread = new(() => this.CopyTextToClipboard(text));
         // Clipboard access needs a single-threaded apartment; the thread is set to STA before it
-        // starts, as it must be.
-        thread.SetApartmentState(ApartmentState.STA);
+        // starts where the system has apartments (Windows); elsewhere the thread runs as it is.
+        thread.TrySetApartmentState(ApartmentState.STA);
         thread.Start();
     }
 

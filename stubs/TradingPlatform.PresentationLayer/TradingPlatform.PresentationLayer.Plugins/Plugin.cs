@@ -2,6 +2,7 @@
 // GetInfo(), gives it a window, then calls Initialize, Populate, OnAsyncTimer on each tick, and Dispose.
 using System;
 using System.Drawing;
+using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Native;
 
 namespace TradingPlatform.PresentationLayer.Plugins

@@ -76,7 +76,7 @@ internal class StringTable
 	static StringTable()
 	{
 		CachedStrings = new string[9];
-		EncodedData = new byte[217]
+		EncodedData = new byte[227]
 		{
 			232, 217, 205, 200, 197, 202, 218, 200, 204, 243,
 			193, 211, 199, 202, 193, 209, 223, 201, 203, 233,

@@ -1,5 +1,5 @@
 // Stand-in for the trading platform's API: key codes of a native key event (the virtual-key numbers).
-namespace TradingPlatform.BusinessLayer.Native
+namespace TradingPlatform.BusinessLayer
 {
     public enum NativeKey
     {

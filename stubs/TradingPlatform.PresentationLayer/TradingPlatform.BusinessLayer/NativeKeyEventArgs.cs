@@ -1,5 +1,7 @@
 // Stand-in for the trading platform's API: a key event of a native control.
-namespace TradingPlatform.BusinessLayer.Native
+using TradingPlatform.BusinessLayer.Native;
+
+namespace TradingPlatform.BusinessLayer
 {
     public class NativeKeyEventArgs
     {
