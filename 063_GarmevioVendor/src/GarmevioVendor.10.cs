@@ -1,4 +1,5 @@
 using com.omnesys.omne.om;
+using GarmevioVendor.Properties;
 using com.omnesys.rapi;
 using System;
 using System.Collections.Concurrent;

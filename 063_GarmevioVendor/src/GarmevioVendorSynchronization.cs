@@ -95,7 +95,7 @@ namespace GarmevioVendor
   /// Shared base for all connector variants. Each subclass gets the same common rule set from
   /// Rules.
   /// </summary>
-  internal class GarmevioConnectorPlugin : GarmevioConnectorBase
+  internal class GarmevioConnectorPlugin : GarmevioConnectorBase, IGarmevioMessageRulesProvider
   {
     private bool aggregatedLevel2;
     private bool addAllInOneRule;
@@ -132,6 +132,8 @@ namespace GarmevioVendor
     /// Returns a new, writable list on every call, which lets overrides add entries without
     /// copying. The token is not read here.
     /// </summary>
+    public IList<MessageRule> GetMessageRules(CancellationToken cancellationToken) => this.Rules(cancellationToken);
+
     public virtual IList<MessageRule> Rules(CancellationToken token)
     {
       // Rule values are boxed: booleans for switches and an int for the depth, which here is 16

@@ -29,7 +29,7 @@ namespace GarmevioVendor
     /// <summary>
     /// Holds the server settings from one built-in resource. Unset fields stay null.
     /// </summary>
-    sealed class ServerConfiguration
+    class ServerConfiguration
     {
         string systemName;
         string gatewayName;

@@ -1,0 +1,7 @@
+namespace 쑻
+{
+    // The rules provider that Connect picks for its connection key: GarmevioConnectorPlugin.
+    internal sealed class 쑻쓄 : GarmevioVendor.GarmevioConnectorPlugin
+    {
+    }
+}
