@@ -10,10 +10,7 @@ using com.omnesys.rapi;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Integration;
 using TradingPlatform.BusinessLayer.Utils;
-using TradingPlatform.Vendors.VendorGarmevio;
-using TradingPlatform.Vendors.VendorGarmevio.User;
 
-using TradeState = TradingPlatform.BusinessLayer.TradeState;
 using n = a.n;
 
 public sealed partial class GarmevioVendor : Vendor

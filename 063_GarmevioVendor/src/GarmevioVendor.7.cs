@@ -9,11 +9,9 @@ namespace GarmevioVendor
 	using System.Runtime.InteropServices;
 	using System.Threading;
 	using com.omnesys.rapi;
-	using com.omnesys.rapi.events;
 	using TradingPlatform.BusinessLayer;
 	using TradingPlatform.BusinessLayer.Integration;
 	using TradingPlatform.BusinessLayer.Utils;
-	using QuoteHistoryRequestParameters = TradingPlatform.BusinessLayer.QuoteHistoryRequestParameters;
 
 	public sealed partial class GarmevioVendor : Vendor
 	{

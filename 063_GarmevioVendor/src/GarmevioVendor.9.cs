@@ -5,12 +5,8 @@ using System.Collections.Concurrent;
 using System.Globalization;
 using System.Runtime.InteropServices;
 using TradingPlatform.BusinessLayer;
-using TradingPlatform.BusinessLayer.Core;
 using TradingPlatform.BusinessLayer.Integration;
-using TradingPlatform.BusinessLayer.Orders;
-using TradingPlatform.BusinessLayer.Orders.Algo;
 using OrderType = TradingPlatform.BusinessLayer.OrderType;
-using DateTimeExtensions = TradingPlatform.BusinessLayer.DateTimeExtensions;
 
 namespace GarmevioVendor
 {

@@ -5,7 +5,7 @@ using TradingPlatform.BusinessLayer.Integration;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public partial class Order
+    public partial class Order : IOrder
     {
         internal Order(Connection connection, string id)
         {

@@ -9,6 +9,8 @@ namespace TradingPlatform.BusinessLayer
         public const string Stop = "Stop";
         public const string StopLimit = "Stop Limit";
         public const string TrailingStop = "Trailing Stop";
+        public const string MarketIfTouched = "Market If Touched";
+        public const string LimitIfTouched = "Limit If Touched";
 
         protected OrderType(string id, OrderTypeBehavior behavior, params TimeInForce[] allowedTimeInForce)
         {

@@ -1,0 +1,8 @@
+// Stand-in for the trading platform's API: what an order and a historical order have in common.
+namespace TradingPlatform.BusinessLayer
+{
+    public interface IOrder
+    {
+        Account Account { get; }
+    }
+}

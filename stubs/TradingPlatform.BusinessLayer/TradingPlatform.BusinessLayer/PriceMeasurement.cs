@@ -1,0 +1,9 @@
+// Stand-in for the trading platform's API: how a stop loss or take profit price is given.
+namespace TradingPlatform.BusinessLayer
+{
+    public enum PriceMeasurement
+    {
+        Absolute,
+        Offset
+    }
+}

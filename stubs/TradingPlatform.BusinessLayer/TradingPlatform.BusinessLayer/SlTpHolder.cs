@@ -1,0 +1,18 @@
+// Stand-in for the trading platform's API: one stop loss or take profit of an order (a price or an offset in ticks).
+namespace TradingPlatform.BusinessLayer
+{
+    public class SlTpHolder
+    {
+        public double Price { get; set; }
+        public PriceMeasurement PriceMeasurement { get; set; }
+        public double Quantity { get; set; }
+        public double LimitPrice { get; set; } = double.NaN;
+        public bool IsTrailing { get; set; }
+
+        public static SlTpHolder CreateTP(double price, PriceMeasurement measurement, double quantity, double limitPrice) =>
+            new SlTpHolder { Price = price, PriceMeasurement = measurement, Quantity = quantity, LimitPrice = limitPrice };
+
+        public static SlTpHolder CreateSL(double price, PriceMeasurement measurement, bool isTrailing, double quantity, double limitPrice) =>
+            new SlTpHolder { Price = price, PriceMeasurement = measurement, IsTrailing = isTrailing, Quantity = quantity, LimitPrice = limitPrice };
+    }
+}
