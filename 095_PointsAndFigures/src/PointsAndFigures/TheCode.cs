@@ -20,7 +20,7 @@ namespace TextResources
   /// cached string.
   /// </summary>
   [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
-  internal class TextTable
+  internal partial class TextTable
   {
     /// <summary>
     /// Slices are contiguous: each offset equals the previous offset plus its length. Changing one

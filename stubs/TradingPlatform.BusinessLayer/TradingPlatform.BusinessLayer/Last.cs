@@ -1,23 +1,28 @@
-// Stand-in for the trading platform's API: a symbol's trade print.
-using TradingPlatform.BusinessLayer.Integration;
+// Stand-in for the trading platform's API: a live trade.
 using System;
-
 namespace TradingPlatform.BusinessLayer
 {
-    public class Last : Message
+    public class Last : MessageQuote
     {
         public Last(string symbolId, double price, double size, DateTime time)
+            : base(symbolId, time)
         {
-            this.SymbolId = symbolId;
             this.Price = price;
             this.Size = size;
-            this.Time = time;
         }
 
-        public string SymbolId { get; }
-        public double Price { get; }
-        public double Size { get; }
-        public DateTime Time { get; }
+        public double Price { get; set; }
+
+        public double Size { get; set; }
+
+        public TickDirection TickDirection { get; set; }
+
         public AggressorFlag AggressorFlag { get; set; }
+
+        public double OpenInterest { get; set; } = double.NaN;
+
+        public double QuoteAssetVolume { get; set; } = double.NaN;
+
+        public double FundingRate { get; set; } = double.NaN;
     }
 }

@@ -1,27 +1,26 @@
-// Stand-in for the trading platform's API: one level of a symbol's order book.
-using TradingPlatform.BusinessLayer.Integration;
+// Stand-in for the trading platform's API: a live change of one order-book level.
 using System;
-
 namespace TradingPlatform.BusinessLayer
 {
-    public class Level2Quote : Message
+    public class Level2Quote : MessageQuote
     {
         public Level2Quote(QuotePriceType priceType, string symbolId, string id, double price, double size, DateTime time)
+            : base(symbolId, time)
         {
             this.PriceType = priceType;
-            this.SymbolId = symbolId;
             this.Id = id;
             this.Price = price;
             this.Size = size;
-            this.Time = time;
         }
 
-        public QuotePriceType PriceType { get; }
-        public string SymbolId { get; }
-        public string Id { get; }
-        public double Price { get; }
-        public double Size { get; }
-        public DateTime Time { get; }
+        public QuotePriceType PriceType { get; set; }
+
+        public string Id { get; set; }
+
+        public double Price { get; set; }
+
+        public double Size { get; set; }
+
         public bool Closed { get; set; }
     }
 }

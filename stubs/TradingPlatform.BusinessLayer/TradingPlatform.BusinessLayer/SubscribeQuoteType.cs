@@ -1,11 +1,12 @@
-// Stand-in for the trading platform's API: what a quote subscription is for.
-
+// Stand-in for the trading platform's API: the live feed a history consumer needs.
 namespace TradingPlatform.BusinessLayer
 {
     public enum SubscribeQuoteType
     {
         Quote,
-        Level2,
         Last,
+        Level2,
+        Mark,
+        Trades,
     }
 }
