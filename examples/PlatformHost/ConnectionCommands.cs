@@ -12,7 +12,7 @@ namespace PlatformHost
     /// <summary>The platform's part for connections: register a module's vendor, connect it, trade on it.</summary>
     public static class ConnectionCommands
     {
-        public const string Usage = "connect <vendor> [data=FILE] [Setting=value ...] [symbol=NAME] [order=buy|sell,TYPE,QTY[,PRICE]] [seconds=N]   connect a vendor (data=FILE: its stand-in servers on that file), print what it loads and pushes";
+        public const string Usage = "connect <vendor> [data=FILE] [Setting=value ...] [symbol=NAME] [order=buy|sell,TYPE,QTY[,PRICE] [placing=STRATEGY placing.Setting=value ...]] [seconds=N]   connect a vendor (data=FILE: its stand-in servers on that file), print what it loads and pushes";
 
         public static int Connect(ModuleRegistry registry, string[] args)
         {
@@ -26,6 +26,10 @@ namespace PlatformHost
             double seconds = options.Remove("seconds", out string s) ? double.Parse(s, CultureInfo.InvariantCulture) : 3;
             options.Remove("symbol", out string symbolName);
             options.Remove("order", out string order);
+            options.Remove("placing", out string placing);
+            var placingSettings = options.Where(o => o.Key.StartsWith("placing.")).ToDictionary(o => o.Key.Substring(8), o => o.Value);
+            foreach (string key in placingSettings.Keys)
+                options.Remove("placing." + key);
 
             Core.Instance.OrderAdded += o => Console.WriteLine($"order added: {o.Id} {o.Side} {o.TotalQuantity} {o.Symbol} {o.OrderTypeId} price={o.Price} trigger={o.TriggerPrice} {o.Status}");
             Core.Instance.OrderRemoved += o => Console.WriteLine($"order removed: {o.Id}");
@@ -47,8 +51,16 @@ namespace PlatformHost
                 var traded = symbolName == null ? null : Core.Instance.Symbols.FirstOrDefault(x => x.Name == symbolName) ?? throw new ArgumentException($"No symbol named '{symbolName}'");
                 if (traded != null)
                     traded.NewQuote += (x, q) => Console.WriteLine($"quote: {x.Name} bid={q.Bid} ask={q.Ask}");
-                if (order != null)
+                if (order != null && placing == null)
                     Console.WriteLine("place: " + Describe(Core.Instance.PlaceOrder(ParseOrder(order, traded))));
+                if (order != null && placing != null)
+                {
+                    var strategy = CreatePlacingStrategy(registry, placing, placingSettings);
+                    strategy.NewLog += l => Console.WriteLine($"{strategy.Name}: {l.Level} {l.Message}");
+                    Console.WriteLine($"place with {strategy.Name} ({strategy.FormatParameters()}): " + Describe(strategy.PlaceOrder(ParseOrder(order, traded))));
+                    strategy.Completion.Wait(TimeSpan.FromSeconds(seconds));
+                    Console.WriteLine($"{strategy.Name}: {strategy.State}");
+                }
                 Thread.Sleep(TimeSpan.FromSeconds(seconds));
                 return 0;
             }
@@ -75,6 +87,25 @@ namespace PlatformHost
             if (parts.Length > 3)
                 parameters.Price = parameters.TriggerPrice = double.Parse(parts[3], CultureInfo.InvariantCulture);
             return parameters;
+        }
+
+        /// <summary>Creates a registered order placing strategy with its settings set by name.</summary>
+        public static OrderPlacingStrategy CreatePlacingStrategy(ModuleRegistry registry, string name, IDictionary<string, string> settings)
+        {
+            var strategy = (OrderPlacingStrategy)Activator.CreateInstance(registry.Find("placing strategy", name));
+            var items = strategy.Settings;
+            foreach (var (key, value) in settings)
+            {
+                var item = Flatten(items).FirstOrDefault(i => i.Name == key) ?? throw new ArgumentException($"No setting named '{key}'");
+                item.Value = item switch
+                {
+                    SettingItemSelectorLocalized selector => selector.Items.First(i => i.Text == value || Equals(i.Value?.ToString(), value)),
+                    _ when item.Value is IConvertible current => Convert.ChangeType(value, current.GetType(), CultureInfo.InvariantCulture),
+                    _ => value,
+                };
+            }
+            strategy.Settings = items;
+            return strategy;
         }
 
         /// <summary>Registers the vendor (by its static GetVendorMetaData) and creates its connection with the settings given by name.</summary>
