@@ -18,6 +18,7 @@ namespace PlatformHost
             ("open", "open <plug-in> [seconds=N] [png=FOLDER] [key=value ...]   open a plug-in by its GetInfo name in a window", PresentationCommands.Open),
             ("log", LoggerCommands.Usage, LoggerCommands.Log),
             ("connect", ConnectionCommands.Usage, ConnectionCommands.Connect),
+            ("history", HistoryCommands.Usage, HistoryCommands.Run),
         };
 
         public static int Main(string[] args)

@@ -147,6 +147,34 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void HistoryCommandRunsTheRequestedAggregationOverTheFileAndItsLiveRows()
+        {
+            var registry = new PlatformHost.ModuleRegistry();
+            registry.Register(typeof(HistoryProcessorDomByUpdatesCount.HistoryProcessorDomByUpdatesCount).Assembly);
+            string csv = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllLines(csv, new[]
+            {
+                "# time, side, id, price, size",
+                "2026-12-10T14:30:00Z, bid, b1, 99, 5", "2026-12-10T14:30:01Z, ask, a1, 101, 3", "2026-12-10T14:30:02Z, bid, b1, 99, 0, closed",
+            });
+            var output = new System.IO.StringWriter();
+            try
+            {
+                Assert.Equal(0, PlatformHost.HistoryCommands.Run(registry, new[] { "HistoryProcessorDomByUpdatesCount", csv, "live=1", "TicksCount=2" }, output));
+            }
+            finally
+            {
+                System.IO.File.Delete(csv);
+            }
+            Assert.Equal(new[]
+            {
+                "DomByUpdatesCount over 2 Level2 items:",
+                "item:    2026-12-10 14:30:01.000 bids: 99x5 | asks: 101x3",
+                "updated: 2026-12-10 14:30:02.000 bids:  | asks: 101x3",
+            }, output.ToString().TrimEnd().Split(Environment.NewLine));
+        }
+
+        [Fact]
         public void DomAggregatedRefusesNegativeLevelLimit()
         {
             Assert.Throws<InvalidOperationException>(() => Core.Instance.HistoryAggregations.CreateHistoryProcessor(
