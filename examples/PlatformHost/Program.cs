@@ -19,6 +19,7 @@ namespace PlatformHost
             ("log", LoggerCommands.Usage, LoggerCommands.Log),
             ("dialog", DialogCommands.Usage, DialogCommands.Dialog),
             ("connect", ConnectionCommands.Usage, ConnectionCommands.Connect),
+            ("history", HistoryCommands.Usage, HistoryCommands.Run),
         };
 
         public static int Main(string[] args)
