@@ -1,7 +1,13 @@
 using System.Drawing;
 using System.Linq;
+using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Native;
+using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Plugins.Abstractions.ContextMenu;
+using TradingPlatform.PresentationLayer.Plugins.Services.Linking;
+using TradingPlatform.PresentationLayer.Plugins.Services.Linking.EventArgs;
+using TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models.Scopes;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using TradingPlatform.PresentationLayer.Renderers.GDI.Tree;
 using TradingPlatform.PresentationLayer.Renderers.Table;
@@ -74,6 +80,79 @@ namespace Program.Tests
             textBox.Dispose();
             Assert.False(browser.RaiseEvent("name_value", "change", "again"));
             Assert.DoesNotContain(textBox, browser.ViewControllers);
+        }
+    
+        /// <summary>A panel that links its order parameters, as the order entry and ladder panels do.</summary>
+        private sealed class LinkedPanel : Plugin, ILinkable, ILinkingArgumentProvider, ILinkingArgumentHandler
+        {
+            public object OrderParameters;
+
+            public static PluginInfo GetInfo() => new PluginInfo { Name = nameof(LinkedPanel), Title = "Linked" };
+
+            public LinkingState LinkingState => this.GetService<LinkingPluginService>().LinkingState;
+
+            public event System.EventHandler<LinkingEntityEventArgs> LinkingStateChanged
+            {
+                add => this.GetService<LinkingPluginService>().LinkingStateChanged += value;
+                remove => this.GetService<LinkingPluginService>().LinkingStateChanged -= value;
+            }
+
+            public override void Initialize() =>
+                this.RegisterService<LinkingPluginService>(s => s.AllowedScopes = new[] { LinkingScope.Symbol, LinkingScope.OrderParameters });
+
+            public bool TryGetLinkingArgument(LinkingScope scope, out object argument)
+            {
+                argument = scope == LinkingScope.OrderParameters ? this.OrderParameters : null;
+                return argument != null;
+            }
+
+            public bool HandleLinkingArgument(LinkingScope scope, object argument)
+            {
+                if (scope != LinkingScope.OrderParameters)
+                    return false;
+                this.OrderParameters = argument;
+                return true;
+            }
+        }
+
+        [Fact]
+        public void PanelsOfOneLinkColourShareTheirValues()
+        {
+            var first = (LinkedPanel)NativeWindow.Open(typeof(LinkedPanel)).Plugin;
+            var second = (LinkedPanel)NativeWindow.Open(typeof(LinkedPanel)).Plugin;
+            var color = Application.Instance.Linking.AllColors[4];
+            first.OrderParameters = "10 lots";
+            foreach (var panel in new[] { first, second })
+            {
+                var menu = new System.Collections.Generic.List<NativeMenuItem>();
+                ((IHeaderContextMenuBuilder)panel.GetService<LinkingPluginService>()).BuildContextMenu(menu);
+                menu[0].Items.Single(i => i.Tag == LinkingScope.OrderParameters).Click();
+            }
+            first.GetService<LinkingPluginService>().SelectedColor = color;
+            Assert.Equal(color, first.LinkingState.SelectedColor);
+            Assert.Contains(LinkingScope.OrderParameters, first.LinkingState.SelectedScopes);
+
+            second.GetService<LinkingPluginService>().SelectedColor = color;
+            Assert.Equal("10 lots", second.OrderParameters);
+
+            second.OrderParameters = "20 lots";
+            second.PublishLinking(LinkingScope.OrderParameters, second.OrderParameters);
+            Assert.Equal("20 lots", first.OrderParameters);
+            Assert.Equal(color.Name, first.GetService<LinkingPluginService>().Settings.GetItemByName(LocalizationKeys.Plugins_SelectedColor).Value);
+        }
+
+        [Fact]
+        public void LinkColourIsRestoredFromSettingsByNameOrLegacyIndex()
+        {
+            var service = new LinkingPluginService();
+            service.Initialize((LinkedPanel)NativeWindow.Open(typeof(LinkedPanel)).Plugin);
+            var colors = Application.Instance.Linking.AllColors;
+            service.Settings = new System.Collections.Generic.List<SettingItem> { new SettingItemString(LocalizationKeys.Plugins_SelectedColor, colors[1].Name) };
+            Assert.Same(colors[1], service.SelectedColor);
+            service.Settings = new System.Collections.Generic.List<SettingItem> { new SettingItemInteger(LocalizationKeys.Plugins_SelectedIndex, 0) };
+            Assert.Null(service.SelectedColor);
+            service.Settings = new System.Collections.Generic.List<SettingItem> { new SettingItemInteger(LocalizationKeys.Plugins_SelectedIndex, 99) };
+            Assert.Same(colors[colors.Length - 1], service.SelectedColor);
         }
     }
 }

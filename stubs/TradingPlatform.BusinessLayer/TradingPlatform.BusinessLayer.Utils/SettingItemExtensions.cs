@@ -8,6 +8,17 @@ namespace TradingPlatform.BusinessLayer.Utils
 {
     public static class SettingItemExtensions
     {
+        /// <summary>The value of the item with this name, as T (a selector gives its picked item's value); false when there is none.</summary>
+        public static bool TryGetValue<T>(this IEnumerable<SettingItem> settings, string name, out T value)
+        {
+            object raw = settings.GetItemByName(name)?.Value;
+            if (raw is SelectItem selectItem && !typeof(T).IsAssignableFrom(typeof(SelectItem)))
+                raw = selectItem.Value;
+            bool found = raw is T;
+            value = found ? (T)raw : default;
+            return found;
+        }
+
         public static SettingItem GetItemByName(this IEnumerable<SettingItem> settings, string name)
             => settings?.FirstOrDefault(s => s.Name == name);
 

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public class NativeBrowser : IHtmlBindable
+    public class NativeBrowser : Plugins.IHTMLNativeControl
     {
         private readonly Dictionary<(string Id, string Event), List<JavaScriptHandler>> handlers = new();
 

@@ -50,8 +50,11 @@ namespace TradingPlatform.PresentationLayer.Plugins
             plugin.Info = info;
             plugin.Window = window;
             plugin.Initialize();
+            plugin.PluginState = PluginState.Initialized;
             plugin.Populate(parameters ?? new PluginParameters());
+            plugin.PluginState = PluginState.Populated;
             window.Pump();
+            plugin.PluginState = PluginState.Loaded;
             return window;
         }
 
@@ -110,7 +113,10 @@ namespace TradingPlatform.PresentationLayer.Plugins
                 return;
             this.IsClosed = true;
             this.ClosingContext = context;
-            this.Plugin?.Dispose();
+            if (this.Plugin == null)
+                return;
+            this.Plugin.PluginState = PluginState.Unloading;
+            this.Plugin.Dispose();
         }
 
         /// <summary>Prints what the window shows: its title, size, HTML elements and rendering controls.</summary>

@@ -47,8 +47,6 @@ namespace TradingPlatform.PresentationLayer.Plugins
         {
         }
 
-        public virtual void Dispose()
-        {
-        }
+        public virtual void Dispose() => this.DisposeServices();
     }
 }

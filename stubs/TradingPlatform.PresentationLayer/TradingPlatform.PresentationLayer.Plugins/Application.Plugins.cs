@@ -1,0 +1,49 @@
+// Stand-in for the trading platform's API: the plug-ins the platform knows (by their GetInfo() name), the windows it has
+// opened, the commands plug-ins send, and the linking of panels.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models;
+
+namespace TradingPlatform.PresentationLayer.Plugins
+{
+    public sealed partial class Application
+    {
+        private readonly Dictionary<string, Type> plugins = new Dictionary<string, Type>(StringComparer.Ordinal);
+
+        public LinkingManager Linking { get; } = new LinkingManager();
+
+        /// <summary>The windows opened by plug-ins' commands.</summary>
+        public List<NativeWindow> OpenedWindows { get; } = new List<NativeWindow>();
+
+        /// <summary>Registers a plug-in type under its GetInfo() name; returns that name (null when it has no GetInfo).</summary>
+        public string RegisterPlugin(Type pluginType)
+        {
+            var getInfo = pluginType.GetMethod("GetInfo", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static, Type.EmptyTypes);
+            if (getInfo?.Invoke(null, null) is not PluginInfo info || info.Name == null)
+                return null;
+            this.plugins[info.Name] = pluginType;
+            return info.Name;
+        }
+
+        public Type FindPlugin(string name) => name != null && this.plugins.TryGetValue(name, out var type) ? type : null;
+
+        public void SendCommand(ApplicationCommand command)
+        {
+            switch (command)
+            {
+                case ApplicationCommandOpenPlugin open:
+                    var type = this.FindPlugin(open.Name);
+                    if (type == null)
+                    {
+                        TradingPlatform.BusinessLayer.Core.Instance.Loggers.Log($"No plug-in named '{open.Name}' is registered");
+                        return;
+                    }
+                    var window = NativeWindow.Open(type, open.Parameters);
+                    this.OpenedWindows.Add(window);
+                    open.CommandCallback?.Invoke(window.Plugin);
+                    break;
+            }
+        }
+    }
+}

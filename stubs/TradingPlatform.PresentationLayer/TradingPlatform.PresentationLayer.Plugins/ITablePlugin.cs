@@ -1,0 +1,8 @@
+// Stand-in for the trading platform's API: a plug-in whose main view is a table.
+namespace TradingPlatform.PresentationLayer.Plugins
+{
+    public interface ITablePlugin
+    {
+        Renderers.Table.Table Table { get; }
+    }
+}
