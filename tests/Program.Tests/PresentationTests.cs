@@ -154,5 +154,38 @@ namespace Program.Tests
             service.Settings = new System.Collections.Generic.List<SettingItem> { new SettingItemInteger(LocalizationKeys.Plugins_SelectedIndex, 99) };
             Assert.Same(colors[colors.Length - 1], service.SelectedColor);
         }
+    
+        [Fact]
+        public void TableAlertActionIsRebuiltFromTheCodeItStores()
+        {
+            var alert = new AlertBase("alert");
+            foreach (var code in System.Enum.GetValues<TableAlertActionCodes>())
+            {
+                var action = TableAlertAction.CreateActionByCode(code, alert);
+                var stored = action.Settings.OfType<SettingItemInteger>().Single();
+                var rebuilt = TableAlertAction.CreateActionByCode((TableAlertActionCodes)(int)stored.Value, alert);
+                Assert.IsType(action.GetType(), rebuilt);
+            }
+            Assert.IsType<FillAction>(TableAlertAction.CreateActionByCode(TableAlertActionCodes.ColoringCellAction, alert));
+            Assert.ThrowsAny<System.Exception>(() => TableAlertAction.CreateActionByCode((TableAlertActionCodes)0, alert));
+        }
+
+        [Fact]
+        public void WebhookActionKeepsItsAddressTypeAndMessageThroughItsSettings()
+        {
+            var settings = WebhookAction.DefaultSettings;
+            settings.OfType<SettingItemString>().Single().Value = "http://127.0.0.1:1/hook";
+            settings.OfType<SettingItemSelectorLocalized>().Single().Value = DataType.JSON;
+            settings.OfType<SettingItemBigTextArea>().Single().Value = "bid {bid}";
+
+            var action = (WebhookAction)TableAlertAction.CreateActionByCode(TableAlertActionCodes.WebhookAction, new AlertBase("hook"));
+            action.Settings = settings;
+            var saved = action.Settings;
+
+            Assert.Equal("http://127.0.0.1:1/hook", saved.OfType<SettingItemString>().Single().Value);
+            Assert.Equal(DataType.JSON, ((SelectItem)saved.OfType<SettingItemSelectorLocalized>().Single().Value).Value);
+            Assert.Equal("bid {bid}", saved.OfType<SettingItemBigTextArea>().Single().Value);
+            Assert.All(saved.Where(i => i is not SettingItemString and not SettingItemSelectorLocalized and not SettingItemBigTextArea), i => Assert.Equal(VisibilityMode.Hidden, i.VisibilityMode));
+        }
     }
 }

@@ -158,6 +158,7 @@ namespace TradingPlatform.BusinessLayer
             this.PrevClose = Keep(dayBar.PreviousClose, this.PrevClose);
             this.PrevSettlement = Keep(dayBar.PrevSettlementPrice, this.PrevSettlement);
             this.OpenInterest = Keep(dayBar.OpenInterest, this.OpenInterest);
+            this.FundingRate = Keep(dayBar.FundingRate, this.FundingRate);
             this.NewDayBar?.Invoke(this, dayBar);
         }
 

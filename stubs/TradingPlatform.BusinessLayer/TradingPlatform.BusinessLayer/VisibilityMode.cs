@@ -1,0 +1,10 @@
+// Stand-in for the trading platform's API: when a setting item is shown.
+namespace TradingPlatform.BusinessLayer
+{
+    public enum VisibilityMode
+    {
+        Visible,
+        AlwaysInvisible,
+        Hidden,
+    }
+}

@@ -1,0 +1,28 @@
+// Stand-in for the trading platform's API: the table alert action that closes the short positions of the alert's symbol.
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Utils;
+
+namespace TradingPlatform.PresentationLayer.Renderers.Table
+{
+    public class CloseShortPositionsAction : TableAlertAction
+    {
+        public CloseShortPositionsAction(AlertBase alert)
+            : base(alert)
+        {
+        }
+
+        protected override TableAlertActionCodes ActionCode => TableAlertActionCodes.CloseShortPositionsAction;
+
+
+        public override object Clone(AlertBase alert) => new CloseShortPositionsAction(alert) { Enabled = this.Enabled };
+
+        public override void Run(object obj)
+        {
+            foreach (var position in PositionsOf(obj).Where(p => p.Side == Side.Sell).ToList())
+                position.Close();
+        }
+    }
+}

@@ -1,0 +1,30 @@
+// Stand-in for the trading platform's API: the table alert action that cancels the orders and closes the positions of the alert's symbol.
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Utils;
+
+namespace TradingPlatform.PresentationLayer.Renderers.Table
+{
+    public class FlattenPositions : TableAlertAction
+    {
+        public FlattenPositions(AlertBase alert)
+            : base(alert)
+        {
+        }
+
+        protected override TableAlertActionCodes ActionCode => TableAlertActionCodes.Flatten;
+
+
+        public override object Clone(AlertBase alert) => new FlattenPositions(alert) { Enabled = this.Enabled };
+
+        public override void Run(object obj)
+        {
+            foreach (var order in OrdersOf(obj).ToList())
+                Core.Instance.CancelOrder(order);
+            foreach (var position in PositionsOf(obj).ToList())
+                position.Close();
+        }
+    }
+}
