@@ -1,4 +1,5 @@
 // Stand-in for the trading platform's API: a yes/no setting.
+
 namespace TradingPlatform.BusinessLayer
 {
     public class SettingItemBoolean : SettingItem

@@ -1,4 +1,5 @@
-// Stand-in for the trading platform's API: a whole-number setting.
+// Stand-in for the trading platform's API: an integer setting with its bounds.
+
 namespace TradingPlatform.BusinessLayer
 {
     public class SettingItemInteger : SettingItem
@@ -8,5 +9,6 @@ namespace TradingPlatform.BusinessLayer
         public int Minimum { get; set; } = int.MinValue;
         public int Maximum { get; set; } = int.MaxValue;
         public int Increment { get; set; } = 1;
+        public string Dimension { get; set; }
     }
 }
