@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: a command that a plug-in sends to the application.
+// Stand-in for the trading platform's API: a command that plug-ins send to the platform (Application.SendCommand).
 namespace TradingPlatform.PresentationLayer.Plugins
 {
     public abstract class ApplicationCommand
