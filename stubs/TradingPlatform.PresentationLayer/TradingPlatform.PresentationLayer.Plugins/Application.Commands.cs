@@ -1,5 +1,5 @@
-// Stand-in for the trading platform's API: the commands that plug-ins send to the application. The host (the start)
-// carries them out: it handles CommandSent.
+// Stand-in for the trading platform's API: the commands that plug-ins send to the application (SendCommand) are raised
+// to the host too (the start), which carries out those that the application leaves to it (exit, sounds).
 using System;
 
 namespace TradingPlatform.PresentationLayer.Plugins
@@ -7,7 +7,5 @@ namespace TradingPlatform.PresentationLayer.Plugins
     public sealed partial class Application
     {
         public event Action<ApplicationCommand> CommandSent;
-
-        public void SendCommand(ApplicationCommand command) => this.CommandSent?.Invoke(command);
     }
 }

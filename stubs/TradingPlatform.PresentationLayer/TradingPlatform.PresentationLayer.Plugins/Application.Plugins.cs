@@ -30,6 +30,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
 
         public void SendCommand(ApplicationCommand command)
         {
+            this.CommandSent?.Invoke(command);
             switch (command)
             {
                 case ApplicationCommandOpenPlugin open:
