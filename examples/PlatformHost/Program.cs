@@ -19,6 +19,7 @@ namespace PlatformHost
             ("rtd", RtdCommands.Usage, RtdCommands.Run),
             ("log", LoggerCommands.Usage, LoggerCommands.Log),
             ("connect", ConnectionCommands.Usage, ConnectionCommands.Connect),
+            ("history", HistoryCommands.Usage, HistoryCommands.Run),
         };
 
         public static int Main(string[] args)
