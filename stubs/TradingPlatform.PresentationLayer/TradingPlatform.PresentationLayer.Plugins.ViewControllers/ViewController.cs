@@ -54,10 +54,14 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 
         public bool IsInitialized { get; private set; }
 
+        public void AddClass(string cssClass) => this.BindedObject.UpdateHtml(this.ElementId, HtmlAction.AddClass, cssClass);
+
+        public void RemoveClass(string cssClass) => this.BindedObject.UpdateHtml(this.ElementId, HtmlAction.RemoveClass, cssClass);
+
         public override string ToString() => $"{this.GetType().Name} #{this.ElementId}{(this.Enabled ? string.Empty : " disabled")}{(this.Visible ? string.Empty : " hidden")}";
 
         /// <summary>Raised when the controller's value changes, by the user or by code.</summary>
-        public event Action ValueChanged;
+        public event Action<ViewController> ValueChanged;
 
         public void Initialize()
         {
@@ -96,7 +100,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
         protected virtual void UpdateVisibility() =>
             this.BindedObject.UpdateHtml(this.VisibilityElementId, this.visible ? HtmlAction.Show : HtmlAction.Hide);
 
-        protected void OnValueChanged() => this.ValueChanged?.Invoke();
+        protected void OnValueChanged(ViewController sender = null) => this.ValueChanged?.Invoke(sender ?? this);
 
         /// <summary>Stores the value; false when it was equal already.</summary>
         protected bool SetValue<T>(ref T field, T value)
