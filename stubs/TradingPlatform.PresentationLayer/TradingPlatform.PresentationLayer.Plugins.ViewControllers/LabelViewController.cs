@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: a text element of a plug-in's HTML view.
+// Stand-in for the trading platform's API: a text of a plug-in's HTML view.
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
     public class LabelViewController : ViewController
