@@ -3,6 +3,6 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
     public abstract partial class ViewController
     {
-        public virtual void Focus() => this.BindedObject.UpdateHtml(this.ValueId, HtmlAction.Focus);
+        public virtual void Focus() => this.BindedObject.UpdateHtml(this.ValueId, HtmlAction.SetFocus);
     }
 }
