@@ -74,6 +74,23 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AGreekTopicFollowsTheQuotesOfTheOptionAndItsUnderlier()
+        {
+            this.vendor.Push(new Quote("ESZ6", 5000, 1, 5000, 1, DateTime.UtcNow));
+            this.Send(new RtdMessageDataConnect { TopicId = 5, SymbolName = "ESZ6 C5000", ConnectionName = this.connectionName, FieldName = "delta" });
+            Assert.True(double.IsNaN(this.Next<double>(5)));
+            Assert.True(this.vendor.Subscribed.Wait(10000));
+            Assert.True(this.vendor.Subscribed.Wait(10000));
+
+            this.vendor.Push(new Quote("ESZ6 C5000", 99, 1, 101, 1, DateTime.UtcNow));
+            double delta = this.Next<double>(5);
+            Assert.InRange(delta, 0.5, 0.6);
+
+            this.vendor.Push(new Quote("ESZ6", 5100, 1, 5100, 1, DateTime.UtcNow));
+            Assert.True(this.Next<double>(5) > delta);
+        }
+
+        [Fact]
         public void ABadRequestIsAnsweredWithItsReasonAsTheTopicsValue()
         {
             this.Send(new RtdMessageDataConnect { TopicId = 1, SymbolName = "ESZ6", ConnectionName = this.connectionName, FieldName = "Colour" });
@@ -111,7 +128,15 @@ namespace Program.Tests
         private sealed class RtdFeedVendor : Vendor
         {
             public override IList<MessageSymbol> GetSymbols(CancellationToken token) =>
-                new List<MessageSymbol> { new MessageSymbol("ESZ6") { Name = "ESZ6", SymbolType = SymbolType.Futures } };
+                new List<MessageSymbol>
+                {
+                    new MessageSymbol("ESZ6") { Name = "ESZ6", SymbolType = SymbolType.Futures },
+                    new MessageSymbol("ESZ6 C5000")
+                    {
+                        Name = "ESZ6 C5000", SymbolType = SymbolType.Options, OptionType = OptionType.Call, StrikePrice = 5000,
+                        UnderlierId = "ESZ6", ExpirationDate = DateTime.UtcNow.AddDays(30),
+                    },
+                };
 
             public readonly SemaphoreSlim Subscribed = new SemaphoreSlim(0);
 
