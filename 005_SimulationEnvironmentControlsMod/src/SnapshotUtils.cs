@@ -98,9 +98,9 @@ namespace SimulationEnvironmentControls.Models
                         HistoryType.Bid,
                         HistoryType.Ask,
                     };
-                    if (marketReplaySymbolItem.LastQuoteGenerationParameters.EnableGeneration != TickGenerationPattern.None)
+                    if (marketReplaySymbolItem.LastQuoteGenerationParameters.EnableGeneration != QuoteGenerationParametersGenerationType.Disabled)
                         historyTypes.Add(HistoryType.AggregatedQuote);
-                    if (marketReplaySymbolItem.MarkQuoteGenerationParameters.EnableGeneration != TickGenerationPattern.None)
+                    if (marketReplaySymbolItem.MarkQuoteGenerationParameters.EnableGeneration != QuoteGenerationParametersGenerationType.Disabled)
                         historyTypes.Add(HistoryType.Mark);
                     messageSymbol.HistoryMetadata = new HistoryMetadata
                     {

@@ -11,6 +11,7 @@ namespace SimulationEnvironmentControls.Models.QuoteGenerators
     using SimulationEnvironmentControls.Models.DomQuoteObjectCreators;
 
     using TradingPlatform.BusinessLayer;
+    using TradingPlatform.BusinessLayer.Integration;
     using TradingPlatform.BusinessLayer.Utils;
 
     /// <summary>
@@ -138,6 +139,24 @@ namespace SimulationEnvironmentControls.Models.QuoteGenerators
         #endregion
 
         #region Methods
+
+        /// <summary>
+        /// The symbol as the emulator knows it: its message under the replay item's unique id.
+        /// </summary>
+        protected static MessageSymbol CreateMessageSymbol(string uniqueId, Symbol symbol)
+        {
+            var messageSymbol = ((IMessageBuilder<MessageSymbol>)symbol).BuildMessage();
+            messageSymbol.Id = uniqueId;
+            return messageSymbol;
+        }
+
+        /// <summary>
+        /// Tick history for the TICK1 period, bars of that period otherwise.
+        /// </summary>
+        protected static HistoryAggregation CreateAggregation(Period period, HistoryType historyType)
+        {
+            return period == Period.TICK1 ? new HistoryAggregationTick(historyType) : new HistoryAggregationTime(period, historyType);
+        }
 
         protected void StartUpdateCacheBackgroundTask(CancellationToken token)
         {

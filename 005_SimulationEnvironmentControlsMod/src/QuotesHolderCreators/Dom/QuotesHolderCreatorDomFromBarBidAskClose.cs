@@ -25,10 +25,10 @@ internal sealed class QuotesHolderCreatorDomFromBarBidAskClose(
 		[
 			new QuotesHolder
 			{
-				// No QuoteTime is set here, unlike the other DOM creators.
 				Dom = new DomWrapper
 				{
 					SymbolId = messageSymbol.Id,
+					QuoteTime = bar.TimeLeft,
 					Bids = [
 						new PriceLevelItem
 						{

@@ -35,11 +35,10 @@ internal sealed class QuotesHolderCreatorDomFromBarBidAskOpen : QuotesHolderCrea
         [
             new QuotesHolder
             {
-                // No QuoteTime is set here, unlike the other creators, which stamp the bar's left
-                // time.
                 Dom = new DomWrapper
                 {
                     SymbolId = messageSymbol.Id,
+                    QuoteTime = item1.TimeLeft,
                     Bids = [new PriceLevelItem { Id = "0", Price = item1.Open, Size = CorrectSize(double.IsNaN(item1.Volume) ? item1.Ticks : item1.Volume) }],
                     Asks = [new PriceLevelItem { Id = "0", Price = item2.Open, Size = CorrectSize(double.IsNaN(item2.Volume) ? item2.Ticks : item2.Volume) }]
                 }
