@@ -1,0 +1,13 @@
+namespace EmulatorBasedHelper
+{
+    /// <summary>
+    /// The per-symbol extras a simulator connection is given in its settings: the fee of the symbol
+    /// that the emulator knows under UniqueId.
+    /// </summary>
+    public sealed class SymbolAdditionalParametersParameters
+    {
+        public string UniqueId { get; set; }
+
+        public FeeCalculationSettings Fee { get; set; }
+    }
+}
