@@ -28,8 +28,10 @@ namespace TradingPlatform.BusinessLayer
                 logger.Log(message, date, level, connection);
         }
 
-        public void Log(Exception exception, string message = null, LoggingLevel level = LoggingLevel.Error, string connection = null)
+        public void Log(Exception exception, string message = null, LoggingLevel level = LoggingLevel.Error, string connection = null, string methodName = null)
         {
+            if (methodName != null)
+                message = message == null ? methodName : methodName + ": " + message;
             var date = DateTime.UtcNow;
             foreach (var logger in this.Snapshot())
             {
