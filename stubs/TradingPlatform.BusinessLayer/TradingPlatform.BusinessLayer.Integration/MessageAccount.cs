@@ -4,7 +4,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.BusinessLayer.Integration
 {
-    public class MessageAccount : Message
+    public partial class MessageAccount : Message
     {
         public string AccountId { get; set; }
         public string AccountName { get; set; }

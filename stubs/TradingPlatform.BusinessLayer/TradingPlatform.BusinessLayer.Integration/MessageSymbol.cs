@@ -5,7 +5,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.BusinessLayer.Integration
 {
-    public class MessageSymbol : MessageSymbolInfo
+    public partial class MessageSymbol : MessageSymbolInfo
     {
         public MessageSymbol(string id) : base(id) { }
 

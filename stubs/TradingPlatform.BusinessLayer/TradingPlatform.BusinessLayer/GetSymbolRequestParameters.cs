@@ -2,7 +2,7 @@
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class GetSymbolRequestParameters : RequestParameters
+    public partial class GetSymbolRequestParameters : RequestParameters
     {
         public string SymbolId { get; set; }
     }

@@ -12,5 +12,6 @@ namespace TradingPlatform.BusinessLayer
         public TimeSpan DownloadingStep_Tick { get; set; }
         public TimeSpan DownloadingStep_Minute { get; set; }
         public bool BuildUncompletedBars { get; set; }
+        public bool UseHistoryLocalCache { get; set; } = true;
     }
 }

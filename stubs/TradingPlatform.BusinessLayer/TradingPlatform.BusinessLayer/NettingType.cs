@@ -7,5 +7,10 @@ namespace TradingPlatform.BusinessLayer
         Undefined,
         OnePosition,
         MultiPosition,
+        NoNetting,
+        MultiplePosition,
+        MultiplePerSide,
+        OnePositionPerSide,
+        Gross,
     }
 }

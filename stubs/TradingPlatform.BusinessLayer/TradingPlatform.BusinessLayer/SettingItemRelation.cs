@@ -2,7 +2,7 @@
 
 namespace TradingPlatform.BusinessLayer
 {
-    public abstract partial class SettingItemRelation
+    public partial class SettingItemRelation
     {
     }
 }

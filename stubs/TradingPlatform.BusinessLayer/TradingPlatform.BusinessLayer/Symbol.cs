@@ -122,6 +122,7 @@ namespace TradingPlatform.BusinessLayer
             this.MinLot = message.MinLot;
             this.MaxLot = message.MaxLot;
             this.ExpirationDate = message.ExpirationDate;
+            this.message = message;
         }
 
         internal void OnQuote(Quote quote)

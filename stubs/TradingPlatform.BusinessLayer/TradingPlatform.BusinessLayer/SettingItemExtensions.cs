@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using TradingPlatform.BusinessLayer;
 
-namespace TradingPlatform.BusinessLayer.Utils
+namespace TradingPlatform.BusinessLayer
 {
     public static class SettingItemExtensions
     {

@@ -1,0 +1,14 @@
+// Stand-in for the trading platform's API: a whole-number setting with its editor's bounds.
+namespace TradingPlatform.BusinessLayer
+{
+    public class SettingItemInteger : SettingItem
+    {
+        public SettingItemInteger(string name, int value, int sortIndex = 0) : base(name, value) => this.SortIndex = sortIndex;
+
+        public int Minimum { get; set; } = int.MinValue;
+
+        public int Maximum { get; set; } = int.MaxValue;
+
+        public int Increment { get; set; } = 1;
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the trading platform's API: what a symbol's volume counts.
+namespace TradingPlatform.BusinessLayer
+{
+    public enum SymbolVolumeType
+    {
+        DEFAULT,
+        TICKS,
+    }
+}

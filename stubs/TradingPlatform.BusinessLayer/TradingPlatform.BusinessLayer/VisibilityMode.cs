@@ -1,0 +1,9 @@
+// Stand-in for the trading platform's API: when a setting item is shown.
+namespace TradingPlatform.BusinessLayer
+{
+    public enum VisibilityMode
+    {
+        Visible,
+        AlwaysInvisible,
+    }
+}
