@@ -7,5 +7,6 @@ namespace TradingPlatform.BusinessLayer
         None,
         Present,
         NotPresent,
+        CallsAndPuts,
     }
 }

@@ -9,6 +9,7 @@ namespace TradingPlatform.BusinessLayer
         Equities,
         Futures,
         Options,
+        Option,
         Crypto,
         CFD,
         Indexes,
