@@ -1,0 +1,190 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using EmulatorBasedHelper;
+using SimulationEnvironmentControls.Models;
+using TradingEmulator.TradingSimulationWithExternalSorce;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Integration;
+using TradingPlatform.BusinessLayer.Serialization;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// The simulation library (005) and the trade-server emulator engine (091). The emulator
+    /// connections 087 and 024 end the process in their static constructors (integrity checks), so
+    /// their jobs are tested here behind them: the engine that they derive from, fed as they feed it.
+    /// </summary>
+    public class EmulatorTests
+    {
+        private static readonly DateTime Start = new DateTime(2024, 3, 4, 10, 0, 0, DateTimeKind.Utc);
+
+        /// <summary>
+        /// A broker connection that serves one symbol, its assets and one-minute trade bars.
+        /// </summary>
+        private sealed class SourceVendor : Vendor
+        {
+            public override IList<MessageAsset> GetAssets(CancellationToken token) => new List<MessageAsset>
+            {
+                new MessageAsset { Id = "USD", Name = "USD", MinimumChange = 0.01 },
+                new MessageAsset { Id = "BTC", Name = "BTC", MinimumChange = 0.0001 },
+            };
+
+            public override IList<MessageExchange> GetExchanges(CancellationToken token) => new List<MessageExchange> { new MessageExchange { Id = "X", ExchangeName = "X" } };
+
+            public override IList<MessageSymbol> GetSymbols(CancellationToken token) => new List<MessageSymbol>
+            {
+                new MessageSymbol("BTCUSD")
+                {
+                    Name = "BTCUSD",
+                    ExchangeId = "X",
+                    QuotingCurrencyAssetID = "USD",
+                    ProductAssetId = "BTC",
+                    VariableTickList = new List<VariableTick> { new VariableTick(0.5, 0.5) },
+                    MinLot = 0.01,
+                    MaxLot = 100,
+                    LotStep = 0.01,
+                    HistoryType = HistoryType.Last,
+                },
+            };
+
+            public override IList<IHistoryItem> LoadHistory(HistoryRequestParameters requestParameters) =>
+                Enumerable.Range(0, 3).Select(i => (IHistoryItem)new HistoryItemBar
+                {
+                    TicksLeft = Start.AddMinutes(i).Ticks,
+                    TicksRight = Start.AddMinutes(i + 1).Ticks - 1,
+                    Open = 100 + i,
+                    High = 102 + i,
+                    Low = 99 + i,
+                    Close = 101 + i,
+                    Volume = 4,
+                }).Where(b => b.TimeLeft >= requestParameters.FromTime && b.TimeLeft < requestParameters.ToTime).ToList();
+        }
+
+        /// <summary>
+        /// The engine as the trading simulator (024) uses it, with its quotes handed in by the test.
+        /// </summary>
+        private sealed class SimulatorVendor : TradeServerEmulatorVendorExternalQuoteGenerator
+        {
+            public static SnapshotData Snapshot;
+            public static SimulatorVendor Last;
+            public static FeeCalculationSettings Fee;
+
+            public SimulatorVendor() => Last = this;
+
+            protected override string VendorName => "EmulatorTests " + Guid.NewGuid().ToString("N");
+
+            public override ConnectionResult Connect(ConnectRequestParameters connectRequestParameters)
+            {
+                var result = base.Connect(connectRequestParameters);
+                this.dataSource.Reload(Snapshot);
+                foreach (var uid in Snapshot.SymbolMessageByUid.Keys)
+                    this.CreateFeeCalculator(uid, Fee);
+                return result;
+            }
+
+            protected override QuoteGeneratorFromExternalSource CreateQuoteGenerator(MessageSymbol cachedInst) => null;
+
+            public void Quote(string symbolId, double bid, double ask) => this.PushNewMessageQuote(new Quote(symbolId, bid, 1, ask, 1, Start));
+        }
+
+        private static Symbol SourceSymbol()
+        {
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = nameof(SourceVendor) }, () => new SourceVendor());
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = nameof(SourceVendor), VendorName = nameof(SourceVendor) });
+            Assert.True(connection.Connect().Success);
+            return connection.GetSymbol("BTCUSD");
+        }
+
+        private static Connection ConnectSimulator(SnapshotData snapshot, FeeCalculationSettings fee)
+        {
+            SimulatorVendor.Snapshot = snapshot;
+            SimulatorVendor.Fee = fee;
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = nameof(SimulatorVendor) }, () => new SimulatorVendor());
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = nameof(SimulatorVendor), VendorName = nameof(SimulatorVendor) });
+            Assert.True(connection.Connect().Success);
+            return connection;
+        }
+
+        [Fact]
+        public void MarketReplayCacheHoldsTheQuotesOfEachGeneratorInTimeOrder()
+        {
+            var item = new SymboltemMarketReplay { Symbol = SourceSymbol() };
+            item.DomQuoteGenerationParameters.HistoryType = HistoryPlayerSourceType.LAST;
+            item.DomQuoteGenerationParameters.ModellingSchema = ModellingSchema.OHLC;
+            var folder = Path.Combine(Path.GetTempPath(), "EmulatorTests", Guid.NewGuid().ToString("N"));
+            var reports = new List<string>();
+
+            MarketReplayUtils.CacheHistorySingleFile(new[] { item }, folder, Start, Start.AddMinutes(3), CancellationToken.None, new SyncProgress(reports));
+
+            var records = new List<QuotesHolder>();
+            using (var stream = File.OpenRead(Path.Combine(folder, "quotes_cache.bin")))
+            {
+                QuotesHolder record;
+                while ((record = ProtoBuf.Serializer.DeserializeWithLengthPrefix<QuotesHolder>(stream, ProtoBuf.PrefixStyle.Base128)) != null)
+                    records.Add(record);
+            }
+            // Three bars, each as four order books (OHLC) and, through the general settings, four trades.
+            Assert.Equal(12, records.Count(r => r.Dom != null));
+            Assert.Equal(12, records.Count(r => r.Last != null));
+            Assert.Equal(records.Select(r => r.QuoteTime).OrderBy(t => t), records.Select(r => r.QuoteTime));
+            Assert.All(records, r => Assert.Equal(item.UniqueId, r.Dom?.SymbolId ?? r.Last.SymbolId));
+            Assert.Equal(new[] { 100.0, 102, 99, 101 }, records.Where(r => r.Last != null).Take(4).Select(r => r.Last.Price));
+            Assert.Contains(reports, r => r.Contains("24 items created"));
+        }
+
+        private sealed class SyncProgress(List<string> reports) : IProgress<string>
+        {
+            public void Report(string value) => reports.Add(value);
+        }
+
+        [Fact]
+        public void SnapshotGivesMarginAccountsPerQuotingCurrencyAndFundsNonMarginalAssets()
+        {
+            var symbol = SourceSymbol();
+            var marginal = new SymbolItem { Symbol = symbol };
+            var spot = new SymbolItem { Symbol = symbol, MarginalTrading = false };
+
+            var snapshot = SnapshotUtils.PrepareSnapshot(new[] { marginal, spot, new SymbolItem() }, 1000, 2);
+
+            Assert.Equal(new[] { "Account 1 (USD)", "Account 2 (USD)", "No marginal account" }, snapshot.AccountMessages.Select(a => a.AccountId));
+            Assert.All(snapshot.AccountMessages.Take(2), a => Assert.Equal(1000, a.Balance));
+            Assert.Equal(new[] { "BTC", "USD" }, snapshot.AssetBalances.Select(b => b.AssetId).OrderBy(a => a));
+            Assert.Equal(new[] { marginal.UniqueId, spot.UniqueId }, snapshot.SymbolMessageByUid.Keys);
+            Assert.Equal(NettingType.Gross, snapshot.SymbolMessageByUid[spot.UniqueId].NettingType);
+            Assert.Equal(NettingType.OnePosition, snapshot.SymbolMessageByUid[marginal.UniqueId].NettingType);
+        }
+
+        [Fact]
+        public void EmulatorFillsOrdersAgainstQuotesAndKeepsPositionsBalancesAndFees()
+        {
+            var item = new SymbolItem { Symbol = SourceSymbol() };
+            var snapshot = SnapshotUtils.PrepareSnapshot(new[] { item }, 1000, 1);
+            var connection = ConnectSimulator(snapshot, new FeeCalculationSettings { Measurement = FeeMeasurement.AbsolutePerLot, FeeValue = 1, AccrualType = FeeAccrualType.OncePerSide });
+            var vendor = SimulatorVendor.Last;
+            var symbol = connection.GetSymbol(item.UniqueId);
+            var account = Core.Instance.Accounts.Single(a => a.Connection == connection);
+
+            // A market order needs a quote; a limit order waits for one that reaches it.
+            var refused = Core.Instance.PlaceOrder(new PlaceOrderRequestParameters { Symbol = symbol, Account = account, Side = Side.Buy, Quantity = 2, OrderTypeId = OrderType.Market });
+            Assert.Equal(TradingOperationResultStatus.Failure, refused.Status);
+            vendor.Quote(item.UniqueId, 99, 100);
+            Assert.Equal(TradingOperationResultStatus.Success, Core.Instance.PlaceOrder(new PlaceOrderRequestParameters { Symbol = symbol, Account = account, Side = Side.Buy, Quantity = 2, OrderTypeId = OrderType.Market }).Status);
+            var position = Core.Instance.Positions.Single(p => p.Connection == connection);
+            Assert.Equal((Side.Buy, 2.0, 100.0), (position.Side, position.Quantity, position.OpenPrice));
+
+            Core.Instance.PlaceOrder(new PlaceOrderRequestParameters { Symbol = symbol, Account = account, Side = Side.Sell, Quantity = 2, OrderTypeId = OrderType.Limit, Price = 110 });
+            Assert.Single(Core.Instance.Orders.Where(o => o.Connection == connection));
+            vendor.Quote(item.UniqueId, 111, 112);
+
+            Assert.Empty(Core.Instance.Orders.Where(o => o.Connection == connection));
+            Assert.Empty(Core.Instance.Positions.Where(p => p.Connection == connection));
+            Assert.Equal(new[] { 100.0, 111 }, Core.Instance.Trades.Where(t => t.Connection == connection).Select(t => t.Price));
+            // 2 lots bought at 100 and sold at 111, less a fee of 1 per lot on each side.
+            Assert.Equal(1000 + 22 - 4, account.Balance, 6);
+        }
+    }
+}
