@@ -6,7 +6,6 @@ namespace TradingPlatform.BusinessLayer.Integration
     public partial class MessageSymbol
     {
         public string ProductAssetId { get; set; }
-        public string UnderlierId { get; set; }
         public string OptionSerieId { get; set; }
         public string SessionsContainerId { get; set; }
         public SymbolVolumeType VolumeType { get; set; }

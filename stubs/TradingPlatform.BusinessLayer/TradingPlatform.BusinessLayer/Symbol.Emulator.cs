@@ -14,10 +14,9 @@ namespace TradingPlatform.BusinessLayer
 
         public Exchange Exchange => this.Connection.Exchanges.FirstOrDefault(e => e.Id == this.ExchangeId);
 
-        public Symbol Underlier => this.message?.UnderlierId == null ? null : this.Connection.GetSymbol(this.message.UnderlierId);
 
         public OptionSerie OptionSerie => this.message?.OptionSerieId == null ? null
-            : new OptionSerie(new MessageOptionSerie { Id = this.message.OptionSerieId, Name = this.message.OptionSerieId, UnderlierId = this.message.UnderlierId, ExpirationDate = this.ExpirationDate });
+            : new OptionSerie(new MessageOptionSerie { Id = this.message.OptionSerieId, Name = this.message.OptionSerieId, UnderlierId = this.UnderlierId, ExpirationDate = this.ExpirationDate });
 
         public VolumeAnalysisMetadata VolumeAnalysisMetadata { get; set; } = new VolumeAnalysisMetadata();
 
