@@ -17,6 +17,7 @@ namespace EmulatorVendor
     using TradingPlatform.BusinessLayer.Integration;
     using TradingPlatform.BusinessLayer.Serialization;
     using TradingPlatform.BusinessLayer.Utils;
+    using EmulatorVendor.Generation;
     using System.Diagnostics.CodeAnalysis;
 
     public sealed class EmulatorVendor : TradeServerEmulatorVendorSelfQuoteGenerator
@@ -29,7 +30,7 @@ namespace EmulatorVendor
         private int emulatedHistoryDelayMs;
         private readonly ConcurrentDictionary<string, DateTime> intervalFrom2ForTicks;
         private readonly ConcurrentDictionary<string, DateTime> intervalFrom1ForBars;
-        private readonly ConcurrentDictionary<string, RandomPointsGenerator> symbolPointsGenerators;
+        private readonly ConcurrentDictionary<string, RandomQuoteGenerator> symbolPointsGenerators;
 
         protected override string VendorName => Resources.vendor_name;
 
@@ -71,7 +72,7 @@ namespace EmulatorVendor
             this.crossRatesHolder = new CrossRatesHolder();
             this.intervalFrom2ForTicks = new ConcurrentDictionary<string, DateTime>();
             this.intervalFrom1ForBars = new ConcurrentDictionary<string, DateTime>();
-            this.symbolPointsGenerators = new ConcurrentDictionary<string, RandomPointsGenerator>();
+            this.symbolPointsGenerators = new ConcurrentDictionary<string, RandomQuoteGenerator>();
         }
 
         public override ConnectionResult Connect(ConnectRequestParameters connectRequestParameters)
@@ -109,7 +110,7 @@ namespace EmulatorVendor
             // Cancels history seeding first, then releases the quote generators.
             this.cancellationTokenSource.Cancel();
 
-            foreach (RandomPointsGenerator randomPointsGenerator in this.symbolPointsGenerators.Values)
+            foreach (RandomQuoteGenerator randomPointsGenerator in this.symbolPointsGenerators.Values)
             {
                 randomPointsGenerator.Dispose();
             }
@@ -215,7 +216,7 @@ namespace EmulatorVendor
             // Uses the first tick size entry, or 0.00001 when there is no tick list, as the
             // smallest price step. A single move is capped at 20 steps.
             var minChange = symbol.VariableTickList?.FirstOrDefault()?.TickSize ?? 0.00001;
-            var pRand = new RandomPointsGenerator(symbol, new RandomGenerationSettings
+            var pRand = new RandomQuoteGenerator(symbol, new RandomGenerationSettings
             {
                 MinPriceChange = minChange,
                 MaxPriceChange = 20 * minChange,
@@ -238,10 +239,10 @@ namespace EmulatorVendor
             {
                 // Each pass pushes one batch of DOM updates for every subscribed symbol. An
                 // exception is logged and ends only the current pass, so the loop keeps running.
-                foreach (RandomPointsGenerator randomGenerator in this.symbolPointsGenerators.Values)
+                foreach (RandomQuoteGenerator randomGenerator in this.symbolPointsGenerators.Values)
                 {
                     //generate dom
-                    foreach (QuotesHolder holder in randomGenerator.GetRandomNextPoints())
+                    foreach (QuotesHolder holder in randomGenerator.GenerateQuotes())
                     {
                         //push it
                         this.ProcessNewDom(holder);
@@ -517,7 +518,7 @@ namespace EmulatorVendor
                     double stepCount = aggregation.Period.Ticks * 1.0 / TimeSpan.FromMilliseconds(this.emulatedHistoryDelayMs).Ticks;
                     long timeStep = aggregation.Period.Ticks;
 
-                    var pRand = new RandomPointGenerator(new RandomGenerationSettings
+                    var pRand = new RandomHistoryGenerator(new RandomGenerationSettings
                     {
                         MinPriceChange = minChange,
                         MaxPriceChange = minChange * stepCount / 10,
@@ -530,19 +531,19 @@ namespace EmulatorVendor
                         MaxTicks = messageSymbolInfo.VolumeType != SymbolVolumeType.TICKS ? stepCount * 1.2 : 0,
                     })
                     {
-                        StartPoint = new RandomPointGenerator.Point(l.ToTime.Ticks, nodeB != null ? nodeB[PriceType.Open] : minPriceChange),
-                        EndPoint = new RandomPointGenerator.Point(l.FromTime.Ticks, nodeA != null ? nodeA[PriceType.Close] : double.NaN),
+                        StartPoint = new PricePoint(l.ToTime.Ticks, nodeB != null ? nodeB[PriceType.Open] : minPriceChange),
+                        EndPoint = new PricePoint(l.FromTime.Ticks, nodeA != null ? nodeA[PriceType.Close] : double.NaN),
 
                         MinXStep = timeStep,
                         MaxXStep = timeStep,
                     };
 
-                    pRand.GenerateRandomPoints(cancellationToken);
+                    pRand.GeneratePoints(cancellationToken);
 
                     if (cancellationToken.IsCancellationRequested)
                         break;
 
-                    var result = pRand.FormateItems(cancellationToken);
+                    var result = pRand.CreateBarItems(cancellationToken);
 
                     if (cancellationToken.IsCancellationRequested)
                         break;
@@ -592,7 +593,7 @@ namespace EmulatorVendor
             double minChange = messageSymbolInfo.VariableTickList?[0].TickSize ?? 0.00001;
             long timeStep = new TimeSpan(0, 0, 0, 0, this.emulatedHistoryDelayMs).Ticks;
 
-            RandomPointGenerator pRand = new RandomPointGenerator(new RandomGenerationSettings
+            RandomHistoryGenerator pRand = new RandomHistoryGenerator(new RandomGenerationSettings
             {
                 MinPriceChange = minChange,
                 MaxPriceChange = 20 * minChange,
@@ -605,22 +606,22 @@ namespace EmulatorVendor
             // The generator walks backwards in time. It starts at now with the day bar price and
             // ends five days earlier with a free price (NaN), so the newest stored tick lines up
             // with the snapshot price.
-            pRand.StartPoint = new RandomPointGenerator.Point(itemRequest.ToTime.Ticks, minPriceChange);
-            pRand.EndPoint = new RandomPointGenerator.Point(itemRequest.FromTime.Ticks, double.NaN);
+            pRand.StartPoint = new PricePoint(itemRequest.ToTime.Ticks, minPriceChange);
+            pRand.EndPoint = new PricePoint(itemRequest.FromTime.Ticks, double.NaN);
 
             // Tick spacing varies between half and one and a half of the read delay. For example,
             // a delay of 1000 ms gives gaps of 0.5 s to 1.5 s.
             pRand.MinXStep = timeStep / 2;
             pRand.MaxXStep = timeStep * 1.5;
 
-            pRand.GenerateRandomPoints(itemRequest.CancellationToken);
+            pRand.GeneratePoints(itemRequest.CancellationToken);
 
             HistoryRequestParameters t = new HistoryRequestParameters(itemRequest)
             {
                 Aggregation = new HistoryAggregationTick(HistoryType.BidAsk),
             };
 
-            var histTicks = pRand.FormateTicks(itemRequest.CancellationToken);
+            var histTicks = pRand.CreateTickItems(itemRequest.CancellationToken);
             // FormateTicks returns the points from StartPoint (now) back to EndPoint (five days
             // ago). Reversing them gives chronological order, which the trade generation below and
             // the aggregation rely on.
@@ -667,14 +668,14 @@ namespace EmulatorVendor
                         {
                             if (rand.Next(emulatorPointProbability) % emulatorPointProbability == 0)
                             {
-                                double volume = rand.NextRanged(messageSymbolInfo.MinLot, messageSymbolInfo.MaxLot);
+                                double volume = rand.NextInRange(messageSymbolInfo.MinLot, messageSymbolInfo.MaxLot);
 
                                 lastP += minChange;
                                 HistoryItemLast tick = new HistoryItemLast
                                 {
                                     TicksLeft = ticksLeft++,
-                                    Price = lastP.NormalizeRate(minChange),
-                                    Volume = volume.NormalizeVolume(messageSymbolInfo.MinLot),
+                                    Price = lastP.RoundToStep(minChange),
+                                    Volume = volume.RoundToStep(messageSymbolInfo.MinLot),
                                     AggressorFlag = AggressorFlag.BUY,
                                 };
 
@@ -698,14 +699,14 @@ namespace EmulatorVendor
 
                             if (rand.Next(emulatorPointProbability) % emulatorPointProbability == 0)
                             {
-                                double volume = rand.NextRanged(messageSymbolInfo.MinLot, messageSymbolInfo.MaxLot);
+                                double volume = rand.NextInRange(messageSymbolInfo.MinLot, messageSymbolInfo.MaxLot);
 
                                 lastP -= minChange;
                                 HistoryItemLast tick = new HistoryItemLast
                                 {
                                     TicksLeft = ticksLeft++,
-                                    Price = lastP.NormalizeRate(minChange),
-                                    Volume = volume.NormalizeVolume(messageSymbolInfo.MinLot),
+                                    Price = lastP.RoundToStep(minChange),
+                                    Volume = volume.RoundToStep(messageSymbolInfo.MinLot),
                                     AggressorFlag = AggressorFlag.SELL,
                                 };
 

@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 
 [StructLayout(LayoutKind.Auto, CharSet=CharSet.Auto)]
-internal class TextResources
+internal partial class TextResources
 {
     internal static byte[] EncodedBytes;
 

@@ -313,6 +313,6 @@ public sealed class TradingSimulatorVendor : TradeServerEmulatorVendorExternalQu
 		if (!_objAssetToSymbolInstrument.TryGetValue(cachedInst.Id, out var instrument))
 			return null;
 		
-		return new QuoteGeneratorFromExternalSource(cachedInst, instrument, PushNewMessageQuote, PushNewDom);
+		return new Integrated.QuoteGenerator(cachedInst, instrument, PushNewMessageQuote, PushNewDom);
 	}
 }

@@ -10,5 +10,12 @@ namespace TradingEmulator
         protected QuoteGeneratorBase(MessageSymbol messageSymbol) => this.MessageSymbol = messageSymbol;
 
         public MessageSymbol MessageSymbol { get; }
+
+        /// <summary>
+        /// Set once the generator is released; its vendor makes no quotes with it after that.
+        /// </summary>
+        public bool IsDisposed { get; private set; }
+
+        public void Dispose() => this.IsDisposed = true;
     }
 }
