@@ -1,24 +1,28 @@
-// Stand-in for the trading platform's API: a symbol's day statistics.
-using TradingPlatform.BusinessLayer.Integration;
+// Stand-in for the trading platform's API: the live daily statistics of a symbol.
 using System;
-
 namespace TradingPlatform.BusinessLayer
 {
-    public class DayBar : Message
+    public class DayBar : MessageQuote
     {
         public DayBar(string symbolId, DateTime time)
+            : base(symbolId, time)
         {
-            this.SymbolId = symbolId;
-            this.Time = time;
         }
 
-        public string SymbolId { get; }
-        public DateTime Time { get; }
+        public double OpenInterest { get; set; } = double.NaN;
+
+        public double FundingRate { get; set; } = double.NaN;
+
         public double Open { get; set; } = double.NaN;
+
         public double High { get; set; } = double.NaN;
+
         public double Low { get; set; } = double.NaN;
+
         public double Change { get; set; } = double.NaN;
+
         public double ChangePercentage { get; set; } = double.NaN;
+
         public double Volume { get; set; } = double.NaN;
         public double Last { get; set; } = double.NaN;
         public double LastSize { get; set; } = double.NaN;

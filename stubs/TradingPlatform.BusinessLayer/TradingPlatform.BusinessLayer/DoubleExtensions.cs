@@ -1,8 +1,6 @@
 // Stand-in for the trading platform's API: small checks on prices and quantities.
 using System;
-using TradingPlatform.BusinessLayer;
-
-namespace TradingPlatform.BusinessLayer.Utils
+namespace TradingPlatform.BusinessLayer
 {
     public static class DoubleExtensions
     {
