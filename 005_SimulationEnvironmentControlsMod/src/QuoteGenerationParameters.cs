@@ -46,7 +46,7 @@ namespace SimulationEnvironmentControls.Models
                 settingsList.Add(
                     new SettingItemSelectorLocalized(
                         SettingGroup + nameof(EnableGeneration),
-                        items.FirstOrDefault(x => x.Value.CompareTo(EnableGeneration) == 0) ?? items.First(), items.ToList(), 0)
+                        items.FirstOrDefault(x => ((IComparable)x.Value).CompareTo(EnableGeneration) == 0) ?? items.First(), items.ToList(), 0)
                     {
                         Text = loc._(SettingGroup + " quotes generation"),
                         SortIndex = 0,

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using TradingPlatform.BusinessLayer;
-using TradingPlatform.BusinessLayer.Layout;
 using TradingPlatform.BusinessLayer.Utils;
 using EmulatorBasedHelper;
 using System.Xml.Serialization;

@@ -10,7 +10,7 @@ namespace SimulationEnvironmentControls.Models;
 /// Per-symbol replay settings: DOM, last and mark quote generation plus end-of-period clearing,
 /// exposed as one flat settings list that is written back through the same setter.
 /// </summary>
-public sealed class SymboltemMarketReplay : SymbolItem, IValidtaeParametrs
+public sealed partial class SymboltemMarketReplay : SymbolItem, IValidtaeParametrs
 {
 	public QuoteGenerationParametersDom DomQuoteGenerationParameters { get; set; }
 	public QuoteGenerationParameters LastQuoteGenerationParameters { get; set; }

@@ -28,6 +28,12 @@ namespace TradingPlatform.BusinessLayer
         public double LastSize { get; set; } = double.NaN;
         public double PreviousClose { get; set; } = double.NaN;
         public double PrevSettlementPrice { get; set; } = double.NaN;
-        public double OpenInterest { get; set; } = double.NaN;
+        public double Bid { get; set; } = double.NaN;
+        public double BidSize { get; set; } = double.NaN;
+        public double Ask { get; set; } = double.NaN;
+        public double AskSize { get; set; } = double.NaN;
+        public double Ticks { get; set; } = double.NaN;
+        public double Trades { get; set; } = double.NaN;
+        public double QuoteAssetVolume { get; set; } = double.NaN;
     }
 }

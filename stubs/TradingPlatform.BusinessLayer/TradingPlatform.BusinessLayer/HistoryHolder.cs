@@ -2,7 +2,7 @@
 using System.Collections.Generic;
 namespace TradingPlatform.BusinessLayer
 {
-    public class HistoryHolder
+    public partial class HistoryHolder
     {
         public HistoryHolder(HistoryRequestParameters requestParameters, IList<IHistoryItem> history)
         {

@@ -18,6 +18,10 @@ namespace TradingPlatform.BusinessLayer
 
         public AggressorFlag AggressorFlag { get; set; }
 
+        public string Buyer { get; set; }
+
+        public string Seller { get; set; }
+
         public override long TicksRight { get => this.TicksLeft; set { } }
 
         public override double this[PriceType priceType] => priceType switch

@@ -11,5 +11,7 @@ namespace TradingPlatform.BusinessLayer
         Midpoint = MidPoint,
         Mark,
         Footprint,
+        MarkPrice,
+        AggregatedQuote,
     }
 }

@@ -19,6 +19,10 @@ namespace TradingPlatform.BusinessLayer
 
         public AggressorFlag AggressorFlag { get; set; }
 
+        public string Buyer { get; set; }
+
+        public string Seller { get; set; }
+
         public double OpenInterest { get; set; } = double.NaN;
 
         public double QuoteAssetVolume { get; set; } = double.NaN;

@@ -7,10 +7,11 @@ namespace TradingPlatform.BusinessLayer
 {
     public class SettingItemSelectorLocalized : SettingItem
     {
-        public SettingItemSelectorLocalized(string name, object value, IList<SelectItem> items) : base(name, null)
+        public SettingItemSelectorLocalized(string name, object value, IList<SelectItem> items, int sortIndex = 0) : base(name, null)
         {
             this.Items = items;
             this.Value = value;
+            this.SortIndex = sortIndex;
         }
 
         public IList<SelectItem> Items { get; }
