@@ -51,7 +51,7 @@ namespace Program.Tests
         public System.Collections.Concurrent.ConcurrentQueue<(string Path, System.Text.Json.Nodes.JsonObject Body)> AuditReports { get; }
         public Connection Connection { get; }
         public ConnectionResult Result { get; }
-        public Exchange Exchange => StandInServer.Exchange(this.Server);
+        public SyteNoServer.Exchange Exchange => StandInServer.Exchange(this.Server);
         public Symbol Symbol => Core.Instance.Symbols.Single(s => s.Connection == this.Connection && s.Name == Es);
         public Account Account => Core.Instance.Accounts.Single(a => a.Connection == this.Connection);
 
