@@ -1,4 +1,5 @@
-// Stand-in for the trading platform's API: a relation that shows the dependent item only while its parents hold one of the given values.
+// Stand-in for the trading platform's API: shows a setting only while another setting has one of the given values.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -6,25 +7,23 @@ namespace TradingPlatform.BusinessLayer
 {
     public class SettingItemRelationVisibility : SettingItemRelation
     {
-        public SettingItemRelationVisibility(string parentItemName, params object[] values)
-            : this(new Dictionary<string, IEnumerable<object>> { [parentItemName] = values })
+        public SettingItemRelationVisibility(string parentName, params object[] values)
+            : base(new Dictionary<string, IEnumerable<object>> { [parentName] = values })
         {
+            this.RelationDelegate = p => values.Any(v => object.Equals(v, p.ChangedItem.Value));
         }
 
+        /// <summary>
+        /// Shows the setting while its parents hold one of their values: all of them with And, any with Or.
+        /// </summary>
         public SettingItemRelationVisibility(Dictionary<string, IEnumerable<object>> dependencies)
-            : base(dependencies, null)
+            : base(dependencies)
         {
-            this.Handler = this.UpdateVisibility;
-        }
-
-        private bool UpdateVisibility(SettingItemRelationParameters parameters)
-        {
-            var matches = parameters.RelationValuesByParentItem.Select(p => p.Value == null || p.Value.Any(v => object.Equals(v, p.Key.Value))).ToList();
-            bool visible = this.MultipleRelationCondition == MultipleRelationCondition.And ? matches.All(m => m) : matches.Any(m => m);
-            if (parameters.DependentItem.Visible == visible)
-                return false;
-            parameters.DependentItem.Visible = visible;
-            return true;
+            this.RelationDelegate = p =>
+            {
+                var matches = p.RelationValuesByParentItem.Select(pair => pair.Value == null || pair.Value.Any(v => object.Equals(v, pair.Key.Value)));
+                return this.MultipleRelationCondition == MultipleRelationCondition.And ? matches.All(m => m) : matches.Any(m => m);
+            };
         }
     }
 }
