@@ -1,17 +1,18 @@
-// Stand-in for the trading platform's API: an exchange of a connection.
+// Stand-in for the trading platform's API: an exchange that symbols trade on; it turns back into its message.
 using TradingPlatform.BusinessLayer.Integration;
 
 namespace TradingPlatform.BusinessLayer
 {
     public class Exchange : IMessageBuilder<MessageExchange>
     {
-        internal Exchange(MessageExchange message)
+        public Exchange(string id, string exchangeName)
         {
-            this.Id = message.Id;
-            this.ExchangeName = message.ExchangeName;
+            this.Id = id;
+            this.ExchangeName = exchangeName;
         }
 
         public string Id { get; }
+
         public string ExchangeName { get; }
 
         public MessageExchange BuildMessage() => new MessageExchange { Id = this.Id, ExchangeName = this.ExchangeName };

@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: an object whose state is edited and saved as a list of setting items.
+// Stand-in for the trading platform's API: something with settings that the platform shows, saves and restores.
 using System.Collections.Generic;
 
 namespace TradingPlatform.BusinessLayer
