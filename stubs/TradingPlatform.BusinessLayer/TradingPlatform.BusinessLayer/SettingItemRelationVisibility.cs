@@ -12,5 +12,18 @@ namespace TradingPlatform.BusinessLayer
         {
             this.RelationDelegate = p => values.Any(v => object.Equals(v, p.ChangedItem.Value));
         }
+
+        /// <summary>
+        /// Shows the setting while its parents hold one of their values: all of them with And, any with Or.
+        /// </summary>
+        public SettingItemRelationVisibility(Dictionary<string, IEnumerable<object>> dependencies)
+            : base(dependencies)
+        {
+            this.RelationDelegate = p =>
+            {
+                var matches = p.RelationValuesByParentItem.Select(pair => pair.Value == null || pair.Value.Any(v => object.Equals(v, pair.Key.Value)));
+                return this.MultipleRelationCondition == MultipleRelationCondition.And ? matches.All(m => m) : matches.Any(m => m);
+            };
+        }
     }
 }

@@ -122,6 +122,7 @@ namespace TradingPlatform.BusinessLayer
             this.MinLot = message.MinLot;
             this.MaxLot = message.MaxLot;
             this.ExpirationDate = message.ExpirationDate;
+            this.message = message;
             this.StrikePrice = message.StrikePrice;
             this.OptionType = message.OptionType;
             this.UnderlierId = message.UnderlierId;
