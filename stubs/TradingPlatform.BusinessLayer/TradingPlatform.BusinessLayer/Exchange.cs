@@ -1,7 +1,9 @@
-// Stand-in for the trading platform's API: an exchange that symbols trade on.
+// Stand-in for the trading platform's API: an exchange that symbols trade on; it turns back into its message.
+using TradingPlatform.BusinessLayer.Integration;
+
 namespace TradingPlatform.BusinessLayer
 {
-    public class Exchange
+    public class Exchange : IMessageBuilder<MessageExchange>
     {
         public Exchange(string id, string exchangeName)
         {
@@ -10,6 +12,9 @@ namespace TradingPlatform.BusinessLayer
         }
 
         public string Id { get; }
+
         public string ExchangeName { get; }
+
+        public MessageExchange BuildMessage() => new MessageExchange { Id = this.Id, ExchangeName = this.ExchangeName };
     }
 }
