@@ -14,7 +14,9 @@ namespace PlatformHost
     public static class PresentationCommands
     {
         /// <summary>open &lt;name&gt; [seconds=N] [png=FOLDER] [key=value ...]</summary>
-        public static int Open(ModuleRegistry registry, string[] args)
+        public static int Open(ModuleRegistry registry, string[] args) => Open(registry, args, Console.Out);
+
+        public static int Open(ModuleRegistry registry, string[] args, System.IO.TextWriter output)
         {
             if (args.Length == 0)
             {
@@ -22,6 +24,8 @@ namespace PlatformHost
                 return 2;
             }
             var options = ParseKeyValues(args.Skip(1));
+            foreach (var offer in registry.Offers.Where(o => o.Kind == "plug-in"))
+                Application.Instance.RegisterPlugin(offer.Type);
             var type = FindPlugin(registry, args[0]);
             if (type == null)
             {
@@ -37,10 +41,10 @@ namespace PlatformHost
 
             var window = NativeWindow.Open(type, parameters);
             window.Run(TimeSpan.FromSeconds(seconds));
-            window.Describe(Console.Out);
+            window.Describe(output);
             if (pngFolder != null)
                 foreach (string file in window.SaveImages(pngFolder))
-                    Console.WriteLine("Saved " + file);
+                    output.WriteLine("Saved " + file);
             window.Close(PluginClosingContext.Application);
             return 0;
         }

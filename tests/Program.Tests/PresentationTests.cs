@@ -187,5 +187,45 @@ namespace Program.Tests
             Assert.Equal("bid {bid}", saved.OfType<SettingItemBigTextArea>().Single().Value);
             Assert.All(saved.Where(i => i is not SettingItemString and not SettingItemSelectorLocalized and not SettingItemBigTextArea), i => Assert.Equal(VisibilityMode.Hidden, i.VisibilityMode));
         }
+    
+        /// <summary>A lookup panel: a tree of its parameter's items, as the symbol and account lookups show.</summary>
+        private sealed class TreePanel : Plugin
+        {
+            public Tree Tree;
+
+            public static PluginInfo GetInfo() => new PluginInfo { Name = "TreePanel", Title = "Lookup" };
+
+            public override void Initialize() => this.Tree = new Tree(this.Window.CreateRenderingControl("lookup"));
+
+            public override void Populate(PluginParameters args = null)
+            {
+                base.Populate(args);
+                var root = new TreeNode("Items");
+                foreach (string item in (args?.GetParam("items") as string ?? string.Empty).Split(','))
+                    root.Nodes.Add(new TreeNode(item));
+                this.Tree.Nodes.Add(root);
+                this.Tree.Layout();
+            }
+        }
+
+        [Fact]
+        public void StartOpensAPlugInByItsNameAndSavesWhatItDraws()
+        {
+            var registry = new PlatformHost.ModuleRegistry();
+            registry.Register(typeof(PresentationTests).Assembly);
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "presentation-open-" + System.Guid.NewGuid().ToString("N"));
+            var output = new System.IO.StringWriter();
+
+            int code = PlatformHost.PresentationCommands.Open(registry, new[] { "TreePanel", "seconds=0.1", "png=" + folder, "items=ES,NQ" }, output);
+
+            Assert.Equal(0, code);
+            Assert.Contains("Window: Lookup", output.ToString());
+            Assert.Contains("Rendering control lookup: Tree", output.ToString());
+            string png = Assert.Single(System.IO.Directory.GetFiles(folder, "*.png"));
+            using (var image = new Bitmap(png))
+                Assert.Equal(Plugin.UnitSize, image.Size);
+            System.IO.Directory.Delete(folder, true);
+            Assert.Equal(1, PlatformHost.PresentationCommands.Open(registry, new[] { "NoSuchPanel" }, output));
+        }
     }
 }

@@ -51,11 +51,19 @@ namespace TradingPlatform.PresentationLayer.Plugins
             plugin.Window = window;
             plugin.Initialize();
             plugin.PluginState = PluginState.Initialized;
+            window.Layout();
             plugin.Populate(parameters ?? new PluginParameters());
             plugin.PluginState = PluginState.Populated;
             window.Pump();
             plugin.PluginState = PluginState.Loaded;
             return window;
+        }
+
+        /// <summary>Shows the window: each rendering control takes the window's size, and its renderer lays itself out.</summary>
+        public void Layout()
+        {
+            foreach (var control in this.RenderingControls)
+                control.Size = this.Size;
         }
 
         public IRenderingNativeControl CreateRenderingControl(string id)
