@@ -29,5 +29,17 @@ namespace TradingPlatform.PresentationLayer
         /// New version is ready for update.
         /// </summary>
         ReadyForUpdate,
+        /// <summary>
+        /// Updates are downloading.
+        /// </summary>
+        DownloadingUpdates,
+        /// <summary>
+        /// Updates are downloaded.
+        /// </summary>
+        UpdatesDownloaded,
+        /// <summary>
+        /// Downloaded updates failed to install.
+        /// </summary>
+        FailedToInstallUpdates,
     }
 }

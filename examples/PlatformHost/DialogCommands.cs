@@ -31,7 +31,15 @@ namespace PlatformHost
                 Console.Error.WriteLine("Usage: PlatformHost " + Usage);
                 return 2;
             }
-            var type = PresentationCommands.FindPlugin(registry, args[0]);
+            // Only plug-in types are asked for their GetInfo() (other offers' static constructors may hold integrity checks).
+            var type = registry.Offers.FirstOrDefault(o => o.Kind == "plug-in" && typeof(Plugin).IsAssignableFrom(o.Type) && o.Name == args[0]).Type;
+            if (type == null)
+            {
+                var registered = new ModuleRegistry();
+                foreach (var offer in registry.Offers.Where(o => o.Kind == "plug-in" && typeof(Plugin).IsAssignableFrom(o.Type)))
+                    registered.Offers.Add(offer);
+                type = PresentationCommands.FindPlugin(registered, args[0]);
+            }
             if (type == null)
             {
                 Console.Error.WriteLine($"dialog: no plug-in named '{args[0]}' is registered");
@@ -97,11 +105,15 @@ namespace PlatformHost
             }
         }
 
-        /// <summary>"@Getter" gives what the plug-in module's string getter of that name returns; other text stays.</summary>
+        /// <summary>"@Getter" gives what the plug-in module's string getter of that name returns ("@Getter+text" adds the
+        /// text to it); other text stays.</summary>
         public static string Resolve(Type pluginType, string text)
         {
             if (string.IsNullOrEmpty(text) || text[0] != '@')
                 return text;
+            int plus = text.IndexOf('+');
+            if (plus > 0)
+                return Resolve(pluginType, text.Substring(0, plus)) + text.Substring(plus + 1);
             string name = text.Substring(1);
             const BindingFlags statics = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static;
             foreach (var type in pluginType.Assembly.GetTypes())

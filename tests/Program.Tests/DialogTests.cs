@@ -15,6 +15,9 @@ using LicenceState = global::LicenceManagerStatePlugin.LicenceManagerStatePlugin
 using OTP = global::SymbolListRenamePlugin.OTPPlugin;
 using PluginHover = global::PluginHoverPlugin.PluginHoverPlugin;
 using Rename = global::SymbolListRenamePlugin.RenamePlugin;
+using RenameTemplate = global::SymbolListRenamePlugin.RenameTemplatePlugin;
+using ForceUpdate = global::ForceUpdatePlugin.ForceUpdatePlugin;
+using TradingPlatform.PresentationLayer;
 
 namespace Program.Tests
 {
@@ -195,6 +198,63 @@ namespace Program.Tests
             Assert.Equal("New", renamable.Name);
             Assert.Same(renamable, Assert.Single(renamed));
             Assert.True(window.IsClosed);
+        }
+
+        [Fact]
+        public void RenameTemplateDialogRenamesBothOrSavesAsAnExistingList()
+        {
+            var item = new Renamable { Name = "Item", ExcludeNames = new List<string> { "Taken" } };
+            var template = new Renamable { Name = "Template" };
+            var done = new List<IRenamable>();
+            PluginParameters Parameters() => new PluginParameters()
+                .Add(Id<RenameTemplate>("ParamRenamable"), item)
+                .Add(Id<RenameTemplate>("ParamTemplate"), template)
+                .Add(Id<RenameTemplate>("ParamCallback"), new Action<IRenamable>(done.Add))
+                .Add(Id<RenameTemplate>("ParamLists"), new List<string> { "First", "Second" });
+
+            var window = NativeWindow.Open(typeof(RenameTemplate), Parameters());
+            Type(window, Id<RenameTemplate>("NameControlId"), "Taken");
+            window.Browser.RaiseEvent(Id<RenameTemplate>("OkButtonId"), "click");
+            Assert.False(window.IsClosed);
+            Type(window, Id<RenameTemplate>("NameControlId"), "Renamed");
+            Type(window, Id<RenameTemplate>("TemplateNameControlId"), "Short");
+            window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Enter));
+            Assert.True(window.IsClosed);
+            Assert.Equal(("Renamed", "Short"), (item.Name, template.Name));
+
+            window = NativeWindow.Open(typeof(RenameTemplate), Parameters());
+            window.Browser.RaiseEvent(Id<RenameTemplate>("SaveAsRadioId") + "_value", "change", true);
+            window.Browser.RaiseEvent(Id<RenameTemplate>("TemplateListId") + "_value", "change", "1");
+            window.Browser.RaiseEvent(Id<RenameTemplate>("OkButtonId"), "click");
+            Assert.Equal("Second", item.Name);
+            Assert.Equal(new IRenamable[] { item, item }, done);
+        }
+
+        [Fact]
+        public void ForceUpdateGateStartsTheUpdateAndLocksItsWayOut()
+        {
+            var window = NativeWindow.Open(typeof(ForceUpdate));
+            string title = Id<ForceUpdate>("FirstLabelId");
+            Assert.Equal(Id<ForceUpdate>("UpdateRequiredTitle"), window.Browser[title].Values["SetInnerHtml"]);
+
+            // The download reports its progress once the window shows that it is downloading.
+            var titles = new List<string>();
+            Action<float> record = _ => titles.Add(window.Browser[title].Values["SetInnerHtml"]);
+            Application.Instance.UpdatesManager.DownloadProgressChanged += record;
+            try
+            {
+                window.Browser.RaiseEvent(Id<ForceUpdate>("UpdateButtonId"), "click");
+                Assert.True(SpinWait.SpinUntil(() => titles.Count >= 1, 5000));
+            }
+            finally
+            {
+                Application.Instance.UpdatesManager.DownloadProgressChanged -= record;
+            }
+
+            Assert.Equal(Id<ForceUpdate>("DownloadingTitle"), titles[0]);
+            Assert.False(((Plugin)window.Plugin).ControlBoxVisible);
+            Assert.Equal("True", window.Browser[Id<ForceUpdate>("CloseButtonId")].Values["SetDisabled"]);
+            Assert.False(window.IsClosed);
         }
     }
 }

@@ -6,6 +6,6 @@ namespace TradingPlatform.BusinessLayer
     {
         public static string key(string key) => key;
 
-        public static string _(string key, string comment = null, string group = null) => key;
+        public static string _(string key, string comment = null, string caption = null) => key;
     }
 }
