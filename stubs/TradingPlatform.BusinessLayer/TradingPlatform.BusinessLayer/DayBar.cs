@@ -28,6 +28,5 @@ namespace TradingPlatform.BusinessLayer
         public double LastSize { get; set; } = double.NaN;
         public double PreviousClose { get; set; } = double.NaN;
         public double PrevSettlementPrice { get; set; } = double.NaN;
-        public double OpenInterest { get; set; } = double.NaN;
     }
 }

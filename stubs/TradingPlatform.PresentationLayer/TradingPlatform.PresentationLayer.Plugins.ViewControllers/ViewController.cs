@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
-    public abstract class ViewController : IDisposable
+    public abstract partial class ViewController : IDisposable
     {
         private bool enabled = true;
         private bool visible = true;

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public class NativeBrowser : IHtmlBindable
+    public partial class NativeBrowser : IHtmlBindable
     {
         private readonly Dictionary<(string Id, string Event), List<JavaScriptHandler>> handlers = new();
 

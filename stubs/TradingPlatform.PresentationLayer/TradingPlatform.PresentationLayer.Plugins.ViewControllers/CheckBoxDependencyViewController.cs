@@ -1,0 +1,33 @@
+// Stand-in for the trading platform's API: a check box whose state drives other view controllers (e.g. enables them).
+using System.Collections.Generic;
+
+namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
+{
+    public class CheckBoxDependencyViewController : CheckBoxViewController
+    {
+        private readonly Dictionary<ViewController, ViewControllerDependencyDelegate> dependencies;
+
+        public CheckBoxDependencyViewController(IHtmlBindable bindedObject, string elementId, Dictionary<ViewController, ViewControllerDependencyDelegate> dependencies)
+            : base(bindedObject, elementId)
+        {
+            this.dependencies = dependencies ?? new Dictionary<ViewController, ViewControllerDependencyDelegate>();
+        }
+
+        /// <summary>The dependent controller is enabled while the box is checked.</summary>
+        public static void EnabilityDependencyDelegate(ViewController dependent, bool isChecked) => dependent.Enabled = isChecked;
+
+        public bool FIX_BEHAIVOUR { get; set; }
+
+        protected override void OnPopulate()
+        {
+            base.OnPopulate();
+            this.OnCheckedChanged();
+        }
+
+        protected override void OnCheckedChanged()
+        {
+            foreach (var dependency in this.dependencies)
+                dependency.Value(dependency.Key, this.Checked);
+        }
+    }
+}
