@@ -27,7 +27,7 @@ namespace Program.Tests
                 .First(m => m != null && m.ReturnType == typeof(string)).Invoke(null, null) as string;
         }
 
-        private static NativeWindow Open<T>(PluginParameters parameters) => NativeWindow.Open(Application.FindPlugin(((PluginInfo)typeof(T).GetMethod("GetInfo").Invoke(null, null)).Name), parameters);
+        private static NativeWindow Open<T>(PluginParameters parameters) => NativeWindow.Open(Application.Instance.FindPlugin(Application.Instance.RegisterPlugin(typeof(T))), parameters);
 
         private static void Click(NativeWindow window, ButtonViewController button) => window.Browser.RaiseEvent(button.ElementId, "click");
 

@@ -6,8 +6,7 @@ using System.Linq;
 
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public class NativeBrowser : Plugins.IHTMLNativeControl
-    public partial class NativeBrowser : IHtmlBindable
+    public partial class NativeBrowser : Plugins.IHTMLNativeControl
     {
         private readonly Dictionary<(string Id, string Event), List<JavaScriptHandler>> handlers = new();
 
