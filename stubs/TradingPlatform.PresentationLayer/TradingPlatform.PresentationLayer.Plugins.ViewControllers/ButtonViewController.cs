@@ -1,5 +1,4 @@
-// Stand-in for the trading platform's API: a button of a plug-in's HTML view; raises Click when the user clicks it while
-// it is enabled.
+// Stand-in for the trading platform's API: a button of a plug-in's HTML view (its text, tooltip, check mark, clicks).
 using System;
 
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
@@ -8,11 +7,16 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
     {
         private string text;
         private string tooltip;
+        private bool isChecked;
 
         public ButtonViewController(IHtmlBindable bindedObject, string elementId)
             : base(bindedObject, elementId)
         {
         }
+
+        public object Tag { get; set; }
+
+        public bool SkipMouseDoubleClick { get; set; }
 
         public event EventHandler Click;
 
@@ -22,7 +26,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
             set
             {
                 if (this.SetValue(ref this.text, value))
-                    this.BindedObject.UpdateHtml(this.ElementId, HtmlAction.SetInnerHtml, value);
+                    this.BindedObject.UpdateHtml(this.ElementId, HtmlAction.SetText, value);
             }
         }
 
@@ -36,11 +40,21 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
             }
         }
 
+        public bool Checked
+        {
+            get => this.isChecked;
+            set
+            {
+                if (this.SetValue(ref this.isChecked, value))
+                    this.BindedObject.UpdateHtml(this.ElementId, value ? HtmlAction.AddClass : HtmlAction.RemoveClass, "checked");
+            }
+        }
+
         protected override void SubscribeEvents() => this.BindedObject.AddEventHandler(this.ElementId, JavaScriptEvent.Click, this.OnClick, true);
 
         protected override void UnsubscribeEvents() => this.BindedObject.RemoveEventHandler(this.ElementId, JavaScriptEvent.Click, this.OnClick);
 
-        protected override void UpdateEnability() => this.BindedObject.UpdateHtml(this.ElementId, HtmlAction.SetDisabled, !this.Enabled);
+        protected override void UpdateEnability() => this.BindedObject.UpdateHtml(this.ElementId, HtmlAction.SetDisabled, (!this.Enabled).ToString());
 
         private void OnClick(string elementId, object args)
         {

@@ -11,6 +11,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
             : base(bindedObject, elementId)
         {
             this.dependencies = dependencies ?? new Dictionary<ViewController, ViewControllerDependencyDelegate>();
+            this.ValueChanged += _ => this.ApplyDependencies();
         }
 
         /// <summary>The dependent controller is enabled while the box is checked.</summary>
@@ -21,10 +22,10 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
         protected override void OnPopulate()
         {
             base.OnPopulate();
-            this.OnCheckedChanged();
+            this.ApplyDependencies();
         }
 
-        protected override void OnCheckedChanged()
+        private void ApplyDependencies()
         {
             foreach (var dependency in this.dependencies)
                 dependency.Value(dependency.Key, this.Checked);

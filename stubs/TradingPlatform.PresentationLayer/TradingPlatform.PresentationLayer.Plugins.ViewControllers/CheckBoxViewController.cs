@@ -1,5 +1,5 @@
-// Stand-in for the trading platform's API: a check box (or radio button) of a plug-in's HTML view. Its value element
-// reports the user's change with true/false.
+// Stand-in for the trading platform's API: a check box of a plug-in's HTML view (its label and mark; the user's clicks
+// change the mark and raise ValueChanged).
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
     public class CheckBoxViewController : ViewController
@@ -12,8 +12,6 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
         {
         }
 
-        public new event ViewControllerValueChangedHandler ValueChanged;
-
         public bool Checked
         {
             get => this.isChecked;
@@ -22,9 +20,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
                 if (!this.SetValue(ref this.isChecked, value))
                     return;
                 this.BindedObject.UpdateHtml(this.ValueId, HtmlAction.SetChecked, value);
-                this.OnCheckedChanged();
                 this.OnValueChanged();
-                this.ValueChanged?.Invoke(this);
             }
         }
 
@@ -38,19 +34,21 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
             }
         }
 
-        protected virtual void OnCheckedChanged()
+        protected override void OnPopulate()
         {
+            base.OnPopulate();
+            this.BindedObject.UpdateHtml(this.ValueId, HtmlAction.SetChecked, this.isChecked);
         }
 
-        protected override void SubscribeEvents() => this.BindedObject.AddEventHandler(this.ValueId, JavaScriptEvent.Change, this.OnUserChange, true);
+        protected override void SubscribeEvents() => this.BindedObject.AddEventHandler(this.ValueId, JavaScriptEvent.Change, this.OnChange, true);
 
-        protected override void UnsubscribeEvents() => this.BindedObject.RemoveEventHandler(this.ValueId, JavaScriptEvent.Change, this.OnUserChange);
+        protected override void UnsubscribeEvents() => this.BindedObject.RemoveEventHandler(this.ValueId, JavaScriptEvent.Change, this.OnChange);
 
-        protected override void UpdateEnability() => this.BindedObject.UpdateHtml(this.ValueId, HtmlAction.SetDisabled, !this.Enabled);
+        protected override void UpdateEnability() => this.BindedObject.UpdateHtml(this.ValueId, HtmlAction.SetDisabled, (!this.Enabled).ToString());
 
-        private void OnUserChange(string elementId, object args)
+        private void OnChange(string elementId, object args)
         {
-            if (this.Enabled && bool.TryParse(args?.ToString(), out bool value))
+            if (args is bool value || bool.TryParse(args?.ToString(), out value))
                 this.Checked = value;
         }
     }

@@ -15,8 +15,6 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
         {
         }
 
-        public new event ViewControllerValueChangedHandler ValueChanged;
-
         public List<ComboItem> Items
         {
             get => this.items;
@@ -36,7 +34,6 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
                     return;
                 this.BindedObject.UpdateHtml(this.ValueId, HtmlAction.SetValueString, value?.Text);
                 this.OnValueChanged();
-                this.ValueChanged?.Invoke(this);
             }
         }
 
