@@ -10,6 +10,7 @@ using Xunit;
 using DatePickerPopup = global::DatePickerPopupPlugin.DatePickerPopupPlugin;
 using SymbolListCreator = global::SymbolListCreatorPlugin.SymbolListCreatorPlugin;
 using SymbolListManager = global::InstrumentListManagerPlugin.SymbolListManagerPlugin;
+using TimeZoneFavorite = global::TimeZoneFavoritePlugin.TimeZoneFavoritePlugin;
 
 namespace Program.Tests
 {
@@ -80,6 +81,35 @@ namespace Program.Tests
             Click(window, window.Browser.ViewControllers.OfType<ButtonViewController>().Single(b => b.Text == name));
 
             Assert.Same(list, chosen);
+            Assert.True(window.IsClosed);
+        }
+
+        [Fact]
+        public void FavoriteTimeZonesSetTheClickedZoneAsTheTerminalsAndClose()
+        {
+            var zones = new List<TradingPlatform.BusinessLayer.TimeZone>
+            {
+                new TradingPlatform.BusinessLayer.TimeZone(TimeZoneType.UTC, TimeZoneInfo.Utc),
+                new TradingPlatform.BusinessLayer.TimeZone(TimeZoneType.TimeZoneInfo, TimeZoneInfo.CreateCustomTimeZone("Plus3", TimeSpan.FromHours(3), "(UTC+03:00) Plus Three", "Plus Three")),
+            };
+            int selected = 0;
+            var previous = Core.Instance.TimeUtils.SelectedTimeZone;
+            var window = Open<TimeZoneFavorite>(new PluginParameters()
+                .Add(S<TimeZoneFavorite>("TimeZonesKey"), zones)
+                .Add(S<TimeZoneFavorite>("SelectedActionKey"), new Action(() => selected++)));
+            var items = window.Browser.ViewControllers.OfType<TemplateViewController>().ToList();
+            Assert.Equal("Plus Three", window.Browser[items[1].ElementId + S<TimeZoneFavorite>("CitiesSuffix")].Values["InnerHtml"]);
+
+            try
+            {
+                window.Browser.RaiseEvent(items[1].ElementId, S<TimeZoneFavorite>("ClickEventName"), S<TimeZoneFavorite>("ClickEventValue"));
+                Assert.Same(zones[1], Core.Instance.TimeUtils.SelectedTimeZone);
+            }
+            finally
+            {
+                Core.Instance.TimeUtils.SelectedTimeZone = previous;
+            }
+            Assert.Equal(1, selected);
             Assert.True(window.IsClosed);
         }
     }

@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: an HTML view that view controllers write into and listen to.
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public interface IHtmlBindable
+    public partial interface IHtmlBindable
     {
         void UpdateHtml(string elementId, HtmlAction action, object value = null);
 
