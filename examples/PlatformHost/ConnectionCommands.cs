@@ -12,7 +12,7 @@ namespace PlatformHost
     /// <summary>The platform's part for connections: register a module's vendor, connect it, trade on it.</summary>
     public static class ConnectionCommands
     {
-        public const string Usage = "connect <vendor> [data=FILE] [Setting=value ...] [symbol=NAME] [order=buy|sell,TYPE,QTY[,PRICE] [placing=STRATEGY placing.Setting=value ...]] [seconds=N]   connect a vendor (data=FILE: its stand-in servers on that file), print what it loads and pushes";
+        public const string Usage = "connect <vendor> [data=FILE] [Setting=value ...] [symbol=NAME] [order=buy|sell,TYPE,QTY[,PRICE] [placing=STRATEGY placing.Setting=value ...]] [strategy=STRATEGY strategy.Input parameter=value ...] [seconds=N]   connect a vendor (data=FILE: its stand-in servers on that file), print what it loads and pushes";
 
         public static int Connect(ModuleRegistry registry, string[] args)
         {
@@ -30,6 +30,10 @@ namespace PlatformHost
             var placingSettings = options.Where(o => o.Key.StartsWith("placing.")).ToDictionary(o => o.Key.Substring(8), o => o.Value);
             foreach (string key in placingSettings.Keys)
                 options.Remove("placing." + key);
+            options.Remove("strategy", out string strategyName);
+            var strategyInputs = options.Where(o => o.Key.StartsWith("strategy.")).ToDictionary(o => o.Key.Substring(9), o => o.Value);
+            foreach (string key in strategyInputs.Keys)
+                options.Remove("strategy." + key);
 
             Core.Instance.OrderAdded += o => Console.WriteLine($"order added: {o.Id} {o.Side} {o.TotalQuantity} {o.Symbol} {o.OrderTypeId} price={o.Price} trigger={o.TriggerPrice} {o.Status}");
             Core.Instance.OrderRemoved += o => Console.WriteLine($"order removed: {o.Id}");
@@ -48,20 +52,33 @@ namespace PlatformHost
                     Console.WriteLine($"account: {account.Id} {account.Name} balance={account.Balance}");
                 foreach (var symbol in Core.Instance.Symbols)
                     Console.WriteLine($"symbol: {symbol.Id} {symbol.Name} tick={symbol.TickSize} expires={symbol.ExpirationDate:yyyy-MM-dd}");
-                var traded = symbolName == null ? null : Core.Instance.Symbols.FirstOrDefault(x => x.Name == symbolName) ?? throw new ArgumentException($"No symbol named '{symbolName}'");
+                var traded = symbolName == null ? null : Core.Instance.Symbols.FirstOrDefault(x => x.Connection == connection && x.Name == symbolName) ?? throw new ArgumentException($"No symbol named '{symbolName}'");
                 if (traded != null)
                     traded.NewQuote += (x, q) => Console.WriteLine($"quote: {x.Name} bid={q.Bid} ask={q.Ask}");
                 if (order != null && placing == null)
                     Console.WriteLine("place: " + Describe(Core.Instance.PlaceOrder(ParseOrder(order, traded))));
                 if (order != null && placing != null)
                 {
-                    var strategy = CreatePlacingStrategy(registry, placing, placingSettings);
+                    var placingStrategy = CreatePlacingStrategy(registry, placing, placingSettings);
+                    placingStrategy.NewLog += l => Console.WriteLine($"{placingStrategy.Name}: {l.Level} {l.Message}");
+                    Console.WriteLine($"place with {placingStrategy.Name} ({placingStrategy.FormatParameters()}): " + Describe(placingStrategy.PlaceOrder(ParseOrder(order, traded))));
+                    placingStrategy.Completion.Wait(TimeSpan.FromSeconds(seconds));
+                    Console.WriteLine($"{placingStrategy.Name}: {placingStrategy.State}");
+                }
+                var strategy = strategyName == null ? null : CreateStrategy(registry, strategyName, strategyInputs, connection);
+                if (strategy != null)
+                {
                     strategy.NewLog += l => Console.WriteLine($"{strategy.Name}: {l.Level} {l.Message}");
-                    Console.WriteLine($"place with {strategy.Name} ({strategy.FormatParameters()}): " + Describe(strategy.PlaceOrder(ParseOrder(order, traded))));
-                    strategy.Completion.Wait(TimeSpan.FromSeconds(seconds));
+                    strategy.Run();
                     Console.WriteLine($"{strategy.Name}: {strategy.State}");
                 }
                 Thread.Sleep(TimeSpan.FromSeconds(seconds));
+                if (strategy != null)
+                {
+                    foreach (var metric in strategy.GetMetrics())
+                        Console.WriteLine($"{strategy.Name}: {metric.Name} = {metric.FormattedValue}");
+                    strategy.Stop();
+                }
                 return 0;
             }
             finally
@@ -87,6 +104,32 @@ namespace PlatformHost
             if (parts.Length > 3)
                 parameters.Price = parameters.TriggerPrice = double.Parse(parts[3], CultureInfo.InvariantCulture);
             return parameters;
+        }
+
+        /// <summary>Creates a registered strategy with its input parameters (by their names) set: symbols and accounts by name (on the connection), periods by field name (MIN1).</summary>
+        public static Strategy CreateStrategy(ModuleRegistry registry, string name, IDictionary<string, string> inputs, Connection connection)
+        {
+            var type = registry.Find("strategy", name);
+            var strategy = (Strategy)Activator.CreateInstance(type);
+            const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+            var members = type.GetFields(all).Cast<MemberInfo>().Concat(type.GetProperties(all)).Where(m => m.GetCustomAttribute<InputParameterAttribute>() != null).ToList();
+            foreach (var (key, value) in inputs)
+            {
+                var member = members.FirstOrDefault(m => m.GetCustomAttribute<InputParameterAttribute>().Name == key || m.Name == key) ?? throw new ArgumentException($"No input parameter named '{key}'");
+                var memberType = member is FieldInfo f ? f.FieldType : ((PropertyInfo)member).PropertyType;
+                object converted =
+                    memberType == typeof(Symbol) ? Core.Instance.Symbols.First(x => x.Connection == connection && x.Name == value) :
+                    memberType == typeof(Account) ? Core.Instance.Accounts.First(a => a.Connection == connection && (a.Name == value || a.Id == value)) :
+                    memberType == typeof(Period) ? typeof(Period).GetField(value).GetValue(null) :
+                    memberType == typeof(DateTime) ? DateTime.Parse(value, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal) :
+                    memberType.IsEnum ? Enum.Parse(memberType, value) :
+                    Convert.ChangeType(value, memberType, CultureInfo.InvariantCulture);
+                if (member is FieldInfo field)
+                    field.SetValue(strategy, converted);
+                else
+                    ((PropertyInfo)member).SetValue(strategy, converted);
+            }
+            return strategy;
         }
 
         /// <summary>Creates a registered order placing strategy with its settings set by name.</summary>

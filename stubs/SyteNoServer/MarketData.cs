@@ -10,6 +10,9 @@ namespace SyteNoServer
         public List<AccountData> Accounts { get; set; } = new();
         public List<ContractData> Contracts { get; set; } = new();
 
+        /// <summary>The length of the contracts' bars in seconds (history is served in that period or longer ones).</summary>
+        public int BarSeconds { get; set; } = 60;
+
         /// <summary>Milliseconds between two quotes played; 0 plays none (quotes are then set by the caller).</summary>
         public int QuoteIntervalMs { get; set; } = 1000;
 
@@ -40,7 +43,7 @@ namespace SyteNoServer
         public double TickSize { get; set; }
         public double TickValue { get; set; }
 
-        /// <summary>One-minute bars (t = start time, o, h, l, c, v), oldest first.</summary>
+        /// <summary>Bars of BarSeconds (t = start time, o, h, l, c, v), oldest first.</summary>
         public List<BarData> Bars { get; set; } = new();
 
         /// <summary>Quotes played in turn, from the first, over and over.</summary>

@@ -100,7 +100,7 @@ namespace SyteNoServer
             app.MapPost("/api/Contract/searchById", (JsonObject b) =>
                 ex.Contract((string)b["contractId"]) is ContractData c ? Ok(new { contract = Contract(c) }) : Error("Unknown contract"));
             app.MapPost("/api/History/retrieveBars", (JsonObject b) => ex.Contract((string)b["contractId"]) is ContractData c
-                ? Bars(c, (DateTime)b["startTime"], (DateTime)b["endTime"], (int)b["unit"], (int)b["unitNumber"], (int)b["limit"])
+                ? Bars(ex.Data, c, (DateTime)b["startTime"], (DateTime)b["endTime"], (int)b["unit"], (int)b["unitNumber"], (int)b["limit"])
                 : Error("Unknown contract"));
 
             app.MapPost("/api/Position/searchOpen", (JsonObject b) => Ok(new { positions = ex.Positions((int)b["accountId"]) }));
@@ -123,17 +123,18 @@ namespace SyteNoServer
 
         private static object Contract(ContractData c) => new { c.Id, c.Name, c.Description, c.TickSize, c.TickValue };
 
-        /// <summary>The contract's minute bars from start to end, merged into bars of unitNumber units, newest first.</summary>
-        private static IResult Bars(ContractData contract, DateTime start, DateTime end, int unit, int unitNumber, int limit)
+        /// <summary>The contract's bars from start to end, merged into bars of unitNumber units (seconds 1 to months 6), newest first.</summary>
+        private static IResult Bars(MarketData data, ContractData contract, DateTime start, DateTime end, int unit, int unitNumber, int limit)
         {
+            long span = unitNumber * (unit switch { 1 => TimeSpan.TicksPerSecond, 2 => TimeSpan.TicksPerMinute, 3 => TimeSpan.TicksPerHour, 4 => TimeSpan.TicksPerDay, _ => 0 });
             Func<DateTime, DateTime> barStart = unit switch
             {
-                2 or 3 or 4 => t => new DateTime(t.Ticks - t.Ticks % (unitNumber * (unit == 2 ? TimeSpan.TicksPerMinute : unit == 3 ? TimeSpan.TicksPerHour : TimeSpan.TicksPerDay)), DateTimeKind.Utc),
+                1 or 2 or 3 or 4 => t => new DateTime(t.Ticks - t.Ticks % span, DateTimeKind.Utc),
                 5 => t => t.Date.AddDays(-(((int)t.DayOfWeek + 6) % 7)),
                 6 => t => new DateTime(t.Year, t.Month, 1, 0, 0, 0, DateTimeKind.Utc),
                 _ => null,
             };
-            if (barStart == null || unitNumber <= 0)
+            if (barStart == null || unitNumber <= 0 || (span > 0 && span < data.BarSeconds * TimeSpan.TicksPerSecond))
                 return Error("Unit not available");
             var bars = contract.Bars
                 .Where(b => b.T >= start.ToUniversalTime() && b.T <= end.ToUniversalTime())

@@ -12,17 +12,24 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>The 103 connection (vendor SyteNo) connected as the start connects it, to its stand-in server and audit gateway.</summary>
-    public sealed class SyteNoFixture : IDisposable
+    public class SyteNoFixture : IDisposable
     {
         public const string Es = "ESZ6";
 
-        public SyteNoFixture()
+        public SyteNoFixture() : this(60, 20)
+        {
+        }
+
+        /// <summary>Ten bars of barSeconds (closes 1 to 10) ending the given count of bars ago, or the closes given.</summary>
+        protected SyteNoFixture(int barSeconds, int barsAgo, double[] closes = null)
         {
             var now = DateTime.UtcNow;
-            var minute = new DateTime(now.Ticks - now.Ticks % TimeSpan.TicksPerMinute, DateTimeKind.Utc);
+            var bar = new DateTime(now.Ticks - now.Ticks % (barSeconds * TimeSpan.TicksPerSecond), DateTimeKind.Utc);
+            closes ??= Enumerable.Range(1, 10).Select(i => (double)i).ToArray();
             this.Data = new MarketData
             {
                 QuoteIntervalMs = 0,
+                BarSeconds = barSeconds,
                 Users = { new UserData { UserName = "demo", Password = "key" } },
                 Accounts = { new AccountData { Id = 7, Name = "DEMO-7", Balance = 10000 } },
                 Contracts =
@@ -31,8 +38,7 @@ namespace Program.Tests
                     {
                         Id = "CON.ES.Z26", Name = Es, Description = "E-mini", TickSize = 0.25, TickValue = 12.5,
                         Quotes = { new QuoteData { Bid = 100, Ask = 100.25 } },
-                        // Ten minute bars, the last one starting 10 minutes ago: closes 1..10.
-                        Bars = Enumerable.Range(1, 10).Select(i => new BarData { T = minute.AddMinutes(i - 20), O = i, H = i + 1, L = i - 1, C = i, V = i }).ToList(),
+                        Bars = closes.Select((c, i) => new BarData { T = bar.AddSeconds(barSeconds * (i + 1 - closes.Length - barsAgo)), O = c, H = c + 1, L = c - 1, C = c, V = i + 1 }).ToList(),
                     },
                     new ContractData { Id = "CON.XX.Z26", Name = "XXZ6", TickSize = 1, TickValue = 1 },
                 },

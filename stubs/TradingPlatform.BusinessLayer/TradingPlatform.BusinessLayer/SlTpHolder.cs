@@ -9,10 +9,10 @@ namespace TradingPlatform.BusinessLayer
         public double LimitPrice { get; set; } = double.NaN;
         public bool IsTrailing { get; set; }
 
-        public static SlTpHolder CreateTP(double price, PriceMeasurement measurement, double quantity, double limitPrice) =>
+        public static SlTpHolder CreateTP(double price, PriceMeasurement measurement, double quantity = double.NaN, double limitPrice = double.NaN) =>
             new SlTpHolder { Price = price, PriceMeasurement = measurement, Quantity = quantity, LimitPrice = limitPrice };
 
-        public static SlTpHolder CreateSL(double price, PriceMeasurement measurement, bool isTrailing, double quantity, double limitPrice) =>
+        public static SlTpHolder CreateSL(double price, PriceMeasurement measurement, bool isTrailing = false, double quantity = double.NaN, double limitPrice = double.NaN) =>
             new SlTpHolder { Price = price, PriceMeasurement = measurement, IsTrailing = isTrailing, Quantity = quantity, LimitPrice = limitPrice };
     }
 }

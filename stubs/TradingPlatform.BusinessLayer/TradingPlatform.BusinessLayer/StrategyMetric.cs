@@ -1,0 +1,12 @@
+// Stand-in for the trading platform's API: one value that a running strategy reports.
+using System;
+
+namespace TradingPlatform.BusinessLayer
+{
+    public class StrategyMetric
+    {
+        public string Name { get; set; }
+        public object Value { get; set; }
+        public string FormattedValue => this.Value?.ToString();
+    }
+}
