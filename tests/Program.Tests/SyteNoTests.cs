@@ -178,16 +178,16 @@ namespace Program.Tests
 
             // A limit buy below the market works until the ask comes down to its price.
             var limit = Core.Instance.PlaceOrder(new PlaceOrderRequestParameters { Symbol = symbol, Account = account, Side = Side.Buy, Quantity = 1, OrderTypeId = OrderType.Limit, Price = 99 });
-            SyteNoFixture.WaitFor(() => Core.Instance.GetOrderById(limit.OrderId) != null);
+            SyteNoFixture.WaitFor(() => Core.Instance.GetOrderById(limit.OrderId, this.f.Connection.Id) != null);
             Assert.Equal(2, Held().Quantity);
             this.f.Exchange.SetQuote("CON.ES.Z26", new QuoteData { Bid = 98.75, Ask = 99 });
-            SyteNoFixture.WaitFor(() => Core.Instance.GetOrderById(limit.OrderId) == null && Held()?.Quantity == 3);
+            SyteNoFixture.WaitFor(() => Core.Instance.GetOrderById(limit.OrderId, this.f.Connection.Id) == null && Held()?.Quantity == 3);
 
             // A cancelled order leaves the working orders.
             var stop = Core.Instance.PlaceOrder(new PlaceOrderRequestParameters { Symbol = symbol, Account = account, Side = Side.Sell, Quantity = 3, OrderTypeId = OrderType.Stop, TriggerPrice = 90 });
-            SyteNoFixture.WaitFor(() => Core.Instance.GetOrderById(stop.OrderId) != null);
-            Assert.Equal(TradingOperationResultStatus.Success, Core.Instance.GetOrderById(stop.OrderId).Cancel().Status);
-            SyteNoFixture.WaitFor(() => Core.Instance.GetOrderById(stop.OrderId) == null);
+            SyteNoFixture.WaitFor(() => Core.Instance.GetOrderById(stop.OrderId, this.f.Connection.Id) != null);
+            Assert.Equal(TradingOperationResultStatus.Success, Core.Instance.GetOrderById(stop.OrderId, this.f.Connection.Id).Cancel().Status);
+            SyteNoFixture.WaitFor(() => Core.Instance.GetOrderById(stop.OrderId, this.f.Connection.Id) == null);
 
             // Closing sells at the bid: (98.75 - average 99.8333) * 3 contracts = -3.25 points = -13 ticks of 12.5.
             Assert.Equal(TradingOperationResultStatus.Success, Held().Close().Status);
