@@ -1,46 +1,50 @@
-// Stand-in for the trading platform's API: a symbol's bars of one period: loaded from its vendor, then built on from its live prices, with the indicators added to it.
+// Stand-in for the trading platform's API: the history of a symbol that a request loaded, in time order; one got
+// by period (Symbol.GetHistory(period, type, from)) is built on from the symbol's live prices and keeps the
+// indicators added to it up to date.
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Threading;
-using TradingPlatform.BusinessLayer.Integration;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public partial class HistoricalData : IDisposable
+    public partial class HistoricalData : List<IHistoryItem>, IDisposable
     {
         private readonly object sync = new object();
-        private readonly List<IHistoryItem> items = new List<IHistoryItem>();
         private readonly List<Indicator> indicators = new List<Indicator>();
 
+        public HistoricalData(HistoryRequestParameters requestParameters, IEnumerable<IHistoryItem> items)
+            : base(items) => this.RequestParameters = requestParameters;
+
         internal HistoricalData(Symbol symbol, Period period, HistoryType historyType, DateTime fromTime)
-        {
-            this.Symbol = symbol;
-            this.Period = period;
-            this.HistoryType = historyType;
-            var loaded = symbol.Connection.Vendor?.LoadHistory(new HistoryRequestParameters
+            : this(symbol.GetHistory(new HistoryRequestParameters
             {
                 Symbol = symbol,
                 Aggregation = new HistoryAggregationTime(period, historyType),
                 HistoryType = historyType,
                 FromTime = fromTime,
-                ToTime = Core.Instance.TimeUtils.DateTimeUtcNow,
-            });
-            this.items.AddRange(loaded ?? new List<IHistoryItem>());
+                ToTime = Core.Instance.TimeUtils.DateTimeUtcNow.AddTicks(1),
+            }))
+        {
+            this.Symbol = symbol;
+            this.Period = period;
+            this.HistoryType = historyType;
             if (historyType == HistoryType.Last)
                 symbol.NewLast += this.OnLast;
             else
                 symbol.NewQuote += this.OnQuote;
         }
 
+        private HistoricalData(HistoricalData loaded) : this(loaded.RequestParameters, loaded)
+        {
+        }
+
+        public HistoryRequestParameters RequestParameters { get; }
         public Symbol Symbol { get; }
         public Period Period { get; }
         public HistoryType HistoryType { get; }
-        public int Count { get { lock (this.sync) return this.items.Count; } }
 
-        public IHistoryItem this[int index, SeekOriginHistory origin = SeekOriginHistory.Begin]
+        public IHistoryItem this[int index, SeekOriginHistory origin]
         {
-            get { lock (this.sync) return this.items[origin == SeekOriginHistory.Begin ? index : this.items.Count - 1 - index]; }
+            get { lock (this.sync) return this[origin == SeekOriginHistory.Begin ? index : this.Count - 1 - index]; }
         }
 
         /// <summary>A new bar began.</summary>
@@ -72,14 +76,14 @@ namespace TradingPlatform.BusinessLayer
             bool added;
             lock (this.sync)
             {
-                var last = this.items.Count > 0 ? this.items[this.items.Count - 1] : null;
+                var last = this.Count > 0 ? this[this.Count - 1] : null;
                 if (last != null && barStart < last.TicksLeft)
                     return;
                 added = last == null || barStart > last.TicksLeft;
                 if (added)
                 {
                     bar = new HistoryItemBar { TicksLeft = barStart, TicksRight = barStart + step - 1, Open = price, High = price, Low = price, Close = price, Volume = size, Ticks = 1 };
-                    this.items.Add(bar);
+                    this.Add(bar);
                 }
                 else
                 {
@@ -91,13 +95,15 @@ namespace TradingPlatform.BusinessLayer
                     bar.Ticks++;
                 }
                 foreach (var indicator in this.indicators)
-                    indicator.Update(this, this.items.Count - 1);
+                    indicator.Update(this, this.Count - 1);
             }
             (added ? this.NewHistoryItem : this.HistoryItemUpdated)?.Invoke(this, new HistoryEventArgs { HistoryItem = bar });
         }
 
         public void Dispose()
         {
+            if (this.Symbol == null)
+                return;
             this.Symbol.NewLast -= this.OnLast;
             this.Symbol.NewQuote -= this.OnQuote;
         }

@@ -4,5 +4,19 @@ namespace TradingPlatform.BusinessLayer
     public abstract partial class SettingItem
     {
         public VisibilityMode VisibilityMode { get; set; } = VisibilityMode.Visible;
+
+        /// <summary>
+        /// Whether the item is shown now; a relation switches it.
+        /// </summary>
+        public bool Visible { get; set; } = true;
+
+        public SettingItemSeparatorGroup SeparatorGroup { get; set; }
+
+        public SettingItemVisualGroup VisualGroup { get; set; }
+
+        /// <summary>
+        /// The value as T, unwrapping a selected item; default when it is of another type.
+        /// </summary>
+        public T GetValue<T>() => (this.Value is SelectItem selectItem ? selectItem.Value : this.Value) is T value ? value : default;
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the trading platform's API: what a relation is evaluated with: the setting that changed and the one that depends on it.
+// Stand-in for the trading platform's API: what a relation is evaluated with: the setting that changed (or all its parent settings with the values it reacts to) and the one that depends on it.
+using System.Collections.Generic;
 
 namespace TradingPlatform.BusinessLayer
 {
@@ -7,5 +8,6 @@ namespace TradingPlatform.BusinessLayer
         public SettingItem ChangedItem { get; set; }
         public SettingItem DependentItem { get; set; }
         public bool IsPopulating { get; set; }
+        public Dictionary<SettingItem, IEnumerable<object>> RelationValuesByParentItem { get; set; } = new Dictionary<SettingItem, IEnumerable<object>>();
     }
 }
