@@ -1,6 +1,4 @@
-// Stand-in for the trading platform's API: a check box (or radio button) whose state drives other controllers, each by
-// its dependency delegate (e.g. enabled while checked). With FIX_BEHAIVOUR it acts as a radio button: the user's click
-// checks it but can't clear it.
+// Stand-in for the trading platform's API: a check box whose state drives other view controllers (e.g. enables them).
 using System.Collections.Generic;
 
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
@@ -16,9 +14,10 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
             this.ValueChanged += _ => this.ApplyDependencies();
         }
 
-        public bool FIX_BEHAIVOUR { get; set; }
-
+        /// <summary>The dependent controller is enabled while the box is checked.</summary>
         public static void EnabilityDependencyDelegate(ViewController dependent, bool isChecked) => dependent.Enabled = isChecked;
+
+        public bool FIX_BEHAIVOUR { get; set; }
 
         protected override void OnPopulate()
         {
@@ -26,24 +25,10 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
             this.ApplyDependencies();
         }
 
-        protected override void SubscribeEvents() => this.BindedObject.AddEventHandler(this.ValueId, JavaScriptEvent.Change, this.OnUserChange, true);
-
-        protected override void UnsubscribeEvents() => this.BindedObject.RemoveEventHandler(this.ValueId, JavaScriptEvent.Change, this.OnUserChange);
-
-        private void OnUserChange(string elementId, object args)
-        {
-            if (!(args is bool value || bool.TryParse(args?.ToString(), out value)))
-                return;
-            if (this.FIX_BEHAIVOUR && !value && this.Checked)
-                this.BindedObject.UpdateHtml(this.ValueId, HtmlAction.SetChecked, true);
-            else
-                this.Checked = value;
-        }
-
         private void ApplyDependencies()
         {
             foreach (var dependency in this.dependencies)
-                dependency.Value?.Invoke(dependency.Key, this.Checked);
+                dependency.Value(dependency.Key, this.Checked);
         }
     }
 }

@@ -1,7 +1,6 @@
-// Stand-in for the trading platform's API: a drop-down of a plug-in's HTML view: its items and the selected one; the
-// user's pick (the item's index) selects it and raises ValueChanged.
+// Stand-in for the trading platform's API: a drop-down of a plug-in's HTML view. Its value element reports the index of
+// the item that the user picks.
 using System.Collections.Generic;
-using System.Globalization;
 
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
@@ -9,6 +8,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
     {
         private List<ComboItem> items = new List<ComboItem>();
         private ComboItem selectedItem;
+        private string label;
 
         public DropDownViewController(IHtmlBindable bindedObject, string elementId)
             : base(bindedObject, elementId)
@@ -21,9 +21,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
             set
             {
                 this.items = value ?? new List<ComboItem>();
-                this.BindedObject.UpdateHtml(this.ValueId, HtmlAction.SetHtml, string.Join("|", this.items));
-                if (!this.items.Contains(this.selectedItem))
-                    this.SelectedItem = null;
+                this.BindedObject.UpdateHtml(this.ValueId, HtmlAction.SetInnerHtml, string.Join("|", this.items));
             }
         }
 
@@ -34,20 +32,30 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
             {
                 if (!this.SetValue(ref this.selectedItem, value))
                     return;
-                this.BindedObject.UpdateHtml(this.ValueId, HtmlAction.SetValue, value?.Text);
+                this.BindedObject.UpdateHtml(this.ValueId, HtmlAction.SetValueString, value?.Text);
                 this.OnValueChanged();
             }
         }
 
-        protected override void SubscribeEvents() => this.BindedObject.AddEventHandler(this.ValueId, JavaScriptEvent.Change, this.OnChange, true);
-
-        protected override void UnsubscribeEvents() => this.BindedObject.RemoveEventHandler(this.ValueId, JavaScriptEvent.Change, this.OnChange);
-
-        protected override void UpdateEnability() => this.BindedObject.UpdateHtml(this.ValueId, HtmlAction.SetDisabled, (!this.Enabled).ToString());
-
-        private void OnChange(string elementId, object args)
+        public string Label
         {
-            if (int.TryParse(args?.ToString(), NumberStyles.Integer, CultureInfo.InvariantCulture, out int index) && index >= 0 && index < this.items.Count)
+            get => this.label;
+            set
+            {
+                if (this.SetValue(ref this.label, value))
+                    this.BindedObject.UpdateHtml(this.LabelId, HtmlAction.SetInnerHtml, value);
+            }
+        }
+
+        protected override void SubscribeEvents() => this.BindedObject.AddEventHandler(this.ValueId, JavaScriptEvent.Change, this.OnUserChange, true);
+
+        protected override void UnsubscribeEvents() => this.BindedObject.RemoveEventHandler(this.ValueId, JavaScriptEvent.Change, this.OnUserChange);
+
+        protected override void UpdateEnability() => this.BindedObject.UpdateHtml(this.ValueId, HtmlAction.SetDisabled, !this.Enabled);
+
+        private void OnUserChange(string elementId, object args)
+        {
+            if (this.Enabled && int.TryParse(args?.ToString(), out int index) && index >= 0 && index < this.items.Count)
                 this.SelectedItem = this.items[index];
         }
     }
