@@ -1,5 +1,5 @@
-// Stand-in for the trading platform's API: what dialogs use of their plug-in base: a title of their own, the window
-// sized to its form, the window's control box, and the platform's call when its settings change.
+// Stand-in for the trading platform's API: what dialogs use of their plug-in base: a title of their own, the window's
+// control box, and the platform's call when its settings change.
 namespace TradingPlatform.PresentationLayer.Plugins
 {
     public abstract partial class Plugin
@@ -25,13 +25,6 @@ namespace TradingPlatform.PresentationLayer.Plugins
         {
             if (this.Window != null)
                 this.Window.Title = string.IsNullOrEmpty(this.customTitle) ? this.Info?.Title ?? this.Info?.Name : this.customTitle;
-        }
-
-        /// <summary>The stand-in's view has no layout engine: the HTML form's size is the plug-in's default size.</summary>
-        public void AutoSizeWindowToHTMLContent()
-        {
-            if (this.Window != null)
-                this.Window.Size = this.DefaultSize;
         }
 
         public virtual void UpdateSettings()
