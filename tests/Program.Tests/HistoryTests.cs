@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using HistoryProcessorVwap.Calculation;
 using HistoryProcessorVwap.Models;
+using System.Threading;
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Integration;
 using TradingPlatform.BusinessLayer.Utils;
 using Xunit;
 
@@ -175,6 +177,36 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void SymbolHistoryAggregatesTheVendorsSourceHistoryAndFollowsLiveQuotes()
+        {
+            string name = "Level-2 feed " + Guid.NewGuid().ToString("N");
+            var vendor = new Level2FeedVendor();
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => vendor);
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
+            Assert.True(connection.Connect().Success);
+            try
+            {
+                var symbol = connection.GetSymbol("ESZ6");
+                using var data = symbol.GetHistory(new HistoryAggregationDomByUpdatesCount(2), T0, T0.AddMinutes(1));
+                Assert.IsType<HistoryAggregationLevel2>(vendor.Requested.Aggregation);
+                Assert.Equal(1, data.Count);
+                Assert.Equal(101, ((HistoryItemDom)data[0]).Asks.Single().Price);
+
+                var added = new List<IHistoryItem>();
+                data.NewHistoryItem += (_, e) => added.Add(e.HistoryItem);
+                vendor.Push(new Level2Quote(QuotePriceType.Bid, "ESZ6", "b2", 98, 1, T0.AddSeconds(3)));
+                vendor.Push(new Level2Quote(QuotePriceType.Bid, "ESZ6", "b3", 97, 1, T0.AddSeconds(4)));
+                Assert.Single(added);
+                Assert.Equal(2, data.Count);
+                Assert.Equal(new[] { 99.0, 98 }, ((HistoryItemDom)data[0, SeekOriginHistory.End]).Bids.Select(l => l.Price));
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
+        }
+
+        [Fact]
         public void DomAggregatedRefusesNegativeLevelLimit()
         {
             Assert.Throws<InvalidOperationException>(() => Core.Instance.HistoryAggregations.CreateHistoryProcessor(
@@ -243,6 +275,23 @@ namespace Program.Tests
                 if (messageQuote is Last last)
                     this.OnNewHistoryItem(new HistoryEventArgs { HistoryItem = new HistoryItemLast { TicksLeft = last.Time.Ticks, Price = last.Price, Volume = last.Size, AggressorFlag = last.AggressorFlag } });
             }
+        }
+
+        /// <summary>Plays a broker: one symbol, its stored level-2 changes and the live ones pushed by the test.</summary>
+        private sealed class Level2FeedVendor : Vendor
+        {
+            public HistoryRequestParameters Requested;
+
+            public override IList<MessageSymbol> GetSymbols(CancellationToken token) =>
+                new List<MessageSymbol> { new MessageSymbol("ESZ6") { Name = "ESZ6", SymbolType = SymbolType.Futures } };
+
+            public override IList<IHistoryItem> LoadHistory(HistoryRequestParameters requestParameters)
+            {
+                this.Requested = requestParameters;
+                return new List<IHistoryItem> { Level(0, QuotePriceType.Bid, "b1", 99, 5), Level(1, QuotePriceType.Ask, "a1", 101, 3), Level(2, QuotePriceType.Ask, "a2", 102, 3) };
+            }
+
+            public void Push(Message message) => this.PushMessage(message);
         }
     }
 }

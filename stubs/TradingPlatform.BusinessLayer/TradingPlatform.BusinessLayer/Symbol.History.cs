@@ -1,5 +1,6 @@
 // Stand-in for the trading platform's API: a symbol's history members.
 using System;
+using System.Collections.Generic;
 namespace TradingPlatform.BusinessLayer
 {
     public partial class Symbol
@@ -31,5 +32,86 @@ namespace TradingPlatform.BusinessLayer
             TickDirection.Down => AggressorFlag.Sell,
             _ => AggressorFlag.NotSet,
         };
+
+        public HistoricalData GetHistory(Period period, DateTime fromTime, DateTime toTime = default) => this.GetHistory(period, this.HistoryType, fromTime, toTime);
+
+        public HistoricalData GetHistory(Period period, HistoryType historyType, DateTime fromTime, DateTime toTime = default) =>
+            this.GetHistory(new HistoryAggregationTime(period, historyType), fromTime, toTime);
+
+        /// <summary>The last bars of a period, counted back from now.</summary>
+        public HistoricalData GetHistory(Period period, HistoryType historyType, int count) =>
+            this.GetHistory(period, historyType, Core.Instance.TimeUtils.DateTimeUtcNow.AddTicks(-period.Ticks * count));
+
+        public HistoricalData GetHistory(HistoryAggregation aggregation, DateTime fromTime, DateTime toTime = default) =>
+            this.GetHistory(new HistoryRequestParameters { Aggregation = aggregation, FromTime = fromTime, ToTime = toTime });
+
+        /// <summary>
+        /// Creates the processor registered for the request's aggregation, asks the connection's vendor for
+        /// the source history that the processor builds from (the aggregation it asks the platform for, or
+        /// ticks, level-2 changes, or the time bars themselves where the vendor gives that period), lets the
+        /// processor aggregate it and feeds it the symbol's live quotes of the kind it subscribes to.
+        /// </summary>
+        public HistoricalData GetHistory(HistoryRequestParameters requestParameters)
+        {
+            var request = new HistoryRequestParameters(requestParameters) { Symbol = this };
+            if (request.ToTime == default || request.ToTime == DateTime.MinValue)
+                request.ToTime = Core.Instance.TimeUtils.DateTimeUtcNow;
+            var data = new HistoricalData(this, request);
+
+            var processorRequest = new HistoryRequestParameters(request);
+            var processor = Core.Instance.HistoryAggregations.CreateHistoryProcessor(processorRequest);
+            var source = new HistoryRequestParameters(request) { Aggregation = this.GetSourceAggregation(processorRequest.Aggregation) };
+            var loaded = this.Connection?.Vendor?.LoadHistory(processor == null ? request : source) ?? new List<IHistoryItem>();
+            if (processor == null)
+            {
+                data.Attach(loaded, null, null);
+                return data;
+            }
+
+            var aggregated = processor.AggregateHistory(new HistoryHolder(source, loaded));
+            SymbolQuoteHandler onQuote = (_, quote) => processor.ProcessQuote(quote);
+            SymbolLastHandler onLast = (_, last) => processor.ProcessQuote(last);
+            SymbolLevel2Handler onLevel2 = (_, level2, dom) => processor.ProcessQuote((MessageQuote)level2 ?? dom);
+            Action unsubscribe = null;
+            switch (processor.GetSubscribeQuoteType)
+            {
+                case SubscribeQuoteType.Quote:
+                    this.NewQuote += onQuote;
+                    unsubscribe = () => this.NewQuote -= onQuote;
+                    break;
+                case SubscribeQuoteType.Last:
+                case SubscribeQuoteType.Trades:
+                    this.NewLast += onLast;
+                    unsubscribe = () => this.NewLast -= onLast;
+                    break;
+                case SubscribeQuoteType.Level2:
+                    this.NewLevel2 += onLevel2;
+                    unsubscribe = () => this.NewLevel2 -= onLevel2;
+                    break;
+            }
+            data.Attach(aggregated, processor, unsubscribe);
+            return data;
+        }
+
+        /// <summary>The history a processor builds from: time bars the vendor gives as they are, order-book changes for DOM aggregations, else ticks.</summary>
+        private HistoryAggregation GetSourceAggregation(HistoryAggregation aggregation)
+        {
+            switch (aggregation)
+            {
+                case HistoryAggregationTime time when Array.IndexOf(this.HistoryMetadata?.AllowedPeriodsHistoryAggregationTime ?? Array.Empty<Period>(), time.Period) >= 0:
+                    return time;
+                case HistoryAggregationTime time:
+                    return new HistoryAggregationTick(time.HistoryType);
+                case HistoryAggregationTick tick:
+                    return tick;
+                case HistoryAggregationLevel2:
+                case HistoryAggregationDomByTime:
+                case HistoryAggregationDomByUpdatesCount:
+                case HistoryAggregationDomAggregated:
+                    return new HistoryAggregationLevel2();
+                default:
+                    return new HistoryAggregationTick(HistoryType.Last);
+            }
+        }
     }
 }
