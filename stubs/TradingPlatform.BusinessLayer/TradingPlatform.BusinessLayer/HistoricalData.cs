@@ -1,67 +1,42 @@
-// Stand-in for the trading platform's API: the items of a history request, kept up to date by its processor's live items.
+// Stand-in for the trading platform's API: the history of a symbol that a request loaded, in time order, kept up to date by its processor's live items.
 using System;
 using System.Collections.Generic;
+
 namespace TradingPlatform.BusinessLayer
 {
-    public partial class HistoricalData : IDisposable
+    public partial class HistoricalData : List<IHistoryItem>, IDisposable
     {
-        private readonly List<IHistoryItem> items = new List<IHistoryItem>();
-        private readonly object sync = new object();
         private IHistoryProcessor processor;
         private Action unsubscribe;
 
-        internal HistoricalData(Symbol symbol, HistoryRequestParameters requestParameters)
-        {
-            this.Symbol = symbol;
-            this.Aggregation = requestParameters.Aggregation;
-            this.FromTime = requestParameters.FromTime;
-            this.ToTime = requestParameters.ToTime;
-        }
+        public HistoricalData(HistoryRequestParameters requestParameters, IEnumerable<IHistoryItem> items)
+            : base(items) => this.RequestParameters = requestParameters;
 
         public event HistoryEventHandler NewHistoryItem;
 
         public event HistoryEventHandler HistoryItemUpdated;
 
-        public Symbol Symbol { get; }
+        public HistoryRequestParameters RequestParameters { get; }
 
-        public HistoryAggregation Aggregation { get; }
+        public Symbol Symbol => this.RequestParameters.Symbol;
 
-        public DateTime FromTime { get; }
+        public HistoryAggregation Aggregation => this.RequestParameters.Aggregation;
 
-        public DateTime ToTime { get; }
+        public DateTime FromTime => this.RequestParameters.FromTime;
 
-        public int Count
-        {
-            get
-            {
-                lock (this.sync)
-                    return this.items.Count;
-            }
-        }
+        public DateTime ToTime => this.RequestParameters.ToTime;
 
         /// <summary>The item at an offset from the oldest (Begin) or from the newest (End).</summary>
-        public IHistoryItem this[int offset, SeekOriginHistory origin = SeekOriginHistory.End]
-        {
-            get
-            {
-                lock (this.sync)
-                    return this.items[origin == SeekOriginHistory.Begin ? offset : this.items.Count - 1 - offset];
-            }
-        }
+        public IHistoryItem this[int offset, SeekOriginHistory origin] => this[origin == SeekOriginHistory.Begin ? offset : this.Count - 1 - offset];
 
-        /// <summary>Takes the loaded items, then the processor's live items (new ones added, updated ones passed on).</summary>
-        internal void Attach(IList<IHistoryItem> loaded, IHistoryProcessor processor, Action unsubscribe)
+        /// <summary>Follows the processor's live items: new ones are added, updated ones passed on.</summary>
+        internal void Attach(IHistoryProcessor processor, Action unsubscribe)
         {
-            lock (this.sync)
-                this.items.AddRange(loaded);
             this.processor = processor;
             this.unsubscribe = unsubscribe;
-            if (processor == null)
-                return;
             processor.NewHistoryItem += (_, e) =>
             {
-                lock (this.sync)
-                    this.items.Add(e.HistoryItem);
+                this.Add(e.HistoryItem);
                 this.NewHistoryItem?.Invoke(this, e);
             };
             processor.HistoryItemUpdated += (_, e) => this.HistoryItemUpdated?.Invoke(this, e);

@@ -17,6 +17,7 @@ namespace TradingPlatform.BusinessLayer
         public TimeSpan DownloadingStep_Minute { get; set; }
 
         public bool BuildUncompletedBars { get; set; }
+        public bool UseHistoryLocalCache { get; set; } = true;
 
         /// <summary>True when the vendor sends each trade's tick direction.</summary>
         public bool ServerSideTickDirectionAvailable { get; set; }

@@ -1,6 +1,7 @@
 // Stand-in for the trading platform's API: a symbol's history members.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 namespace TradingPlatform.BusinessLayer
 {
     public partial class Symbol
@@ -56,19 +57,15 @@ namespace TradingPlatform.BusinessLayer
             var request = new HistoryRequestParameters(requestParameters) { Symbol = this };
             if (request.ToTime == default || request.ToTime == DateTime.MinValue)
                 request.ToTime = Core.Instance.TimeUtils.DateTimeUtcNow;
-            var data = new HistoricalData(this, request);
-
             var processorRequest = new HistoryRequestParameters(request);
             var processor = Core.Instance.HistoryAggregations.CreateHistoryProcessor(processorRequest);
-            var source = new HistoryRequestParameters(request) { Aggregation = this.GetSourceAggregation(processorRequest.Aggregation) };
-            var loaded = this.Connection?.Vendor?.LoadHistory(processor == null ? request : source) ?? new List<IHistoryItem>();
+            var source = processor == null ? request : new HistoryRequestParameters(request) { Aggregation = this.GetSourceAggregation(processorRequest.Aggregation) };
+            var loaded = (this.Connection?.Vendor?.LoadHistory(source) ?? new List<IHistoryItem>())
+                .Where(i => i.TimeLeft >= request.FromTime && i.TimeLeft < request.ToTime).OrderBy(i => i.TicksLeft).ToList();
             if (processor == null)
-            {
-                data.Attach(loaded, null, null);
-                return data;
-            }
+                return new HistoricalData(request, loaded);
 
-            var aggregated = processor.AggregateHistory(new HistoryHolder(source, loaded));
+            var data = new HistoricalData(request, processor.AggregateHistory(new HistoryHolder(source, loaded)));
             SymbolQuoteHandler onQuote = (_, quote) => processor.ProcessQuote(quote);
             SymbolLastHandler onLast = (_, last) => processor.ProcessQuote(last);
             SymbolLevel2Handler onLevel2 = (_, level2, dom) => processor.ProcessQuote((MessageQuote)level2 ?? dom);
@@ -89,7 +86,7 @@ namespace TradingPlatform.BusinessLayer
                     unsubscribe = () => this.NewLevel2 -= onLevel2;
                     break;
             }
-            data.Attach(aggregated, processor, unsubscribe);
+            data.Attach(processor, unsubscribe);
             return data;
         }
 
