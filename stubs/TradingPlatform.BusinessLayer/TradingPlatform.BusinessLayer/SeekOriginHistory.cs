@@ -1,4 +1,5 @@
-// Stand-in for the trading platform's API: which end of a history an index counts from.
+// Stand-in for the trading platform's API: where an index into history counts from.
+
 namespace TradingPlatform.BusinessLayer
 {
     public enum SeekOriginHistory

@@ -34,10 +34,7 @@ namespace TradingPlatform.BusinessLayer
             _ => AggressorFlag.NotSet,
         };
 
-        public HistoricalData GetHistory(Period period, DateTime fromTime, DateTime toTime = default) => this.GetHistory(period, this.HistoryType, fromTime, toTime);
-
-        public HistoricalData GetHistory(Period period, HistoryType historyType, DateTime fromTime, DateTime toTime = default) =>
-            this.GetHistory(new HistoryAggregationTime(period, historyType), fromTime, toTime);
+        public HistoricalData GetHistory(Period period, DateTime fromTime) => this.GetHistory(period, this.HistoryType, fromTime);
 
         /// <summary>The last bars of a period, counted back from now.</summary>
         public HistoricalData GetHistory(Period period, HistoryType historyType, int count) =>
