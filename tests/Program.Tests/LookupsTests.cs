@@ -66,7 +66,7 @@ namespace Program.Tests
 
             var again = Open<SymbolListCreator>(new PluginParameters(S<SymbolListCreator>("SymbolsParamKey"), symbols));
             again.Browser.RaiseEvent(S<SymbolListCreator>("NameTextBoxId") + "_value", "input", name);
-            again.Plugin.OnKeyDown(new TradingPlatform.BusinessLayer.Native.NativeKeyEventArgs(TradingPlatform.BusinessLayer.Native.NativeKey.Enter));
+            again.Plugin.OnKeyDown(new TradingPlatform.BusinessLayer.NativeKeyEventArgs(TradingPlatform.BusinessLayer.NativeKey.Enter));
             Assert.Contains(Application.Instance.Notifications.MessageBoxes, m => m.Message.Contains(name));
         }
 
