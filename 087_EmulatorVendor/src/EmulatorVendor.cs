@@ -17,7 +17,7 @@ namespace EmulatorVendor
     using TradingPlatform.BusinessLayer.Integration;
     using TradingPlatform.BusinessLayer.Serialization;
     using TradingPlatform.BusinessLayer.Utils;
-    using EmulatorVendor.Generation;
+    using global::EmulatorVendor.Generation;
     using System.Diagnostics.CodeAnalysis;
 
     public sealed class EmulatorVendor : TradeServerEmulatorVendorSelfQuoteGenerator

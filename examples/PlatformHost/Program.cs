@@ -20,6 +20,7 @@ namespace PlatformHost
             ("log", LoggerCommands.Usage, LoggerCommands.Log),
             ("connect", ConnectionCommands.Usage, ConnectionCommands.Connect),
             ("history", HistoryCommands.Usage, HistoryCommands.Run),
+            ("replay", EmulatorCommands.Usage, EmulatorCommands.Replay),
         };
 
         public static int Main(string[] args)

@@ -5,7 +5,11 @@ using System.Linq;
 using System.Threading;
 using EmulatorBasedHelper;
 using SimulationEnvironmentControls.Models;
+using EmulatorVendor;
+using EmulatorVendor.Generation;
+using TradingEmulator;
 using TradingEmulator.TradingSimulationWithExternalSorce;
+using TradingSimulatorVendor;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Integration;
 using TradingPlatform.BusinessLayer.Serialization;
@@ -27,6 +31,12 @@ namespace Program.Tests
         /// </summary>
         private sealed class SourceVendor : Vendor
         {
+            public static SourceVendor Last;
+
+            public SourceVendor() => Last = this;
+
+            public void Push(Message message) => this.PushMessage(message);
+
             public override IList<MessageAsset> GetAssets(CancellationToken token) => new List<MessageAsset>
             {
                 new MessageAsset { Id = "USD", Name = "USD", MinimumChange = 0.01 },
@@ -185,6 +195,189 @@ namespace Program.Tests
             Assert.Equal(new[] { 100.0, 111 }, Core.Instance.Trades.Where(t => t.Connection == connection).Select(t => t.Price));
             // 2 lots bought at 100 and sold at 111, less a fee of 1 per lot on each side.
             Assert.Equal(1000 + 22 - 4, account.Balance, 6);
+        }
+        private static MessageSymbol GeneratedSymbol() => new MessageSymbol("GEN")
+        {
+            Name = "GEN",
+            VariableTickList = new List<VariableTick> { new VariableTick(0.01, 0.01) },
+            MinLot = 1,
+            MaxLot = 10,
+        };
+
+        private static RandomGenerationSettings GenerationSettings() => new RandomGenerationSettings
+        {
+            MinPriceChange = 0.01,
+            MaxPriceChange = 0.2,
+            PriceSupremum = 1000,
+            PriceInfinum = 0.01,
+            MinVolume = 1,
+            MaxVolume = 10,
+            MinTicks = 5,
+            MaxTicks = 10,
+        };
+
+        /// <summary>
+        /// The engine as the emulator connection (087) runs it: a loop of random order books and trades.
+        /// </summary>
+        private sealed class RandomEmulatorVendor : TradeServerEmulatorVendorSelfQuoteGenerator
+        {
+            private RandomQuoteGenerator generator;
+
+            protected override string VendorName => "EmulatorTests " + Guid.NewGuid().ToString("N");
+
+            protected override bool UseRandomQuoteGenerator => true;
+
+            public override ConnectionResult Connect(ConnectRequestParameters connectRequestParameters)
+            {
+                var symbol = GeneratedSymbol();
+                this.dataSource.Reload(new SnapshotData { SymbolMessages = new List<MessageSymbol> { symbol } });
+                this.generator = new RandomQuoteGenerator(symbol, GenerationSettings()) { BasePrice = 100, Level2LevelsCount = 20 };
+                return base.Connect(connectRequestParameters);
+            }
+
+            protected override void MainSimulationLoopProcess(CancellationToken token)
+            {
+                foreach (var holder in this.generator.GenerateQuotes())
+                    this.ProcessNewDom(holder);
+            }
+
+            protected override void DelayMainSimulationLoopProcess(CancellationToken token) => token.WaitHandle.WaitOne(10);
+
+            protected override void SaveQuote1ToDb(Quote quote) => this.historyStorage.Save(new TradingPlatform.BusinessLayer.History.Storage.HistoryInterval
+            {
+                Description = new TradingPlatform.BusinessLayer.History.Storage.HistoryDescription(quote.SymbolId, new HistoryAggregationTick(HistoryType.BidAsk)),
+                History = new List<IHistoryItem> { new HistoryItemTick { TicksLeft = quote.Time.Ticks, Bid = quote.Bid, Ask = quote.Ask } },
+                Interval = new TradingPlatform.BusinessLayer.Utils.Interval<DateTime>(quote.Time, quote.Time.AddTicks(1)),
+            }, false);
+
+            protected override void SaveQuote3ToDb(TradingPlatform.BusinessLayer.Last last)
+            {
+            }
+
+            protected override void SaveMarkToDb(Mark mark)
+            {
+            }
+        }
+
+        [Fact]
+        public void RandomQuotesMakeAnOrderBookOfTwentyLevelsAndTradeWhereTheNewBookCrossesTheOld()
+        {
+            var generator = new RandomQuoteGenerator(GeneratedSymbol(), GenerationSettings()) { BasePrice = 100, Level2LevelsCount = 20 };
+
+            var first = generator.GenerateQuotes().ToList();
+            var book = Assert.Single(first).Dom;
+            Assert.Equal((20, 20), (book.Bids.Count, book.Asks.Count));
+            Assert.True(book.Bids.Max(b => b.Price) < book.Asks.Min(a => a.Price));
+            Assert.Equal((book.Bids[0].Price + book.Asks[0].Price) / 2, generator.BasePrice, 6);
+
+            for (int pass = 0; pass < 50; pass++)
+            {
+                var previous = book;
+                var holders = generator.GenerateQuotes().ToList();
+                book = holders[^1].Dom;
+                Assert.NotNull(book);
+                foreach (var trade in holders.Take(holders.Count - 1).Select(h => h.Last))
+                    Assert.Contains(trade.AggressorFlag == AggressorFlag.Buy ? previous.Asks : previous.Bids, l => Math.Abs(l.Price - trade.Price) < 1e-9);
+            }
+        }
+
+        [Fact]
+        public void EmulatorLoopServesItsRandomQuotesAndSavesThem()
+        {
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = nameof(RandomEmulatorVendor) }, () => new RandomEmulatorVendor());
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = nameof(RandomEmulatorVendor), VendorName = nameof(RandomEmulatorVendor) });
+            Assert.True(connection.Connect().Success);
+            var symbol = connection.GetSymbol("GEN");
+            var quoted = new ManualResetEventSlim();
+            symbol.NewQuote += (s, q) => quoted.Set();
+            try
+            {
+                Assert.True(quoted.Wait(TimeSpan.FromSeconds(10)));
+                Assert.True(symbol.Bid < symbol.Ask);
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void RandomHistoryJoinsItsStartPointWithBarsOfOneStep()
+        {
+            var to = Start.AddHours(1);
+            var generator = new RandomHistoryGenerator(GenerationSettings())
+            {
+                StartPoint = new PricePoint(to.Ticks, 100),
+                EndPoint = new PricePoint(Start.Ticks, double.NaN),
+                MinXStep = TimeSpan.FromMinutes(1).Ticks,
+                MaxXStep = TimeSpan.FromMinutes(1).Ticks,
+            };
+
+            generator.GeneratePoints(CancellationToken.None);
+            var bars = generator.CreateBarItems(CancellationToken.None).Cast<HistoryItemBar>().OrderBy(b => b.TicksLeft).ToList();
+
+            Assert.Equal(61, bars.Count);
+            Assert.Equal(Start, bars[0].TimeLeft);
+            // The path starts one random step from the start point's price.
+            Assert.InRange(bars[^1].Close, 99.8, 100.2);
+            Assert.All(bars.Zip(bars.Skip(1)), p => Assert.Equal(TimeSpan.FromMinutes(1), p.Second.TimeLeft - p.First.TimeLeft));
+            Assert.All(bars, b => Assert.True(b.High >= Math.Max(b.Open, b.Close) && b.Low <= Math.Min(b.Open, b.Close) && b.Low >= 0.01));
+        }
+
+        [Fact]
+        public void SnapshotFileLoadsIntoTheEmulatorsDataSource()
+        {
+            var item = new SymbolItem { Symbol = SourceSymbol() };
+            var snapshot = SnapshotUtils.PrepareSnapshot(new[] { item }, 500, 1);
+            var file = Path.Combine(Path.GetTempPath(), "EmulatorTests", Guid.NewGuid().ToString("N"), "snapshot.xml");
+            Serializer.SerializeXML(file, new IXElementSerialization[] { snapshot });
+
+            double version = 0;
+            using var stream = File.OpenRead(file);
+            var loaded = Serializer.DeserializeXML(stream, ref version, _ => new SnapshotData()).FirstOrDefault() as SnapshotData;
+            var dataSource = new EmulatorDataSource();
+            dataSource.Reload(loaded);
+
+            var symbol = Assert.Single(dataSource.MessageSymbolDictionary.Values);
+            Assert.Equal(("BTCUSD", "USD", 0.01, 100.0), (symbol.Name, symbol.QuotingCurrencyAssetID, symbol.MinLot, symbol.MaxLot));
+            Assert.Contains(symbol.Id, dataSource.DayBarsDictionary.Keys);
+            Assert.Equal(500, Assert.Single(loaded.AccountMessages).Balance);
+        }
+
+        [Fact]
+        public void TradingSimulatorStateRoundTripsThroughItsSaveFile()
+        {
+            var account = new TradingEmulator.AccountInfo.AccountInfoCalculator(new MessageCryptoAccount { AccountId = "A", AccountName = "A", AssetId = "USD" },
+                new[] { new MessageCryptoAssetBalances { AccountId = "A", AssetId = "USD", TotalBalance = 100, AvailableBalance = 100 } });
+            account.ChangeAssetBalance("BTC", 2);
+            var messages = account.GenerateNewAccountMsg().ToList();
+            var file = Path.Combine(Path.GetTempPath(), "EmulatorTests", Guid.NewGuid().ToString("N"), "accountInfo.xml");
+
+            Serializer.SerializeXML(file, new IXElementSerialization[] { new SavedTradingSimulatorData(messages.OfType<MessageAccount>(), messages.OfType<MessageCryptoAssetBalances>()) });
+            var saved = Serializer.DeserializeXML(file, out _, _ => new SavedTradingSimulatorData()).Single() as SavedTradingSimulatorData;
+
+            Assert.Equal("A", Assert.Single(saved.AccountMessages).AccountId);
+            Assert.Equal(new[] { ("BTC", 2.0), ("USD", 100.0) }, saved.AssetBalances.Select(b => (b.AssetId, b.TotalBalance)).OrderBy(b => b.AssetId));
+        }
+
+        [Fact]
+        public void TradingSimulatorMirrorsTheSourceSymbolsQuotesUnderItsOwnId()
+        {
+            var source = SourceSymbol();
+            var pushed = new List<MessageQuote>();
+            using var generator = new Integrated.QuoteGenerator(new MessageSymbol("SIM"), source, pushed.Add, _ => { });
+
+            generator.InitializeStartValues();
+            SourceVendor.Last.Push(new Quote("BTCUSD", 99, 1, 100, 2, Start));
+            SourceVendor.Last.Push(new TradingPlatform.BusinessLayer.Last("BTCUSD", 99.5, 3, Start));
+
+            Assert.IsType<DayBar>(pushed[0]);
+            var quote = Assert.IsType<Quote>(pushed[1]);
+            Assert.Equal(("SIM", 99.0, 100.0), (quote.SymbolId, quote.Bid, quote.Ask));
+            Assert.Equal(("SIM", 99.5), (((TradingPlatform.BusinessLayer.Last)pushed[2]).SymbolId, ((TradingPlatform.BusinessLayer.Last)pushed[2]).Price));
+            generator.Dispose();
+            SourceVendor.Last.Push(new Quote("BTCUSD", 98, 1, 99, 2, Start));
+            Assert.Equal(3, pushed.Count);
         }
     }
 }

@@ -5,7 +5,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.BusinessLayer.Integration
 {
-    public class VendorMetaData
+    public partial class VendorMetaData
     {
         public string VendorName { get; set; }
         public Func<List<ConnectionInfo>> GetDefaultConnections { get; set; }

@@ -5,7 +5,7 @@ using TradingPlatform.BusinessLayer.Integration;
 
 namespace TradingPlatform.BusinessLayer.Serialization
 {
-    public class SnapshotData
+    public partial class SnapshotData
     {
         public List<MessageSymbol> SymbolMessages { get; set; } = new List<MessageSymbol>();
         public ICollection<MessageAsset> Assets { get; set; } = new List<MessageAsset>();

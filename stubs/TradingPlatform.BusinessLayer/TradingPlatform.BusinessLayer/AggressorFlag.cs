@@ -7,5 +7,7 @@ namespace TradingPlatform.BusinessLayer
         NotSet,
         Buy,
         Sell,
+        BUY = Buy,
+        SELL = Sell,
     }
 }

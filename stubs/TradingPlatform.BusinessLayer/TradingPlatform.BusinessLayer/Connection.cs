@@ -120,6 +120,7 @@ namespace TradingPlatform.BusinessLayer
                 case MessageSymbol symbol: Core.Instance.AddOrUpdateSymbol(this, symbol); break;
                 case Quote quote: Core.Instance.FindSymbol(this, quote.SymbolId)?.OnQuote(quote); break;
                 case Last last: Core.Instance.FindSymbol(this, last.SymbolId)?.OnLast(last); break;
+                case Mark mark: Core.Instance.FindSymbol(this, mark.SymbolId)?.OnMark(mark); break;
                 case DayBar dayBar: Core.Instance.FindSymbol(this, dayBar.SymbolId)?.OnDayBar(dayBar); break;
                 case DOMQuote dom: Core.Instance.FindSymbol(this, dom.SymbolId)?.OnLevel2(null, dom); break;
                 case Level2Quote level2: Core.Instance.FindSymbol(this, level2.SymbolId)?.OnLevel2(level2, null); break;

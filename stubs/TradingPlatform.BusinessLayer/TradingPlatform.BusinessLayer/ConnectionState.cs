@@ -10,5 +10,6 @@ namespace TradingPlatform.BusinessLayer
         Disconnecting,
         Disconnected,
         Fail,
+        Success,
     }
 }

@@ -119,7 +119,7 @@ namespace TradingPlatform.BusinessLayer
                 account = this.accounts.FirstOrDefault(a => a.Connection == connection && a.Id == message.AccountId);
                 if (account == null)
                 {
-                    account = new Account(connection, message.AccountId);
+                    account = message is MessageCryptoAccount ? new CryptoAccount(connection, message.AccountId) : new Account(connection, message.AccountId);
                     this.accounts.Add(account);
                     added = true;
                 }

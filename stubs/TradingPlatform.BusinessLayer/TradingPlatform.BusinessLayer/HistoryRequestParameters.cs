@@ -19,6 +19,8 @@ namespace TradingPlatform.BusinessLayer
             this.RequestId = other.RequestId;
             this.SymbolId = other.SymbolId;
             this.HistoryType = other.HistoryType;
+            this.ForceReload = other.ForceReload;
+            this.SessionsContainer = other.SessionsContainer;
         }
 
         private string symbolId;

@@ -13,5 +13,6 @@ namespace TradingPlatform.BusinessLayer
         Footprint,
         MarkPrice,
         AggregatedQuote,
+        Medium,
     }
 }

@@ -160,6 +160,9 @@ namespace TradingPlatform.BusinessLayer
             this.PrevSettlement = Keep(dayBar.PrevSettlementPrice, this.PrevSettlement);
             this.OpenInterest = Keep(dayBar.OpenInterest, this.OpenInterest);
             this.FundingRate = Keep(dayBar.FundingRate, this.FundingRate);
+            this.Ticks = Keep(dayBar.Ticks, this.Ticks);
+            this.Trades = Keep(dayBar.Trades, this.Trades);
+            this.QuoteAssetVolume = Keep(dayBar.QuoteAssetVolume, this.QuoteAssetVolume);
             this.NewDayBar?.Invoke(this, dayBar);
         }
 

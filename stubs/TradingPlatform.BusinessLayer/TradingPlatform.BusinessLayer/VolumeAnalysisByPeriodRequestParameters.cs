@@ -3,7 +3,7 @@ using System;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class VolumeAnalysisByPeriodRequestParameters : RequestParameters
+    public partial class VolumeAnalysisByPeriodRequestParameters : RequestParameters
     {
         public string SymbolId { get; set; }
         public Period Period { get; set; }
