@@ -21,6 +21,7 @@ namespace PlatformHost
             ("dialog", DialogCommands.Usage, DialogCommands.Dialog),
             ("connect", ConnectionCommands.Usage, ConnectionCommands.Connect),
             ("history", HistoryCommands.Usage, HistoryCommands.Run),
+            ("replay", EmulatorCommands.Usage, EmulatorCommands.Replay),
         };
 
         public static int Main(string[] args)

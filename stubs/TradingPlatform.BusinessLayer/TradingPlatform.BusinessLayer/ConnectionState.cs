@@ -12,5 +12,6 @@ namespace TradingPlatform.BusinessLayer
         Fail,
         Verifying,
         Error,
+        Success,
     }
 }
