@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Integration;
+using TradingPlatform.BusinessLayer.LocalOrders;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using Xunit;
@@ -11,6 +14,7 @@ using DatePickerPopup = global::DatePickerPopupPlugin.DatePickerPopupPlugin;
 using SymbolListCreator = global::SymbolListCreatorPlugin.SymbolListCreatorPlugin;
 using SymbolListManager = global::InstrumentListManagerPlugin.SymbolListManagerPlugin;
 using TimeZoneFavorite = global::TimeZoneFavoritePlugin.TimeZoneFavoritePlugin;
+using ConnectionsSelector = global::ConnectionsSelectorPlugin.ConnectionsSelectorPlugin;
 
 namespace Program.Tests
 {
@@ -111,6 +115,38 @@ namespace Program.Tests
             }
             Assert.Equal(1, selected);
             Assert.True(window.IsClosed);
+        }
+
+        [Fact]
+        public void FavouriteConnectionsConnectAndDisconnectAfterConfirmingItsLocalOrders()
+        {
+            string vendorName = "favourite " + Guid.NewGuid().ToString("N");
+            var info = new ConnectionInfo { Name = vendorName, VendorName = vendorName, IsFavourite = true };
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = vendorName, GetDefaultConnections = () => new List<ConnectionInfo> { info } }, () => new FavouriteVendor());
+            int starChanges = 0;
+            var window = Open<ConnectionsSelector>(new PluginParameters(S<ConnectionsSelector>("UpdateFavoriteStateKey"), new Action(() => starChanges++)));
+            var row = window.Browser.ViewControllers.OfType<FavoriteConnectionViewController>().Single(c => c.ConnectionInfo == info);
+
+            window.Browser.RaiseEvent(row.ElementId + "_toggle", "click");
+            var connection = Core.Instance.Connections[info.ConnectionId];
+            Assert.True(SpinWait.SpinUntil(() => connection.Connected, 5000));
+
+            var order = new LocalOrder(info.ConnectionId);
+            Core.Instance.LocalOrders.Add(order);
+            window.Browser.RaiseEvent(row.ElementId + "_toggle", "click");
+            var confirmation = Assert.Single(Application.Instance.Notifications.MessageBoxes, m => m.Message.Contains(vendorName));
+            Assert.True(connection.Connected);
+            Core.Instance.LocalOrders.Remove(order);
+            Application.Instance.Notifications.Answer(confirmation, MessageBoxResult.Yes);
+            Assert.True(SpinWait.SpinUntil(() => !connection.Connected, 5000));
+
+            window.Browser.RaiseEvent(row.ElementId + "_star", "click");
+            Assert.False(info.IsFavourite);
+            Assert.Equal(1, starChanges);
+        }
+
+        private sealed class FavouriteVendor : Vendor
+        {
         }
     }
 }

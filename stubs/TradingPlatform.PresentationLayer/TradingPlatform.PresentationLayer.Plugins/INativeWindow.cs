@@ -5,7 +5,7 @@ using TradingPlatform.BusinessLayer.Native;
 
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public interface INativeWindow
+    public partial interface INativeWindow
     {
         string Title { get; set; }
         NativeBrowser Browser { get; }

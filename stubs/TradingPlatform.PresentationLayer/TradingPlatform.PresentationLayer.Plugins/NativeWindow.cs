@@ -11,7 +11,7 @@ using TradingPlatform.BusinessLayer.Native;
 
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public class NativeWindow : INativeWindow
+    public partial class NativeWindow : INativeWindow
     {
         private readonly Queue<Action> pending = new Queue<Action>();
 

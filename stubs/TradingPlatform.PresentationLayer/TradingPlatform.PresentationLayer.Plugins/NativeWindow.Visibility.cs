@@ -1,0 +1,19 @@
+// Stand-in for the trading platform's API: hiding a window. The stand-in window is visible while open, so hiding it closes
+// it, and the visibility change is reported.
+using System;
+
+namespace TradingPlatform.PresentationLayer.Plugins
+{
+    public partial class NativeWindow
+    {
+        public event Action<INativeWindow> VisibleChangedNative;
+
+        public void Hide()
+        {
+            if (this.IsClosed)
+                return;
+            this.Close();
+            this.VisibleChangedNative?.Invoke(this);
+        }
+    }
+}
