@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: a symbol loads its history from its connection's vendor, in chunks of the connection's downloading step.
+// Stand-in for the trading platform's API: the range of one history request to a symbol's vendor (its downloading step); Symbol.History.cs loads the history.
 using System;
 using System.Linq;
 
@@ -6,13 +6,6 @@ namespace TradingPlatform.BusinessLayer
 {
     public partial class Symbol
     {
-        public HistoricalData GetHistory(HistoryRequestParameters requestParameters)
-        {
-            var request = new HistoryRequestParameters(requestParameters) { Symbol = this };
-            var items = this.Connection.Vendor?.LoadHistory(request) ?? new System.Collections.Generic.List<IHistoryItem>();
-            return new HistoricalData(request, items.Where(i => i.TimeLeft >= request.FromTime && i.TimeLeft < request.ToTime).OrderBy(i => i.TicksLeft));
-        }
-
         /// <summary>
         /// The range that one history request of the aggregation covers: the connection's step for ticks
         /// or bars, else a day of ticks or a month of bars.
