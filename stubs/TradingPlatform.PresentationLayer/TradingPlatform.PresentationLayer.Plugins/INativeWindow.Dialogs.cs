@@ -15,8 +15,6 @@ namespace TradingPlatform.PresentationLayer.Plugins
 
         event Action ClosedNative;
 
-        event Action<INativeWindow> VisibleChangedNative;
-
         /// <summary>Raised once the window's page has loaded.</summary>
         event Action WindowLoadedNative;
 

@@ -19,8 +19,6 @@ namespace TradingPlatform.PresentationLayer.Plugins
 
         public event Action ClosedNative;
 
-        public event Action<INativeWindow> VisibleChangedNative;
-
         public event Action WindowLoadedNative
         {
             add
