@@ -35,6 +35,29 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
 
         public List<TableRow> RowsArray => this.rows;
 
+        public TableColumnDefinition[] ColumnDefinitions => this.tableColumns.Select(c => c.Definition).ToArray();
+
+        /// <summary>Each column's width, visibility and place, saved under the column's name.</summary>
+        public IList<SettingItem> Settings
+        {
+            get => this.tableColumns.Select(c => (SettingItem)new SettingItemString(c.HeaderText, FormattableString.Invariant($"{c.Width};{c.visible};{c.DisplayIndex}"))).ToList();
+            set
+            {
+                foreach (var item in value ?? new List<SettingItem>())
+                {
+                    var column = this.tableColumns.FirstOrDefault(c => c.HeaderText == item.Name);
+                    string[] parts = item.Value?.ToString().Split(';');
+                    if (column == null || parts?.Length != 3)
+                        continue;
+                    column.Width = double.Parse(parts[0], System.Globalization.CultureInfo.InvariantCulture);
+                    column.visible = bool.Parse(parts[1]);
+                    column.DisplayIndex = int.Parse(parts[2]);
+                }
+                this.sortedColumns = this.tableColumns.OrderBy(c => c.DisplayIndex).ToList();
+                this.Layout();
+            }
+        }
+
         public string NoDataMessage { get; set; }
 
         public List<TableItem> SelectedItems => this.rows.Where(r => r.Selected && r.item != null).Select(r => r.item).ToList();
