@@ -13,7 +13,17 @@ namespace TradingPlatform.PresentationLayer.Renderers.GDI.Tree
         /// <summary>
         /// выбор нескольких елементов
         /// </summary>
-        Multi
+        Multi,
+
+        /// <summary>
+        /// The name the lookup panels use for One.
+        /// </summary>
+        Single = One,
+
+        /// <summary>
+        /// The name the lookup panels use for Multi.
+        /// </summary>
+        Multiselect = Multi,
     }
 // One is the zero value, so single selection is the default mode.
 ;
