@@ -41,6 +41,16 @@ namespace Program.Tests
             return processor;
         }
 
+        private static Connection Connect(out Level2FeedVendor vendor)
+        {
+            string name = "Level-2 feed " + Guid.NewGuid().ToString("N");
+            var feed = vendor = new Level2FeedVendor();
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => feed);
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
+            Assert.True(connection.Connect().Success);
+            return connection;
+        }
+
         private static HistoryItemLast Trade(int second, double price, double volume, AggressorFlag side) =>
             new HistoryItemLast { TicksLeft = T0.AddSeconds(second).Ticks, Price = price, Volume = volume, AggressorFlag = side };
 
@@ -179,11 +189,7 @@ namespace Program.Tests
         [Fact]
         public void SymbolHistoryAggregatesTheVendorsSourceHistoryAndFollowsLiveQuotes()
         {
-            string name = "Level-2 feed " + Guid.NewGuid().ToString("N");
-            var vendor = new Level2FeedVendor();
-            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => vendor);
-            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
-            Assert.True(connection.Connect().Success);
+            var connection = Connect(out var vendor);
             try
             {
                 var symbol = connection.GetSymbol("ESZ6");
@@ -204,6 +210,29 @@ namespace Program.Tests
             {
                 connection.Disconnect();
             }
+        }
+
+        /// <summary>The Power Trades processor (109) checks its signature on first use; its zone finder is tested behind it.</summary>
+        [Fact]
+        public void PowerTradesZoneIsEmittedWhenATimeWindowOfAggressiveVolumePassesTheFilters()
+        {
+            var settings = new TradingPlatform.BusinessLayer.PowerTrades.PowerTradesSettings { TimeInterval = 1, BasisVolumeInterval = 60, MaxZoneHeight = 10, TotalVolume = 10 };
+            var connection = Connect(out _);
+            var manager = new PowerTradesEngine.DataManager(settings) { Symbol = connection.GetSymbol("ESZ6"), UseCustomTickSize = true, CurrentTickSize = 0.25 };
+            manager.Init();
+            connection.Disconnect();
+            var zones = new List<TradingPlatform.BusinessLayer.PowerTrades.IPowerTradesHistoryItem>();
+            foreach (var (ms, price, volume) in new[] { (0, 100.0, 5.0), (200, 100.25, 6.0), (500, 100.25, 4.0), (2000, 100.5, 1.0) })
+                zones.AddRange(manager.Process(new PowerTradesEngine.TradeTick { Time = T0.AddMilliseconds(ms), Price = price, Volume = volume }) ?? new List<TradingPlatform.BusinessLayer.PowerTrades.IPowerTradesHistoryItem>());
+
+            var zone = Assert.Single(zones);
+            Assert.Equal((100.0, 100.25, 15.0, 10.0), (zone.MinPrice, zone.MaxPrice, zone.Cumulative, zone.Delta));
+            Assert.Equal(T0, zone.LeftTime);
+
+            // Too little volume in the window: no zone.
+            var quiet = new PowerTradesEngine.DataManager(new TradingPlatform.BusinessLayer.PowerTrades.PowerTradesSettings { TimeInterval = 1, TotalVolume = 100 }) { Symbol = manager.Symbol, UseCustomTickSize = true, CurrentTickSize = 0.25 };
+            quiet.Init();
+            Assert.All(new[] { (0, 100.0), (200, 100.25), (2000, 100.5) }, t => Assert.Null(quiet.Process(new PowerTradesEngine.TradeTick { Time = T0.AddMilliseconds(t.Item1), Price = t.Item2, Volume = 5 })));
         }
 
         [Fact]

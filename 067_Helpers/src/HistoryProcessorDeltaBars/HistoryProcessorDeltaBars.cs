@@ -129,7 +129,7 @@ namespace HistoryProcessorDeltaBars
 
             var price = last.Price;
             var volume = last.Size;
-            var openInterest = last.Size;
+            var openInterest = last.OpenInterest;
             var fundingRate = last.QuoteAssetVolume;
             var aggressorFlag = last.AggressorFlag;
             var tickDirection = last.TickDirection;

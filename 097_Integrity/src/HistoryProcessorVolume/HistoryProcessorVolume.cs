@@ -146,11 +146,11 @@ public sealed class HistoryProcessorVolume : HistoryProcessor
 
         var price = quoteItem.Price;
         var size = quoteItem.Size;
-        var ticks = quoteItem.Size;
+        var openInterest = quoteItem.OpenInterest;
         // Live trades are split the same way as history, so live bars match loaded ones.
         for (var qty = (Int32)(size / volumeValue); qty > 0; qty--)
         {
-            UpdateBar(messageQuote.Time.Ticks, price, volumeValue, ticks);
+            UpdateBar(messageQuote.Time.Ticks, price, volumeValue, openInterest);
         }
 
         var remainder = size % volumeValue;
@@ -158,7 +158,7 @@ public sealed class HistoryProcessorVolume : HistoryProcessor
         {
             return;
         }
-        UpdateBar(messageQuote.Time.Ticks, price, remainder, ticks);
+        UpdateBar(messageQuote.Time.Ticks, price, remainder, openInterest);
     }
 
     public override String GetTimeToNextBar()
