@@ -1,0 +1,116 @@
+using System.Collections.Concurrent;
+using com.omnesys.rapi;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Integration;
+using TradingPlatform.BusinessLayer.Utils.Storage.InMemory;
+
+namespace GarmevioVendor
+{
+    /// <summary>
+    /// The vendor's state, which its pieces name in three dialects (obfuscated, m_/_r, and .14's names): each other
+    /// name is joined here to the field that .14 declares, and what .14 lacks is declared once.
+    /// </summary>
+    public sealed partial class GarmevioVendor
+    {
+        // The engine.
+        private REngine 쓲쒚 { get => garmevioEngine; set => garmevioEngine = value; }
+        private REngine engine => garmevioEngine;
+        private REngine _rEngine => garmevioEngine;
+        private REngine m_MyREngine => garmevioEngine;
+        private REngine re => garmevioEngine;
+
+        // Requests waiting for their answer, by request id (the context the engine hands back).
+        private ConcurrentDictionary<object, ResponseWaiterBase> 쓲쒶 => _responseWaiters;
+        private ConcurrentDictionary<object, ResponseWaiterBase> waiters => _responseWaiters;
+        private ConcurrentDictionary<object, ResponseWaiterBase> m_Waiters => _responseWaiters;
+        private ConcurrentDictionary<object, ResponseWaiterBase> _waiters => _responseWaiters;
+
+        // The last request id.
+        private long 쓲쓰;
+        private ref long _requestId => ref 쓲쓰;
+        private ref long m_RequestId => ref 쓲쓰;
+
+        // The callbacks that the engine logs in with, and the alerts that they queue for Connect.
+        private 쑻.쑻쓛 쓲쓊;
+        private ConcurrentQueue<AlertInfo> 쓲쒼 => alertMessages;
+        private ConcurrentQueue<AlertInfo> m_AlertsQueue => alertMessages;
+
+        // The connection: user, server configurations, options read by Connect.
+        private string 쓲쒞;
+        private string password;
+        private bool 쓲쓋;
+        private readonly ServerConfigurationProvider 쓲쓇 = new ServerConfigurationProvider();
+        private IGarmevioMessageRulesProvider 쓥쓯;
+        private bool 쓥쓠, 쓥쑻, 쓥쒁, 쓥쓺, 쓥쓖;
+        private ConnectionLogger 쓥쓏 { get => connectionLogger; set => connectionLogger = value; }
+        private UsersAudit.UsersAuditManager 쓥쓢 { get => usersAuditManager; set => usersAuditManager = value; }
+        private UserProfileInfo 쓥쓀 { get => userProfileInfo; set => userProfileInfo = value; }
+        private TradeRouteListInfo 쓲쒾 { get => tradeRoutes; set => tradeRoutes = value; }
+
+        // Calls into the engine are serialized on one lock.
+        private object 쓥쒤 => callbackLock;
+        private object thisLock => callbackLock;
+
+        // Accounts by id.
+        private ConcurrentDictionary<string, AccountInfo> 쓲쓙 => _accountsMap;
+        private ConcurrentDictionary<string, AccountInfo> accounts => _accountsMap;
+        private ConcurrentDictionary<string, AccountInfo> m_Accounts => _accountsMap;
+        private ConcurrentDictionary<string, AccountInfo> _accountInfos => _accountsMap;
+
+        // Instruments by symbol id.
+        private ConcurrentDictionary<string, RefDataInfo> 쓲쒕 => _instrumentMap;
+        private ConcurrentDictionary<string, RefDataInfo> _symbols => _instrumentMap;
+        private ConcurrentDictionary<string, RefDataInfo> _refDataInfos => _instrumentMap;
+
+        // Subscriptions by symbol id.
+        private ConcurrentDictionary<string, SubscribtionInfo> 쓲쒔 => _subscriptionMap;
+        private ConcurrentDictionary<string, SubscribtionInfo> subscribtions => _subscriptionMap;
+        private ConcurrentDictionary<string, SubscribtionInfo> _subscriptions => _subscriptionMap;
+        private SubscriptionFlags 쓲쒈 => subscriptionFlags;
+        private SubscriptionFlags _defaultSubscriptionFlags => subscriptionFlags;
+
+        // Positions (PnL lines) by position id.
+        private ConcurrentDictionary<string, PnlInfo> 쓲쒃 => _pnlMap;
+        private ConcurrentDictionary<string, PnlInfo> positions => _pnlMap;
+
+        // Last quotes, the fields that admin quotes carried, and recent trades by symbol.
+        private ConcurrentDictionary<string, Quote> 쓲쒰 => _quoteMap;
+        private ConcurrentDictionary<string, Quote> lastQuotes => _quoteMap;
+        private ConcurrentDictionary<string, HashSet<string>> 쓲쓁 => _admQuotesFields;
+        private ConcurrentDictionary<string, QuotesInMemoryStorage<Last>> 쓲쑿 => _lastQuotesMap;
+        private ConcurrentDictionary<string, QuotesInMemoryStorage<Last>> lastsInMemory => _lastQuotesMap;
+
+        // Brackets and order lines by order number; the order's linked orders and time in force by order id.
+        private ConcurrentDictionary<string, BracketInfo> 쓲쒝 => _bracketsMap;
+        private ConcurrentDictionary<string, BracketInfo> brackets => _bracketsMap;
+        private ConcurrentDictionary<string, LineInfo> lineInfos => _linesMap;
+        private ConcurrentDictionary<string, LineInfo> lines => _linesMap;
+        private ConcurrentDictionary<string, string> 쓲쒂 => _orderIdToRpBasketId;
+        private ConcurrentDictionary<string, TimeInForce> 쓲쓬 => _timeInForceDomainMap;
+
+        // Realized PnL and trades waiting for their position's update, by position id.
+        private ConcurrentDictionary<string, Queue<PnLItem>> pnLsRealized => _openPnlUpdateQueue;
+        private ConcurrentDictionary<string, Queue<MessageTrade>> tradesParticularRealized => _tradeUpdateQueue;
+        private readonly object queueLock = new object();
+        private readonly ConcurrentDictionary<string, long> volumesInOrders = new ConcurrentDictionary<string, long>();
+        private readonly ConcurrentDictionary<string, long> 쓲쓅 = new ConcurrentDictionary<string, long>();
+        private readonly ConcurrentDictionary<string, double> 쓲쒘 = new ConcurrentDictionary<string, double>();
+
+        // Market data bookkeeping.
+        private readonly HashSet<string> SnapshotReceived = new HashSet<string>();
+        private readonly ConcurrentDictionary<string, long> PreviousTradeTime = new ConcurrentDictionary<string, long>();
+        private readonly ConcurrentDictionary<string, Level2Quote> _level2Quotes = new ConcurrentDictionary<string, Level2Quote>();
+        private readonly HashSet<string> _subscribedAggregatedLevel2 = new HashSet<string>();
+        private readonly HashSet<string> _supportedExchanges = new HashSet<string>();
+
+        // Options.
+        private bool isWriteFile;
+        private bool _callbacksOnly;
+        private bool _showInactiveAccounts;
+        private bool _EnableAllAccounts;
+        private bool _userStateAccountRemoved;
+        private string _hitIb;
+        private string 쓲쒭;
+        private int 쓲쒽;
+    }
+}
