@@ -1,6 +1,6 @@
 // Stand-in for the trading platform's API: the history of a symbol that a request loaded, in time order; one got
 // by period (Symbol.GetHistory(period, type, from)) is built on from the symbol's live prices and keeps the
-// indicators added to it up to date.
+// indicators added to it up to date; one got through a history processor follows that processor's live items.
 using System;
 using System.Collections.Generic;
 
@@ -10,9 +10,15 @@ namespace TradingPlatform.BusinessLayer
     {
         private readonly object sync = new object();
         private readonly List<Indicator> indicators = new List<Indicator>();
+        private IHistoryProcessor processor;
+        private Action unsubscribe;
 
         public HistoricalData(HistoryRequestParameters requestParameters, IEnumerable<IHistoryItem> items)
-            : base(items) => this.RequestParameters = requestParameters;
+            : base(items)
+        {
+            this.RequestParameters = requestParameters;
+            this.Symbol = requestParameters?.Symbol;
+        }
 
         internal HistoricalData(Symbol symbol, Period period, HistoryType historyType, DateTime fromTime)
             : this(symbol.GetHistory(new HistoryRequestParameters
@@ -41,6 +47,12 @@ namespace TradingPlatform.BusinessLayer
         public Symbol Symbol { get; }
         public Period Period { get; }
         public HistoryType HistoryType { get; }
+
+        public HistoryAggregation Aggregation => this.RequestParameters?.Aggregation;
+
+        public DateTime FromTime => this.RequestParameters?.FromTime ?? default;
+
+        public DateTime ToTime => this.RequestParameters?.ToTime ?? default;
 
         public IHistoryItem this[int index, SeekOriginHistory origin]
         {
@@ -100,8 +112,30 @@ namespace TradingPlatform.BusinessLayer
             (added ? this.NewHistoryItem : this.HistoryItemUpdated)?.Invoke(this, new HistoryEventArgs { HistoryItem = bar });
         }
 
+        /// <summary>Follows the processor's live items: new ones are added, updated ones passed on.</summary>
+        internal void Attach(IHistoryProcessor processor, Action unsubscribe)
+        {
+            this.processor = processor;
+            this.unsubscribe = unsubscribe;
+            processor.NewHistoryItem += (_, e) =>
+            {
+                lock (this.sync)
+                {
+                    this.Add(e.HistoryItem);
+                    foreach (var indicator in this.indicators)
+                        indicator.Update(this, this.Count - 1);
+                }
+                this.NewHistoryItem?.Invoke(this, e);
+            };
+            processor.HistoryItemUpdated += (_, e) => this.HistoryItemUpdated?.Invoke(this, e);
+        }
+
         public void Dispose()
         {
+            this.unsubscribe?.Invoke();
+            this.unsubscribe = null;
+            this.processor?.Dispose();
+            this.processor = null;
             if (this.Symbol == null)
                 return;
             this.Symbol.NewLast -= this.OnLast;
