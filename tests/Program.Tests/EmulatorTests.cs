@@ -379,5 +379,31 @@ namespace Program.Tests
             SourceVendor.Last.Push(new Quote("BTCUSD", 98, 1, 99, 2, Start));
             Assert.Equal(3, pushed.Count);
         }
+        [Fact]
+        public void EnvironmentRefusesWhatCannotBeReplayedAndHashesWhatItsCacheIsBuiltFrom()
+        {
+            var environment = new BacktestingEnvironment();
+            Assert.False(environment.IsValidParameters(out string error));
+            var item = (SymboltemMarketReplay)environment.AddSymbol();
+            Assert.False(environment.IsValidParameters(out error));
+            Assert.Equal("Symbol is not selected", error);
+
+            item.Symbol = SourceSymbol();
+            environment.From = environment.To;
+            Assert.False(environment.IsValidParameters(out error));
+            environment.From = environment.To.AddDays(-1);
+            Assert.True(environment.IsValidParameters(out error));
+            // Clearing needs a post-market session, which the default sessions lack.
+            item.ClearingParameters.ClearingType = ClearingType.Close;
+            Assert.False(environment.IsValidParameters(out error));
+            item.ClearingParameters.ClearingType = ClearingType.None;
+
+            // The history cache is built again only when what it is built from changes.
+            int hash = environment.CalculateHashForHistoryCache();
+            item.ClearingParameters.DeliveryDays = 5;
+            Assert.Equal(hash, environment.CalculateHashForHistoryCache());
+            item.DomQuoteGenerationParameters.ModellingSchema = ModellingSchema.OHLC;
+            Assert.NotEqual(hash, environment.CalculateHashForHistoryCache());
+        }
     }
 }
