@@ -18,6 +18,7 @@ namespace PlatformHost
             ("open", "open <plug-in> [seconds=N] [png=FOLDER] [key=value ...]   open a plug-in by its GetInfo name in a window", PresentationCommands.Open),
             ("rtd", RtdCommands.Usage, RtdCommands.Run),
             ("log", LoggerCommands.Usage, LoggerCommands.Log),
+            ("dialog", DialogCommands.Usage, DialogCommands.Dialog),
             ("connect", ConnectionCommands.Usage, ConnectionCommands.Connect),
             ("history", HistoryCommands.Usage, HistoryCommands.Run),
             ("replay", EmulatorCommands.Usage, EmulatorCommands.Replay),

@@ -10,6 +10,8 @@ namespace TradingPlatform.BusinessLayer
         Disconnecting,
         Disconnected,
         Fail,
+        Verifying,
+        Error,
         Success,
     }
 }

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public class Notifications
+    public partial class Notifications
     {
         private readonly List<MessageBoxParameters> messageBoxes = new List<MessageBoxParameters>();
 

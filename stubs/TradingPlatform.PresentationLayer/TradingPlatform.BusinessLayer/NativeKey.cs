@@ -1,11 +1,12 @@
 // Stand-in for the trading platform's API: key codes of a native key event (the virtual-key numbers).
-namespace TradingPlatform.BusinessLayer.Native
+namespace TradingPlatform.BusinessLayer
 {
     public enum NativeKey
     {
         None = 0,
         Enter = 13,
         Return = 13,
+        KEY_ENTER = 13,
         Pause = 19,
         Escape = 27,
         Esc = 27,
