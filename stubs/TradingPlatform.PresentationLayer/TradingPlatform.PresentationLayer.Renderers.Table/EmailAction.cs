@@ -1,13 +1,7 @@
 // Stand-in for the trading platform's API: the table alert action that e-mails the alert's message to the user.
-using System.Collections.Generic;
-using System.Drawing;
-using System.Linq;
-using TradingPlatform.BusinessLayer;
-using TradingPlatform.BusinessLayer.Utils;
-
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class EmailAction : TableAlertAction
+    public class EmailAction : MessageAction
     {
         public EmailAction(AlertBase alert)
             : base(alert)
@@ -16,31 +10,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
 
         protected override TableAlertActionCodes ActionCode => TableAlertActionCodes.EmailAction;
 
-        public const string TextSettingName = "Text";
-
-        public string Text { get; set; }
-
-        public override IList<SettingItem> Settings
-        {
-            get
-            {
-                var settings = base.Settings;
-                settings.Add(new SettingItemString(TextSettingName, this.Text));
-                return settings;
-            }
-            set
-            {
-                base.Settings = value;
-                if (value.TryGetValue(TextSettingName, out string text))
-                    this.Text = text;
-            }
-        }
+        protected override string Channel => "E-mail";
 
         public override object Clone(AlertBase alert) => new EmailAction(alert) { Enabled = this.Enabled, Text = this.Text };
-
-        public override void Run(object obj)
-        {
-            this.Notify("E-mail", this.Text ?? this.Alert?.Name);
-        }
     }
 }

@@ -40,7 +40,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
 
         public override void Run(object obj)
         {
-            this.Notify("Message", this.Text ?? this.Alert?.Name);
+            this.Notify(this.Channel, this.Text ?? this.Alert?.Name);
         }
+
+        /// <summary>Where the text goes (the e-mail, sound and Telegram actions send it on their channels).</summary>
+        protected virtual string Channel => "Message";
     }
 }

@@ -49,7 +49,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
             this.PlaceMarketOrder(obj, this.Side);
         }
 
-        private void PlaceMarketOrder(object obj, Side side)
+        protected void PlaceMarketOrder(object obj, Side side)
         {
             var symbol = SymbolOf(obj);
             var account = AccountOf(obj);

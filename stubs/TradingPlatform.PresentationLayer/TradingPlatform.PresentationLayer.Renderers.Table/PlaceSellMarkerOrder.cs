@@ -1,13 +1,9 @@
 // Stand-in for the trading platform's API: the table alert action that places a sell market order for the alert's symbol.
-using System.Collections.Generic;
-using System.Drawing;
-using System.Linq;
 using TradingPlatform.BusinessLayer;
-using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class PlaceSellMarkerOrder : TableAlertAction
+    public class PlaceSellMarkerOrder : PlaceOrderAction
     {
         public PlaceSellMarkerOrder(AlertBase alert)
             : base(alert)
@@ -16,48 +12,11 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
 
         protected override TableAlertActionCodes ActionCode => TableAlertActionCodes.PlaceSellMarkerOrder;
 
-        public const string SideSettingName = "Side";
-        public const string QuantitySettingName = "Quantity";
-
-        public Side Side { get; set; }
-
-        public double Quantity { get; set; } = 1;
-
-        public override IList<SettingItem> Settings
-        {
-            get
-            {
-                var settings = base.Settings;
-                settings.Add(new SettingItemString(SideSettingName, this.Side.ToString()));
-                settings.Add(new SettingItemString(QuantitySettingName, this.Quantity.ToString(System.Globalization.CultureInfo.InvariantCulture)));
-                return settings;
-            }
-            set
-            {
-                base.Settings = value;
-                if (value.TryGetValue(SideSettingName, out string side))
-                    this.Side = System.Enum.Parse<Side>(side);
-                if (value.TryGetValue(QuantitySettingName, out string quantity))
-                    this.Quantity = double.Parse(quantity, System.Globalization.CultureInfo.InvariantCulture);
-            }
-        }
-
         public override object Clone(AlertBase alert) => new PlaceSellMarkerOrder(alert) { Enabled = this.Enabled, Side = this.Side, Quantity = this.Quantity };
 
         public override void Run(object obj)
         {
             this.PlaceMarketOrder(obj, Side.Sell);
-        }
-
-        private void PlaceMarketOrder(object obj, Side side)
-        {
-            var symbol = SymbolOf(obj);
-            var account = AccountOf(obj);
-            if (symbol == null || account == null)
-                return;
-            var result = Core.Instance.PlaceOrder(new PlaceOrderRequestParameters { Symbol = symbol, Account = account, Side = side, Quantity = this.Quantity, OrderTypeId = OrderType.Market });
-            if (result.Status != TradingOperationResultStatus.Success)
-                this.Notify("Order", result.Message);
         }
     }
 }

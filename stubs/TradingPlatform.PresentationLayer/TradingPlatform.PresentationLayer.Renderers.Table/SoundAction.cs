@@ -1,13 +1,7 @@
 // Stand-in for the trading platform's API: the table alert action that plays the alert's sound.
-using System.Collections.Generic;
-using System.Drawing;
-using System.Linq;
-using TradingPlatform.BusinessLayer;
-using TradingPlatform.BusinessLayer.Utils;
-
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class SoundAction : TableAlertAction
+    public class SoundAction : MessageAction
     {
         public SoundAction(AlertBase alert)
             : base(alert)
@@ -16,31 +10,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
 
         protected override TableAlertActionCodes ActionCode => TableAlertActionCodes.SoundAction;
 
-        public const string TextSettingName = "Text";
-
-        public string Text { get; set; }
-
-        public override IList<SettingItem> Settings
-        {
-            get
-            {
-                var settings = base.Settings;
-                settings.Add(new SettingItemString(TextSettingName, this.Text));
-                return settings;
-            }
-            set
-            {
-                base.Settings = value;
-                if (value.TryGetValue(TextSettingName, out string text))
-                    this.Text = text;
-            }
-        }
+        protected override string Channel => "Sound";
 
         public override object Clone(AlertBase alert) => new SoundAction(alert) { Enabled = this.Enabled, Text = this.Text };
-
-        public override void Run(object obj)
-        {
-            this.Notify("Sound", this.Text ?? this.Alert?.Name);
-        }
     }
 }

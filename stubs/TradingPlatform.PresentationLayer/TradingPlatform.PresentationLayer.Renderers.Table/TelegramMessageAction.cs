@@ -1,13 +1,7 @@
 // Stand-in for the trading platform's API: the table alert action that sends the alert's message to the user's Telegram chat.
-using System.Collections.Generic;
-using System.Drawing;
-using System.Linq;
-using TradingPlatform.BusinessLayer;
-using TradingPlatform.BusinessLayer.Utils;
-
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class TelegramMessageAction : TableAlertAction
+    public class TelegramMessageAction : MessageAction
     {
         public TelegramMessageAction(AlertBase alert)
             : base(alert)
@@ -16,31 +10,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
 
         protected override TableAlertActionCodes ActionCode => TableAlertActionCodes.TelegramMessageAction;
 
-        public const string TextSettingName = "Text";
-
-        public string Text { get; set; }
-
-        public override IList<SettingItem> Settings
-        {
-            get
-            {
-                var settings = base.Settings;
-                settings.Add(new SettingItemString(TextSettingName, this.Text));
-                return settings;
-            }
-            set
-            {
-                base.Settings = value;
-                if (value.TryGetValue(TextSettingName, out string text))
-                    this.Text = text;
-            }
-        }
+        protected override string Channel => "Telegram";
 
         public override object Clone(AlertBase alert) => new TelegramMessageAction(alert) { Enabled = this.Enabled, Text = this.Text };
-
-        public override void Run(object obj)
-        {
-            this.Notify("Telegram", this.Text ?? this.Alert?.Name);
-        }
     }
 }
