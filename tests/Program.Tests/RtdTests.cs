@@ -37,8 +37,8 @@ namespace Program.Tests
 
         public void Dispose()
         {
-            this.client.Dispose();
             this.server.Dispose();
+            this.client.Dispose();
             this.connection.Disconnect();
         }
 

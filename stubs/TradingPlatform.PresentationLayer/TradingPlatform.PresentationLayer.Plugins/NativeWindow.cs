@@ -59,11 +59,12 @@ namespace TradingPlatform.PresentationLayer.Plugins
             return window;
         }
 
-        /// <summary>Shows the window: each rendering control takes the window's size, and its renderer lays itself out.</summary>
+        /// <summary>Shows the window: each rendering control takes the window's size, its renderer lays itself out, and the plug-in hears of it.</summary>
         public void Layout()
         {
             foreach (var control in this.RenderingControls)
                 control.Size = this.Size;
+            this.Plugin?.OnLayoutUpdated();
         }
 
         public IRenderingNativeControl CreateRenderingControl(string id)

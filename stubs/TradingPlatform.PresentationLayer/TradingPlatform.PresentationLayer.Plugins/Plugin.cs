@@ -40,7 +40,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
         {
         }
 
-        public virtual void OnLayoutUpdated()
+        protected internal virtual void OnLayoutUpdated()
         {
         }
 

@@ -93,7 +93,8 @@ public sealed class RTDConnectionManager : IDisposable
                 Core.Instance.Loggers.Log(e);
             }
         }
-        foreach (var connection in connections)
+        // A client that drops while the server shuts down removes itself from the list on its receive thread.
+        foreach (var connection in connections.ToArray())
         {
             connection.RecvDataFailed -= OnRecvDataFailed;
             connection.Dispose();
