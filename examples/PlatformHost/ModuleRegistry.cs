@@ -69,7 +69,7 @@ namespace PlatformHost
                 const BindingFlags statics = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.DeclaredOnly;
                 if (!type.IsGenericTypeDefinition && type.GetMethod("GetVendorMetaData", statics, Type.EmptyTypes) != null)
                     this.Offers.Add(("vendor", type.Name, type));
-                if (!type.IsAbstract && !type.IsGenericTypeDefinition && type.GetMethod("GetInfo", statics, Type.EmptyTypes) != null)
+                if (!type.IsAbstract && !type.IsGenericTypeDefinition && type.GetMethod("GetInfo", statics, Type.EmptyTypes) != null && Derives(type, "Plugin"))
                     this.Offers.Add(("plug-in", type.Name, type));
                 if (type.IsAbstract || type.IsGenericTypeDefinition)
                     continue;
