@@ -31,15 +31,7 @@ namespace PlatformHost
                 Console.Error.WriteLine("Usage: PlatformHost " + Usage);
                 return 2;
             }
-            // Only plug-in types are asked for their GetInfo() (other offers' static constructors may hold integrity checks).
-            var type = registry.Offers.FirstOrDefault(o => o.Kind == "plug-in" && typeof(Plugin).IsAssignableFrom(o.Type) && o.Name == args[0]).Type;
-            if (type == null)
-            {
-                var registered = new ModuleRegistry();
-                foreach (var offer in registry.Offers.Where(o => o.Kind == "plug-in" && typeof(Plugin).IsAssignableFrom(o.Type)))
-                    registered.Offers.Add(offer);
-                type = PresentationCommands.FindPlugin(registered, args[0]);
-            }
+            var type = PresentationCommands.FindPlugin(registry, args[0]);
             if (type == null)
             {
                 Console.Error.WriteLine($"dialog: no plug-in named '{args[0]}' is registered");

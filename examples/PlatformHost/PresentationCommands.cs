@@ -24,7 +24,7 @@ namespace PlatformHost
                 return 2;
             }
             var options = ParseKeyValues(args.Skip(1));
-            foreach (var offer in registry.Offers.Where(o => o.Kind == "plug-in" && typeof(Plugin).IsAssignableFrom(o.Type)))
+            foreach (var offer in registry.Offers.Where(o => o.Kind == "plug-in"))
                 Application.Instance.RegisterPlugin(offer.Type);
             var type = FindPlugin(registry, args[0]);
             if (type == null)
@@ -52,7 +52,7 @@ namespace PlatformHost
         /// <summary>The panel or screen plug-in (a Plugin) whose GetInfo() gives this name (or whose type has it).</summary>
         public static Type FindPlugin(ModuleRegistry registry, string name)
         {
-            foreach (var offer in registry.Offers.Where(o => o.Kind == "plug-in" && typeof(Plugin).IsAssignableFrom(o.Type)))
+            foreach (var offer in registry.Offers.Where(o => o.Kind == "plug-in"))
             {
                 var getInfo = offer.Type.GetMethod("GetInfo", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static, Type.EmptyTypes);
                 if (getInfo?.Invoke(null, null) is PluginInfo info && info.Name == name || offer.Name == name || offer.Type.FullName == name)
