@@ -4,7 +4,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace Platform.Utils
 {
-    public static class Encryptor
+    public static partial class Encryptor
     {
         /// <summary>A stable id of this machine and user (hash of their names).</summary>
         public static string UnicDeviceId { get; } = Convert.ToHexString(System.Security.Cryptography.SHA256.HashData(

@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer.Abstractions
 {
-    public class VwapPoint
+    public partial class VwapPoint
     {
         public int RangeIndex { get; set; }
 

@@ -4,7 +4,7 @@ using System;
 namespace TradingPlatform.BusinessLayer.DataBinding
 {
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
-    public class BindableAttribute : Attribute
+    public partial class BindableAttribute : Attribute
     {
         public BindableAttribute(string name)
         {

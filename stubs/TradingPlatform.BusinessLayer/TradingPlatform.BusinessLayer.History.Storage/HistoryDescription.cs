@@ -3,7 +3,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.BusinessLayer.History.Storage
 {
-    public class HistoryDescription
+    public partial class HistoryDescription
     {
         public HistoryDescription(string symbolId, HistoryAggregation aggregation)
         {

@@ -6,7 +6,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.BusinessLayer.History.Storage
 {
-    public class HistoryInterval
+    public partial class HistoryInterval
     {
         public HistoryDescription Description { get; set; }
 

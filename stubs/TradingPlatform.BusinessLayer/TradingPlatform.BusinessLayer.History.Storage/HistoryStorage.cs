@@ -7,7 +7,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.BusinessLayer.History.Storage
 {
-    public class HistoryStorage
+    public partial class HistoryStorage
     {
         private readonly Dictionary<string, (List<Interval<DateTime>> Covered, SortedDictionary<long, IHistoryItem> Items)> store = new();
 

@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: a vendor that the platform lists with its description and licence rules.
 namespace TradingPlatform.BusinessLayer.Integration
 {
-    public class IntegrationWithDescription : Vendor
+    public partial class IntegrationWithDescription : Vendor
     {
     }
 }

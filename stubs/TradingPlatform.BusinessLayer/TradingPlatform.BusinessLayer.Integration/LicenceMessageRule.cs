@@ -3,7 +3,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.BusinessLayer.Integration
 {
-    public class LicenceMessageRule : MessageRule
+    public partial class LicenceMessageRule : MessageRule
     {
     }
 }

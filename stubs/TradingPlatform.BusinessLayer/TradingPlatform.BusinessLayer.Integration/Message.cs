@@ -3,7 +3,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.BusinessLayer.Integration
 {
-    public abstract class Message
+    public abstract partial class Message
     {
     }
 }

@@ -3,7 +3,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.BusinessLayer.Integration
 {
-    public class MessageAsset : Message
+    public partial class MessageAsset : Message
     {
         public string Id { get; set; }
         public string Name { get; set; }

@@ -3,7 +3,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.BusinessLayer.Integration
 {
-    public class MessageCloseOrder : Message
+    public partial class MessageCloseOrder : Message
     {
         public string OrderId { get; set; }
     }

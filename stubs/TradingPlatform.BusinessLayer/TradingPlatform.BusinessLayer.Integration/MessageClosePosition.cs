@@ -3,7 +3,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.BusinessLayer.Integration
 {
-    public class MessageClosePosition : Message
+    public partial class MessageClosePosition : Message
     {
         public string PositionId { get; set; }
     }

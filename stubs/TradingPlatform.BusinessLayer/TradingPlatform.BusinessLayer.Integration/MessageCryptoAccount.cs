@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: an account whose funds are held as asset balances (spot trading without margin).
 namespace TradingPlatform.BusinessLayer.Integration
 {
-    public class MessageCryptoAccount : MessageAccount
+    public partial class MessageCryptoAccount : MessageAccount
     {
     }
 }

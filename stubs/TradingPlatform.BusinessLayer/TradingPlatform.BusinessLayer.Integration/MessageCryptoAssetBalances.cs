@@ -5,7 +5,7 @@ using TradingPlatform.BusinessLayer.Serialization;
 
 namespace TradingPlatform.BusinessLayer.Integration
 {
-    public class MessageCryptoAssetBalances : Message, IXElementSerialization
+    public partial class MessageCryptoAssetBalances : Message, IXElementSerialization
     {
         public string AccountId { get; set; }
         public string AssetId { get; set; }

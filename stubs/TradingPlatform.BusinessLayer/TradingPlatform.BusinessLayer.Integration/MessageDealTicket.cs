@@ -3,7 +3,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.BusinessLayer.Integration
 {
-    public class MessageDealTicket : Message
+    public partial class MessageDealTicket : Message
     {
         public string Text { get; set; }
         public bool IsRefused { get; set; }

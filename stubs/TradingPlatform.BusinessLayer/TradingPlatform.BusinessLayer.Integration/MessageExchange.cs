@@ -3,7 +3,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.BusinessLayer.Integration
 {
-    public class MessageExchange : Message
+    public partial class MessageExchange : Message
     {
         public string Id { get; set; }
         public string ExchangeName { get; set; }

@@ -4,7 +4,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.BusinessLayer.Integration
 {
-    public class MessageOpenPosition : Message
+    public partial class MessageOpenPosition : Message
     {
         public MessageOpenPosition(string symbolId) => this.SymbolId = symbolId;
 

@@ -3,7 +3,7 @@ using System;
 
 namespace TradingPlatform.BusinessLayer.Integration
 {
-    public class MessageOptionSerie : Message
+    public partial class MessageOptionSerie : Message
     {
         public string Id { get; set; }
         public string Name { get; set; }

@@ -4,7 +4,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.BusinessLayer.Integration
 {
-    public class MessageReportType : Message
+    public partial class MessageReportType : Message
     {
         public int Id { get; set; }
         public string Name { get; set; }

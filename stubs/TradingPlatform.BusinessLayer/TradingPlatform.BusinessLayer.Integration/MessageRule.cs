@@ -4,7 +4,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.BusinessLayer.Integration
 {
-    public class MessageRule
+    public partial class MessageRule
     {
         public string Name { get; set; }
         public object Value { get; set; }

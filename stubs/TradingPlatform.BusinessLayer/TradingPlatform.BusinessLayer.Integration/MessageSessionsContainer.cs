@@ -4,7 +4,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.BusinessLayer.Integration
 {
-    public class MessageSessionsContainer : Message
+    public partial class MessageSessionsContainer : Message
     {
         public string Id { get; set; }
         public string Name { get; set; }

@@ -3,7 +3,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.BusinessLayer.Integration
 {
-    public class MessageSymbolInfo : Message
+    public partial class MessageSymbolInfo : Message
     {
         public MessageSymbolInfo(string id) => this.Id = id;
 

@@ -3,7 +3,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.BusinessLayer.Integration
 {
-    public class MessageSymbolTypes : Message
+    public partial class MessageSymbolTypes : Message
     {
         public SymbolType[] SymbolTypes { get; set; }
     }

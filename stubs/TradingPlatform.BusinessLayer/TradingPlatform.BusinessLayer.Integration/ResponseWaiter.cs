@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: a wait for an answer of type T.
 namespace TradingPlatform.BusinessLayer.Integration
 {
-    public class ResponseWaiter<T> : ResponseWaiterBase
+    public partial class ResponseWaiter<T> : ResponseWaiterBase
     {
         public ResponseWaiter(long requestId) : base(requestId) { }
 

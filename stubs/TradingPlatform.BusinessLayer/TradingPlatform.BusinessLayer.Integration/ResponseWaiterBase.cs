@@ -5,7 +5,7 @@ using System.Threading;
 
 namespace TradingPlatform.BusinessLayer.Integration
 {
-    public abstract class ResponseWaiterBase
+    public abstract partial class ResponseWaiterBase
     {
         private readonly ManualResetEventSlim finished = new ManualResetEventSlim();
         private readonly Stopwatch stopwatch = Stopwatch.StartNew();

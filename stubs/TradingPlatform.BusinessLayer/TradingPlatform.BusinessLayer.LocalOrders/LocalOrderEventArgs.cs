@@ -3,7 +3,7 @@ using System;
 
 namespace TradingPlatform.BusinessLayer.LocalOrders
 {
-    public class LocalOrderEventArgs : EventArgs
+    public partial class LocalOrderEventArgs : EventArgs
     {
         public LocalOrderEventArgs(LocalOrder order, bool removed)
         {

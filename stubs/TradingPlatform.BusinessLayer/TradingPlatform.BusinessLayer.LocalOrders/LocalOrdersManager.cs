@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace TradingPlatform.BusinessLayer.LocalOrders
 {
-    public class LocalOrdersManager : IEnumerable<LocalOrder>
+    public partial class LocalOrdersManager : IEnumerable<LocalOrder>
     {
         private readonly List<LocalOrder> orders = new List<LocalOrder>();
 

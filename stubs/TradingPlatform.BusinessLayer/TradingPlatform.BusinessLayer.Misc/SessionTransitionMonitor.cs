@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer.Misc
 {
-    public class SessionTransitionMonitor
+    public partial class SessionTransitionMonitor
     {
         private DateTime currentDay;
 

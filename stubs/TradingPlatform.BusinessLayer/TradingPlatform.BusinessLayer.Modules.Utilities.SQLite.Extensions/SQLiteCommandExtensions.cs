@@ -3,7 +3,7 @@ using System.Data.SQLite;
 
 namespace TradingPlatform.BusinessLayer.Modules.Utilities.SQLite.Extensions
 {
-    public static class SQLiteCommandExtensions
+    public static partial class SQLiteCommandExtensions
     {
         public static SQLiteCommand WithTransaction(this SQLiteCommand command, SQLiteTransaction transaction)
         {

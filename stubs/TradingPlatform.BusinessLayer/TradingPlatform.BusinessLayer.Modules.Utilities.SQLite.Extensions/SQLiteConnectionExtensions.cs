@@ -9,7 +9,7 @@ namespace TradingPlatform.BusinessLayer.Modules.Utilities.SQLite.Extensions
     /// Builds the commands that the storages run; table and column names come from the storages' own
     /// constants, values go in as parameters. The schema version is SQLite's user_version (0 for a new file).
     /// </summary>
-    public static class SQLiteConnectionExtensions
+    public static partial class SQLiteConnectionExtensions
     {
         public static int GetVersion(this SQLiteConnection connection)
         {

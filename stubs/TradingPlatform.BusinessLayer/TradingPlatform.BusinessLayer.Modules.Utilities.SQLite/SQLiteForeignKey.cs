@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: a foreign key clause of a table that a local storage creates.
 namespace TradingPlatform.BusinessLayer.Modules.Utilities.SQLite
 {
-    public class SQLiteForeignKey
+    public partial class SQLiteForeignKey
     {
         public SQLiteForeignKey(string column, string referencedTable, string referencedColumn, string onUpdate, string onDelete)
         {

@@ -8,7 +8,7 @@ namespace TradingPlatform.BusinessLayer.Modules.Utilities.SQLite
     /// Connect remembers the file; each operation opens the file, runs in one transaction that is
     /// committed when it succeeds and rolled back (and logged, then rethrown) when it fails.
     /// </summary>
-    public abstract class SQLiteStorage
+    public abstract partial class SQLiteStorage
     {
         private string connectionString;
 

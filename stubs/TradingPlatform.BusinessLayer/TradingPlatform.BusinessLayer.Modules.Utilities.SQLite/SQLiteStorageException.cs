@@ -3,7 +3,7 @@ using System;
 
 namespace TradingPlatform.BusinessLayer.Modules.Utilities.SQLite
 {
-    public class SQLiteStorageException : Exception
+    public partial class SQLiteStorageException : Exception
     {
         public SQLiteStorageException(string message)
             : base(message)

@@ -4,7 +4,7 @@ using System;
 
 namespace TradingPlatform.BusinessLayer.Options
 {
-    public static class GreeksCalculator
+    public static partial class GreeksCalculator
     {
         public static bool IsCalculationAllowed(Symbol option, OptionPriceType priceType) =>
             Inputs(option, priceType, out _, out _, out _, out _, out _);

@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer.PowerTrades
 {
-    public interface IPowerTradesBaseSettings
+    public partial interface IPowerTradesBaseSettings
     {
         /// <summary>Longest zone, in seconds.</summary>
         double TimeInterval { get; }

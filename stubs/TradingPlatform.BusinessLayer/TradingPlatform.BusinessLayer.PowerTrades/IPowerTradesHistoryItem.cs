@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer.PowerTrades
 {
-    public interface IPowerTradesHistoryItem : IHistoryItem
+    public partial interface IPowerTradesHistoryItem : IHistoryItem
     {
         double MaxPrice { get; }
 

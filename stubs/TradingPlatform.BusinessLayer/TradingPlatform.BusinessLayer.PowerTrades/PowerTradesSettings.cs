@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer.PowerTrades
 {
-    public class PowerTradesSettings : IPowerTradesBaseSettings
+    public partial class PowerTradesSettings : IPowerTradesBaseSettings
     {
         public double TimeInterval { get; set; } = 1;
 

@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: a command of the platform's server protocol (named by a global using alias).
 namespace TradingPlatform.BusinessLayer.Protocol
 {
-    public class Command
+    public partial class Command
     {
         public string Name { get; set; }
     }

@@ -3,7 +3,7 @@ using System.Xml.Linq;
 
 namespace TradingPlatform.BusinessLayer.Serialization
 {
-    public interface IXElementSerialization
+    public partial interface IXElementSerialization
     {
         XElement ToXElement();
 

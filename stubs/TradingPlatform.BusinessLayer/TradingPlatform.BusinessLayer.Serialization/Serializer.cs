@@ -7,7 +7,7 @@ using System.Xml.Linq;
 
 namespace TradingPlatform.BusinessLayer.Serialization
 {
-    public static class Serializer
+    public static partial class Serializer
     {
         private const string RootName = "Items";
         private const string VersionName = "Version";

@@ -4,7 +4,7 @@ using System;
 
 namespace TradingPlatform.BusinessLayer.Settings.OTP
 {
-    public class OTPHolder
+    public partial class OTPHolder
     {
         public string OTPValue { get; set; }
 

@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer.Utils.Extensions
 {
-    public static class TimeSpanExtensions
+    public static partial class TimeSpanExtensions
     {
         /// <summary>"1d 02:03:04", "02:03:04" or "03:04"; negative spans get a minus sign.</summary>
         public static string ToReadable(this TimeSpan span)

@@ -6,7 +6,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.BusinessLayer.Utils.Storage.InMemory
 {
-    public class QuotesInMemoryStorage<T> where T : Last
+    public partial class QuotesInMemoryStorage<T> where T : Last
     {
         private readonly object sync = new object();
         private readonly List<T> quotes = new List<T>();

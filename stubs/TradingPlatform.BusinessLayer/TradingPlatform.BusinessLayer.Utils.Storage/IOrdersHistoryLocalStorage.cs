@@ -4,7 +4,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.BusinessLayer.Utils.Storage
 {
-    public interface IOrdersHistoryLocalStorage
+    public partial interface IOrdersHistoryLocalStorage
     {
         void Connect(string filePath);
         void Disconnect();

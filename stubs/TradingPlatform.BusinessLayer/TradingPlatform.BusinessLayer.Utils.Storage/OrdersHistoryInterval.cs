@@ -6,7 +6,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.BusinessLayer.Utils.Storage
 {
-    public class OrdersHistoryInterval
+    public partial class OrdersHistoryInterval
     {
         public Interval<DateTime> Interval { get; set; }
         public IList<MessageOrderHistory> OrdersHistory { get; set; } = new List<MessageOrderHistory>();

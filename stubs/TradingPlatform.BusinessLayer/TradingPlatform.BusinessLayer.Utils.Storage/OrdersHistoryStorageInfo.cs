@@ -5,7 +5,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.BusinessLayer.Utils.Storage
 {
-    public class OrdersHistoryStorageInfo
+    public partial class OrdersHistoryStorageInfo
     {
         public List<Interval<DateTime>> StoredIntervals { get; set; } = new List<Interval<DateTime>>();
     }

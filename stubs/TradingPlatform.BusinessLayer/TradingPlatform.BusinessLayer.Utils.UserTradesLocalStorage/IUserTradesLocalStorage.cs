@@ -4,7 +4,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.BusinessLayer.Utils.UserTradesLocalStorage
 {
-    public interface IUserTradesLocalStorage
+    public partial interface IUserTradesLocalStorage
     {
         void Connect(string filePath);
         void Disconnect();

@@ -6,7 +6,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.BusinessLayer.Utils.UserTradesLocalStorage
 {
-    public class UserTradesInterval
+    public partial class UserTradesInterval
     {
         public Interval<DateTime> Interval { get; set; }
         public IList<MessageTrade> Trades { get; set; } = new List<MessageTrade>();

@@ -5,7 +5,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.BusinessLayer.Utils.UserTradesLocalStorage
 {
-    public class UsersTradesStorageInfo
+    public partial class UsersTradesStorageInfo
     {
         public List<Interval<DateTime>> StoredIntervals { get; set; } = new List<Interval<DateTime>>();
     }

@@ -4,7 +4,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.BusinessLayer.Utils
 {
-    public static class CoreMath
+    public static partial class CoreMath
     {
         /// <summary>The value rounded to the nearest multiple of the increment.</summary>
         public static double RoundToIncrement(double value, double increment) =>

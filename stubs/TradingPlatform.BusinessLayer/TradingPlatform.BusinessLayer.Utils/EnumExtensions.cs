@@ -5,7 +5,7 @@ using System.Reflection;
 
 namespace TradingPlatform.BusinessLayer.Utils
 {
-    public static class EnumExtensions
+    public static partial class EnumExtensions
     {
         /// <summary>The value's [Description] text, or its name where it has none.</summary>
         public static string GetDescription(this Enum value)

@@ -3,7 +3,7 @@ using System;
 
 namespace TradingPlatform.BusinessLayer.Utils
 {
-    public static class EventHandlerExtensions
+    public static partial class EventHandlerExtensions
     {
         public static void InvokeSafely<T>(this EventHandler<T> handler, object sender, T args)
         {

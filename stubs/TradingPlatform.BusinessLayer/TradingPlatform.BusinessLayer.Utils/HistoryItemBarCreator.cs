@@ -3,7 +3,7 @@ using System;
 using TradingPlatform.BusinessLayer.Misc;
 namespace TradingPlatform.BusinessLayer.Utils
 {
-    public class HistoryItemBarCreator
+    public partial class HistoryItemBarCreator
     {
         private readonly Period period;
         private readonly SessionTransitionMonitor sessionTransitionMonitor;

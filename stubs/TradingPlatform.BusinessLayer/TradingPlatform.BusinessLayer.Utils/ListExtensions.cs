@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace TradingPlatform.BusinessLayer.Utils
 {
-    public static class ListExtensions
+    public static partial class ListExtensions
     {
         public static void AddRange<T>(this IList<T> list, IEnumerable<T> items)
         {

@@ -4,7 +4,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.BusinessLayer.VolumeAnalysis.Storage
 {
-    public interface IVolumeAnalysisLocalStorage
+    public partial interface IVolumeAnalysisLocalStorage
     {
         void Connect(string filePath);
         void Disconnect();

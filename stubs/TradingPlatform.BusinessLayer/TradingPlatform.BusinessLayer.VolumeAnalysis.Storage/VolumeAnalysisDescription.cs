@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: what a stored volume analysis is of (symbol, bar period, with or without price levels).
 namespace TradingPlatform.BusinessLayer.VolumeAnalysis.Storage
 {
-    public class VolumeAnalysisDescription
+    public partial class VolumeAnalysisDescription
     {
         public string SymbolId { get; set; }
         public Period Period { get; set; }

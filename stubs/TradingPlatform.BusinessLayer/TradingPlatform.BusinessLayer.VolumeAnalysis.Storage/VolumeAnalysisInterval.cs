@@ -5,7 +5,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.BusinessLayer.VolumeAnalysis.Storage
 {
-    public class VolumeAnalysisInterval
+    public partial class VolumeAnalysisInterval
     {
         public VolumeAnalysisDescription Description { get; set; }
         public Interval<DateTime> Interval { get; set; }

@@ -5,7 +5,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.BusinessLayer.VolumeAnalysis.Storage
 {
-    public class VolumeAnalysisStorageInfo
+    public partial class VolumeAnalysisStorageInfo
     {
         public List<Interval<DateTime>> StoredIntervals { get; set; } = new List<Interval<DateTime>>();
     }

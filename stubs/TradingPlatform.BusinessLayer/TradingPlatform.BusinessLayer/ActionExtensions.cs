@@ -3,7 +3,7 @@ using System;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public static class ActionExtensions
+    public static partial class ActionExtensions
     {
         public static void InvokeSafely(this Action action)
         {

@@ -3,7 +3,7 @@ using System;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class AdditionalInfoItem
+    public partial class AdditionalInfoItem
     {
         public string GroupInfo { get; set; }
         public string Id { get; set; }

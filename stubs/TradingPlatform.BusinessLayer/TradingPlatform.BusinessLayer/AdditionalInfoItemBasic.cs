@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: an additional info item that holds a plain value (an account's margin bonus, ...).
 namespace TradingPlatform.BusinessLayer
 {
-    public class AdditionalInfoItemBasic : AdditionalInfoItem
+    public partial class AdditionalInfoItemBasic : AdditionalInfoItem
     {
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: an application log entry, with its message and connection.
 namespace TradingPlatform.BusinessLayer
 {
-    public class ApplicationLoggerEvent : LoggerEvent
+    public partial class ApplicationLoggerEvent : LoggerEvent
     {
         public string Message { get; set; }
 

@@ -4,7 +4,7 @@ using TradingPlatform.BusinessLayer.Integration;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class Asset : IComparable<Asset>, IMessageBuilder<MessageAsset>
+    public partial class Asset : IComparable<Asset>, IMessageBuilder<MessageAsset>
     {
         internal Asset(MessageAsset message)
         {

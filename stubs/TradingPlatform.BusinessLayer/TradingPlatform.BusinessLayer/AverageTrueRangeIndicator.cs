@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class AverageTrueRangeIndicator : Indicator
+    public partial class AverageTrueRangeIndicator : Indicator
     {
         private readonly int period;
         private readonly MaMode maMode;

@@ -3,7 +3,7 @@ using System;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class BollingerBandsIndicator : Indicator
+    public partial class BollingerBandsIndicator : Indicator
     {
         private readonly int period;
         private readonly double deviation;

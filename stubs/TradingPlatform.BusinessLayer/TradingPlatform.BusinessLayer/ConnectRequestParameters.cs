@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class ConnectRequestParameters : RequestParameters
+    public partial class ConnectRequestParameters : RequestParameters
     {
         public IList<SettingItem> ConnectionSettings { get; set; }
     }

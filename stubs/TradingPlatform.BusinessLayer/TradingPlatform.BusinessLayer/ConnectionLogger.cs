@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: a log of one connection's own, named for the vendor.
 namespace TradingPlatform.BusinessLayer
 {
-    public class ConnectionLogger
+    public partial class ConnectionLogger
     {
         public ConnectionLogger(string name, string connectionId)
         {

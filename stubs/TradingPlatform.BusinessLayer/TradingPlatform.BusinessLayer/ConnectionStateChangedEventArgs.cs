@@ -3,7 +3,7 @@ using System;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class ConnectionStateChangedEventArgs : EventArgs
+    public partial class ConnectionStateChangedEventArgs : EventArgs
     {
         public ConnectionStateChangedEventArgs(ConnectionState previousState, ConnectionState newState)
         {

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 namespace TradingPlatform.BusinessLayer
 {
-    public class DOMQuote : MessageQuote
+    public partial class DOMQuote : MessageQuote
     {
         public DOMQuote(string symbolId, DateTime time)
             : base(symbolId, time)

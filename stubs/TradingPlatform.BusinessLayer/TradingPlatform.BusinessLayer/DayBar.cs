@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public class DayBar : MessageQuote
+    public partial class DayBar : MessageQuote
     {
         public DayBar(string symbolId, DateTime time)
             : base(symbolId, time)

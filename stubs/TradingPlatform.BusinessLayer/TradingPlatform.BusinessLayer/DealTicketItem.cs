@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: one key / value row of a deal ticket's details.
 namespace TradingPlatform.BusinessLayer
 {
-    public class DealTicketItem
+    public partial class DealTicketItem
     {
         public string Key { get; set; }
 

@@ -3,7 +3,7 @@ using System;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public static class DefaultSessionsContainer
+    public static partial class DefaultSessionsContainer
     {
         public static SessionsContainer Instance { get; } = new SessionsContainer("Default", "Default",
             new[] { new Session { Name = "Main", Type = SessionType.Main, OpenTime = TimeSpan.Zero, CloseTime = TimeSpan.FromDays(1) } });

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 namespace TradingPlatform.BusinessLayer
 {
-    internal sealed class DomByTimeHistoryProcessor : HistoryProcessor
+    internal sealed partial class DomByTimeHistoryProcessor : HistoryProcessor
     {
         private HistoryItemDom book;
         private long barTicks;

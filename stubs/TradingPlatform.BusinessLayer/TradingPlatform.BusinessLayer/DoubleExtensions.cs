@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public static class DoubleExtensions
+    public static partial class DoubleExtensions
     {
         public static bool IsNanOrDefault(this double value) => double.IsNaN(value) || value == default;
     }

@@ -3,7 +3,7 @@ using TradingPlatform.BusinessLayer.Integration;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class Exchange : IMessageBuilder<MessageExchange>
+    public partial class Exchange : IMessageBuilder<MessageExchange>
     {
         public Exchange(string id, string exchangeName)
         {

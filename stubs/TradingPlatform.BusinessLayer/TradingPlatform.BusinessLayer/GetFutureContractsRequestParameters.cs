@@ -2,7 +2,7 @@
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class GetFutureContractsRequestParameters : RequestParameters
+    public partial class GetFutureContractsRequestParameters : RequestParameters
     {
         public string Root { get; set; }
     }

@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public class HistoryAggregationDeltaBars : HistoryAggregation
+    public partial class HistoryAggregationDeltaBars : HistoryAggregation
     {
         public HistoryAggregationDeltaBars(int deltaValue) => this.DeltaValue = deltaValue;
 

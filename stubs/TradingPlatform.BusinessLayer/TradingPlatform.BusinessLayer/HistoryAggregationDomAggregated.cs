@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public class HistoryAggregationDomAggregated : HistoryAggregation
+    public partial class HistoryAggregationDomAggregated : HistoryAggregation
     {
         public HistoryAggregationDomAggregated(Period period) => this.Period = period;
 

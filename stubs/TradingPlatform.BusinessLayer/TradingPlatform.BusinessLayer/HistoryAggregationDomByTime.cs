@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public class HistoryAggregationDomByTime : HistoryAggregation
+    public partial class HistoryAggregationDomByTime : HistoryAggregation
     {
         public HistoryAggregationDomByTime(Period period) => this.Period = period;
 

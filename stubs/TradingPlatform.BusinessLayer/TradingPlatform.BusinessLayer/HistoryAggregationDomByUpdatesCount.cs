@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public class HistoryAggregationDomByUpdatesCount : HistoryAggregation
+    public partial class HistoryAggregationDomByUpdatesCount : HistoryAggregation
     {
         public HistoryAggregationDomByUpdatesCount(int ticksCount) => this.TicksCount = ticksCount;
 

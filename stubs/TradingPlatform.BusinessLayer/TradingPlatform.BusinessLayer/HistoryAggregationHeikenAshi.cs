@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public class HistoryAggregationHeikenAshi : HistoryAggregation
+    public partial class HistoryAggregationHeikenAshi : HistoryAggregation
     {
         public HistoryAggregationHeikenAshi(HeikenAshiSource source, int value, HistoryType historyType)
         {

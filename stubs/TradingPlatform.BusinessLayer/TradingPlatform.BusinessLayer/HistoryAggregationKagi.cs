@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public class HistoryAggregationKagi : HistoryAggregation
+    public partial class HistoryAggregationKagi : HistoryAggregation
     {
         public HistoryAggregationKagi(Period period, HistoryType historyType, int reversal)
         {

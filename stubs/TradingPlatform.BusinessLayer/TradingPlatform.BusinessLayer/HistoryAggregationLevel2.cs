@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public class HistoryAggregationLevel2 : HistoryAggregation
+    public partial class HistoryAggregationLevel2 : HistoryAggregation
     {
     }
 }

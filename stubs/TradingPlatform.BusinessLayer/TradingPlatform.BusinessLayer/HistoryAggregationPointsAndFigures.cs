@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public class HistoryAggregationPointsAndFigures : HistoryAggregation
+    public partial class HistoryAggregationPointsAndFigures : HistoryAggregation
     {
         public HistoryAggregationPointsAndFigures(Period period, HistoryType historyType, int boxSize, int reversal, PointsAndFiguresStyle style)
         {

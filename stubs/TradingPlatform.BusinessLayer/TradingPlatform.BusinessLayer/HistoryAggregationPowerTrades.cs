@@ -2,7 +2,7 @@
 using TradingPlatform.BusinessLayer.PowerTrades;
 namespace TradingPlatform.BusinessLayer
 {
-    public class HistoryAggregationPowerTrades : HistoryAggregation
+    public partial class HistoryAggregationPowerTrades : HistoryAggregation
     {
         public PowerTradesSettings Parameters { get; set; } = new PowerTradesSettings();
     }

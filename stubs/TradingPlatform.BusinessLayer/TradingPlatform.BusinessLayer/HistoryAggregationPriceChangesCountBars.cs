@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public class HistoryAggregationPriceChangesCountBars : HistoryAggregation
+    public partial class HistoryAggregationPriceChangesCountBars : HistoryAggregation
     {
         public HistoryAggregationPriceChangesCountBars(int priceChangesCount, HistoryType historyType)
         {

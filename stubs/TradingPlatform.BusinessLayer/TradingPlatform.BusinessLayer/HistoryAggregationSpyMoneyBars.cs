@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public class HistoryAggregationSpyMoneyBars : HistoryAggregation
+    public partial class HistoryAggregationSpyMoneyBars : HistoryAggregation
     {
         public HistoryAggregationSpyMoneyBars(int barsPeriodValue) => this.BarsPeriodValue = barsPeriodValue;
 

@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public class HistoryAggregationTick : HistoryAggregation
+    public partial class HistoryAggregationTick : HistoryAggregation
     {
         public HistoryAggregationTick(HistoryType historyType) => this.HistoryType = historyType;
 

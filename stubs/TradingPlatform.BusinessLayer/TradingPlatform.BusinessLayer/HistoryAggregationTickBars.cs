@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public class HistoryAggregationTickBars : HistoryAggregation
+    public partial class HistoryAggregationTickBars : HistoryAggregation
     {
         public HistoryAggregationTickBars(int ticksCount, HistoryType historyType)
         {

@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public class HistoryAggregationTickLastAggregated : HistoryAggregation
+    public partial class HistoryAggregationTickLastAggregated : HistoryAggregation
     {
         public TimeSpan TimeDelay { get; set; } = TimeSpan.FromSeconds(1);
     }

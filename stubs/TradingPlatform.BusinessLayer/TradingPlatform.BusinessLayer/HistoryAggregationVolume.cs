@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public class HistoryAggregationVolume : HistoryAggregation
+    public partial class HistoryAggregationVolume : HistoryAggregation
     {
         public HistoryAggregationVolume(int volumeValue) => this.VolumeValue = volumeValue;
 

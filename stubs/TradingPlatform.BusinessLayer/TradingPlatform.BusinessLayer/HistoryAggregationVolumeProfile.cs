@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public class HistoryAggregationVolumeProfile : HistoryAggregation
+    public partial class HistoryAggregationVolumeProfile : HistoryAggregation
     {
         public HistoryAggregationVolumeProfile(Period period) => this.Period = period;
 

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 namespace TradingPlatform.BusinessLayer
 {
-    public sealed class HistoryAggregationsManager
+    public sealed partial class HistoryAggregationsManager
     {
         private readonly Dictionary<Type, Type> processors = new Dictionary<Type, Type>();
 

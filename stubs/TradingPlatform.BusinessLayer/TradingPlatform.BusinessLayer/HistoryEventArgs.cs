@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public class HistoryEventArgs : EventArgs
+    public partial class HistoryEventArgs : EventArgs
     {
         public IHistoryItem HistoryItem { get; set; }
     }

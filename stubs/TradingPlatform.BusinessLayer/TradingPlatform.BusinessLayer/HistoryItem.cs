@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 namespace TradingPlatform.BusinessLayer
 {
-    public abstract class HistoryItem : IHistoryItem
+    public abstract partial class HistoryItem : IHistoryItem
     {
         private Dictionary<string, object> data;
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 namespace TradingPlatform.BusinessLayer
 {
-    public class HistoryItemDom : HistoryItem
+    public partial class HistoryItemDom : HistoryItem
     {
         public HistoryItemDom()
         {

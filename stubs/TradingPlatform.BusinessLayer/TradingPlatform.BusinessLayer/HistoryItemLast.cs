@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public class HistoryItemLast : HistoryItem
+    public partial class HistoryItemLast : HistoryItem
     {
         public double Price { get; set; } = double.NaN;
 

@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public class HistoryItemLevel2 : HistoryItem
+    public partial class HistoryItemLevel2 : HistoryItem
     {
         public HistoryItemLevel2()
         {

@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public class HistoryItemMark : HistoryItem
+    public partial class HistoryItemMark : HistoryItem
     {
         public double Price { get; set; } = double.NaN;
 

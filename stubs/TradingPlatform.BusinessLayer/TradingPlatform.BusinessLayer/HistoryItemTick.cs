@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public class HistoryItemTick : HistoryItem
+    public partial class HistoryItemTick : HistoryItem
     {
         public double Bid { get; set; } = double.NaN;
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 namespace TradingPlatform.BusinessLayer
 {
-    public class HistoryItemVolumeProfile : HistoryItem
+    public partial class HistoryItemVolumeProfile : HistoryItem
     {
         public HistoryItemVolumeProfile()
         {

@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public class HistoryMetadata
+    public partial class HistoryMetadata
     {
         public string[] AllowedAggregations { get; set; } = Array.Empty<string>();
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using TradingPlatform.BusinessLayer.Misc;
 namespace TradingPlatform.BusinessLayer
 {
-    public abstract class HistoryProcessor : IHistoryProcessor
+    public abstract partial class HistoryProcessor : IHistoryProcessor
     {
         public event HistoryEventHandler NewHistoryItem;
 

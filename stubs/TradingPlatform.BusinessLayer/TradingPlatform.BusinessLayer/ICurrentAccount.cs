@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: something that works on one account at a time.
 namespace TradingPlatform.BusinessLayer
 {
-    public interface ICurrentAccount
+    public partial interface ICurrentAccount
     {
         Account CurrentAccount { get; set; }
     }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public interface ICustomizable
+    public partial interface ICustomizable
     {
         IList<SettingItem> Settings { get; set; }
     }

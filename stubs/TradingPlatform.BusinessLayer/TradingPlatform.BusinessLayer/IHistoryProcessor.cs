@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 namespace TradingPlatform.BusinessLayer
 {
-    public interface IHistoryProcessor : IDisposable
+    public partial interface IHistoryProcessor : IDisposable
     {
         event HistoryEventHandler NewHistoryItem;
 

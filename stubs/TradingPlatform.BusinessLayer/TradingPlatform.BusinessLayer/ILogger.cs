@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public interface ILogger : IDisposable
+    public partial interface ILogger : IDisposable
     {
         LoggerScope AllowedScopes { get; }
 

@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: what an order and a historical order have in common.
 namespace TradingPlatform.BusinessLayer
 {
-    public interface IOrder
+    public partial interface IOrder
     {
         Account Account { get; }
     }

@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: an object whose name a rename dialog edits and checks.
 namespace TradingPlatform.BusinessLayer
 {
-    public interface IRenamable
+    public partial interface IRenamable
     {
         string Name { get; set; }
 

@@ -4,7 +4,7 @@ using System;
 namespace TradingPlatform.BusinessLayer
 {
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
-    public class InputParameterAttribute : Attribute
+    public partial class InputParameterAttribute : Attribute
     {
         public InputParameterAttribute(string name = null, int sortIndex = 0, double minimum = double.MinValue, double maximum = double.MaxValue, double increment = 1, int decimalPlaces = 0)
         {

@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public class Last : MessageQuote
+    public partial class Last : MessageQuote
     {
         public Last(string symbolId, double price, double size, DateTime time)
             : base(symbolId, time)

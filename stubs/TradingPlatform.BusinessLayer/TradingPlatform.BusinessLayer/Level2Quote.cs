@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public class Level2Quote : MessageQuote
+    public partial class Level2Quote : MessageQuote
     {
         public Level2Quote(QuotePriceType priceType, string symbolId, string id, double price, double size, DateTime time)
             : base(symbolId, time)

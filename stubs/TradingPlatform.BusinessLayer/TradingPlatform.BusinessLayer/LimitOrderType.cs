@@ -2,7 +2,7 @@
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class LimitOrderType : OrderType
+    public partial class LimitOrderType : OrderType
     {
         public LimitOrderType(params TimeInForce[] allowedTimeInForce) : base(Limit, OrderTypeBehavior.Limit, allowedTimeInForce) { }
     }

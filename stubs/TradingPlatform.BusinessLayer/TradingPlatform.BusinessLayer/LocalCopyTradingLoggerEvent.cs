@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: a local copy-trading log entry, with its connection.
 namespace TradingPlatform.BusinessLayer
 {
-    public class LocalCopyTradingLoggerEvent : LoggerEvent
+    public partial class LocalCopyTradingLoggerEvent : LoggerEvent
     {
         public string ConnectionName { get; set; }
     }

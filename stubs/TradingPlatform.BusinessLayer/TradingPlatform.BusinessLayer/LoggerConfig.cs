@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: what a logger is configured with.
 namespace TradingPlatform.BusinessLayer
 {
-    public class LoggerConfig
+    public partial class LoggerConfig
     {
         public string LoggerName { get; set; }
 

@@ -3,7 +3,7 @@ using System;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class LoggerEvent
+    public partial class LoggerEvent
     {
         public DateTime Date { get; set; }
 

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public sealed class LoggersManager
+    public sealed partial class LoggersManager
     {
         private readonly List<ILogger> loggers = new List<ILogger>();
 

@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public class Mark : MessageQuote
+    public partial class Mark : MessageQuote
     {
         public Mark(string symbolId, DateTime time, double price, double size)
             : base(symbolId, time)

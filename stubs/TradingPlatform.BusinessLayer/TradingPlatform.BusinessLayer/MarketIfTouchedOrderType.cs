@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: the MarketIfTouched order type.
 namespace TradingPlatform.BusinessLayer
 {
-    public class MarketIfTouchedOrderType : OrderType
+    public partial class MarketIfTouchedOrderType : OrderType
     {
         public MarketIfTouchedOrderType(params TimeInForce[] allowedTimeInForce) : base(MarketIfTouched, OrderTypeBehavior.Stop, allowedTimeInForce) { }
     }

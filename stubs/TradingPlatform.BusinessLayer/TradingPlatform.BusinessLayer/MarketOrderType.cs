@@ -2,7 +2,7 @@
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class MarketOrderType : OrderType
+    public partial class MarketOrderType : OrderType
     {
         public MarketOrderType(params TimeInForce[] allowedTimeInForce) : base(Market, OrderTypeBehavior.Market, allowedTimeInForce) { }
     }

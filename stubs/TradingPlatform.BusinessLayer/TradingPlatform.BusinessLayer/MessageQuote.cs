@@ -3,7 +3,7 @@ using System;
 using TradingPlatform.BusinessLayer.Integration;
 namespace TradingPlatform.BusinessLayer
 {
-    public abstract class MessageQuote : Message
+    public abstract partial class MessageQuote : Message
     {
         protected MessageQuote(string symbolId, DateTime time)
         {

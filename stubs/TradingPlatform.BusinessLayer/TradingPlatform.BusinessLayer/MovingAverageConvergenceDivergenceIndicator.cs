@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class MovingAverageConvergenceDivergenceIndicator : Indicator
+    public partial class MovingAverageConvergenceDivergenceIndicator : Indicator
     {
         private readonly int fastPeriod;
         private readonly int slowPeriod;

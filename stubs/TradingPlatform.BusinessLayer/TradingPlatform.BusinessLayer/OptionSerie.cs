@@ -4,7 +4,7 @@ using TradingPlatform.BusinessLayer.Integration;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class OptionSerie : IMessageBuilder<MessageOptionSerie>
+    public partial class OptionSerie : IMessageBuilder<MessageOptionSerie>
     {
         internal OptionSerie(MessageOptionSerie message) => this.message = message;
 

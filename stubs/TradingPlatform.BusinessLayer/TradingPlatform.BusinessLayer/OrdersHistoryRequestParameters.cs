@@ -3,7 +3,7 @@ using System;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class OrdersHistoryRequestParameters : RequestParameters
+    public partial class OrdersHistoryRequestParameters : RequestParameters
     {
         public DateTime From { get; set; }
         public DateTime To { get; set; }

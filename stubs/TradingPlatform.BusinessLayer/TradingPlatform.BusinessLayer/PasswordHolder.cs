@@ -2,7 +2,7 @@
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class PasswordHolder
+    public partial class PasswordHolder
     {
         public PasswordHolder(string password, bool savePassword, string key)
         {

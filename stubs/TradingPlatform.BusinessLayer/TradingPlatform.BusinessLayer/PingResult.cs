@@ -3,7 +3,7 @@ using System;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class PingResult
+    public partial class PingResult
     {
         public PingEnum State { get; set; }
         public TimeSpan RoundTripTime { get; set; }

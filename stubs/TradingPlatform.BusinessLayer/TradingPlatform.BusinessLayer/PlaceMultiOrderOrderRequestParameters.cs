@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class PlaceMultiOrderOrderRequestParameters : RequestParameters
+    public partial class PlaceMultiOrderOrderRequestParameters : RequestParameters
     {
         public GroupOrderType GroupOrderType { get; set; }
         public List<PlaceOrderRequestParameters> OrderParameters { get; set; } = new List<PlaceOrderRequestParameters>();

@@ -2,7 +2,7 @@
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class PnL
+    public partial class PnL
     {
         public PnLItem GrossPnL { get; set; }
         public PnLItem NetPnL { get; set; }

@@ -2,7 +2,7 @@
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class PnLItem
+    public partial class PnLItem
     {
         public string AssetID { get; set; }
         public double Value { get; set; }

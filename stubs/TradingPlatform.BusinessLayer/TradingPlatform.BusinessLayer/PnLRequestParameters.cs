@@ -2,7 +2,7 @@
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class PnLRequestParameters : RequestParameters
+    public partial class PnLRequestParameters : RequestParameters
     {
         public string PositionId { get; set; }
         public Symbol Symbol { get; set; }

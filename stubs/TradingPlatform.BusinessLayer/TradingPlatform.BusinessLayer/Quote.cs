@@ -2,7 +2,7 @@
 using System;
 namespace TradingPlatform.BusinessLayer
 {
-    public class Quote : MessageQuote
+    public partial class Quote : MessageQuote
     {
         public Quote(string symbolId, double bid, double bidSize, double ask, double askSize, DateTime time)
             : base(symbolId, time)

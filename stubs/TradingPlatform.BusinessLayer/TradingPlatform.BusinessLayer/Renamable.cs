@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class Renamable : IRenamable
+    public partial class Renamable : IRenamable
     {
         public string Name { get; set; }
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class Report
+    public partial class Report
     {
         public List<ReportColumn> Columns { get; } = new List<ReportColumn>();
         public List<ReportRow> Rows { get; } = new List<ReportRow>();

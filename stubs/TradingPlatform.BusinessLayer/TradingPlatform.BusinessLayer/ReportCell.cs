@@ -3,7 +3,7 @@ using System;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class ReportCell
+    public partial class ReportCell
     {
         public object Value { get; set; }
         public string FormattedValue { get; set; }

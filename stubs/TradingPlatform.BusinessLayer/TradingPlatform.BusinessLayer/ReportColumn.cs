@@ -3,7 +3,7 @@ using System;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class ReportColumn
+    public partial class ReportColumn
     {
         public string Name { get; set; }
         public ComparingType Type { get; set; }

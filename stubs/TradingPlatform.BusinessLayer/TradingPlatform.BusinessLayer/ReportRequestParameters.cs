@@ -2,7 +2,7 @@
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class ReportRequestParameters : RequestParameters
+    public partial class ReportRequestParameters : RequestParameters
     {
         public ReportType ReportType { get; set; }
     }

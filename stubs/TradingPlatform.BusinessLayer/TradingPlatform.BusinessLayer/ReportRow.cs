@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class ReportRow
+    public partial class ReportRow
     {
         public List<ReportCell> Cells { get; } = new List<ReportCell>();
 

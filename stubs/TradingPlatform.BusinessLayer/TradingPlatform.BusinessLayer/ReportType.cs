@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class ReportType
+    public partial class ReportType
     {
         public int Id { get; set; }
         public string Name { get; set; }

@@ -3,7 +3,7 @@ using System.Threading;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public abstract class RequestParameters
+    public abstract partial class RequestParameters
     {
         public long RequestId { get; set; }
         public CancellationToken CancellationToken { get; set; }

@@ -2,7 +2,7 @@
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class SearchSymbolsRequestParameters : RequestParameters
+    public partial class SearchSymbolsRequestParameters : RequestParameters
     {
         public string FilterName { get; set; }
     }

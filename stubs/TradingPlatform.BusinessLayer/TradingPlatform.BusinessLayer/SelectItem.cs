@@ -3,7 +3,7 @@ using System;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class SelectItem
+    public partial class SelectItem
     {
         public SelectItem(string text, object value)
         {

@@ -3,7 +3,7 @@ using System;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class Session
+    public partial class Session
     {
         public string Name { get; set; }
         public SessionType Type { get; set; }

@@ -5,7 +5,7 @@ using TradingPlatform.BusinessLayer.Integration;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class SessionsContainer : ISessionsContainer, IMessageBuilder<MessageSessionsContainer>
+    public partial class SessionsContainer : ISessionsContainer, IMessageBuilder<MessageSessionsContainer>
     {
         public SessionsContainer(string id, string name, IEnumerable<Session> sessions)
         {

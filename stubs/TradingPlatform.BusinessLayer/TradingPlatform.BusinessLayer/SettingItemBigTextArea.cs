@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: a multi-line text setting, with a help link.
 namespace TradingPlatform.BusinessLayer
 {
-    public class SettingItemBigTextArea : SettingItem
+    public partial class SettingItemBigTextArea : SettingItem
     {
         public SettingItemBigTextArea(string name, string value, int sortIndex = 0) : base(name, value) => this.SortIndex = sortIndex;
 

@@ -2,7 +2,7 @@
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class SettingItemBoolean : SettingItem
+    public partial class SettingItemBoolean : SettingItem
     {
         public SettingItemBoolean(string name, bool value, int sortIndex = 0) : base(name, value) => this.SortIndex = sortIndex;
     }

@@ -3,7 +3,7 @@ using System;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class SettingItemDateTime : SettingItem
+    public partial class SettingItemDateTime : SettingItem
     {
         public SettingItemDateTime(string name, DateTime value = default) : base(name, value) { }
     }

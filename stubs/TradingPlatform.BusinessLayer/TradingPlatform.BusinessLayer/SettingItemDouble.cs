@@ -3,7 +3,7 @@ using System;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class SettingItemDouble : SettingItem
+    public partial class SettingItemDouble : SettingItem
     {
         public SettingItemDouble(string name, double value, int sortIndex = 0) : base(name, value) => this.SortIndex = sortIndex;
 

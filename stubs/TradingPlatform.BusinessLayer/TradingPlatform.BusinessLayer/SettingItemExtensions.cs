@@ -6,7 +6,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public static class SettingItemExtensions
+    public static partial class SettingItemExtensions
     {
         /// <summary>The value of the item with this name, as T (a selector gives its picked item's value); false when there is none.</summary>
         public static bool TryGetValue<T>(this IEnumerable<SettingItem> settings, string name, out T value)

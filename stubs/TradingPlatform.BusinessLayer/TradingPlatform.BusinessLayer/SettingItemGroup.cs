@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class SettingItemGroup : SettingItem
+    public partial class SettingItemGroup : SettingItem
     {
         public SettingItemGroup(string name, IList<SettingItem> items) : base(name, items) { }
 

@@ -2,7 +2,7 @@
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class SettingItemInteger : SettingItem
+    public partial class SettingItemInteger : SettingItem
     {
         public SettingItemInteger(string name, int value, int sortIndex = 0) : base(name, value) => this.SortIndex = sortIndex;
 

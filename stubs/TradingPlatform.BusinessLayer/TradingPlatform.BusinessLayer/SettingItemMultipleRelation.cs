@@ -3,7 +3,7 @@ using System.Linq;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class SettingItemMultipleRelation : SettingItemRelation
+    public partial class SettingItemMultipleRelation : SettingItemRelation
     {
         public SettingItemMultipleRelation(params SettingItemRelation[] relations)
             : base(relations.SelectMany(r => r.Dependencies).GroupBy(d => d.Key).ToDictionary(g => g.Key, g => g.SelectMany(d => d.Value)))

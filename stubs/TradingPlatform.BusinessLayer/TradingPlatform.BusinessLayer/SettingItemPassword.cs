@@ -2,7 +2,7 @@
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class SettingItemPassword : SettingItem
+    public partial class SettingItemPassword : SettingItem
     {
         public SettingItemPassword(string name, PasswordHolder value) : base(name, value) { }
     }

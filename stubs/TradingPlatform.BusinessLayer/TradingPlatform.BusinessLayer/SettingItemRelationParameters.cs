@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class SettingItemRelationParameters
+    public partial class SettingItemRelationParameters
     {
         public SettingItem ChangedItem { get; set; }
         public SettingItem DependentItem { get; set; }

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class SettingItemRelationVisibility : SettingItemRelation
+    public partial class SettingItemRelationVisibility : SettingItemRelation
     {
         public SettingItemRelationVisibility(string parentName, params object[] values)
             : base(new Dictionary<string, IEnumerable<object>> { [parentName] = values })

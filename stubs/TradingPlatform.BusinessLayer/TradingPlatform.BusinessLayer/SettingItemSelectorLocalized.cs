@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class SettingItemSelectorLocalized : SettingItem
+    public partial class SettingItemSelectorLocalized : SettingItem
     {
         public SettingItemSelectorLocalized(string name, object value, IList<SelectItem> items, int sortIndex = 0) : base(name, null)
         {

@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: a titled separator that groups setting items in a settings screen.
 namespace TradingPlatform.BusinessLayer
 {
-    public class SettingItemSeparatorGroup
+    public partial class SettingItemSeparatorGroup
     {
         public SettingItemSeparatorGroup(string text = "", int sortIndex = 0)
         {

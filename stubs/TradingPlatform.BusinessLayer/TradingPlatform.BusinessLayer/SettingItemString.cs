@@ -2,7 +2,7 @@
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class SettingItemString : SettingItem
+    public partial class SettingItemString : SettingItem
     {
         public SettingItemString(string name, string value, int sortIndex = 0) : base(name, value) => this.SortIndex = sortIndex;
     }

@@ -2,7 +2,7 @@
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class SettingItemSymbol : SettingItem
+    public partial class SettingItemSymbol : SettingItem
     {
         public SettingItemSymbol(string name, Symbol value = null) : base(name, value) { }
     }

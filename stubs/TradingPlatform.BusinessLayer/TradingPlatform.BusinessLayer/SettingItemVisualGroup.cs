@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: a named tab or section of a settings screen that holds setting items.
 namespace TradingPlatform.BusinessLayer
 {
-    public class SettingItemVisualGroup
+    public partial class SettingItemVisualGroup
     {
         public SettingItemVisualGroup(string name) => this.Name = name;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public static class SettingItemVisualGroupExtensions
+    public static partial class SettingItemVisualGroupExtensions
     {
         public static void ApplyVisualGroup(this IEnumerable<SettingItem> settings, SettingItemVisualGroup visualGroup)
         {

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class SettingsHolder
+    public partial class SettingsHolder
     {
         private readonly Dictionary<string, SettingItem> items = new Dictionary<string, SettingItem>();
 

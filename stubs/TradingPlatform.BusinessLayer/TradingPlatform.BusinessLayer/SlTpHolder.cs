@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: one stop loss or take profit of an order (a price or an offset in ticks).
 namespace TradingPlatform.BusinessLayer
 {
-    public class SlTpHolder
+    public partial class SlTpHolder
     {
         public double Price { get; set; }
         public PriceMeasurement PriceMeasurement { get; set; }

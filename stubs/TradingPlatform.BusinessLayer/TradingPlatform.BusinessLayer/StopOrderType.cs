@@ -2,7 +2,7 @@
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class StopOrderType : OrderType
+    public partial class StopOrderType : OrderType
     {
         public StopOrderType(params TimeInForce[] allowedTimeInForce) : base(Stop, OrderTypeBehavior.Stop, allowedTimeInForce) { }
     }

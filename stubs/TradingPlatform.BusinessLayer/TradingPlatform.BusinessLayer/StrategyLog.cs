@@ -4,7 +4,7 @@ using TradingPlatform.BusinessLayer.Integration;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class StrategyLog
+    public partial class StrategyLog
     {
         public DateTime Time { get; set; }
         public string Message { get; set; }

@@ -3,7 +3,7 @@ using System;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class StrategyMetric
+    public partial class StrategyMetric
     {
         public string Name { get; set; }
         public object Value { get; set; }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public static class StrategyMetricExtensions
+    public static partial class StrategyMetricExtensions
     {
         public static void Add(this List<StrategyMetric> metrics, string name, object value) => metrics.Add(new StrategyMetric { Name = name, Value = value });
     }

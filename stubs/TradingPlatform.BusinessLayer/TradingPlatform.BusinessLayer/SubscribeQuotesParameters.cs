@@ -2,7 +2,7 @@
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class SubscribeQuotesParameters : RequestParameters
+    public partial class SubscribeQuotesParameters : RequestParameters
     {
         public string SymbolId { get; set; }
         public SubscribeQuoteType SubscribeType { get; set; }

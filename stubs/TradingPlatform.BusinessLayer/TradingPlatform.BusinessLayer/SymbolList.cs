@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class SymbolList : IComparable
+    public partial class SymbolList : IComparable
     {
         public SymbolList(string name, IEnumerable<Symbol> symbols)
         {

@@ -4,7 +4,7 @@ using System;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class TimeZone
+    public partial class TimeZone
     {
         public TimeZone(TimeZoneType type, TimeZoneInfo timeZoneInfo)
         {

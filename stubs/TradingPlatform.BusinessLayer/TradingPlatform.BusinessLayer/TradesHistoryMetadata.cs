@@ -2,7 +2,7 @@
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class TradesHistoryMetadata
+    public partial class TradesHistoryMetadata
     {
         public bool AllowLocalStorage { get; set; }
     }

@@ -3,7 +3,7 @@ using System;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class TradesHistoryRequestParameters : RequestParameters
+    public partial class TradesHistoryRequestParameters : RequestParameters
     {
         public DateTime From { get; set; }
         public DateTime To { get; set; }

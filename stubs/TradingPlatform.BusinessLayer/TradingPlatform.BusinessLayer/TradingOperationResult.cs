@@ -2,7 +2,7 @@
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class TradingOperationResult
+    public partial class TradingOperationResult
     {
         public long RequestId { get; private set; }
         public TradingOperationResultStatus Status { get; private set; }

@@ -2,7 +2,7 @@
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class TrailingStopOrderType : OrderType
+    public partial class TrailingStopOrderType : OrderType
     {
         public TrailingStopOrderType(params TimeInForce[] allowedTimeInForce) : base(TrailingStop, OrderTypeBehavior.TrailingStop, allowedTimeInForce) { }
     }

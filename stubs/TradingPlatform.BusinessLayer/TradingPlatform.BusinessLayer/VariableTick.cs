@@ -2,7 +2,7 @@
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class VariableTick
+    public partial class VariableTick
     {
         public VariableTick(double tickSize, double tickCost)
         {

@@ -5,7 +5,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class VendorVolumeAnalysisByPeriodResponse
+    public partial class VendorVolumeAnalysisByPeriodResponse
     {
         public IList<VolumeAnalysisData> Data { get; private set; }
         public Interval<DateTime> Interval { get; private set; }

@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: how the volume analysis of loaded history is calculated.
 namespace TradingPlatform.BusinessLayer
 {
-    public class VolumeAnalysisCalculationParameters
+    public partial class VolumeAnalysisCalculationParameters
     {
         public bool CalculatePriceLevels { get; set; }
 

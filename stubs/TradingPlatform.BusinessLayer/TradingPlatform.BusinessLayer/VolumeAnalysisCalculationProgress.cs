@@ -4,7 +4,7 @@ using System.Threading;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class VolumeAnalysisCalculationProgress : IDisposable
+    public partial class VolumeAnalysisCalculationProgress : IDisposable
     {
         private readonly ManualResetEventSlim done = new ManualResetEventSlim();
 

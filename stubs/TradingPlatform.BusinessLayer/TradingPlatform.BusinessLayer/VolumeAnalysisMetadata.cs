@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class VolumeAnalysisMetadata
+    public partial class VolumeAnalysisMetadata
     {
         public VolumeAnalysisAvailability VolumeAnalysisAvailability { get; set; }
         public bool BuildUncompletedBars { get; set; }

@@ -2,7 +2,7 @@
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class VolumeDataItem
+    public partial class VolumeDataItem
     {
         public double Volume { get; set; }
 

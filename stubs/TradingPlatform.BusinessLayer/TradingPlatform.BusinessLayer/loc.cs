@@ -2,7 +2,7 @@
 
 namespace TradingPlatform.BusinessLayer
 {
-    public static class loc
+    public static partial class loc
     {
         public static string key(string key) => key;
 

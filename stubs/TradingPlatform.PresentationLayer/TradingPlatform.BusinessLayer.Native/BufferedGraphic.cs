@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 
 namespace TradingPlatform.BusinessLayer.Native
 {
-    public class BufferedGraphic : IDisposable
+    public partial class BufferedGraphic : IDisposable
     {
         private readonly Action<Graphics> draw;
         private readonly Action refresh;

@@ -4,7 +4,7 @@ using System.Drawing;
 
 namespace TradingPlatform.BusinessLayer.Native
 {
-    public interface IRenderingNativeControl
+    public partial interface IRenderingNativeControl
     {
         string Id { get; }
         Size Size { get; set; }

@@ -3,7 +3,7 @@ using System.Drawing;
 
 namespace TradingPlatform.BusinessLayer.Native
 {
-    public class NativeMouseEventArgs
+    public partial class NativeMouseEventArgs
     {
         public NativeMouseEventArgs(NativeMouseButtons button, int clicks, int x, int y, int delta)
         {

@@ -3,7 +3,7 @@ using TradingPlatform.BusinessLayer.Native;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public class NativeKeyEventArgs
+    public partial class NativeKeyEventArgs
     {
         public NativeKeyEventArgs(NativeKey key, NativeModifierKeys modifiers = NativeModifierKeys.None)
         {

@@ -3,9 +3,9 @@ using System.Drawing;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public static class Resources
+    public static partial class Resources
     {
-        public static class Fonts
+        public static partial class Fonts
         {
             private static readonly FontFamily Family = FontFamily.GenericSansSerif;
 

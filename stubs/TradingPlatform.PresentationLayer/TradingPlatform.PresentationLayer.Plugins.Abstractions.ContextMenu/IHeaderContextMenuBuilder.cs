@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace TradingPlatform.PresentationLayer.Plugins.Abstractions.ContextMenu
 {
-    public interface IHeaderContextMenuBuilder
+    public partial interface IHeaderContextMenuBuilder
     {
         void BuildContextMenu(List<NativeMenuItem> items);
     }

@@ -3,7 +3,7 @@ using TradingPlatform.PresentationLayer.Plugins.Services.Linking;
 
 namespace TradingPlatform.PresentationLayer.Plugins.Services.Linking.EventArgs
 {
-    public class LinkingEntityEventArgs : System.EventArgs
+    public partial class LinkingEntityEventArgs : System.EventArgs
     {
         public LinkingColor PreviousLinkingColor { get; set; }
         public LinkingColor LinkingColor { get; set; }

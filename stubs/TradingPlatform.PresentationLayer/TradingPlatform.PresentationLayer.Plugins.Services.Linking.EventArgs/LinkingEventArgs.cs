@@ -3,7 +3,7 @@ using TradingPlatform.PresentationLayer.Plugins.Services.Linking;
 
 namespace TradingPlatform.PresentationLayer.Plugins.Services.Linking.EventArgs
 {
-    public class LinkingEventArgs : System.EventArgs
+    public partial class LinkingEventArgs : System.EventArgs
     {
         public LinkingColor LinkingColor { get; set; }
     }

@@ -3,7 +3,7 @@ using TradingPlatform.PresentationLayer.Plugins.Services.Linking;
 
 namespace TradingPlatform.PresentationLayer.Plugins.Services.Linking.EventArgs
 {
-    public class LinkingParametersEventArgs : LinkingEventArgs
+    public partial class LinkingParametersEventArgs : LinkingEventArgs
     {
         public LinkingScope LinkingScope { get; set; }
         public object Argument { get; set; }

@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: what linked panels share (the symbol, the account, order parameters).
 namespace TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models.Scopes
 {
-    public abstract class LinkingScope
+    public abstract partial class LinkingScope
     {
         public static readonly LinkingScope Symbol = new SymbolLinkingScope();
         public static readonly LinkingScope Account = new AccountLinkingScope();

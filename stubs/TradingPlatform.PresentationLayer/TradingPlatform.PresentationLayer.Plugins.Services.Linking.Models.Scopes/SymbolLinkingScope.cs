@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: the linking scope of the Symbol (shared by default).
 namespace TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models.Scopes
 {
-    public sealed class SymbolLinkingScope : LinkingScope
+    public sealed partial class SymbolLinkingScope : LinkingScope
     {
         public SymbolLinkingScope()
             : base("Symbol", true)

@@ -8,7 +8,7 @@ using TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models.Scopes;
 
 namespace TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models
 {
-    public class LinkingManager
+    public partial class LinkingManager
     {
         private readonly Dictionary<(LinkingColor, LinkingScope), object> states = new Dictionary<(LinkingColor, LinkingScope), object>();
 

@@ -4,7 +4,7 @@ using TradingPlatform.PresentationLayer.Plugins.Services.Linking.EventArgs;
 
 namespace TradingPlatform.PresentationLayer.Plugins.Services.Linking
 {
-    public interface ILinkable
+    public partial interface ILinkable
     {
         LinkingState LinkingState { get; }
 

@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: a linked panel that gives its own value for a scope.
 namespace TradingPlatform.PresentationLayer.Plugins.Services.Linking
 {
-    public interface ILinkingArgumentProvider
+    public partial interface ILinkingArgumentProvider
     {
         bool TryGetLinkingArgument(LinkingScope scope, out object argument);
     }

@@ -3,7 +3,7 @@ using TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models.Scopes;
 
 namespace TradingPlatform.PresentationLayer.Plugins.Services.Linking
 {
-    public static class LinkableExtensions
+    public static partial class LinkableExtensions
     {
         public static void PublishLinking(this ILinkable linkable, LinkingScope scope, object argument)
         {

@@ -3,7 +3,7 @@ using System.Drawing;
 
 namespace TradingPlatform.PresentationLayer.Plugins.Services.Linking
 {
-    public class LinkingColor
+    public partial class LinkingColor
     {
         public LinkingColor(string name, Color color)
         {

@@ -3,7 +3,7 @@ using System;
 
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
-    public class ButtonViewController : ViewController
+    public partial class ButtonViewController : ViewController
     {
         private string text;
         private string tooltip;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
-    public class CheckBoxDependencyViewController : CheckBoxViewController
+    public partial class CheckBoxDependencyViewController : CheckBoxViewController
     {
         private readonly Dictionary<ViewController, ViewControllerDependencyDelegate> dependencies;
 

@@ -2,7 +2,7 @@
 // change the mark and raise ValueChanged).
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
-    public class CheckBoxViewController : ViewController
+    public partial class CheckBoxViewController : ViewController
     {
         private bool isChecked;
         private string label;

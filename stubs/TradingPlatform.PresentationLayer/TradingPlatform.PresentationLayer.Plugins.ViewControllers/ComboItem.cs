@@ -3,7 +3,7 @@ using System;
 
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
-    public class ComboItem
+    public partial class ComboItem
     {
         public ComboItem(string text, IComparable value)
         {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
-    public class DropDownViewController : ViewController
+    public partial class DropDownViewController : ViewController
     {
         private List<ComboItem> items = new List<ComboItem>();
         private ComboItem selectedItem;

@@ -6,7 +6,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
-    public class FavoriteConnectionViewController : TemplateViewController
+    public partial class FavoriteConnectionViewController : TemplateViewController
     {
         public FavoriteConnectionViewController(IHtmlBindable bindedObject, ConnectionInfo connectionInfo)
             : base(bindedObject, nameof(FavoriteConnectionViewController))

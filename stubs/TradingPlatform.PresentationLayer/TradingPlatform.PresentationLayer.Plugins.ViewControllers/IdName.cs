@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: ids of the elements of the platform's settings screens.
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
-    public static class IdName
+    public static partial class IdName
     {
         public const string AlerTradingOperationCheckBox = nameof(AlerTradingOperationCheckBox);
         public const string AlertEnabledCheckBox = nameof(AlertEnabledCheckBox);

@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: a text of a plug-in's HTML view.
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
-    public class LabelViewController : ViewController
+    public partial class LabelViewController : ViewController
     {
         private string text;
 

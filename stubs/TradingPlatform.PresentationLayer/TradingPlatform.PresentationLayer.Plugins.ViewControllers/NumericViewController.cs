@@ -5,7 +5,7 @@ using System.Globalization;
 
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
-    public class NumericViewController : ViewController
+    public partial class NumericViewController : ViewController
     {
         private decimal value;
         private string label;

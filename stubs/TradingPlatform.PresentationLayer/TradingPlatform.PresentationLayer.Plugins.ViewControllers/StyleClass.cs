@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: style classes of the platform's HTML views.
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
-    public static class StyleClass
+    public static partial class StyleClass
     {
         public const string Head = nameof(Head);
         public const string NestedHead = nameof(NestedHead);

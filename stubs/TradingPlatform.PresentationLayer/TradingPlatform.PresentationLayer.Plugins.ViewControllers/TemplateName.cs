@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: names of the platform's HTML templates that view controllers insert.
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
-    public static class TemplateName
+    public static partial class TemplateName
     {
         public const string CustomActionsSeparatorTemplate = nameof(CustomActionsSeparatorTemplate);
         public const string ExpiryParametersTemplate = nameof(ExpiryParametersTemplate);

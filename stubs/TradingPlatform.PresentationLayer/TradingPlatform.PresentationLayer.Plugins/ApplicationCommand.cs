@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: a command that plug-ins send to the platform (Application.SendCommand).
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public abstract class ApplicationCommand
+    public abstract partial class ApplicationCommand
     {
     }
 }

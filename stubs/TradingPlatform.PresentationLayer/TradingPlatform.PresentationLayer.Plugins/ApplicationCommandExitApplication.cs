@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: the command that asks the application to exit.
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public class ApplicationCommandExitApplication : ApplicationCommand
+    public partial class ApplicationCommandExitApplication : ApplicationCommand
     {
     }
 }

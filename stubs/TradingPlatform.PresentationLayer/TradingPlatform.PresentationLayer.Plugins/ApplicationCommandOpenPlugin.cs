@@ -3,7 +3,7 @@ using System;
 
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public class ApplicationCommandOpenPlugin : ApplicationCommand
+    public partial class ApplicationCommandOpenPlugin : ApplicationCommand
     {
         public string Name { get; set; }
         public PluginParameters Parameters { get; set; }

@@ -3,7 +3,7 @@ using TradingPlatform.BusinessLayer.Utils.Sounds;
 
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public class ApplicationCommandPlaySound : ApplicationCommand
+    public partial class ApplicationCommandPlaySound : ApplicationCommand
     {
         public Sound SoundName { get; set; }
     }

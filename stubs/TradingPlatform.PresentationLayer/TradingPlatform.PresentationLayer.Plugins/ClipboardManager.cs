@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: a window's clipboard (kept in the process).
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public class ClipboardManager
+    public partial class ClipboardManager
     {
         public string Text { get; private set; }
 

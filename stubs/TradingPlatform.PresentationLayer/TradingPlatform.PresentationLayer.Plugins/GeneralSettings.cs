@@ -3,7 +3,7 @@ using System.Collections.Concurrent;
 
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public class GeneralSettings
+    public partial class GeneralSettings
     {
         private readonly ConcurrentDictionary<string, object> values = new ConcurrentDictionary<string, object>();
 

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public class HtmlElementState
+    public partial class HtmlElementState
     {
         public string Template { get; set; }
         public bool Visible { get; set; } = true;

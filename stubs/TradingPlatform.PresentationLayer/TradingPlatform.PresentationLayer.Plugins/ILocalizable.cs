@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: something whose texts are set again when the language changes.
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public interface ILocalizable
+    public partial interface ILocalizable
     {
         void Localize();
     }

@@ -3,7 +3,7 @@ using System;
 
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public interface IPlugin
+    public partial interface IPlugin
     {
         string Name { get; }
         PluginState PluginState { get; }

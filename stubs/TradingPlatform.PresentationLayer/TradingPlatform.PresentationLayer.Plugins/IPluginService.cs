@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: a service that a plug-in registers (linking, symbol mapping...).
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public interface IPluginService
+    public partial interface IPluginService
     {
         void Initialize(IPlugin plugin);
     }

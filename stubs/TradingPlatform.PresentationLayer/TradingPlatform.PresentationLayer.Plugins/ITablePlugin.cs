@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: a plug-in whose main view is a table.
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public interface ITablePlugin
+    public partial interface ITablePlugin
     {
         Renderers.Table.Table Table { get; }
     }

@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: the localization keys and element ids of the platform's own plug-in views.
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public static class LocalizationKeys
+    public static partial class LocalizationKeys
     {
         public const string AddTooltip = nameof(AddTooltip);
         public const string Alert = nameof(Alert);

@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: what a message box shows and whom it answers.
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public class MessageBoxParameters : PluginParameters
+    public partial class MessageBoxParameters : PluginParameters
     {
         public string Message { get; set; }
         public MessageBoxButton Buttons { get; set; }

@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: a window's closing, which a handler may cancel.
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public class NativeCancelEventArgs
+    public partial class NativeCancelEventArgs
     {
         public NativeCancelEventArgs(PluginClosingContext context) => this.Context = context;
 

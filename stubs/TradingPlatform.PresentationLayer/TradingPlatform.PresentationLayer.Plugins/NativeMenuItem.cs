@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public class NativeMenuItem
+    public partial class NativeMenuItem
     {
         public string Text { get; set; }
         public string TooltipKey { get; set; }

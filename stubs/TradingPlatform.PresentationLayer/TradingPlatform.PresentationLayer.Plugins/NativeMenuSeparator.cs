@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: a separator line of a native context menu.
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public class NativeMenuSeparator : NativeMenuItem
+    public partial class NativeMenuSeparator : NativeMenuItem
     {
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: a plug-in's change of life-cycle state.
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public class PluginEventArgs : System.EventArgs
+    public partial class PluginEventArgs : System.EventArgs
     {
         public PluginEventArgs(PluginState previousState, PluginState currentState)
         {

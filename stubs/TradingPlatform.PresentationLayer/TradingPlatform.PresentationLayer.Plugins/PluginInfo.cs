@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public class PluginInfo
+    public partial class PluginInfo
     {
         public string Name { get; set; }
         public string Title { get; set; }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public class PluginParameters : Dictionary<string, object>
+    public partial class PluginParameters : Dictionary<string, object>
     {
         public PluginParameters()
         {

@@ -6,7 +6,7 @@ using TradingPlatform.PresentationLayer.Renderers;
 
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public class RenderingNativeControl : IRenderingNativeControl, IModifierKeys, ITooltip
+    public partial class RenderingNativeControl : IRenderingNativeControl, IModifierKeys, ITooltip
     {
         private Size size;
 

@@ -3,7 +3,7 @@ using System.Drawing;
 
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public class Theme
+    public partial class Theme
     {
         /// <summary>The platform's dark theme.</summary>
         public static Theme Dark { get; } = new Theme

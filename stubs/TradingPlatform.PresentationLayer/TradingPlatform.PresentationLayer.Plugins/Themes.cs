@@ -3,7 +3,7 @@ using System;
 
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public class Themes
+    public partial class Themes
     {
         public Theme SelectedTheme { get; private set; } = Theme.Dark;
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace TradingPlatform.PresentationLayer.Renderers.GDI.Tree
 {
-    public class NodesCollection<T> : List<T>
+    public partial class NodesCollection<T> : List<T>
     {
         /// <summary>Raised after the collection was cleared.</summary>
         public event Action OnClear;

@@ -3,7 +3,7 @@ using TradingPlatform.BusinessLayer.Native;
 
 namespace TradingPlatform.PresentationLayer.Renderers.GDI.Tree
 {
-    public class Tree : AbstractTree<TreeNode>, IHaveNodes
+    public partial class Tree : AbstractTree<TreeNode>, IHaveNodes
     {
         public Tree(IRenderingNativeControl native)
             : base(native)

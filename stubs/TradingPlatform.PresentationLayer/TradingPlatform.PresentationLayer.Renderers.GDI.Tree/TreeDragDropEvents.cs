@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: a node dropped on another node of a tree.
 namespace TradingPlatform.PresentationLayer.Renderers.GDI.Tree
 {
-    public class TreeDragDropEvents
+    public partial class TreeDragDropEvents
     {
         public TreeNode Node { get; set; }
         public TreeNode DragNode { get; set; }

@@ -4,7 +4,7 @@ using TradingPlatform.PresentationLayer.Renderers.Table;
 
 namespace TradingPlatform.PresentationLayer.Renderers.GDI.Tree
 {
-    public class TreeNode
+    public partial class TreeNode
     {
         /// <summary>Depth in the tree, set by the tree when it lays the nodes out.</summary>
         public int level;

@@ -3,7 +3,7 @@ using TradingPlatform.BusinessLayer.Native;
 
 namespace TradingPlatform.PresentationLayer.Renderers.GDI.Tree
 {
-    public class TreeNodeMouseEventArgs
+    public partial class TreeNodeMouseEventArgs
     {
         public TreeNodeMouseEventArgs(TreeNode node, NativeMouseButtons button = NativeMouseButtons.Left, int clicks = 1, int delta = 0, int x = 0, int y = 0)
         {

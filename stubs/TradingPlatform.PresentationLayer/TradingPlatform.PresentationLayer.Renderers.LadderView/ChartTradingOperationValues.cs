@@ -2,7 +2,7 @@
 // callers hand it on and read nothing of it).
 namespace TradingPlatform.PresentationLayer.Renderers.LadderView
 {
-    public class ChartTradingOperationValues
+    public partial class ChartTradingOperationValues
     {
     }
 }

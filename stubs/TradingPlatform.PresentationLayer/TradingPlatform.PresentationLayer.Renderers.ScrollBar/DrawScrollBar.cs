@@ -4,7 +4,7 @@ using TradingPlatform.PresentationLayer.Plugins;
 
 namespace TradingPlatform.PresentationLayer.Renderers.ScrollBar
 {
-    public static class DrawScrollBar
+    public static partial class DrawScrollBar
     {
         public enum ScrollState
         {

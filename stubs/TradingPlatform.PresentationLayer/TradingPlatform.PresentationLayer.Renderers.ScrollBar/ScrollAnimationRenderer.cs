@@ -4,7 +4,7 @@ using TradingPlatform.PresentationLayer.Plugins;
 
 namespace TradingPlatform.PresentationLayer.Renderers.ScrollBar
 {
-    public class ScrollAnimationRenderer
+    public partial class ScrollAnimationRenderer
     {
         private const int Step = 32;
         private readonly Action tick;

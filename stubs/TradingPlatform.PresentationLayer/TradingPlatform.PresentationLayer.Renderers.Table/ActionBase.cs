@@ -7,7 +7,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public abstract class ActionBase : ICustomizable, System.IDisposable
+    public abstract partial class ActionBase : ICustomizable, System.IDisposable
     {
         public const string EnabledSettingName = "Enabled";
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class AlertBase
+    public partial class AlertBase
     {
         public AlertBase(string name)
         {

@@ -7,7 +7,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class CancelAllOrdersAction : TableAlertAction
+    public partial class CancelAllOrdersAction : TableAlertAction
     {
         public CancelAllOrdersAction(AlertBase alert)
             : base(alert)

@@ -7,7 +7,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class CancelBuyOrdersAction : TableAlertAction
+    public partial class CancelBuyOrdersAction : TableAlertAction
     {
         public CancelBuyOrdersAction(AlertBase alert)
             : base(alert)

@@ -7,7 +7,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class CancelLimitOrdersAction : TableAlertAction
+    public partial class CancelLimitOrdersAction : TableAlertAction
     {
         public CancelLimitOrdersAction(AlertBase alert)
             : base(alert)

@@ -7,7 +7,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class CancelOrderAction : TableAlertAction
+    public partial class CancelOrderAction : TableAlertAction
     {
         public CancelOrderAction(AlertBase alert)
             : base(alert)

@@ -7,7 +7,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class CancelSellOrdersAction : TableAlertAction
+    public partial class CancelSellOrdersAction : TableAlertAction
     {
         public CancelSellOrdersAction(AlertBase alert)
             : base(alert)

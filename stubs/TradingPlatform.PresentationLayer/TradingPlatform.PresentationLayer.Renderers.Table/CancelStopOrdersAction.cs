@@ -7,7 +7,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class CancelStopOrdersAction : TableAlertAction
+    public partial class CancelStopOrdersAction : TableAlertAction
     {
         public CancelStopOrdersAction(AlertBase alert)
             : base(alert)

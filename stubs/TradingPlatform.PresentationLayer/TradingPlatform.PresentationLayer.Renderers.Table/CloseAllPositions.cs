@@ -7,7 +7,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class CloseAllPositions : TableAlertAction
+    public partial class CloseAllPositions : TableAlertAction
     {
         public CloseAllPositions(AlertBase alert)
             : base(alert)

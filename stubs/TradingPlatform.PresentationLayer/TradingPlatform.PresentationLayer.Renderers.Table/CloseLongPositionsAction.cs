@@ -7,7 +7,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class CloseLongPositionsAction : TableAlertAction
+    public partial class CloseLongPositionsAction : TableAlertAction
     {
         public CloseLongPositionsAction(AlertBase alert)
             : base(alert)

@@ -7,7 +7,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class CloseNegativePositionsAction : TableAlertAction
+    public partial class CloseNegativePositionsAction : TableAlertAction
     {
         public CloseNegativePositionsAction(AlertBase alert)
             : base(alert)

@@ -7,7 +7,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class ClosePositionAction : TableAlertAction
+    public partial class ClosePositionAction : TableAlertAction
     {
         public ClosePositionAction(AlertBase alert)
             : base(alert)

@@ -7,7 +7,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class ClosePositionBySymbol : TableAlertAction
+    public partial class ClosePositionBySymbol : TableAlertAction
     {
         public ClosePositionBySymbol(AlertBase alert)
             : base(alert)

@@ -7,7 +7,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class ClosePositivePositionsAction : TableAlertAction
+    public partial class ClosePositivePositionsAction : TableAlertAction
     {
         public ClosePositivePositionsAction(AlertBase alert)
             : base(alert)

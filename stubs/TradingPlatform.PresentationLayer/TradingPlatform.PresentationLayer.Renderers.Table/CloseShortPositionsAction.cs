@@ -7,7 +7,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class CloseShortPositionsAction : TableAlertAction
+    public partial class CloseShortPositionsAction : TableAlertAction
     {
         public CloseShortPositionsAction(AlertBase alert)
             : base(alert)

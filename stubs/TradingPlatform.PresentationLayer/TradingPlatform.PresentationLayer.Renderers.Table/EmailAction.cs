@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: the table alert action that e-mails the alert's message to the user.
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class EmailAction : MessageAction
+    public partial class EmailAction : MessageAction
     {
         public EmailAction(AlertBase alert)
             : base(alert)

@@ -7,7 +7,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class FillAction : TableAlertAction
+    public partial class FillAction : TableAlertAction
     {
         public FillAction(AlertBase alert)
             : base(alert)

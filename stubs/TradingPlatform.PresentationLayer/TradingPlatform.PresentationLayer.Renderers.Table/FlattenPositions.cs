@@ -7,7 +7,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class FlattenPositions : TableAlertAction
+    public partial class FlattenPositions : TableAlertAction
     {
         public FlattenPositions(AlertBase alert)
             : base(alert)

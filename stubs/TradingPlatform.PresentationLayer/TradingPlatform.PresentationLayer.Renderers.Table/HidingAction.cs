@@ -7,7 +7,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class HidingAction : TableAlertAction
+    public partial class HidingAction : TableAlertAction
     {
         public HidingAction(AlertBase alert)
             : base(alert)

@@ -7,7 +7,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class MessageAction : TableAlertAction
+    public partial class MessageAction : TableAlertAction
     {
         public MessageAction(AlertBase alert)
             : base(alert)

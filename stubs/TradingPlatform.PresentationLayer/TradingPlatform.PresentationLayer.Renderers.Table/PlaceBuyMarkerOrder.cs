@@ -3,7 +3,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class PlaceBuyMarkerOrder : PlaceOrderAction
+    public partial class PlaceBuyMarkerOrder : PlaceOrderAction
     {
         public PlaceBuyMarkerOrder(AlertBase alert)
             : base(alert)

@@ -7,7 +7,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class PlaceOrderAction : TableAlertAction
+    public partial class PlaceOrderAction : TableAlertAction
     {
         public PlaceOrderAction(AlertBase alert)
             : base(alert)

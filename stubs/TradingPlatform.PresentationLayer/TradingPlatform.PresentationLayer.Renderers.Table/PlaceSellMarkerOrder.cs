@@ -3,7 +3,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class PlaceSellMarkerOrder : PlaceOrderAction
+    public partial class PlaceSellMarkerOrder : PlaceOrderAction
     {
         public PlaceSellMarkerOrder(AlertBase alert)
             : base(alert)

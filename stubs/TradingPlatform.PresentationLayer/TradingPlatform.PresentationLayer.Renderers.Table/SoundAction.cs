@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: the table alert action that plays the alert's sound.
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class SoundAction : MessageAction
+    public partial class SoundAction : MessageAction
     {
         public SoundAction(AlertBase alert)
             : base(alert)

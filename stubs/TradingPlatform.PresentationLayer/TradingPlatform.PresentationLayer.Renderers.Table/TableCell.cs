@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: one cell of a table row.
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class TableCell
+    public partial class TableCell
     {
         public TableCell(object value, string formattedValue)
         {

@@ -3,7 +3,7 @@ using System;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class TableColumn : IDisposable
+    public partial class TableColumn : IDisposable
     {
         public bool visible;
 

@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: a column that a table item declares (name, how it sorts, width, shown).
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class TableColumnDefinition
+    public partial class TableColumnDefinition
     {
         public TableColumnDefinition(string name, TableComparingType comparingType = TableComparingType.String, int width = 100, bool visible = true)
         {

@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: a row that groups the rows below it (by a column's value).
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class TableGroupRow : TableRow
+    public partial class TableGroupRow : TableRow
     {
         public TableGroupRow(string groupValue)
             : base(null)

@@ -4,7 +4,7 @@ using System.Drawing;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class TableRow : IItemListener
+    public partial class TableRow : IItemListener
     {
         /// <summary>The item the row shows.</summary>
         public TableItem item;

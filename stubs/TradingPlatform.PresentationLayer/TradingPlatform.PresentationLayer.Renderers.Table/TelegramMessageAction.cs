@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: the table alert action that sends the alert's message to the user's Telegram chat.
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
-    public class TelegramMessageAction : MessageAction
+    public partial class TelegramMessageAction : MessageAction
     {
         public TelegramMessageAction(AlertBase alert)
             : base(alert)

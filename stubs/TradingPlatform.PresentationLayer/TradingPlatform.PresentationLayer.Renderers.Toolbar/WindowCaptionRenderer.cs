@@ -3,7 +3,7 @@ using TradingPlatform.PresentationLayer.Plugins.Services.Linking;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
 {
-    public class WindowCaptionRenderer
+    public partial class WindowCaptionRenderer
     {
         public LinkingColor LinkingColor { get; set; }
     }

@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: glyphs of the renderers' icon font.
 namespace TradingPlatform.PresentationLayer.Renderers
 {
-    public static class Constants
+    public static partial class Constants
     {
         public const string FontRightArrow = "\u25B6";
         public const string FontDownArrow = "\u25BC";

@@ -5,7 +5,7 @@ using TradingPlatform.BusinessLayer.Native;
 
 namespace TradingPlatform.PresentationLayer.Renderers
 {
-    public abstract class Renderer : IDisposable
+    public abstract partial class Renderer : IDisposable
     {
         protected Renderer(IRenderingNativeControl native)
         {

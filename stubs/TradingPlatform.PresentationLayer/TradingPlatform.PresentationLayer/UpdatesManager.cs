@@ -4,7 +4,7 @@ using System;
 
 namespace TradingPlatform.PresentationLayer
 {
-    public class UpdatesManager
+    public partial class UpdatesManager
     {
         public VersionManagerState State { get; private set; } = VersionManagerState.VersionIsUpToDate;
 
