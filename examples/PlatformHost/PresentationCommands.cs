@@ -35,9 +35,18 @@ namespace PlatformHost
 
             double seconds = options.Remove("seconds", out string s) ? double.Parse(s, CultureInfo.InvariantCulture) : 1;
             options.Remove("png", out string pngFolder);
-            var parameters = new PluginParameters();
+            // parameters=TYPE: the platform's typed parameters (e.g. NotificationParameters), whose properties the
+            // key=value pairs of the same names set
+            var parameters = options.Remove("parameters", out string typeName)
+                ? (PluginParameters)Activator.CreateInstance(typeof(PluginParameters).Assembly.GetTypes().First(t => t.Name == typeName))
+                : new PluginParameters();
             foreach (var option in options)
-                parameters[option.Key] = option.Value;
+            {
+                if (parameters.GetType().GetProperty(option.Key) is PropertyInfo property && property.CanWrite)
+                    property.SetValue(parameters, Convert.ChangeType(option.Value, property.PropertyType, CultureInfo.InvariantCulture));
+                else
+                    parameters[option.Key] = option.Value;
+            }
 
             var window = NativeWindow.Open(type, parameters);
             window.Run(TimeSpan.FromSeconds(seconds));

@@ -62,7 +62,7 @@ public class AlertsScreenPlugin: Plugin, ILocalizable
         // label restarts at one message.
         if (!obj.IsVisibleNative)
         {
-            Window.Browser.UpdateHtml(StringDecoder.MessagesContainerId(), HtmlAction.InsertAdjacentHtml, string.Empty);
+            Window.Browser.UpdateHtml(StringDecoder.MessagesContainerId(), HtmlAction.Clear);
             // Clearing must match the emptied container, otherwise the count would include
             // messages no longer shown.
             _messageBoxMessages.Clear();

@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using PlatformHost;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.PresentationLayer.Plugins;
+using Xunit;
+using AlertsScreen = global::AlertMessageBoxScreenPlugin.AlertsScreenPlugin;
+using Notification = global::NotificationPlugin.NotificationPlugin;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// Alerts and notifications (issue 19): each screen or panel opened from its GetInfo() in a stand-in window as the
+    /// platform opens it; element ids are what the module's own string getters give.
+    /// </summary>
+    public class AlertsTests
+    {
+        private static string Id<T>(string getter) => DialogCommands.Resolve(typeof(T), "@" + getter);
+
+        [Fact]
+        public void ToastShowsTheNotificationThenHidesAndClosesOnTheTimer()
+        {
+            var window = NativeWindow.Open(typeof(Notification), new NotificationParameters { Title = "Order filled", Text = "Bought 2 ESZ6", Image = "fill.png" });
+
+            Assert.Same(window, NativeWindow.Front);
+            Assert.Equal("Order filled", window.Browser[Id<Notification>("TitleId")].Values["InnerHtml"]);
+            Assert.Equal("Bought 2 ESZ6", window.Browser[Id<Notification>("TextId")].Values["InnerHtml"]);
+            Assert.Equal("fill.png", window.Browser[Id<Notification>("ImageId")].Values["Source"]);
+            Assert.Equal(Id<Notification>("ShowStyle"), window.Browser[Id<Notification>("ContainerId")].Values["AddStyle"]);
+
+            for (int tick = 0; tick < 5; tick++)
+                window.Plugin.OnAsyncTimer();
+            Assert.Equal(Id<Notification>("ShowStyle"), window.Browser[Id<Notification>("ContainerId")].Values["RemoveStyle"]);
+            for (int tick = 0; tick < 3; tick++)
+                window.Plugin.OnAsyncTimer();
+            Assert.False(window.IsClosed);
+            window.Pump();
+            Assert.True(window.IsClosed);
+        }
+
+        [Fact]
+        public void ToastClickedHidesAndANewNotificationKeepsTheWindowOpen()
+        {
+            var window = NativeWindow.Open(typeof(Notification), new NotificationParameters { Title = "First" });
+            window.Browser.RaiseEvent(Id<Notification>("ContainerId"), Id<Notification>("ClickEvent"));
+            for (int tick = 0; tick < 3; tick++)
+                window.Plugin.OnAsyncTimer();
+            window.Plugin.Populate(new NotificationParameters { Title = "Second" });
+            window.Pump();
+
+            Assert.False(window.IsClosed);
+            Assert.Equal("Second", window.Browser[Id<Notification>("TitleId")].Values["InnerHtml"]);
+        }
+
+        [Fact]
+        public void AlertMessageBoxListsEachMessageCountsThemAndPlaysTheAlertSound()
+        {
+            var sounds = new List<ApplicationCommand>();
+            Action<ApplicationCommand> listener = c => { if (c is ApplicationCommandPlaySound) sounds.Add(c); };
+            Application.Instance.CommandSent += listener;
+            try
+            {
+                var window = NativeWindow.Open(typeof(AlertsScreen), new MessageBoxParameters { Message = "ESZ6 above 6000" });
+                string firstId = window.Browser.Elements.First(e => e.Value.Template == Id<AlertsScreen>("AlertTemplateName")).Key;
+                Assert.Equal("ESZ6 above 6000", window.Browser[firstId + Id<AlertsScreen>("MessageSpanSelector")].Values["InsertAdjacentHtml"]);
+                Assert.Equal(Id<AlertsScreen>("SingleMessageText"), window.Browser[Id<AlertsScreen>("TotalMessagesLabelId")].Values["SetInnerHtml"]);
+
+                window.Plugin.Populate(new MessageBoxParameters { Message = "ESZ6 below 5900" });
+                Assert.Equal(Id<AlertsScreen>("MessagesCountPrefix") + 2 + Id<AlertsScreen>("MessagesCountSuffix"), window.Browser[Id<AlertsScreen>("TotalMessagesLabelId")].Values["SetInnerHtml"]);
+                Assert.Equal(2, sounds.Count);
+
+                window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Return));
+                Assert.True(window.IsClosed);
+            }
+            finally
+            {
+                Application.Instance.CommandSent -= listener;
+            }
+        }
+
+        [Fact]
+        public void AlertMessageBoxHiddenForgetsItsMessages()
+        {
+            var window = NativeWindow.Open(typeof(AlertsScreen), new MessageBoxParameters { Message = "first" });
+            window.Plugin.Populate(new MessageBoxParameters { Message = "second" });
+            window.Hide();
+            window.Plugin.Populate(new MessageBoxParameters { Message = "third" });
+
+            Assert.Equal(Id<AlertsScreen>("SingleMessageText"), window.Browser[Id<AlertsScreen>("TotalMessagesLabelId")].Values["SetInnerHtml"]);
+        }
+    }
+}
