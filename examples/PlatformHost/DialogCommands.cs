@@ -17,12 +17,12 @@ namespace PlatformHost
     /// </summary>
     public static class DialogCommands
     {
-        public const string Usage = "dialog <plug-in> [@Key=value ...] [click=@Id] [input=@Id:text] [event=@Id:@Event[:arg]] [key=Enter] ...   open a dialog as its caller does and act as the user";
+        public const string Usage = "dialog <plug-in> [@Key=value ...] [click=@Id] [input=@Id:text] [event=@Id:@Event[:arg]] [key=Enter] [wait=SECONDS] ...   open a dialog as its caller does and act as the user";
 
         /// <summary>
         /// dialog &lt;name&gt; then, in order: parameters (key=value, where the value is text, int:N, bool:B, list:a,b,
         /// action, action&lt;Type&gt;, renamable:Name, items:key=value;..., otp), general settings (setting=key:value),
-        /// licences=connect, and user actions (click=id, input=id:text, event=id:event[:arg], key=NativeKey).
+        /// licences=connect, and user actions (click=id, input=id:text, event=id:event[:arg], key=NativeKey, wait=seconds of the UI loop).
         /// </summary>
         public static int Dialog(ModuleRegistry registry, string[] args)
         {
@@ -47,7 +47,7 @@ namespace PlatformHost
                 if (i <= 0)
                     throw new ArgumentException($"'{arg}' is not key=value");
                 string key = arg.Substring(0, i), value = arg.Substring(i + 1);
-                if (key is "click" or "input" or "key" or "event")
+                if (key is "click" or "input" or "key" or "event" or "wait")
                     actions.Add((key, value));
                 else if (key == "setting")
                     Application.Instance.Settings.SetSettingValue(Resolve(type, value.Split(':')[0]), value.Substring(value.IndexOf(':') + 1));
@@ -90,6 +90,9 @@ namespace PlatformHost
                     break;
                 case "event":
                     window.Browser.RaiseEvent(Resolve(pluginType, parts[0]), Resolve(pluginType, parts[1]), parts.Length > 2 ? parts[2] : null);
+                    break;
+                case "wait":
+                    window.Run(TimeSpan.FromSeconds(double.Parse(value, CultureInfo.InvariantCulture)));
                     break;
                 case "key":
                     window.Plugin.OnKeyDown(new NativeKeyEventArgs(Enum.Parse<NativeKey>(value, true)));

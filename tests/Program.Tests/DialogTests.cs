@@ -17,6 +17,11 @@ using PluginHover = global::PluginHoverPlugin.PluginHoverPlugin;
 using Rename = global::SymbolListRenamePlugin.RenamePlugin;
 using RenameTemplate = global::SymbolListRenamePlugin.RenameTemplatePlugin;
 using ForceUpdate = global::ForceUpdatePlugin.ForceUpdatePlugin;
+using ListItemCreator = global::ListItemCreatorPlugin.ListItemsCreatorPlugin;
+using OAuth = global::OAuthPlugin.OAuthPlugin;
+using TradingPlatform.BusinessLayer.Licence;
+using System.Linq;
+using System.Net;
 using TradingPlatform.PresentationLayer;
 
 namespace Program.Tests
@@ -255,6 +260,89 @@ namespace Program.Tests
             Assert.False(((Plugin)window.Plugin).ControlBoxVisible);
             Assert.Equal("True", window.Browser[Id<ForceUpdate>("CloseButtonId")].Values["SetDisabled"]);
             Assert.False(window.IsClosed);
+        }
+
+        [Fact]
+        public void OAuthWindowReportsEachPageItLoadsAndDeletesTheSiteCookiesOnClose()
+        {
+            Application.Instance.RegisterPlugin(typeof(OAuth));
+            OAuth plugin = null;
+            Application.Instance.SendCommand(new ApplicationCommandOpenPlugin { Name = OAuth.GetInfo().Name, CommandCallback = p => plugin = (OAuth)p });
+            var window = (NativeWindow)plugin.Window;
+            var browser = window.HtmlControls.Single();
+            IOAuthBrowserControl control = plugin;
+            var pages = new List<string>();
+            bool closed = false;
+            control.Navigated += pages.Add;
+            control.BrowserClosed += () => closed = true;
+            Assert.True(Application.Instance.HotkeysBlocked);
+
+            const string login = "https://login.example.org/authorize?client=platform";
+            control.ShowBrowser(login, true);
+            Assert.True(SpinWait.SpinUntil(() => browser.Url != null, 5000));
+            window.Pump();
+            browser.Cookies.Add(new Uri(login), new Cookie("session", "1"));
+            browser.LoadHTML("https://login.example.org/done?code=abc");
+            window.Pump();
+            window.RightClickHeader();
+            control.CloseBrowser();
+
+            Assert.Equal(new[] { login, "https://login.example.org/done?code=abc" }, pages);
+            Assert.True(browser.AllowOpenNewWindow);
+            Assert.Empty(browser.Cookies.GetCookies(new Uri(login)));
+            Assert.DoesNotContain(window.ContextMenu.Items, item => item.Visible);
+            Assert.True(closed);
+            Assert.True(window.IsClosed);
+            Assert.True(browser.IsDisposed);
+            Assert.False(Application.Instance.HotkeysBlocked);
+        }
+
+        [Fact]
+        public void OAuthWindowIgnoresARelativeAddress()
+        {
+            var window = NativeWindow.Open(typeof(OAuth), new PluginParameters().Add(Id<OAuth>("param_url"), "/authorize"));
+            Thread.Sleep(50);
+            window.Pump();
+
+            Assert.Null(window.HtmlControls.Single().Url);
+        }
+
+        private static PluginParameters ListItemParameters(List<string> created, List<string> chosen, int max = 1000) => new PluginParameters()
+            .Add(Id<ListItemCreator>("newListAlert"), new Action<string>(created.Add))
+            .Add(Id<ListItemCreator>("existingListAlert"), new Action<string>(chosen.Add))
+            .Add(Id<ListItemCreator>("listNames"), new List<string> { "List1", "List2" })
+            .Add(Id<ListItemCreator>("entityPluginName"), "List")
+            .Add(Id<ListItemCreator>("maxAllowedItemsAmount"), max);
+
+        [Fact]
+        public void ListNameDialogOffersTheFirstFreeNameAndRefusesATakenOne()
+        {
+            var created = new List<string>();
+            var window = NativeWindow.Open(typeof(ListItemCreator), ListItemParameters(created, new List<string>()));
+            string textBox = Id<ListItemCreator>("listItemPluginNewListName"), ok = Id<ListItemCreator>("ok");
+            Assert.Equal("List3", window.Browser[textBox + "_value"].Values["SetValueString"]);
+
+            Type(window, textBox, "List1");
+            window.Browser.RaiseEvent(ok, "click");
+            Assert.Empty(created);
+            Assert.False(window.IsClosed);
+
+            Type(window, textBox, "Mine");
+            window.Browser.RaiseEvent(ok, "click");
+            Assert.Equal(new[] { "Mine" }, created);
+            Assert.True(window.IsClosed);
+        }
+
+        [Fact]
+        public void ListNameDialogAtTheListLimitAddsToTheChosenExistingList()
+        {
+            var chosen = new List<string>();
+            var window = NativeWindow.Open(typeof(ListItemCreator), ListItemParameters(new List<string>(), chosen, max: 2));
+
+            window.Browser.RaiseEvent(Id<ListItemCreator>("ok"), "click");
+
+            Assert.Equal(new[] { "List1" }, chosen);
+            Assert.True(window.IsClosed);
         }
     }
 }

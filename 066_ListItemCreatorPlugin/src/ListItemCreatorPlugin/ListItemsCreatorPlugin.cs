@@ -289,7 +289,7 @@ namespace ListItemCreatorPlugin
         private bool IsValuesCorrect()
         {
             string errorMsg = string.Empty;
-            nameValidator.IsNameAllowed(textBoxNewListName.Text, ref errorMsg);
+            nameValidator?.IsNameAllowed(textBoxNewListName.Text, ref errorMsg);
             // A clash with an existing list name overrides any message from the validator.
             if (listNames.Contains(textBoxNewListName.Text))
                 errorMsg = loc._(Strings.listItemPlugiAlreadyExists, null, Strings.localizationContext);

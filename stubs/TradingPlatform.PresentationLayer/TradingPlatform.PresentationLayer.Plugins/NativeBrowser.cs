@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public partial class NativeBrowser : Plugins.IHTMLNativeControl
+    public partial class NativeBrowser : IHTMLNativeControl
     {
         private readonly Dictionary<(string Id, string Event), List<JavaScriptHandler>> handlers = new();
 

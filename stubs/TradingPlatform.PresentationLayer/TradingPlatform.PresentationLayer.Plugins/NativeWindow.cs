@@ -51,6 +51,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
             plugin.Window = window;
             plugin.Initialize();
             plugin.PluginState = PluginState.Initialized;
+            window.InvokeAsync(window.Browser.RaiseLoaded);
             window.Layout();
             plugin.Populate(parameters ?? new PluginParameters());
             plugin.PluginState = PluginState.Populated;
@@ -138,6 +139,8 @@ namespace TradingPlatform.PresentationLayer.Plugins
             output.WriteLine($"View controllers: {this.Browser.ViewControllers.Count}");
             foreach (var controller in this.Browser.ViewControllers)
                 output.WriteLine("  " + controller);
+            foreach (var control in this.HtmlControls)
+                output.WriteLine($"HTML control {control.Id}: {control.Url ?? "no page"}{(control.IsDisposed ? " (disposed)" : string.Empty)}");
             foreach (var control in this.RenderingControls)
             {
                 output.WriteLine($"Rendering control {control.Id}: {control.Renderer?.GetType().Name ?? "no renderer"} {control.Size.Width}x{control.Size.Height}");
