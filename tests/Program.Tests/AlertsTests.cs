@@ -4,6 +4,7 @@ using System.Linq;
 using PlatformHost;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
+using System.Threading;
 using Xunit;
 using AlertsScreen = global::AlertMessageBoxScreenPlugin.AlertsScreenPlugin;
 using Notification = global::NotificationPlugin.NotificationPlugin;
@@ -88,6 +89,66 @@ namespace Program.Tests
             window.Plugin.Populate(new MessageBoxParameters { Message = "third" });
 
             Assert.Equal(Id<AlertsScreen>("SingleMessageText"), window.Browser[Id<AlertsScreen>("TotalMessagesLabelId")].Values["SetInnerHtml"]);
+        }
+    }
+}
+
+namespace Program.Tests
+{
+    using TradingPlatform.BusinessLayer;
+    using TradingPlatform.BusinessLayer.Utils;
+    using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
+    using PnlAlertScreen = global::TorbeNia.DalsaVio;
+
+    /// <summary>The P/L alert engine and its balloon screen (029) on the 103 connection against its stand-in server.</summary>
+    public class PnlAlertTests : IClassFixture<SyteNoFixture>
+    {
+        private readonly SyteNoFixture f;
+
+        public PnlAlertTests(SyteNoFixture fixture) => this.f = fixture;
+
+        private static string Id(string getter) => DialogCommands.Resolve(typeof(PnlAlertScreen), "@" + getter);
+
+        [Fact]
+        public void ProfitTargetReachedOpensTheBalloonAndItsFlattenClosesThePosition()
+        {
+            var opened = new List<ApplicationCommandOpenPlugin>();
+            Action<ApplicationCommand> listener = c => { if (c is ApplicationCommandOpenPlugin open && open.Name == Id("쓠")) lock (opened) opened.Add(open); };
+            Application.Instance.CommandSent += listener;
+            SymbolQuoteHandler onQuote = (s, q) => { };
+            this.f.Symbol.NewQuote += onQuote;
+            try
+            {
+                SyteNoFixture.WaitFor(() => this.f.Symbol.Bid == 100);
+                Core.Instance.PlaceOrder(new PlaceOrderRequestParameters { Symbol = this.f.Symbol, Account = this.f.Account, Side = Side.Buy, Quantity = 1, OrderTypeId = OrderType.Market });
+                SyteNoFixture.WaitFor(() => Core.Instance.Positions.Any(p => p.Connection == this.f.Connection));
+                // The engine reads the user's alerts from the setting that its own getter names (it equals the screen's
+                // AlertsContainerSettingKey only with the real strings).
+                Application.Instance.Settings.SetSettingValue(Id("쒵"), new PnlAlertsContainer { PnlAlerts = new[] { new PnlAlertItem { Symbol = this.f.Symbol, IsChecked = true, TargetValue = 20 } } });
+
+                // The platform hands the screen its settings: that starts the engine, which sees the position at -12.5.
+                var window = NativeWindow.Open(typeof(PnlAlertScreen));
+                window.Plugin.UpdateSettings();
+                Thread.Sleep(300);
+                this.f.Exchange.SetQuote("CON.ES.Z26", new SyteNoServer.QuoteData { Bid = 101, Ask = 101.25 });
+                SyteNoFixture.WaitFor(() => this.f.Symbol.Bid == 101);
+                SyteNoFixture.WaitFor(() => { lock (opened) return opened.Count == 1; });
+
+                // The platform opens the screen named in the command with its messages (under the screen's own key).
+                window.Plugin.Populate(new PluginParameters().Add(Id("AlertMessagesParamKey"), opened[0].Parameters[Id("쒤")]));
+                var message = window.Browser.Elements.Single(e => e.Key.EndsWith(Id("쓖"))).Value;
+                Assert.Equal(Id("쓀") + "20.00" + Id("쓴"), message.Values["SetInnerHtml"]);
+                var flatten = window.Browser.ViewControllers.OfType<ButtonViewController>().Single(b => b.ElementId.EndsWith(Id("쒉")));
+                window.Browser.RaiseEvent(flatten.ElementId, "click");
+
+                Assert.True(window.IsClosed);
+                SyteNoFixture.WaitFor(() => !Core.Instance.Positions.Any(p => p.Connection == this.f.Connection));
+            }
+            finally
+            {
+                Application.Instance.CommandSent -= listener;
+                this.f.Symbol.NewQuote -= onQuote;
+            }
         }
     }
 }

@@ -8,7 +8,7 @@ namespace Resources
     /// then 9..20, then 20..42, and the buffer is 550 bytes long in total.
     /// </summary>
     [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Auto, CharSet = System.Runtime.InteropServices.CharSet.Auto)]
-    internal class StringTable {
+    internal partial class StringTable {
         internal static byte[] encodedBytes;
         internal static string[] stringCache;
         /// <summary>

@@ -8,6 +8,7 @@ using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.BusinessLayer.Utils.Sounds;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
+using Zalvimex.PNL_Alert_FREE;
 
 namespace TorbeNia
 {
@@ -20,7 +21,7 @@ namespace TorbeNia
         /// Holds the balloons that are currently open. An empty list after a close means the window
         /// closes itself.
         /// </summary>
-        private List<ZBalloonPLAlertController> _balloonPLAlerts;       
+        private List<AlertMessageViewController> _balloonPLAlerts;       
 
         public static PluginInfo GetInfo()
         {
@@ -48,16 +49,16 @@ namespace TorbeNia
         {
             base.Initialize();
             this.Window.VisibleChangedNative += this.Window_VisibleChanged;
-            _balloonPLAlerts = new List<ZBalloonPLAlertController>();
+            _balloonPLAlerts = new List<AlertMessageViewController>();
         }
 
         public override void Populate(PluginParameters args = null)
         {
             base.Populate(args);
 
-            // Nothing is shown and no sound plays unless the parameter is a PnLAlertMessage array.
+            // Nothing is shown and no sound plays unless the parameter is a AlertMessageItem array.
             // A null args or a parameter of another type leaves the window empty.
-            if (args?.GetParam(StringTable.AlertMessagesParamKey()) is PnLAlertMessage[] parameters)
+            if (args?.GetParam(StringTable.AlertMessagesParamKey()) is AlertMessageItem[] parameters)
             {
                 // The sound plays once per Populate call, however many messages are in the array,
                 // and it plays even when the array is empty.
@@ -92,47 +93,47 @@ namespace TorbeNia
         {
             // Auto update is turned off before the containers are replaced, and nothing in this
             // method turns it back on.
-            PnLAlertsEngine.Instance.AllowAutoUpdate = false;
+            PnlAlertManager.Instance.AllowAutoUpdate = false;
 
             // A setting that is missing or of another type leaves the engine's current container
             // as it was.
             if (Application.Instance.Settings.GetSettingValue(StringTable.AlertsContainerSettingKey()) is PnlAlertsContainer pnlAlertsContainer)
-                PnLAlertsEngine.Instance.AlertsContainer = pnlAlertsContainer;
+                PnlAlertManager.Instance.AlertsContainer = pnlAlertsContainer;
             if (Application.Instance.Settings.GetSettingValue(StringTable.TimeInTradeSettingKey()) is TimeInTradeContainer timeInTradeContainer)
             {
-                PnLAlertsEngine.Instance.TimeInTradeContainer = timeInTradeContainer;
+                PnlAlertManager.Instance.TimeInTradeContainer = timeInTradeContainer;
             }
         }
 
-        private void CreateAndAddBalloonPLAlert(PnLAlertMessage alertMsg)
+        private void CreateAndAddBalloonPLAlert(AlertMessageItem alertMsg)
         {
             // The controller is built on the window's browser, so Initialize must have run and
             // Window must exist before any balloon is created.
-            var balloonPLAlertControl = new ZBalloonPLAlertController(Window.Browser, alertMsg, StringTable.BalloonViewName());
+            var balloonPLAlertControl = new AlertMessageViewController(Window.Browser, alertMsg, StringTable.BalloonViewName());
             // The closed handler is attached before the controller is initialized, so a close
             // raised during setup still reaches OnClose.
-            balloonPLAlertControl.AddClosedHandler(OnClose);
+            balloonPLAlertControl.Completed += OnClose;
             balloonPLAlertControl.Initialize();
             balloonPLAlertControl.Populate();
             balloonPLAlertControl.Localize();
 
             // This guards against Populate running before Initialize has created the list.
-            _balloonPLAlerts ??= new List<ZBalloonPLAlertController>();
+            _balloonPLAlerts ??= new List<AlertMessageViewController>();
             _balloonPLAlerts.Add(balloonPLAlertControl);   
         }
 
-        private void RemoveAndDisposeBalloonPLAlert(ZBalloonPLAlertController balloonPLAlertControl)
+        private void RemoveAndDisposeBalloonPLAlert(AlertMessageViewController balloonPLAlertControl)
         {
             if (balloonPLAlertControl != null)
             {
                 // Detaching first means a later close event cannot run OnClose again for a balloon
                 // that is already disposed.
-                balloonPLAlertControl.RemoveClosedHandler(OnClose);
+                balloonPLAlertControl.Completed -= OnClose;
                 balloonPLAlertControl.Dispose();
             }   
         }
 
-        private void OnClose(ZBalloonPLAlertController balloonPLAlertControl)
+        private void OnClose(AlertMessageViewController balloonPLAlertControl)
         {
             // The balloon is removed from the list before disposal. A balloon that is not in the
             // list is still disposed, and then the count check runs.

@@ -31,7 +31,7 @@ namespace Zalvimex.PNL_Alert_FREE
         /// Keyed by position Id; rebuilt on every tick so positions that are no longer open drop
         /// out.
         /// </summary>
-        private System.Collections.Generic.Dictionary<string, 쓠쒧> pnlCache;
+        private System.Collections.Generic.Dictionary<string, PnLAlerts.PnLAlertInstance> pnlCache;
         private bool allowAutoUpdate;
 
         public TradingPlatform.BusinessLayer.Utils.PnlAlertsContainer AlertsContainer
@@ -82,7 +82,7 @@ namespace Zalvimex.PNL_Alert_FREE
             }
         }
 
-        public System.Collections.Generic.Dictionary<string, 쓠쒧> PnlCache
+        public System.Collections.Generic.Dictionary<string, PnLAlerts.PnLAlertInstance> PnlCache
         {
             get
             {
@@ -132,7 +132,7 @@ namespace Zalvimex.PNL_Alert_FREE
 
         public PnlAlertManager()
         {
-            PnlCache = new System.Collections.Generic.Dictionary<string, 쓠쒧>();
+            PnlCache = new System.Collections.Generic.Dictionary<string, PnLAlerts.PnLAlertInstance>();
             TriggedTimeTradeAlertsForPosition = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.IList<TradingPlatform.BusinessLayer.Utils.ITriggerItem>>();
             TriggeredAlertsCache = new System.Collections.Generic.List<TradingPlatform.BusinessLayer.Utils.ITriggerItem>();
             AllowAutoUpdate = true;
@@ -158,7 +158,7 @@ namespace Zalvimex.PNL_Alert_FREE
             {
                 if (PnlCache.ContainsKey(position.Id))
                 {
-                    쓠쒧 pnlItem = PnlCache[position.Id];
+                    PnLAlerts.PnLAlertInstance pnlItem = PnlCache[position.Id];
                     if (GetPositionUniqueId(position) != pnlItem.UniquieId)
                     {
                         pnlItem.LastUpdatedTime = TradingPlatform.BusinessLayer.Core.Instance.TimeUtils.DateTimeUtcNow;
@@ -219,7 +219,7 @@ namespace Zalvimex.PNL_Alert_FREE
                     {
                         alert.Symbol = TradingPlatform.BusinessLayer.Core.Instance.GetSymbol(alert.Symbol.CreateInfo());
                     }
-                    foreach (쓠쒧 pnlItem in PnlCache.Values)
+                    foreach (PnLAlerts.PnLAlertInstance pnlItem in PnlCache.Values)
                     {
                         if (!alert.Symbol.IsSameAs(pnlItem.Position.Symbol))
                         {
@@ -275,7 +275,7 @@ namespace Zalvimex.PNL_Alert_FREE
                 {
                     item.Symbol = TradingPlatform.BusinessLayer.Core.Instance.GetSymbol(item.Symbol.CreateInfo());
                 }
-                foreach (쓠쒧 pnlItem in PnlCache.Values)
+                foreach (PnLAlerts.PnLAlertInstance pnlItem in PnlCache.Values)
                 {
                     if (!item.Symbol.IsSameAs(pnlItem.Position.Symbol))
                     {
@@ -376,15 +376,15 @@ namespace Zalvimex.PNL_Alert_FREE
         {
             lock (syncRoot)
             {
-                System.Collections.Generic.Dictionary<string, 쓠쒧> dictionary = new System.Collections.Generic.Dictionary<string, 쓠쒧>();
+                System.Collections.Generic.Dictionary<string, PnLAlerts.PnLAlertInstance> dictionary = new System.Collections.Generic.Dictionary<string, PnLAlerts.PnLAlertInstance>();
                 System.Collections.Generic.Dictionary<string, System.Collections.Generic.IList<TradingPlatform.BusinessLayer.Utils.ITriggerItem>> dictionary2 = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.IList<TradingPlatform.BusinessLayer.Utils.ITriggerItem>>();
                 foreach (TradingPlatform.BusinessLayer.Position position in TradingPlatform.BusinessLayer.Core.Instance.Positions)
                 {
                     if (!dictionary.ContainsKey(position.Id))
                     {
-                        dictionary[position.Id] = new 쓠쒧();
+                        dictionary[position.Id] = new PnLAlerts.PnLAlertInstance();
                     }
-                    쓠쒧 pnlItem = dictionary[position.Id];
+                    PnLAlerts.PnLAlertInstance pnlItem = dictionary[position.Id];
                     pnlItem.Position = position;
                     pnlItem.UniquieId = GetPositionUniqueId(position);
                     // Uses net P/L when present and a number, otherwise gross P/L, rounded to the
@@ -400,7 +400,7 @@ namespace Zalvimex.PNL_Alert_FREE
                     }
                     if (PnlCache.ContainsKey(position.Id))
                     {
-                        쓠쒧 cachedItem = PnlCache[position.Id];
+                        PnLAlerts.PnLAlertInstance cachedItem = PnlCache[position.Id];
                         if (pnlItem.CurrentPnl != cachedItem.CurrentPnl)
                         {
                             // PrevPnl moves only when the value really changes, so a crossing is

@@ -1,0 +1,11 @@
+// Stand-in for the trading platform's API: how far a business object (symbol, account) is loaded; an alias stands for
+// one that was saved and is not found again yet.
+namespace TradingPlatform.BusinessLayer
+{
+    public enum BusinessObjectState
+    {
+        Partially,
+        Fully,
+        Alias,
+    }
+}
