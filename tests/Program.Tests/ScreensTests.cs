@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Integration;
+using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
+using Xunit;
+using TickerTapeSettings = global::TickersTapeSettingsScreenPlugin.TickerTapeSettingsScreenPlugin;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// The platform screens and data tools (issues 22 and 23), each opened from its GetInfo() in a stand-in window as the
+    /// platform or its caller opens it, with the parameter keys and element ids that the module's own string getters give.
+    /// </summary>
+    public class ScreensTests
+    {
+        /// <summary>What the string getter of that name in the plug-in's module returns.</summary>
+        private static string S<T>(string getter) => PlatformHost.DialogCommands.Resolve(typeof(T), "@" + getter);
+
+        private static NativeWindow Open<T>(PluginParameters parameters = null) =>
+            NativeWindow.Open(Application.Instance.FindPlugin(Application.Instance.RegisterPlugin(typeof(T))), parameters);
+
+        private static void Click(NativeWindow window, string elementId) => Assert.True(window.Browser.RaiseEvent(elementId, "click"), elementId);
+
+        /// <summary>Connects a vendor that offers the given symbols; returns them as the platform made them.</summary>
+        internal static List<Symbol> Symbols(params string[] names)
+        {
+            string vendorName = "screens " + Guid.NewGuid().ToString("N");
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = vendorName }, () => new SymbolsVendor(names));
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = vendorName, VendorName = vendorName });
+            Assert.True(connection.Connect().Success);
+            return names.Select(n => Core.Instance.Symbols.First(s => s.Connection == connection && s.Name == n)).ToList();
+        }
+
+        private sealed class SymbolsVendor : Vendor
+        {
+            private readonly string[] names;
+
+            public SymbolsVendor(string[] names) => this.names = names;
+
+            public override IList<MessageSymbol> GetSymbols(CancellationToken token) =>
+                this.names.Select(n => new MessageSymbol(n) { Name = n, SymbolType = SymbolType.Futures }).ToList();
+        }
+
+        [Fact]
+        public void TickerTapeSettingsReturnsTheCheckedSymbolsInPageOrderWithTheChosenType()
+        {
+            var symbols = Symbols("ESZ6", "NQZ6", "CLF7");
+            (IEnumerable<Symbol> Symbols, string Type) result = default;
+            var window = Open<TickerTapeSettings>(new PluginParameters()
+                .Add(S<TickerTapeSettings>("Symbols"), symbols)
+                .Add(S<TickerTapeSettings>("Types"), new[] { "Change", "ChangePercent" })
+                .Add(S<TickerTapeSettings>("SelectType"), "ChangePercent")
+                .Add(S<TickerTapeSettings>("Callback"), new Action<IEnumerable<Symbol>, string>((s, t) => result = (s.ToList(), t))));
+            Assert.Equal(new[] { "ESZ6", "NQZ6", "CLF7" }, window.Browser.ViewControllers.OfType<CheckBoxViewController>().Select(c => c.Label));
+
+            // "Add" asks the platform for its symbol picker by name, in single selection, and adds what it returns.
+            ApplicationCommandOpenPlugin picker = null;
+            Action<ApplicationCommand> sent = c => picker = c as ApplicationCommandOpenPlugin ?? picker;
+            Application.Instance.CommandSent += sent;
+            Click(window, S<TickerTapeSettings>("ButtonAdd"));
+            Application.Instance.CommandSent -= sent;
+            Assert.Equal(S<TickerTapeSettings>("PluginSymbolControllerName"), picker.Name);
+            Assert.Equal(SelectionMode.Single, picker.Parameters.GetParam(S<TickerTapeSettings>("SelectMode")));
+            var more = Symbols("GCG7");
+            ((Action<IList<Symbol>>)picker.Parameters.GetParam(S<TickerTapeSettings>("Callback")))(more);
+
+            // The user removes the second row and drags the last above the first: the page gives each row's position.
+            var rows = window.Browser.ViewControllers.OfType<TemplateViewController>().ToList();
+            Click(window, rows[1].ElementId + S<TickerTapeSettings>("ButtonRemoveNamePostfix"));
+            var order = new[] { rows[3], rows[0], rows[2] }.Select(r => r.ElementId).ToList();
+            window.Browser.Page = (script, action, _) => order.FindIndex(id => script.Contains(id)) is int i and >= 0 ? i : null;
+
+            Click(window, S<TickerTapeSettings>("ButtonOk"));
+            Assert.Equal(new[] { "GCG7", "ESZ6", "CLF7" }, result.Symbols.Select(s => s.Name));
+            Assert.Equal("ChangePercent", result.Type);
+            Assert.True(window.IsClosed);
+        }
+    }
+}
