@@ -96,9 +96,9 @@ public sealed partial class MarketReplayVendor : TradeServerEmulatorVendorSelfQu
 		_accurateStopwatch = new Stopwatch();
 		_quotesFromThread = new ConcurrentQueue<QuotesHolder>();
 		_quotesFromThreadManualResetEventSlim = new ManualResetEventSlim();
-		쒼쒦 = new ConcurrentDictionary<string, 쒁쒗>();
-		쒼쓧 = new ConcurrentDictionary<string, 쒁쒻>();
-		쒼쓗 = new ConcurrentDictionary<string, 쒁쒳>();
+		쒼쒦 = new ConcurrentDictionary<string, TickQuotesSaver>();
+		쒼쓧 = new ConcurrentDictionary<string, LastQuotesSaver>();
+		쒼쓗 = new ConcurrentDictionary<string, MarkQuotesSaver>();
 	}
 
 	public static VendorMetaData GetVendorMetaData()
@@ -178,14 +178,14 @@ public sealed partial class MarketReplayVendor : TradeServerEmulatorVendorSelfQu
 		{
 			// One save manager per symbol and per history type (bid/ask, last, mark), all tied to
 			// this connection's token so Disconnect cancels them.
-			쒁쒗 value = new 쒁쒗(symbolMessage.Id, historyStorage);
-			value.쒵(cancellationToken);
+			TickQuotesSaver value = new TickQuotesSaver(symbolMessage.Id, historyStorage);
+			value.StartSaveTask(cancellationToken);
 			쒼쒦[symbolMessage.Id] = value;
-			쒁쒻 value2 = new 쒁쒻(symbolMessage.Id, historyStorage);
-			value2.쒵(cancellationToken);
+			LastQuotesSaver value2 = new LastQuotesSaver(symbolMessage.Id, historyStorage);
+			value2.StartSaveTask(cancellationToken);
 			쒼쓧[symbolMessage.Id] = value2;
-			쒁쒳 value3 = new 쒁쒳(symbolMessage.Id, historyStorage);
-			value3.쒵(cancellationToken);
+			MarkQuotesSaver value3 = new MarkQuotesSaver(symbolMessage.Id, historyStorage);
+			value3.StartSaveTask(cancellationToken);
 			쒼쓗[symbolMessage.Id] = value3;
 		}
 		// The file stays open after the preload so the background reader continues from the first

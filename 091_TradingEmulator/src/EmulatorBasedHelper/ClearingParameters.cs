@@ -5,6 +5,18 @@ namespace EmulatorBasedHelper
     /// </summary>
     public sealed class ClearingParameters
     {
+        public ClearingParameters()
+        {
+        }
+
+        public ClearingParameters(ClearingParameters other)
+        {
+            this.ClearingType = other.ClearingType;
+            this.GenerateAdditionalQuotesForClearing = other.GenerateAdditionalQuotesForClearing;
+            this.SwapCalculationSettings = other.SwapCalculationSettings == null ? null : new FeeCalculationSettings(other.SwapCalculationSettings);
+            this.DeliveryDays = other.DeliveryDays;
+        }
+
         public ClearingType ClearingType { get; set; }
 
         /// <summary>

@@ -6,6 +6,17 @@ namespace EmulatorBasedHelper
     /// </summary>
     public sealed class FeeCalculationSettings
     {
+        public FeeCalculationSettings()
+        {
+        }
+
+        public FeeCalculationSettings(FeeCalculationSettings other)
+        {
+            this.Measurement = other.Measurement;
+            this.FeeValue = other.FeeValue;
+            this.AccrualType = other.AccrualType;
+        }
+
         public FeeMeasurement Measurement { get; set; }
 
         public double FeeValue { get; set; }

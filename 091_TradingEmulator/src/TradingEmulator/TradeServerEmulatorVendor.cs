@@ -6,6 +6,7 @@ using System.Linq;
 using System.Threading;
 using EmulatorBasedHelper;
 using TradingEmulator.AccountInfo;
+using TradingEmulator.Clearing;
 using TradingEmulator.CrosssRates;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Integration;
@@ -27,6 +28,11 @@ namespace TradingEmulator
         protected EmulatorDataCache<MessageTrade> tradesCache;
         protected EmulatorDataCache<MessageOpenOrder> ordersHistoryCache;
 
+        /// <summary>
+        /// The clearing of each symbol that has one, by symbol id.
+        /// </summary>
+        protected readonly ConcurrentDictionary<string, ClearingManagerBase> clearingManagers = new ConcurrentDictionary<string, ClearingManagerBase>();
+
         private readonly ConcurrentDictionary<string, FeeCalculationSettings> feeCalculators = new ConcurrentDictionary<string, FeeCalculationSettings>();
         private readonly ConcurrentDictionary<string, MessageOpenOrder> orders = new ConcurrentDictionary<string, MessageOpenOrder>();
         private readonly ConcurrentDictionary<string, MessageOpenPosition> positions = new ConcurrentDictionary<string, MessageOpenPosition>();
@@ -44,6 +50,16 @@ namespace TradingEmulator
         protected string PathToTempFolder => Path.Combine(Path.GetTempPath(), "TradingEmulator", this.VendorName);
 
         /// <summary>
+        /// Where the trades and the order history are kept between sessions; the temp folder when null.
+        /// </summary>
+        protected virtual string UserImportantDataFolderPath => null;
+
+        /// <summary>
+        /// The emulated time: the machine's clock unless the emulator plays another time.
+        /// </summary>
+        public virtual DateTime CurrentDateTimeUTC => Core.Instance.TimeUtils.DateTimeUtcNow;
+
+        /// <summary>
         /// The emulated state of each account, by account id.
         /// </summary>
         protected ConcurrentDictionary<string, AccountInfoCalculator> AccountInfoCalculatorsCache { get; } = new ConcurrentDictionary<string, AccountInfoCalculator>();
@@ -51,8 +67,9 @@ namespace TradingEmulator
         public override ConnectionResult Connect(ConnectRequestParameters connectRequestParameters)
         {
             Directory.CreateDirectory(this.PathToTempFolder);
-            this.tradesCache = new EmulatorDataCache<MessageTrade>(Path.Combine(this.PathToTempFolder, "trades.json"));
-            this.ordersHistoryCache = new EmulatorDataCache<MessageOpenOrder>(Path.Combine(this.PathToTempFolder, "ordersHistory.json"));
+            string folder = this.UserImportantDataFolderPath ?? this.PathToTempFolder;
+            this.tradesCache = new EmulatorDataCache<MessageTrade>(Path.Combine(folder, "trades.json"));
+            this.ordersHistoryCache = new EmulatorDataCache<MessageOpenOrder>(Path.Combine(folder, "ordersHistory.json"));
             return ConnectionResult.CreateSuccess(this.VendorName, null);
         }
 
@@ -61,6 +78,7 @@ namespace TradingEmulator
             this.orders.Clear();
             this.positions.Clear();
             this.quotes.Clear();
+            this.clearingManagers.Clear();
             if (this.RemoveTempFiles && Directory.Exists(this.PathToTempFolder))
                 Directory.Delete(this.PathToTempFolder, true);
         }
@@ -400,6 +418,51 @@ namespace TradingEmulator
             this.ordersHistoryCache?.Add(order);
             this.PushMessage(new MessageOrderHistory(order));
             this.PushMessage(new MessageCloseOrder { OrderId = order.OrderId });
+        }
+
+        /// <summary>
+        /// Clears the positions of the book's symbol once its trading day has ended: Close closes
+        /// them at the last quote, Swap charges their swap, Delivery closes them after DeliveryDays
+        /// clearings.
+        /// </summary>
+        protected void ProcessClearing(DomWrapper dom)
+        {
+            if (dom == null || !this.clearingManagers.TryGetValue(dom.SymbolId, out var manager) || manager == null || !manager.IsClearingDue(dom.QuoteTime))
+                return;
+            if (!this.quotes.TryGetValue(dom.SymbolId, out var quote) || !this.dataSource.MessageSymbolDictionary.TryGetValue(dom.SymbolId, out var symbol))
+                return;
+            var parameters = manager.Parameters;
+            manager.ClearingsCount++;
+            bool close = parameters.ClearingType == ClearingType.Close || (parameters.ClearingType == ClearingType.Delivery && manager.ClearingsCount >= parameters.DeliveryDays);
+            lock (this.tradingSync)
+            {
+                foreach (var position in this.positions.Values.Where(p => p.SymbolId == dom.SymbolId).ToList())
+                {
+                    if (close)
+                    {
+                        var order = new MessageOpenOrder(position.SymbolId)
+                        {
+                            AccountId = position.AccountId,
+                            OrderId = this.NextId(),
+                            Status = OrderStatus.Opened,
+                            OrderTypeId = OrderType.Market,
+                            Side = position.Side == Side.Buy ? Side.Sell : Side.Buy,
+                            TotalQuantity = position.Quantity,
+                        };
+                        this.Fill(order, position.Side == Side.Buy ? quote.Bid : quote.Ask, dom.QuoteTime);
+                    }
+                    else if (parameters.ClearingType == ClearingType.Swap && parameters.SwapCalculationSettings != null && this.AccountInfoCalculatorsCache.TryGetValue(position.AccountId, out var account))
+                    {
+                        double swap = parameters.SwapCalculationSettings.Calculate(position.Quantity, position.OpenPrice, symbol.LotSize);
+                        double rate = this.crossRatesHolder?.GetCrossPrice(symbol.QuotingCurrencyAssetID, account.AssetId) ?? double.NaN;
+                        account.ChangeBalance(-swap * (double.IsNaN(rate) ? 1 : rate));
+                        foreach (var message in account.GenerateNewAccountMsg())
+                            this.PushMessage(message);
+                    }
+                }
+            }
+            if (close)
+                manager.ClearingsCount = 0;
         }
 
         private string NextId() => Interlocked.Increment(ref this.lastId).ToString();

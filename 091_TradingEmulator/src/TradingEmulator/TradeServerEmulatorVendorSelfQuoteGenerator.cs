@@ -16,30 +16,42 @@ namespace TradingEmulator
     {
         protected HistoryStorage historyStorage;
 
-        private CancellationTokenSource loopCancellation;
         private Task loop;
+
+        /// <summary>
+        /// Cancels the simulation loop; the loop also ends when its vendor cancels it.
+        /// </summary>
+        protected CancellationTokenSource MainEmulatorLoopCancellationToken { get; private set; }
 
         /// <summary>
         /// Whether the simulation loop runs while connected.
         /// </summary>
-        protected virtual bool UseRandomQuoteGenerator => false;
+        protected virtual bool UseRandomQuoteGenerator => true;
 
         public override ConnectionResult Connect(ConnectRequestParameters connectRequestParameters)
         {
             var result = base.Connect(connectRequestParameters);
             this.historyStorage = new HistoryStorage();
+            return result;
+        }
+
+        /// <summary>
+        /// Starts the simulation loop once the platform has loaded the connection.
+        /// </summary>
+        public override void OnConnected(CancellationToken token)
+        {
+            base.OnConnected(token);
             if (this.UseRandomQuoteGenerator)
             {
-                this.loopCancellation = new CancellationTokenSource();
-                var token = this.loopCancellation.Token;
-                this.loop = Task.Factory.StartNew(() => this.RunLoop(token), token, TaskCreationOptions.LongRunning, TaskScheduler.Default);
+                this.MainEmulatorLoopCancellationToken = new CancellationTokenSource();
+                var loopToken = this.MainEmulatorLoopCancellationToken.Token;
+                this.loop = Task.Factory.StartNew(() => this.RunLoop(loopToken), loopToken, TaskCreationOptions.LongRunning, TaskScheduler.Default);
             }
-            return result;
         }
 
         public override void Disconnect()
         {
-            this.loopCancellation?.Cancel();
+            this.MainEmulatorLoopCancellationToken?.Cancel();
             try
             {
                 this.loop?.Wait();
@@ -48,7 +60,7 @@ namespace TradingEmulator
             {
                 // The loop ends by its cancellation.
             }
-            this.loopCancellation = null;
+            this.MainEmulatorLoopCancellationToken = null;
             this.loop = null;
             base.Disconnect();
         }

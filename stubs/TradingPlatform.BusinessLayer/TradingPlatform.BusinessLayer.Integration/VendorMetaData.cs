@@ -9,6 +9,6 @@ namespace TradingPlatform.BusinessLayer.Integration
     {
         public string VendorName { get; set; }
         public Func<List<ConnectionInfo>> GetDefaultConnections { get; set; }
-        public Func<List<SettingItem>> GetConnectionParameters { get; set; }
+        public Func<IList<SettingItem>> GetConnectionParameters { get; set; }
     }
 }

@@ -5,6 +5,6 @@ namespace TradingPlatform.BusinessLayer
     public sealed partial class Connection
     {
         /// <summary>The vendor's clock (the platform's, while the vendor sends none).</summary>
-        public DateTime ServerTime => Core.Instance.TimeUtils.DateTimeUtcNow;
+        public DateTime ServerTime => this.Vendor?.ServerTime ?? Core.Instance.TimeUtils.DateTimeUtcNow;
     }
 }

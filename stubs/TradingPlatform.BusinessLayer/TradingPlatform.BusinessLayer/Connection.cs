@@ -131,6 +131,7 @@ namespace TradingPlatform.BusinessLayer
                 case MessageClosePosition close: Core.Instance.RemovePosition(this, close.PositionId); break;
                 case MessageTrade trade: Core.Instance.AddTrade(this, trade); break;
                 case MessageDealTicket ticket: Core.Instance.Loggers.Log(ticket.Text, ticket.IsRefused ? LoggingLevel.Error : LoggingLevel.Info); break;
+                case CustomMessage custom: Core.Instance.OnCustomMessage(this, custom); break;
             }
         }
 

@@ -1,0 +1,19 @@
+namespace EmulatorBasedHelper
+{
+    /// <summary>
+    /// How fast a replaying emulator plays its quotes: Normal and Max play them without a pause
+    /// (Normal reports its progress once per emulated minute, the others once per second), Mean
+    /// pauses by the request's Delay (on every DelayFrequency-th quote), Slow plays one quote per
+    /// step request. The other names are the same speeds as the market replay panel names them.
+    /// </summary>
+    public enum HistoryPlayerSpeed
+    {
+        Normal,
+        Mean,
+        Slow,
+        Max,
+        Lusion_Speed = Mean,
+        Lusion_Speed_with_delay = Normal,
+        HighSpeed = Mean,
+    }
+}

@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using EmulatorBasedHelper;
+using EmulatorBasedHelper.CustomMessages;
+using MarketReplayVendor.QuotesSaveManager;
+using TradingEmulator;
+using TradingEmulator.Clearing;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.History.Storage;
+using TradingPlatform.BusinessLayer.Integration;
+using TradingPlatform.BusinessLayer.Serialization;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// Market replay (073). Its vendor ends the process in its static constructor (signature and
+    /// assembly identity checks), so its jobs are tested behind it: the save managers that keep the
+    /// played quotes as the replay's history, and the engine parts that its replay loop calls
+    /// (ProcessClearing, ProcessNewDom, the progress and end messages to the platform).
+    /// </summary>
+    public class ReplayTests
+    {
+        private static readonly DateTime Start = new DateTime(2024, 3, 4, 15, 0, 0, DateTimeKind.Utc);
+
+        [Fact]
+        public void PlayedQuotesAreSavedInBatchesAndTheUnsavedOnesStayReadableAsHistory()
+        {
+            var storage = new HistoryStorage();
+            var saver = new TickQuotesSaver("ES", storage);
+            using var cancellation = new CancellationTokenSource();
+            saver.StartSaveTask(cancellation.Token);
+            for (int i = 0; i <= 10000; i++)
+                saver.AddQuote(new Quote("ES", 100, 1, 100.25, 2, Start.AddMilliseconds(i)));
+
+            var request = new HistoryRequestParameters { SymbolId = "ES", Aggregation = new HistoryAggregationTick(HistoryType.BidAsk), FromTime = Start, ToTime = Start.AddMinutes(1) };
+            var deadline = DateTime.UtcNow.AddSeconds(10);
+            while (storage.Load(request, out _).Sum(i => i.History.Count) < 10001 && DateTime.UtcNow < deadline)
+                Thread.Sleep(10);
+            Assert.Equal(10001, storage.Load(request, out _).Sum(i => i.History.Count));
+
+            saver.AddQuote(new Quote("ES", 101, 1, 101.25, 2, Start.AddSeconds(20)));
+            saver.AddQuote(new Quote("ES", 102, 1, 102.25, 2, Start.AddSeconds(40)));
+            var unsaved = saver.GetNotSavedQuotesAsHistory(Start.AddSeconds(20), Start.AddSeconds(40)).History.Cast<HistoryItemTick>().ToList();
+            var tick = Assert.Single(unsaved);
+            Assert.Equal((101, 101.25), (tick.Bid, tick.Ask));
+            cancellation.Cancel();
+        }
+
+        /// <summary>
+        /// The engine as the market replay plays it: each recorded order book is cleared, then served.
+        /// </summary>
+        private sealed class ReplayingVendor : TradeServerEmulatorVendorSelfQuoteGenerator
+        {
+            public static ReplayingVendor Last;
+            public readonly ManualResetEventSlim Played = new ManualResetEventSlim();
+            private readonly Queue<QuotesHolder> records = new Queue<QuotesHolder>();
+
+            public ReplayingVendor() => Last = this;
+
+            protected override string VendorName => "ReplayTests " + Guid.NewGuid().ToString("N");
+
+            public void Play(params QuotesHolder[] holders)
+            {
+                lock (this.records)
+                    foreach (var holder in holders)
+                        this.records.Enqueue(holder);
+            }
+
+            public override ConnectionResult Connect(ConnectRequestParameters connectRequestParameters)
+            {
+                this.dataSource.Reload(new SnapshotData
+                {
+                    SymbolMessages = new List<MessageSymbol> { new MessageSymbol("ES") { Name = "ES", QuotingCurrencyAssetID = "USD", LotSize = 50 } },
+                    AccountMessages = new List<MessageAccount> { new MessageAccount { AccountId = "A1", AccountName = "A1", AssetId = "USD", Balance = 10000 } },
+                });
+                this.clearingManagers["ES"] = ClearingManagerBase.Create(new ClearingParameters { ClearingType = ClearingType.Close }, new MessageSessionsContainer
+                {
+                    Id = "S",
+                    Sessions = new List<Session> { new Session { OpenTime = TimeSpan.FromHours(14), CloseTime = TimeSpan.FromHours(21) } },
+                });
+                return base.Connect(connectRequestParameters);
+            }
+
+            protected override void MainSimulationLoopProcess(CancellationToken token)
+            {
+                QuotesHolder holder = null;
+                lock (this.records)
+                    if (this.records.Count > 0)
+                        holder = this.records.Dequeue();
+                if (holder == null)
+                    return;
+                this.ProcessClearing(holder.Dom);
+                this.ProcessNewDom(holder);
+                lock (this.records)
+                    if (this.records.Count == 0 && holder.Dom.QuoteTime > Start)
+                    {
+                        this.PushMessage(new CustomMessageAllQuotesHaveBeenSent());
+                        this.Played.Set();
+                    }
+            }
+
+            protected override void DelayMainSimulationLoopProcess(CancellationToken token) => token.WaitHandle.WaitOne(1);
+
+            protected override void SaveQuote1ToDb(Quote quote)
+            {
+            }
+
+            protected override void SaveQuote3ToDb(Last last)
+            {
+            }
+
+            protected override void SaveMarkToDb(Mark mark)
+            {
+            }
+        }
+
+        private static QuotesHolder Book(DateTime time, double bid, double ask) => new QuotesHolder
+        {
+            Dom = new DomWrapper
+            {
+                SymbolId = "ES",
+                QuoteTime = time,
+                Bids = new List<PriceLevelItem> { new PriceLevelItem { Id = "b", Price = bid, Size = 5 } },
+                Asks = new List<PriceLevelItem> { new PriceLevelItem { Id = "a", Price = ask, Size = 5 } },
+            },
+        };
+
+        [Fact]
+        public void ReplayedBooksFillOrdersAndTheDayEndClosesThePositionAtTheLastQuote()
+        {
+            var received = new List<CustomMessage>();
+            Action<CustomMessage> handler = m => { lock (received) received.Add(m); };
+            Core.Instance.SubscribeToCustomMessages(handler, new[] { CustomMessageAllQuotesHaveBeenSent.MessageType });
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = nameof(ReplayingVendor) }, () => new ReplayingVendor());
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = nameof(ReplayingVendor), VendorName = nameof(ReplayingVendor) });
+            Assert.True(connection.Connect().Success);
+            try
+            {
+                var vendor = ReplayingVendor.Last;
+                vendor.Play(Book(Start, 99.75, 100));
+                var deadline = DateTime.UtcNow.AddSeconds(20);
+                while (connection.GetSymbol("ES")?.Ask != 100 && DateTime.UtcNow < deadline)
+                    Thread.Sleep(5);
+                var result = vendor.PlaceOrder(new PlaceOrderRequestParameters { AccountId = "A1", SymbolId = "ES", Side = Side.Buy, Quantity = 2, OrderTypeId = OrderType.Market });
+                Assert.Equal(TradingOperationResultStatus.Success, result.Status);
+                Assert.Single(vendor.GetPositions(CancellationToken.None));
+
+                vendor.Play(Book(Start.AddHours(5), 101, 101.25), Book(Start.AddHours(6.5), 104, 104.25));
+                while (vendor.GetTrades(new TradesHistoryRequestParameters()).Count < 2 && DateTime.UtcNow < deadline)
+                    Thread.Sleep(5);
+                Assert.True(vendor.Played.Wait(TimeSpan.FromSeconds(10)));
+
+                Assert.Empty(vendor.GetPositions(CancellationToken.None));
+                var close = vendor.GetTrades(new TradesHistoryRequestParameters()).Last();
+                Assert.Equal((Side.Sell, 101.0, 2.0), (close.Side, close.Price, close.Quantity));
+                Assert.Equal(100, close.GrossPnl.Value);
+                lock (received)
+                    Assert.Contains(received, m => m is CustomMessageAllQuotesHaveBeenSent && m.ConnectionId == connection.Id);
+            }
+            finally
+            {
+                Core.Instance.UnsubscribeFromCustomMessages(handler);
+                connection.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void ClearingIsDueOnceForEachDayEndThatTheQuotesPass()
+        {
+            var manager = ClearingManagerBase.Create(new ClearingParameters { ClearingType = ClearingType.Swap }, new MessageSessionsContainer
+            {
+                Sessions = new List<Session> { new Session { OpenTime = TimeSpan.FromHours(8), CloseTime = TimeSpan.FromHours(16) }, new Session { OpenTime = TimeSpan.FromHours(16), CloseTime = TimeSpan.FromHours(20) } },
+            });
+            Assert.Null(ClearingManagerBase.Create(new ClearingParameters { ClearingType = ClearingType.None }, null));
+            Assert.False(manager.IsClearingDue(Start));
+            Assert.False(manager.IsClearingDue(Start.AddHours(4.9)));
+            Assert.True(manager.IsClearingDue(Start.AddHours(5)));
+            Assert.False(manager.IsClearingDue(Start.AddHours(6)));
+            Assert.True(manager.IsClearingDue(Start.AddDays(3)));
+            Assert.False(manager.IsClearingDue(Start.AddDays(3).AddHours(1)));
+        }
+    }
+}
