@@ -277,7 +277,7 @@ namespace ReportsPanel
                 return new TableColumnDefinition(column.Header, comparingType, 70, true, false);
             }).ToList();
             
-            this.reportTable.Initialize(new RepotrsPanelTableItem(columns), null);
+            this.reportTable.Initialize(new ReportTableItem(columns), null);
             // A sort index of -1 keeps the rows in the order the report delivered them until the
             // user picks a column to sort by.
             this.reportTable.SortIndex = -1;
@@ -294,7 +294,7 @@ namespace ReportsPanel
 
             foreach (ReportRow row in report.Rows)
             {
-                 this.reportTable.AddItem(new RepotrsPanelTableItem(row));
+                 this.reportTable.AddItem(new ReportTableItem(row));
             }
 
             // For an empty report the "no reports" message is shown and the table is hidden, even
@@ -413,8 +413,8 @@ namespace ReportsPanel
             base.UpdateSettings();
             // These flags are static, so they apply to every panel instance. The unboxing casts
             // throw if a setting is missing or is not a bool.
-            RepotrsPanelTableItem.AbbreviateVolumes = (bool)Application.Instance.Settings.GetSettingValue("AbbreviateVolumes");
-            RepotrsPanelTableItem.DisplayQuantityInLots = (bool)Application.Instance.Settings.GetSettingValue("DisplayQuantityInLots");
+            ReportTableItem.AbbreviateVolumes = (bool)Application.Instance.Settings.GetSettingValue("AbbreviateVolumes");
+            ReportTableItem.DisplayQuantityInLots = (bool)Application.Instance.Settings.GetSettingValue("DisplayQuantityInLots");
             // All rows are redrawn so the new volume and lot formatting shows at once.
             this.reportTable.UpdateAllItems(true);
         }

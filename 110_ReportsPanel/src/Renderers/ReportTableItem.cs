@@ -41,7 +41,7 @@ internal class ReportTableItem : TableItem
 
 	public override List<TableColumnDefinition> ColumnsDefinition => columnsDefinition;
 
-	public override (object value, string formattedValue) GetCellValue(int columnIndex, bool requireFormattedValue = true)
+	public override (object, string) GetCellValue(int columnIndex, bool requireFormattedValue = true)
 	{
 		// columnIndex must be below the row's cell count, which may differ from the number of
 		// columns.
