@@ -1,0 +1,10 @@
+// Stand-in for the trading platform's API: the user's synthetic symbols (none until the user makes one).
+using System.Collections.Generic;
+
+namespace TradingPlatform.BusinessLayer
+{
+    public sealed partial class Core
+    {
+        public List<Symbol> Synthetics { get; } = new List<Symbol>();
+    }
+}
