@@ -67,7 +67,7 @@ namespace OrdersHistoryPanel
         /// get a matching case here. Reordering the list would show each column's values under
         /// another header.
         /// </summary>
-        public override (object sortValue, string outputValue) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
+        public override (object, string) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
         {
             var order = ((OrderHistory)DataObject);
             object sortValue = null;

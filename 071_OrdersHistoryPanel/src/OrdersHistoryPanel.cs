@@ -50,7 +50,7 @@ namespace OrdersHistoryPanel
         {
             get
             {
-                return new 쒤.쒤쓩();
+                return new OrderHistoryStaticTableItem();
             }
         }
         public override Size DefaultSize
@@ -282,7 +282,7 @@ namespace OrdersHistoryPanel
 
             // The lots display flag is set on the item type rather than on one table. All rows are
             // then redrawn to pick it up.
-            쒤.쒤쓩.DisplayQuantityInLots = (bool)Application.Instance.Settings.GetSettingValue("DisplayQuantityInLots");
+            OrderHistoryStaticTableItem.DisplayQuantityInLots = (bool)Application.Instance.Settings.GetSettingValue("DisplayQuantityInLots");
             table?.UpdateAllItems(false, null);
         }
 
@@ -304,7 +304,7 @@ namespace OrdersHistoryPanel
             // A null filter lets every order through. This method is also called from the
             // background loading threads, not only from the core event.
             if (DataObjectFilter == null || DataObjectFilter(orderHistory))
-                table.AddItem(new 쒤.쒤쓩(orderHistory));
+                table.AddItem(new OrderHistoryStaticTableItem(orderHistory));
         }
         private void OnRefreshButtonMouseClick(PresentationLayer.Renderers.Toolbar.ToolBarRendererBaseItem item)
         {
@@ -530,7 +530,7 @@ namespace OrdersHistoryPanel
             argument = null;
             if (scope is PresentationLayer.Plugins.Services.Linking.Models.Scopes.OrderParametersLinkingScope)
             {
-                if (Table?.SelectedItems?.FirstOrDefault() is 쒤.쒤쓩 item)
+                if (Table?.SelectedItems?.FirstOrDefault() is OrderHistoryStaticTableItem item)
                 {
                     if (item.DataObject is IOrder order)
                     {

@@ -20,7 +20,7 @@ namespace TradesPanel
 
   using UsersAudit;
 
-  using global::TradesPanel.Properties;
+  using Resources = global::TradesPanel.Properties.Resources;
 
   /// <summary>
   /// Displays trades for the selected time range.

@@ -12,7 +12,7 @@ namespace TradesPanel
     /// One table row wrapping a Trade. Column order in ColumnsDefinition must match the case
     /// indexes in GetCellValue.
     /// </summary>
-    class TradesPanelItem : TableItem
+    class TableTradeItem : TableItem
     {
         /// <summary>
         /// The display quantity in lots
@@ -29,9 +29,9 @@ namespace TradesPanel
             set => displayQuantityInLots = value;
         }
 
-        public TradesPanelItem() { }
+        public TableTradeItem() { }
 
-        public TradesPanelItem(Trade _dataObject)
+        public TableTradeItem(Trade _dataObject)
         {
             DataObject = _dataObject;
         }

@@ -1,0 +1,9 @@
+// Stand-in for the trading platform's API: how a button of a plug-in's HTML view acts on a click.
+namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
+{
+    public enum ButtonViewControllerBehavior
+    {
+        Button,
+        Checkbox,
+    }
+}

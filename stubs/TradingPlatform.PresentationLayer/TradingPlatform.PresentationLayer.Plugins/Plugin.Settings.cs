@@ -1,0 +1,33 @@
+// Stand-in for the trading platform's API: a plug-in's settings (what the platform saves with the workspace and shows
+// in the settings screen; the base part holds those of its services) and the part it adds to its window's title.
+using System.Collections.Generic;
+using System.Linq;
+using TradingPlatform.BusinessLayer;
+
+namespace TradingPlatform.PresentationLayer.Plugins
+{
+    public abstract partial class Plugin : ICustomizable
+    {
+        private ICustomPluginTitle customPluginTitle;
+
+        public virtual IList<SettingItem> Settings
+        {
+            get => this.services.OfType<ICustomizable>().SelectMany(s => s.Settings).ToList();
+            set
+            {
+                foreach (var service in this.services.OfType<ICustomizable>())
+                    service.Settings = value;
+            }
+        }
+
+        public ICustomPluginTitle CustomPluginTitle
+        {
+            get => this.customPluginTitle;
+            set
+            {
+                this.customPluginTitle = value;
+                this.UpdateTitle();
+            }
+        }
+    }
+}

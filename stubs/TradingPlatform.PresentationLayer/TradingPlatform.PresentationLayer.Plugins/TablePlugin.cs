@@ -1,0 +1,93 @@
+// Stand-in for the trading platform's API: the base of the panels whose main view is a table. It makes the table (its
+// columns from the panel's item type) under the panel's toolbar, keeps the table's column settings with the panel's,
+// shows the table's context menu (the user's right click) and names the row count in the title.
+using System.Collections.Generic;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.PresentationLayer.Renderers.Table;
+using TradingPlatform.PresentationLayer.Renderers.Toolbar;
+
+namespace TradingPlatform.PresentationLayer.Plugins
+{
+    public abstract partial class TablePlugin : Plugin, ITablePlugin
+    {
+        private const string TableSettingsName = "TableSettings";
+        private bool showToolBar = true;
+
+        protected Table table;
+
+        public Table Table => this.table;
+
+        protected abstract TableItem AssociatedTableItem { get; }
+
+        protected virtual ToolBarRenderer TopToolBar => null;
+
+        public bool AlertsAllowed { get; set; }
+
+        public bool AllowDataExport { get; set; }
+
+        public bool ShowToolBar
+        {
+            get => this.showToolBar;
+            set
+            {
+                this.showToolBar = value;
+                if (this.TopToolBar != null)
+                    this.TopToolBar.Layout.Visible = value;
+                this.OnLayoutUpdated();
+            }
+        }
+
+        public override IList<SettingItem> Settings
+        {
+            get
+            {
+                var settings = base.Settings;
+                if (this.table != null)
+                    settings.Add(new SettingItemGroup(TableSettingsName, this.table.Settings) { VisibilityMode = VisibilityMode.Hidden });
+                return settings;
+            }
+            set
+            {
+                base.Settings = value;
+                if (this.table != null && value.GetItemByName(TableSettingsName) is SettingItemGroup group)
+                    this.table.Settings = group.Items;
+            }
+        }
+
+        public override void Initialize()
+        {
+            base.Initialize();
+            this.table = new Table(this.Window.CreateRenderingControl("table"), this.Window.ClipboardManager);
+            this.table.SetColumns(this.AssociatedTableItem);
+        }
+
+        /// <summary>The platform's factory settings are the panel's own defaults (no defaults folder here): applies them.</summary>
+        protected void ApplyFactorySettings() => this.Settings = this.Settings;
+
+        /// <summary>The user's right click on the table: the menu with the table's items, as the panel prepares it.</summary>
+        public NativeContextMenu OpenContextMenu()
+        {
+            var menu = new NativeContextMenu();
+            this.ShowContextMenu(menu);
+            return menu;
+        }
+
+        protected virtual void ShowContextMenu(NativeContextMenu contextMenu)
+        {
+            if (this.table != null)
+                contextMenu.Items.AddRange(this.table.ContextMenuItems);
+        }
+
+        public override void OnAsyncTimer()
+        {
+            base.OnAsyncTimer();
+            this.UpdateTitle();
+        }
+
+        public override void Dispose()
+        {
+            this.table?.Dispose();
+            base.Dispose();
+        }
+    }
+}

@@ -1,0 +1,93 @@
+// Stand-in for the trading platform's API: what table panels do with their rows while they reload them: a rows limit,
+// the rows of one item type, the sort column, and the selection kept over a refill (SaveGroupsState, then Regroup).
+using System.Collections.Generic;
+using System.Linq;
+using TradingPlatform.PresentationLayer.Plugins;
+
+namespace TradingPlatform.PresentationLayer.Renderers.Table
+{
+    public partial class Table
+    {
+        private List<object> savedSelection = new List<object>();
+
+        public int RowsLimit { get; set; }
+
+        /// <summary>The column the rows are sorted by (-1: in the order they came), and the direction.</summary>
+        public int SortColumnIndex { get; set; } = -1;
+
+        public bool SortAscending { get; set; } = true;
+
+        /// <summary>The items offered in the table's context menu, after the platform's own.</summary>
+        public List<NativeMenuItem> ContextMenuItems { get; } = new List<NativeMenuItem>();
+
+        /// <summary>Gives the table its columns from an item of the type it shows, before any row comes.</summary>
+        public void SetColumns(TableItem item)
+        {
+            if (this.tableColumns.Count > 0 || item == null)
+                return;
+            foreach (var definition in item.ColumnsDefinition)
+                this.tableColumns.Add(new TableColumn(this.tableColumns.Count, definition));
+            this.sortedColumns = this.tableColumns.ToList();
+        }
+
+        public IEnumerable<TableRow> GetRows<T>()
+            where T : TableItem
+        {
+            lock (this.rows)
+                return this.rows.Where(r => r.item is T).ToList();
+        }
+
+        /// <summary>Reads every row's cells again from its item (all of them, with fullUpdate), then runs the row action.</summary>
+        public void UpdateAllItems(bool fullUpdate = false, System.Action<TableRow> customRowAction = null)
+        {
+            lock (this.rows)
+            {
+                foreach (var row in this.rows.Where(r => r is not TableGroupRow && r.item != null))
+                {
+                    if (fullUpdate)
+                        row.FillRowByItem(row.item);
+                    else
+                        row.updateItem(row.item);
+                    customRowAction?.Invoke(row);
+                }
+            }
+            this.Layout();
+        }
+
+        /// <summary>Keeps which objects are selected, so that Regroup selects them again after the rows are refilled.</summary>
+        public void SaveGroupsState()
+        {
+            lock (this.rows)
+                this.savedSelection = this.rows.Where(r => r.Selected && r.item?.DataObject != null).Select(r => r.item.DataObject).ToList();
+        }
+
+        public void Regroup()
+        {
+            lock (this.rows)
+            {
+                foreach (var row in this.rows)
+                    row.Selected = row.item?.DataObject != null && this.savedSelection.Contains(row.item.DataObject);
+            }
+            this.Layout();
+        }
+
+        /// <summary>Orders the rows by the sort column's values.</summary>
+        public void Resort()
+        {
+            if (this.SortColumnIndex < 0)
+                return;
+            lock (this.rows)
+            {
+                var sorted = this.rows.OrderBy(r => this.SortColumnIndex < r.Cells.Count ? r.Cells[this.SortColumnIndex].Value : null, Comparer<object>.Create(CompareValues)).ToList();
+                if (!this.SortAscending)
+                    sorted.Reverse();
+                this.rows.Clear();
+                this.rows.AddRange(sorted);
+            }
+            this.Layout();
+        }
+
+        private static int CompareValues(object a, object b) =>
+            a is System.IComparable ca && b != null && a.GetType() == b.GetType() ? ca.CompareTo(b) : string.CompareOrdinal(a?.ToString(), b?.ToString());
+    }
+}

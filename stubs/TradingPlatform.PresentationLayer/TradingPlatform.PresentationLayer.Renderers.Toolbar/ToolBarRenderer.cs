@@ -1,0 +1,68 @@
+// Stand-in for the trading platform's API: a toolbar drawn natively into a window's rendering control: its items laid
+// out from the left (or the right, as each item asks), each drawn with its text.
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Native;
+using TradingPlatform.PresentationLayer.Plugins;
+
+namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
+{
+    public partial class ToolBarRenderer : Renderer
+    {
+        private readonly BufferedGraphic bgCanvas;
+
+        public ToolBarRenderer(IRenderingNativeControl native)
+            : base(native)
+        {
+            this.bgCanvas = new BufferedGraphic(this.Draw, base.Refresh, native.DisposeImage, native.IsDisplayed, BufferedGraphicRequiredThreadType.RenderingThread);
+            this.OnResize();
+        }
+
+        public List<ToolBarRendererBaseItem> Items { get; } = new List<ToolBarRendererBaseItem>();
+
+        public NativeThickness Padding { get; set; }
+
+        public T AddItem<T>(T item)
+            where T : ToolBarRendererBaseItem
+        {
+            this.Items.Add(item);
+            this.BGisDirty();
+            return item;
+        }
+
+        /// <summary>Marks the toolbar for redrawing (items changed).</summary>
+        public void BGisDirty() => this.bgCanvas.IsDirty = true;
+
+        /// <summary>A point of the toolbar in screen coordinates (the stand-in window sits at its position).</summary>
+        public Point PointToScreen(int x, int y) => new Point(x, y);
+
+        public override void OnResize()
+        {
+            this.bgCanvas.Resize(this.Bounds.Width, this.Bounds.Height);
+            this.BGisDirty();
+        }
+
+        public override nint Render() => this.bgCanvas.CurrentImage;
+
+        public override void Dispose() => this.bgCanvas.Dispose();
+
+        private void Draw(Graphics graphics)
+        {
+            var theme = Application.Instance.Themes.SelectedTheme;
+            graphics.Clear(theme.MiddleBackColor);
+            int left = this.Padding.Left, right = this.Bounds.Width - this.Padding.Right;
+            foreach (var item in this.Items.Where(i => i.Visible).ToList())
+            {
+                int width = item.Width > 0 ? item.Width : (int)graphics.MeasureString(item.Text ?? string.Empty, Resources.Fonts.Regular9F).Width + 2 * item.Padding;
+                int height = item.Height > 0 ? item.Height : this.Bounds.Height - this.Padding.Top - this.Padding.Bottom;
+                int x = item.HorizontalAligment == ToolBarRendererBaseItemHorizontalAligment.Right ? (right -= width + item.Padding) : left;
+                if (item.HorizontalAligment != ToolBarRendererBaseItemHorizontalAligment.Right)
+                    left += width + item.Padding;
+                item.ClientRectangle = new Rectangle(x, this.Padding.Top, width, height);
+                item.Draw(graphics, item.ClientRectangle, Resources.Fonts.Regular9F, theme.PrimaryTextColor);
+            }
+        }
+    }
+}
