@@ -1,0 +1,168 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using SyteNoServer;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Native;
+using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Plugins.Hotkeys;
+using TradingPlatform.PresentationLayer.Renderers.Table;
+using TradingPlatform.PresentationLayer.Renderers.Toolbar;
+using Xunit;
+using CumulativeDom = global::CumulativeDOMPanel.CumulativeDOMPanel;
+using OrdersHistory = global::OrdersHistoryPanel.OrdersHistoryPanel;
+using Trades = global::TradesPanel.TradesPanel;
+using TradesExternal = global::TradesPanel.TradesPanelExternalSource;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// The orders, trades and DOM panels (issue 11), each opened from its GetInfo() in a stand-in window, fed by the 103
+    /// connection against its stand-in server.
+    /// </summary>
+    public class OrdersPanelsTests : IClassFixture<SyteNoFixture>
+    {
+        private readonly SyteNoFixture f;
+
+        public OrdersPanelsTests(SyteNoFixture fixture) => this.f = fixture;
+
+        /// <summary>What the string getter of that name in the plug-in's module returns.</summary>
+        private static string S<T>(string getter)
+        {
+            const BindingFlags statics = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static;
+            return typeof(T).Assembly.GetTypes().Select(t => t.GetMethod(getter, statics, Type.EmptyTypes))
+                .First(m => m != null && m.ReturnType == typeof(string)).Invoke(null, null) as string;
+        }
+
+        private static NativeWindow Open<T>(PluginParameters parameters = null) =>
+            NativeWindow.Open(Application.Instance.FindPlugin(Application.Instance.RegisterPlugin(typeof(T))), parameters);
+
+        private static Table TableOf(NativeWindow window) => ((TablePlugin)window.Plugin).Table;
+
+        private static List<ToolBarRendererBaseItem> ToolbarOf(NativeWindow window) =>
+            window.RenderingControls.Select(c => c.Renderer).OfType<ToolBarRenderer>().Single().Items;
+
+        private static List<TableRow> Rows(NativeWindow window)
+        {
+            var rows = TableOf(window).RowsArray;
+            lock (rows)
+                return rows.ToList();
+        }
+
+        private static List<T> Shown<T>(NativeWindow window) => Rows(window).Select(r => r.item?.DataObject).OfType<T>().ToList();
+
+        private TradingOperationResult Place(string type, Side side, double quantity, double price = double.NaN) =>
+            Core.Instance.PlaceOrder(new PlaceOrderRequestParameters { Symbol = this.f.Symbol, Account = this.f.Account, Side = side, Quantity = quantity, OrderTypeId = type, Price = price });
+
+        [Fact]
+        public void CumulativeDomSendsTheSelectedSymbolsBookToThePageAndItsHotkeyRunsItsScript()
+        {
+            var window = Open<CumulativeDom>();
+            var panel = (CumulativeDom)window.Plugin;
+            string target = S<CumulativeDom>("ScriptTarget");
+            this.f.Exchange.SetQuote("CON.ES.Z26", new QuoteData { Bid = 99.5, Ask = 99.75, BidSize = 3, AskSize = 4 });
+            SyteNoFixture.WaitFor(() => this.f.Symbol.DepthOfMarket.GetDepthOfMarketAggregatedCollections().Asks.Length > 0);
+
+            // The user picks the symbol in the lookup: the book is sent at once, marked as a symbol change.
+            window.Browser.RaiseEvent(S<CumulativeDom>("SymbolLookupId") + "_value", "change", SyteNoFixture.Es);
+            Assert.Same(this.f.Symbol, panel.CurrentSymbol);
+            string script = window.Browser[target].Values["JavaScript"];
+            Assert.StartsWith(S<CumulativeDom>("ScriptPrefix"), script);
+            Assert.Contains("\"SymbolChanged\":true", script);
+            Assert.Contains("\"Asks\":[{\"Price\":99.75,\"Size\":4", script);
+            Assert.Contains("\"tickSize\":0.25", script);
+
+            // The timer sends on its first tick, then skips five.
+            panel.OnAsyncTimer();
+            Assert.Contains("\"SymbolChanged\":false", window.Browser[target].Values["JavaScript"]);
+            window.Browser.UpdateHtml(target, HtmlAction.JavaScript, "none");
+            for (int i = 0; i < 5; i++)
+                panel.OnAsyncTimer();
+            Assert.Equal("none", window.Browser[target].Values["JavaScript"]);
+            panel.OnAsyncTimer();
+            Assert.NotEqual("none", window.Browser[target].Values["JavaScript"]);
+
+            // Ctrl+F9 runs the hotkey's script in the page; the volumes toggle is kept in the settings.
+            CumulativeDom.Hotkeys.Single(h => h.Matches(NativeKey.F9, NativeModifierKeys.Ctrl)).Action(panel);
+            Assert.Equal(S<CumulativeDom>("HotkeyScript"), window.Browser[target].Values["JavaScript"]);
+            window.Browser.RaiseEvent(S<CumulativeDom>("ToggleButtonId"), "click");
+            Assert.True((bool)panel.Settings.GetItemByName(S<CumulativeDom>("ToggleSettingName")).Value);
+            window.Close();
+        }
+
+        [Fact]
+        public void OrdersHistoryLoadsEveryConnectionsHistoryForTheRangeAndAppendsNewHistory()
+        {
+            var limit = this.Place(OrderType.Limit, Side.Buy, 1, 90);
+            SyteNoFixture.WaitFor(() => Core.Instance.GetOrderById(limit.OrderId, this.f.Connection.Id) != null);
+            Core.Instance.GetOrderById(limit.OrderId, this.f.Connection.Id).Cancel();
+            SyteNoFixture.WaitFor(() => Core.Instance.GetOrderById(limit.OrderId, this.f.Connection.Id) == null);
+
+            // Opening picks the first range (today) and loads it.
+            var window = Open<OrdersHistory>();
+            SyteNoFixture.WaitFor(() => Shown<OrderHistory>(window).Any(h => h.Id == limit.OrderId && h.Status == OrderStatus.Cancelled));
+            var row = Rows(window).First(r => r.item.DataObject is OrderHistory h && h.Id == limit.OrderId);
+            Assert.Contains(SyteNoFixture.Es, row.Cells.Select(c => c.ToString()));
+
+            // The selected row links its symbol and account.
+            TableOf(window).SelectRow(row);
+            Assert.Same(this.f.Symbol, window.Plugin.CurrentSymbol);
+            window.Close();
+        }
+
+        [Fact]
+        public void OrdersHistoryRefusesACustomRangeThatEndsBeforeItStarts()
+        {
+            var window = Open<OrdersHistory>();
+            var items = ToolbarOf(window);
+            var range = items.OfType<ToolbarRendererComboBoxItem>().Single();
+            range.SelectedItem = range.Items.Last();
+            var buttons = items.OfType<ToolBarRendererButtonItem>().ToList();
+            Assert.All(buttons, b => Assert.True(b.Visible));
+            ((DateTimeRange)range.SelectedItem.Value).SetRange(DateTime.UtcNow, DateTime.UtcNow.AddDays(-1));
+            int errors = Application.Instance.Notifications.Errors.Count;
+            buttons.Last().Click();
+            Assert.Equal(errors + 1, Application.Instance.Notifications.Errors.Count);
+            window.Close();
+        }
+
+        [Fact]
+        public void TradesPanelLoadsTodaysTradesThenAddsNewOnesAndAsksBeforeExporting()
+        {
+            var first = this.Place(OrderType.Market, Side.Buy, 1);
+            SyteNoFixture.WaitFor(() => Core.Instance.Trades.Any(t => t.OrderId == first.OrderId));
+
+            var window = Open<Trades>();
+            SyteNoFixture.WaitFor(() => Shown<Trade>(window).Any(t => t.OrderId == first.OrderId));
+
+            var second = this.Place(OrderType.Market, Side.Sell, 1);
+            SyteNoFixture.WaitFor(() => Shown<Trade>(window).Any(t => t.OrderId == second.OrderId));
+
+            // Export asks first; "No" sends nothing.
+            var export = ToolbarOf(window).OfType<ToolBarRendererButtonItem>().Last();
+            export.Visible = true;
+            export.Click();
+            var question = Application.Instance.Notifications.MessageBoxes.Last();
+            Assert.Equal(MessageBoxButton.YesNo, question.Buttons);
+            int popups = Application.Instance.Notifications.Popups.Count;
+            Application.Instance.Notifications.Answer(question, MessageBoxResult.No);
+            Assert.Equal(popups, Application.Instance.Notifications.Popups.Count);
+            window.Close();
+        }
+
+        [Fact]
+        public void TradesPanelOfAnExternalSourceShowsOnlyTheTradesItIsGiven()
+        {
+            var trade = this.Place(OrderType.Market, Side.Buy, 1);
+            SyteNoFixture.WaitFor(() => Core.Instance.Trades.Any(t => t.OrderId == trade.OrderId));
+            var given = Core.Instance.Trades.Where(t => t.OrderId == trade.OrderId).ToList();
+
+            var window = Open<TradesExternal>(new PluginParameters((string)typeof(TradesExternal).Assembly.GetType("TradesPanel.SourceCode.Constants.Names").GetField("TradesParamName").GetValue(null), given));
+
+            Assert.Equal(given, Shown<Trade>(window));
+            Assert.False(((TablePlugin)window.Plugin).ShowToolBar);
+            window.Close();
+        }
+    }
+}
