@@ -1,10 +1,10 @@
-// Stand-in for the trading platform's API: a context menu that the platform is about to show (its items).
+// Stand-in for the trading platform's API: a native context menu.
 using System.Collections.Generic;
 
 namespace TradingPlatform.PresentationLayer.Plugins
 {
     public partial class NativeContextMenu
     {
-        public List<NativeMenuItem> Items { get; } = new List<NativeMenuItem>();
+        public List<NativeMenuItem> Items { get; set; } = new List<NativeMenuItem>();
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the trading platform's API: the base of the panels whose main view is a table. It makes the table (its
 // columns from the panel's item type) under the panel's toolbar, keeps the table's column settings with the panel's,
-// shows the table's context menu (the user's right click) and names the row count in the title.
+// puts the table's items in its context menu and names the row count in the title.
 using System.Collections.Generic;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Renderers.Table;
@@ -64,18 +64,12 @@ namespace TradingPlatform.PresentationLayer.Plugins
         /// <summary>The platform's factory settings are the panel's own defaults (no defaults folder here): applies them.</summary>
         protected void ApplyFactorySettings() => this.Settings = this.Settings;
 
-        /// <summary>The user's right click on the table: the menu with the table's items, as the panel prepares it.</summary>
-        public NativeContextMenu OpenContextMenu()
-        {
-            var menu = new NativeContextMenu();
-            this.ShowContextMenu(menu);
-            return menu;
-        }
-
-        protected virtual void ShowContextMenu(NativeContextMenu contextMenu)
+        /// <summary>The table's own items come first in the panel's context menu.</summary>
+        protected internal override void ShowContextMenu(NativeContextMenu contextMenu)
         {
             if (this.table != null)
                 contextMenu.Items.AddRange(this.table.ContextMenuItems);
+            base.ShowContextMenu(contextMenu);
         }
 
         public override void OnAsyncTimer()

@@ -52,15 +52,15 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
         {
             var theme = Application.Instance.Themes.SelectedTheme;
             graphics.Clear(theme.MiddleBackColor);
-            int left = this.Padding.Left, right = this.Bounds.Width - this.Padding.Right;
+            int left = (int)this.Padding.Left, right = this.Bounds.Width - (int)this.Padding.Right, top = (int)this.Padding.Top;
             foreach (var item in this.Items.Where(i => i.Visible).ToList())
             {
                 int width = item.Width > 0 ? item.Width : (int)graphics.MeasureString(item.Text ?? string.Empty, Resources.Fonts.Regular9F).Width + 2 * item.Padding;
-                int height = item.Height > 0 ? item.Height : this.Bounds.Height - this.Padding.Top - this.Padding.Bottom;
+                int height = item.Height > 0 ? item.Height : this.Bounds.Height - top - (int)this.Padding.Bottom;
                 int x = item.HorizontalAligment == ToolBarRendererBaseItemHorizontalAligment.Right ? (right -= width + item.Padding) : left;
                 if (item.HorizontalAligment != ToolBarRendererBaseItemHorizontalAligment.Right)
                     left += width + item.Padding;
-                item.ClientRectangle = new Rectangle(x, this.Padding.Top, width, height);
+                item.ClientRectangle = new Rectangle(x, top, width, height);
                 item.Draw(graphics, item.ClientRectangle, Resources.Fonts.Regular9F, theme.PrimaryTextColor);
             }
         }

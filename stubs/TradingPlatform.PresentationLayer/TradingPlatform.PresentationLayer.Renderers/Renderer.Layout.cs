@@ -5,6 +5,6 @@ namespace TradingPlatform.PresentationLayer.Renderers
 {
     public abstract partial class Renderer
     {
-        public NativeControlLayout Layout { get; } = new NativeControlLayout();
+        public NativeLayout Layout { get; } = new NativeLayout();
     }
 }
