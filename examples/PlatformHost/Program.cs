@@ -20,6 +20,7 @@ namespace PlatformHost
             ("log", LoggerCommands.Usage, LoggerCommands.Log),
             ("dialog", DialogCommands.Usage, DialogCommands.Dialog),
             ("connect", ConnectionCommands.Usage, ConnectionCommands.Connect),
+            ("panel", OrdersCommands.Usage, OrdersCommands.Run),
             ("history", HistoryCommands.Usage, HistoryCommands.Run),
             ("replay", EmulatorCommands.Usage, EmulatorCommands.Replay),
         };

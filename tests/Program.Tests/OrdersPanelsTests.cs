@@ -61,21 +61,21 @@ namespace Program.Tests
             var window = Open<CumulativeDom>();
             var panel = (CumulativeDom)window.Plugin;
             string target = S<CumulativeDom>("ScriptTarget");
-            this.f.Exchange.SetQuote("CON.ES.Z26", new QuoteData { Bid = 99.5, Ask = 99.75, BidSize = 3, AskSize = 4 });
-            SyteNoFixture.WaitFor(() => this.f.Symbol.DepthOfMarket.GetDepthOfMarketAggregatedCollections().Asks.Length > 0);
-
-            // The user picks the symbol in the lookup: the book is sent at once, marked as a symbol change.
+            // The user picks the symbol in the lookup: its book is sent at once, marked as a symbol change.
             window.Browser.RaiseEvent(S<CumulativeDom>("SymbolLookupId") + "_value", "change", SyteNoFixture.Es);
             Assert.Same(this.f.Symbol, panel.CurrentSymbol);
             string script = window.Browser[target].Values["JavaScript"];
             Assert.StartsWith(S<CumulativeDom>("ScriptPrefix"), script);
             Assert.Contains("\"SymbolChanged\":true", script);
+
+            // The timer sends the aggregated book on its first tick, then skips five.
+            this.f.Exchange.SetQuote("CON.ES.Z26", new QuoteData { Bid = 99.5, Ask = 99.75, BidSize = 3, AskSize = 4 });
+            SyteNoFixture.WaitFor(() => this.f.Symbol.DepthOfMarket.GetDepthOfMarketAggregatedCollections().Asks.Any(a => a.Price == 99.75));
+            panel.OnAsyncTimer();
+            script = window.Browser[target].Values["JavaScript"];
+            Assert.Contains("\"SymbolChanged\":false", script);
             Assert.Contains("\"Asks\":[{\"Price\":99.75,\"Size\":4", script);
             Assert.Contains("\"tickSize\":0.25", script);
-
-            // The timer sends on its first tick, then skips five.
-            panel.OnAsyncTimer();
-            Assert.Contains("\"SymbolChanged\":false", window.Browser[target].Values["JavaScript"]);
             window.Browser.UpdateHtml(target, HtmlAction.JavaScript, "none");
             for (int i = 0; i < 5; i++)
                 panel.OnAsyncTimer();

@@ -6,5 +6,8 @@ namespace TradingPlatform.BusinessLayer
         Visible,
         AlwaysInvisible,
         Hidden,
+        Invisible,
+        HiddenInTable,
+        OnlyExpand,
     }
 }

@@ -10,5 +10,6 @@ namespace TradingPlatform.BusinessLayer.Native
         Shift = 0x10000,
         Control = 0x20000,
         Alt = 0x40000,
+        Ctrl = Control,
     }
 }

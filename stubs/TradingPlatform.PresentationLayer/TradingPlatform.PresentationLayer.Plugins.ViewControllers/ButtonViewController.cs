@@ -58,8 +58,11 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 
         private void OnClick(string elementId, object args)
         {
-            if (this.Enabled)
-                this.Click?.Invoke(this, EventArgs.Empty);
+            if (!this.Enabled)
+                return;
+            if (this.Behavior == ButtonViewControllerBehavior.Checkbox)
+                this.Checked = !this.Checked;
+            this.Click?.Invoke(this, EventArgs.Empty);
         }
     }
 }

@@ -13,7 +13,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 
         public string Text { get; }
 
-        public IComparable Value { get; }
+        public IComparable Value { get; set; }
 
         public override bool Equals(object obj) => obj is ComboItem other && other.Text == this.Text && Equals(other.Value, this.Value);
 

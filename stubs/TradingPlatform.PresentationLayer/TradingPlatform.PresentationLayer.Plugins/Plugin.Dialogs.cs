@@ -24,7 +24,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
         public void UpdateTitle()
         {
             if (this.Window != null)
-                this.Window.Title = string.IsNullOrEmpty(this.customTitle) ? this.Info?.Title ?? this.Info?.Name : this.customTitle;
+                this.Window.Title = (string.IsNullOrEmpty(this.customTitle) ? this.Info?.Title ?? this.Info?.Name : this.customTitle) + this.CustomPluginTitle?.Text;
         }
 
         public virtual void UpdateSettings()

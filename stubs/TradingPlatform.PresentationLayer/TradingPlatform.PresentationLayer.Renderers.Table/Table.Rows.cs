@@ -51,7 +51,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
                     customRowAction?.Invoke(row);
                 }
             }
-            this.Layout();
+            this.Redraw();
         }
 
         /// <summary>Keeps which objects are selected, so that Regroup selects them again after the rows are refilled.</summary>
@@ -68,7 +68,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
                 foreach (var row in this.rows)
                     row.Selected = row.item?.DataObject != null && this.savedSelection.Contains(row.item.DataObject);
             }
-            this.Layout();
+            this.Redraw();
         }
 
         /// <summary>Orders the rows by the sort column's values.</summary>
@@ -84,7 +84,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
                 this.rows.Clear();
                 this.rows.AddRange(sorted);
             }
-            this.Layout();
+            this.Redraw();
         }
 
         private static int CompareValues(object a, object b) =>

@@ -54,13 +54,13 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
                     column.DisplayIndex = int.Parse(parts[2]);
                 }
                 this.sortedColumns = this.tableColumns.OrderBy(c => c.DisplayIndex).ToList();
-                this.Layout();
+                this.Redraw();
             }
         }
 
         public string NoDataMessage { get; set; }
 
-        public List<TableItem> SelectedItems => this.rows.Where(r => r.Selected && r.item != null).Select(r => r.item).ToList();
+        public List<TableItem> SelectedItems { get { lock (this.rows) return this.rows.Where(r => r.Selected && r.item != null).Select(r => r.item).ToList(); } }
 
         public bool SuspendDrawing
         {
@@ -69,7 +69,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
             {
                 this.suspendDrawing = value;
                 if (!value)
-                    this.Layout();
+                    this.Redraw();
             }
         }
 
@@ -85,21 +85,28 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
                 this.sortedColumns = this.tableColumns.ToList();
             }
             var row = new TableRow(item);
-            this.rows.Add(row);
-            this.Layout();
+            lock (this.rows)
+            {
+                this.rows.Add(row);
+                if (this.RowsLimit > 0 && this.rows.Count > this.RowsLimit)
+                    this.rows.RemoveAt(0);
+            }
+            this.Redraw();
             return row;
         }
 
         public void RemoveItem(TableItem item)
         {
-            this.rows.RemoveAll(r => r.item == item);
-            this.Layout();
+            lock (this.rows)
+                this.rows.RemoveAll(r => r.item == item);
+            this.Redraw();
         }
 
         public void ClearAll()
         {
-            this.rows.Clear();
-            this.Layout();
+            lock (this.rows)
+                this.rows.Clear();
+            this.Redraw();
         }
 
         public void SelectRow(TableRow row, bool addToSelection = false)
@@ -107,11 +114,11 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
             foreach (var r in this.rows)
                 r.Selected = r == row || addToSelection && r.Selected;
             this.SelectionChanged?.Invoke(this, EventArgs.Empty);
-            this.Layout();
+            this.Redraw();
         }
 
         /// <summary>Repaints the table.</summary>
-        public void Layout()
+        public void Redraw()
         {
             if (!this.suspendDrawing)
                 this.bgCanvas.IsDirty = true;
@@ -120,7 +127,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         public override void OnResize()
         {
             this.bgCanvas.Resize(this.Bounds.Width, this.Bounds.Height);
-            this.Layout();
+            this.Redraw();
         }
 
         public override nint Render() => this.bgCanvas.CurrentImage;
@@ -147,7 +154,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
                 graphics.DrawString(this.NoDataMessage, font, text, 4, RowHeight + 4);
 
             int y = RowHeight;
-            foreach (var row in this.rows.Where(r => r.Visible))
+            List<TableRow> shown;
+            lock (this.rows)
+                shown = this.rows.Where(r => r.Visible).ToList();
+            foreach (var row in shown)
             {
                 if (row.Selected)
                     graphics.FillRectangle(selected, 0, y, this.Bounds.Width, RowHeight);

@@ -9,6 +9,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         Int,
         Double,
         Long,
-        DateTime
+        DateTime,
+        Numeric = Double,
+        Time = DateTime,
+        Ordinal = String,
     } 
 }
