@@ -45,7 +45,7 @@ namespace EventLogComponents
         /// Only the time column sets its own formatted text. The other columns fall back to
         /// value.ToString() when formatting is asked for. An unknown index gives (null, null).
         /// </summary>
-        public override (object value, string formattedValue) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
+        public override (object, string) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
         {
             var data = (ApplicationLoggerEvent)DataObject;
             string formattedValue = null;
