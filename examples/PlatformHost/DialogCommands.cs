@@ -21,7 +21,7 @@ namespace PlatformHost
 
         /// <summary>
         /// dialog &lt;name&gt; then, in order: parameters (key=value, where the value is text, int:N, bool:B, list:a,b,
-        /// action, action&lt;Type&gt;, renamable:Name, items:key=value;..., otp), general settings (setting=key:value),
+        /// action, action&lt;Type&gt;, renamable:Name, items:key=value;..., otp; a message box's box.Property=value), general settings (setting=key:value),
         /// licences=connect, and user actions (click=id, input=id:text, event=id:event[:arg], key=NativeKey, wait=seconds of the UI loop).
         /// </summary>
         public static int Dialog(ModuleRegistry registry, string[] args)
@@ -38,7 +38,8 @@ namespace PlatformHost
                 return 1;
             }
 
-            var parameters = new PluginParameters();
+            // A message box is opened with its MessageBoxParameters (box.Property=value).
+            var parameters = args.Any(a => a.StartsWith("box.")) ? new MessageBoxParameters { Callback = result => Console.WriteLine($"callback({result})") } : new PluginParameters();
             var actions = new List<(string Name, string Value)>();
             Application.Instance.CommandSent += command => Console.WriteLine($"command: {command.GetType().Name}{(command is ApplicationCommandPlaySound s ? " " + s.SoundName : string.Empty)}");
             foreach (string arg in args.Skip(1))
@@ -49,6 +50,8 @@ namespace PlatformHost
                 string key = arg.Substring(0, i), value = arg.Substring(i + 1);
                 if (key is "click" or "input" or "key" or "event" or "wait")
                     actions.Add((key, value));
+                else if (key.StartsWith("box."))
+                    SetBoxProperty((MessageBoxParameters)parameters, key.Substring(4), value);
                 else if (key == "setting")
                     Application.Instance.Settings.SetSettingValue(Resolve(type, value.Split(':')[0]), value.Substring(value.IndexOf(':') + 1));
                 else if (key == "licences" && value == "connect")
@@ -73,6 +76,13 @@ namespace PlatformHost
             if (window.ClipboardManager.Text != null)
                 Console.WriteLine("clipboard: " + window.ClipboardManager.Text);
             return 0;
+        }
+
+        private static void SetBoxProperty(MessageBoxParameters box, string name, string value)
+        {
+            var property = typeof(MessageBoxParameters).GetProperty(name) ?? throw new ArgumentException($"A message box has no {name}");
+            var type = property.PropertyType;
+            property.SetValue(box, type.IsEnum ? Enum.Parse(type, value, true) : type == typeof(bool) ? bool.Parse(value) : type == typeof(List<string>) ? value.Split(',').ToList() : value);
         }
 
         /// <summary>One user action on the dialog's window.</summary>

@@ -19,6 +19,7 @@ using RenameTemplate = global::SymbolListRenamePlugin.RenameTemplatePlugin;
 using ForceUpdate = global::ForceUpdatePlugin.ForceUpdatePlugin;
 using ListItemCreator = global::ListItemCreatorPlugin.ListItemsCreatorPlugin;
 using OAuth = global::OAuthPlugin.OAuthPlugin;
+using MessageBox = global::MessageBoxScreenPlugin.MessageBoxScreenPlugin;
 using TradingPlatform.BusinessLayer.Licence;
 using System.Linq;
 using System.Net;
@@ -342,6 +343,48 @@ namespace Program.Tests
             window.Browser.RaiseEvent(Id<ListItemCreator>("ok"), "click");
 
             Assert.Equal(new[] { "List1" }, chosen);
+            Assert.True(window.IsClosed);
+        }
+
+        [Fact]
+        public void MessageBoxAnswersOnceWithTheClickedButtonAndPlaysTheAlert()
+        {
+            var results = new List<MessageBoxResult>();
+            var sounds = new List<ApplicationCommand>();
+            Action<ApplicationCommand> record = command => { if (command is ApplicationCommandPlaySound) sounds.Add(command); };
+            Application.Instance.CommandSent += record;
+            try
+            {
+                var box = new MessageBoxParameters { Message = "Delete the list?", Buttons = MessageBoxButton.YesNo, IconType = MessageBoxIconType.Question, Callback = results.Add };
+                var window = NativeWindow.Open(typeof(MessageBox), box);
+                Assert.Equal("Delete the list?", window.Browser[Id<MessageBox>("MESSAGE_BOX_MESSAGE_ID")].Values["SetHtml"]);
+
+                window.Browser.RaiseEvent(Id<MessageBox>("MESSAGE_BOX_REFUSE_BUTTON_ID"), Id<MessageBox>("ON_CLICK_EVENT"));
+
+                Assert.Equal(new[] { MessageBoxResult.No }, results);
+                Assert.True(window.IsClosed);
+                Assert.Single(sounds);
+            }
+            finally
+            {
+                Application.Instance.CommandSent -= record;
+            }
+        }
+
+        [Fact]
+        public void MessageBoxCancelsOnEscapeOrWhenClosedAndKeepsTheDontShowAgainMark()
+        {
+            var results = new List<MessageBoxResult>();
+            var box = new MessageBoxParameters { Message = "Saved", Buttons = MessageBoxButton.OK, AllowShowNextTime = true, Callback = results.Add };
+            var window = NativeWindow.Open(typeof(MessageBox), box);
+            window.Browser.RaiseEvent(Id<MessageBox>("MESSAGE_BOX_CHECKBOX_TEMPLATE") + "_value", "change", true);
+            window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Escape));
+
+            var closed = NativeWindow.Open(typeof(MessageBox), new MessageBoxParameters { Message = "Saved", Callback = results.Add });
+            ((INativeWindow)closed).Close();
+
+            Assert.Equal(new[] { MessageBoxResult.Cancel, MessageBoxResult.Cancel }, results);
+            Assert.True(box.NotShowNextTime);
             Assert.True(window.IsClosed);
         }
     }

@@ -389,7 +389,7 @@ namespace MessageBoxScreenPlugin
         private void Window_WindowLoadedNative()
         {
             // Plays the default alert once the window has loaded.
-            Application.Instance.SendCommand(new ApplicationCommandPlaySound() { SoundName = Sounds.Sound.DefaultAlert });
+            Application.Instance.SendCommand(new ApplicationCommandPlaySound() { SoundName = TradingPlatform.BusinessLayer.Utils.Sounds.Sound.DefaultAlert });
         }
 
         /// <summary>
