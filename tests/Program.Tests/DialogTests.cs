@@ -20,6 +20,7 @@ using ForceUpdate = global::ForceUpdatePlugin.ForceUpdatePlugin;
 using ListItemCreator = global::ListItemCreatorPlugin.ListItemsCreatorPlugin;
 using OAuth = global::OAuthPlugin.OAuthPlugin;
 using MessageBox = global::MessageBoxScreenPlugin.MessageBoxScreenPlugin;
+using Edit = global::EditPlugin.EditPlugin;
 using TradingPlatform.BusinessLayer.Licence;
 using System.Linq;
 using System.Net;
@@ -385,6 +386,55 @@ namespace Program.Tests
 
             Assert.Equal(new[] { MessageBoxResult.Cancel, MessageBoxResult.Cancel }, results);
             Assert.True(box.NotShowNextTime);
+            Assert.True(window.IsClosed);
+        }
+
+        private static NativeWindow OpenEditor(SettingItem item, List<object> applied, bool applyOnEachInput = false)
+        {
+            var parameters = new PluginParameters().Add(Id<Edit>("EditPluginItemValueParam"), item).Add(Id<Edit>("EditPluginItemValueChangeActionParam"), new Action<object>(applied.Add));
+            if (applyOnEachInput)
+                parameters.Add(Id<Edit>("EditPluginApplyOnEachInput"), true);
+            return NativeWindow.Open(typeof(Edit), parameters);
+        }
+
+        [Fact]
+        public void ValueEditorHandsTheTypedValueToTheCallerWhenItCloses()
+        {
+            var applied = new List<object>();
+            var window = OpenEditor(new SettingItemString("Name", "Old"), applied);
+            Assert.Equal("Old", window.Browser["Name_value"].Values["SetValueString"]);
+
+            window.Browser.RaiseEvent("Name_value", "input", "New");
+            Assert.Empty(applied);
+            window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Escape));
+
+            Assert.Equal(new object[] { "New" }, applied);
+            Assert.True(window.IsClosed);
+        }
+
+        [Fact]
+        public void ValueEditorClosesAtOnceWhenAnItemIsPicked()
+        {
+            var applied = new List<object>();
+            var items = new List<SelectItem> { new SelectItem("One", 1), new SelectItem("Two", 2) };
+            var window = OpenEditor(new SettingItemSelectorLocalized("Count", 1, items), applied);
+
+            window.Browser.RaiseEvent("Count_value", "change", "2");
+
+            Assert.Equal(new object[] { items[1] }, applied);
+            Assert.True(window.IsClosed);
+        }
+
+        [Fact]
+        public void IntegerEditorReportsEachChangeAndEnterDropsTheEdit()
+        {
+            var applied = new List<object>();
+            var window = OpenEditor(new SettingItemInteger("Offset", 5), applied, applyOnEachInput: true);
+
+            window.Browser.RaiseEvent("Offset_value", "change", "7");
+            window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Enter));
+
+            Assert.Equal(new object[] { 7 }, applied);
             Assert.True(window.IsClosed);
         }
     }
