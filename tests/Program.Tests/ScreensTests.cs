@@ -8,6 +8,7 @@ using TradingPlatform.BusinessLayer.Integration;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using Xunit;
+using WorkspaceManagerPlugin = global::WorkspaceManager.WorkspaceManagerPlugin;
 using TickerTapeSettings = global::TickersTapeSettingsScreenPlugin.TickerTapeSettingsScreenPlugin;
 
 namespace Program.Tests
@@ -79,6 +80,64 @@ namespace Program.Tests
             Assert.Equal(new[] { "GCG7", "ESZ6", "CLF7" }, result.Symbols.Select(s => s.Name));
             Assert.Equal("ChangePercent", result.Type);
             Assert.True(window.IsClosed);
+        }
+    
+        /// <summary>Runs the action and returns the commands that the plug-ins sent the platform meanwhile.</summary>
+        private static List<ApplicationCommand> Commands(Action action)
+        {
+            var sent = new List<ApplicationCommand>();
+            Action<ApplicationCommand> add = sent.Add;
+            Application.Instance.CommandSent += add;
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Application.Instance.CommandSent -= add;
+            }
+            return sent;
+        }
+
+        private static NativeWindow OpenWorkspaces() => Open<WorkspaceManagerPlugin>(new PluginParameters()
+            .Add("workspaces", new List<WorkspaceManagerItem> { new("w10", "Workspace10", false), new("w2", "Workspace2", true), new("w1", "Workspace1", false), new("t", "Trading", false) })
+            .Add("SelectedWorkspaceName", "Workspace2"));
+
+        [Fact]
+        public void WorkspaceManagerListsTheWorkspacesAndSwitchesOrRemovesOne()
+        {
+            var window = OpenWorkspaces();
+            var rows = window.Browser.ViewControllers.OfType<RadioButtonViewController>().ToList();
+            Assert.Equal(new[] { "Trading", "Workspace1", "Workspace2", "Workspace10" }, rows.Select(r => r.Label));
+            Assert.Equal(new[] { false, false, true, false }, rows.Select(r => r.Checked));
+
+            var sent = Commands(() => window.Browser.RaiseEvent(rows[3].ElementId, "dblclick"));
+            Assert.Equal("w10", Assert.IsType<ApplicationCommandSetWorkspace>(Assert.Single(sent)).WorkspaceId);
+            Assert.True(window.IsClosed);
+
+            window = OpenWorkspaces();
+            var remove = window.Browser.ViewControllers.OfType<TemplateViewController>().First().ElementId + "_removeButton";
+            sent = Commands(() => Click(window, remove));
+            Assert.Equal("t", Assert.IsType<ApplicationCommandRemoveWorkspace>(Assert.Single(sent)).WorkspaceId);
+        }
+
+        [Fact]
+        public void WorkspaceManagerActionsAskThePlatformAndCloseAllOpensItsScreenWithAFreeName()
+        {
+            var window = OpenWorkspaces();
+            var sent = Commands(() =>
+            {
+                Click(window, "closeAllBody_value");
+                Click(window, "saveBody_value");
+                Click(window, "saveAsBody_value");
+                Click(window, "closeBody_value");
+            });
+            Assert.IsType<ApplicationCommandLockWorkspace>(sent[0]);
+            Assert.IsType<ApplicationCommandRenameWorkspace>(sent[1]);
+            Assert.IsType<ApplicationCommandSaveAsWorkspace>(sent[2]);
+            var closeAll = Assert.IsType<ApplicationCommandOpenPlugin>(sent[3]);
+            Assert.Equal("WS Close All...", closeAll.Name);
+            Assert.Equal("Workspace3", closeAll.Parameters.GetParam("CloseAllWSclcked"));
         }
     }
 }

@@ -56,7 +56,7 @@ namespace VersionsManagerPlugin
         {
             base.Populate(args);
 
-            var versions = TradingPlatform.PresentationLayer.Application.Instance.UpdatesManager.AvailableVersionsForSpecificUpdate;
+            var versions = TradingPlatform.PresentationLayer.Plugins.Application.Instance.UpdatesManager.AvailableVersionsForSpecificUpdate;
             versionsDropDown.Populate();
             // Each item shows the version text and carries the Version object, which the update
             // click reads back from the selected item.
@@ -103,7 +103,7 @@ namespace VersionsManagerPlugin
             // not awaited, so the window closes right away and any exception stays on the task.
             System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
-                TradingPlatform.PresentationLayer.Application.Instance.UpdatesManager.UpdateToSpecificVersion(version);
+                TradingPlatform.PresentationLayer.Plugins.Application.Instance.UpdatesManager.UpdateToSpecificVersion(version);
             });
             base.Window.Close();
         }
