@@ -8,7 +8,7 @@ using TradingPlatform.BusinessLayer.Integration;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using Xunit;
-using WorkspaceManagerPlugin = global::WorkspaceManager.WorkspaceManagerPlugin;
+using WorkspaceMenu = global::WorkspaceManager.WorkspaceManagerPlugin;
 using TickerTapeSettings = global::TickersTapeSettingsScreenPlugin.TickerTapeSettingsScreenPlugin;
 
 namespace Program.Tests
@@ -99,7 +99,7 @@ namespace Program.Tests
             return sent;
         }
 
-        private static NativeWindow OpenWorkspaces() => Open<WorkspaceManagerPlugin>(new PluginParameters()
+        private static NativeWindow OpenWorkspaces() => Open<WorkspaceMenu>(new PluginParameters()
             .Add("workspaces", new List<WorkspaceManagerItem> { new("w10", "Workspace10", false), new("w2", "Workspace2", true), new("w1", "Workspace1", false), new("t", "Trading", false) })
             .Add("SelectedWorkspaceName", "Workspace2"));
 
