@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -6,13 +7,17 @@ using System.Threading;
 using EmulatorBasedHelper;
 using SimulationEnvironmentControls.Models;
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Integration;
+using TradingPlatform.BusinessLayer.Serialization;
+using TradingPlatform.BusinessLayer.Utils.Storage;
+using TradingPlatform.BusinessLayer.Utils.UserTradesLocalStorage;
 
 namespace PlatformHost
 {
     /// <summary>The simulation library's jobs (005): a symbol's market-replay quote cache and the emulator's snapshot.</summary>
     public static class EmulatorCommands
     {
-        public const string Usage = "replay <vendor> [data=FILE] [Setting=value ...] symbol=NAME from=TIME to=TIME [folder=DIR] [source=LAST|BidAsk|...] [schema=OHLC|Open|Close|EveryPriceInsideBar] [balance=N]   write the symbol's market-replay quote cache, print it and the emulator snapshot";
+        public const string Usage = "replay <vendor> [data=FILE] [Setting=value ...] symbol=NAME from=TIME to=TIME [folder=DIR] [source=LAST|BidAsk|...] [schema=OHLC|Open|Close|EveryPriceInsideBar] [balance=N] [result=DIR]   write the symbol's market-replay quote cache, print it and the emulator snapshot; result=DIR: connect the backtest result connection (038) on the folder (made from the snapshot where it holds none) and print what it shows";
 
         public static int Replay(ModuleRegistry registry, string[] args)
         {
@@ -30,6 +35,7 @@ namespace PlatformHost
             string source = options.Remove("source", out string s) ? s : nameof(HistoryPlayerSourceType.LAST);
             string schema = options.Remove("schema", out string m) ? m : nameof(ModellingSchema.OHLC);
             double balance = options.Remove("balance", out string b) ? double.Parse(b, CultureInfo.InvariantCulture) : 100000;
+            options.Remove("result", out string resultFolder);
 
             var connection = ConnectionCommands.CreateConnection(registry, args[0], options);
             var result = connection.Connect();
@@ -55,6 +61,50 @@ namespace PlatformHost
                     if (quote.Last != null)
                         Console.WriteLine($"{quote.QuoteTime:o} trade {quote.Last.Price} x {quote.Last.Size}");
                 }
+                return resultFolder == null ? 0 : ShowBacktestResult(registry, resultFolder, snapshot, item.Symbol, from, to);
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
+        }
+
+        /// <summary>
+        /// The backtest result connection (038) on a result folder: its snapshot, trades and order history
+        /// files (a folder without them gets the emulator snapshot and empty storages), with the real symbol
+        /// for its charts.
+        /// </summary>
+        private static int ShowBacktestResult(ModuleRegistry registry, string folder, SnapshotData snapshot, Symbol real, DateTime from, DateTime to)
+        {
+            Directory.CreateDirectory(folder);
+            if (!File.Exists(Path.Combine(folder, "Snapshot.xml")))
+                Serializer.SerializeXML(Path.Combine(folder, "Snapshot.xml"), new IXElementSerialization[] { snapshot });
+            UsersTradesStorage.Create(Path.Combine(folder, "UserTrades.bin")).Dispose();
+            OrdersHistoryStorage.Create(Path.Combine(folder, "OrdersHistory.bin")).Dispose();
+
+            // The vendor offers no default connection: the platform makes one when it shows a result.
+            var type = registry.Find("vendor", "BacktestResultVendor");
+            var metaData = (VendorMetaData)type.GetMethod("GetVendorMetaData").Invoke(null, null);
+            Core.Instance.Connections.RegisterVendor(metaData, () => (Vendor)Activator.CreateInstance(type));
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = metaData.VendorName, VendorName = metaData.VendorName });
+            connection.Info.Settings.GetItemByName("ResultPath").Value = folder;
+            connection.Info.Settings.GetItemByName("Symbols").Value = new Dictionary<string, Symbol> { [real.Id] = real };
+            var result = connection.Connect();
+            Console.WriteLine($"{connection.Name}: {connection.State} {result.Message}");
+            if (!result.Success)
+                return 1;
+            try
+            {
+                foreach (var account in Core.Instance.Accounts.Where(a => a.Connection == connection))
+                    Console.WriteLine($"result account: {account.Id} balance={account.Balance}");
+                foreach (var position in Core.Instance.Positions.Where(p => p.Connection == connection))
+                    Console.WriteLine($"result position: {position.Symbol} {position.Side} {position.Quantity} @ {position.OpenPrice}");
+                foreach (var trade in connection.Vendor.GetTrades(new TradesHistoryRequestParameters { From = from, To = to }))
+                    Console.WriteLine($"result trade: {trade.SymbolId} {trade.Side} {trade.Quantity} @ {trade.Price}");
+                var symbol = connection.GetSymbol(real.Id);
+                var bars = symbol.GetHistory(new HistoryAggregationTime(Period.MIN1, symbol.HistoryType), from, to);
+                for (int i = 0; i < bars.Count; i++)
+                    Console.WriteLine($"result bar: {symbol.Name} {bars[i, SeekOriginHistory.Begin].TimeLeft:o} close={((HistoryItemBar)bars[i, SeekOriginHistory.Begin]).Close}");
                 return 0;
             }
             finally

@@ -5,6 +5,8 @@ using System.Linq;
 using System.Reflection;
 using System.Reflection.Metadata;
 using System.Reflection.PortableExecutable;
+using TradingPlatform.BusinessLayer.Utils.Storage;
+using TradingPlatform.BusinessLayer.Utils.UserTradesLocalStorage;
 
 namespace PlatformHost
 {
@@ -73,6 +75,7 @@ namespace PlatformHost
                     this.Offers.Add(("plug-in", type.Name, type));
                 if (type.IsAbstract || type.IsGenericTypeDefinition)
                     continue;
+                RegisterLocalStorage(type);
                 foreach (var (kind, baseName) in Kinds)
                 {
                     if (Derives(type, baseName))
@@ -82,6 +85,18 @@ namespace PlatformHost
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// The platform reads trades and order history files (a backtest's results) through the local
+        /// storages that modules offer.
+        /// </summary>
+        private static void RegisterLocalStorage(Type type)
+        {
+            if (typeof(IUserTradesLocalStorage).IsAssignableFrom(type))
+                UsersTradesStorage.CreateLocalStorage ??= () => (IUserTradesLocalStorage)Activator.CreateInstance(type);
+            if (typeof(IOrdersHistoryLocalStorage).IsAssignableFrom(type))
+                OrdersHistoryStorage.CreateLocalStorage ??= () => (IOrdersHistoryLocalStorage)Activator.CreateInstance(type);
         }
 
         private static bool Derives(Type type, string baseName)

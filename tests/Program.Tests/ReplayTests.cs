@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using EmulatorBasedHelper;
@@ -11,6 +12,9 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.History.Storage;
 using TradingPlatform.BusinessLayer.Integration;
 using TradingPlatform.BusinessLayer.Serialization;
+using TradingPlatform.BusinessLayer.Utils;
+using TradingPlatform.BusinessLayer.Utils.Storage;
+using TradingPlatform.BusinessLayer.Utils.UserTradesLocalStorage;
 using Xunit;
 
 namespace Program.Tests
@@ -181,6 +185,97 @@ namespace Program.Tests
             Assert.False(manager.IsClearingDue(Start.AddHours(6)));
             Assert.True(manager.IsClearingDue(Start.AddDays(3)));
             Assert.False(manager.IsClearingDue(Start.AddDays(3).AddHours(1)));
+        }
+
+        /// <summary>
+        /// The broker connection whose symbol a backtest ran on: it serves the symbol's one-minute bars.
+        /// </summary>
+        private sealed class RealVendor : Vendor
+        {
+            public override IList<MessageSymbol> GetSymbols(CancellationToken token) => new List<MessageSymbol> { new MessageSymbol("ES") { Name = "ES", QuotingCurrencyAssetID = "USD" } };
+
+            public override HistoryMetadata GetHistoryMetadata(CancellationToken cancelationToken) => new HistoryMetadata
+            {
+                AllowedAggregations = new[] { HistoryAggregation.TIME },
+                AllowedPeriodsHistoryAggregationTime = new[] { Period.MIN1 },
+                AllowedHistoryTypesHistoryAggregationTime = new[] { HistoryType.Last },
+                AllowedHistoryTypesHistoryAggregationTick = new HistoryType[0],
+            };
+
+            public override IList<IHistoryItem> LoadHistory(HistoryRequestParameters requestParameters) =>
+                Enumerable.Range(0, 5).Select(i => (IHistoryItem)new HistoryItemBar { TicksLeft = Start.AddMinutes(i).Ticks, TicksRight = Start.AddMinutes(i + 1).Ticks - 1, Open = 100 + i, High = 101 + i, Low = 99 + i, Close = 100.5 + i, Volume = 3 }).ToList();
+        }
+
+        private static Connection Connect<T>(string name, Func<T> create, Action<IList<SettingItem>> settings = null) where T : Vendor
+        {
+            var metaData = typeof(T).GetMethod("GetVendorMetaData")?.Invoke(null, null) as VendorMetaData ?? new VendorMetaData { VendorName = name };
+            Core.Instance.Connections.RegisterVendor(metaData, () => create());
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = metaData.VendorName });
+            settings?.Invoke(connection.Info.Settings);
+            return connection;
+        }
+
+        [Fact]
+        public void BacktestResultConnectionShowsTheSnapshotTheStoredTradesAndTheRealSymbolsBars()
+        {
+            new PlatformHost.ModuleRegistry().Register(typeof(SQLiteUserTradesLocalStorage.SQLiteUserTradesLocalStorage).Assembly);
+            new PlatformHost.ModuleRegistry().Register(typeof(SQLiteOrdersHistoryLocalStorage.SQLiteOrdersHistoryLocalStorage).Assembly);
+            var folder = Path.Combine(Path.GetTempPath(), "ReplayTests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            Serializer.SerializeXML(Path.Combine(folder, "Snapshot.xml"), new IXElementSerialization[]
+            {
+                new SnapshotData
+                {
+                    SymbolMessages = new List<MessageSymbol> { new MessageSymbol("ES") { Name = "ES", QuotingCurrencyAssetID = "USD", ExchangeId = "CME" } },
+                    Exchanges = new List<MessageExchange> { new MessageExchange { Id = "CME", ExchangeName = "CME" } },
+                    AccountMessages = new List<MessageAccount> { new MessageAccount { AccountId = "BT-1", AccountName = "BT-1", AssetId = "USD", Balance = 10250 } },
+                },
+            });
+            var trade = new MessageTrade { TradeId = "T1", AccountId = "BT-1", SymbolId = "ES", OrderId = "O1", Side = Side.Buy, Price = 101, Quantity = 1, DateTime = Start.AddMinutes(2) };
+            var trades = UsersTradesStorage.CreateLocalStorage();
+            trades.Connect(Path.Combine(folder, "UserTrades.bin"));
+            trades.Save(new UserTradesInterval { Interval = new Interval<DateTime>(Start, Start.AddHours(1)), Trades = new List<MessageTrade> { trade } });
+            trades.Disconnect();
+            var orders = OrdersHistoryStorage.CreateLocalStorage();
+            orders.Connect(Path.Combine(folder, "OrdersHistory.bin"));
+            orders.Disconnect();
+
+            var real = Connect(nameof(RealVendor), () => new RealVendor());
+            Assert.True(real.Connect().Success);
+            var result = Connect(nameof(BacktestResultVendor), () => new BacktestResultVendor.BacktestResultVendor(), settings =>
+            {
+                settings.GetItemByName("ResultPath").Value = folder;
+                settings.GetItemByName("Symbols").Value = new Dictionary<string, Symbol> { ["ES"] = real.GetSymbol("ES") };
+            });
+            try
+            {
+                Assert.True(result.Connect().Success);
+                Assert.Equal(10250, Core.Instance.Accounts.Single(a => a.Connection == result).Balance);
+                Assert.Equal("CME", Assert.Single(result.Exchanges).Id);
+                var symbol = result.GetSymbol("ES");
+                Assert.NotNull(symbol);
+                var bars = symbol.GetHistory(new HistoryAggregationTime(Period.MIN1, HistoryType.Last), Start, Start.AddMinutes(5));
+                Assert.Equal(5, bars.Count);
+                var stored = Assert.Single(result.Vendor.GetTrades(new TradesHistoryRequestParameters { From = Start, To = Start.AddHours(1) }));
+                Assert.Equal(("T1", 101.0), (stored.TradeId, stored.Price));
+                Assert.Empty(result.Vendor.GetOrdersHistory(new OrdersHistoryRequestParameters { From = Start, To = Start.AddHours(1) }));
+            }
+            finally
+            {
+                result.Disconnect();
+                real.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void BacktestResultConnectionFailsWithoutItsFilesOrItsSymbols()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "ReplayTests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            var connection = Connect("BacktestResultVendor missing files", () => new BacktestResultVendor.BacktestResultVendor(), settings => settings.GetItemByName("ResultPath").Value = folder);
+            Assert.Equal("Cannot find snapshot file", connection.Connect().Message);
+            var missing = Connect("BacktestResultVendor no path", () => new BacktestResultVendor.BacktestResultVendor());
+            Assert.Equal("ResultPath is not specified", missing.Connect().Message);
         }
     }
 }
