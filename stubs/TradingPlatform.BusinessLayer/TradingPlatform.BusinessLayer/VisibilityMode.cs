@@ -6,5 +6,6 @@ namespace TradingPlatform.BusinessLayer
         Visible,
         AlwaysInvisible,
         Hidden,
+        VisibleLocked,
     }
 }
