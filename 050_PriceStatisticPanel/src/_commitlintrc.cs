@@ -194,7 +194,7 @@ namespace PriceStatisticPanel
             // the symbol's volume type is anything other than Normal. When symbol is null, nothing
             // is blanked. Price, the total, buy and sell volumes and the delta stay visible either
             // way.
-            bool hideTradeValues = this.symbol != null && this.symbol.VolumeType != VolumeType.Normal;
+            bool hideTradeValues = this.symbol != null && this.symbol.VolumeType != SymbolVolumeType.Real;
 
             switch (columnIndex)
             {
@@ -382,7 +382,7 @@ namespace PriceStatisticPanel
 namespace Resources
 {
     [global::System.Runtime.InteropServices.StructLayout(global::System.Runtime.InteropServices.LayoutKind.Auto, CharSet = global::System.Runtime.InteropServices.CharSet.Auto)]
-    internal class LocalizedStrings
+    internal partial class LocalizedStrings
     {
         /// <summary>
         /// Holds the table after the in-place transform in the static constructor. Offsets used by
