@@ -5,5 +5,6 @@ namespace TradingPlatform.BusinessLayer
     {
         DEFAULT,
         TICKS,
+        Real = DEFAULT,
     }
 }
