@@ -9,5 +9,6 @@ namespace TradingPlatform.BusinessLayer
         Invisible,
         HiddenInTable,
         OnlyExpand,
+        VisibleLocked,
     }
 }
