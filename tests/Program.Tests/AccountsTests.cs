@@ -31,6 +31,8 @@ namespace Program.Tests
             this.Buy(2);
             var window = NativeWindow.Open(typeof(CurrencyExposure));
             window.Plugin.CurrentAccount = this.f.Account;
+            // The totals are recalculated on the platform's timer.
+            window.Plugin.OnAsyncTimer();
 
             var row = Assert.Single(window.Plugin.Table().RowsArray);
             Assert.Equal(this.f.Symbol.QuotingCurrency, row.Cells[0].Value);

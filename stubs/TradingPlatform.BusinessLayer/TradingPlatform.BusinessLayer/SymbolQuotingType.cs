@@ -6,5 +6,7 @@ namespace TradingPlatform.BusinessLayer
     {
         Decimal,
         Fractional,
+        LotSize,
+        TickCost,
     }
 }

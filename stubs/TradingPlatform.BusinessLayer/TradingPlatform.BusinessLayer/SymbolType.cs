@@ -16,5 +16,7 @@ namespace TradingPlatform.BusinessLayer
         Indexes,
         Spreads,
         Synthetic,
+        FuturesContract,
+        SportsBetting,
     }
 }

@@ -13,5 +13,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         Numeric = Double,
         Time = DateTime,
         Ordinal = String,
+        Text = String,
+        StringType = String,
+        Numerical = Double,
+        DoubleType = Double,
+        DateTimeType = DateTime,
     } 
 }
