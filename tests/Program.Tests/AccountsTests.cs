@@ -1,7 +1,13 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
+using PlatformHost;
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Integration;
 using TradingPlatform.PresentationLayer.Plugins;
 using Xunit;
+using AccountOperations = global::AccountOperationsPanel.AccountOperationsPanel;
 using CurrencyExposure = global::CurrencyExposurePanel.CurrencyExposurePanel;
 
 namespace Program.Tests
@@ -43,6 +49,89 @@ namespace Program.Tests
             position.Close();
             SyteNoFixture.WaitFor(() => window.Plugin.Table().RowsArray.Count == 0);
             window.Close();
+        }
+    }
+
+    /// <summary>The account operations panel (090) on a connection whose vendor offers an operation (no vendor here does).</summary>
+    public class AccountOperationsTests
+    {
+        private static string Id(string getter) => DialogCommands.Resolve(typeof(AccountOperations), "@" + getter);
+
+        [Fact]
+        public void OperationRunsWithTheFormsSettingsAndAsksFirstWhenItsConfirmationSaysSo()
+        {
+            string vendorName = "transfers " + Guid.NewGuid().ToString("N");
+            var info = new ConnectionInfo { Name = vendorName, VendorName = vendorName };
+            var vendor = new TransferVendor();
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = vendorName, GetDefaultConnections = () => new List<ConnectionInfo> { info } }, () => vendor);
+            var connection = Core.Instance.Connections.CreateConnection(info);
+            connection.Connect();
+            try
+            {
+                var window = NativeWindow.Open(typeof(AccountOperations));
+                Assert.Equal("Send", window.Browser.ViewControllers.OfType<TradingPlatform.PresentationLayer.Plugins.ViewControllers.ButtonViewController>().Single().Text);
+
+                window.Browser.RaiseEvent("Amount_value", "change", "250");
+                window.Browser.RaiseEvent(Id("ExecuteButtonId"), "click");
+                Assert.Equal(new[] { 250.0 }, vendor.Transfer.Executed);
+                // The form works on a copy: the operation's own settings keep their value.
+                Assert.Equal(0.0, vendor.Transfer.Settings[0].Value);
+
+                window.Browser.RaiseEvent("Amount_value", "change", "5000");
+                window.Browser.RaiseEvent(Id("ExecuteButtonId"), "click");
+                var question = Assert.Single(Application.Instance.Notifications.MessageBoxes, m => m.Message == "Send 5000?");
+                Assert.Single(vendor.Transfer.Executed);
+                Application.Instance.Notifications.Answer(question, MessageBoxResult.Accepted);
+                Assert.Equal(new[] { 250.0, 5000.0 }, vendor.Transfer.Executed);
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void PanelSaysNoConnectionsUntilOneThatOffersOperationsConnects()
+        {
+            string vendorName = "transfers " + Guid.NewGuid().ToString("N");
+            var info = new ConnectionInfo { Name = vendorName, VendorName = vendorName };
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = vendorName, GetDefaultConnections = () => new List<ConnectionInfo> { info } }, () => new TransferVendor());
+            var connection = Core.Instance.Connections.CreateConnection(info);
+            var window = NativeWindow.Open(typeof(AccountOperations));
+            try
+            {
+                Assert.Equal(Id("NoConnectionsHtml"), window.Browser[Id("StateContainerId")].Values["OuterHtml"]);
+                connection.Connect();
+                Assert.True(SpinWait.SpinUntil(() => window.Browser[Id("StateContainerId")].Values["OuterHtml"] == Id("ConnectionsAvailableHtml"), 5000));
+            }
+            finally
+            {
+                window.Close();
+                connection.Disconnect();
+            }
+        }
+
+        private sealed class TransferVendor : Vendor
+        {
+            public readonly TransferOperation Transfer = new TransferOperation();
+
+            public override IList<AccountOperation> GetAccountOperations() => new List<AccountOperation> { this.Transfer };
+        }
+
+        private sealed class TransferOperation : AccountOperation
+        {
+            public readonly List<double> Executed = new List<double>();
+
+            public TransferOperation()
+            {
+                this.Name = "Transfer";
+                this.ButtonText = "Send";
+                this.Settings = new List<SettingItem> { new SettingItemDouble("Amount", 0) };
+            }
+
+            public override string BuildConfirmation(IList<SettingItem> settings) => (double)settings[0].Value > 1000 ? $"Send {settings[0].Value}?" : null;
+
+            public override void Execute(IList<SettingItem> settings) => this.Executed.Add((double)settings[0].Value);
         }
     }
 

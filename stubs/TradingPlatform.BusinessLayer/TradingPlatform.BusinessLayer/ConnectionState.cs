@@ -13,5 +13,7 @@ namespace TradingPlatform.BusinessLayer
         Verifying,
         Error,
         Success,
+        Closed,
+        Reconnected,
     }
 }

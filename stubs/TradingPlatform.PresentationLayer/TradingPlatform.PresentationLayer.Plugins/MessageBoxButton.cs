@@ -7,5 +7,6 @@ namespace TradingPlatform.PresentationLayer.Plugins
         OKCancel,
         YesNo,
         YesNoCancel,
+        AcceptDecline,
     }
 }

@@ -8,5 +8,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
         Cancel,
         Yes,
         No,
+        Accepted,
+        Declined,
     }
 }

@@ -57,6 +57,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
             plugin.PluginState = PluginState.Populated;
             window.Pump();
             plugin.PluginState = PluginState.Loaded;
+            window.WatchConnections();
             return window;
         }
 
@@ -123,6 +124,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
                 return;
             this.IsClosed = true;
             this.ClosingContext = context;
+            this.UnwatchConnections();
             if (this.Plugin == null)
                 return;
             this.Plugin.PluginState = PluginState.Unloading;

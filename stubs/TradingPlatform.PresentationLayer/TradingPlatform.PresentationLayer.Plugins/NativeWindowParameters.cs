@@ -36,7 +36,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
         public NativeResizeMode ResizeMode { get; set; }
         public bool ShowInTaskbar { get; set; }
         public bool SingletonRepeatedClick { get; set; }
-        public bool StickingEnabled { get; set; }
+        public StickyWindowBehavior StickingEnabled { get; set; }
         public bool Topmost { get; set; }
         public NativeWindowBehavior WindowBehavior { get; set; }
         public NativeWindowDefaultPositionType WindowDefaultPositionType { get; set; }

@@ -1,0 +1,12 @@
+// Stand-in for the trading platform's API: a connection's state changed (the window tells its plug-in): the plug-in
+// shows its data again.
+using TradingPlatform.BusinessLayer;
+
+namespace TradingPlatform.PresentationLayer.Plugins
+{
+    public abstract partial class Plugin
+    {
+        public virtual void OnConnectionStateChanged(Connection connection, ConnectionStateChangedEventArgs e) =>
+            this.Window?.Invoke(() => this.Populate(this.Parameters));
+    }
+}
