@@ -23,7 +23,7 @@ namespace GarmevioVendor
 		{
 			// Every order in the group must belong to this connection, because the vendor sends
 			// the whole list in one call.
-			if (parameters.OrderParameters.Any(x => Account.FromId(x.Account?.Id)?.GetConnectionId() != ConnectionId))
+			if (parameters.OrderParameters.Any(x => Account.FromId(x.Account?.Id)?.GetConnectionId() != this.쓥쓏?.ConnectionId))
 			{
 				return TradingOperationResult.CreateError(parameters.RequestId, StrResources.쓀쓘());
 			}
@@ -117,10 +117,10 @@ namespace GarmevioVendor
 				// With brackets on both sides, a different count or any changed price of targets,
 				// compared position by position, also forces a rebuild.
 				if (!stopAndProfit)
-					stopAndProfit = bracketInfo.Targets.Count != parameters.TakeProfitItems.Count || Enumerable.Range(0, bracketInfo.Targets.Count).Any(i => bracketInfo.Targets[i] != parameters.TakeProfitItems[i].Price);
+					stopAndProfit = bracketInfo.Targets.Count != parameters.TakeProfitItems.Count || Enumerable.Range(0, bracketInfo.Targets.Count).Any(i => bracketInfo.Targets[i].Ticks != parameters.TakeProfitItems[i].Price);
 
 				if (!stopAndProfit)
-					stopAndProfit = bracketInfo.Stops.Count != parameters.StopLossItems.Count || Enumerable.Range(0, bracketInfo.Stops.Count).Any(i => bracketInfo.Stops[i] != parameters.StopLossItems[i].Price);
+					stopAndProfit = bracketInfo.Stops.Count != parameters.StopLossItems.Count || Enumerable.Range(0, bracketInfo.Stops.Count).Any(i => bracketInfo.Stops[i].Ticks != parameters.StopLossItems[i].Price);
 			}
 
 			// The vendor modify call cannot change bracket legs, so the order is cancelled and

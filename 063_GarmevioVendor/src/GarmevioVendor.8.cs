@@ -481,9 +481,9 @@ namespace GarmevioVendor
             {
                 return null;
             }
-            // Only the first bracket whose symbol matches exactly is used and cached; a miss
+            // Only the first bracket whose order number matches exactly is used and cached; a miss
             // returns null and leaves the cache unchanged.
-            BracketInfo result = responseWaiter.Response.FirstOrDefault(x => x.Symbol == t);
+            BracketInfo result = responseWaiter.Response.FirstOrDefault(x => x.OrderNum == t);
             if (result != null)
             {
                 this.쓲쒝[t] = result;

@@ -1,5 +1,6 @@
 using System.Collections.Concurrent;
 using com.omnesys.rapi;
+using GarmevioVendor.Properties;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Integration;
 using TradingPlatform.BusinessLayer.Utils.Storage.InMemory;
@@ -60,6 +61,7 @@ namespace GarmevioVendor
         // Instruments by symbol id.
         private ConcurrentDictionary<string, RefDataInfo> 쓲쒕 => _instrumentMap;
         private ConcurrentDictionary<string, RefDataInfo> _symbols => _instrumentMap;
+        private ConcurrentDictionary<string, RefDataInfo> symbols => _instrumentMap;
         private ConcurrentDictionary<string, RefDataInfo> _refDataInfos => _instrumentMap;
 
         // Subscriptions by symbol id.
@@ -112,5 +114,30 @@ namespace GarmevioVendor
         private string _hitIb;
         private string 쓲쒭;
         private int 쓲쒽;
+
+        // Level-2 subscribers (platform symbol ids) by subscription id, and the by-order books by symbol id.
+        private ConcurrentDictionary<string, HashSet<string>> level2Subs => _admQuotesFields;
+        private ConcurrentDictionary<string, HashSet<string>> _aggregatedLevel2Subscribers => _admQuotesFields;
+        private readonly ConcurrentDictionary<string, DboData> dboSymbol = new ConcurrentDictionary<string, DboData>();
+        private ConcurrentDictionary<string, DboData> 쓥쒜 => dboSymbol;
+
+        // Per-account product risk settings (commission rates) by product code.
+        private Dictionary<string, Dictionary<string, ProductRmsInfo>> 쓥쒊 => openPositions;
+        private Dictionary<string, Dictionary<string, ProductRmsInfo>> m_ProductRms => openPositions;
+        private Dictionary<string, Dictionary<string, ProductRmsInfo>> prices => openPositions;
+
+        // Fills and realized PnL waiting to be paired, by account; tick history already loaded, by range.
+        private ConcurrentDictionary<string, Queue<MessageTrade>> 쓲쓉 => _tradeUpdateQueue;
+        private ConcurrentDictionary<string, Queue<PnLItem>> 쓲쒩 => _openPnlUpdateQueue;
+        private object 쓥쒹 => queueLock;
+        private Dictionary<string, IList<IHistoryItem>> 쓲쒯 => _estimatedTickSizeHistoryMap;
+
+        // The rules provider that Connect picks for the connection (its trading mode); the accounts' fixed request id.
+        private GarmevioConnectorPlugin _mode => (GarmevioConnectorPlugin)쓥쓯;
+        private static object AccountListInfoRequestId => Resources.AccountsRequestContext();
+
+        // What the login task needs from Connect: the server's connection points and whether history is wanted.
+        private ServerConfiguration serverParams;
+        private bool connectHistory;
     }
 }

@@ -106,7 +106,7 @@ namespace GarmevioVendor
     /// Loads every matching embedded resource once, at construction, and keeps the results keyed
     /// for lookup.
     /// </summary>
-    sealed class ServerConfigurationProvider
+    sealed partial class ServerConfigurationProvider
     {
         readonly ConcurrentDictionary<string, ServerConfiguration> configurations;
 

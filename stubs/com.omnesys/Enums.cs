@@ -11,7 +11,7 @@ namespace com.omnesys.rapi
 
     public enum BarType { Tick, Range, Volume, Second, Minute, Daily, Weekly }
 
-    public enum CmpOperator { NONE, UNDEFINED, CMP_OP_GT, CMP_OP_GTE, CMP_OP_LT, CMP_OP_LTE }
+    public enum CmpOperator { NONE = 0, UNDEFINED = 1, CMP_OP_LTE = 2, CMP_OP_GTE = 3, CMP_OP_LT = 4, CMP_OP_GT = 5 }
 
     public enum DboUpdateType { Undefined, Image, New, Edit, Modify, Delete }
 

@@ -1,4 +1,5 @@
 // Stand-in for the broker's R|API: order requests, order lines and the reports about them.
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
@@ -124,6 +125,32 @@ namespace com.omnesys.rapi
         public int CancelUsecs { get; set; }
         public int Ssboe { get; set; }
         public int Usecs { get; set; }
+        public string major_order_id { get; set; }
+        public string major_resp_order_id { get; set; }
+        public string minor_order_id { get; set; }
+        public string minor_resp_order_id { get; set; }
+
+        // The same line as the order history report names its fields.
+        public string symbol => this.Symbol;
+        public string account_id => this.Account?.AccountId;
+        public string resp_order_id => this.OrderNum;
+        public string price_type => this.OrderType;
+        public string side => this.BuySellType;
+        public string duration => this.OrderDuration;
+        public double stop_price => this.TriggerPrice;
+        public double price => this.PriceToFill;
+        public string status => this.Status;
+        public string user_string => this.UserMsg;
+        public string comment => this.Remarks;
+        public string ssboe => DateTimeOffset.FromUnixTimeSeconds(this.Ssboe).UtcDateTime.ToString("yyyyMMdd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+        public string usecs => this.Usecs.ToString("D6", System.Globalization.CultureInfo.InvariantCulture);
+        public int disclosed_size { get; set; }
+        public int know_status_secs { get; set; }
+        public string instruction_text { get; set; }
+        public string report_type { get; set; }
+        public double is_algo { get; set; }
+        public int version { get; set; }
+        public int completion_event_version { get; set; }
     }
 
     public class OrderReplayInfo : ReplyInfo

@@ -1,0 +1,36 @@
+using com.omnesys.rapi;
+using TradingPlatform.BusinessLayer;
+
+namespace GarmevioVendor
+{
+    /// <summary>
+    /// What Connect calls and the pieces lack: the connection's key (which picks the rules provider) and the login
+    /// task that Connect starts once the engine and its callbacks are set up, whose alerts Connect then waits for.
+    /// </summary>
+    public sealed partial class GarmevioVendor
+    {
+        /// <summary>The key of the connection with this id: its technical name; false when there is none.</summary>
+        private static bool 쒵(string connectionId, out string connectionKey)
+        {
+            connectionKey = Core.Instance.Connections[connectionId]?.Info?.TechnicalName;
+            return !string.IsNullOrEmpty(connectionKey);
+        }
+
+        /// <summary>
+        /// Logs in with the user and password that Connect read, on the server's connection points: trading and PnL
+        /// always, market data (aggregated or by order, as the rules provider says) and history when enabled.
+        /// </summary>
+        private void 쒵()
+        {
+            string marketData = 쓥쓠 ? null : 쓥쓯.AggregatedLevel2 ? serverParams.sMdCnnctPtAggregated : serverParams.sMdCnnctPt;
+            lock (쓥쒤)
+                쓲쒚.login(쓲쓊.Callbacks, 쓲쒞, password, marketData, serverParams.sTsCnnctPt, serverParams.sPnLCnnctPt, connectHistory ? serverParams.sIhCnnctPt : null);
+        }
+    }
+
+    sealed partial class ServerConfigurationProvider
+    {
+        /// <summary>The configuration of the server chosen by its key (Get).</summary>
+        public ServerConfiguration 쒵(string key) => this.Get(key);
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the trading platform's API: an order's id.
+namespace TradingPlatform.BusinessLayer
+{
+    public partial interface IOrder
+    {
+        string Id { get; }
+    }
+}
