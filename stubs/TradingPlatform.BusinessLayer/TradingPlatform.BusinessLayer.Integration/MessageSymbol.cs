@@ -18,23 +18,15 @@ namespace TradingPlatform.BusinessLayer.Integration
 
         public List<VariableTick> VariableTickList { get; set; }
         public string QuotingCurrencyAssetID { get; set; }
-        public HistoryType HistoryType { get; set; }
         public double LotSize { get; set; } = 1;
         public double LotStep { get; set; } = 1;
         public double MinLot { get; set; } = 1;
         public double MaxLot { get; set; } = double.MaxValue;
         public SymbolQuotingType QuotingType { get; set; }
-        public DateTime ExpirationDate { get; set; }
         public bool AllowCalculateRealtimeChange { get; set; }
         public bool AllowCalculateRealtimeTicks { get; set; }
         public bool AllowCalculateRealtimeVolume { get; set; }
         public bool AllowAbbreviatePriceByTickSize { get; set; }
         public NettingType NettingType { get; set; }
-        public FutureContractType FutureContractType { get; set; }
-        public AvailableDerivatives AvailableFutures { get; set; }
-        public AvailableDerivatives AvailableOptions { get; set; }
-        public double StrikePrice { get; set; } = double.NaN;
-        public OptionType OptionType { get; set; }
-        public string UnderlierId { get; set; }
     }
 }

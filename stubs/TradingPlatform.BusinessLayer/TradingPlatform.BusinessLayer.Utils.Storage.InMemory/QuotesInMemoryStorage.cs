@@ -23,19 +23,18 @@ namespace TradingPlatform.BusinessLayer.Utils.Storage.InMemory
             }
         }
 
-        // The quotes inside the interval, and the part of it that the storage covers; false when it covers none.
-        public bool TryGet(Interval<DateTime> requested, out T[] result, out Interval<DateTime> covered)
+        // The quotes inside the interval, and the part of it before the stored quotes, which the storage doesn't
+        // cover (the default interval when it covers all of it); false when it covers none.
+        public bool TryGet(Interval<DateTime> requested, out T[] result, out Interval<DateTime> uncovered)
         {
             lock (this.sync)
             {
                 result = this.quotes.Where(q => q.Time >= requested.From && q.Time < requested.To).OrderBy(q => q.Time).ToArray();
+                uncovered = default;
                 if (this.quotes.Count == 0 || requested.To <= this.quotes[0].Time)
-                {
-                    covered = default;
                     return false;
-                }
-                var from = requested.From > this.quotes[0].Time ? requested.From : this.quotes[0].Time;
-                covered = new Interval<DateTime>(from, requested.To);
+                if (requested.From < this.quotes[0].Time)
+                    uncovered = new Interval<DateTime>(requested.From, this.quotes[0].Time);
                 return true;
             }
         }

@@ -6,5 +6,7 @@ namespace TradingPlatform.BusinessLayer
     {
         None,
         Ok_WarningDown_Alert,
+        Money,
+        Currency,
     }
 }

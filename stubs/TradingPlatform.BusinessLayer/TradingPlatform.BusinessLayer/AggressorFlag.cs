@@ -9,5 +9,6 @@ namespace TradingPlatform.BusinessLayer
         Sell,
         BUY = Buy,
         SELL = Sell,
+        None = NotSet,
     }
 }

@@ -8,5 +8,7 @@ namespace TradingPlatform.BusinessLayer
         Present,
         NotPresent,
         CallsAndPuts,
+        Yes = Present,
+        No = NotPresent,
     }
 }

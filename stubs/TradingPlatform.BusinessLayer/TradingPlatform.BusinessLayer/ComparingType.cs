@@ -11,5 +11,7 @@ namespace TradingPlatform.BusinessLayer
         Long,
         DateTime,
         Boolean,
+        None,
+        Number,
     }
 }

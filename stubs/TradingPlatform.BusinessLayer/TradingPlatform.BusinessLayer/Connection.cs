@@ -47,7 +47,7 @@ namespace TradingPlatform.BusinessLayer
             ConnectionResult result;
             try
             {
-                result = this.Vendor.Connect(new ConnectRequestParameters { ConnectionSettings = this.Info.Settings, CancellationToken = token });
+                result = this.Vendor.Connect(new ConnectRequestParameters { ConnectionId = this.Id, ConnectionSettings = this.Info.Settings, CancellationToken = token });
                 if (result.Success)
                 {
                     this.Rules = this.Vendor.GetRules(token) ?? new List<MessageRule>();

@@ -7,5 +7,7 @@ namespace TradingPlatform.BusinessLayer
         Unknown,
         Current,
         Continuous,
+        Standard,
+        Calendar,
     }
 }

@@ -21,11 +21,11 @@ namespace TradingPlatform.BusinessLayer
                 this.loggers.Remove(logger);
         }
 
-        public void Log(string message, LoggingLevel level = LoggingLevel.System, string connection = null)
+        public void Log(string message, LoggingLevel loggingLevel = LoggingLevel.System, string connection = null)
         {
             var date = DateTime.UtcNow;
             foreach (var logger in this.Snapshot())
-                logger.Log(message, date, level, connection);
+                logger.Log(message, date, loggingLevel, connection);
         }
 
         public void Log(Exception exception, string message = null, LoggingLevel level = LoggingLevel.Error, string connection = null, string methodName = null)

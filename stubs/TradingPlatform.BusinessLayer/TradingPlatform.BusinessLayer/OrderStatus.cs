@@ -13,5 +13,6 @@ namespace TradingPlatform.BusinessLayer
         Rejected,
         Inactive,
         Modified,
+        Unknown,
     }
 }

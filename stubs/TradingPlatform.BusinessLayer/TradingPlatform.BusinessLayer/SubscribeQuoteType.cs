@@ -8,5 +8,7 @@ namespace TradingPlatform.BusinessLayer
         Level2,
         Mark,
         Trades,
+        LastValue,
+        AggregatedLevel2,
     }
 }

@@ -6,5 +6,6 @@ namespace TradingPlatform.BusinessLayer
     {
         Decimal,
         Fractional,
+        Regular,
     }
 }
