@@ -19,6 +19,8 @@ using RenameTemplate = global::SymbolListRenamePlugin.RenameTemplatePlugin;
 using ForceUpdate = global::ForceUpdatePlugin.ForceUpdatePlugin;
 using ListItemCreator = global::ListItemCreatorPlugin.ListItemsCreatorPlugin;
 using OAuth = global::OAuthPlugin.OAuthPlugin;
+using MessageBox = global::MessageBoxScreenPlugin.MessageBoxScreenPlugin;
+using Edit = global::EditPlugin.EditPlugin;
 using TradingPlatform.BusinessLayer.Licence;
 using System.Linq;
 using System.Net;
@@ -342,6 +344,97 @@ namespace Program.Tests
             window.Browser.RaiseEvent(Id<ListItemCreator>("ok"), "click");
 
             Assert.Equal(new[] { "List1" }, chosen);
+            Assert.True(window.IsClosed);
+        }
+
+        [Fact]
+        public void MessageBoxAnswersOnceWithTheClickedButtonAndPlaysTheAlert()
+        {
+            var results = new List<MessageBoxResult>();
+            var sounds = new List<ApplicationCommand>();
+            Action<ApplicationCommand> record = command => { if (command is ApplicationCommandPlaySound) sounds.Add(command); };
+            Application.Instance.CommandSent += record;
+            try
+            {
+                var box = new MessageBoxParameters { Message = "Delete the list?", Buttons = MessageBoxButton.YesNo, IconType = MessageBoxIconType.Question, Callback = results.Add };
+                var window = NativeWindow.Open(typeof(MessageBox), box);
+                Assert.Equal("Delete the list?", window.Browser[Id<MessageBox>("MESSAGE_BOX_MESSAGE_ID")].Values["SetHtml"]);
+
+                window.Browser.RaiseEvent(Id<MessageBox>("MESSAGE_BOX_REFUSE_BUTTON_ID"), Id<MessageBox>("ON_CLICK_EVENT"));
+
+                Assert.Equal(new[] { MessageBoxResult.No }, results);
+                Assert.True(window.IsClosed);
+                Assert.Single(sounds);
+            }
+            finally
+            {
+                Application.Instance.CommandSent -= record;
+            }
+        }
+
+        [Fact]
+        public void MessageBoxCancelsOnEscapeOrWhenClosedAndKeepsTheDontShowAgainMark()
+        {
+            var results = new List<MessageBoxResult>();
+            var box = new MessageBoxParameters { Message = "Saved", Buttons = MessageBoxButton.OK, AllowShowNextTime = true, Callback = results.Add };
+            var window = NativeWindow.Open(typeof(MessageBox), box);
+            window.Browser.RaiseEvent(Id<MessageBox>("MESSAGE_BOX_CHECKBOX_TEMPLATE") + "_value", "change", true);
+            window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Escape));
+
+            var closed = NativeWindow.Open(typeof(MessageBox), new MessageBoxParameters { Message = "Saved", Callback = results.Add });
+            ((INativeWindow)closed).Close();
+
+            Assert.Equal(new[] { MessageBoxResult.Cancel, MessageBoxResult.Cancel }, results);
+            Assert.True(box.NotShowNextTime);
+            Assert.True(window.IsClosed);
+        }
+
+        private static NativeWindow OpenEditor(SettingItem item, List<object> applied, bool applyOnEachInput = false)
+        {
+            var parameters = new PluginParameters().Add(Id<Edit>("EditPluginItemValueParam"), item).Add(Id<Edit>("EditPluginItemValueChangeActionParam"), new Action<object>(applied.Add));
+            if (applyOnEachInput)
+                parameters.Add(Id<Edit>("EditPluginApplyOnEachInput"), true);
+            return NativeWindow.Open(typeof(Edit), parameters);
+        }
+
+        [Fact]
+        public void ValueEditorHandsTheTypedValueToTheCallerWhenItCloses()
+        {
+            var applied = new List<object>();
+            var window = OpenEditor(new SettingItemString("Name", "Old"), applied);
+            Assert.Equal("Old", window.Browser["Name_value"].Values["SetValueString"]);
+
+            window.Browser.RaiseEvent("Name_value", "input", "New");
+            Assert.Empty(applied);
+            window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Escape));
+
+            Assert.Equal(new object[] { "New" }, applied);
+            Assert.True(window.IsClosed);
+        }
+
+        [Fact]
+        public void ValueEditorClosesAtOnceWhenAnItemIsPicked()
+        {
+            var applied = new List<object>();
+            var items = new List<SelectItem> { new SelectItem("One", 1), new SelectItem("Two", 2) };
+            var window = OpenEditor(new SettingItemSelectorLocalized("Count", 1, items), applied);
+
+            window.Browser.RaiseEvent("Count_value", "change", "2");
+
+            Assert.Equal(new object[] { items[1] }, applied);
+            Assert.True(window.IsClosed);
+        }
+
+        [Fact]
+        public void IntegerEditorReportsEachChangeAndEnterDropsTheEdit()
+        {
+            var applied = new List<object>();
+            var window = OpenEditor(new SettingItemInteger("Offset", 5), applied, applyOnEachInput: true);
+
+            window.Browser.RaiseEvent("Offset_value", "change", "7");
+            window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Enter));
+
+            Assert.Equal(new object[] { 7 }, applied);
             Assert.True(window.IsClosed);
         }
     }
