@@ -1,4 +1,5 @@
-// Stand-in for the trading platform's API: the platform's localization (no translations here: a key stands for itself).
+// Stand-in for the trading platform's API: the platform's localization (no translations here: a key stands for itself, whatever
+// other key its text depends on, given in the form asked for).
 
 namespace TradingPlatform.BusinessLayer
 {
@@ -6,6 +7,7 @@ namespace TradingPlatform.BusinessLayer
     {
         public static string key(string key) => key;
 
-        public static string _(string key, string comment = null, string caption = null) => key;
+        public static string _(string key, string comment = null, string caption = null, string dependency = null, System.Func<string, string> format = null) =>
+            format == null ? key : format(key);
     }
 }
