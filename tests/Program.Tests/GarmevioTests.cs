@@ -91,6 +91,35 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ASubscribedSymbolsBestBidAndAskReachTheHandlerRegisteredForThem()
+        {
+            this.callbacks.쒵(new Action<BidInfo, AskInfo>((bid, ask) => this.received.Add((bid, ask))));
+            this.engine.login(this.callbacks.Callbacks, "trader", "secret", "md", null, null, null);
+            this.Next<AlertInfo>();
+            this.engine.subscribe("CME", "ESZ6", SubscriptionFlags.Best, 3L);
+
+            this.system.PublishBest(new BidInfo { Exchange = "CME", Symbol = "ESZ6", Price = 5012.25, Size = 3 }, new AskInfo { Exchange = "CME", Symbol = "ESZ6", Price = 5012.5, Size = 4 });
+
+            var (bid, ask) = this.Next<(BidInfo, AskInfo)>();
+            Assert.Equal((5012.25, 3, 5012.5, 4), (bid.Price, bid.Size, ask.Price, ask.Size));
+        }
+
+        [Fact]
+        public void ACancelledLimitOrdersLineIsCompletedWithTheCancelReason()
+        {
+            this.engine.login(this.callbacks.Callbacks, "trader", "secret", null, "ts", null, null);
+            this.Next<AlertInfo>();
+            this.engine.subscribeOrder(this.account);
+            this.engine.sendOrderList(new[] { new OrderParams { Account = this.account, Exchange = "CME", Symbol = "ESZ6", BuySellType = Constants.BUY_SELL_TYPE_SELL, OrderType = Constants.ORDER_TYPE_LIMIT, Price = 5100, Qty = 1, Context = 8L } });
+            var open = this.Next<LineInfo>();
+
+            this.engine.cancelOrder(this.account, open.OrderNum, Constants.ORDER_ENTRY_TYPE_AUTO, null, string.Empty, null);
+
+            var cancelled = this.Next<LineInfo>();
+            Assert.Equal((open.OrderNum, Constants.LINE_STATUS_COMPLETE, Constants.COMPLETION_REASON_CANCEL), (cancelled.OrderNum, cancelled.Status, cancelled.CompletionReason));
+        }
+
+        [Fact]
         public void TheConnectorChosenForAConnectionSaysWhetherLevel2IsAggregatedAndAddsItsLicenceRule()
         {
             var connector = new 쑻쓑 { AggregatedLevel2 = true };
