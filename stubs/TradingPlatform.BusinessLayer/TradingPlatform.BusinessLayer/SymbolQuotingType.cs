@@ -8,5 +8,6 @@ namespace TradingPlatform.BusinessLayer
         Fractional,
         LotSize,
         TickCost,
+        Regular,
     }
 }

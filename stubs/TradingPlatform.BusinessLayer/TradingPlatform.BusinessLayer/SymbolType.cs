@@ -18,5 +18,6 @@ namespace TradingPlatform.BusinessLayer
         Synthetic,
         FuturesContract,
         SportsBetting,
+        Bonds,
     }
 }
