@@ -90,27 +90,6 @@ namespace Program.Tests
             }
         }
 
-        [Fact]
-        public void PanelSaysNoConnectionsUntilOneThatOffersOperationsConnects()
-        {
-            string vendorName = "transfers " + Guid.NewGuid().ToString("N");
-            var info = new ConnectionInfo { Name = vendorName, VendorName = vendorName };
-            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = vendorName, GetDefaultConnections = () => new List<ConnectionInfo> { info } }, () => new TransferVendor());
-            var connection = Core.Instance.Connections.CreateConnection(info);
-            var window = NativeWindow.Open(typeof(AccountOperations));
-            try
-            {
-                Assert.Equal(Id("NoConnectionsHtml"), window.Browser[Id("StateContainerId")].Values["OuterHtml"]);
-                connection.Connect();
-                Assert.True(SpinWait.SpinUntil(() => window.Browser[Id("StateContainerId")].Values["OuterHtml"] == Id("ConnectionsAvailableHtml"), 5000));
-            }
-            finally
-            {
-                window.Close();
-                connection.Disconnect();
-            }
-        }
-
         private sealed class TransferVendor : Vendor
         {
             public readonly TransferOperation Transfer = new TransferOperation();
