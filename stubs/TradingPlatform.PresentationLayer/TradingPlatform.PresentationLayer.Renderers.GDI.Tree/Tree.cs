@@ -1,5 +1,6 @@
 // Stand-in for the trading platform's API: the plain tree renderer of lookup panels, over the tree base of folder 001.
 using TradingPlatform.BusinessLayer.Native;
+using TradingPlatform.PresentationLayer.Plugins;
 
 namespace TradingPlatform.PresentationLayer.Renderers.GDI.Tree
 {

@@ -2,6 +2,7 @@
 using System;
 using System.Drawing;
 using TradingPlatform.BusinessLayer.Native;
+using TradingPlatform.PresentationLayer.Plugins;
 
 namespace TradingPlatform.PresentationLayer.Renderers
 {
