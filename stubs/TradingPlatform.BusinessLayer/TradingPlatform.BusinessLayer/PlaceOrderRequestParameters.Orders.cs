@@ -1,7 +1,4 @@
-// Stand-in for the trading platform's API: a request to place an order like a given one, and the order type's further
-// parameters that it carries.
-using System.Collections.Generic;
-
+// Stand-in for the trading platform's API: a request to place an order like a given one.
 namespace TradingPlatform.BusinessLayer
 {
     public partial class PlaceOrderRequestParameters
@@ -17,7 +14,5 @@ namespace TradingPlatform.BusinessLayer
             this.Quantity = order.TotalQuantity;
             this.TimeInForce = order.TimeInForce;
         }
-
-        public IList<SettingItem> AdditionalParameters { get; set; } = new List<SettingItem>();
     }
 }

@@ -28,6 +28,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
             where T : ToolBarRendererBaseItem
         {
             this.Items.Add(item);
+            item.parentToolbar = this;
             this.BGisDirty();
             return item;
         }
@@ -55,12 +56,12 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
             int left = (int)this.Padding.Left, right = this.Bounds.Width - (int)this.Padding.Right, top = (int)this.Padding.Top;
             foreach (var item in this.Items.Where(i => i.Visible).ToList())
             {
-                int width = item.Width > 0 ? item.Width : (int)graphics.MeasureString(item.Text ?? string.Empty, Resources.Fonts.Regular9F).Width + 2 * item.Padding;
-                int height = item.Height > 0 ? item.Height : this.Bounds.Height - top - (int)this.Padding.Bottom;
-                int x = item.HorizontalAligment == ToolBarRendererBaseItemHorizontalAligment.Right ? (right -= width + item.Padding) : left;
-                if (item.HorizontalAligment != ToolBarRendererBaseItemHorizontalAligment.Right)
+                item.CalcClientRectangle(left, top, graphics);
+                int width = item.ClientRectangle.Width;
+                if (item.HorizontalAligment == ToolBarRendererBaseItemHorizontalAligment.Right)
+                    item.ClientRectangle.X = right -= width + item.Padding;
+                else
                     left += width + item.Padding;
-                item.ClientRectangle = new Rectangle(x, top, width, height);
                 item.Draw(graphics, item.ClientRectangle, Resources.Fonts.Regular9F, theme.PrimaryTextColor);
             }
         }

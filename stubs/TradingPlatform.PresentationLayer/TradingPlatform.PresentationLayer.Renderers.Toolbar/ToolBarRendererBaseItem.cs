@@ -16,7 +16,18 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
         public ToolBarRendererBaseItemHorizontalAligment HorizontalAligment { get; set; }
 
         /// <summary>Where the toolbar placed the item when it last drew it.</summary>
-        public Rectangle ClientRectangle { get; internal set; }
+        public Rectangle ClientRectangle;
+
+        /// <summary>The toolbar that the item is on.</summary>
+        public ToolBarRenderer parentToolbar;
+
+        /// <summary>Places the item at x, y: as wide as its text (or its Width), as high as its Height (or the toolbar).</summary>
+        public virtual void CalcClientRectangle(int x, int y, Graphics gr)
+        {
+            int width = this.Width > 0 ? this.Width : (int)gr.MeasureString(this.Text ?? string.Empty, Resources.Fonts.Regular9F).Width + 2 * this.Padding;
+            int height = this.Height > 0 ? this.Height : (this.parentToolbar?.Bounds.Height ?? 0) - y - (int)(this.parentToolbar?.Padding.Bottom ?? 0);
+            this.ClientRectangle = new Rectangle(x, y, width, height);
+        }
 
         public event Action<ToolBarRendererBaseItem> OnMouseClick;
 
