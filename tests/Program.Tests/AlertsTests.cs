@@ -152,3 +152,84 @@ namespace Program.Tests
         }
     }
 }
+
+namespace Program.Tests
+{
+    using TradingPlatform.BusinessLayer;
+    using EventLog = global::EventLogPanel.EventLogPanel;
+
+    /// <summary>The event log panel (114) on the platform's log: the history that a logger keeps, and the live entries.</summary>
+    public class EventLogTests
+    {
+        [Fact]
+        public void EventLogShowsTheLogsHistoryAndNewEntriesOfTheTypesItsFilterLets()
+        {
+            var history = new MemoryLogger();
+            Core.Instance.Loggers.Add(history);
+            Core.Instance.Loggers.Log("quotes delayed", LoggingLevel.Error);
+            Core.Instance.Loggers.Log("heartbeat", LoggingLevel.System);
+            var window = NativeWindow.Open(typeof(EventLog));
+            try
+            {
+                var table = window.Plugin.Table();
+                bool Shows(string message) => table.RowsArray.ToList().Any(r => r.ToString().Contains(message));
+                SyteNoFixture.WaitFor(() => Shows("quotes delayed"));
+                // Only errors are checked in the type filter at first: the system entry stays out.
+                Core.Instance.Loggers.Log("order rejected", LoggingLevel.Error);
+                Assert.True(Shows("order rejected"));
+                Assert.False(Shows("heartbeat"));
+
+                // The user checks System in the filter pop-up: the range is loaded again with it.
+                var filter = window.RenderingControls.Select(c => c.Renderer).OfType<TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRenderer>()
+                    .SelectMany(t => t.Items).Select(i => i.GetType().GetField("FilterMenu")?.GetValue(i)).OfType<TableStringFilterMenu>().Single();
+                var system = filter.Items.Single(i => (LoggingLevel)i.Tag == LoggingLevel.System);
+                system.IsChecked = true;
+                filter.ItemCheckedChanged(system);
+                SyteNoFixture.WaitFor(() => Shows("heartbeat"));
+            }
+            finally
+            {
+                window.Close();
+                Core.Instance.Loggers.Remove(history);
+            }
+        }
+
+        /// <summary>A logger of the platform that keeps its entries in memory (the history that the panel reads).</summary>
+        private sealed class MemoryLogger : ILogger
+        {
+            private readonly List<LoggerEvent> entries = new List<LoggerEvent>();
+
+            public LoggerScope AllowedScopes => LoggerScope.Logger;
+
+            public void Configure(LoggerConfig loggerConfig)
+            {
+            }
+
+            public void Log(string message, DateTime date, LoggingLevel level = LoggingLevel.Debug, string connection = null)
+            {
+                lock (this.entries)
+                    this.entries.Add(new ApplicationLoggerEvent { Date = date, Type = level, Message = message, ConnectionName = connection });
+            }
+
+            public void Log(string message, Exception exception, DateTime date, LoggingLevel level = LoggingLevel.Error, string connection = null) => this.Log(message, date, level, connection);
+
+            public void Log(Exception exception, DateTime date, LoggingLevel level = LoggingLevel.Error, string connection = null) => this.Log(exception.Message, date, level, connection);
+
+            public void Log(ILoggable loggable, DateTime date, LoggingLevel level = LoggingLevel.Trading, string connection = null) => this.Log(loggable.Message, date, level, connection);
+
+            public List<LoggerEvent> GetHistory(DateTime from, DateTime to)
+            {
+                lock (this.entries)
+                    return this.entries.Where(e => e.Date >= from && e.Date <= to).ToList();
+            }
+
+            public void DeleteLogFilesExcept(DateTime from, DateTime to)
+            {
+            }
+
+            public void Dispose()
+            {
+            }
+        }
+    }
+}

@@ -8,7 +8,7 @@ namespace EncodedStrings
     /// use and cached by slot.
     /// </summary>
     [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
-    internal class StringResources
+    internal partial class StringResources
     {
         internal static byte[] EncodedBytes;
         internal static string[] DecodedStrings;

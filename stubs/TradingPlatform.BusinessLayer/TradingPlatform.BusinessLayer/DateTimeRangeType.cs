@@ -10,5 +10,7 @@ namespace TradingPlatform.BusinessLayer
         CustomDeprecated = Static,
         Current = DynamicFromTheLastPeriodBeginning,
         Previous = DynamicFromTheLastPeriod,
+        From = DynamicFromTheLastPeriodBeginning,
+        To = DynamicFromTheLastPeriod,
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the trading platform's API: a logger that hands each entry logged through the platform to NewLog's
-// listeners as an application log entry; it keeps no history.
+// listeners as an application log entry (a listener that fails doesn't fail the code that logs); it keeps no history.
 using System;
 using System.Collections.Generic;
 
@@ -16,7 +16,7 @@ namespace TradingPlatform.BusinessLayer
         }
 
         public void Log(string message, DateTime date, LoggingLevel level = LoggingLevel.Debug, string connection = null) =>
-            this.NewLog?.Invoke(new ApplicationLoggerEvent { Date = date, Type = level, Message = message, ConnectionName = connection });
+            this.Raise(new ApplicationLoggerEvent { Date = date, Type = level, Message = message, ConnectionName = connection });
 
         public void Log(string message, Exception exception, DateTime date, LoggingLevel level = LoggingLevel.Error, string connection = null) =>
             this.Log(message + ": " + exception?.Message, date, level, connection);
@@ -25,7 +25,22 @@ namespace TradingPlatform.BusinessLayer
             this.Log(exception?.Message, date, level, connection);
 
         public void Log(ILoggable loggable, DateTime date, LoggingLevel level = LoggingLevel.Trading, string connection = null) =>
-            this.NewLog?.Invoke(new ApplicationLoggerEvent { Date = date, Type = level, Event = loggable.Event, Message = loggable.Message, ConnectionName = connection });
+            this.Raise(new ApplicationLoggerEvent { Date = date, Type = level, Event = loggable.Event, Message = loggable.Message, ConnectionName = connection });
+
+        private void Raise(ApplicationLoggerEvent entry)
+        {
+            foreach (Action<ApplicationLoggerEvent> listener in this.NewLog?.GetInvocationList() ?? Array.Empty<Delegate>())
+            {
+                try
+                {
+                    listener(entry);
+                }
+                catch (Exception)
+                {
+                    // The listener's failure stays with it: the entry is logged and the other listeners get it.
+                }
+            }
+        }
 
         public List<LoggerEvent> GetHistory(DateTime from, DateTime to) => new List<LoggerEvent>();
 

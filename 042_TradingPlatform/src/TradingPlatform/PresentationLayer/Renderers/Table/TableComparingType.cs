@@ -14,6 +14,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         Time = DateTime,
         Ordinal = String,
         Text = String,
+        NaturalText = String,
         StringType = String,
         Numerical = Double,
         DoubleType = Double,

@@ -3,7 +3,7 @@ using System;
 using System.ComponentModel;
 using System.Reflection;
 
-namespace TradingPlatform.BusinessLayer.Utils
+namespace TradingPlatform.BusinessLayer
 {
     public static partial class EnumExtensions
     {
