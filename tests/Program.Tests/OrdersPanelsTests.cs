@@ -155,13 +155,25 @@ namespace Program.Tests
         public void TradesPanelOfAnExternalSourceShowsOnlyTheTradesItIsGiven()
         {
             var trade = this.Place(OrderType.Market, Side.Buy, 1);
-            SyteNoFixture.WaitFor(() => Core.Instance.Trades.Any(t => t.OrderId == trade.OrderId));
+            var next = this.Place(OrderType.Market, Side.Sell, 1);
+            SyteNoFixture.WaitFor(() => Core.Instance.Trades.Any(t => t.OrderId == trade.OrderId) && Core.Instance.Trades.Any(t => t.OrderId == next.OrderId));
             var given = Core.Instance.Trades.Where(t => t.OrderId == trade.OrderId).ToList();
 
-            var window = Open<TradesExternal>(new PluginParameters((string)typeof(TradesExternal).Assembly.GetType("TradesPanel.SourceCode.Constants.Names").GetField("TradesParamName").GetValue(null), given));
+            string parameter = (string)typeof(TradesExternal).Assembly.GetType("TradesPanel.SourceCode.Constants.Names").GetField("TradesParamName").GetValue(null);
+            var window = Open<TradesExternal>(new PluginParameters(parameter, given));
 
             Assert.Equal(given, Shown<Trade>(window));
             Assert.False(((TablePlugin)window.Plugin).ShowToolBar);
+
+            // More trades than the rows limit: the user is told, and the earliest are kept.
+            var more = Core.Instance.Trades.Where(t => t.OrderId == next.OrderId || t.OrderId == trade.OrderId).OrderBy(t => t.DateTime).ToList();
+            var settings = window.Plugin.Settings;
+            settings.GetItemByName("COUNT").Value = 1;
+            window.Plugin.Settings = settings;
+            int errors = Application.Instance.Notifications.Errors.Count;
+            window.Plugin.Populate(new PluginParameters(parameter, more));
+            Assert.Equal(errors + 1, Application.Instance.Notifications.Errors.Count);
+            Assert.Equal(new[] { more[0] }, Shown<Trade>(window));
             window.Close();
         }
     }
