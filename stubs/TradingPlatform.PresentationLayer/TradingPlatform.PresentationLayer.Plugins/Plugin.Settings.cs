@@ -1,5 +1,6 @@
-// Stand-in for the trading platform's API: a plug-in's settings (what the platform saves with the workspace and shows
-// in the settings screen; the base part holds those of its services) and the part it adds to its window's title.
+// Stand-in for the trading platform's API: a plug-in's settings, which the platform reads to save the workspace and
+// hands back when it restores it (SettingsToLayout is what goes into the saved layout; the base part holds those of its
+// services), and the part that the plug-in adds to its window's title.
 using System.Collections.Generic;
 using System.Linq;
 using TradingPlatform.BusinessLayer;
@@ -19,6 +20,8 @@ namespace TradingPlatform.PresentationLayer.Plugins
                     service.Settings = value;
             }
         }
+
+        public virtual IList<SettingItem> SettingsToLayout => this.Settings;
 
         public ICustomPluginTitle CustomPluginTitle
         {
