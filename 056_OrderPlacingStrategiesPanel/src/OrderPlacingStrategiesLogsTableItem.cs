@@ -5,7 +5,7 @@ using TradingPlatform.PresentationLayer.Renderers.Table;
 
 namespace OrderPlacingStrategiesPanel
 {
-    internal sealed class OrderPlacingStrategiesLogsTableItem : TableItem
+    internal sealed class LoggerEventTableItem : TableItem
     {
         private readonly LoggerEvent loggerEvent;
 
@@ -22,16 +22,16 @@ namespace OrderPlacingStrategiesPanel
         /// Leaves the event null, so GetCellValue would throw for any column until an event is
         /// given.
         /// </summary>
-        public OrderPlacingStrategiesLogsTableItem()
+        public LoggerEventTableItem()
         {
         }
 
-        public OrderPlacingStrategiesLogsTableItem(LoggerEvent loggerEvent)
+        public LoggerEventTableItem(LoggerEvent loggerEvent)
         {
             this.loggerEvent = loggerEvent;
         }
 
-        public override (object value, string formattedValue) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
+        public override (object, string) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
         {
             string nfv = null;
             object nv = null;

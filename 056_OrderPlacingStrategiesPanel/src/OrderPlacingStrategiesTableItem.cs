@@ -10,7 +10,7 @@ using TradingPlatform.PresentationLayer.Renderers.Table;
 
 namespace OrderPlacingStrategiesPanel
 {
-    internal sealed class OrderPlacingStrategiesTableItem : TableItem
+    internal sealed class OrderPlacingStrategyTableItem : TableItem
     {
         /// <summary>
         /// The action column sits at index 6 despite the constant's name; GetCellValue switches on
@@ -50,11 +50,11 @@ namespace OrderPlacingStrategiesPanel
         /// Leaves the strategy null; GetCellValue would then throw for most columns, while Execute
         /// and Dispose check for null.
         /// </summary>
-        public OrderPlacingStrategiesTableItem()
+        public OrderPlacingStrategyTableItem()
         {
         }
 
-        public OrderPlacingStrategiesTableItem(OrderPlacingStrategy orderPlacingStrategy)
+        public OrderPlacingStrategyTableItem(OrderPlacingStrategy orderPlacingStrategy)
         {
             this.orderPlacingStrategy = orderPlacingStrategy;
             // The handler keeps this item reachable from the strategy until Dispose detaches it.
@@ -62,7 +62,7 @@ namespace OrderPlacingStrategiesPanel
             this.DataObject = orderPlacingStrategy;
         }
 
-        public override (object value, string formattedValue) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
+        public override (object, string) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
         {
             string formattedValue = null;
             object value = null;
@@ -204,6 +204,15 @@ namespace OrderPlacingStrategiesPanel
                 default:
                     break;
             }
+        }
+
+        /// <summary>
+        /// The action cell was edited: the parameters text is made again from the request and the row is redrawn.
+        /// </summary>
+        internal void OrderTypeChanged()
+        {
+            this.parameters = null;
+            this.OnUpdate();
         }
 
         private void Cancel()

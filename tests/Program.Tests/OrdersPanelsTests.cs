@@ -13,6 +13,7 @@ using Xunit;
 using CumulativeDom = global::CumulativeDOMPanel.CumulativeDOMPanel;
 using OrdersHistory = global::OrdersHistoryPanel.OrdersHistoryPanel;
 using Trades = global::TradesPanel.TradesPanel;
+using PlacingStrategies = global::OrderPlacingStrategiesPanel.OrderPlacingStrategiesPanel;
 using TradesExternal = global::TradesPanel.TradesPanelExternalSource;
 
 namespace Program.Tests
@@ -174,6 +175,59 @@ namespace Program.Tests
             window.Plugin.Populate(new PluginParameters(parameter, more));
             Assert.Equal(errors + 1, Application.Instance.Notifications.Errors.Count);
             Assert.Equal(new[] { more[0] }, Shown<Trade>(window));
+            window.Close();
+        }
+            /// <summary>A placing strategy that works until it is cancelled (the grid strategy of 017 finishes at once).</summary>
+        private sealed class WaitingStrategy : OrderPlacingStrategy
+        {
+            public WaitingStrategy() => this.Name = nameof(WaitingStrategy);
+
+            protected override void OnPlaceOrder(PlaceOrderRequestParameters request)
+            {
+                this.Log("waiting");
+                request.CancellationToken.WaitHandle.WaitOne(10000);
+            }
+        }
+
+        [Fact]
+        public void PlacingStrategiesPanelListsTheStartedStrategiesShowsTheSelectedOnesLogAndStopsAndRemovesThem()
+        {
+            var window = Open<PlacingStrategies>();
+            var panel = (PlacingStrategies)window.Plugin;
+            var registry = new PlatformHost.ModuleRegistry();
+            registry.Register(typeof(OrdersGridPlacingStrategy.OrdersGridPlacingStrategy).Assembly);
+            var failed = PlatformHost.ConnectionCommands.CreatePlacingStrategy(registry, "OrdersGridPlacingStrategy", new Dictionary<string, string> { ["ordersCount"] = "3" });
+            failed.PlaceOrder(new PlaceOrderRequestParameters { Symbol = this.f.Symbol, Account = this.f.Account, Side = Side.Buy, OrderTypeId = OrderType.Market, Quantity = 6 });
+            Assert.True(failed.Completion.Wait(10000));
+            var waiting = new WaitingStrategy();
+            waiting.PlaceOrder(new PlaceOrderRequestParameters { Symbol = this.f.Symbol, Account = this.f.Account, Side = Side.Buy, OrderTypeId = OrderType.Limit, Quantity = 1, Price = 90 });
+            SyteNoFixture.WaitFor(() => waiting.State == OrderPlacingStrategyState.Running);
+            window.Pump();
+
+            // Both are listed with their state; a running one keeps the panel's algo logic active.
+            Assert.Contains(failed, Shown<OrderPlacingStrategy>(window));
+            Assert.Contains(waiting, Shown<OrderPlacingStrategy>(window));
+            Assert.True(panel.ContainsActiveAlgoLogic());
+
+            // Selecting a row shows its strategy's log in the log pane.
+            var logs = window.RenderingControls.Select(c => c.Renderer).OfType<Table>().Single(t => t != TableOf(window));
+            TableOf(window).SelectRow(Rows(window).Single(r => r.item.DataObject == waiting));
+            Assert.Contains(logs.RowsArray, r => r.ToString().Contains("waiting"));
+
+            // The context menu stops the selected running strategy.
+            window.RightClickHeader();
+            var stop = window.ContextMenu.Items[0];
+            Assert.True(stop.Enabled);
+            stop.Click();
+            SyteNoFixture.WaitFor(() => waiting.State == OrderPlacingStrategyState.Cancelled);
+            Assert.False(panel.ContainsActiveAlgoLogic());
+
+            // "Remove all" in the toolbar removes the finished ones from the list.
+            ToolbarOf(window)[1].Click();
+            SyteNoFixture.WaitFor(() => waiting.State == OrderPlacingStrategyState.RemoveRequired && failed.State == OrderPlacingStrategyState.RemoveRequired);
+            window.Pump();
+            Assert.DoesNotContain(waiting, Shown<OrderPlacingStrategy>(window));
+            Assert.DoesNotContain(failed, Shown<OrderPlacingStrategy>(window));
             window.Close();
         }
     }

@@ -85,6 +85,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
                 this.sortedColumns = this.tableColumns.ToList();
             }
             var row = new TableRow(item);
+            lock (item.Listeners)
+                item.Listeners.Add(row);
             lock (this.rows)
             {
                 this.rows.Add(row);

@@ -11,5 +11,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         Button,
         EditPlugin,
         Histogram,
+        ComboBox,
     }
 }

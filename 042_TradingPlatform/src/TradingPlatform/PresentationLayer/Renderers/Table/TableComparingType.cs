@@ -13,5 +13,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         Numeric = Double,
         Time = DateTime,
         Ordinal = String,
+        Text = String,
     } 
 }

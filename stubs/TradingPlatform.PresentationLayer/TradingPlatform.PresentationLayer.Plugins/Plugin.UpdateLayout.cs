@@ -1,0 +1,14 @@
+// Stand-in for the trading platform's API: a plug-in asks its window to lay its controls out again.
+namespace TradingPlatform.PresentationLayer.Plugins
+{
+    public abstract partial class Plugin
+    {
+        protected void UpdateLayout()
+        {
+            if (this.Window is NativeWindow window)
+                window.Layout();
+            else
+                this.OnLayoutUpdated();
+        }
+    }
+}

@@ -1,0 +1,22 @@
+// Stand-in for the trading platform's API: an item's id in its table, and its rows hearing that it changed.
+using System.Collections.Generic;
+
+namespace TradingPlatform.PresentationLayer.Renderers.Table
+{
+    public abstract partial class TableItem
+    {
+        internal readonly List<IItemListener> Listeners = new List<IItemListener>();
+
+        public virtual string ItemId => this.GetHashCode().ToString();
+
+        /// <summary>The item's values changed: its rows read them again.</summary>
+        protected void OnUpdate()
+        {
+            IItemListener[] listeners;
+            lock (this.Listeners)
+                listeners = this.Listeners.ToArray();
+            foreach (var listener in listeners)
+                listener.updateItem(this);
+        }
+    }
+}
