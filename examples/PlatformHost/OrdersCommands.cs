@@ -12,7 +12,7 @@ namespace PlatformHost
     /// </summary>
     public static class OrdersCommands
     {
-        public const string Usage = "panel <plug-in> <vendor> [data=FILE] [Setting=value ...] [symbol=NAME order=buy|sell,TYPE,QTY[,PRICE] ...] [seconds=N] [png=FOLDER]   open a panel on a connection's orders, trades and quotes";
+        public const string Usage = "panel <plug-in> <vendor> [data=FILE] [Setting=value ...] [symbol=NAME order=buy|sell,TYPE,QTY[,PRICE] ... [placing=STRATEGY placing.Setting=value ...]] [seconds=N] [png=FOLDER]   open a panel on a connection's orders, trades and quotes";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -30,6 +30,10 @@ namespace PlatformHost
             options.Remove("symbol", out string symbolName);
             var orders = args.Where(a => a.StartsWith("order=")).Select(a => a.Substring(6)).ToList();
             options.Remove("order");
+            options.Remove("placing", out string placing);
+            var placingSettings = options.Where(o => o.Key.StartsWith("placing.")).ToDictionary(o => o.Key.Substring(8), o => o.Value);
+            foreach (string key in placingSettings.Keys)
+                options.Remove("placing." + key);
 
             var connection = ConnectionCommands.CreateConnection(registry, args[1], options);
             var result = connection.Connect();
@@ -40,7 +44,11 @@ namespace PlatformHost
             {
                 var symbol = symbolName == null ? null : Core.Instance.Symbols.FirstOrDefault(s => s.Connection == connection && s.Name == symbolName) ?? throw new ArgumentException($"No symbol named '{symbolName}'");
                 foreach (string order in orders)
-                    Console.WriteLine("place: " + ConnectionCommands.Describe(Core.Instance.PlaceOrder(ConnectionCommands.ParseOrder(order, symbol))));
+                {
+                    var request = ConnectionCommands.ParseOrder(order, symbol);
+                    var placed = placing == null ? Core.Instance.PlaceOrder(request) : ConnectionCommands.CreatePlacingStrategy(registry, placing, placingSettings).PlaceOrder(request);
+                    Console.WriteLine("place: " + ConnectionCommands.Describe(placed));
+                }
                 Thread.Sleep(500);
                 return PresentationCommands.Open(registry, new[] { args[0] }.Concat(panelOptions).ToArray());
             }
