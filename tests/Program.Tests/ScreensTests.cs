@@ -9,6 +9,8 @@ using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using Xunit;
 using WorkspaceMenu = global::WorkspaceManager.WorkspaceManagerPlugin;
+using Welcome = global::WelcomeScreenPlugin.WelcomeScreenPlugin;
+using TryOut = global::WelcomeScreenPlugin.SelectConnectionWelcomeScreenPlugin;
 using TickerTapeSettings = global::TickersTapeSettingsScreenPlugin.TickerTapeSettingsScreenPlugin;
 
 namespace Program.Tests
@@ -138,6 +140,39 @@ namespace Program.Tests
             var closeAll = Assert.IsType<ApplicationCommandOpenPlugin>(sent[3]);
             Assert.Equal("WS Close All...", closeAll.Name);
             Assert.Equal("Workspace3", closeAll.Parameters.GetParam("CloseAllWSclcked"));
+        }
+    
+        [Fact]
+        public void WelcomeScreenGreetsWithTheBrandingAndStartCloses()
+        {
+            Core.Instance.BrandingInformation.WelcomeScreenText = "Trade well";
+            var window = Open<Welcome>();
+            window.Plugin.Localize();
+            Assert.Equal("Trade well", window.Browser[S<Welcome>("WelcomeTextLabelId")].Values["InnerText"]);
+            Assert.EndsWith(S<Welcome>("HeaderSeparator") + Core.Instance.BrandingInformation.ApplicationName, window.Browser[S<Welcome>("HeaderLabelId")].Values["InnerText"]);
+
+            window.Browser.RaiseEvent(S<Welcome>("StartButtonId"), S<Welcome>("ClickEvent"));
+            Assert.True(window.IsClosed);
+        }
+
+        [Fact]
+        public void TryOutScreenHandsTheChosenPresetConnectionAndItsWorkspaceToTheCaller()
+        {
+            foreach (string vendor in new[] { S<TryOut>("FirstVendorName"), S<TryOut>("SecondVendorName") })
+            {
+                var info = new ConnectionInfo { Name = vendor, VendorName = vendor };
+                Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = vendor, GetDefaultConnections = () => new List<ConnectionInfo> { info } }, () => new SymbolsVendor(new string[0]));
+            }
+            (ConnectionInfo Info, string Workspace) chosen = default;
+            var window = Open<TryOut>(new PluginParameters(S<TryOut>("ConnectionCallbackParameter"), new Action<ConnectionInfo, string>((i, w) => chosen = (i, w))));
+
+            window.Browser.RaiseEvent(S<TryOut>("SecondConnectionId"), S<TryOut>("ConnectionEvent"));
+            window.Browser.RaiseEvent(S<TryOut>("StartButtonId"), S<TryOut>("ClickEvent"));
+            window.Pump();
+
+            Assert.True(window.IsClosed);
+            Assert.Equal(S<TryOut>("SecondVendorName"), chosen.Info.VendorName);
+            Assert.Equal(S<TryOut>("SecondWorkspaceName"), chosen.Workspace);
         }
     }
 }

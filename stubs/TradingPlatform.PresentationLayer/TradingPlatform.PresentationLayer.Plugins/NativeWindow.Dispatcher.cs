@@ -1,0 +1,7 @@
+// Stand-in for the trading platform's API: the window is its own dispatcher.
+namespace TradingPlatform.PresentationLayer.Plugins
+{
+    public partial class NativeWindow : INativeDispatcher
+    {
+    }
+}
