@@ -58,7 +58,6 @@ namespace PlatformHost
             }
 
             var window = NativeWindow.Open(type, parameters);
-            window.Plugin.Localize();
             // The platform exits by closing its windows in the application's context.
             Application.Instance.CommandSent += command => { if (command is ApplicationCommandExitApplication) window.Close(PluginClosingContext.Application); };
             foreach (var (name, value) in actions)

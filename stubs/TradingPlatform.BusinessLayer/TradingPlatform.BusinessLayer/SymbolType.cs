@@ -15,5 +15,6 @@ namespace TradingPlatform.BusinessLayer
         Indexes,
         Spreads,
         Synthetic,
+        TickReplay,
     }
 }

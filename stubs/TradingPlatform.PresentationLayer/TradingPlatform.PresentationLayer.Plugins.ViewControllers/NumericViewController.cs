@@ -57,7 +57,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
             this.BindedObject.UpdateHtml(this.ElementId, HtmlAction.SetTooltip, error);
         }
 
-        public void Focus() => this.BindedObject.UpdateHtml(this.ValueId, HtmlAction.SetFocus);
+        public override void Focus() => this.BindedObject.UpdateHtml(this.ValueId, HtmlAction.SetFocus);
 
         protected override void OnPopulate()
         {

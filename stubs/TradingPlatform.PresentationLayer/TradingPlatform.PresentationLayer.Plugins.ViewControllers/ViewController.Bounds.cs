@@ -8,6 +8,6 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
         /// <summary>The element's bounds in the window, as the view reports them.</summary>
         public Rectangle Bounds { get; set; }
 
-        public void Focus() => this.BindedObject.UpdateHtml(this.ValueId, HtmlAction.SetFocus);
+        public virtual void Focus() => this.BindedObject.UpdateHtml(this.ValueId, HtmlAction.SetFocus);
     }
 }

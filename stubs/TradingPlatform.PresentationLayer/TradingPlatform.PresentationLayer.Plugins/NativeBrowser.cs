@@ -45,6 +45,8 @@ namespace TradingPlatform.PresentationLayer.Plugins
                 foreach (string cls in (text ?? string.Empty).Split(' ', StringSplitOptions.RemoveEmptyEntries))
                     state.Classes.Add(cls);
             }
+            else if (name == "Hide" && bool.TryParse(text, out bool hide))
+                state.Visible = !hide;
             else if (name.StartsWith("Hide") || name is "Invisible")
                 state.Visible = false;
             else if (name.StartsWith("Show") || name is "Visible" or "SetVisible" or "SetVisibility")

@@ -54,6 +54,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
             window.Layout();
             plugin.Populate(parameters ?? new PluginParameters());
             plugin.PluginState = PluginState.Populated;
+            plugin.Localize();
             window.Pump();
             plugin.PluginState = PluginState.Loaded;
             return window;
