@@ -15,6 +15,5 @@ namespace TradingPlatform.BusinessLayer
         Indexes,
         Spreads,
         Synthetic,
-        TickReplay,
     }
 }
