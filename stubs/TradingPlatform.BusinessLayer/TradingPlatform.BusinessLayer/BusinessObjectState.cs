@@ -1,18 +1,11 @@
-<<<<<<< HEAD
-// Stand-in for the trading platform's API: how far a business object (e.g. a symbol) is loaded.
-=======
 // Stand-in for the trading platform's API: how far a business object (symbol, account) is loaded; an alias stands for
 // one that was saved and is not found again yet.
->>>>>>> main
 namespace TradingPlatform.BusinessLayer
 {
     public enum BusinessObjectState
     {
         Partially,
         Fully,
-<<<<<<< HEAD
-=======
         Alias,
->>>>>>> main
     }
 }
