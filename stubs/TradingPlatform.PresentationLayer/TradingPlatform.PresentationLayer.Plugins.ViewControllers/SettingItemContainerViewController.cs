@@ -45,7 +45,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
         protected List<SettingItemViewController> Controllers { get; } = new List<SettingItemViewController>();
 
         public bool TryGetViewController<T>(string name, out T viewController)
-            where T : SettingItemViewController
+            where T : ViewController
         {
             viewController = this.Controllers.OfType<T>().FirstOrDefault(c => c.SettingItem.Name == name);
             return viewController != null;
@@ -107,9 +107,9 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 
         private SettingItemViewController CreateViewController(SettingItem item) => item switch
         {
-            SettingItemInteger => new SettingItemNumberViewController<int>(this.BindedObject, item, this.ElementId),
-            SettingItemDouble => new SettingItemNumberViewController<double>(this.BindedObject, item, this.ElementId),
-            _ => new SettingItemViewController(this.BindedObject, item, item.GetType().Name, this.ElementId),
+            SettingItemInteger => new SettingItemNumberViewController<int>(this.BindedObject, item, null, this.ElementId),
+            SettingItemDouble => new SettingItemNumberViewController<double>(this.BindedObject, item, null, this.ElementId),
+            _ => new SettingItemViewController(this.BindedObject, item, null, this.ElementId),
         };
 
         private void OnItemValueChanged(ViewController controller)

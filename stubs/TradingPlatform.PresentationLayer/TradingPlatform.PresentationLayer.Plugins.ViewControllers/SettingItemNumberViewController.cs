@@ -9,8 +9,8 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
     public partial class SettingItemNumberViewController<T> : SettingItemViewController
         where T : struct, IConvertible
     {
-        public SettingItemNumberViewController(IHtmlBindable bindedObject, SettingItem settingItem, string parentId = null)
-            : base(bindedObject, settingItem, "SettingItemNumber", parentId)
+        public SettingItemNumberViewController(IHtmlBindable bindedObject, SettingItem settingItem, string containerClass = null, string parentId = null)
+            : base(bindedObject, settingItem, containerClass, parentId)
         {
         }
 

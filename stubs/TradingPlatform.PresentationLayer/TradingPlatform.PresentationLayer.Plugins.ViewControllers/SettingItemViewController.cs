@@ -1,6 +1,7 @@
-// Stand-in for the trading platform's API: the view of one setting item in a plug-in's HTML view: its label is the
-// item's text, its value element shows the item's value; the user's input is parsed to the value's type and set on the
-// item, or kept pending until it is applied when the item asks for confirmation.
+// Stand-in for the trading platform's API: the editor of one setting in a settings view (its element id is the
+// setting's name). Its label is the setting's text, its value element shows the setting's value; the user's change (or
+// each input, for a setting that applies on each input) is parsed to the value's type and set on the setting, or kept
+// pending until it is applied when the setting asks for confirmation.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -12,8 +13,12 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
     {
         private int width;
 
-        public SettingItemViewController(IHtmlBindable bindedObject, SettingItem settingItem, string templateName, string parentId = null)
-            : base(bindedObject, templateName, parentId) => this.SettingItem = settingItem;
+        public SettingItemViewController(IHtmlBindable bindedObject, SettingItem settingItem, string containerClass = null, string parentId = null)
+            : base(bindedObject, containerClass ?? settingItem.GetType().Name, parentId)
+        {
+            this.SettingItem = settingItem;
+            this.ElementId = this.VisibilityElementId = settingItem.Name;
+        }
 
         public SettingItem SettingItem { get; }
 
@@ -34,6 +39,8 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 
         /// <summary>Raised when a value starts or stops waiting to be applied.</summary>
         public event Action<SettingItemViewController> PendingValueChanged;
+
+        private bool AppliesOnEachInput => this.SettingItem is SettingItemString { ApplyOnEachInput: true } or SettingItemDateTime { ApplyOnEachInput: true };
 
         public override void Localize()
         {
@@ -60,16 +67,26 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
         protected override void OnPopulate()
         {
             base.OnPopulate();
+            this.BindedObject.UpdateHtml(this.LabelId, HtmlAction.SetText, this.SettingItem.Text);
             this.WriteValue();
         }
 
-        protected override void SubscribeEvents() => this.BindedObject.AddEventHandler(this.ValueId, JavaScriptEvent.Change, this.OnUserInput, true);
+        protected override void SubscribeEvents()
+        {
+            this.BindedObject.AddEventHandler(this.ValueId, JavaScriptEvent.Change, this.OnUserInput, true);
+            if (this.AppliesOnEachInput)
+                this.BindedObject.AddEventHandler(this.ValueId, JavaScriptEvent.Input, this.OnUserInput, true);
+        }
 
-        protected override void UnsubscribeEvents() => this.BindedObject.RemoveEventHandler(this.ValueId, JavaScriptEvent.Change, this.OnUserInput);
+        protected override void UnsubscribeEvents()
+        {
+            this.BindedObject.RemoveEventHandler(this.ValueId, JavaScriptEvent.Change, this.OnUserInput);
+            this.BindedObject.RemoveEventHandler(this.ValueId, JavaScriptEvent.Input, this.OnUserInput);
+        }
 
         protected override void UpdateEnability() => this.BindedObject.UpdateHtml(this.ValueId, HtmlAction.SetDisabled, !this.Enabled);
 
-        protected void WriteValue() => this.BindedObject.UpdateHtml(this.ValueId, HtmlAction.SetValue, this.Format(this.HasPendingValue ? this.PendingValue : this.SettingItem.Value));
+        protected void WriteValue() => this.BindedObject.UpdateHtml(this.ValueId, HtmlAction.SetValueString, this.Format(this.HasPendingValue ? this.PendingValue : this.SettingItem.Value));
 
         protected virtual string Format(object value) => value is SelectItem select ? select.Text : Convert.ToString(value, CultureInfo.InvariantCulture);
 
@@ -78,8 +95,11 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
         {
             value = null;
             object current = this.SettingItem.Value;
-            if (this.SettingItem is SettingItemSelectorLocalized selector)
-                value = selector.Items?.FirstOrDefault(i => i.Text == text || Convert.ToString(i.Value, CultureInfo.InvariantCulture) == text);
+            var items = (this.SettingItem as SettingItemSelector)?.Items ?? (this.SettingItem as SettingItemSelectorLocalized)?.Items;
+            if (items != null)
+                value = items.FirstOrDefault(i => Convert.ToString(i.Value, CultureInfo.InvariantCulture) == text || i.Text == text);
+            else if (current is DateTime)
+                value = DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out var date) ? date : null;
             else if (current is Enum)
                 value = Enum.TryParse(current.GetType(), text, true, out object parsed) ? parsed : null;
             else if (current is IConvertible and not string)

@@ -1,9 +1,10 @@
-// Stand-in for the trading platform's API: inserting a template at the end of the view (no parent given).
+// Stand-in for the trading platform's API: inserting a template at the end of its target, with no data (or no parent
+// given).
 namespace TradingPlatform.PresentationLayer.Plugins
 {
     public partial class NativeBrowser
     {
-        public void InsertTemplate(string templateName, string elementId) =>
-            this.InsertTemplate(templateName, elementId, null, HtmlInsertPosition.BeforeEnd);
+        public void InsertTemplate(string templateName, string elementId, object data = null) =>
+            this.InsertTemplate(templateName, elementId, data, HtmlInsertPosition.BeforeEnd);
     }
 }
