@@ -47,7 +47,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
         public bool TryGetViewController<T>(string name, out T viewController)
             where T : ViewController
         {
-            viewController = this.Controllers.OfType<T>().FirstOrDefault(c => c.SettingItem.Name == name);
+            viewController = this.Controllers.Where(c => c.SettingItem.Name == name).OfType<T>().FirstOrDefault();
             return viewController != null;
         }
 
