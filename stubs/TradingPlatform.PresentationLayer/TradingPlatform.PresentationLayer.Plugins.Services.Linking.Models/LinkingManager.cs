@@ -1,8 +1,10 @@
-// Stand-in for the trading platform's API: the link colours and the value each colour shares per scope
+// Stand-in for the trading platform's API: the link colours (which the user may add, rename, recolour and remove) and
+// the value each colour shares per scope
 // (Application.Instance.Linking).
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using TradingPlatform.PresentationLayer.Plugins.Services.Linking.EventArgs;
 using TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models.Scopes;
 
@@ -12,7 +14,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models
     {
         private readonly Dictionary<(LinkingColor, LinkingScope), object> states = new Dictionary<(LinkingColor, LinkingScope), object>();
 
-        public LinkingColor[] AllColors { get; } =
+        private readonly List<LinkingColor> colors = new List<LinkingColor>
         {
             new LinkingColor("Red", Color.FromArgb(222, 62, 62)),
             new LinkingColor("Green", Color.FromArgb(38, 166, 91)),
@@ -20,6 +22,8 @@ namespace TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models
             new LinkingColor("Yellow", Color.FromArgb(230, 190, 40)),
             new LinkingColor("Purple", Color.FromArgb(150, 80, 200)),
         };
+
+        public LinkingColor[] AllColors => this.colors.ToArray();
 
         public LinkingScope[] AllScopes { get; } = { LinkingScope.Symbol, LinkingScope.Account, LinkingScope.OrderParameters };
 
@@ -43,6 +47,22 @@ namespace TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models
         {
             color.Color = newColor;
             this.ColorUpdated?.Invoke(this, new LinkingEventArgs { LinkingColor = color });
+        }
+
+        public void AddLinkingColor(string name, Color color) => this.colors.Add(new LinkingColor(name, color));
+
+        public void UpdateLinkingColor(string id, string name, Color color)
+        {
+            var linkingColor = this.colors.First(c => c.Id == id);
+            linkingColor.Name = name;
+            this.UpdateColor(linkingColor, color);
+        }
+
+        public void RemoveLinkingColor(string id)
+        {
+            var linkingColor = this.colors.First(c => c.Id == id);
+            this.colors.Remove(linkingColor);
+            this.RemoveColor(linkingColor);
         }
 
         public void RemoveColor(LinkingColor color)

@@ -11,7 +11,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.Services.Linking
             this.Color = color;
         }
 
-        public string Name { get; }
+        public string Name { get; set; }
         public Color Color { get; set; }
 
         public override string ToString() => this.Name;

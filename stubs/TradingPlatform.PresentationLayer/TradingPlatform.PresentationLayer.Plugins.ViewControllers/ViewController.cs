@@ -24,7 +24,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
         public string ElementId { get; protected set; }
 
         /// <summary>The element shown or hidden with <see cref="Visible"/>.</summary>
-        protected string VisibilityElementId { get; set; }
+        public string VisibilityElementId { get; set; }
 
         protected string LabelId => this.ElementId + "_label";
 

@@ -31,6 +31,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
         public void SendCommand(ApplicationCommand command)
         {
             this.CommandSent?.Invoke(command);
+            this.CarryOutExporting(command);
             switch (command)
             {
                 case ApplicationCommandOpenPlugin open:

@@ -15,7 +15,7 @@ namespace TradingPlatform.PresentationLayer
 
         public event Action<float> DownloadProgressChanged;
 
-        public void UpdateToSpecificVersion(string version)
+        public void UpdateToSpecificVersion(Version version)
         {
             var previous = this.State;
             this.SetState(VersionManagerState.DownloadingUpdates);
