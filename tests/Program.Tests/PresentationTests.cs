@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Threading;
+using SimulationEnvironmentControls.Models;
 using System.Linq;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Integration;
@@ -231,5 +232,46 @@ namespace Program.Tests
             Assert.Equal(1, PlatformHost.PresentationCommands.Open(registry, new[] { "NoSuchPanel" }, output));
         }
     
+        /// <summary>A REST connection that serves a live symbol and a tick-replay symbol.</summary>
+        private sealed class ReplaySymbolsVendor : Vendor
+        {
+            public override IList<MessageSymbol> GetSymbols(CancellationToken token) => new List<MessageSymbol>
+            {
+                new MessageSymbol("LIVE") { Name = "LIVE", SymbolType = SymbolType.Futures },
+                new MessageSymbol("REPLAY") { Name = "REPLAY", SymbolType = SymbolType.TickReplay },
+            };
+        }
+
+        [Fact]
+        public void ReplaySymbolItemTakesOnlyTheReplaySymbolsThatTheUserPicks()
+        {
+            string vendorName = nameof(ReplaySymbolsVendor) + System.Guid.NewGuid().ToString("N");
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = vendorName }, () => new ReplaySymbolsVendor());
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = vendorName, VendorName = vendorName });
+            connection.Type = ConnectionType.REST;
+            Assert.True(connection.Connect().Success);
+            var window = new NativeWindow(new PluginInfo { Name = "replay" });
+            var item = new SymbolItem();
+            var view = new SimulationEnvironmentControls.ViewControllers.SymbolItemViewController(window.Browser, "symbols", item);
+            SymbolItem removed = null;
+            view.RemoveSymbolItem += i => removed = i;
+            view.Initialize();
+            view.Populate();
+            string lookup = view.ElementId + ":symbol_lookup_value";
+
+            window.Browser.RaiseEvent(lookup, "change", "LIVE");
+            Assert.Null(item.Symbol);
+            window.Browser.RaiseEvent(lookup, "change", "REPLAY");
+            Assert.Equal("REPLAY", item.Symbol?.Id);
+            Assert.Equal("REPLAY", window.Browser[lookup].Values["SetValueString"]);
+            item.Symbol = null;
+            Assert.Equal(string.Empty, window.Browser[lookup].Values["SetValueString"] ?? string.Empty);
+            window.Browser.RaiseEvent(view.ElementId + ":remove", "click");
+            Assert.Same(item, removed);
+            view.Remove();
+            Assert.Null(window.Browser[view.ElementId]);
+            Assert.False(window.Browser.RaiseEvent(lookup, "change", "REPLAY"));
+            connection.Disconnect();
+        }
 }
 }

@@ -16,5 +16,6 @@ namespace TradingPlatform.BusinessLayer
         Spreads,
         Synthetic,
         Bonds,
+        TickReplay,
     }
 }
