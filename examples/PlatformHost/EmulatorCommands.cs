@@ -17,7 +17,7 @@ namespace PlatformHost
     /// <summary>The simulation library's jobs (005): a symbol's market-replay quote cache and the emulator's snapshot.</summary>
     public static class EmulatorCommands
     {
-        public const string Usage = "replay <vendor> [data=FILE] [Setting=value ...] symbol=NAME from=TIME to=TIME [folder=DIR] [source=LAST|BidAsk|...] [schema=OHLC|Open|Close|EveryPriceInsideBar] [balance=N] [result=DIR]   write the symbol's market-replay quote cache, print it and the emulator snapshot; result=DIR: connect the backtest result connection (038) on the folder (made from the snapshot where it holds none) and print what it shows";
+        public const string Usage = "replay <vendor> [data=FILE] [Setting=value ...] symbol=NAME from=TIME to=TIME [folder=DIR] [source=LAST|BidAsk|...] [schema=OHLC|Open|Close|EveryPriceInsideBar] [balance=N] [result=DIR] [backtest=console]   write the symbol's market-replay quote cache, print it and the emulator snapshot; result=DIR: connect the backtest result connection (038) on the folder (made from the snapshot where it holds none) and print what it shows; backtest=console: run the backtest of the cache through the console connection (049) and its console's stand-in";
 
         public static int Replay(ModuleRegistry registry, string[] args)
         {
@@ -36,6 +36,7 @@ namespace PlatformHost
             string schema = options.Remove("schema", out string m) ? m : nameof(ModellingSchema.OHLC);
             double balance = options.Remove("balance", out string b) ? double.Parse(b, CultureInfo.InvariantCulture) : 100000;
             options.Remove("result", out string resultFolder);
+            options.Remove("backtest", out string backtest);
 
             var connection = ConnectionCommands.CreateConnection(registry, args[0], options);
             var result = connection.Connect();
@@ -61,10 +62,62 @@ namespace PlatformHost
                     if (quote.Last != null)
                         Console.WriteLine($"{quote.QuoteTime:o} trade {quote.Last.Price} x {quote.Last.Size}");
                 }
+                if (backtest == "console" && RunConsoleBacktest(registry, snapshot, Path.Combine(folder, "quotes_cache.bin"), from, to) != 0)
+                    return 1;
                 return resultFolder == null ? 0 : ShowBacktestResult(registry, resultFolder, snapshot, item.Symbol, from, to);
             }
             finally
             {
+                connection.Disconnect();
+            }
+        }
+
+        /// <summary>
+        /// The console connection (049): its console (the stand-in, here on a free port of 127.0.0.1) plays the
+        /// quote cache; prints the progress, the end and the result's accounts, and the trades it played.
+        /// </summary>
+        private static int RunConsoleBacktest(ModuleRegistry registry, SnapshotData snapshot, string cache, DateTime from, DateTime to)
+        {
+            using var console = new BacktestingConsole.BacktestingConsoleServer("127.0.0.1", 0);
+            var type = registry.Find("vendor", "ConsoleConnectVendor");
+            var metaData = (VendorMetaData)type.GetMethod("GetVendorMetaData").Invoke(null, null);
+            Core.Instance.Connections.RegisterVendor(metaData, () => (Vendor)Activator.CreateInstance(type));
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = metaData.VendorName, VendorName = metaData.VendorName });
+            var settings = connection.Info.Settings;
+            settings.GetItemByName("Snapshot path").Value = snapshot;
+            settings.GetItemByName("Quotes cache path").Value = cache;
+            settings.GetItemByName("From").Value = from;
+            settings.GetItemByName("To").Value = to;
+            settings.GetItemByName("CONSOLE_START_PARAMETERS").Value = new ConsoleStartup.ConsoleStartupOptions { SocketAddress = "127.0.0.1", SocketPort = console.Port };
+            using var ended = new ManualResetEventSlim();
+            Action<CustomMessage> print = m =>
+            {
+                Console.WriteLine(m is EmulatorBasedHelper.CustomMessages.CustomMessageEmulatorProgress p ? $"backtest progress: {p.LastQuoteTime:o}" : $"backtest: {m.GetType().Name}");
+                if (m is EmulatorBasedHelper.CustomMessages.CustomMessageAllQuotesHaveBeenSent)
+                    ended.Set();
+            };
+            Core.Instance.SubscribeToCustomMessages(print, new[] { 666, 667, 17 });
+            var result = connection.Connect();
+            Console.WriteLine($"{connection.Name}: {connection.State} {result.Message}");
+            try
+            {
+                if (!result.Success || !ended.Wait(TimeSpan.FromSeconds(30)))
+                    return 1;
+                // The result (the backtest's accounts, symbols, positions...) follows the end message.
+                var deadline = DateTime.UtcNow.AddSeconds(5);
+                while (!Core.Instance.Accounts.Any(a => a.Connection == connection) && DateTime.UtcNow < deadline)
+                    Thread.Sleep(10);
+                foreach (var account in Core.Instance.Accounts.Where(a => a.Connection == connection))
+                    Console.WriteLine($"backtest account: {account.Id} balance={account.Balance}");
+                // The quotes of a simulated symbol carry the unique id of the item it was chosen for.
+                foreach (var (id, symbol) in snapshot.SymbolMessageByUid)
+                    foreach (var trade in connection.Vendor.LoadHistory(new HistoryRequestParameters { SymbolId = id, Aggregation = new HistoryAggregationTick(HistoryType.Last), FromTime = from, ToTime = to.AddTicks(1) }).OfType<HistoryItemLast>())
+                        Console.WriteLine($"backtest trade: {symbol.Name} {trade.TimeLeft:o} {trade.Price} x {trade.Volume}");
+                return 0;
+            }
+            finally
+            {
+                Core.Instance.UnsubscribeFromCustomMessages(print);
                 connection.Disconnect();
             }
         }

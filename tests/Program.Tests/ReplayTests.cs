@@ -277,5 +277,50 @@ namespace Program.Tests
             var missing = Connect("BacktestResultVendor no path", () => new BacktestResultVendor.BacktestResultVendor());
             Assert.Equal("ResultPath is not specified", missing.Connect().Message);
         }
+
+        [Fact]
+        public void ConsoleBacktestConnectionPlaysTheQuoteCacheAndShowsTheResult()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "ReplayTests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            var cache = Path.Combine(folder, "quotes_cache.bin");
+            using (var file = File.Create(cache))
+                for (int i = 0; i < 4; i++)
+                    ProtoBuf.Serializer.SerializeWithLengthPrefix(file, new QuotesHolder { Last = new Last("ES", 100 + i, 2, Start.AddMinutes(i)) }, ProtoBuf.PrefixStyle.Base128);
+            var snapshot = new SnapshotData
+            {
+                SymbolMessages = new List<MessageSymbol> { new MessageSymbol("ES") { Name = "ES", QuotingCurrencyAssetID = "USD", LotSize = 50 } },
+                AccountMessages = new List<MessageAccount> { new MessageAccount { AccountId = "BT-2", AccountName = "BT-2", AssetId = "USD", Balance = 5000 } },
+            };
+            var ended = new ManualResetEventSlim();
+            Action<CustomMessage> onEnd = m => ended.Set();
+            Core.Instance.SubscribeToCustomMessages(onEnd, new[] { CustomMessageAllQuotesHaveBeenSent.MessageType });
+            using var console = new BacktestingConsole.BacktestingConsoleServer("127.0.0.1", 0);
+            var connection = Connect(nameof(ConsoleConnectVendor), () => new ConsoleConnectVendor.ConsoleConnectVendor(), settings =>
+            {
+                settings.GetItemByName("Snapshot path").Value = snapshot;
+                settings.GetItemByName("Quotes cache path").Value = cache;
+                settings.GetItemByName("From").Value = Start;
+                settings.GetItemByName("To").Value = Start.AddHours(1);
+                settings.GetItemByName("CONSOLE_START_PARAMETERS").Value = new ConsoleStartup.ConsoleStartupOptions { SocketAddress = "127.0.0.1", SocketPort = console.Port };
+            });
+            try
+            {
+                Assert.True(connection.Connect().Success);
+                Assert.True(ended.Wait(TimeSpan.FromSeconds(10)));
+                var deadline = DateTime.UtcNow.AddSeconds(10);
+                while (!Core.Instance.Accounts.Any(a => a.Connection == connection) && DateTime.UtcNow < deadline)
+                    Thread.Sleep(5);
+                Assert.Equal(5000, Core.Instance.Accounts.Single(a => a.Connection == connection).Balance);
+                var trades = connection.Vendor.LoadHistory(new HistoryRequestParameters { SymbolId = "ES", Aggregation = new HistoryAggregationTick(HistoryType.Last), FromTime = Start, ToTime = Start.AddMinutes(3) });
+                Assert.Equal(new[] { 100.0, 101, 102 }, trades.Cast<HistoryItemLast>().Select(t => t.Price));
+            }
+            finally
+            {
+                Core.Instance.UnsubscribeFromCustomMessages(onEnd);
+                connection.Disconnect();
+            }
+            Assert.True(console.Stopped.Wait(TimeSpan.FromSeconds(5)));
+        }
     }
 }

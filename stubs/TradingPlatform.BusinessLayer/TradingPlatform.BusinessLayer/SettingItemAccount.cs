@@ -1,0 +1,8 @@
+// Stand-in for the trading platform's API: a setting that holds an account.
+namespace TradingPlatform.BusinessLayer
+{
+    public partial class SettingItemAccount : SettingItem
+    {
+        public SettingItemAccount(string name, Account value) : base(name, value) { }
+    }
+}
