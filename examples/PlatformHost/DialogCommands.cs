@@ -21,7 +21,7 @@ namespace PlatformHost
 
         /// <summary>
         /// dialog &lt;name&gt; then, in order: parameters (key=value, where the value is text, int:N, bool:B, list:a,b,
-        /// action, action&lt;Type&gt;, renamable:Name, items:key=value;..., otp, textsetting:Name=Value; a message box's box.Property=value), general settings (setting=key:value),
+        /// action, action&lt;Type&gt;, renamable:Name, items:key=value;..., otp, textsetting:Name=Value, datepicker:Format; a message box's box.Property=value), general settings (setting=key:value),
         /// licences=connect, and user actions (click=id, input=id:text, event=id:event[:arg], key=NativeKey, wait=seconds of the UI loop).
         /// </summary>
         public static int Dialog(ModuleRegistry registry, string[] args)
@@ -150,6 +150,13 @@ namespace PlatformHost
                     return new Renamable { Name = rest };
                 case "items":
                     return rest.Split(';', StringSplitOptions.RemoveEmptyEntries).Select(row => row.Split('=', 2)).Select(kv => new DealTicketItem { Key = kv[0], FormattedValue = kv.Length > 1 ? kv[1] : string.Empty }).ToList();
+                case "datepicker":
+                    return new TradingPlatform.PresentationLayer.Plugins.Plugins.PluginParameters.DatePickerParams
+                    {
+                        Format = Enum.Parse<TradingPlatform.PresentationLayer.Plugins.Plugins.PluginParameters.DatePickerPluginFormat>(rest, true),
+                        RangeSelector = new TradingPlatform.BusinessLayer.Utils.DateTimeRange(DateTime.UtcNow.AddDays(-7), DateTime.UtcNow),
+                        Callback = picked => output.WriteLine($"callback({picked.RangeSelector.From:u} - {picked.RangeSelector.To:u})"),
+                    };
                 case "textsetting":
                     return new SettingItemString(rest.Split('=', 2)[0], rest.Substring(rest.IndexOf('=') + 1));
                 case "otp":

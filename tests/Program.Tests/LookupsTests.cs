@@ -15,6 +15,9 @@ using SymbolListCreator = global::SymbolListCreatorPlugin.SymbolListCreatorPlugi
 using SymbolListManager = global::InstrumentListManagerPlugin.SymbolListManagerPlugin;
 using TimeZoneFavorite = global::TimeZoneFavoritePlugin.TimeZoneFavoritePlugin;
 using ConnectionsSelector = global::ConnectionsSelectorPlugin.ConnectionsSelectorPlugin;
+using RangePicker = global::DateRangePicker.DateRangePickerPlugin;
+using TradingPlatform.BusinessLayer.Utils;
+using TradingPlatform.PresentationLayer.Plugins.Plugins.PluginParameters;
 
 namespace Program.Tests
 {
@@ -147,6 +150,45 @@ namespace Program.Tests
 
         private sealed class FavouriteVendor : Vendor
         {
+        }
+
+        /// <summary>Opens the date-range picker in Date format with one preset (the last day) and applies from..to.</summary>
+        private static DatePickerParams PickDates(DateTime from, DateTime to, out NativeWindow window)
+        {
+            var picked = new List<DatePickerParams>();
+            var parameters = new DatePickerParams
+            {
+                Format = DatePickerPluginFormat.Date,
+                Ranges = new Dictionary<string, DateTimeRange> { ["Day"] = new DateTimeRange(Period.DAY1, DateTimeRangeType.Current) },
+                RangeSelector = new DateTimeRange(DateTime.UtcNow.AddDays(-7), DateTime.UtcNow),
+                Callback = picked.Add,
+            };
+            window = Open<RangePicker>(new PluginParameters().Add(S<RangePicker>("쒇"), parameters));
+            string format = Core.Instance.TimeUtils.CultureInfo.DateTimeFormat.ShortDatePattern;
+            IDictionary<string, object> dates = new System.Dynamic.ExpandoObject();
+            dates["쒡"] = from.ToString(format, Core.Instance.TimeUtils.CultureInfo);
+            dates["쓭"] = to.ToString(format, Core.Instance.TimeUtils.CultureInfo);
+            window.Browser.RaiseEvent(S<RangePicker>("쓢"), S<RangePicker>("쓀"), dates);
+            return Assert.Single(picked);
+        }
+
+        [Fact]
+        public void DateRangePickerMapsTheAppliedDaysToTheirPresetAndCloses()
+        {
+            var preset = new DateTimeRange(Period.DAY1, DateTimeRangeType.Current);
+            var picked = PickDates(preset.From, preset.To, out var window);
+
+            Assert.Equal(DateTimeRangeType.Current, picked.RangeSelector.RangeType);
+            Assert.True(window.IsClosed);
+        }
+
+        [Fact]
+        public void DateRangePickerKeepsOtherDaysAsTheUsersOwnRange()
+        {
+            var picked = PickDates(new DateTime(2024, 3, 1), new DateTime(2024, 3, 5), out _);
+
+            Assert.Equal(DateTimeRangeType.Custom, picked.RangeSelector.RangeType);
+            Assert.Equal(new DateTime(2024, 3, 5), picked.RangeSelector.To);
         }
     }
 }

@@ -4,7 +4,7 @@ namespace App
     /// Holds every script fragment in one byte buffer. A fragment is decoded on first request and
     /// cached in textCache after that.
     /// </summary>
-    internal class StringResources
+    internal partial class StringResources
     {
         /// <summary>
         /// The static constructor transforms this buffer in place before any TextNN call can read

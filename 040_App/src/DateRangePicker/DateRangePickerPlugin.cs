@@ -2,10 +2,9 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Dynamic;
-using 쓺;
+using DateRangePickerPlugin;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Utils;
-using TradingPlatform.BusinessLayer.Utils.JsonConverters;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.Plugins.PluginParameters;
 
@@ -13,7 +12,7 @@ namespace DateRangePicker
 {
     public sealed class DateRangePickerPlugin : Plugin
     {
-        private 쓺.쓺쓃 scriptBuilder;
+        private JavascriptBuilder scriptBuilder;
         private TradingPlatform.PresentationLayer.Plugins.Plugins.PluginParameters.DatePickerParams datePickerParams;
 
         public static PluginInfo GetInfo()
@@ -37,7 +36,7 @@ namespace DateRangePicker
             base.Initialize();
 
             this.Window.Browser.AddEventHandler(App.StringResources.쓢(), App.StringResources.쓀(), OnDatesSelected, true, App.StringResources.쓴());
-            scriptBuilder = new 쓺.쓺쓃();
+            scriptBuilder = new JavascriptBuilder();
         }
 
         public override void Populate(PluginParameters args = null)
@@ -48,7 +47,7 @@ namespace DateRangePicker
 
             // This relies on the builder created in Initialize, so Initialize must run before
             // Populate.
-            string initScript = scriptBuilder.쒵(datePickerParams.Format).쓢(new 쓺.쓺쒡().쒵(datePickerParams.Ranges, scriptBuilder.DateFormat).쒵()).쒵(datePickerParams.RangeSelector.From).쓢(datePickerParams.RangeSelector.To).쓢();
+            string initScript = scriptBuilder.WithFormat(datePickerParams.Format).WithName(new JavascriptDateRangeBuilder().WithDates(datePickerParams.Ranges, scriptBuilder.DateFormat).Build()).WithFrom(datePickerParams.RangeSelector.From).WithTo(datePickerParams.RangeSelector.To).Build();
 
             this.Window.Browser.UpdateHtml(App.StringResources.쑻(), HtmlAction.Add, initScript);
             this.Window.Browser.UpdateHtml(App.StringResources.쑻(), HtmlAction.Add, App.StringResources.쒁());
@@ -56,7 +55,7 @@ namespace DateRangePicker
         public override void UpdateSettings()
         {
             base.UpdateSettings();
-            scriptBuilder = new 쓺.쓺쓃();
+            scriptBuilder = new JavascriptBuilder();
         }
         private void OnDatesSelected(string eventName, object data)
         {
