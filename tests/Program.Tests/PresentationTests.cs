@@ -1,6 +1,9 @@
+using System.Collections.Generic;
 using System.Drawing;
+using System.Threading;
 using System.Linq;
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Integration;
 using TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Plugins;
@@ -227,5 +230,6 @@ namespace Program.Tests
             System.IO.Directory.Delete(folder, true);
             Assert.Equal(1, PlatformHost.PresentationCommands.Open(registry, new[] { "NoSuchPanel" }, output));
         }
-    }
+    
+}
 }
