@@ -26,7 +26,7 @@ public class PositionScreen<TViewModel, TView>
 	{
 		base.Initialize();
 
-		VM.Window = this.Window;
+		this.orderEntryModel.Window = this.Window;
 	}
 
 	public override void Populate(PluginParameters? args = default)
@@ -35,21 +35,21 @@ public class PositionScreen<TViewModel, TView>
 
 		// Lot display follows the setting both at first populate and on every settings change, so
 		// the two places must stay in step.
-		this.View.DisplayQuantityInLots = DisplayQuantityInLotsSetting;
+		this.orderEntry.DisplayQuantityInLots = GetDisplayQuantityInLots();
 	}
 
 	public override void UpdateSettings()
 	{
 		base.UpdateSettings();
 
-		this.View.DisplayQuantityInLots = DisplayQuantityInLotsSetting;
+		this.orderEntry.DisplayQuantityInLots = GetDisplayQuantityInLots();
 	}
 
-	private protected override OrderEntryModel GetOrderEntryModel(PluginParameters? e = default)
+	private protected override OrderEntryModel GetOrderEntryData(PluginParameters? e = default)
 	{
 		// Without a position parameter the screen still gets a model, with empty order parameters
 		// and no position set on the view model.
-		if (e is null || !e.TryGetValue(InitParam.Position, out Position p))
+		if (e is null || !e.TryGetValue(Values.PositionParamKey, out Position p))
 		{
 			return new OrderEntryModel()
 			{
@@ -59,7 +59,7 @@ public class PositionScreen<TViewModel, TView>
 
 		// Stored before the model is returned so the view model already knows the position when
 		// the base applies the model.
-		VM.Position = p;
+		this.orderEntryModel.Position = p;
 
 		return new OrderEntryModel()
 		{

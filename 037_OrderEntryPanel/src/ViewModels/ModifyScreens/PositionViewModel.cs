@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using BindableAttribute = TradingPlatform.BusinessLayer.DataBinding.BindableAttribute;
 using System.Windows.Input;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.DataBinding;

@@ -2,6 +2,7 @@ namespace OrderEntryPanel.ViewControllers.Brackets.Single.BracketViewController;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using BindableAttribute = TradingPlatform.BusinessLayer.DataBinding.BindableAttribute;
 using System.Linq;
 using System.Windows.Input;
 using OrderEntryPanel.ViewControllers.Brackets.Single.Behaviors;
