@@ -1,3 +1,4 @@
+using OrderEntryPanel.ViewControllers.Brackets.Single.Behaviors;
 using OrderEntryPanel.ViewControllers.Brackets.Single.BracketViewController;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.DataBinding;
@@ -17,14 +18,14 @@ namespace OrderEntryPanel.Views.ModifyScreens
             
             // CalculateForPosition is set in the initializer so it is in place before Initialize
             // and Populate run.
-            this.stopLossVC = new BracketViewController(window.Browser, L10n.Strings.StopLoss, new StopLossBracketStrategy())
+            this.stopLossVC = new BracketViewController(window.Browser, L10n.Strings.StopLoss, new StopLossBehavior())
             {
                 CalculateForPosition = true
             };
             this.stopLossVC.Initialize();
             this.stopLossVC.Populate();
             
-            this.takeProfitVC = new BracketViewController(window.Browser, L10n.Strings.TakeProfit, new TakeProfitBracketStrategy())
+            this.takeProfitVC = new BracketViewController(window.Browser, L10n.Strings.TakeProfit, new TakeProfitBehavior())
             {
                 CalculateForPosition = true
             };

@@ -1,0 +1,9 @@
+// Stand-in for the trading platform's API: whether a trading operation is allowed.
+namespace TradingPlatform.BusinessLayer
+{
+    public enum TradingOperationStatus
+    {
+        Allowed,
+        NotAllowed,
+    }
+}
