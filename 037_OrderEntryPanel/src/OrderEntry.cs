@@ -8,6 +8,7 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.OrderEntry;
 
+using System;
 using System.ComponentModel;
 using static OrderEntryPanel.Values;
 
@@ -59,7 +60,7 @@ public abstract class OrderEntry<TViewModel, TView> : Plugin
         catch (Exception ex)
         {
             // Population errors are logged and not rethrown, so the plugin stays open.
-            _ = Core.Instance.Loggers.Log(ex);
+            Core.Instance.Loggers.Log(ex);
         }
         finally
         {

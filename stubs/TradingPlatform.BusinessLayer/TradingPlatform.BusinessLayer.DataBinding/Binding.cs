@@ -105,7 +105,7 @@ namespace TradingPlatform.BusinessLayer.DataBinding
         {
             var sourceProperty = Find(this.source, this.SourcePath);
             var targetProperty = Find(this.target, this.targetName);
-            if (sourceProperty == null || targetProperty == null || !targetProperty.CanWrite)
+            if (sourceProperty == null || targetProperty == null || !targetProperty.CanWrite || !this.PassesPredicate())
                 return;
             object value = sourceProperty.GetValue(this.source);
             this.Watch(this.itemsFactory != null ? value as INotifyCollectionChanged : null);

@@ -7,5 +7,6 @@ namespace TradingPlatform.BusinessLayer
         Partially,
         Fully,
         Alias,
+        Deleted,
     }
 }

@@ -57,9 +57,12 @@ namespace TradingPlatform.BusinessLayer
             return connection.Vendor.ModifyOrder(parameters);
         }
 
-        public TradingOperationResult CancelOrder(Order order)
+        public TradingOperationResult CancelOrder(Order order) => this.CancelOrder(new CancelOrderRequestParameters { Order = order });
+
+        public TradingOperationResult CancelOrder(CancelOrderRequestParameters parameters)
         {
-            var parameters = new CancelOrderRequestParameters { Order = order, RequestId = Interlocked.Increment(ref this.lastRequestId) };
+            var order = parameters.Order;
+            parameters.RequestId = Interlocked.Increment(ref this.lastRequestId);
             if (order.Connection.Vendor == null || !order.Connection.Connected)
                 return TradingOperationResult.CreateError(parameters.RequestId, "The connection is not connected");
             return order.Connection.Vendor.CancelOrder(parameters);

@@ -9,5 +9,8 @@ namespace TradingPlatform.BusinessLayer
         Stop,
         StopLimit,
         TrailingStop,
+        StopMarket,
+        MarketTrail,
+        LimitClose,
     }
 }

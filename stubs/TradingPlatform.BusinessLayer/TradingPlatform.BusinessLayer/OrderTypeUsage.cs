@@ -8,6 +8,7 @@ namespace TradingPlatform.BusinessLayer
     {
         Order = 1,
         CloseOrder = 2,
-        All = Order | CloseOrder,
+        QuickOrder = 4,
+        All = Order | CloseOrder | QuickOrder,
     }
 }

@@ -39,6 +39,7 @@ namespace TradingPlatform.BusinessLayer
             this.Quantity = message.Quantity;
             this.OpenPrice = message.OpenPrice;
             this.OpenTime = message.OpenTime;
+            this.OnUpdated();
         }
 
         public TradingOperationResult Close(double closeQuantity = double.NaN) => Core.Instance.ClosePosition(this, closeQuantity);

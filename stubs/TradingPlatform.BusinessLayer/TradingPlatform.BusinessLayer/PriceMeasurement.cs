@@ -4,6 +4,7 @@ namespace TradingPlatform.BusinessLayer
     public enum PriceMeasurement
     {
         Absolute,
-        Offset
+        Offset,
+        Relative
     }
 }

@@ -8,11 +8,12 @@ namespace TradingPlatform.BusinessLayer
         public double Quantity { get; set; }
         public double LimitPrice { get; set; } = double.NaN;
         public bool IsTrailing { get; set; }
+        public CloseOrderType Type { get; set; }
 
-        public static SlTpHolder CreateTP(double price, PriceMeasurement measurement, double quantity = double.NaN, double limitPrice = double.NaN) =>
-            new SlTpHolder { Price = price, PriceMeasurement = measurement, Quantity = quantity, LimitPrice = limitPrice };
+        public static SlTpHolder CreateTP(double price, PriceMeasurement measurement = PriceMeasurement.Absolute, double quantity = double.NaN, double limitPrice = double.NaN) =>
+            new SlTpHolder { Type = CloseOrderType.TP, Price = price, PriceMeasurement = measurement, Quantity = quantity, LimitPrice = limitPrice };
 
-        public static SlTpHolder CreateSL(double price, PriceMeasurement measurement, bool isTrailing = false, double quantity = double.NaN, double limitPrice = double.NaN) =>
-            new SlTpHolder { Price = price, PriceMeasurement = measurement, IsTrailing = isTrailing, Quantity = quantity, LimitPrice = limitPrice };
+        public static SlTpHolder CreateSL(double price, PriceMeasurement measurement = PriceMeasurement.Absolute, bool isTrailing = false, double quantity = double.NaN, double limitPrice = double.NaN) =>
+            new SlTpHolder { Type = CloseOrderType.SL, Price = price, PriceMeasurement = measurement, IsTrailing = isTrailing, Quantity = quantity, LimitPrice = limitPrice };
     }
 }
