@@ -273,5 +273,81 @@ namespace Program.Tests
             Assert.False(window.Browser.RaiseEvent(lookup, "change", "REPLAY"));
             connection.Disconnect();
         }
+
+        private sealed class GridItem : TableItem
+        {
+            private readonly string name;
+
+            public GridItem(string name) => this.name = name;
+
+            public override List<TableColumnDefinition> ColumnsDefinition => new List<TableColumnDefinition>
+            {
+                new TableColumnDefinition("Symbol"), new TableColumnDefinition("Side"), new TableColumnDefinition("Quantity"),
+            };
+
+            public override (object, string) GetCellValue(int columnIndex, bool RequireFormattedValue = true) => (this.name + columnIndex, this.name + columnIndex);
+        }
+
+        /// <summary>A panel's table, which reaches its columns as the platform's subclasses do.</summary>
+        private sealed class GridTable : Table
+        {
+            public GridTable(IRenderingNativeControl native) : base(native) { }
+
+            public List<TableColumn> Columns => this.columns;
+        }
+
+        private static void Click(RenderingNativeControl control, int x, int y)
+        {
+            control.RaiseMouseDown(new NativeMouseEventArgs(NativeMouseButtons.Left, 1, x, y, 0));
+            control.RaiseMouseUp(new NativeMouseEventArgs(NativeMouseButtons.Left, 1, x, y, 0));
+        }
+
+        [Fact]
+        public void TableGridResizesAndMovesColumnsChecksAllRowsAndSelectsTheClickedRow()
+        {
+            var window = new NativeWindow(new PluginInfo { Name = "grid" }) { Size = new Size(400, 200) };
+            var control = (RenderingNativeControl)window.CreateRenderingControl("grid");
+            var table = new GridTable(control) { Autosize = true };
+            var first = new GridItem("a");
+            var second = new GridItem("b");
+            table.AddItem(first);
+            table.AddItem(second);
+            int checkedColumn = -1, movedColumn = -1, selections = 0;
+            table.ClickCheckBoxInHeader += (sender, column) => checkedColumn = column;
+            table.SelectedColumnsChanged += (sender, column) => movedColumn = column;
+            table.SelectionChanged += (sender, e) => selections++;
+
+            // The header's check box checks every row's item.
+            var list = table.Columns;
+            list[0].ShowCheckBoxInHeader = true;
+            Click(control, 5, 8);
+            Assert.Equal(0, checkedColumn);
+            Assert.All(new[] { first, second }, i => Assert.Equal(CheckState.Checked, i.CheckedState));
+
+            // Dragging the first column's right edge widens it; the columns on its right give the width up.
+            Assert.Equal(TableZone.HeaderGrid, table.HitTest(new Point(100, 10)).Zone);
+            control.RaiseMouseDown(new NativeMouseEventArgs(NativeMouseButtons.Left, 1, 100, 10, 0));
+            control.RaiseMouseMove(new NativeMouseEventArgs(NativeMouseButtons.Left, 0, 130, 10, 0));
+            Assert.Equal(NativeCursors.VSplit, control.CursorNative);
+            control.RaiseMouseUp(new NativeMouseEventArgs(NativeMouseButtons.Left, 1, 130, 10, 0));
+            var widths = list.Select(c => c.Width).ToArray();
+            Assert.Equal(new double[] { 130, 85, 85 }, widths);
+
+            // Dragging the last header onto the second puts it before it.
+            control.RaiseMouseDown(new NativeMouseEventArgs(NativeMouseButtons.Left, 1, 250, 10, 0));
+            control.RaiseMouseMove(new NativeMouseEventArgs(NativeMouseButtons.Left, 0, 243, 10, 0));
+            control.RaiseMouseMove(new NativeMouseEventArgs(NativeMouseButtons.Left, 0, 140, 10, 0));
+            control.RaiseMouseUp(new NativeMouseEventArgs(NativeMouseButtons.Left, 1, 140, 10, 0));
+            Assert.Equal(2, movedColumn);
+            Assert.Equal(new[] { 0, 2, 1 }, list.OrderBy(c => c.DisplayIndex).Select(c => c.Index).ToArray());
+
+            // A click on a row selects its item; a click on the other row moves the selection there.
+            Click(control, 50, 45);
+            Assert.Equal(new TableItem[] { second }, table.SelectedItems);
+            Click(control, 50, 25);
+            Assert.Equal(new TableItem[] { first }, table.SelectedItems);
+            Assert.Equal(2, selections);
+            Assert.NotNull(control.GetImage());
+        }
 }
 }

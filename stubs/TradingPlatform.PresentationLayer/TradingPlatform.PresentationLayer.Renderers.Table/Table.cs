@@ -7,6 +7,7 @@ using System.Linq;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Renderers.ScrollBar;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
@@ -25,6 +26,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         {
             this.ClipboardManager = clipboardManager;
             this.bgCanvas = new BufferedGraphic(this.Draw, base.Refresh, native.DisposeImage, native.IsDisplayed, BufferedGraphicRequiredThreadType.RenderingThread);
+            this.SubscribeMouse(native);
             this.OnResize();
         }
 
@@ -134,32 +136,34 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
             using var header = new SolidBrush(theme.MiddleBackColor);
             using var selected = new SolidBrush(theme.AccentColor);
             var visibleColumns = this.sortedColumns.Where(c => c.visible && !c.Hidden).ToList();
+            var beforeRedraw = this.OnWindowsControlBeforeRedraw;
+            this.OnWindowsControlBeforeRedraw = null;
+            beforeRedraw?.Invoke();
+            this.LayoutColumns();
 
             graphics.FillRectangle(header, 0, 0, this.Bounds.Width, RowHeight);
-            float x = 0;
             foreach (var column in visibleColumns)
-            {
-                graphics.DrawString(column.HeaderText, font, text, new RectangleF(x + 2, 3, (float)column.Width - 4, RowHeight - 3));
-                x += (float)column.Width;
-            }
+                graphics.DrawString(column.HeaderText, font, text, new RectangleF(column.HeaderDisplayRect.X + 2, 3, (float)column.Width - 4, RowHeight - 3));
 
             if (this.rows.Count == 0 && !string.IsNullOrEmpty(this.NoDataMessage))
                 graphics.DrawString(this.NoDataMessage, font, text, 4, RowHeight + 4);
 
             int y = RowHeight;
-            foreach (var row in this.rows.Where(r => r.Visible))
+            foreach (var row in this.VisibleRows.Skip(this.currentScroll))
             {
                 if (row.Selected)
                     graphics.FillRectangle(selected, 0, y, this.Bounds.Width, RowHeight);
-                x = 0;
+                bool first = true;
                 foreach (var column in visibleColumns)
                 {
-                    string cell = column.Index < row.Cells.Count ? row.Cells[column.Index].ToString() : row is TableGroupRow && x == 0 ? row.ToString() : string.Empty;
-                    graphics.DrawString(cell, font, text, new RectangleF(x + 2, y + 3, (float)column.Width - 4, RowHeight - 3));
-                    x += (float)column.Width;
+                    string cell = column.Index < row.Cells.Count ? row.Cells[column.Index].ToString() : row is TableGroupRow && first ? row.ToString() : string.Empty;
+                    graphics.DrawString(cell, font, text, new RectangleF(column.HeaderDisplayRect.X + 2, y + 3, (float)column.Width - 4, RowHeight - 3));
+                    first = false;
                 }
                 y += RowHeight;
             }
+            if (this.HasVerticalScroll)
+                DrawScrollBar.DrawVerticalScroll(graphics, this.scrollBarRect, DrawScrollBar.ScrollState.Normal, this.scrollBar.CurrentScrollTransparency);
         }
     }
 }

@@ -6,11 +6,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
     using System.Drawing;
     using System.Linq;
     using BusinessLayer;
-    using BusinessLayer.External;
     using BusinessLayer.Native;
     using BusinessLayer.Utils;
     using BusinessLayer.Utils.QuickTable;
-    using PresentationLayer.Native.Metro;
     using Plugins;
     using ScrollBar;
 

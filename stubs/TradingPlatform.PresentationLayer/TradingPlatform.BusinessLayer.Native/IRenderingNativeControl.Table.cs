@@ -1,0 +1,17 @@
+// Stand-in for the trading platform's API: what a table asks of its rendering control: the modifier keys held, its
+// cursor and tooltip, and a point of it on the screen.
+using System.Drawing;
+
+namespace TradingPlatform.BusinessLayer.Native
+{
+    public partial interface IRenderingNativeControl
+    {
+        NativeModifierKeys ModifierKeys { get; }
+
+        NativeCursors CursorNative { get; set; }
+
+        string ToolTip { get; set; }
+
+        Point PointToScreen(int x, int y);
+    }
+}
