@@ -121,7 +121,7 @@ namespace Program.Tests
             range.SelectedItem = range.Items.Last();
             var buttons = items.OfType<ToolBarRendererButtonItem>().ToList();
             Assert.All(buttons, b => Assert.True(b.Visible));
-            ((DateTimeRange)range.SelectedItem.Value).SetRange(DateTime.UtcNow, DateTime.UtcNow.AddDays(-1));
+            ((TradingPlatform.BusinessLayer.Utils.DateTimeRange)range.SelectedItem.Value).SetRange(DateTime.UtcNow, DateTime.UtcNow.AddDays(-1));
             int errors = Application.Instance.Notifications.Errors.Count;
             buttons.Last().Click();
             Assert.Equal(errors + 1, Application.Instance.Notifications.Errors.Count);
