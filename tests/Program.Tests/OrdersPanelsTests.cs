@@ -13,6 +13,7 @@ using Xunit;
 using CumulativeDom = global::CumulativeDOMPanel.CumulativeDOMPanel;
 using OrdersHistory = global::OrdersHistoryPanel.OrdersHistoryPanel;
 using Trades = global::TradesPanel.TradesPanel;
+using PlacingStrategies = global::OrderPlacingStrategiesPanel.OrderPlacingStrategiesPanel;
 using TradesExternal = global::TradesPanel.TradesPanelExternalSource;
 
 namespace Program.Tests
@@ -120,7 +121,7 @@ namespace Program.Tests
             range.SelectedItem = range.Items.Last();
             var buttons = items.OfType<ToolBarRendererButtonItem>().ToList();
             Assert.All(buttons, b => Assert.True(b.Visible));
-            ((DateTimeRange)range.SelectedItem.Value).SetRange(DateTime.UtcNow, DateTime.UtcNow.AddDays(-1));
+            ((TradingPlatform.BusinessLayer.Utils.DateTimeRange)range.SelectedItem.Value).SetRange(DateTime.UtcNow, DateTime.UtcNow.AddDays(-1));
             int errors = Application.Instance.Notifications.Errors.Count;
             buttons.Last().Click();
             Assert.Equal(errors + 1, Application.Instance.Notifications.Errors.Count);
@@ -155,13 +156,78 @@ namespace Program.Tests
         public void TradesPanelOfAnExternalSourceShowsOnlyTheTradesItIsGiven()
         {
             var trade = this.Place(OrderType.Market, Side.Buy, 1);
-            SyteNoFixture.WaitFor(() => Core.Instance.Trades.Any(t => t.OrderId == trade.OrderId));
+            var next = this.Place(OrderType.Market, Side.Sell, 1);
+            SyteNoFixture.WaitFor(() => Core.Instance.Trades.Any(t => t.OrderId == trade.OrderId) && Core.Instance.Trades.Any(t => t.OrderId == next.OrderId));
             var given = Core.Instance.Trades.Where(t => t.OrderId == trade.OrderId).ToList();
 
-            var window = Open<TradesExternal>(new PluginParameters((string)typeof(TradesExternal).Assembly.GetType("TradesPanel.SourceCode.Constants.Names").GetField("TradesParamName").GetValue(null), given));
+            string parameter = (string)typeof(TradesExternal).Assembly.GetType("TradesPanel.SourceCode.Constants.Names").GetField("TradesParamName").GetValue(null);
+            var window = Open<TradesExternal>(new PluginParameters(parameter, given));
 
             Assert.Equal(given, Shown<Trade>(window));
             Assert.False(((TablePlugin)window.Plugin).ShowToolBar);
+
+            // More trades than the rows limit: the user is told, and the earliest are kept.
+            var more = Core.Instance.Trades.Where(t => t.OrderId == next.OrderId || t.OrderId == trade.OrderId).OrderBy(t => t.DateTime).ToList();
+            var settings = window.Plugin.Settings;
+            settings.GetItemByName("COUNT").Value = 1;
+            window.Plugin.Settings = settings;
+            int errors = Application.Instance.Notifications.Errors.Count;
+            window.Plugin.Populate(new PluginParameters(parameter, more));
+            Assert.Equal(errors + 1, Application.Instance.Notifications.Errors.Count);
+            Assert.Equal(new[] { more[0] }, Shown<Trade>(window));
+            window.Close();
+        }
+            /// <summary>A placing strategy that works until it is cancelled (the grid strategy of 017 finishes at once).</summary>
+        private sealed class WaitingStrategy : OrderPlacingStrategy
+        {
+            public WaitingStrategy() => this.Name = nameof(WaitingStrategy);
+
+            protected override void OnPlaceOrder(PlaceOrderRequestParameters request)
+            {
+                this.Log("waiting");
+                request.CancellationToken.WaitHandle.WaitOne(10000);
+            }
+        }
+
+        [Fact]
+        public void PlacingStrategiesPanelListsTheStartedStrategiesShowsTheSelectedOnesLogAndStopsAndRemovesThem()
+        {
+            var window = Open<PlacingStrategies>();
+            var panel = (PlacingStrategies)window.Plugin;
+            var registry = new PlatformHost.ModuleRegistry();
+            registry.Register(typeof(OrdersGridPlacingStrategy.OrdersGridPlacingStrategy).Assembly);
+            var failed = PlatformHost.ConnectionCommands.CreatePlacingStrategy(registry, "OrdersGridPlacingStrategy", new Dictionary<string, string> { ["ordersCount"] = "3" });
+            failed.PlaceOrder(new PlaceOrderRequestParameters { Symbol = this.f.Symbol, Account = this.f.Account, Side = Side.Buy, OrderTypeId = OrderType.Market, Quantity = 6 });
+            Assert.True(failed.Completion.Wait(10000));
+            var waiting = new WaitingStrategy();
+            waiting.PlaceOrder(new PlaceOrderRequestParameters { Symbol = this.f.Symbol, Account = this.f.Account, Side = Side.Buy, OrderTypeId = OrderType.Limit, Quantity = 1, Price = 90 });
+            SyteNoFixture.WaitFor(() => waiting.State == OrderPlacingStrategyState.Running);
+            window.Pump();
+
+            // Both are listed with their state; a running one keeps the panel's algo logic active.
+            Assert.Contains(failed, Shown<OrderPlacingStrategy>(window));
+            Assert.Contains(waiting, Shown<OrderPlacingStrategy>(window));
+            Assert.True(panel.ContainsActiveAlgoLogic());
+
+            // Selecting a row shows its strategy's log in the log pane.
+            var logs = window.RenderingControls.Select(c => c.Renderer).OfType<Table>().Single(t => t != TableOf(window));
+            TableOf(window).SelectRow(Rows(window).Single(r => r.item.DataObject == waiting));
+            Assert.Contains(logs.RowsArray, r => r.ToString().Contains("waiting"));
+
+            // The context menu stops the selected running strategy.
+            window.RightClickHeader();
+            var stop = window.ContextMenu.Items[0];
+            Assert.True(stop.Enabled);
+            stop.Click();
+            SyteNoFixture.WaitFor(() => waiting.State == OrderPlacingStrategyState.Cancelled);
+            Assert.False(panel.ContainsActiveAlgoLogic());
+
+            // "Remove all" in the toolbar removes the finished ones from the list.
+            ToolbarOf(window)[1].Click();
+            SyteNoFixture.WaitFor(() => waiting.State == OrderPlacingStrategyState.RemoveRequired && failed.State == OrderPlacingStrategyState.RemoveRequired);
+            window.Pump();
+            Assert.DoesNotContain(waiting, Shown<OrderPlacingStrategy>(window));
+            Assert.DoesNotContain(failed, Shown<OrderPlacingStrategy>(window));
             window.Close();
         }
     }

@@ -1,5 +1,5 @@
 // Stand-in for the trading platform's API: the business objects that a connection's vendor offers beside its symbols,
-// accounts and orders (its account operations).
+// accounts and orders.
 using System.Collections.Generic;
 
 namespace TradingPlatform.BusinessLayer
@@ -9,7 +9,5 @@ namespace TradingPlatform.BusinessLayer
         private readonly Connection connection;
 
         internal ConnectionBusinessObjects(Connection connection) => this.connection = connection;
-
-        public IList<AccountOperation> AccountOperations => this.connection.Vendor?.GetAccountOperations() ?? new List<AccountOperation>();
     }
 }

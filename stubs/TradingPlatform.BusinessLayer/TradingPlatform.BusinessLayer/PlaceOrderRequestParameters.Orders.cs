@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: a request to place an order like a given one.
+// Stand-in for the trading platform's API: a request to place an order like a given (working or historical) one.
 namespace TradingPlatform.BusinessLayer
 {
     public partial class PlaceOrderRequestParameters

@@ -19,5 +19,6 @@ namespace TradingPlatform.BusinessLayer
         FuturesContract,
         SportsBetting,
         Bonds,
+        TickReplay,
     }
 }

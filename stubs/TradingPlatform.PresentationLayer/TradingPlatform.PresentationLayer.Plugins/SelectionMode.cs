@@ -1,5 +1,5 @@
-// Stand-in for the trading platform's API: how many items a picker lets the user choose (a picker's parameter), and how
-// the platform lets the user pick a plug-in's symbols (a custom property of its PluginInfo).
+// Stand-in for the trading platform's API: how many items a picker lets the user choose (a picker's parameter), or
+// that a plug-in's symbols are picked from a list (a custom property of its PluginInfo).
 namespace TradingPlatform.PresentationLayer.Plugins
 {
     public enum SelectionMode

@@ -1,5 +1,5 @@
 // Stand-in for the trading platform's API: a date range written with its dates (in the terminal's time zone).
-namespace TradingPlatform.BusinessLayer
+namespace TradingPlatform.BusinessLayer.Utils
 {
     public partial class DateTimeRange
     {
