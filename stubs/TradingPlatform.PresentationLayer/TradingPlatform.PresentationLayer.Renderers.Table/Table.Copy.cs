@@ -1,13 +1,10 @@
-// Stand-in for the trading platform's API: copying the selected rows (their texts, tab-separated) to the clipboard, and
-// keeping the newest rows in view (sticking).
+// Stand-in for the trading platform's API: copying the selected rows (their texts, tab-separated) to the clipboard.
 using System.Linq;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
     public partial class Table
     {
-        public bool UseSticking { get; set; }
-
         public void CopyAction()
         {
             string text;

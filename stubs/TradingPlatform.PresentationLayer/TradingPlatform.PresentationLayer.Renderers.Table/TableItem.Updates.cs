@@ -8,7 +8,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         internal readonly List<IItemListener> Listeners = new List<IItemListener>();
 
         /// <summary>The item's values changed: its rows read them again.</summary>
-        protected void OnUpdate()
+        public void OnUpdate()
         {
             IItemListener[] listeners;
             lock (this.Listeners)

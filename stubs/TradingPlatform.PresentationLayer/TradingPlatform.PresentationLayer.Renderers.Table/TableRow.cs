@@ -32,7 +32,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         public void FillRowByItem(TableItem item)
         {
             this.item = item;
-            item.Listener = this;
             this.Cells.Clear();
             for (int i = 0; i < item.ColumnsDefinition.Count; i++)
             {

@@ -1,9 +1,8 @@
 // Stand-in for the trading platform's API: a native control of a window that shows what a renderer draws.
 using System;
 using System.Drawing;
-using TradingPlatform.BusinessLayer.Native;
 
-namespace TradingPlatform.PresentationLayer.Plugins
+namespace TradingPlatform.BusinessLayer.Native
 {
     public partial interface IRenderingNativeControl
     {
