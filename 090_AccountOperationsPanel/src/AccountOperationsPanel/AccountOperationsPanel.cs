@@ -103,6 +103,7 @@ namespace AccountOperationsPanel
             // ValueChanged handlers reach it through the SelectedOperation setter, which would
             // throw on a null container.
             _settingsControl = new SettingItemContainerViewController(this.Window.Browser, StringTable.SettingsContainerId());
+            _settingsControl.Initialize();
 
             _dropDownConnections = new DropDownViewController(this.Window.Browser, StringTable.ConnectionsDropDownId());
             _dropDownConnections.Initialize();
@@ -124,6 +125,7 @@ namespace AccountOperationsPanel
         public override void Populate(PluginParameters args = null)
         {
             base.Populate(args);
+            _settingsControl.Populate();
             _dropDownConnections.Populate();
             _dropDownOperations.Populate();
             _buttonExecute.Populate();
