@@ -190,9 +190,14 @@ namespace Program.Tests
         /// <summary>
         /// The broker connection whose symbol a backtest ran on: it serves the symbol's one-minute bars.
         /// </summary>
-        private sealed class RealVendor : Vendor
+        private class RealVendor : Vendor
         {
-            public override IList<MessageSymbol> GetSymbols(CancellationToken token) => new List<MessageSymbol> { new MessageSymbol("ES") { Name = "ES", QuotingCurrencyAssetID = "USD" } };
+            public override IList<MessageSymbol> GetSymbols(CancellationToken token) => new List<MessageSymbol>
+            {
+                new MessageSymbol("ES") { Name = "ES", ExchangeId = "CME", QuotingCurrencyAssetID = "USD", VariableTickList = new List<VariableTick> { new VariableTick(0.25, 12.5) }, MinLot = 1, MaxLot = 100, LotStep = 1, HistoryType = HistoryType.Last },
+            };
+
+            public override IList<MessageExchange> GetExchanges(CancellationToken token) => new List<MessageExchange> { new MessageExchange { Id = "CME", ExchangeName = "CME" } };
 
             public override HistoryMetadata GetHistoryMetadata(CancellationToken cancelationToken) => new HistoryMetadata
             {
@@ -322,5 +327,6 @@ namespace Program.Tests
             }
             Assert.True(console.Stopped.Wait(TimeSpan.FromSeconds(5)));
         }
+
     }
 }
