@@ -11,6 +11,10 @@ using Xunit;
 using WorkspaceMenu = global::WorkspaceManager.WorkspaceManagerPlugin;
 using Welcome = global::WelcomeScreenPlugin.WelcomeScreenPlugin;
 using TryOut = global::WelcomeScreenPlugin.SelectConnectionWelcomeScreenPlugin;
+using VersionsManager = global::VersionsManagerPlugin.VersionsManagerPlugin;
+using LinkTypesManager = global::LinkTypesManagerScreen.LinkTypesManagerScreen;
+using ExportScreen = global::ExportScreenPlugin.ExportScreenPlugin;
+using TradingPlatform.PresentationLayer.Exporting;
 using TickerTapeSettings = global::TickersTapeSettingsScreenPlugin.TickerTapeSettingsScreenPlugin;
 
 namespace Program.Tests
@@ -173,6 +177,83 @@ namespace Program.Tests
             Assert.True(window.IsClosed);
             Assert.Equal(S<TryOut>("SecondVendorName"), chosen.Info.VendorName);
             Assert.Equal(S<TryOut>("SecondWorkspaceName"), chosen.Workspace);
+        }
+    
+        [Fact]
+        public void VersionsManagerUpdatesToTheChosenVersionButNotToTheRunningOne()
+        {
+            var updates = Application.Instance.UpdatesManager;
+            updates.AvailableVersionsForSpecificUpdate.Clear();
+            updates.AvailableVersionsForSpecificUpdate.AddRange(new[] { Core.Instance.CurrentVersion, new Version(9, 9) });
+            var window = Open<VersionsManager>();
+            string dropDown = S<VersionsManager>("DropDownId");
+
+            Click(window, S<VersionsManager>("UpdateButtonId"));
+            Assert.False(window.IsClosed);
+
+            int downloads = 0;
+            Action<float> progress = _ => Interlocked.Increment(ref downloads);
+            updates.DownloadProgressChanged += progress;
+            window.Browser.RaiseEvent(dropDown + "_value", "change", "1");
+            Click(window, S<VersionsManager>("UpdateButtonId"));
+            Assert.True(window.IsClosed);
+            Assert.True(SpinWait.SpinUntil(() => Volatile.Read(ref downloads) == 1, 5000));
+            updates.DownloadProgressChanged -= progress;
+            updates.AvailableVersionsForSpecificUpdate.Clear();
+        }
+
+        [Fact]
+        public void LinkColoursManagerAddsRenamesAndRemovesColoursOnSave()
+        {
+            var linking = Application.Instance.Linking;
+            int before = linking.AllColors.Length;
+            var window = Open<LinkTypesManager>();
+            var rows = window.Browser.ViewControllers.OfType<LinkTypesManagerScreen.ViewControllers.LinkingColorViewController>().ToList();
+            Assert.Equal(linking.AllColors.Select(c => c.Color), rows.Select(r => ((LinkTypesManagerScreen.Models.LinkingColorModel)r.BindingContext).Color));
+
+            Click(window, "addCommand");
+            var added = (LinkTypesManagerScreen.Models.LinkingColorModel)window.Browser.ViewControllers.OfType<LinkTypesManagerScreen.ViewControllers.LinkingColorViewController>().Last().BindingContext;
+            var error = window.Browser.ViewControllers.OfType<LabelViewController>().Single(l => l.ElementId == "error");
+            added.Name = linking.AllColors[0].Name;
+            Assert.Contains(linking.AllColors[0].Name, error.Text);
+            Assert.True(error.Visible);
+            added.Name = "Mine " + Guid.NewGuid().ToString("N");
+            Assert.False(error.Visible);
+            Click(window, "command");
+            Assert.True(window.IsClosed);
+            var mine = Assert.Single(linking.AllColors, c => c.Name == added.Name);
+            Assert.Equal(added.Color, mine.Color);
+
+            window = Open<LinkTypesManager>();
+            var row = window.Browser.ViewControllers.OfType<LinkTypesManagerScreen.ViewControllers.LinkingColorViewController>().Single(r => ((LinkTypesManagerScreen.Models.LinkingColorModel)r.BindingContext).Name == mine.Name);
+            Click(window, row.ElementId + S<LinkTypesManager>("ButtonIdSuffix"));
+            Click(window, "command");
+            Assert.Equal(before, linking.AllColors.Length);
+            Assert.DoesNotContain(linking.AllColors, c => c.Name == mine.Name);
+        }
+
+        [Fact]
+        public void ExportDialogWritesTheTickedColumnsWithTheChosenSeparator()
+        {
+            var data = new ExporterData { PanelName = "Trades" };
+            data.Columns.AddRange(new[] { new ExporterColumn { Header = "Symbol" }, new ExporterColumn { Header = "Price" }, new ExporterColumn { Header = "Size" } });
+            data.Rows.Add(new ExporterRow { Cells = { new ExporterCell { Value = "ESZ6" }, new ExporterCell { Value = 5990.25 }, new ExporterCell { Value = 2 } } });
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".csv");
+            string proposed = null;
+            Application.Instance.SaveFileDialog = (name, filter) => { proposed = name; return filter.Contains("*.csv") ? file : null; };
+            var window = Open<ExportScreen>(new PluginParameters(S<ExportScreen>("ExporterDataParameter"), data));
+
+            var price = window.Browser.ViewControllers.OfType<CheckBoxViewController>().Single(c => c.Label == "Price");
+            window.Browser.RaiseEvent(price.ElementId + "_value", "change", false);
+            window.Browser.RaiseEvent(S<ExportScreen>("SeparatorId") + "_value", "change", "1");
+            Click(window, S<ExportScreen>("ExportButtonId"));
+            Application.Instance.SaveFileDialog = null;
+
+            Assert.Equal("Trades", proposed);
+            Assert.Equal(new[] { "Symbol;Size", "ESZ6;2" }, System.IO.File.ReadAllLines(file));
+            System.IO.File.Delete(file);
+            Assert.Contains(Application.Instance.Notifications.Popups, p => p.Title == S<ExportScreen>("PluginTitle"));
+            Assert.True(window.IsClosed);
         }
     }
 }

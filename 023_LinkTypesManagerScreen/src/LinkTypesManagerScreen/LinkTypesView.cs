@@ -78,14 +78,14 @@ public class LinkTypesView : BindableView, ILocalizable
             .WithItemsFactory(this.CreateAndBindController)
             .WithRemoveItemCallback(this.UnbindAndDisposeController);
 
-        // The converter yields true only for non-empty text, so an empty or null error message
-        // hides the label instead of leaving it blank.
+        // The label shows the error text; the converter yields true only for non-empty text, so an
+        // empty or null error message hides the label instead of leaving it blank.
         this
             .Bind(this.errorLabelViewController, ViewControllerProperties.Text, LocalizationKeys.LinkTypesContent_ErrorLabel)
-            .WithConvertor(new ValueConverter<string>(static v => !string.IsNullOrEmpty(v)))
             .ApplyValue();
         this
             .Bind(this.errorLabelViewController, ViewControllerProperties.Visibility, LocalizationKeys.LinkTypesContent_ErrorLabel)
+            .WithConvertor(new ValueConverter<string>(static v => !string.IsNullOrEmpty(v)))
             .ApplyValue();
 
         this
