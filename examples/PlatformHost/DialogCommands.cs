@@ -21,7 +21,7 @@ namespace PlatformHost
 
         /// <summary>
         /// dialog &lt;name&gt; then, in order: parameters (key=value, where the value is text, int:N, bool:B, list:a,b,
-        /// action, action&lt;Type&gt;, renamable:Name, items:key=value;..., otp, textsetting:Name=Value, datepicker:Format; a message box's box.Property=value), general settings (setting=key:value),
+        /// action, action&lt;Type&gt;, renamable:Name, items:key=value;..., otp, textsetting:Name=Value, datepicker:Format, filtermenu:value,...; a message box's box.Property=value), general settings (setting=key:value),
         /// licences=connect, and user actions (click=id, input=id:text, event=id:event[:arg], key=NativeKey, wait=seconds of the UI loop).
         /// </summary>
         public static int Dialog(ModuleRegistry registry, string[] args)
@@ -155,6 +155,13 @@ namespace PlatformHost
                         Format = Enum.Parse<TradingPlatform.PresentationLayer.Plugins.Plugins.PluginParameters.DatePickerPluginFormat>(rest, true),
                         RangeSelector = new TradingPlatform.BusinessLayer.Utils.DateTimeRange(DateTime.UtcNow.AddDays(-7), DateTime.UtcNow),
                         Callback = picked => output.WriteLine($"callback({picked.RangeSelector.From:u} - {picked.RangeSelector.To:u})"),
+                    };
+                case "filtermenu":
+                    return new TableStringFilterMenu
+                    {
+                        Items = rest.Split(',', StringSplitOptions.RemoveEmptyEntries).Select(key => new TableStringFilterMenuItem { Key = key }).ToList(),
+                        ItemCheckedChanged = item => output.WriteLine($"callback({item.Key} {(item.IsChecked ? "checked" : "unchecked")})"),
+                        ClearRequested = () => output.WriteLine("callback(clear)"),
                     };
                 case "textsetting":
                     return new SettingItemString(rest.Split('=', 2)[0], rest.Substring(rest.IndexOf('=') + 1));

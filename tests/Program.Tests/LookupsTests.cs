@@ -16,6 +16,7 @@ using SymbolListManager = global::InstrumentListManagerPlugin.SymbolListManagerP
 using TimeZoneFavorite = global::TimeZoneFavoritePlugin.TimeZoneFavoritePlugin;
 using ConnectionsSelector = global::ConnectionsSelectorPlugin.ConnectionsSelectorPlugin;
 using RangePicker = global::DateRangePicker.DateRangePickerPlugin;
+using FilterPopup = global::TableFilterPopupPlugin.FilterPopupPlugin;
 using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Plugins.Plugins.PluginParameters;
 
@@ -189,6 +190,67 @@ namespace Program.Tests
 
             Assert.Equal(DateTimeRangeType.Custom, picked.RangeSelector.RangeType);
             Assert.Equal(new DateTime(2024, 3, 5), picked.RangeSelector.To);
+        }
+
+        private static NativeWindow OpenFilter(TableFilterMenu menu) => Open<FilterPopup>(new PluginParameters().Add(S<FilterPopup>("쓀"), menu));
+
+        private static ViewController Controller(NativeWindow window, string typeName, int index = 0) =>
+            window.Browser.ViewControllers.Where(c => c.GetType().Name == typeName).ElementAt(index);
+
+        [Fact]
+        public void TableFilterPopupTogglesAColumnValueAndCancelsTheFiltering()
+        {
+            var changed = new List<string>();
+            int cleared = 0;
+            var menu = new TableStringFilterMenu
+            {
+                ColumnName = "Side",
+                Items = { new TableStringFilterMenuItem { Key = "Buy" }, new TableStringFilterMenuItem { Key = "Sell" } },
+                ItemCheckedChanged = item => changed.Add(item.Key),
+                ClearRequested = () => cleared++,
+            };
+            var window = OpenFilter(menu);
+            Assert.False(window.Browser[S<FilterPopup>("쒇")].Visible);
+
+            window.Browser.RaiseEvent(Controller(window, "FilterMenuItemViewController", 1).ElementId + S<FilterPopup>("InputSuffix"), S<FilterPopup>("EventName"));
+            Assert.Equal(new[] { "Sell" }, changed);
+            Assert.False(menu.Items[1].IsChecked);
+            Assert.True(window.Browser[S<FilterPopup>("쒇")].Visible);
+
+            window.Browser.RaiseEvent(S<FilterPopup>("쒇"), S<FilterPopup>("쓯"));
+            Assert.Equal(1, cleared);
+            Assert.True(window.IsClosed);
+        }
+
+        [Fact]
+        public void TableFilterPopupWritesANumberBoundAndADateRangeBack()
+        {
+            int changes = 0;
+            var numbers = new TableNumberFilterMenu { ColumnName = "Price", ValueChanged = () => changes++ };
+            var window = OpenFilter(numbers);
+            window.Browser.RaiseEvent(Controller(window, "NumberRangeViewController").ElementId + S<FilterPopup>("쒥"), S<FilterPopup>("쒓"), "12.5");
+            Assert.Equal(12.5m, numbers.MoreEqualThan);
+
+            var dates = new TableDateFilterMenu { ColumnName = "Time", ValueChanged = () => changes++ };
+            window = OpenFilter(dates);
+            window.Browser.RaiseEvent(Controller(window, "PredefinedDateRangeViewController", 1).ElementId, S<FilterPopup>("쓯"));
+            Assert.InRange(dates.StartDate.Value, DateTime.Now.AddDays(-7).AddMinutes(-1), DateTime.Now.AddDays(-7));
+            Assert.True(dates.EndDate > DateTime.Now);
+            Assert.Equal(2, changes);
+            Assert.True(window.IsClosed);
+        }
+
+        [Fact]
+        public void TableFilterPopupSearchesLongValueListsIgnoringCase()
+        {
+            var menu = new TableStringFilterMenu { ColumnName = "Symbol" };
+            for (int i = 0; i < 11; i++)
+                menu.Items.Add(new TableStringFilterMenuItem { Key = i == 3 ? "ESZ6" : "NQ" + i });
+            var window = OpenFilter(menu);
+
+            window.Browser.RaiseEvent(Controller(window, "SearchFieldTemplateViewController").ElementId + "_value", "input", "esz");
+
+            Assert.Equal(new[] { "ESZ6" }, menu.Items.Where(i => i.Visible).Select(i => i.Key));
         }
     }
 }

@@ -95,7 +95,7 @@ namespace StringResources {
     using System.Runtime.InteropServices;
 
     [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
-    internal class StringTable {
+    internal partial class StringTable {
         internal static byte[] bytes;
         internal static string[] cache;
 

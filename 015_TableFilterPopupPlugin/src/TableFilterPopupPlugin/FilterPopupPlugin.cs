@@ -3,7 +3,6 @@ namespace TableFilterPopupPlugin;
 using System;
 using System.Drawing;
 using StringResources;
-using 쓺;
 using TableFilterPopupPlugin.ViewControllers;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
@@ -277,8 +276,8 @@ public sealed class FilterPopupPlugin : Plugin
         Window.Browser.InsertTemplate(StringTable.쓤(), StringTable.쓤());
         foreach (var item in menu.Items)
         {
-            var c = new 쓺쒩(Window.Browser, item, StringTable.쓤());
-            c.쒵(OnItemCheckedChanged);
+            var c = new global::FilterPopupPlugin.FilterMenuItemViewController(Window.Browser, item, StringTable.쓤());
+            c.Changed += OnItemCheckedChanged;
             c.Initialize();
             c.Populate();
             c.Tooltip = item.ToolTipText;
