@@ -1,6 +1,5 @@
-// Stand-in for the trading platform's API: a connection's settings, its vendor's custom requests, the objects it
-// loaded and the depth of the queue of messages it has not handled yet (it handles them as they come: none).
-using System.Linq;
+// Stand-in for the trading platform's API: a connection's settings, its vendor's custom requests and the depth of the
+// queue of messages it has not handled yet (it handles them as they come: none).
 using TradingPlatform.BusinessLayer.Integration;
 
 namespace TradingPlatform.BusinessLayer
@@ -12,7 +11,5 @@ namespace TradingPlatform.BusinessLayer
         public int MessagesQueueDepth => 0;
 
         public void SendCustomRequest(RequestParameters parameters) => this.Vendor?.SendCustomRequest(parameters);
-
-        public ConnectionBusinessObjects BusinessObjects => new ConnectionBusinessObjects(Core.Instance.Symbols.Where(s => s.Connection == this).ToArray());
     }
 }

@@ -1,10 +1,13 @@
-// Stand-in for the trading platform's API: the business objects that a connection loaded.
+// Stand-in for the trading platform's API: the business objects that a connection's vendor offers beside its symbols,
+// accounts and orders (its account operations).
+using System.Collections.Generic;
+
 namespace TradingPlatform.BusinessLayer
 {
     public partial class ConnectionBusinessObjects
     {
-        public ConnectionBusinessObjects(Symbol[] symbols) => this.Symbols = symbols;
+        private readonly Connection connection;
 
-        public Symbol[] Symbols { get; }
+        internal ConnectionBusinessObjects(Connection connection) => this.connection = connection;
     }
 }
