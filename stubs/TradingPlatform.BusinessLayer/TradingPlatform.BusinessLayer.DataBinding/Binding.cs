@@ -1,7 +1,8 @@
 // Stand-in for the trading platform's API: one binding of a target's property to a property of the binding context,
 // both named by their [Bindable] name or property name (case aside). A change of the source (PropertyChanged under either
 // name) is written to the target through the converter; a collection source also hands each added item to the items
-// factory and each removed one to the remove callback; a target that tells of its value's change is written back.
+// factory and each removed one to the remove callback; a target that tells of its value's change (its ValueChanged, or
+// a bindable target's PropertyChanged of the bound property) is written back.
 using System;
 using System.Collections;
 using System.Collections.Specialized;
@@ -30,6 +31,8 @@ namespace TradingPlatform.BusinessLayer.DataBinding
             var valueChanged = target?.GetType().GetEvent("ValueChanged");
             if (valueChanged != null && valueChanged.EventHandlerType.GetMethod("Invoke").GetParameters().Length == 1)
                 valueChanged.AddEventHandler(target, Delegate.CreateDelegate(valueChanged.EventHandlerType, this, typeof(Binding).GetMethod(nameof(OnTargetValueChanged), BindingFlags.Instance | BindingFlags.NonPublic)));
+            else if (target is IBindableEntity bindableTarget)
+                bindableTarget.PropertyChanged += (_, e) => { if (Matches(Find(this.target, this.targetName), e.PropertyName)) this.OnTargetChanged(); };
         }
 
         private void OnTargetValueChanged(object sender) => this.OnTargetChanged();

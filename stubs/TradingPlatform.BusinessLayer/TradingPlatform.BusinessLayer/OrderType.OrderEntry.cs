@@ -20,8 +20,8 @@ namespace TradingPlatform.BusinessLayer
                 parameters.Account == null ? "No account" :
                 !(parameters.Quantity > 0) ? "The quantity must be above zero" :
                 !this.AllowedTimeInForce.Contains(parameters.TimeInForce) ? "The time in force is not allowed for this order type" :
-                this.Behavior is OrderTypeBehavior.Limit or OrderTypeBehavior.StopLimit or OrderTypeBehavior.LimitClose && !(parameters.Price > 0) ? "No price" :
-                this.Behavior is OrderTypeBehavior.Stop or OrderTypeBehavior.StopMarket or OrderTypeBehavior.StopLimit && !(parameters.TriggerPrice > 0) ? "No trigger price" :
+                this.Behavior is OrderTypeBehavior.Limit or OrderTypeBehavior.StopLimit && !(parameters.Price > 0) ? "No price" :
+                this.Behavior is OrderTypeBehavior.Stop or OrderTypeBehavior.StopLimit && !(parameters.TriggerPrice > 0) ? "No trigger price" :
                 null;
             return new ValidateResult { State = reason == null ? ValidateState.Ok : ValidateState.Error, Reason = reason };
         }

@@ -1,4 +1,5 @@
-// Stand-in for the trading platform's API: what an order type does (how it fills).
+// Stand-in for the trading platform's API: what an order type does (how it fills). The order entry's screens name
+// the stop that fills at market, the trailing stop and the limit that closes a position by their other names.
 
 namespace TradingPlatform.BusinessLayer
 {
@@ -9,8 +10,8 @@ namespace TradingPlatform.BusinessLayer
         Stop,
         StopLimit,
         TrailingStop,
-        StopMarket,
-        MarketTrail,
-        LimitClose,
+        StopMarket = Stop,
+        MarketTrail = TrailingStop,
+        LimitClose = Limit,
     }
 }

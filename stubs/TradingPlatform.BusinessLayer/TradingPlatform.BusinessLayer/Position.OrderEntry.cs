@@ -15,9 +15,9 @@ namespace TradingPlatform.BusinessLayer
 
         public PnLItem Fee => this.PnL?.Fee;
 
-        public Order StopLoss => this.FindCloseOrder(b => b is OrderTypeBehavior.Stop or OrderTypeBehavior.StopMarket or OrderTypeBehavior.StopLimit or OrderTypeBehavior.TrailingStop or OrderTypeBehavior.MarketTrail);
+        public Order StopLoss => this.FindCloseOrder(b => b is OrderTypeBehavior.Stop or OrderTypeBehavior.StopLimit or OrderTypeBehavior.TrailingStop);
 
-        public Order TakeProfit => this.FindCloseOrder(b => b is OrderTypeBehavior.Limit or OrderTypeBehavior.LimitClose);
+        public Order TakeProfit => this.FindCloseOrder(b => b is OrderTypeBehavior.Limit);
 
         private Order FindCloseOrder(Func<OrderTypeBehavior, bool> behavior) => Core.Instance.Orders.FirstOrDefault(o =>
             o.Connection == this.Connection && o.Account == this.Account && o.Symbol == this.Symbol && o.Side != this.Side &&

@@ -15,7 +15,7 @@ namespace TradingPlatform.BusinessLayer
                 connection.OrderTypes.Any(t => (t.Usage & OrderTypeUsage.CloseOrder) != 0 && rule switch
                 {
                     Messages.RULE_SETTINGS_SLTP => t.Behavior != OrderTypeBehavior.Market,
-                    Messages.RULE_SETTINGS_TRAILING => t.Behavior is OrderTypeBehavior.TrailingStop or OrderTypeBehavior.MarketTrail,
+                    Messages.RULE_SETTINGS_TRAILING => t.Behavior is OrderTypeBehavior.TrailingStop,
                     _ => true,
                 });
             return new RuleResult(allowed ? TradingOperationStatus.Allowed : TradingOperationStatus.NotAllowed);
