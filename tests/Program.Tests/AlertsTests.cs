@@ -173,19 +173,20 @@ namespace Program.Tests
             {
                 var table = window.Plugin.Table();
                 bool Shows(string message) => table.RowsArray.ToList().Any(r => r.ToString().Contains(message));
-                SyteNoFixture.WaitFor(() => Shows("quotes delayed"));
-                // Only errors are checked in the type filter at first: the system entry stays out.
+                SyteNoFixture.WaitFor(() => Shows("quotes delayed") && Shows("heartbeat"));
                 Core.Instance.Loggers.Log("order rejected", LoggingLevel.Error);
                 Assert.True(Shows("order rejected"));
-                Assert.False(Shows("heartbeat"));
 
-                // The user checks System in the filter pop-up: the range is loaded again with it.
+                // The user unchecks System in the filter pop-up: the range is loaded again without it, and new
+                // system entries stay out.
                 var filter = window.RenderingControls.Select(c => c.Renderer).OfType<TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRenderer>()
                     .SelectMany(t => t.Items).Select(i => i.GetType().GetField("FilterMenu")?.GetValue(i)).OfType<TableStringFilterMenu>().Single();
                 var system = filter.Items.Single(i => (LoggingLevel)i.Tag == LoggingLevel.System);
-                system.IsChecked = true;
+                system.IsChecked = false;
                 filter.ItemCheckedChanged(system);
-                SyteNoFixture.WaitFor(() => Shows("heartbeat"));
+                SyteNoFixture.WaitFor(() => !Shows("heartbeat") && Shows("order rejected"));
+                Core.Instance.Loggers.Log("heartbeat again", LoggingLevel.System);
+                Assert.False(Shows("heartbeat again"));
             }
             finally
             {

@@ -1,16 +1,23 @@
-// Stand-in for the trading platform's API: the filter menu of a table column or a toolbar button, which the platform's
-// filter pop-up shows (where, for which column, whether a filter is applied and may be cancelled).
-using System.Drawing;
+// Stand-in for the trading platform's API: the filter of one table column that a table hands to its filter popup. The
+// popup changes it and tells the table through its callbacks.
+using System;
 
 namespace TradingPlatform.PresentationLayer.Plugins
 {
     public abstract partial class TableFilterMenu
     {
         public string ColumnName { get; set; }
-        public Point Position { get; set; }
-        public bool AllowFiltrerManager { get; set; } = true;
+
+        public bool AllowFiltrerManager { get; set; }
+
         public bool AllowCancelFilteringButton { get; set; } = true;
 
         public abstract bool IsFilterApplied { get; }
+
+        /// <summary>The filter's values changed.</summary>
+        public Action ValueChanged { get; set; }
+
+        /// <summary>The user cancelled the filtering.</summary>
+        public Action ClearRequested { get; set; }
     }
 }

@@ -1,5 +1,4 @@
-// Stand-in for the trading platform's API: a filter menu of check boxes (one per text value); the pop-up calls
-// ItemCheckedChanged when the user checks or unchecks one, and ClearRequested to clear them all.
+// Stand-in for the trading platform's API: the filter of a text column: the column's values, each shown while checked.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,10 +8,12 @@ namespace TradingPlatform.PresentationLayer.Plugins
     public partial class TableStringFilterMenu : TableFilterMenu
     {
         public List<TableStringFilterMenuItem> Items { get; set; } = new List<TableStringFilterMenuItem>();
-        public string FilterString { get; set; }
-        public Action<TableStringFilterMenuItem> ItemCheckedChanged { get; set; }
-        public Action ClearRequested { get; set; }
 
-        public override bool IsFilterApplied => this.Items.Any(i => i.IsChecked);
+        /// <summary>The text that the user searched the values for.</summary>
+        public string FilterString { get; set; }
+
+        public Action<TableStringFilterMenuItem> ItemCheckedChanged { get; set; }
+
+        public override bool IsFilterApplied => this.Items.Any(i => !i.IsChecked);
     }
 }
