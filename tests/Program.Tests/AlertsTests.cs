@@ -184,9 +184,11 @@ namespace Program.Tests
                 var system = filter.Items.Single(i => (LoggingLevel)i.Tag == LoggingLevel.System);
                 system.IsChecked = false;
                 filter.ItemCheckedChanged(system);
-                SyteNoFixture.WaitFor(() => !Shows("heartbeat") && Shows("order rejected"));
+                SyteNoFixture.WaitFor(() => !Shows("heartbeat") && Shows("quotes delayed"));
                 Core.Instance.Loggers.Log("heartbeat again", LoggingLevel.System);
+                Core.Instance.Loggers.Log("disk full", LoggingLevel.Error);
                 Assert.False(Shows("heartbeat again"));
+                Assert.True(Shows("disk full"));
             }
             finally
             {
