@@ -1,5 +1,5 @@
 // Stand-in for the trading platform's API: a range of time (UTC), either picked by the user (Custom) or one of the
-// platform's presets: the last period up to now.
+// platform's presets (see DateTimeRange.Presets).
 using System;
 
 namespace TradingPlatform.BusinessLayer.Utils
@@ -13,13 +13,13 @@ namespace TradingPlatform.BusinessLayer.Utils
             this.From = range.From;
             this.To = range.To;
             this.RangeType = range.RangeType;
+            this.Period = range.Period;
+            this.Offset = range.Offset;
         }
 
         public DateTimeRange(Period period, DateTimeRangeType rangeType)
+            : this(period, default, rangeType)
         {
-            this.To = DateTime.UtcNow;
-            this.From = this.To - period.Duration;
-            this.RangeType = rangeType;
         }
 
         public DateTime From { get; private set; }

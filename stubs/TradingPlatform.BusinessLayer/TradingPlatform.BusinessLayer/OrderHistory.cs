@@ -20,6 +20,7 @@ namespace TradingPlatform.BusinessLayer
             this.FilledQuantity = message.FilledQuantity;
             this.Status = message.Status;
             this.LastUpdateTime = message.LastUpdateTime;
+            this.CopyDetails(message);
         }
 
         public Connection Connection { get; }

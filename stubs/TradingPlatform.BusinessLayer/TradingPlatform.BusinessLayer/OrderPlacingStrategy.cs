@@ -21,7 +21,7 @@ namespace TradingPlatform.BusinessLayer
         /// <summary>Finishes when OnPlaceOrder has returned (or thrown).</summary>
         public Task Completion { get; private set; } = Task.CompletedTask;
 
-        public event EventHandler StateChanged;
+        public event Action<OrderPlacingStrategyState> StateChanged;
         public event Action<StrategyLog> NewLog;
 
         public virtual IList<SettingItem> Settings { get => new List<SettingItem>(); set { } }
@@ -36,6 +36,7 @@ namespace TradingPlatform.BusinessLayer
         public TradingOperationResult PlaceOrder(PlaceOrderRequestParameters request)
         {
             this.LastPlaceRequest = request;
+            Core.Instance.OrderPlacingStrategies.Add(this);
             this.cancellation = new CancellationTokenSource();
             request.CancellationToken = this.cancellation.Token;
             this.SetState(OrderPlacingStrategyState.Started);
@@ -59,6 +60,7 @@ namespace TradingPlatform.BusinessLayer
 
         public void Cancel()
         {
+            this.SetState(OrderPlacingStrategyState.Canceling);
             this.cancellation?.Cancel();
             this.OnCancel();
             this.SetState(OrderPlacingStrategyState.Cancelled);
@@ -79,7 +81,7 @@ namespace TradingPlatform.BusinessLayer
         private void SetState(OrderPlacingStrategyState state)
         {
             this.State = state;
-            this.StateChanged?.Invoke(this, EventArgs.Empty);
+            this.StateChanged?.Invoke(state);
         }
     }
 }

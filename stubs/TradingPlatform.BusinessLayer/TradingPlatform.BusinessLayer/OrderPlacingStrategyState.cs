@@ -12,5 +12,10 @@ namespace TradingPlatform.BusinessLayer
         Cancelled,
         Failed,
         RemoveRequired,
+        Canceling,
+        None = Created,
+        Sent = Started,
+        Working = InProgress,
+        Canceled = Cancelled,
     }
 }

@@ -11,6 +11,7 @@ namespace TradingPlatform.BusinessLayer
         Options,
         Option,
         Crypto,
+        CryptoSpot,
         CFD,
         Indexes,
         Spreads,

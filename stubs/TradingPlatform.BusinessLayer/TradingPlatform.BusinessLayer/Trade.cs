@@ -20,6 +20,7 @@ namespace TradingPlatform.BusinessLayer
             this.Fee = message.Fee;
             this.GrossPnl = message.GrossPnl;
             this.NetPnl = message.NetPnl;
+            this.CopyDetails(message);
         }
 
         public Connection Connection { get; }

@@ -6,6 +6,9 @@ namespace TradingPlatform.BusinessLayer
         Visible,
         AlwaysInvisible,
         Hidden,
+        Invisible,
+        HiddenInTable,
+        OnlyExpand,
         VisibleLocked,
     }
 }

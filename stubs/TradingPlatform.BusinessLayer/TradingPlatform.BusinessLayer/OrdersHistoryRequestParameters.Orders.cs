@@ -1,0 +1,10 @@
+// Stand-in for the trading platform's API: where a vendor reports how far loading the orders history has come (0..1).
+using System;
+
+namespace TradingPlatform.BusinessLayer
+{
+    public partial class OrdersHistoryRequestParameters
+    {
+        public IProgress<float> Progress { get; set; }
+    }
+}
