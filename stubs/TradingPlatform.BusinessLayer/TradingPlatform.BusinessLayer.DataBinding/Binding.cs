@@ -2,7 +2,8 @@
 // both named by their [Bindable] name or property name (case aside). A change of the source (PropertyChanged under either
 // name) is written to the target through the converter; a collection source also hands each added item to the items
 // factory and each removed one to the remove callback; a target that tells of its value's change (its ValueChanged, or
-// a bindable target's PropertyChanged of the bound property) is written back.
+// a bindable target's PropertyChanged of the bound property) is written back. A number bound to a number of another
+// type (a double to a decimal box) is converted.
 using System;
 using System.Collections;
 using System.Collections.Specialized;
@@ -93,6 +94,7 @@ namespace TradingPlatform.BusinessLayer.DataBinding
             object value = targetProperty.GetValue(this.target);
             if (this.converter != null && !this.converter.TryConvert(value, sourceProperty.PropertyType, this.source, out value))
                 return;
+            value = ToNumber(value, sourceProperty.PropertyType);
             if (value == null || sourceProperty.PropertyType.IsInstanceOfType(value))
                 sourceProperty.SetValue(this.source, value);
         }
@@ -119,6 +121,7 @@ namespace TradingPlatform.BusinessLayer.DataBinding
             }
             else if (this.itemsFactory != null && value is IEnumerable items && targetProperty.PropertyType.IsAssignableFrom(typeof(System.Collections.Generic.List<object>)) == false)
                 value = items.Cast<object>().Select(this.itemsFactory).ToList();
+            value = ToNumber(value, targetProperty.PropertyType);
             if (value != null && !targetProperty.PropertyType.IsInstanceOfType(value))
                 return;
             this.applying = true;
