@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using OrderEntryPanel;
 using PlatformHost;
@@ -39,9 +40,10 @@ namespace Program.Tests
                 new PluginParameters { [Value("PositionParamKey")] = position });
             window.Pump();
             // The info rows show the position as its screen opens (rows in the view's order).
-            string Row(int i) => window.Browser[$"InfoTemplateId_{i}_value"].Values["InnerHtml"];
-            Assert.Equal(new[] { "DEMO-7", position.Id, "ESZ6", "buy", "2" }, new[] { Row(1), Row(2), Row(4), Row(5), Row(6) });
-            Assert.Contains("blue", window.Browser["InfoTemplateId_5_value"].Classes);
+            HtmlElementState Row(string label) => window.Browser[window.Browser.Elements.Single(e => e.Key.EndsWith("_label") && e.Value.Values.GetValueOrDefault("InnerHtml") == label).Key.Replace("_label", "_value")];
+            Assert.Equal(new[] { "DEMO-7", position.Id, "ESZ6", "buy", "2" },
+                new[] { "Account:", "Order Id:", "Symbol:", "Side:", "Position:" }.Select(l => Row(l).Values["InnerHtml"]));
+            Assert.Contains("blue", Row("Side:").Classes);
             Assert.True(window.Browser.RaiseEvent("cancelButton", "click"));
             Assert.True(window.IsClosed);
         }
