@@ -227,7 +227,7 @@ namespace Program.Tests
             Assert.Contains("Rendering control lookup: Tree", output.ToString());
             string png = Assert.Single(System.IO.Directory.GetFiles(folder, "*.png"));
             using (var image = new Bitmap(png))
-                Assert.Equal(Plugin.UnitSize, image.Size);
+                Assert.Equal(new Size(300, 200), image.Size);
             System.IO.Directory.Delete(folder, true);
             Assert.Equal(1, PlatformHost.PresentationCommands.Open(registry, new[] { "NoSuchPanel" }, output));
         }

@@ -10,7 +10,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
     public abstract partial class Plugin : ILocalizable, IDisposable
     {
         /// <summary>The size of one cell of the platform's workspace grid.</summary>
-        public static Size UnitSize { get; } = new Size(300, 200);
+        public Size UnitSize => new Size(300, 200);
 
         public INativeWindow Window { get; set; }
 

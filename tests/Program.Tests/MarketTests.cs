@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.PresentationLayer.Plugins;
+using Xunit;
+using TimeZone = TradingPlatform.BusinessLayer.TimeZone;
+
+namespace Program.Tests
+{
+    /// <summary>The market data panels (issue 13), opened from their GetInfo() in a stand-in window or run behind it.</summary>
+    public class MarketTests
+    {
+        private static NativeWindow Open<T>(PluginParameters parameters = null) => NativeWindow.Open(Application.Instance.FindPlugin(Application.Instance.RegisterPlugin(typeof(T))), parameters);
+
+        /// <summary>
+        /// 062: the exchange times board. The panel's default exchange list names its time zones by hidden strings, so
+        /// the panel can't build it here (its window refuses to open); the engine it runs on is driven as its service
+        /// wires it, on exchanges given with real time zones: the status and the rows follow the clock, and the
+        /// exchange menu hides an exchange and moves one to the top.
+        /// </summary>
+        [Fact]
+        public void ExchangeBoardShowsOpenAndClosedExchangesAndItsMenuHidesAndMovesThem()
+        {
+            Assert.Throws<TimeZoneNotFoundException>(() => Open<ExchangeTimesPanel.ExchangeTimesPanel>());
+
+            var utc = new TimeZone(TimeZoneType.UTC, TimeZoneInfo.Utc);
+            var saved = Core.Instance.TimeUtils.SelectedTimeZone;
+            Core.Instance.TimeUtils.SelectedTimeZone = utc;
+            try
+            {
+                var now = DateTime.UtcNow;
+                var open = new ExchangeTimesPanel.ExchangeTimeInfo("Group", "Open", now.AddHours(-1).TimeOfDay, now.AddHours(1).TimeOfDay, utc);
+                var closed = new ExchangeTimesPanel.ExchangeTimeInfo("Group", "Closed", now.AddHours(2).TimeOfDay, now.AddHours(3).TimeOfDay, utc);
+
+                var clock = new 쓺.PluginControllerService();
+                var manager = new 쓺.ExchangeTimesViewModel(clock.TerminalTimeZone);
+                var viewer = new 쓺.ExchangeViewer();
+                var menu = new ExchangeTimesPanel.ExchangeTimesMenuHelper(manager.AvailableExchanges);
+                var rows = new List<쓺.ExchangeViewModel>();
+                manager.Added += viewer.Add;
+                manager.Removed += viewer.Remove;
+                manager.Moved += viewer.Notify;
+                viewer.ExchangeAdded += rows.Add;
+                viewer.ExchangeRemoved += row => rows.Remove(row);
+                viewer.ExchangeValueChanged += (row, index) => { rows.Remove(row); rows.Insert(index, row); };
+                menu.HideRequested += id => manager.Unselect(id.Group, id.Name);
+                menu.MoveRequested += id => manager.Move(0, id.Group, id.Name);
+
+                manager.Initialize(new List<ExchangeTimesPanel.ExchangeTimeInfo> { open, closed }, new List<ExchangeTimesPanel.ExchangeTimeInfo> { open, closed });
+
+                Assert.Equal(new[] { "Open", "Closed" }, rows.Select(r => r.Name));
+                Assert.False(rows[0].IsClosed);
+                Assert.True(rows[1].IsClosed);
+                Assert.Equal(TimeSpan.FromHours(2).ToString(), rows[0].WorkingTime);
+                Assert.Equal(ExchangeTimesPanel.ExchangeTimeStatus.Open, manager.SelectedExchanges[0].Status);
+
+                menu.UpdateLocalization();
+                menu.CreateContextMenu("Group", "Closed").Items[0].Click();
+                Assert.Equal(new[] { "Closed", "Open" }, rows.Select(r => r.Name));
+
+                var hide = menu.CreateContextMenu("Group", "Open").Items[1];
+                hide.Click();
+                Assert.Equal(new[] { "Closed" }, rows.Select(r => r.Name));
+                clock.Dispose();
+            }
+            finally
+            {
+                Core.Instance.TimeUtils.SelectedTimeZone = saved;
+            }
+        }
+
+        /// <summary>089: the indicator manager screen lists the watchlist's indicators and hands edit, delete and its bottom element's click to its caller.</summary>
+        [Fact]
+        public void IndicatorManagerScreenHandsEditAndDeleteToItsCaller()
+        {
+            var first = new WatchlistPanel.Indicators.IndicatorData { ShortName = "SMA" };
+            var second = new WatchlistPanel.Indicators.IndicatorData { ShortName = "RSI" };
+            WatchlistPanel.Indicators.IndicatorData deleted = null, edited = null;
+            int all = 0;
+            var window = Open<WatchlistPanel.AdditionalScreens.IndicatorManagerScreen>(new PluginParameters()
+                .Add("IndicatorDataList", new List<WatchlistPanel.Indicators.IndicatorData> { first, second })
+                .Add("DeleteAllData", new Action(() => all++))
+                .Add("EditIndicatorData", new Action<WatchlistPanel.Indicators.IndicatorData>(i => edited = i))
+                .Add("DeleteIndicatorData", new Action<WatchlistPanel.Indicators.IndicatorData>(i => deleted = i)));
+            var buttons = window.Browser.ViewControllers.OfType<TradingPlatform.PresentationLayer.Plugins.ViewControllers.ButtonViewController>().ToList();
+            Assert.Equal(4, buttons.Count);
+
+            window.Browser.RaiseEvent(buttons.Single(b => b.ElementId.EndsWith("DeleteSuffix") && buttons.IndexOf(b) > 1).ElementId, "click");
+            Assert.Same(second, deleted);
+
+            ApplicationCommandOpenPlugin sent = null;
+            Action<ApplicationCommand> capture = c => sent = c as ApplicationCommandOpenPlugin ?? sent;
+            Application.Instance.CommandSent += capture;
+            try
+            {
+                window.Browser.RaiseEvent(buttons[0].ElementId, "click");
+            }
+            finally
+            {
+                Application.Instance.CommandSent -= capture;
+            }
+            Assert.Equal("InstrumentSelectorScreen", sent.Name);
+            ((Action)sent.Parameters["OnSelectedSymbolCallback"])();
+            Assert.Same(first, edited);
+
+            window.Browser.RaiseEvent("add_indicator_element", "click");
+            Assert.Equal(1, all);
+            window.Close();
+        }
+    }
+}
