@@ -58,7 +58,6 @@ namespace TradingPlatform.PresentationLayer.Plugins
             plugin.Localize();
             window.Pump();
             plugin.PluginState = PluginState.Loaded;
-            window.WatchConnections();
             return window;
         }
 
@@ -125,7 +124,6 @@ namespace TradingPlatform.PresentationLayer.Plugins
                 return;
             this.IsClosed = true;
             this.ClosingContext = context;
-            this.UnwatchConnections();
             if (this.Plugin == null)
                 return;
             this.Plugin.PluginState = PluginState.Unloading;

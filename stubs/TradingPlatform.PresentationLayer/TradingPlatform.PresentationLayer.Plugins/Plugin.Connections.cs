@@ -1,5 +1,6 @@
-// Stand-in for the trading platform's API: a connection's state changed (the window tells its plug-in): a plug-in that
-// depends on the connections shows its data again.
+// Stand-in for the trading platform's API: the platform tells a plug-in that a connection's state changed; a plug-in
+// that depends on the connections shows its data again. (The stand-in window doesn't forward the changes: the panels'
+// Populate isn't meant to run again on each change here.)
 using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.PresentationLayer.Plugins
