@@ -349,5 +349,58 @@ namespace Program.Tests
             Assert.Equal(2, selections);
             Assert.NotNull(control.GetImage());
         }
+
+        [Fact]
+        public void NumberRangeTakesTheUsersBoundsAndRefusesAnInvalidRange()
+        {
+            var window = new NativeWindow(new PluginInfo { Name = "range" });
+            var range = new NumberRangeViewController(window.Browser, "range") { Maximum = 10, Value = new NumberRange<decimal> { From = 1, To = 5 } };
+            int changes = 0;
+            range.ValueChanged += _ => changes++;
+            range.Initialize();
+            range.Populate();
+
+            window.Browser.RaiseEvent("range_from", "change", "3");
+            Assert.Equal((3m, 5m), (range.Value.From, range.Value.To));
+            Assert.Equal(1, changes);
+            window.Browser.RaiseEvent("range_to", "change", "2");
+            Assert.Contains("hasError", window.Browser["range_to"].Classes);
+            window.Browser.RaiseEvent("range_to", "change", "20");
+            Assert.Equal((3m, 5m), (range.Value.From, range.Value.To));
+            window.Browser.RaiseEvent("range_to", "change", "8");
+            Assert.DoesNotContain("hasError", window.Browser["range_to"].Classes);
+            Assert.Equal((3m, 8m), (range.Value.From, range.Value.To));
+            Assert.Equal(2, changes);
+        }
+
+        private sealed class PeriodCondition : ICustomizable
+        {
+            public int Period = 10;
+
+            public IList<SettingItem> Settings
+            {
+                get => new List<SettingItem> { new SettingItemInteger("Period", this.Period) { Minimum = 1, Maximum = 100 } };
+                set => this.Period = value.Single(s => s.Name == "Period").GetValue<int>();
+            }
+        }
+
+        [Fact]
+        public void ExpressionRowShowsTheSettingsOfItsObjectAndWritesTheUsersValueBack()
+        {
+            var window = new NativeWindow(new PluginInfo { Name = "expression" });
+            var condition = new PeriodCondition();
+            var config = new TradingPlatform.PresentationLayer.Plugins.ViewControllers.ExpressionControllers.Models.ExpressionContainerViewControllerConfig { SettingsParentIdFactory = id => id + "_inputs", FirstExpressionClass = "first" };
+            var row = new TradingPlatform.PresentationLayer.Plugins.ViewControllers.ExpressionControllers.CustomExpressionItemTemplateViewController(window.Browser, "expression", config, condition, "conditions");
+            row.Initialize();
+            row.Populate();
+            row.IsFirst = true;
+
+            Assert.Equal("10", window.Browser["Period_value"].Values["SetValueString"]);
+            Assert.Contains("first", window.Browser[row.ElementId].Classes);
+            window.Browser.RaiseEvent("Period_value", "change", "250");
+            Assert.Equal(100, condition.Period);
+            row.Dispose();
+            Assert.Null(window.Browser["Period"]);
+        }
 }
 }

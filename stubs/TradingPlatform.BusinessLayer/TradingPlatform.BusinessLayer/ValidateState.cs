@@ -5,5 +5,7 @@ namespace TradingPlatform.BusinessLayer
     {
         Ok,
         Error,
+        Success = Ok,
+        Fail = Error,
     }
 }

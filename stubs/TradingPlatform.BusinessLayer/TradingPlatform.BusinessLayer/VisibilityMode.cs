@@ -7,5 +7,6 @@ namespace TradingPlatform.BusinessLayer
         AlwaysInvisible,
         Hidden,
         VisibleLocked,
+        Default = Visible,
     }
 }

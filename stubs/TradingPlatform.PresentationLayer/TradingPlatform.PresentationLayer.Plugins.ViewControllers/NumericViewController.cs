@@ -51,7 +51,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
             }
         }
 
-        public void SetError(string error)
+        public override void SetError(string error)
         {
             this.Error = error;
             this.BindedObject.UpdateHtml(this.ElementId, HtmlAction.SetTooltip, error);

@@ -77,8 +77,11 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
             this.Clear();
             foreach (var item in this.settings.Where(s => s.VisibilityMode != VisibilityMode.Hidden).OrderBy(s => s.SortIndex))
             {
-                var controller = this.CustomFactory?.Invoke(this.BindedObject, item, this.ElementId) ?? this.CreateViewController(item);
-                controller.Initialize();
+                var controller = this.CustomFactory?.Invoke(this.BindedObject, item, this.ElementId);
+                if (controller != null)
+                    controller.Initialize();
+                else
+                    controller = SettingItemViewController.CreateController(this.BindedObject, item, this.ElementId);
                 controller.Populate();
                 controller.Localize();
                 controller.ValueChanged += this.OnItemValueChanged;
@@ -104,13 +107,6 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
             this.Clear();
             base.Dispose();
         }
-
-        private SettingItemViewController CreateViewController(SettingItem item) => item switch
-        {
-            SettingItemInteger => new SettingItemNumberViewController<int>(this.BindedObject, item, null, this.ElementId),
-            SettingItemDouble => new SettingItemNumberViewController<double>(this.BindedObject, item, null, this.ElementId),
-            _ => new SettingItemViewController(this.BindedObject, item, null, this.ElementId),
-        };
 
         private void OnItemValueChanged(ViewController controller)
         {

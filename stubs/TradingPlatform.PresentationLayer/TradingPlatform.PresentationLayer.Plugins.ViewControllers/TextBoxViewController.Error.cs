@@ -3,7 +3,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
     public partial class TextBoxViewController
     {
-        public void SetError(string error)
+        public override void SetError(string error)
         {
             this.BindedObject.UpdateHtml(this.ElementId, string.IsNullOrEmpty(error) ? HtmlAction.RemoveClass : HtmlAction.AddClass, "error");
             this.BindedObject.UpdateHtml(this.ElementId + "_error", HtmlAction.SetInnerHtml, error);

@@ -597,7 +597,8 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 			// culture change does not update which characters are stripped. Each separator and
 			// sign is backslash-escaped before it goes inside the character class.
 			string specialCharactersString = String.Join(String.Empty, this.GetAllFormatSpecialCharacters());
-			this.rawValueRegex = new Regex("[^." + specialCharactersString + "]");
+			// Matches what is not part of a number (digits, separators, signs); those characters are stripped.
+			this.rawValueRegex = new Regex("[^\\d." + specialCharactersString + "]");
 		}
 
 		private IEnumerable<string> GetAllFormatSpecialCharacters()

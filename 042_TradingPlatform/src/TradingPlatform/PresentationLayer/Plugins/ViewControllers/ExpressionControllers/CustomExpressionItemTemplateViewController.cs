@@ -8,7 +8,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers.ExpressionCo
 /// Renders the visible settings of an ICustomizable as child setting controllers. Each edit is
 /// written back to the object.
 /// </summary>
-public class CustomExpressionItemTemplateViewController : TemplateViewController
+public partial class CustomExpressionItemTemplateViewController : TemplateViewController
 {
     #region Properties
     

@@ -1,0 +1,23 @@
+// Stand-in for the trading platform's API: the editor that a setting gets (a number editor for integer and double
+// settings, the plain editor for the others), initialized in its parent element; and what its owner tags it with.
+using TradingPlatform.BusinessLayer;
+
+namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
+{
+    public partial class SettingItemViewController
+    {
+        public object Tag { get; set; }
+
+        public static SettingItemViewController CreateController(IHtmlBindable bindedObject, SettingItem item, string parentId)
+        {
+            SettingItemViewController controller = item switch
+            {
+                SettingItemInteger => new SettingItemNumberViewController<int>(bindedObject, item, null, parentId),
+                SettingItemDouble => new SettingItemNumberViewController<double>(bindedObject, item, null, parentId),
+                _ => new SettingItemViewController(bindedObject, item, null, parentId),
+            };
+            controller.Initialize();
+            return controller;
+        }
+    }
+}
