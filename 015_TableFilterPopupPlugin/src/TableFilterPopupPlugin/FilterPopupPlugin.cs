@@ -8,6 +8,8 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers.DateTimeViewController;
+// The folder's own number range (the platform has one of that name too).
+using NumberRangeViewController = TableFilterPopupPlugin.ViewControllers.NumberRangeViewController;
 
 
 /// <summary>
