@@ -1,7 +1,9 @@
 // Stand-in for the trading platform's API: one binding of a target's property to a property of the binding context,
 // both named by their [Bindable] name or property name (case aside). A change of the source (PropertyChanged under either
 // name) is written to the target through the converter; a collection source also hands each added item to the items
-// factory and each removed one to the remove callback; a target that tells of its value's change is written back.
+// factory and each removed one to the remove callback; a target that tells of its value's change (its ValueChanged, or
+// a bindable target's PropertyChanged of the bound property) is written back. A number bound to a number of another
+// type (a double to a decimal box) is converted.
 using System;
 using System.Collections;
 using System.Collections.Specialized;
@@ -30,6 +32,8 @@ namespace TradingPlatform.BusinessLayer.DataBinding
             var valueChanged = target?.GetType().GetEvent("ValueChanged");
             if (valueChanged != null && valueChanged.EventHandlerType.GetMethod("Invoke").GetParameters().Length == 1)
                 valueChanged.AddEventHandler(target, Delegate.CreateDelegate(valueChanged.EventHandlerType, this, typeof(Binding).GetMethod(nameof(OnTargetValueChanged), BindingFlags.Instance | BindingFlags.NonPublic)));
+            else if (target is IBindableEntity bindableTarget)
+                bindableTarget.PropertyChanged += (_, e) => { if (Matches(Find(this.target, this.targetName), e.PropertyName)) this.OnTargetChanged(); };
         }
 
         private void OnTargetValueChanged(object sender) => this.OnTargetChanged();
@@ -90,6 +94,7 @@ namespace TradingPlatform.BusinessLayer.DataBinding
             object value = targetProperty.GetValue(this.target);
             if (this.converter != null && !this.converter.TryConvert(value, sourceProperty.PropertyType, this.source, out value))
                 return;
+            value = ToNumber(value, sourceProperty.PropertyType);
             if (value == null || sourceProperty.PropertyType.IsInstanceOfType(value))
                 sourceProperty.SetValue(this.source, value);
         }
@@ -116,6 +121,7 @@ namespace TradingPlatform.BusinessLayer.DataBinding
             }
             else if (this.itemsFactory != null && value is IEnumerable items && targetProperty.PropertyType.IsAssignableFrom(typeof(System.Collections.Generic.List<object>)) == false)
                 value = items.Cast<object>().Select(this.itemsFactory).ToList();
+            value = ToNumber(value, targetProperty.PropertyType);
             if (value != null && !targetProperty.PropertyType.IsInstanceOfType(value))
                 return;
             this.applying = true;
