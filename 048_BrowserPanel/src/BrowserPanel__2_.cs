@@ -20,7 +20,7 @@ namespace BrowserPanel
         public override Size DefaultSize => new Size(UnitSize.Width * 2, UnitSize.Height * 2);
 
         protected IHTMLNativeControl contentBrowser;
-        private ViewControllers.TextBoxViewController urlBox;
+        private TextBoxViewController urlBox;
         private string StartUrl;
         private bool noRefresh;
 
@@ -110,7 +110,7 @@ namespace BrowserPanel
 
         protected virtual void InitializeUrlTextBox()
         {
-            urlBox = new ViewControllers.TextBoxViewController(Window.Browser, StringTable.UrlBoxId(), false);
+            urlBox = new TextBoxViewController(Window.Browser, StringTable.UrlBoxId(), false);
             urlBox.Initialize();
             urlBox.ValueChanged += UrlBox_ValueChanged; 
         }
