@@ -28,6 +28,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
 
         public void LoadHTML(string url)
         {
+            this.AddToHistory(url);
             this.Url = url;
             this.RaiseLoaded();
         }

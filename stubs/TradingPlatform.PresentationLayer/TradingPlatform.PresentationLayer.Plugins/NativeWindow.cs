@@ -127,6 +127,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
             if (this.Plugin == null)
                 return;
             this.Plugin.PluginState = PluginState.Unloading;
+            this.Plugin.OnWindowClose();
             this.Plugin.Dispose();
         }
 
