@@ -12,7 +12,7 @@ namespace PlatformHost
     /// <summary>The platform's part for connections: register a module's vendor, connect it, trade on it.</summary>
     public static class ConnectionCommands
     {
-        public const string Usage = "connect <vendor> [data=FILE] [Setting=value ...] [symbol=NAME] [order=buy|sell,TYPE,QTY[,PRICE] [placing=STRATEGY placing.Setting=value ...]] [strategy=STRATEGY strategy.Input parameter=value ...] [seconds=N]   connect a vendor (data=FILE: its stand-in servers on that file), print what it loads and pushes";
+        public const string Usage = "connect <vendor> [data=FILE] [Setting=value ...] [symbol=NAME] [order=buy|sell,TYPE,QTY[,PRICE] [placing=STRATEGY placing.Setting=value ...]] [strategy=STRATEGY strategy.Input parameter=value ...] [seconds=N] [open=PLUG-IN open.Key=position|value ... setting=Key:value]   connect a vendor (data=FILE: its stand-in servers on that file), print what it loads and pushes";
 
         public static int Connect(ModuleRegistry registry, string[] args)
         {
@@ -31,6 +31,7 @@ namespace PlatformHost
             foreach (string key in placingSettings.Keys)
                 options.Remove("placing." + key);
             options.Remove("strategy", out string strategyName);
+            var opening = OrderEntryCommands.TakeOptions(options);
             var strategyInputs = options.Where(o => o.Key.StartsWith("strategy.")).ToDictionary(o => o.Key.Substring(9), o => o.Value);
             foreach (string key in strategyInputs.Keys)
                 options.Remove("strategy." + key);
@@ -73,6 +74,7 @@ namespace PlatformHost
                     Console.WriteLine($"{strategy.Name}: {strategy.State}");
                 }
                 Thread.Sleep(TimeSpan.FromSeconds(seconds));
+                OrderEntryCommands.Open(registry, opening, traded);
                 if (strategy != null)
                 {
                     foreach (var metric in strategy.GetMetrics())

@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.PresentationLayer.Plugins;
+
+namespace PlatformHost
+{
+    /// <summary>
+    /// The platform's part for the trading screens opened on a connection (e.g. the order entry's position screens):
+    /// after connect, open=PLUG-IN opens the plug-in with its parameters (open.Key=value; "position" is the traded
+    /// symbol's position, other values as for dialog), with general settings (setting=Key:value) set first, and prints
+    /// what its window shows.
+    /// </summary>
+    public static class OrderEntryCommands
+    {
+        public static Dictionary<string, string> TakeOptions(IDictionary<string, string> options)
+        {
+            var taken = options.Where(o => o.Key == "open" || o.Key == "setting" || o.Key.StartsWith("open.")).ToDictionary(o => o.Key, o => o.Value);
+            foreach (string key in taken.Keys)
+                options.Remove(key);
+            return taken;
+        }
+
+        public static void Open(ModuleRegistry registry, IDictionary<string, string> options, Symbol symbol)
+        {
+            if (!options.TryGetValue("open", out string name))
+                return;
+            foreach (var offer in registry.Offers.Where(o => o.Kind == "plug-in"))
+                Application.Instance.RegisterPlugin(offer.Type);
+            var type = PresentationCommands.FindPlugin(registry, name) ?? throw new ArgumentException($"No plug-in named '{name}'");
+            if (options.TryGetValue("setting", out string setting))
+            {
+                int i = setting.IndexOf(':');
+                Application.Instance.Settings.SetSettingValue(setting.Substring(0, i), DialogCommands.Value(type, setting.Substring(i + 1), Console.Out));
+            }
+            var parameters = new PluginParameters();
+            foreach (var (key, value) in options.Where(o => o.Key.StartsWith("open.")))
+                parameters[key.Substring(5)] = value == "position"
+                    ? Core.Instance.Positions.FirstOrDefault(p => p.Symbol == symbol) ?? throw new ArgumentException("No position on the symbol")
+                    : DialogCommands.Value(type, value, Console.Out);
+            var window = NativeWindow.Open(type, parameters);
+            window.Pump();
+            window.Describe(Console.Out);
+            window.Close(PluginClosingContext.Application);
+        }
+    }
+}
