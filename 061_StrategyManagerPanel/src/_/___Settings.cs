@@ -137,7 +137,7 @@ namespace ß
         {
             if (!strategiesCategories.TryGetValue(key, out var value))
                 return false;
-            else if (!value.TryGetValue(currentCategoryName, out var category))
+            if (!value.TryGetValue(currentCategoryName, out var category))
                 return false;
             // Removing before adding lets a rename to the same name succeed.
             value.Remove(currentCategoryName);
@@ -198,12 +198,14 @@ namespace ß
                                 new SettingItemString("Name", category.Key.ToString()),
                                 new SettingItemGroup("parameters", category.Value.GetParameters())
                             }));
+                        j++;
                     }
 
                     allCategories.Add(new SettingItemGroup($"Category_{id}", new List<SettingItem>() {
                         new SettingItemString("strategy", strategy.Key.ToString()),
                         new SettingItemGroup("Category", categories)
                     }));
+                    id++;
                 }
                 result.Add(new SettingItemGroup("StrategyCategories", allCategories));
 
