@@ -11,5 +11,6 @@ namespace TradingPlatform.BusinessLayer
         OnlyExpand,
         VisibleLocked,
         Group,
+        Default = Visible,
     }
 }
