@@ -62,9 +62,10 @@ namespace Program.Tests
             var window = Open<CumulativeDom>();
             var panel = (CumulativeDom)window.Plugin;
             string target = S<CumulativeDom>("ScriptTarget");
-            // The user picks the symbol in the lookup: its book is sent at once, marked as a symbol change.
-            window.Browser.RaiseEvent(S<CumulativeDom>("SymbolLookupId") + "_value", "change", SyteNoFixture.Es);
-            Assert.Same(this.f.Symbol, panel.CurrentSymbol);
+            // The symbol is set (as linking sets it; other runs' connections have symbols of the same name for the lookup):
+            // its book is sent at once, marked as a symbol change.
+            panel.CurrentSymbol = this.f.Symbol;
+            Assert.Equal(SyteNoFixture.Es, window.Browser[S<CumulativeDom>("SymbolLookupId") + "_value"].Values["SetValueString"]);
             string script = window.Browser[target].Values["JavaScript"];
             Assert.StartsWith(S<CumulativeDom>("ScriptPrefix"), script);
             Assert.Contains("\"SymbolChanged\":true", script);
@@ -102,8 +103,8 @@ namespace Program.Tests
 
             // Opening picks the first range (today) and loads it.
             var window = Open<OrdersHistory>();
-            SyteNoFixture.WaitFor(() => Shown<OrderHistory>(window).Any(h => h.Id == limit.OrderId && h.Status == OrderStatus.Cancelled));
-            var row = Rows(window).First(r => r.item.DataObject is OrderHistory h && h.Id == limit.OrderId);
+            SyteNoFixture.WaitFor(() => Shown<OrderHistory>(window).Any(h => h.Connection == this.f.Connection && h.Id == limit.OrderId && h.Status == OrderStatus.Cancelled));
+            var row = Rows(window).First(r => r.item.DataObject is OrderHistory h && h.Connection == this.f.Connection && h.Id == limit.OrderId);
             Assert.Contains(SyteNoFixture.Es, row.Cells.Select(c => c.ToString()));
 
             // The selected row links its symbol and account.
@@ -135,10 +136,10 @@ namespace Program.Tests
             SyteNoFixture.WaitFor(() => Core.Instance.Trades.Any(t => t.OrderId == first.OrderId));
 
             var window = Open<Trades>();
-            SyteNoFixture.WaitFor(() => Shown<Trade>(window).Any(t => t.OrderId == first.OrderId));
+            SyteNoFixture.WaitFor(() => Shown<Trade>(window).Any(t => t.Connection == this.f.Connection && t.OrderId == first.OrderId));
 
             var second = this.Place(OrderType.Market, Side.Sell, 1);
-            SyteNoFixture.WaitFor(() => Shown<Trade>(window).Any(t => t.OrderId == second.OrderId));
+            SyteNoFixture.WaitFor(() => Shown<Trade>(window).Any(t => t.Connection == this.f.Connection && t.OrderId == second.OrderId));
 
             // Export asks first; "No" sends nothing.
             var export = ToolbarOf(window).OfType<ToolBarRendererButtonItem>().Last();
@@ -158,7 +159,7 @@ namespace Program.Tests
             var trade = this.Place(OrderType.Market, Side.Buy, 1);
             var next = this.Place(OrderType.Market, Side.Sell, 1);
             SyteNoFixture.WaitFor(() => Core.Instance.Trades.Any(t => t.OrderId == trade.OrderId) && Core.Instance.Trades.Any(t => t.OrderId == next.OrderId));
-            var given = Core.Instance.Trades.Where(t => t.OrderId == trade.OrderId).ToList();
+            var given = Core.Instance.Trades.Where(t => t.Connection == this.f.Connection && t.OrderId == trade.OrderId).ToList();
 
             string parameter = (string)typeof(TradesExternal).Assembly.GetType("TradesPanel.SourceCode.Constants.Names").GetField("TradesParamName").GetValue(null);
             var window = Open<TradesExternal>(new PluginParameters(parameter, given));
@@ -167,7 +168,7 @@ namespace Program.Tests
             Assert.False(((TablePlugin)window.Plugin).ShowToolBar);
 
             // More trades than the rows limit: the user is told, and the earliest are kept.
-            var more = Core.Instance.Trades.Where(t => t.OrderId == next.OrderId || t.OrderId == trade.OrderId).OrderBy(t => t.DateTime).ToList();
+            var more = Core.Instance.Trades.Where(t => t.Connection == this.f.Connection && (t.OrderId == next.OrderId || t.OrderId == trade.OrderId)).OrderBy(t => t.DateTime).ToList();
             var settings = window.Plugin.Settings;
             settings.GetItemByName("COUNT").Value = 1;
             window.Plugin.Settings = settings;
