@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
+using TradingPlatform.BusinessLayer.Integration;
 using OrderEntryPanel;
 using PlatformHost;
 using TradingPlatform.BusinessLayer;
@@ -46,6 +48,64 @@ namespace Program.Tests
             Assert.Contains("blue", Row("Side:").Classes);
             Assert.True(window.Browser.RaiseEvent("cancelButton", "click"));
             Assert.True(window.IsClosed);
+        }
+        /// <summary>A broker that holds a long position with a stop order below it and keeps the modify requests it gets.</summary>
+        private sealed class BrokerVendor : Vendor
+        {
+            public readonly List<ModifyOrderRequestParameters> Modified = new List<ModifyOrderRequestParameters>();
+
+            public override IList<MessageSymbol> GetSymbols(CancellationToken token) => new List<MessageSymbol>
+            {
+                new MessageSymbol("ES") { Name = "ES", QuotingCurrencyAssetID = "USD", VariableTickList = new List<VariableTick> { new VariableTick(0.25, 12.5) }, MinLot = 1, MaxLot = 100, LotStep = 1 },
+            };
+
+            public override IList<MessageAccount> GetAccounts(CancellationToken token) => new List<MessageAccount> { new MessageAccount { AccountId = "A1", AccountName = "A1", AssetId = "USD", Balance = 1000 } };
+
+            public override IList<OrderType> GetAllowedOrderTypes(CancellationToken token) => new List<OrderType> { new MarketOrderType(TimeInForce.GTC), new StopOrderType(TimeInForce.GTC) };
+
+            public override IList<MessageOpenPosition> GetPositions(CancellationToken token) => new List<MessageOpenPosition>
+            {
+                new MessageOpenPosition("ES") { PositionId = "P1", AccountId = "A1", Side = Side.Buy, Quantity = 2, OpenPrice = 100 },
+            };
+
+            public override IList<MessageOpenOrder> GetPendingOrders(CancellationToken token) => new List<MessageOpenOrder>
+            {
+                new MessageOpenOrder("ES") { OrderId = "SL1", AccountId = "A1", Side = Side.Sell, OrderTypeId = OrderType.Stop, TotalQuantity = 2, Price = 99, TriggerPrice = 99, Status = OrderStatus.Opened, TimeInForce = TimeInForce.GTC },
+            };
+
+            public override TradingOperationResult ModifyOrder(ModifyOrderRequestParameters parameters)
+            {
+                this.Modified.Add(parameters);
+                return TradingOperationResult.CreateSuccess(parameters.RequestId, parameters.OrderId);
+            }
+        }
+
+        [Fact]
+        public void ModifyPositionScreenMovesTheStopLossOfThePosition()
+        {
+            var vendor = new BrokerVendor();
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = "OrderEntryBroker" }, () => vendor);
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = "OrderEntryBroker", VendorName = "OrderEntryBroker" });
+            Assert.True(connection.Connect().Success);
+            try
+            {
+                Application.Instance.Settings.SetSettingValue(Value("DisplayQuantityInLots"), false);
+                var position = Core.Instance.Positions.Single(p => p.Connection == connection);
+                var window = NativeWindow.Open(Application.Instance.FindPlugin(Application.Instance.RegisterPlugin(typeof(ModifyPositionScreen))),
+                    new PluginParameters { [Value("PositionParamKey")] = position });
+                window.Pump();
+                // The stop loss shows the stop order's trigger price; the user sets it a tick lower and applies.
+                Assert.Equal("99", window.Browser["StopLossValueControllerNameSuffix_value"].Values["SetValue"]);
+                window.Browser.RaiseEvent("StopLossValueControllerNameSuffix_value", "change", "98.75");
+                Assert.True(window.Browser.RaiseEvent("okButton", "click"));
+                var modify = Assert.Single(vendor.Modified);
+                Assert.Equal(("SL1", OrderType.Stop, 98.75), (modify.OrderId, modify.OrderTypeId, modify.TriggerPrice));
+                Assert.True(window.IsClosed);
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
         }
     }
 }
