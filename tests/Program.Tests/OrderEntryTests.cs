@@ -53,6 +53,7 @@ namespace Program.Tests
         private sealed class BrokerVendor : Vendor
         {
             public readonly List<ModifyOrderRequestParameters> Modified = new List<ModifyOrderRequestParameters>();
+            public bool OffersMarket = true;
 
             public override IList<MessageSymbol> GetSymbols(CancellationToken token) => new List<MessageSymbol>
             {
@@ -61,7 +62,8 @@ namespace Program.Tests
 
             public override IList<MessageAccount> GetAccounts(CancellationToken token) => new List<MessageAccount> { new MessageAccount { AccountId = "A1", AccountName = "A1", AssetId = "USD", Balance = 1000 } };
 
-            public override IList<OrderType> GetAllowedOrderTypes(CancellationToken token) => new List<OrderType> { new MarketOrderType(TimeInForce.GTC), new StopOrderType(TimeInForce.GTC) };
+            public override IList<OrderType> GetAllowedOrderTypes(CancellationToken token) => 
+                (this.OffersMarket ? new OrderType[] { new MarketOrderType(TimeInForce.GTC) } : new OrderType[0]).Append(new StopOrderType(TimeInForce.GTC)).ToList();
 
             public override IList<MessageOpenPosition> GetPositions(CancellationToken token) => new List<MessageOpenPosition>
             {
@@ -80,20 +82,27 @@ namespace Program.Tests
             }
         }
 
+        /// <summary>Connects the broker and opens the modify-position screen for its position.</summary>
+        private static (Connection, NativeWindow) OpenOnBroker(BrokerVendor vendor, string name)
+        {
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => vendor);
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
+            Assert.True(connection.Connect().Success);
+            Application.Instance.Settings.SetSettingValue(Value("DisplayQuantityInLots"), false);
+            var position = Core.Instance.Positions.Single(p => p.Connection == connection);
+            var window = NativeWindow.Open(Application.Instance.FindPlugin(Application.Instance.RegisterPlugin(typeof(ModifyPositionScreen))),
+                new PluginParameters { [Value("PositionParamKey")] = position });
+            window.Pump();
+            return (connection, window);
+        }
+
         [Fact]
         public void ModifyPositionScreenMovesTheStopLossOfThePosition()
         {
             var vendor = new BrokerVendor();
-            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = "OrderEntryBroker" }, () => vendor);
-            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = "OrderEntryBroker", VendorName = "OrderEntryBroker" });
-            Assert.True(connection.Connect().Success);
+            var (connection, window) = OpenOnBroker(vendor, "OrderEntryBroker");
             try
             {
-                Application.Instance.Settings.SetSettingValue(Value("DisplayQuantityInLots"), false);
-                var position = Core.Instance.Positions.Single(p => p.Connection == connection);
-                var window = NativeWindow.Open(Application.Instance.FindPlugin(Application.Instance.RegisterPlugin(typeof(ModifyPositionScreen))),
-                    new PluginParameters { [Value("PositionParamKey")] = position });
-                window.Pump();
                 // The stop loss shows the stop order's trigger price; the user sets it a tick lower and applies.
                 Assert.Equal("99", window.Browser["StopLossValueControllerNameSuffix_value"].Values["SetValue"]);
                 window.Browser.RaiseEvent("StopLossValueControllerNameSuffix_value", "change", "98.75");
@@ -101,6 +110,25 @@ namespace Program.Tests
                 var modify = Assert.Single(vendor.Modified);
                 Assert.Equal(("SL1", OrderType.Stop, 98.75), (modify.OrderId, modify.OrderTypeId, modify.TriggerPrice));
                 Assert.True(window.IsClosed);
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
+        }
+        [Fact]
+        public void ModifyPositionScreenRefusesWhenTheConnectionHasNoMarketTypeToCheckWith()
+        {
+            // The changes are checked as a quick market order of the position's size: without one nothing is sent.
+            var vendor = new BrokerVendor { OffersMarket = false };
+            var (connection, window) = OpenOnBroker(vendor, "OrderEntryBrokerNoMarket");
+            try
+            {
+                window.Browser.RaiseEvent("StopLossValueControllerNameSuffix_value", "change", "98.75");
+                window.Browser.RaiseEvent("okButton", "click");
+                Assert.Empty(vendor.Modified);
+                Assert.False(window.IsClosed);
+                Assert.Contains(Application.Instance.Notifications.Errors, e => e.Message == "NO_RELEVANT_SL_TP");
             }
             finally
             {
