@@ -234,6 +234,7 @@ namespace Program.Tests
                     SymbolMessages = new List<MessageSymbol> { new MessageSymbol("ES") { Name = "ES", QuotingCurrencyAssetID = "USD", ExchangeId = "CME" } },
                     Exchanges = new List<MessageExchange> { new MessageExchange { Id = "CME", ExchangeName = "CME" } },
                     AccountMessages = new List<MessageAccount> { new MessageAccount { AccountId = "BT-1", AccountName = "BT-1", AssetId = "USD", Balance = 10250 } },
+                    PositionMessages = new List<MessageOpenPosition> { new MessageOpenPosition("ES") { PositionId = "P1", AccountId = "BT-1", Side = Side.Buy, Quantity = 1, OpenPrice = 101, OpenTime = Start.AddMinutes(2) } },
                 },
             });
             var trade = new MessageTrade { TradeId = "T1", AccountId = "BT-1", SymbolId = "ES", OrderId = "O1", Side = Side.Buy, Price = 101, Quantity = 1, DateTime = Start.AddMinutes(2) };
@@ -257,6 +258,7 @@ namespace Program.Tests
                 Assert.True(result.Connect().Success);
                 Assert.Equal(10250, Core.Instance.Accounts.Single(a => a.Connection == result).Balance);
                 Assert.Equal("CME", Assert.Single(result.Exchanges).Id);
+                Assert.Equal(101, Core.Instance.Positions.Single(p => p.Connection == result).OpenPrice);
                 var symbol = result.GetSymbol("ES");
                 Assert.NotNull(symbol);
                 var bars = symbol.GetHistory(new HistoryAggregationTime(Period.MIN1, HistoryType.Last), Start, Start.AddMinutes(5));
@@ -328,5 +330,86 @@ namespace Program.Tests
             Assert.True(console.Stopped.Wait(TimeSpan.FromSeconds(5)));
         }
 
+        /// <summary>
+        /// The replay connection as the market replay panel's session makes it (a technical connection of the vendor
+        /// named as the session's connection): it keeps the settings it was given, serves the snapshot's symbols and
+        /// reports that it played all quotes.
+        /// </summary>
+        private sealed class SessionReplayVendor : Vendor
+        {
+            public static IList<SettingItem> Given;
+            private SnapshotData snapshot;
+
+            public static VendorMetaData GetVendorMetaData() => new VendorMetaData
+            {
+                VendorName = "MarketReplay",
+                GetConnectionParameters = () => new List<SettingItem>
+                {
+                    new SettingItemInteger("TickSpeedFake", 5),
+                    new SettingItemDateTime("From", default),
+                    new SettingItemDateTime("To", default),
+                    new SettingItemDateTime("FirstTickTime", default),
+                    new SettingItemObject("ConnectionHistoryPlayerSpeed"),
+                    new SettingItemObject("Symbols"),
+                    new SettingItemObject("SnapshotData"),
+                    new SettingItemString("DataSourceId"),
+                },
+            };
+
+            public override ConnectionResult Connect(ConnectRequestParameters connectRequestParameters)
+            {
+                Given = connectRequestParameters.ConnectionSettings;
+                this.snapshot = Given.GetValue<SnapshotData>("SnapshotData");
+                return ConnectionResult.CreateSuccess();
+            }
+
+            public override IList<MessageSymbol> GetSymbols(CancellationToken token) => this.snapshot.SymbolMessageByUid.Select(p => new MessageSymbol(p.Value) { Id = p.Key }).ToList();
+
+            public override void OnConnected(CancellationToken token) => this.PushMessage(new CustomMessageAllQuotesHaveBeenSent());
+        }
+
+        /// <summary>
+        /// The real symbol's connection as a replay caches it: it hands its bars for whatever it is asked.
+        /// </summary>
+        private sealed class ReplayedVendor : RealVendor
+        {
+            public override HistoryMetadata GetHistoryMetadata(CancellationToken cancelationToken) => new HistoryMetadata();
+        }
+
+        [Fact]
+        public void MarketReplaySessionCachesTheSymbolsHistoryAndConnectsItsReplayConnection()
+        {
+            var real = Connect(nameof(ReplayedVendor), () => new ReplayedVendor());
+            Assert.True(real.Connect().Success);
+            var session = new MarketReplayPanel.MarketReplayGroupState { From = Start, To = Start.AddMinutes(5) };
+            var item = (SimulationEnvironmentControls.Models.SymboltemMarketReplay)session.AddSymbol();
+            item.Symbol = real.GetSymbol("ES");
+            item.DomQuoteGenerationParameters.HistoryType = HistoryPlayerSourceType.LAST;
+            item.DomQuoteGenerationParameters.ModellingSchema = ModellingSchema.OHLC;
+            Assert.True(session.IsValidParameters(out _));
+            Core.Instance.Connections.RegisterVendor(SessionReplayVendor.GetVendorMetaData(), () => new SessionReplayVendor());
+            var started = new ManualResetEventSlim();
+            session.StateChanged += () => { if (session.State == MarketReplayPanel.MarketReplayGroupList.StateStartedAndAvailable) started.Set(); };
+            try
+            {
+                session.Start();
+                Assert.True(started.Wait(TimeSpan.FromSeconds(20)));
+                var given = SessionReplayVendor.Given;
+                Assert.Equal((Start, Start.AddMinutes(5), Start), (given.GetValue<DateTime>("From"), given.GetValue<DateTime>("To"), given.GetValue<DateTime>("FirstTickTime")));
+                Assert.Equal(0, given.GetValue<int>("TickSpeedFake"));
+                Assert.Equal(item.UniqueId, Assert.Single(given.GetValue<List<SymbolAdditionalParametersParameters>>("Symbols")).UniqueId);
+                string cacheFolder = Path.GetDirectoryName(given.GetValue<string>("DataSourceId"));
+                Assert.True(new FileInfo(Path.Combine(cacheFolder, "quotes_cache.bin")).Length > 0);
+                Assert.Equal(Start.AddMinutes(5), session.CurrentProgressValue.LastQuoteTime);
+                Assert.Equal("ES", session.GetBacktestingSymbol(item).Name);
+            }
+            finally
+            {
+                session.Stop();
+                real.Disconnect();
+            }
+            Assert.Equal(MarketReplayPanel.MarketReplayGroupList.StateIdle, session.State);
+            Assert.DoesNotContain(Core.Instance.Connections.All, c => c.VendorName == "MarketReplay");
+        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: a snapshot saves itself as XML (assets, exchanges, symbols, day bars, accounts, asset balances) and reads itself back; messages keep their plain properties.
+// Stand-in for the trading platform's API: a snapshot saves itself as XML (assets, exchanges, symbols, day bars, accounts, asset balances, positions, open orders) and reads itself back; messages keep their plain properties.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -16,7 +16,9 @@ namespace TradingPlatform.BusinessLayer.Serialization
             new XElement(nameof(this.SymbolMessages), this.SymbolMessages.Select(s => Write(s, "Symbol"))),
             new XElement(nameof(this.DayBars), this.DayBars.Select(d => Write(d, "DayBar"))),
             new XElement(nameof(this.AccountMessages), this.AccountMessages.Select(a => a.ToXElement())),
-            new XElement(nameof(this.AssetBalances), this.AssetBalances.Select(b => b.ToXElement())));
+            new XElement(nameof(this.AssetBalances), this.AssetBalances.Select(b => b.ToXElement())),
+            new XElement(nameof(this.PositionMessages), this.PositionMessages.Select(p => Write(p, "Position"))),
+            new XElement(nameof(this.OpenOrdersMessages), this.OpenOrdersMessages.Select(o => Write(o, "Order"))));
 
         public void FromXElement(XElement element, DeserializationInfo deserializationInfo)
         {
@@ -37,6 +39,8 @@ namespace TradingPlatform.BusinessLayer.Serialization
                 balance.FromXElement(e, deserializationInfo);
                 return balance;
             }).ToList();
+            this.PositionMessages = Items(nameof(this.PositionMessages)).Select(e => Read(e, new MessageOpenPosition((string)e.Attribute("SymbolId")))).ToList();
+            this.OpenOrdersMessages = Items(nameof(this.OpenOrdersMessages)).Select(e => Read(e, new MessageOpenOrder((string)e.Attribute("SymbolId")))).ToList();
         }
 
         private static bool IsPlain(Type type) => type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(DateTime);

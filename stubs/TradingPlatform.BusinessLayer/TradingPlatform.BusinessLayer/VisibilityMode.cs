@@ -10,6 +10,7 @@ namespace TradingPlatform.BusinessLayer
         HiddenInTable,
         OnlyExpand,
         VisibleLocked,
+        ExpertOnly,
         Default = Visible,
     }
 }
