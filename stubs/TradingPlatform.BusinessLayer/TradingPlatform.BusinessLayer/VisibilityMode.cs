@@ -11,6 +11,7 @@ namespace TradingPlatform.BusinessLayer
         OnlyExpand,
         VisibleLocked,
         Group,
+        ExpertOnly,
         Default = Visible,
     }
 }

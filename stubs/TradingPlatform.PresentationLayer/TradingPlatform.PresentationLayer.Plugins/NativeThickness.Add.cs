@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: margins grown on some sides (e.g. below a toolbar).
+// Stand-in for the trading platform's API: margins grown on each side.
 namespace TradingPlatform.PresentationLayer.Plugins
 {
     public partial struct NativeThickness
