@@ -15,6 +15,8 @@ using VersionsManager = global::VersionsManagerPlugin.VersionsManagerPlugin;
 using LinkTypesManager = global::LinkTypesManagerScreen.LinkTypesManagerScreen;
 using ExportScreen = global::ExportScreenPlugin.ExportScreenPlugin;
 using TradingPlatform.PresentationLayer.Exporting;
+using Browser = global::BrowserPanel.BrowserPanel;
+using TechnicalBrowser = global::BrowserPanel.TechnicalBrowserPanel;
 using TickerTapeSettings = global::TickersTapeSettingsScreenPlugin.TickerTapeSettingsScreenPlugin;
 
 namespace Program.Tests
@@ -253,6 +255,42 @@ namespace Program.Tests
             Assert.Equal(new[] { "Symbol;Size", "ESZ6;2" }, System.IO.File.ReadAllLines(file));
             System.IO.File.Delete(file);
             Assert.Contains(Application.Instance.Notifications.Popups, p => p.Title == S<ExportScreen>("PluginTitle"));
+            Assert.True(window.IsClosed);
+        }
+    
+        [Fact]
+        public void BrowserPanelLoadsItsStartAddressThenTheTypedOneAndGoesBack()
+        {
+            const string start = "http://127.0.0.1:9/start", next = "http://127.0.0.1:9/next";
+            var window = Open<Browser>(new PluginParameters(S<Browser>("UrlParam"), start));
+            var control = Assert.Single(window.HtmlControls);
+            var urlBox = window.Browser.ViewControllers.OfType<TextBoxViewController>().Single();
+            Assert.True(SpinWait.SpinUntil(() => urlBox.Text == start, 5000));
+
+            window.Browser.RaiseEvent(S<Browser>("UrlBoxId") + "_value", "change", next);
+            Assert.True(SpinWait.SpinUntil(() => control.Url == next, 5000));
+            window.Browser.RaiseEvent(S<Browser>("BackButtonId"), S<Browser>("ClickEvent"));
+            Assert.Equal(start, control.Url);
+            window.Browser.RaiseEvent(S<Browser>("ForwardButtonId"), S<Browser>("ClickEvent"));
+            Assert.Equal(next, control.Url);
+        }
+
+        [Fact]
+        public void TechnicalBrowserTellsItsCallerOfEachPageAndOfItsClosing()
+        {
+            var window = Open<TechnicalBrowser>();
+            var browser = (IBrowser)window.Plugin;
+            var events = new List<string>();
+            browser.Navigated += (_, e) => { lock (events) events.Add("navigated " + e.Url); };
+            browser.Closed += (_, e) => events.Add("closed");
+            // Opening loads the panel's start page (posted from Populate) before the caller navigates.
+            Assert.True(SpinWait.SpinUntil(() => { lock (events) return events.Count == 1; }, 5000));
+            events.Clear();
+
+            browser.Navigate("http://127.0.0.1:9/login");
+            browser.Close();
+
+            Assert.Equal(new[] { "navigated http://127.0.0.1:9/login", "closed" }, events);
             Assert.True(window.IsClosed);
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: when a setting item is shown.
+// Stand-in for the trading platform's API: when a setting item is shown (User: in the settings that the user edits).
 namespace TradingPlatform.BusinessLayer
 {
     public enum VisibilityMode
@@ -11,6 +11,7 @@ namespace TradingPlatform.BusinessLayer
         OnlyExpand,
         VisibleLocked,
         ExpertOnly,
+        User,
         Default = Visible,
     }
 }
