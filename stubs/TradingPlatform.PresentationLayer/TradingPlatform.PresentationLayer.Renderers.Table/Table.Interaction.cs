@@ -111,7 +111,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         private int clientWidth => this.Bounds.Width;
         private int clientHeight => this.Bounds.Height;
         private double workAreaWidth => 1; // widths are kept in pixels
-        private List<TableRow> VisibleRows => this.rows.Where(r => r.Visible && r.VisibleByGrouping && r.VisibleBySearching).ToList();
+        private List<TableRow> VisibleRows { get { lock (this.rows) return this.rows.Where(r => r.Visible && r.VisibleByGrouping && r.VisibleBySearching).ToList(); } }
         private int vertPageSize => Math.Max(1, (this.clientHeight - RowHeight) / RowHeight);
         private int vertMaximum => this.VisibleRows.Count;
         private int horizPageSize => this.clientWidth;

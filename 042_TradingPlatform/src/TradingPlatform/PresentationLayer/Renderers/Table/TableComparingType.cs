@@ -9,6 +9,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         Int,
         Double,
         Long,
-        DateTime
+        DateTime,
+        Numeric = Double,
+        Time = DateTime,
+        Ordinal = String,
+        Text = String,
     } 
 }
