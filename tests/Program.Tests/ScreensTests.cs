@@ -264,8 +264,9 @@ namespace Program.Tests
             const string start = "http://127.0.0.1:9/start", next = "http://127.0.0.1:9/next";
             var window = Open<Browser>(new PluginParameters(S<Browser>("UrlParam"), start));
             var control = Assert.Single(window.HtmlControls);
-            var urlBox = window.Browser.ViewControllers.OfType<TextBoxViewController>().Single();
-            Assert.True(SpinWait.SpinUntil(() => urlBox.Text == start, 5000));
+            // The first load is posted from Populate; the address box shows the address at once.
+            Assert.True(SpinWait.SpinUntil(() => control.Url == start, 5000));
+            Assert.Equal(start, window.Browser.ViewControllers.OfType<TextBoxViewController>().Single().Text);
 
             window.Browser.RaiseEvent(S<Browser>("UrlBoxId") + "_value", "change", next);
             Assert.True(SpinWait.SpinUntil(() => control.Url == next, 5000));
