@@ -230,7 +230,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         private bool IsSwitchingColumnsValid(int columnIndex1, int columnIndex2) =>
             columnIndex1 != this.groupIndex && columnIndex2 != this.groupIndex;
 
-        private void UpdateSortedColumns()
+        public void UpdateSortedColumns()
         {
             this.sortedColumns = this.tableColumns.OrderBy(c => c.DisplayIndex).ToList();
             this.LayoutColumns();

@@ -33,7 +33,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         public ClipboardManager ClipboardManager { get; }
 
         /// <summary>Columns in the order they were made.</summary>
-        protected List<TableColumn> columns => this.tableColumns;
+        public List<TableColumn> columns => this.tableColumns;
 
         public List<TableRow> RowsArray => this.rows;
 
@@ -86,6 +86,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
                     this.tableColumns.Add(new TableColumn(this.tableColumns.Count, definition));
                 this.sortedColumns = this.tableColumns.ToList();
             }
+            item.Table = this;
             var row = new TableRow(item);
             lock (item.Listeners)
                 item.Listeners.Add(row);

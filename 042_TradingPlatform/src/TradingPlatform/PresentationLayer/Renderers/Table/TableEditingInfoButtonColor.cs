@@ -10,6 +10,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         Sell,
         Warning,
         Info,
-        Danger
+        Danger,
+        Green,
+        Red
     }
 }
