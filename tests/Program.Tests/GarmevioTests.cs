@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Linq;
 using System.Threading;
 using com.omnesys.rapi;
+using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Integration;
 using Xunit;
 using 쑻;
@@ -90,6 +91,35 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ASubscribedSymbolsBestBidAndAskReachTheHandlerRegisteredForThem()
+        {
+            this.callbacks.쒵(new Action<BidInfo, AskInfo>((bid, ask) => this.received.Add((bid, ask))));
+            this.engine.login(this.callbacks.Callbacks, "trader", "secret", "md", null, null, null);
+            this.Next<AlertInfo>();
+            this.engine.subscribe("CME", "ESZ6", SubscriptionFlags.Best, 3L);
+
+            this.system.PublishBest(new BidInfo { Exchange = "CME", Symbol = "ESZ6", Price = 5012.25, Size = 3 }, new AskInfo { Exchange = "CME", Symbol = "ESZ6", Price = 5012.5, Size = 4 });
+
+            var (bid, ask) = this.Next<(BidInfo, AskInfo)>();
+            Assert.Equal((5012.25, 3, 5012.5, 4), (bid.Price, bid.Size, ask.Price, ask.Size));
+        }
+
+        [Fact]
+        public void ACancelledLimitOrdersLineIsCompletedWithTheCancelReason()
+        {
+            this.engine.login(this.callbacks.Callbacks, "trader", "secret", null, "ts", null, null);
+            this.Next<AlertInfo>();
+            this.engine.subscribeOrder(this.account);
+            this.engine.sendOrderList(new[] { new OrderParams { Account = this.account, Exchange = "CME", Symbol = "ESZ6", BuySellType = Constants.BUY_SELL_TYPE_SELL, OrderType = Constants.ORDER_TYPE_LIMIT, Price = 5100, Qty = 1, Context = 8L } });
+            var open = this.Next<LineInfo>();
+
+            this.engine.cancelOrder(this.account, open.OrderNum, Constants.ORDER_ENTRY_TYPE_AUTO, null, string.Empty, null);
+
+            var cancelled = this.Next<LineInfo>();
+            Assert.Equal((open.OrderNum, Constants.LINE_STATUS_COMPLETE, Constants.COMPLETION_REASON_CANCEL), (cancelled.OrderNum, cancelled.Status, cancelled.CompletionReason));
+        }
+
+        [Fact]
         public void TheConnectorChosenForAConnectionSaysWhetherLevel2IsAggregatedAndAddsItsLicenceRule()
         {
             var connector = new 쑻쓑 { AggregatedLevel2 = true };
@@ -97,6 +127,24 @@ namespace Program.Tests
             Assert.Equal(true, rules.Single(r => r.Name == "Rule.SubscribeToAggregatedLevel2").Value);
             Assert.Contains(rules, r => r is LicenceMessageRule && r.Name == "Connector 1 - Professional");
             Assert.DoesNotContain(new 쑻쓄().GetMessageRules(CancellationToken.None), r => r is LicenceMessageRule);
+        }
+
+        [Fact]
+        public void AnOrderTypesCancellingAndTriggerSettingsReachTheEngineOrder()
+        {
+            var parameters = new PlaceOrderRequestParameters();
+            parameters.AdditionalParameters = new GarmevioVendor.FlexibleOrderType_CrossLimitIfTouched(TimeInForce.Day).GetOrderSettings(parameters, null);
+            parameters.AdditionalParameters.GetItemByPath(GarmevioVendor.CancellingSettings.CancelAfterSecondsType).Value = 1;
+            parameters.AdditionalParameters.GetItemByPath(GarmevioVendor.CancellingSettings.CancelAfterSeconds).Value = 30;
+            parameters.AdditionalParameters.GetItemByPath(GarmevioVendor.MessagesEx.TriggerConditions).Value = 3u;
+            parameters.AdditionalParameters.GetItemByPath(GarmevioVendor.MessagesEx.TriggerPriceID).Value = Constants.PRICE_ID_BEST_BID;
+            var order = new OrderParams();
+
+            GarmevioVendor.CancellingSettings.DelayAndCancellingSettings(parameters, order);
+            GarmevioVendor.TriggerSettings.TriggerOrderSettings(parameters, order, new RefDataInfo("CME", "ESZ6"));
+
+            Assert.Equal((true, 30, false), (order.CancelAfterFlag, order.CancelAfter, order.CancelSsboeFlag));
+            Assert.Equal(("CME", "ESZ6", CmpOperator.CMP_OP_GTE, Constants.PRICE_ID_BEST_BID), (order.TriggerExchange, order.TriggerSymbol, order.TriggerCmpOperator, order.TriggerPriceId));
         }
 
         private T Next<T>()

@@ -16,5 +16,6 @@ namespace TradingPlatform.BusinessLayer
         Indexes,
         Spreads,
         Synthetic,
+        Bonds,
     }
 }
