@@ -6,10 +6,6 @@ namespace TradingPlatform.BusinessLayer
 {
     public partial class PlaceOrderRequestParameters
     {
-        public PlaceOrderRequestParameters()
-        {
-        }
-
         public PlaceOrderRequestParameters(IOrder order)
         {
             this.Symbol = order.Symbol;
