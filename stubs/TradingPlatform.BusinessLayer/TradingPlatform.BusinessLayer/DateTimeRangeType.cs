@@ -7,6 +7,7 @@ namespace TradingPlatform.BusinessLayer
         Static,
         DynamicFromTheLastPeriodBeginning,
         DynamicFromTheLastPeriod,
+        ServerToServer = DynamicFromTheLastPeriod,
         CustomDeprecated = Static,
         Current = DynamicFromTheLastPeriodBeginning,
         Previous = DynamicFromTheLastPeriod,

@@ -17,5 +17,6 @@ namespace TradingPlatform.BusinessLayer
         Spreads,
         Synthetic,
         Bonds,
+        FX = Forex,
     }
 }

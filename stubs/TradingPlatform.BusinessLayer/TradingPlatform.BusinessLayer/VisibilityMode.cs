@@ -10,5 +10,6 @@ namespace TradingPlatform.BusinessLayer
         HiddenInTable,
         OnlyExpand,
         VisibleLocked,
+        HiddenFromUser = Hidden,
     }
 }

@@ -31,7 +31,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         public ClipboardManager ClipboardManager { get; }
 
         /// <summary>Columns in the order they were made.</summary>
-        protected List<TableColumn> columns => this.tableColumns;
+        public List<TableColumn> columns => this.tableColumns;
 
         public List<TableRow> RowsArray => this.rows;
 

@@ -13,7 +13,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         {
             this.item = item;
             if (item != null)
+            {
                 this.FillRowByItem(item);
+                item.AddListener(this);
+            }
         }
 
         public List<TableCell> Cells { get; } = new List<TableCell>();

@@ -28,6 +28,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
             where T : ToolBarRendererBaseItem
         {
             this.Items.Add(item);
+            item.parentToolbar = this;
             this.BGisDirty();
             return item;
         }

@@ -8,6 +8,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
         Image,
         Text,
         ImageWithText,
+        ImageText = ImageWithText,
         ImageWithSuffix,
         Symbol,
     }
