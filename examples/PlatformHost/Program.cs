@@ -21,6 +21,7 @@ namespace PlatformHost
             ("dialog", DialogCommands.Usage, DialogCommands.Dialog),
             ("connect", ConnectionCommands.Usage, ConnectionCommands.Connect),
             ("panel", OrdersCommands.Usage, OrdersCommands.Run),
+            ("market", MarketCommands.Usage, MarketCommands.Run),
             ("history", HistoryCommands.Usage, HistoryCommands.Run),
             ("replay", EmulatorCommands.Usage, EmulatorCommands.Replay),
         };

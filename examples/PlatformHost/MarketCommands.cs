@@ -1,0 +1,70 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.PresentationLayer.Plugins;
+
+namespace PlatformHost
+{
+    /// <summary>
+    /// The platform's part for the market data panels: connects a vendor (its stand-in servers on a data file), opens the
+    /// panel, gives it the date range asked for (as the workspace would restore its range setting), runs it and prints
+    /// what it shows.
+    /// </summary>
+    public static class MarketCommands
+    {
+        public const string Usage = "market <plug-in> <vendor> [data=FILE] [Setting=value ...] [from=UTC to=UTC] [seconds=N] [png=FOLDER]   open a market data panel on a connection";
+
+        public static int Run(ModuleRegistry registry, string[] args)
+        {
+            if (args.Length < 2)
+            {
+                Console.Error.WriteLine("Usage: PlatformHost " + Usage);
+                return 2;
+            }
+            var options = PresentationCommands.ParseKeyValues(args.Skip(2));
+            using var standIns = options.Remove("data", out string data) ? new ConnectionCommands.StandIns(data, options) : null;
+            double seconds = options.Remove("seconds", out string s) ? double.Parse(s, CultureInfo.InvariantCulture) : 3;
+            options.Remove("png", out string pngFolder);
+            bool ranged = options.Remove("from", out string from) & options.Remove("to", out string to);
+            foreach (var offer in registry.Offers.Where(o => o.Kind == "plug-in"))
+                Application.Instance.RegisterPlugin(offer.Type);
+            var type = PresentationCommands.FindPlugin(registry, args[0]);
+            if (type == null)
+            {
+                Console.Error.WriteLine($"market: no plug-in named '{args[0]}' is registered");
+                return 1;
+            }
+
+            var connection = ConnectionCommands.CreateConnection(registry, args[1], options);
+            var result = connection.Connect();
+            Console.WriteLine($"{connection.Name}: {connection.State} {result.Message}");
+            if (!result.Success)
+                return 1;
+            try
+            {
+                var window = NativeWindow.Open(type, new PluginParameters());
+                if (ranged)
+                {
+                    var settings = window.Plugin.Settings;
+                    var range = new DateTimeRange(DateTime.Parse(from, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal), DateTime.Parse(to, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal));
+                    foreach (var item in settings.Where(i => i.Value is DateTimeRange))
+                        item.Value = range;
+                    window.Plugin.Settings = settings;
+                    window.Plugin.Populate(window.Plugin.Parameters);
+                }
+                window.Run(TimeSpan.FromSeconds(seconds));
+                window.Describe(Console.Out);
+                if (pngFolder != null)
+                    foreach (string file in window.SaveImages(pngFolder))
+                        Console.WriteLine("Saved " + file);
+                window.Close(PluginClosingContext.Application);
+                return 0;
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
+        }
+    }
+}
