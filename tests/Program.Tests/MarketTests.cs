@@ -109,5 +109,35 @@ namespace Program.Tests
             Assert.Equal(5d, rows[5].Cells[16].Value);
             window.Close();
         }
+
+        [Fact]
+        public void DateRangeButtonOpensThePickerWithThePresetsAndItsPickReloadsTheLevels()
+        {
+            var window = NativeWindow.Open(Application.Instance.FindPlugin(Application.Instance.RegisterPlugin(typeof(global::PriceStatisticPanel.PriceStatisticPanel))), new PluginParameters());
+            var panel = (TablePlugin)window.Plugin;
+            panel.CurrentSymbol = this.f.Symbol;
+            SyteNoFixture.WaitFor(() => panel.Table.RealRowsCount == 10 && string.IsNullOrEmpty(panel.Table.NoDataMessage));
+
+            ApplicationCommandOpenPlugin sent = null;
+            Action<ApplicationCommand> capture = c => sent = c as ApplicationCommandOpenPlugin ?? sent;
+            Application.Instance.CommandSent += capture;
+            try
+            {
+                var toolbar = (TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRenderer)window.RenderingControls.Select(c => c.Renderer).Single(r => r is TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRenderer);
+                toolbar.Items.OfType<TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRendererButtonItem>().Single().Click();
+            }
+            finally
+            {
+                Application.Instance.CommandSent -= capture;
+            }
+
+            Assert.Equal(S("DatePickerPluginName"), sent.Name);
+            var picker = (TradingPlatform.PresentationLayer.Plugins.Plugins.PluginParameters.DatePickerParams)sent.Parameters[S("DatePickerParametersKey")];
+            Assert.Equal(9, picker.Ranges.Count);
+            picker.RangeSelector = new DateTimeRange(DateTime.UtcNow.AddDays(-3), DateTime.UtcNow.AddDays(-2));
+            picker.Callback(picker);
+            SyteNoFixture.WaitFor(() => panel.Table.RealRowsCount == 0 && panel.Table.NoDataMessage == string.Format(S("NoDataMessageFormat"), S("NoDataText"), this.f.Symbol.Name));
+            window.Close();
+        }
     }
 }
