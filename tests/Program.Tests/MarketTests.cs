@@ -69,6 +69,45 @@ namespace Program.Tests
                 Core.Instance.TimeUtils.SelectedTimeZone = saved;
             }
         }
+
+        /// <summary>089: the indicator manager screen lists the watchlist's indicators and hands edit, delete and its bottom element's click to its caller.</summary>
+        [Fact]
+        public void IndicatorManagerScreenHandsEditAndDeleteToItsCaller()
+        {
+            var first = new WatchlistPanel.Indicators.IndicatorData { ShortName = "SMA" };
+            var second = new WatchlistPanel.Indicators.IndicatorData { ShortName = "RSI" };
+            WatchlistPanel.Indicators.IndicatorData deleted = null, edited = null;
+            int all = 0;
+            var window = Open<WatchlistPanel.AdditionalScreens.IndicatorManagerScreen>(new PluginParameters()
+                .Add("IndicatorDataList", new List<WatchlistPanel.Indicators.IndicatorData> { first, second })
+                .Add("DeleteAllData", new Action(() => all++))
+                .Add("EditIndicatorData", new Action<WatchlistPanel.Indicators.IndicatorData>(i => edited = i))
+                .Add("DeleteIndicatorData", new Action<WatchlistPanel.Indicators.IndicatorData>(i => deleted = i)));
+            var buttons = window.Browser.ViewControllers.OfType<TradingPlatform.PresentationLayer.Plugins.ViewControllers.ButtonViewController>().ToList();
+            Assert.Equal(4, buttons.Count);
+
+            window.Browser.RaiseEvent(buttons.Single(b => b.ElementId.EndsWith("DeleteSuffix") && buttons.IndexOf(b) > 1).ElementId, "click");
+            Assert.Same(second, deleted);
+
+            ApplicationCommandOpenPlugin sent = null;
+            Action<ApplicationCommand> capture = c => sent = c as ApplicationCommandOpenPlugin ?? sent;
+            Application.Instance.CommandSent += capture;
+            try
+            {
+                window.Browser.RaiseEvent(buttons[0].ElementId, "click");
+            }
+            finally
+            {
+                Application.Instance.CommandSent -= capture;
+            }
+            Assert.Equal("InstrumentSelectorScreen", sent.Name);
+            ((Action)sent.Parameters["OnSelectedSymbolCallback"])();
+            Assert.Same(first, edited);
+
+            window.Browser.RaiseEvent("add_indicator_element", "click");
+            Assert.Equal(1, all);
+            window.Close();
+        }
     }
 
     /// <summary>050: the price statistic panel on the 103 connection's symbol (ten one-minute prints 1 to 10, sizes 1 to 10).</summary>
