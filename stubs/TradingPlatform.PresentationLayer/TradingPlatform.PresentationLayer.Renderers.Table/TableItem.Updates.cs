@@ -1,24 +1,21 @@
-// Stand-in for the trading platform's API: an item tells the rows that show it (its listeners) that its object changed.
+// Stand-in for the trading platform's API: an item's id in its table, and its rows hearing that it changed.
 using System.Collections.Generic;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
     public abstract partial class TableItem
     {
-        private readonly List<IItemListener> listeners = new List<IItemListener>();
+        internal readonly List<IItemListener> Listeners = new List<IItemListener>();
 
-        public void AddListener(IItemListener listener)
-        {
-            lock (this.listeners)
-                this.listeners.Add(listener);
-        }
+        public virtual string ItemId => this.GetHashCode().ToString();
 
+        /// <summary>The item's values changed: its rows read them again.</summary>
         public void OnUpdate()
         {
-            IItemListener[] current;
-            lock (this.listeners)
-                current = this.listeners.ToArray();
-            foreach (var listener in current)
+            IItemListener[] listeners;
+            lock (this.Listeners)
+                listeners = this.Listeners.ToArray();
+            foreach (var listener in listeners)
                 listener.updateItem(this);
         }
     }

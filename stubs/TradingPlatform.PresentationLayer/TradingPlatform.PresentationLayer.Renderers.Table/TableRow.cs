@@ -13,10 +13,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         {
             this.item = item;
             if (item != null)
-            {
                 this.FillRowByItem(item);
-                item.AddListener(this);
-            }
         }
 
         public List<TableCell> Cells { get; } = new List<TableCell>();
