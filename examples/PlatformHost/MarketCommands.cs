@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Plugins;
 
 namespace PlatformHost

@@ -173,7 +173,7 @@ namespace Program.Tests
             Assert.Equal(S("DatePickerPluginName"), sent.Name);
             var picker = (TradingPlatform.PresentationLayer.Plugins.Plugins.PluginParameters.DatePickerParams)sent.Parameters[S("DatePickerParametersKey")];
             Assert.Equal(9, picker.Ranges.Count);
-            picker.RangeSelector = new DateTimeRange(DateTime.UtcNow.AddDays(-3), DateTime.UtcNow.AddDays(-2));
+            picker.RangeSelector = new TradingPlatform.BusinessLayer.Utils.DateTimeRange(DateTime.UtcNow.AddDays(-3), DateTime.UtcNow.AddDays(-2));
             picker.Callback(picker);
             SyteNoFixture.WaitFor(() => panel.Table.RealRowsCount == 0 && panel.Table.NoDataMessage == string.Format(S("NoDataMessageFormat"), S("NoDataText"), this.f.Symbol.Name));
             window.Close();

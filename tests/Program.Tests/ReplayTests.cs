@@ -190,9 +190,14 @@ namespace Program.Tests
         /// <summary>
         /// The broker connection whose symbol a backtest ran on: it serves the symbol's one-minute bars.
         /// </summary>
-        private sealed class RealVendor : Vendor
+        private class RealVendor : Vendor
         {
-            public override IList<MessageSymbol> GetSymbols(CancellationToken token) => new List<MessageSymbol> { new MessageSymbol("ES") { Name = "ES", QuotingCurrencyAssetID = "USD" } };
+            public override IList<MessageSymbol> GetSymbols(CancellationToken token) => new List<MessageSymbol>
+            {
+                new MessageSymbol("ES") { Name = "ES", ExchangeId = "CME", QuotingCurrencyAssetID = "USD", VariableTickList = new List<VariableTick> { new VariableTick(0.25, 12.5) }, MinLot = 1, MaxLot = 100, LotStep = 1, HistoryType = HistoryType.Last },
+            };
+
+            public override IList<MessageExchange> GetExchanges(CancellationToken token) => new List<MessageExchange> { new MessageExchange { Id = "CME", ExchangeName = "CME" } };
 
             public override HistoryMetadata GetHistoryMetadata(CancellationToken cancelationToken) => new HistoryMetadata
             {
@@ -229,6 +234,7 @@ namespace Program.Tests
                     SymbolMessages = new List<MessageSymbol> { new MessageSymbol("ES") { Name = "ES", QuotingCurrencyAssetID = "USD", ExchangeId = "CME" } },
                     Exchanges = new List<MessageExchange> { new MessageExchange { Id = "CME", ExchangeName = "CME" } },
                     AccountMessages = new List<MessageAccount> { new MessageAccount { AccountId = "BT-1", AccountName = "BT-1", AssetId = "USD", Balance = 10250 } },
+                    PositionMessages = new List<MessageOpenPosition> { new MessageOpenPosition("ES") { PositionId = "P1", AccountId = "BT-1", Side = Side.Buy, Quantity = 1, OpenPrice = 101, OpenTime = Start.AddMinutes(2) } },
                 },
             });
             var trade = new MessageTrade { TradeId = "T1", AccountId = "BT-1", SymbolId = "ES", OrderId = "O1", Side = Side.Buy, Price = 101, Quantity = 1, DateTime = Start.AddMinutes(2) };
@@ -252,6 +258,7 @@ namespace Program.Tests
                 Assert.True(result.Connect().Success);
                 Assert.Equal(10250, Core.Instance.Accounts.Single(a => a.Connection == result).Balance);
                 Assert.Equal("CME", Assert.Single(result.Exchanges).Id);
+                Assert.Equal(101, Core.Instance.Positions.Single(p => p.Connection == result).OpenPrice);
                 var symbol = result.GetSymbol("ES");
                 Assert.NotNull(symbol);
                 var bars = symbol.GetHistory(new HistoryAggregationTime(Period.MIN1, HistoryType.Last), Start, Start.AddMinutes(5));
@@ -276,6 +283,133 @@ namespace Program.Tests
             Assert.Equal("Cannot find snapshot file", connection.Connect().Message);
             var missing = Connect("BacktestResultVendor no path", () => new BacktestResultVendor.BacktestResultVendor());
             Assert.Equal("ResultPath is not specified", missing.Connect().Message);
+        }
+
+        [Fact]
+        public void ConsoleBacktestConnectionPlaysTheQuoteCacheAndShowsTheResult()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "ReplayTests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            var cache = Path.Combine(folder, "quotes_cache.bin");
+            using (var file = File.Create(cache))
+                for (int i = 0; i < 4; i++)
+                    ProtoBuf.Serializer.SerializeWithLengthPrefix(file, new QuotesHolder { Last = new Last("ES", 100 + i, 2, Start.AddMinutes(i)) }, ProtoBuf.PrefixStyle.Base128);
+            var snapshot = new SnapshotData
+            {
+                SymbolMessages = new List<MessageSymbol> { new MessageSymbol("ES") { Name = "ES", QuotingCurrencyAssetID = "USD", LotSize = 50 } },
+                AccountMessages = new List<MessageAccount> { new MessageAccount { AccountId = "BT-2", AccountName = "BT-2", AssetId = "USD", Balance = 5000 } },
+            };
+            var ended = new ManualResetEventSlim();
+            Action<CustomMessage> onEnd = m => ended.Set();
+            Core.Instance.SubscribeToCustomMessages(onEnd, new[] { CustomMessageAllQuotesHaveBeenSent.MessageType });
+            using var console = new BacktestingConsole.BacktestingConsoleServer("127.0.0.1", 0);
+            var connection = Connect(nameof(ConsoleConnectVendor), () => new ConsoleConnectVendor.ConsoleConnectVendor(), settings =>
+            {
+                settings.GetItemByName("Snapshot path").Value = snapshot;
+                settings.GetItemByName("Quotes cache path").Value = cache;
+                settings.GetItemByName("From").Value = Start;
+                settings.GetItemByName("To").Value = Start.AddHours(1);
+                settings.GetItemByName("CONSOLE_START_PARAMETERS").Value = new ConsoleStartup.ConsoleStartupOptions { SocketAddress = "127.0.0.1", SocketPort = console.Port };
+            });
+            try
+            {
+                Assert.True(connection.Connect().Success);
+                Assert.True(ended.Wait(TimeSpan.FromSeconds(10)));
+                var deadline = DateTime.UtcNow.AddSeconds(10);
+                while (!Core.Instance.Accounts.Any(a => a.Connection == connection) && DateTime.UtcNow < deadline)
+                    Thread.Sleep(5);
+                Assert.Equal(5000, Core.Instance.Accounts.Single(a => a.Connection == connection).Balance);
+                var trades = connection.Vendor.LoadHistory(new HistoryRequestParameters { SymbolId = "ES", Aggregation = new HistoryAggregationTick(HistoryType.Last), FromTime = Start, ToTime = Start.AddMinutes(3) });
+                Assert.Equal(new[] { 100.0, 101, 102 }, trades.Cast<HistoryItemLast>().Select(t => t.Price));
+            }
+            finally
+            {
+                Core.Instance.UnsubscribeFromCustomMessages(onEnd);
+                connection.Disconnect();
+            }
+            Assert.True(console.Stopped.Wait(TimeSpan.FromSeconds(5)));
+        }
+
+        /// <summary>
+        /// The replay connection as the market replay panel's session makes it (a technical connection of the vendor
+        /// named as the session's connection): it keeps the settings it was given, serves the snapshot's symbols and
+        /// reports that it played all quotes.
+        /// </summary>
+        private sealed class SessionReplayVendor : Vendor
+        {
+            public static IList<SettingItem> Given;
+            private SnapshotData snapshot;
+
+            public static VendorMetaData GetVendorMetaData() => new VendorMetaData
+            {
+                VendorName = "MarketReplay",
+                GetConnectionParameters = () => new List<SettingItem>
+                {
+                    new SettingItemInteger("TickSpeedFake", 5),
+                    new SettingItemDateTime("From", default),
+                    new SettingItemDateTime("To", default),
+                    new SettingItemDateTime("FirstTickTime", default),
+                    new SettingItemObject("ConnectionHistoryPlayerSpeed"),
+                    new SettingItemObject("Symbols"),
+                    new SettingItemObject("SnapshotData"),
+                    new SettingItemString("DataSourceId"),
+                },
+            };
+
+            public override ConnectionResult Connect(ConnectRequestParameters connectRequestParameters)
+            {
+                Given = connectRequestParameters.ConnectionSettings;
+                this.snapshot = Given.GetValue<SnapshotData>("SnapshotData");
+                return ConnectionResult.CreateSuccess();
+            }
+
+            public override IList<MessageSymbol> GetSymbols(CancellationToken token) => this.snapshot.SymbolMessageByUid.Select(p => new MessageSymbol(p.Value) { Id = p.Key }).ToList();
+
+            public override void OnConnected(CancellationToken token) => this.PushMessage(new CustomMessageAllQuotesHaveBeenSent());
+        }
+
+        /// <summary>
+        /// The real symbol's connection as a replay caches it: it hands its bars for whatever it is asked.
+        /// </summary>
+        private sealed class ReplayedVendor : RealVendor
+        {
+            public override HistoryMetadata GetHistoryMetadata(CancellationToken cancelationToken) => new HistoryMetadata();
+        }
+
+        [Fact]
+        public void MarketReplaySessionCachesTheSymbolsHistoryAndConnectsItsReplayConnection()
+        {
+            var real = Connect(nameof(ReplayedVendor), () => new ReplayedVendor());
+            Assert.True(real.Connect().Success);
+            var session = new MarketReplayPanel.MarketReplayGroupState { From = Start, To = Start.AddMinutes(5) };
+            var item = (SimulationEnvironmentControls.Models.SymboltemMarketReplay)session.AddSymbol();
+            item.Symbol = real.GetSymbol("ES");
+            item.DomQuoteGenerationParameters.HistoryType = HistoryPlayerSourceType.LAST;
+            item.DomQuoteGenerationParameters.ModellingSchema = ModellingSchema.OHLC;
+            Assert.True(session.IsValidParameters(out _));
+            Core.Instance.Connections.RegisterVendor(SessionReplayVendor.GetVendorMetaData(), () => new SessionReplayVendor());
+            var started = new ManualResetEventSlim();
+            session.StateChanged += () => { if (session.State == MarketReplayPanel.MarketReplayGroupList.StateStartedAndAvailable) started.Set(); };
+            try
+            {
+                session.Start();
+                Assert.True(started.Wait(TimeSpan.FromSeconds(20)));
+                var given = SessionReplayVendor.Given;
+                Assert.Equal((Start, Start.AddMinutes(5), Start), (given.GetValue<DateTime>("From"), given.GetValue<DateTime>("To"), given.GetValue<DateTime>("FirstTickTime")));
+                Assert.Equal(0, given.GetValue<int>("TickSpeedFake"));
+                Assert.Equal(item.UniqueId, Assert.Single(given.GetValue<List<SymbolAdditionalParametersParameters>>("Symbols")).UniqueId);
+                string cacheFolder = Path.GetDirectoryName(given.GetValue<string>("DataSourceId"));
+                Assert.True(new FileInfo(Path.Combine(cacheFolder, "quotes_cache.bin")).Length > 0);
+                Assert.Equal(Start.AddMinutes(5), session.CurrentProgressValue.LastQuoteTime);
+                Assert.Equal("ES", session.GetBacktestingSymbol(item).Name);
+            }
+            finally
+            {
+                session.Stop();
+                real.Disconnect();
+            }
+            Assert.Equal(MarketReplayPanel.MarketReplayGroupList.StateIdle, session.State);
+            Assert.DoesNotContain(Core.Instance.Connections.All, c => c.VendorName == "MarketReplay");
         }
     }
 }

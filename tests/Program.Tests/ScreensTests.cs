@@ -9,6 +9,14 @@ using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using Xunit;
 using WorkspaceMenu = global::WorkspaceManager.WorkspaceManagerPlugin;
+using Welcome = global::WelcomeScreenPlugin.WelcomeScreenPlugin;
+using TryOut = global::WelcomeScreenPlugin.SelectConnectionWelcomeScreenPlugin;
+using VersionsManager = global::VersionsManagerPlugin.VersionsManagerPlugin;
+using LinkTypesManager = global::LinkTypesManagerScreen.LinkTypesManagerScreen;
+using ExportScreen = global::ExportScreenPlugin.ExportScreenPlugin;
+using TradingPlatform.PresentationLayer.Exporting;
+using Browser = global::BrowserPanel.BrowserPanel;
+using TechnicalBrowser = global::BrowserPanel.TechnicalBrowserPanel;
 using TickerTapeSettings = global::TickersTapeSettingsScreenPlugin.TickerTapeSettingsScreenPlugin;
 
 namespace Program.Tests
@@ -138,6 +146,153 @@ namespace Program.Tests
             var closeAll = Assert.IsType<ApplicationCommandOpenPlugin>(sent[3]);
             Assert.Equal("WS Close All...", closeAll.Name);
             Assert.Equal("Workspace3", closeAll.Parameters.GetParam("CloseAllWSclcked"));
+        }
+    
+        [Fact]
+        public void WelcomeScreenGreetsWithTheBrandingAndStartCloses()
+        {
+            Core.Instance.BrandingInformation.WelcomeScreenText = "Trade well";
+            var window = Open<Welcome>();
+            window.Plugin.Localize();
+            Assert.Equal("Trade well", window.Browser[S<Welcome>("WelcomeTextLabelId")].Values["InnerText"]);
+            Assert.EndsWith(S<Welcome>("HeaderSeparator") + Core.Instance.BrandingInformation.ApplicationName, window.Browser[S<Welcome>("HeaderLabelId")].Values["InnerText"]);
+
+            window.Browser.RaiseEvent(S<Welcome>("StartButtonId"), S<Welcome>("ClickEvent"));
+            Assert.True(window.IsClosed);
+        }
+
+        [Fact]
+        public void TryOutScreenHandsTheChosenPresetConnectionAndItsWorkspaceToTheCaller()
+        {
+            foreach (string vendor in new[] { S<TryOut>("FirstVendorName"), S<TryOut>("SecondVendorName") })
+            {
+                var info = new ConnectionInfo { Name = vendor, VendorName = vendor };
+                Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = vendor, GetDefaultConnections = () => new List<ConnectionInfo> { info } }, () => new SymbolsVendor(new string[0]));
+            }
+            (ConnectionInfo Info, string Workspace) chosen = default;
+            var window = Open<TryOut>(new PluginParameters(S<TryOut>("ConnectionCallbackParameter"), new Action<ConnectionInfo, string>((i, w) => chosen = (i, w))));
+
+            window.Browser.RaiseEvent(S<TryOut>("SecondConnectionId"), S<TryOut>("ConnectionEvent"));
+            window.Browser.RaiseEvent(S<TryOut>("StartButtonId"), S<TryOut>("ClickEvent"));
+            window.Pump();
+
+            Assert.True(window.IsClosed);
+            Assert.Equal(S<TryOut>("SecondVendorName"), chosen.Info.VendorName);
+            Assert.Equal(S<TryOut>("SecondWorkspaceName"), chosen.Workspace);
+        }
+    
+        [Fact]
+        public void VersionsManagerUpdatesToTheChosenVersionButNotToTheRunningOne()
+        {
+            var updates = Application.Instance.UpdatesManager;
+            updates.AvailableVersionsForSpecificUpdate.Clear();
+            updates.AvailableVersionsForSpecificUpdate.AddRange(new[] { Core.Instance.CurrentVersion, new Version(9, 9) });
+            var window = Open<VersionsManager>();
+            string dropDown = S<VersionsManager>("DropDownId");
+
+            Click(window, S<VersionsManager>("UpdateButtonId"));
+            Assert.False(window.IsClosed);
+
+            int downloads = 0;
+            Action<float> progress = _ => Interlocked.Increment(ref downloads);
+            updates.DownloadProgressChanged += progress;
+            window.Browser.RaiseEvent(dropDown + "_value", "change", "1");
+            Click(window, S<VersionsManager>("UpdateButtonId"));
+            Assert.True(window.IsClosed);
+            Assert.True(SpinWait.SpinUntil(() => Volatile.Read(ref downloads) == 1, 5000));
+            updates.DownloadProgressChanged -= progress;
+            updates.AvailableVersionsForSpecificUpdate.Clear();
+        }
+
+        [Fact]
+        public void LinkColoursManagerAddsRenamesAndRemovesColoursOnSave()
+        {
+            var linking = Application.Instance.Linking;
+            int before = linking.AllColors.Length;
+            var window = Open<LinkTypesManager>();
+            var rows = window.Browser.ViewControllers.OfType<LinkTypesManagerScreen.ViewControllers.LinkingColorViewController>().ToList();
+            Assert.Equal(linking.AllColors.Select(c => c.Color), rows.Select(r => ((LinkTypesManagerScreen.Models.LinkingColorModel)r.BindingContext).Color));
+
+            Click(window, "addCommand");
+            var added = (LinkTypesManagerScreen.Models.LinkingColorModel)window.Browser.ViewControllers.OfType<LinkTypesManagerScreen.ViewControllers.LinkingColorViewController>().Last().BindingContext;
+            var error = window.Browser.ViewControllers.OfType<LabelViewController>().Single(l => l.ElementId == "error");
+            added.Name = linking.AllColors[0].Name;
+            Assert.Contains(linking.AllColors[0].Name, error.Text);
+            Assert.True(error.Visible);
+            added.Name = "Mine " + Guid.NewGuid().ToString("N");
+            Assert.False(error.Visible);
+            Click(window, "command");
+            Assert.True(window.IsClosed);
+            var mine = Assert.Single(linking.AllColors, c => c.Name == added.Name);
+            Assert.Equal(added.Color, mine.Color);
+
+            window = Open<LinkTypesManager>();
+            var row = window.Browser.ViewControllers.OfType<LinkTypesManagerScreen.ViewControllers.LinkingColorViewController>().Single(r => ((LinkTypesManagerScreen.Models.LinkingColorModel)r.BindingContext).Name == mine.Name);
+            Click(window, row.ElementId + S<LinkTypesManager>("ButtonIdSuffix"));
+            Click(window, "command");
+            Assert.Equal(before, linking.AllColors.Length);
+            Assert.DoesNotContain(linking.AllColors, c => c.Name == mine.Name);
+        }
+
+        [Fact]
+        public void ExportDialogWritesTheTickedColumnsWithTheChosenSeparator()
+        {
+            var data = new ExporterData { PanelName = "Trades" };
+            data.Columns.AddRange(new[] { new ExporterColumn { Header = "Symbol" }, new ExporterColumn { Header = "Price" }, new ExporterColumn { Header = "Size" } });
+            data.Rows.Add(new ExporterRow { Cells = { new ExporterCell { Value = "ESZ6" }, new ExporterCell { Value = 5990.25 }, new ExporterCell { Value = 2 } } });
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".csv");
+            string proposed = null;
+            Application.Instance.SaveFileDialog = (name, filter) => { proposed = name; return filter.Contains("*.csv") ? file : null; };
+            var window = Open<ExportScreen>(new PluginParameters(S<ExportScreen>("ExporterDataParameter"), data));
+
+            var price = window.Browser.ViewControllers.OfType<CheckBoxViewController>().Single(c => c.Label == "Price");
+            window.Browser.RaiseEvent(price.ElementId + "_value", "change", false);
+            window.Browser.RaiseEvent(S<ExportScreen>("SeparatorId") + "_value", "change", "1");
+            Click(window, S<ExportScreen>("ExportButtonId"));
+            Application.Instance.SaveFileDialog = null;
+
+            Assert.Equal("Trades", proposed);
+            Assert.Equal(new[] { "Symbol;Size", "ESZ6;2" }, System.IO.File.ReadAllLines(file));
+            System.IO.File.Delete(file);
+            Assert.Contains(Application.Instance.Notifications.Popups, p => p.Title == S<ExportScreen>("PluginTitle"));
+            Assert.True(window.IsClosed);
+        }
+    
+        [Fact]
+        public void BrowserPanelLoadsItsStartAddressThenTheTypedOneAndGoesBack()
+        {
+            const string start = "http://127.0.0.1:9/start", next = "http://127.0.0.1:9/next";
+            var window = Open<Browser>(new PluginParameters(S<Browser>("UrlParam"), start));
+            var control = Assert.Single(window.HtmlControls);
+            // The first load is posted from Populate; the address box shows the address at once.
+            Assert.True(SpinWait.SpinUntil(() => control.Url == start, 5000));
+            Assert.Equal(start, window.Browser.ViewControllers.OfType<TextBoxViewController>().Single().Text);
+
+            window.Browser.RaiseEvent(S<Browser>("UrlBoxId") + "_value", "change", next);
+            Assert.True(SpinWait.SpinUntil(() => control.Url == next, 5000));
+            window.Browser.RaiseEvent(S<Browser>("BackButtonId"), S<Browser>("ClickEvent"));
+            Assert.Equal(start, control.Url);
+            window.Browser.RaiseEvent(S<Browser>("ForwardButtonId"), S<Browser>("ClickEvent"));
+            Assert.Equal(next, control.Url);
+        }
+
+        [Fact]
+        public void TechnicalBrowserTellsItsCallerOfEachPageAndOfItsClosing()
+        {
+            var window = Open<TechnicalBrowser>();
+            var browser = (IBrowser)window.Plugin;
+            var events = new List<string>();
+            browser.Navigated += (_, e) => { lock (events) events.Add("navigated " + e.Url); };
+            browser.Closed += (_, e) => events.Add("closed");
+            // Opening loads the panel's start page (posted from Populate) before the caller navigates.
+            Assert.True(SpinWait.SpinUntil(() => { lock (events) return events.Count == 1; }, 5000));
+            events.Clear();
+
+            browser.Navigate("http://127.0.0.1:9/login");
+            browser.Close();
+
+            Assert.Equal(new[] { "navigated http://127.0.0.1:9/login", "closed" }, events);
+            Assert.True(window.IsClosed);
         }
     }
 }

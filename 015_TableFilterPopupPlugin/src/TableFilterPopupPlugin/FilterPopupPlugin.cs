@@ -3,12 +3,13 @@ namespace TableFilterPopupPlugin;
 using System;
 using System.Drawing;
 using StringResources;
-using 쓺;
 using TableFilterPopupPlugin.ViewControllers;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers.DateTimeViewController;
+// The folder's own number range (the platform has one of that name too).
+using NumberRangeViewController = TableFilterPopupPlugin.ViewControllers.NumberRangeViewController;
 
 
 /// <summary>
@@ -277,8 +278,8 @@ public sealed class FilterPopupPlugin : Plugin
         Window.Browser.InsertTemplate(StringTable.쓤(), StringTable.쓤());
         foreach (var item in menu.Items)
         {
-            var c = new 쓺쒩(Window.Browser, item, StringTable.쓤());
-            c.쒵(OnItemCheckedChanged);
+            var c = new global::FilterPopupPlugin.FilterMenuItemViewController(Window.Browser, item, StringTable.쓤());
+            c.Changed += OnItemCheckedChanged;
             c.Initialize();
             c.Populate();
             c.Tooltip = item.ToolTipText;

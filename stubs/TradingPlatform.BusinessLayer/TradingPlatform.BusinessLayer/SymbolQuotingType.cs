@@ -6,6 +6,8 @@ namespace TradingPlatform.BusinessLayer
     {
         Decimal,
         Fractional,
+        LotSize,
+        TickCost,
         Regular,
     }
 }

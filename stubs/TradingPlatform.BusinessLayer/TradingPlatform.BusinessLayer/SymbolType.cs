@@ -16,7 +16,10 @@ namespace TradingPlatform.BusinessLayer
         Indexes,
         Spreads,
         Synthetic,
+        FuturesContract,
+        SportsBetting,
         Bonds,
+        TickReplay,
         FX = Forex,
     }
 }

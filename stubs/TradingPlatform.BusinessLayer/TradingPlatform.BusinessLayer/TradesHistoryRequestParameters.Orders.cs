@@ -1,13 +1,9 @@
-// Stand-in for the trading platform's API: where a request for the trades history reports its progress, and whether it
-// asks the server again instead of what was kept.
-using System;
-
+// Stand-in for the trading platform's API: whether a request for the trades history asks the server again instead of
+// what was kept.
 namespace TradingPlatform.BusinessLayer
 {
     public partial class TradesHistoryRequestParameters
     {
-        public IProgress<string> Progress { get; set; }
-
         public bool ForceReload { get; set; }
     }
 }

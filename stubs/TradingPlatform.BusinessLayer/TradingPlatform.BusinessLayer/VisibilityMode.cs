@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: when a setting item is shown.
+// Stand-in for the trading platform's API: when a setting item is shown (User: in the settings that the user edits).
 namespace TradingPlatform.BusinessLayer
 {
     public enum VisibilityMode
@@ -10,6 +10,10 @@ namespace TradingPlatform.BusinessLayer
         HiddenInTable,
         OnlyExpand,
         VisibleLocked,
+        Group,
+        ExpertOnly,
+        User,
+        Default = Visible,
         HiddenFromUser = Hidden,
     }
 }

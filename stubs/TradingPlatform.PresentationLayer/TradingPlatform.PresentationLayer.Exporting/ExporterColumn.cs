@@ -1,4 +1,5 @@
-// Stand-in for the trading platform's API: a column of an exported table (its header and whether it is exported).
+// Stand-in for the trading platform's API: a column of an exported table (its header, whether it is exported, what it
+// holds).
 namespace TradingPlatform.PresentationLayer.Exporting
 {
     public partial class ExporterColumn
@@ -6,5 +7,7 @@ namespace TradingPlatform.PresentationLayer.Exporting
         public string Header { get; set; }
 
         public bool Visible { get; set; } = true;
+
+        public ColumnValueType ColumnValueType { get; set; }
     }
 }

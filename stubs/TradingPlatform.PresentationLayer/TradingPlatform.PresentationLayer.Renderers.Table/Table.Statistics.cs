@@ -1,6 +1,5 @@
-// Stand-in for the trading platform's API: what a table panel sets on its table for statistics: the sort (column,
-// direction, automatic), the totals row (each column's sum, formatted by the panel), the text shown when there are no
-// rows, and a row found by its object's unique id.
+// Stand-in for the trading platform's API: what a table panel sets on its table for statistics: the totals row (each
+// column's sum, formatted by the panel), the text shown when there are no rows, and a row found by its object's unique id.
 using System.Linq;
 using TradingPlatform.BusinessLayer;
 
@@ -8,20 +7,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
     public partial class Table
     {
-        public bool Asc
-        {
-            get => this.SortAscending;
-            set => this.SortAscending = value;
-        }
-
-        public int SortIndex
-        {
-            get => this.SortColumnIndex;
-            set => this.SortColumnIndex = value;
-        }
-
-        public bool AutoSort { get; set; }
-
         public bool ShowTotal { get; set; }
 
         public string NoDataGlyph { get; set; }

@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: an item's id in its table, and its rows hearing that it changed.
+// Stand-in for the trading platform's API: an item's rows hear that it changed.
 using System.Collections.Generic;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
@@ -6,8 +6,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
     public abstract partial class TableItem
     {
         internal readonly List<IItemListener> Listeners = new List<IItemListener>();
-
-        public virtual string ItemId => this.GetHashCode().ToString();
 
         /// <summary>The item's values changed: its rows read them again.</summary>
         public void OnUpdate()

@@ -14,5 +14,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         Time = DateTime,
         Ordinal = String,
         Text = String,
+        NaturalText = String,
+        StringType = String,
+        Numerical = Double,
+        DoubleType = Double,
+        DateTimeType = DateTime,
     } 
 }

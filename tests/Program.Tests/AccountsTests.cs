@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using PlatformHost;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Integration;
+using TradingPlatform.PresentationLayer.Plugins;
+using Xunit;
+using AccountOperations = global::AccountOperationsPanel.AccountOperationsPanel;
+using CurrencyExposure = global::CurrencyExposurePanel.CurrencyExposurePanel;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// The account panels (issue 16), each opened from its GetInfo() in a stand-in window, on the 103 connection against
+    /// its stand-in server.
+    /// </summary>
+    public class AccountsTests : IClassFixture<SyteNoFixture>
+    {
+        private readonly SyteNoFixture f;
+
+        public AccountsTests(SyteNoFixture fixture) => this.f = fixture;
+
+        private Position[] Positions() => Core.Instance.Positions.Where(p => p.Connection == this.f.Connection).ToArray();
+
+        private void Buy(double quantity)
+        {
+            int count = this.Positions().Length;
+            Core.Instance.PlaceOrder(new PlaceOrderRequestParameters { Symbol = this.f.Symbol, Account = this.f.Account, Side = Side.Buy, Quantity = quantity, OrderTypeId = OrderType.Market });
+            SyteNoFixture.WaitFor(() => this.Positions().Sum(p => p.Quantity) > 0 && this.Positions().Length >= System.Math.Max(count, 1));
+        }
+
+        [Fact]
+        public void CurrencyExposureShowsTheAccountsPositionsPerCurrencyAndDropsAClosedOne()
+        {
+            this.Buy(2);
+            var window = NativeWindow.Open(typeof(CurrencyExposure));
+            window.Plugin.CurrentAccount = this.f.Account;
+            // The totals are recalculated on the platform's timer.
+            window.Plugin.OnAsyncTimer();
+
+            var row = Assert.Single(window.Plugin.Table().RowsArray);
+            Assert.Equal(this.f.Symbol.QuotingCurrency, row.Cells[0].Value);
+            // Buying the symbol pays its quoting currency: the amount is the quantity at the open price, negative.
+            var position = this.Positions().Single();
+            Assert.Equal(-position.Quantity * position.OpenPrice, (double)row.Cells[1].Value);
+
+            position.Close();
+            SyteNoFixture.WaitFor(() => window.Plugin.Table().RowsArray.Count == 0);
+            window.Close();
+        }
+    }
+
+    /// <summary>The account operations panel (090) on a connection whose vendor offers an operation (no vendor here does).</summary>
+    public class AccountOperationsTests
+    {
+        private static string Id(string getter) => DialogCommands.Resolve(typeof(AccountOperations), "@" + getter);
+
+        [Fact]
+        public void OperationRunsWithTheFormsSettingsAndAsksFirstWhenItsConfirmationSaysSo()
+        {
+            string vendorName = "transfers " + Guid.NewGuid().ToString("N");
+            var info = new ConnectionInfo { Name = vendorName, VendorName = vendorName };
+            var vendor = new TransferVendor();
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = vendorName, GetDefaultConnections = () => new List<ConnectionInfo> { info } }, () => vendor);
+            var connection = Core.Instance.Connections.CreateConnection(info);
+            connection.Connect();
+            try
+            {
+                var window = NativeWindow.Open(typeof(AccountOperations));
+                Assert.Equal("Send", window.Browser.ViewControllers.OfType<TradingPlatform.PresentationLayer.Plugins.ViewControllers.ButtonViewController>().Single().Text);
+
+                window.Browser.RaiseEvent("Amount_value", "change", "250");
+                window.Browser.RaiseEvent(Id("ExecuteButtonId"), "click");
+                Assert.Equal(new[] { 250.0 }, vendor.Transfer.Executed);
+                // The form works on a copy: the operation's own settings keep their value.
+                Assert.Equal(0.0, vendor.Transfer.Settings[0].Value);
+
+                window.Browser.RaiseEvent("Amount_value", "change", "5000");
+                window.Browser.RaiseEvent(Id("ExecuteButtonId"), "click");
+                var question = Assert.Single(Application.Instance.Notifications.MessageBoxes, m => m.Message == "Send 5000?");
+                Assert.Single(vendor.Transfer.Executed);
+                Application.Instance.Notifications.Answer(question, MessageBoxResult.Accepted);
+                Assert.Equal(new[] { 250.0, 5000.0 }, vendor.Transfer.Executed);
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
+        }
+
+        private sealed class TransferVendor : Vendor
+        {
+            public readonly TransferOperation Transfer = new TransferOperation();
+
+            public override IList<AccountOperation> GetAccountOperations() => new List<AccountOperation> { this.Transfer };
+        }
+
+        private sealed class TransferOperation : AccountOperation
+        {
+            public readonly List<double> Executed = new List<double>();
+
+            public TransferOperation()
+            {
+                this.Name = "Transfer";
+                this.ButtonText = "Send";
+                this.Settings = new List<SettingItem> { new SettingItemDouble("Amount", 0) };
+            }
+
+            public override string BuildConfirmation(IList<SettingItem> settings) => (double)settings[0].Value > 1000 ? $"Send {settings[0].Value}?" : null;
+
+            public override void Execute(IList<SettingItem> settings) => this.Executed.Add((double)settings[0].Value);
+        }
+    }
+
+    internal static class PanelExtensions
+    {
+        public static TradingPlatform.PresentationLayer.Renderers.Table.Table Table(this Plugin plugin) => ((ITablePlugin)plugin).Table;
+    }
+}

@@ -1,0 +1,139 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using TradingPlatform.BusinessLayer.Integration;
+using OrderEntryPanel;
+using PlatformHost;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.PresentationLayer.Plugins;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>The order entry's screens (037) opened as the platform opens them, on the 103 connection.</summary>
+    public class OrderEntryTests : IClassFixture<SyteNoFixture>
+    {
+        private readonly SyteNoFixture f;
+
+        public OrderEntryTests(SyteNoFixture fixture) => this.f = fixture;
+
+        /// <summary>The module's own name of a parameter or setting (its Values).</summary>
+        private static string Value(string name) => (string)typeof(ModifyPositionScreen).Assembly.GetType("OrderEntryPanel.Values").GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+
+        private void Place(Side side, string orderTypeId, double quantity, double trigger = double.NaN)
+        {
+            var result = Core.Instance.PlaceOrder(new PlaceOrderRequestParameters
+            {
+                Symbol = this.f.Symbol, Account = this.f.Account, Side = side, OrderTypeId = orderTypeId, Quantity = quantity, TriggerPrice = trigger,
+            });
+            Assert.Equal(TradingOperationResultStatus.Success, result.Status);
+        }
+
+        [Fact]
+        public void ModifyPositionScreenShowsThePositionAndCloses()
+        {
+            Application.Instance.Settings.SetSettingValue(Value("DisplayQuantityInLots"), false);
+            Place(Side.Buy, OrderType.Market, 2);
+            SyteNoFixture.WaitFor(() => Core.Instance.Positions.Any(p => p.Symbol == this.f.Symbol && p.Quantity == 2));
+            var position = Core.Instance.Positions.Single(p => p.Symbol == this.f.Symbol);
+
+            var window = NativeWindow.Open(Application.Instance.FindPlugin(Application.Instance.RegisterPlugin(typeof(ModifyPositionScreen))),
+                new PluginParameters { [Value("PositionParamKey")] = position });
+            window.Pump();
+            // The info rows show the position as its screen opens (rows in the view's order).
+            HtmlElementState Row(string label) => window.Browser[window.Browser.Elements.Single(e => e.Key.EndsWith("_label") && e.Value.Values.GetValueOrDefault("InnerHtml") == label).Key.Replace("_label", "_value")];
+            Assert.Equal(new[] { "DEMO-7", position.Id, "ESZ6", "buy", "2" },
+                new[] { "Account:", "Order Id:", "Symbol:", "Side:", "Position:" }.Select(l => Row(l).Values["InnerHtml"]));
+            Assert.Contains("blue", Row("Side:").Classes);
+            Assert.True(window.Browser.RaiseEvent("cancelButton", "click"));
+            Assert.True(window.IsClosed);
+        }
+        /// <summary>A broker that holds a long position with a stop order below it and keeps the modify requests it gets.</summary>
+        private sealed class BrokerVendor : Vendor
+        {
+            public readonly List<ModifyOrderRequestParameters> Modified = new List<ModifyOrderRequestParameters>();
+            public bool OffersMarket = true;
+
+            public override IList<MessageSymbol> GetSymbols(CancellationToken token) => new List<MessageSymbol>
+            {
+                new MessageSymbol("ES") { Name = "ES", QuotingCurrencyAssetID = "USD", VariableTickList = new List<VariableTick> { new VariableTick(0.25, 12.5) }, MinLot = 1, MaxLot = 100, LotStep = 1 },
+            };
+
+            public override IList<MessageAccount> GetAccounts(CancellationToken token) => new List<MessageAccount> { new MessageAccount { AccountId = "A1", AccountName = "A1", AssetId = "USD", Balance = 1000 } };
+
+            public override IList<OrderType> GetAllowedOrderTypes(CancellationToken token) => 
+                (this.OffersMarket ? new OrderType[] { new MarketOrderType(TimeInForce.GTC) } : new OrderType[0]).Append(new StopOrderType(TimeInForce.GTC)).ToList();
+
+            public override IList<MessageOpenPosition> GetPositions(CancellationToken token) => new List<MessageOpenPosition>
+            {
+                new MessageOpenPosition("ES") { PositionId = "P1", AccountId = "A1", Side = Side.Buy, Quantity = 2, OpenPrice = 100 },
+            };
+
+            public override IList<MessageOpenOrder> GetPendingOrders(CancellationToken token) => new List<MessageOpenOrder>
+            {
+                new MessageOpenOrder("ES") { OrderId = "SL1", AccountId = "A1", Side = Side.Sell, OrderTypeId = OrderType.Stop, TotalQuantity = 2, Price = 99, TriggerPrice = 99, Status = OrderStatus.Opened, TimeInForce = TimeInForce.GTC },
+            };
+
+            public override TradingOperationResult ModifyOrder(ModifyOrderRequestParameters parameters)
+            {
+                this.Modified.Add(parameters);
+                return TradingOperationResult.CreateSuccess(parameters.RequestId, parameters.OrderId);
+            }
+        }
+
+        /// <summary>Connects the broker and opens the modify-position screen for its position.</summary>
+        private static (Connection, NativeWindow) OpenOnBroker(BrokerVendor vendor, string name)
+        {
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => vendor);
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
+            Assert.True(connection.Connect().Success);
+            Application.Instance.Settings.SetSettingValue(Value("DisplayQuantityInLots"), false);
+            var position = Core.Instance.Positions.Single(p => p.Connection == connection);
+            var window = NativeWindow.Open(Application.Instance.FindPlugin(Application.Instance.RegisterPlugin(typeof(ModifyPositionScreen))),
+                new PluginParameters { [Value("PositionParamKey")] = position });
+            window.Pump();
+            return (connection, window);
+        }
+
+        [Fact]
+        public void ModifyPositionScreenMovesTheStopLossOfThePosition()
+        {
+            var vendor = new BrokerVendor();
+            var (connection, window) = OpenOnBroker(vendor, "OrderEntryBroker");
+            try
+            {
+                // The stop loss shows the stop order's trigger price; the user sets it a tick lower and applies.
+                Assert.Equal("99", window.Browser["StopLossValueControllerNameSuffix_value"].Values["SetValue"]);
+                window.Browser.RaiseEvent("StopLossValueControllerNameSuffix_value", "change", "98.75");
+                Assert.True(window.Browser.RaiseEvent("okButton", "click"));
+                var modify = Assert.Single(vendor.Modified);
+                Assert.Equal(("SL1", OrderType.Stop, 98.75), (modify.OrderId, modify.OrderTypeId, modify.TriggerPrice));
+                Assert.True(window.IsClosed);
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
+        }
+        [Fact]
+        public void ModifyPositionScreenRefusesWhenTheConnectionHasNoMarketTypeToCheckWith()
+        {
+            // The changes are checked as a quick market order of the position's size: without one nothing is sent.
+            var vendor = new BrokerVendor { OffersMarket = false };
+            var (connection, window) = OpenOnBroker(vendor, "OrderEntryBrokerNoMarket");
+            try
+            {
+                window.Browser.RaiseEvent("StopLossValueControllerNameSuffix_value", "change", "98.75");
+                window.Browser.RaiseEvent("okButton", "click");
+                Assert.Empty(vendor.Modified);
+                Assert.False(window.IsClosed);
+                Assert.Contains(Application.Instance.Notifications.Errors, e => e.Message == "NO_RELEVANT_SL_TP");
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
+        }
+    }
+}
