@@ -109,4 +109,74 @@ namespace Program.Tests
             window.Close();
         }
     }
+
+    /// <summary>050: the price statistic panel on the 103 connection's symbol (ten one-minute prints 1 to 10, sizes 1 to 10).</summary>
+    public class PriceStatisticTests : IClassFixture<SyteNoFixture>
+    {
+        private readonly SyteNoFixture f;
+
+        public PriceStatisticTests(SyteNoFixture f) => this.f = f;
+
+        private static string S(string getter) => (string)typeof(global::PriceStatisticPanel.PriceStatisticPanel).Assembly.GetType("Resources.LocalizedStrings")
+            .GetMethod(getter, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).Invoke(null, null);
+
+        private static string[] Cells(TradingPlatform.PresentationLayer.Renderers.Table.TableRow row) => row.Cells.Select(c => c.FormattedValue).ToArray();
+
+        [Fact]
+        public void PriceLevelsOfTheLastHourAndTheFilteredVolumeFromTheSettings()
+        {
+            var window = NativeWindow.Open(Application.Instance.FindPlugin(Application.Instance.RegisterPlugin(typeof(global::PriceStatisticPanel.PriceStatisticPanel))), new PluginParameters());
+            var panel = (TablePlugin)window.Plugin;
+            panel.CurrentSymbol = this.f.Symbol;
+            SyteNoFixture.WaitFor(() => panel.Table.RealRowsCount == 10 && string.IsNullOrEmpty(panel.Table.NoDataMessage));
+
+            var rows = panel.Table.RowsArray.ToDictionary(r => (double)r.Cells[0].Value);
+            Assert.Equal(Enumerable.Range(1, 10).Select(i => (double)i), rows.Keys.OrderBy(k => k));
+            Assert.Equal(1, rows[7].Cells[1].Value);
+            Assert.Equal(7d, rows[7].Cells[4].Value);
+            Assert.Equal(7d, rows[7].Cells[5].Value);
+            Assert.Equal(100d, rows[7].Cells[6].Value);
+            Assert.Equal(10d, panel.Table.RowsArray[0].Cells[4].Value);
+            Assert.Equal(55d, double.Parse(panel.Table.GetTotalText(4)));
+
+            var settings = panel.Settings;
+            settings.Single(i => i.Name == S("FilteredVolumeSettingName")).Value = 5d;
+            panel.Settings = settings;
+            SyteNoFixture.WaitFor(() => panel.Table.RealRowsCount == 10 && string.IsNullOrEmpty(panel.Table.NoDataMessage));
+            rows = panel.Table.RowsArray.ToDictionary(r => (double)r.Cells[0].Value);
+            Assert.Equal(0d, rows[4].Cells[16].Value);
+            Assert.Equal(5d, rows[5].Cells[16].Value);
+            window.Close();
+        }
+
+        [Fact]
+        public void DateRangeButtonOpensThePickerWithThePresetsAndItsPickReloadsTheLevels()
+        {
+            var window = NativeWindow.Open(Application.Instance.FindPlugin(Application.Instance.RegisterPlugin(typeof(global::PriceStatisticPanel.PriceStatisticPanel))), new PluginParameters());
+            var panel = (TablePlugin)window.Plugin;
+            panel.CurrentSymbol = this.f.Symbol;
+            SyteNoFixture.WaitFor(() => panel.Table.RealRowsCount == 10 && string.IsNullOrEmpty(panel.Table.NoDataMessage));
+
+            ApplicationCommandOpenPlugin sent = null;
+            Action<ApplicationCommand> capture = c => sent = c as ApplicationCommandOpenPlugin ?? sent;
+            Application.Instance.CommandSent += capture;
+            try
+            {
+                var toolbar = (TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRenderer)window.RenderingControls.Select(c => c.Renderer).Single(r => r is TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRenderer);
+                toolbar.Items.OfType<TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRendererButtonItem>().Single().Click();
+            }
+            finally
+            {
+                Application.Instance.CommandSent -= capture;
+            }
+
+            Assert.Equal(S("DatePickerPluginName"), sent.Name);
+            var picker = (TradingPlatform.PresentationLayer.Plugins.Plugins.PluginParameters.DatePickerParams)sent.Parameters[S("DatePickerParametersKey")];
+            Assert.Equal(9, picker.Ranges.Count);
+            picker.RangeSelector = new TradingPlatform.BusinessLayer.Utils.DateTimeRange(DateTime.UtcNow.AddDays(-3), DateTime.UtcNow.AddDays(-2));
+            picker.Callback(picker);
+            SyteNoFixture.WaitFor(() => panel.Table.RealRowsCount == 0 && panel.Table.NoDataMessage == string.Format(S("NoDataMessageFormat"), S("NoDataText"), this.f.Symbol.Name));
+            window.Close();
+        }
+    }
 }

@@ -14,5 +14,6 @@ namespace TradingPlatform.BusinessLayer.Utils
         Previous = DynamicFromTheLastPeriod,
         From = Current,
         To = DynamicFromTheLastPeriod,
+        ServerToServer = DynamicFromTheLastPeriod,
     }
 }

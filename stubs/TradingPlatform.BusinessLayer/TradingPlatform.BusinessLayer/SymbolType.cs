@@ -20,5 +20,6 @@ namespace TradingPlatform.BusinessLayer
         SportsBetting,
         Bonds,
         TickReplay,
+        FX = Forex,
     }
 }

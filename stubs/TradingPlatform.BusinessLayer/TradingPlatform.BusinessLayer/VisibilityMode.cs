@@ -14,5 +14,6 @@ namespace TradingPlatform.BusinessLayer
         ExpertOnly,
         User,
         Default = Visible,
+        HiddenFromUser = Hidden,
     }
 }

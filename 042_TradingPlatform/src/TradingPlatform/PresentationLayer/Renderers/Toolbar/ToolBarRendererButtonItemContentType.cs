@@ -9,6 +9,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
         Text,
         ImageWithText,
         ImageAndText = ImageWithText,
+        ImageText = ImageWithText,
         ImageWithSuffix,
         Symbol,
     }
