@@ -1,5 +1,4 @@
-// Stand-in for the trading platform's API: the items a table shows, its count of real rows, and the click on a cell's
-// button.
+// Stand-in for the trading platform's API: the items a table shows and the click on a cell's button.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,9 +9,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
     {
         /// <summary>Offers "create panel" items in the table's context menu.</summary>
         public bool ShowCreatePanelContextMenu { get; set; }
-
-        /// <summary>Rows that show an item (group rows not counted).</summary>
-        public int RealRowsCount { get { lock (this.rows) return this.rows.Count(r => r.item != null && !(r is TableGroupRow)); } }
 
         /// <summary>The user pressed the button in a cell: the row's item and the column.</summary>
         public event Action<TableItem, int> AfterButtonItem;
