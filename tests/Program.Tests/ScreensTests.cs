@@ -264,8 +264,10 @@ namespace Program.Tests
             const string start = "http://127.0.0.1:9/start", next = "http://127.0.0.1:9/next";
             var window = Open<Browser>(new PluginParameters(S<Browser>("UrlParam"), start));
             var control = Assert.Single(window.HtmlControls);
-            // The first load is posted from Populate; the address box shows the address at once.
+            // Opening loads the start address twice, each on a pool thread: the load posted from Populate, and the one
+            // that the address box's change starts when Populate fills it. The user types once both have run.
             Assert.True(SpinWait.SpinUntil(() => control.Url == start, 5000));
+            Thread.Sleep(200);
             Assert.Equal(start, window.Browser.ViewControllers.OfType<TextBoxViewController>().Single().Text);
 
             window.Browser.RaiseEvent(S<Browser>("UrlBoxId") + "_value", "change", next);
@@ -280,18 +282,20 @@ namespace Program.Tests
         public void TechnicalBrowserTellsItsCallerOfEachPageAndOfItsClosing()
         {
             var window = Open<TechnicalBrowser>();
+            var control = Assert.Single(window.HtmlControls);
             var browser = (IBrowser)window.Plugin;
             var events = new List<string>();
             browser.Navigated += (_, e) => { lock (events) events.Add("navigated " + e.Url); };
-            browser.Closed += (_, e) => events.Add("closed");
-            // Opening loads the panel's start page (posted from Populate) before the caller navigates.
-            Assert.True(SpinWait.SpinUntil(() => { lock (events) return events.Count == 1; }, 5000));
-            events.Clear();
+            browser.Closed += (_, e) => { lock (events) events.Add("closed"); };
+            // Opening loads the panel's start page on a pool thread (posted from Populate), which may be done before the
+            // caller subscribes; the caller navigates once it has run.
+            Assert.True(SpinWait.SpinUntil(() => control.Url != null, 5000));
+            Thread.Sleep(100);
 
             browser.Navigate("http://127.0.0.1:9/login");
             browser.Close();
 
-            Assert.Equal(new[] { "navigated http://127.0.0.1:9/login", "closed" }, events);
+            Assert.Equal(new[] { "navigated http://127.0.0.1:9/login", "closed" }, events.Skip(events.Count - 2));
             Assert.True(window.IsClosed);
         }
     }
