@@ -19,6 +19,7 @@ using RangePicker = global::DateRangePicker.DateRangePickerPlugin;
 using FilterPopup = global::TableFilterPopupPlugin.FilterPopupPlugin;
 using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Plugins.Plugins.PluginParameters;
+using static Program.Tests.PluginWindows;
 
 namespace Program.Tests
 {
@@ -35,8 +36,6 @@ namespace Program.Tests
             return typeof(T).Assembly.GetTypes().Select(t => t.GetMethod(getter, statics, Type.EmptyTypes))
                 .First(m => m != null && m.ReturnType == typeof(string)).Invoke(null, null) as string;
         }
-
-        private static NativeWindow Open<T>(PluginParameters parameters) => NativeWindow.Open(Application.Instance.FindPlugin(Application.Instance.RegisterPlugin(typeof(T))), parameters);
 
         private static void Click(NativeWindow window, ButtonViewController button) => window.Browser.RaiseEvent(button.ElementId, "click");
 

@@ -5,14 +5,13 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using Xunit;
 using TimeZone = TradingPlatform.BusinessLayer.TimeZone;
+using static Program.Tests.PluginWindows;
 
 namespace Program.Tests
 {
     /// <summary>The market data panels (issue 13), opened from their GetInfo() in a stand-in window or run behind it.</summary>
     public class MarketTests
     {
-        private static NativeWindow Open<T>(PluginParameters parameters = null) => NativeWindow.Open(Application.Instance.FindPlugin(Application.Instance.RegisterPlugin(typeof(T))), parameters);
-
         /// <summary>
         /// 062: the exchange times board. The panel's default exchange list names its time zones by hidden strings, so
         /// the panel can't build it here (its window refuses to open); the engine it runs on is driven as its service
@@ -125,7 +124,7 @@ namespace Program.Tests
         [Fact]
         public void PriceLevelsOfTheLastHourAndTheFilteredVolumeFromTheSettings()
         {
-            var window = NativeWindow.Open(Application.Instance.FindPlugin(Application.Instance.RegisterPlugin(typeof(global::PriceStatisticPanel.PriceStatisticPanel))), new PluginParameters());
+            var window = Open<global::PriceStatisticPanel.PriceStatisticPanel>(new PluginParameters());
             var panel = (TablePlugin)window.Plugin;
             panel.CurrentSymbol = this.f.Symbol;
             SyteNoFixture.WaitFor(() => panel.Table.RealRowsCount == 10 && string.IsNullOrEmpty(panel.Table.NoDataMessage));
@@ -152,7 +151,7 @@ namespace Program.Tests
         [Fact]
         public void DateRangeButtonOpensThePickerWithThePresetsAndItsPickReloadsTheLevels()
         {
-            var window = NativeWindow.Open(Application.Instance.FindPlugin(Application.Instance.RegisterPlugin(typeof(global::PriceStatisticPanel.PriceStatisticPanel))), new PluginParameters());
+            var window = Open<global::PriceStatisticPanel.PriceStatisticPanel>(new PluginParameters());
             var panel = (TablePlugin)window.Plugin;
             panel.CurrentSymbol = this.f.Symbol;
             SyteNoFixture.WaitFor(() => panel.Table.RealRowsCount == 10 && string.IsNullOrEmpty(panel.Table.NoDataMessage));

@@ -8,6 +8,7 @@ using PlatformHost;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using Xunit;
+using static Program.Tests.PluginWindows;
 
 namespace Program.Tests
 {
@@ -38,8 +39,7 @@ namespace Program.Tests
             SyteNoFixture.WaitFor(() => Core.Instance.Positions.Any(p => p.Symbol == this.f.Symbol && p.Quantity == 2));
             var position = Core.Instance.Positions.Single(p => p.Symbol == this.f.Symbol);
 
-            var window = NativeWindow.Open(Application.Instance.FindPlugin(Application.Instance.RegisterPlugin(typeof(ModifyPositionScreen))),
-                new PluginParameters { [Value("PositionParamKey")] = position });
+            var window = Open<ModifyPositionScreen>(new PluginParameters { [Value("PositionParamKey")] = position });
             window.Pump();
             // The info rows show the position as its screen opens (rows in the view's order).
             HtmlElementState Row(string label) => window.Browser[window.Browser.Elements.Single(e => e.Key.EndsWith("_label") && e.Value.Values.GetValueOrDefault("InnerHtml") == label).Key.Replace("_label", "_value")];
@@ -90,8 +90,7 @@ namespace Program.Tests
             Assert.True(connection.Connect().Success);
             Application.Instance.Settings.SetSettingValue(Value("DisplayQuantityInLots"), false);
             var position = Core.Instance.Positions.Single(p => p.Connection == connection);
-            var window = NativeWindow.Open(Application.Instance.FindPlugin(Application.Instance.RegisterPlugin(typeof(ModifyPositionScreen))),
-                new PluginParameters { [Value("PositionParamKey")] = position });
+            var window = Open<ModifyPositionScreen>(new PluginParameters { [Value("PositionParamKey")] = position });
             window.Pump();
             return (connection, window);
         }

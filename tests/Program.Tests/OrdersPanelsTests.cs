@@ -15,6 +15,7 @@ using OrdersHistory = global::OrdersHistoryPanel.OrdersHistoryPanel;
 using Trades = global::TradesPanel.TradesPanel;
 using PlacingStrategies = global::OrderPlacingStrategiesPanel.OrderPlacingStrategiesPanel;
 using TradesExternal = global::TradesPanel.TradesPanelExternalSource;
+using static Program.Tests.PluginWindows;
 
 namespace Program.Tests
 {
@@ -35,9 +36,6 @@ namespace Program.Tests
             return typeof(T).Assembly.GetTypes().Select(t => t.GetMethod(getter, statics, Type.EmptyTypes))
                 .First(m => m != null && m.ReturnType == typeof(string)).Invoke(null, null) as string;
         }
-
-        private static NativeWindow Open<T>(PluginParameters parameters = null) =>
-            NativeWindow.Open(Application.Instance.FindPlugin(Application.Instance.RegisterPlugin(typeof(T))), parameters);
 
         private static Table TableOf(NativeWindow window) => ((TablePlugin)window.Plugin).Table;
 

@@ -18,6 +18,7 @@ using TradingPlatform.PresentationLayer.Exporting;
 using Browser = global::BrowserPanel.BrowserPanel;
 using TechnicalBrowser = global::BrowserPanel.TechnicalBrowserPanel;
 using TickerTapeSettings = global::TickersTapeSettingsScreenPlugin.TickerTapeSettingsScreenPlugin;
+using static Program.Tests.PluginWindows;
 
 namespace Program.Tests
 {
@@ -29,9 +30,6 @@ namespace Program.Tests
     {
         /// <summary>What the string getter of that name in the plug-in's module returns.</summary>
         private static string S<T>(string getter) => PlatformHost.DialogCommands.Resolve(typeof(T), "@" + getter);
-
-        private static NativeWindow Open<T>(PluginParameters parameters = null) =>
-            NativeWindow.Open(Application.Instance.FindPlugin(Application.Instance.RegisterPlugin(typeof(T))), parameters);
 
         private static void Click(NativeWindow window, string elementId) => Assert.True(window.Browser.RaiseEvent(elementId, "click"), elementId);
 
