@@ -172,7 +172,7 @@ namespace Program.Tests
             try
             {
                 var table = window.Plugin.Table();
-                bool Shows(string message) => table.RowsArray.ToList().Any(r => r.ToString().Contains(message));
+                bool Shows(string message) { lock (table.RowsArray) return table.RowsArray.Any(r => r.ToString().Contains(message)); }
                 SyteNoFixture.WaitFor(() => Shows("quotes delayed") && Shows("heartbeat"));
                 Core.Instance.Loggers.Log("order rejected", LoggingLevel.Error);
                 Assert.True(Shows("order rejected"));
