@@ -1,8 +1,9 @@
 // Stand-in for the trading platform's API: a native control of a window that shows what a renderer draws.
 using System;
 using System.Drawing;
+using TradingPlatform.BusinessLayer.Native;
 
-namespace TradingPlatform.BusinessLayer.Native
+namespace TradingPlatform.PresentationLayer.Plugins
 {
     public partial interface IRenderingNativeControl
     {
