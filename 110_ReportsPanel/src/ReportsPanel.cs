@@ -1,3 +1,5 @@
+using ReportsPanel.Renderers;
+
 namespace ReportsPanel
 {
     using System;
@@ -131,6 +133,7 @@ namespace ReportsPanel
         {
             base.Initialize();
             this.settingsController = new SettingItemContainerViewController(this.Window.Browser, "SettingsController");
+            this.settingsController.Initialize();
             // The rendering control for the table is created here, and the table drawn on it is
             // sized by its layout rather than by its content.
             this.controlForReports = this.Window.CreateRenderingControl("reportsbba5ce065b9c43f7a029643ea1d4cb84");

@@ -12,7 +12,7 @@ namespace PlatformHost
     /// </summary>
     public static class OrdersCommands
     {
-        public const string Usage = "panel <plug-in> <vendor> [data=FILE] [Setting=value ...] [symbol=NAME order=buy|sell,TYPE,QTY[,PRICE] ... [placing=STRATEGY placing.Setting=value ...]] [seconds=N] [png=FOLDER]   open a panel on a connection's orders, trades and quotes";
+        public const string Usage = "panel <plug-in> <vendor> [data=FILE] [Setting=value ...] [symbol=NAME order=buy|sell,TYPE,QTY[,PRICE] ... [placing=STRATEGY placing.Setting=value ...]] [click=ID input=ID:TEXT ...] [seconds=N] [png=FOLDER]   open a panel on a connection's orders, trades and quotes";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -21,9 +21,9 @@ namespace PlatformHost
                 Console.Error.WriteLine("Usage: PlatformHost " + Usage);
                 return 2;
             }
-            var options = PresentationCommands.ParseKeyValues(args.Skip(2));
+            var options = PresentationCommands.ParseKeyValues(args.Skip(2).Where(a => !PresentationCommands.IsUserAction(a)));
             using var standIns = options.Remove("data", out string data) ? new ConnectionCommands.StandIns(data, options) : null;
-            var panelOptions = new List<string>();
+            var panelOptions = args.Skip(2).Where(PresentationCommands.IsUserAction).ToList();
             foreach (string key in new[] { "seconds", "png" })
                 if (options.Remove(key, out string value))
                     panelOptions.Add(key + "=" + value);

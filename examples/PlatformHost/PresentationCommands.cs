@@ -23,7 +23,9 @@ namespace PlatformHost
                 Console.Error.WriteLine("open: the plug-in's name is missing");
                 return 2;
             }
-            var options = ParseKeyValues(args.Skip(1));
+            // the user's part, in order, once the plug-in is open (as the dialog command plays it): click= input= event= key= wait=
+            var actions = args.Skip(1).Where(IsUserAction).ToList();
+            var options = ParseKeyValues(args.Skip(1).Where(a => !IsUserAction(a)));
             foreach (var offer in registry.Offers.Where(o => o.Kind == "plug-in"))
                 Application.Instance.RegisterPlugin(offer.Type);
             var type = FindPlugin(registry, args[0]);
@@ -49,6 +51,8 @@ namespace PlatformHost
             }
 
             var window = NativeWindow.Open(type, parameters);
+            foreach (string action in actions)
+                DialogCommands.Act(window, type, action.Substring(0, action.IndexOf('=')), action.Substring(action.IndexOf('=') + 1));
             window.Run(TimeSpan.FromSeconds(seconds));
             window.Describe(output);
             if (pngFolder != null)
@@ -57,6 +61,8 @@ namespace PlatformHost
             window.Close(PluginClosingContext.Application);
             return 0;
         }
+
+        public static bool IsUserAction(string arg) => arg.Split('=')[0] is "click" or "input" or "event" or "key" or "wait";
 
         /// <summary>The panel or screen plug-in (a Plugin) whose GetInfo() gives this name (or whose type has it).</summary>
         public static Type FindPlugin(ModuleRegistry registry, string name)

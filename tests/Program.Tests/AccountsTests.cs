@@ -9,6 +9,7 @@ using TradingPlatform.PresentationLayer.Plugins;
 using Xunit;
 using AccountOperations = global::AccountOperationsPanel.AccountOperationsPanel;
 using CurrencyExposure = global::CurrencyExposurePanel.CurrencyExposurePanel;
+using Reports = global::ReportsPanel.ReportsPanel;
 
 namespace Program.Tests
 {
@@ -48,6 +49,44 @@ namespace Program.Tests
 
             position.Close();
             SyteNoFixture.WaitFor(() => window.Plugin.Table().RowsArray.Count == 0);
+            window.Close();
+        }
+    }
+
+    /// <summary>The reports panel (110) on the 103 connection, whose vendor offers an orders report.</summary>
+    public class ReportsTests : IClassFixture<SyteNoFixture>
+    {
+        private readonly SyteNoFixture f;
+
+        public ReportsTests(SyteNoFixture fixture) => this.f = fixture;
+
+        [Fact]
+        public void ReportShowsTheBrokersOrdersOfTheSymbolAndSaysSoWhenThereAreNone()
+        {
+            Core.Instance.PlaceOrder(new PlaceOrderRequestParameters { Symbol = this.f.Symbol, Account = this.f.Account, Side = Side.Buy, Quantity = 2, OrderTypeId = OrderType.Market });
+            var window = NativeWindow.Open(typeof(Reports));
+            var broker = window.Browser.ViewControllers.OfType<TradingPlatform.PresentationLayer.Plugins.ViewControllers.DropDownViewController>().First(d => d.ElementId == "Broker");
+            // Other tests' connections may be connected too: the user picks this one.
+            if ((string)broker.SelectedItem.Value != this.f.Connection.Id)
+                window.Browser.RaiseEvent("Broker_value", "change", broker.Items.FindIndex(i => (string)i.Value == this.f.Connection.Id).ToString());
+            var control = window.RenderingControls.Single(c => c.Renderer is TradingPlatform.PresentationLayer.Renderers.Table.Table);
+            var table = (TradingPlatform.PresentationLayer.Renderers.Table.Table)control.Renderer;
+
+            window.Browser.RaiseEvent("Symbol_value", "change", SyteNoFixture.Es);
+            window.Browser.RaiseEvent("From_value", "change", "2000-01-01T00:00:00");
+            window.Browser.RaiseEvent("To_value", "change", "2100-01-01T00:00:00");
+            window.Browser.RaiseEvent("ButtonGetReports", "click");
+            SyteNoFixture.WaitFor(() => control.Visible);
+
+            var row = Assert.Single(table.RowsArray);
+            Assert.Equal((2.0, Side.Buy), (System.Convert.ToDouble(row.Cells[4].Value), row.Cells[6].Value));
+
+            // A range that ends before it starts gives the broker's empty report: the message, no table.
+            window.Browser.RaiseEvent("To_value", "change", "1999-01-01T00:00:00");
+            window.Browser.RaiseEvent("ButtonGetReports", "click");
+            SyteNoFixture.WaitFor(() => !control.Visible);
+            Assert.Empty(table.RowsArray);
+            Assert.Equal(string.Format(loc.key("ReportsPanelNoReports"), "noReports"), window.Browser["GetReportsError"].Values["SetValue"]);
             window.Close();
         }
     }

@@ -8,6 +8,7 @@ namespace TradingPlatform.BusinessLayer
         String,
         Double,
         Integer,
+        Int = Integer,
         Long,
         DateTime,
         Boolean,

@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: the editor of one setting in a settings view (its element id is the
 // setting's name). Its label is the setting's text, its value element shows the setting's value; the user's change (or
 // each input, for a setting that applies on each input) is parsed to the value's type and set on the setting, or kept
-// pending until it is applied when the setting asks for confirmation.
+// pending until it is applied when the setting asks for confirmation. A symbol setting takes the symbol of the name typed.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -98,6 +98,8 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
             var items = (this.SettingItem as SettingItemSelector)?.Items ?? (this.SettingItem as SettingItemSelectorLocalized)?.Items;
             if (items != null)
                 value = items.FirstOrDefault(i => Convert.ToString(i.Value, CultureInfo.InvariantCulture) == text || i.Text == text);
+            else if (this.SettingItem is SettingItemSymbol)
+                value = Core.Instance.Symbols.FirstOrDefault(s => s.Name == text || s.Id == text);
             else if (current is DateTime)
                 value = DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out var date) ? date : null;
             else if (current is Enum)

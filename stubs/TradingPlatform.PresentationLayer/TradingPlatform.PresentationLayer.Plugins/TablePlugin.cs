@@ -23,8 +23,6 @@ namespace TradingPlatform.PresentationLayer.Plugins
 
         public bool AlertsAllowed { get; set; }
 
-        public bool AllowDataExport { get; set; }
-
         public bool ShowToolBar
         {
             get => this.showToolBar;
