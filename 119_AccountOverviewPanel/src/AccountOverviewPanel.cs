@@ -674,9 +674,9 @@ namespace AccountOverviewPanel
                 // The checked connection ids are replaced as a whole, never merged.
                 if (settingsHolder.TryGetValue(Strings.Account, out item))
                 {
-                    var value = item.Value as IList<SettingItem>;
+                    var ids = item.Value as IList<SettingItem>;
                     accountIds.Clear();
-                    foreach (var accountId in value)
+                    foreach (var accountId in ids)
                         accountIds.Add((string)accountId.Value);
                 }
 

@@ -1,5 +1,7 @@
 namespace AccountOverviewPanel
 {
+    using System;
+
     /// <summary>
     /// The strings used by AccountOverviewPanel plugin
     /// </summary>

@@ -8,7 +8,7 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers.Table;
 using TradingPlatform.PresentationLayer.Renderers.Toolbar;
-internal class SummaryPanelTableItem : TableItem
+internal class AccountOverviewItem : TableItem
 {
     public const int ColumnCount = 8;
     public const int ColumnConnection = 0;
@@ -120,7 +120,7 @@ internal class SummaryPanelTableItem : TableItem
         }
     }
 
-    public SummaryPanelTableItem()
+    public AccountOverviewItem()
     {
         CreateColumnsDefinition();
     }
@@ -129,7 +129,7 @@ internal class SummaryPanelTableItem : TableItem
     /// The same position map is shared with the caller rather than copied, so columns added to it
     /// later also show in this row.
     /// </summary>
-    public SummaryPanelTableItem(Account a, Dictionary<int, string> atch_cust_pos)
+    public AccountOverviewItem(Account a, Dictionary<int, string> atch_cust_pos)
         : this()
     {
         DataObject = a;
@@ -165,7 +165,7 @@ internal class SummaryPanelTableItem : TableItem
     /// Cases 0..7 follow the Column* constants. Any other index is looked up in the custom position
     /// map and stays null if it is not mapped.
     /// </summary>
-    public override (object value, string formattedString) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
+    public override (object, string) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
     {
         Account account = CurrentAccount;
         string text = null;
@@ -203,7 +203,7 @@ internal class SummaryPanelTableItem : TableItem
                 obj = account.NettingType;
                 break;
             case 5:
-                // Reads the same "Comments" property that SetValueFromEditControls writes.
+                // Reads the same "Comments" property that UpdateAditionalValue writes.
                 obj = Core.Instance.CustomAccountPropertiesProvider.GetProperty(account, "Comments");
                 break;
             case 6:
@@ -267,7 +267,7 @@ internal class SummaryPanelTableItem : TableItem
         };
     }
 
-    public object GetValueToEditingControls(TableCell cell)
+    public object ProcessCellValueBeforeEdit(TableCell cell)
     {
         // Index 6 is the lock column. Its cell value is a bool and must be wrapped in a SelectItem
         // for the selector editor.
@@ -279,7 +279,7 @@ internal class SummaryPanelTableItem : TableItem
         return cell.Value;
     }
 
-    public void SetValueFromEditControls(int columnIndex, object value)
+    public void UpdateAditionalValue(int columnIndex, object value)
     {
         switch (columnIndex)
         {
@@ -364,7 +364,7 @@ internal class SummaryPanelTableItem : TableItem
     /// Returns false for indexes outside 0..7, including custom columns. Column 5 uses the literal
     /// "Comments" rather than a localization key.
     /// </summary>
-    internal bool GetColumnName(int n, out string name)
+    internal bool TryGetAdditionalValue(int n, out string name)
     {
         _ = CurrentAccount;
         name = null;
@@ -398,7 +398,7 @@ internal class SummaryPanelTableItem : TableItem
         return !string.IsNullOrEmpty(name);
     }
 }
-internal static class ConnectionExtensions
+internal static class ConnectionHelper
 {
     /// <summary>
     /// Maps several vendor names onto one broker, so these connections are grouped together.
@@ -419,7 +419,7 @@ internal static class ConnectionExtensions
     /// IB connections are grouped by their Info.Group. Vendors listed in the map share one group
     /// name. Any other vendor falls back to Info.VendorName.
     /// </summary>
-    public static string GetGroupingName(this Connection connection)
+    public static string GetConnectionId(this Connection connection)
     {
         if (connection.VendorName == "IB")
         {
@@ -432,9 +432,9 @@ internal static class ConnectionExtensions
         return value;
     }
 }
-internal class SummaryPanelToolbarButtonItem : ToolBarRendererButtonItem
+internal partial class ConnectionFilterToolbarRendererItem : ToolBarRendererButtonItem
 {
-    public TableStringFilterMenu m_menu;
+    public TableStringFilterMenu ToolbarItem;
 
     public event Action FilterChanged;
 
@@ -454,13 +454,13 @@ internal class SummaryPanelToolbarButtonItem : ToolBarRendererButtonItem
         }
     }
 
-    public SummaryPanelToolbarButtonItem(IPlugin owner_plugin, string column_name)
+    public ConnectionFilterToolbarRendererItem(IPlugin owner_plugin, string column_name)
     {
         m_column_name = column_name;
         OwnerPlugin = owner_plugin;
         base.OnMouseClick += OnMouseClick;
         base.ContentType = ToolBarRendererButtonItemContentType.Text;
-        m_menu = new TableStringFilterMenu
+        ToolbarItem = new TableStringFilterMenu
         {
             Items = new List<TableStringFilterMenuItem>(),
             ItemCheckedChanged = OnMenuItemCheckedChanged,
@@ -470,10 +470,10 @@ internal class SummaryPanelToolbarButtonItem : ToolBarRendererButtonItem
         base.TextCorrectionY = -2;
     }
 
-    public void UpdateText()
+    public void SetFilters()
     {
-        int count = m_menu.Items.Count;
-        int num = m_menu.Items.Where((TableStringFilterMenuItem i) => i.IsChecked).Count();
+        int count = ToolbarItem.Items.Count;
+        int num = ToolbarItem.Items.Where((TableStringFilterMenuItem i) => i.IsChecked).Count();
         // With none or all items checked, the button shows only the column name; for example, 2 of
         // 5 checked gives "(2/5) name". The count form shows the unlocalized column name.
         string text = ((num == count || num == 0) ? loc._(m_column_name) : string.Format(loc._("({0}/{1}) {2}"), num.ToString(), count.ToString(), m_column_name));
@@ -484,17 +484,17 @@ internal class SummaryPanelToolbarButtonItem : ToolBarRendererButtonItem
 
     private void OnMouseClick(ToolBarRendererBaseItem sender)
     {
-        if (m_menu == null)
+        if (ToolbarItem == null)
         {
             return;
         }
         // The menu opens just below the button, in screen coordinates.
         Point point = parentToolbar.PointToScreen(ClientRectangle.Location.X, ClientRectangle.Location.Y);
-        m_menu.Position = new Point(point.X, point.Y + ClientRectangle.Height);
+        ToolbarItem.Position = new Point(point.X, point.Y + ClientRectangle.Height);
         Application.Instance.SendCommand(new ApplicationCommandOpenPlugin
         {
             Name = "PropertiesPopup",
-            Parameters = new PluginParameters("Element", m_menu).Add("Position", m_menu.Position).Add("Callback", OwnerPlugin),
+            Parameters = new PluginParameters("Element", ToolbarItem).Add("Position", ToolbarItem.Position).Add("Callback", OwnerPlugin),
             CommandCallback = ShowMenuCallback
         });
         // The button stays checked while the popup is open. OnMenuClose clears it through the
@@ -521,7 +521,7 @@ internal class SummaryPanelToolbarButtonItem : ToolBarRendererButtonItem
     {
         // The text is updated before listeners run, so the button reflects the new filter when
         // they query it.
-        UpdateText();
+        SetFilters();
         FilterChanged?.Invoke();
     }
 
@@ -540,8 +540,8 @@ internal class SummaryPanelToolbarButtonItem : ToolBarRendererButtonItem
 
     protected virtual void ClearRequested()
     {
-        // Clearing unchecks every item, which UpdateText treats the same as all checked.
-        m_menu.Items.ForEach(delegate (TableStringFilterMenuItem i)
+        // Clearing unchecks every item, which SetFilters treats the same as all checked.
+        ToolbarItem.Items.ForEach(delegate (TableStringFilterMenuItem i)
         {
             i.IsChecked = false;
         });

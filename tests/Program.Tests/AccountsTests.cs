@@ -10,6 +10,7 @@ using Xunit;
 using AccountOperations = global::AccountOperationsPanel.AccountOperationsPanel;
 using CurrencyExposure = global::CurrencyExposurePanel.CurrencyExposurePanel;
 using Reports = global::ReportsPanel.ReportsPanel;
+using AccountOverview = global::AccountOverviewPanel.AccountOverviewPanel;
 
 namespace Program.Tests
 {
@@ -49,6 +50,33 @@ namespace Program.Tests
 
             position.Close();
             SyteNoFixture.WaitFor(() => window.Plugin.Table().RowsArray.Count == 0);
+            window.Close();
+        }
+    }
+
+    /// <summary>The account overview panel (119) on the 103 connection.</summary>
+    public class AccountOverviewTests : IClassFixture<SyteNoFixture>
+    {
+        private readonly SyteNoFixture f;
+
+        public AccountOverviewTests(SyteNoFixture fixture) => this.f = fixture;
+
+        [Fact]
+        public void OverviewShowsEachAccountOfThePlatformWithItsInfoAndKeepsAnEditedComment()
+        {
+            var window = NativeWindow.Open(typeof(AccountOverview));
+            var table = window.Plugin.Table();
+            var row = table.RowsArray.Single(r => r.item.DataObject == this.f.Account);
+            Assert.Equal(new object[] { this.f.Connection.Name, this.f.Account.Id, this.f.Account.Balance }, row.Cells.Take(4).Where((_, i) => i != 2).Select(c => c.Value));
+            // The connection's account info (its "can trade" status) gets a column of its own after the fixed ones.
+            var canTrade = this.f.Account.AdditionalInfo.Single();
+            int column = table.columns.Single(c => c.Index >= 8 && c.Visible && !c.Hidden).Index;
+            Assert.Equal(canTrade.Value, row.Cells[column].Value);
+
+            // The comment column is edited in place and kept as the account's own property.
+            Assert.True(table.EditCell(row, 5, "watch margin"));
+            Assert.Equal("watch margin", Core.Instance.CustomAccountPropertiesProvider.GetProperty(this.f.Account, "Comments"));
+            Assert.Equal("watch margin", table.RowsArray.Single(r => r.item.DataObject == this.f.Account).Cells[5].Value);
             window.Close();
         }
     }

@@ -18,14 +18,15 @@ namespace TradingPlatform.BusinessLayer
         public string Name { get; private set; }
         public double Balance { get; private set; }
         public string AssetId { get; private set; }
-        public IList<AdditionalInfoItem> AdditionalInfo { get; private set; }
+        public AdditionalInfoCollection AdditionalInfo { get; private set; }
 
         internal void Update(MessageAccount message)
         {
             this.Name = message.AccountName;
             this.Balance = message.Balance;
             this.AssetId = message.AssetId;
-            this.AdditionalInfo = message.AccountAdditionalInfo;
+            this.AdditionalInfo = message.AccountAdditionalInfo == null ? null : new AdditionalInfoCollection(message.AccountAdditionalInfo);
+            this.Updated?.Invoke(this);
         }
 
         public override string ToString() => this.Name;

@@ -8,5 +8,8 @@ namespace TradingPlatform.BusinessLayer
         Ok_WarningDown_Alert,
         Money,
         Currency,
+        In,
+        Instrument,
+        FractionalNumber,
     }
 }

@@ -14,5 +14,6 @@ namespace TradingPlatform.BusinessLayer
         Boolean,
         None,
         Number,
+        Color,
     }
 }

@@ -1,9 +1,12 @@
-// Stand-in for the trading platform's API: whether a plug-in needs connected connections to show anything.
+// Stand-in for the trading platform's API: whether a plug-in needs connected connections to show anything (and how).
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public enum ConnectionDependency
+    public partial class ConnectionDependency
     {
-        NoDependency,
-        TotalDependency,
+        public static ConnectionDependency NoDependency { get; } = new ConnectionDependency { Behavior = ConnectionDependencyBehavior.NoDependency };
+
+        public static ConnectionDependency TotalDependency { get; } = new ConnectionDependency { Behavior = ConnectionDependencyBehavior.TotalDependency };
+
+        public ConnectionDependencyBehavior Behavior { get; set; }
     }
 }

@@ -4,7 +4,19 @@ namespace TradingPlatform.PresentationLayer.Plugins
 {
     public partial class PrivacySettings
     {
-        public bool HideAccountName { get; set; }
+        private bool hideAccountName;
+
+        public bool HideAccountName
+        {
+            get => this.hideAccountName;
+            set
+            {
+                this.hideAccountName = value;
+                this.ParametersChanged?.Invoke();
+            }
+        }
+
+        public event System.Action ParametersChanged;
 
         public string ProcessAccountName(string name) =>
             string.IsNullOrEmpty(name) || name.Length <= 2 ? name : new string('*', name.Length - 2) + name.Substring(name.Length - 2);

@@ -1,6 +1,6 @@
 // Stand-in for the trading platform's API: the base of the panels whose main view is a table. It makes the table (its
 // columns from the panel's item type) under the panel's toolbar, keeps the table's column settings with the panel's,
-// puts the table's items in its context menu and names the row count in the title.
+// puts the table's items in its context menu, shows its header's menu and names the row count in the title.
 using System.Collections.Generic;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Renderers.Table;
@@ -57,7 +57,11 @@ namespace TradingPlatform.PresentationLayer.Plugins
             base.Initialize();
             this.table = new Table(this.Window.CreateRenderingControl("table"), this.Window.ClipboardManager);
             this.table.SetColumns(this.AssociatedTableItem);
+            this.table.HeaderContextMenuReady += this.ShowHeaderContextMenu;
         }
+
+        /// <summary>Shows the menu of the table's header (its columns) in the panel's window.</summary>
+        protected void ShowHeaderContextMenu(NativeContextMenu contextMenu) => this.Window?.ShowContextMenu(contextMenu);
 
         /// <summary>The platform's factory settings are the panel's own defaults (no defaults folder here): applies them.</summary>
         protected void ApplyFactorySettings() => this.Settings = this.Settings;

@@ -36,6 +36,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
             row.Cells[columnIndex].Value = value;
             row.Cells[columnIndex].FormattedValue = value?.ToString();
             this.CellValueChanged?.Invoke(row.item, columnIndex);
+            this.OnAfterEditItem(row, columnIndex, value);
             this.Redraw();
             return true;
         }

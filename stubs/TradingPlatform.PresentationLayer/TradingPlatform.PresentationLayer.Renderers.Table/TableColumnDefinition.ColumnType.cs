@@ -3,6 +3,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
     public partial class TableColumnDefinition
     {
-        public TableComparingType ColumnType => this.ComparingType;
+        public TableComparingType ColumnType
+        {
+            get => this.ComparingType;
+            set => this.ComparingType = value;
+        }
     }
 }

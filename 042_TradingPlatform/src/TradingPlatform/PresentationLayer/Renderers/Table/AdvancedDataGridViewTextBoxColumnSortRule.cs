@@ -7,6 +7,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
     {
         Text,
         Numeric,
-        Date
+        Date,
+        DateTime = Date,
     }
 }

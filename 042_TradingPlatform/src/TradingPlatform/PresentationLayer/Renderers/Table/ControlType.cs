@@ -12,5 +12,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         EditPlugin,
         Histogram,
         ComboBox,
+        TextBox,
     }
 }

@@ -19,5 +19,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         Numerical = Double,
         DoubleType = Double,
         DateTimeType = DateTime,
+        Integer = Int,
+        Number = Double,
+        Color = DateTime + 1,
     } 
 }

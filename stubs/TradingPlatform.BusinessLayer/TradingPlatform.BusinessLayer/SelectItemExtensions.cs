@@ -2,9 +2,9 @@
 using System.Collections.Generic;
 using System.Linq;
 
-namespace TradingPlatform.BusinessLayer.Utils
+namespace TradingPlatform.BusinessLayer
 {
-    public static partial class ListExtensions
+    public static partial class SelectItemExtensions
     {
         /// <summary>The first choice whose value equals <paramref name="value"/>, or null.</summary>
         public static SelectItem GetItemByValue(this IEnumerable<SelectItem> items, object value) =>
