@@ -1,12 +1,12 @@
 using System.ComponentModel;
 
-namespace CryptoBalancesPanel;
+namespace CryptoBalances;
 
 /// <summary>
 /// Selects whether balances come from one account or from every account.
 /// </summary>
-internal enum AccountScope
+internal enum CryptoAccountsGroupingMode
 {
-    [Description("Single account")] SingleAccount,
-    [Description("All accounts")] AllAccounts,
+    [Description("Single account")] ByAccounts,
+    [Description("All accounts")] ByCrypto,
 }

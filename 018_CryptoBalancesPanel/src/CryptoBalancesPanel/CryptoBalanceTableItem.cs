@@ -95,7 +95,7 @@ namespace CryptoBalancesPanel
          lastTotalInUsd = double.NaN;  
       }  
   
-      public override (object? Value, string? Text) GetCellValue(int columnIndex, bool requireFormattedValue = true)  
+      public override (object?, string?) GetCellValue(int columnIndex, bool requireFormattedValue = true)  
       {  
          // DataObject is expected to be a CryptoAssetBalances set by the two-argument constructor.
          // Every case except Connection and Code dereferences balance directly.

@@ -1,12 +1,12 @@
 using System.ComponentModel;
 
-namespace CryptoBalancesPanel;
+namespace CryptoBalances;
 
 /// <summary>
 /// Selects whether balance rows are grouped by asset or by connection.
 /// </summary>
-internal enum GroupingMode
+internal enum CryptoBalanceGroupingMode
 {
-    [Description("Group by asset")] ByAsset,
+    [Description("Group by asset")] ByCurrency,
     [Description("Group by connection")] ByConnection,
 }

@@ -7,7 +7,7 @@ namespace Resources;
 /// Holds the panel's stored text as one byte block, decoded on first use and cached per slot.
 /// </summary>
 [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
-internal class StringTable
+internal partial class StringTable
 {
     /// <summary>
     /// Stored bytes are XORed with their own position and 170, so the static constructor restores

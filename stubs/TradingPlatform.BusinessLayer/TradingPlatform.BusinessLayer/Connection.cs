@@ -90,6 +90,8 @@ namespace TradingPlatform.BusinessLayer
             this.HistoryMetadata = this.Vendor.GetHistoryMetadata(token);
             foreach (var message in this.Vendor.GetAccounts(token) ?? new List<MessageAccount>())
                 this.Handle(message);
+            foreach (var message in this.Vendor.GetCryptoAssetBalances(token) ?? new List<MessageCryptoAssetBalances>())
+                this.Handle(message);
             foreach (var message in this.Vendor.GetSymbols(token) ?? new List<MessageSymbol>())
                 this.Handle(message);
             foreach (var message in this.Vendor.GetPositions(token) ?? new List<MessageOpenPosition>())
@@ -117,6 +119,7 @@ namespace TradingPlatform.BusinessLayer
             switch (message)
             {
                 case MessageAccount account: Core.Instance.AddOrUpdateAccount(this, account); break;
+                case MessageCryptoAssetBalances balances: (Core.Instance.Accounts.FirstOrDefault(a => a.Connection == this && a.Id == balances.AccountId) as CryptoAccount)?.UpdateBalances(balances); break;
                 case MessageSymbol symbol: Core.Instance.AddOrUpdateSymbol(this, symbol); break;
                 case Quote quote: Core.Instance.FindSymbol(this, quote.SymbolId)?.OnQuote(quote); break;
                 case Last last: Core.Instance.FindSymbol(this, last.SymbolId)?.OnLast(last); break;

@@ -1,0 +1,43 @@
+namespace Resources;
+
+/// <summary>The getters that the panel calls and the table doesn't hold: each gives its own name.</summary>
+internal partial class StringTable
+{
+    internal static string 쑻() => nameof(쑻);
+
+    internal static string 쒁() => nameof(쒁);
+
+    internal static string 쒇() => nameof(쒇);
+
+    internal static string 쒉() => nameof(쒉);
+
+    internal static string 쒊() => nameof(쒊);
+
+    internal static string 쒌() => nameof(쒌);
+
+    internal static string 쒜() => nameof(쒜);
+
+    internal static string 쒤() => nameof(쒤);
+
+    internal static string 쒵() => nameof(쒵);
+
+    internal static string 쒹() => nameof(쒹);
+
+    internal static string 쒿() => nameof(쒿);
+
+    internal static string 쓀() => nameof(쓀);
+
+    internal static string 쓏() => nameof(쓏);
+
+    internal static string 쓖() => nameof(쓖);
+
+    internal static string 쓠() => nameof(쓠);
+
+    internal static string 쓢() => nameof(쓢);
+
+    internal static string 쓯() => nameof(쓯);
+
+    internal static string 쓴() => nameof(쓴);
+
+    internal static string 쓺() => nameof(쓺);
+}
