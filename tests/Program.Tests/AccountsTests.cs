@@ -6,11 +6,14 @@ using PlatformHost;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Integration;
 using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Plugins.VerticalTable;
+using TradingPlatform.PresentationLayer.Renderers.Table;
 using Xunit;
 using AccountOperations = global::AccountOperationsPanel.AccountOperationsPanel;
 using CurrencyExposure = global::CurrencyExposurePanel.CurrencyExposurePanel;
 using Reports = global::ReportsPanel.ReportsPanel;
 using AccountOverview = global::AccountOverviewPanel.AccountOverviewPanel;
+using AccountDetails = global::AccountDetailsPanel.AccountDetailsPanel;
 
 namespace Program.Tests
 {
@@ -77,6 +80,39 @@ namespace Program.Tests
             Assert.True(table.EditCell(row, 5, "watch margin"));
             Assert.Equal("watch margin", Core.Instance.CustomAccountPropertiesProvider.GetProperty(this.f.Account, "Comments"));
             Assert.Equal("watch margin", table.RowsArray.Single(r => r.item.DataObject == this.f.Account).Cells[5].Value);
+            window.Close();
+        }
+    }
+
+    /// <summary>The account details panel (031) on the 103 connection.</summary>
+    public class AccountDetailsTests : IClassFixture<SyteNoFixture>
+    {
+        private readonly SyteNoFixture f;
+
+        public AccountDetailsTests(SyteNoFixture fixture) => this.f = fixture;
+
+        private static string Key(string getter) => DialogCommands.Resolve(typeof(AccountDetails), "@" + getter);
+
+        [Fact]
+        public void DetailsShowTheChosenAccountsItemsAndKeepAnEditedCategory()
+        {
+            var window = NativeWindow.Open(typeof(AccountDetails));
+            var table = window.Plugin.Table();
+            window.Plugin.CurrentAccount = this.f.Account;
+            TableRow Row(string key) => table.RowsArray.FirstOrDefault(r => (r.item?.DataObject as VerticalTableInfoItem)?.Key == key);
+            // The details load once the choice has rested a moment (and again for each account chosen meanwhile).
+            SyteNoFixture.WaitFor(() => Row(Key("쓗"))?.Cells[1].Value as string == this.f.Account.Name);
+
+            Assert.Equal(this.f.Account.Balance, Row(Key("쑽")).Cells[1].Value);
+            // The connection's own info field is a row of its group.
+            var canTrade = this.f.Account.AdditionalInfo.Single();
+            Assert.Equal((canTrade.Value, canTrade.GroupInfo), (Row(canTrade.Id).Cells[1].Value, Row(canTrade.Id).Cells[2].Value));
+
+            // The account's category is edited in place and kept as the account's own property.
+            Assert.True(table.EditCell(Row(Key("쓞")), 1, "swing"));
+            Assert.Equal("swing", Core.Instance.CustomAccountPropertiesProvider.GetProperty(this.f.Account, Key("쓞")));
+            window.Plugin.OnAsyncTimer();
+            Assert.Equal("swing", Row(Key("쓞")).Cells[1].Value);
             window.Close();
         }
     }

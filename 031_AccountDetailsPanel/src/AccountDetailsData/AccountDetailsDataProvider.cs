@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using AppResources;
 using TradingPlatform.BusinessLayer;
-using TradingPlatform.PresentationLayer.Menus;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.Services.Linking;
 using TradingPlatform.PresentationLayer.Plugins.VerticalTable;

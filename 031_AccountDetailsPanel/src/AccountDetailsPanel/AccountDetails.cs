@@ -89,29 +89,29 @@ namespace AccountDetailsPanel
             this.table.DrawGroupRowBorder = true;
             this.table.ShowGrid = TableGridType.CenterHDiv;
             this.table.AfterEditItem += this.AfterEditItem;
-            this.table.CellClicked += this.OnCellClicked;
+            this.table.TableCellClicked += this.OnCellClicked;
 
             this._openFile = new NativeMenuItem()
             {
                 Text = loc._("OpenFile", null, nameof(AccountDetails)),
                 Items = new List<NativeMenuItem>()
                     {
-                       this._copyNameMI = new NativeMenuItem()
+                       (this._copyNameMI = new NativeMenuItem()
                        {
                             Text = loc._("Name", null, nameof(AccountDetails)),
                             Action = this.name_copy_Click,
-                       },
-                       this._copyValueMI = new NativeMenuItem()
+                       }),
+                       (this._copyValueMI = new NativeMenuItem()
                        {
                            Text = loc._("Value", null, nameof(AccountDetails)),
                            Action = this.value_copy_Click,
-                       },
+                       }),
                        new NativeMenuSeparator(),
-                       this._copyRowMI = new NativeMenuItem()
+                       (this._copyRowMI = new NativeMenuItem()
                        {
                            Text = loc._("Row", null, nameof(AccountDetails)),
                            Action = this.row_copy_Click,
-                       },
+                       }),
                     },
             };
             this.table.ContextMenuItems.Add(this._openFile);

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using AppResources;
 using TradingPlatform.BusinessLayer;
-using TradingPlatform.PresentationLayer.Menus;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.Services.Linking;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using AppResources;
 using TradingPlatform.BusinessLayer;
-using TradingPlatform.PresentationLayer.Menus;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.Services.Linking;
 using TradingPlatform.PresentationLayer.Plugins.Services.Linking.EventArgs;
@@ -49,9 +48,9 @@ namespace AccountDetailsPanel
             });
         }
 
-        protected private override void 쒮()
+        protected private override void ToolBarItemAccountValueChanged()
         {
-            base.쒮();
+            base.ToolBarItemAccountValueChanged();
             // Publishes after the base call so linked panels get the account that is now current.
             this.PublishLinking(LinkingScope.Account, CurrentAccount);
         }

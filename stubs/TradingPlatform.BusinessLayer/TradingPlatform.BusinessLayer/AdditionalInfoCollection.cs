@@ -12,5 +12,7 @@ namespace TradingPlatform.BusinessLayer
         }
 
         public AdditionalInfoItem this[string id] => this.FirstOrDefault(i => i.Id == id);
+
+        public bool TryGetItem(string id, out AdditionalInfoItem item) => (item = this[id]) != null;
     }
 }

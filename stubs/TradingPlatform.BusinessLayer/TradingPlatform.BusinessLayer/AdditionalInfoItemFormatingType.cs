@@ -11,5 +11,12 @@ namespace TradingPlatform.BusinessLayer
         In,
         Instrument,
         FractionalNumber,
+        Price,
+        Info,
+        ListItem,
+        Default,
+        AsCurrency,
+        AsPercentage,
+        AsQuantity,
     }
 }

@@ -13,5 +13,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         Histogram,
         ComboBox,
         TextBox,
+        CustomSettingItem,
     }
 }
