@@ -21,7 +21,7 @@ namespace PlatformHost
 
         /// <summary>
         /// dialog &lt;name&gt; then, in order: parameters (key=value, where the value is text, int:N, bool:B, list:a,b,
-        /// action, action&lt;Type&gt;, renamable:Name, items:key=value;..., otp, textsetting:Name=Value, datepicker:Format, filtermenu:value,...; a message box's box.Property=value), general settings (setting=key:value),
+        /// action, action&lt;Type&gt;, renamable:Name, items:key=value;..., otp, textsetting:Name=Value, datepicker:Format, filtermenu:value,...; a message box's box.Property=value), general settings (setting=key:value), the file that the platform's file dialogs give (file=PATH),
         /// licences=connect, and user actions (click=id, input=id:text, event=id:event[:arg], key=NativeKey, wait=seconds of the UI loop).
         /// </summary>
         public static int Dialog(ModuleRegistry registry, string[] args)
@@ -53,7 +53,9 @@ namespace PlatformHost
                 else if (key.StartsWith("box."))
                     SetBoxProperty((MessageBoxParameters)parameters, key.Substring(4), value);
                 else if (key == "setting")
-                    Application.Instance.Settings.SetSettingValue(Resolve(type, value.Split(':')[0]), value.Substring(value.IndexOf(':') + 1));
+                    Application.Instance.Settings.SetSettingValue(Resolve(type, value.Split(':')[0]), Value(type, value.Substring(value.IndexOf(':') + 1), Console.Out));
+                else if (key == "file")
+                    (Application.Instance.OpenFileDialog, Application.Instance.SaveFileDialog) = ((name, filter, folder) => value, (name, filter) => value);
                 else if (key == "licences" && value == "connect")
                     Core.Instance.Licences.ConnectToAuthServer();
                 else

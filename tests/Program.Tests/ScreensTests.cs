@@ -18,6 +18,7 @@ using TradingPlatform.PresentationLayer.Exporting;
 using Browser = global::BrowserPanel.BrowserPanel;
 using TechnicalBrowser = global::BrowserPanel.TechnicalBrowserPanel;
 using TickerTapeSettings = global::TickersTapeSettingsScreenPlugin.TickerTapeSettingsScreenPlugin;
+using BackupManager = global::BackupManagerPlugin.BackupManagerPlugin;
 using static Program.Tests.PluginWindows;
 
 namespace Program.Tests
@@ -296,5 +297,65 @@ namespace Program.Tests
             Assert.Equal(new[] { "navigated http://127.0.0.1:9/login", "closed" }, events.Skip(events.Count - 2));
             Assert.True(window.IsClosed);
         }
-    }
+    
+        /// <summary>Waits (polling) until the platform is sent a command of that type.</summary>
+        private static T WaitForCommand<T>(Action action, int seconds = 15) where T : ApplicationCommand
+        {
+            T command = null;
+            Action<ApplicationCommand> sent = c => command ??= c as T;
+            Application.Instance.CommandSent += sent;
+            try
+            {
+                action();
+                Assert.True(SpinWait.SpinUntil(() => command != null, TimeSpan.FromSeconds(seconds)), typeof(T).Name);
+            }
+            finally
+            {
+                Application.Instance.CommandSent -= sent;
+            }
+            return command;
+        }
+
+        [Fact]
+        public void BackupManagerBacksTheSettingsUpIntoTheChosenFileAfterItsStepsAndComesBack()
+        {
+            Application.Instance.Settings.SetSettingValue(SettingKeys.BackupSettings_BackupHistoricalSymbols, false);
+            Application.Instance.OpenFileDialog = (name, filter, folder) => "/tmp/backups/chosen.zip";
+            var window = Open<BackupManager>();
+            string welcome = S<BackupManager>("쒽");
+            Click(window, welcome + S<BackupManager>("쓨"));
+
+            // The settings page proposes a file named by the time in the platform's backup folder; the dialog changes it.
+            var file = window.Browser.ViewControllers.OfType<HotInputViewController>().Single();
+            Assert.StartsWith(FilesHelper.PathBackupSettingsFolder, file.Title);
+            Click(window, file.ElementId);
+            Assert.Equal("/tmp/backups/chosen.zip", file.Title);
+            window.Browser.RaiseEvent("CreateBackupbackupHistory_value", "change", "true");
+
+            // The backup page shows its steps done one by one, then asks the platform for the backup.
+            var backup = WaitForCommand<ApplicationCommandBackupSettings>(() => Click(window, "next"));
+            Assert.Equal(("/tmp/backups/chosen.zip", true), (backup.Path, backup.BackupHistoricalSymbolsCache));
+            Assert.Contains("쓈", window.Browser["BackupProcess쑽collectConnections"].Classes);
+            Assert.DoesNotContain(window.Browser.ViewControllers, c => c.ElementId == welcome + S<BackupManager>("쓨"));
+            Click(window, "finish");
+            Assert.Contains(window.Browser.ViewControllers, c => c.ElementId == welcome + S<BackupManager>("쓨"));
+
+            // Back on the start screen closes the tool.
+            Click(window, "back");
+            Assert.True(window.IsClosed);
+        }
+
+        [Fact]
+        public void BackupManagerRecoverAsksThePlatformToRestoreTheChosenBackup()
+        {
+            string asked = null;
+            Application.Instance.OpenFileDialog = (name, filter, folder) => System.IO.Path.Combine(asked = folder, "old.zip");
+            var window = Open<BackupManager>();
+            string welcome = S<BackupManager>("쒽");
+            var restore = WaitForCommand<ApplicationCommandRestoreSettings>(() => Click(window, welcome + S<BackupManager>("쓔")), 1);
+            Assert.Equal(FilesHelper.PathBackupSettingsFolder, asked);
+            Assert.Equal(System.IO.Path.Combine(asked, "old.zip"), restore.Path);
+            Assert.Contains(window.Browser.ViewControllers, c => c.ElementId == welcome + S<BackupManager>("쓨"));
+        }
+}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using TradingPlatform.BusinessLayer;
+using BackupWizard;
 
 namespace BackupManagerPlugin
 {
@@ -9,7 +10,7 @@ namespace BackupManagerPlugin
 
 	public class BackupManagerPlugin : Plugin
 	{
-		private WindowsController windowsController;
+		private BackupManagerController windowsController;
 
 		/// <summary>
 		/// Only the browser window is created here; the wizard is built later in Initialize, once
@@ -59,11 +60,11 @@ namespace BackupManagerPlugin
 			this.Window.Browser.UpdateHtml(Constants.TITLE_ID,HtmlAction.AddClass,Constants.HIDDEN_CLASS);
 			// The controller needs the browser that the base Initialize has set up, so it must be
 			// created after the hide calls.
-			this.windowsController = new WindowsController(this.Window.Browser);
-			this.windowsController.OnExit();
-			// Subscribed after OnExit, so closing the controller triggers the plugin's own close
+			this.windowsController = new BackupManagerController(this.Window.Browser);
+			this.windowsController.Initialize();
+			// Subscribed after Initialize, so closing the controller triggers the plugin's own close
 			// handling.
-			this.windowsController.OnClosing += this.WindowsController_OnClosing;
+			this.windowsController.CloseRequested += this.WindowsController_OnClosing;
 		}
 		
 		public override void Localize()

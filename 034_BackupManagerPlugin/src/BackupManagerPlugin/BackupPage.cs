@@ -1,4 +1,5 @@
 using System;
+using BackupWizard;
 using System.Collections.Generic;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
@@ -16,14 +17,14 @@ namespace BackupManagerPlugin
 		private const String CollectConnections = "collectConnections";
 		private const String CreatingBackupFile = "creatingBackupFile";
 		protected LabelViewController DescriptionLabel;
-		protected BackupProcess backupProcess;
+		protected StepProgress backupProcess;
 		private ButtonViewController finishButton;
 
 		/// <summary>
 		/// A new list is built on every read; the order here is the order in which the copy steps
 		/// are shown.
 		/// </summary>
-		protected virtual List<ProcessItem> Items { get => new List<ProcessItem>() { new ProcessItem() { ID = CreatingBackupFile, Text = loc.key(CreatingBackupFile) }, new ProcessItem() { ID = CopyGenSettings, Text = loc.key(CopyGenSettings) }, new ProcessItem() { ID = CopyPanelsSettings, Text = loc.key(CopyPanelsSettings) }, new ProcessItem() { ID = CopyWorkspaces, Text = loc.key(CopyWorkspaces) }, new ProcessItem() { ID = CollectConnections, Text = loc.key(CollectConnections) } }; }
+		protected virtual List<ProgressStep> Items { get => new List<ProgressStep>() { new ProgressStep() { ID = CreatingBackupFile, Text = loc.key(CreatingBackupFile) }, new ProgressStep() { ID = CopyGenSettings, Text = loc.key(CopyGenSettings) }, new ProgressStep() { ID = CopyPanelsSettings, Text = loc.key(CopyPanelsSettings) }, new ProgressStep() { ID = CopyWorkspaces, Text = loc.key(CopyWorkspaces) }, new ProgressStep() { ID = CollectConnections, Text = loc.key(CollectConnections) } }; }
 		protected override string Template => Constants.BACKUP_PROCESS_SCREEN_ID;
 		string filePath;
 		bool isBackupHistoricalSymbolsCache;
@@ -33,9 +34,9 @@ namespace BackupManagerPlugin
 		{
 			// The process is created once per page and reused, which is why LoadPage resets it
 			// before every start.
-			this.backupProcess = new BackupProcess(Template, this.bindedObject, this.Items);
-			this.backupProcess.BackupCompleted += HandleBackupComplited;
-			this.backupProcess.BackupError += this.BackupProcess_BackupError1;
+			this.backupProcess = new StepProgress(Template, this.bindedObject, this.Items);
+			this.backupProcess.Completed += HandleBackupComplited;
+			this.backupProcess.Failed += this.BackupProcess_BackupError1;
 		}
 		
 		private void HandleBackupComplited(object sender, EventArgs e)
@@ -105,7 +106,7 @@ namespace BackupManagerPlugin
 			// Leaving before completion marks the process as failed before the wizard closes the
 			// page.
 			if (!this.backupProcess.IsCompleted)
-				this.backupProcess.ErrorOcurred();
+				this.backupProcess.Cancel();
 			base.RequestNextPage();
 		}
 		/// <summary>

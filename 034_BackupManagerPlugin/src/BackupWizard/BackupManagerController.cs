@@ -15,7 +15,7 @@ namespace BackupWizard
 		private BackupManagerPlugin.HTML.WelcomePage welcomePage;
 		private const string PanelBodyId = "panelBody";
 
-		private 쓺.쓺쓀 backupPage;
+		private BackupManagerPlugin.BackupWizard backupPage;
 		private 쓺.쓺쑻 recoverPage;
 
 		public void Initialize()
@@ -24,11 +24,11 @@ namespace BackupWizard
 			// subscribed.
 			CloseRequested += delegate { };
 
-			backupPage = new 쓺.쓺쓀(htmlBindable, _.쒮());
-			backupPage.쒵(OnPageClosed);
+			backupPage = new BackupManagerPlugin.BackupWizard(htmlBindable, _.쒮());
+			backupPage.OnClosing += OnPageClosed;
 
 			recoverPage = new 쓺.쓺쑻(htmlBindable, _.쒮());
-			recoverPage.쒵(OnPageClosed);
+			recoverPage.OnClosing += OnPageClosed;
 
 			welcomePage = new BackupManagerPlugin.HTML.WelcomePage(htmlBindable, _.쒮());
 			welcomePage.LoadPage();
@@ -51,13 +51,13 @@ namespace BackupWizard
 		private void OnRecover(object sender, EventArgs e) 
 		{
 			welcomePage.UnloadPage();
-			recoverPage.쒇();
+			recoverPage.Start();
 		}
 
 		private void OnBackup(object sender, EventArgs e)
 		{
 			welcomePage.UnloadPage();
-			backupPage.쒇();
+			backupPage.Start();
 		}
 
 		/// <summary>

@@ -1,6 +1,6 @@
 // Stand-in for the trading platform's API: the platform's exporters and its file dialogs. The stand-in has no dialog
 // window: the run that plays the user answers them (SaveFileDialog: proposed name and filter to the chosen path; none,
-// or an empty answer, cancels).
+// or an empty answer, cancels; OpenFileDialog: proposed name, filter and start folder to the chosen path, empty when cancelled).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,6 +14,8 @@ namespace TradingPlatform.PresentationLayer.Plugins
 
         public Func<string, string, string> SaveFileDialog { get; set; }
 
+        public Func<string, string, string, string> OpenFileDialog { get; set; }
+
         private void CarryOutExporting(ApplicationCommand command)
         {
             switch (command)
@@ -25,6 +27,9 @@ namespace TradingPlatform.PresentationLayer.Plugins
                     string path = this.SaveFileDialog?.Invoke(save.FileName, save.Filter);
                     if (!string.IsNullOrEmpty(path))
                         save.Callback?.Invoke(path);
+                    break;
+                case ApplicationCommandOpenFile open:
+                    open.callBack?.Invoke(this.OpenFileDialog?.Invoke(open.FileName, open.Filter, open.InitialDirectory) ?? string.Empty);
                     break;
                 case ApplicationCommandExport export:
                     this.Exporters.First(e => e.Name == export.ExporterName).Export(export.exporterParams);

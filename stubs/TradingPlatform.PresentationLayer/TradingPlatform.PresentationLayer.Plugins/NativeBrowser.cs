@@ -19,6 +19,13 @@ namespace TradingPlatform.PresentationLayer.Plugins
 
         public void UpdateHtml(string elementId, HtmlAction action, object value = null)
         {
+            // Plug-ins update their view from worker threads too.
+            lock (this.Elements)
+                this.Update(elementId, action, value);
+        }
+
+        private void Update(string elementId, HtmlAction action, object value)
+        {
             elementId ??= string.Empty;
             string name = action.ToString();
             string text = value is bool b ? b.ToString().ToLowerInvariant() : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
