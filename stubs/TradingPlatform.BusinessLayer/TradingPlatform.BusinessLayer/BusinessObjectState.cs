@@ -1,5 +1,5 @@
 // Stand-in for the trading platform's API: how far a business object (symbol, account) is loaded; an alias stands for
-// one that was saved and is not found again yet.
+// one that was saved and is not found again yet; a fake one stands in for a name that no connection offers (nothing to read).
 namespace TradingPlatform.BusinessLayer
 {
     public enum BusinessObjectState
@@ -8,5 +8,6 @@ namespace TradingPlatform.BusinessLayer
         Fully,
         Alias,
         Deleted,
+        Fake,
     }
 }

@@ -1,0 +1,19 @@
+// Stand-in for the trading platform's API: a binding converter between an int and a decimal, either way.
+using System;
+
+namespace TradingPlatform.BusinessLayer.DataBinding.Converters
+{
+    public partial class IntDecimalConverter : IBindingValueConverter
+    {
+        public bool TryConvert(object value, Type valueType, IBindableEntity source, out object convertedValue)
+        {
+            convertedValue = value switch
+            {
+                int i when valueType == typeof(decimal) => (decimal)i,
+                decimal m when valueType == typeof(int) => (int)Math.Round(m),
+                _ => null,
+            };
+            return convertedValue != null;
+        }
+    }
+}
