@@ -69,6 +69,10 @@ namespace Program.Tests
         {
             var window = NativeWindow.Open(typeof(AccountOverview));
             var table = window.Plugin.Table();
+            // Other tests' connections may be connected too: the user picks this connection's platform.
+            var platforms = window.RenderingControls.Select(c => c.Renderer).OfType<TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRenderer>().Single()
+                .Items.OfType<TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolbarRendererComboBoxItem>().First();
+            platforms.SelectedItem = platforms.Items.Single(i => (string)i.Value == this.f.Connection.Info.VendorName);
             var row = table.RowsArray.Single(r => r.item.DataObject == this.f.Account);
             Assert.Equal(new object[] { this.f.Connection.Name, this.f.Account.Id, this.f.Account.Balance }, row.Cells.Take(4).Where((_, i) => i != 2).Select(c => c.Value));
             // The connection's account info (its "can trade" status) gets a column of its own after the fixed ones.
@@ -136,7 +140,8 @@ namespace Program.Tests
             var control = window.RenderingControls.Single(c => c.Renderer is TradingPlatform.PresentationLayer.Renderers.Table.Table);
             var table = (TradingPlatform.PresentationLayer.Renderers.Table.Table)control.Renderer;
 
-            window.Browser.RaiseEvent("Symbol_value", "change", SyteNoFixture.Es);
+            // Typed by its id: other tests' connections have symbols of the same name.
+            window.Browser.RaiseEvent("Symbol_value", "change", this.f.Symbol.Id);
             window.Browser.RaiseEvent("From_value", "change", "2000-01-01T00:00:00");
             window.Browser.RaiseEvent("To_value", "change", "2100-01-01T00:00:00");
             window.Browser.RaiseEvent("ButtonGetReports", "click");
