@@ -119,6 +119,21 @@ namespace Program.Tests
             Assert.Equal("swing", Row(Key("쓞")).Cells[1].Value);
             window.Close();
         }
+
+        [Fact]
+        public void EmbeddedDetailsShowTheTableWithoutTheToolbarForTheirHost()
+        {
+            var host = NativeWindow.Open(typeof(AccountOverview));
+            var window = NativeWindow.Open(typeof(global::AccountDetailsPanel.AccountDetailsEmbeddedPanel), new PluginParameters(Key("쓡"), host.Plugin));
+            var table = window.Plugin.Table();
+
+            Assert.Same(host.Plugin, table.OwnerPlugin);
+            Assert.False(window.RenderingControls.Select(c => c.Renderer).OfType<TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRenderer>().Single().Visible);
+            window.Plugin.CurrentAccount = this.f.Account;
+            SyteNoFixture.WaitFor(() => table.RowsArray.Any(r => r.Cells[1].Value as string == this.f.Account.Name));
+            window.Close();
+            host.Close();
+        }
     }
 
     /// <summary>The reports panel (110) on the 103 connection, whose vendor offers an orders report.</summary>
