@@ -31,7 +31,7 @@ namespace Program.Tests
             group.Nodes.Add(new TreeNode("First") { NodeId = "first", CheckBoxVisible = true });
             group.Nodes.Add(new TreeNode("Second") { NodeId = "second", CheckBoxVisible = true });
             tree.Nodes.Add(group);
-            tree.Layout();
+            tree.SuspendDrawing = false;
             control.Size = new Size(240, 200);
             return (tree, control, group);
         }
@@ -208,7 +208,7 @@ namespace Program.Tests
                 foreach (string item in (args?.GetParam("items") as string ?? string.Empty).Split(','))
                     root.Nodes.Add(new TreeNode(item));
                 this.Tree.Nodes.Add(root);
-                this.Tree.Layout();
+                this.Tree.SuspendDrawing = false;
             }
         }
 

@@ -13,6 +13,7 @@ namespace TradingPlatform.BusinessLayer
         Group,
         ExpertOnly,
         User,
+        HideRestore,
         Default = Visible,
         HiddenFromUser = Hidden,
     }

@@ -2,6 +2,7 @@
 // HTML view. Initialize adds the element's handlers, Populate writes the current state, Dispose removes the handlers.
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
@@ -61,7 +62,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
         public override string ToString() => $"{this.GetType().Name} #{this.ElementId}{(this.Enabled ? string.Empty : " disabled")}{(this.Visible ? string.Empty : " hidden")}";
 
         /// <summary>Raised when the controller's value changes, by the user or by code.</summary>
-        public event Action<ViewController> ValueChanged;
+        public event ViewControllerValueChangedHandler ValueChanged;
 
         public void Initialize()
         {
@@ -102,12 +103,13 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 
         protected void OnValueChanged(ViewController sender = null) => this.ValueChanged?.Invoke(sender ?? this);
 
-        /// <summary>Stores the value; false when it was equal already.</summary>
-        protected bool SetValue<T>(ref T field, T value)
+        /// <summary>Stores the value and tells of the property's change; false when it was equal already.</summary>
+        protected bool SetValue<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
         {
             if (EqualityComparer<T>.Default.Equals(field, value))
                 return false;
             field = value;
+            this.OnPropertyChanged(propertyName);
             return true;
         }
 

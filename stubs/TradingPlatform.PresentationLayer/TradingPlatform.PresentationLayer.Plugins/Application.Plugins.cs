@@ -45,6 +45,9 @@ namespace TradingPlatform.PresentationLayer.Plugins
                     this.OpenedWindows.Add(window);
                     open.CommandCallback?.Invoke(window.Plugin);
                     break;
+                case ApplicationCommandSetParent setParent when setParent.Plugin?.Window != null:
+                    setParent.Plugin.Window.ParentWindow = setParent.Parent?.Window;
+                    break;
             }
         }
     }

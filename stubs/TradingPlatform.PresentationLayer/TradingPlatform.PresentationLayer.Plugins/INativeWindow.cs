@@ -12,7 +12,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
         ClipboardManager ClipboardManager { get; }
         Size Size { get; set; }
         Point Position { get; set; }
-        Rectangle Bounds { get; }
+        Rectangle Bounds { get; set; }
         bool IsVisibleNative { get; }
 
         IRenderingNativeControl CreateRenderingControl(string id);

@@ -9,7 +9,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
         public void ReinitializeGridStructure(NativeGridDefinition grid)
         {
             this.Grid = grid;
-            this.Layout();
+            this.ArrangeControls();
         }
     }
 }

@@ -28,7 +28,6 @@ namespace TradingPlatform.PresentationLayer.Plugins
         public ClipboardManager ClipboardManager { get; } = new ClipboardManager();
         public Size Size { get; set; }
         public Point Position { get; set; }
-        public Rectangle Bounds => new Rectangle(this.Position, this.Size);
         public bool IsVisibleNative => !this.IsClosed;
         public bool IsClosed { get; private set; }
         public PluginClosingContext ClosingContext { get; private set; }
@@ -52,17 +51,21 @@ namespace TradingPlatform.PresentationLayer.Plugins
             plugin.Initialize();
             plugin.PluginState = PluginState.Initialized;
             window.InvokeAsync(window.Browser.RaiseLoaded);
-            window.Layout();
+            window.ArrangeControls();
             plugin.Populate(parameters ?? new PluginParameters());
             plugin.PluginState = PluginState.Populated;
             plugin.Localize();
             window.Pump();
             plugin.PluginState = PluginState.Loaded;
+            // The window is up and nothing else is left to load: the plug-in is open until it closes.
+            plugin.PluginState = PluginState.AllPluginsLoaded;
+            plugin.PluginState = PluginState.Full;
+            plugin.PluginState = PluginState.OpenToClose;
             return window;
         }
 
         /// <summary>Shows the window: each rendering control takes the window's size, its renderer lays itself out, and the plug-in hears of it.</summary>
-        public void Layout()
+        public void ArrangeControls()
         {
             foreach (var control in this.RenderingControls)
                 control.Size = this.Size;
@@ -152,6 +155,19 @@ namespace TradingPlatform.PresentationLayer.Plugins
                     foreach (var row in table.RowsArray)
                         output.WriteLine("  | " + row);
                 }
+                else if (control.Renderer is Renderers.GDI.Tree.Tree tree)
+                    DescribeNodes(output, tree.Nodes, "  ");
+            }
+        }
+
+        /// <summary>A tree's shown nodes, a level deeper per indent (a collapsed node's children aren't shown).</summary>
+        private static void DescribeNodes(TextWriter output, Renderers.GDI.Tree.NodesCollection<Renderers.GDI.Tree.TreeNode> nodes, string indent)
+        {
+            foreach (var node in nodes.Where(n => n.Visible))
+            {
+                output.WriteLine($"{indent}{(node.HasChildNodes ? (node.Collapsed ? "+ " : "- ") : "  ")}{node.Text}");
+                if (!node.Collapsed)
+                    DescribeNodes(output, node.Nodes, indent + "  ");
             }
         }
 

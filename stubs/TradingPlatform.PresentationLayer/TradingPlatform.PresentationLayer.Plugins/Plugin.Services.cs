@@ -22,6 +22,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
                     return;
                 var previous = this.pluginState;
                 this.pluginState = value;
+                this.OnPluginStateChanged();
                 this.StateChanged?.Invoke(this, new PluginEventArgs(previous, value));
             }
         }

@@ -6,7 +6,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
         protected void UpdateLayout()
         {
             if (this.Window is NativeWindow window)
-                window.Layout();
+                window.ArrangeControls();
             else
                 this.OnLayoutUpdated();
         }

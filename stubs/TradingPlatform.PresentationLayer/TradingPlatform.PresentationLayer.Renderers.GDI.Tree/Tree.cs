@@ -14,8 +14,5 @@ namespace TradingPlatform.PresentationLayer.Renderers.GDI.Tree
         }
 
         public NodesCollection<TreeNode> Nodes => this._nodes;
-
-        /// <summary>Lays the nodes out again and repaints.</summary>
-        public void Layout() => this.SuspendDrawing = false;
     }
 }

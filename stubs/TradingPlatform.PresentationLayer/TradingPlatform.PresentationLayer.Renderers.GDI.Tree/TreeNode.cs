@@ -11,9 +11,11 @@ namespace TradingPlatform.PresentationLayer.Renderers.GDI.Tree
 
         public TreeNode()
         {
+            this.Nodes.OwnerNode = this;
         }
 
         public TreeNode(string text)
+            : this()
         {
             this.Text = text;
         }
