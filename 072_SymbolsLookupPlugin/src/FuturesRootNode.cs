@@ -50,11 +50,11 @@ internal class FuturesRootNode : UnderlierNode
         AddContractNodes(collectedSymbols);
         if (!expandByDefault)
         {
-            base.Nodes.Add(SymbolsLookupPlugin.SymbolsLookupPlugin.쓝());
+            base.Nodes.Add(SymbolsLookupPlugin.SymbolsLookupPlugin.CreateLoadingTreeNode());
         }
     }
 
-    public async override void 쒵()
+    public async override void SearchSymbols()
     {
         // Roots expanded by default already show their collected contracts, so nothing is fetched.
         if (expandByDefault)

@@ -42,7 +42,7 @@ internal class OptionFuturesRootNode : FuturesRootNode
         if (!IsOptionMode)
         {
             node.Collapsed = true;
-            node.Nodes.Add(SymbolsLookupPlugin.SymbolsLookupPlugin.쓝());
+            node.Nodes.Add(SymbolsLookupPlugin.SymbolsLookupPlugin.CreateLoadingTreeNode());
         }
         return node;
     }

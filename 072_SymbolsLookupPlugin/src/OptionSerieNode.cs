@@ -1,4 +1,4 @@
-using 쓖;
+using SymbolsLookupPlugin.TreeNodes;
 using SymbolsLookupPlugin;
 using System;
 using System.Collections.Generic;
@@ -6,9 +6,9 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Renderers.GDI.Tree;
 
 /// <summary>
-/// Series node whose strikes are fetched only when 쒵 is called; it starts collapsed.
+/// Series node whose strikes are fetched only when SearchSymbols is called; it starts collapsed.
 /// </summary>
-internal class OptionSerieNode : TreeNode, 쓖쒔
+internal class OptionSerieNode : TreeNode, SymbolSearchTreeNode
 {
     private readonly OptionSerie optionSerie;
 
@@ -21,7 +21,7 @@ internal class OptionSerieNode : TreeNode, 쓖쒔
     /// <summary>
     /// Async void: callers cannot await it, and any exception after the await is not caught here.
     /// </summary>
-    public async void 쒵()
+    public async void SearchSymbols()
     {
         List<Symbol> strikeSymbols = new List<Symbol>();
         // Strikes are fetched off the calling thread; a failure is logged and leaves the list

@@ -7,7 +7,7 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Renderers.GDI.Tree;
 
 /// <summary>
-/// Underlier node that lists its option series when 쒵 is called.
+/// Underlier node that lists its option series when SearchSymbols is called.
 /// </summary>
 internal class OptionUnderlierNode : UnderlierNode
 {
@@ -17,7 +17,7 @@ internal class OptionUnderlierNode : UnderlierNode
         DrawSymbolsDescription = true;
     }
 
-    public async override void 쒵()
+    public async override void SearchSymbols()
     {
         List<OptionSerie> series = new List<OptionSerie>();
         // Series load in the background; on an exception it is logged and the node is left with no
@@ -42,7 +42,7 @@ internal class OptionUnderlierNode : UnderlierNode
             OptionSerieNode serieNode = new OptionSerieNode(current);
             // Each series gets a placeholder child so it can be expanded and load its strikes
             // later.
-            serieNode.Nodes.Add(SymbolsLookupPlugin.SymbolsLookupPlugin.쓝());
+            serieNode.Nodes.Add(SymbolsLookupPlugin.SymbolsLookupPlugin.CreateLoadingTreeNode());
             Nodes.Add(serieNode);
         }
         Nodes.Sort();

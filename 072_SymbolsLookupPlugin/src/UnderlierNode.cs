@@ -1,4 +1,4 @@
-using 쓖;
+using SymbolsLookupPlugin.TreeNodes;
 using System;
 using System.Collections.Generic;
 using TradingPlatform.BusinessLayer;
@@ -6,9 +6,9 @@ using TradingPlatform.PresentationLayer.Renderers.GDI.Tree;
 
 /// <summary>
 /// Base node for an underlier: gathers symbols first, builds child nodes later, and loads children
-/// lazily through 쒵.
+/// lazily through SearchSymbols.
 /// </summary>
-internal abstract class UnderlierNode : TreeNode, 쓖쒔
+internal abstract class UnderlierNode : TreeNode, SymbolSearchTreeNode
 {
     private Symbol underlier;
 
@@ -56,7 +56,7 @@ internal abstract class UnderlierNode : TreeNode, 쓖쒔
             SymbolNode node = new SymbolNode(symbol);
             base.Nodes.Add(node);
         }
-        base.Nodes.Add(SymbolsLookupPlugin.SymbolsLookupPlugin.쓝());
+        base.Nodes.Add(SymbolsLookupPlugin.SymbolsLookupPlugin.CreateLoadingTreeNode());
     }
 
     /// <summary>
@@ -80,5 +80,5 @@ internal abstract class UnderlierNode : TreeNode, 쓖쒔
         return SymbolNode.CompareSymbols(Underlier, other.Underlier);
     }
 
-    public abstract void 쒵();
+    public abstract void SearchSymbols();
 }

@@ -13,6 +13,9 @@ using TradingPlatform.PresentationLayer.Renderers.GDI.Tree;
 using Xunit;
 using AccountsLookup = global::AccountsLookupPlugin.AccountsLookupPlugin;
 using FilterPopup = global::TableFilterPopupPlugin.FilterPopupPlugin;
+using SymbolsLookup = global::SymbolsLookupPlugin.SymbolsLookupPlugin;
+using FuturesLookup = global::SymbolsLookupPlugin.FuturesSymbolsLookupPlugin;
+using OptionsLookup = global::SymbolsLookupPlugin.OptionSymbolsLookupPlugin;
 using static Program.Tests.PluginWindows;
 
 namespace Program.Tests
@@ -135,6 +138,137 @@ namespace Program.Tests
             {
                 first.Disconnect();
                 second.Disconnect();
+            }
+        }
+
+        /// <summary>A data vendor that offers the symbols named (root:type, on one exchange).</summary>
+        private sealed class SymbolsVendor : Vendor
+        {
+            private readonly (string Name, SymbolType Type, string Root)[] symbols;
+
+            public SymbolsVendor(params (string, SymbolType, string)[] symbols) => this.symbols = symbols;
+
+            public override IList<MessageExchange> GetExchanges(CancellationToken token) => new List<MessageExchange> { new MessageExchange { Id = "X", ExchangeName = "Exchange" } };
+
+            public override IList<MessageSymbol> GetSymbols(CancellationToken token) =>
+                this.symbols.Select(s => new MessageSymbol(s.Name) { Name = s.Name, SymbolType = s.Type, Root = s.Root, ExchangeId = "X" }).ToList();
+        }
+
+        private static string SymbolsKey(string getter) => (string)typeof(SymbolsLookup).Assembly.GetType("a.s").GetMethod(getter, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+
+        private static void WaitFor(Func<bool> condition)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition() && watch.Elapsed < TimeSpan.FromSeconds(10))
+                Thread.Sleep(10);
+            Assert.True(condition());
+        }
+
+        private static IEnumerable<TreeNode> Flatten(IEnumerable<TreeNode> nodes) => nodes.SelectMany(n => new[] { n }.Concat(Flatten(n.Nodes.ToList())));
+
+        [Fact]
+        public void SymbolLookupShowsTheConnectionsSymbolsAndReturnsTheOneSearchedFor()
+        {
+            var first = Connect("SymbolsLookupA", new SymbolsVendor(("AAPL", SymbolType.Equities, null), ("AMZN", SymbolType.Equities, null), ("ESZ6", SymbolType.Futures, "ES")));
+            var second = Connect("SymbolsLookupB", new SymbolsVendor(("EURUSD", SymbolType.Forex, null)));
+            try
+            {
+                IList<Symbol> picked = null;
+                var parameters = new PluginParameters(SymbolsKey("쓮"), new Action<IList<Symbol>>(s => picked = s));
+                var window = Open<SymbolsLookup>(parameters);
+                var tree = TreeOf(window);
+                // Each connection's symbols load in the background: connection > exchange > symbol type > symbols
+                // (futures under their root).
+                TreeNode Connection(Connection c) => tree.Nodes.ToList().SingleOrDefault(n => Equals(n.Tag, c.Id));
+                WaitFor(() => Flatten(Connection(first)?.Nodes.ToList() ?? new List<TreeNode>()).Any(n => n.Text == "AMZN"));
+                var types = Connection(first).Nodes.Single(n => n.Text == "Exchange").Nodes;
+                Assert.Equal(new[] { "AAPL", "AMZN" }, types.Single(n => Equals(n.Tag, SymbolType.Equities)).Nodes.Select(n => n.Text));
+                Assert.Equal("ES", types.Single(n => Equals(n.Tag, SymbolType.Futures)).Nodes.Single().Text);
+
+                // The user types a search, clicks the symbol found and presses Enter: it is returned and the lookup closes.
+                window.Browser.RaiseEvent(SymbolsKey("쒤"), SymbolsKey("쓖"), "amz");
+                WaitFor(() => Connection(first) != null && Flatten(Connection(first).Nodes.ToList()).Any(n => n.Text == "AMZN")
+                    && !Flatten(tree.Nodes.ToList()).Any(n => n.Text == "AAPL" || n.Text == "EURUSD"));
+                Click(window, Flatten(tree.Nodes.ToList()).Single(n => n.Text == "AMZN"));
+                window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Enter));
+                Assert.Equal("AMZN", Assert.Single(picked).Name);
+                Assert.True(window.IsClosed);
+
+                // The pick heads the recent symbols of the next lookup.
+                var next = Open<SymbolsLookup>(parameters);
+                var recent = TreeOf(next).Nodes.FindByTagValue(SymbolsKey("쒷"));
+                Assert.Same(picked[0], recent.Nodes.First().Tag);
+                next.Close();
+            }
+            finally
+            {
+                first.Disconnect();
+                second.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void FuturesLookupReturnsThePickedRoot()
+        {
+            var connection = Connect("FuturesLookup", new SymbolsVendor(("ESZ6", SymbolType.Futures, "ES"), ("ESH7", SymbolType.Futures, "ES"), ("AAPL", SymbolType.Equities, null)));
+            try
+            {
+                (string Root, string Exchange, string Connection) picked = default;
+                var window = Open<FuturesLookup>(new PluginParameters(SymbolsKey("쓮"), new Action<string, string, string>((r, e, c) => picked = (r, e, c))));
+                var tree = TreeOf(window);
+                // Only futures roots are listed, one per root.
+                WaitFor(() => Flatten(tree.Nodes.ToList()).Any(n => Equals(n.Tag, "ES")));
+                Assert.DoesNotContain(Flatten(tree.Nodes.ToList()), n => n.Text == "AAPL");
+                Click(window, Flatten(tree.Nodes.ToList()).Single(n => Equals(n.Tag, "ES")));
+                window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Enter));
+                Assert.Equal(("ES", "X", connection.Id), picked);
+                Assert.True(window.IsClosed);
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
+        }
+
+        /// <summary>A futures contract with one option.</summary>
+        private sealed class OptionsVendor : Vendor
+        {
+            public override IList<MessageExchange> GetExchanges(CancellationToken token) => new List<MessageExchange> { new MessageExchange { Id = "X", ExchangeName = "Exchange" } };
+
+            public override IList<MessageSymbol> GetSymbols(CancellationToken token) => new List<MessageSymbol>
+            {
+                new MessageSymbol("ESZ6") { Name = "ESZ6", SymbolType = SymbolType.Futures, Root = "ES", ExchangeId = "X", AvailableOptions = AvailableDerivatives.Present },
+                new MessageSymbol("ESZ6C6000") { Name = "ESZ6 C6000", SymbolType = SymbolType.Options, ExchangeId = "X", UnderlierId = "ESZ6", OptionSerieId = "ES-Z6", StrikePrice = 6000, ExpirationDate = new DateTime(2026, 12, 18) },
+            };
+        }
+
+        [Fact]
+        public void OptionsLookupOpensTheOptionChainOfAFuturesRoot()
+        {
+            var connection = Connect("OptionsLookup", new OptionsVendor());
+            try
+            {
+                IList<Symbol> picked = null;
+                var window = Open<OptionsLookup>(new PluginParameters(SymbolsKey("쓮"), new Action<IList<Symbol>>(s => picked = s)));
+                var tree = TreeOf(window);
+                TreeNode Find(Func<TreeNode, bool> match) => Flatten(tree.Nodes.ToList()).FirstOrDefault(match);
+                // The user opens the root, its contract and the contract's series: each loads its children when opened.
+                WaitFor(() => Find(n => Equals(n.Tag, "ES")) != null);
+                var root = Find(n => Equals(n.Tag, "ES"));
+                tree.SetNodeCollapseState(root, false);
+                WaitFor(() => root.Nodes.Any() && root.Nodes.All(n => !Equals(n.Tag, SymbolsKey("쓍"))));
+                tree.SetNodeCollapseState(Find(n => Equals(n.Tag, "ESZ6")), false);
+                WaitFor(() => Find(n => n.Text?.StartsWith("ES-Z6") == true) != null);
+                tree.SetNodeCollapseState(Find(n => n.Text.StartsWith("ES-Z6")), false);
+                WaitFor(() => Find(n => n.Text == "ESZ6 C6000" && n.Tag is Symbol && n.ParentNode?.Text.StartsWith("ES-Z6") == true) != null);
+
+                Click(window, Find(n => n.Text == "ESZ6 C6000" && n.ParentNode?.Text.StartsWith("ES-Z6") == true));
+                window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Enter));
+                Assert.Equal("ESZ6 C6000", Assert.Single(picked).Name);
+            }
+            finally
+            {
+                connection.Disconnect();
             }
         }
     }

@@ -33,7 +33,7 @@ namespace SymbolsLookupPlugin
         {
             // Nodes created in this pass that receive symbols while the loop runs; each has
             // StopUpdates called on it once the loop is over.
-            List<IEventTreeNode> UpdatableNodesList = new List<IEventTreeNode>();
+            List<UnderlierNode> UpdatableNodesList = new List<UnderlierNode>();
             foreach (var symbol in symbols)
             {
                 // Only symbols that offer options are added to the tree. Symbols whose
@@ -49,7 +49,7 @@ namespace SymbolsLookupPlugin
 
                     // Futures and stocks are grouped under a root node keyed by Root, so each
                     // option chain shares one node. Those with a null or empty Root are not shown.
-                    if(symbol.SymbolType == SymbolType.Future || symbol.SymbolType == SymbolType.Stock)
+                    if(symbol.SymbolType == SymbolType.Futures || symbol.SymbolType == SymbolType.Stock)
                     {
                         if (!string.IsNullOrEmpty(symbol.Root))
                         {                            
@@ -58,20 +58,20 @@ namespace SymbolsLookupPlugin
                             var RootNode = SymbolTypeTreeNode.Nodes.FindByTagValue(symbol.Root);
                             if (RootNode == null)
                             {
-                                RootNode = new OptionsRootTreeNode(symbol.Root, symbol.Exchange.Id, symbol.ConnectionId, isSearch);
+                                RootNode = new OptionFuturesRootNode(symbol.Root, symbol.Exchange.Id, symbol.ConnectionId, isSearch);
                                 SymbolTypeTreeNode.Nodes.Add(RootNode);
 
                                 // Only newly created roots are tracked, so StopUpdates is called
                                 // at most once per node.
-                                UpdatableNodesList.Add((IEventTreeNode)RootNode);
+                                UpdatableNodesList.Add((UnderlierNode)RootNode);
                             }
 
-                            ((OptionsRootTreeNode)RootNode).AddSymbol(symbol);                            
+                            ((OptionFuturesRootNode)RootNode).AddSymbol(symbol);                            
                         }
                     }
                     else
                     {
-                        SymbolViewTreeNode symbolViewTreeNode = new SymbolViewTreeNode(symbol);
+                        SymbolNode symbolViewTreeNode = new SymbolNode(symbol);
                         // Other types go under their group node when they have a group, and
                         // otherwise straight under the type node.
                         TreeNode nodeContainer = SymbolTypeTreeNode;
@@ -95,23 +95,23 @@ namespace SymbolsLookupPlugin
                         {
                             // Futures are added only when the Future type is currently selected in
                             // the type selector.
-                            if (symbolTypeSelectorViewController.SelectedSymbolTypes.Contains(SymbolType.Future))
+                            if (symbolTypeSelectorViewController.SelectedSymbolTypes.Contains(SymbolType.Futures))
                             {
-                                var futuresSymbolTypeTreeNode = GetOrAddSymbolTypeNode(SymbolType.Future, ExchangeTreeNode);
+                                var futuresSymbolTypeTreeNode = GetOrAddSymbolTypeNode(SymbolType.Futures, ExchangeTreeNode);
                                 // The underlier node is keyed by the symbol's Id, so it is built
                                 // once per underlier per futures type node.
                                 var syntheticParentUnderlierNodeFutures = futuresSymbolTypeTreeNode.Nodes.FindByTagValue(symbol.Id);
                                 if (syntheticParentUnderlierNodeFutures == null)
                                 {
-                                    syntheticParentUnderlierNodeFutures = new OptionsRootTreeNode(symbol, isSearch);
+                                    syntheticParentUnderlierNodeFutures = new OptionFuturesRootNode(symbol, isSearch);
                                     futuresSymbolTypeTreeNode.Nodes.Add(syntheticParentUnderlierNodeFutures);
 
-                                    var syntheticParentUnderlierNodeFuturesUpdatable = ((IEventTreeNode)syntheticParentUnderlierNodeFutures);
+                                    var syntheticParentUnderlierNodeFuturesUpdatable = ((UnderlierNode)syntheticParentUnderlierNodeFutures);
 
                                     // This scans the whole input again for each new underlier,
                                     // picking futures on the same connection whose underlier is
                                     // this symbol.
-                                    foreach (var symb in symbols.Where(e => e.ConnectionId == symbol.ConnectionId && e.Underlier != null && e.Underlier.Id == symbol.Id && e.SymbolType == SymbolType.Future))
+                                    foreach (var symb in symbols.Where(e => e.ConnectionId == symbol.ConnectionId && e.Underlier != null && e.Underlier.Id == symbol.Id && e.SymbolType == SymbolType.Futures))
                                         syntheticParentUnderlierNodeFuturesUpdatable.AddSymbol(symb);
 
                                     UpdatableNodesList.Add(syntheticParentUnderlierNodeFuturesUpdatable);
@@ -124,7 +124,7 @@ namespace SymbolsLookupPlugin
 
             foreach (var node in UpdatableNodesList)
             {
-                node.StopUpdates();
+                node.PopulateCollectedSymbols();
             }
 
             // The tree is sorted once at the end, after all nodes have been added.

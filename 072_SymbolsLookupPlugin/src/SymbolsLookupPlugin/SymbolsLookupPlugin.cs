@@ -11,7 +11,7 @@ using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.Resources;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using TradingPlatform.PresentationLayer.Renderers.GDI.Tree;
-using MouseButtons = System.Windows.Forms.MouseButtons;
+using MouseButtons = TradingPlatform.BusinessLayer.Native.NativeMouseButtons;
 
 namespace SymbolsLookupPlugin
 {
@@ -554,11 +554,11 @@ namespace SymbolsLookupPlugin
                             treeNode.Nodes.Add(group);
                         }
 
-                        group.Nodes.Add(new SymbolTreeNode(syntetic));
+                        group.Nodes.Add(new SymbolNode(syntetic));
                     }
                     else
                     {
-                        treeNode.Nodes.Add(new SymbolTreeNode(syntetic));
+                        treeNode.Nodes.Add(new SymbolNode(syntetic));
                     }
                 }
             }
@@ -593,7 +593,7 @@ namespace SymbolsLookupPlugin
                 var symbol = Core.Instance.HistoricalSymbols[i];
                 if (string.IsNullOrEmpty(searchText) || symbol.Name.Contains(searchText, StringComparison.InvariantCultureIgnoreCase))
                 {
-                    treeNode.Nodes.Add(new SymbolTreeNode(symbol));
+                    treeNode.Nodes.Add(new SymbolNode(symbol));
                 }
             }
 
@@ -648,7 +648,7 @@ namespace SymbolsLookupPlugin
 
             foreach (var symbol in symbolsToAdd)
             {
-                treeNode.Nodes.Add(new SymbolTreeNode(symbol) {SymbolDescription = symbol.Connection?.Name});
+                treeNode.Nodes.Add(new SymbolNode(symbol) {SymbolDescription = symbol.Connection?.Name});
             }
 
             return treeNode;
@@ -690,7 +690,7 @@ namespace SymbolsLookupPlugin
 
             foreach (var symbol in symbolsToAdd)
             {
-                treeNode.Nodes.Add(new SymbolTreeNode(symbol) {SymbolDescription = symbol.Connection?.Name});
+                treeNode.Nodes.Add(new SymbolNode(symbol) {SymbolDescription = symbol.Connection?.Name});
             }
 
             return treeNode;
@@ -831,7 +831,7 @@ namespace SymbolsLookupPlugin
         /// </summary>
         protected virtual void PopulateSymbols(IHaveNodes parentNode, IEnumerable<Symbol> symbols, bool addExcahngeNode, bool addSymbolTypeNode, bool isSearch)
         {
-            var optionsGroups = new List<SymbolGroupTreeNode>();
+            var optionsGroups = new List<UnderlierNode>();
             // Futures that have an underlier, grouped by that underlier, so an option node can
             // later take every future on the same underlier in one lookup.
             var groups = symbols.Where(s => s.Underlier is not null).Where(s => s.SymbolType == SymbolType.Futures).GroupBy(s => s.Underlier).ToArray();
@@ -868,17 +868,17 @@ namespace SymbolsLookupPlugin
                         var underlierNode = symbolTypeNode.Nodes.FindByTagValue(symbol.Root);
                         if (underlierNode is null)
                         {
-                            underlierNode = new RootTreeNode(symbol.Root, symbol.Exchange.Id, symbol.ConnectionId, isSearch);
+                            underlierNode = new FuturesRootNode(symbol.Root, symbol.Exchange.Id, symbol.ConnectionId, isSearch);
                             symbolTypeNode.Nodes.Add(underlierNode);
-                            optionsGroups.Add((SymbolGroupTreeNode) underlierNode);
+                            optionsGroups.Add((UnderlierNode) underlierNode);
                         }
 
-                        ((RootTreeNode) underlierNode).AddSymbol(symbol);
+                        ((FuturesRootNode) underlierNode).AddSymbol(symbol);
                     }
                 }
                 else
                 {
-                    var symbolNode = new SymbolTreeNode(symbol);
+                    var symbolNode = new SymbolNode(symbol);
                     var symbolParent = symbolTypeNode;
                     if (symbol.Group is not null)
                     {
@@ -909,9 +909,9 @@ namespace SymbolsLookupPlugin
                             var option = futureNode.Nodes.FindByTagValue(symbol.Id);
                             if (option is null)
                             {
-                                option = new RootTreeNode(symbol, isSearch);
+                                option = new FuturesRootNode(symbol, isSearch);
                                 futureNode.Nodes.Add(option);
-                                var rootOptionNode = (SymbolGroupTreeNode) option;
+                                var rootOptionNode = (UnderlierNode) option;
 
                                 foreach (var sym in symbols.Where(e => e.ConnectionId == symbol.ConnectionId && e.Underlier is not null && e.Underlier.Id == symbol.Id && e.SymbolType == SymbolType.Futures))
                                 {
@@ -956,24 +956,24 @@ namespace SymbolsLookupPlugin
                                     var underlierNode = optionNode.Nodes.FindByTagValue(symbol.Underlier.Id);
                                     if (underlierNode is null)
                                     {
-                                        underlierNode = new UnderlyingTreeNode(symbol.Underlier, isSearch);
+                                        underlierNode = new OptionFuturesRootNode(symbol.Underlier, isSearch);
                                         optionNode.Nodes.Add(underlierNode);
-                                        optionsGroups.Add((SymbolGroupTreeNode) underlierNode);
+                                        optionsGroups.Add((UnderlierNode) underlierNode);
                                     }
 
-                                    ((SymbolGroupTreeNode) underlierNode).AddSymbol(symbol);
+                                    ((UnderlierNode) underlierNode).AddSymbol(symbol);
                                 }
                                 else if (!string.IsNullOrEmpty(symbol.Root))
                                 {
                                     var underlierNode = optionNode.Nodes.FindByTagValue(symbol.Root);
                                     if (underlierNode is null)
                                     {
-                                        underlierNode = new UnderlyingTreeNode(symbol.Root, symbol.Exchange.Id, symbol.ConnectionId, isSearch);
+                                        underlierNode = new OptionFuturesRootNode(symbol.Root, symbol.Exchange.Id, symbol.ConnectionId, isSearch);
                                         optionNode.Nodes.Add(underlierNode);
-                                        optionsGroups.Add((SymbolGroupTreeNode) underlierNode);
+                                        optionsGroups.Add((UnderlierNode) underlierNode);
                                     }
 
-                                    ((SymbolGroupTreeNode) underlierNode).AddSymbol(symbol);
+                                    ((UnderlierNode) underlierNode).AddSymbol(symbol);
                                 }
                             }
                             else
@@ -981,11 +981,11 @@ namespace SymbolsLookupPlugin
                                 var optionNodeInstance = optionNode.Nodes.FindByTagValue(symbol.Id);
                                 if (optionNodeInstance is null)
                                 {
-                                    optionNodeInstance = new OptionTreeNode(symbol);
+                                    optionNodeInstance = new OptionUnderlierNode(symbol);
                                     optionNode.Nodes.Add(optionNodeInstance);
                                 }
 
-                                var option = (SymbolGroupTreeNode) optionNodeInstance;
+                                var option = (UnderlierNode) optionNodeInstance;
                                 optionsGroups.Add(option);
 
                                 // Compares underliers with ==, so only the same underlier
@@ -1008,7 +1008,7 @@ namespace SymbolsLookupPlugin
             // every added symbol.
             foreach (var option in optionsGroups)
             {
-                option.SortSymbols();
+                option.PopulateCollectedSymbols();
             }
 
             // The full subtree is sorted only after every node is in place.
@@ -1089,7 +1089,7 @@ namespace SymbolsLookupPlugin
             var exchangeNode = parentNode.Nodes.FindByTagValue(exchange.Id);
             if (exchangeNode is null)
             {
-                exchangeNode = new ExchangeTreeNode(exchange);
+                exchangeNode = new ExchangeNode(exchange);
                 parentNode.Nodes.Add(exchangeNode);
             }
 
@@ -1150,7 +1150,7 @@ namespace SymbolsLookupPlugin
         /// </summary>
         void Tree_NodeAfterTextClicked(object sender, TreeNodeMouseEventArgs ev)
         {
-            if (ev.Node is not SymbolTreeNode symbolTreeNode || ev.Clicks != 1)
+            if (ev.Node is not SymbolNode symbolTreeNode || ev.Clicks != 1)
             {
                 return;
             }
@@ -1227,7 +1227,7 @@ namespace SymbolsLookupPlugin
                 Tag = symbolTreeNode,
                 Action = (e) =>
                 {
-                    var symbol = (e.Tag as SymbolTreeNode)?.Tag as Symbol;
+                    var symbol = (e.Tag as SymbolNode)?.Tag as Symbol;
                     historyFavorites.Remove(symbol);
 
                     var history = LookUpTree.Nodes.FindByTagValue(treeNodeKey);
@@ -1261,7 +1261,7 @@ namespace SymbolsLookupPlugin
         /// </summary>
         void ApplyAddFavorite(NativeMenuItem item)
         {
-            var symbol = (item.Tag as SymbolTreeNode)?.Tag as Symbol;
+            var symbol = (item.Tag as SymbolNode)?.Tag as Symbol;
             if (favoriteSymbols.Contains(symbol))
             {
                 return;
@@ -1276,7 +1276,7 @@ namespace SymbolsLookupPlugin
             }
 
             LookUpTree.SuspendDrawing = true;
-            favorites.Nodes.Insert(0, new SymbolTreeNode(symbol) {SymbolDescription = symbol.Connection?.Name});
+            favorites.Nodes.Insert(0, new SymbolNode(symbol) {SymbolDescription = symbol.Connection?.Name});
             favorites.Visible = true;
             LookUpTree.SuspendDrawing = false;
             LookUpTree.RedrawBuffer();

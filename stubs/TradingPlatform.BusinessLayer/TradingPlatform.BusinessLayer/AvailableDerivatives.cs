@@ -8,6 +8,11 @@ namespace TradingPlatform.BusinessLayer
         Present,
         NotPresent,
         CallsAndPuts,
+        NA,
+        Native,
+        Synthetically,
+        Dynamically,
+        Statically,
         Yes = Present,
         No = NotPresent,
     }

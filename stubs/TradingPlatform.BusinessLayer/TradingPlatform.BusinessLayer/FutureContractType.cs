@@ -9,5 +9,6 @@ namespace TradingPlatform.BusinessLayer
         Continuous,
         Standard,
         Calendar,
+        Index,
     }
 }

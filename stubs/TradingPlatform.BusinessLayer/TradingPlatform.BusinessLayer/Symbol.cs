@@ -7,7 +7,7 @@ using TradingPlatform.BusinessLayer.Integration;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public partial class Symbol
+    public partial class Symbol : BusinessObject
     {
         private readonly object sync = new object();
         private SymbolQuoteHandler newQuote;
@@ -21,7 +21,7 @@ namespace TradingPlatform.BusinessLayer
         }
 
         public Connection Connection { get; }
-        public string ConnectionId => this.Connection.Id;
+        public override string ConnectionId => this.Connection.Id;
         public string Id { get; }
         public string Name { get; private set; }
         public string Description { get; private set; }

@@ -20,6 +20,12 @@ namespace TradingPlatform.BusinessLayer
         SportsBetting,
         Bonds,
         TickReplay,
-        FX = Forex,
+        Forward,
+        Spot,
+        ETF,
+        Swap,
+        Warrant,
+        Stock,
+        FX,
     }
 }

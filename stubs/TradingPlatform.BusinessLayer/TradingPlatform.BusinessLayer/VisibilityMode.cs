@@ -14,6 +14,7 @@ namespace TradingPlatform.BusinessLayer
         ExpertOnly,
         User,
         HideRestore,
+        NeverVisible,
         Default = Visible,
         HiddenFromUser = Hidden,
     }

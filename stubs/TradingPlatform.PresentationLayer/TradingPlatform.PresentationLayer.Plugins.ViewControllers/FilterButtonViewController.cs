@@ -12,7 +12,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
         public const string TABLE_FILTER_POPUP = nameof(TABLE_FILTER_POPUP);
         public const string TABLE_FILTER_MENU = nameof(TABLE_FILTER_MENU);
 
-        protected readonly TableStringFilterMenu filterMenu = new TableStringFilterMenu { AllowCancelFilteringButton = true };
+        public readonly TableStringFilterMenu filterMenu = new TableStringFilterMenu { AllowCancelFilteringButton = true };
 
         protected FilterButtonViewController(IHtmlBindable bindedObject, string elementId)
             : base(bindedObject, elementId)

@@ -7,5 +7,6 @@ namespace TradingPlatform.PresentationLayer.Plugins
         Single,
         Multiple,
         List,
+        Multiselect = Multiple,
     }
 }

@@ -9,6 +9,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.GDI.Tree
         /// <summary>The node whose children these are (null for a tree's top nodes).</summary>
         public TreeNode OwnerNode { get; set; }
 
+        /// <summary>The tree whose top nodes these are (null for a node's children).</summary>
+        public Tree OwnerTree { get; set; }
+
         public new void Add(T item)
         {
             this.Adopt(item);
@@ -34,7 +37,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.GDI.Tree
         private void Adopt(T item)
         {
             if (item is TreeNode node)
+            {
                 node.ParentNode = this.OwnerNode;
+                node.OwnerTree = this.OwnerTree;
+            }
         }
     }
 }

@@ -9,7 +9,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.GDI.Tree
         public Tree(IRenderingNativeControl native)
             : base(native)
         {
-            this._nodes = new NodesCollection<TreeNode>();
+            this._nodes = new NodesCollection<TreeNode> { OwnerTree = this };
             this.CallAfterCreated();
         }
 

@@ -1,5 +1,5 @@
-// Stand-in for the trading platform's API: a node knows the node that holds it, has nodes of its own (IHaveNodes), and
-// sorts by its SortIndex, then by its text (Nodes.Sort()).
+// Stand-in for the trading platform's API: a node knows the node that holds it and the tree that draws it, has nodes of
+// its own (IHaveNodes), and sorts by its SortIndex, then by its text (Nodes.Sort()).
 using System;
 
 namespace TradingPlatform.PresentationLayer.Renderers.GDI.Tree
@@ -7,6 +7,11 @@ namespace TradingPlatform.PresentationLayer.Renderers.GDI.Tree
     public partial class TreeNode : IHaveNodes, IComparable
     {
         public TreeNode ParentNode { get; internal set; }
+
+        internal Tree OwnerTree { get; set; }
+
+        /// <summary>The tree that draws the node (through the nodes that hold it).</summary>
+        public Tree Drawable => this.ParentNode?.Drawable ?? this.OwnerTree;
 
         public int SortIndex { get; set; }
 
