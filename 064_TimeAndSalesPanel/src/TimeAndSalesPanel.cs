@@ -7,7 +7,7 @@ namespace TimeAndSalesPanel
     using System.Text.RegularExpressions;
     using System.Threading;
     using System.Threading.Tasks;
-    using TimeAndSalesPanel.Properties;
+    using global::TimeAndSalesPanel.Properties;
     using TradingPlatform.BusinessLayer;
     using TradingPlatform.BusinessLayer.Configurations;
     using TradingPlatform.BusinessLayer.Native;
@@ -181,7 +181,7 @@ namespace TimeAndSalesPanel
 
                 // The first coloring option shows the current symbol's delta calculation type in
                 // its caption. With no symbol the parentheses stay empty.
-                List<SelectItem> coloringSchemeSources = new List<SelectItem> { new SelectItem(Strings.CalculationType + "(" + this.CurrentSymbol?.GetDeltaCalculationTypeForQuotes().GetDescription() + ")", (int)ColoringScheme.ByCalculationType), new SelectItem(ColoringScheme.ByAggressorFlag.GetDescription() ?? string.Empty, (int)ColoringScheme.ByAggressorFlag), new SelectItem(ColoringScheme.ByTickDirection.GetDescription() ?? string.Empty, (int)ColoringScheme.ByTickDirection) };
+                List<SelectItem> coloringSchemeSources = new List<SelectItem> { new SelectItem(Strings.CalculationType + "(" + this.CurrentSymbol?.GetDeltaCalculationTypeForQuotes().GetDescription() + ")", (int)ColoringScheme.BySymbolDefault), new SelectItem(ColoringScheme.ByAggressorFlag.GetDescription() ?? string.Empty, (int)ColoringScheme.ByAggressorFlag), new SelectItem(ColoringScheme.ByTickDirection.GetDescription() ?? string.Empty, (int)ColoringScheme.ByTickDirection) };
 
                 var selectedValue = coloringSchemeSources.FirstOrDefault(this.EqualsColoringSchemeValue);
 
@@ -775,7 +775,7 @@ namespace TimeAndSalesPanel
 
             // With "by calculation type", a symbol that calculates delta by spread uses tick
             // direction, and any other symbol uses the aggressor flag.
-            if (panel.coloringScheme == ColoringScheme.ByCalculationType)
+            if (panel.coloringScheme == ColoringScheme.BySymbolDefault)
             {
                 if (panel.DeltaCalculationType == DeltaCalculationType.Spread)
                 {

@@ -5,8 +5,6 @@ namespace TimeAndSalesPanel
     using System.Drawing;
     using System.Linq;
     using TradingPlatform.BusinessLayer;
-    using TradingPlatform.PresentationLayer.InputParameters;
-    using TradingPlatform.PresentationLayer.Models.DataProviders;
     using TradingPlatform.PresentationLayer.Plugins;
     using TradingPlatform.PresentationLayer.Renderers;
     using TradingPlatform.PresentationLayer.Renderers.Table;

@@ -163,9 +163,9 @@ public class TimeAndSalesPanel : TimeAndSales, ILinkable
         base.RegisterService<LinkingPluginService>(null);
     }
 
-    private protected override void 쓛()
+    private protected override void SymbolController_ValueChanged()
     {
-        base.쓛();
+        base.SymbolController_ValueChanged();
         // Publishes the current Symbol to the Symbol linking scope after the base work, so linked
         // panels follow this instrument.
         this.PublishLinking(LinkingScope.Symbol, Symbol);

@@ -6,9 +6,9 @@ using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers;
 using TradingPlatform.PresentationLayer.Renderers.Table;
 
-namespace TimeAndSalesPanel.Table;
+namespace TimeAndSalesPanel;
 
-class TimeAndSalesTableItem : TableItem
+class TableItemTimeAndSales : TableItem
 {
     /// <summary>
     /// Static, so the setting is shared by all rows and all open panels rather than kept per panel.
@@ -30,7 +30,7 @@ class TimeAndSalesTableItem : TableItem
     /// <summary>
     /// Shared with the panel; may be null, in which case prices are never cut.
     /// </summary>
-    private readonly PriceCutSettings settings;
+    private readonly CutPriceOptions settings;
     private readonly IFormattedValueProvider formattedValueProvider;
 
     /// <summary>
@@ -63,7 +63,7 @@ class TimeAndSalesTableItem : TableItem
         
     public string TimeFormat = TimeAndSales.TIME_FORMAT;
 
-    public TimeAndSalesTableItem()
+    public TableItemTimeAndSales()
     {
     }
 
@@ -71,7 +71,7 @@ class TimeAndSalesTableItem : TableItem
     /// The business object is stored as DataObject; settings and the provider may be null, and a
     /// null provider leaves size-type cells with text from ToString.
     /// </summary>
-    public TimeAndSalesTableItem(TimeAndSalesBusinessObject tsBusinessObj, string timeFormat, PriceCutSettings settings
+    public TableItemTimeAndSales(TimeAndSalesBusinessObject tsBusinessObj, string timeFormat, CutPriceOptions settings
         , IFormattedValueProvider formattedValueProvider)
     {
         DataObject = tsBusinessObj;
@@ -80,7 +80,7 @@ class TimeAndSalesTableItem : TableItem
         this.formattedValueProvider = formattedValueProvider;
     }
 
-    public override (object value, string formattedValue) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
+    public override (object, string) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
     {
         // Each row wraps one TimeAndSalesBusinessObject; a row built with the parameterless
         // constructor has no DataObject and would fail on the member reads below.

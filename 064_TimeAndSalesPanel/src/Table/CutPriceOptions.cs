@@ -1,8 +1,8 @@
 using System;
 
-namespace TimeAndSalesPanel.Table;
+namespace TimeAndSalesPanel;
 
-class PriceCutSettings
+class CutPriceOptions
 {
     /// <summary>
     /// Setters raise Changed only when the value really changes, so assigning the same value causes
@@ -44,5 +44,7 @@ class PriceCutSettings
     {
         add => changed += value;
         remove => changed -= value;
-    }    
+    }
+
+    public void SubscribeOnChanged(Action handler) => Changed += handler;
 }
