@@ -373,7 +373,7 @@ namespace TimeAndSalesPanel
                         // refreshes that object's row, so it adds no new row.
                         // prevLastBusinessObject and prevAggregatedRow are left over from earlier
                         // loads or ticks, because ClearData does not reset them.
-                        if (item.Last != null && TimeAndSales.NeedAggregate(this.prevLastBusinessObject, item))
+                        if (item.Last != null && this.NeedAggregate(this.prevLastBusinessObject, item))
                         {
                             // item.Size.Value throws if Size is null on a Last item. The live path
                             // checks the previous size for null instead.
@@ -494,7 +494,7 @@ namespace TimeAndSalesPanel
 
                 if (AggregateTrades)
                 {
-                    if (TimeAndSales.NeedAggregate(this.prevLastBusinessObject, item))
+                    if (this.NeedAggregate(this.prevLastBusinessObject, item))
                     {
                         if (prevLastBusinessObject.Size != null) prevLastBusinessObject.Size += lastTick.Size;
                         if (this.prevAggregatedRow != null)

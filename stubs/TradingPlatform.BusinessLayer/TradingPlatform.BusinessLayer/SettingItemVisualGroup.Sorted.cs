@@ -1,10 +1,17 @@
-// Stand-in for the trading platform's API: a visual group with its place among the groups.
+// Stand-in for the trading platform's API: a visual group placed at a sort index, inside a parent group or at the top.
 namespace TradingPlatform.BusinessLayer
 {
     public partial class SettingItemVisualGroup
     {
-        public SettingItemVisualGroup(string name, int sortIndex) : this(name) => this.SortIndex = sortIndex;
+        public SettingItemVisualGroup(string name, int sortIndex, SettingItemVisualGroup parentGroup)
+            : this(name)
+        {
+            this.SortIndex = sortIndex;
+            this.ParentGroup = parentGroup;
+        }
 
         public int SortIndex { get; set; }
+
+        public SettingItemVisualGroup ParentGroup { get; set; }
     }
 }

@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using SyteNoServer;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Integration;
+using TradingPlatform.BusinessLayer.Utils;
+using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Plugins.Plugins.PluginParameters;
+using TradingPlatform.PresentationLayer.Renderers.Toolbar;
+using Xunit;
+using static Program.Tests.PluginWindows;
+using ChartKeys = TradingPlatform.PresentationLayer.Renderers.Constants;
+
+namespace Program.Tests
+{
+    /// <summary>064: the time and sales panel on the 103 connection's live prints, and its history and chart modes on a broker's stored prints.</summary>
+    public class TimeAndSalesTests : IClassFixture<SyteNoFixture>
+    {
+        private readonly SyteNoFixture f;
+
+        public TimeAndSalesTests(SyteNoFixture f) => this.f = f;
+
+        private void Print(double price, double size) =>
+            this.f.Exchange.SetQuote("CON.ES.Z26", new QuoteData { Bid = 100, Ask = 100.25, Last = price, LastSize = size });
+
+        private static double[] Sizes(TablePlugin panel)
+        {
+            lock (panel.Table.RowsArray)
+                return panel.Table.RowsArray.Select(r => (double)r.Cells[3].Value).ToArray();
+        }
+
+        private static void Hotkey(TablePlugin panel, string id) =>
+            TimeAndSalesPanel.TimeAndSalesPanel.Hotkeys.Single(h => h.Information.Id == id).Action(panel);
+
+        /// <summary>The symbol's live prints are subscribed, and every print sent before the marker has come.</summary>
+        private void SubscribeAndDrain()
+        {
+            double last = 0;
+            SymbolLastHandler onLast = (s, l) => Volatile.Write(ref last, l.Price);
+            this.f.Symbol.NewLast += onLast;
+            SyteNoFixture.WaitFor(() => { this.Print(99, 1); return Volatile.Read(ref last) == 99; });
+            this.Print(98, 1);
+            SyteNoFixture.WaitFor(() => Volatile.Read(ref last) == 98);
+            this.f.Symbol.NewLast -= onLast;
+        }
+
+        [Fact]
+        public void LivePrintsFillTheTapeAndAggregateAsTheSettingsAndHotkeysSay()
+        {
+            var window = Open<TimeAndSalesPanel.TimeAndSalesPanel>(new PluginParameters());
+            var panel = (TablePlugin)window.Plugin;
+            panel.CurrentSymbol = this.f.Symbol;
+            this.SubscribeAndDrain();
+            Hotkey(panel, "CLEAR_TABLE_HOT_KEY");
+            Assert.Equal(0, panel.Table.RealRowsCount);
+
+            // By default prints aggregate only within a millisecond: each print has its row.
+            this.Print(100.5, 1);
+            this.Print(100.75, 2);
+            SyteNoFixture.WaitFor(() => Sizes(panel).SequenceEqual(new[] { 1d, 2d }));
+            Assert.Equal("100.50", panel.Table.RowsArray[0].Cells[2].FormattedValue);
+
+            // Aggregating by price, aggressor and direction only: prints at one price make one row of their sizes.
+            var settings = panel.Settings;
+            settings.Single(s => s.Name == "AggregateTradesByTime").Value = false;
+            panel.Settings = settings;
+            this.Print(101, 2);
+            this.Print(101, 3);
+            SyteNoFixture.WaitFor(() => Sizes(panel).SequenceEqual(new[] { 5d }));
+
+            // The hotkey turns aggregation off: the next print has a row of its own.
+            Hotkey(panel, "AGGREGATE_TRADES_HOT_KEY");
+            this.Print(101, 4);
+            SyteNoFixture.WaitFor(() => Sizes(panel).SequenceEqual(new[] { 5d, 4d }));
+            window.Close();
+        }
+
+        private static Connection ConnectTape(out Symbol symbol, DateTime t0)
+        {
+            string name = "Tape " + Guid.NewGuid().ToString("N");
+            var vendor = new TapeVendor(t0);
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => vendor);
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
+            Assert.True(connection.Connect().Success);
+            symbol = Core.Instance.Symbols.Single(s => s.Connection == connection);
+            return connection;
+        }
+
+        [Fact]
+        public void HistoryModeLoadsThePrintsOfTheRangePickedInTheDatePicker()
+        {
+            var t0 = DateTime.UtcNow.Date.AddDays(-3).AddHours(10);
+            var connection = ConnectTape(out var symbol, t0);
+            var window = Open<TimeAndSalesPanel.TimeAndSalesPanel>(new PluginParameters());
+            var panel = (TablePlugin)window.Plugin;
+            panel.CurrentSymbol = symbol;
+            var toolbar = window.RenderingControls.Select(c => c.Renderer).OfType<ToolBarRenderer>().Single();
+            var mode = toolbar.Items.OfType<ToolbarRendererComboBoxItem>().Single();
+            mode.SelectedItem = mode.Items[1];
+
+            ApplicationCommandOpenPlugin sent = null;
+            Action<ApplicationCommand> capture = c => sent = c as ApplicationCommandOpenPlugin ?? sent;
+            Application.Instance.CommandSent += capture;
+            try
+            {
+                toolbar.Items.OfType<ToolBarRendererButtonItem>().Single(b => b.Visible).Click();
+            }
+            finally
+            {
+                Application.Instance.CommandSent -= capture;
+            }
+            Assert.Equal("DatePickerPluginName", sent.Name);
+            var picker = (DatePickerParams)sent.Parameters["Params"];
+            Assert.Equal(7, picker.Ranges.Count);
+            picker.RangeSelector = new DateTimeRange(t0, t0.AddHours(1));
+            picker.Callback(picker);
+
+            SyteNoFixture.WaitFor(() => Sizes(panel).SequenceEqual(new[] { 1d, 2d, 3d }));
+            Assert.Equal(symbol.FormatQuantity(6), panel.Table.GetTotalText(3));
+            window.Close();
+            connection.Disconnect();
+        }
+
+        [Fact]
+        public void ChartEmbeddedTapeShowsThePrintsOfTheIntervalTheChartHandsIt()
+        {
+            var t0 = DateTime.UtcNow.Date.AddDays(-3).AddHours(10);
+            var connection = ConnectTape(out var symbol, t0);
+            var window = Open<TimeAndSalesPanel.TimeSalesEmbedded>(new PluginParameters());
+            var panel = (TimeAndSalesPanel.TimeSalesEmbedded)window.Plugin;
+            panel.CurrentSymbol = symbol;
+            var selection = new List<object>();
+            panel.EventRaised += (_, name, argument) => { if (name == ChartKeys.EVENT_ALLOW_BAR_SELECTION) selection.Add(argument); };
+
+            panel.Populate(new PluginParameters().Add(ChartKeys.FROM_TIME_PROPERTY, t0.AddSeconds(2)).Add(ChartKeys.TO_TIME_PROPERTY, t0.AddSeconds(3)));
+            SyteNoFixture.WaitFor(() => panel.State == TimeAndSalesPanel.TimeSalesEmbeddedState.Loaded);
+            Assert.Equal(new[] { 3d, 2d }, Sizes(panel));
+
+            window.RenderingControls.Select(c => c.Renderer).OfType<ToolBarRenderer>().SelectMany(t => t.Items).OfType<ToolBarRendererButtonItem>().Single(b => b.Text == "Selectable").Click();
+            Assert.False(panel.IsBarSelectionAllowed);
+            Assert.Equal(new object[] { false }, selection);
+            window.Close();
+            connection.Disconnect();
+        }
+
+        /// <summary>Plays a broker that keeps its prints: one symbol and three prints a second apart (sizes 1, 2, 3).</summary>
+        private sealed class TapeVendor : Vendor
+        {
+            private readonly DateTime t0;
+
+            public TapeVendor(DateTime t0) => this.t0 = t0;
+
+            public override IList<MessageSymbol> GetSymbols(CancellationToken token) =>
+                new List<MessageSymbol> { new MessageSymbol("TAPE") { Name = "TAPE", SymbolType = SymbolType.Futures } };
+
+            public override HistoryMetadata GetHistoryMetadata(CancellationToken cancelationToken) =>
+                new HistoryMetadata { AllowedHistoryTypesHistoryAggregationTick = new[] { HistoryType.Last } };
+
+            public override IList<IHistoryItem> LoadHistory(HistoryRequestParameters requestParameters) =>
+                Enumerable.Range(1, 3).Select(i => (IHistoryItem)new HistoryItemLast { TicksLeft = this.t0.AddSeconds(i).Ticks, Price = 10 + i, Volume = i, AggressorFlag = AggressorFlag.Buy })
+                    .Where(i => i.TimeLeft >= requestParameters.FromTime && i.TimeLeft < requestParameters.ToTime).ToList();
+        }
+    }
+}
