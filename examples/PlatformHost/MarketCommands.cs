@@ -14,7 +14,7 @@ namespace PlatformHost
     /// </summary>
     public static class MarketCommands
     {
-        public const string Usage = "market <plug-in> <vendor> [data=FILE] [Setting=value ...] [from=UTC to=UTC] [seconds=N] [png=FOLDER]   open a market data panel on a connection";
+        public const string Usage = "market <plug-in> <vendor> [data=FILE] [Setting=value ...] [symbol=NAME] [from=UTC to=UTC] [seconds=N] [png=FOLDER]   open a market data panel on a connection";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -28,6 +28,7 @@ namespace PlatformHost
             double seconds = options.Remove("seconds", out string s) ? double.Parse(s, CultureInfo.InvariantCulture) : 3;
             options.Remove("png", out string pngFolder);
             bool ranged = options.Remove("from", out string from) & options.Remove("to", out string to);
+            options.Remove("symbol", out string symbolName);
             foreach (var offer in registry.Offers.Where(o => o.Kind == "plug-in"))
                 Application.Instance.RegisterPlugin(offer.Type);
             var type = PresentationCommands.FindPlugin(registry, args[0]);
@@ -45,6 +46,8 @@ namespace PlatformHost
             try
             {
                 var window = NativeWindow.Open(type, new PluginParameters());
+                if (symbolName != null)
+                    window.Plugin.CurrentSymbol = Core.Instance.Symbols.First(x => x.Connection == connection && x.Name == symbolName);
                 if (ranged)
                 {
                     var settings = window.Plugin.Settings;

@@ -10,5 +10,6 @@ namespace TradingPlatform.BusinessLayer
         BUY = Buy,
         SELL = Sell,
         None = NotSet,
+        Unspecified = NotSet,
     }
 }

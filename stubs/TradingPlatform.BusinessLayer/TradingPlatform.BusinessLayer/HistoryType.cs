@@ -14,5 +14,6 @@ namespace TradingPlatform.BusinessLayer
         MarkPrice,
         AggregatedQuote,
         Medium,
+        Quote = BidAsk,
     }
 }

@@ -6,5 +6,6 @@ namespace TradingPlatform.BusinessLayer
         DEFAULT,
         TICKS,
         Real = DEFAULT,
+        VOLUME = DEFAULT,
     }
 }

@@ -15,5 +15,6 @@ namespace TradingPlatform.BusinessLayer
         User,
         Default = Visible,
         HiddenFromUser = Hidden,
+        Never = AlwaysInvisible,
     }
 }
