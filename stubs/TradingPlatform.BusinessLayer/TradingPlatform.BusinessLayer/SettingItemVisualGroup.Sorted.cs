@@ -3,7 +3,7 @@ namespace TradingPlatform.BusinessLayer
 {
     public partial class SettingItemVisualGroup
     {
-        public SettingItemVisualGroup(string name, int sortIndex, SettingItemVisualGroup parentGroup)
+        public SettingItemVisualGroup(string name, int sortIndex, SettingItemVisualGroup parentGroup = null)
             : this(name)
         {
             this.SortIndex = sortIndex;

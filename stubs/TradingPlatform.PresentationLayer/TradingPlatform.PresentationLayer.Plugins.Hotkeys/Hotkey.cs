@@ -16,6 +16,9 @@ namespace TradingPlatform.PresentationLayer.Plugins.Hotkeys
 
         public bool Matches(NativeKey key, NativeModifierKeys modifiers) => this.Information.Key == key && this.Information.Modifiers == modifiers;
 
-        public abstract void Action(object sender);
+        /// <summary>The base has no action of its own; each hotkey adds its own.</summary>
+        public virtual void Action(object sender)
+        {
+        }
     }
 }

@@ -7,7 +7,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.Hotkeys
 {
     public partial class HotkeyInformation
     {
-        public HotkeyInformation(NativeKey key, NativeModifierKeys modifiers, string id, string description)
+        public HotkeyInformation(NativeKey key, NativeModifierKeys modifiers, string description, string id)
         {
             this.Key = key;
             this.Modifiers = modifiers;

@@ -8,6 +8,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         Sum,
         Average,
         Number,
-        AbsoluteSum
+        AbsoluteSum,
+        SUM = Sum,
+        AVG = Average,
+        Count = Number
     }
 }

@@ -6,6 +6,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
     public enum TableResizeColumnType
     {
         Header,
-        Grid
+        Grid,
+        BothDisplayed,
+        AllCells
     }
 }

@@ -6,6 +6,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
     public enum TableRowAddingBehavior
     {
         Static,
-        Stream
+        Stream,
+        Default,
+        AfterClear,
+        AddRowTop
     }
 }

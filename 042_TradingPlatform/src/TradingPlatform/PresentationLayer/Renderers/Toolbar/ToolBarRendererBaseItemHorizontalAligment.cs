@@ -6,6 +6,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
     public enum ToolBarRendererBaseItemHorizontalAligment
     {
         Left,
-        Right
+        Right, Center
     }
 }

@@ -7,6 +7,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
         /// </summary>
         Custom,
         Default,
-        Accent
+        Accent, WithChecked
     }
 }

@@ -12,5 +12,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
         ImageText = ImageWithText,
         ImageWithSuffix,
         Symbol,
+        TextOnly = Text,
     }
 }
