@@ -17,5 +17,6 @@ namespace TradingPlatform.BusinessLayer
         NeverVisible,
         Default = Visible,
         HiddenFromUser = Hidden,
+        Never = AlwaysInvisible,
     }
 }
