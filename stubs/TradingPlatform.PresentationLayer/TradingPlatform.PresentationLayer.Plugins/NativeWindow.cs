@@ -155,13 +155,13 @@ namespace TradingPlatform.PresentationLayer.Plugins
                     foreach (var row in table.RowsArray)
                         output.WriteLine("  | " + row);
                 }
-                else if (control.Renderer is Renderers.GDI.Tree.Tree tree)
+                else if (control.Renderer is global::TradingPlatform.PresentationLayer.Renderers.GDI.Tree.Tree tree)
                     DescribeNodes(output, tree.Nodes, "  ");
             }
         }
 
         /// <summary>A tree's shown nodes, a level deeper per indent (a collapsed node's children aren't shown).</summary>
-        private static void DescribeNodes(TextWriter output, Renderers.GDI.Tree.NodesCollection<Renderers.GDI.Tree.TreeNode> nodes, string indent)
+        private static void DescribeNodes(TextWriter output, global::TradingPlatform.PresentationLayer.Renderers.GDI.Tree.NodesCollection<global::TradingPlatform.PresentationLayer.Renderers.GDI.Tree.TreeNode> nodes, string indent)
         {
             foreach (var node in nodes.Where(n => n.Visible))
             {
