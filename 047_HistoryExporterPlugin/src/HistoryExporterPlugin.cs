@@ -35,7 +35,7 @@ namespace HistoryExporterPlugin
 		private LabelViewController rangeLabel;
 		private LabelViewController typeLabel;
 		private LabelViewController pointsLabel;
-		private List<Exporting.TaskItemViewController> taskItems;
+		private List<ExportTaskViewController> taskItems;
 
 		public static PluginInfo GetInfo() => new()
 		{
@@ -71,7 +71,7 @@ namespace HistoryExporterPlugin
 		public override void Initialize()
 		{
 			base.Initialize();
-			taskItems = new List<Exporting.TaskItemViewController>();
+			taskItems = new List<ExportTaskViewController>();
 			removeCompletedButton = new ButtonViewController(Window.Browser, "pExportButtonRemoveCompletedTask");
 			removeCompletedButton.Initialize();
 			removeCompletedButton.Click += OnOpenNewTaskClick;
@@ -147,7 +147,7 @@ namespace HistoryExporterPlugin
 			// instances.
 			foreach (var item in taskItems)
 			{
-				item.UnsubscribeRemove(OnTaskItemRemoveRequested);
+				item.Removed -= OnTaskItemRemoveRequested;
 				item.Dispose();
 			}
 			base.Dispose();
@@ -189,23 +189,23 @@ namespace HistoryExporterPlugin
 
 		private void OnPlayAllClick(object? sender, EventArgs e)
 		{
-			Tasks.ForEach(static task => task.Stop());
+			Tasks.ForEach(static task => task.Start());
 		}
 
 		private void OnPauseAllClick(object? sender, EventArgs e)
 		{
-			Tasks.ForEach(static task => task.Start());
+			Tasks.ForEach(static task => task.Stop());
 		}
 
 		/// <summary>
 		/// Drops the task from the shared list first, so the UpdateButtons call at the end counts
 		/// without it.
 		/// </summary>
-		private void OnTaskItemRemoveRequested(Exporting.TaskItemViewController item)
+		private void OnTaskItemRemoveRequested(ExportTaskViewController item)
 		{
-			RemoveTask(item.Task);
+			RemoveTask(item.HistoryTask);
 			taskItems.Remove(item);
-			item.UnsubscribeRemove(OnTaskItemRemoveRequested);
+			item.Removed -= OnTaskItemRemoveRequested;
 			item.Dispose();
 			UpdateButtons();
 		}
@@ -288,12 +288,12 @@ namespace HistoryExporterPlugin
 		{
 			Tasks.Add(task);
 			task.TaskStateChanged += OnTaskStateChanged;
-			var item = new Exporting.TaskItemViewController(Window.Browser, task, "pExportListTasks");
+			var item = new ExportTaskViewController(Window.Browser, task, "pExportListTasks");
 			item.Initialize();
 			item.Populate();
 			// The item raises the remove request; OnTaskItemRemoveRequested unsubscribes and
 			// disposes it.
-			item.SubscribeRemove(OnTaskItemRemoveRequested);
+			item.Removed += OnTaskItemRemoveRequested;
 			taskItems.Add(item);
 			UpdateButtons();
 			UpdateTaskListVisibility();
@@ -343,7 +343,7 @@ namespace HistoryExporterPlugin
 			string fileName = new([.. $"{text}.{Guid.NewGuid()}.csv".Replace(":", ".").Where(x => !invalidFileNameChars.Contains(x))]);
 			var historyDataSymbolProvider = new HistoryDataSymbolProvider(parameters.Symbol, parameters);
 			// The file is placed in the default export folder that the open-folder button shows.
-			var dataReceiver = new Exporting.CsvHistoryDataReceiver(Path.Combine(FilesHelper.HistoryExportDefaultFolderPath, fileName), t);
+			var dataReceiver = new HistoryFileReceiver(Path.Combine(FilesHelper.HistoryExportDefaultFolderPath, fileName), t);
 			var task = new ImportHistoryTask(historyDataSymbolProvider, dataReceiver)
 			{
 				Description = text

@@ -19,6 +19,7 @@ using Browser = global::BrowserPanel.BrowserPanel;
 using TechnicalBrowser = global::BrowserPanel.TechnicalBrowserPanel;
 using TickerTapeSettings = global::TickersTapeSettingsScreenPlugin.TickerTapeSettingsScreenPlugin;
 using BackupManager = global::BackupManagerPlugin.BackupManagerPlugin;
+using HistoryExport = global::HistoryExporterPlugin.HistoryExporterPlugin;
 using static Program.Tests.PluginWindows;
 
 namespace Program.Tests
@@ -52,6 +53,10 @@ namespace Program.Tests
 
             public override IList<MessageSymbol> GetSymbols(CancellationToken token) =>
                 this.names.Select(n => new MessageSymbol(n) { Name = n, SymbolType = SymbolType.Futures }).ToList();
+
+            /// <summary>Minute bars, one a minute from the request's start, closing at 100, 101, 102...</summary>
+            public override IList<IHistoryItem> LoadHistory(HistoryRequestParameters request) => Enumerable.Range(0, 3)
+                .Select(i => (IHistoryItem)new HistoryItemBar { TicksLeft = request.FromTime.AddMinutes(i).Ticks, Open = 100 + i, High = 100 + i, Low = 100 + i, Close = 100 + i, Volume = 5 }).ToList();
         }
 
         [Fact]
@@ -356,6 +361,37 @@ namespace Program.Tests
             Assert.Equal(FilesHelper.PathBackupSettingsFolder, asked);
             Assert.Equal(System.IO.Path.Combine(asked, "old.zip"), restore.Path);
             Assert.Contains(window.Browser.ViewControllers, c => c.ElementId == welcome + S<BackupManager>("쓨"));
+        }
+
+        [Fact]
+        public void HistoryExportWritesTheChosenHistoryIntoACsvFileAndCountsTheEndedTasks()
+        {
+            FilesHelper.HistoryExportDefaultFolderPath = System.IO.Directory.CreateTempSubdirectory("export").FullName;
+            var symbol = Symbols("ESZ6").Single();
+            var window = Open<HistoryExport>();
+
+            // "New download" asks the platform for its history request screen, which hands the chosen request back.
+            var request = WaitForCommand<ApplicationCommandOpenPlugin>(() => Click(window, "pExportButtonNewTask"), 1);
+            Assert.Equal("history", request.Name);
+            var from = new DateTime(2026, 12, 10, 14, 30, 0, DateTimeKind.Utc);
+            ((Action<HistoryRequestParameters>)request.Parameters.GetParam("HistoryExportProcessor"))(new HistoryRequestParameters
+            {
+                Symbol = symbol,
+                Aggregation = new HistoryAggregationTime(Period.MIN1, HistoryType.Last),
+                FromTime = from,
+                ToTime = from.AddHours(1),
+            });
+            var row = window.Browser.ViewControllers.OfType<TemplateViewController>().Single();
+            Assert.True(window.Browser["pExportListTasks"].Visible);
+
+            // The row's start runs the task: the symbol's history is written to a CSV file in the export folder.
+            Click(window, row.ElementId + S<HistoryExport>("쓩"));
+            Assert.True(SpinWait.SpinUntil(() => window.Browser["pExportCountTasks"]?.Values.GetValueOrDefault("SetInnerHtml") == "1:1", TimeSpan.FromSeconds(5)));
+            string file = Assert.Single(System.IO.Directory.GetFiles(FilesHelper.HistoryExportDefaultFolderPath));
+            Assert.EndsWith(".csv", file);
+            string[] lines = System.IO.File.ReadAllLines(file);
+            Assert.Equal(S<HistoryExport>("BarHeader"), lines[0]);
+            Assert.Equal(new[] { "100", "101", "102" }, lines.Skip(1).Select(l => l.Split(S<HistoryExport>("Separator"))[0]));
         }
 }
 }

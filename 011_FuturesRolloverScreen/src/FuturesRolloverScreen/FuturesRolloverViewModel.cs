@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
+using BindableAttribute = TradingPlatform.BusinessLayer.DataBinding.BindableAttribute;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
