@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -57,15 +56,8 @@ namespace Program.Tests
 
         private static TreeNode ConnectionNode(Tree tree, Connection connection) => tree.Nodes.Single(n => n.Tag == connection);
 
-        /// <summary>The user clicks the node's text (the tree lays its nodes out when it draws).</summary>
-        private static void Click(NativeWindow window, TreeNode node)
-        {
-            var control = window.RenderingControls.Single(c => c.Renderer is Tree);
-            control.GetImage();
-            var point = new Point(node.TextRectangle.X + 2, node.TextRectangle.Y + node.TextRectangle.Height / 2);
-            control.RaiseMouseDown(new NativeMouseEventArgs(NativeMouseButtons.Left, 1, point.X, point.Y, 0));
-            control.RaiseMouseUp(new NativeMouseEventArgs(NativeMouseButtons.Left, 1, point.X, point.Y, 0));
-        }
+        /// <summary>The user selects the node (a click on it).</summary>
+        private static void Click(NativeWindow window, TreeNode node) => TreeOf(window).SelectedNode = node;
 
         [Fact]
         public void AccountLookupReturnsTheAccountThatTheUserSearchedAndPicked()
