@@ -145,6 +145,29 @@ namespace Program.Tests
             connection.Disconnect();
         }
 
+        /// <summary>The scalper's tape: its "switch to text view" item opens its alert settings screen.</summary>
+        [Fact]
+        public void ScalperTapeSwitchesToTheTextViewThroughItsAlertSettings()
+        {
+            var window = Open<TimeAndSalesPanel.ScalperTimeSalesEmbedded>(new PluginParameters());
+            Assert.False(((TablePlugin)window.Plugin).ShowToolBar);
+            var item = (NativeMenuItem)typeof(TimeAndSalesPanel.ScalperTimeSalesEmbedded)
+                .GetField("переключитьВПростойРежимToolStripMenuItem", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(window.Plugin);
+            ApplicationCommandOpenPlugin sent = null;
+            Action<ApplicationCommand> capture = c => sent = c as ApplicationCommandOpenPlugin ?? sent;
+            Application.Instance.CommandSent += capture;
+            try
+            {
+                item.Click();
+            }
+            finally
+            {
+                Application.Instance.CommandSent -= capture;
+            }
+            Assert.Equal("AlertSettingsName", sent.Name);
+            window.Close();
+        }
+
         /// <summary>Plays a broker that keeps its prints: one symbol and three prints a second apart (sizes 1, 2, 3).</summary>
         private sealed class TapeVendor : Vendor
         {
