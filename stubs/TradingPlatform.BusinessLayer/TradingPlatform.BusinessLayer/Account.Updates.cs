@@ -1,5 +1,4 @@
-// Stand-in for the trading platform's API: an account tells when the connection updated it; its netting type; its lock
-// (the user's "Is Account Locked" property).
+// Stand-in for the trading platform's API: an account tells when the connection updated it; its netting type.
 using System;
 
 namespace TradingPlatform.BusinessLayer
@@ -9,7 +8,5 @@ namespace TradingPlatform.BusinessLayer
         public event Action<Account> Updated;
 
         public NettingType NettingType { get; private set; }
-
-        public bool IsLocked() => Core.Instance.CustomAccountPropertiesProvider.GetProperty(this, CustomAccountPropertiesProvider.IsLockedProperty) is true;
     }
 }

@@ -6,8 +6,6 @@ namespace TradingPlatform.BusinessLayer
 {
     public partial class CustomAccountPropertiesProvider
     {
-        internal const string IsLockedProperty = "Is Account Locked";
-
         private readonly ConcurrentDictionary<(string, string, string), object> properties = new ConcurrentDictionary<(string, string, string), object>();
 
         /// <summary>Raised when a property's value changes.</summary>

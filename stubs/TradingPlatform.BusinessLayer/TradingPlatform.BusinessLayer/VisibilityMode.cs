@@ -13,7 +13,10 @@ namespace TradingPlatform.BusinessLayer
         Group,
         ExpertOnly,
         User,
+        HideRestore,
+        NeverVisible,
         Default = Visible,
         HiddenFromUser = Hidden,
+        Never = AlwaysInvisible,
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the trading platform's API: a table tells its panel of an edited cell (after the edit; the value that a
-// cell's editor opens with is the panel's to give: no editor opens here), and repaints when a panel changed its columns.
+// cell's editor opens with is the panel's to give: no editor opens here), and repaints when a panel recoloured its columns.
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
     public delegate void TableAfterEditItemHandler(object sender, TableItem item, int columnIndex, object newValue, int rowIndex);
@@ -21,7 +21,5 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         }
 
         public void ColorColumns() => this.Redraw();
-
-        public void BGIsDirty() => this.Redraw();
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for the trading platform's API: how a panel has its table drawn (header shown, grid lines, group rows'
-// border, expansion and text, how columns are resized) and the plug-in that hosts it.
+// Stand-in for the trading platform's API: how a panel has its table drawn (grid lines, group rows' border, expansion
+// and text) and the plug-in that hosts it.
 using System;
 using TradingPlatform.PresentationLayer.Plugins;
 
@@ -7,8 +7,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
     public partial class Table
     {
-        public bool HeaderVisible { get; set; } = true;
-
         public bool DefaultExpandGroupRow { get; set; }
 
         public bool DefaultGroupRowsVisibility { get; set; }

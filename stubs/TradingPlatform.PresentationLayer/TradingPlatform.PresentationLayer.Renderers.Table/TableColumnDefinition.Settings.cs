@@ -1,10 +1,8 @@
-// Stand-in for the trading platform's API: a column definition's header key and whether the user may show it.
+// Stand-in for the trading platform's API: a column definition's header key.
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
     public partial class TableColumnDefinition
     {
         public string HeaderKey { get; set; }
-
-        public bool Hidden { get; set; }
     }
 }

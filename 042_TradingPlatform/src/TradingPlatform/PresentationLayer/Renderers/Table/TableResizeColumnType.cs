@@ -7,6 +7,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
     {
         Header,
         Grid,
-        Free
+        Free,
+        BothDisplayed,
+        AllCells
     }
 }
