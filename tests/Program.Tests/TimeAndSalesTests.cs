@@ -56,11 +56,21 @@ namespace Program.Tests
             Hotkey(panel, "CLEAR_TABLE_HOT_KEY");
             Assert.Equal(0, panel.Table.RealRowsCount);
 
-            // By default prints aggregate only within a millisecond: each print has its row.
+            // Each print has its row (different prices don't aggregate), coloured by its side against the spread.
+            panel.OnThemeChanged();
             this.Print(100.5, 1);
-            this.Print(100.75, 2);
+            this.Print(100, 2);
             SyteNoFixture.WaitFor(() => Sizes(panel).SequenceEqual(new[] { 1d, 2d }));
-            Assert.Equal("100.50", panel.Table.RowsArray[0].Cells[2].FormattedValue);
+            var theme = Application.Instance.Themes.SelectedTheme;
+            Assert.Equal(System.Drawing.Color.FromArgb(200, theme.SellColor), panel.Table.RowsArray[0].ForeColor);
+            Assert.Equal(theme.BuyColor, panel.Table.RowsArray[1].ForeColor);
+
+            // Ctrl and the mouse wheel cut the prices' first digits.
+            var control = window.RenderingControls.Single(c => c.Renderer == panel.Table);
+            control.ModifierKeys = TradingPlatform.BusinessLayer.Native.NativeModifierKeys.Ctrl;
+            control.RaiseMouseWheel(new TradingPlatform.BusinessLayer.Native.NativeMouseEventArgs(default, 0, 0, 0, 240));
+            Assert.Equal("0.50", panel.Table.RowsArray[0].Cells[2].FormattedValue);
+            Assert.Equal("Cut price:2", panel.Table.InfoLabel);
 
             // Aggregating by price, aggressor and direction only: prints at one price make one row of their sizes.
             var settings = panel.Settings;
@@ -141,6 +151,20 @@ namespace Program.Tests
             window.RenderingControls.Select(c => c.Renderer).OfType<ToolBarRenderer>().SelectMany(t => t.Items).OfType<ToolBarRendererButtonItem>().Single(b => b.Text == "Selectable").Click();
             Assert.False(panel.IsBarSelectionAllowed);
             Assert.Equal(new object[] { false }, selection);
+
+            // "Export..." writes the rows to the file picked in the save dialog.
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".csv");
+            Application.Instance.SaveFileDialog = (name, filter) => file;
+            try
+            {
+                panel.Table.ContextMenuItems.Single(i => i.Text == "Export...").Click();
+                Assert.Equal(3, System.IO.File.ReadAllLines(file).Length);
+            }
+            finally
+            {
+                Application.Instance.SaveFileDialog = null;
+                System.IO.File.Delete(file);
+            }
             window.Close();
             connection.Disconnect();
         }
