@@ -1,0 +1,16 @@
+// Stand-in for the trading platform's API: the general settings that the platform always holds, at their defaults
+// (volumes in full, quantities in units, no data delay limit) until the user changes them.
+using TradingPlatform.BusinessLayer.Configurations;
+
+namespace TradingPlatform.PresentationLayer.Plugins
+{
+    public partial class GeneralSettings
+    {
+        public GeneralSettings()
+        {
+            this.SetSettingValue(AbbreviationsKeys.AbbreviateVolumesTableId, false);
+            this.SetSettingValue(AbbreviationsKeys.DisplayLots, false);
+            this.SetSettingValue(AbbreviationsKeys.DataLatencyTimeOutId, 0);
+        }
+    }
+}
