@@ -84,7 +84,7 @@ namespace Program.Tests
         [Fact]
         public void HistoryKeepsOnlyEntriesWithinTheRangeAndSkipsABrokenRecord()
         {
-            var now = DateTime.Now;
+            var now = DateTime.Today.AddHours(12);
             var logger = this.Configure(new ApplicationLog4NetLogger());
             logger.Log("too early", now.AddMinutes(-30), LoggingLevel.System);
             logger.Log("first", now.AddMinutes(-20), LoggingLevel.System);
