@@ -21,7 +21,7 @@ namespace PlatformHost
 
         /// <summary>
         /// dialog &lt;name&gt; then, in order: parameters (key=value, where the value is text, int:N, bool:B, list:a,b,
-        /// action, action&lt;Type&gt;, renamable:Name, items:key=value;..., otp, textsetting:Name=Value, datepicker:Format, filtermenu:value,...; a message box's box.Property=value), general settings (setting=key:value), the file that the platform's file dialogs give (file=PATH),
+        /// action, action&lt;Type&gt;, renamable:Name, items:key=value;..., otp, textsetting:Name=Value, settingsof:PLUGIN, datepicker:Format, filtermenu:value,...; a message box's box.Property=value), general settings (setting=key:value), the file that the platform's file dialogs give (file=PATH),
         /// licences=connect, and user actions (click=id, input=id:text, event=id:event[:arg], key=NativeKey, wait=seconds of the UI loop).
         /// </summary>
         public static int Dialog(ModuleRegistry registry, string[] args)
@@ -38,6 +38,9 @@ namespace PlatformHost
                 return 1;
             }
 
+            // The plug-ins that a dialog opens by name (pickers, the panel whose settings it edits) are registered as the platform has them.
+            foreach (var offer in registry.Offers.Where(o => o.Kind == "plug-in"))
+                Application.Instance.RegisterPlugin(offer.Type);
             // A message box is opened with its MessageBoxParameters (box.Property=value).
             var parameters = args.Any(a => a.StartsWith("box.")) ? new MessageBoxParameters { Callback = result => Console.WriteLine($"callback({result})") } : new PluginParameters();
             var actions = new List<(string Name, string Value)>();
@@ -165,6 +168,9 @@ namespace PlatformHost
                         ItemCheckedChanged = item => output.WriteLine($"callback({item.Key} {(item.IsChecked ? "checked" : "unchecked")})"),
                         ClearRequested = () => output.WriteLine("callback(clear)"),
                     };
+                case "settingsof":
+                    // the settings of a plug-in opened by its name, as the platform hands them to its settings screen
+                    return new PluginSettingsMerger(NativeWindow.Open(Application.Instance.FindPlugin(rest), null).Plugin);
                 case "textsetting":
                     return new SettingItemString(rest.Split('=', 2)[0], rest.Substring(rest.IndexOf('=') + 1));
                 case "otp":

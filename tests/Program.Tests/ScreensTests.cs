@@ -20,6 +20,7 @@ using TechnicalBrowser = global::BrowserPanel.TechnicalBrowserPanel;
 using TickerTapeSettings = global::TickersTapeSettingsScreenPlugin.TickerTapeSettingsScreenPlugin;
 using BackupManager = global::BackupManagerPlugin.BackupManagerPlugin;
 using HistoryExport = global::HistoryExporterPlugin.HistoryExporterPlugin;
+using SettingsEditor = global::SettingsScreenPlugin.SettingsScreenPlugin;
 using static Program.Tests.PluginWindows;
 
 namespace Program.Tests
@@ -392,6 +393,102 @@ namespace Program.Tests
             string[] lines = System.IO.File.ReadAllLines(file);
             Assert.Equal(S<HistoryExport>("BarHeader"), lines[0]);
             Assert.Equal(new[] { "100", "101", "102" }, lines.Skip(1).Select(l => l.Split(S<HistoryExport>("Separator"))[0]));
+        }
+
+        /// <summary>An object with settings in visual groups (and one outside them), a default and saved templates.</summary>
+        private sealed class Customizable : ICustomizable, ISetAsDefault, ISaveAsTemplate
+        {
+            private readonly IList<SettingItem> settings;
+
+            public Customizable()
+            {
+                var lines = new SettingItemVisualGroup("Lines", 10);
+                var colors = new SettingItemVisualGroup("Colors", 5);
+                this.settings = new List<SettingItem>
+                {
+                    new SettingItemString("Name", "Chart") { SortIndex = 1 },
+                    new SettingItemString("Width", "1") { VisualGroup = lines, SortIndex = 2 },
+                    new SettingItemString("Style", "Solid") { VisualGroup = lines, SortIndex = 1, ValueChangingBehavior = SettingItemValueChangingBehavior.WithConfirmation },
+                    new SettingItemString("Title", "Main") { VisualGroup = colors },
+                };
+            }
+
+            public List<string> Calls { get; } = new List<string>();
+
+            public IList<SettingItem> Settings
+            {
+                get => this.settings;
+                set => this.Calls.AddRange(value.Select(item => $"{item.Name}={item.Value}"));
+            }
+
+            public TradingPlatform.BusinessLayer.Chart.IChartObjectTemplate[] AvailableTemplates { get; } = { new Template() };
+
+            public void SetAsDefault() => this.Calls.Add("default");
+
+            public void SaveAsTemplate() => this.Calls.Add("save");
+
+            public void ApplyTemplate(TradingPlatform.BusinessLayer.Chart.IChartObjectTemplate template) => this.Calls.Add("apply " + template.Name);
+
+            public void RenameTemplate(TradingPlatform.BusinessLayer.Chart.IChartObjectTemplate template) => this.Calls.Add("rename " + template.Name);
+
+            public void RemoveTemplate(TradingPlatform.BusinessLayer.Chart.IChartObjectTemplate template) => this.Calls.Add("remove " + template.Name);
+
+            private sealed class Template : TradingPlatform.BusinessLayer.Chart.IChartObjectTemplate
+            {
+                public string Name => "Dark lines";
+            }
+        }
+
+        private static List<string> Shown(NativeWindow window) =>
+            window.Browser.ViewControllers.OfType<SettingItemViewController>().Select(c => c.SettingItem.Name).ToList();
+
+        [Fact]
+        public void SettingsScreenShowsTheGroupsOfAnObjectAndAppliesEachEditedValue()
+        {
+            var customizable = new Customizable();
+            var window = Open<SettingsEditor>(new PluginParameters().Add(S<SettingsEditor>("CustomizableParam"), customizable));
+
+            // The sidebar: the items outside any group under "restore defaults" (first), then the groups in their order.
+            var groups = window.Browser.ViewControllers.Where(c => c.GetType().Name == "SettingsGroupViewController").ToList();
+            Assert.Equal(new[] { S<SettingsEditor>("DefaultGroupKey"), "Colors", "Lines" }, groups.Select(g => window.Browser[g.ElementId + "_label"].Values["Text"]));
+            Assert.Equal(new[] { "Name" }, Shown(window));
+
+            Click(window, groups[2].ElementId + "_label");
+            Assert.Equal(new[] { "Style", "Width" }, Shown(window));
+
+            // A plain value goes to the object at once; one that asks for confirmation waits for Apply.
+            var style = customizable.Settings.Single(s => s.Name == "Style");
+            window.Browser.RaiseEvent("Width_value", "change", "2");
+            window.Browser.RaiseEvent("Style_value", "change", "Dash");
+            Assert.Equal(new[] { "Width=2" }, customizable.Calls);
+            Assert.Equal("Solid", style.Value);
+            Click(window, S<SettingsEditor>("ApplyButtonId"));
+            Assert.Equal("Dash", style.Value);
+
+            // Closing with an edit still waiting asks first; "Yes" applies it and closes.
+            window.Browser.RaiseEvent("Style_value", "change", "Dot");
+            ((INativeWindow)window).Close();
+            Assert.False(window.IsClosed);
+            var question = Assert.Single(Application.Instance.Notifications.MessageBoxes, m => m.Message == S<SettingsEditor>("UnsavedChangesMessage"));
+            Application.Instance.Notifications.Answer(question, MessageBoxResult.Yes);
+            Assert.Equal("Dot", style.Value);
+            Assert.True(window.IsClosed);
+        }
+
+        [Fact]
+        public void SettingsScreenFooterMenuSetsTheDefaultsAndAppliesASavedTemplate()
+        {
+            var customizable = new Customizable();
+            var window = Open<SettingsEditor>(new PluginParameters().Add(S<SettingsEditor>("CustomizableParam"), customizable));
+
+            Click(window, S<SettingsEditor>("FooterMenuButtonId"));
+            var menu = window.ContextMenu.Items.Take(4).ToList();
+            Assert.Equal(new[] { S<SettingsEditor>("SetAsDefaultText"), S<SettingsEditor>("SaveAsTemplateText"), null, "Dark lines" }, menu.Select(i => i.Text));
+            menu[0].Click();
+            menu[1].Click();
+            menu[3].Items[0].Click();
+            window.Pump();
+            Assert.Equal(new[] { "default", "save", "apply Dark lines" }, customizable.Calls);
         }
 }
 }

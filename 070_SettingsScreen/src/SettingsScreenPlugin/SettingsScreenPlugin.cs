@@ -6,8 +6,10 @@ namespace SettingsScreenPlugin
     using System.Linq;
     using System.Windows.Input;
     using App.Text;
+    using SettingsScreen.ViewControllers;
     using TradingPlatform.BusinessLayer;
     using TradingPlatform.BusinessLayer.Chart;
+    using TradingPlatform.BusinessLayer.Utils;
     using TradingPlatform.PresentationLayer.Plugins;
     using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 

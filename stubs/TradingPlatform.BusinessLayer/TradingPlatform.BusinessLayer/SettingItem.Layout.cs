@@ -12,7 +12,7 @@ namespace TradingPlatform.BusinessLayer
 
         public SettingItemSeparatorGroup SeparatorGroup { get; set; }
 
-        public SettingItemVisualGroup VisualGroup { get; set; }
+        public ISettingsGroup VisualGroup { get; set; }
 
         /// <summary>
         /// The value as T, unwrapping a selected item; default when it is of another type.

@@ -5,7 +5,11 @@ namespace TradingPlatform.BusinessLayer
 {
     public partial class SettingItemGroup : SettingItem
     {
-        public SettingItemGroup(string name, IList<SettingItem> items) : base(name, items) { }
+        public SettingItemGroup(string name, IList<SettingItem> items) : base(name, items)
+        {
+            foreach (var item in items ?? new List<SettingItem>())
+                item.Group = this;
+        }
 
         public IList<SettingItem> Items => this.Value as IList<SettingItem>;
     }

@@ -8,6 +8,7 @@ namespace TradingPlatform.BusinessLayer
         {
             this.SortIndex = sortIndex;
             this.ParentGroup = parentGroup;
+            parentGroup?.childGroups.Add(this);
         }
 
         public int SortIndex { get; set; }

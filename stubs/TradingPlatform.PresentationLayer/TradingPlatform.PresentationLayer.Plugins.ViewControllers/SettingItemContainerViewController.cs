@@ -29,9 +29,9 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
             get => this.settings;
             set
             {
+                // Screens show a container by giving it its items, initialized or not.
                 this.settings = value ?? new List<SettingItem>();
-                if (this.IsInitialized)
-                    this.Populate();
+                this.Populate();
             }
         }
 

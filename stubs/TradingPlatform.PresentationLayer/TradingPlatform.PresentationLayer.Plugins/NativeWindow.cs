@@ -128,6 +128,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
                 return;
             this.Plugin.PluginState = PluginState.Unloading;
             this.Plugin.OnWindowClose();
+            this.Plugin.OnBeforeDispose();
             this.Plugin.Dispose();
         }
 

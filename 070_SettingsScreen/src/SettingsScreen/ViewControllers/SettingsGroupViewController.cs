@@ -297,5 +297,28 @@ namespace SettingsScreen.ViewControllers
         {
             ActionCalled?.Invoke(actionInfo, result);
         }
+
+        /// <summary>
+        /// The screen's handler of a click on this group or on any group inside it (the sender is the group clicked).
+        /// </summary>
+        public void AddClickHandler(ViewControllerEventHandler handler)
+        {
+            BindedObject.AddEventHandler(ElementId + "_label", JavaScriptEvent.Click, (id, data) => handler(this, EventArgs.Empty));
+            foreach (SettingsGroupViewController child in childControllers)
+                child.AddClickHandler(handler);
+        }
+
+        public void AddGroupActionHandler(Action<GroupActionInfo, string> handler) => ActionCalled += handler;
+
+        public SettingsGroupViewController FindGroup(string groupText) => FindController(groupText);
+
+        /// <summary>
+        /// Expands the groups that hold this one, so that it shows.
+        /// </summary>
+        public void Reveal()
+        {
+            for (var parent = parentController; parent != null; parent = parent.parentController)
+                parent.Collapsed = false;
+        }
     }
 }

@@ -1,0 +1,9 @@
+// Stand-in for the trading platform's API: the kind of a setting item as a settings screen treats it.
+namespace TradingPlatform.BusinessLayer
+{
+    public enum SettingItemType
+    {
+        Value,
+        Group,
+    }
+}
