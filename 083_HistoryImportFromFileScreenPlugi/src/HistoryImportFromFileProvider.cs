@@ -6,10 +6,11 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using TradingPlatform.BusinessLayer;
+using HistoryImportFromFileScreenPlugin.Columns;
 
 #region Nested type: HistoryImportFromFileProvider
 
-internal sealed class HistoryImportFromFileProvider : IHistoryDataProvider, ICustomizable, IDisposable
+internal sealed class ImportHistoryCSVFileParser : IHistoryDataProvider, ICustomizable, IDisposable
 {
     #region Properties
 
@@ -187,7 +188,7 @@ internal sealed class HistoryImportFromFileProvider : IHistoryDataProvider, ICus
 
     #region Constructor
 
-    public HistoryImportFromFileProvider()
+    public ImportHistoryCSVFileParser()
     {
         FileColumns = new Dictionary<int, string>();
 
@@ -195,7 +196,7 @@ internal sealed class HistoryImportFromFileProvider : IHistoryDataProvider, ICus
 
         CurrentCulture = CultureInfo.InvariantCulture;
 
-        FileData = new List<FileDataItem>();
+        FileData = new List<ImportColumn>();
 
         CurSeparator = AllAvaliableSeparators.First().ToString();
 
@@ -684,7 +685,7 @@ internal sealed class HistoryImportFromFileProvider : IHistoryDataProvider, ICus
 
     private void UpdateFileData()
     {
-        var data = new List<FileDataItem>();
+        var data = new List<ImportColumn>();
 
         var index = 0;
         if (DateTimeInSepareteFields)
@@ -693,17 +694,17 @@ internal sealed class HistoryImportFromFileProvider : IHistoryDataProvider, ICus
             // only by Label, so the labels "Date" and "Time" must match the checks there.
             var time = typeof(HistoryItemLast).GetProperty(nameof(HistoryItemLast.TicksLeft), BindingFlags.Public | BindingFlags.Instance);
             if (time != null && time.CanWrite)
-                AddFileDataItem(data, index++, time, "Date", false);
+                AddImportColumn(data, index++, time, "Date", false);
 
             time = typeof(HistoryItemLast).GetProperty(nameof(HistoryItemLast.TicksLeft), BindingFlags.Public | BindingFlags.Instance);
             if (time != null && time.CanWrite)
-                AddFileDataItem(data, index++, time, "Time", false);
+                AddImportColumn(data, index++, time, "Time", false);
         }
         else
         {
             var time = typeof(HistoryItemLast).GetProperty(nameof(HistoryItemLast.TicksLeft), BindingFlags.Public | BindingFlags.Instance);
             if (time != null && time.CanWrite)
-                AddFileDataItem(data, index++, time, nameof(HistoryItemBar.TimeLeft), false);
+                AddImportColumn(data, index++, time, nameof(HistoryItemBar.TimeLeft), false);
         }
 
         // The field list must match the item type created in LiveItem for the same period and
@@ -714,59 +715,59 @@ internal sealed class HistoryImportFromFileProvider : IHistoryDataProvider, ICus
             {
                 var item = typeof(HistoryItemLast).GetProperty(nameof(HistoryItemLast.Price), BindingFlags.Public | BindingFlags.Instance);
                 if (item != null && item.CanWrite)
-                    AddFileDataItem(data, index++, item);
+                    AddImportColumn(data, index++, item);
 
                 item = typeof(HistoryItemLast).GetProperty(nameof(HistoryItemLast.Volume), BindingFlags.Public | BindingFlags.Instance);
                 if (item != null && item.CanWrite)
-                    AddFileDataItem(data, index++, item);
+                    AddImportColumn(data, index++, item);
             }
             else if (ResultHistoryType == HistoryType.Last)
             {
                 var item = typeof(HistoryItemLast).GetProperty(nameof(HistoryItemLast.Price), BindingFlags.Public | BindingFlags.Instance);
                 if (item != null && item.CanWrite)
-                    AddFileDataItem(data, index++, item);
+                    AddImportColumn(data, index++, item);
             }
             else
             {
                 var item = typeof(HistoryItemTick).GetProperty(nameof(HistoryItemTick.Ask), BindingFlags.Public | BindingFlags.Instance);
                 if (item != null && item.CanWrite)
-                    AddFileDataItem(data, index++, item);
+                    AddImportColumn(data, index++, item);
                 item = typeof(HistoryItemTick).GetProperty(nameof(HistoryItemTick.AskSize), BindingFlags.Public | BindingFlags.Instance);
                 if (item != null && item.CanWrite)
-                    AddFileDataItem(data, index++, item, nameof(HistoryItemTick.AskSize), true);
+                    AddImportColumn(data, index++, item, nameof(HistoryItemTick.AskSize), true);
                 item = typeof(HistoryItemTick).GetProperty(nameof(HistoryItemTick.Bid), BindingFlags.Public | BindingFlags.Instance);
                 if (item != null && item.CanWrite)
-                    AddFileDataItem(data, index++, item, null, true);
+                    AddImportColumn(data, index++, item, null, true);
                 item = typeof(HistoryItemTick).GetProperty(nameof(HistoryItemTick.BidSize), BindingFlags.Public | BindingFlags.Instance);
                 if (item != null && item.CanWrite)
-                    AddFileDataItem(data, index++, item, nameof(HistoryItemTick.BidSize), true);
+                    AddImportColumn(data, index++, item, nameof(HistoryItemTick.BidSize), true);
             }
         }
         else
         {
             var item = typeof(HistoryItemBar).GetProperty(nameof(HistoryItemBar.Open), BindingFlags.Public | BindingFlags.Instance);
             if (item != null && item.CanWrite)
-                AddFileDataItem(data, index++, item, null, true);
+                AddImportColumn(data, index++, item, null, true);
 
             item = typeof(HistoryItemBar).GetProperty(nameof(HistoryItemBar.High), BindingFlags.Public | BindingFlags.Instance);
             if (item != null && item.CanWrite)
-                AddFileDataItem(data, index++, item);
+                AddImportColumn(data, index++, item);
 
             item = typeof(HistoryItemBar).GetProperty(nameof(HistoryItemBar.Low), BindingFlags.Public | BindingFlags.Instance);
             if (item != null && item.CanWrite)
-                AddFileDataItem(data, index++, item);
+                AddImportColumn(data, index++, item);
 
             item = typeof(HistoryItemBar).GetProperty(nameof(HistoryItemBar.Close), BindingFlags.Public | BindingFlags.Instance);
             if (item != null && item.CanWrite)
-                AddFileDataItem(data, index++, item);
+                AddImportColumn(data, index++, item);
 
             item = typeof(HistoryItemBar).GetProperty(nameof(HistoryItemBar.Volume), BindingFlags.Public | BindingFlags.Instance);
             if (item != null && item.CanWrite)
-                AddFileDataItem(data, index++, item);
+                AddImportColumn(data, index++, item);
 
             item = typeof(HistoryItemBar).GetProperty(nameof(HistoryItemBar.Ticks), BindingFlags.Public | BindingFlags.Instance);
             if (item != null && item.CanWrite)
-                AddFileDataItem(data, index++, item);
+                AddImportColumn(data, index++, item);
         }
 
         // Column mappings the user already chose are carried over by position into the rebuilt
@@ -786,9 +787,9 @@ internal sealed class HistoryImportFromFileProvider : IHistoryDataProvider, ICus
         FileData.ForEach(f => SubscribeToItem(f));
     }
 
-    private void AddFileDataItem(List<FileDataItem> where, int indexInDataGrid, PropertyInfo propInfo, string label = null, bool isEnabled = true)
+    private void AddImportColumn(List<ImportColumn> where, int indexInDataGrid, PropertyInfo propInfo, string label = null, bool isEnabled = true)
     {
-        where.Add(new FileDataItem
+        where.Add(new ImportColumn
         {
             AllowChangeEnability = isEnabled,
             Enabled = indexInDataGrid < FileColumnsCount,
@@ -803,12 +804,12 @@ internal sealed class HistoryImportFromFileProvider : IHistoryDataProvider, ICus
         FilePropertiesChanged?.Invoke();
     }
 
-    private void UnsubscribeFromItem(FileDataItem item)
+    private void UnsubscribeFromItem(ImportColumn item)
     {
         item.Changed -= RaiseFilePropertiesChanged;
     }
 
-    private void SubscribeToItem(FileDataItem item)
+    private void SubscribeToItem(ImportColumn item)
     {
         item.Changed += RaiseFilePropertiesChanged;
     }
@@ -915,7 +916,7 @@ internal sealed class HistoryImportFromFileProvider : IHistoryDataProvider, ICus
     private string CurTimeZoneId;
     private CultureInfo CurrentCulture;
 
-    public readonly List<FileDataItem> FileData;
+    public readonly List<ImportColumn> FileData;
     private int FileColsCount;
 
     public readonly Dictionary<int, string> FileColumns;

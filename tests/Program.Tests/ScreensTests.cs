@@ -21,6 +21,7 @@ using TickerTapeSettings = global::TickersTapeSettingsScreenPlugin.TickerTapeSet
 using BackupManager = global::BackupManagerPlugin.BackupManagerPlugin;
 using HistoryExport = global::HistoryExporterPlugin.HistoryExporterPlugin;
 using SettingsEditor = global::SettingsScreenPlugin.SettingsScreenPlugin;
+using HistoryImport = global::HistoryImportFromFileScreenPlugin.HistoryImportFromFileScreenPlugin;
 using static Program.Tests.PluginWindows;
 
 namespace Program.Tests
@@ -489,6 +490,37 @@ namespace Program.Tests
             menu[3].Items[0].Click();
             window.Pump();
             Assert.Equal(new[] { "default", "save", "apply Dark lines" }, customizable.Calls);
+        }
+
+        [Fact]
+        public void HistoryImportReadsTheChosenFileAsBarsOfThePickedPeriodForItsCaller()
+        {
+            string file = System.IO.Path.Combine(System.IO.Directory.CreateTempSubdirectory("import").FullName, "bars.csv");
+            System.IO.File.WriteAllLines(file, new[] { "Date;Open;High;Low;Close;Volume;Ticks", "2026.12.10 14:30;100;101;99;100.5;10;3", "2026.12.10 14:31;100.5;102;100;101.5;12;4" });
+            var symbol = Symbols("ESZ6").Single();
+            (IHistoryDataProvider Provider, Period Period, HistoryType Type) imported = default;
+            var window = Open<HistoryImport>(new PluginParameters()
+                .Add(S<HistoryImport>("쒊"), new Action<IHistoryDataProvider, Period, HistoryType>((provider, period, type) => imported = (provider, period, type)))
+                .Add(S<HistoryImport>("쓏"), symbol));
+
+            // No file yet: the screen says so and the import is off; the open-file dialog gives the file.
+            var import = window.Browser.ViewControllers.OfType<ButtonViewController>().Single(b => b.ElementId == S<HistoryImport>("쓯"));
+            Assert.False(import.Enabled);
+            Application.Instance.OpenFileDialog = (name, filter, folder) => file;
+            Click(window, S<HistoryImport>("쓀"));
+            Assert.True(import.Enabled);
+
+            // One-minute bars: Import hands the file's reader to the caller, which reads it as bars.
+            window.Browser.RaiseEvent(S<HistoryImport>("쒤") + "_value", "change", "2");
+            Click(window, S<HistoryImport>("쓯"));
+            Assert.True(window.IsClosed);
+            Assert.Equal((Period.MIN1, HistoryType.Last), (imported.Period, imported.Type));
+            var bars = new List<IHistoryItem>();
+            using (var provider = (IDisposable)imported.Provider)
+                while (!imported.Provider.AllDataAlreadyProvided)
+                    bars.AddRange(imported.Provider.GetHistory(CancellationToken.None)?.History ?? new List<IHistoryItem>());
+            Assert.Equal(new[] { 100.5, 101.5 }, bars.Cast<HistoryItemBar>().Select(b => b.Close));
+            Assert.Equal(new DateTime(2026, 12, 10, 14, 31, 0), bars[1].TimeLeft);
         }
 }
 }

@@ -7,6 +7,7 @@ namespace HistoryImportFromFileScreenPlugin
     using System.IO;
     using System.Linq;
     using System.Threading.Tasks;
+    using global::HistoryImportFromFileScreenPlugin.Columns;
     using TradingPlatform.BusinessLayer;
     using TradingPlatform.BusinessLayer.DataBinding.Mvvm;
     using TradingPlatform.PresentationLayer.Plugins;
@@ -21,15 +22,15 @@ namespace HistoryImportFromFileScreenPlugin
         private ButtonViewController openFileButton;
         private ButtonViewController advancedSettingsCheckBox;
         private ButtonViewController showSettingsButton;
-        private 쓠.쓠쓎 previewViewController;
-        private 쓠.쓠쑾 errorViewController;
-        private 쓠.쓠쓮 settingsViewController;
+        private ImportPreviewViewController previewViewController;
+        private ImportErrorViewController errorViewController;
+        private ImportSettingsViewController settingsViewController;
         private TextBoxViewController symbolTextBox;
         private DropDownViewController periodDropDown;
         private DropDownViewController historyTypeDropDown;
         private ButtonViewController importButton;
         private ButtonViewController cancelButton;
-        private 쓠.쓠쒜 importHistoryCSVFileParser;
+        private ImportHistoryCSVFileParser importHistoryCSVFileParser;
         private Action<IHistoryDataProvider, Period, HistoryType> importCallback;
         private string filePath;
 
@@ -73,7 +74,7 @@ namespace HistoryImportFromFileScreenPlugin
         /// subscription and both child views. The settings and preview controllers must exist
         /// first, so this is only valid after Initialize.
         /// </summary>
-        private 쓠.쓠쒜 ImportHistoryCSVFileParser
+        private ImportHistoryCSVFileParser ImportHistoryCSVFileParser
         {
             get => importHistoryCSVFileParser;
             set
@@ -83,7 +84,7 @@ namespace HistoryImportFromFileScreenPlugin
                 // triggers Validate on this screen.
                 if (importHistoryCSVFileParser != null)
                 {
-                    importHistoryCSVFileParser.쓴(OnParserSettingsChanged);
+                    importHistoryCSVFileParser.FilePropertiesChanged -= OnParserSettingsChanged;
                     GeneralSettings = importHistoryCSVFileParser.Settings;
                 }
 
@@ -98,7 +99,7 @@ namespace HistoryImportFromFileScreenPlugin
 
                 // The setter assumes a non-null value; assigning null would throw here, after the
                 // old parser has already been detached.
-                importHistoryCSVFileParser.쓀(OnParserSettingsChanged);
+                importHistoryCSVFileParser.FilePropertiesChanged += OnParserSettingsChanged;
                 // Both child views must point at the same parser instance as this screen,
                 // otherwise the preview and the settings panel would show state the import does
                 // not use.
@@ -150,13 +151,13 @@ namespace HistoryImportFromFileScreenPlugin
             showSettingsButton.Initialize();
             showSettingsButton.Click += OnShowSettingsClick;
 
-            previewViewController = new 쓠.쓠쓎(Window.Browser, Text2.StringPool.쒁());
+            previewViewController = new ImportPreviewViewController(Window.Browser, Text2.StringPool.쒁());
             previewViewController.Initialize();
 
-            errorViewController = new 쓠.쓠쑾(Window.Browser, Text2.StringPool.쓺());
+            errorViewController = new ImportErrorViewController(Window.Browser, Text2.StringPool.쓺());
             errorViewController.Initialize();
 
-            settingsViewController = new 쓠.쓠쓮(Window.Browser);
+            settingsViewController = new ImportSettingsViewController(Window.Browser);
             settingsViewController.Initialize();
 
             symbolTextBox = new TextBoxViewController(Window.Browser, Text2.StringPool.쓠(), false);
@@ -192,7 +193,7 @@ namespace HistoryImportFromFileScreenPlugin
 
             // A new parser is created on every Populate. It must be assigned before the symbol,
             // period and file path steps below, because each of them writes into the parser.
-            ImportHistoryCSVFileParser = new 쓠.쓠쒜();
+            ImportHistoryCSVFileParser = new ImportHistoryCSVFileParser();
 
             filePathInput.Populate();
             browseButton.Populate();
@@ -218,7 +219,7 @@ namespace HistoryImportFromFileScreenPlugin
             if (args.GetParam(Text2.StringPool.쓏()) is Symbol symbol)
             {
                 symbolTextBox.Text = symbol.Name;
-                ImportHistoryCSVFileParser.쓕쒦 = symbol.FormatPrice;
+                ImportHistoryCSVFileParser.doubleToString = symbol.FormatPrice;
             }
             else
             {
@@ -424,7 +425,7 @@ namespace HistoryImportFromFileScreenPlugin
             {
                 error = loc._(Text2.StringPool.쒗(), null, Text2.StringPool.쒿());
             }
-            else if (!ImportHistoryCSVFileParser.쓕쒑.Any(column => column.Enabled))
+            else if (!ImportHistoryCSVFileParser.FileData.Any(column => column.Enabled))
             {
                 error = loc._(Text2.StringPool.쒳(), null, Text2.StringPool.쒿());
             }
@@ -432,9 +433,9 @@ namespace HistoryImportFromFileScreenPlugin
             {
                 // Parsing runs only after the cheap checks pass, so a missing file or a file with
                 // no enabled columns is never parsed.
-                ImportHistoryCSVFileParser.쒇();
+                ImportHistoryCSVFileParser.UpdatePreview();
 
-                var viewController = ImportHistoryCSVFileParser.쓕쒑.FirstOrDefault(column => column.ParsingError);
+                var viewController = ImportHistoryCSVFileParser.FileData.FirstOrDefault(column => column.ParsingError);
                 if (viewController != null)
                 {
                     error = loc._(viewController.Label, null, Text2.StringPool.쒿()) + Text2.StringPool.쒴() + loc._(Text2.StringPool.쒸(), null, Text2.StringPool.쒿());

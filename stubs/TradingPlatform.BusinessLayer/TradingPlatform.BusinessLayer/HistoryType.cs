@@ -15,5 +15,7 @@ namespace TradingPlatform.BusinessLayer
         AggregatedQuote,
         Medium,
         Quote = BidAsk,
+        Trades = Last,
+        Mid = MidPoint,
     }
 }

@@ -5,5 +5,6 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
     {
         Button,
         Checkbox,
+        CheckBox = Checkbox,
     }
 }

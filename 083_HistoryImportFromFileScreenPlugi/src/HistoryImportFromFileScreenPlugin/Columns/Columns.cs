@@ -121,7 +121,7 @@ namespace HistoryImportFromFileScreenPlugin.Columns
 					string columnName;
 					// Columns without a header entry get a generated name built from the 1-based
 					// position, so file column 0 is shown with the number 1.
-					if (!Parser.Headers.TryGetValue(i, out columnName))
+					if (!Parser.FileColumns.TryGetValue(i, out columnName))
 						columnName = ($"{StringPool.쓢쓢()}{i + 1}");
 					var item = new ComboItem(columnName, i);
 					items.Add(item);
@@ -187,12 +187,12 @@ namespace HistoryImportFromFileScreenPlugin.Columns
 				// this panel.
 				if(parser != null)
 				{
-					parser.ColumnsChanged -= OnColumnsChanged;
-					parser.SettingsChanged -= this.OnSettingsChanged;
+					parser.FileDataChanged -= OnColumnsChanged;
+					parser.FilePropertiesChanged -= this.OnSettingsChanged;
 				}
 				parser = value;
-				parser.ColumnsChanged += OnColumnsChanged;
-				parser.SettingsChanged += this.OnSettingsChanged;
+				parser.FileDataChanged += OnColumnsChanged;
+				parser.FilePropertiesChanged += this.OnSettingsChanged;
 			}
 		}
 		List<ImportColumnViewController> rows;
@@ -306,7 +306,7 @@ namespace HistoryImportFromFileScreenPlugin.Columns
 			BindedObject.UpdateHtml(StringPool.쓢쓯(), HtmlAction.ChangeText, string.Empty);
 			rows.Clear();
 			
-			foreach (var column in parser.Columns)
+			foreach (var column in parser.FileData)
 			{
 				var vc = new ImportColumnViewController(BindedObject, StringPool.쓢쒉()) { Column = column, Parser = parser };
 				vc.Initialize();
@@ -319,7 +319,7 @@ namespace HistoryImportFromFileScreenPlugin.Columns
 		{
 			// Parse before refreshing rows, since FillParsed reads the results the parse stores on
 			// each column.
-			parser.Parse();
+			parser.UpdatePreview();
 			for (int i = 0; i < rows.Count; i++)
 				rows[i].FillParsed();
 		}
@@ -345,8 +345,8 @@ namespace HistoryImportFromFileScreenPlugin.Columns
 			}
 			if (ImportHistoryCSVFileParser != null)
 			{
-				ImportHistoryCSVFileParser.ColumnsChanged -= OnColumnsChanged;
-				ImportHistoryCSVFileParser.SettingsChanged -= OnSettingsChanged;
+				ImportHistoryCSVFileParser.FileDataChanged -= OnColumnsChanged;
+				ImportHistoryCSVFileParser.FilePropertiesChanged -= OnSettingsChanged;
 			}
 			base.Dispose();
 		}
@@ -473,9 +473,9 @@ namespace HistoryImportFromFileScreenPlugin.Columns
 			set
 			{
 				if (parser != null)
-					parser.SettingsChanged -= OnSettingsChanged;
+					parser.FilePropertiesChanged -= OnSettingsChanged;
 				parser = value;
-				parser.SettingsChanged += OnSettingsChanged;
+				parser.FilePropertiesChanged += OnSettingsChanged;
 			}
 		}
 		protected override string MainElementId { get => ElementId; }
@@ -487,14 +487,14 @@ namespace HistoryImportFromFileScreenPlugin.Columns
 			base.OnPopulate();
 
 			// Parse first so each column's Preview holds the values for the current settings.
-			parser.Parse();
+			parser.UpdatePreview();
 			var VCs = new List<ViewController>();
 			BindedObject.UpdateHtml(StringPool.쓢쑾(), HtmlAction.ChangeText, string.Empty);
-			foreach (var column in parser.Columns)
+			foreach (var column in parser.FileData)
 			{
-				var vc = new ImportPreviewItemViewController(BindedObject, StringPool.쓢쓎());
+				var vc = new LabelValueViewController(BindedObject, StringPool.쓢쓎());
 				vc.Initialize();
-				vc.Caption = column.Label;
+				vc.Label = column.Label;
 				// Disabled columns show a fixed placeholder instead of a stale preview.
 				vc.Value = !column.Enabled ? StringPool.쓢쓤() : column.Preview;
 				vc.Populate();
@@ -512,7 +512,7 @@ namespace HistoryImportFromFileScreenPlugin.Columns
 		public override void Dispose()
 		{
 			base.Dispose();
-			parser.SettingsChanged -= OnSettingsChanged;
+			parser.FilePropertiesChanged -= OnSettingsChanged;
 		}
 	}
 }

@@ -1,0 +1,7 @@
+// Stand-in for the trading platform's API: a window is a bound (its size).
+namespace TradingPlatform.PresentationLayer.Plugins
+{
+    public partial class NativeWindow : IBound
+    {
+    }
+}
