@@ -180,15 +180,21 @@ namespace PlatformHost
             }
             if (kind.StartsWith("action<") && kind.EndsWith(">"))
             {
-                var argType = FindType(kind.Substring(7, kind.Length - 8));
-                var print = typeof(DialogCommands).GetMethod(nameof(Printer), BindingFlags.NonPublic | BindingFlags.Static).MakeGenericMethod(argType);
+                var argTypes = kind.Substring(7, kind.Length - 8).Split(',').Select(FindType).ToArray();
+                var print = typeof(DialogCommands).GetMethods(BindingFlags.NonPublic | BindingFlags.Static)
+                    .Single(m => m.Name == nameof(Printer) && m.GetGenericArguments().Length == argTypes.Length).MakeGenericMethod(argTypes);
                 return print.Invoke(null, new object[] { output });
             }
             return Resolve(pluginType, text);
         }
 
         private static Action<T> Printer<T>(System.IO.TextWriter output) =>
-            value => output.WriteLine($"callback({(value?.GetType().GetProperty("Name")?.GetValue(value) ?? value)})");
+            value => output.WriteLine($"callback({Describe(value)})");
+
+        private static Action<T1, T2, T3> Printer<T1, T2, T3>(System.IO.TextWriter output) =>
+            (first, second, third) => output.WriteLine($"callback({Describe(first)}, {Describe(second)}, {Describe(third)})");
+
+        private static object Describe(object value) => value?.GetType().GetProperty("Name")?.GetValue(value) ?? value;
 
         private static Type FindType(string name) => name switch
         {

@@ -22,6 +22,7 @@ using BackupManager = global::BackupManagerPlugin.BackupManagerPlugin;
 using HistoryExport = global::HistoryExporterPlugin.HistoryExporterPlugin;
 using SettingsEditor = global::SettingsScreenPlugin.SettingsScreenPlugin;
 using HistoryImport = global::HistoryImportFromFileScreenPlugin.HistoryImportFromFileScreenPlugin;
+using TaskSetup = global::HistoryExporterPlugin.TaskSetupPlugin.TaskSetupPlugin;
 using static Program.Tests.PluginWindows;
 
 namespace Program.Tests
@@ -521,6 +522,31 @@ namespace Program.Tests
                     bars.AddRange(imported.Provider.GetHistory(CancellationToken.None)?.History ?? new List<IHistoryItem>());
             Assert.Equal(new[] { 100.5, 101.5 }, bars.Cast<HistoryItemBar>().Select(b => b.Close));
             Assert.Equal(new DateTime(2026, 12, 10, 14, 31, 0), bars[1].TimeLeft);
+        }
+
+        [Fact]
+        public void TaskSetupReturnsTheRequestWhenItIsValidAndSaysWhyWhenNot()
+        {
+            var symbol = Symbols("ESZ6").Single();
+            var from = new DateTime(2026, 12, 10, 14, 30, 0, DateTimeKind.Utc);
+            HistoryRequestParameters chosen = null;
+            NativeWindow OpenSetup(DateTime to) => Open<TaskSetup>(new PluginParameters()
+                .Add(S<TaskSetup>("쓐"), new HistoryRequestParameters { Symbol = symbol, Aggregation = new HistoryAggregationTime(Period.MIN1), FromTime = from, ToTime = to })
+                .Add(S<TaskSetup>("쓳"), new Action<HistoryRequestParameters>(request => chosen = request)));
+
+            // The end before the start: a message box says so and the dialog stays.
+            var window = OpenSetup(from.AddHours(-1));
+            Click(window, S<TaskSetup>("쒣"));
+            Assert.Null(chosen);
+            Assert.False(window.IsClosed);
+            Application.Instance.Notifications.Answer(Assert.Single(Application.Instance.Notifications.MessageBoxes, m => m.Message == S<TaskSetup>("쓙")), MessageBoxResult.OK);
+
+            window = OpenSetup(from.AddHours(1));
+            var aggregations = window.Browser.ViewControllers.OfType<DropDownViewController>().Single().Items;
+            Assert.Contains(aggregations, item => (string)item.Value == "Time");
+            Click(window, S<TaskSetup>("쒣"));
+            Assert.True(window.IsClosed);
+            Assert.Equal((symbol, "Time", from, from.AddHours(1)), (chosen.Symbol, chosen.Aggregation.Name, chosen.FromTime, chosen.ToTime));
         }
 }
 }

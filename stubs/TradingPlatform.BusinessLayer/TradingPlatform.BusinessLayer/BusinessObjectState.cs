@@ -8,6 +8,7 @@ namespace TradingPlatform.BusinessLayer
         Fully,
         Alias,
         Deleted,
+        Removed = Deleted,
         Fake,
     }
 }

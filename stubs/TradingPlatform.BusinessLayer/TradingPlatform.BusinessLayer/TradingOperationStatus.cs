@@ -4,6 +4,7 @@ namespace TradingPlatform.BusinessLayer
     public enum TradingOperationStatus
     {
         Allowed,
+        OK = Allowed,
         NotAllowed,
     }
 }
