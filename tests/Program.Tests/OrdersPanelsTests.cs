@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using SyteNoServer;
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.LocalOrders;
 using TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.Hotkeys;
@@ -15,6 +16,8 @@ using OrdersHistory = global::OrdersHistoryPanel.OrdersHistoryPanel;
 using Trades = global::TradesPanel.TradesPanel;
 using PlacingStrategies = global::OrderPlacingStrategiesPanel.OrderPlacingStrategiesPanel;
 using TradesExternal = global::TradesPanel.TradesPanelExternalSource;
+using Orders = global::OrdersPanel.Orders.OrdersPanel;
+using Positions = global::OrdersPanel.Positions.PositionsPanel;
 using static Program.Tests.PluginWindows;
 
 namespace Program.Tests
@@ -176,6 +179,82 @@ namespace Program.Tests
             Assert.Equal(new[] { more[0] }, Shown<Trade>(window));
             window.Close();
         }
+        /// <summary>Opens the orders or positions panel showing only this fixture's account (the caller's filter).</summary>
+        private NativeWindow OpenForAccount<T>()
+        {
+            Application.Instance.Settings.SetSettingValue(TableSettings.DisplayQuantityInLots, false);
+            var window = Open<T>();
+            window.Plugin.DataObjectFilter = o => (o as IOrder)?.Account == this.f.Account || (o as Position)?.Account == this.f.Account;
+            return window;
+        }
+
+        [Fact]
+        public void OrdersPanelShowsWorkingAndLocalOrdersAsTheyComeAndGo()
+        {
+            var window = OpenForAccount<Orders>();
+            var limit = this.Place(OrderType.Limit, Side.Buy, 1, 90);
+            SyteNoFixture.WaitFor(() => Shown<Order>(window).Any(o => o.Id == limit.OrderId));
+            var row = Rows(window).Single(r => r.item.DataObject is Order o && o.Id == limit.OrderId);
+            Assert.Contains(SyteNoFixture.Es, row.Cells.Select(c => c.ToString()));
+            Assert.Contains("90.00", row.Cells.Select(c => c.ToString()));
+
+            // A local order (held by the platform) is listed while it exists.
+            var local = new LocalOrder(this.f.Connection.Id) { Symbol = this.f.Symbol, Account = this.f.Account, Side = Side.Sell, TotalQuantity = 2, OrderTypeId = OrderType.Limit, Price = 110 };
+            Core.Instance.LocalOrders.Add(local);
+            Assert.Contains(local, Shown<IOrder>(window));
+            Core.Instance.LocalOrders.Remove(local);
+            Assert.DoesNotContain(local, Shown<IOrder>(window));
+
+            Core.Instance.GetOrderById(limit.OrderId, this.f.Connection.Id).Cancel();
+            SyteNoFixture.WaitFor(() => !Shown<Order>(window).Any(o => o.Id == limit.OrderId));
+            window.Close();
+        }
+
+        [Fact]
+        public void OrdersPanelCancelsTheSelectedOrdersFromItsContextMenuAfterAskingAndFromItsHotkey()
+        {
+            var window = OpenForAccount<Orders>();
+            var placed = new[] { 91, 92, 93 }.Select(price => this.Place(OrderType.Limit, Side.Buy, 1, price).OrderId).ToList();
+            SyteNoFixture.WaitFor(() => Shown<Order>(window).Count(o => placed.Contains(o.Id)) == 3);
+            TableRow RowOf(string id) => Rows(window).Single(r => r.item.DataObject is Order o && o.Id == id);
+
+            // The context menu's first item cancels the selected orders once the user says yes.
+            TableOf(window).SelectRow(RowOf(placed[0]));
+            TableOf(window).SelectRow(RowOf(placed[1]), true);
+            window.RightClickHeader();
+            var cancel = window.ContextMenu.Items[0];
+            Assert.True(cancel.Enabled);
+            cancel.Click();
+            var question = Application.Instance.Notifications.MessageBoxes.Last();
+            Assert.EndsWith(": 2?", question.Message);
+            Application.Instance.Notifications.Answer(question, MessageBoxResult.Yes);
+            SyteNoFixture.WaitFor(() => !Shown<Order>(window).Any(o => o.Id == placed[0] || o.Id == placed[1]));
+
+            // Shift+Delete cancels the selected orders at once.
+            TableOf(window).SelectRow(RowOf(placed[2]));
+            Orders.Hotkeys.Single(h => h.Matches(NativeKey.Delete, NativeModifierKeys.Shift)).Action(window.Plugin);
+            SyteNoFixture.WaitFor(() => !Shown<Order>(window).Any(o => o.Id == placed[2]));
+            window.Close();
+        }
+
+        [Fact]
+        public void PositionsPanelShowsOpenPositionsAndKeepsThemWhenClosedAndItsHotkeyClosesTheSelectedOne()
+        {
+            var window = OpenForAccount<Positions>();
+            var bought = this.Place(OrderType.Market, Side.Buy, 1);
+            Position Open() => Shown<Position>(window).FirstOrDefault(p => p is not ClosedPosition && p.Connection == this.f.Connection);
+            SyteNoFixture.WaitFor(() => Open() != null);
+            var position = Open();
+            Assert.Contains(SyteNoFixture.Es, Rows(window).Single(r => r.item.DataObject == position).Cells.Select(c => c.ToString()));
+
+            // Shift+1 closes the selected position; the panel then shows it among the closed ones.
+            TableOf(window).SelectRow(Rows(window).Single(r => r.item.DataObject == position));
+            Positions.Hotkeys.Single(h => h.Matches(NativeKey.D1, NativeModifierKeys.Shift)).Action(window.Plugin);
+            SyteNoFixture.WaitFor(() => Open() == null);
+            Assert.Contains(Shown<Position>(window), p => p is ClosedPosition && p.Id == position.Id);
+            window.Close();
+        }
+
             /// <summary>A placing strategy that works until it is cancelled (the grid strategy of 017 finishes at once).</summary>
         private sealed class WaitingStrategy : OrderPlacingStrategy
         {

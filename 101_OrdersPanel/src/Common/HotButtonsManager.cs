@@ -1,5 +1,9 @@
 namespace OrdersPanel.Common;
 
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Plugins;
@@ -7,7 +11,7 @@ using TradingPlatform.PresentationLayer.Renderers;
 using TradingPlatform.PresentationLayer.Renderers.Table;
 using TradingPlatform.PresentationLayer.Renderers.Toolbar;
 
-using static Constants.CommonSettingNames;
+
 
 public class HotButtonsManager: IDisposable
 {
@@ -304,6 +308,20 @@ public class HotButtonsManager: IDisposable
 				Marker = id_panel,
 				Parameters = hotButtonsManagerParameters
 			});
+	}
+
+	/// <summary>
+	/// Puts the buttons in the order of the given ids (a caller's saved order); buttons not named keep their place after them.
+	/// </summary>
+	public void SortButtons(List<string> buttonIds)
+	{
+		foreach (var item in _toolBarRenderer.Items)
+		{
+			var index = buttonIds.IndexOf(item.Id);
+			item.SortIndex = index >= 0 ? index : buttonIds.Count + item.SortIndex;
+		}
+
+		UpdateOrderAndButtons();
 	}
 
 	private void UpdateOrderAndButtons()

@@ -1,10 +1,10 @@
 namespace OrdersPanel.Orders
 {
-    using OrdersPanel;
+    using global::OrdersPanel;
     using TradingPlatform.BusinessLayer;
+    using TradingPlatform.BusinessLayer.Native;
     using TradingPlatform.PresentationLayer;
     using TradingPlatform.PresentationLayer.Plugins;
-    using TradingPlatform.PresentationLayer.Plugins.Controls.Forms;
     using TradingPlatform.PresentationLayer.Plugins.Hotkeys;
 
     /// <summary>

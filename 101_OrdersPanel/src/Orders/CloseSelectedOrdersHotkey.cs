@@ -1,9 +1,9 @@
 namespace OrdersPanel.Orders
 {
-    using OrdersPanel;
+    using global::OrdersPanel;
     using TradingPlatform.BusinessLayer;
+    using TradingPlatform.BusinessLayer.Native;
     using TradingPlatform.PresentationLayer;
-    using TradingPlatform.PresentationLayer.Plugins.Controls.Forms;
     using TradingPlatform.PresentationLayer.Plugins.Hotkeys;
 
     /// <summary>

@@ -1,7 +1,8 @@
 namespace OrdersPanel.Orders
 {
-    using OrdersPanel;
+    using global::OrdersPanel;
     using TradingPlatform.BusinessLayer;
+    using TradingPlatform.BusinessLayer.Native;
     using TradingPlatform.PresentationLayer.Plugins.Hotkeys;
 
     /// <summary>

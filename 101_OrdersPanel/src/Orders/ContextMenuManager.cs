@@ -427,7 +427,7 @@ namespace OrdersPanel.Orders
             // previous order's handlers stay attached to the disabled item.
             if (this._menuItemModifySlTp.Enabled)
             {
-                this._menuItemModifySlTp.Items = MenuItemsHelper.UpdateMenuItemHandlers(this.MenuItemModifySlTp_OnClick, this.MenuItemRemoveStopLoss_OnClick, this.MenuItemRemoveTakeProfit_OnClick, selectedOrders.FirstOrDefault());
+                this._menuItemModifySlTp.Items = global::OrdersPanel.SlTp.SlTpContextMenuBuilder.CreateSlTpMenuItems(this.MenuItemModifySlTp_OnClick, this.MenuItemRemoveStopLoss_OnClick, this.MenuItemRemoveTakeProfit_OnClick, selectedOrders.FirstOrDefault());
             }
 
             // -----------------------------------------------------

@@ -2,8 +2,9 @@ namespace OrdersPanel.Orders
 {
     using System.Linq;
 
-    using OrdersPanel;
+    using global::OrdersPanel;
     using TradingPlatform.BusinessLayer;
+    using TradingPlatform.BusinessLayer.Native;
     using TradingPlatform.PresentationLayer;
     using TradingPlatform.PresentationLayer.Plugins;
     using TradingPlatform.PresentationLayer.Plugins.Hotkeys;

@@ -77,7 +77,7 @@ namespace OrdersPanel.Orders
         /// <param name="columnIndex">Column Index.</param>
         /// <param name="RequireFormattedValue">Indicates whether the formatted value is required.</param>
         /// <returns>Value.</returns>
-        public override (object Value, string FormattedValue) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
+        public override (object, string) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
         {
             // Each case index must match the position of its definition in columnsDefinition; the
             // list order, not MenuIndex, decides which case feeds which column.

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using OrdersPanel.Common;
-using OrdersPanel.Orders.Hotkeys;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.LocalOrders;
 using TradingPlatform.BusinessLayer.Utils;

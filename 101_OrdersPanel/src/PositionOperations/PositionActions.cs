@@ -9,7 +9,7 @@ using a;
 
 namespace PositionOperations
 {
-    internal static class PositionActions
+    internal static partial class PositionActions
     {
         private const string PanelName = "Positions Panel";
 
@@ -268,12 +268,12 @@ namespace PositionOperations
                         double price = tpsl.PriceMeasurement == PriceMeasurement.Absolute ? tpsl.Price : symbol.CalculatePrice(position.CurrentPrice, tpsl.Price * (tpsl.Type == CloseOrderType.CloseOwnOrder ? side == Side.Buy ? -1.0 : 1.0 : side == Side.Buy ? 1.0 : -1.0));
                         if (tpsl.Type == CloseOrderType.CloseOnCounterorder)
                         {
-                            ((OrderRequestParameters)requestParameters).OrderTypeId = Core.Instance.Connections[((BusinessObject)order).ConnectionId]?.BusinessObjects?.OrderTypes?.FirstOrDefault<OrderType>((Func<OrderType, bool>)(_ => _.Behavior == OrderTypeBehavior.Immediate))?.Id;
+                            ((OrderRequestParameters)requestParameters).OrderTypeId = Core.Instance.Connections[order.ConnectionId]?.BusinessObjects?.OrderTypes?.FirstOrDefault<OrderType>((Func<OrderType, bool>)(_ => _.Behavior == OrderTypeBehavior.Immediate))?.Id;
                             ((OrderRequestParameters)requestParameters).Price = price;
                         }
                         else
                         {
-                            ((OrderRequestParameters)requestParameters).OrderTypeId = Core.Instance.Connections[((BusinessObject)order).ConnectionId]?.BusinessObjects?.OrderTypes?.FirstOrDefault<OrderType>((Func<OrderType, bool>)(_ => _.Behavior == OrderTypeBehavior.StopLimitOrStopMarket))?.Id;
+                            ((OrderRequestParameters)requestParameters).OrderTypeId = Core.Instance.Connections[order.ConnectionId]?.BusinessObjects?.OrderTypes?.FirstOrDefault<OrderType>((Func<OrderType, bool>)(_ => _.Behavior == OrderTypeBehavior.StopLimitOrStopMarket))?.Id;
                             ((OrderRequestParameters)requestParameters).TriggerPrice = price;
                         }
                         ((RequestParameters)requestParameters).SendingSource = al.쓧();
@@ -294,7 +294,7 @@ namespace PositionOperations
                 // immediate (limit) order; the value in num is then sent as trail offset, trigger
                 // price or price to match.
                 OrderTypeBehavior behavior = tpsl.Type == CloseOrderType.CloseOwnOrder ? (tpsl.IsTrailing ? OrderTypeBehavior.TrailingStop : OrderTypeBehavior.StopLimitOrStopMarket) : OrderTypeBehavior.Immediate;
-                OrderType[] orderTypes = Core.Instance.Connections[((BusinessObject)position).ConnectionId]?.BusinessObjects?.OrderTypes;
+                OrderType[] orderTypes = Core.Instance.Connections[position.ConnectionId]?.BusinessObjects?.OrderTypes;
                 // Only order types whose usage has bit 2 set qualify; if the connection or a match
                 // is missing, the order is sent with no type id.
                 OrderType orderType = orderTypes != null ? 

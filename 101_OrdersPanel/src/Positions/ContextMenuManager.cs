@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using OrdersPanel.Common;
 using OrdersPanel.Positions.Extensions;
+using PositionOperations;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.PresentationLayer.Plugins;
@@ -599,7 +600,7 @@ public class ContextMenuManager : IContextMenuManager
         // rebuilt while the parent is enabled and a position exists.
         if (StopLossTakeProfitMenu.Enabled && position != null)
         {
-            StopLossTakeProfitMenu.Items = SlTpMenuBuilder.CreateItems(modifySlTp_OnAction, removeSlTp_OnAction, removeStopLoss_OnAction, position);
+            StopLossTakeProfitMenu.Items = global::OrdersPanel.SlTp.SlTpContextMenuBuilder.CreateSlTpMenuItems(modifySlTp_OnAction, removeSlTp_OnAction, removeStopLoss_OnAction, position);
         }
     }
 

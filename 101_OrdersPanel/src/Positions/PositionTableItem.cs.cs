@@ -182,7 +182,7 @@ namespace OrdersPanel.Positions
         /// Returns the raw value used for sorting and grouping together with its display text; a
         /// null text falls back to the value's ToString when formatting is required.
         /// </summary>
-        public override (object value, string text) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
+        public override (object, string) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
         {
             // A direct cast, so calling this after Dispose cleared the data object fails on the
             // first member access.

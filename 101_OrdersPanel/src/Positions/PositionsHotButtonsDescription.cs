@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Renderers.Table;
 using OrdersPanel.Positions.Extensions;
+using PositionsTrading;
 
 namespace OrdersPanel.Positions
 {

@@ -87,7 +87,7 @@ class SpecialOrderTableItem : OrdersPanel.Orders.OrderTableItem
     /// Cases 28 to 34 map to the appended columns in order. Any other index falls through to the
     /// base row.
     /// </summary>
-    public override (object value, string formatted) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
+    public override (object, string) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
     {
         var order = (IOrder) DataObject;
         string formatted;

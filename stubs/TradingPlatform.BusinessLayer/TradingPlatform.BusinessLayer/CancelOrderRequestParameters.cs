@@ -4,7 +4,7 @@ namespace TradingPlatform.BusinessLayer
 {
     public partial class CancelOrderRequestParameters : RequestParameters
     {
-        public Order Order { get; set; }
+        public IOrder Order { get; set; }
         public string OrderId { get => this.Order?.Id ?? this.orderId; set => this.orderId = value; }
 
         private string orderId;

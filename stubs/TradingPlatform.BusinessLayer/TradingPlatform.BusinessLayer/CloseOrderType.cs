@@ -5,5 +5,9 @@ namespace TradingPlatform.BusinessLayer
     {
         SL,
         TP,
+        StopLoss = SL,
+        TakeProfit = TP,
+        CloseOwnOrder = SL,
+        CloseOnCounterorder = TP,
     }
 }

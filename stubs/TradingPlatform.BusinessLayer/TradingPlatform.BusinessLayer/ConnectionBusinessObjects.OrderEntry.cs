@@ -1,10 +1,10 @@
 // Stand-in for the trading platform's API: the order types that a connection's vendor offers.
-using System.Collections.Generic;
+using System.Linq;
 
 namespace TradingPlatform.BusinessLayer
 {
     public partial class ConnectionBusinessObjects
     {
-        public IList<OrderType> OrderTypes => this.connection.OrderTypes;
+        public OrderType[] OrderTypes => this.connection.OrderTypes.ToArray();
     }
 }

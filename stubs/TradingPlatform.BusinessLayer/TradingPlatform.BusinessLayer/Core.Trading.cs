@@ -61,8 +61,13 @@ namespace TradingPlatform.BusinessLayer
 
         public TradingOperationResult CancelOrder(CancelOrderRequestParameters parameters)
         {
-            var order = parameters.Order;
             parameters.RequestId = Interlocked.Increment(ref this.lastRequestId);
+            if (parameters.Order is LocalOrders.LocalOrder localOrder)
+            {
+                this.LocalOrders.Remove(localOrder);
+                return TradingOperationResult.CreateSuccess(parameters.RequestId, localOrder.Id);
+            }
+            var order = (Order)parameters.Order;
             if (order.Connection.Vendor == null || !order.Connection.Connected)
                 return TradingOperationResult.CreateError(parameters.RequestId, "The connection is not connected");
             return order.Connection.Vendor.CancelOrder(parameters);
@@ -200,7 +205,10 @@ namespace TradingPlatform.BusinessLayer
                     this.positions.Remove(position);
             }
             if (position != null)
+            {
                 this.PositionRemoved?.Invoke(position);
+                this.AddClosedPosition(position);
+            }
         }
 
         internal void AddTrade(Connection connection, MessageTrade message)
@@ -222,6 +230,7 @@ namespace TradingPlatform.BusinessLayer
                 this.positions.RemoveAll(p => p.Connection == connection);
                 this.trades.RemoveAll(t => t.Connection == connection);
             }
+            this.RemoveClosedPositions(connection);
         }
     }
 }

@@ -6,7 +6,7 @@ namespace TradingPlatform.BusinessLayer
     {
         public ModifyOrderRequestParameters() { }
 
-        public ModifyOrderRequestParameters(Order order)
+        public ModifyOrderRequestParameters(IOrder order)
         {
             this.OrderId = order.Id;
             this.Symbol = order.Symbol;

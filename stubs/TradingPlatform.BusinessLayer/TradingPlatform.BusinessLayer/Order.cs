@@ -45,6 +45,7 @@ namespace TradingPlatform.BusinessLayer
             this.TimeInForce = message.TimeInForce;
             this.LastUpdateTime = message.LastUpdateTime;
             this.GroupId = message.GroupId;
+            this.UpdateDetails(message);
         }
 
         public TradingOperationResult Cancel() => Core.Instance.CancelOrder(this);

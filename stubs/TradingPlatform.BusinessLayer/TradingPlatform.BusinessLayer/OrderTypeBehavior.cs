@@ -13,5 +13,7 @@ namespace TradingPlatform.BusinessLayer
         StopMarket = Stop,
         MarketTrail = TrailingStop,
         LimitClose = Limit,
+        StopLimitOrStopMarket = Stop,
+        Immediate = Limit,
     }
 }

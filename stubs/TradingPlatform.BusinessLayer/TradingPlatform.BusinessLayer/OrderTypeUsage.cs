@@ -9,6 +9,7 @@ namespace TradingPlatform.BusinessLayer
         Order = 1,
         CloseOrder = 2,
         QuickOrder = 4,
-        All = Order | CloseOrder | QuickOrder,
+        TPSL = 8,
+        All = Order | CloseOrder | QuickOrder | TPSL,
     }
 }

@@ -7,6 +7,7 @@ namespace TradingPlatform.BusinessLayer
         Default,
         Day,
         GTC,
+        GoodTillCancelled = GTC,
         IOC,
         FOK,
         GTD,

@@ -5,5 +5,7 @@ namespace TradingPlatform.BusinessLayer
     {
         Allowed,
         NotAllowed,
+        OK = Allowed,
+        Failure = NotAllowed,
     }
 }

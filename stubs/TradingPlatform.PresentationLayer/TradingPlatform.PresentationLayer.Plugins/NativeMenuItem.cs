@@ -15,7 +15,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
         public bool IsCheckable { get; set; }
         public bool Checked { get; set; }
         public NativeMenuClickType ClickType { get; set; }
-        public Action<NativeMenuItem> Action { get; set; }
+        public NativeMenuItemHandler Action { get; set; }
         public List<NativeMenuItem> Items { get; set; }
         public Func<List<NativeMenuItem>> ItemsInitizalizationFunc { get; set; }
 

@@ -4,7 +4,8 @@ namespace TradingPlatform.PresentationLayer.Plugins
 {
     public abstract partial class Plugin
     {
-        public PluginDataObjectFilterHandler DataObjectFilter { get; set; }
+        /// <summary>The platform lets every object through until a caller sets a filter.</summary>
+        public PluginDataObjectFilterHandler DataObjectFilter { get; set; } = _ => true;
 
         public string ID { get; } = System.Guid.NewGuid().ToString("N");
 

@@ -23,6 +23,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
                 var previous = this.pluginState;
                 this.pluginState = value;
                 this.StateChanged?.Invoke(this, new PluginEventArgs(previous, value));
+                this.OnPluginStateChanged();
             }
         }
 

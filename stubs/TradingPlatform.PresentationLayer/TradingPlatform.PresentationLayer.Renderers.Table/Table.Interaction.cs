@@ -21,7 +21,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         private const int ScrollBarWidth = 10;
         private const int ResizeGripWidth = 3;
 
-        private readonly TableAlerts alerts = new TableAlerts();
+        public readonly TableAlerts alerts = new TableAlerts();
         private readonly TableActionProcessor actionProcessor = new TableActionProcessor();
         private readonly List<string> itemIdsSelection = new List<string>();
         private ScrollAnimationRenderer scrollBarAnimation;
@@ -327,7 +327,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         /// <summary>What the window's control reports: the mouse handlers of Table.cs, with the selection kept on the rows.</summary>
         private void SubscribeMouse(IRenderingNativeControl native)
         {
-            native.MouseDownNative += e => this.WithSelection(() => this.OnMouseDown(e));
+            native.MouseDownNative += e => { this.WithSelection(() => this.OnMouseDown(e)); this.RaiseMouseDown(e); };
             native.MouseMoveNative += this.OnMouseMove;
             native.MouseUpNative += e => this.WithSelection(() => this.OnMouseUp(e));
         }

@@ -4,7 +4,7 @@ using System.Drawing;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
 {
-    public abstract partial class ToolBarRendererBaseItem
+    public partial class ToolBarRendererBaseItem
     {
         public int Width { get; set; }
         public int Height { get; set; }

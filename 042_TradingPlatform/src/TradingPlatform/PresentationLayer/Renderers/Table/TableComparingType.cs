@@ -19,5 +19,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         Numerical = Double,
         DoubleType = Double,
         DateTimeType = DateTime,
+        Number = Double,
+        Date = DateTime,
     } 
 }

@@ -1,0 +1,10 @@
+// Stand-in for the trading platform's API: where an entity that the platform holds is in its life (made, changed, gone).
+namespace TradingPlatform.BusinessLayer
+{
+    public enum EntityLifecycle
+    {
+        Created,
+        Updated,
+        Terminated,
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the trading platform's API: a column's own painter: the table hands it each cell of its column to draw.
+using System.Drawing;
+using TradingPlatform.BusinessLayer.Utils.QuickTable;
+
+namespace TradingPlatform.PresentationLayer.Renderers.Table
+{
+    public abstract partial class TableColumnRenderer : QuickTableColumnRenderer
+    {
+        /// <summary>Draws the cell's background as the table does; the text is drawn by the table unless the renderer marks it handled.</summary>
+        public virtual void DrawCell(Graphics gr, TableDrawingCellEventArgs ev)
+        {
+        }
+
+        /// <summary>The cell's own tooltip (none: the table shows the cell's or the column's).</summary>
+        public override string GetToolTip(TableRow row) => null;
+    }
+}
