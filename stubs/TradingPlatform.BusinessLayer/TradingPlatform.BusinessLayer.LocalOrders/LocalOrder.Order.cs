@@ -27,7 +27,7 @@ namespace TradingPlatform.BusinessLayer.LocalOrders
         public string GroupId { get; set; }
         public string Comment { get; set; }
         public double AverageFillPrice => double.NaN;
-        public object AdditionalInfo => null;
+        public AdditionalInfoCollection AdditionalInfo => null;
 
         public double GetExecutionPrice() => this.Price.IsNanOrDefault() ? this.TriggerPrice : this.Price;
     }

@@ -17,7 +17,7 @@ namespace TradingPlatform.BusinessLayer
         string GroupId { get; }
         string Comment { get; }
         double AverageFillPrice { get; }
-        object AdditionalInfo { get; }
+        AdditionalInfoCollection AdditionalInfo { get; }
         string PositionId => null;
         SlTpHolder[] StopLossItems => Array.Empty<SlTpHolder>();
         SlTpHolder[] TakeProfitItems => Array.Empty<SlTpHolder>();

@@ -15,7 +15,7 @@ namespace TradingPlatform.BusinessLayer
         public string PositionId { get; private set; }
         public string Comment { get; private set; }
         public double TrailOffset { get; private set; }
-        public object AdditionalInfo { get; private set; }
+        public AdditionalInfoCollection AdditionalInfo { get; private set; }
         public SlTpHolder[] StopLossItems { get; private set; } = Array.Empty<SlTpHolder>();
         public SlTpHolder[] TakeProfitItems { get; private set; } = Array.Empty<SlTpHolder>();
         public SlTpHolder StopLoss => this.StopLossItems.FirstOrDefault();
@@ -39,7 +39,7 @@ namespace TradingPlatform.BusinessLayer
             this.PositionId = message.PositionId;
             this.Comment = message.Comment;
             this.TrailOffset = message.TrailOffset;
-            this.AdditionalInfo = message.AdditionalInfoItems;
+            this.AdditionalInfo = message.AdditionalInfoItems == null ? null : new AdditionalInfoCollection(message.AdditionalInfoItems);
             this.StopLossItems = message.StopLossItems?.ToArray() ?? Array.Empty<SlTpHolder>();
             this.TakeProfitItems = message.TakeProfitItems?.ToArray() ?? Array.Empty<SlTpHolder>();
             this.Updated?.Invoke(this);

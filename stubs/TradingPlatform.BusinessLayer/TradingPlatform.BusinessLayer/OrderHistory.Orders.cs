@@ -17,7 +17,7 @@ namespace TradingPlatform.BusinessLayer
         public double AverageFillPrice { get; private set; }
 
         /// <summary>Further details of the order that its vendor gave (none here).</summary>
-        public object AdditionalInfo { get; private set; }
+        public AdditionalInfoCollection AdditionalInfo { get; private set; }
 
         public OrderType OrderType => this.Connection?.OrderTypes.FirstOrDefault(t => t.Id == this.OrderTypeId);
 

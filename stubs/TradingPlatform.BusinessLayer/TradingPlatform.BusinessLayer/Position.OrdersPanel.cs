@@ -1,5 +1,6 @@
 // Stand-in for the trading platform's API: what the positions panel shows of a position beside its P/L: its gross P/L
-// in ticks, its swaps and liquidation price (none that the vendors here give), whether a break-even stop makes sense.
+// in ticks, its swaps, liquidation price and extra fields (none that the vendors here give), whether a break-even stop
+// makes sense.
 namespace TradingPlatform.BusinessLayer
 {
     public partial class Position
@@ -8,6 +9,8 @@ namespace TradingPlatform.BusinessLayer
             : this.Symbol.CalculateTicks(this.OpenPrice, this.CurrentPrice) * (this.Side == Side.Buy ? 1 : -1);
 
         public PnLItem Swaps { get; set; }
+
+        public AdditionalInfoCollection AdditionalInfo { get; set; }
 
         public double LiquidationPrice { get; set; } = double.NaN;
 

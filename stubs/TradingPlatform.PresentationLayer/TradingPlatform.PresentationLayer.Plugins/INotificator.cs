@@ -3,6 +3,6 @@ namespace TradingPlatform.PresentationLayer.Plugins
 {
     public partial interface INotificator
     {
-        void ShowConfirmation(string message, MessageBoxCallback callback, string confirmationSettingName);
+        void ShowConfirmation(string message, MessageBoxCallback okDelegate, string title);
     }
 }

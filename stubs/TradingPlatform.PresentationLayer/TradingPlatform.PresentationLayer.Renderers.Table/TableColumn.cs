@@ -14,6 +14,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
             this.HeaderText = definition.Name;
             this.Width = definition.Width;
             this.visible = definition.Visible;
+            this.Hidden = definition.Hidden;
             this.DisplayIndex = index;
         }
 
