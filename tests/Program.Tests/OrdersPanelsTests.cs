@@ -18,6 +18,7 @@ using PlacingStrategies = global::OrderPlacingStrategiesPanel.OrderPlacingStrate
 using TradesExternal = global::TradesPanel.TradesPanelExternalSource;
 using Orders = global::OrdersPanel.Orders.OrdersPanel;
 using Positions = global::OrdersPanel.Positions.PositionsPanel;
+using SymphonyOrders = global::OrdersPanel.Orders.ObroVan.SymphonyOrdersPanel;
 using static Program.Tests.PluginWindows;
 
 namespace Program.Tests
@@ -252,6 +253,43 @@ namespace Program.Tests
             Positions.Hotkeys.Single(h => h.Matches(NativeKey.D1, NativeModifierKeys.Shift)).Action(window.Plugin);
             SyteNoFixture.WaitFor(() => Open() == null);
             Assert.Contains(Shown<Position>(window), p => p is ClosedPosition && p.Id == position.Id);
+            window.Close();
+        }
+
+        [Fact]
+        public void PositionsPanelHotButtonShownFromTheToolbarMenuClosesTheSelectedPositionAfterAsking()
+        {
+            var window = OpenForAccount<Positions>();
+            this.Place(OrderType.Market, Side.Buy, 1);
+            Position Open() => Shown<Position>(window).FirstOrDefault(p => p is not ClosedPosition && p.Connection == this.f.Connection);
+            SyteNoFixture.WaitFor(() => Open() != null);
+            TableOf(window).SelectRow(Rows(window).Single(r => r.item.DataObject == Open()));
+
+            // The toolbar's own menu shows the hidden "close selected" button; the timer enables it for the selection.
+            var toolbar = window.RenderingControls.Select(c => c.Renderer).OfType<ToolBarRenderer>().Single();
+            toolbar.RightClick();
+            window.ContextMenu.Items.Single(i => (i.Tag as string) == "close_selectedButton").Click();
+            var button = toolbar.Items.OfType<ToolBarRendererButtonItem>().Single(b => b.Id == "close_selectedButton");
+            window.Plugin.OnAsyncTimer();
+            Assert.True(button.Visible && button.Enabled);
+
+            // With warnings on, the button asks first and closes the selected position on yes.
+            Application.Instance.Settings.SetSettingValue("Warning_required", true);
+            button.Click();
+            Application.Instance.Notifications.Answer(Application.Instance.Notifications.MessageBoxes.Last(), MessageBoxResult.Yes);
+            SyteNoFixture.WaitFor(() => Open() == null);
+            window.Close();
+        }
+
+        [Fact]
+        public void SymphonyOrdersPanelListsTheOrdersInItsOwnRows()
+        {
+            var window = OpenForAccount<SymphonyOrders>();
+            var limit = this.Place(OrderType.Limit, Side.Sell, 1, 120);
+            SyteNoFixture.WaitFor(() => Shown<Order>(window).Any(o => o.Id == limit.OrderId));
+            Assert.IsType<global::OrdersPanel.Orders.ObroVan.SymphonyOrdersPanelItem>(Rows(window).Single(r => r.item.DataObject is Order o && o.Id == limit.OrderId).item);
+            Core.Instance.GetOrderById(limit.OrderId, this.f.Connection.Id).Cancel();
+            SyteNoFixture.WaitFor(() => !Shown<Order>(window).Any(o => o.Id == limit.OrderId));
             window.Close();
         }
 
