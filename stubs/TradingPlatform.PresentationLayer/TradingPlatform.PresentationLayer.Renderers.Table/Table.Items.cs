@@ -1,7 +1,9 @@
 // Stand-in for the trading platform's API: the business objects behind a table's rows (all, or the selected ones), the
-// mouse presses on the table, its column colours and its alerts' actions run again over the rows.
+// mouse presses on the table, its column colours, its alerts' actions run again over the rows, and the cells that their
+// column's own renderer draws.
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using TradingPlatform.BusinessLayer.Native;
 
@@ -38,5 +40,18 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         }
 
         private void RaiseMouseDown(NativeMouseEventArgs e) => this.MouseDown?.Invoke(this, e);
+
+        /// <summary>Hands a cell to its column's own renderer; true when the renderer drew its text itself.</summary>
+        private bool DrawnByColumnRenderer(Graphics graphics, TableRow row, TableColumn column, int y, Font font, Brush text)
+        {
+            if (column.QuickTableColumnRenderer is not TableColumnRenderer renderer || column.Index >= row.Cells.Count)
+                return false;
+            var cell = row.Cells[column.Index];
+            cell.DisplayRectangle = new Rectangle(column.HeaderDisplayRect.X, y, (int)column.Width, RowHeight);
+            using var format = new StringFormat();
+            var args = new TableDrawingCellEventArgs { cell = cell, tableItem = row.item, cellBrush = text, contentSF = format, Font = font, IsRowSelected = row.Selected };
+            renderer.DrawCell(graphics, args);
+            return args.Handled;
+        }
     }
 }

@@ -167,7 +167,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
                 foreach (var column in visibleColumns)
                 {
                     string cell = column.Index < row.Cells.Count ? row.Cells[column.Index].ToString() : row is TableGroupRow && first ? row.ToString() : string.Empty;
-                    graphics.DrawString(cell, font, text, new RectangleF(column.HeaderDisplayRect.X + 2, y + 3, (float)column.Width - 4, RowHeight - 3));
+                    if (!this.DrawnByColumnRenderer(graphics, row, column, y, font, text))
+                        graphics.DrawString(cell, font, text, new RectangleF(column.HeaderDisplayRect.X + 2, y + 3, (float)column.Width - 4, RowHeight - 3));
                     first = false;
                 }
                 y += RowHeight;

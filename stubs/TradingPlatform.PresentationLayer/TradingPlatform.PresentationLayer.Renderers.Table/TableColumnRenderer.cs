@@ -6,7 +6,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
     public abstract partial class TableColumnRenderer : QuickTableColumnRenderer
     {
-        /// <summary>Draws the cell's background as the table does; the text is drawn by the table unless the renderer marks it handled.</summary>
+        /// <summary>The table has drawn the cell's background; a renderer draws over it, and draws the text itself when it marks it handled.</summary>
         public virtual void DrawCell(Graphics gr, TableDrawingCellEventArgs ev)
         {
         }
