@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: a column that a row type hides (its column is made hidden).
+// Stand-in for the trading platform's API: a column that the table has but never shows, nor offers in its header menu.
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
     public partial class TableColumnDefinition
