@@ -24,7 +24,6 @@ namespace TradingPlatform.PresentationLayer.Plugins
                 this.pluginState = value;
                 this.OnPluginStateChanged();
                 this.StateChanged?.Invoke(this, new PluginEventArgs(previous, value));
-                this.OnPluginStateChanged();
             }
         }
 
