@@ -15,7 +15,6 @@ namespace TradingPlatform.BusinessLayer
         CFD,
         Indexes,
         Spreads,
-        Spread = Spreads,
         Synthetic,
         FuturesContract,
         SportsBetting,
@@ -28,5 +27,6 @@ namespace TradingPlatform.BusinessLayer
         Warrant,
         Stock,
         FX,
+        Spread,
     }
 }
