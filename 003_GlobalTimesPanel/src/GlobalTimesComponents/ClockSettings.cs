@@ -5,14 +5,15 @@ using System.ComponentModel;
 using System.Text.Json;
 using System.Linq;
 using TradingPlatform.BusinessLayer;
+using GlobalTimesPanel;
 
-namespace GlobalTimesComponents
+namespace Controllers
 {
     /// <summary>
     /// Exposes one clock's editable settings as a single setting group and writes edited values
     /// back onto that same clock object.
     /// </summary>
-    internal class ClockSettings : ICustomizable
+    internal partial class ClockController : ICustomizable
     {
         public const string Caption = "Clock settings";
 
@@ -20,9 +21,9 @@ namespace GlobalTimesComponents
 
         private readonly List<SelectItem> timeZoneItems;
         private readonly GlobalTimesPanel.Clock clock;
-        private Action<ClockSettings>? settingsChanged;
+        private Action<ClockController>? settingsChanged;
 
-        public event Action<ClockSettings>? SettingsChanged
+        public event Action<ClockController>? SettingsChanged
         {
             add => settingsChanged += value!;
             remove => settingsChanged -= value!;
@@ -166,7 +167,7 @@ namespace GlobalTimesComponents
             }
         }
 
-        public ClockSettings(GlobalTimesPanel.Clock clock)
+        public ClockController(GlobalTimesPanel.Clock clock)
         {
             this.clock = clock;
             // The zone list is built once per settings object, so zones added to the system later

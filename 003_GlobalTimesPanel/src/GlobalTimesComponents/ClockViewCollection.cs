@@ -4,13 +4,13 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
 
-namespace GlobalTimesComponents
+namespace Controllers
 {
     /// <summary>
     /// Keeps one display record per clock Id and raises an event whenever a record is added,
     /// replaced or removed.
     /// </summary>
-    internal class ClockViewCollection
+    internal partial class ClocksPresenter
     {
         private readonly Dictionary<string, GlobalTimesPanel.ClockView> views;
         private Action<GlobalTimesPanel.ClockView>? clockAdded;
@@ -33,7 +33,7 @@ namespace GlobalTimesComponents
             remove => clockUpdated -= value!;
         }
 
-        public ClockViewCollection()
+        public ClocksPresenter()
         {
             views = [];
         }
@@ -112,7 +112,7 @@ namespace GlobalTimesComponents
 
             // Any format other than H24 is rendered as 12-hour text, e.g. 14:05 becomes "02:05
             // PM".
-            if (clock.TimeFormat == TimeFormat.H24)
+            if (clock.TimeFormat == TimeFormat.Hour24)
             {
                 // This uses the current culture, whereas the 12-hour branch pins the invariant
                 // culture so "tt" always yields AM or PM.

@@ -1,7 +1,7 @@
 namespace GlobalTimesPanel
 {
     [System.Reflection.Obfuscation(Exclude = true)]
-    sealed class Clock : TradingPlatform.PresentationLayer.Plugins.IVisualPriority, System.ICloneable
+    sealed partial class Clock : TradingPlatform.PresentationLayer.Plugins.IVisualPriority, System.ICloneable
     {
         bool TradingPlatform.PresentationLayer.Plugins.IVisualPriority.Visible { get; set; }
 

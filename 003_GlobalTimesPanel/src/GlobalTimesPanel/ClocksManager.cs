@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace GlobalTimesPanel
 {
-    internal class ClocksManager
+    internal partial class ClocksModel
     {
         private readonly List<Clock> clocks;
 
@@ -22,7 +22,7 @@ namespace GlobalTimesPanel
             }
         }
 
-        public ClocksManager()
+        public ClocksModel()
         {
             clocks = new List<Clock>();
         }

@@ -7,7 +7,7 @@ using TradingPlatform.PresentationLayer.Plugins;
 
 namespace GlobalTimesPanel
 {
-    internal class ClocksPanelSettings : ICustomizable
+    internal partial class PanelSettings : ICustomizable
     {
         private const string SettingsGroupName = "Container clocks settings";
 
@@ -47,9 +47,9 @@ namespace GlobalTimesPanel
 
         private NativeAlignment nativeAlignment;
 
-        private LabelPlacement itemLabelPlacment;
+        private ItemLabelPlacement itemLabelPlacment;
 
-        public event Action<ClocksPanelSettings> SettingsChanged;
+        public event Action<PanelSettings> SettingsChanged;
 
         /// <summary>
         /// Shown as is; unlike the setting labels it is not passed through loc._.
@@ -130,7 +130,7 @@ namespace GlobalTimesPanel
             }
         }
 
-        public LabelPlacement ItemLabelPlacment
+        public ItemLabelPlacement ItemLabelPlacment
         {
             get
             {
@@ -292,13 +292,13 @@ namespace GlobalTimesPanel
                         switch (item.Value as string)
                         {
                             case "Left":
-                                ItemLabelPlacment = LabelPlacement.Left;
+                                ItemLabelPlacment = ItemLabelPlacement.Digital;
                                 break;
                             case "Top":
-                                ItemLabelPlacment = LabelPlacement.Top;
+                                ItemLabelPlacment = ItemLabelPlacement.Stacked;
                                 break;
                             case "Right":
-                                ItemLabelPlacment = LabelPlacement.Right;
+                                ItemLabelPlacment = ItemLabelPlacement.Compact;
                                 break;
                         }
                     }
@@ -319,7 +319,7 @@ namespace GlobalTimesPanel
             }
         }
 
-        public ClocksPanelSettings()
+        public PanelSettings()
         {
             containmentStyles = new List<string>
             {
@@ -339,8 +339,8 @@ namespace GlobalTimesPanel
             };
             clockStyles = new List<SelectItem>
             {
-                new SelectItem("Digital", null),
-                new SelectItem("Analog", null)
+                new SelectItem("Digital", "Digital"),
+                new SelectItem("Analog", "Analog")
             };
             labelPlacements = new List<string>
             {

@@ -1,26 +1,19 @@
-// Stand-in for the trading platform's API: a setting that picks one of its items (whose texts are not localized); its
-// value is the picked SelectItem.
+// Stand-in for the trading platform's API: a setting that picks one of its items, plain texts that are not localized;
+// its value is the picked text.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace TradingPlatform.BusinessLayer
 {
     public partial class SettingItemSelector : SettingItem
     {
-        public SettingItemSelector(string name, object value, IList<SelectItem> items, int sortIndex = 0) : base(name, null)
+        public SettingItemSelector(string name, object value, IEnumerable<string> items, int sortIndex = 0) : base(name, value)
         {
             this.Items = items;
-            this.Value = value;
             this.SortIndex = sortIndex;
         }
 
-        public IList<SelectItem> Items { get; }
+        protected SettingItemSelector(string name, int sortIndex) : base(name, null) => this.SortIndex = sortIndex;
 
-        /// <summary>Takes a SelectItem or one item's value; keeps the matching item.</summary>
-        public override object Value
-        {
-            get => base.Value;
-            set => base.Value = value is SelectItem || this.Items == null ? value : this.Items.FirstOrDefault(i => object.Equals(i.Value, value)) ?? value;
-        }
+        public IEnumerable<string> Items { get; set; }
     }
 }

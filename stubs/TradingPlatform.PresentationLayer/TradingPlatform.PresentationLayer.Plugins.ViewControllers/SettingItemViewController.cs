@@ -95,9 +95,10 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
         {
             value = null;
             object current = this.SettingItem.Value;
-            var items = (this.SettingItem as SettingItemSelector)?.Items ?? (this.SettingItem as SettingItemSelectorLocalized)?.Items;
-            if (items != null)
-                value = items.FirstOrDefault(i => Convert.ToString(i.Value, CultureInfo.InvariantCulture) == text || i.Text == text);
+            if (this.SettingItem is SettingItemSelectorLocalized { Items: not null } localized)
+                value = localized.Items.FirstOrDefault(i => Convert.ToString(i.Value, CultureInfo.InvariantCulture) == text || i.Text == text);
+            else if (this.SettingItem is SettingItemSelector { Items: not null } selector)
+                value = selector.Items.FirstOrDefault(i => i == text);
             else if (current is DateTime)
                 value = DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out var date) ? date : null;
             else if (current is Enum)
@@ -128,6 +129,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
                 return;
             }
             this.SettingItem.Value = value;
+            this.SettingItem.ValueChangingReason = SettingItemValueChangingReason.UserInput;
             this.WriteValue();
             this.OnValueChanged();
         }

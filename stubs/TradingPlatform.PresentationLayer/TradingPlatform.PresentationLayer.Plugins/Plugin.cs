@@ -20,7 +20,10 @@ namespace TradingPlatform.PresentationLayer.Plugins
 
         public virtual Size DefaultSize => UnitSize;
 
-        public virtual bool UseCloseConfirmation => false;
+        private bool useCloseConfirmation;
+
+        /// <summary>Whether the platform asks the user before it closes the plug-in's window.</summary>
+        public virtual bool UseCloseConfirmation { get => this.useCloseConfirmation; set => this.useCloseConfirmation = value; }
 
         public virtual void Initialize()
         {

@@ -1,0 +1,86 @@
+namespace a
+{
+    /// <summary>The module's string getters that its callers name and that the folder lacks: each gives its own name.
+    /// The encoded table under a readable name is <see cref="GlobalTimesPanel.EncodedStrings"/>; its entries are not matched to these.</summary>
+    internal static class k
+    {
+        internal static string 쑼() => nameof(쑼);
+        internal static string 쒁() => nameof(쒁);
+        internal static string 쒃() => nameof(쒃);
+        internal static string 쒅() => nameof(쒅);
+        internal static string 쒆() => nameof(쒆);
+        internal static string 쒈() => nameof(쒈);
+        internal static string 쒋() => nameof(쒋);
+        internal static string 쒎() => nameof(쒎);
+        internal static string 쒐() => nameof(쒐);
+        internal static string 쒑() => nameof(쒑);
+        internal static string 쒔() => nameof(쒔);
+        internal static string 쒕() => nameof(쒕);
+        internal static string 쒖() => nameof(쒖);
+        internal static string 쒙() => nameof(쒙);
+        internal static string 쒛() => nameof(쒛);
+        internal static string 쒝() => nameof(쒝);
+        internal static string 쒟() => nameof(쒟);
+        internal static string 쒡() => nameof(쒡);
+        internal static string 쒢() => nameof(쒢);
+        internal static string 쒣() => nameof(쒣);
+        internal static string 쒧() => nameof(쒧);
+        internal static string 쒨() => nameof(쒨);
+        internal static string 쒪() => nameof(쒪);
+        internal static string 쒫() => nameof(쒫);
+        internal static string 쒬() => nameof(쒬);
+        internal static string 쒭() => nameof(쒭);
+        internal static string 쒮() => nameof(쒮);
+        internal static string 쒰() => nameof(쒰);
+        internal static string 쒱() => nameof(쒱);
+        internal static string 쒲() => nameof(쒲);
+        internal static string 쒳() => nameof(쒳);
+        internal static string 쒴() => nameof(쒴);
+        internal static string 쒵() => nameof(쒵);
+        internal static string 쒶() => nameof(쒶);
+        internal static string 쒷() => nameof(쒷);
+        internal static string 쒸() => nameof(쒸);
+        internal static string 쒺() => nameof(쒺);
+        internal static string 쒼() => nameof(쒼);
+        internal static string 쒽() => nameof(쒽);
+        internal static string 쒾() => nameof(쒾);
+        internal static string 쓁() => nameof(쓁);
+        internal static string 쓂() => nameof(쓂);
+        internal static string 쓃() => nameof(쓃);
+        internal static string 쓄() => nameof(쓄);
+        internal static string 쓅() => nameof(쓅);
+        internal static string 쓆() => nameof(쓆);
+        internal static string 쓇() => nameof(쓇);
+        internal static string 쓊() => nameof(쓊);
+        internal static string 쓌() => nameof(쓌);
+        internal static string 쓍() => nameof(쓍);
+        internal static string 쓎() => nameof(쓎);
+        internal static string 쓐() => nameof(쓐);
+        internal static string 쓑() => nameof(쓑);
+        internal static string 쓒() => nameof(쓒);
+        internal static string 쓓() => nameof(쓓);
+        internal static string 쓔() => nameof(쓔);
+        internal static string 쓙() => nameof(쓙);
+        internal static string 쓚() => nameof(쓚);
+        internal static string 쓝() => nameof(쓝);
+        internal static string 쓞() => nameof(쓞);
+        internal static string 쓟() => nameof(쓟);
+        internal static string 쓡() => nameof(쓡);
+        internal static string 쓣() => nameof(쓣);
+        internal static string 쓥() => nameof(쓥);
+        internal static string 쓦() => nameof(쓦);
+        internal static string 쓨() => nameof(쓨);
+        internal static string 쓩() => nameof(쓩);
+        internal static string 쓫() => nameof(쓫);
+        internal static string 쓬() => nameof(쓬);
+        internal static string 쓭() => nameof(쓭);
+        internal static string 쓰() => nameof(쓰);
+        internal static string 쓱() => nameof(쓱);
+        internal static string 쓲() => nameof(쓲);
+        internal static string 쓳() => nameof(쓳);
+        internal static string 쓵() => nameof(쓵);
+        internal static string 쓶() => nameof(쓶);
+        internal static string 쓷() => nameof(쓷);
+        internal static string 쓹() => nameof(쓹);
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the trading platform's API: why a setting's value was set: by the program (restored, copied) or by the
+// user in a settings screen (the modules name the user's change both ways).
+namespace TradingPlatform.BusinessLayer
+{
+    public enum SettingItemValueChangingReason
+    {
+        Default,
+        UserInput,
+        UserChange = UserInput
+    }
+}

@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.Dynamic;
+using System.Linq;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.PresentationLayer.Plugins;
+using Xunit;
+using GlobalTimes = global::GlobalTimesPanel.GlobalTimesPanel;
+using static Program.Tests.PluginWindows;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// The information panels (issue 14), each opened from its GetInfo() in a stand-in window as the platform opens it,
+    /// with the element ids and parameter keys that the module's own string getters give.
+    /// </summary>
+    public class InfoPanelsTests
+    {
+        /// <summary>What the string getter of that name in the plug-in's module returns.</summary>
+        private static string S<T>(string getter) => PlatformHost.DialogCommands.Resolve(typeof(T), "@" + getter);
+
+        /// <summary>Runs the user's action and returns the plug-in that the panel asked the platform to open by that name.</summary>
+        private static ApplicationCommandOpenPlugin Opened(string name, Action action)
+        {
+            var sent = new List<ApplicationCommandOpenPlugin>();
+            Action<ApplicationCommand> handler = c => { if (c is ApplicationCommandOpenPlugin open && open.Name == name) lock (sent) sent.Add(open); };
+            Application.Instance.CommandSent += handler;
+            try { action(); }
+            finally { Application.Instance.CommandSent -= handler; }
+            lock (sent) return Assert.Single(sent);
+        }
+
+        /// <summary>The clock script that the panel last sent to its page (the JSON of the clock's view).</summary>
+        private static string ClockScript(NativeWindow window) => window.Browser[S<GlobalTimes>("쒁")].Values["Replace"];
+
+        /// <summary>The clock view in that script.</summary>
+        private static System.Text.Json.JsonElement View(NativeWindow window)
+        {
+            string script = ClockScript(window);
+            return System.Text.Json.JsonDocument.Parse(script.Substring(script.IndexOf('{'), script.LastIndexOf('}') - script.IndexOf('{') + 1)).RootElement;
+        }
+
+        private static NativeMenuItem MenuItem(ApplicationCommandOpenPlugin menu, int index) =>
+            ((NativeContextMenu)menu.Parameters.GetParam(S<GlobalTimes>("쓇"))).Items[index];
+
+        private static ApplicationCommandOpenPlugin ClockMenu(NativeWindow window, string clockId)
+        {
+            dynamic info = new ExpandoObject();
+            info.domElementID = clockId;
+            return Opened(S<GlobalTimes>("쒭"), () => window.Browser.RaiseEvent(S<GlobalTimes>("쒽"), S<GlobalTimes>("쓨"), (object)info));
+        }
+
+        /// <summary>"Add clock" adds a clock of the local zone, sends its view to the page and opens its settings; each
+        /// timer tick sends the clocks' time again; the container's menu hides the toolbar.</summary>
+        [Fact]
+        public void GlobalTimesAddsAClockAndKeepsItsTimeOnTheTimer()
+        {
+            var window = Open<GlobalTimes>();
+            var settings = Opened(S<GlobalTimes>("쒕"), () => Assert.True(window.Browser.RaiseEvent(S<GlobalTimes>("쓔"), "click")));
+            Assert.StartsWith(S<GlobalTimes>("쓰") + "{", ClockScript(window));
+            Assert.Contains($"\"Name\":\"{TimeZoneInfo.Local.StandardName}\"", ClockScript(window));
+
+            window.Plugin.OnAsyncTimer();
+            Assert.StartsWith(S<GlobalTimes>("쒶") + "{", ClockScript(window));
+            var shown = TimeSpan.Parse(View(window).GetProperty("TimeValue").GetString());
+            var now = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, TimeZoneInfo.Local).TimeOfDay;
+            Assert.True(Math.Abs((now - shown).TotalMinutes % (24 * 60)) < 2, $"{shown} at {now}");
+
+            var menu = Opened(S<GlobalTimes>("쒭"), () => window.Browser.RaiseEvent(S<GlobalTimes>("쒖"), S<GlobalTimes>("쓶")));
+            MenuItem(menu, 2).Action(MenuItem(menu, 2));
+            Assert.False(window.Browser[S<GlobalTimes>("쓅")].Visible);
+            window.Close();
+        }
+
+        /// <summary>A clock's menu: Edit opens its settings, whose committed changes reach the page; Clone adds a copy;
+        /// Remove takes it off the page and brings the placeholder back when it was the last.</summary>
+        [Fact]
+        public void GlobalTimesClockMenuEditsClonesAndRemovesTheClock()
+        {
+            var window = Open<GlobalTimes>();
+            Opened(S<GlobalTimes>("쒕"), () => window.Browser.RaiseEvent(S<GlobalTimes>("쓔"), "click"));
+            string id = View(window).GetProperty("Id").GetString();
+
+            var menu = ClockMenu(window, id);
+            var edit = Opened(S<GlobalTimes>("쒕"), () => MenuItem(menu, 0).Action(MenuItem(menu, 0)));
+            var clockSettings = (ICustomizable)edit.Parameters.GetParam(S<GlobalTimes>("쓙"));
+            var group = (SettingItemGroup)clockSettings.Settings.Single();
+            group.Items.Single(i => i.Name == S<GlobalTimes>("쓄")).Value = "Desk";
+            clockSettings.Settings = new List<SettingItem> { group };
+            Assert.StartsWith(S<GlobalTimes>("쒶"), ClockScript(window));
+            Assert.Contains("\"Name\":\"Desk\"", ClockScript(window));
+
+            menu = ClockMenu(window, id);
+            Opened(S<GlobalTimes>("쒕"), () => MenuItem(menu, 1).Action(MenuItem(menu, 1)));
+            Assert.StartsWith(S<GlobalTimes>("쓰"), ClockScript(window));
+            Assert.DoesNotContain(id, ClockScript(window));
+
+            menu = ClockMenu(window, id);
+            MenuItem(menu, 2).Action(MenuItem(menu, 2));
+            Assert.Equal(S<GlobalTimes>("쒛") + id + S<GlobalTimes>("쓃"), ClockScript(window));
+            window.Close();
+        }
+
+        /// <summary>The panel's settings (opened from its button) change the clocks' container: joined clocks, centred.</summary>
+        [Fact]
+        public void GlobalTimesPanelSettingsSetTheContainerLayout()
+        {
+            var window = Open<GlobalTimes>();
+            Assert.True(window.Browser.RaiseEvent(S<GlobalTimes>("쓫"), "click"));
+            var (groupName, panelSettings) = window.Plugin.ShownPanelSettings;
+            Assert.Equal(S<GlobalTimes>("쓭"), groupName);
+            var group = (SettingItemGroup)panelSettings.Settings.Single();
+            group.Items.Single(i => i.Name == "Containment style").Value = "Common";
+            group.Items.Single(i => i.Name == "Horizontal Alignment").Value = "Center";
+            panelSettings.Settings = new List<SettingItem> { group };
+            var classes = window.Browser[S<GlobalTimes>("쒽")].Classes;
+            Assert.Contains(S<GlobalTimes>("쒬") + S<GlobalTimes>("쒡") + S<GlobalTimes>("쓟"), classes);
+            window.Close();
+        }
+
+        /// <summary>The clocks and the toolbar's state are saved in the panel's settings and come back in a new panel.</summary>
+        [Fact]
+        public void GlobalTimesRestoresItsClocksFromItsSettings()
+        {
+            var window = Open<GlobalTimes>();
+            Opened(S<GlobalTimes>("쒕"), () => window.Browser.RaiseEvent(S<GlobalTimes>("쓔"), "click"));
+            var menu = Opened(S<GlobalTimes>("쒭"), () => window.Browser.RaiseEvent(S<GlobalTimes>("쒖"), S<GlobalTimes>("쓶")));
+            MenuItem(menu, 2).Action(MenuItem(menu, 2));
+            var saved = window.Plugin.Settings;
+            window.Close();
+
+            var restored = Open<GlobalTimes>();
+            restored.Plugin.Settings = saved;
+            Assert.StartsWith(S<GlobalTimes>("쓰"), ClockScript(restored));
+            Assert.Contains($"\"Name\":\"{TimeZoneInfo.Local.StandardName}\"", ClockScript(restored));
+            Assert.False(restored.Browser[S<GlobalTimes>("쓅")].Visible);
+            restored.Close();
+        }
+    }
+}
