@@ -15,7 +15,7 @@ namespace SymbolDetailsPanel
 	public abstract class SymbolDetails : TablePlugin
 	{
 		protected ToolBarRenderer toolBarRenderer;
-		private 쓖.쓖쓛 detailsProvider;
+		private SymbolDetailsItemProvider detailsProvider;
 		NativeMenuItem copyMenuItem;
 
 		NativeMenuItem copyAllMenuItem;
@@ -48,7 +48,7 @@ namespace SymbolDetailsPanel
 		public override void Initialize()
 		{
 			base.Initialize();
-			this.detailsProvider = new 쓖.쓖쓛();
+			this.detailsProvider = new SymbolDetailsItemProvider();
 
 			this.table.HeaderVisible = false;
 
@@ -69,10 +69,10 @@ namespace SymbolDetailsPanel
 
 			this.copyMenuItem.Items = new List<NativeMenuItem>
 			{
-				this.copyNameMenuItem = new NativeMenuItem() { Text = loc._(StringTable.쓀(), null, StringTable.쓢()), Action = this.CopyName },
-				this.copyValueMenuItem = new NativeMenuItem() { Text = loc._(StringTable.쓴(), null, StringTable.쓢()), Action = this.CopyValue },
+				(this.copyNameMenuItem = new NativeMenuItem() { Text = loc._(StringTable.쓀(), null, StringTable.쓢()), Action = this.CopyName }),
+				(this.copyValueMenuItem = new NativeMenuItem() { Text = loc._(StringTable.쓴(), null, StringTable.쓢()), Action = this.CopyValue }),
 				new NativeMenuSeparator(),
-				this.copyAllMenuItem = new NativeMenuItem() { Text = loc._(StringTable.쒇(), null, StringTable.쓢()), Action = this.CopyAll },
+				(this.copyAllMenuItem = new NativeMenuItem() { Text = loc._(StringTable.쒇(), null, StringTable.쓢()), Action = this.CopyAll }),
 			};
 
 			this.table.ContextMenuItems.Add(this.copyMenuItem);
@@ -221,7 +221,7 @@ namespace SymbolDetailsPanel
 			this.table.SaveGroupsState();
 			this.table.SuspendDrawing = true;
 			this.table.ClearAll();
-			this.detailsProvider.쒵(this.symbolItem.CurrentSymbol);
+			this.detailsProvider.SetSymbol(this.symbolItem.CurrentSymbol);
 
 			foreach (VerticalTableInfoItem symbolDetail in this.detailsProvider.SymbolDetails)
 			{

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 
 namespace PlatformHost
@@ -35,6 +36,8 @@ namespace PlatformHost
 
             double seconds = options.Remove("seconds", out string s) ? double.Parse(s, CultureInfo.InvariantCulture) : 1;
             options.Remove("png", out string pngFolder);
+            // link=NAME: the connected symbol of that name, handed to the plug-in as the platform's linking does
+            options.Remove("link", out string linkedSymbol);
             // parameters=TYPE: the platform's typed parameters (e.g. NotificationParameters), whose properties the
             // key=value pairs of the same names set
             var parameters = options.Remove("parameters", out string typeName)
@@ -49,6 +52,8 @@ namespace PlatformHost
             }
 
             var window = NativeWindow.Open(type, parameters);
+            if (linkedSymbol != null)
+                window.Plugin.CurrentSymbol = Core.Instance.Symbols.FirstOrDefault(s => s.Name == linkedSymbol) ?? throw new ArgumentException($"No symbol named '{linkedSymbol}'");
             window.Run(TimeSpan.FromSeconds(seconds));
             window.Describe(output);
             if (pngFolder != null)

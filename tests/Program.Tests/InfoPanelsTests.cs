@@ -5,7 +5,9 @@ using System.Linq;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using Xunit;
+using TradingPlatform.PresentationLayer.Renderers.Table;
 using GlobalTimes = global::GlobalTimesPanel.GlobalTimesPanel;
+using SymbolDetails = global::SymbolDetailsPanel.SymbolDetailsPanel;
 using static Program.Tests.PluginWindows;
 
 namespace Program.Tests
@@ -135,6 +137,51 @@ namespace Program.Tests
             Assert.Contains($"\"Name\":\"{TimeZoneInfo.Local.StandardName}\"", ClockScript(restored));
             Assert.False(restored.Browser[S<GlobalTimes>("쓅")].Visible);
             restored.Close();
+        }
+
+        private static Dictionary<string, string> ValuesByName(NativeWindow window) =>
+            ((TablePlugin)window.Plugin).Table.RowsArray.ToDictionary(r => r.Cells[0].FormattedValue, r => r.Cells[1].FormattedValue);
+
+        /// <summary>The linked symbol's details, one row each (the rows that don't apply to it are left out); another
+        /// symbol picked in the toolbar replaces them.</summary>
+        [Fact]
+        public void SymbolDetailsShowsTheRowsOfTheLinkedSymbol()
+        {
+            var symbols = ScreensTests.Symbols("ESZ6", "NQZ6");
+            var window = Open<SymbolDetails>();
+            window.Plugin.CurrentSymbol = symbols[0];
+            var rows = ValuesByName(window);
+            Assert.Equal("ESZ6", rows[S<SymbolDetails>("쓩")]);
+            Assert.Equal(symbols[0].Id, rows[S<SymbolDetails>("쒆")]);
+            Assert.Equal("Futures", rows[S<SymbolDetails>("쒖")]);
+            Assert.False(rows.ContainsKey(S<SymbolDetails>("쒽")));   // no product asset: the product row is left out
+            Assert.EndsWith("ESZ6", window.Title);
+
+            window.Plugin.CurrentSymbol = symbols[1];
+            Assert.Equal("NQZ6", ValuesByName(window)[S<SymbolDetails>("쓩")]);
+            window.Close();
+        }
+
+        /// <summary>Copy name / Copy value of the selected row put its name, or a reference to the symbol's value, on the
+        /// clipboard.</summary>
+        [Fact]
+        public void SymbolDetailsCopiesTheSelectedRow()
+        {
+            var symbol = ScreensTests.Symbols("ESZ6")[0];
+            var window = Open<SymbolDetails>();
+            window.Plugin.CurrentSymbol = symbol;
+            var table = ((TablePlugin)window.Plugin).Table;
+            table.SelectRow(table.RowsArray.Single(r => r.Cells[0].FormattedValue == S<SymbolDetails>("쓩")));
+            var copy = table.ContextMenuItems.Single().Items;
+
+            copy[0].Action(copy[0]);
+            Assert.Equal(S<SymbolDetails>("쓩") + S<SymbolDetails>("쓤") + S<SymbolDetails>("쒮"), window.ClipboardManager.Text);
+            copy[1].Action(copy[1]);
+            string quote = S<SymbolDetails>("쒿");
+            Assert.Contains(quote + symbol.Id + quote, window.ClipboardManager.Text);
+            Assert.Contains(quote + S<SymbolDetails>("쒄") + quote, window.ClipboardManager.Text);
+            Assert.Contains(quote + symbol.Connection.Name + quote, window.ClipboardManager.Text);
+            window.Close();
         }
     }
 }

@@ -8,5 +8,7 @@ namespace TradingPlatform.BusinessLayer
         Ok_WarningDown_Alert,
         Money,
         Currency,
+        AsCurrency = Currency,
+        AsPercentage,
     }
 }

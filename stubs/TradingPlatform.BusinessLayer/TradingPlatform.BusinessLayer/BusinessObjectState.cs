@@ -8,5 +8,6 @@ namespace TradingPlatform.BusinessLayer
         Fully,
         Alias,
         Deleted,
+        Fake,
     }
 }

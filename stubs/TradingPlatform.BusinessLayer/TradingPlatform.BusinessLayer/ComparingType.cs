@@ -13,5 +13,6 @@ namespace TradingPlatform.BusinessLayer
         Boolean,
         None,
         Number,
+        Int = Integer,
     }
 }

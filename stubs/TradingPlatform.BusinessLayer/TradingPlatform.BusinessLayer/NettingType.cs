@@ -12,5 +12,6 @@ namespace TradingPlatform.BusinessLayer
         MultiplePerSide,
         OnePositionPerSide,
         Gross,
+        Hedging,
     }
 }

@@ -6,5 +6,7 @@ namespace TradingPlatform.BusinessLayer
         Main,
         PreMarket,
         PostMarket,
+        Ecn,
+        Otc,
     }
 }

@@ -9,5 +9,6 @@ namespace TradingPlatform.BusinessLayer
         LotSize,
         TickCost,
         Regular,
+        Variable,
     }
 }

@@ -21,5 +21,9 @@ namespace TradingPlatform.BusinessLayer
         Bonds,
         TickReplay,
         FX = Forex,
+        Fx = Forex,
+        Stocks = Equities,
+        Spot,
+        Combo,
     }
 }

@@ -36,6 +36,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
             row.Cells[columnIndex].Value = value;
             row.Cells[columnIndex].FormattedValue = value?.ToString();
             this.CellValueChanged?.Invoke(row.item, columnIndex);
+            this.AfterEditItem?.Invoke(this, row.item, columnIndex, value, this.rows.IndexOf(row));
             this.Redraw();
             return true;
         }

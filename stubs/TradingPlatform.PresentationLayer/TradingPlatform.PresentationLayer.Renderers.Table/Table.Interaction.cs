@@ -43,7 +43,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         private string toolTip;
         private TableCell lastHoverTableCell;
         private TableSelectionType tableSelectionType = TableSelectionType.Click;
-        private TableResizeColumnType resizeColumnType = TableResizeColumnType.Header;
+        public TableResizeColumnType resizeColumnType = TableResizeColumnType.Header;
         private NativeCursors systemCursors = NativeCursors.Default;
         private ProcessCursorHandler processCursorHandler;
         private ClickCheckBoxInHeaderHandler onCheckBoxInHeaderClick;

@@ -86,6 +86,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
                     this.tableColumns.Add(new TableColumn(this.tableColumns.Count, definition));
                 this.sortedColumns = this.tableColumns.ToList();
             }
+            if (item.Hidden)
+                return null;
             item.Table = this;
             var row = new TableRow(item);
             lock (item.Listeners)

@@ -12,5 +12,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         EditPlugin,
         Histogram,
         ComboBox,
+        UrlLink,
+        TextBox,
     }
 }

@@ -8,6 +8,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         Vertical,
         Horizontal,
         All,
-        None
+        None,
+        GroupRow
     }
 }

@@ -6,6 +6,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
     public enum TableResizeColumnType
     {
         Header,
-        Grid
+        Grid,
+        ResizeAllVisibleColumns
     }
 }
