@@ -20,10 +20,15 @@ namespace TradingPlatform.BusinessLayer
         SportsBetting,
         Bonds,
         TickReplay,
-        FX = Forex,
-        Fx = Forex,
-        Stocks = Equities,
+        Forward,
         Spot,
+        ETF,
+        Swap,
+        Warrant,
+        Stock,
+        FX,
+        Fx = FX,
+        Stocks = Stock,
         Combo,
     }
 }

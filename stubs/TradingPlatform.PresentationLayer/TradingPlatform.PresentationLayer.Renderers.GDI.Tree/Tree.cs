@@ -9,13 +9,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.GDI.Tree
         public Tree(IRenderingNativeControl native)
             : base(native)
         {
-            this._nodes = new NodesCollection<TreeNode>();
+            this._nodes = new NodesCollection<TreeNode> { OwnerTree = this };
             this.CallAfterCreated();
         }
 
         public NodesCollection<TreeNode> Nodes => this._nodes;
-
-        /// <summary>Lays the nodes out again and repaints.</summary>
-        public void Layout() => this.SuspendDrawing = false;
     }
 }
