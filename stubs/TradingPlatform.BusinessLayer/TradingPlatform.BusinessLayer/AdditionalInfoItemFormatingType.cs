@@ -8,7 +8,7 @@ namespace TradingPlatform.BusinessLayer
         Ok_WarningDown_Alert,
         Money,
         Currency,
-        AsCurrency = Currency,
+        AsCurrency,
         AsPercentage,
     }
 }

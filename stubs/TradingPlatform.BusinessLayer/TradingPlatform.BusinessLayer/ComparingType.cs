@@ -13,6 +13,6 @@ namespace TradingPlatform.BusinessLayer
         Boolean,
         None,
         Number,
-        Int = Integer,
+        Int,
     }
 }

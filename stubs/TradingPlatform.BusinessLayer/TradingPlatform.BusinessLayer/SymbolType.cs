@@ -27,8 +27,8 @@ namespace TradingPlatform.BusinessLayer
         Warrant,
         Stock,
         FX,
-        Fx = FX,
-        Stocks = Stock,
+        Fx,
+        Stocks,
         Combo,
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: a table's look (header shown, grid lines, group rows expanded and bordered),
+// Stand-in for the trading platform's API: a table's look (grid lines, group rows expanded and bordered),
 // the text shown for a group's name, and the event raised after the user has edited an item's cell.
 using System;
 
@@ -8,7 +8,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
 
     public partial class Table
     {
-        public bool HeaderVisible { get; set; } = true;
         public bool DefaultExpandGroupRow { get; set; }
         public bool DefaultGroupRowsVisibility { get; set; }
         public bool DrawGroupRowBorder { get; set; }
