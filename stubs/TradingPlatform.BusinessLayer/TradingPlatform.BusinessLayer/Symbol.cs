@@ -118,7 +118,6 @@ namespace TradingPlatform.BusinessLayer
                 this.TickCost = tick.TickCost;
             }
             this.LotSize = message.LotSize;
-            this.NettingType = message.NettingType;
             this.LotStep = message.LotStep;
             this.MinLot = message.MinLot;
             this.MaxLot = message.MaxLot;
