@@ -6,5 +6,7 @@ namespace TradingPlatform.BusinessLayer
         Allowed,
         OK = Allowed,
         NotAllowed,
+        OK = Allowed,
+        Failure = NotAllowed,
     }
 }
