@@ -9,9 +9,6 @@ namespace TradingPlatform.BusinessLayer
     {
         public SettingItemType Type => this is SettingItemGroup ? SettingItemType.Group : SettingItemType.Value;
 
-        /// <summary>Why the value is changing now (Unknown outside InvokeActionWithReason).</summary>
-        public SettingItemValueChangingReason ValueChangingReason { get; private set; }
-
         public SettingItem RestoreGroupsNesting()
         {
             SettingItem item = this;

@@ -4,7 +4,6 @@ namespace TradingPlatform.BusinessLayer
     public enum TradingOperationStatus
     {
         Allowed,
-        OK = Allowed,
         NotAllowed,
         OK = Allowed,
         Failure = NotAllowed,
