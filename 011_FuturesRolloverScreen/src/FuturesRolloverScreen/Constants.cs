@@ -18,27 +18,30 @@ namespace FuturesRolloverScreen
 
         #endregion
     }
+}
 
+namespace FuturesRolloverScreen.Enums
+{
     /// <summary>
     /// Members are numbered 0 to 3 in declaration order, so reordering them changes those numbers.
     /// The Description text is what the screen lists.
     /// </summary>
-    internal enum RolloverMethod
+    internal enum RolloverMethodType
     {
         [System.ComponentModel.Description("By volume")]
-        ByVolume,
+        MostActive,
 
         [System.ComponentModel.Description("Expired")]
         Expired,
 
         [System.ComponentModel.Description("Expiring soon")]
-        ExpiringSoon,
+        NearExpiration,
 
         [System.ComponentModel.Description("All to Next Contract")]
-        AllToNextContract
+        AllContracts
     }
 
-    internal enum PriceAdjustmentDirection
+    internal enum RolloverDirection
     {
         [System.ComponentModel.Description("Forward")]
         Forward,
