@@ -548,5 +548,26 @@ namespace Program.Tests
             Assert.True(window.IsClosed);
             Assert.Equal((symbol, "Time", from, from.AddHours(1)), (chosen.Symbol, chosen.Aggregation.Name, chosen.FromTime, chosen.ToTime));
         }
+
+        [Fact]
+        public void HistoryImportAdvancedSettingsReadTheFileWithTheSeparatorTyped()
+        {
+            string file = System.IO.Path.Combine(System.IO.Directory.CreateTempSubdirectory("import").FullName, "bars.txt");
+            System.IO.File.WriteAllLines(file, new[] { "Date|Price", "2026.12.10 14:30|100.5", "2026.12.10 14:31|100.75" });
+            var window = Open<HistoryImport>(new PluginParameters().Add(S<HistoryImport>("쒜"), file));
+            var import = window.Browser.ViewControllers.OfType<ButtonViewController>().Single(b => b.ElementId == S<HistoryImport>("쓯"));
+            Assert.False(import.Enabled);
+
+            // The settings grow the window; the separator typed splits the file into its columns; with the price mapped to
+            // the second one, the first line of these ticks reads and the file can be imported.
+            Click(window, S<HistoryImport>("쑻"));
+            Assert.Equal(new System.Drawing.Size(485, 700), window.Size);
+            window.Browser.RaiseEvent(S<HistoryImport>("쓢쒇") + "_value", "input", "|");
+            Assert.False(import.Enabled);
+            var rows = window.Browser.ViewControllers.Where(c => c.GetType().Name == "ImportColumnViewController").TakeLast(2).ToList();
+            for (int i = 0; i < rows.Count; i++)
+                window.Browser.RaiseEvent(rows[i].ElementId + S<HistoryImport>("쓋") + "_value", "change", i.ToString());
+            Assert.True(import.Enabled);
+        }
 }
 }
