@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
+using System.Threading;
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Integration;
+using TradingPlatform.PresentationLayer.Plugins.VerticalTable;
 using TradingPlatform.PresentationLayer.Plugins;
 using Xunit;
 using TradingPlatform.PresentationLayer.Renderers.Table;
@@ -181,6 +184,86 @@ namespace Program.Tests
             Assert.Contains(quote + symbol.Id + quote, window.ClipboardManager.Text);
             Assert.Contains(quote + S<SymbolDetails>("쒄") + quote, window.ClipboardManager.Text);
             Assert.Contains(quote + symbol.Connection.Name + quote, window.ClipboardManager.Text);
+            window.Close();
+        }
+
+        /// <summary>Connects a vendor that offers these symbols; returns them as the platform made them.</summary>
+        private static List<Symbol> Connect(params MessageSymbol[] messages)
+        {
+            string vendorName = "info " + Guid.NewGuid().ToString("N");
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = vendorName }, () => new SymbolsVendor(messages));
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = vendorName, VendorName = vendorName });
+            Assert.True(connection.Connect().Success);
+            return messages.Select(m => Core.Instance.Symbols.First(s => s.Connection == connection && s.Id == m.Id)).ToList();
+        }
+
+        private sealed class SymbolsVendor : Vendor
+        {
+            private readonly MessageSymbol[] messages;
+
+            public SymbolsVendor(MessageSymbol[] messages) => this.messages = messages;
+
+            public override IList<MessageSymbol> GetSymbols(CancellationToken token) => this.messages;
+        }
+
+        private static List<string> RowKeys(NativeWindow window, Symbol symbol)
+        {
+            window.Plugin.CurrentSymbol = symbol;
+            return ((TablePlugin)window.Plugin).Table.RowsArray.Select(r => ((VerticalTableItem)r.item).InfoKey).ToList();
+        }
+
+        /// <summary>Which rows a symbol gets follows its type, netting and quote delay: a future has the derivative rows,
+        /// a stock only their dates, an option none of them nor the trading rows; hedging netting drops the netting row, a
+        /// quote without delay the delay row.</summary>
+        [Fact]
+        public void SymbolDetailsLeavesOutTheRowsThatDontApplyToTheSymbol()
+        {
+            var symbols = Connect(
+                new MessageSymbol("FUT") { Name = "FUT", SymbolType = SymbolType.Futures, NettingType = NettingType.Hedging, QuoteDelay = TimeSpan.FromMinutes(15) },
+                new MessageSymbol("STK") { Name = "STK", SymbolType = SymbolType.Stocks },
+                new MessageSymbol("OPT") { Name = "OPT", SymbolType = SymbolType.Options });
+            var window = Open<SymbolDetails>();
+            string strike = S<SymbolDetails>("쓧"), expiration = S<SymbolDetails>("쓷"), netting = S<SymbolDetails>("쒥"), delay = S<SymbolDetails>("쒙");
+
+            var future = RowKeys(window, symbols[0]);
+            Assert.Contains(strike, future);
+            Assert.Contains(expiration, future);
+            Assert.Contains(delay, future);
+            Assert.DoesNotContain(netting, future);
+
+            var stock = RowKeys(window, symbols[1]);
+            Assert.Contains(expiration, stock);
+            Assert.DoesNotContain(strike, stock);
+            Assert.DoesNotContain(delay, stock);
+            Assert.Contains(netting, stock);
+
+            var option = RowKeys(window, symbols[2]);
+            Assert.DoesNotContain(expiration, option);
+            Assert.DoesNotContain(strike, option);
+            Assert.DoesNotContain(netting, option);
+            window.Close();
+        }
+
+        /// <summary>An analog clock can't put its label on the right: picking the analog style in the panel's settings
+        /// cuts the placements to left and top and moves a right label to the left.</summary>
+        [Fact]
+        public void GlobalTimesAnalogStyleLimitsTheLabelPlacements()
+        {
+            var window = Open<GlobalTimes>();
+            Assert.True(window.Browser.RaiseEvent(S<GlobalTimes>("쓫"), "click"));
+            var items = ((SettingItemGroup)window.Plugin.ShownPanelSettings.Settings.Settings.Single()).Items;
+            var style = (SettingItemSelectorLocalized)items.Single(i => i.Name == "Clock style");
+            var placement = (SettingItemSelector)items.Single(i => i.Name == "Labels placement");
+            placement.Value = "Right";
+
+            style.Value = "Analog";
+            Assert.True(placement.Relation.Evaluate(new SettingItemRelationParameters { ChangedItem = style, DependentItem = placement }));
+            Assert.Equal(new[] { "Left", "Top" }, placement.Items);
+            Assert.Equal("Left", placement.Value);
+
+            style.Value = "Digital";
+            placement.Relation.Evaluate(new SettingItemRelationParameters { ChangedItem = style, DependentItem = placement });
+            Assert.Equal(new[] { "Left", "Top", "Right" }, placement.Items);
             window.Close();
         }
     }

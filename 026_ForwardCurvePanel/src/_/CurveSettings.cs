@@ -1,6 +1,8 @@
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 
+using ForwardCurveRoot = ForwardCurvePanel.BusinessObjects.ForwardCurveRootItem;
+
 namespace 쓺
 {
 	/// <summary>

@@ -1,4 +1,4 @@
-using ForwardCurvePanel.BusinessObjects;
+using 쓺쒠 = ForwardCurvePanel.BusinessObjects.ForwardCurveExpDateItem;
 using System;
 using System.Collections.Generic;
 using System.Drawing.Drawing2D;
@@ -8,13 +8,13 @@ using System.Threading;
 using System.Threading.Tasks;
 using TradingPlatform.BusinessLayer;
 
-namespace 쓺
+namespace ForwardCurvePanel.BusinessObjects
 {
 	/// <summary>
 	/// Forward curve for one futures root on one exchange and connection: real contract points plus
 	/// user custom points, kept sorted by expiration date.
 	/// </summary>
-	internal sealed class ForwardCurveRoot : IDisposable
+	internal sealed class ForwardCurveRootItem : IDisposable
 	{
 		public string Root
 		{
@@ -140,7 +140,7 @@ namespace 쓺
 			}
 		}
 
-		public ForwardCurveRoot(string root, string exchangeId, string connectionId)
+		public ForwardCurveRootItem(string root, string exchangeId, string connectionId)
 		{
 			Root = root;
 			ExchangeID = exchangeId;

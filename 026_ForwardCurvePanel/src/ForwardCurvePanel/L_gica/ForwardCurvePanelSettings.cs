@@ -2,12 +2,12 @@ using System;
 using ForwardCurvePanel.BusinessObjects;
 using TradingPlatform.BusinessLayer;
 
-namespace ForwardCurvePanel.Lógica
+namespace ForwardCurvePanel.BusinessObjects
 {
     /// <summary>
     /// Settings for the panel; setters raise their events only when the value really changes.
     /// </summary>
-    internal class ForwardCurvePanelSettings
+    internal class ForwardCurveSettings
     {
         public int LimitExpDatesAmount 
         { 
@@ -118,7 +118,7 @@ namespace ForwardCurvePanel.Lógica
         /// <summary>
         /// The history dates default to the three days before today, at midnight UTC.
         /// </summary>
-        public ForwardCurvePanelSettings()
+        public ForwardCurveSettings()
         {
             var currentUtcDate = Core.Instance.TimeUtils.DateTimeUtcNow;
             var todayDate = new DateTime(currentUtcDate.Year, currentUtcDate.Month, currentUtcDate.Day, 0, 0, 0, DateTimeKind.Utc);

@@ -3,13 +3,13 @@ using System.Linq;
 using ForwardCurvePanel.BusinessObjects;
 using TradingPlatform.BusinessLayer;
 
-namespace ForwardCurvePanel.Lógica
+namespace ForwardCurvePanel.BusinessObjects
 {
     /// <summary>
     /// One curve point: either a listed future or a custom expiry date and price, measured against
     /// a spot symbol.
     /// </summary>
-    internal class SubscriptionItemController : IDisposable
+    internal class ForwardCurveExpDateItem : IDisposable
     {
         public ForwardCurveExpDateItemType ItemType { get; private set; }
         public Symbol Symbol { get; private set; }
@@ -171,7 +171,7 @@ namespace ForwardCurvePanel.Lógica
         private double historyLastValue2 = double.NaN;
         private double historyLastValue3 = double.NaN;
 
-        public SubscriptionItemController(ForwardCurveExpDateItemType itemType, Symbol symbol)
+        public ForwardCurveExpDateItem(ForwardCurveExpDateItemType itemType, Symbol symbol)
         {
             ItemType = itemType;
             SetSymbol(symbol);
@@ -180,7 +180,7 @@ namespace ForwardCurvePanel.Lógica
         /// <summary>
         /// Custom expiry dates are cut to midnight UTC, the same way future expiries are.
         /// </summary>
-        public SubscriptionItemController(ForwardCurveExpDateItemType itemType, Symbol symbol, DateTime expDate, double price) : this(itemType, symbol)
+        public ForwardCurveExpDateItem(ForwardCurveExpDateItemType itemType, Symbol symbol, DateTime expDate, double price) : this(itemType, symbol)
         {
             _customExpDate = GetClearDate(expDate);
             _customPrice = price;

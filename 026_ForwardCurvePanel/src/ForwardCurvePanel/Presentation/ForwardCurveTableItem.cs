@@ -67,7 +67,7 @@ namespace ForwardCurvePanel.Presentation
         /// Column 0 returns the int index so it sorts as a number; other columns return the same
         /// string as both value and text.
         /// </summary>
-        public override (object value, string formattedValue) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
+        public override (object, string) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
         {
             if (columnIndex == 0)
                 return (Index, Index.ToString());
