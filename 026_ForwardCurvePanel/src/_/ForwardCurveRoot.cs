@@ -77,7 +77,7 @@ namespace ForwardCurvePanel.BusinessObjects
 				// cleared.
 				foreach (쓺쒠 item in ExpDates)
 				{
-					item.쓢(value);
+					item.SetLoadedSpot(value);
 				}
 			}
 		}
@@ -188,7 +188,7 @@ namespace ForwardCurvePanel.BusinessObjects
 			}
 			if (CustomSpotSymbol != null)
 			{
-				item.쓢(CustomSpotSymbol);
+				item.SetLoadedSpot(CustomSpotSymbol);
 			}
 			ExpDates.Add(item);
 			SortExpDates();
@@ -296,7 +296,7 @@ namespace ForwardCurvePanel.BusinessObjects
 					쓺쒠 item = new 쓺쒠(ForwardCurveExpDateItemType.Real, symbol);
 					if (CustomSpotSymbol != null)
 					{
-						item.쓢(CustomSpotSymbol);
+						item.SetLoadedSpot(CustomSpotSymbol);
 					}
 					list2.Add(item);
 				}
@@ -310,7 +310,7 @@ namespace ForwardCurvePanel.BusinessObjects
 				}
 				foreach (쓺쒠 customItem in lst)
 				{
-					customItem.쒵(symbol2);
+					customItem.SetSymbol(symbol2);
 				}
 				lst.AddRange(list2);
 				// A cancelled load leaves ExpDates untouched and raises no event.
