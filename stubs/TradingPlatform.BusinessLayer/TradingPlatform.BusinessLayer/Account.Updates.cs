@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: an account tells when the connection updated it; its netting type.
+// Stand-in for the trading platform's API: an account tells when the connection updated it.
 using System;
 
 namespace TradingPlatform.BusinessLayer
@@ -6,7 +6,5 @@ namespace TradingPlatform.BusinessLayer
     public partial class Account
     {
         public event Action<Account> Updated;
-
-        public NettingType NettingType { get; private set; }
     }
 }

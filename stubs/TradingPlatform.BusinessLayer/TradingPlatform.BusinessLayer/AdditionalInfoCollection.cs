@@ -1,18 +1,22 @@
-// Stand-in for the trading platform's API: an account's extra fields, also found by their id.
+// Stand-in for the trading platform's API: the extra fields of a trading object, found by id.
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public partial class AdditionalInfoCollection : List<AdditionalInfoItem>
+    public partial class AdditionalInfoCollection : IEnumerable<AdditionalInfoItem>
     {
-        public AdditionalInfoCollection(IEnumerable<AdditionalInfoItem> items)
-            : base(items ?? Enumerable.Empty<AdditionalInfoItem>())
-        {
-        }
+        private readonly List<AdditionalInfoItem> items;
 
-        public AdditionalInfoItem this[string id] => this.FirstOrDefault(i => i.Id == id);
+        public AdditionalInfoCollection(IEnumerable<AdditionalInfoItem> items) => this.items = items.ToList();
 
-        public bool TryGetItem(string id, out AdditionalInfoItem item) => (item = this[id]) != null;
+        public AdditionalInfoItem this[string id] => this.items.FirstOrDefault(i => i.Id == id);
+
+        public bool TryGetItem(string id, out AdditionalInfoItem item) => (item = this.items.FirstOrDefault(i => i.Id == id)) != null;
+
+        public IEnumerator<AdditionalInfoItem> GetEnumerator() => this.items.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => this.GetEnumerator();
     }
 }

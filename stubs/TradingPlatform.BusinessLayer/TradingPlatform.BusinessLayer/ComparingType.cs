@@ -8,12 +8,12 @@ namespace TradingPlatform.BusinessLayer
         String,
         Double,
         Integer,
-        Int = Integer,
         Long,
         DateTime,
         Boolean,
         None,
         Number,
+        Int,
         Color,
     }
 }

@@ -1,10 +1,8 @@
-// Stand-in for the trading platform's API: the assets of a connection, among its business objects.
-using System.Collections.Generic;
-
+// Stand-in for the trading platform's API: the assets of a connection.
 namespace TradingPlatform.BusinessLayer
 {
     public partial class ConnectionBusinessObjects
     {
-        public IEnumerable<Asset> Assets => this.connection.Assets;
+        public Asset[] Assets => this.connection.Assets;
     }
 }

@@ -1,9 +1,13 @@
-// Stand-in for the trading platform's API: why a setting's value changed (the user changed it by hand, or not).
+// Stand-in for the trading platform's API: why a setting's value was set: by the program (restored, copied) or by the
+// user in a settings screen (the modules name the user's change in several ways).
 namespace TradingPlatform.BusinessLayer
 {
     public enum SettingItemValueChangingReason
     {
-        Unknown,
-        Manually,
+        Default,
+        UserInput,
+        UserChange = UserInput,
+        ManualChange = UserInput,
+        Manually = UserInput,
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for the trading platform's API: one row of a vertical (name, value) table: its key, name, group, order,
-// tooltip, how its value is written and how it is edited; it takes these from an object's extra field.
+// Stand-in for the trading platform's API: one row of a vertical table (a name and a value, found by its key), in a group
+// at a position; a link, or editable through a setting item.
 using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.PresentationLayer.Plugins.VerticalTable
@@ -9,23 +9,28 @@ namespace TradingPlatform.PresentationLayer.Plugins.VerticalTable
         public string Key { get; set; }
         public string ItemName { get; set; }
         public string GroupName { get; set; }
-        public int SortIndex { get; set; }
         public string ToolTip { get; set; }
-        public bool Visible { get; set; } = true;
+        public int SortIndex { get; set; }
+        public bool Visible { get; set; }
         public bool Hidden { get; set; }
         public bool IsLink { get; set; }
         public AdditionalInfoItemFormatingType FormatingType { get; set; }
         public EditingInfo EditingInfo { get; set; }
 
+        public VerticalTableInfoItem Copy() => (VerticalTableInfoItem)this.MemberwiseClone();
+
+        /// <summary>Takes the row's key, name, group, tooltip, position, visibility, formatting and editing from a symbol's or
+        /// account's extra field.</summary>
         public void UpdateBy(AdditionalInfoItem item)
         {
             this.Key = item.Id;
-            this.ItemName = item.NameKey;
-            this.ToolTip = item.ToolTipKey;
+            this.ItemName = item.NameKey ?? item.Id;
             this.GroupName = item.GroupInfo;
+            this.ToolTip = item.ToolTipKey;
             this.SortIndex = item.SortIndex;
-            this.FormatingType = item.FormatingType;
             this.Visible = item.Visible;
+            this.Hidden = item.Hidden;
+            this.FormatingType = item.FormatingType;
             this.EditingInfo = item.EditingInfo;
         }
     }

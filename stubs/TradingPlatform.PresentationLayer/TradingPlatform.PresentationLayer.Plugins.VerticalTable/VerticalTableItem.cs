@@ -1,5 +1,5 @@
-// Stand-in for the trading platform's API: a row of a vertical table: the item's name, its value (from the data
-// provider), its group and its order.
+// Stand-in for the trading platform's API: a row of a vertical table: its name, its value (from the data provider by the
+// row's key), its group and its position (columns 0 to 3).
 using System.Collections.Generic;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Renderers.Table;
@@ -8,14 +8,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.VerticalTable
 {
     public partial class VerticalTableItem : TableItem
     {
-        private static readonly List<TableColumnDefinition> Columns = new List<TableColumnDefinition>
-        {
-            new TableColumnDefinition("Name"),
-            new TableColumnDefinition("Value"),
-            new TableColumnDefinition("Group", TableComparingType.String, 100, false),
-            new TableColumnDefinition("Sort", TableComparingType.Int, 100, false),
-        };
-
+        private readonly VerticalTableInfoItem info;
         private readonly ITableItemDataProvider provider;
 
         public VerticalTableItem()
@@ -24,34 +17,42 @@ namespace TradingPlatform.PresentationLayer.Plugins.VerticalTable
 
         public VerticalTableItem(VerticalTableInfoItem info, ITableItemDataProvider provider)
         {
-            this.DataObject = info;
+            this.info = info;
             this.provider = provider;
+            this.DataObject = info;
         }
 
-        public override List<TableColumnDefinition> ColumnsDefinition => Columns;
+        public string InfoKey => this.info?.Key;
 
-        public VerticalTableInfoItem Info => this.DataObject as VerticalTableInfoItem;
+        public override bool Hidden => this.info != null && (this.info.Hidden || !this.info.Visible);
 
-        public string InfoKey => this.Info?.Key;
-
-        public override bool Visible => this.Info != null && this.Info.Visible && !this.Info.Hidden;
+        public override List<TableColumnDefinition> ColumnsDefinition => new List<TableColumnDefinition>
+        {
+            new TableColumnDefinition("Name"),
+            new TableColumnDefinition("Value"),
+            new TableColumnDefinition("Group", visible: false),
+            new TableColumnDefinition("SortIndex", TableComparingType.Int, visible: false),
+        };
 
         public override (object, string) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
         {
-            if (this.Info == null || this.provider == null)
+            if (this.info == null)
                 return (null, null);
             switch (columnIndex)
             {
                 case 0:
-                    return (this.Info.ItemName, loc._(this.Info.ItemName));
+                    string name = loc.key(this.info.ItemName);
+                    return (name, name);
                 case 1:
-                    return this.provider.GetValue(this.Info.Key, RequireFormattedValue);
+                    return this.provider.GetValue(this.info.Key, RequireFormattedValue);
                 case 2:
-                    string group = this.provider.GetGroupName(this.Info.Key);
+                    string group = this.provider.GetGroupName(this.info.Key);
                     return (group, group);
+                case 3:
+                    int index = this.provider.GetSortIndex(this.info.Key);
+                    return (index, index.ToString());
                 default:
-                    int sortIndex = this.provider.GetSortIndex(this.Info.Key);
-                    return (sortIndex, sortIndex.ToString());
+                    return (null, null);
             }
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: an item's title is the text it shows.
+// Stand-in for the trading platform's API: a drop-down item's title (its text).
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
     public partial class ComboItem

@@ -95,9 +95,10 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
         {
             value = null;
             object current = this.SettingItem.Value;
-            var items = (this.SettingItem as SettingItemSelector)?.Items ?? (this.SettingItem as SettingItemSelectorLocalized)?.Items;
-            if (items != null)
-                value = items.FirstOrDefault(i => Convert.ToString(i.Value, CultureInfo.InvariantCulture) == text || i.Text == text);
+            if (this.SettingItem is SettingItemSelectorLocalized { Items: not null } localized)
+                value = localized.Items.FirstOrDefault(i => Convert.ToString(i.Value, CultureInfo.InvariantCulture) == text || i.Text == text);
+            else if (this.SettingItem is SettingItemSelector { Items: not null } selector)
+                value = selector.Items.FirstOrDefault(i => i == text);
             else if (this.SettingItem is SettingItemSymbol)
                 value = Core.Instance.Symbols.FirstOrDefault(s => s.Name == text || s.Id == text);
             else if (current is DateTime)
@@ -130,6 +131,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
                 return;
             }
             this.SettingItem.Value = value;
+            this.SettingItem.ValueChangingReason = SettingItemValueChangingReason.UserInput;
             this.WriteValue();
             this.OnValueChanged();
         }

@@ -60,9 +60,6 @@ namespace TradingPlatform.PresentationLayer.Plugins
             this.table.HeaderContextMenuReady += this.ShowHeaderContextMenu;
         }
 
-        /// <summary>Shows the menu of the table's header (its columns) in the panel's window.</summary>
-        protected void ShowHeaderContextMenu(NativeContextMenu contextMenu) => this.Window?.ShowContextMenu(contextMenu);
-
         /// <summary>The platform's factory settings are the panel's own defaults (no defaults folder here): applies them.</summary>
         protected void ApplyFactorySettings() => this.Settings = this.Settings;
 

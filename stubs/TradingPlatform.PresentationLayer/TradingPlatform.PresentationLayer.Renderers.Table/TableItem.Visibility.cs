@@ -1,8 +1,8 @@
-// Stand-in for the trading platform's API: whether an item's row is shown.
+// Stand-in for the trading platform's API: whether an item's row is shown (it is, unless the item is hidden).
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
     public partial class TableItem
     {
-        public virtual bool Visible => true;
+        public bool Visible => !this.Hidden;
     }
 }

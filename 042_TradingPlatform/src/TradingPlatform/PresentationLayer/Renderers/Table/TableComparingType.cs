@@ -21,6 +21,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         DateTimeType = DateTime,
         Integer = Int,
         Number = Double,
+        Date = DateTime,
         Color = DateTime + 1,
     } 
 }

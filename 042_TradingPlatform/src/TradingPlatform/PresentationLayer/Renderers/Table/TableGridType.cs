@@ -9,6 +9,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         Horizontal,
         All,
         None,
+        GroupRow,
         CenterHDiv
     }
 }

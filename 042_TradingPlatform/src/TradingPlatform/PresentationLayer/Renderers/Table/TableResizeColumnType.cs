@@ -9,6 +9,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         Grid,
         Free,
         BothDisplayed,
-        AllCells
+        AllCells,
+        ResizeAllVisibleColumns
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: the setting that a cell's custom editor edits, asked for when it opens.
+// Stand-in for the trading platform's API: the setting item whose value an in-place editor edits.
 using System;
 using TradingPlatform.BusinessLayer;
 
