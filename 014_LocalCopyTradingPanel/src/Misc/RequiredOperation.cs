@@ -12,6 +12,7 @@ namespace LocalCopyTradingPanel.Misc
         ModifyOrder,
         ModifyToAggressiveZone,
         CancelOrder,
+        ClosePosition,
         LinkOrders
     }
 }

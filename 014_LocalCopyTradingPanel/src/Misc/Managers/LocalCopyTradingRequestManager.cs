@@ -47,8 +47,8 @@ internal class LocalCopyTradingRequestManager : Dictionary<string, List<OrderHis
                 return currentOrder.Status switch
                 {
                     OrderStatus.PartiallyFilled => Math.Abs(lastOrder.GetExecutionPrice() - currentOrder.GetExecutionPrice()) > double.Epsilon ? RequiredOperation.ModifyToAggressiveZone : RequiredOperation.None,
-                    OrderStatus.New             => RequiredOperation.None,
-                    OrderStatus.Canceled        => RequiredOperation.CancelOrder,
+                    OrderStatus.Opened          => RequiredOperation.None,
+                    OrderStatus.Cancelled       => RequiredOperation.CancelOrder,
                     OrderStatus.Filled          => lastOrder.Status == currentOrder.Status ? RequiredOperation.None : RequiredOperation.ClosePosition,
                     _                           => 
                         InstanceOrderComparator.Equals(lastOrder, currentOrder) 
@@ -89,7 +89,7 @@ internal class LocalCopyTradingRequestManager : Dictionary<string, List<OrderHis
 
                 if (lastOrder.Status != OrderStatus.Filled 
                     && lastOrder.Status != OrderStatus.PartiallyFilled
-                    && lastOrder.Status != OrderStatus.Canceled)
+                    && lastOrder.Status != OrderStatus.Cancelled)
                 {
                     continue;
                 }
