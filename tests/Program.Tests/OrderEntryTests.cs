@@ -134,5 +134,34 @@ namespace Program.Tests
                 connection.Disconnect();
             }
         }
+            [Fact]
+        public void BidAskBoxShowsTheSymbolsQuoteAndHandsOnTheClickedPrice()
+        {
+            // The panel's bid/ask box (the panel itself is not in the build yet), bound to the 103 connection's symbol.
+            var browser = new NativeBrowser();
+            var type = typeof(ModifyPositionScreen).Assembly.GetType("OrderEntryPanel.ViewControllers.BidAskViewController");
+            var box = (TradingPlatform.PresentationLayer.Plugins.ViewControllers.ViewController)Activator.CreateInstance(type, browser, "bidAsk");
+            var clicked = new List<object>();
+            type.GetProperty("SetPriceCommand").SetValue(box, new TradingPlatform.BusinessLayer.DataBinding.Commands.BindingCommand(clicked.Add));
+            box.Initialize();
+            var symbol = this.f.Symbol;
+            type.GetProperty("Symbol", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(box, symbol);
+            var ids = browser.Elements.Keys.Where(k => k.StartsWith("bidAsk")).ToList();
+            Assert.Equal(3, ids.Count);
+
+            this.f.Exchange.SetQuote("CON.ES.Z26", new SyteNoServer.QuoteData { Bid = 98.5, Ask = 99.25 });
+            SyteNoFixture.WaitFor(() => symbol.Bid == 98.5 && symbol.Ask == 99.25);
+            type.GetMethod("RefreshIfChanged").Invoke(box, null);
+            var texts = ids.Select(id => browser[id].Values["Text"]).ToList();
+            Assert.Contains(symbol.FormatPrice(98.5), texts);
+            Assert.Contains(symbol.FormatPrice(99.25), texts);
+            Assert.Contains(0.75.ToString("F2", System.Globalization.CultureInfo.CurrentCulture), texts);
+
+            // A click on the bid hands the bid price type to the panel's command; any other price box the ask.
+            var bidId = ids[texts.IndexOf(symbol.FormatPrice(98.5))];
+            Assert.True(browser.RaiseEvent(bidId, "click"));
+            Assert.Equal(new object[] { PriceType.Bid }, clicked);
+            box.Dispose();
+        }
     }
 }
