@@ -212,6 +212,21 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void OrdersPanelShowsOnlyWhatItsCallersFilterLetsThrough()
+        {
+            var all = OpenForAccount<Orders>();
+            var none = Open<Orders>();
+            none.Plugin.DataObjectFilter = _ => false;
+            var limit = this.Place(OrderType.Limit, Side.Buy, 1, 89);
+            SyteNoFixture.WaitFor(() => Shown<Order>(all).Any(o => o.Id == limit.OrderId));
+            Assert.DoesNotContain(Shown<Order>(none), o => o.Id == limit.OrderId);
+            Core.Instance.GetOrderById(limit.OrderId, this.f.Connection.Id).Cancel();
+            SyteNoFixture.WaitFor(() => !Shown<Order>(all).Any(o => o.Id == limit.OrderId));
+            all.Close();
+            none.Close();
+        }
+
+        [Fact]
         public void OrdersPanelCancelsTheSelectedOrdersFromItsContextMenuAfterAskingAndFromItsHotkey()
         {
             var window = OpenForAccount<Orders>();

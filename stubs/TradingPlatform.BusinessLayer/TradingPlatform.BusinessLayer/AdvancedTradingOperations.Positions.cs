@@ -35,9 +35,7 @@ namespace TradingPlatform.BusinessLayer
             new AdvancedTradingOperationResult(this.CancelOrders(sendingSource).Concat(this.ClosePositions(sendingSource).Results));
 
         /// <summary>Places a stop that closes the position at its open price, moved by offset ticks into its profit.</summary>
-        public AdvancedTradingOperationResult BreakEven(Position position, int offset, string sendingSource = null) => this.BreakEven(position, offset, sendingSource, null);
-
-        private AdvancedTradingOperationResult BreakEven(Position position, int offset, string sendingSource, IList<SettingItem> settings)
+        public AdvancedTradingOperationResult BreakEven(Position position, int offset, string sendingSource = null)
         {
             var stopType = position.Connection.OrderTypes.FirstOrDefault(t => t.Behavior == OrderTypeBehavior.Stop);
             if (stopType == null)
@@ -49,14 +47,10 @@ namespace TradingPlatform.BusinessLayer
                 {
                     Symbol = position.Symbol, Account = position.Account, Side = position.Side == Side.Buy ? Side.Sell : Side.Buy,
                     Quantity = position.Quantity, OrderTypeId = stopType.Id, PositionId = position.Id, SendingSource = sendingSource,
-                    TriggerPrice = position.OpenPrice + direction * offset * position.Symbol.TickSize, AdditionalParameters = settings ?? new List<SettingItem>(),
+                    TriggerPrice = position.OpenPrice + direction * offset * position.Symbol.TickSize,
                 }),
             });
         }
-
-        /// <summary>A break-even stop at the position's open price, placed with the given order settings.</summary>
-        public AdvancedTradingOperationResult BreakEven(Position position, IList<SettingItem> settings, string sendingSource = null) =>
-            this.BreakEven(position, 0, sendingSource, settings);
 
         private static AdvancedTradingOperationResult CloseWhere(Func<Position, bool> predicate, string sendingSource) =>
             new AdvancedTradingOperationResult(Core.Instance.Positions.Where(predicate)
