@@ -20,6 +20,9 @@ using TechnicalBrowser = global::BrowserPanel.TechnicalBrowserPanel;
 using TickerTapeSettings = global::TickersTapeSettingsScreenPlugin.TickerTapeSettingsScreenPlugin;
 using BackupManager = global::BackupManagerPlugin.BackupManagerPlugin;
 using HistoryExport = global::HistoryExporterPlugin.HistoryExporterPlugin;
+using SettingsEditor = global::SettingsScreenPlugin.SettingsScreenPlugin;
+using HistoryImport = global::HistoryImportFromFileScreenPlugin.HistoryImportFromFileScreenPlugin;
+using TaskSetup = global::HistoryExporterPlugin.TaskSetupPlugin.TaskSetupPlugin;
 using static Program.Tests.PluginWindows;
 
 namespace Program.Tests
@@ -392,6 +395,179 @@ namespace Program.Tests
             string[] lines = System.IO.File.ReadAllLines(file);
             Assert.Equal(S<HistoryExport>("BarHeader"), lines[0]);
             Assert.Equal(new[] { "100", "101", "102" }, lines.Skip(1).Select(l => l.Split(S<HistoryExport>("Separator"))[0]));
+        }
+
+        /// <summary>An object with settings in visual groups (and one outside them), a default and saved templates.</summary>
+        private sealed class Customizable : ICustomizable, ISetAsDefault, ISaveAsTemplate
+        {
+            private readonly IList<SettingItem> settings;
+
+            public Customizable()
+            {
+                var lines = new SettingItemVisualGroup("Lines", 10);
+                var colors = new SettingItemVisualGroup("Colors", 5);
+                this.settings = new List<SettingItem>
+                {
+                    new SettingItemString("Name", "Chart") { SortIndex = 1 },
+                    new SettingItemString("Width", "1") { VisualGroup = lines, SortIndex = 2 },
+                    new SettingItemString("Style", "Solid") { VisualGroup = lines, SortIndex = 1, ValueChangingBehavior = SettingItemValueChangingBehavior.WithConfirmation },
+                    new SettingItemString("Title", "Main") { VisualGroup = colors },
+                };
+            }
+
+            public List<string> Calls { get; } = new List<string>();
+
+            public IList<SettingItem> Settings
+            {
+                get => this.settings;
+                set => this.Calls.AddRange(value.Select(item => $"{item.Name}={item.Value}"));
+            }
+
+            public TradingPlatform.BusinessLayer.Chart.IChartObjectTemplate[] AvailableTemplates { get; } = { new Template() };
+
+            public void SetAsDefault() => this.Calls.Add("default");
+
+            public void SaveAsTemplate() => this.Calls.Add("save");
+
+            public void ApplyTemplate(TradingPlatform.BusinessLayer.Chart.IChartObjectTemplate template) => this.Calls.Add("apply " + template.Name);
+
+            public void RenameTemplate(TradingPlatform.BusinessLayer.Chart.IChartObjectTemplate template) => this.Calls.Add("rename " + template.Name);
+
+            public void RemoveTemplate(TradingPlatform.BusinessLayer.Chart.IChartObjectTemplate template) => this.Calls.Add("remove " + template.Name);
+
+            private sealed class Template : TradingPlatform.BusinessLayer.Chart.IChartObjectTemplate
+            {
+                public string Name => "Dark lines";
+            }
+        }
+
+        private static List<string> Shown(NativeWindow window) =>
+            window.Browser.ViewControllers.OfType<SettingItemViewController>().Select(c => c.SettingItem.Name).ToList();
+
+        [Fact]
+        public void SettingsScreenShowsTheGroupsOfAnObjectAndAppliesEachEditedValue()
+        {
+            var customizable = new Customizable();
+            var window = Open<SettingsEditor>(new PluginParameters().Add(S<SettingsEditor>("CustomizableParam"), customizable));
+
+            // The sidebar: the items outside any group under "restore defaults" (first), then the groups in their order.
+            var groups = window.Browser.ViewControllers.Where(c => c.GetType().Name == "SettingsGroupViewController").ToList();
+            Assert.Equal(new[] { S<SettingsEditor>("DefaultGroupKey"), "Colors", "Lines" }, groups.Select(g => window.Browser[g.ElementId + "_label"].Values["Text"]));
+            Assert.Equal(new[] { "Name" }, Shown(window));
+
+            Click(window, groups[2].ElementId + "_label");
+            Assert.Equal(new[] { "Style", "Width" }, Shown(window));
+
+            // A plain value goes to the object at once; one that asks for confirmation waits for Apply.
+            var style = customizable.Settings.Single(s => s.Name == "Style");
+            window.Browser.RaiseEvent("Width_value", "change", "2");
+            window.Browser.RaiseEvent("Style_value", "change", "Dash");
+            Assert.Equal(new[] { "Width=2" }, customizable.Calls);
+            Assert.Equal("Solid", style.Value);
+            Click(window, S<SettingsEditor>("ApplyButtonId"));
+            Assert.Equal("Dash", style.Value);
+
+            // Closing with an edit still waiting asks first; "Yes" applies it and closes.
+            window.Browser.RaiseEvent("Style_value", "change", "Dot");
+            ((INativeWindow)window).Close();
+            Assert.False(window.IsClosed);
+            var question = Assert.Single(Application.Instance.Notifications.MessageBoxes, m => m.Message == S<SettingsEditor>("UnsavedChangesMessage"));
+            Application.Instance.Notifications.Answer(question, MessageBoxResult.Yes);
+            Assert.Equal("Dot", style.Value);
+            Assert.True(window.IsClosed);
+        }
+
+        [Fact]
+        public void SettingsScreenFooterMenuSetsTheDefaultsAndAppliesASavedTemplate()
+        {
+            var customizable = new Customizable();
+            var window = Open<SettingsEditor>(new PluginParameters().Add(S<SettingsEditor>("CustomizableParam"), customizable));
+
+            Click(window, S<SettingsEditor>("FooterMenuButtonId"));
+            var menu = window.ContextMenu.Items.Take(4).ToList();
+            Assert.Equal(new[] { S<SettingsEditor>("SetAsDefaultText"), S<SettingsEditor>("SaveAsTemplateText"), null, "Dark lines" }, menu.Select(i => i.Text));
+            menu[0].Click();
+            menu[1].Click();
+            menu[3].Items[0].Click();
+            window.Pump();
+            Assert.Equal(new[] { "default", "save", "apply Dark lines" }, customizable.Calls);
+        }
+
+        [Fact]
+        public void HistoryImportReadsTheChosenFileAsBarsOfThePickedPeriodForItsCaller()
+        {
+            string file = System.IO.Path.Combine(System.IO.Directory.CreateTempSubdirectory("import").FullName, "bars.csv");
+            System.IO.File.WriteAllLines(file, new[] { "Date;Open;High;Low;Close;Volume;Ticks", "2026.12.10 14:30;100;101;99;100.5;10;3", "2026.12.10 14:31;100.5;102;100;101.5;12;4" });
+            var symbol = Symbols("ESZ6").Single();
+            (IHistoryDataProvider Provider, Period Period, HistoryType Type) imported = default;
+            var window = Open<HistoryImport>(new PluginParameters()
+                .Add(S<HistoryImport>("쒊"), new Action<IHistoryDataProvider, Period, HistoryType>((provider, period, type) => imported = (provider, period, type)))
+                .Add(S<HistoryImport>("쓏"), symbol));
+
+            // No file yet: the screen says so and the import is off; the open-file dialog gives the file.
+            var import = window.Browser.ViewControllers.OfType<ButtonViewController>().Single(b => b.ElementId == S<HistoryImport>("쓯"));
+            Assert.False(import.Enabled);
+            Application.Instance.OpenFileDialog = (name, filter, folder) => file;
+            Click(window, S<HistoryImport>("쓀"));
+            Assert.True(import.Enabled);
+
+            // One-minute bars: Import hands the file's reader to the caller, which reads it as bars.
+            window.Browser.RaiseEvent(S<HistoryImport>("쒤") + "_value", "change", "2");
+            Click(window, S<HistoryImport>("쓯"));
+            Assert.True(window.IsClosed);
+            Assert.Equal((Period.MIN1, HistoryType.Last), (imported.Period, imported.Type));
+            var bars = new List<IHistoryItem>();
+            using (var provider = (IDisposable)imported.Provider)
+                while (!imported.Provider.AllDataAlreadyProvided)
+                    bars.AddRange(imported.Provider.GetHistory(CancellationToken.None)?.History ?? new List<IHistoryItem>());
+            Assert.Equal(new[] { 100.5, 101.5 }, bars.Cast<HistoryItemBar>().Select(b => b.Close));
+            Assert.Equal(new DateTime(2026, 12, 10, 14, 31, 0), bars[1].TimeLeft);
+        }
+
+        [Fact]
+        public void TaskSetupReturnsTheRequestWhenItIsValidAndSaysWhyWhenNot()
+        {
+            var symbol = Symbols("ESZ6").Single();
+            var from = new DateTime(2026, 12, 10, 14, 30, 0, DateTimeKind.Utc);
+            HistoryRequestParameters chosen = null;
+            NativeWindow OpenSetup(DateTime to) => Open<TaskSetup>(new PluginParameters()
+                .Add(S<TaskSetup>("쓐"), new HistoryRequestParameters { Symbol = symbol, Aggregation = new HistoryAggregationTime(Period.MIN1), FromTime = from, ToTime = to })
+                .Add(S<TaskSetup>("쓳"), new Action<HistoryRequestParameters>(request => chosen = request)));
+
+            // The end before the start: a message box says so and the dialog stays.
+            var window = OpenSetup(from.AddHours(-1));
+            Click(window, S<TaskSetup>("쒣"));
+            Assert.Null(chosen);
+            Assert.False(window.IsClosed);
+            Application.Instance.Notifications.Answer(Assert.Single(Application.Instance.Notifications.MessageBoxes, m => m.Message == S<TaskSetup>("쓙")), MessageBoxResult.OK);
+
+            window = OpenSetup(from.AddHours(1));
+            var aggregations = window.Browser.ViewControllers.OfType<DropDownViewController>().Single().Items;
+            Assert.Contains(aggregations, item => (string)item.Value == "Time");
+            Click(window, S<TaskSetup>("쒣"));
+            Assert.True(window.IsClosed);
+            Assert.Equal((symbol, "Time", from, from.AddHours(1)), (chosen.Symbol, chosen.Aggregation.Name, chosen.FromTime, chosen.ToTime));
+        }
+
+        [Fact]
+        public void HistoryImportAdvancedSettingsReadTheFileWithTheSeparatorTyped()
+        {
+            string file = System.IO.Path.Combine(System.IO.Directory.CreateTempSubdirectory("import").FullName, "bars.txt");
+            System.IO.File.WriteAllLines(file, new[] { "Date|Price", "2026.12.10 14:30|100.5", "2026.12.10 14:31|100.75" });
+            var window = Open<HistoryImport>(new PluginParameters().Add(S<HistoryImport>("쒜"), file));
+            var import = window.Browser.ViewControllers.OfType<ButtonViewController>().Single(b => b.ElementId == S<HistoryImport>("쓯"));
+            Assert.False(import.Enabled);
+
+            // The settings grow the window; the separator typed splits the file into its columns; with the price mapped to
+            // the second one, the first line of these ticks reads and the file can be imported.
+            Click(window, S<HistoryImport>("쑻"));
+            Assert.Equal(new System.Drawing.Size(485, 700), window.Size);
+            window.Browser.RaiseEvent(S<HistoryImport>("쓢쒇") + "_value", "input", "|");
+            Assert.False(import.Enabled);
+            var rows = window.Browser.ViewControllers.Where(c => c.GetType().Name == "ImportColumnViewController").TakeLast(2).ToList();
+            for (int i = 0; i < rows.Count; i++)
+                window.Browser.RaiseEvent(rows[i].ElementId + S<HistoryImport>("쓋") + "_value", "change", i.ToString());
+            Assert.True(import.Enabled);
         }
 }
 }
