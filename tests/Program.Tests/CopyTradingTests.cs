@@ -18,7 +18,7 @@ namespace Program.Tests
         {
             public override IList<MessageSymbol> GetSymbols(CancellationToken token) => new List<MessageSymbol>
             {
-                new MessageSymbol("ES") { Name = "ES", QuotingCurrencyAssetID = "USD", VariableTickList = new List<VariableTick> { new VariableTick(0.25, 12.5) }, MinLot = 1, MaxLot = 100, LotStep = 1 },
+                new MessageSymbol("CPY") { Name = "CPY", QuotingCurrencyAssetID = "USD", VariableTickList = new List<VariableTick> { new VariableTick(0.25, 12.5) }, MinLot = 1, MaxLot = 100, LotStep = 1 },
             };
 
             public override IList<MessageAccount> GetAccounts(CancellationToken token) => new List<MessageAccount>
@@ -29,11 +29,12 @@ namespace Program.Tests
 
             public override IList<OrderType> GetAllowedOrderTypes(CancellationToken token) => new OrderType[] { new MarketOrderType(TimeInForce.GTC), new LimitOrderType(TimeInForce.GTC) };
 
-            public void Report(string orderId, OrderStatus status, double price, double quantity = 2, string groupId = null, double filled = 0) =>
-                this.PushMessage(new MessageOrderHistory("ES")
+            public void Report(string orderId, OrderStatus status, double price, double quantity = 2, string groupId = null, double filled = 0, double stopLoss = double.NaN) =>
+                this.PushMessage(new MessageOrderHistory("CPY")
                 {
                     OrderId = orderId, AccountId = "MASTER", Side = Side.Buy, OrderTypeId = OrderType.Limit, Price = price, TotalQuantity = quantity,
                     FilledQuantity = filled, Status = status, GroupId = groupId, TimeInForce = TimeInForce.GTC, LastUpdateTime = DateTime.UtcNow,
+                    StopLossItems = double.IsNaN(stopLoss) ? new List<SlTpHolder>() : new List<SlTpHolder> { SlTpHolder.CreateSL(stopLoss) },
                 });
         }
 
@@ -58,6 +59,8 @@ namespace Program.Tests
                 vendor.Report("O1", OrderStatus.Opened, 100);              // a repeated report changes nothing
                 vendor.Report("O1", OrderStatus.Modified, 99.75);          // a moved price is modified on the followers
                 vendor.Report("O1", OrderStatus.Modified, 99.75, 2, "G1"); // only the group changed: the copies are linked
+                vendor.Report("O1", OrderStatus.Modified, 99.75, 2, "G1", 0, 98);   // a stop loss added on the master is modified
+                vendor.Report("O1", OrderStatus.Modified, 99.75, 2, "G1", 0, 98);   // the same stop loss again changes nothing
                 vendor.Report("O1", OrderStatus.Filled, 99.75, 2, "G1", 2); // the fill closes the followers' copies once
                 vendor.Report("O1", OrderStatus.Filled, 99.75, 2, "G1", 2);
                 vendor.Report("O2", OrderStatus.PartiallyFilled, 101, 4, null, 1); // first seen part filled: placed aggressively
@@ -67,7 +70,8 @@ namespace Program.Tests
                 Assert.Equal(new[]
                 {
                     ("O1", RequiredOperation.PlaceOrder), ("O1", RequiredOperation.None), ("O1", RequiredOperation.ModifyOrder),
-                    ("O1", RequiredOperation.LinkOrders), ("O1", RequiredOperation.ClosePosition), ("O1", RequiredOperation.None),
+                    ("O1", RequiredOperation.LinkOrders), ("O1", RequiredOperation.ModifyOrder), ("O1", RequiredOperation.None),
+                    ("O1", RequiredOperation.ClosePosition), ("O1", RequiredOperation.None),
                     ("O2", RequiredOperation.PlaceOrderAggressive), ("O2", RequiredOperation.None),
                     ("O3", RequiredOperation.PlaceOrder), ("O3", RequiredOperation.CancelOrder),
                 }, operations);

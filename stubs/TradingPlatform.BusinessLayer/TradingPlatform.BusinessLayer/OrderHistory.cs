@@ -21,6 +21,7 @@ namespace TradingPlatform.BusinessLayer
             this.Status = message.Status;
             this.LastUpdateTime = message.LastUpdateTime;
             this.CopyDetails(message);
+            this.CopyBrackets(message);
         }
 
         public Connection Connection { get; }
