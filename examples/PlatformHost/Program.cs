@@ -24,6 +24,7 @@ namespace PlatformHost
             ("market", MarketCommands.Usage, MarketCommands.Run),
             ("history", HistoryCommands.Usage, HistoryCommands.Run),
             ("replay", EmulatorCommands.Usage, EmulatorCommands.Replay),
+            ("chart", ChartCommands.Usage, ChartCommands.Run),
         };
 
         public static int Main(string[] args)

@@ -1,9 +1,21 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Input;
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Integration;
+using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.Controller;
+using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.View;
+using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
+using TradingPlatform.PresentationLayer.Renderers.Chart;
 using Xunit;
+using ExporterScreen = global::ChartPanel.AdditionalScreens.ExporterScreen.ExporterScreen;
+using ChartDataGroupExporter = global::ChartPanel.Export.ChartDataGroupExporter;
 using RolloverScreen = global::ChartPanel.AdditionalScreens.FuturesRolloverScreen.ChartFuturesRolloverScreen;
 using static Program.Tests.PluginWindows;
 
@@ -15,6 +27,71 @@ namespace Program.Tests
     /// </summary>
     public class ChartTests
     {
+        private static readonly DateTime T0 = new DateTime(2026, 12, 1, 14, 30, 0, DateTimeKind.Utc);
+
+        /// <summary>A connection whose symbol has one-minute bars (open 100 + the minute) over the range asked for.</summary>
+        private sealed class BarsVendor : Vendor
+        {
+            public override IList<MessageSymbol> GetSymbols(CancellationToken token) => new List<MessageSymbol>
+            {
+                new MessageSymbol("CL") { Name = "CL", VariableTickList = new List<VariableTick> { new VariableTick(0.01, 10) }, HistoryType = HistoryType.Last },
+            };
+
+            public override IList<IHistoryItem> LoadHistory(HistoryRequestParameters request) =>
+                Enumerable.Range(0, (int)(request.ToTime - request.FromTime).TotalMinutes)
+                    .Select(i => (IHistoryItem)new HistoryItemBar { TicksLeft = request.FromTime.AddMinutes(i).Ticks, TicksRight = request.FromTime.AddMinutes(i + 1).Ticks - 1, Open = 100 + i, High = 101 + i, Low = 99 + i, Close = 100.5 + i, Volume = 10 * (i + 1), Ticks = i + 1 })
+                    .ToList();
+        }
+
+        private static Symbol BarsSymbol()
+        {
+            string name = "chart " + Guid.NewGuid().ToString("N");
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => new BarsVendor());
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
+            Assert.True(connection.Connect().Success);
+            return Core.Instance.Symbols.First(s => s.Connection == connection);
+        }
+
+        [Fact]
+        public void ChartShowsItsSymbolsHistoryAndExportsItsBarsToTheFileTheUserSaves()
+        {
+            // The chart panel sets its symbol through the chart's controller; the chart loads the symbol's history.
+            var chart = new Chart();
+            chart.Model.Range = new DateTimeRange(T0, T0.AddMinutes(3));
+            chart.Controller.ExecuteCommand(new ChartMvcCommand(ModelDataType.Symbol), BarsSymbol());
+            Assert.Equal(3, chart.MainCashItemSeries.CashItem.Count);
+            Assert.Equal(102, chart.MainCashItemSeries.CashItem[0, PriceType.Open]);
+
+            // As the panel does: its exporter over the chart, handed to the exporter screen.
+            var exporter = new ChartDataGroupExporter(chart, "CL bars");
+            exporter.Initialize();
+            exporter.UpdateCollectors();
+            var window = Open<ExporterScreen>(new PluginParameters().Add("ScreenContainer", exporter));
+            // One group per collector the user may tick (the time, the bars, the volume analysis figures).
+            var volume = window.Browser.ViewControllers.OfType<CheckBoxViewController>().Single(c => c.Label == global::ChartPanel.Strings.VolumeHeader());
+            window.Browser.RaiseEvent(volume.ElementId + "_value", "change", false);
+            window.Browser.RaiseEvent("separator_value", "change", "1");
+
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".csv");
+            Application.Instance.SaveFileDialog = (name, filter) => name == "CL bars" && filter.Contains("*.csv") ? file : null;
+            try
+            {
+                Assert.True(window.Browser.RaiseEvent("export", "click"));
+                Assert.True(window.IsClosed);
+                Assert.True(SpinWait.SpinUntil(() => File.Exists(file) && File.ReadAllLines(file).Length == 4, TimeSpan.FromSeconds(10)));
+                var lines = File.ReadAllLines(file).Select(l => l.Split(';')).ToList();
+                Assert.Equal(new[] { a.bj.쓠쓷(), a.bj.쓠쓒(), "OpenHeader", "HighHeader", "LowHeader", "CloseHeader", "TicksHeader" }, lines[0]);
+                // Newest bar first, as the chart's series is indexed; the volume column is left out.
+                Assert.Equal(new[] { "102", "103", "101", "102.5", "3" }, lines[1].Skip(2));
+                Assert.Equal(new[] { "100", "101", "99", "100.5", "1" }, lines[3].Skip(2));
+            }
+            finally
+            {
+                Application.Instance.SaveFileDialog = null;
+                File.Delete(file);
+            }
+        }
+
         /// <summary>
         /// The rollover screen's Rollover command: the page binds its buttons to the view model under hidden names (the
         /// table's getters give their own names here, so the page and the [Bindable] names don't meet), so the command is

@@ -3,6 +3,6 @@ namespace TradingPlatform.PresentationLayer.Plugins
 {
     public partial interface ITablePlugin
     {
-        Renderers.Table.Table Table { get; }
+        PresentationLayer.Renderers.Table.Table Table { get; }
     }
 }

@@ -146,7 +146,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
             foreach (var control in this.RenderingControls)
             {
                 output.WriteLine($"Rendering control {control.Id}: {control.Renderer?.GetType().Name ?? "no renderer"} {control.Size.Width}x{control.Size.Height}");
-                if (control.Renderer is Renderers.Table.Table table)
+                if (control.Renderer is PresentationLayer.Renderers.Table.Table table)
                 {
                     output.WriteLine($"  rows: {table.RowsArray.Count}");
                     foreach (var row in table.RowsArray)

@@ -16,8 +16,8 @@ namespace ChartPanel.Export
   public class ChartDataGroupExporter : IChartDataGroupExporter
   {
     private readonly TradingPlatform.PresentationLayer.Renderers.Chart.Chart chart;
-    private readonly TimeDataCollector dateTimeCollector;
-    private readonly ChartInfoDataCollector infoCollector;
+    private readonly DateTimeDataCollector dateTimeCollector;
+    private readonly TimeDataCollector infoCollector;
     private IChartDataCollector mainSeriesCollector;
     private readonly IList<IChartDataCollector> indicatorCollectors;
     private readonly IChartDataCollector extraCollector;
@@ -89,9 +89,9 @@ namespace ChartPanel.Export
       this.SeparatorItem = TradingPlatform.PresentationLayer.Exporting.ExporterSeparatorItem.Comma;
       this.indicatorCollectors = (IList<IChartDataCollector>) new List<IChartDataCollector>();
       this.customCollectors = (IList<IChartDataCollector>) new List<IChartDataCollector>();
-      this.dateTimeCollector = new TimeDataCollector(chart);
-      this.infoCollector = new ChartInfoDataCollector(chart);
-      this.extraCollector = (IChartDataCollector) new ChartExtraDataCollector(chart);
+      this.dateTimeCollector = new DateTimeDataCollector(chart);
+      this.infoCollector = new TimeDataCollector(chart);
+      this.extraCollector = (IChartDataCollector) new VolumeAnalysisDataCollector(chart);
     }
 
     /// <summary>
@@ -121,7 +121,7 @@ namespace ChartPanel.Export
       }
       // Tick aggregation needs a tick collector; every other aggregation is treated as candles.
       if (this.chart.MainCashItemSeries.CashItem.historicalData.Aggregation is TradingPlatform.BusinessLayer.HistoryAggregationTick)
-        this.mainSeriesCollector = (IChartDataCollector) new TickSeriesDataCollector(this.chart);
+        this.mainSeriesCollector = (IChartDataCollector) new TickPriceDataCollector(this.chart);
       else
         this.mainSeriesCollector = (IChartDataCollector) new CandleSeriesDataCollector(this.chart);
       if (this.dateTimeCollector != null)
@@ -210,7 +210,7 @@ namespace ChartPanel.Export
           // If no exporter matches the extension, reading Name throws and the error is logged
           // instead of exported.
           string name = this.AllowedExportServices.FirstOrDefault<TradingPlatform.PresentationLayer.Exporting.IExporter>((Func<TradingPlatform.PresentationLayer.Exporting.IExporter, bool>) (exporter => exporter.Extension == ext)).Name;
-          TradingPlatform.PresentationLayer.Plugins.Application.Instance.SendCommand(new TradingPlatform.PresentationLayer.Plugins.ApplicationCommandExport()
+          TradingPlatform.PresentationLayer.Plugins.Application.Instance.SendCommand(new TradingPlatform.PresentationLayer.Exporting.ApplicationCommandExport()
           {
             ExporterName = name,
             exporterParams = new TradingPlatform.PresentationLayer.Exporting.ExporterParams()
@@ -218,7 +218,7 @@ namespace ChartPanel.Export
               exporterData = this.CollectData(),
               FilePath = filePath,
               OverrideFile = true,
-              SourceTimezone = new TradingPlatform.BusinessLayer.TimeZone?(this.SourceTimezone),
+              SourceTimezone = this.SourceTimezone,
               DestinationTimezone = this.DestinationTimezone,
               SeparatorItem = this.SeparatorItem,
               DateTimePattern = this.dateTimeCollector.DateTimePattern
@@ -240,7 +240,7 @@ namespace ChartPanel.Export
     private List<TradingPlatform.PresentationLayer.Exporting.IExporter> GetExporters()
     {
       List<TradingPlatform.PresentationLayer.Exporting.IExporter> exporters = new List<TradingPlatform.PresentationLayer.Exporting.IExporter>();
-      TradingPlatform.PresentationLayer.Plugins.Application.Instance.SendCommand(new TradingPlatform.PresentationLayer.Plugins.ApplicationCommandGetExporters()
+      TradingPlatform.PresentationLayer.Plugins.Application.Instance.SendCommand(new TradingPlatform.PresentationLayer.Exporting.ApplicationCommandGetExporters()
       {
         Callback = (Action<List<TradingPlatform.PresentationLayer.Exporting.IExporter>>) (items => exporters = items)
       });

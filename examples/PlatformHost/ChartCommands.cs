@@ -1,0 +1,81 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Utils;
+using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.Controller;
+using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.View;
+using TradingPlatform.PresentationLayer.Renderers.Chart;
+
+namespace PlatformHost
+{
+    /// <summary>
+    /// The platform's part for the chart (093's panels drive the host chart, which isn't here): connects a vendor, sets the
+    /// symbol on the stand-in chart as the chart panel does, prints the bars it loads, and with export= exports them as
+    /// the panel's export does (its exporter handed to the exporter screen, whose Save answers the file dialog).
+    /// </summary>
+    public static class ChartCommands
+    {
+        public const string Usage = "chart <vendor> symbol=NAME [data=FILE] [from=UTC to=UTC] [export=FILE.csv] [Setting=value ...]   show a symbol's bars on a chart, export them";
+
+        public static int Run(ModuleRegistry registry, string[] args)
+        {
+            var options = PresentationCommands.ParseKeyValues(args.Skip(1));
+            if (args.Length < 1 || !options.Remove("symbol", out string symbolName))
+            {
+                Console.Error.WriteLine("Usage: PlatformHost " + Usage);
+                return 2;
+            }
+            using var standIns = options.Remove("data", out string data) ? new ConnectionCommands.StandIns(data, options) : null;
+            bool ranged = options.Remove("from", out string from) & options.Remove("to", out string to);
+            options.Remove("export", out string exportFile);
+            foreach (var offer in registry.Offers.Where(o => o.Kind == "plug-in"))
+                Application.Instance.RegisterPlugin(offer.Type);
+
+            var connection = ConnectionCommands.CreateConnection(registry, args[0], options);
+            var result = connection.Connect();
+            Console.WriteLine($"{connection.Name}: {connection.State} {result.Message}");
+            if (!result.Success)
+                return 1;
+            try
+            {
+                var chart = new Chart();
+                if (ranged)
+                    chart.Model.Range = new DateTimeRange(Utc(from), Utc(to));
+                chart.Controller.ExecuteCommand(new ChartMvcCommand(ModelDataType.Symbol), Core.Instance.Symbols.First(s => s.Connection == connection && s.Name == symbolName));
+                var bars = chart.MainCashItemSeries.CashItem;
+                Console.WriteLine($"{symbolName} {chart.Model.Aggregation.Name}: {bars.Count} bars");
+                for (int i = bars.Count - 1; i >= 0; i--)
+                    Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0:u} O {1} H {2} L {3} C {4} V {5}", bars[i].TimeLeft, bars[i, PriceType.Open], bars[i, PriceType.High], bars[i, PriceType.Low], bars[i, PriceType.Close], bars[i, PriceType.Volume]));
+                if (exportFile != null)
+                    Export(chart, symbolName, Path.GetFullPath(exportFile));
+                return 0;
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
+        }
+
+        private static DateTime Utc(string text) => DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);
+
+        private static void Export(Chart chart, string name, string file)
+        {
+            var exporter = new ChartPanel.Export.ChartDataGroupExporter(chart, name);
+            exporter.Initialize();
+            exporter.UpdateCollectors();
+            var window = NativeWindow.Open(typeof(ChartPanel.AdditionalScreens.ExporterScreen.ExporterScreen), new PluginParameters().Add("ScreenContainer", exporter));
+            File.Delete(file);
+            Application.Instance.SaveFileDialog = (_, _) => file;
+            window.Browser.RaiseEvent("export", "click");
+            Application.Instance.SaveFileDialog = null;
+            // The exporter writes in the background.
+            if (SpinWait.SpinUntil(() => File.Exists(file) && new FileInfo(file).Length > 0, TimeSpan.FromSeconds(10)))
+                Thread.Sleep(200);
+            Console.WriteLine(File.Exists(file) ? $"Exported to {file}:{Environment.NewLine}{File.ReadAllText(file)}" : "Nothing exported");
+        }
+    }
+}

@@ -1,0 +1,42 @@
+// Stand-in for the trading platform's API: the chart's controller: a command sets the model's data of its kind (the
+// symbol, the aggregation's period, the range) and the chart reloads what it shows, unless refreshing is suspended.
+using System;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Utils;
+using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.Model;
+using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.View;
+
+namespace TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.Controller
+{
+    public partial class ChartMvcController
+    {
+        private readonly ChartMvcModel model;
+        private readonly Action refresh;
+
+        public ChartMvcController(ChartMvcModel model, Action refresh)
+        {
+            this.model = model;
+            this.refresh = refresh;
+        }
+
+        public bool SuspendRefreshChart { get; set; }
+
+        public void ExecuteCommand(ChartMvcCommand command, object value)
+        {
+            switch (command.DataType)
+            {
+                case ModelDataType.Symbol:
+                    this.model.Symbol = (Symbol)value;
+                    break;
+                case ModelDataType.Period:
+                    this.model.Aggregation = new HistoryAggregationTime((Period)value, this.model.Symbol?.HistoryType ?? HistoryType.Last);
+                    break;
+                case ModelDataType.Range:
+                    this.model.Range = (DateTimeRange)value;
+                    break;
+            }
+            if (!this.SuspendRefreshChart)
+                this.refresh();
+        }
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the trading platform's API: a chart's series of bars: its history and the indexes of the bars it shows
+// (all of them here).
+using System.Collections.Generic;
+using System.Linq;
+
+namespace TradingPlatform.PresentationLayer.Renderers.Chart
+{
+    public partial class ChartCashItemSeries
+    {
+        public ChartCashItemSeries(CashItem cashItem) => this.CashItem = cashItem;
+
+        public CashItem CashItem { get; }
+
+        public List<int> FIndexList => Enumerable.Range(0, this.CashItem.Count).ToList();
+    }
+}
