@@ -13,6 +13,7 @@ using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.Controller;
 using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.View;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
+using TradingPlatform.PresentationLayer.Renderers.Chart.DomSurface;
 using Xunit;
 using ExporterScreen = global::ChartPanel.AdditionalScreens.ExporterScreen.ExporterScreen;
 using ChartDataGroupExporter = global::ChartPanel.Export.ChartDataGroupExporter;
@@ -50,6 +51,57 @@ namespace Program.Tests
             var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
             Assert.True(connection.Connect().Success);
             return Core.Instance.Symbols.First(s => s.Connection == connection);
+        }
+
+        /// <summary>A connection with one symbol whose order book the test pushes.</summary>
+        private sealed class BookVendor : Vendor
+        {
+            public override IList<MessageSymbol> GetSymbols(CancellationToken token) => new List<MessageSymbol> { new MessageSymbol("NQ") { Name = "NQ" } };
+
+            public void Book(params (QuotePriceType Side, double Price, double Size)[] levels)
+            {
+                var dom = new DOMQuote("NQ", DateTime.UtcNow);
+                foreach (var (side, price, size) in levels)
+                    (side == QuotePriceType.Bid ? dom.Bids : dom.Asks).Add(new Level2Quote(side, "NQ", price.ToString(System.Globalization.CultureInfo.InvariantCulture), price, size, dom.Time));
+                this.PushMessage(dom);
+            }
+        }
+
+        [Fact]
+        public void OrderBookFeedLaysOutBidsUnderAsksAndRecalculatesAtMostOncePerInterval()
+        {
+            var vendor = new BookVendor();
+            string name = "book " + Guid.NewGuid().ToString("N");
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => vendor);
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
+            Assert.True(connection.Connect().Success);
+            var provider = new MarketDepthDataProvider { CurrentSymbol = Core.Instance.Symbols.First(s => s.Connection == connection) };
+            int calculated = 0;
+            provider.OnCalculate += () => calculated++;
+            provider.Initialize();
+            provider.IsActive = true;
+            vendor.Book((QuotePriceType.Bid, 99, 5), (QuotePriceType.Bid, 98, 2), (QuotePriceType.Bid, 97, 4), (QuotePriceType.Ask, 101, 3), (QuotePriceType.Ask, 102, 7));
+
+            // Two levels a side: the deeper bid first, then the best bid, the best ask and the deeper ask.
+            provider.Populate(2);
+            Assert.Equal(new[] { 98d, 99, 101, 102 }, provider.DataContainers.Select(c => c.Price));
+            Assert.Equal(new[] { PriceType.Bid, PriceType.Bid, PriceType.Ask, PriceType.Ask }, provider.DataContainers.Select(c => c.PriceType));
+            Assert.Equal(new[] { 7d, 5, 3, 10 }, provider.DataContainers.Select(c => c.Cumulative));
+            Assert.Equal(62.5, provider.DataContainers[1].Imbalance);
+            Assert.Equal(7, provider.MaxAskBidSize);
+
+            // Once the interval since the last calculation has passed, a change is calculated at once; the next one
+            // within the interval waits for the timer after it.
+            Assert.True(SpinWait.SpinUntil(() => { int n = calculated; vendor.Book((QuotePriceType.Bid, 99, 1), (QuotePriceType.Bid, 98, 2), (QuotePriceType.Ask, 101, 3), (QuotePriceType.Ask, 102, 7)); return calculated == n + 1; }, TimeSpan.FromSeconds(5)));
+            Assert.Equal(1, provider.DataContainers[1].Size);
+            int before = calculated;
+            vendor.Book((QuotePriceType.Bid, 99, 9), (QuotePriceType.Bid, 98, 2), (QuotePriceType.Ask, 101, 3), (QuotePriceType.Ask, 102, 7));
+            Assert.Equal(before, calculated);
+            Assert.Equal(1, provider.DataContainers[1].Size);
+            Assert.True(SpinWait.SpinUntil(() => { provider.OnAsyncTimer(); return calculated == before + 1; }, TimeSpan.FromSeconds(5)));
+            Assert.Equal(9, provider.DataContainers[1].Size);
+            provider.Dispose();
+            connection.Disconnect();
         }
 
         [Fact]
