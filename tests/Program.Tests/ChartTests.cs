@@ -17,6 +17,7 @@ using TradingPlatform.PresentationLayer.Renderers.Chart.DomSurface;
 using Xunit;
 using ExporterScreen = global::ChartPanel.AdditionalScreens.ExporterScreen.ExporterScreen;
 using ChartDataGroupExporter = global::ChartPanel.Export.ChartDataGroupExporter;
+using AddOverlayScreen = global::ChartPanel.AdditionalScreens.OverlayScreen.AddOverlayScreen;
 using RolloverScreen = global::ChartPanel.AdditionalScreens.FuturesRolloverScreen.ChartFuturesRolloverScreen;
 using static Program.Tests.PluginWindows;
 
@@ -102,6 +103,25 @@ namespace Program.Tests
             Assert.Equal(9, provider.DataContainers[1].Size);
             provider.Dispose();
             connection.Disconnect();
+        }
+
+        [Fact]
+        public void AddOverlayScreenAddsAnOverlayOnlyOnceItHasASymbol()
+        {
+            int added = 0;
+            var overlay = new ChartOverlay();
+            var window = Open<AddOverlayScreen>(new PluginParameters().Add(a.bj.쓛(), overlay).Add(a.bj.쒇쒎(), new Action(() => added++)).Add(a.bj.쒒(), true));
+            var add = window.Browser.ViewControllers.OfType<ButtonViewController>().Single(b => b.ElementId == a.bj.쑻쓀());
+            Assert.False(add.Enabled);
+
+            // The chart's overlay of another symbol: Add hands it to the chart and closes the screen.
+            overlay.Symbol = BarsSymbol();
+            window = Open<AddOverlayScreen>(new PluginParameters().Add(a.bj.쓛(), overlay).Add(a.bj.쒇쒎(), new Action(() => added++)).Add(a.bj.쒒(), true));
+            add = window.Browser.ViewControllers.OfType<ButtonViewController>().Single(b => b.ElementId == a.bj.쑻쓀());
+            Assert.True(add.Enabled);
+            Assert.True(window.Browser.RaiseEvent(a.bj.쑻쓀(), "click"));
+            Assert.Equal(1, added);
+            Assert.True(window.IsClosed);
         }
 
         [Fact]

@@ -2,7 +2,7 @@
 // doesn't keep).
 namespace TradingPlatform.BusinessLayer
 {
-    public partial class VolumeAnalysisItem
+    public partial class VolumeAnalysisItem : IVolumeAnalysisItem
     {
         public double GetValue(VolumeAnalysisField field) => field switch
         {
