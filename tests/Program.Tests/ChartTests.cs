@@ -139,9 +139,10 @@ namespace Program.Tests
             exporter.Initialize();
             exporter.UpdateCollectors();
             var window = Open<ExporterScreen>(new PluginParameters().Add("ScreenContainer", exporter));
-            // One group per collector the user may tick (the time, the bars, the volume analysis figures).
-            var volume = window.Browser.ViewControllers.OfType<CheckBoxViewController>().Single(c => c.Label == global::ChartPanel.Strings.VolumeHeader());
-            window.Browser.RaiseEvent(volume.ElementId + "_value", "change", false);
+            // One group per collector that isn't hidden, a checkbox per column: unticking the time group's header
+            // unticks its column.
+            var timeGroup = window.Browser.ViewControllers.OfType<CheckBoxViewController>().First(c => c.Label == a.bj.쓠쓒());
+            window.Browser.RaiseEvent(timeGroup.ElementId + "_value", "change", false);
             window.Browser.RaiseEvent("separator_value", "change", "1");
 
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".csv");
@@ -152,10 +153,10 @@ namespace Program.Tests
                 Assert.True(window.IsClosed);
                 Assert.True(SpinWait.SpinUntil(() => File.Exists(file) && File.ReadAllLines(file).Length == 4, TimeSpan.FromSeconds(10)));
                 var lines = File.ReadAllLines(file).Select(l => l.Split(';')).ToList();
-                Assert.Equal(new[] { a.bj.쓠쓷(), a.bj.쓠쓒(), "OpenHeader", "HighHeader", "LowHeader", "CloseHeader", "TicksHeader" }, lines[0]);
-                // Newest bar first, as the chart's series is indexed; the volume column is left out.
-                Assert.Equal(new[] { "102", "103", "101", "102.5", "3" }, lines[1].Skip(2));
-                Assert.Equal(new[] { "100", "101", "99", "100.5", "1" }, lines[3].Skip(2));
+                Assert.Equal(new[] { a.bj.쓠쓷(), "OpenHeader", "HighHeader", "LowHeader", "CloseHeader", "VolumeHeader", "TicksHeader" }, lines[0]);
+                // Newest bar first, as the chart's series is indexed.
+                Assert.Equal(new[] { "102", "103", "101", "102.5", "30", "3" }, lines[1].Skip(1));
+                Assert.Equal(new[] { "100", "101", "99", "100.5", "10", "1" }, lines[3].Skip(1));
             }
             finally
             {

@@ -1,4 +1,5 @@
 using ChartPanel.AdditionalScreens.FavoriteDrawingsScreen;
+using ChartPanel.Controls;
 using ChartPanel.Export;
 using System.Collections.Generic;
 using System.Drawing;
@@ -34,7 +35,7 @@ namespace ChartPanel.AdditionalScreens.ExporterScreen
         private DropDownViewController separatorDropDown;
         private DropDownViewController timezoneDropDown;
 
-        private List<ChartDataCollectorElement> columns;
+        private List<ExportColumnsGroupViewController> columns;
 
         private ExporterSeparatorItem separator;
 
@@ -65,7 +66,7 @@ namespace ChartPanel.AdditionalScreens.ExporterScreen
         {
             base.Initialize();
 
-            columns = new List<ChartDataCollectorElement>();
+            columns = new List<ExportColumnsGroupViewController>();
 
             // Comma is the separator preselected on first population.
             separator = ExporterSeparatorItem.Comma;
@@ -120,7 +121,7 @@ namespace ChartPanel.AdditionalScreens.ExporterScreen
                 if (chartDataCollector.IsHidden)
                     continue;
 
-                var dataColumnViewController = new ChartDataCollectorElement(Window.Browser, chartDataCollector, LIST_ELEMENT_ID);
+                var dataColumnViewController = new ExportColumnsGroupViewController(Window.Browser, chartDataCollector, LIST_ELEMENT_ID);
                 dataColumnViewController.Initialize();
                 columns.Add(dataColumnViewController);
             }
