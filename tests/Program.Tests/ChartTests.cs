@@ -125,6 +125,22 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TpoViewStateHiddenWithTheWorkspaceReopensHiddenAndRestoresThePanels()
+        {
+            // The TPO chart's view toggle hid its panels: the state saved with the workspace brings that back.
+            var state = new global::TPOChartPanel.TPOViewState();
+            state.SaveState(showOE: true, showToolBar: false, showVABar: true, showSideBar: false);
+            var restored = new global::TPOChartPanel.TPOViewState { Settings = state.Settings };
+            Assert.True(restored.HasSavedState);
+            Assert.Equal((true, false, true, false), (restored.ShowOE, restored.ShowToolBar, restored.ShowVABar, restored.ShowSideBar));
+
+            // Restoring clears it; an older workspace without some of the keys leaves the others as they are.
+            restored.ClearState();
+            restored.Settings = new List<SettingItem> { new SettingItemBoolean(a.bj.쓤(), true) };
+            Assert.Equal((true, false, false), (restored.ShowOE, restored.ShowToolBar, restored.HasSavedState));
+        }
+
+        [Fact]
         public void ChartShowsItsSymbolsHistoryAndExportsItsBarsToTheFileTheUserSaves()
         {
             // The chart panel sets its symbol through the chart's controller; the chart loads the symbol's history.
