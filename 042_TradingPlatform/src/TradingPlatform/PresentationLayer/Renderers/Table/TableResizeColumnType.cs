@@ -8,6 +8,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         Header,
         Grid,
         BothDisplayed,
-        AllCells
+        AllCells,
+        ResizeAllVisibleColumns
     }
 }
