@@ -15,6 +15,10 @@ using FilterPopup = global::TableFilterPopupPlugin.FilterPopupPlugin;
 using SymbolsLookup = global::SymbolsLookupPlugin.SymbolsLookupPlugin;
 using FuturesLookup = global::SymbolsLookupPlugin.FuturesSymbolsLookupPlugin;
 using OptionsLookup = global::SymbolsLookupPlugin.OptionSymbolsLookupPlugin;
+using MappingPanel = global::SymbolsMappingPanel.SymbolsMappingPanel;
+using MappingSettings = global::SymbolsMappingPanel.SymbolMappingSettingsScreen;
+using MappingAuto = global::SymbolsMappingPanel.SymbolMappingAutoScreen;
+using TradingPlatform.PresentationLayer.Renderers.Table;
 using static Program.Tests.PluginWindows;
 
 namespace Program.Tests
@@ -148,12 +152,37 @@ namespace Program.Tests
 
         private static string SymbolsKey(string getter) => (string)typeof(SymbolsLookup).Assembly.GetType("a.s").GetMethod(getter, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
 
+        /// <summary>Waits for what the background loads do (a tree read while a load changes it is read again).</summary>
         private static void WaitFor(Func<bool> condition)
         {
+            bool Holds()
+            {
+                try
+                {
+                    return condition();
+                }
+                catch (InvalidOperationException)
+                {
+                    return false;
+                }
+            }
+
             var watch = System.Diagnostics.Stopwatch.StartNew();
-            while (!condition() && watch.Elapsed < TimeSpan.FromSeconds(10))
+            while (!Holds() && watch.Elapsed < TimeSpan.FromSeconds(10))
                 Thread.Sleep(10);
-            Assert.True(condition());
+            Assert.True(Holds());
+        }
+
+        /// <summary>Waits until the tree's background loads are done (nothing changes for a while) and it holds what is asked.</summary>
+        private static void WaitForTree(Tree tree, Func<bool> condition)
+        {
+            string Snapshot() => string.Join("|", Flatten(tree.Nodes.ToList()).Select(n => $"{n.Text}{n.Collapsed}{n.Nodes.Count}"));
+            WaitFor(() =>
+            {
+                string before = Snapshot();
+                Thread.Sleep(30);
+                return !tree.SuspendDrawing && condition() && Snapshot() == before;
+            });
         }
 
         private static IEnumerable<TreeNode> Flatten(IEnumerable<TreeNode> nodes) => nodes.SelectMany(n => new[] { n }.Concat(Flatten(n.Nodes.ToList())));
@@ -172,14 +201,14 @@ namespace Program.Tests
                 // Each connection's symbols load in the background: connection > exchange > symbol type > symbols
                 // (futures under their root).
                 TreeNode Connection(Connection c) => tree.Nodes.ToList().SingleOrDefault(n => Equals(n.Tag, c.Id));
-                WaitFor(() => Flatten(Connection(first)?.Nodes.ToList() ?? new List<TreeNode>()).Any(n => n.Text == "AMZN"));
+                WaitForTree(tree, () => Flatten(Connection(first)?.Nodes.ToList() ?? new List<TreeNode>()).Any(n => n.Text == "AMZN"));
                 var types = Connection(first).Nodes.Single(n => n.Text == "Exchange").Nodes;
                 Assert.Equal(new[] { "AAPL", "AMZN" }, types.Single(n => Equals(n.Tag, SymbolType.Equities)).Nodes.Select(n => n.Text));
                 Assert.Equal("ES", types.Single(n => Equals(n.Tag, SymbolType.Futures)).Nodes.Single().Text);
 
                 // The user types a search, clicks the symbol found and presses Enter: it is returned and the lookup closes.
                 window.Browser.RaiseEvent(SymbolsKey("쒤"), SymbolsKey("쓖"), "amz");
-                WaitFor(() => Connection(first) != null && Flatten(Connection(first).Nodes.ToList()).Any(n => n.Text == "AMZN")
+                WaitForTree(tree, () => Connection(first) != null && Flatten(Connection(first).Nodes.ToList()).Any(n => n.Text == "AMZN")
                     && !Flatten(tree.Nodes.ToList()).Any(n => n.Text == "AAPL" || n.Text == "EURUSD"));
                 Click(window, Flatten(tree.Nodes.ToList()).Single(n => n.Text == "AMZN"));
                 window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Enter));
@@ -209,7 +238,7 @@ namespace Program.Tests
                 var window = Open<FuturesLookup>(new PluginParameters(SymbolsKey("쓮"), new Action<string, string, string>((r, e, c) => picked = (r, e, c))));
                 var tree = TreeOf(window);
                 // Only futures roots are listed, one per root.
-                WaitFor(() => Flatten(tree.Nodes.ToList()).Any(n => Equals(n.Tag, "ES")));
+                WaitForTree(tree, () => Flatten(tree.Nodes.ToList()).Any(n => Equals(n.Tag, "ES")));
                 Assert.DoesNotContain(Flatten(tree.Nodes.ToList()), n => n.Text == "AAPL");
                 Click(window, Flatten(tree.Nodes.ToList()).Single(n => Equals(n.Tag, "ES")));
                 window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Enter));
@@ -245,14 +274,14 @@ namespace Program.Tests
                 var tree = TreeOf(window);
                 TreeNode Find(Func<TreeNode, bool> match) => Flatten(tree.Nodes.ToList()).FirstOrDefault(match);
                 // The user opens the root, its contract and the contract's series: each loads its children when opened.
-                WaitFor(() => Find(n => Equals(n.Tag, "ES")) != null);
+                WaitForTree(tree, () => Find(n => Equals(n.Tag, "ES")) != null);
                 var root = Find(n => Equals(n.Tag, "ES"));
                 tree.SetNodeCollapseState(root, false);
-                WaitFor(() => root.Nodes.Any() && root.Nodes.All(n => !Equals(n.Tag, SymbolsKey("쓍"))));
+                WaitForTree(tree, () => root.Nodes.Any() && root.Nodes.All(n => !Equals(n.Tag, SymbolsKey("쓍"))));
                 tree.SetNodeCollapseState(Find(n => Equals(n.Tag, "ESZ6")), false);
-                WaitFor(() => Find(n => n.Text?.StartsWith("ES-Z6") == true) != null);
+                WaitForTree(tree, () => Find(n => n.Text?.StartsWith("ES-Z6") == true) != null);
                 tree.SetNodeCollapseState(Find(n => n.Text.StartsWith("ES-Z6")), false);
-                WaitFor(() => Find(n => n.Text == "ESZ6 C6000" && n.Tag is Symbol && n.ParentNode?.Text.StartsWith("ES-Z6") == true) != null);
+                WaitForTree(tree, () => Find(n => n.Text == "ESZ6 C6000" && n.Tag is Symbol && n.ParentNode?.Text.StartsWith("ES-Z6") == true) != null);
 
                 Click(window, Find(n => n.Text == "ESZ6 C6000" && n.ParentNode?.Text.StartsWith("ES-Z6") == true));
                 window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Enter));
@@ -261,6 +290,102 @@ namespace Program.Tests
             finally
             {
                 connection.Disconnect();
+            }
+        }
+
+        private static SymbolMap MapOf(TableRow row) => row.item?.GetType().GetProperty("Map")?.GetValue(row.item) as SymbolMap;
+
+        private static string MappingId(string name) => (string)typeof(MappingPanel).Assembly.GetType("SymbolsMappingPanel.Constants").GetField(name, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+
+        [Fact]
+        public void SymbolMapsTableFollowsTheMapsAndTogglesAndDeletesThem()
+        {
+            var trading = Connect("MapsTrading", new SymbolsVendor(("EURUSD", SymbolType.Forex, null)));
+            var data = Connect("MapsData", new SymbolsVendor(("EUR/USD", SymbolType.Forex, null)));
+            try
+            {
+                var window = Open<MappingPanel>();
+                var table = window.RenderingControls.Select(c => c.Renderer).OfType<Table>().Single();
+                var map = Core.Instance.SymbolsMapping.AddSymbolMap(new SymbolMappingParameters(trading.BusinessObjects.Symbols.Single())
+                {
+                    IsActive = true,
+                    QuotesSymbol = data.BusinessObjects.Symbols.Single(),
+                });
+                // A map added anywhere gets its row: tradable symbol and connection, data symbol and connection.
+                var row = table.RowsArray.Single(r => MapOf(r) == map);
+                Assert.Equal(new[] { "EURUSD", "MapsTrading", "EUR/USD", "MapsData" }, row.Cells.Take(4).Select(c => c.FormattedValue));
+
+                // The user switches the map off in its cell, then deletes it with its button and confirms.
+                Assert.True(table.EditCell(row, 4, false));
+                Assert.False(map.IsActive);
+                Assert.True(table.ClickCellButton(row, 6));
+                var question = Application.Instance.Notifications.MessageBoxes.Last();
+                Application.Instance.Notifications.Answer(question, MessageBoxResult.Yes);
+                WaitFor(() => !Core.Instance.SymbolsMapping.AllMaps.Contains(map));
+                Assert.DoesNotContain(table.RowsArray, r => MapOf(r) == map);
+                window.Close();
+            }
+            finally
+            {
+                foreach (var m in Core.Instance.SymbolsMapping.AllMaps)
+                    Core.Instance.SymbolsMapping.DeleteSymbolMap(m.Id);
+                trading.Disconnect();
+                data.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void MapSettingsScreenMapsEveryKindOfDataToTheChosenSymbol()
+        {
+            var trading = Connect("SettingsTrading", new SymbolsVendor(("GBPUSD", SymbolType.Forex, null)));
+            var data = Connect("SettingsData", new SymbolsVendor(("GBP/USD", SymbolType.Forex, null)));
+            try
+            {
+                var tradable = trading.BusinessObjects.Symbols.Single();
+                var window = Open<MappingSettings>(new PluginParameters(MappingId("INSTRUMENT"), tradable));
+                // Simple mode: the one symbol that the user picks gives the quotes and every history.
+                window.Browser.RaiseEvent(MappingId("QUOTES_INSTRUMENT") + "_value", "change", data.BusinessObjects.Symbols.Single().Id);
+                window.Browser.RaiseEvent(MappingId("SUBMIT"), "click");
+
+                var map = Core.Instance.SymbolsMapping.AllMaps.Single(m => m.TradableSymbol == tradable);
+                Assert.True(map.IsActive);
+                Assert.Equal(new[] { "GBP/USD" }, map.GetMappedSymbols().Select(s => s.Name));
+                Assert.Same(map.QuotesSymbol, map.DayHistorySymbol);
+                Assert.True(window.IsClosed);
+            }
+            finally
+            {
+                foreach (var m in Core.Instance.SymbolsMapping.AllMaps)
+                    Core.Instance.SymbolsMapping.DeleteSymbolMap(m.Id);
+                trading.Disconnect();
+                data.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void AutoMappingMapsEachInstrumentToTheSymbolFoundOnTheChosenConnection()
+        {
+            var trading = Connect("AutoTrading", new SymbolsVendor(("USDJPY", SymbolType.Forex, null), ("XAUUSD", SymbolType.CFD, null)));
+            var data = Connect("AutoData", new SymbolsVendor(("USDJPY", SymbolType.Forex, null)));
+            try
+            {
+                var instruments = trading.BusinessObjects.Symbols.ToList();
+                var window = Open<MappingAuto>(new PluginParameters(MappingId("SYMBOL"), instruments));
+                window.Browser.RaiseEvent(MappingId("CONNECTION") + "_value", "change", Array.IndexOf(Core.Instance.Connections.Connected, data).ToString());
+                window.Browser.RaiseEvent(MappingId("MAP_CURR"), "click");
+                // The search runs in the background and the screen closes when it is done.
+                WaitFor(() => window.IsClosed);
+                var maps = Core.Instance.SymbolsMapping.AllMaps.Where(m => m.TradableSymbol.Connection == trading).ToList();
+                Assert.Equal("USDJPY", maps.Single(m => m.TradableSymbol.Name == "USDJPY").QuotesSymbol.Name);
+                Assert.Same(data, maps.Single(m => m.TradableSymbol.Name == "USDJPY").QuotesSymbol.Connection);
+                Assert.Null(maps.Single(m => m.TradableSymbol.Name == "XAUUSD").QuotesSymbol);
+            }
+            finally
+            {
+                foreach (var m in Core.Instance.SymbolsMapping.AllMaps)
+                    Core.Instance.SymbolsMapping.DeleteSymbolMap(m.Id);
+                trading.Disconnect();
+                data.Disconnect();
             }
         }
     }

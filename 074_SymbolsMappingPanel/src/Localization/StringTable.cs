@@ -5,7 +5,7 @@ namespace Localization
 	/// relied on.
 	/// </summary>
 	[global::System.Runtime.InteropServices.StructLayout(global::System.Runtime.InteropServices.LayoutKind.Auto, CharSet = global::System.Runtime.InteropServices.CharSet.Auto)]
-	internal class StringTable
+	internal partial class StringTable
 	{
 		/// <summary>
 		/// Filled and then transformed in place by the static constructor, so every read sees the

@@ -32,7 +32,7 @@ namespace SymbolsMappingPanel
         {
             return new PluginInfo
             {
-                Name = "SymbolsMappingScreen",
+                Name = SymbolsMappingPanel.AutoScreenName,
                 Title = "Symbols Mapping",
                 FolderName = "Symbol mapping",
                 TemplateName = "symbol-mapping-auto-screen",

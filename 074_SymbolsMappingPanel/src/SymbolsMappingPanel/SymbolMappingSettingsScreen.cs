@@ -21,7 +21,7 @@ namespace SymbolsMappingPanel
         {
             return new PluginInfo()
             {
-                Name = "SymbolsMappingScreen",
+                Name = SymbolsMappingPanel.SettingsScreenName,
                 Title = "Symbol Mapping Settings",
                 FolderName = "Symbol mapping",
                 TemplateName = "symbol-mapping-settings-screen",

@@ -15,7 +15,6 @@ namespace SymbolsMappingPanel
     using TradingPlatform.PresentationLayer.Renderers.Table;
     using TradingPlatform.PresentationLayer.Renderers.Toolbar;
     using Localization;
-    using TableItems;
     using Action = System.Action;
 
     public sealed class SymbolsMappingPanel : TablePlugin, ILinkable

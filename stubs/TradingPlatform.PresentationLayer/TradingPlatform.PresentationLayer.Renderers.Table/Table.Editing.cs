@@ -36,6 +36,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
             row.Cells[columnIndex].Value = value;
             row.Cells[columnIndex].FormattedValue = value?.ToString();
             this.CellValueChanged?.Invoke(row.item, columnIndex);
+            int rowIndex;
+            lock (this.rows)
+                rowIndex = this.rows.IndexOf(row);
+            this.AfterEditItem?.Invoke(this, row.item, columnIndex, value, rowIndex);
             this.Redraw();
             return true;
         }
