@@ -10,6 +10,7 @@ using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using TradingPlatform.PresentationLayer.Renderers.GDI.Tree;
 using Xunit;
+using System.Drawing;
 using AccountsLookup = global::AccountsLookupPlugin.AccountsLookupPlugin;
 using FilterPopup = global::TableFilterPopupPlugin.FilterPopupPlugin;
 using SymbolsLookup = global::SymbolsLookupPlugin.SymbolsLookupPlugin;
@@ -95,6 +96,30 @@ namespace Program.Tests
             {
                 first.Disconnect();
                 second.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void AccountLookupSavesAnAccountForLaterAndRemovesIt()
+        {
+            var connection = Connect("AccountsFavorites", new AccountsVendor("FAV-1"));
+            try
+            {
+                var window = Open<AccountsLookup>(new PluginParameters());
+                var tree = TreeOf(window);
+                RightClick(window, ConnectionNode(tree, connection).Nodes.Single()).Items.Single(i => i.Text == S<AccountsLookup>("SaveForLater")).Click();
+                var favorites = tree.Nodes.FindByTagValue(S<AccountsLookup>("FavoritesPinTag"));
+                Assert.True(favorites.Visible);
+                Assert.Equal("FAV-1", favorites.Nodes.Single().Text);
+
+                RightClick(window, favorites.Nodes.Single()).Items.Single(i => i.Text == S<AccountsLookup>("RemoveFromFavorites")).Click();
+                Assert.Empty(favorites.Nodes);
+                Assert.False(favorites.Visible);
+                window.Close();
+            }
+            finally
+            {
+                connection.Disconnect();
             }
         }
 
@@ -225,6 +250,50 @@ namespace Program.Tests
             {
                 first.Disconnect();
                 second.Disconnect();
+            }
+        }
+
+        /// <summary>The user right-clicks the node's text (the tree lays all its nodes out on a tall control first).</summary>
+        private static NativeContextMenu RightClick(NativeWindow window, TreeNode node)
+        {
+            var control = window.RenderingControls.Single(c => c.Renderer is Tree);
+            control.Size = new Size(control.Size.Width, 5000);
+            control.GetImage();
+            var point = new Point(node.TextRectangle.X + 2, node.TextRectangle.Y + node.TextRectangle.Height / 2);
+            control.RaiseMouseDown(new NativeMouseEventArgs(NativeMouseButtons.Right, 1, point.X, point.Y, 0));
+            control.RaiseMouseUp(new NativeMouseEventArgs(NativeMouseButtons.Right, 1, point.X, point.Y, 0));
+            return window.ContextMenu;
+        }
+
+        [Fact]
+        public void SymbolLookupKeepsTheFavoritesThatTheUserAddsAndRemoves()
+        {
+            var connection = Connect("FavoritesLookup", new SymbolsVendor(("MSFT", SymbolType.Equities, null)));
+            try
+            {
+                var window = Open<SymbolsLookup>(new PluginParameters());
+                var tree = TreeOf(window);
+                WaitForTree(tree, () => Flatten(tree.Nodes.ToList()).Any(n => n.Text == "MSFT"));
+                var menu = RightClick(window, Flatten(tree.Nodes.ToList()).First(n => n.Text == "MSFT"));
+                menu.Items.Single(i => i.Text == SymbolsKey("쒫")).Click();
+                var favorites = tree.Nodes.FindByTagValue(SymbolsKey("쓧"));
+                Assert.True(favorites.Visible);
+                Assert.Equal("MSFT", favorites.Nodes.Single().Text);
+                window.Close();
+
+                // The favorites are every lookup's: the next one lists it there, and removes it on request.
+                var next = Open<SymbolsLookup>(new PluginParameters());
+                var nextTree = TreeOf(next);
+                WaitForTree(nextTree, () => nextTree.Nodes.FindByTagValue(SymbolsKey("쓧"))?.Nodes.Count == 1);
+                var listed = nextTree.Nodes.FindByTagValue(SymbolsKey("쓧"));
+                RightClick(next, listed.Nodes.Single()).Items.Single(i => i.Text == SymbolsKey("쓄")).Click();
+                Assert.Empty(listed.Nodes);
+                Assert.False(listed.Visible);
+                next.Close();
+            }
+            finally
+            {
+                connection.Disconnect();
             }
         }
 
