@@ -199,11 +199,13 @@ namespace Program.Tests
         }
 
         /// <summary>Waits until the tree's background loads are done (nothing changes for a while) and it holds what is asked.</summary>
-        private static void WaitForTree(Tree tree, Func<bool> condition)
+        private static void WaitForTree(NativeWindow window, Func<bool> condition)
         {
+            var tree = TreeOf(window);
             string Snapshot() => string.Join("|", Flatten(tree.Nodes.ToList()).Select(n => $"{n.Text}{n.Collapsed}{n.Nodes.Count}"));
             WaitFor(() =>
             {
+                window.Pump();
                 string before = Snapshot();
                 Thread.Sleep(30);
                 return !tree.SuspendDrawing && condition() && Snapshot() == before;
@@ -226,14 +228,14 @@ namespace Program.Tests
                 // Each connection's symbols load in the background: connection > exchange > symbol type > symbols
                 // (futures under their root).
                 TreeNode Connection(Connection c) => tree.Nodes.ToList().SingleOrDefault(n => Equals(n.Tag, c.Id));
-                WaitForTree(tree, () => Flatten(Connection(first)?.Nodes.ToList() ?? new List<TreeNode>()).Any(n => n.Text == "AMZN"));
+                WaitForTree(window, () => Flatten(Connection(first)?.Nodes.ToList() ?? new List<TreeNode>()).Any(n => n.Text == "AMZN"));
                 var types = Connection(first).Nodes.Single(n => n.Text == "Exchange").Nodes;
                 Assert.Equal(new[] { "AAPL", "AMZN" }, types.Single(n => Equals(n.Tag, SymbolType.Equities)).Nodes.Select(n => n.Text));
                 Assert.Equal("ES", types.Single(n => Equals(n.Tag, SymbolType.Futures)).Nodes.Single().Text);
 
                 // The user types a search, clicks the symbol found and presses Enter: it is returned and the lookup closes.
                 window.Browser.RaiseEvent(SymbolsKey("쒤"), SymbolsKey("쓖"), "amz");
-                WaitForTree(tree, () => Connection(first) != null && Flatten(Connection(first).Nodes.ToList()).Any(n => n.Text == "AMZN")
+                WaitForTree(window, () => Connection(first) != null && Flatten(Connection(first).Nodes.ToList()).Any(n => n.Text == "AMZN")
                     && !Flatten(tree.Nodes.ToList()).Any(n => n.Text == "AAPL" || n.Text == "EURUSD"));
                 Click(window, Flatten(tree.Nodes.ToList()).Single(n => n.Text == "AMZN"));
                 window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Enter));
@@ -273,7 +275,7 @@ namespace Program.Tests
             {
                 var window = Open<SymbolsLookup>(new PluginParameters());
                 var tree = TreeOf(window);
-                WaitForTree(tree, () => Flatten(tree.Nodes.ToList()).Any(n => n.Text == "MSFT"));
+                WaitForTree(window, () => Flatten(tree.Nodes.ToList()).Any(n => n.Text == "MSFT"));
                 var menu = RightClick(window, Flatten(tree.Nodes.ToList()).First(n => n.Text == "MSFT"));
                 menu.Items.Single(i => i.Text == SymbolsKey("쒫")).Click();
                 var favorites = tree.Nodes.FindByTagValue(SymbolsKey("쓧"));
@@ -284,7 +286,7 @@ namespace Program.Tests
                 // The favorites are every lookup's: the next one lists it there, and removes it on request.
                 var next = Open<SymbolsLookup>(new PluginParameters());
                 var nextTree = TreeOf(next);
-                WaitForTree(nextTree, () => nextTree.Nodes.FindByTagValue(SymbolsKey("쓧"))?.Nodes.Count == 1);
+                WaitForTree(next, () => nextTree.Nodes.FindByTagValue(SymbolsKey("쓧"))?.Nodes.Count == 1);
                 var listed = nextTree.Nodes.FindByTagValue(SymbolsKey("쓧"));
                 RightClick(next, listed.Nodes.Single()).Items.Single(i => i.Text == SymbolsKey("쓄")).Click();
                 Assert.Empty(listed.Nodes);
@@ -307,7 +309,7 @@ namespace Program.Tests
                 var window = Open<FuturesLookup>(new PluginParameters(SymbolsKey("쓮"), new Action<string, string, string>((r, e, c) => picked = (r, e, c))));
                 var tree = TreeOf(window);
                 // Only futures roots are listed, one per root.
-                WaitForTree(tree, () => Flatten(tree.Nodes.ToList()).Any(n => Equals(n.Tag, "ES")));
+                WaitForTree(window, () => Flatten(tree.Nodes.ToList()).Any(n => Equals(n.Tag, "ES")));
                 Assert.DoesNotContain(Flatten(tree.Nodes.ToList()), n => n.Text == "AAPL");
                 Click(window, Flatten(tree.Nodes.ToList()).Single(n => Equals(n.Tag, "ES")));
                 window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Enter));
@@ -343,14 +345,14 @@ namespace Program.Tests
                 var tree = TreeOf(window);
                 TreeNode Find(Func<TreeNode, bool> match) => Flatten(tree.Nodes.ToList()).FirstOrDefault(match);
                 // The user opens the root, its contract and the contract's series: each loads its children when opened.
-                WaitForTree(tree, () => Find(n => Equals(n.Tag, "ES")) != null);
+                WaitForTree(window, () => Find(n => Equals(n.Tag, "ES")) != null);
                 var root = Find(n => Equals(n.Tag, "ES"));
                 tree.SetNodeCollapseState(root, false);
-                WaitForTree(tree, () => root.Nodes.Any() && root.Nodes.All(n => !Equals(n.Tag, SymbolsKey("쓍"))));
+                WaitForTree(window, () => root.Nodes.Any() && root.Nodes.All(n => !Equals(n.Tag, SymbolsKey("쓍"))));
                 tree.SetNodeCollapseState(Find(n => Equals(n.Tag, "ESZ6")), false);
-                WaitForTree(tree, () => Find(n => n.Text?.StartsWith("ES-Z6") == true) != null);
+                WaitForTree(window, () => Find(n => n.Text?.StartsWith("ES-Z6") == true) != null);
                 tree.SetNodeCollapseState(Find(n => n.Text.StartsWith("ES-Z6")), false);
-                WaitForTree(tree, () => Find(n => n.Text == "ESZ6 C6000" && n.Tag is Symbol && n.ParentNode?.Text.StartsWith("ES-Z6") == true) != null);
+                WaitForTree(window, () => Find(n => n.Text == "ESZ6 C6000" && n.Tag is Symbol && n.ParentNode?.Text.StartsWith("ES-Z6") == true) != null);
 
                 Click(window, Find(n => n.Text == "ESZ6 C6000" && n.ParentNode?.Text.StartsWith("ES-Z6") == true));
                 window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Enter));

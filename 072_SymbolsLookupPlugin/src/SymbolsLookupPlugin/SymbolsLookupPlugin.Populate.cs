@@ -12,7 +12,7 @@ namespace SymbolsLookupPlugin
     {
         /// <summary>
         /// Finds the connection's symbols (all of them, or those the search text finds) of the selected symbol types and
-        /// exchanges, then, on the window's thread, replaces the loading placeholder with their tree and the special,
+        /// exchanges, then, posted to the window's thread, replaces the loading placeholder with their tree and the special,
         /// favorite and recent nodes handed on. A run that a newer one cancelled leaves the tree alone.
         /// </summary>
         void PopulateConnectionSymbols(IHaveNodes parentNode, Connection connection, string searchText, CancellationToken token,
@@ -30,7 +30,7 @@ namespace SymbolsLookupPlugin
                 if (token.IsCancellationRequested)
                     return;
 
-                Window.Invoke(() =>
+                Window.InvokeAsync(() =>
                 {
                     if (token.IsCancellationRequested)
                         return;
