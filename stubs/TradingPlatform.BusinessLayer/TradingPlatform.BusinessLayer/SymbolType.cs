@@ -27,5 +27,9 @@ namespace TradingPlatform.BusinessLayer
         Warrant,
         Stock,
         FX,
+        Fx,
+        Stocks,
+        Combo,
+        Spread,
     }
 }

@@ -1,10 +1,20 @@
-// Stand-in for the trading platform's API: an item's id in its table (the selection keeps ids) and its check mark.
+// Stand-in for the trading platform's API: an item's id in its table (the selection keeps ids; an order's or a position's
+// row, or one of an object with an IUniqueID, goes by the object's unique id) and its check mark.
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.LocalOrders;
+
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
     public abstract partial class TableItem
     {
-        /// <summary>The unique id of the item's data object where it has one (a map, an alert...), else the item's own.</summary>
-        public virtual string ItemId => this.DataObject is TradingPlatform.BusinessLayer.IUniqueID unique ? unique.UniqueId : this.GetHashCode().ToString();
+        public virtual string ItemId => this.DataObject switch
+        {
+            Order order => order.UniqueId,
+            LocalOrder order => order.UniqueId,
+            Position position => position.UniqueId,
+            IUniqueID unique => unique.UniqueId,
+            _ => this.GetHashCode().ToString(),
+        };
 
         public CheckState CheckedState { get; set; }
     }

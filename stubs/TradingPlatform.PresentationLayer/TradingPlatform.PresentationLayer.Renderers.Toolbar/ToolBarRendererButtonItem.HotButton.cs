@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: a toolbar button's tooltip and the font of its text.
+// Stand-in for the trading platform's API: a toolbar button's tooltip and font, and whether it lets a double click through.
 using System.Drawing;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
@@ -6,7 +6,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
     public partial class ToolBarRendererButtonItem
     {
         public string Tooltip { get; set; }
-
         public Font Font { get; set; }
+        public bool SkipMouseDoubleClick { get; set; }
     }
 }
