@@ -22,9 +22,6 @@ namespace TradingPlatform.BusinessLayer
                 .Select(m => connection.GetSymbol(m.Id)).Where(s => s != null).Distinct().ToList();
         }
 
-        /// <summary>The symbol of that connection (the request's own connection id aside).</summary>
-        public Symbol GetSymbol(GetSymbolRequestParameters parameters, string connectionId) => this.Connections[connectionId]?.GetSymbol(parameters.SymbolId);
-
         private static bool Holds(string value, string text) => value != null && value.Contains(text, StringComparison.CurrentCultureIgnoreCase);
     }
 }
