@@ -1,5 +1,6 @@
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Chart;
+using TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.View;
 
