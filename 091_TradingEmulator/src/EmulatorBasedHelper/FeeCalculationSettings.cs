@@ -10,11 +10,11 @@ namespace EmulatorBasedHelper
         {
         }
 
-        public FeeCalculationSettings(FeeCalculationSettings other)
+        public FeeCalculationSettings(FeeCalculationSettings fullCommission)
         {
-            this.Measurement = other.Measurement;
-            this.FeeValue = other.FeeValue;
-            this.AccrualType = other.AccrualType;
+            this.Measurement = fullCommission.Measurement;
+            this.FeeValue = fullCommission.FeeValue;
+            this.AccrualType = fullCommission.AccrualType;
         }
 
         public FeeMeasurement Measurement { get; set; }

@@ -15,6 +15,7 @@ namespace TradingPlatform.BusinessLayer
         CFD,
         Indexes,
         Spreads,
+        Spread,
         Synthetic,
         FuturesContract,
         SportsBetting,

@@ -1,5 +1,7 @@
 // Stand-in for the trading platform's API: what a plug-in tells the platform about its data: the filter that its caller
 // sets, whether it needs connections, whether it runs trading logic that closing it would stop, and its window's id.
+using TradingPlatform.BusinessLayer;
+
 namespace TradingPlatform.PresentationLayer.Plugins
 {
     public abstract partial class Plugin

@@ -7,13 +7,13 @@ using TradingPlatform.BusinessLayer.DataBinding.Mvvm;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 
-namespace TradingSimulatorPanel
+namespace TradingSimulatorPanel.Controllers
 {
     /// <summary>
     /// This is one panel row. It picks a spread instrument, starts a simulated connection for it,
     /// and then offers a menu of tools for the simulated instrument.
     /// </summary>
-    internal sealed class SymbolItemViewController : TemplateViewController
+    internal sealed class SymbolRowViewController : TemplateViewController
     {
         private readonly ConnectionControl connectionControl;
         private readonly SymbolLookupViewController symbolLookup;
@@ -21,7 +21,7 @@ namespace TradingSimulatorPanel
         private readonly ButtonViewController startButton;
         private readonly SymbolItem symbolItem;
 
-        public SymbolItemViewController(IHtmlBindable bindedObject, string elementId, SymbolItem item, ConnectionControl connectControl)
+        public SymbolRowViewController(IHtmlBindable bindedObject, string elementId, SymbolItem item, ConnectionControl connectControl)
          : base(bindedObject, Resources.StringTable.TemplateName(), elementId)
         {
             connectionControl = connectControl;

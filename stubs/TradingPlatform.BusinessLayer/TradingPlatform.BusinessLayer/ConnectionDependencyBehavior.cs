@@ -1,0 +1,8 @@
+// Stand-in for the trading platform's API: how an object follows the connections that it depends on.
+namespace TradingPlatform.BusinessLayer
+{
+    public enum ConnectionDependencyBehavior
+    {
+        StopAllDependenorviFenionsWhenDisconnectedAndReconnectThemWhenConnected,
+    }
+}
