@@ -411,5 +411,31 @@ namespace Program.Tests
             Assert.Equal(MarketReplayPanel.MarketReplayGroupList.StateIdle, session.State);
             Assert.DoesNotContain(Core.Instance.Connections.All, c => c.VendorName == "MarketReplay");
         }
+
+        [Fact]
+        public void MarketReplayPanelRefusesAStartWithoutSymbolsAddsSymbolRowsAndItsSliderSetsTheSpeed()
+        {
+            var window = TradingPlatform.PresentationLayer.Plugins.NativeWindow.Open(typeof(MarketReplayPanel.MarketReplayPanel));
+            try
+            {
+                var browser = window.Browser;
+                browser.RaiseEvent("StartButtonId", "click");
+                var refusal = Assert.Single(TradingPlatform.PresentationLayer.Plugins.Application.Instance.Notifications.MessageBoxes, m => m.Message == "InvalidParametersMessage");
+                Assert.Equal(new[] { "No any symbol items for testing" }, refusal.AdditionalErrorStrings);
+
+                // The settings view's add button adds a symbol row.
+                browser.RaiseEvent("쓷", "click");
+                Assert.Single(browser.ViewControllers.OfType<SimulationEnvironmentControls.ViewControllers.SymbolItemViewController>());
+
+                // The slider's ninth step plays a thousand quotes per 10 ms step; the workspace keeps it.
+                browser.RaiseEvent("SpeedSliderId_value", "change", "9");
+                var settings = MarketReplayPanel.MarketReplayPanel.GeneralSettings;
+                Assert.Equal((10, 1000), (settings.GetValue<int>("StepDelay"), settings.GetValue<int>("DelayFrequency")));
+            }
+            finally
+            {
+                window.Close();
+            }
+        }
     }
 }

@@ -4,5 +4,6 @@ namespace TradingPlatform.BusinessLayer
     public enum ConnectionDependencyBehavior
     {
         StopAllDependenorviFenionsWhenDisconnectedAndReconnectThemWhenConnected,
+        AllDependenorviFenionsMustBeConnected,
     }
 }
