@@ -28,5 +28,9 @@ namespace TradingPlatform.BusinessLayer
         Warrant,
         Stock,
         FX,
+        Fx,
+        Stocks,
+        Combo,
+        Spread,
     }
 }

@@ -6,5 +6,7 @@ namespace TradingPlatform.BusinessLayer
         Allowed,
         NotAllowed,
         Disallowed,
+        OK = Allowed,
+        Failure = NotAllowed,
     }
 }
