@@ -15,7 +15,6 @@ namespace TradingPlatform.BusinessLayer
         CFD,
         Indexes,
         Spreads,
-        Spread,
         Synthetic,
         FuturesContract,
         SportsBetting,
