@@ -26,25 +26,6 @@ using TradingPlatform.PresentationLayer.Plugins.Table;
 
 namespace OrderEntryPanel
 {
-    public class ClosePositionScreen : PositionScreen<ClosePositionViewModel, ClosePositionScreenView>
-    {
-        public static PluginInfo GetInfo()
-        {
-            return new PluginInfo
-            {
-                Name = bm.쒵(),
-                FolderName = bm.쓢(),
-                Title = loc.key(bm.쓀()),
-                TemplateName = bm.쓴(),
-                WindowParameters = new NativeWindowParameters(NativeWindowParameters.Screen)
-                {
-                    HeaderVisible = true,
-                    WindowDefaultPositionType = NativeWindowDefaultPositionType.CurrentScreenMiddle,
-                }
-            };
-
-        }
-    }
 
     public class EmbeddedOrderEntryPanel : OrderEntryPanel<EmbeddedOrderEntryViewModel, EmbeddedOrderEntryView>
     {

@@ -164,4 +164,33 @@ namespace Program.Tests
             box.Dispose();
         }
     }
+
+    /// <summary>The close-position screen (037) on its own 103 connection (its position is its own).</summary>
+    public class ClosePositionScreenTests : IClassFixture<SyteNoFixture>
+    {
+        private readonly SyteNoFixture f;
+
+        public ClosePositionScreenTests(SyteNoFixture fixture) => this.f = fixture;
+
+        [Fact]
+        public void ClosePositionScreenClosesThePartTheUserEnters()
+        {
+            Application.Instance.Settings.SetSettingValue("DisplayQuantityInLots", false);
+            var placed = Core.Instance.PlaceOrder(new PlaceOrderRequestParameters { Symbol = this.f.Symbol, Account = this.f.Account, Side = Side.Buy, OrderTypeId = OrderType.Market, Quantity = 3 });
+            Assert.Equal(TradingOperationResultStatus.Success, placed.Status);
+            SyteNoFixture.WaitFor(() => Core.Instance.Positions.Any(p => p.Symbol == this.f.Symbol && p.Quantity == 3));
+            var position = Core.Instance.Positions.Single(p => p.Symbol == this.f.Symbol);
+
+            var window = Open<ClosePositionScreen>(new PluginParameters { ["PositionParamKey"] = position });
+            window.Pump();
+            // The quantity starts at the whole position; the user enters one lot and clicks Close.
+            Assert.Equal("3", window.Browser["quantity_value"].Values["SetValue"]);
+            Assert.Equal("Close", window.Browser["okButton"].Values["SetText"]);
+            window.Browser.RaiseEvent("quantity_value", "change", "1");
+            Assert.True(window.Browser.RaiseEvent("okButton", "click"));
+            Assert.True(window.IsClosed);
+            SyteNoFixture.WaitFor(() => position.Quantity == 2);
+            Assert.Equal(Side.Buy, position.Side);
+        }
+    }
 }
