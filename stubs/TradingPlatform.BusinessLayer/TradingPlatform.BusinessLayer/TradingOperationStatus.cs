@@ -5,6 +5,7 @@ namespace TradingPlatform.BusinessLayer
     {
         Allowed,
         NotAllowed,
+        Disallowed,
         OK = Allowed,
         Failure = NotAllowed,
     }
