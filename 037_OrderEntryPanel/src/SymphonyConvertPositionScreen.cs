@@ -30,7 +30,7 @@ public class SymphonyConvertPositionScreen : PositionScreen<
 
 		// The product text is appended to the title key, and the plural form key is passed
 		// alongside; the title depends on the product set in Populate.
-		this.Window.Text = loc._(Texts.ConvertQuestion_Title + this.VM.Product, pluralForm: Texts.ConvertQuestion_Titles);
+		this.Window.Title = loc._(Texts.ConvertQuestion_Title + this.orderEntryModel.Product, pluralForm: Texts.ConvertQuestion_Titles);
 	}
 
 	public override void Populate(PluginParameters? args = default)
@@ -41,7 +41,7 @@ public class SymphonyConvertPositionScreen : PositionScreen<
 		// stays.
 		if (args?.GetParam(Consts.ProductParamName) is string product)
 		{
-			this.VM.Product = product;
+			this.orderEntryModel.Product = product;
 		}
 	}
 }

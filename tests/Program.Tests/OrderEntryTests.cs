@@ -75,6 +75,14 @@ namespace Program.Tests
                 new MessageOpenOrder("ES") { OrderId = "SL1", AccountId = "A1", Side = Side.Sell, OrderTypeId = OrderType.Stop, TotalQuantity = 2, Price = 99, TriggerPrice = 99, Status = OrderStatus.Opened, TimeInForce = TimeInForce.GTC },
             };
 
+            public readonly List<RequestParameters> Custom = new List<RequestParameters>();
+
+            public override void SendCustomRequest(RequestParameters parameters)
+            {
+                lock (this.Custom)
+                    this.Custom.Add(parameters);
+            }
+
             public override TradingOperationResult ModifyOrder(ModifyOrderRequestParameters parameters)
             {
                 this.Modified.Add(parameters);
@@ -162,6 +170,32 @@ namespace Program.Tests
             Assert.True(browser.RaiseEvent(bidId, "click"));
             Assert.Equal(new object[] { PriceType.Bid }, clicked);
             box.Dispose();
+        }
+        [Fact]
+        public void ConvertPositionScreenSendsTheConvertRequestForTheProduct()
+        {
+            var vendor = new BrokerVendor();
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = "OrderEntryConvert" }, () => vendor);
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = "OrderEntryConvert", VendorName = "OrderEntryConvert" });
+            Assert.True(connection.Connect().Success);
+            try
+            {
+                Application.Instance.Settings.SetSettingValue(Value("DisplayQuantityInLots"), false);
+                var position = Core.Instance.Positions.Single(p => p.Connection == connection);
+                var window = Open<SymphonyConvertPositionScreen>(new PluginParameters { [Value("PositionParamKey")] = position, ["ProductParamName"] = "MIS" });
+                window.Pump();
+                // The user converts one of the two lots into the product that the caller named.
+                window.Browser.RaiseEvent("quantity_value", "change", "1");
+                Assert.True(window.Browser.RaiseEvent("okButton", "click"));
+                Assert.True(window.IsClosed);
+                SyteNoFixture.WaitFor(() => { lock (vendor.Custom) return vendor.Custom.Count == 1; });
+                var request = Assert.IsType<ConvertPositionRequestParameters>(vendor.Custom[0]);
+                Assert.Equal((position, 1.0, "MIS"), (request.Position, request.CloseQuantity, request.ProductCode));
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
         }
     }
 

@@ -24,15 +24,17 @@ namespace OrderEntryPanel.ViewModels.ModifyScreens
 
         #endregion
 
-        private protected override void OnMarketCmdExecuted()
+        private protected override void ClosePositionAsync()
         {
             // The quantity is read on the calling thread before the background task runs.
-            var quantity = GetQuantity();
+            var quantity = GetCloseQuantity();
+            // Read before the task starts: the window closes (and lets go of the position) meanwhile.
+            var position = Position;
             Task.Run(() =>
             {
                 var requestParams = new ConvertPositionRequestParameters()
                 {
-                    Position = Position,
+                    Position = position,
                     CloseQuantity = quantity,
                     ProductCode = Product
                 };
