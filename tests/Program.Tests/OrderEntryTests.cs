@@ -75,6 +75,14 @@ namespace Program.Tests
                 new MessageOpenOrder("ES") { OrderId = "SL1", AccountId = "A1", Side = Side.Sell, OrderTypeId = OrderType.Stop, TotalQuantity = 2, Price = 99, TriggerPrice = 99, Status = OrderStatus.Opened, TimeInForce = TimeInForce.GTC },
             };
 
+            public readonly List<RequestParameters> Custom = new List<RequestParameters>();
+
+            public override void SendCustomRequest(RequestParameters parameters)
+            {
+                lock (this.Custom)
+                    this.Custom.Add(parameters);
+            }
+
             public override TradingOperationResult ModifyOrder(ModifyOrderRequestParameters parameters)
             {
                 this.Modified.Add(parameters);
@@ -133,6 +141,90 @@ namespace Program.Tests
             {
                 connection.Disconnect();
             }
+        }
+            [Fact]
+        public void BidAskBoxShowsTheSymbolsQuoteAndHandsOnTheClickedPrice()
+        {
+            // The panel's bid/ask box (the panel itself is not in the build yet), bound to the 103 connection's symbol.
+            var browser = new NativeBrowser();
+            var type = typeof(ModifyPositionScreen).Assembly.GetType("OrderEntryPanel.ViewControllers.BidAskViewController");
+            var box = (TradingPlatform.PresentationLayer.Plugins.ViewControllers.ViewController)Activator.CreateInstance(type, browser, "bidAsk");
+            var clicked = new List<object>();
+            type.GetProperty("SetPriceCommand").SetValue(box, new TradingPlatform.BusinessLayer.DataBinding.Commands.BindingCommand(clicked.Add));
+            box.Initialize();
+            var symbol = this.f.Symbol;
+            type.GetProperty("Symbol", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(box, symbol);
+            var ids = browser.Elements.Keys.Where(k => k.StartsWith("bidAsk")).ToList();
+            Assert.Equal(3, ids.Count);
+
+            this.f.Exchange.SetQuote("CON.ES.Z26", new SyteNoServer.QuoteData { Bid = 98.5, Ask = 99.25 });
+            SyteNoFixture.WaitFor(() => symbol.Bid == 98.5 && symbol.Ask == 99.25);
+            type.GetMethod("RefreshIfChanged").Invoke(box, null);
+            var texts = ids.Select(id => browser[id].Values["Text"]).ToList();
+            Assert.Contains(symbol.FormatPrice(98.5), texts);
+            Assert.Contains(symbol.FormatPrice(99.25), texts);
+            Assert.Contains(0.75.ToString("F2", System.Globalization.CultureInfo.CurrentCulture), texts);
+
+            // A click on the bid hands the bid price type to the panel's command; any other price box the ask.
+            var bidId = ids[texts.IndexOf(symbol.FormatPrice(98.5))];
+            Assert.True(browser.RaiseEvent(bidId, "click"));
+            Assert.Equal(new object[] { PriceType.Bid }, clicked);
+            box.Dispose();
+        }
+        [Fact]
+        public void ConvertPositionScreenSendsTheConvertRequestForTheProduct()
+        {
+            var vendor = new BrokerVendor();
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = "OrderEntryConvert" }, () => vendor);
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = "OrderEntryConvert", VendorName = "OrderEntryConvert" });
+            Assert.True(connection.Connect().Success);
+            try
+            {
+                Application.Instance.Settings.SetSettingValue(Value("DisplayQuantityInLots"), false);
+                var position = Core.Instance.Positions.Single(p => p.Connection == connection);
+                var window = Open<SymphonyConvertPositionScreen>(new PluginParameters { [Value("PositionParamKey")] = position, ["ProductParamName"] = "MIS" });
+                window.Pump();
+                // The user converts one of the two lots into the product that the caller named.
+                window.Browser.RaiseEvent("quantity_value", "change", "1");
+                Assert.True(window.Browser.RaiseEvent("okButton", "click"));
+                Assert.True(window.IsClosed);
+                SyteNoFixture.WaitFor(() => { lock (vendor.Custom) return vendor.Custom.Count == 1; });
+                var request = Assert.IsType<ConvertPositionRequestParameters>(vendor.Custom[0]);
+                Assert.Equal((position, 1.0, "MIS"), (request.Position, request.CloseQuantity, request.ProductCode));
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
+        }
+    }
+
+    /// <summary>The close-position screen (037) on its own 103 connection (its position is its own).</summary>
+    public class ClosePositionScreenTests : IClassFixture<SyteNoFixture>
+    {
+        private readonly SyteNoFixture f;
+
+        public ClosePositionScreenTests(SyteNoFixture fixture) => this.f = fixture;
+
+        [Fact]
+        public void ClosePositionScreenClosesThePartTheUserEnters()
+        {
+            Application.Instance.Settings.SetSettingValue("DisplayQuantityInLots", false);
+            var placed = Core.Instance.PlaceOrder(new PlaceOrderRequestParameters { Symbol = this.f.Symbol, Account = this.f.Account, Side = Side.Buy, OrderTypeId = OrderType.Market, Quantity = 3 });
+            Assert.Equal(TradingOperationResultStatus.Success, placed.Status);
+            SyteNoFixture.WaitFor(() => Core.Instance.Positions.Any(p => p.Symbol == this.f.Symbol && p.Quantity == 3));
+            var position = Core.Instance.Positions.Single(p => p.Symbol == this.f.Symbol);
+
+            var window = Open<ClosePositionScreen>(new PluginParameters { ["PositionParamKey"] = position });
+            window.Pump();
+            // The quantity starts at the whole position; the user enters one lot and clicks Close.
+            Assert.Equal("3", window.Browser["quantity_value"].Values["SetValue"]);
+            Assert.Equal("Close", window.Browser["okButton"].Values["SetText"]);
+            window.Browser.RaiseEvent("quantity_value", "change", "1");
+            Assert.True(window.Browser.RaiseEvent("okButton", "click"));
+            Assert.True(window.IsClosed);
+            SyteNoFixture.WaitFor(() => position.Quantity == 2);
+            Assert.Equal(Side.Buy, position.Side);
         }
     }
 }
