@@ -9,7 +9,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
     {
         public virtual void OnConnectionStateChanged(Connection connection, ConnectionStateChangedEventArgs e)
         {
-            if (this.GetConnectionStateDependency()?.Behavior == ConnectionDependencyBehavior.TotalDependency)
+            if (this.GetConnectionStateDependency() == ConnectionDependency.TotalDependency)
                 this.Window?.Invoke(() => this.Populate(this.Parameters));
         }
     }
