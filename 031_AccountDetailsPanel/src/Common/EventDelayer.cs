@@ -26,6 +26,8 @@ namespace Common
 
         private Action updatedAction;
 
+        private bool disposed;
+
         public EventDelayer()
         {
             this.timer = new Timer(_ => this.LoadPendingAccount());
@@ -54,20 +56,22 @@ namespace Common
 
         public void Dispose()
         {
+            // Waits for a load in flight (it holds the lock), and no later one runs.
+            lock (this.timer)
+                this.disposed = true;
             this.timer.Dispose();
             this.provider.Dispose();
         }
 
         private void LoadPendingAccount()
         {
-            Account account;
             lock (this.timer)
             {
-                account = this.pendingAccount;
+                Account account = this.pendingAccount;
                 this.pendingAccount = null;
+                if (account != null && !this.disposed)
+                    this.provider.SetAccount(account);
             }
-            if (account != null)
-                this.provider.SetAccount(account);
         }
     }
 }
