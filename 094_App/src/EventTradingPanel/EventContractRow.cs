@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using App.Resources;
+using EventTradingPanel.Common;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Renderers.Table;
 
@@ -117,7 +118,7 @@ namespace EventTradingPanel
 		};
 		private readonly Symbol putSymbol;
 		private readonly Symbol callSymbol;
-		private readonly EventContractPanel panel;
+		private readonly IEventTradingHost panel;
 		public override List<TableColumnDefinition> ColumnsDefinition => Columns;
 		/// <summary>
 		/// Sets no symbols or panel, so this instance does not subscribe to or show any data.
@@ -125,7 +126,7 @@ namespace EventTradingPanel
 		public EventContractRow() 
 		{
 		}
-		public EventContractRow(Symbol put, Symbol call, EventContractPanel owner) 
+		public EventContractRow(Symbol put, Symbol call, IEventTradingHost owner) 
 		{
 			putSymbol = put;
 			callSymbol = call;

@@ -197,7 +197,7 @@ namespace EventTradingPanel
                     FiltrationType = SymbolLookupViewControllerFiltrationType.FilterList,
                     SymbolTypelist = new List<SymbolType> { SymbolType.Option }
                 },
-                ItemType = ToolBarRendererSymbolItemType.Instrument,
+                ItemType = ToolBarRendererSymbolItemType.General,
                 Padding = 5
             });
             topToolBar.AddItem(toolBarRendererSymbolItem);
@@ -233,9 +233,9 @@ namespace EventTradingPanel
                 Window.Invoke(OnLayoutUpdated);
             };
             Table table = (_table = new Table(Window.CreateRenderingControl(TextResources.controlTable), Window.ClipboardManager));
-            // The table is built from an empty tableItem, which defines the columns. The
+            // The table is built from an empty EventContractRow, which defines the columns. The
             // index-based column setup below relies on that layout.
-            table.Initialize(new tableItem(), null);
+            table.Initialize(new EventContractRow(), null);
             _table.ContextMenuReady += ShowContextMenu;
             _table.TableFilterMenuReady += ShowFilterMenu;
             _table.AfterButtonItem += OnTableButtonClick;
@@ -445,8 +445,8 @@ namespace EventTradingPanel
                 Label1("Filtering strikes and matching CALL and PUT for serie - " + optionSerie.VisualName + "...");
                 // Calls are keyed by strike price; two calls with the same strike in one serie
                 // make ToDictionary throw, which the catch below logs and the chain stays empty.
-                Dictionary<double, Symbol> dictionary = strikes.Where((Symbol l) => l.OptionType == OptionType.C).ToDictionary((Symbol l) => l.StrikePrice, (Symbol l) => l);
-                Dictionary<double, Symbol> dictionary2 = strikes.Where((Symbol l) => l.OptionType == OptionType.P).ToDictionary((Symbol l) => l.StrikePrice, (Symbol l) => l);
+                Dictionary<double, Symbol> dictionary = strikes.Where((Symbol l) => l.OptionType == OptionType.Call).ToDictionary((Symbol l) => l.StrikePrice, (Symbol l) => l);
+                Dictionary<double, Symbol> dictionary2 = strikes.Where((Symbol l) => l.OptionType == OptionType.Put).ToDictionary((Symbol l) => l.StrikePrice, (Symbol l) => l);
                 // Drawing stays suspended while rows are added. If an exception is thrown inside
                 // the loop, the catch and finally below do not turn drawing back on.
                 _table.SuspendDrawing = true;
@@ -459,7 +459,7 @@ namespace EventTradingPanel
                 {
                     dictionary.TryGetValue(num, out Symbol value);
                     dictionary2.TryGetValue(num, out Symbol value2);
-                    tableItem item = new tableItem(value, value2, this);
+                    EventContractRow item = new EventContractRow(value2, value, this);
                     TableRow tableRow = _table.AddItem(item);
                     // Columns 1, 6, 7 and 12 become button cells. OnTableButtonClick maps the same
                     // indices to actions, so these numbers and that switch must change together.
@@ -467,25 +467,25 @@ namespace EventTradingPanel
                     tableRow.cells[1].QuickTableEditingInfo = new TableEditingInfo
                     {
                         ControlType = ControlType.Button,
-                        ButtonColor = TableEditingInfoButtonColor.blackcolor
+                        ButtonColor = TableEditingInfoButtonColor.Default
                     };
                     tableRow.cells[6].ReadOnly = false;
                     tableRow.cells[6].QuickTableEditingInfo = new TableEditingInfo
                     {
                         ControlType = ControlType.Button,
-                        ButtonColor = TableEditingInfoButtonColor.greencolor
+                        ButtonColor = TableEditingInfoButtonColor.Green
                     };
                     tableRow.cells[7].ReadOnly = false;
                     tableRow.cells[7].QuickTableEditingInfo = new TableEditingInfo
                     {
                         ControlType = ControlType.Button,
-                        ButtonColor = TableEditingInfoButtonColor.redcolor
+                        ButtonColor = TableEditingInfoButtonColor.Red
                     };
                     tableRow.cells[12].ReadOnly = false;
                     tableRow.cells[12].QuickTableEditingInfo = new TableEditingInfo
                     {
                         ControlType = ControlType.Button,
-                        ButtonColor = TableEditingInfoButtonColor.greencolor
+                        ButtonColor = TableEditingInfoButtonColor.Green
                     };
                     item.OnDataUpdatedUI();
                 }
@@ -521,8 +521,8 @@ namespace EventTradingPanel
         /// <param name="columnIndex">Cell index</param>
         private void OnTableButtonClick(TableItem item, int columnIndex)
         {
-            // DataObject is expected to pair the call as Item1 and the put as Item2. Columns 1 and
-            // 6 act on the put and columns 7 and 12 act on the call. Any other column, or a row
+            // DataObject pairs the put as Item1 and the call as Item2 (the row's order). Columns 1
+            // and 6 act on the call and columns 7 and 12 act on the put. Any other column, or a row
             // without such a tuple, is ignored.
             if (!(item?.DataObject is Tuple<Symbol, Symbol> tuple))
             {
@@ -582,6 +582,8 @@ namespace EventTradingPanel
                 Account = clickedSymbol.GetDefaultAccount(),
                 Symbol = clickedSymbol,
                 OrderTypeId = orderType.Id,
+                // The limit price is the ask that the clicked cell shows.
+                Price = clickedSymbol.Ask,
                 Quantity = _defaultQuantity,
                 Side = Side.Buy,
                 TimeInForce = orderType.AllowedTifs.First(),

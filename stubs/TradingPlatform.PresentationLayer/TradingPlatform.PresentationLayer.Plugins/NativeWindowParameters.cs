@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: how the platform opens a plug-in's window.
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public partial class NativeWindowParameters
+    public partial record NativeWindowParameters
     {
         /// <summary>Defaults of a dockable panel.</summary>
         public static readonly NativeWindowParameters Panel = new NativeWindowParameters { HeaderVisible = true, AllowCloseButton = true, AllowMaximizeButton = true, AllowFullScreenButton = true, ResizeMode = NativeResizeMode.CanResize };

@@ -5,7 +5,7 @@ namespace App.Resources
     /// not affect how the table or cache is stored.
     /// </summary>
     [global::System.Runtime.InteropServices.StructLayout(global::System.Runtime.InteropServices.LayoutKind.Auto, CharSet = global::System.Runtime.InteropServices.CharSet.Auto)]
-    internal class TextResources
+    internal partial class TextResources
     {
         /// <summary>
         /// Holds the encoded bytes only until the static constructor runs; after that it holds the

@@ -32,5 +32,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         /// When selecting another row, the already selected one becomes anselected
         /// </summary>
         OnlyOneSelectedLine,
+
+        /// <summary>
+        /// Means that a single cell, not the whole row, is selected by the click
+        /// </summary>
+        Cell,
     }
 }

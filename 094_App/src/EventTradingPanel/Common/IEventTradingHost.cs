@@ -1,0 +1,9 @@
+namespace EventTradingPanel.Common
+{
+    /// <summary>
+    /// The panel as its rows see it: the selected account and its changes.
+    /// </summary>
+    internal interface IEventTradingHost : App.Accounts.IAccountProvider
+    {
+    }
+}

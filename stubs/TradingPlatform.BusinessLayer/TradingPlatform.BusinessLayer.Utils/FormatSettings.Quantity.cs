@@ -1,0 +1,8 @@
+// Stand-in for the trading platform's API: whether quantities are shown in lots.
+namespace TradingPlatform.BusinessLayer.Utils
+{
+    public partial class FormatSettings
+    {
+        public bool DisplayQuantityInLots { get; set; }
+    }
+}
