@@ -29,7 +29,8 @@ namespace TradingSignalsPanel
             // it in place.
             set { SetValue(ref _signals, value, TradingSignalsPanel.SignalsComparer); }
         }
-        ObservableCollection<TradingSignal> _signals;
+        // Empty until UpdateTradingSignal takes Core's snapshot (the view binds to it before that).
+        ObservableCollection<TradingSignal> _signals = new ObservableCollection<TradingSignal>();
 
         [Bindable("openDetailsScreenCommand")]
         ICommand OpenDetailsScreenCommand { get; }
@@ -43,7 +44,7 @@ namespace TradingSignalsPanel
             OpenDetailsScreenCommand = new BindingCommand(OnOpenDetailsScreenCommand);
             OpenOrderEntryCommand = new BindingCommand(OnOpenOrderEntryCommand);
             // Subscribing in the constructor means events can arrive before UpdateTradingSignal
-            // has set the collection.
+            // has taken the snapshot; they go into the empty collection.
             Core.Instance.TradingSignalUpdate += Core_TradingSignalUpdate;
         }
 
@@ -81,13 +82,13 @@ namespace TradingSignalsPanel
             if (!(obj is TableCommandParameters tableCommandParameters && tableCommandParameters.Row is { item: { DataObject: TradingSignal signal } }))
                 return;
 
-            // Opens this plugin with the signal, plus a callback so the details screen can open
-            // order entry.
+            // Opens the details screen with the signal, plus a callback so the details screen can
+            // open order entry (under the keys that the screen reads).
             Application.Instance.SendCommand(new ApplicationCommandOpenPlugin
             {
-                Name = TradingSignalsPanel.Instance.ID,
-                Parameters = new PluginParameters(nameof(TradingSignal), signal)
-                    .Add(nameof(OrderEntryView.OrderEntry), new Action<TradingSignal>(OpenOrderEntryWindow))
+                Name = StringStore.StringTable.DetailsScreenName(),
+                Parameters = new PluginParameters("signal", signal)
+                    .Add(StringStore.StringTable.OpenOrderEntryKey(), new Action<TradingSignal>(OpenOrderEntryWindow))
             });
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
+using BindableAttribute = TradingPlatform.BusinessLayer.DataBinding.BindableAttribute;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;

@@ -12,7 +12,7 @@ namespace TradingSignalsPanel
     /// </summary>
     public class TradingSignalDetailsScreen : Plugin
     {
-        private App.DetailsApp app;
+        private Element app;
         private App.BarView barView;
 
         public static PluginInfo GetInfo() => new PluginInfo()
@@ -35,7 +35,7 @@ namespace TradingSignalsPanel
             base.Initialize();
             // The pause callback only closes the window, so whatever the bar binds to it dismisses
             // the screen.
-            this.app = new App.DetailsApp(this.TogglePause);
+            this.app = new Element(this.TogglePause);
             this.barView = new App.BarView(this.Window.Browser)
             {
                 BindingContext = this.app,
@@ -59,7 +59,8 @@ namespace TradingSignalsPanel
                 this.Window.Close();
             };
 
-            this.app.ToggleCountdown(signal);
+            if (signal != null)
+                this.app.FromSignal(signal);
             // Sizing to the HTML content runs before AutosizeWindow recentres it, so centring uses
             // the final size.
             this.AutoSizeWindowToHTMLContent(AutosizeWindow);

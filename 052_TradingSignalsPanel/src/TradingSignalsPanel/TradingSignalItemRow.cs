@@ -15,22 +15,22 @@ namespace TradingSignalsPanel
     {
         static readonly List<TableColumnDefinition> columnsDefinition = new List<TableColumnDefinition>
         {
-            new TableColumnDefinition(loc.key("Ticker"), TableComparingType.Alphabetical, 70, true){Width = 30},
-            new TableColumnDefinition(loc.key("Side"), TableComparingType.Alphabetical, 70, true){Width = 15},
-            new TableColumnDefinition(loc.key("Entry"), TableComparingType.Numerical, 70, true){Width = 30},
-            new TableColumnDefinition(loc.key("Target"), TableComparingType.Numerical, 70, true){Width = 30},
-            new TableColumnDefinition(loc.key("Stop"), TableComparingType.Numerical, 70, true){Width = 30},
-            new TableColumnDefinition(loc.key("Confidence"), TableComparingType.Numerical, 70, true){Width = 30},
-            new TableColumnDefinition(loc.key("Profitability"), TableComparingType.Numerical, 70, true){Width = 30},
-            new TableColumnDefinition(loc.key("Status"), TableComparingType.Alphabetical, 70, true){Width = 30},
-            new TableColumnDefinition(loc.key("Close"), TableComparingType.Alphabetical, 70, true){Width = 30},
+            new TableColumnDefinition(loc.key("Ticker"), TableComparingType.String, 70, true){Width = 30},
+            new TableColumnDefinition(loc.key("Side"), TableComparingType.String, 70, true){Width = 15},
+            new TableColumnDefinition(loc.key("Entry"), TableComparingType.Double, 70, true){Width = 30},
+            new TableColumnDefinition(loc.key("Target"), TableComparingType.Double, 70, true){Width = 30},
+            new TableColumnDefinition(loc.key("Stop"), TableComparingType.Double, 70, true){Width = 30},
+            new TableColumnDefinition(loc.key("Confidence"), TableComparingType.Double, 70, true){Width = 30},
+            new TableColumnDefinition(loc.key("Profitability"), TableComparingType.Double, 70, true){Width = 30},
+            new TableColumnDefinition(loc.key("Status"), TableComparingType.String, 70, true){Width = 30},
+            new TableColumnDefinition(loc.key("Close"), TableComparingType.String, 70, true){Width = 30},
             new TableColumnDefinition(loc.key("Published"), TableComparingType.DateTime, 70, true){Width = 30, Visible=false},
             new TableColumnDefinition(loc.key("Updated"), TableComparingType.DateTime, 70, true){Width=30, Visible=false},
             new TableColumnDefinition(loc.key("Expires"), TableComparingType.DateTime, 70, true){Width=30, Visible=false},
             new TableColumnDefinition(loc.key("Time"), TableComparingType.DateTime, 70, true){Width=30},
-            new TableColumnDefinition(loc.key("Duration"), TableComparingType.Alphabetical, 70, true){Width=30},
-            new TableColumnDefinition(loc.key("Source"), TableComparingType.Alphabetical, 70, true){Width=30,Visible=false},
-            new TableColumnDefinition(loc.key("Open"), TableComparingType.Alphabetical, 70, true){Width=30}
+            new TableColumnDefinition(loc.key("Duration"), TableComparingType.String, 70, true){Width=30},
+            new TableColumnDefinition(loc.key("Source"), TableComparingType.String, 70, true){Width=30,Visible=false},
+            new TableColumnDefinition(loc.key("Open"), TableComparingType.String, 70, true){Width=30}
 
 
         };
@@ -52,7 +52,7 @@ namespace TradingSignalsPanel
             DataObject = this.signal;
         }
 
-        public override (object Value, string FormattedValue) GetCellValue(int columnIndex, bool requireFormattedValue = true)
+        public override (object, string) GetCellValue(int columnIndex, bool requireFormattedValue = true)
         {
             string formattedValue = null;
 

@@ -18,13 +18,13 @@ namespace TradingSignalsPanel
         /// <summary>
         /// The view model holding the signal list; TableView takes it as its binding context.
         /// </summary>
-        private App.App app;
-        private App.TableView tableView;
+        private SettingView app;
+        private SignalWidgetView tableView;
         /// <summary>
         /// Compares signal lists item by item using each signal's unique id, so two lists match
         /// when they hold the same signals in the same order.
         /// </summary>
-        internal static readonly ListEqualityComparer<TradingSignal> compareTradingSignal = new ListEqualityComparer<TradingSignal>(new UniqueIdEqualityComparer());
+        internal static readonly ListEqualityComparer<TradingSignal> SignalsComparer = new ListEqualityComparer<TradingSignal>(new UniqueIdEqualityComparer());
 
         public static PluginInfo GetInfo() => new PluginInfo()
         {
@@ -53,7 +53,7 @@ namespace TradingSignalsPanel
         /// Rows are created as App.TableItem, so the table renders signals with the app's own row
         /// type.
         /// </summary>
-        protected override TableItem AssociatedTableItem => new App.TableItem();
+        protected override TableItem AssociatedTableItem => new TradingSignalItemRow();
 
         public override void Initialize()
         {
@@ -62,10 +62,10 @@ namespace TradingSignalsPanel
             // allow alert notifications
             this.AlertsAllowed = true;
 
-            this.app = new App.App();
+            this.app = new SettingView();
 
             // create and initialize the visual representation of the app
-            this.tableView = new App.TableView(this.Table)
+            this.tableView = new SignalWidgetView(this.Table)
             {
                 BindingContext = this.app,
             };
@@ -75,7 +75,7 @@ namespace TradingSignalsPanel
         {
             base.Populate(args);
             // Loads the app data after the base populate has run.
-            this.app.Populate();
+            this.app.UpdateTradingSignal();
         }
 
         public override void Dispose()

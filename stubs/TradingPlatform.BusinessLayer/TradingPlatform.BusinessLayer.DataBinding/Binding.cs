@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: one binding of a target's property to a property of the binding context,
 // both named by their [Bindable] name or property name (case aside). A change of the source (PropertyChanged under either
 // name) is written to the target through the converter; a collection source also hands each added item to the items
-// factory and each removed one to the remove callback; a target that tells of its value's change (its ValueChanged, or
+// factory and each removed one to the remove callback (without a factory, a change of the collection writes it again); a target that tells of its value's change (its ValueChanged, or
 // a bindable target's PropertyChanged of the bound property) is written back. A number bound to a number of another
 // type (a double to a decimal box) is converted.
 using System;
@@ -113,7 +113,7 @@ namespace TradingPlatform.BusinessLayer.DataBinding
             if (sourceProperty == null || targetProperty == null || !targetProperty.CanWrite || !this.PassesPredicate())
                 return;
             object value = sourceProperty.GetValue(this.source);
-            this.Watch(this.itemsFactory != null ? value as INotifyCollectionChanged : null);
+            this.Watch(value as INotifyCollectionChanged);
             if (this.converter != null)
             {
                 if (!this.converter.TryConvert(value, targetProperty.PropertyType, this.source, out value))
@@ -146,6 +146,11 @@ namespace TradingPlatform.BusinessLayer.DataBinding
 
         private void OnItemsChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            if (this.itemsFactory == null)
+            {
+                this.Apply();
+                return;
+            }
             if (Find(this.target, this.targetName)?.GetValue(this.target) is not IList list)
                 return;
             if (e.OldItems != null && e.Action is NotifyCollectionChangedAction.Remove or NotifyCollectionChangedAction.Replace)

@@ -132,6 +132,7 @@ namespace TradingPlatform.BusinessLayer
                 case MessageTrade trade: Core.Instance.AddTrade(this, trade); break;
                 case MessageDealTicket ticket: Core.Instance.Loggers.Log(ticket.Text, ticket.IsRefused ? LoggingLevel.Error : LoggingLevel.Info); break;
                 case CustomMessage custom: Core.Instance.OnCustomMessage(this, custom); break;
+                case MessageTradingSignal signal: Core.Instance.OnTradingSignal(this, signal); break;
             }
         }
 

@@ -1,5 +1,5 @@
 // Stand-in for the trading platform's API: the base of the panels whose main view is a table. It makes the table (its
-// columns from the panel's item type) under the panel's toolbar, keeps the table's column settings with the panel's,
+// columns from the panel's item type) under the panel's toolbar (Plugin.ToolBar.cs), keeps the table's column settings with the panel's,
 // puts the table's items in its context menu and names the row count in the title.
 using System.Collections.Generic;
 using TradingPlatform.BusinessLayer;
@@ -11,7 +11,6 @@ namespace TradingPlatform.PresentationLayer.Plugins
     public abstract partial class TablePlugin : Plugin, ITablePlugin
     {
         private const string TableSettingsName = "TableSettings";
-        private bool showToolBar = true;
 
         protected Table table;
 
@@ -19,23 +18,9 @@ namespace TradingPlatform.PresentationLayer.Plugins
 
         protected abstract TableItem AssociatedTableItem { get; }
 
-        protected virtual ToolBarRenderer TopToolBar => null;
-
         public bool AlertsAllowed { get; set; }
 
         public bool AllowDataExport { get; set; }
-
-        public bool ShowToolBar
-        {
-            get => this.showToolBar;
-            set
-            {
-                this.showToolBar = value;
-                if (this.TopToolBar != null)
-                    this.TopToolBar.Layout.Visible = value;
-                this.OnLayoutUpdated();
-            }
-        }
 
         public override IList<SettingItem> Settings
         {

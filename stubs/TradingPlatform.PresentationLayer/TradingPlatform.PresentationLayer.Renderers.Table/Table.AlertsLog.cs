@@ -20,11 +20,18 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
                 return this.rows.Select(r => r.item).OfType<T>().ToList();
         }
 
-        /// <summary>The user's click on a cell's button; a read-only cell or one without a button does nothing.</summary>
+        /// <summary>The user's click on a cell's button (it runs the button's command, if any); a read-only cell, a disabled
+        /// button or a cell without one does nothing.</summary>
         public bool ClickCellButton(TableRow row, int columnIndex)
         {
-            if (columnIndex >= row.Cells.Count || row.Cells[columnIndex].ReadOnly || row.Cells[columnIndex].QuickTableEditingInfo?.ControlType != ControlType.Button)
+            if (columnIndex >= row.Cells.Count || row.Cells[columnIndex].ReadOnly)
                 return false;
+            var editing = row.Cells[columnIndex].QuickTableEditingInfo;
+            if (editing?.ControlType != ControlType.Button || editing.IsDisabled)
+                return false;
+            var parameters = new TableCommandParameters { Row = row, ColumnIndex = columnIndex };
+            if (editing.command?.CanExecute(parameters) == true)
+                editing.command.Execute(parameters);
             this.AfterButtonItem?.Invoke(row.item, columnIndex);
             return true;
         }

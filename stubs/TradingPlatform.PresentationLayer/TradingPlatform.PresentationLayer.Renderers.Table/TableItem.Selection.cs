@@ -1,9 +1,11 @@
-// Stand-in for the trading platform's API: an item's id in its table (the selection keeps ids) and its check mark.
+// Stand-in for the trading platform's API: an item's id in its table (its object's unique id, else its own; the selection
+// keeps ids) and its check mark.
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
     public abstract partial class TableItem
     {
-        public virtual string ItemId => this.GetHashCode().ToString();
+        /// <summary>The unique id of the item's object, when it has one.</summary>
+        public virtual string ItemId => (this.DataObject as TradingPlatform.BusinessLayer.IUniqueID)?.UniqueId ?? this.GetHashCode().ToString();
 
         public CheckState CheckedState { get; set; }
     }

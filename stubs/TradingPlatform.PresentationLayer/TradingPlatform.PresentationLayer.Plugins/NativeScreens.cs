@@ -1,0 +1,12 @@
+// Stand-in for the trading platform's API: the machine's screens; here one, of a common size.
+using System.Collections.Generic;
+
+namespace TradingPlatform.PresentationLayer.Plugins
+{
+    public partial class NativeScreens
+    {
+        public NativeScreen PrimaryScreen { get; } = new NativeScreen(new System.Drawing.Rectangle(0, 0, 1920, 1080));
+
+        public IList<NativeScreen> AllScreens => new List<NativeScreen> { this.PrimaryScreen };
+    }
+}
