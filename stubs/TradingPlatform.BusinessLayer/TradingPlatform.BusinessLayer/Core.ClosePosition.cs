@@ -11,7 +11,7 @@ namespace TradingPlatform.BusinessLayer
             parameters.RequestId = Interlocked.Increment(ref this.lastRequestId);
             if (position.Connection.Vendor == null || !position.Connection.Connected)
                 return TradingOperationResult.CreateError(parameters.RequestId, "The connection is not connected");
-            return position.Connection.Vendor.ClosePosition(parameters);
+            return position.Connection.Perform(parameters, () => position.Connection.Vendor.ClosePosition(parameters));
         }
     }
 }

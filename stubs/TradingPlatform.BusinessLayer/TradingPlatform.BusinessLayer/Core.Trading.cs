@@ -42,7 +42,7 @@ namespace TradingPlatform.BusinessLayer
             parameters.RequestId = Interlocked.Increment(ref this.lastRequestId);
             if (connection?.Vendor == null || !connection.Connected)
                 return TradingOperationResult.CreateError(parameters.RequestId, "The connection is not connected");
-            return connection.Vendor.PlaceOrder(parameters);
+            return connection.Perform(parameters, () => connection.Vendor.PlaceOrder(parameters));
         }
 
         public IList<TradingOperationResult> PlaceOrders(IEnumerable<PlaceOrderRequestParameters> parameters) =>
@@ -54,7 +54,7 @@ namespace TradingPlatform.BusinessLayer
             parameters.RequestId = Interlocked.Increment(ref this.lastRequestId);
             if (connection?.Vendor == null || !connection.Connected)
                 return TradingOperationResult.CreateError(parameters.RequestId, "The connection is not connected");
-            return connection.Vendor.ModifyOrder(parameters);
+            return connection.Perform(parameters, () => connection.Vendor.ModifyOrder(parameters));
         }
 
         public TradingOperationResult CancelOrder(Order order) => this.CancelOrder(new CancelOrderRequestParameters { Order = order });
@@ -65,7 +65,7 @@ namespace TradingPlatform.BusinessLayer
             parameters.RequestId = Interlocked.Increment(ref this.lastRequestId);
             if (order.Connection.Vendor == null || !order.Connection.Connected)
                 return TradingOperationResult.CreateError(parameters.RequestId, "The connection is not connected");
-            return order.Connection.Vendor.CancelOrder(parameters);
+            return order.Connection.Perform(parameters, () => order.Connection.Vendor.CancelOrder(parameters));
         }
 
         public TradingOperationResult ClosePosition(Position position, double closeQuantity = double.NaN)
@@ -78,7 +78,7 @@ namespace TradingPlatform.BusinessLayer
             };
             if (position.Connection.Vendor == null || !position.Connection.Connected)
                 return TradingOperationResult.CreateError(parameters.RequestId, "The connection is not connected");
-            return position.Connection.Vendor.ClosePosition(parameters);
+            return position.Connection.Perform(parameters, () => position.Connection.Vendor.ClosePosition(parameters));
         }
 
         internal Symbol FindSymbol(Connection connection, string symbolId)

@@ -14,5 +14,6 @@ namespace TradingPlatform.BusinessLayer
         Inactive,
         Modified,
         Unknown,
+        PendingFill,
     }
 }

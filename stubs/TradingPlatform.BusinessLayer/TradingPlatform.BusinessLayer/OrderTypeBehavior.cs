@@ -1,5 +1,6 @@
 // Stand-in for the trading platform's API: what an order type does (how it fills). The order entry's screens name
-// the stop that fills at market, the trailing stop and the limit that closes a position by their other names.
+// the stop that fills at market, the trailing stop and the limit that closes a position by their other names; the
+// placing strategies name the order that opens a position (at market) and the stop that closes one by theirs.
 
 namespace TradingPlatform.BusinessLayer
 {
@@ -13,5 +14,7 @@ namespace TradingPlatform.BusinessLayer
         StopMarket = Stop,
         MarketTrail = TrailingStop,
         LimitClose = Limit,
+        OpenPosition = Market,
+        CloseByStopLoss = Stop,
     }
 }

@@ -8,5 +8,6 @@ namespace TradingPlatform.BusinessLayer
         Error,
         Trading,
         Verbose,
+        Trace = Verbose,
     }
 }

@@ -5,5 +5,6 @@ namespace TradingPlatform.BusinessLayer
     {
         Allowed,
         NotAllowed,
+        Success = Allowed,
     }
 }
