@@ -5,8 +5,6 @@ namespace TimeAndSalesPanel
     using System.Drawing;
     using System.Linq;
     using TradingPlatform.BusinessLayer;
-    using TradingPlatform.PresentationLayer.InputParameters;
-    using TradingPlatform.PresentationLayer.Models.DataProviders;
     using TradingPlatform.PresentationLayer.Plugins;
     using TradingPlatform.PresentationLayer.Renderers;
     using TradingPlatform.PresentationLayer.Renderers.Table;
@@ -375,7 +373,7 @@ namespace TimeAndSalesPanel
                         // refreshes that object's row, so it adds no new row.
                         // prevLastBusinessObject and prevAggregatedRow are left over from earlier
                         // loads or ticks, because ClearData does not reset them.
-                        if (item.Last != null && TimeAndSales.NeedAggregate(this.prevLastBusinessObject, item))
+                        if (item.Last != null && this.NeedAggregate(this.prevLastBusinessObject, item))
                         {
                             // item.Size.Value throws if Size is null on a Last item. The live path
                             // checks the previous size for null instead.
@@ -496,7 +494,7 @@ namespace TimeAndSalesPanel
 
                 if (AggregateTrades)
                 {
-                    if (TimeAndSales.NeedAggregate(this.prevLastBusinessObject, item))
+                    if (this.NeedAggregate(this.prevLastBusinessObject, item))
                     {
                         if (prevLastBusinessObject.Size != null) prevLastBusinessObject.Size += lastTick.Size;
                         if (this.prevAggregatedRow != null)

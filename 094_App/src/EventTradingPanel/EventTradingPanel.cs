@@ -9,6 +9,7 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
+using TradingPlatform.PresentationLayer.Plugins.ViewControllers.FormatProviders;
 using TradingPlatform.PresentationLayer.Renderers.Level1Bar;
 using TradingPlatform.PresentationLayer.Renderers.Table;
 using TradingPlatform.PresentationLayer.Renderers.Toolbar;

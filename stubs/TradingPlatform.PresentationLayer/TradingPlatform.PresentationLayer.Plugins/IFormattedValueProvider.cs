@@ -1,12 +1,13 @@
-// Stand-in for the trading platform's API: how a panel formats the values it shows, with the format settings the user picks.
+// Stand-in for the trading platform's API: what formats the quantities a panel shows, with the settings of that format.
 using System.Collections.Generic;
 using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public partial interface IFormattedValueProvider : ICustomizable
+    public partial interface IFormattedValueProvider
     {
-        /// <summary>The format settings, sorted from the given index on.</summary>
+        IList<SettingItem> Settings { get; set; }
+
         IList<SettingItem> GetSettings(int sortIndex);
 
         string FormatQuantity(double value, Symbol symbol, bool displayQuantityInLots);
