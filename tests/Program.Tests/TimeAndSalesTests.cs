@@ -56,11 +56,21 @@ namespace Program.Tests
             Hotkey(panel, "CLEAR_TABLE_HOT_KEY");
             Assert.Equal(0, panel.Table.RealRowsCount);
 
-            // By default prints aggregate only within a millisecond: each print has its row.
+            // Each print has its row (different prices don't aggregate), coloured by its side against the spread.
+            panel.OnThemeChanged();
             this.Print(100.5, 1);
-            this.Print(100.75, 2);
+            this.Print(100, 2);
             SyteNoFixture.WaitFor(() => Sizes(panel).SequenceEqual(new[] { 1d, 2d }));
-            Assert.Equal("100.50", panel.Table.RowsArray[0].Cells[2].FormattedValue);
+            var theme = Application.Instance.Themes.SelectedTheme;
+            Assert.Equal(System.Drawing.Color.FromArgb(200, theme.SellColor), panel.Table.RowsArray[0].ForeColor);
+            Assert.Equal(theme.BuyColor, panel.Table.RowsArray[1].ForeColor);
+
+            // Ctrl and the mouse wheel cut the prices' first digits.
+            var control = window.RenderingControls.Single(c => c.Renderer == panel.Table);
+            control.ModifierKeys = TradingPlatform.BusinessLayer.Native.NativeModifierKeys.Ctrl;
+            control.RaiseMouseWheel(new TradingPlatform.BusinessLayer.Native.NativeMouseEventArgs(default, 0, 0, 0, 240));
+            Assert.Equal("0.50", panel.Table.RowsArray[0].Cells[2].FormattedValue);
+            Assert.Equal("Cut price:2", panel.Table.InfoLabel);
 
             // Aggregating by price, aggressor and direction only: prints at one price make one row of their sizes.
             var settings = panel.Settings;
@@ -141,8 +151,45 @@ namespace Program.Tests
             window.RenderingControls.Select(c => c.Renderer).OfType<ToolBarRenderer>().SelectMany(t => t.Items).OfType<ToolBarRendererButtonItem>().Single(b => b.Text == "Selectable").Click();
             Assert.False(panel.IsBarSelectionAllowed);
             Assert.Equal(new object[] { false }, selection);
+
+            // "Export..." writes the rows to the file picked in the save dialog.
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".csv");
+            Application.Instance.SaveFileDialog = (name, filter) => file;
+            try
+            {
+                panel.Table.ContextMenuItems.Single(i => i.Text == "Export...").Click();
+                Assert.Equal(3, System.IO.File.ReadAllLines(file).Length);
+            }
+            finally
+            {
+                Application.Instance.SaveFileDialog = null;
+                System.IO.File.Delete(file);
+            }
             window.Close();
             connection.Disconnect();
+        }
+
+        /// <summary>The scalper's tape: its "switch to text view" item opens its alert settings screen.</summary>
+        [Fact]
+        public void ScalperTapeSwitchesToTheTextViewThroughItsAlertSettings()
+        {
+            var window = Open<TimeAndSalesPanel.ScalperTimeSalesEmbedded>(new PluginParameters());
+            Assert.False(((TablePlugin)window.Plugin).ShowToolBar);
+            var item = (NativeMenuItem)typeof(TimeAndSalesPanel.ScalperTimeSalesEmbedded)
+                .GetField("переключитьВПростойРежимToolStripMenuItem", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(window.Plugin);
+            ApplicationCommandOpenPlugin sent = null;
+            Action<ApplicationCommand> capture = c => sent = c as ApplicationCommandOpenPlugin ?? sent;
+            Application.Instance.CommandSent += capture;
+            try
+            {
+                item.Click();
+            }
+            finally
+            {
+                Application.Instance.CommandSent -= capture;
+            }
+            Assert.Equal("AlertSettingsName", sent.Name);
+            window.Close();
         }
 
         /// <summary>Plays a broker that keeps its prints: one symbol and three prints a second apart (sizes 1, 2, 3).</summary>

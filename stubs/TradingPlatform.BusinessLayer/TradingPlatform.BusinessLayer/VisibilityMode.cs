@@ -13,6 +13,8 @@ namespace TradingPlatform.BusinessLayer
         Group,
         ExpertOnly,
         User,
+        HideRestore,
+        NeverVisible,
         Default = Visible,
         HiddenFromUser = Hidden,
         Never = AlwaysInvisible,
