@@ -27,5 +27,8 @@ namespace TradingPlatform.BusinessLayer
         Warrant,
         Stock,
         FX,
+        Fx,
+        Stocks,
+        Combo,
     }
 }

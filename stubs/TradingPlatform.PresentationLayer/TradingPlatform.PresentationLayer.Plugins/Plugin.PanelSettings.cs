@@ -1,19 +1,16 @@
-// Stand-in for the trading platform's API: what a plug-in asks its window to show: its settings screen at a group, a table
-// column's filter menu (the window keeps what is shown), and the plug-in's info under the name the plug-ins use.
+// Stand-in for the trading platform's API: the platform's settings screen for a plug-in, opened on one group of the
+// plug-in's settings (or of the object it names); the screen here is what the window keeps: the group and the settings
+// owner, whose Settings the user's changes are written back to.
+using TradingPlatform.BusinessLayer;
+
 namespace TradingPlatform.PresentationLayer.Plugins
 {
     public abstract partial class Plugin
     {
-        public PluginInfo PluginInfo => this.Info;
+        /// <summary>The group and the owner of the settings last shown in the platform's settings screen.</summary>
+        public (string Group, ICustomizable Settings) ShownPanelSettings { get; private set; }
 
-        /// <summary>The settings group that the settings screen was last opened at, or null.</summary>
-        public string ShownSettingsGroup { get; private set; }
-
-        /// <summary>The filter menu that is open, or null.</summary>
-        public TableFilterMenu ShownFilterMenu { get; private set; }
-
-        public void ShowPanelSettings(string groupName, string itemName = null) => this.ShownSettingsGroup = groupName;
-
-        protected internal virtual void ShowFilterMenu(TableFilterMenu menu) => this.ShownFilterMenu = menu;
+        protected virtual void ShowPanelSettings(string group = "View", ICustomizable customizable = null) =>
+            this.ShownPanelSettings = (group, customizable ?? this);
     }
 }
