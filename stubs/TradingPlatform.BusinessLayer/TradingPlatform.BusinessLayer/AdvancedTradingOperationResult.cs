@@ -1,12 +1,18 @@
-// Stand-in for the trading platform's API: the outcome of an operation on many orders, with what it produced.
+// Stand-in for the trading platform's API: the results of one trading operation on many orders or positions.
+using System.Collections.Generic;
+using System.Linq;
+
 namespace TradingPlatform.BusinessLayer
 {
-    public partial class AdvancedTradingOperationResult<T>
+    public partial class AdvancedTradingOperationResult
     {
-        public AdvancedTradingOperationResultStatus Status { get; set; }
+        public AdvancedTradingOperationResult(IEnumerable<TradingOperationResult> results)
+        {
+            this.Results = results.ToList();
+        }
 
-        public string Message { get; set; }
+        public IList<TradingOperationResult> Results { get; }
 
-        public T Value { get; set; }
+        public IEnumerable<TradingOperationResult> Failures => this.Results.Where(r => r.Status != TradingOperationResultStatus.Success);
     }
 }

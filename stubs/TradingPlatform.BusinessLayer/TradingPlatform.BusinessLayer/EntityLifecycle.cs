@@ -1,10 +1,12 @@
-// Stand-in for the trading platform's API: what happened to an object the platform keeps.
+// Stand-in for the trading platform's API: where an entity that the platform holds is in its life (made, changed, gone).
 namespace TradingPlatform.BusinessLayer
 {
     public enum EntityLifecycle
     {
-        Added,
+        Created,
         Updated,
-        Deleted
+        Terminated,
+        Added = Created,
+        Deleted = Terminated,
     }
 }

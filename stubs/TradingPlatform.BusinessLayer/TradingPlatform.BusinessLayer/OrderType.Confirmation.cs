@@ -1,14 +1,20 @@
-// Stand-in for the trading platform's API: the text that asks the user to confirm an order request.
+// Stand-in for the trading platform's API: the texts that the platform asks the user to confirm before it places,
+// modifies or cancels an order.
+using TradingPlatform.BusinessLayer.Utils;
+
 namespace TradingPlatform.BusinessLayer
 {
     public abstract partial class OrderType
     {
-        public string GetConfirmMessage(OrderRequestParameters parameters, Utils.FormatSettings formatSettings)
+        public string GetConfirmMessage(OrderRequestParameters parameters, FormatSettings formatSettings) =>
+            $"{parameters.Side} {parameters.Symbol?.FormatQuantity(parameters.Quantity, formatSettings?.DisplayQuantityInLots ?? false)} {parameters.Symbol?.Name} {this.Name} " +
+            $"{parameters.Symbol?.FormatPrice(this.GetFillPrice(parameters))} ({GetSLTPComfirmMessage(parameters)})?";
+
+        public string GetCancelConfirmMessage(CancelOrderRequestParameters parameters, FormatSettings formatSettings)
         {
-            var symbol = parameters.Symbol;
-            string quantity = symbol?.FormatQuantity(parameters.Quantity, formatSettings?.DisplayQuantityInLots ?? false) ?? parameters.Quantity.ToString();
-            string price = this.Behavior is OrderTypeBehavior.Limit or OrderTypeBehavior.StopLimit ? " @ " + symbol?.FormatPrice(parameters.Price) : string.Empty;
-            return $"{parameters.Side} {quantity} {symbol?.Name} {this.Name}{price} on {parameters.Account?.Name}?";
+            var order = parameters.Order;
+            return $"Cancel {order?.Side} {order?.Symbol?.FormatQuantity(order.TotalQuantity, formatSettings?.DisplayQuantityInLots ?? false)} {order?.Symbol?.Name} {this.Name} #{order?.Id}?";
         }
+
     }
 }

@@ -14,6 +14,8 @@ namespace TradingPlatform.BusinessLayer
         StopMarket = Stop,
         MarketTrail = TrailingStop,
         LimitClose = Limit,
+        StopLimitOrStopMarket = Stop,
+        Immediate = Limit,
         OpenPosition = Market,
         CloseByStopLoss = Stop,
     }

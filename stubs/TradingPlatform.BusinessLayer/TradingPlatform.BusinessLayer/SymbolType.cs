@@ -30,5 +30,6 @@ namespace TradingPlatform.BusinessLayer
         Fx,
         Stocks,
         Combo,
+        Spread,
     }
 }

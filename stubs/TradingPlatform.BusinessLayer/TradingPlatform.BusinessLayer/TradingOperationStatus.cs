@@ -5,6 +5,8 @@ namespace TradingPlatform.BusinessLayer
     {
         Allowed,
         NotAllowed,
+        OK = Allowed,
+        Failure = NotAllowed,
         Success = Allowed,
     }
 }

@@ -32,9 +32,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
 
         public void Localize() => this.Localize(null);
 
-        /// <summary>Applies the columns' colours (the stand-in draws every value in the theme's text colour).</summary>
-        public void ColorColumns() => this.Redraw();
-
         public Task OnTickAsync()
         {
             this.Redraw();

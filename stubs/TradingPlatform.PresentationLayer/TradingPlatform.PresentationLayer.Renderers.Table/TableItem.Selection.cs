@@ -1,11 +1,20 @@
-// Stand-in for the trading platform's API: an item's id in its table (its object's unique id, else its own; the selection
-// keeps ids) and its check mark.
+// Stand-in for the trading platform's API: an item's id in its table (the selection keeps ids; an order's or a position's
+// row, or any object's with a unique id, goes by that id) and its check mark.
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.LocalOrders;
+
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
     public abstract partial class TableItem
     {
-        /// <summary>The unique id of the item's object, when it has one.</summary>
-        public virtual string ItemId => (this.DataObject as TradingPlatform.BusinessLayer.IUniqueID)?.UniqueId ?? this.GetHashCode().ToString();
+        public virtual string ItemId => this.DataObject switch
+        {
+            Order order => order.UniqueId,
+            LocalOrder order => order.UniqueId,
+            Position position => position.UniqueId,
+            IUniqueID unique => unique.UniqueId,
+            _ => this.GetHashCode().ToString(),
+        };
 
         public CheckState CheckedState { get; set; }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: whether quantities are shown in lots.
+// Stand-in for the trading platform's API: whether quantities are formatted in lots.
 namespace TradingPlatform.BusinessLayer.Utils
 {
     public partial class FormatSettings
