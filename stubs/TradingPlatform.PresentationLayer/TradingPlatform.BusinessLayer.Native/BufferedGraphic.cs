@@ -1,4 +1,5 @@
-// Stand-in for the trading platform's API: a bitmap that a renderer draws into when it is marked dirty.
+// Stand-in for the trading platform's API: a bitmap that a renderer draws into when it is marked dirty (one painting
+// at a time in the process).
 using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
@@ -49,28 +50,39 @@ namespace TradingPlatform.BusinessLayer.Native
             this.height = Math.Max(1, height);
         }
 
+        /// <summary>One painting at a time in the process: renderers are marked dirty from the threads that bring their data,
+        /// and the native drawing library must not draw (or free a bitmap) on two threads at once.</summary>
+        private static readonly object PaintSync = new object();
+
         private void Paint()
         {
-            var bitmap = new Bitmap(this.width, this.height);
-            using (var graphics = Graphics.FromImage(bitmap))
-                this.draw(graphics);
-            this.ReleaseImage();
-            this.image = bitmap;
-            this.handle = GCHandle.Alloc(bitmap);
-            var after = this.AfterPaintCall;
-            this.AfterPaintCall = null;
+            Action after;
+            lock (PaintSync)
+            {
+                var bitmap = new Bitmap(this.width, this.height);
+                using (var graphics = Graphics.FromImage(bitmap))
+                    this.draw(graphics);
+                this.ReleaseImage();
+                this.image = bitmap;
+                this.handle = GCHandle.Alloc(bitmap);
+                after = this.AfterPaintCall;
+                this.AfterPaintCall = null;
+            }
             after?.Invoke();
             this.refresh?.Invoke();
         }
 
         private void ReleaseImage()
         {
-            if (!this.handle.IsAllocated)
-                return;
-            this.disposeImage?.Invoke(GCHandle.ToIntPtr(this.handle));
-            this.handle.Free();
-            this.image.Dispose();
-            this.image = null;
+            lock (PaintSync)
+            {
+                if (!this.handle.IsAllocated)
+                    return;
+                this.disposeImage?.Invoke(GCHandle.ToIntPtr(this.handle));
+                this.handle.Free();
+                this.image.Dispose();
+                this.image = null;
+            }
         }
 
         public void Dispose() => this.ReleaseImage();
