@@ -1,4 +1,4 @@
-using ForwardCurvePanel.BusinessObjects;
+using 쓺쒠 = ForwardCurvePanel.BusinessObjects.ForwardCurveExpDateItem;
 using System;
 using System.Collections.Generic;
 using System.Drawing.Drawing2D;
@@ -8,13 +8,13 @@ using System.Threading;
 using System.Threading.Tasks;
 using TradingPlatform.BusinessLayer;
 
-namespace 쓺
+namespace ForwardCurvePanel.BusinessObjects
 {
 	/// <summary>
 	/// Forward curve for one futures root on one exchange and connection: real contract points plus
 	/// user custom points, kept sorted by expiration date.
 	/// </summary>
-	internal sealed class ForwardCurveRoot : IDisposable
+	internal sealed class ForwardCurveRootItem : IDisposable
 	{
 		public string Root
 		{
@@ -77,7 +77,7 @@ namespace 쓺
 				// cleared.
 				foreach (쓺쒠 item in ExpDates)
 				{
-					item.쓢(value);
+					item.SetLoadedSpot(value);
 				}
 			}
 		}
@@ -140,7 +140,7 @@ namespace 쓺
 			}
 		}
 
-		public ForwardCurveRoot(string root, string exchangeId, string connectionId)
+		public ForwardCurveRootItem(string root, string exchangeId, string connectionId)
 		{
 			Root = root;
 			ExchangeID = exchangeId;
@@ -188,7 +188,7 @@ namespace 쓺
 			}
 			if (CustomSpotSymbol != null)
 			{
-				item.쓢(CustomSpotSymbol);
+				item.SetLoadedSpot(CustomSpotSymbol);
 			}
 			ExpDates.Add(item);
 			SortExpDates();
@@ -296,7 +296,7 @@ namespace 쓺
 					쓺쒠 item = new 쓺쒠(ForwardCurveExpDateItemType.Real, symbol);
 					if (CustomSpotSymbol != null)
 					{
-						item.쓢(CustomSpotSymbol);
+						item.SetLoadedSpot(CustomSpotSymbol);
 					}
 					list2.Add(item);
 				}
@@ -310,7 +310,7 @@ namespace 쓺
 				}
 				foreach (쓺쒠 customItem in lst)
 				{
-					customItem.쒵(symbol2);
+					customItem.SetSymbol(symbol2);
 				}
 				lst.AddRange(list2);
 				// A cancelled load leaves ExpDates untouched and raises no event.
