@@ -1,9 +1,12 @@
-// Stand-in for the trading platform's API: the ready-made notifications: a Yes/No question in the platform's message box.
+// Stand-in for the trading platform's API: the notification helpers called as static methods (the same pop-up as
+// Notifications.ShowNotification).
+using System.Drawing;
+
 namespace TradingPlatform.PresentationLayer.Plugins
 {
     public static partial class NotificatorExtensions
     {
-        public static void ShowConfirmation(this Notifications notifications, string message, MessageBoxCallback callback, string title) =>
-            notifications.ShowMessageBox(new MessageBoxParameters { Message = message, Buttons = MessageBoxButton.YesNo, Callback = callback, Title = title });
+        public static void ShowNotification(this Notifications notifications, string title, string text, string contentName, NativeWindowDefaultPositionType position, Rectangle? relatedBounds = null) =>
+            notifications.ShowNotification(title, text, contentName, position, relatedBounds);
     }
 }
