@@ -1,17 +1,33 @@
-// Stand-in for the trading platform's API: lists are equal when they hold equal items in the same order.
+// Stand-in for the trading platform's API: compares two lists item by item, in order, with an item comparer.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace TradingPlatform.BusinessLayer.Utils.EqualityComparers
 {
-    public partial class ListEqualityComparer<T> : IEqualityComparer<IEnumerable<T>>
+    public partial class ListEqualityComparer<T> : IEqualityComparer<IList<T>>
     {
         private readonly IEqualityComparer<T> itemComparer;
 
         public ListEqualityComparer(IEqualityComparer<T> itemComparer) => this.itemComparer = itemComparer;
 
-        public bool Equals(IEnumerable<T> x, IEnumerable<T> y) => ReferenceEquals(x, y) || x != null && y != null && x.SequenceEqual(y, this.itemComparer);
+        public bool Equals(IList<T> x, IList<T> y)
+        {
+            if (ReferenceEquals(x, y))
+                return true;
+            if (x == null || y == null || x.Count != y.Count)
+                return false;
+            for (int i = 0; i < x.Count; i++)
+                if (!this.itemComparer.Equals(x[i], y[i]))
+                    return false;
+            return true;
+        }
 
-        public int GetHashCode(IEnumerable<T> obj) => obj == null ? 0 : obj.Aggregate(17, (hash, item) => hash * 31 + this.itemComparer.GetHashCode(item));
+        public int GetHashCode(IList<T> list)
+        {
+            var hash = new System.HashCode();
+            if (list != null)
+                foreach (T item in list)
+                    hash.Add(item, this.itemComparer);
+            return hash.ToHashCode();
+        }
     }
 }
