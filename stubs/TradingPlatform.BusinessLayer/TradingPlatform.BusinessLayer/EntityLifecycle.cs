@@ -6,5 +6,7 @@ namespace TradingPlatform.BusinessLayer
         Created,
         Updated,
         Terminated,
+        Added = Created,
+        Deleted = Terminated,
     }
 }

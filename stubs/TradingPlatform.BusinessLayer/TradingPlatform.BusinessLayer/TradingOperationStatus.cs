@@ -8,5 +8,6 @@ namespace TradingPlatform.BusinessLayer
         Disallowed,
         OK = Allowed,
         Failure = NotAllowed,
+        Success = Allowed,
     }
 }

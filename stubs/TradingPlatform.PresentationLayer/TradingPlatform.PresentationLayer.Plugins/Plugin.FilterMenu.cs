@@ -1,8 +1,12 @@
-// Stand-in for the trading platform's API: a plug-in shows a table column's filter menu in its window.
+// Stand-in for the trading platform's API: a table column's filter menu that a plug-in asks its window to show (the
+// plug-in keeps what is shown).
 namespace TradingPlatform.PresentationLayer.Plugins
 {
     public abstract partial class Plugin
     {
-        protected void ShowFilterMenu(TableFilterMenu filterMenu) => this.Window?.ShowFilterMenu(filterMenu);
+        /// <summary>The filter menu that is open, or null.</summary>
+        public TableFilterMenu ShownFilterMenu { get; private set; }
+
+        protected internal virtual void ShowFilterMenu(TableFilterMenu menu) => this.ShownFilterMenu = menu;
     }
 }

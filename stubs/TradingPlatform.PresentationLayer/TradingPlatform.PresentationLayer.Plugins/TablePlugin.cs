@@ -1,5 +1,5 @@
 // Stand-in for the trading platform's API: the base of the panels whose main view is a table. It makes the table (its
-// columns from the panel's item type) under the panel's toolbar, keeps the table's column settings with the panel's,
+// columns from the panel's item type) under the panel's toolbar (Plugin.ToolBar.cs), keeps the table's column settings with the panel's,
 // puts the table's items in its context menu, shows its header's menu and names the row count in the title.
 using System.Collections.Generic;
 using TradingPlatform.BusinessLayer;
@@ -11,15 +11,12 @@ namespace TradingPlatform.PresentationLayer.Plugins
     public abstract partial class TablePlugin : Plugin, ITablePlugin
     {
         private const string TableSettingsName = "TableSettings";
-        private bool showToolBar = true;
 
         protected Table table;
 
         public Table Table => this.table;
 
         protected abstract TableItem AssociatedTableItem { get; }
-
-        protected virtual ToolBarRenderer TopToolBar => null;
 
         public bool AlertsAllowed { get; set; }
 
@@ -34,6 +31,8 @@ namespace TradingPlatform.PresentationLayer.Plugins
                 this.OnLayoutUpdated();
             }
         }
+
+        public bool AllowDataExport { get; set; }
 
         public override IList<SettingItem> Settings
         {
