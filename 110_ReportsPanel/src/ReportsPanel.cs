@@ -290,7 +290,7 @@ namespace ReportsPanel
             // column.
             for (int i = 0; i < this.reportTable.columns.Count; i++)
             {
-                this.reportTable.columns[i].ColouringMode = report.Columns[i].ColoringModes;
+                this.reportTable.columns[i].ColouringMode = (ColouringModes)report.Columns[i].ColoringModes;
                 this.reportTable.columns[i].ValueUpForeColor = report.Columns[i].UpForeColor;
                 this.reportTable.columns[i].valueDownForeColor = report.Columns[i].DownForeColor;
             }

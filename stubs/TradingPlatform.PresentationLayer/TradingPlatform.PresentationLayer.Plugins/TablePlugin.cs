@@ -20,18 +20,6 @@ namespace TradingPlatform.PresentationLayer.Plugins
 
         public bool AlertsAllowed { get; set; }
 
-        public bool ShowToolBar
-        {
-            get => this.showToolBar;
-            set
-            {
-                this.showToolBar = value;
-                if (this.TopToolBar != null)
-                    this.TopToolBar.Layout.Visible = value;
-                this.OnLayoutUpdated();
-            }
-        }
-
         public bool AllowDataExport { get; set; }
 
         public override IList<SettingItem> Settings

@@ -1,5 +1,5 @@
 // Stand-in for the trading platform's API: a table that a panel sets up itself: its columns from an item (with saved
-// column settings), its context menu and its columns' filter menus handed to the panel, keys, rows refreshed and
+// column settings), its columns' filter menus handed to the panel (the events: Table.Panels.cs), keys, rows refreshed and
 // columns fitted to their texts.
 using System;
 using System.Collections.Generic;
@@ -13,26 +13,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
     public partial class Table
     {
-        private Action<NativeContextMenu> contextMenuReady;
-
-        /// <summary>A right click on the rows: a new menu with the table's items, for the panel to complete and show.</summary>
-        public event Action<NativeContextMenu> ContextMenuReady
-        {
-            add
-            {
-                if (this.contextMenuReady == null)
-                {
-                    this.MainContextMenu ??= new NativeContextMenu();
-                    this.MainContextMenuShown += menu => this.contextMenuReady?.Invoke(new NativeContextMenu(this.ContextMenuItems.ToArray()) { Position = menu.Position });
-                }
-                this.contextMenuReady += value;
-            }
-            remove => this.contextMenuReady -= value;
-        }
-
-        /// <summary>A column's filter menu (its values, each shown while checked), for the panel to show.</summary>
-        public event Action<TableFilterMenu> TableFilterMenuReady;
-
         /// <summary>Sets the table up anew for the item's type: its columns (and their saved settings), no rows.</summary>
         public void Initialize(TableItem item, object settings = null)
         {

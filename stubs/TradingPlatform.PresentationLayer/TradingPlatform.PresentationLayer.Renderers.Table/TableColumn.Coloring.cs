@@ -1,13 +1,10 @@
-// Stand-in for the trading platform's API: how a column colours its values (its mode and its up and down colours).
+// Stand-in for the trading platform's API: a column's up and down colours (its mode: TableColumn.Colouring.cs).
 using System.Drawing;
-using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
     public partial class TableColumn
     {
-        public ColoringModes ColouringMode { get; set; }
-
         public Color ValueUpForeColor { get; set; }
 
         public Color valueDownForeColor { get; set; }
