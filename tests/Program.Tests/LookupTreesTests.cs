@@ -343,10 +343,12 @@ namespace Program.Tests
                 IList<Symbol> picked = null;
                 var window = Open<OptionsLookup>(new PluginParameters(SymbolsKey("쓮"), new Action<IList<Symbol>>(s => picked = s)));
                 var tree = TreeOf(window);
-                TreeNode Find(Func<TreeNode, bool> match) => Flatten(tree.Nodes.ToList()).FirstOrDefault(match);
+                // Only this connection's root and what is under it: other tests' connections may offer an "ES" root too.
+                bool Own(TreeNode n) => Equals(n.Tag, "ES") && Equals(n.GetType().GetField("ConnectionId", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(n), connection.Id);
+                TreeNode root = null;
+                TreeNode Find(Func<TreeNode, bool> match) => Flatten(root.Nodes.ToList()).FirstOrDefault(match);
                 // The user opens the root, its contract and the contract's series: each loads its children when opened.
-                WaitForTree(window, () => Find(n => Equals(n.Tag, "ES")) != null);
-                var root = Find(n => Equals(n.Tag, "ES"));
+                WaitForTree(window, () => (root = Flatten(tree.Nodes.ToList()).FirstOrDefault(Own)) != null);
                 tree.SetNodeCollapseState(root, false);
                 WaitForTree(window, () => root.Nodes.Any() && root.Nodes.All(n => !Equals(n.Tag, SymbolsKey("쓍"))));
                 tree.SetNodeCollapseState(Find(n => Equals(n.Tag, "ESZ6")), false);
