@@ -32,10 +32,13 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
             {
                 if (!this.SetValue(ref this.selectedItem, value))
                     return;
-                this.BindedObject.UpdateHtml(this.ValueId, HtmlAction.SetValueString, value?.Text);
+                this.PopulateSelectedItem();
                 this.OnValueChanged();
             }
         }
+
+        /// <summary>Shows the selected item in the drop-down.</summary>
+        protected virtual void PopulateSelectedItem() => this.BindedObject.UpdateHtml(this.ValueId, HtmlAction.SetValueString, this.selectedItem?.Text);
 
         public string Label
         {
