@@ -10,7 +10,7 @@ namespace ThemesManagerScreen;
 
 public class ThemesManagerScreen : Plugin
 {
-	private 쓖.쓖쓝 viewModel;
+	private ThemesManagerViewModel viewModel;
 
 	private 쓖.ThemesManagerView view;
 
@@ -52,7 +52,7 @@ public class ThemesManagerScreen : Plugin
 	{
 		base.Initialize();
 		// The view model receives OnCloseRequested so it can ask the plugin window to close.
-		viewModel = new 쓖.쓖쓝(OnCloseRequested);
+		viewModel = new ThemesManagerViewModel(OnCloseRequested);
 		view = new 쓖.ThemesManagerView(base.Window.Browser)
 		{
 			BindingContext = (IBindableEntity)viewModel
@@ -64,7 +64,7 @@ public class ThemesManagerScreen : Plugin
 	public override void Populate(PluginParameters? args = null)
 	{
 		base.Populate(args);
-		viewModel.쑻();
+		viewModel.Reload();
 	}
 
 	public override void Localize()
@@ -84,7 +84,7 @@ public class ThemesManagerScreen : Plugin
 		// otherwise the close waits for the confirmation result.
 		if (!viewModel.IsAnyChanges)
 		{
-			viewModel.쒉();
+			viewModel.Deactivate();
 		}
 		else
 		{
@@ -101,7 +101,7 @@ public class ThemesManagerScreen : Plugin
 		// intact.
 		if (l == (MessageBoxResult)6)
 		{
-			viewModel.쒉();
+			viewModel.Deactivate();
 			((INativeDispatcher)base.Window).Invoke((Action)delegate
 			{
 				base.Window.Hide();

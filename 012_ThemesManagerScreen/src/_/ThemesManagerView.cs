@@ -97,8 +97,8 @@ internal class ThemesManagerView : BindableView, ILocalizable
 		Bind(secondaryButton, LazyTextTable.쓮(), LazyTextTable.쓎()).ApplyValue();
 		// The dropdown's items and its selection use separate converters, while its third binding
 		// inverts a boolean through Negate.
-		Bind(themesDropDown, LazyTextTable.쓤()).WithConvertor(new 쓖쓍());
-		Bind(themesDropDown, LazyTextTable.쒮()).WithConvertor(new 쓖쓞());
+		Bind(themesDropDown, LazyTextTable.쓤()).WithConvertor(new ThemesManagerScreen.ThemesToComboItemsConverter());
+		Bind(themesDropDown, LazyTextTable.쒮()).WithConvertor(new ThemesManagerScreen.ThemeToComboItemConverter());
 		Bind(themesDropDown, LazyTextTable.쒏(), LazyTextTable.쒥()).WithConvertor(new ValueConverter<bool>(Negate)).ApplyValue();
 		Bind(nameTextBox, LazyTextTable.쒀(), LazyTextTable.쒍());
 		// The text box property is bound to the selected theme and receives true only for a

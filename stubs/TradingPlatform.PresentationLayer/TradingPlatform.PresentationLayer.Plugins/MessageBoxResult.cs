@@ -1,4 +1,5 @@
-// Stand-in for the trading platform's API: the button that the user answered a message box with.
+// Stand-in for the trading platform's API: the button that the user answered a message box with (numbered as the
+// platform numbers them: the modules compare raw values, e.g. 6 for Yes).
 namespace TradingPlatform.PresentationLayer.Plugins
 {
     public enum MessageBoxResult
@@ -6,7 +7,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
         None,
         OK,
         Cancel,
-        Yes,
+        Yes = 6,
         No,
         Accepted,
         Declined,

@@ -7,7 +7,7 @@ namespace App.Text
     /// Auto layout has no visible effect here because the class has only static members.
     /// </summary>
     [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
-    internal class LazyTextTable
+    internal partial class LazyTextTable
     {
         /// <summary>
         /// After the static constructor runs, this holds plain UTF-8 bytes. All 73 entries lie end
