@@ -7,7 +7,7 @@ namespace SideBarPlugin
 	using TradingPlatform.BusinessLayer;
 	using TradingPlatform.PresentationLayer.Plugins;
 	using global::SideBarPlugin.ViewControllers;
-	using global::SideBarPlugin.ViewControls;
+	using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 
 	public partial class SideBarPlugin : TradingPlatform.PresentationLayer.Plugins.Plugin
 	{
@@ -55,8 +55,8 @@ namespace SideBarPlugin
 		private List<IPluginInfoBase> AllPluginsInfos;
 		private Action PluginWindowFactoryAction;
 		private SideBarMode PanelMode_;
-		private IList<PanelGroupViewController> PanelGroupsViewControllers_;
-		private IList<ConnectionSymbolsViewController> ConnectionsViewControllers_;
+		private IList<IconsGroupControler> PanelGroupsViewControllers_;
+		private IList<ConnectionInstrumentsController> ConnectionsViewControllers_;
 		private string DefaultMode;
 		private ButtonViewController CloseButton;
 
@@ -113,9 +113,9 @@ namespace SideBarPlugin
 		/// </summary>
 		public override System.Drawing.Size DefaultSize => new Size(344, Window.Screen.AllScreens.Min(x => x.WorkingArea.Height) - 100);
 
-		private IList<PanelGroupViewController> PanelGroupsViewControllers { get => PanelGroupsViewControllers_; set => PanelGroupsViewControllers_ = value; }
+		private IList<IconsGroupControler> PanelGroupsViewControllers { get => PanelGroupsViewControllers_; set => PanelGroupsViewControllers_ = value; }
 
-		private IList<ConnectionSymbolsViewController> ConnectionsViewControllers { get => ConnectionsViewControllers_; set => ConnectionsViewControllers_ = value; }
+		private IList<ConnectionInstrumentsController> ConnectionsViewControllers { get => ConnectionsViewControllers_; set => ConnectionsViewControllers_ = value; }
 
 		public static PluginInfo GetInfo()
 		{
@@ -213,8 +213,8 @@ namespace SideBarPlugin
 			Window.Browser.AddEventHandler(NewVersionId, EventType.OnClick, OnNewVersionClick, true, CachingMode.ToPanelSession);
 			Window.Browser.AddEventHandler(CancelSearchId, EventType.OnClick, OnNewVersionClick, true, CachingMode.ToPanelSession);
 
-			PanelGroupsViewControllers = new List<PanelGroupViewController>();
-			ConnectionsViewControllers = new List<ConnectionSymbolsViewController>();
+			PanelGroupsViewControllers = new List<IconsGroupControler>();
+			ConnectionsViewControllers = new List<ConnectionInstrumentsController>();
 
 			Window.VisibleChangedNative += OnWindowVisibilityChanged;
 
@@ -307,7 +307,7 @@ namespace SideBarPlugin
 			// to PanelGroupsViewControllers alongside the new ones.
 			ClearSearchSymbols();
 
-			var groupViewControllers = new Dictionary<PluginGroup, PanelGroupViewController>();
+			var groupViewControllers = new Dictionary<PluginGroup, IconsGroupControler>();
 
 			foreach (var pluginInfo in AllPluginsInfos)
 			{
@@ -319,8 +319,8 @@ namespace SideBarPlugin
 					{
 						if (!groupViewControllers.TryGetValue(pluginInfo.Group, out var groupViewController))
 						{
-							groupViewController = new PanelGroupViewController(Window.Browser, PanelGroupsParamId, pluginInfo.Group, this.PluginWindowFactoryAction);
-							groupViewController.Resized += OnResized;
+							groupViewController = new IconsGroupControler(Window.Browser, PanelGroupsParamId, pluginInfo.Group, this.PluginWindowFactoryAction);
+							groupViewController.GroupCollapsedChanged += OnResized;
 							groupViewControllers[pluginInfo.Group] = groupViewController;
 						}
 
@@ -338,8 +338,8 @@ namespace SideBarPlugin
 			{
 				var controller = groupViewControllers[key];
 				this.PanelGroupsViewControllers.Add(controller);
-				controller.CloseEvent += OnCloseEvent;
-				controller.VisibleChanged += OnVisibleChangedEvent;
+				controller.PluginClicked += OnCloseEvent;
+				controller.PluginVisibilityChanged += OnVisibleChangedEvent;
 
 				controller.Initialize();
 				controller.Populate();
@@ -377,11 +377,11 @@ namespace SideBarPlugin
 			UpdateShowHiddenButtonVisibility();
 		}
 
-		private void OnResized(PanelGroupViewController panelGroupViewController)
+		private void OnResized(IconsGroupControler panelGroupViewController)
 		{
 			// Stores the state under the controller's group so it is restored by the next
 			// InitializeMain and saved by GeneralSettings.
-			_GroupsVisibility[panelGroupViewController.groupId_] = panelGroupViewController.Collapsed;
+			_GroupsVisibility[panelGroupViewController.Group] = panelGroupViewController.Collapsed;
 		}
 
 		private void InitializeSearch(string searchString)
@@ -399,7 +399,7 @@ namespace SideBarPlugin
 
 			ClearSearchSymbols();
 
-			var visibleSearchSymbolController = new PanelGroupViewController(Window.Browser, PanelGroupsParamId, null, this.PluginWindowFactoryAction);
+			var visibleSearchSymbolController = new IconsGroupControler(Window.Browser, PanelGroupsParamId, null, this.PluginWindowFactoryAction);
 			visibleSearchSymbolController.ShowHeader = false;
 			PanelGroupsViewControllers.Add(visibleSearchSymbolController);
 
@@ -449,8 +449,8 @@ namespace SideBarPlugin
 
 			foreach (var connection in connections)
 			{
-				var controller = new ConnectionSymbolsViewController(Window.Browser, new ConnectionSymbolsGroup() { Name = connection.Name, SearchSymbols = filterName => Core.Instance.SearchSymbols(new SearchSymbolsRequestParameters() { ConnectionId = connection.Id, FilterName = filterName }) }, searchString, iconCreationControllers);
-				controller.Click += OnClickEvent;
+				var controller = new ConnectionInstrumentsController(Window.Browser, new ConnectionItem() { Name = connection.Name, SearchSymbols = filterName => Core.Instance.SearchSymbols(new SearchSymbolsRequestParameters() { ConnectionId = connection.Id, FilterName = filterName }) }, searchString, iconCreationControllers);
+				controller.InstrumentToggled += OnClickEvent;
 				controller.Initialize();
 				controller.Populate();
 				this.ConnectionsViewControllers.Add(controller);
@@ -460,8 +460,8 @@ namespace SideBarPlugin
 			// plugin list, not the filtered icon list.
 			if (Core.Instance.Synthetics.Any())
 			{
-				var controller = new ConnectionSymbolsViewController(Window.Browser, new ConnectionSymbolsGroup() { Name = Res.Synthetics, SearchSymbols = filterName => Core.Instance.Synthetics.Where(x => ((Symbol)x).Name.ToLower().Contains(filterName.ToLower())).OfType<Symbol>().ToList() }, searchString, sortedInfo);
-				controller.Click += OnClickEvent;
+				var controller = new ConnectionInstrumentsController(Window.Browser, new ConnectionItem() { Name = Res.Synthetics, SearchSymbols = filterName => Core.Instance.Synthetics.Where(x => ((Symbol)x).Name.ToLower().Contains(filterName.ToLower())).OfType<Symbol>().ToList() }, searchString, sortedInfo);
+				controller.InstrumentToggled += OnClickEvent;
 				controller.Initialize();
 				controller.Populate();
 				this.ConnectionsViewControllers.Add(controller);
@@ -480,7 +480,7 @@ namespace SideBarPlugin
 		{
 			foreach (var controller in this.ConnectionsViewControllers)
 			{
-				controller.Click -= OnClickEvent;
+				controller.InstrumentToggled -= OnClickEvent;
 				controller.Dispose();
 			}
 
@@ -498,7 +498,7 @@ namespace SideBarPlugin
 
 			foreach (var groupViewController in PanelGroupsViewControllers)
 			{
-				groupViewController.CloseEvent -= OnCloseEvent;
+				groupViewController.PluginClicked -= OnCloseEvent;
 				groupViewController.Dispose();
 			}
 
@@ -557,13 +557,13 @@ namespace SideBarPlugin
 		/// <summary>
 		/// Keeps one connection's results expanded at a time by collapsing all the others.
 		/// </summary>
-		private void OnClickEvent(ConnectionSymbolsViewController controller)
+		private void OnClickEvent(ConnectionInstrumentsController controller)
 		{
 			foreach (var subController in this.ConnectionsViewControllers)
 			{
 				if (subController != controller)
 				{
-					subController.Collapse();
+					subController.CollapseAll();
 				}
 			}
 		}

@@ -21,7 +21,7 @@ namespace PlatformHost
 
         /// <summary>
         /// dialog &lt;name&gt; then, in order: parameters (key=value, where the value is text, int:N, bool:B, list:a,b,
-        /// action, action&lt;Type&gt;, renamable:Name, items:key=value;..., otp, textsetting:Name=Value, settingsof:PLUGIN, datepicker:Format, filtermenu:value,...; a message box's box.Property=value), general settings (setting=key:value), the file that the platform's file dialogs give (file=PATH),
+        /// action, action&lt;Type&gt;, renamable:Name, items:key=value;..., otp, textsetting:Name=Value, settingsof:PLUGIN, tools:KEY, datepicker:Format, filtermenu:value,...; a message box's box.Property=value), general settings (setting=key:value), the file that the platform's file dialogs give (file=PATH),
         /// licences=connect, and user actions (click=id, input=id:text, event=id:event[:arg], key=NativeKey, wait=seconds of the UI loop).
         /// </summary>
         public static int Dialog(ModuleRegistry registry, string[] args)
@@ -171,6 +171,10 @@ namespace PlatformHost
                 case "settingsof":
                     // the settings of a plug-in opened by its name, as the platform hands them to its settings screen
                     return new PluginSettingsMerger(NativeWindow.Open(Application.Instance.FindPlugin(rest), null).Plugin);
+                case "tools":
+                    // the platform's plug-in list as the control center hands it to its side bar, each marked with the custom
+                    // property named (the key that the side bar reads is its own; the modules' GetInfo keys are hidden strings)
+                    return Application.Instance.PluginsAndTemplates.Select(info => { info.CustomProperties[rest] = true; return info; }).ToList();
                 case "textsetting":
                     return new SettingItemString(rest.Split('=', 2)[0], rest.Substring(rest.IndexOf('=') + 1));
                 case "otp":

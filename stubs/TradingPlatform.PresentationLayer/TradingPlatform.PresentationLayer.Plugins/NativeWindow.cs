@@ -45,9 +45,9 @@ namespace TradingPlatform.PresentationLayer.Plugins
         public static NativeWindow Open(Plugin plugin, PluginInfo info, PluginParameters parameters = null)
         {
             var window = new NativeWindow(info) { Plugin = plugin };
-            window.Size = plugin.DefaultSize;
             plugin.Info = info;
             plugin.Window = window;
+            window.Size = plugin.DefaultSize;
             plugin.Initialize();
             plugin.PluginState = PluginState.Initialized;
             window.InvokeAsync(window.Browser.RaiseLoaded);

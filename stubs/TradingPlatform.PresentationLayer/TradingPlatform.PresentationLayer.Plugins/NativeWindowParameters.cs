@@ -35,7 +35,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
         public PluginType PluginType { get; set; }
         public NativeResizeMode ResizeMode { get; set; }
         public bool ShowInTaskbar { get; set; }
-        public bool SingletonRepeatedClick { get; set; }
+        public SingletonRepeatedClick SingletonRepeatedClick { get; set; }
         public StickyWindowBehavior StickingEnabled { get; set; }
         public bool Topmost { get; set; }
         public NativeWindowBehavior WindowBehavior { get; set; }
