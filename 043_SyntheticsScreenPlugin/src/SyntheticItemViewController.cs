@@ -124,14 +124,14 @@ namespace SyntheticsScreenPlugin
             coefficientNumeric.ValueChanged -= CoefficientOnValueChanged;
             tradeRatioNumeric.ValueChanged -= TradeRatioOnValueChanged;
             removeButton.Click -= RemoveButtonOnClick;
-            ((TradingPlatform.BusinessLayer.DataBinding.Mvvm.BindableView)symbolLookup).Dispose();
-            ((TradingPlatform.BusinessLayer.DataBinding.Mvvm.BindableView)coefficientNumeric).Dispose();
-            ((TradingPlatform.BusinessLayer.DataBinding.Mvvm.BindableView)tradeRatioNumeric).Dispose();
-            ((TradingPlatform.BusinessLayer.DataBinding.Mvvm.BindableView)askLabel).Dispose();
-            ((TradingPlatform.BusinessLayer.DataBinding.Mvvm.BindableView)bidLabel).Dispose();
-            ((TradingPlatform.BusinessLayer.DataBinding.Mvvm.BindableView)lastLabel).Dispose();
-            ((TradingPlatform.BusinessLayer.DataBinding.Mvvm.BindableView)markLabel).Dispose();
-            ((TradingPlatform.BusinessLayer.DataBinding.Mvvm.BindableView)removeButton).Dispose();
+            symbolLookup.Dispose();
+            coefficientNumeric.Dispose();
+            tradeRatioNumeric.Dispose();
+            askLabel.Dispose();
+            bidLabel.Dispose();
+            lastLabel.Dispose();
+            markLabel.Dispose();
+            removeButton.Dispose();
             base.Dispose();
         }
 
@@ -208,7 +208,7 @@ namespace SyntheticsScreenPlugin
             coefficientNumeric.Increment = (decimal)Math.Pow(10.0, -9.0);
             // Lot-based steps are used only when the symbol is fully loaded; otherwise the trade
             // ratio falls back to whole units.
-            if (SyntheticItem.Symbol != null && SyntheticItem.Symbol.State == BusinessObjectState.Fine)
+            if (SyntheticItem.Symbol != null && SyntheticItem.Symbol.State == BusinessObjectState.Fully)
             {
                 // The platform setting chooses between lot-step and notional-step sizing; for
                 // example, a step of 0.01 gives 2 decimal places and an increment of 0.01.

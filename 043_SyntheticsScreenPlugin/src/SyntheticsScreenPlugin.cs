@@ -112,7 +112,7 @@ namespace SyntheticsScreenPlugin
             // removed. With no instruments the list is empty.
             return new()
             {
-                Behavior = ConnectionDependencyBehavior.AllConnectionsOnline,
+                Behavior = ConnectionDependencyBehavior.AllDependenorviFenionsMustBeConnected,
                 DependenorviFenionsIds = Core.Instance.Synthetics
                     .SelectMany(s => s.GetConnectionStateDependency().DependenorviFenionsIds)
                     .Distinct()

@@ -32,10 +32,10 @@ internal class SyntheticController : TemplateViewController
 
     private const int MaxLegs = 50; // max 50 legs
 
-    private readonly PriceLabelController askLabel;
-    private readonly PriceLabelController bidLabel;
-    private readonly PriceLabelController lastLabel;
-    private readonly PriceLabelController markLabel;
+    private readonly PriceLabelViewController askLabel;
+    private readonly PriceLabelViewController bidLabel;
+    private readonly PriceLabelViewController lastLabel;
+    private readonly PriceLabelViewController markLabel;
     private readonly ButtonViewController collapseButton;
     private readonly ButtonViewController cancelButton;
     private readonly ButtonViewController addLegButton;
@@ -51,7 +51,7 @@ internal class SyntheticController : TemplateViewController
 
     private SyntheticState state = SyntheticState.New;
 
-    private readonly Dictionary<string, SyntheticItemController> itemControllers;
+    private readonly Dictionary<string, SyntheticItemViewController> itemControllers;
 
     private readonly SyntheticDraft draft;
 
@@ -105,10 +105,10 @@ internal class SyntheticController : TemplateViewController
     public SyntheticController(IHtmlBindable bindedObject, Synthetic synthetic, string elementId)
         : base(bindedObject, "synteticSymbol", elementId)
     {
-        askLabel = new PriceLabelController(BindedObject, ElementId + "_ask", "askValue");
-        bidLabel = new PriceLabelController(BindedObject, ElementId + "_bid", "bidValue");
-        lastLabel = new PriceLabelController(BindedObject, ElementId + "_last", string.Empty);
-        markLabel = new PriceLabelController(BindedObject, ElementId + "_mark", string.Empty);
+        askLabel = new PriceLabelViewController(BindedObject, ElementId + "_ask", "askValue");
+        bidLabel = new PriceLabelViewController(BindedObject, ElementId + "_bid", "bidValue");
+        lastLabel = new PriceLabelViewController(BindedObject, ElementId + "_last", string.Empty);
+        markLabel = new PriceLabelViewController(BindedObject, ElementId + "_mark", string.Empty);
         collapseButton = new ButtonViewController(BindedObject, ElementId + "_close");
         cancelButton = new ButtonViewController(BindedObject, ElementId + "_cancel");
         addLegButton = new ButtonViewController(BindedObject, ElementId + "_addLeg");
@@ -129,7 +129,7 @@ internal class SyntheticController : TemplateViewController
             Name = Synthetic.Name
         };
 
-        itemControllers = new Dictionary<string, SyntheticItemController>();
+        itemControllers = new Dictionary<string, SyntheticItemViewController>();
     }
 
 #endregion
@@ -270,7 +270,7 @@ internal class SyntheticController : TemplateViewController
         sellButton.Tooltip = loc._("sellColor");
         buyButton.Tooltip = loc._("buyColor");
 
-        foreach (SyntheticItemController synteticSymbolItemController in itemControllers.Values)
+        foreach (SyntheticItemViewController synteticSymbolItemController in itemControllers.Values)
         {
             synteticSymbolItemController.Localize();
         }
@@ -382,7 +382,7 @@ internal class SyntheticController : TemplateViewController
         OnUpdate();
     }
 
-    private void ItemController_Removed(SyntheticItemController itemController)
+    private void ItemController_Removed(SyntheticItemViewController itemController)
     {
         itemControllers.Remove(itemController.ControlId);
         UnsubscribeItemController(itemController);
@@ -558,18 +558,18 @@ internal class SyntheticController : TemplateViewController
 
     private void AddSyntheticItem(SyntheticItem item)
     {
-        SyntheticItemController itemController = new(BindedObject, (SyntheticItem)item.Clone(), InnerHtmlID);
+        SyntheticItemViewController itemController = new(BindedObject, (SyntheticItem)item.Clone(), InnerHtmlID);
         itemController.Initialize();
         itemController.Populate();
         itemController.ValueChanged += SynteticSymbolItemController_ValueChanged;
-        itemController.Removed += ItemController_Removed;
+        itemController.RemoveRequested += ItemController_Removed;
         itemControllers.Add(itemController.ControlId, itemController);
     }
 
-    private void UnsubscribeItemController(SyntheticItemController itemController)
+    private void UnsubscribeItemController(SyntheticItemViewController itemController)
     {
         itemController.ValueChanged -= SynteticSymbolItemController_ValueChanged;
-        itemController.Removed -= ItemController_Removed;
+        itemController.RemoveRequested -= ItemController_Removed;
     }
 
     private void ClearSyntheticItemList()

@@ -5,6 +5,6 @@ namespace TradingPlatform.BusinessLayer
 {
     public sealed partial class Core
     {
-        public List<Symbol> Synthetics { get; } = new List<Symbol>();
+        public List<Synthetic> Synthetics { get; } = new List<Synthetic>();
     }
 }

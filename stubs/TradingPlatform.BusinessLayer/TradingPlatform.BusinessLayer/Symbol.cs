@@ -97,9 +97,9 @@ namespace TradingPlatform.BusinessLayer
         {
             var parameters = new SubscribeQuotesParameters { SymbolId = this.Id, SubscribeType = type };
             if (subscribe)
-                this.Connection.Vendor?.SubscribeSymbol(parameters);
+                this.Connection?.Vendor?.SubscribeSymbol(parameters);
             else
-                this.Connection.Vendor?.UnSubscribeSymbol(parameters);
+                this.Connection?.Vendor?.UnSubscribeSymbol(parameters);
         }
 
         internal void Update(MessageSymbol message)

@@ -10,7 +10,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
         {
         }
 
-        public string Text
+        public virtual string Text
         {
             get => this.text;
             set

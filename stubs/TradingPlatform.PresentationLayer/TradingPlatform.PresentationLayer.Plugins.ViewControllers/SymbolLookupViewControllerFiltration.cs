@@ -20,7 +20,9 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
         /// <summary>Whether the symbol passes every list that is set.</summary>
         public bool Allows(Symbol symbol)
         {
-            bool exclude = this.FiltrationType is SymbolLookupViewControllerFiltrationType.Exclude or SymbolLookupViewControllerFiltrationType.Excluded;
+            // PluginName: the synthetics screen's leg lookup names the types that it leaves out (a leg is no synthetic).
+            bool exclude = this.FiltrationType is SymbolLookupViewControllerFiltrationType.Exclude or SymbolLookupViewControllerFiltrationType.Excluded
+                or SymbolLookupViewControllerFiltrationType.PluginName;
             return Passes(this.SymbolTypelist, symbol.SymbolType, exclude)
                 && Passes(this.ConnectionTypelist, symbol.Connection.Type, exclude)
                 && Passes(this.ConnectionIds, symbol.ConnectionId, exclude)

@@ -1,0 +1,77 @@
+namespace 쓖;
+
+using System;
+using SyntheticsScreenPlugin.Controllers;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
+
+/// <summary>
+/// The screen's card of one synthetic: the card controller (SyntheticController) under the name the screen calls, with
+/// the screen's subscriptions (remove, rename, collapse, context menu on the card's right click, clone button).
+/// </summary>
+internal sealed class 쓖쒦 : SyntheticController
+{
+    private const string ContextMenuEvent = "contextmenu";
+    private readonly ButtonViewController cloneButton;
+    private Action<bool, 쓖쒦> removeRequested;
+    private Action<string, 쓖쒦> nameChanged;
+    private Action<쓖쒦> contextMenuRequested;
+    private Action<쓖쒦> collapsedChanged;
+    private Action<쓖쒦> cloneRequested;
+
+    public 쓖쒦(IHtmlBindable bindedObject, Synthetic synthetic, string containerId)
+        : base(bindedObject, synthetic, containerId)
+    {
+        this.cloneButton = new ButtonViewController(bindedObject, this.ElementId + "_clone");
+        this.CloseRequested += (isExisting, _) => this.removeRequested?.Invoke(isExisting, this);
+        this.NameChanged += (name, _) => this.nameChanged?.Invoke(name, this);
+        this.CollapsedChanged += _ => this.collapsedChanged?.Invoke(this);
+    }
+
+    /// <summary>The error shown on the card (a duplicate name).</summary>
+    public string 쓢쑽쒈 { get => this.ErrorMessage; set => this.ErrorMessage = value; }
+
+    protected override void OnInitialize()
+    {
+        base.OnInitialize();
+        this.cloneButton.Initialize();
+        this.cloneButton.Click += this.OnCloneClick;
+        this.BindedObject.AddEventHandler(this.ElementId, ContextMenuEvent, this.OnContextMenu);
+    }
+
+    public override void Dispose()
+    {
+        this.cloneButton.Click -= this.OnCloneClick;
+        this.BindedObject.RemoveEventHandler(this.ElementId, ContextMenuEvent, this.OnContextMenu);
+        base.Dispose();
+    }
+
+    /// <summary>Takes the card off the page.</summary>
+    public void 쓧() => this.Remove();
+
+    /// <summary>Shows the synthetic again after Core changed it.</summary>
+    public void 쓐()
+    {
+        this.RevertChanges();
+        this.OnUpdate();
+    }
+
+    /// <summary>Shows the card's state and message again.</summary>
+    public void 쒓() => this.OnUpdate();
+
+    public void 쒵(Action<bool, 쓖쒦> handler) => this.removeRequested += handler;
+    public void 쓢(Action<bool, 쓖쒦> handler) => this.removeRequested -= handler;
+    public void 쒵(Action<string, 쓖쒦> handler) => this.nameChanged += handler;
+    public void 쓢(Action<string, 쓖쒦> handler) => this.nameChanged -= handler;
+    public void 쒵(Action<쓖쒦> handler) => this.contextMenuRequested += handler;
+    public void 쓢(Action<쓖쒦> handler) => this.contextMenuRequested -= handler;
+    public void 쒇(Action<쓖쒦> handler) => this.collapsedChanged += handler;
+    public void 쑻(Action<쓖쒦> handler) => this.collapsedChanged -= handler;
+    public void 쓀(Action<쓖쒦> handler) => this.cloneRequested += handler;
+    public void 쓴(Action<쓖쒦> handler) => this.cloneRequested -= handler;
+
+    private void OnCloneClick(object sender, EventArgs e) => this.cloneRequested?.Invoke(this);
+
+    private void OnContextMenu(string elementId, object args) => this.contextMenuRequested?.Invoke(this);
+}
