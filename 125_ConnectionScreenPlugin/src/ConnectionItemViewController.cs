@@ -10,7 +10,7 @@ namespace ConnectionScreenPlugin
     /// View controller for one connection item: shows its name, state and favourite mark, and
     /// routes clicks and context menu actions back to the connection.
     /// </summary>
-    internal class ConnectionItemViewController : TemplateViewController
+    internal partial class ConnectionMenuItem : TemplateViewController
     {
         private const string ConnectingClass = "connecting";
         private const string ConnectedClass = "connected";
@@ -57,7 +57,7 @@ namespace ConnectionScreenPlugin
             }
         }
         protected override string MainElementId => ElementId;
-        public ConnectionItemViewController(IHtmlBindable bindable, ConnectionInfo connectionInfo, string templatePath, string elementId, Action<ConnectionInfo> action, Action startReconnection)
+        public ConnectionMenuItem(IHtmlBindable bindable, ConnectionInfo connectionInfo, string templatePath, string elementId, Action<ConnectionInfo> action, Action startReconnection)
             : base(bindable, templatePath, elementId)
         {
             ConnectionInfo = connectionInfo;
@@ -101,13 +101,13 @@ namespace ConnectionScreenPlugin
         protected override void SubscribeEvents()
         {
             // Handlers are bound to the main element, so clicks anywhere in the item activate it.
-            BindedObject.AddEventHandler(MainElementId, StringTable.쓮(), OnClick, true, StringTable.쑾());
-            BindedObject.AddEventHandler(MainElementId, StringTable.쓎(), OnContextMenu, true, StringTable.쑾());
+            BindedObject.AddEventHandler(MainElementId, StringTable.쓮(), OnItemClick, true, StringTable.쑾());
+            BindedObject.AddEventHandler(MainElementId, StringTable.쓎(), OnContextMenuRequested, true, StringTable.쑾());
         }
         protected override void UnsubscribeEvents()
         {
-            BindedObject.RemoveEventHandler(MainElementId, StringTable.쓮(), OnClick);
-            BindedObject.RemoveEventHandler(MainElementId, StringTable.쓎(), OnContextMenu);
+            BindedObject.RemoveEventHandler(MainElementId, StringTable.쓮(), OnItemClick);
+            BindedObject.RemoveEventHandler(MainElementId, StringTable.쓎(), OnContextMenuRequested);
         }
         /// <summary>
         /// Detaching from the global connection events is needed because Core outlives this item
@@ -134,7 +134,7 @@ namespace ConnectionScreenPlugin
             UpdateFavourite();
             startReconnectionAction?.Invoke();
         } 
-        protected virtual void OnClick(string itemId, object eventParams)
+        protected virtual void OnItemClick(string itemId, object eventParams)
         {
             Activate();
         }
@@ -148,7 +148,7 @@ namespace ConnectionScreenPlugin
         {
             BindedObject.UpdateHtml(ElementId, HtmlAction.OuterHtml, string.Empty);
         } 
-        protected virtual void OnContextMenu(string itemId, object eventParams)
+        protected virtual void OnContextMenuRequested(string itemId, object eventParams)
         {
             if (ConnectionInfo == null)
                 return;

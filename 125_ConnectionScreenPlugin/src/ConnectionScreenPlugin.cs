@@ -6,7 +6,6 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using StringTables;
-using ConnectionScreenPlugin.Views;
 
 namespace ConnectionScreenPlugin
 {
@@ -16,7 +15,7 @@ namespace ConnectionScreenPlugin
         {
             // The cache is started when the plugin info is requested, before any window exists,
             // and Release in Dispose ends it.
-            ConnectionCacheManager.Instance.Initialize();
+            RecenorviFenionsCache.Instance.Initialize();
             return new PluginInfo
             {
                 Name = StringTable.PluginName(),
@@ -47,7 +46,7 @@ namespace ConnectionScreenPlugin
                 var settings = new List<SettingItem>();
                 // The group wraps the cache manager's settings, and the setter below writes the
                 // edited settings back to it.
-                settings.Add(new SettingItemGroup(StringTable.GeneralSettingsGroupName(), ConnectionCacheManager.Instance.Settings, 0)
+                settings.Add(new SettingItemGroup(StringTable.GeneralSettingsGroupName(), RecenorviFenionsCache.Instance.Settings, 0)
                 {
                     VisibilityMode = VisibilityMode.Auto,
                 });
@@ -59,16 +58,16 @@ namespace ConnectionScreenPlugin
                 var generalSettings = value.GetItemByName(StringTable.GeneralSettingsGroupName())?.Value as IList<SettingItem>;
                 if (generalSettings != null)
                 {
-                    ConnectionCacheManager.Instance.Settings = generalSettings;
+                    RecenorviFenionsCache.Instance.Settings = generalSettings;
                 }
             }
         }
 
         #endregion
 
-        private readonly Dictionary<string, ConnectionGroupViewController> baseList;
-        private readonly Dictionary<string, CachedConnectionGroupViewController> extendedList;
-        private ConnectionDetailsViewController listView;
+        private readonly Dictionary<string, ConnectionMenu> baseList;
+        private readonly Dictionary<string, GroupConnectionMenu> extendedList;
+        private ConnectionScreenViewController listView;
         private TextBoxViewController searchTextBox;
         private LabelViewController emptyListLabel;
         private Action buildConnectionWindow;
@@ -78,8 +77,8 @@ namespace ConnectionScreenPlugin
 
         public ConnectionScreenPlugin()
         {
-            baseList = new Dictionary<string, ConnectionGroupViewController>();
-            extendedList = new Dictionary<string, CachedConnectionGroupViewController>();
+            baseList = new Dictionary<string, ConnectionMenu>();
+            extendedList = new Dictionary<string, GroupConnectionMenu>();
         }
 
         public override void Initialize()
@@ -89,7 +88,7 @@ namespace ConnectionScreenPlugin
             emptyListLabel = new LabelViewController(Window.Browser, StringTable.EmptyListLabelId());
             emptyListLabel.Initialize();
 
-            listView = new ConnectionDetailsViewController(Window.Browser);
+            listView = new ConnectionScreenViewController(Window.Browser);
             listView.Initialize();
 
             searchTextBox = new TextBoxViewController(Window.Browser, StringTable.SearchTextBoxId(), true);
@@ -98,10 +97,10 @@ namespace ConnectionScreenPlugin
 
             // The handlers are removed again in Dispose. Without that, this singleton would keep
             // calling into a disposed window.
-            ConnectionCacheManager.Instance.AllowUpdateTimePosition = true;
-            ConnectionCacheManager.Instance.AddGroupAddedHandler(AddCachedGroup);
-            ConnectionCacheManager.Instance.AddGroupUpdatedHandler(UpdateCachedGroup);
-            ConnectionCacheManager.Instance.AddGroupRemovedHandler(RemoveCachedGroup);
+            RecenorviFenionsCache.Instance.AllowUpdateTimePosition = true;
+            RecenorviFenionsCache.Instance.AddGroupAddedHandler(AddCachedGroup);
+            RecenorviFenionsCache.Instance.AddGroupUpdatedHandler(UpdateCachedGroup);
+            RecenorviFenionsCache.Instance.AddGroupRemovedHandler(RemoveCachedGroup);
         }
 
         public override void Populate(PluginParameters args = null)
@@ -119,7 +118,7 @@ namespace ConnectionScreenPlugin
             UpdateGroups(searchTextBox?.Text);
             // Cached groups added before this handler was hooked up are replayed here. They go in
             // after UpdateGroups, so each one replaces the base group of the same name.
-            foreach (var item in ConnectionCacheManager.Instance.Cache)
+            foreach (var item in RecenorviFenionsCache.Instance.Cache)
             {
                 AddCachedGroup(item);
             }
@@ -157,16 +156,16 @@ namespace ConnectionScreenPlugin
         {
             base.Localize();
             emptyListLabel.Text = loc._(StringTable.EmptyListText(), null, StringTable.LocalizationHeader());
-            listView?.ApplyLocalization();
+            listView?.Localize();
         }
 
         public override void Dispose()
         {
             // Handlers are removed first so cache events cannot reach views that are about to be
             // disposed.
-            ConnectionCacheManager.Instance.RemoveGroupAddedHandler(AddCachedGroup);
-            ConnectionCacheManager.Instance.RemoveGroupUpdatedHandler(UpdateCachedGroup);
-            ConnectionCacheManager.Instance.RemoveGroupRemovedHandler(RemoveCachedGroup);
+            RecenorviFenionsCache.Instance.RemoveGroupAddedHandler(AddCachedGroup);
+            RecenorviFenionsCache.Instance.RemoveGroupUpdatedHandler(UpdateCachedGroup);
+            RecenorviFenionsCache.Instance.RemoveGroupRemovedHandler(RemoveCachedGroup);
             callback();
             listView.Dispose();
 
@@ -177,7 +176,7 @@ namespace ConnectionScreenPlugin
             }
 
             // Balances the Initialize call made in GetInfo.
-            ConnectionCacheManager.Instance.Release();
+            RecenorviFenionsCache.Instance.Release();
             base.Dispose();
         }
 
@@ -248,12 +247,12 @@ namespace ConnectionScreenPlugin
                 .OrderBy(x => x.Name)
                 .ToList();
 
-            var list = new CachedConnectionGroupViewController(
+            var list = new GroupConnectionMenu(
                 Window.Browser,
                 items,
                 server => SelectConnection(server, false),
                 buildConnectionWindow);
-            list.AddRemoveRequestedHandler(OnGroupRemoveRequested);
+            list.OptionSelected += OnGroupRemoveRequested;
             list.Initialize();
             list.Populate();
 
@@ -281,9 +280,9 @@ namespace ConnectionScreenPlugin
             RemoveCachedGroupView(groupName, true);
         }
 
-        private void OnGroupRemoveRequested(string groupName, CachedConnectionGroupViewController group)
+        private void OnGroupRemoveRequested(string groupName, GroupConnectionMenu group)
         {
-            ConnectionCacheManager.Instance.RemoveGroup(groupName);
+            RecenorviFenionsCache.Instance.RemoveGroup(groupName);
         }
 
         private void SelectConnection(ConnectionInfo connectionInfo, bool scrollIntoView = false)
@@ -338,7 +337,7 @@ namespace ConnectionScreenPlugin
                 prevGroupItem.Selected = true;
 
                 // if group is collapsed - expand it
-                if (extendedList.TryGetValue(listView.ConnectionInfo.Group, out CachedConnectionGroupViewController g2))
+                if (extendedList.TryGetValue(listView.ConnectionInfo.Group, out GroupConnectionMenu g2))
                 {
                     if (!ReferenceEquals(g2, prevGroupItem) &&
                         g2.IsCollapsed)
@@ -355,9 +354,9 @@ namespace ConnectionScreenPlugin
 
         private void RemoveCachedGroupView(string groupName, bool update = false)
         {
-            if (extendedList.TryGetValue(groupName, out CachedConnectionGroupViewController list))
+            if (extendedList.TryGetValue(groupName, out GroupConnectionMenu list))
             {
-                list.RemoveRemoveRequestedHandler(OnGroupRemoveRequested);
+                list.OptionSelected -= OnGroupRemoveRequested;
                 list.RemoveFromView();
                 list.Dispose();
                 extendedList.Remove(groupName);
@@ -400,7 +399,7 @@ namespace ConnectionScreenPlugin
                 if (!extendedList.ContainsKey(groupItem.Key) &&
                     (string.IsNullOrEmpty(search) || groupItem.Value.FirstOrDefault(MatchesSearch) != null))
                 {
-                    var list = new ConnectionGroupViewController(Window.Browser, groupItem.Value.ToList(),
+                    var list = new ConnectionMenu(Window.Browser, groupItem.Value.ToList(),
                         OnConnectionSelected, buildConnectionWindow, StringTable.GroupsContainerId());
 
                     list.Initialize();
@@ -421,27 +420,27 @@ namespace ConnectionScreenPlugin
             }
         }
 
-        private SelectableViewController FindGroupItem(ConnectionInfo connectionInfo)
+        private ConnectionMenuItem FindGroupItem(ConnectionInfo connectionInfo)
         {
             if (connectionInfo == null)
                 return null;
 
             if (baseList.TryGetValue(connectionInfo.Group, out var list))
             {
-                return list.FindItem(connectionInfo);
+                return list.Item(connectionInfo);
             }
 
             return null;
         }
 
-        private SelectableViewController FindCachedGroupItem(ConnectionInfo connectionInfo)
+        private ConnectionMenuItem FindCachedGroupItem(ConnectionInfo connectionInfo)
         {
             if (connectionInfo == null)
                 return null;
 
             if (extendedList.TryGetValue(connectionInfo.Group, out var list))
             {
-                return list.FindItem(connectionInfo);
+                return list.Item(connectionInfo);
             }
 
             return null;
@@ -450,7 +449,7 @@ namespace ConnectionScreenPlugin
         private void UpdateEmptyListLabel()
         {
             // The notice is shown while the cache holds any items, not when the list is empty.
-            emptyListLabel.Visible = ConnectionCacheManager.Instance.HasItems;
+            emptyListLabel.Visible = RecenorviFenionsCache.Instance.HasItems;
         }
 
         private List<ConnectionInfo> GetVisibleConnections()

@@ -17,7 +17,7 @@ using PlatformApplication = TradingPlatform.PresentationLayer.Plugins.Applicatio
 
 namespace ConnectionScreenPlugin
 {
-    internal class ConnectionScreenViewController : ViewController, ICustomizable
+    internal partial class ConnectionScreenViewController : ViewController, ICustomizable
     {
         private const string LogoImageElement = "logo_image";
         private const string VendorDescriptionElement = "vendor_description";
@@ -75,7 +75,7 @@ namespace ConnectionScreenPlugin
             this.settingsContainer.Initialize();
             this.cancelButton = new ButtonViewController(base.BindedObject, "setting_button_cancel");
             this.cancelButton.Initialize();
-            this.cancelButton.Click += this.OnConnectClick;
+            this.cancelButton.Click += this.OnCancelClick;
             this.abortButton = new ButtonViewController(base.BindedObject, "setting_button_abort");
             this.abortButton.Initialize();
             this.abortButton.Click += this.OnAbortClick;
@@ -84,7 +84,7 @@ namespace ConnectionScreenPlugin
             this.retryButton.Click += this.OnRetryClick;
             this.connectButton = new ButtonViewController(base.BindedObject, "setting_button_connect");
             this.connectButton.Initialize();
-            this.connectButton.Click += this.OnCancelClick;
+            this.connectButton.Click += this.OnConnectClick;
             this.readMoreLink = new LinkViewController(base.BindedObject, "link_readmore");
             this.readMoreLink.Initialize();
             this.readMoreLink.Click += this.OnReadMoreClick;
@@ -152,13 +152,13 @@ namespace ConnectionScreenPlugin
             Core.Instance.Connections.PingUpdated -= this.OnPingUpdated;
             this.connection = null!;
             this.settingsContainer.Dispose();
-            this.cancelButton.Click -= this.OnConnectClick;
+            this.cancelButton.Click -= this.OnCancelClick;
             this.cancelButton.Dispose();
             this.abortButton.Click -= this.OnAbortClick;
             this.abortButton.Dispose();
             this.retryButton.Click -= this.OnRetryClick;
             this.retryButton.Dispose();
-            this.connectButton.Click -= this.OnCancelClick;
+            this.connectButton.Click -= this.OnConnectClick;
             this.connectButton.Dispose();
             this.readMoreLink.Click -= this.OnReadMoreClick;
             this.readMoreLink.Dispose();
@@ -389,7 +389,7 @@ namespace ConnectionScreenPlugin
                 {
                     using (HttpClient httpClient = new HttpClient())
                     {
-                        using (HttpResponseMessage result = httpClient.GetAsync("https://vendors.example/" + this.connection.VendorName + "_info.xml").Result)
+                        using (HttpResponseMessage result = httpClient.GetAsync(VendorsSite + this.connection.VendorName + "_info.xml").Result)
                         {
                             if (result != null && result.StatusCode == HttpStatusCode.OK)
                             {

@@ -10,7 +10,7 @@ namespace ConnectionScreenPlugin
     /// Ordered list of recently used connection groups, keyed by a strictly increasing time so the
     /// oldest entry is always first.
     /// </summary>
-    internal class RecenorviFenionsCache : ICustomizable
+    internal partial class RecenorviFenionsCache : ICustomizable
     {
         private readonly SortedDictionary<DateTime, string> recentGroups;
         private readonly object syncRoot = new();

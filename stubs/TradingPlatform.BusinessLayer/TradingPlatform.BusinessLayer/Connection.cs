@@ -47,7 +47,7 @@ namespace TradingPlatform.BusinessLayer
             ConnectionResult result;
             try
             {
-                result = this.Vendor.Connect(new ConnectRequestParameters { ConnectionId = this.Id, ConnectionSettings = this.Info.Settings, CancellationToken = token });
+                result = this.Vendor.Connect(new ConnectRequestParameters { ConnectionId = this.Id, ConnectionSettings = this.Info.Settings, CancellationToken = token, ConnectingProgress = new ProgressReport(this) });
                 if (result.Success)
                 {
                     this.Rules = this.Vendor.GetRules(token) ?? new List<MessageRule>();
@@ -144,8 +144,10 @@ namespace TradingPlatform.BusinessLayer
             var previous = this.State;
             this.State = state;
             this.Info.State = state;
+            if (state == ConnectionState.Connected && previous != state)
+                this.OnConnected();
             if (previous != state)
-                this.StateChanged?.Invoke(this, new ConnectionStateChangedEventArgs(previous, state));
+                this.StateChanged?.Invoke(this, new ConnectionStateChangedEventArgs(previous, state) { LastConnectionResult = this.LastConnectionResult });
         }
 
         public override string ToString() => this.Name;

@@ -15,5 +15,6 @@ namespace TradingPlatform.BusinessLayer
         Success,
         Closed,
         Reconnected,
+        Reconnecting,
     }
 }

@@ -10,7 +10,9 @@ namespace TradingPlatform.BusinessLayer
         public void RemoveConnection(Connection connection)
         {
             lock (this.sync)
-                this.all.Remove(connection);
+                if (!this.all.Remove(connection))
+                    return;
+            this.OnConnectionRemoved(connection);
         }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the trading platform's API: when a setting item is shown (User: in the settings that the user edits).
+// Stand-in for the trading platform's API: when a setting item is shown (User: in the settings that the user edits; Both:
+// in the simple and the advanced settings of a connection; Auto: as its group decides).
 namespace TradingPlatform.BusinessLayer
 {
     public enum VisibilityMode
@@ -15,6 +16,8 @@ namespace TradingPlatform.BusinessLayer
         User,
         HideRestore,
         NeverVisible,
+        Auto,
+        Both,
         Default = Visible,
         HiddenFromUser = Hidden,
         Never = AlwaysInvisible,

@@ -59,6 +59,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
         Placeholder,
         Populate,
         RefreshScroll,
+        ScrollIntoView,
         Remove,
         RemoveAttribute,
         RemoveChild,

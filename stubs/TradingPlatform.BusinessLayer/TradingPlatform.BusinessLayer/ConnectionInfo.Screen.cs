@@ -1,0 +1,24 @@
+// Stand-in for the trading platform's API: what the connections screen shows of a connection's description: its state,
+// how it was made, its logo, copyright and links, its vendor and the vendor's settings (its parameters).
+using System.Collections.Generic;
+
+namespace TradingPlatform.BusinessLayer
+{
+    public partial class ConnectionInfo
+    {
+        public ConnectionState ConnectionState => this.State;
+
+        public ConnectionCreationType CreationType { get; set; }
+
+        public string ConnectionLogoPath { get; set; }
+
+        public string Copyrights { get; set; }
+
+        public IList<ConnectionLink> Links { get; set; }
+
+        public VendorInfo VendorInfo => new VendorInfo(Core.Instance.Connections.GetVendorMetaData(this.VendorName));
+
+        /// <summary>The connection's parameters; the vendor's defaults until the user set them.</summary>
+        public IList<SettingItem> VendorSettings => this.Settings ??= Core.Instance.Connections.GetVendorMetaData(this.VendorName)?.GetConnectionParameters?.Invoke();
+    }
+}

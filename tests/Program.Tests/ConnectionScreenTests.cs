@@ -1,0 +1,119 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Integration;
+using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
+using Xunit;
+using ConnectionScreen = global::ConnectionScreenPlugin.ConnectionScreenPlugin;
+using RecentConnections = global::ConnectionScreenPlugin.RecenorviFenionsCache;
+using static Program.Tests.PluginWindows;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// The connections screen (125), opened from its GetInfo() in a stand-in window with the connection to show, on a vendor
+    /// of the test's own; its parameter keys and element ids of the table that the folder lacks are their getters' names.
+    /// </summary>
+    public class ConnectionScreenTests
+    {
+        private sealed class PlainVendor : Vendor
+        {
+        }
+
+        /// <summary>Registers a vendor with the connections given (one group); returns their descriptions.</summary>
+        private static List<ConnectionInfo> Vendor(params string[] names)
+        {
+            string vendorName = "screen vendor " + Guid.NewGuid().ToString("N");
+            var infos = names.Select(n => new ConnectionInfo { Name = n, VendorName = vendorName, Group = vendorName }).ToList();
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = vendorName, GetDefaultConnections = () => infos, GetConnectionParameters = () => new List<SettingItem>() }, () => new PlainVendor());
+            return infos;
+        }
+
+        private static List<ViewController> Controllers(NativeWindow window, string typeName) =>
+            window.Browser.ViewControllers.Where(c => c.GetType().Name == typeName).ToList();
+
+        /// <summary>Serves one vendor notice (&lt;vendor&gt;_info.xml) on 127.0.0.1 to the first request; returns the site's address.</summary>
+        private static string ServeNotice(string vendorDescription)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            new Thread(() =>
+            {
+                using (listener.Server)
+                using (var client = listener.AcceptTcpClient())
+                using (var stream = client.GetStream())
+                {
+                    var buffer = new byte[4096];
+                    stream.Read(buffer, 0, buffer.Length);
+                    byte[] body = Encoding.UTF8.GetBytes($"<vendor><vendor_desc>{vendorDescription}</vendor_desc></vendor>");
+                    byte[] head = Encoding.ASCII.GetBytes($"HTTP/1.1 200 OK\r\nContent-Type: text/xml\r\nContent-Length: {body.Length}\r\nConnection: close\r\n\r\n");
+                    stream.Write(head);
+                    stream.Write(body);
+                }
+            }) { IsBackground = true }.Start();
+            return $"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/";
+        }
+
+        [Fact]
+        public void ConnectingFromTheScreenShowsTheVendorsNoticeAndRemembersTheGroup()
+        {
+            var infos = Vendor("Screen demo");
+            var info = infos[0];
+            global::ConnectionScreenPlugin.ConnectionScreenViewController.VendorsSite = ServeNotice("Read this first");
+            var window = Open<ConnectionScreen>(new PluginParameters("ConnectionInfoParam", info));
+
+            // The connection's group is listed, holding the connection (selected: the one the screen was opened for).
+            var group = Controllers(window, "ConnectionMenu").Single(c => ((global::ConnectionScreenPlugin.ConnectionMenu)c).GetConnectionInfos().Contains(info));
+            Assert.Contains("쓏", window.Browser.Elements[group.ElementId + "쓅"].Classes);
+
+            // Connect: the vendor's notice is shown first, then the connection connects on a worker thread.
+            Assert.True(window.Browser.RaiseEvent("setting_button_connect", "click"));
+            var notice = Application.Instance.Notifications.MessageBoxes.Single(b => b.Message == "Read this first");
+            Assert.Equal(MessageBoxIconType.Warning, notice.IconType);
+            Application.Instance.Notifications.Answer(notice, MessageBoxResult.OK);
+            var connection = Core.Instance.Connections.All.Single(c => c.Info == info);
+            SyteNoFixture.WaitFor(() => connection.State == ConnectionState.Connected);
+            SyteNoFixture.WaitFor(() => window.Browser.ViewControllers.OfType<LabelViewController>().Any(l => l.ElementId == "ping" && l.Text?.EndsWith("ms") == true));
+
+            // The group is remembered among the recent ones and listed first, as a cached group.
+            SyteNoFixture.WaitFor(() => Controllers(window, "GroupConnectionMenu").Any(c => ((global::ConnectionScreenPlugin.ConnectionMenu)c).GetConnectionInfos().Contains(info)));
+            Assert.Contains(info.Group, RecentConnections.Instance.Cache);
+
+            // Cancel disconnects it.
+            Assert.True(window.Browser.RaiseEvent("setting_button_cancel", "click"));
+            SyteNoFixture.WaitFor(() => connection.State == ConnectionState.Disconnected);
+            window.Close();
+        }
+
+        [Fact]
+        public void RecentGroupsKeepTheNewestTenAndTheirOrderThroughTheSettings()
+        {
+            var infos = Enumerable.Range(0, 11).Select(i => Vendor("Recent " + i)[0]).ToList();
+            var cache = new RecentConnections();
+            var removed = new List<string>();
+            var updated = new List<string>();
+            cache.GroupRemoved += removed.Add;
+            cache.GroupUpdated += updated.Add;
+            foreach (var info in infos)
+                cache.AddGroup(info.Group);
+
+            // The eleventh pushes the oldest out; using one again moves it to the newest place.
+            Assert.Equal(new[] { infos[0].Group }, removed);
+            cache.AddGroup(infos[1].Group);
+            Assert.Equal(new[] { infos[1].Group }, updated);
+            Assert.Equal(infos.Skip(2).Select(i => i.Group).Append(infos[1].Group), cache.Cache);
+
+            // Saved and restored in that order; a group that no connection has any more is dropped.
+            var settings = cache.Settings;
+            settings.Add(new SettingItemString(settings[0].Name + "x", "no such group " + Guid.NewGuid()));
+            var restored = new RecentConnections { Settings = settings };
+            Assert.Equal(cache.Cache, restored.Cache);
+        }
+    }
+}
