@@ -7,7 +7,7 @@ namespace NewsPanel;
 /// Wraps one connection's news feed: keeps its on/off flags and settings copy, holds the live
 /// subscription and loads past articles on request.
 /// </summary>
-internal sealed class FeedController : ICustomizable, IDisposable
+internal sealed partial class NewsFeed : ICustomizable, IDisposable
 {
     private bool _allowed = true;
     public bool Allowed
@@ -71,7 +71,7 @@ internal sealed class FeedController : ICustomizable, IDisposable
         private set
         {
             _status = value;
-            StatusUpdate?.Invoke(_status);
+            _statusUpdate?.Invoke(_status);
         }
     }
 
@@ -95,7 +95,7 @@ internal sealed class FeedController : ICustomizable, IDisposable
     public List<SettingItem> _feedSettings;
 
     private Action _updateRequired;
-    private Action<FeedController> _feedUpdate;
+    private Action<NewsFeed> _feedUpdate;
     private Action<FeedLoadingStaus> _statusUpdate;
     private Action<IEnumerable<TradingPlatform.BusinessLayer.NewsArticle>, CancellationToken> _newsAdded;
     private Action<string> _fetching;
@@ -159,7 +159,7 @@ internal sealed class FeedController : ICustomizable, IDisposable
         remove => _updateRequired -= value;
     }
 
-    internal event Action<FeedController> FeedUpdate
+    internal event Action<NewsFeed> FeedUpdate
     {
         add => _feedUpdate += value;
         remove => _feedUpdate -= value;
@@ -183,7 +183,7 @@ internal sealed class FeedController : ICustomizable, IDisposable
         remove => _fetching -= value;
     }
 
-    public FeedController(string connectionId, string feedId)
+    public NewsFeed(string connectionId, string feedId)
     {
         _connectionId = connectionId;
         _id = feedId;
@@ -289,6 +289,7 @@ internal sealed class FeedController : ICustomizable, IDisposable
                 // Message is set before Status so StatusUpdate handlers can read the error text.
                 Message = e.Message;
                 Status = FeedLoadingStaus.Error;
+                ErrorOccurred?.Invoke(e.Message);
 
                 Core.Instance.Loggers.Log(e);
             }

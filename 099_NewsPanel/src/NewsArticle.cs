@@ -1,6 +1,5 @@
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer;
-using TradingPlatform.PresentationLayer.Renderers.Models;
 using TradingPlatform.PresentationLayer.Renderers.Table;
 
 namespace NewsPanel;
@@ -9,7 +8,7 @@ namespace NewsPanel;
 /// Table row for one news article; five columns in the fixed order Time, Feed, Category, Symbols,
 /// Headline.
 /// </summary>
-internal sealed class NewsArticle : TableItem
+internal sealed class NewsRowInfo : TableItem
 {
     private readonly TradingPlatform.BusinessLayer.NewsArticle _model;
     private bool _loadSymbol;
@@ -47,19 +46,19 @@ internal sealed class NewsArticle : TableItem
 
     public string ConnectionId => _model.ConnectionId;
 
-    public NewsArticle()
+    public NewsRowInfo()
     {
 
     }
 
-    public NewsArticle(TradingPlatform.BusinessLayer.NewsArticle data)
+    public NewsRowInfo(TradingPlatform.BusinessLayer.NewsArticle data)
     {
         _model = data;
         DataObject = _model;
         _loadSymbol = _model.NeedToLoadSymbols;
     }
 
-    public override (object PlainValue, string FormatedValue) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
+    public override (object, string) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
     {
         string text = null;
         object plainVlaue = null;

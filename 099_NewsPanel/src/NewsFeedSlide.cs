@@ -16,8 +16,8 @@ internal sealed class NewsFeedSlide : ViewController
     /// </summary>
     private const string CheckBoxListId = "checkbox_list";
     protected override string MainElementId => ElementId;
-    private readonly List<FeedViewController> _feedControllers;
-    private readonly NewsController _feedManager;
+    private readonly List<NewsFeedViewController> _feedControllers;
+    private readonly NewsFeedsManager _feedManager;
     private Action<string> _selectFeed;
 
     public event Action<string> SelectFeed
@@ -28,10 +28,10 @@ internal sealed class NewsFeedSlide : ViewController
 
     private ButtonViewController _configButton;
 
-    public NewsFeedSlide(IHtmlBindable binding, NewsController feedManager) : base(binding, Strings.FeedSettingsSlideId)
+    public NewsFeedSlide(IHtmlBindable binding, NewsFeedsManager feedManager) : base(binding, Strings.FeedSettingsSlideId)
     {
         _feedManager = feedManager;
-        _feedControllers = new List<FeedViewController>();
+        _feedControllers = new List<NewsFeedViewController>();
     }
 
     protected override void OnInitialize()
@@ -65,9 +65,9 @@ internal sealed class NewsFeedSlide : ViewController
             {
                 // Every feed controller renders into the same container, which InternalClean
                 // empties.
-                var controller = new FeedViewController(BindedObject, feed, Strings.FeedArticlesId);
+                var controller = new NewsFeedViewController(BindedObject, feed, Strings.FeedArticlesId);
                 controller.Initialize();
-                controller.Selected += FeedSelect;
+                controller.ButtonClicked += FeedSelect;
                 controller.Populate();
                 _feedControllers.Add(controller);
             }
@@ -112,7 +112,7 @@ internal sealed class NewsFeedSlide : ViewController
         {
             // Handlers come off before Dispose so a disposed controller cannot raise selection
             // events.
-            controller.Selected -= FeedSelect;
+            controller.ButtonClicked -= FeedSelect;
             controller.Dispose();
         }
 

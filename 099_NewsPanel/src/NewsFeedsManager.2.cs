@@ -22,6 +22,7 @@ namespace NewsPanel
                 feed.StatusChanged -= OnFeedStatusChanged;
                 feed.NewsReceived -= OnFeedNewsReceived;
                 feed.ErrorOccurred -= OnFeedError;
+                feed.Fetching -= OnFeedFetching;
 
                 feed.Dispose();
             }

@@ -27,11 +27,11 @@ namespace NewsPanel
         private ButtonViewController refreshButton;
         private ButtonViewController clearButton;
         private TextBoxViewController searchTextBox;
-        private NewsGridManager feedsGridManager;
+        private NewsFeedSlide feedsGridManager;
         private INativeControl splitter;
         private CancellationTokenSource articleCts;
         private CancellationTokenSource searchCts;
-        private NewsFeedsAggregator aggregator;
+        private NewsFeedsManager aggregator;
         private string searchText;
         private NativeMenuItem clearMenuItem;
         private NativeMenuItem openSourceMenuItem;
@@ -78,9 +78,9 @@ namespace NewsPanel
 
         static NewsPanel()
         {
-            AuthenticodeVerification.Verify(typeof(Core).Assembly.Location);
-            AuthenticodeVerification.Verify(typeof(NewsPanel).Assembly.Location);
-            SDKLicenseChecker.Check(typeof(Core).Assembly, typeof(NewsPanel).Assembly);
+            SignatureCheck.Verify(typeof(Core).Assembly.Location);
+            SignatureCheck.Verify(typeof(NewsPanel).Assembly.Location);
+            AssemblyIdentityCheck.Verify(typeof(Core).Assembly, typeof(NewsPanel).Assembly);
         }
 
         public override ConnectionDependency GetConnectionStateDependency()
@@ -92,7 +92,7 @@ namespace NewsPanel
         {
             base.Initialize();
             this.AlertsAllowed = true;
-            this.aggregator = new NewsFeedsAggregator();
+            this.aggregator = new NewsFeedsManager();
             this.aggregator.Initialize();
             this.aggregator.OnStartLoading(new Action(this.OnFeedsStartLoading));
             this.aggregator.OnEndLoading(new Action<IEnumerable<NewsArticle>, CancellationToken>(this.OnNewsLoaded));
@@ -140,9 +140,9 @@ namespace NewsPanel
             this.searchTextBox = new TextBoxViewController(this.Window.Browser, a.n.쒟(), true);
             this.searchTextBox.Initialize();
             this.searchTextBox.OnTextChanged += new Action(this.OnSearchTextChanged);
-            this.feedsGridManager = new NewsGridManager(this.Window.Browser, this.aggregator);
+            this.feedsGridManager = new NewsFeedSlide(this.Window.Browser, this.aggregator);
             this.feedsGridManager.Initialize();
-            this.feedsGridManager.OnFeedVisibilityChanged(new Action<string>(this.OnFeedSettingsRequested));
+            this.feedsGridManager.SelectFeed += this.OnFeedSettingsRequested;
             this.table.ShowCreatePanelContextMenu = true;
             this.table.AllowSorting = false;
             this.table.Asc = false;
@@ -233,7 +233,7 @@ namespace NewsPanel
                 this.aggregator.RemoveOnConnectionRemoved(new Action<string>(this.RemoveConnectionNews));
                 this.aggregator.Dispose();
             }
-            this.feedsGridManager.RemoveOnFeedVisibilityChanged(new Action<string>(this.OnFeedSettingsRequested));
+            this.feedsGridManager.SelectFeed -= this.OnFeedSettingsRequested;
             this.feedsGridManager.Dispose();
             (this.articleHtmlControl as IDisposable)?.Dispose();
             this.table.SelectionChanged -= new EventHandler(this.OnTableSelectionChanged);
@@ -427,7 +427,7 @@ namespace NewsPanel
                 {
                     if (loadToken.IsCancellationRequested)
                         return;
-                    item.Handle();
+                    item.LoadSymbols();
                     if (!searchToken.IsCancellationRequested && !string.IsNullOrEmpty(this.searchText))
                     {
                         string[] words = this.searchText.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);

@@ -24,6 +24,7 @@ namespace NewsPanel
             feed.StatusChanged += OnFeedStatusChanged;
             feed.NewsReceived += OnFeedNewsReceived;
             feed.ErrorOccurred += OnFeedError;
+            feed.Fetching += OnFeedFetching;
 
             // The indexer replaces any existing entry for the connection; the old feed's handlers
             // are not detached.

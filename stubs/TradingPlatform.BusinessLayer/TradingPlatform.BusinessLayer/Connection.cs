@@ -136,6 +136,7 @@ namespace TradingPlatform.BusinessLayer
                 case MessageDealTicket ticket: Core.Instance.Loggers.Log(ticket.Text, ticket.IsRefused ? LoggingLevel.Error : LoggingLevel.Info); break;
                 case CustomMessage custom: Core.Instance.OnCustomMessage(this, custom); break;
                 case MessageTradingSignal signal: Core.Instance.OnTradingSignal(this, signal); break;
+                case MessageNews news: this.OnNews(news); break;
             }
         }
 

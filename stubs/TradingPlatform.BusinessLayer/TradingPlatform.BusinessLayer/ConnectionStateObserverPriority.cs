@@ -4,5 +4,6 @@ namespace TradingPlatform.BusinessLayer
     public enum ConnectionStateObserverPriority
     {
         AfterDataSource,
+        Normal,
     }
 }

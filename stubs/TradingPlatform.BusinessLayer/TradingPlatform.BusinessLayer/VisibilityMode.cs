@@ -18,5 +18,6 @@ namespace TradingPlatform.BusinessLayer
         Default = Visible,
         HiddenFromUser = Hidden,
         Never = AlwaysInvisible,
+        Always = Visible,
     }
 }
