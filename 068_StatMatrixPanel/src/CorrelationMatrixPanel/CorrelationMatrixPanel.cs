@@ -13,7 +13,20 @@ namespace CorrelationMatrixPanel
 	using TradingPlatform.PresentationLayer.Plugins;
 	using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 	using TradingPlatform.PresentationLayer.Renderers.Toolbar;
-	using global::CorrelationMatrixPanel.Options;
+	using 쓖;
+
+	// The panel's names for the folder's classes of the same design (README, issue 14).
+	using Colors = global::StatMatrixPanel.ThemeManager;
+	using CellColor = global::StatMatrixPanel.ColorPair;
+	using NotificatorMessageEvent = global::StatMatrixPanel.ThemeChangedEventArgs;
+	using HeaderStyle = global::쓖.CellStyleData;
+	using MainWindow = global::쓖.CorrelationManager;
+	using ListAvailableItems = global::쓖.CorrelationParamsViewModel;
+	using MatrixColumn = global::CorrelationMatrixPanel.CorrelationMatrixPanelItem;
+	using MatrixTableView = global::StatMatrixPanel.MatrixPanelExporterProvider;
+	using MatrixData = global::StatMatrixPanel.ExportColumn;
+	using MatrixCell = global::StatMatrixPanel.ExportRow;
+	using MatrixRow = global::StatMatrixPanel.ExportCell;
 
 	/// <summary>
 	/// Panel that shows the correlation matrix of the selected symbols.

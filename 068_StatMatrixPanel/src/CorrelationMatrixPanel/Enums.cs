@@ -11,7 +11,8 @@ namespace CorrelationMatrixPanel
     {
         Working,
         Dublicate,
-        Diagonal
+        Diagonal,
+        Lowercase = Working
     }
     /// <summary>
     /// Progress callback that receives the symbol being loaded, its position and the total count of
@@ -29,7 +30,8 @@ namespace CorrelationMatrixPanel
     public enum LoaderStatus
     {
         Ready,
-        Loading
+        Loading,
+        Idle = Ready
     }
     /// <summary>
     /// Matrix state: Calculation while values are being computed, Ready otherwise.
@@ -37,10 +39,11 @@ namespace CorrelationMatrixPanel
     public enum MatrixStatus
     {
         Ready,
-        Calculation
+        Calculation,
+        Idle = Ready
     }
 }
-namespace StatMatrixPanel.Strings
+namespace StatMatrixPanel.EncodedStrings
 {
     /// <summary>
     /// Auto layout is allowed here because the class has only static fields and nothing depends on

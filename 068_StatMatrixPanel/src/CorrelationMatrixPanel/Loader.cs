@@ -11,7 +11,7 @@ namespace CorrelationMatrixPanel
     /// Fetches instruments and history on a background task; Cancel swaps the token source, so only
     /// the latest run writes back its results.
     /// </summary>
-    sealed internal class Loader
+    sealed internal partial class Loader
     {
         public event LoaderAction? OnLoaded;
         public event LoaderResponce? OnResponce;

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using CorrelationMatrixPanel;
+using Style = 쓖.CellStyleData;
 
 namespace StatMatrixPanel
 {

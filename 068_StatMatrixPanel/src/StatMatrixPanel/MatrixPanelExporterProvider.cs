@@ -1,14 +1,16 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using static CorrelationMatrixPanel;
+using CorrelationMatrixPanel;
+using MatrixModel = StatMatrixPanel.ObjectStrategy.CorrelationFunction;
+using Style = 쓖.CellStyleData;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Exporting;
 
 namespace StatMatrixPanel
 {
-    internal sealed class MatrixPanelExporterProvider
+    internal sealed partial class MatrixPanelExporterProvider
     {
         /// <summary>
         /// The order matters: index 0 is upper, 1 is lower and 2 is all, and other code compares

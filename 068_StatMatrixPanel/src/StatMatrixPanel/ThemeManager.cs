@@ -4,10 +4,11 @@ using System.Linq;
 using System.Globalization;
 using System.Collections.Generic;
 using TradingPlatform.PresentationLayer.Plugins;
+using Style = 쓖.CellStyleData;
 
 namespace StatMatrixPanel
 {
-    internal sealed class ThemeManager
+    internal sealed partial class ThemeManager
     {
         /// <summary>
         /// Setting either font raises ThemeChanged so the panel restyles its cells.

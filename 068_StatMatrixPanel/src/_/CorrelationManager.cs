@@ -3,12 +3,16 @@ namespace 쓖
     using CorrelationMatrixPanel;
     using StatMatrixPanel.Core.Algorithm;
     using TradingPlatform.BusinessLayer;
+    using 쓖쓠 = global::StatMatrixPanel.ThemeManager;
+    using 쓖쓴 = global::CorrelationMatrixPanel.Loader;
+    using 쓖쒇 = global::StatMatrixPanel.ObjectStrategy.CorrelationFunction;
+    using 쓖쒉 = global::StatMatrixPanel.MatrixPanelExporterProvider;
 
     /// <summary>
     /// Builds one shared CorrelationParams and hands it to the loader, matrix and table view, so
     /// later setter calls reach all of them.
     /// </summary>
-    internal class CorrelationManager
+    internal partial class CorrelationManager
     {
         public 쓖쓠 CellStyleHelper { get; set; }
 

@@ -7,7 +7,7 @@ namespace 쓖
     /// <summary>
     /// CorrelationParams ViewModel class.
     /// </summary>
-    internal sealed class CorrelationParamsViewModel
+    internal sealed partial class CorrelationParamsViewModel
     {
         /// <summary>
         /// Allowed history range per bar time frame, both ends inclusive. A time frame missing from

@@ -10,5 +10,6 @@ namespace TradingPlatform.BusinessLayer
         Deleted,
         Removed = Deleted,
         Fake,
+        Fine = Fully,
     }
 }

@@ -6,12 +6,15 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using TradingPlatform.BusinessLayer;
-using static CorrelationMatrixPanel;
+using CorrelationMatrixPanel;
+using 쓖;
+using CorrelationColumn = CorrelationMatrixPanel.CorrelationMatrixPanelItem;
+using PearsonAlgorithm = 쓖.CorrelationAlgorithm;
 using static CorrelationMatrixPanel.Cell;
 
 namespace StatMatrixPanel.ObjectStrategy
 {
-    internal sealed class CorrelationFunction
+    internal sealed partial class CorrelationFunction
     {
         private const string
             EmptyText = "";
