@@ -6,7 +6,7 @@ namespace NotificationCenter
 	/// A notification that carries its own background and text colours, which are fixed once it is
 	/// created.
 	/// </summary>
-	internal sealed class ColoredNotification : NotificationBase
+	internal sealed class ColoredNotification : Notification
 	{
 		public Color BackgroundColour { get; init; }
 

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Linq.Expressions;
+using NotificationCenterPlugin;
 using TradingPlatform.BusinessLayer;
 
 /// <summary>
@@ -15,8 +16,8 @@ internal sealed class NotificationCenterSettings : ICustomizable
 {
     #region Properties
 
-    public NotificationCategory DefaultCategory { get; set; }
-    public ICollection<CustomNotificationCategory> CustomCategories { get; set; }
+    public NotificationCategorySettings DefaultCategory { get; set; }
+    public ICollection<NotificationRule> CustomCategories { get; set; }
     public bool EnableNotifications { get; set; }
     public bool ShowPopup { get; set; }
     public int MaxPopupsCount { get; set; }
@@ -31,7 +32,7 @@ internal sealed class NotificationCenterSettings : ICustomizable
     /// Raised once per category whose settings are replaced in the Settings setter, so listeners
     /// can restyle that category.
     /// </summary>
-    public event EventHandler<NotificationCategory> CategorySettingsChanged;
+    public event EventHandler<NotificationCategorySettings> CategorySettingsChanged;
 
     #endregion
 
@@ -247,7 +248,7 @@ internal sealed class NotificationCenterSettings : ICustomizable
 
                             if (category == null)
                             {
-                                category = new CustomNotificationCategory(innerItem.Name)
+                                category = new NotificationRule(innerItem.Name)
                                 {
                                     Name = $"{a.j.쓓()}{this.CustomCategories.Count}"
                                 };
@@ -279,8 +280,8 @@ internal sealed class NotificationCenterSettings : ICustomizable
     /// </summary>
     public NotificationCenterSettings()
     {
-        CustomCategories = new List<CustomNotificationCategory>();
-        DefaultCategory = new NotificationCategory();
+        CustomCategories = new List<NotificationRule>();
+        DefaultCategory = new NotificationCategorySettings();
         SetDefaults();
     }
 
@@ -309,7 +310,7 @@ internal sealed class NotificationCenterSettings : ICustomizable
     /// </summary>
     private bool IsCurrentPopupsPosition(SelectItem item)
     {
-        return item.Value.CompareTo(this.PopupsPosition) == 0;
+        return ((IComparable)item.Value).CompareTo(this.PopupsPosition) == 0;
     }
 
     private string DuplicateCategory(string tag)
@@ -323,7 +324,7 @@ internal sealed class NotificationCenterSettings : ICustomizable
 
         // The copy is named from the count before it is added, so with 2 categories the suffix is
         // 2. After removals this suffix can repeat an existing name.
-        var duplicate = new CustomNotificationCategory(categoryToDuplicate)
+        var duplicate = new NotificationRule(categoryToDuplicate)
         {
             Name = $"{a.j.쓓()}{this.CustomCategories.Count}"
         };
@@ -336,7 +337,7 @@ internal sealed class NotificationCenterSettings : ICustomizable
 
     private string CreateCategory()
     {
-        var custom = new CustomNotificationCategory()
+        var custom = new NotificationRule()
         {
             Name = $"{a.j.쓓()}{this.CustomCategories.Count}"
         };

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using NotificationCenterPlugin;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Settings.Condition;
 using TradingPlatform.BusinessLayer.Utils;
@@ -11,7 +12,7 @@ namespace NotificationCenter
 	/// A notification rule that can be switched on, named and given a priority, and that matches a
 	/// deal ticket when any of its condition groups holds.
 	/// </summary>
-	internal sealed class NotificationRule : NotificationSettings
+	internal sealed class NotificationRule : NotificationCategorySettings
 	{
 		public readonly string Id;
 

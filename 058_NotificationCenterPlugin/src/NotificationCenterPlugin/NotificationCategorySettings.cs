@@ -177,7 +177,7 @@ internal class NotificationCategorySettings : ICustomizable
 	/// Only these six values are copied. ShowInNotificationCenter, PlaySound and SoundPath keep
 	/// their type defaults (false, false, null).
 	/// </summary>
-	public NotificationCategorySettings(NotificationCategory copyFrom)
+	public NotificationCategorySettings(NotificationCategorySettings copyFrom)
 	{
 		AccentColor = copyFrom.AccentColor;
 		ShowPopup = copyFrom.ShowPopup;

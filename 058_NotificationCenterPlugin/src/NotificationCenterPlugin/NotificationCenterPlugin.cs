@@ -1,6 +1,7 @@
 namespace NotificationCenterPlugin;
 
-using NotificationCenterPlugin.Notifications;
+using DealTickets;
+using NotificationCenter;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -22,19 +23,19 @@ public sealed partial class NotificationCenterPlugin : Plugin
     private const string PLUGINS_STATE_PARAM_FILTERED_CATEGORIES = "filteredCategories";
 
     private LimitedCollection<DealTicketNotification> _notificationCollection;
-    private List<NotificationItemView> _notificationItemViews;
+    private List<NotificationItemViewController> _notificationItemViews;
     private bool _initialized = false;
     private ButtonViewController _muteButton;
     private ButtonViewController _clearButton;
     private ButtonViewController _backButton;
-    private NotificationCenterFilterView _notificationCenterFilterView;
+    private NotificationFilterButtonViewController _notificationCenterFilterView;
 
     private ButtonViewController _settingsButton;
 
     /// <summary>
     /// The instance of the notifier.
     /// </summary>
-    internal static NotificationsManager NotificationsManager { get; } = new NotificationsManager();
+    internal static NotificationCenterSettings NotificationsManager { get; } = new NotificationCenterSettings();
 
     /// <summary>
     /// Plugin visibility. 
@@ -116,7 +117,7 @@ public sealed partial class NotificationCenterPlugin : Plugin
                         // Ids are checked against the categories that currently exist, so an id
                         // whose category was deleted is dropped. Empty ids are kept as null
                         // entries, which stand for the default category.
-                        HashSet<string> ids = NotificationsManager.CustomCategories.Select(x => x.CategoryId).ToHashSet();
+                        HashSet<string> ids = NotificationsManager.CustomCategories.Select(x => x.Id).ToHashSet();
                         var idList = new List<string>();
 
                         foreach (SettingItem item in items)
@@ -151,14 +152,14 @@ public sealed partial class NotificationCenterPlugin : Plugin
     /// </summary>
     private static IEnumerable<string> _filteredCategoriesSetting = Array.Empty<string>();
 
-    private void _notificationsManager_OnChangeCustomCategory(object sender, Category e)
+    private void _notificationsManager_OnChangeCustomCategory(object sender, NotificationCategorySettings e)
     {
         string categoryId = null;
 
         // Only a CustomCategory has an id. Any other category, such as the default one, maps to
         // null, so its colour change recolours every notification that has no category id.
-        if (((object)e) is CustomCategory customCategory)
-            categoryId = customCategory.CategoryId;
+        if (((object)e) is NotificationRule customCategory)
+            categoryId = customCategory.Id;
 
         foreach (var dealTicketNotification in _notificationCollection)
         {
@@ -182,7 +183,7 @@ public sealed partial class NotificationCenterPlugin : Plugin
 
         // Create collections for the views
 
-        _notificationItemViews = new List<NotificationItemView>();
+        _notificationItemViews = new List<NotificationItemViewController>();
         // The collection keeps at most 100 notifications.
         _notificationCollection = new LimitedCollection<DealTicketNotification>(100);
 
@@ -201,7 +202,7 @@ public sealed partial class NotificationCenterPlugin : Plugin
         Core.Instance.OrdersHistoryAdded += Core_OrdersHistoryAdded;
         Core.Instance.TradingSignalUpdate += Core_TradingSignalUpdate;
 
-        NotificationsManager.OnChangeCustomCategory += _notificationsManager_OnChangeCustomCategory;
+        NotificationsManager.CategorySettingsChanged += _notificationsManager_OnChangeCustomCategory;
 
         //create UI components
         _muteButton = new ButtonViewController(Window.Browser, "mute");
@@ -217,11 +218,11 @@ public sealed partial class NotificationCenterPlugin : Plugin
         _backButton.Initialize();
         _backButton.Click += BackButton_Click;
 
-        _notificationCenterFilterView = new NotificationCenterFilterView(Window.Browser, "notificationCenterFilters");
+        _notificationCenterFilterView = new NotificationFilterButtonViewController(Window.Browser, "notificationCenterFilters");
         _notificationCenterFilterView.Initialize();
         _notificationCenterFilterView.AplyFiltration += _notificationCenterFilterView_AplyFiltration;
         _notificationCenterFilterView.OwnerPlugin = this;
-        _notificationCenterFilterView.UpdateCategoryFilters(_filteredCategoriesSetting);
+        _notificationCenterFilterView.SetCategories(_filteredCategoriesSetting);
 
         _settingsButton = new ButtonViewController(Window.Browser, "settings");
         _settingsButton.Initialize();
@@ -283,7 +284,7 @@ public sealed partial class NotificationCenterPlugin : Plugin
         Core.Instance.OrdersHistoryAdded -= Core_OrdersHistoryAdded;
         Core.Instance.TradingSignalUpdate -= Core_TradingSignalUpdate;
 
-        NotificationsManager.OnChangeCustomCategory -= _notificationsManager_OnChangeCustomCategory;
+        NotificationsManager.CategorySettingsChanged -= _notificationsManager_OnChangeCustomCategory;
 
         if (_muteButton is not null)
         {
@@ -410,7 +411,7 @@ public sealed partial class NotificationCenterPlugin : Plugin
             // An empty filter means every category is shown.
             if (!filteredCategories.Any() || filteredCategories.Contains(notification.CategoryId))
             {
-                var view = new NotificationItemView(Window.Browser, notification, HandleRequested);
+                var view = new NotificationItemViewController(Window.Browser, notification, HandleRequested);
                 view.Initialize();
                 view.Populate();
 
@@ -422,7 +423,7 @@ public sealed partial class NotificationCenterPlugin : Plugin
     /// <summary>
     /// Item was deleted from the collection, update UI to remove it.
     /// </summary>
-    private void HandleRequested(DealTicketNotification notification, NotificationItemView view)
+    private void HandleRequested(DealTicketNotification notification, NotificationItemViewController view)
     {
         // The notification is removed from the collection first, so the state refresh at the end
         // no longer counts it.
@@ -450,7 +451,7 @@ public sealed partial class NotificationCenterPlugin : Plugin
         var category = NotificationsManager.CustomCategories
             .Where(_ => _.Enable)
             .OrderBy(_ => _.SortIndex)
-            .FirstOrDefault(_ => _.Accept(dealTicket));
+            .FirstOrDefault(_ => _.Matches(dealTicket));
 
         var settings = category ?? NotificationsManager.DefaultCategory;
 
@@ -498,7 +499,7 @@ public sealed partial class NotificationCenterPlugin : Plugin
             AccentColour = settings.AccentColor,
             CategoryName = settings.Name,
             State = DealTicketState.Unread,
-            CategoryId = (category as CustomCategory)?.CategoryId,
+            CategoryId = category?.Id,
             DealTicket = dealTicket
         };
 
@@ -508,7 +509,7 @@ public sealed partial class NotificationCenterPlugin : Plugin
         if (!_initialized)
             return;
 
-        var view = new NotificationItemView(Window.Browser, notification, HandleRequested);
+        var view = new NotificationItemViewController(Window.Browser, notification, HandleRequested);
         view.Initialize();
         view.Populate();
         _notificationItemViews.Add(view);
@@ -525,7 +526,7 @@ public sealed partial class NotificationCenterPlugin : Plugin
         if (!(e.RequestResult is TradingOperationResult result))
             return;
 
-        Core.Instance.PushDealTicket(new CustomRequestDealTicket(requestParameters, result));
+        Core.Instance.PushDealTicket(new TradingOperationDealTicket(requestParameters, result));
     }
 
     private void Core_NewRequest(object sender, RequestEventArgs e)
@@ -533,7 +534,7 @@ public sealed partial class NotificationCenterPlugin : Plugin
         if (!(e.RequestParameters is TradingRequestParameters requestParameters))
             return;
 
-        Core.Instance.PushDealTicket(new NewRequestDealTicket(requestParameters));
+        Core.Instance.PushDealTicket(new TradingRequestDealTicket(requestParameters));
     }
 
     private void Core_OrdersHistoryAdded(OrderHistory obj)
@@ -563,11 +564,10 @@ public sealed partial class NotificationCenterPlugin : Plugin
     {
         try
         {
-            // CloseItem may call back into HandleRequested, which removes that view from this same
-            // list during the loop. Any exception from this is caught and logged below.
+            // Each shown item is marked read; the items stay until Back discards them.
             foreach (var itemView in _notificationItemViews)
             {
-                itemView.CloseItem();
+                itemView.SetAsRead();
             }
             UpdateNotificationCenter();
         }

@@ -24,8 +24,8 @@ namespace NotificationCenterPlugin
             var items = NotificationCenterPlugin.NotificationsManager.CustomCategories.Select(c => new TableStringFilterMenuItem
             {
                 Key = c.Name,
-                Tag = c.CategoryName,
-                IsChecked = FilteredCategoryNames.Contains(c.CategoryName),
+                Tag = c.Id,
+                IsChecked = FilteredCategoryNames.Contains(c.Id),
             }).ToList();
             items.Insert(0, new TableStringFilterMenuItem { Key = NotificationCenterPlugin.NotificationsManager.DefaultCategory.Name, Tag = null, IsChecked = FilteredCategoryNames.Contains(null), });
             Enabled = items.Count > 1;

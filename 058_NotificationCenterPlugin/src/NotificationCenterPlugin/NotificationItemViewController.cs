@@ -3,6 +3,7 @@ namespace NotificationCenterPlugin;
 using System;
 using System.Drawing;
 using System.Globalization;
+using NotificationCenter;
 
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
@@ -16,12 +17,12 @@ internal sealed class NotificationItemViewController : TemplateViewController
 	private readonly string CategoryNameId;
 	private readonly string DetailsId;
 	private readonly string StatusId;
-	private readonly NotificationItem VectorDetails;
-	private readonly Action<NotificationItem, NotificationItemViewController> CustomDetailsAction;
+	private readonly DealTicketNotification VectorDetails;
+	private readonly Action<DealTicketNotification, NotificationItemViewController> CustomDetailsAction;
 
 	protected override HtmlInsertPosition HtmlInsertPosition => HtmlInsertPosition.AfterTitle;
 
-	public NotificationItemViewController(IHtmlBindable controllerBindable, NotificationItem vectorDetails, Action<NotificationItem, NotificationItemViewController> customDetailsAction)
+	public NotificationItemViewController(IHtmlBindable controllerBindable, DealTicketNotification vectorDetails, Action<DealTicketNotification, NotificationItemViewController> customDetailsAction)
 		: base(controllerBindable, "vectorDetails")
 	{
 		VectorDetails = vectorDetails;

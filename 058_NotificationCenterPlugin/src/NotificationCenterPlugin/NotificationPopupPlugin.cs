@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using NotificationCenter;
 using NotificationCenterPlugin;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.DataBinding.Mvvm;
@@ -119,19 +120,19 @@ namespace NotificationCenterPlugin
             Point location;
             switch (NotificationCenterPlugin.NotificationsManager.PopupsPosition)
             {
-                case PopupsPosition.TopLeft:
+                case PopupsPlacement.TopLeft:
                     Window.Browser.UpdateHtml(a.j.쓤(), HtmlAction.WriteClass, a.j.쒀());
                     location = new Point(workingArea.Left, workingArea.Top + 51);
                     break;
-                case PopupsPosition.TopRight:
+                case PopupsPlacement.TopRight:
                     Window.Browser.UpdateHtml(a.j.쓤(), HtmlAction.WriteClass, a.j.쒀());
                     location = new Point(workingArea.Right - size.Width, workingArea.Top + 51);
                     break;
-                case PopupsPosition.BottomLeft:
+                case PopupsPlacement.BottomLeft:
                     Window.Browser.UpdateHtml(a.j.쓤(), HtmlAction.AppendClassName, a.j.쒀());
                     location = new Point(workingArea.Left, workingArea.Top + 51);
                     break;
-                case PopupsPosition.BottomRight:
+                case PopupsPlacement.BottomRight:
                     Window.Browser.UpdateHtml(a.j.쓤(), HtmlAction.AppendClassName, a.j.쒀());
                     location = new Point(workingArea.Right - size.Width, workingArea.Top + 51);
                     break;
@@ -186,7 +187,7 @@ namespace NotificationCenterPlugin
             {
                 return;
             }
-            var notificationViewState = new NotificationViewState
+            var notificationViewState = new ColoredNotification
             {
                 Title = dealTicket.Header,
                 Message = dealTicket.Description,

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using NotificationCenter;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
@@ -18,13 +19,13 @@ namespace NotificationCenterPlugin
 
         private readonly string _closeBtnId;
 
-        private readonly NotificationViewState notificationViewState;
+        private readonly ColoredNotification notificationViewState;
 
         private readonly Action<ViewController> onRemove;
 
         protected override HtmlInsertPosition HtmlInsertPosition => HtmlInsertPosition.AfterEnd;
 
-        public NotificationView(IHtmlBindable bindedObject, NotificationViewState notificationViewState, Action<ViewController> onRemove) : base(bindedObject, a.j.쓸())
+        public NotificationView(IHtmlBindable bindedObject, ColoredNotification notificationViewState, Action<ViewController> onRemove) : base(bindedObject, a.j.쓸())
         {
             this.notificationViewState = notificationViewState;
             this.onRemove = onRemove;

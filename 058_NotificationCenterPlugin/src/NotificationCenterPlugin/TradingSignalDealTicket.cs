@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer;
 using TradingPlatform.PresentationLayer.Plugins;

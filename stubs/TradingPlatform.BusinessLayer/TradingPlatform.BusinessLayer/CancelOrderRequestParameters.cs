@@ -2,7 +2,7 @@
 
 namespace TradingPlatform.BusinessLayer
 {
-    public partial class CancelOrderRequestParameters : RequestParameters
+    public partial class CancelOrderRequestParameters : TradingRequestParameters
     {
         public IOrder Order { get; set; }
         public string OrderId { get => this.Order?.Id ?? this.orderId; set => this.orderId = value; }

@@ -2,7 +2,7 @@
 
 namespace TradingPlatform.BusinessLayer
 {
-    public partial class ClosePositionRequestParameters : RequestParameters
+    public partial class ClosePositionRequestParameters : TradingRequestParameters
     {
         public Position Position { get; set; }
         public double CloseQuantity { get; set; }

@@ -1,5 +1,5 @@
 // Stand-in for the trading platform's API: a connection tells of each trading request before it sends it to its vendor
-// and after, with the result.
+// and after, with the result (the core tells of them too); a trading request gets the connection's id.
 using System;
 
 namespace TradingPlatform.BusinessLayer
@@ -12,9 +12,15 @@ namespace TradingPlatform.BusinessLayer
 
         internal TradingOperationResult Perform(RequestParameters parameters, Func<TradingOperationResult> send)
         {
-            this.NewRequest?.Invoke(this, new RequestEventArgs(parameters));
+            if (parameters is TradingRequestParameters trading)
+                trading.ConnectionId ??= this.Id;
+            var request = new RequestEventArgs(parameters);
+            this.NewRequest?.Invoke(this, request);
+            Core.Instance.OnNewRequest(this, request);
             var result = send();
-            this.NewPerformedRequest?.Invoke(this, new PerformedRequestEventArgs(parameters, result));
+            var performed = new PerformedRequestEventArgs(parameters, result);
+            this.NewPerformedRequest?.Invoke(this, performed);
+            Core.Instance.OnNewPerformedRequest(this, performed);
             return result;
         }
     }

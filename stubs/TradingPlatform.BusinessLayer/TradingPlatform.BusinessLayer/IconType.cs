@@ -6,5 +6,7 @@ namespace TradingPlatform.BusinessLayer
         Custom,
         Trash,
         Duplicate,
+        Accept,
+        StaticRemove,
     }
 }

@@ -7,5 +7,7 @@ namespace TradingPlatform.BusinessLayer
         Apply,
         Cancel,
         Ask,
+        Debounce,
+        NoDebounce,
     }
 }

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public abstract partial class OrderRequestParameters : RequestParameters
+    public abstract partial class OrderRequestParameters : TradingRequestParameters
     {
         private string symbolId;
         private string accountId;

@@ -6,5 +6,6 @@ namespace TradingPlatform.BusinessLayer
         Expanded,
         Collapsed,
         AlwaysExpanded,
+        GroupItemCollapse,
     }
 }

@@ -15,6 +15,7 @@ namespace TradingPlatform.BusinessLayer
         User,
         HideRestore,
         NeverVisible,
+        Enabled,
         Default = Visible,
         HiddenFromUser = Hidden,
         Never = AlwaysInvisible,

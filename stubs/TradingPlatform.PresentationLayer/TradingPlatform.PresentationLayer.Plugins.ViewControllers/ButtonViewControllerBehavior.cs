@@ -6,5 +6,6 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
         Button,
         Checkbox,
         CheckBox = Checkbox,
+        Toggle = Checkbox,
     }
 }

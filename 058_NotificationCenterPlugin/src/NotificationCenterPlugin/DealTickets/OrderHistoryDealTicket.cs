@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer;
 using TradingPlatform.PresentationLayer.Plugins;
-using Application = TradingPlatform.PresentationLayer.Application;
+using Application = TradingPlatform.PresentationLayer.Plugins.Application;
 
 namespace NotificationCenterPlugin.DealTickets;
 

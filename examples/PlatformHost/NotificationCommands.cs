@@ -1,0 +1,51 @@
+using System;
+using System.Drawing;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using TradingPlatform.PresentationLayer.Plugins;
+
+namespace PlatformHost
+{
+    /// <summary>
+    /// The platform's part for the notification center (058): it opens the center beside the main window (window=X,Y,W,H:
+    /// the main window's bounds, which the platform hands it), then connects as connect does (its order= etc.), so that
+    /// the connection's trading requests and order events come in as notifications, and prints what the center shows.
+    /// </summary>
+    public static class NotificationCommands
+    {
+        public const string Usage = "notifications <vendor> window=X,Y,W,H [connect's options ...]   open the notification center beside the main window, connect as connect does, print the notifications";
+
+        public static int Run(ModuleRegistry registry, string[] args)
+        {
+            string window = args.FirstOrDefault(a => a.StartsWith("window="));
+            if (args.Length < 1 || window == null)
+            {
+                Console.Error.WriteLine("Usage: PlatformHost " + Usage);
+                return 2;
+            }
+            int[] b = window.Substring(7).Split(',').Select(v => int.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+            var bounds = new Rectangle(b[0], b[1], b[2], b[3]);
+            Application.Instance.SettingsManager.ActiveWindowBound = bounds;
+
+            foreach (var offer in registry.Offers.Where(o => o.Kind == "plug-in"))
+                Application.Instance.RegisterPlugin(offer.Type);
+            var type = PresentationCommands.FindPlugin(registry, "NotificationCenter");
+            // the key under which the platform hands the main window's bounds is the module's own (a hidden name)
+            string boundsKey = (string)type.GetField("Localization_Size", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            var center = NativeWindow.Open(type, new PluginParameters(boundsKey, bounds));
+            try
+            {
+                int code = ConnectionCommands.Connect(registry, args.Where(a => a != window).ToArray());
+                center.Pump();
+                center.Plugin.OnAsyncTimer();
+                center.Describe(Console.Out);
+                return code;
+            }
+            finally
+            {
+                center.Close(PluginClosingContext.Application);
+            }
+        }
+    }
+}
