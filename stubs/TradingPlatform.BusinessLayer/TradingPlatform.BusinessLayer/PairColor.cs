@@ -1,5 +1,5 @@
-// Stand-in for the trading platform's API: two colours edited together (e.g. a text and its background), each with its
-// caption.
+// Stand-in for the trading platform's API: two colours edited together (e.g. a cell's text and background), each with
+// its caption.
 using System.Drawing;
 
 namespace TradingPlatform.BusinessLayer
@@ -16,7 +16,7 @@ namespace TradingPlatform.BusinessLayer
 
         public Color Color1 { get; set; }
         public Color Color2 { get; set; }
-        public string Text1 { get; }
-        public string Text2 { get; }
+        public string Text1 { get; set; }
+        public string Text2 { get; set; }
     }
 }

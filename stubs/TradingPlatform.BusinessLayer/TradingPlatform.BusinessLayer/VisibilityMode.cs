@@ -19,5 +19,6 @@ namespace TradingPlatform.BusinessLayer
         Default = Visible,
         HiddenFromUser = Hidden,
         Never = AlwaysInvisible,
+        Always = Visible,
     }
 }
