@@ -26,6 +26,7 @@ namespace PlatformHost
             ("replay", EmulatorCommands.Usage, EmulatorCommands.Replay),
             ("chart", ChartCommands.Usage, ChartCommands.Run),
             ("lookup", InfoCommands.Usage, InfoCommands.Run),
+            ("notifications", NotificationCommands.Usage, NotificationCommands.Run),
         };
 
         public static int Main(string[] args)
