@@ -18,8 +18,10 @@ namespace TradingPlatform.BusinessLayer
         NeverVisible,
         Auto,
         Both,
+        Enabled,
         Default = Visible,
         HiddenFromUser = Hidden,
         Never = AlwaysInvisible,
+        Always = Visible,
     }
 }
