@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: a window about to hide (a handler may cancel it), and hiding it at once.
+// Stand-in for the trading platform's API: a window about to hide (a handler may cancel it).
 using System;
 
 namespace TradingPlatform.PresentationLayer.Plugins
@@ -6,7 +6,5 @@ namespace TradingPlatform.PresentationLayer.Plugins
     public partial interface INativeWindow
     {
         event Action<NativeCancelEventArgs> HidingNative;
-
-        void Hide();
     }
 }

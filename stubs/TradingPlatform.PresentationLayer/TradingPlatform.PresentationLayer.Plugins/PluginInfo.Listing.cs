@@ -1,5 +1,6 @@
-// Stand-in for the trading platform's API: a plug-in's info as the platform lists it: its localized title, whether the
-// user made it a favourite, its short name (its title when it has none), its order (sort index, then title).
+// Stand-in for the trading platform's API: a plug-in's info as the platform lists it: its localized title (its name when it
+// has no title), whether the user made it a favourite, its short name (its title when it has none), its order (sort
+// index, then title).
 using System;
 using System.Collections.Generic;
 
@@ -7,16 +8,16 @@ namespace TradingPlatform.PresentationLayer.Plugins
 {
     public partial class PluginInfo : IPluginInfoBase, IComparable
     {
-        public string LocalizedTitle => loc._(this.Title ?? this.Name);
-
         public bool IsFavorite { get; set; }
 
-        string IPluginInfoBase.ShortName => this.ShortName ?? this.LocalizedTitle;
+        string IPluginInfoBase.LocalizedTitle => loc._(this.Title ?? this.Name);
+
+        string IPluginInfoBase.ShortName => this.ShortName ?? ((IPluginInfoBase)this).LocalizedTitle;
 
         Dictionary<string, object> IPluginInfoBase.CustomProperties => this.CustomProperties ??= new Dictionary<string, object>();
 
         public int CompareTo(object obj) => obj is PluginInfo other
-            ? this.SortIndex != other.SortIndex ? this.SortIndex.CompareTo(other.SortIndex) : string.Compare(this.LocalizedTitle, other.LocalizedTitle, StringComparison.Ordinal)
+            ? this.SortIndex != other.SortIndex ? this.SortIndex.CompareTo(other.SortIndex) : string.Compare(this.Title ?? this.Name, other.Title ?? other.Name, StringComparison.Ordinal)
             : 1;
     }
 }
