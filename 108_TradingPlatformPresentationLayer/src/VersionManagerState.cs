@@ -41,5 +41,16 @@ namespace TradingPlatform.PresentationLayer
         /// Downloaded updates failed to install.
         /// </summary>
         FailedToInstallUpdates,
+        // The names of the same states in the control center's version (122), and its states before any check and after a
+        // failed download.
+        Unknown,
+        DownloadError,
+        Available = NewVersionIsAvailable,
+        UpdateAvailable = NewVersionIsAvailable,
+        Updating = DownloadingUpdates,
+        Downloaded = UpdatesDownloaded,
+        ReadyToInstall = ReadyForUpdate,
+        LatestApplicationVersion = VersionIsUpToDate,
+        Error = FailedToInstallUpdates,
     }
 }

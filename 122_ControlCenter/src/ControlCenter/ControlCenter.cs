@@ -27,17 +27,17 @@ namespace ControlCenter
     private const string MidBlockId = "midBlock";
     private static IList<SettingItem> generalSettings;
     private IList<PluginIconSmallViewController> favoritePluginControllers;
-    private 쓖.쓖쓆 tickerTapeController;
-    private 쓖.쓖쓱 searchController;
+    private 쓖.TickerTapeController tickerTapeController;
+    private 쓖.SearchViewController searchController;
     private ButtonViewController tradingStatusButton;
     private ButtonViewController auxiliaryButton;
     private ButtonViewController workspaceButton;
-    private 쓖.쓖쒬 connectionController;
-    private 쓖.쓖쒨 infoController;
-    private 쓖.쓖쒪 notificationController;
-    private 쓖.쓖쓃 statusBarController;
-    private 쓖.쓖쒡 panelController;
-    private 쓖.쓖쓔 visibilityItems;
+    private 쓖.ConnectionsViewController connectionController;
+    private 쓖.NotificationCenterViewController infoController;
+    private LicenceButtonController notificationController;
+    private StatusBarController statusBarController;
+    private TimeSyncWarningController panelController;
+    private MenuBar visibilityItems;
     private string activeWorkspaceName = string.Empty;
     private bool isGeneralSettingsButtonVisible = true;
     private bool isTimeZoneButtonVisible = true;
@@ -191,71 +191,71 @@ namespace ControlCenter
       this.Window.Browser.AddEventHandler(a.n.쓍(), a.n.쒟(), new JavaScriptHandler(this.OnGeneralSettingsClick), true, a.n.쒫());
       this.Window.Browser.AddEventHandler(a.n.쓐(), a.n.쒟(), new JavaScriptHandler(this.OnHelpCenterClick), true, a.n.쒫());
       this.Window.Browser.AddEventHandler(a.n.쓳(), a.n.쒑(), new JavaScriptHandler(this.OnContextMenuRequested), true, a.n.쒫());
-      this.connectionController = new 쓖.쓖쒬(this.Window.Browser);
+      this.connectionController = new 쓖.ConnectionsViewController(this.Window.Browser);
       this.connectionController.Initialize();
       // The ticker tape must be created before the visibility items are registered. Its setter
       // uses tickerTapeController directly.
-      this.tickerTapeController = new 쓖.쓖쓆(this.Window.Browser);
+      this.tickerTapeController = new 쓖.TickerTapeController(this.Window.Browser);
       this.tickerTapeController.Initialize();
-      this.panelController = new 쓖.쓖쒡(this.Window.Browser, a.n.쓌());
+      this.panelController = new TimeSyncWarningController(this.Window.Browser, a.n.쓌());
       this.panelController.Initialize();
-      this.infoController = new 쓖.쓖쒨(this.Window.Browser);
+      this.infoController = new 쓖.NotificationCenterViewController(this.Window.Browser);
       this.infoController.Initialize();
       Application.Instance.UpdatesManager.StateChanged += new Action(this.OnUpdatesStateChanged);
       this.CreateTradingStatusButton();
       this.CreateAdditionalButtons();
       this.CreateWorkspaceButton();
-      this.notificationController = new 쓖.쓖쒪(this.Window.Browser, a.n.쓑());
+      this.notificationController = new LicenceButtonController(this.Window.Browser, a.n.쓑());
       this.notificationController.Initialize();
-      this.visibilityItems = new 쓖.쓖쓔();
+      this.visibilityItems = new MenuBar();
       // Each entry links a menu label to a get and set pair, so the Visibility submenu and the
       // saved settings both switch the same element.
-      this.visibilityItems.쒵(new 쓖.쓖쓓(a.n.쒐(), loc.key(a.n.쓷()))
+      this.visibilityItems.Add(new MenuState(a.n.쒐(), loc.key(a.n.쓷()))
       {
         GetVisibleState = new Func<bool>(this.GetFavoritePluginsVisibility),
         SetVisibility = new Action<bool>(this.SetFavoritePluginsVisibility)
       });
-      this.visibilityItems.쒵(new 쓖.쓖쓓(a.n.쓵(), loc.key(a.n.쒢()))
+      this.visibilityItems.Add(new MenuState(a.n.쓵(), loc.key(a.n.쒢()))
       {
         GetVisibleState = new Func<bool>(this.GetTickerTapeVisibility),
         SetVisibility = new Action<bool>(this.SetTickerTapeVisibility)
       });
-      this.visibilityItems.쒵(new 쓖.쓖쓓(a.n.쓡(), loc.key(a.n.쓒()))
+      this.visibilityItems.Add(new MenuState(a.n.쓡(), loc.key(a.n.쓒()))
       {
         GetVisibleState = new Func<bool>(this.GetTradingStatusButtonVisibility),
         SetVisibility = new Action<bool>(this.SetTradingStatusButtonVisibility)
       });
-      this.visibilityItems.쒵(new 쓖.쓖쓓(a.n.쓹(), loc.key(a.n.쓹()))
+      this.visibilityItems.Add(new MenuState(a.n.쓹(), loc.key(a.n.쓹()))
       {
         GetVisibleState = new Func<bool>(this.GetWorkspaceButtonVisibility),
         SetVisibility = new Action<bool>(this.SetWorkspaceButtonVisibility)
       });
-      this.visibilityItems.쒵(new 쓖.쓖쓓(a.n.쓪(), loc.key(a.n.쓪()))
+      this.visibilityItems.Add(new MenuState(a.n.쓪(), loc.key(a.n.쓪()))
       {
         GetVisibleState = new Func<bool>(this.GetConnectionVisibility),
         SetVisibility = new Action<bool>(this.SetConnectionVisibility)
       });
-      this.visibilityItems.쒵(new 쓖.쓖쓓(a.n.쓘(), loc.key(a.n.쓜()))
+      this.visibilityItems.Add(new MenuState(a.n.쓘(), loc.key(a.n.쓜()))
       {
         GetVisibleState = new Func<bool>(this.GetInfoVisibility),
         SetVisibility = new Action<bool>(this.SetInfoVisibility)
       });
-      this.visibilityItems.쒵(new 쓖.쓖쓓(a.n.쒻(), loc.key(a.n.쒗()))
+      this.visibilityItems.Add(new MenuState(a.n.쒻(), loc.key(a.n.쒗()))
       {
         GetVisibleState = new Func<bool>(this.GetGeneralSettingsVisibility),
         SetVisibility = new Action<bool>(this.SetGeneralSettingsVisibility)
       });
-      this.visibilityItems.쒵(new 쓖.쓖쓓(a.n.쒳(), loc.key(a.n.쒴()))
+      this.visibilityItems.Add(new MenuState(a.n.쒳(), loc.key(a.n.쒴()))
       {
         GetVisibleState = new Func<bool>(this.GetTimeZoneVisibility),
         SetVisibility = new Action<bool>(this.SetTimeZoneVisibility)
       });
-      this.visibilityItems.쒵(new 쓖.쓖쓓(a.n.쒸(), loc.key(a.n.쒋()))
+      this.visibilityItems.Add(new MenuState(a.n.쒸(), loc.key(a.n.쒋()))
       {
         GetVisibleState = new Func<bool>(this.GetHelpCenterVisibility),
         SetVisibility = new Action<bool>(this.SetHelpCenterVisibility)
       });
-      this.statusBarController = new 쓖.쓖쓃(this.Window.Browser);
+      this.statusBarController = new StatusBarController(this.Window.Browser);
       this.statusBarController.Initialize();
       // These two subscriptions and TemplatesManager have no matching unsubscribe in Dispose.
       Application.Instance.TemplatesManager.OnTemplatesListUpdated += new Action(this.OnTemplatesListUpdated);
@@ -322,10 +322,10 @@ namespace ControlCenter
       this.Window.Browser.AddEventHandler(a.n.쒅(), a.n.쒟(), new JavaScriptHandler(this.OnCloseClick), true, a.n.쒫());
       this.Window.Browser.AddEventHandler(a.n.쓭(), a.n.쒟(), new JavaScriptHandler(this.OnMinimizeClick), true, a.n.쒫());
       this.Window.Browser.AddEventHandler(a.n.쒆(), a.n.쒟(), new JavaScriptHandler(this.OnMainMenuClick), true, a.n.쒫());
-      this.searchController = new 쓖.쓖쓱(this.Window.Browser, a.n.쒖(), new Action(this.RefreshFavoritePlugins));
+      this.searchController = new 쓖.SearchViewController(this.Window.Browser, a.n.쒖(), new Action(this.RefreshFavoritePlugins));
       this.searchController.Initialize();
       this.searchController.Populate();
-      this.searchController.쒵(new JavaScriptHandler(this.OnSearchKeyEvent));
+      this.searchController.KeyPress += new JavaScriptHandler(this.OnSearchKeyEvent);
       // The search controller is created hidden; only its key events are used here.
       this.searchController.Visible = false;
       this.Window.Browser.AddEventHandler(a.n.쓶(), a.n.쒟(), new JavaScriptHandler(this.OnLogoClick), true, a.n.쒫());
@@ -340,7 +340,7 @@ namespace ControlCenter
       this.notificationController.Visible = false;
       // Applies the shared GeneralSettings after every controller has been populated, so the
       // visibility setters act on elements that already exist.
-      this.visibilityItems.쓢(ControlCenter.GeneralSettings);
+      this.visibilityItems.SetSettings(ControlCenter.GeneralSettings);
       this.tickerTapeController.Settings = ControlCenter.GeneralSettings;
     }
 
@@ -394,7 +394,7 @@ namespace ControlCenter
         smallViewController.UpdateFavoritePlugins += new Action(this.OnFavoritePluginsUpdated);
         this.FavoritePluginControllers.Add(smallViewController);
       }
-      this.connectionController.쓖();
+      this.connectionController.RefreshFavoritesLayout();
     }
 
     private void OnFavoritePluginsUpdated()
@@ -419,10 +419,10 @@ namespace ControlCenter
         if (Application.Instance.ActiveWorkspace.Name != this.activeWorkspaceName)
           this.UpdateWorkspaceName();
       }
-      this.infoController?.쓸();
-      this.notificationController?.쓖();
-      this.statusBarController?.쓖();
-      this.panelController?.쓖();
+      this.infoController?.UpdateNotificationCount();
+      this.notificationController?.Refresh();
+      this.statusBarController?.Refresh();
+      this.panelController?.Refresh();
     }
 
     private void OnSearchKeyEvent(string eventName, object data)
@@ -522,7 +522,7 @@ namespace ControlCenter
     public override void Localize()
     {
       base.Localize();
-      this.searchController.쓖();
+      this.searchController.RefreshPlaceholder();
       foreach (PluginIconSmallViewController smallViewController in (IEnumerable<PluginIconSmallViewController>) this.FavoritePluginControllers)
         smallViewController.Localize();
       if (this.tradingStatusButton != null)
@@ -536,8 +536,8 @@ namespace ControlCenter
       }
       this.connectionController.Tooltip = loc._(a.n.쓟(), (string) null, a.n.쑼());
       this.infoController.Localize();
-      this.panelController.쒉();
-      this.tickerTapeController?.쓸();
+      this.panelController.UpdateLocalization();
+      this.tickerTapeController?.UpdateLocalization();
       this.Window.Browser.UpdateHtml(a.n.쓍(), HtmlAction.SetAttribute, loc._(a.n.쒗(), (string) null, a.n.쑼()));
       this.Window.Browser.UpdateHtml(a.n.쓐(), HtmlAction.SetAttribute, loc._(a.n.쒋(), (string) null, a.n.쑼()));
       this.Window.Browser.UpdateHtml(a.n.쓞(), HtmlAction.SetAttribute, loc._(a.n.쒴(), (string) null, a.n.쑼()));
@@ -601,7 +601,7 @@ namespace ControlCenter
       NativeContextMenu nativeContextMenu = new NativeContextMenu(Array.Empty<NativeMenuItem>());
       nativeContextMenu.Items.Add(new NativeMenuItem()
       {
-        Items = this.visibilityItems.쒹(),
+        Items = this.visibilityItems.GetMenu(),
         Text = loc._(a.n.쓝(), (string) null, a.n.쑼())
       });
       nativeContextMenu.Items.Add((NativeMenuItem) new NativeMenuSeparator());
@@ -674,7 +674,7 @@ namespace ControlCenter
       }
       NativeContextMenu nativeContextMenu = new NativeContextMenu(Array.Empty<NativeMenuItem>());
       nativeContextMenu.MenuType = ContextMenuType.ToolBar;
-      nativeContextMenu.Items = (IList<NativeMenuItem>) nativeMenuItemList;
+      nativeContextMenu.Items = nativeMenuItemList;
       Application.Instance.SendCommand((ApplicationCommand) new ApplicationCommandOpenPlugin()
       {
         Name = a.n.쓊(),
@@ -991,7 +991,7 @@ namespace ControlCenter
 
     private void OnTickerTapeMenuItem(NativeMenuItem item)
     {
-      this.tickerTapeController?.쒄();
+      this.tickerTapeController?.OpenSymbolSelector();
     }
 
     private void OnToggleTradingMenuItem(NativeMenuItem item)
@@ -1003,7 +1003,7 @@ namespace ControlCenter
     {
       // Opens the connection view for the first known connection; with no connections it passes
       // null.
-      this.connectionController.쓀(Enumerable.FirstOrDefault<ConnectionInfo>((IEnumerable<ConnectionInfo>) Core.Instance.Connections.ConnectionsInfo));
+      this.connectionController.OpenConnectionSettings(Enumerable.FirstOrDefault<ConnectionInfo>((IEnumerable<ConnectionInfo>) Core.Instance.Connections.ConnectionsInfo));
     }
 
     private void OnGeneralSettingsMenuItem(NativeMenuItem item)

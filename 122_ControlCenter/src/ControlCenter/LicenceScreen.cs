@@ -457,7 +457,7 @@ namespace ControlCenter.Views
             // The callback is passed to the connections plugin under a named parameter, so that
             // screen can invoke it.
             PluginParameters parameters = new PluginParameters().Add(LocalStrings.CallbackParameterName(), this.callback);
-            global::TradingPlatform.PresentationLayer.Application.Instance.SendCommand(new ApplicationCommandOpenPlugin
+            global::TradingPlatform.PresentationLayer.Plugins.Application.Instance.SendCommand(new ApplicationCommandOpenPlugin
             {
                 Name = LocalStrings.ConnectionsPluginName(),
                 Parameters = parameters

@@ -6,7 +6,7 @@ using TradingPlatform.BusinessLayer.Modules;
 using TradingPlatform.PresentationLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
-using Application = TradingPlatform.PresentationLayer.Application;
+using Application = TradingPlatform.PresentationLayer.Plugins.Application;
 
 namespace ControlCenter
 {

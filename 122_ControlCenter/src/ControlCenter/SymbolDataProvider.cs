@@ -56,9 +56,9 @@ namespace ControlCenter
             }
             // A Fake symbol is exchanged for the real one built from its create info before
             // subscribing.
-            if (((BusinessObject)newSymbol).State == BusinessObjectState.Fake)
+            if (newSymbol.State == BusinessObjectState.Fake)
             {
-                newSymbol = Core.Instance.GetSymbol(((BusinessObject)newSymbol).CreateInfo());
+                newSymbol = Core.Instance.GetSymbol(newSymbol.CreateInfo());
             }
             // Subscribe and unsubscribe pick the same event by HistoryType, so HistoryType must
             // not change between them.

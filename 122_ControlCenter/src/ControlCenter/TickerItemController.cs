@@ -1,3 +1,4 @@
+using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
@@ -141,7 +142,7 @@ namespace ControlCenter
         public void UpdateData()
         {
             // States other than Normal and Fake leave the display unchanged.
-            if (((BusinessObject)DataProvider.Symbol).State == BusinessObjectState.Normal)
+            if (DataProvider.Symbol.State == BusinessObjectState.Normal)
             {
                 if (DataProvider.Symbol.HistoryType == HistoryType.Last)
                 {
@@ -211,7 +212,7 @@ namespace ControlCenter
                         break;
                 }
             }
-            else if (((BusinessObject)DataProvider.Symbol).State == BusinessObjectState.Fake)
+            else if (DataProvider.Symbol.State == BusinessObjectState.Fake)
             {
                 // Resetting the caches forces a full redraw once the symbol becomes Normal.
                 lastAsk = (lastBid = (lastPrice = null));

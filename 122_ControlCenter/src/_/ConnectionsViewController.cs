@@ -60,7 +60,7 @@ namespace 쓖
 			FavoriteConnectionControllers = new List<FavoriteConnectionViewController>();
 			// RefreshView is handed to the manager so that changes made there rebuild this whole
 			// view.
-			connectionManager = new 쓖쑼(base.BindedObject, n.쓢쒲(), new Action(RefreshView));
+			connectionManager = new ControlCenter.Views.ConnectionStatusButtonViewController(base.BindedObject, n.쓢쒲(), new Action(RefreshView));
 			connectionManager.Initialize();
 			Core.Instance.Connections.ConnectionAdded += new Action<Connection>(OnConnectionAdded);
 			Core.Instance.Connections.ConnectionRemoved += new Action<Connection>(OnConnectionRemoved);
@@ -227,7 +227,7 @@ namespace 쓖
 			{
 				connectionState = ConnectionState.Connecting;
 			}
-			connectionManager.쒵(connectionState);
+			connectionManager.UpdateState(connectionState);
 		}
 
 		
@@ -247,6 +247,6 @@ namespace 쓖
 		}
 
 		
-		private 쓖쑼 connectionManager;
+		private ControlCenter.Views.ConnectionStatusButtonViewController connectionManager;
 	}
 }

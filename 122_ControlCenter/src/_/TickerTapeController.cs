@@ -22,15 +22,15 @@ namespace 쓖
         private const string TickersListId = "tickersList";
         private const string EmptyId = "empty";
         private const int UpdateIntervalMs = 500;
-        private 쓖쓲 changeType;
+        private ControlCenter.TickerValueType changeType;
         private bool isAnimated;
         private bool isEmpty;
-        private readonly List<쓖쒣> tickerItems;
-        private readonly List<쓖쒣> animatedTickerItems;
-        private readonly List<쓖쓟> symbolItems;
+        private readonly List<ControlCenter.TickerItemController> tickerItems;
+        private readonly List<ControlCenter.TickerItemController> animatedTickerItems;
+        private readonly List<ControlCenter.SymbolDataProvider> symbolItems;
         private CancellationTokenSource updatesCancellation;
 
-        public 쓖쓲 ChangeType
+        public ControlCenter.TickerValueType ChangeType
         {
             get
             {
@@ -100,10 +100,10 @@ namespace 쓖
         public TickerTapeController(IHtmlBindable bindedObject)
             : base(bindedObject, a.n.쓢쓱())
         {
-            ChangeType = 쓖쓲.쓢쓧쓀;
-            tickerItems = new List<쓖쒣>();
-            animatedTickerItems = new List<쓖쒣>();
-            symbolItems = new List<쓖쓟>();
+            ChangeType = ControlCenter.TickerValueType.ChangePercentage;
+            tickerItems = new List<ControlCenter.TickerItemController>();
+            animatedTickerItems = new List<ControlCenter.TickerItemController>();
+            symbolItems = new List<ControlCenter.SymbolDataProvider>();
             updatesCancellation = new CancellationTokenSource();
         }
 
@@ -170,7 +170,7 @@ namespace 쓖
                 // AddSymbols use the saved mode.
                 if (value.GetItemByName(a.n.쓢쓣())?.Value is int savedChangeType)
                 {
-                    ChangeType = (쓖쓲)savedChangeType;
+                    ChangeType = (ControlCenter.TickerValueType)savedChangeType;
                 }
 
                 if (value.GetItemByName(a.n.쓢쓚())?.Value is IList<SettingItem> symbolSettings)
@@ -209,7 +209,7 @@ namespace 쓖
         {
             foreach (Symbol symbol in symbols)
             {
-                쓖쓟 symbolItem = new 쓖쓟(symbol);
+                ControlCenter.SymbolDataProvider symbolItem = new ControlCenter.SymbolDataProvider(symbol);
                 symbolItems.Add(symbolItem);
                 tickerItems.Add(CreateTickerItem(symbolItem, a.n.쓢쓟()));
 
@@ -246,14 +246,14 @@ namespace 쓖
             // items that are being torn down.
             StopUpdates();
 
-            foreach (쓖쒣 tickerItem in tickerItems)
+            foreach (ControlCenter.TickerItemController tickerItem in tickerItems)
             {
                 DisposeTickerItem(tickerItem);
             }
 
             RemoveAnimatedItems();
 
-            foreach (쓖쓟 symbolItem in symbolItems)
+            foreach (ControlCenter.SymbolDataProvider symbolItem in symbolItems)
             {
                 ((IDisposable)symbolItem).Dispose();
             }
@@ -282,9 +282,9 @@ namespace 쓖
                             continue;
                         }
 
-                        foreach (쓖쒣 tickerItem in tickerItems)
+                        foreach (ControlCenter.TickerItemController tickerItem in tickerItems)
                         {
-                            tickerItem.쓸();
+                            tickerItem.UpdateData();
                         }
 
                         if (IsAnimated)
@@ -296,9 +296,9 @@ namespace 쓖
                                 break;
                             }
 
-                            foreach (쓖쒣 animatedItem in animatedTickerItems)
+                            foreach (ControlCenter.TickerItemController animatedItem in animatedTickerItems)
                             {
-                                animatedItem.쓸();
+                                animatedItem.UpdateData();
                             }
                         }
 
@@ -374,7 +374,7 @@ namespace 쓖
 
         private void CreateAnimatedItems()
         {
-            foreach (쓖쓟 symbolItem in symbolItems)
+            foreach (ControlCenter.SymbolDataProvider symbolItem in symbolItems)
             {
                 animatedTickerItems.Add(CreateTickerItem(symbolItem, a.n.쓢쒨()));
             }
@@ -382,7 +382,7 @@ namespace 쓖
 
         private void RemoveAnimatedItems()
         {
-            foreach (쓖쒣 animatedItem in animatedTickerItems)
+            foreach (ControlCenter.TickerItemController animatedItem in animatedTickerItems)
             {
                 DisposeTickerItem(animatedItem);
             }
@@ -390,15 +390,15 @@ namespace 쓖
             animatedTickerItems.Clear();
         }
 
-        private 쓖쒣 CreateTickerItem(쓖쓟 symbolItem, string containerId)
+        private ControlCenter.TickerItemController CreateTickerItem(ControlCenter.SymbolDataProvider symbolItem, string containerId)
         {
-            쓖쒣 tickerItem = new 쓖쒣(BindedObject, symbolItem, ChangeType, a.n.쓢쒔(), containerId);
+            ControlCenter.TickerItemController tickerItem = new ControlCenter.TickerItemController(BindedObject, symbolItem, ChangeType, a.n.쓢쒔(), containerId);
             tickerItem.Initialize();
             tickerItem.Populate();
             return tickerItem;
         }
 
-        private void DisposeTickerItem(쓖쒣 tickerItem)
+        private void DisposeTickerItem(ControlCenter.TickerItemController tickerItem)
         {
             tickerItem.Dispose();
         }
@@ -407,14 +407,14 @@ namespace 쓖
         {
             // The enum member names sent to the picker must match what ParseChangeType compares
             // against.
-            return Enum.GetValues(typeof(쓖쓲)).Cast<쓖쓲>().Select(type => type.GetEnumMember()).ToArray();
+            return Enum.GetValues(typeof(ControlCenter.TickerValueType)).Cast<ControlCenter.TickerValueType>().Select(type => type.GetEnumMember()).ToArray();
         }
 
-        private 쓖쓲 ParseChangeType(string name)
+        private ControlCenter.TickerValueType ParseChangeType(string name)
         {
             try
             {
-                foreach (var item in Enum.GetValues(typeof(쓖쓲)).Cast<쓖쓲>().ToList())
+                foreach (var item in Enum.GetValues(typeof(ControlCenter.TickerValueType)).Cast<ControlCenter.TickerValueType>().ToList())
                 {
                     if (item.GetEnumMember().Equals(name))
                     {
@@ -429,7 +429,7 @@ namespace 쓖
 
             // Unknown names, and names that raise an error during lookup, fall back to this
             // default.
-            return 쓖쓲.쓢쓧쓀;
+            return ControlCenter.TickerValueType.ChangePercentage;
         }
 
         private void ApplySymbols(IEnumerable<Symbol> symbols, string changeTypeName)

@@ -11,5 +11,6 @@ namespace TradingPlatform.BusinessLayer
         Removed = Deleted,
         Fake,
         Fine = Fully,
+        Normal = Fully,
     }
 }

@@ -30,6 +30,7 @@ namespace TradingPlatform.BusinessLayer
             if (!this.created)
             {
                 this.created = true;
+                Core.Instance.Strategies.Add(this);
                 this.OnCreated();
             }
             this.State = StrategyState.Working;
@@ -40,6 +41,7 @@ namespace TradingPlatform.BusinessLayer
         {
             if (this.State != StrategyState.Working)
                 return;
+            this.State = StrategyState.Stopping;
             this.OnStop();
             this.State = StrategyState.Stopped;
         }
@@ -49,6 +51,7 @@ namespace TradingPlatform.BusinessLayer
             this.Stop();
             this.OnRemove();
             this.State = StrategyState.Removed;
+            Core.Instance.Strategies.Remove(this);
         }
 
         public List<StrategyMetric> GetMetrics() => this.OnGetMetrics();

@@ -7,6 +7,7 @@ namespace TradingPlatform.BusinessLayer
         Created,
         Working,
         Stopped,
+        Stopping,
         Removed,
     }
 }

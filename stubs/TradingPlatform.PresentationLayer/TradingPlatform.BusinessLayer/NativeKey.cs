@@ -7,6 +7,7 @@ namespace TradingPlatform.BusinessLayer
         Enter = 13,
         Return = 13,
         KEY_ENTER = 13,
+        VK_RETURN = 13,
         Pause = 19,
         Escape = 27,
         Esc = 27,

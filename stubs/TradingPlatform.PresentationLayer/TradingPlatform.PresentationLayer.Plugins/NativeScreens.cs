@@ -7,6 +7,6 @@ namespace TradingPlatform.PresentationLayer.Plugins
     {
         public NativeScreen PrimaryScreen { get; } = new NativeScreen(new System.Drawing.Rectangle(0, 0, 1920, 1080));
 
-        public IList<NativeScreen> AllScreens => new List<NativeScreen> { this.PrimaryScreen };
+        public NativeScreen[] AllScreens => new[] { this.PrimaryScreen };
     }
 }
