@@ -27,7 +27,7 @@ namespace Program.Tests
         }
 
         /// <summary>Registers a vendor with the connections given (one group); returns their descriptions.</summary>
-        private static List<ConnectionInfo> Vendor(params string[] names)
+        internal static List<ConnectionInfo> Vendor(params string[] names)
         {
             string vendorName = "screen vendor " + Guid.NewGuid().ToString("N");
             var infos = names.Select(n => new ConnectionInfo { Name = n, VendorName = vendorName, Group = vendorName }).ToList();

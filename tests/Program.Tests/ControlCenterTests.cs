@@ -102,6 +102,21 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AFavouriteConnectionsSwitchConnectsAndDisconnectsIt()
+        {
+            var info = ConnectionScreenTests.Vendor("Favourite " + Guid.NewGuid().ToString("N"))[0];
+            info.IsFavourite = true;
+            var window = OpenMainBar();
+            var row = window.Browser.ViewControllers.OfType<TradingPlatform.PresentationLayer.Plugins.ViewControllers.FavoriteConnectionViewController>().Single(r => r.ConnectionInfo == info);
+
+            Assert.True(window.Browser.RaiseEvent(row.ElementId + "_toggle", "click"));
+            SyteNoFixture.WaitFor(() => Core.Instance.Connections[info.ConnectionId]?.State == ConnectionState.Connected);
+            Assert.True(window.Browser.RaiseEvent(row.ElementId + "_toggle", "click"));
+            SyteNoFixture.WaitFor(() => Core.Instance.Connections[info.ConnectionId].State == ConnectionState.Disconnected);
+            window.Close();
+        }
+
+        [Fact]
         public void SigningInToTheLicenceServerIsRefusedHere()
         {
             var window = Open<LicencesScreen>();
