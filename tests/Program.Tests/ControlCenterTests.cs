@@ -6,6 +6,7 @@ using TradingPlatform.PresentationLayer.Plugins;
 using Xunit;
 using MainBar = global::ControlCenter.ControlCenter;
 using LicencesScreen = global::ControlCenter.UserLicencesManagerScreenPlugin;
+using About = global::ControlCenter.AboutScreen;
 using TickerItem = global::ControlCenter.TickerItemController;
 using static Program.Tests.PluginWindows;
 
@@ -113,6 +114,20 @@ namespace Program.Tests
             SyteNoFixture.WaitFor(() => Core.Instance.Connections[info.ConnectionId]?.State == ConnectionState.Connected);
             Assert.True(window.Browser.RaiseEvent(row.ElementId + "_toggle", "click"));
             SyteNoFixture.WaitFor(() => Core.Instance.Connections[info.ConnectionId].State == ConnectionState.Disconnected);
+            window.Close();
+        }
+
+        [Fact]
+        public void TheAboutScreenShowsTheVersionAndTellsTheUserOfTheUpdateState()
+        {
+            var window = Open<About>();
+            var updates = Application.Instance.UpdatesManager;
+            updates.UserInformedAboutUpdate = false;
+
+            // A change of the update state redraws the screen, with the running version, and counts as told while it shows.
+            updates.CheckUpdates();
+            Assert.True(updates.UserInformedAboutUpdate);
+            Assert.Contains(Core.Instance.CurrentVersion.ToString(), window.Browser.Elements["쓮"].Values.Values);
             window.Close();
         }
 
