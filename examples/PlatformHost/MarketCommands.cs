@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using TradingPlatform.BusinessLayer;
@@ -14,7 +15,7 @@ namespace PlatformHost
     /// </summary>
     public static class MarketCommands
     {
-        public const string Usage = "market <plug-in> <vendor> [data=FILE] [Setting=value ...] [symbol=NAME] [from=UTC to=UTC] [seconds=N] [png=FOLDER]   open a market data panel on a connection";
+        public const string Usage = "market <plug-in> <vendor> [data=FILE] [Setting=value ...] [symbol=NAME] [param.KEY=NAME,NAME ...] [panel.SETTING=value ...] [from=UTC to=UTC] [seconds=N] [png=FOLDER]   open a market data panel on a connection";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -29,6 +30,10 @@ namespace PlatformHost
             options.Remove("png", out string pngFolder);
             bool ranged = options.Remove("from", out string from) & options.Remove("to", out string to);
             options.Remove("symbol", out string symbolName);
+            // param.KEY=NAME,NAME: the connection's symbols of those names, handed to the plug-in under KEY (as the panel
+            // that opens it passes them); panel.SETTING=value: the plug-in's setting, changed as the user changes it
+            var symbolParameters = Take(options, "param.");
+            var panelSettings = Take(options, "panel.");
             foreach (var offer in registry.Offers.Where(o => o.Kind == "plug-in"))
                 Application.Instance.RegisterPlugin(offer.Type);
             var type = PresentationCommands.FindPlugin(registry, args[0]);
@@ -45,7 +50,17 @@ namespace PlatformHost
                 return 1;
             try
             {
-                var window = NativeWindow.Open(type, new PluginParameters());
+                var parameters = new PluginParameters();
+                foreach (var (key, names) in symbolParameters)
+                    parameters[key] = names.Split(',').Select(n => Core.Instance.Symbols.First(x => x.Connection == connection && x.Name == n)).ToList();
+                var window = NativeWindow.Open(type, parameters);
+                if (panelSettings.Count > 0)
+                {
+                    var settings = window.Plugin.Settings;
+                    foreach (var (name, text) in panelSettings)
+                        SetByUser(settings.GetItemByName(name) ?? throw new ArgumentException($"{args[0]} has no setting {name}"), text);
+                    window.Plugin.Settings = settings;
+                }
                 if (symbolName != null)
                     window.Plugin.CurrentSymbol = Core.Instance.Symbols.First(x => x.Connection == connection && x.Name == symbolName);
                 if (ranged)
@@ -69,6 +84,26 @@ namespace PlatformHost
             {
                 connection.Disconnect();
             }
+        }
+
+        private static Dictionary<string, string> Take(Dictionary<string, string> options, string prefix)
+        {
+            var taken = options.Where(o => o.Key.StartsWith(prefix)).ToDictionary(o => o.Key.Substring(prefix.Length), o => o.Value);
+            foreach (string key in taken.Keys)
+                options.Remove(prefix + key);
+            return taken;
+        }
+
+        /// <summary>The value typed in the setting's editor: a selector's item by its value, a date, or the text.</summary>
+        private static void SetByUser(SettingItem item, string text)
+        {
+            item.ValueChangingReason = SettingItemValueChangingReason.UserInput;
+            item.Value = item switch
+            {
+                SettingItemSelectorLocalized selector => selector.Items.First(i => Convert.ToString(i.Value, CultureInfo.InvariantCulture) == text),
+                SettingItemDateTime => DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal),
+                _ => text,
+            };
         }
     }
 }

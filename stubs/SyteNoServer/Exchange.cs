@@ -95,7 +95,7 @@ namespace SyteNoServer
         }
 
         public static object QuoteMessage(string contractId, QuoteData quote, DateTimeOffset time) =>
-            new { Symbol = contractId, BestBid = quote.Bid, BestAsk = quote.Ask, LastPrice = quote.Last, Timestamp = time, LastUpdated = time };
+            new { Symbol = contractId, BestBid = quote.Bid, BestAsk = quote.Ask, LastPrice = quote.Last, quote.Change, quote.ChangePercent, quote.Volume, Timestamp = time, LastUpdated = time };
 
         public static object[] DepthMessage(QuoteData quote, DateTimeOffset time) => new object[]
         {

@@ -70,5 +70,10 @@ namespace SyteNoServer
         /// <summary>A trade print at this quote (price and size), if any.</summary>
         public double? Last { get; set; }
         public double LastSize { get; set; } = 1;
+
+        /// <summary>The day's change (in price, and as a fraction of the previous close) and volume, if the data gives them.</summary>
+        public double? Change { get; set; }
+        public double? ChangePercent { get; set; }
+        public double? Volume { get; set; }
     }
 }

@@ -39,6 +39,11 @@ namespace MarketHeatMapPanel
     static class Extensions
     {
         /// <summary>
+        /// The items as the list that a drop-down or a selector setting is given.
+        /// </summary>
+        public static List<ComboItem> GetDataSelect(this ComboItem[] source) => source.ToList();
+
+        /// <summary>
         /// A null list yields null rather than an empty list.
         /// </summary>
         public static List<SelectItem> ToSelectItemList(this List<ComboItem> source)

@@ -4,6 +4,7 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.Resources;
 using TradingPlatform.PresentationLayer.Renderers.Toolbar;
+using 쓠;
 
 namespace MarketHeatMapPanel
 {
@@ -16,7 +17,7 @@ namespace MarketHeatMapPanel
 		private readonly StringFormat stringFormat;
 		private Point center;
 		
-		public GridCell( HeatMapDataContainer dataContainer ) : base( dataContainer )
+		public GridCell( RSymbol dataContainer ) : base( dataContainer )
 		{
 			stringFormat = new StringFormat{
 				LineAlignment = StringAlignment.Center,

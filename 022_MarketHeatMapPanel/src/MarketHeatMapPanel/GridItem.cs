@@ -1,7 +1,9 @@
 using System.Drawing;
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers.Toolbar;
+using 쓠;
 
 namespace MarketHeatMapPanel
 {
@@ -11,10 +13,10 @@ namespace MarketHeatMapPanel
 	/// </summary>
 	internal class GridItem : ToolBarRendererBaseItem
 	{
-		private HeatMapDataContainer dataContainer;
+		private RSymbol dataContainer;
 		private bool isSelected;
 		
-		public HeatMapDataContainer DataContainer
+		public RSymbol DataContainer
 		{
 			get => dataContainer;
 			set => dataContainer = value;
@@ -128,15 +130,15 @@ namespace MarketHeatMapPanel
 		/// </summary>
 		public double GetValue()
 		{
-			switch( DataContainer.Source )
+			switch( (HeatMapValueType)DataContainer.Source )
 			{
-				case HeatMapDataSource.ChangePercentage:
+				case HeatMapValueType.ChangePercent:
 				{
 					if( !double.IsNaN( DataContainer.ChangePercentage ) )
 						return DataContainer.ChangePercentage;
 					break;
 				}
-				case HeatMapDataSource.Volume:
+				case HeatMapValueType.Volume:
 				{
 					if( !double.IsNaN( DataContainer.Volume ) )
 						return DataContainer.Volume;
@@ -158,9 +160,9 @@ namespace MarketHeatMapPanel
 				return Strings.NoValue();
 			}
 			 
-			switch( DataContainer.Source )
+			switch( (HeatMapValueType)DataContainer.Source )
 			{
-				case HeatMapDataSource.ChangePercentage:
+				case HeatMapValueType.ChangePercent:
 				{
 					// Only positive changes get an explicit plus sign. Negative values already
 					// carry their minus.
@@ -170,7 +172,7 @@ namespace MarketHeatMapPanel
 					text += Strings.PercentSign();
 					break;
 				}
-				case HeatMapDataSource.Volume:
+				case HeatMapValueType.Volume:
 				{
 					text = DataContainer.Symbol.FormatQuantity( value, DisplayQuantityInLots, UseAbbriviateVolume );
 					break;
@@ -209,7 +211,7 @@ namespace MarketHeatMapPanel
 				Enabled = true;
 			}
 		}
-		public GridItem( HeatMapDataContainer dataContainer ) => DataContainer = dataContainer;
+		public GridItem( RSymbol dataContainer ) => DataContainer = dataContainer;
 		
 		public override void Draw( Graphics gr )
 		{

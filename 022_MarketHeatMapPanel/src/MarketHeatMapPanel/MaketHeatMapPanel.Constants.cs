@@ -30,6 +30,15 @@ namespace MarketHeatMapPanel
 
 		#region Parameters
 		private const string ParameterKey_Symbols = "var_symbols";
+		private const string ParameterKey_Location = nameof(ParameterKey_Location);
+		private const string ParameterKey_DateSelected = nameof(ParameterKey_DateSelected);
+		#endregion
+
+		#region Plugins
+		/// <summary>
+		/// The single-date picker that the history date button opens (with a location and an Action&lt;DateTime&gt;).
+		/// </summary>
+		private const string DatePickerPluginName = nameof(DatePickerPluginName);
 		#endregion
 
 		#region Localization
@@ -52,6 +61,11 @@ namespace MarketHeatMapPanel
 		private protected const string Setting_View = "View";
 		private protected const string Setting_Data = "Data";
 		private protected const string Setting_HistoryDate = "HistoryDate";
+		/// <summary>
+		/// The platform's general settings that the cells format volumes and quantities by.
+		/// </summary>
+		private protected const string Setting_AbriviateVolume = TradingPlatform.BusinessLayer.Configurations.AbbreviationsKeys.AbbreviateVolumesTableId;
+		private protected const string Setting_DisplayQuantityInLots = TradingPlatform.BusinessLayer.Configurations.AbbreviationsKeys.DisplayLots;
 		#endregion
 
 		#region SettingGroups
@@ -93,17 +107,17 @@ namespace MarketHeatMapPanel
 
     public enum ISource
 	{
-		[TradingPlatform.BusinessLayer.Description("var_source_demo")]
+		[System.ComponentModel.Description("var_source_demo")]
 		Demo,
-		[TradingPlatform.BusinessLayer.Description("var_source_live")]
+		[System.ComponentModel.Description("var_source_live")]
 		Live
 	}
 
     public enum EView
     {
-        [TradingPlatform.BusinessLayer.Description("var_view_grid")]
+        [System.ComponentModel.Description("var_view_grid")]
         Grid,
-        [TradingPlatform.BusinessLayer.Description("var_view_tree")]
+        [System.ComponentModel.Description("var_view_tree")]
         Tree
     }
 
@@ -113,9 +127,9 @@ namespace MarketHeatMapPanel
     /// </summary>
     public enum EData
     {
-        [TradingPlatform.BusinessLayer.Description("var_history")]
+        [System.ComponentModel.Description("var_history")]
         History = 1,
-        [TradingPlatform.BusinessLayer.Description("var_live")]
+        [System.ComponentModel.Description("var_live")]
         Live = 0
     }
 }

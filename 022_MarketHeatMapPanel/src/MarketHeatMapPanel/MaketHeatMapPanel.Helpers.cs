@@ -1,7 +1,9 @@
 using System.Linq;
 using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Plugins.Services.Linking;
 using TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models.Scopes;
 using TradingPlatform.PresentationLayer.Renderers.Toolbar;
+using 쓠;
 
 namespace MarketHeatMapPanel
 {
@@ -12,7 +14,7 @@ namespace MarketHeatMapPanel
 		/// </summary>
 		private void OnShowSourceMenu(NativeMenuItem item)
 		{
-			buttonSource.ShowMenu();
+			buttonSource.OpenSymbolSelector();
 		}
 
 		private void OnShowHMSetting()

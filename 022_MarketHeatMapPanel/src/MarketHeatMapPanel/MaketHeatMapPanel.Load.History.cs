@@ -15,7 +15,7 @@ namespace MarketHeatMapPanel
 			// parallel requests.
 			actionProcessor.Push(() => // To avoid too many requests at the same time
 			{
-				iterationProcessReport.ReportProgress(aSymbols.Values.Count, LoadDataDescription);
+				iterationProcessReport.Begin(aSymbols.Values.Count, LoadDataDescription);
 
 				// The token is read inside the queued action, so a later RefreshSession cancels
 				// this run between symbols.
@@ -28,10 +28,10 @@ namespace MarketHeatMapPanel
 					if (reloadAll || symbol.HistoricalData is null)
 						symbol.LoadHistory(SelectedHistoryDate, token);
 
-					iterationProcessReport.Increment();
+					iterationProcessReport.Advance();
 				}
 
-				iterationProcessReport.Complete();
+				iterationProcessReport.Reset();
 				cellStorage.Update();
 			});
 		}

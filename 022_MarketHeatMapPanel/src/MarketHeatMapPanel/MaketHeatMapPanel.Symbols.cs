@@ -1,5 +1,6 @@
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Utils;
+using 쓠;
 
 namespace MarketHeatMapPanel
 {
@@ -30,7 +31,7 @@ namespace MarketHeatMapPanel
 							// The token is read when the action runs, so a clear or a date change
 							// made earlier cancels this load.
 							item.LoadHistory(SelectedHistoryDate, cancelUpdate.Token);
-							iterationProcessReport.Increment();
+							iterationProcessReport.Advance();
 						});
 					}
 				}

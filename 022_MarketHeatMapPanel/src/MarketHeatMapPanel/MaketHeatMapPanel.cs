@@ -4,12 +4,14 @@ using System.Linq;
 using System.Threading;
 using System.Drawing;
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.Services.Linking;
 using TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models.Scopes;
 using TradingPlatform.PresentationLayer.Renderers.Toolbar;
 using TradingPlatform.PresentationLayer.Renderers;
+using 쓠;
 
 namespace MarketHeatMapPanel
 {
@@ -139,7 +141,7 @@ namespace MarketHeatMapPanel
 		}
 
         private ToolBarRenderer toolBarRenderer;
-		private SourceButtonItem buttonSource;
+		private SelectSymbolsButton buttonSource;
 		private ToolbarRendererComboBoxItem viewControl;
 		private ToolbarRendererComboBoxItem srcControl;
 		private ToolbarRendererComboBoxItem dataControl;
@@ -149,7 +151,7 @@ namespace MarketHeatMapPanel
 		private ToolBarRendererButtonItem btnHistoryRight;
 		private ToolBarRendererButtonItem historyDate;
 
-		private GridRenderer cellRendererGrid;
+		private SimpleCellsRenderer cellRendererGrid;
 		private TreeRenderer cellRendererTree;
 		private CellStorage cellStorage;
 		private ToolBarRendererLabelItem emptyRenderer;
@@ -159,7 +161,7 @@ namespace MarketHeatMapPanel
 
 		private CancellationTokenSource cancelUpdate;
 		private ActionBufferedProcessor actionProcessor;
-		private IterationProcessReport iterationProcessReport;
+		private LoadingProgressTracker iterationProcessReport;
 
 		protected override ToolBarRenderer TopToolBar => toolBarRenderer;
 
@@ -216,9 +218,9 @@ namespace MarketHeatMapPanel
 			cellStorage.EventOpenSymbol += OnOpenSymbolCnt;
 			cellStorage.EventShowSettings += OnShowHMSetting;
 
-			iterationProcessReport = new IterationProcessReport();
-			iterationProcessReport.ProgressChanged += OnIterationProcessReport;
-			iterationProcessReport.Completed += OnIterationProcessCompleted;
+			iterationProcessReport = new LoadingProgressTracker();
+			iterationProcessReport.LoadingProgressReported += OnIterationProcessReport;
+			iterationProcessReport.LoadingDone += OnIterationProcessCompleted;
 
 			aSymbols = new Dictionary<string, RSymbol>();
 
@@ -237,9 +239,9 @@ namespace MarketHeatMapPanel
 			Source = ISource.Demo;
 			DataMode = EData.Live;
 
-			CustomPluginTitle = new MarketHeatMapCustomTitle()
+			CustomPluginTitle = new HeatMapPanelViewer()
 			{
-				SymbolsCount = SymbolsCount,
+				DynamicTitle = SymbolsCount,
 			};
 
 			RegisterService<LinkingPluginService>();
@@ -256,7 +258,7 @@ namespace MarketHeatMapPanel
 				// have a total to count against.
 				if ((DataMode == EData.History) && (symbolsEnumeration.Count() > 0))
 				{
-					iterationProcessReport.ReportProgress(symbolsEnumeration.Count(), LoadDataDescription);
+					iterationProcessReport.Begin(symbolsEnumeration.Count(), LoadDataDescription);
 				}
 
 				foreach (var s in symbolsEnumeration)
@@ -328,8 +330,8 @@ namespace MarketHeatMapPanel
 		{
 			base.UpdateSettings();
 
-			CellRenderer.UseAbbriviateVolume = (bool)Application.Instance.Settings.GetSettingValue(Setting_AbriviateVolume);
-			CellRenderer.DisplayQuantityInLots = (bool)Application.Instance.Settings.GetSettingValue(Setting_DisplayQuantityInLots);
+			GridItem.UseAbbriviateVolume = (bool)Application.Instance.Settings.GetSettingValue(Setting_AbriviateVolume);
+			GridItem.DisplayQuantityInLots = (bool)Application.Instance.Settings.GetSettingValue(Setting_DisplayQuantityInLots);
 
 			if (cellStorage is not null)
 			{
@@ -414,7 +416,7 @@ namespace MarketHeatMapPanel
         {
 			if (buttonSource is not null)
 			{
-				buttonSource.SymbolAdded -= OnSymbolAdded;
+				buttonSource.ProcessSymbol -= OnSymbolAdded;
 			}
 			if (viewControl is not null)
 			{
@@ -469,10 +471,10 @@ namespace MarketHeatMapPanel
 			{
 				var baseSettings = base.Settings;
                 var groupAll = new SettingItemVisualGroup(loc._(LocTag_Settings, caption: LocSource), 0);
-				var datas = IViewMode.Datas.GetDataSelect();
+				var datas = IViewMode.Datas.GetDataSelect().ToSelectItemList();
 
-				baseSettings.Add(new SettingItemSelectorLocalized(Setting_Source, new SelectItem(string.Empty, (int)Source), IViewMode.Srcs.GetDataSelect()) { Text = loc._(LocTag_DataSource, caption: LocSource) });
-				baseSettings.Add(new SettingItemSelectorLocalized(Setting_View, new SelectItem(string.Empty, (int)View), IViewMode.Views.GetDataSelect()) { Text = loc._(LocTag_ViewMode, caption: LocSource) });
+				baseSettings.Add(new SettingItemSelectorLocalized(Setting_Source, new SelectItem(string.Empty, (int)Source), IViewMode.Srcs.GetDataSelect().ToSelectItemList()) { Text = loc._(LocTag_DataSource, caption: LocSource) });
+				baseSettings.Add(new SettingItemSelectorLocalized(Setting_View, new SelectItem(string.Empty, (int)View), IViewMode.Views.GetDataSelect().ToSelectItemList()) { Text = loc._(LocTag_ViewMode, caption: LocSource) });
 				baseSettings.Add(new SettingItemSelectorLocalized(Setting_Data, new SelectItem(string.Empty, (int)DataMode), datas) { Text = loc._(LocTag_DataMode, caption: LocSource) });
 
                 // The date setting is shown only while the Data selector is on History.
@@ -500,15 +502,15 @@ namespace MarketHeatMapPanel
 				// change loads history under the data mode just restored.
 				if (value.GetItemByName(Setting_View) is SettingItemSelectorLocalized view_setting && view_setting.Value is not null)
 				{
-                    View = (EView)view_setting.Value.Value;
+                    View = (EView)((SelectItem)view_setting.Value).Value;
 				}
 				if (value.GetItemByName(Setting_Source) is SettingItemSelectorLocalized src_setting && src_setting.Value is not null)
 				{
-                    Source = (ISource)src_setting.Value.Value;
+                    Source = (ISource)((SelectItem)src_setting.Value).Value;
 				}
 				if (value.GetItemByName(Setting_Data) is SettingItemSelectorLocalized data_setting && data_setting.Value is not null)
 				{
-                    DataMode = (EData)data_setting.Value.Value;
+                    DataMode = (EData)((SelectItem)data_setting.Value).Value;
 				}
 				if (value.GetItemByName(Setting_HistoryDate) is SettingItemDateTime dt_setting && dt_setting.Value is DateTime dt)
 				{
@@ -561,16 +563,16 @@ namespace MarketHeatMapPanel
             toolBarRenderer.Padding = new NativeThickness(5, 5, 0, 0);
 			toolBarRenderer.AllowScrolling = true;
 
-			toolBarRenderer.AddItem(buttonSource = new SourceButtonItem() { HorizontalAligment = ToolBarRendererBaseItemHorizontalAligment.Left, Padding = 5, Width = 20, Height = 20, Mode = ToolBarRendererImageButtonItemMode.New, Glyph = Glyph_SourceDefault });
+			toolBarRenderer.AddItem(buttonSource = new SelectSymbolsButton() { HorizontalAligment = ToolBarRendererBaseItemHorizontalAligment.Left, Padding = 5, Width = 20, Height = 20, Mode = ToolBarRendererImageButtonItemMode.Glyph, Glyph = Glyph_SourceDefault });
 			
 			// Add symbols
-			toolBarRenderer.AddItem(btnAddSymbols = new ToolBarRendererButtonItem() { Padding = 5, Width = 20, Height = 20, Mode = ToolBarRendererImageButtonItemMode.New, Glyph = Glyph_AddSymbol });
+			toolBarRenderer.AddItem(btnAddSymbols = new ToolBarRendererButtonItem() { Padding = 5, Width = 20, Height = 20, Mode = ToolBarRendererImageButtonItemMode.Glyph, Glyph = Glyph_AddSymbol });
 
 			// Separator
 			toolBarRenderer.AddItem(new ToolBarRendererSeparatorItem() { Padding = 5, StartCoord = 5, Size = 20 });
 
 			// Clear symbols
-			toolBarRenderer.AddItem(btnLoadHistory = new ToolBarRendererButtonItem() { Padding = 5, Width = 95, Height = 20, Mode = ToolBarRendererImageButtonItemMode.New, TextCorrectionY = -2, TextCorrectionX = -1, ContentType = ToolBarRendererButtonItemContentType.TextOnly });
+			toolBarRenderer.AddItem(btnLoadHistory = new ToolBarRendererButtonItem() { Padding = 5, Width = 95, Height = 20, Mode = ToolBarRendererImageButtonItemMode.Glyph, TextCorrectionY = -2, TextCorrectionX = -1, ContentType = ToolBarRendererButtonItemContentType.TextOnly });
 
 			// Separator
 			toolBarRenderer.AddItem(new ToolBarRendererSeparatorItem() { Padding = 5, StartCoord = 5, Size = 20 });
@@ -586,15 +588,15 @@ namespace MarketHeatMapPanel
 			toolBarRenderer.AddItem(dataControl = new ToolbarRendererComboBoxItem() { Padding = 5, Width = 110, Height = 20, TextCorrectionY = -2, Items = IViewMode.Datas.GetDataSelect(), HorizontalAligment = ToolBarRendererBaseItemHorizontalAligment.Left });
 
 			// Date
-			toolBarRenderer.AddItem(btnHistoryLeft = new ToolBarRendererButtonItem() { Padding = 5, Width = 20, Height = 20, TextCorrectionY = -2, TextCorrectionX = -1, Glyph = Glyph_Left, Mode = ToolBarRendererImageButtonItemMode.New, HorizontalAligment=ToolBarRendererBaseItemHorizontalAligment.Left });
+			toolBarRenderer.AddItem(btnHistoryLeft = new ToolBarRendererButtonItem() { Padding = 5, Width = 20, Height = 20, TextCorrectionY = -2, TextCorrectionX = -1, Glyph = Glyph_Left, Mode = ToolBarRendererImageButtonItemMode.Glyph, HorizontalAligment=ToolBarRendererBaseItemHorizontalAligment.Left });
 			toolBarRenderer.AddItem(historyDate = new ToolBarRendererButtonItem() { Padding = 5, Width = 95, Height = 20, TextCorrectionY = -2, TextCorrectionX = -1, ContentType = ToolBarRendererButtonItemContentType.TextOnly, HorizontalAligment = ToolBarRendererBaseItemHorizontalAligment.Left });
-			toolBarRenderer.AddItem(btnHistoryRight = new ToolBarRendererButtonItem() { Padding = 5, Width = 20, Height = 20, TextCorrectionY = -2, TextCorrectionX = -1, Glyph = Glyph_Right, Mode = ToolBarRendererImageButtonItemMode.New, HorizontalAligment = ToolBarRendererBaseItemHorizontalAligment.Left });
+			toolBarRenderer.AddItem(btnHistoryRight = new ToolBarRendererButtonItem() { Padding = 5, Width = 20, Height = 20, TextCorrectionY = -2, TextCorrectionX = -1, Glyph = Glyph_Right, Mode = ToolBarRendererImageButtonItemMode.Glyph, HorizontalAligment = ToolBarRendererBaseItemHorizontalAligment.Left });
 
 			emptyRenderer = new ToolBarRendererLabelItem() { HorizontalAligment = ToolBarRendererBaseItemHorizontalAligment.Center, Padding = 5, Height = 20 };
 			toolBarRenderer.AddItem(emptyRenderer);
 
 			// Events
-			buttonSource.SymbolAdded += OnSymbolAdded;
+			buttonSource.ProcessSymbol += OnSymbolAdded;
 			viewControl.ValueChanged += OnViewControlChanged;
 			srcControl.ValueChanged += OnSourceControlChanged;
 			dataControl.ValueChanged += OnDataControlChanged;
@@ -607,7 +609,7 @@ namespace MarketHeatMapPanel
 
 		private void CreateMainContent()
 		{
-			cellRendererGrid = new GridRenderer(Window.CreateRenderingControl(Name_Grid))
+			cellRendererGrid = new SimpleCellsRenderer(Window.CreateRenderingControl(Name_Grid))
 			{
 				CellHeight = 90,
 				CellWidth = 90,
@@ -680,7 +682,7 @@ namespace MarketHeatMapPanel
 			// zero total.
 			if ((DataMode == EData.History) && (symbols.Symbols.Count() > 0))
 			{
-				iterationProcessReport.ReportProgress(symbols.Symbols.Count(), LoadDataDescription);
+				iterationProcessReport.Begin(symbols.Symbols.Count(), LoadDataDescription);
 			}
 
 			foreach (var symbol in symbols.Symbols)
@@ -736,13 +738,13 @@ namespace MarketHeatMapPanel
 				DataMode = (EData)dataControl.SelectedItem.Value;
 		}
 
-		private void OnSymbolAdded(SymbolAddedEventArgs e)
+		private void OnSymbolAdded(ProcessedSymbolInfo e)
 		{
 			// Progress is started once, at the first symbol of a batch, and sized to the whole
 			// request.
 			if ((DataMode == EData.History) && (e.SymbolIndex == 0))
 			{
-				iterationProcessReport.ReportProgress(e.RequestedSymbols.Count, LoadDataDescription);
+				iterationProcessReport.Begin(e.RequestedSymbols.Count, LoadDataDescription);
 			}
 
 			AddSymbol(e.LiveSymbol, true);

@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Linq;
+using MarketHeatMapPanel;
+using TradingPlatform.BusinessLayer.Native;
+using Native = TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers.Toolbar;
@@ -20,7 +23,7 @@ namespace 쓠
         /// Maps each data container to its cell so a container is added at most once and can be
         /// found again for removal.
         /// </summary>
-        protected Dictionary<쓠쒆, 쓠쒸> itemsByContainer;
+        protected Dictionary<RSymbol, GridItem> itemsByContainer;
         protected Point selectionStart;
         protected Rectangle selectionRect;
         protected bool isSelecting;
@@ -137,12 +140,12 @@ namespace 쓠
         }
 
         /// <summary>
-        /// Includes only items that are 쓠쒸 cells with IsSelected set; other toolbar items are
+        /// Includes only items that are GridItem cells with IsSelected set; other toolbar items are
         /// skipped. A new list is built on each read.
         /// </summary>
-        public IList<ToolBarRendererBaseItem> SelectedItems => items.Where(e => e is 쓠쒸 ee && ee.IsSelected).Select(e => e).ToList();
+        public IList<ToolBarRendererBaseItem> SelectedItems => items.Where(e => e is GridItem ee && ee.IsSelected).Select(e => e).ToList();
 
-        public virtual event Action<HeatMapRendererBase, 쓠쒆> ItemClicked;
+        public virtual event Action<HeatMapRendererBase, RSymbol> ItemClicked;
         public virtual event Action<HeatMapRendererBase> SettingsMenuClicked;
 
         public virtual IList<SettingItem> Settings
@@ -189,7 +192,7 @@ namespace 쓠
 
         public HeatMapRendererBase(IRenderingNativeControl nativeControl) : base(nativeControl)
         {
-            itemsByContainer = new Dictionary<쓠쒆, 쓠쒸>();
+            itemsByContainer = new Dictionary<RSymbol, GridItem>();
         }
 
         protected override void Draw(Graphics gr)
@@ -213,7 +216,7 @@ namespace 쓠
             Negative3 = Application.Instance.Themes.SelectedTheme.DangerColor;
         }
 
-        internal virtual void AddContainer(쓠쒆 _)
+        internal virtual void AddContainer(RSymbol _)
         {
 
         }
@@ -221,21 +224,22 @@ namespace 쓠
         /// Duplicate containers are ignored, so a cell is never subscribed to OnMouseClick twice.
         /// The font colour is set after e.OnThemeChanged so the theme call does not override it.
         /// </summary>
-        protected void AddHeatMapItem(쓠쒸 e)
+        protected void AddHeatMapItem(GridItem e)
         {
             if (!itemsByContainer.ContainsKey(e.DataContainer))
             {
-                AddItem(e);
                 itemsByContainer[e.DataContainer] = e;
                 e.OnMouseClick += OnItemMouseClick;
                 e.OnThemeChanged();
                 e.EnableFontColor = EnableFontItemsColor;
+                // Added last: the renderer may draw the cell at once, and it needs its fonts and colours by then.
+                AddItem(e);
             }
         }
 
         private void OnItemMouseClick(ToolBarRendererBaseItem e)
         {
-            if (!(e is 쓠쒸 item))
+            if (!(e is GridItem item))
                 return;
 
             ItemClicked?.Invoke(this, item.DataContainer);
@@ -245,7 +249,7 @@ namespace 쓠
         /// Unsubscribes before removing so the renderer keeps no handler on a cell it no longer
         /// holds. Unknown containers do nothing and cause no redraw.
         /// </summary>
-        internal virtual void RemoveContainer(쓠쒆 container)
+        internal virtual void RemoveContainer(RSymbol container)
         {
             if (itemsByContainer.ContainsKey(container))
             {
@@ -314,7 +318,7 @@ namespace 쓠
             BGisDirty();
         }
 
-        protected virtual NativeContextMenu CreateContextMenu(쓠쒸 contol)
+        protected virtual NativeContextMenu CreateContextMenu(GridItem contol)
         {
             return new NativeContextMenu
             {
@@ -420,7 +424,7 @@ namespace 쓠
                         // Ctrl-click on a cell toggles only that cell and keeps the rest of the
                         // selection. Any other left press clears the selection and starts a new
                         // drag at the press point.
-                        if (NativeControl.ModifierKeys.HasFlag(NativeModifierKeys.Ctrl) && HoverItem is 쓠쒸 hover)
+                        if (NativeControl.ModifierKeys.HasFlag(NativeModifierKeys.Ctrl) && HoverItem is GridItem hover)
                             hover.IsSelected = !hover.IsSelected;
                         else
                         {
@@ -436,7 +440,7 @@ namespace 쓠
                     break;
                 case Native.NativeMouseButtons.Right:
                     {
-                        if (HoverItem is 쓠쒸 hover)
+                        if (HoverItem is GridItem hover)
                         {
                             // Right-click on a cell that is already part of a multi-cell selection
                             // keeps that selection. Otherwise only the cell under the cursor ends
@@ -458,7 +462,7 @@ namespace 쓠
 
                         // The menu is built for the cell under the cursor. With none, the
                         // open-tool submenu is disabled.
-                        CallContextMenuReady(CreateContextMenu(HoverItem as 쓠쒸));
+                        CallContextMenuReady(CreateContextMenu(HoverItem as GridItem));
                         Redraw();
                     }
                     break;
@@ -482,7 +486,7 @@ namespace 쓠
         }
         protected virtual void ClearSelection()
         {
-            foreach (쓠쒸 item in SelectedItems)
+            foreach (GridItem item in SelectedItems)
                 item.IsSelected = false;
         }
 

@@ -13,7 +13,7 @@ namespace 쓠
     /// Adds vertical scrolling for the horizontal layout, with a thin scrollbar that shows on hover
     /// and can be dragged.
     /// </summary>
-    class ScrollableRenderer : 쓠쒋
+    class ScrollableRenderer : HeatMapRendererBase
     {
         Color scrollColor;
 
@@ -130,7 +130,7 @@ namespace 쓠
 
         protected override void Draw(Graphics gr)
         {
-            if (PlacingType == ToolBarRendererPlacingType.Horizontal && Items.Any())
+            if (PlacingType == ToolBarRendererPlacingType.Horisontal && Items.Any())
             {
                 // maxScrollOffset is recalculated on every draw from contentHeight set by the
                 // derived class's previous layout.

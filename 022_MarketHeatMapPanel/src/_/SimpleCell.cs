@@ -1,6 +1,8 @@
 using System.Drawing.Drawing2D;
+using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using a;
+using MarketHeatMapPanel;
 
 using System.Drawing;
 
@@ -10,7 +12,7 @@ namespace 쓠
     /// A cell that draws the symbol name, a second name line and then label/value rows chosen by
     /// data type and source.
     /// </summary>
-    class SimpleCell : 쓠쒸
+    class SimpleCell : GridItem
     {
         Color enablePriceFontColor;
 
@@ -40,7 +42,7 @@ namespace 쓠
                 enablePriceBrush = new SolidBrush(value);
             }
         }
-        public SimpleCell(SymbolDataContainer dataContainer) : base(dataContainer)
+        public SimpleCell(RSymbol dataContainer) : base(dataContainer)
         { }
 
         public override Color EnableFontColor
@@ -62,7 +64,7 @@ namespace 쓠
             boldFont = Resources.Fonts.UbuntuBold10;
         }
 
-        public override void 쓢(Graphics g)
+        public override void DrawContent(Graphics g)
         {
             var symbol = DataContainer.Symbol;
 
@@ -81,8 +83,8 @@ namespace 쓠
             g.SetClip(textRectangle);
 
             // The cast to SolidBrush further down assumes both of these brushes are solid.
-            Brush textBrush = Enabled ? 쓢쒇쒙 : 쓢쒇쓞;
-            Brush priceBrush = Enabled ? enablePriceBrush : 쓢쒇쓞;
+            Brush textBrush = Enabled ? enabledFontBrush : disabledFontBrush;
+            Brush priceBrush = Enabled ? enablePriceBrush : disabledFontBrush;
 
             var symbolNameSize = g.MeasureString(symbol.Name, SecondaryFont);
             // Only text wider than the cell gets the fade brush. Shorter text keeps the plain
@@ -95,7 +97,7 @@ namespace 쓠
             // depend on the font size.
             currentY += (int)symbolNameSize.Height + 1;
 
-            var symbolLocalizedName = 쒜();
+            var symbolLocalizedName = symbol.Description;
             var localizedNameSize = g.MeasureString(symbolLocalizedName, PrimaryFont);
             var symbolLocalizedNameBrush = localizedNameSize.Width > textRectangle.Width ? CreateFadeBrush(textRectangle.Left, textRectangle.Right, ((SolidBrush)textBrush).Color, Background) : textBrush;
 
@@ -103,23 +105,23 @@ namespace 쓠
 
             currentY += (int)localizedNameSize.Height - 1;
 
-            if (DataContainer.DataType == 쓠쓜.쓢쒇쒆)
+            if (DataContainer.DataType == EData.Live)
             {
                 currentY += DrawLabelValue(g, priceBrush, o.쓨(), symbol.FormatPrice(symbol.Change), textRectangle, currentY);
                 currentY += DrawLabelValue(g, priceBrush, o.쒎(), symbol.FormatPrice(symbol.Bid), textRectangle, currentY);
                 currentY += DrawLabelValue(g, priceBrush, o.쓔(), symbol.FormatPrice(symbol.Ask), textRectangle, currentY);
                 currentY += DrawLabelValue(g, priceBrush, o.쓓(), symbol.FormatPrice(symbol.Last), textRectangle, currentY);
             }
-            else if (DataContainer.DataType == 쓠쓜.쓢쒇쒿)
+            else if (DataContainer.DataType == EData.History)
             {
                 // In historical mode the first row depends on the source: volume or change. The
                 // close row is always drawn after it.
                 switch (DataContainer.Source)
                 {
-                    case 쓠쓘.쒁:
+                    case ISource.Live:
                         currentY += DrawLabelValue(g, priceBrush, o.쓫(), symbol.FormatQuantity(DataContainer.Volume, DisplayQuantityInLots, UseAbbriviateVolume), textRectangle, currentY);
                         break;
-                    case 쓠쓘.쓢쒇쒜:
+                    case ISource.Demo:
                         currentY += DrawLabelValue(g, priceBrush, o.쓨(), symbol.FormatPrice(DataContainer.Change), textRectangle, currentY);
                         break;
                     default:

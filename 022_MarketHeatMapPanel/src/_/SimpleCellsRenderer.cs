@@ -3,6 +3,7 @@ using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers.Toolbar;
 using System.Linq;
 using System;
+using MarketHeatMapPanel;
 
 namespace 쓠
 {
@@ -15,8 +16,8 @@ namespace 쓠
         public SimpleCellsRenderer(IRenderingNativeControl renderingNativeControl) : base(renderingNativeControl)
         { }
 
-        internal override void 쒵(SymbolDataContainer container) =>
-            쒵((쓠쒸)new SimpleCell(container));
+        internal override void AddContainer(RSymbol container) =>
+            AddHeatMapItem(new SimpleCell(container));
 
         protected override void Draw(Graphics gr)
         {
@@ -37,21 +38,21 @@ namespace 쓠
                 // Sorted in descending order, so after sorting the first item holds the maximum
                 // and the last holds the minimum.
                 if (AllowSortCells)
-                    activePositionItems.Sort((x, y) => ((쓠쒸)y).쓏().CompareTo(((쓠쒸)x).쓏()));
+                    activePositionItems.Sort((x, y) => ((GridItem)y).GetValue().CompareTo(((GridItem)x).GetValue()));
 
                 // Without sorting, these are simply the values at the two ends of the list, not
                 // the true range.
-                var deltaMax = ((쓠쒸)activePositionItems.Last()).쓏();
-                var deltaMin = ((쓠쒸)activePositionItems.First()).쓏();
+                var deltaMax = ((GridItem)activePositionItems.Last()).GetValue();
+                var deltaMin = ((GridItem)activePositionItems.First()).GetValue();
 
                 for (var i = 0; i < activePositionItems.Count; i++)
                 {
-                    var toolbarItem = activePositionItems[i] as 쓠쒸;
+                    var toolbarItem = activePositionItems[i] as GridItem;
                     if (toolbarItem == null || !activePositionItems[i].Visible)
                         continue;
 
                     var cellPoint = GetCellLocation(currentCellCenter, renderingZone, out Point nextCellCenter);
-                    toolbarItem.쒵(cellPoint.X, cellPoint.Y - scrollOffset, CellWidth, CellHeight, gr);
+                    toolbarItem.Arrange(cellPoint.X, cellPoint.Y - scrollOffset, CellWidth, CellHeight, gr);
 
                     // Only cells that overlap the visible area are coloured and drawn, but every
                     // cell still gets its position.
@@ -59,7 +60,7 @@ namespace 쓠
 
                     if (toolbarItem.IsUserVisible)
                     {
-                        toolbarItem.Background = 쒵(toolbarItem.쓏(), deltaMax, deltaMin);
+                        toolbarItem.Background = GetCellColor(toolbarItem.GetValue(), deltaMax, deltaMin);
                         toolbarItem.Draw(gr);
                     }
 
@@ -86,7 +87,7 @@ namespace 쓠
             var nextCellPointOnX = CellMargin.Left + controlRectangle.X + CellWidth + CellMargin.Right;
             var nextcellPointOnY = CellMargin.Top + controlRectangle.Y + CellHeight + CellMargin.Bottom;
 
-            if (PlacingType == ToolBarRendererPlacingType.Horizontal)
+            if (PlacingType == ToolBarRendererPlacingType.Horisontal)
             {
                 // If the zone is narrower than one cell, every cell gets its own row at the left
                 // edge.

@@ -6,6 +6,7 @@ namespace TradingPlatform.BusinessLayer
     {
         Partially,
         Fully,
+        Fine = Fully,
         Alias,
         Deleted,
         Removed = Deleted,

@@ -6,5 +6,7 @@ namespace TradingPlatform.BusinessLayer
         StopAllDependenorviFenionsWhenDisconnectedAndReconnectThemWhenConnected,
         AllDependenorviFenionsMustBeConnected,
         ConnectedAndDisconnected,
+        /// <summary>Works while any of the connections is connected.</summary>
+        Any,
     }
 }

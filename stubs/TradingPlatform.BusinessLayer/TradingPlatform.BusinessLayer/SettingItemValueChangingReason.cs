@@ -9,5 +9,6 @@ namespace TradingPlatform.BusinessLayer
         UserChange = UserInput,
         ManualChange = UserInput,
         Manually = UserInput,
+        User = UserInput,
     }
 }

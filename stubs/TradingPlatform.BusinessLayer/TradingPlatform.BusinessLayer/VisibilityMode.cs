@@ -15,6 +15,8 @@ namespace TradingPlatform.BusinessLayer
         User,
         HideRestore,
         NeverVisible,
+        /// <summary>Shown folded (a group whose items show when opened).</summary>
+        Collapsed,
         Default = Visible,
         HiddenFromUser = Hidden,
         Never = AlwaysInvisible,

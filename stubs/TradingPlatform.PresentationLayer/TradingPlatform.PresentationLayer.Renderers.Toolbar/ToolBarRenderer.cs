@@ -1,5 +1,5 @@
 // Stand-in for the trading platform's API: a toolbar drawn natively into a window's rendering control: its items laid
-// out from the left (or the right, as each item asks), each drawn with its text.
+// out from the left (or the right, as each item asks), each drawn with its text; a derived renderer draws itself.
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
@@ -18,6 +18,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
         {
             this.bgCanvas = new BufferedGraphic(this.Draw, base.Refresh, native.DisposeImage, native.IsDisplayed, BufferedGraphicRequiredThreadType.RenderingThread);
             this.OnResize();
+            this.HookMouse(native);
         }
 
         public List<ToolBarRendererBaseItem> Items { get; } = new List<ToolBarRendererBaseItem>();
@@ -49,7 +50,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
 
         public override void Dispose() => this.bgCanvas.Dispose();
 
-        private void Draw(Graphics graphics)
+        protected virtual void Draw(Graphics graphics)
         {
             var theme = Application.Instance.Themes.SelectedTheme;
             graphics.Clear(theme.MiddleBackColor);

@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using TradingPlatform.BusinessLayer;
 using a;
+using MarketHeatMapPanel;
 
 namespace 쓠
 {
@@ -9,7 +10,7 @@ namespace 쓠
     /// Holds one instrument's live symbol and, for the historical mode, a short window of daily
     /// bars ending at the chosen day.
     /// </summary>
-    class SymbolDataContainer
+    class RSymbol
     {
         public Symbol Symbol
         {
@@ -49,10 +50,10 @@ namespace 쓠
         {
             get
             {
-                if (DataType == 쓠쓜.쓢쒇쒆)
+                if (DataType == EData.Live)
                     return Symbol.ChangePercentage;
                 else if (
-                    DataType == 쓠쓜.쓢쒇쒿 &&
+                    DataType == EData.History &&
                     HasHistoricalData)
                 {
                     // The bar one step further from the end is the previous trading day. Example:
@@ -69,12 +70,12 @@ namespace 쓠
         {
             get
             {
-                if (DataType == 쓠쓜.쓢쒇쒆)
+                if (DataType == EData.Live)
                     return Symbol.Change;
                 else
 
                 if (
-                    DataType == 쓠쓜.쓢쒇쒿 &&
+                    DataType == EData.History &&
                     HasHistoricalData)
                 {
                     var siblicRecord = HistoricalData[CurrentDayIndex + 1, SeekOriginHistory.End];
@@ -89,10 +90,10 @@ namespace 쓠
         {
             get
             {
-                if (DataType == 쓠쓜.쓢쒇쒆)
+                if (DataType == EData.Live)
                     return Symbol.Volume;
                 else if (
-                    DataType == 쓠쓜.쓢쒇쒿 && HasHistoricalData)
+                    DataType == EData.History && HasHistoricalData)
                 {
                     return HistoricalData[CurrentDayIndex, SeekOriginHistory.End][PriceType.Volume];
                 }
@@ -105,7 +106,7 @@ namespace 쓠
         {
             get
             {
-                if (DataType == 쓠쓜.쓢쒇쒿 && HasHistoricalData)
+                if (DataType == EData.History && HasHistoricalData)
                 {
                     var controlRecord = HistoricalData[CurrentDayIndex, SeekOriginHistory.End];
                     return controlRecord[PriceType.Close];
@@ -115,17 +116,17 @@ namespace 쓠
             }
         }
 
-        public 쓠쓘 Source
+        public ISource Source
         {
             get;
             set;
         }
 
-        public 쓠쓜 DataType
+        public EData DataType
         {
             get;
             set;
-        } = 쓠쓜.쓢쒇쒆;
+        } = EData.Live;
 
         /// <summary>
         /// Runs synchronously on the caller's thread. IsLoading stays true until the request

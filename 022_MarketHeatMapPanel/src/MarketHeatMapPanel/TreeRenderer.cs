@@ -4,6 +4,7 @@ using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers.Toolbar;
 using System;
 using System.Collections.Generic;
+using 쓠;
 
 namespace MarketHeatMapPanel
 {
@@ -11,7 +12,7 @@ namespace MarketHeatMapPanel
 	/// Lays out visible cells as a treemap where each cell's area is proportional to the absolute
 	/// value it shows, and colours cells between the current minimum and maximum.
 	/// </summary>
-	internal class GridRenderer : HeatMapRendererBase
+	internal class TreeRenderer : HeatMapRendererBase
 	{
 		private readonly List< GridItem > visibleItems;
 		private List< Rectangle > itemRectangles;
@@ -24,7 +25,7 @@ namespace MarketHeatMapPanel
 		/// </summary>
 		private bool NeedRedraw => AllowRedraw || visibleItems.Count == 0;
 		
-		public GridRenderer( IRenderingNativeControl control ) : base( control )
+		public TreeRenderer( IRenderingNativeControl control ) : base( control )
 		{
 			visibleItems = new List< GridItem>();
 			itemRectangles = new List< Rectangle >();
@@ -32,9 +33,9 @@ namespace MarketHeatMapPanel
 			minValue = double.MaxValue;
 		}
 		
-		internal override void AddItem( HeatMapDataContainer dataContainer )
+		internal override void AddContainer( RSymbol dataContainer )
 		{
-			AddItem( new GridCell( dataContainer ) );
+			AddHeatMapItem( new GridCell( dataContainer ) );
 		}
 		
 		protected override void Draw( Graphics gr )
@@ -97,7 +98,7 @@ namespace MarketHeatMapPanel
 					}
 
 					if( areas.Any() )
-						itemRectangles = TreemapLayout.Calculate( areas, contentRectangle );
+						itemRectangles = HeatMapSquarifier.Squarify( areas, contentRectangle );
 				}
 
 				for( var i = 0; i < visibleItems.Count; i++ )
@@ -107,7 +108,7 @@ namespace MarketHeatMapPanel
 					if( itemRectangles.Count < i ) break;
 					var rectangle = itemRectangles[ i ];
 					item.Arrange( rectangle.X + (int)CellMargin.Left, rectangle.Y + (int)CellMargin.Top, rectangle.Width - ( (int)CellMargin.Left + (int)CellMargin.Right ), rectangle.Height - ( (int)CellMargin.Top + (int)CellMargin.Bottom ), gr );
-					item.Background = GetColor( item.GetValue(), minValue, maxValue );
+					item.Background = GetCellColor( item.GetValue(), minValue, maxValue );
 					item.Draw( gr );
 				}
 			}
@@ -118,7 +119,7 @@ namespace MarketHeatMapPanel
 		public override void OnResize()
 		{
 			base.OnResize();
-			RequestRedraw();
+			Redraw();
 		}
 	}
 }

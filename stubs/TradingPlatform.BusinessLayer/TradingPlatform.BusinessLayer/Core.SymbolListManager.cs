@@ -1,0 +1,10 @@
+// Stand-in for the trading platform's API: the user's symbol lists (watch lists) as a collection.
+using System.Collections.Generic;
+
+namespace TradingPlatform.BusinessLayer
+{
+    public sealed partial class Core
+    {
+        public IReadOnlyCollection<SymbolList> SymbolListManager => this.SymbolList;
+    }
+}
