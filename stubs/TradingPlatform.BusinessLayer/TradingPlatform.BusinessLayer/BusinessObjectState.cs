@@ -11,5 +11,6 @@ namespace TradingPlatform.BusinessLayer
         Deleted,
         Removed = Deleted,
         Fake,
+        Fine = Fully,
     }
 }

@@ -8,5 +8,6 @@ namespace TradingPlatform.BusinessLayer
         ConnectedAndDisconnected,
         /// <summary>Works while any of the connections is connected.</summary>
         Any,
+        OneConnection,
     }
 }

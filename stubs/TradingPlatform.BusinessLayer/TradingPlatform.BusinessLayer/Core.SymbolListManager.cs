@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: the user's symbol lists (watch lists) as a collection.
+// Stand-in for the trading platform's API: the user's symbol lists as a collection (how many there are).
 using System.Collections.Generic;
 
 namespace TradingPlatform.BusinessLayer

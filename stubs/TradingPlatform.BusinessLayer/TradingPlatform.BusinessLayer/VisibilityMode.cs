@@ -17,8 +17,10 @@ namespace TradingPlatform.BusinessLayer
         NeverVisible,
         /// <summary>Shown folded (a group whose items show when opened).</summary>
         Collapsed,
+        Enabled,
         Default = Visible,
         HiddenFromUser = Hidden,
         Never = AlwaysInvisible,
+        Always = Visible,
     }
 }

@@ -6,5 +6,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
         Button,
         Checkbox,
         CheckBox = Checkbox,
+        Switcher = Checkbox,
+        Toggle = Checkbox,
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for the trading platform's API: the menu of the user's symbol lists that a panel of symbols shows: each
-// list can be appended to the panel's symbols or replace them; the panel hears which list the user picked.
+// Stand-in for the trading platform's API: the menu of the user's symbol lists that a panel shows at a point: for each
+// list, append its symbols to the panel or replace the panel's symbols by them (the stand-in keeps the menu it shows).
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -13,16 +13,26 @@ namespace TradingPlatform.PresentationLayer.Plugins
         public event Action<SymbolList> OnAppendToWatchlistClick;
         public event Action<SymbolList> OnReplaceToWatchlistClick;
 
-        /// <summary>Shows the menu at the point given (the panel's own symbols are given with it).</summary>
-        public void ShowContextMenu(IList<Symbol> symbols, Point location)
+        public NativeContextMenu ContextMenu { get; private set; }
+
+        public Point Location { get; private set; }
+
+        /// <summary>Shows the menu for the panel's symbols at the point.</summary>
+        public void ShowContextMenu(List<Symbol> symbols, Point location)
         {
-            var lists = Core.Instance.SymbolList;
-            Application.Instance.ShowContextMenu(new NativeContextMenu(
-                new NativeMenuItem { Text = loc._("Append"), Items = lists.Select(l => new NativeMenuItem { Text = l.Name, Action = _ => this.OnAppendToWatchlistClick?.Invoke(l) }).ToList() },
-                new NativeMenuItem { Text = loc._("Replace"), Items = lists.Select(l => new NativeMenuItem { Text = l.Name, Action = _ => this.OnReplaceToWatchlistClick?.Invoke(l) }).ToList() })
+            this.Location = location;
+            this.ContextMenu = new NativeContextMenu(Array.Empty<NativeMenuItem>())
             {
-                Position = location,
-            });
+                Items = Core.Instance.SymbolList.Select(list => new NativeMenuItem
+                {
+                    Text = list.Name,
+                    Items = new List<NativeMenuItem>
+                    {
+                        new NativeMenuItem { Text = "Append", Action = _ => this.OnAppendToWatchlistClick?.Invoke(list) },
+                        new NativeMenuItem { Text = "Replace", Action = _ => this.OnReplaceToWatchlistClick?.Invoke(list) },
+                    },
+                }).ToList(),
+            };
         }
     }
 }
