@@ -6,7 +6,6 @@ namespace TradingPlatform.BusinessLayer
     {
         Partially,
         Fully,
-        Fine = Fully,
         Alias,
         Deleted,
         Removed = Deleted,
