@@ -3,9 +3,7 @@ using System.ComponentModel;
 using App.Localization;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.Abstractions;
-using TradingPlatform.PresentationLayer.Plugins.Abstractions.Expressions;
 using TradingPlatform.PresentationLayer.Renderers.GDI.Tree;
-using TradingPlatform.PresentationLayer.Plugins.Attributes;
 using TradingPlatform.BusinessLayer;
 
 namespace ScriptsLookupPlugin

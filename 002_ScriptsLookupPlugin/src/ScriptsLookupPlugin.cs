@@ -2,7 +2,6 @@ using App.Localization;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.Abstractions;
 using TradingPlatform.PresentationLayer.Renderers.GDI.Tree;
-using TradingPlatform.PresentationLayer.Plugins.Attributes;
 using TradingPlatform.BusinessLayer;
 
 namespace ScriptsLookupPlugin

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Reflection.Metadata;
 using System.Reflection.PortableExecutable;
+using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Utils.Storage;
 using TradingPlatform.BusinessLayer.Utils.UserTradesLocalStorage;
 
@@ -27,6 +28,7 @@ namespace PlatformHost
             ("history processor", "HistoryProcessor"),
             ("placing strategy", "OrderPlacingStrategy"),
             ("strategy", "Strategy"),
+            ("indicator", "Indicator"),
             ("storage", "SQLiteStorage"),
             ("logger", "ILogger"),
         };
@@ -81,6 +83,7 @@ namespace PlatformHost
                     if (Derives(type, baseName))
                     {
                         this.Offers.Add((kind, type.Name, type));
+                        RegisterScript(kind, type, module.GetName().Name);
                         break;
                     }
                 }
@@ -97,6 +100,15 @@ namespace PlatformHost
                 UsersTradesStorage.CreateLocalStorage ??= () => (IUserTradesLocalStorage)Activator.CreateInstance(type);
             if (typeof(IOrdersHistoryLocalStorage).IsAssignableFrom(type))
                 OrdersHistoryStorage.CreateLocalStorage ??= () => (IOrdersHistoryLocalStorage)Activator.CreateInstance(type);
+        }
+
+        /// <summary>The platform offers the strategies and indicators of its modules (kept in the module's folder).</summary>
+        private static void RegisterScript(string kind, Type type, string module)
+        {
+            if (kind == "strategy")
+                Core.Instance.Strategies.Register(type, module);
+            else if (kind == "indicator")
+                Core.Instance.Indicators.Register(type, module);
         }
 
         private static bool Derives(Type type, string baseName)

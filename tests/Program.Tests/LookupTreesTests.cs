@@ -57,7 +57,7 @@ namespace Program.Tests
             return connection;
         }
 
-        private static Tree TreeOf(NativeWindow window) => window.RenderingControls.Select(c => c.Renderer).OfType<Tree>().Single();
+        internal static Tree TreeOf(NativeWindow window) => window.RenderingControls.Select(c => c.Renderer).OfType<Tree>().Single();
 
         private static TreeNode ConnectionNode(Tree tree, Connection connection) => tree.Nodes.Single(n => n.Tag == connection);
 
@@ -178,7 +178,7 @@ namespace Program.Tests
         private static string SymbolsKey(string getter) => (string)typeof(SymbolsLookup).Assembly.GetType("a.s").GetMethod(getter, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
 
         /// <summary>Waits for what the background loads do (a tree read while a load changes it is read again).</summary>
-        private static void WaitFor(Func<bool> condition)
+        internal static void WaitFor(Func<bool> condition)
         {
             bool Holds()
             {
@@ -199,7 +199,7 @@ namespace Program.Tests
         }
 
         /// <summary>Waits until the tree's background loads are done (nothing changes for a while) and it holds what is asked.</summary>
-        private static void WaitForTree(NativeWindow window, Func<bool> condition)
+        internal static void WaitForTree(NativeWindow window, Func<bool> condition)
         {
             var tree = TreeOf(window);
             string Snapshot() => string.Join("|", Flatten(tree.Nodes.ToList()).Select(n => $"{n.Text}{n.Collapsed}{n.Nodes.Count}"));
@@ -212,7 +212,7 @@ namespace Program.Tests
             });
         }
 
-        private static IEnumerable<TreeNode> Flatten(IEnumerable<TreeNode> nodes) => nodes.SelectMany(n => new[] { n }.Concat(Flatten(n.Nodes.ToList())));
+        internal static IEnumerable<TreeNode> Flatten(IEnumerable<TreeNode> nodes) => nodes.SelectMany(n => new[] { n }.Concat(Flatten(n.Nodes.ToList())));
 
         [Fact]
         public void SymbolLookupShowsTheConnectionsSymbolsAndReturnsTheOneSearchedFor()
@@ -256,7 +256,7 @@ namespace Program.Tests
         }
 
         /// <summary>The user right-clicks the node's text (the tree lays all its nodes out on a tall control first).</summary>
-        private static NativeContextMenu RightClick(NativeWindow window, TreeNode node)
+        internal static NativeContextMenu RightClick(NativeWindow window, TreeNode node)
         {
             var control = window.RenderingControls.Single(c => c.Renderer is Tree);
             control.Size = new Size(control.Size.Width, 5000);
