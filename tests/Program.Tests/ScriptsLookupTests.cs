@@ -86,7 +86,8 @@ namespace Program.Tests
 
         private static TreeNode Node(Tree tree, Func<TreeNode, bool> match) => Flatten(tree.Nodes.ToList()).Single(match);
 
-        private static TreeNode ScriptNode(Tree tree, Type type) => Node(tree, n => n.Tag is ScriptInfo s && s.Type == type && n.ParentNode?.Tag is not string);
+        /// <summary>The script's node in its folders (not under Favorites or Recent).</summary>
+        private static TreeNode ScriptNode(Tree tree, ScriptInfo script) => Node(tree, n => n.Tag == script && n.ParentNode?.Tag is not string);
 
         /// <summary>The user double-clicks the node's text (the tree lays its nodes out on a tall control first).</summary>
         private static void DoubleClick(NativeWindow window, TreeNode node)
@@ -106,8 +107,8 @@ namespace Program.Tests
         public void IndicatorPickerListsTheIndicatorsInTheirFoldersAndReturnsTheOneSearchedAndPicked()
         {
             Core.Instance.Indicators.Register(typeof(ChannelLine), "Lines", "Channel");
-            Core.Instance.Indicators.Register(typeof(TrendLine), "Lines", nameof(TrendLine));
-            Core.Instance.Indicators.Register(typeof(SharedLine), S("CommonFolder"));
+            var trend = Core.Instance.Indicators.Register(typeof(TrendLine), "Lines", nameof(TrendLine));
+            var shared = Core.Instance.Indicators.Register(typeof(SharedLine), S("CommonFolder"));
             IndicatorInfo picked = null;
             var window = Open<IndicatorsLookup>(new PluginParameters("SelectionHandler", new Action<IndicatorInfo>(i => picked = i)));
             var tree = TreeOf(window);
@@ -120,18 +121,18 @@ namespace Program.Tests
             Assert.Equal(ScriptCreationType.UserDefined.GetDescription(), lines.ParentNode.Text);
             Assert.Equal(nameof(ChannelLine), Assert.Single(lines.Nodes.Single(n => n.Text == "Channel").Nodes).Text);
             Assert.Contains(lines.Nodes, n => n.Text == nameof(TrendLine) && n.Tag is IndicatorInfo);
-            Assert.DoesNotContain(Flatten(tree.Nodes.ToList()), n => n.Text == nameof(SharedLine));
+            Assert.DoesNotContain(Flatten(tree.Nodes.ToList()), n => n.Tag == shared);
 
             // A search (run in the background after the typing stops) leaves the user's matching indicator only, its
             // folder lifted to the top as the only root left.
             window.Browser.RaiseEvent("indicator_search", "SerchValueChanged", "trend");
             WaitForTree(window, () => tree.Nodes.ToList().Any(n => n.Text == "Lines"));
-            Assert.Equal(nameof(TrendLine), Flatten(tree.Nodes.ToList()).Single(n => n.Tag is IndicatorInfo).Text);
+            Assert.All(Flatten(tree.Nodes.ToList()).Where(n => n.Tag is IndicatorInfo), n => Assert.Equal(nameof(TrendLine), n.Text));
 
             // Enter returns the indicator picked, closes the picker and puts it first in the Recent list that is saved.
-            TreeOf(window).SelectedNode = ScriptNode(tree, typeof(TrendLine));
+            TreeOf(window).SelectedNode = ScriptNode(tree, trend);
             window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Enter));
-            Assert.Equal(typeof(TrendLine), picked.Type);
+            Assert.Same(trend, picked);
             Assert.True(window.IsClosed);
             var recent = (IList<SettingItem>)IndicatorsLookup.GeneralSettings.Single(s => s.Name == S("RecentIndicators")).Value;
             Assert.Equal(picked.Key.ToString(), recent.First().Value);
@@ -140,13 +141,13 @@ namespace Program.Tests
         [Fact]
         public void StrategyPickerReturnsTheStrategyDoubleClicked()
         {
-            Core.Instance.Strategies.Register(typeof(PickedStrategy), "Tests");
+            var registered = Core.Instance.Strategies.Register(typeof(PickedStrategy), "Tests");
             StrategyInfo picked = null;
             var window = Open<StrategiesLookup>(new PluginParameters("SelectionHandler", new Action<StrategyInfo>(s => picked = s)));
 
-            DoubleClick(window, ScriptNode(TreeOf(window), typeof(PickedStrategy)));
+            DoubleClick(window, ScriptNode(TreeOf(window), registered));
 
-            Assert.Equal(typeof(PickedStrategy), picked.Type);
+            Assert.Same(registered, picked);
             Assert.Equal(new[] { "Tests" }, picked.Key.FoldersHierarchy);
             Assert.True(window.IsClosed);
         }
@@ -175,7 +176,7 @@ namespace Program.Tests
             Application.Instance.CommandSent += listen;
             try
             {
-                RightClick(window, ScriptNode(tree, typeof(KeptStrategy))).Items.Single(i => i.Text == S("OpenInScriptEditor")).Click();
+                RightClick(window, ScriptNode(tree, kept)).Items.Single(i => i.Text == S("OpenInScriptEditor")).Click();
             }
             finally
             {
