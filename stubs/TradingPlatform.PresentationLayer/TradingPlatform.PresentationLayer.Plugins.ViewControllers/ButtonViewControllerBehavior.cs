@@ -7,5 +7,6 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
         Checkbox,
         CheckBox = Checkbox,
         Switcher = Checkbox,
+        Toggle = Checkbox,
     }
 }
