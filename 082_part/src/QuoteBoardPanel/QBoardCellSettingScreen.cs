@@ -6,6 +6,10 @@ using QuoteBoardPanel.Models;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
+using BarStyle = QuoteBoardPanel.QBoardCellStyle;
+using PeriodRange = QuoteBoardPanel.QBoardPeriod;
+using QCellInfo = QuoteBoardPanel.QBoardCellSetting;
+using QCellType = QuoteBoardPanel.QBoardCellType;
 
 namespace QuoteBoardPanel
 {

@@ -8,6 +8,7 @@ using Newtonsoft.Json;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
+using QBoardCellView = QuoteBoardPanel.Models.BoardCache;
 
 namespace QuoteBoardPanel
 {
@@ -720,7 +721,7 @@ namespace QuoteBoardPanel
             }
             return new ConnectionDependency
             {
-                Behavior = ConnectionDependencyBehavior.RequiredConnected,
+                Behavior = ConnectionDependencyBehavior.AllDependenorviFenionsMustBeConnected,
                 DependenorviFenionsIds = list.Distinct().ToArray()
             };
         }

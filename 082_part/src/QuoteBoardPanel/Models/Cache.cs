@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using TradingPlatform.BusinessLayer;
+using BarStyle = QuoteBoardPanel.QBoardCellStyle;
+using PeriodRange = QuoteBoardPanel.QBoardPeriod;
 
 namespace QuoteBoardPanel.Models
 {
