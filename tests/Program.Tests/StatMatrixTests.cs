@@ -16,17 +16,19 @@ namespace Program.Tests
     public class StatMatrixTests
     {
         /// <summary>
-        /// A connection with three symbols of one-minute bars over the range asked for: B's closes rise with A's, C's
-        /// fall as A's rise.
+        /// A connection with symbols of one-minute bars over the range asked for: B's closes rise with A's, C's fall as
+        /// A's rise; D has no bars.
         /// </summary>
         private sealed class BarsVendor : Vendor
         {
             public override IList<MessageSymbol> GetSymbols(CancellationToken token) =>
-                new[] { "A", "B", "C" }.Select(id => new MessageSymbol(id) { Name = id, HistoryType = HistoryType.Last }).ToList();
+                new[] { "A", "B", "C", "D" }.Select(id => new MessageSymbol(id) { Name = id, HistoryType = HistoryType.Last }).ToList();
 
             public override IList<IHistoryItem> LoadHistory(HistoryRequestParameters request)
             {
                 var start = new DateTime(request.FromTime.Ticks - request.FromTime.Ticks % TimeSpan.TicksPerMinute, DateTimeKind.Utc);
+                if (request.SymbolId == "D")
+                    return new List<IHistoryItem>();
                 return Enumerable.Range(0, (int)((request.ToTime - start).TotalMinutes))
                     .Select(i => (IHistoryItem)new HistoryItemBar
                     {
@@ -85,7 +87,7 @@ namespace Program.Tests
         public void AddedSymbolsGetTheirPairwiseCorrelationAndRSquareInTheHeatmap()
         {
             var symbols = Connect("MatrixBroker1");
-            var window = OpenWithSymbols(symbols);
+            var window = OpenWithSymbols(symbols.Take(3).ToList());
             try
             {
                 // The lower triangle (the default values position): B moves with A, C against A and B.
@@ -171,7 +173,7 @@ namespace Program.Tests
         public void SavedSettingsRestoreTheSymbolsAndTheViewAndTheExportIsTheMatrix()
         {
             var symbols = Connect("MatrixBroker3");
-            var window = OpenWithSymbols(symbols);
+            var window = OpenWithSymbols(symbols.Take(3).ToList());
             IList<SettingItem> saved;
             try
             {
@@ -223,6 +225,54 @@ namespace Program.Tests
             {
                 restored.Close();
             }
+        }
+
+        [Fact]
+        public void HeatmapColoursFollowTheLevelsAndTheirSettingsAndAPairWithoutDataShowsNone()
+        {
+            var symbols = Connect("MatrixBroker4");
+            var window = OpenWithSymbols(new[] { symbols[0], symbols[1], symbols[2], symbols[3] });
+            try
+            {
+                Assert.True(SpinWait.SpinUntil(() => Script(window)?.StartsWith("renderMatrix(") == true, TimeSpan.FromSeconds(5)));
+                var cells = JArray.Parse(Script(window).Substring("renderMatrix(".Length).TrimEnd(';', ')'));
+                JToken Cell(int column, int row) => cells.Single(c => (int)c["ColumnIndex"] == column && (int)c["RowIndex"] == row);
+                string Back(int column, int row) => (string)Cell(column, row)["Style"]["BackColor"];
+                var theme = Application.Instance.Themes.SelectedTheme;
+                string Css(System.Drawing.Color color) => global::StatMatrixPanel.ThemeManager.ToCssColor(color);
+
+                // +1 is the fifth (strongest positive) level, -1 the first; D has no bars, so its pairs have no value.
+                Assert.Equal(Css(System.Drawing.Color.FromArgb(35, theme.SuccessColor)), Back(1, 0));
+                Assert.Equal(Css(System.Drawing.Color.FromArgb(35, theme.DangerColor)), Back(2, 0));
+                Assert.Equal(("NaN", global::Localization.Texts.NoDataTooltip()), ((string)Cell(3, 0)["Text"], (string)Cell(3, 0)["TooltipText"]));
+                Assert.Equal(Css(theme.MiddleBackColor), Back(3, 0));
+
+                // The fifth level's colours set in the settings: the page gets the heatmap again in them.
+                window.Browser["applyEvent"].Values.Remove("ExecuteScript");
+                window.Plugin.Settings = new List<SettingItem> { new SettingItemPairColor("FifthLevelColorSetting", new PairColor(System.Drawing.Color.White, System.Drawing.Color.Black, "Text", "Background")) };
+                Assert.True(SpinWait.SpinUntil(() => Script(window)?.StartsWith("renderMatrix(") == true, TimeSpan.FromSeconds(5)));
+                cells = JArray.Parse(Script(window).Substring("renderMatrix(".Length).TrimEnd(';', ')'));
+                Assert.Equal(Css(System.Drawing.Color.Black), Back(1, 0));
+            }
+            finally
+            {
+                window.Close();
+            }
+        }
+
+        [Fact]
+        public void EachTimeFrameOffersItsRangesAndValuesBetweenLevelsTakeTheFirstLevel()
+        {
+            var items = new 쓖.CorrelationParamsViewModel();
+            var minute = items.GetAvailableRanges(items.GetAvailableTFByPeriod(new Period(BasePeriod.Minute, 1))).ToList();
+            Assert.Equal((13, 쓖.RangeItem.FourMinutes, 쓖.RangeItem.ThreeMonths), (minute.Count, minute.First(), minute.Last()));
+            var hour = items.GetAvailableRanges(쓖.TimeFrameItem.OneHour).ToList();
+            Assert.Equal((쓖.RangeItem.FiveHours, 쓖.RangeItem.FiveMonths), (hour.First(), hour.Last()));
+
+            var theme = new global::StatMatrixPanel.ThemeManager();
+            Assert.Equal(theme.GetCellStyle(-0.6).BackColor, theme.GetCellStyle(-1).BackColor);
+            Assert.Equal(theme.GetCellStyle(0.1995).BackColor, theme.GetCellStyle(-1).BackColor);
+            Assert.NotEqual(theme.GetCellStyle(0.1).BackColor, theme.GetCellStyle(-1).BackColor);
         }
     }
 }
