@@ -102,7 +102,9 @@ namespace CorrelationMatrixPanel
                     NonLoadedSymbols = newNonLoadedList;
                     Status = LoaderStatus.Ready;
                 }
-            }, token);
+                // Not started with the token: the body checks it itself, so a run cancelled before it starts does not
+                // throw into the panel's handlers that await it.
+            });
 
         }
 

@@ -198,7 +198,9 @@ namespace StatMatrixPanel.ObjectStrategy
                     }
                 }
                 this.Status = MatrixStatus.Ready;
-            }, token);
+                // Not started with the token: the body checks it itself, so a run cancelled before it starts still ends
+                // Ready instead of throwing into the panel's handlers.
+            });
         }
         internal void RemoveSymbol(string symbolName)
         {
