@@ -15,6 +15,8 @@ namespace TradingPlatform.BusinessLayer
         User,
         HideRestore,
         NeverVisible,
+        /// <summary>Shown folded (a group whose items show when opened).</summary>
+        Collapsed,
         Enabled,
         Default = Visible,
         HiddenFromUser = Hidden,
