@@ -1,31 +1,10 @@
-// Stand-in for the trading platform's API: the strategies that the platform created (run once) and not yet removed.
-using System.Collections.Generic;
+// Stand-in for the trading platform's API: the strategies the platform offers (those of the modules it loads).
+using System;
 
 namespace TradingPlatform.BusinessLayer
 {
-    public partial class StrategiesManager
+    public sealed partial class StrategiesManager : ScriptsList<StrategyInfo>
     {
-        private readonly List<Strategy> created = new List<Strategy>();
-
-        public Strategy[] Created
-        {
-            get
-            {
-                lock (this.created)
-                    return this.created.ToArray();
-            }
-        }
-
-        internal void Add(Strategy strategy)
-        {
-            lock (this.created)
-                this.created.Add(strategy);
-        }
-
-        internal void Remove(Strategy strategy)
-        {
-            lock (this.created)
-                this.created.Remove(strategy);
-        }
+        protected override StrategyInfo Create(Type type, ScriptCreationType creationType, string[] folders) => new StrategyInfo(type, creationType, folders);
     }
 }

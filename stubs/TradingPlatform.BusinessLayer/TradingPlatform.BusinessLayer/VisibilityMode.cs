@@ -18,6 +18,8 @@ namespace TradingPlatform.BusinessLayer
         NeverVisible,
         Auto,
         Both,
+        /// <summary>Shown folded (a group whose items show when opened).</summary>
+        Collapsed,
         Enabled,
         Default = Visible,
         HiddenFromUser = Hidden,

@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: the platform's strategies.
+// Stand-in for the trading platform's API: the core's strategies.
 namespace TradingPlatform.BusinessLayer
 {
     public sealed partial class Core
