@@ -1,6 +1,6 @@
-// Stand-in for the trading platform's API: a window's state and its moves (the user's move is the run's: MoveTo).
+// Stand-in for the trading platform's API: a window's state, and its moves (the stand-in's windows are not moved by a
+// user, so none is reported).
 using System;
-using System.Drawing;
 
 namespace TradingPlatform.PresentationLayer.Plugins
 {
@@ -9,11 +9,5 @@ namespace TradingPlatform.PresentationLayer.Plugins
         public NativeWindowState WindowState { get; set; }
 
         public event Action<INativeWindow> LocationChangedNative;
-
-        public void MoveTo(Point position)
-        {
-            this.Position = position;
-            this.LocationChangedNative?.Invoke(this);
-        }
     }
 }
