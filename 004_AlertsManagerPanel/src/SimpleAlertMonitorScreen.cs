@@ -1,4 +1,5 @@
 using AlertsManagerPanel.ViewModel;
+using AlertsManagerPanel.ViewModel.AlertMonitorViewModels;
 using AlertsManagerPanel.Views;
 using System.Drawing;
 using TradingPlatform.BusinessLayer;

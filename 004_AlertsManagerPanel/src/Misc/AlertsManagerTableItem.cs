@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins.Abstractions.CustomActions;
 using TradingPlatform.PresentationLayer.Plugins.Abstractions.CustomActions.Models;

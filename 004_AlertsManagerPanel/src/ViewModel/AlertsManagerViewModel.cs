@@ -9,6 +9,7 @@ using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.Abstractions.CustomActions;
 using TradingPlatform.PresentationLayer.Plugins.Abstractions.CustomActions.Models;
 using TradingPlatform.PresentationLayer.Plugins.CustomActions.Expressions.Misc;
+using TradingPlatform.PresentationLayer.Plugins.CustomActions;
 using TradingPlatform.PresentationLayer.Renderers.Table;
 
 namespace AlertsManagerPanel.ViewModel
@@ -180,6 +181,11 @@ namespace AlertsManagerPanel.ViewModel
                 Parameters = new PluginParameters(Glossary.AlertMonitor, alertMonitorParameters)
             });
         }
+
+        /// <summary>
+        /// The title of a monitor's screen: its type's caption.
+        /// </summary>
+        internal static string ToCaption(IAlertMonitor alertMonitor) => AlertMonitorScreen.ToCaption(alertMonitor.Type);
 
         /// <summary>
         /// Monitors and bare types of Expression open the expression editor; anything else,

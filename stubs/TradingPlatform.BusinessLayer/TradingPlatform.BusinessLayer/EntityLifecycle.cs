@@ -8,5 +8,6 @@ namespace TradingPlatform.BusinessLayer
         Terminated,
         Added = Created,
         Deleted = Terminated,
+        Removed = Terminated,
     }
 }

@@ -14,8 +14,6 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
         {
         }
 
-        public object Tag { get; set; }
-
         public bool SkipMouseDoubleClick { get; set; }
 
         public event EventHandler Click;

@@ -1,13 +1,11 @@
 // Stand-in for the trading platform's API: the editor that a setting gets (a number editor for integer and double
-// settings, the plain editor for the others), initialized in its parent element; and what its owner tags it with.
+// settings, the plain editor for the others), initialized in its parent element (what its owner tags it with is every view controller's Tag).
 using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
     public partial class SettingItemViewController
     {
-        public object Tag { get; set; }
-
         public static SettingItemViewController CreateController(IHtmlBindable bindedObject, SettingItem item, string parentId)
         {
             SettingItemViewController controller = item switch

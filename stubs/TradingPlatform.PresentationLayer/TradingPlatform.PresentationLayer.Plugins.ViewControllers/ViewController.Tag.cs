@@ -1,0 +1,8 @@
+// Stand-in for the trading platform's API: what the owner of a view controller keeps with it.
+namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
+{
+    public abstract partial class ViewController
+    {
+        public object Tag { get; set; }
+    }
+}

@@ -1,0 +1,161 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Input;
+using AlertsManagerPanel.Misc;
+using AlertsManagerPanel.ViewModel;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.DataBinding;
+using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Plugins.Abstractions.CustomActions;
+using TradingPlatform.PresentationLayer.Plugins.Abstractions.CustomActions.Models;
+using TradingPlatform.PresentationLayer.Plugins.CustomActions;
+using TradingPlatform.PresentationLayer.Plugins.CustomActions.Expressions.Misc;
+using TradingPlatform.PresentationLayer.Renderers.Table;
+using Xunit;
+using Manager = global::AlertsManagerPanel.AlertsManagerPanel;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// The alerts manager (004): its panel and monitor screens opened from their GetInfo() as the platform opens them, on
+    /// the platform's alerts manager (Application.Instance.Alerts). The view models' commands are run by their bound
+    /// names, as the platform's bindings run them.
+    /// </summary>
+    public class AlertsManagerTests
+    {
+        private static ICommand Command(object viewModel, string bindableName) => (ICommand)Binding.Find(viewModel, bindableName).GetValue(viewModel);
+
+        private static IAlertMonitor NewMonitor(AlertMonitorType type, string description) =>
+            Application.Instance.Alerts.Create(AlertMonitorFactory.Instance.CreateDefaultAlertMonitorParameters(type) with { UseCustomDescription = true, CustomDescription = description });
+
+        private static TableRow RowOf(Table table, IAlertMonitor monitor) => table.GetRows<AlertsManagerTableItem>(i => i.ItemId == monitor.UniqueId).SingleOrDefault();
+
+        [Fact]
+        public void ManagerTableListsTheMonitorsAndFollowsTheirChanges()
+        {
+            var before = NewMonitor(AlertMonitorType.Indicator, "ESZ6 above 6000");
+            var window = PluginWindows.Open<Manager>();
+            var table = ((TablePlugin)window.Plugin).Table;
+            IAlertMonitor added = null;
+            try
+            {
+                Assert.Equal("ESZ6 above 6000", RowOf(table, before).item.GetCellValue(AlertsManagerTableItem.ColumnIndex.Description).Item2);
+
+                added = NewMonitor(AlertMonitorType.Expression, "NQZ6 below 21000");
+                var row = RowOf(table, added);
+                Assert.Equal(nameof(AlertMonitorType.Expression), row.item.GetCellValue(AlertsManagerTableItem.ColumnIndex.Type).Item2);
+                Assert.Equal(nameof(AlertMonitorStatus.WaitingForTriggering), row.item.GetCellValue(AlertsManagerTableItem.ColumnIndex.Status).Item2);
+
+                // a running monitor shows the success colour and the pause button; a paused one the run button
+                added.Start();
+                var theme = Application.Instance.Themes.SelectedTheme;
+                Assert.Equal(theme.SuccessColor, row.cells[1].Foreground);
+                Assert.Equal(theme.PauseIcon, row.cells[5].QuickTableEditingInfo.ButtonGlyph);
+                added.Pause();
+                Assert.Equal(theme.SecondaryTextColor, row.cells[1].Foreground);
+                Assert.Equal(theme.RunIcon, row.cells[5].QuickTableEditingInfo.ButtonGlyph);
+
+                Application.Instance.Alerts.Delete(added.UniqueId);
+                Assert.Null(RowOf(table, added));
+            }
+            finally
+            {
+                window.Close();
+                Application.Instance.Alerts.Delete(before.UniqueId);
+            }
+        }
+
+        [Fact]
+        public void RowCommandsToggleCloneAndDeleteTheMonitor()
+        {
+            var monitor = NewMonitor(AlertMonitorType.Expression, "CLZ6 crosses 70");
+            var opened = new List<ApplicationCommandOpenPlugin>();
+            Action<ApplicationCommand> listener = c => { if (c is ApplicationCommandOpenPlugin open) lock (opened) opened.Add(open); };
+            Application.Instance.CommandSent += listener;
+            try
+            {
+                var viewModel = new AlertsManagerViewModel();
+                viewModel.Populate();
+                var onRow = new TableCommandParameters { Row = new TableRow(new AlertsManagerTableItem(monitor)) };
+
+                Command(viewModel, "command").Execute(onRow);     // waiting: started
+                Assert.Equal(AlertMonitorStatus.Activated, monitor.Status);
+                Command(viewModel, "command").Execute(onRow);     // running: paused
+                Assert.Equal(AlertMonitorStatus.NotActive, monitor.Status);
+
+                // a clone opens the expression screen on a copy of the monitor's parameters, not on the monitor
+                Command(viewModel, "cloneCommand").Execute(onRow);
+                ApplicationCommandOpenPlugin clone;
+                lock (opened)
+                    clone = opened.Single();
+                Assert.Equal(nameof(global::AlertsManagerPanel.AdvancedAlertMonitorScreen), clone.Name);
+                var copy = Assert.IsType<AlertMonitorParameters>(clone.Parameters[Glossary.AlertMonitor]);
+                Assert.Same(monitor.ExpressionContainer, copy.ExpressionContainer);
+                Assert.Equal(monitor.Actions.Count, copy.Actions.Length);
+
+                // delete asks first; No keeps the monitor, Yes deletes it
+                Command(viewModel, "deleteCommand").Execute(onRow);
+                Application.Instance.Notifications.Answer(Application.Instance.Notifications.MessageBoxes.Last(), MessageBoxResult.No);
+                Assert.Contains(monitor, Application.Instance.Alerts);
+                Command(viewModel, "deleteCommand").Execute(onRow);
+                Application.Instance.Notifications.Answer(Application.Instance.Notifications.MessageBoxes.Last(), MessageBoxResult.Yes);
+                Assert.DoesNotContain(monitor, Application.Instance.Alerts);
+            }
+            finally
+            {
+                Application.Instance.CommandSent -= listener;
+                Application.Instance.Alerts.Delete(monitor.UniqueId);
+            }
+        }
+
+        [Fact]
+        public void SimpleScreenSavesANewStartedMonitorWithItsMessage()
+        {
+            var parameters = AlertMonitorFactory.Instance.CreateDefaultAlertMonitorParameters(AlertMonitorType.Indicator);
+            var window = PluginWindows.Open<global::AlertsManagerPanel.SimpleAlertMonitorScreen>(new PluginParameters(LocalizationKeys.SHOW_ALERT_MONITOR, parameters));
+            IAlertMonitor saved = null;
+            try
+            {
+                window.Browser.RaiseEvent(global::AlertsManagerPanel.m.DefaultAlertSaveButtonText, "click");
+
+                saved = Application.Instance.Alerts.Last();
+                Assert.Equal(AlertMonitorType.Indicator, saved.Type);
+                Assert.Equal(AlertMonitorStatus.Activated, saved.Status);
+                Assert.Same(parameters.ExpressionContainer, saved.ExpressionContainer);
+                Assert.Equal(new[] { (int)CustomActionType.Message, (int)CustomActionType.Sound }, saved.Actions.Select(a => (int)a.Settings.First(s => s.Name == Glossary.Type).Value));
+                Assert.True(window.IsClosed);
+            }
+            finally
+            {
+                window.Close();
+                if (saved != null)
+                    Application.Instance.Alerts.Delete(saved.UniqueId);
+            }
+        }
+
+        [Fact]
+        public void AdvancedMonitorKeepsTheActionsAddedAndRemovedWhenSaved()
+        {
+            var viewModel = new AdvancedAlertMonitorViewModel(_ => { });
+            viewModel.Populate(AlertMonitorFactory.Instance.CreateDefaultAlertMonitorParameters(AlertMonitorType.Expression));
+            Command(viewModel, "addCommand").Execute(null);
+            var actions = (IList<ActionWrapper>)Binding.Find(viewModel, "items").GetValue(viewModel);
+            Command(viewModel, "deleteCommand").Execute(new TradingPlatform.PresentationLayer.Plugins.ViewControllers.ButtonViewController(new NativeBrowser(), "action") { Tag = actions[1] });   // the sound action's row asks to be removed
+
+            Command(viewModel, "saveCommand").Execute(null);
+
+            var saved = Application.Instance.Alerts.Last();
+            try
+            {
+                Assert.Equal(AlertMonitorType.Expression, saved.Type);
+                Assert.Equal(new[] { (int)CustomActionType.Message, (int)CustomActionType.Message }, saved.Actions.Select(a => (int)a.Settings.First(s => s.Name == Glossary.Type).Value));
+            }
+            finally
+            {
+                Application.Instance.Alerts.Delete(saved.UniqueId);
+            }
+        }
+
+    }
+}
