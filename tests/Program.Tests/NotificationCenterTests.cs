@@ -13,10 +13,18 @@ using Center = global::NotificationCenterPlugin.NotificationCenterPlugin;
 
 namespace Program.Tests
 {
+    /// <summary>The notification center takes every deal ticket of the platform: its tests run alone, after the others
+    /// (whose connections' requests and order events would come in too).</summary>
+    [CollectionDefinition(nameof(NotificationCenterTests), DisableParallelization = true)]
+    public class NotificationCenterCollection
+    {
+    }
+
     /// <summary>
     /// The notification center (058) opened from its GetInfo() beside the main window, as the platform opens it; the
     /// deal tickets come from a connection's order history or are pushed to the core as the platform's modules do.
     /// </summary>
+    [Collection(nameof(NotificationCenterTests))]
     public class NotificationCenterTests
     {
         /// <summary>A broker that reports the changes of its account's orders.</summary>
