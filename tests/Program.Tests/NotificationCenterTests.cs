@@ -42,6 +42,8 @@ namespace Program.Tests
 
             public override IList<OrderType> GetAllowedOrderTypes(CancellationToken token) => new OrderType[] { new LimitOrderType(TimeInForce.GTC) };
 
+            public void Publish(string id) => this.PushMessage(new MessageTradingSignal { Id = id, Ticker = "NTC", Side = Side.Sell, EntryPrice = 101.5, Status = "Active" });
+
             public void Report(string orderId, OrderStatus status) =>
                 this.PushMessage(new MessageOrderHistory("NTC")
                 {
@@ -53,14 +55,10 @@ namespace Program.Tests
         private static NativeWindow OpenBesideMainWindow() =>
             PluginWindows.Open<Center>(new PluginParameters(Center.Localization_Size, new Rectangle(0, 0, 1600, 900)));
 
-        /// <summary>The item that the center shows for a notification whose title has this text.</summary>
-        private static string ItemShowing(NativeWindow window, string title)
-        {
-            // the connections of other tests push their tickets too, from their threads
-            lock (window.Browser.Elements)
-                return window.Browser.Elements.Where(e => e.Value.Template == "vectorDetails").Select(e => e.Key)
-                    .FirstOrDefault(id => window.Browser[id + "_DialogTitle"]?.Values.GetValueOrDefault("Inner")?.Contains(title) == true);
-        }
+        /// <summary>The item that the center shows for a notification whose title (or other part) has this text.</summary>
+        private static string ItemShowing(NativeWindow window, string text, string part = "_DialogTitle") => window.Browser.Elements
+            .Where(e => e.Value.Template == "vectorDetails").Select(e => e.Key)
+            .FirstOrDefault(id => window.Browser[id + part]?.Values.GetValueOrDefault("Inner")?.Contains(text) == true);
 
         [Fact]
         public void CenterListsAnOrderEventOfTheConnectionAndOpensItsHistory()
@@ -82,6 +80,10 @@ namespace Program.Tests
                 Assert.NotNull(item);
                 Assert.Equal("Buy 2 Limit NTC 100.25 filled for NTC-1", window.Browser[item + "_Message"].Values["Inner"]);
                 Assert.True(((Center)window.Plugin).UnreadNotificationCount >= 1);
+
+                // a trading signal of the connection comes in with its one-line text
+                vendor.Publish("S1");
+                Assert.NotNull(ItemShowing(window, "Sell NTC 101.5 Active", "_Message"));
 
                 // Clear marks every item read (which offers Back)
                 Assert.False(window.Browser[item].Values.ContainsKey("Set"));
