@@ -25,6 +25,7 @@ namespace PlatformHost
             ("history", HistoryCommands.Usage, HistoryCommands.Run),
             ("replay", EmulatorCommands.Usage, EmulatorCommands.Replay),
             ("chart", ChartCommands.Usage, ChartCommands.Run),
+            ("rollover", RolloverCommands.Usage, RolloverCommands.Run),
         };
 
         public static int Main(string[] args)

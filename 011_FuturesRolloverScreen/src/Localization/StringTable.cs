@@ -9,7 +9,7 @@ namespace Localization
     /// decoding and caching it on first use.
     /// </summary>
     [StructLayout(LayoutKind.Auto, CharSet = CharSet.Auto)]
-    internal class StringTable
+    internal partial class StringTable
     {
         #region Static Fields
         /// <summary>

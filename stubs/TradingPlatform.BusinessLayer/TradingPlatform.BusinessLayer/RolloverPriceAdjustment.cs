@@ -6,5 +6,8 @@ namespace TradingPlatform.BusinessLayer
     {
         Auto,
         Manual,
+        // the same two under the names of another version of the platform (the futures rollover screen's)
+        Enabled = Auto,
+        Custom = Manual,
     }
 }
