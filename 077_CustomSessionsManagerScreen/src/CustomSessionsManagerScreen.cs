@@ -23,8 +23,8 @@ namespace CustomSessionsManagerScreen
         /// </summary>
         internal static readonly ListEqualityComparer<CustomSessionsAssignment> AssignmentsComparer = new(new UniqueIdEqualityComparer());
 
-        private 쓺.쓺쑼 model;
-        private 쓺.쓺쓫 view;
+        private CustomSessionsManagerModel model;
+        private Screen.CustomSessionsManagerView view;
 
         public static PluginInfo GetInfo() =>
             new()
@@ -82,7 +82,7 @@ namespace CustomSessionsManagerScreen
         {
             // The model is refreshed before base.Populate runs so the table fills from current
             // data.
-            model.쒇();
+            model.EditAssignment();
 
             base.Populate(args);
         }
@@ -104,13 +104,13 @@ namespace CustomSessionsManagerScreen
             base.OnLayoutUpdated();
             // Layout updates can arrive before Initialize has created the view, hence the
             // null-conditional call.
-            view?.쒵(NonClientMargin);
+            view?.Border(NonClientMargin);
         }
 
         protected override void ShowContextMenu(NativeContextMenu contextMenu)
         {
             // The view adds its own items before the base menu items are appended.
-            view.쓢(contextMenu);
+            view.OnAssignCustomSessionStripMenuItemOnNativeMenuSatisfied(contextMenu);
             base.ShowContextMenu(contextMenu);
         }
 
@@ -125,7 +125,7 @@ namespace CustomSessionsManagerScreen
         {
             // Any connection state change refreshes the view, since assignments shown for that
             // connection may have changed.
-            view.쒜();
+            view.ReloadItem();
         }
 
         private void ConfigureOpenPluginService(OpenPluginService e)
@@ -137,6 +137,6 @@ namespace CustomSessionsManagerScreen
         /// <summary>
         /// Lets the screen be reopened with the same parameters the model produces.
         /// </summary>
-        private PluginParameters GetPluginParameters(object e) => model.쓺(e);
+        private PluginParameters GetPluginParameters(object e) => model.HandleData(e);
     }
 }

@@ -26,6 +26,7 @@ namespace PlatformHost
             ("replay", EmulatorCommands.Usage, EmulatorCommands.Replay),
             ("chart", ChartCommands.Usage, ChartCommands.Run),
             ("rollover", RolloverCommands.Usage, RolloverCommands.Run),
+            ("sessions", SessionsCommands.Usage, SessionsCommands.Run),
         };
 
         public static int Main(string[] args)

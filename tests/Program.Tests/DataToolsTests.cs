@@ -7,13 +7,21 @@ using TradingPlatform.BusinessLayer.Integration;
 using TradingPlatform.PresentationLayer.Plugins;
 using Xunit;
 using RolloverScreen = global::FuturesRolloverScreen.FuturesRolloverScreen;
+using SessionsManager = global::CustomSessionsManagerScreen.CustomSessionsManagerScreen;
+using TemplateEditor = global::CustomSessionsManagerScreen.CustomSessionsContainerScreen.CustomSessionsContainerScreen;
+using AssignmentEditor = global::CustomSessionsManagerScreen.CustomSessionsAssignmentScreen.CustomSessionsAssignmentScreen;
+using System.Collections.ObjectModel;
+using System.Reflection;
+using System.Windows.Input;
+using TradingPlatform.PresentationLayer.Renderers.Table;
 using static Program.Tests.PluginWindows;
 
 namespace Program.Tests
 {
     /// <summary>
     /// The data tools and containers (issue 23): the futures rollover screen (011), opened from its GetInfo() as the
-    /// platform opens it, over panels that the platform opened in its workspace.
+    /// platform opens it, over panels that the platform opened in its workspace; the custom sessions screens (077) on the
+    /// platform's custom sessions templates and assignments.
     /// </summary>
     public class DataToolsTests
     {
@@ -107,6 +115,124 @@ namespace Program.Tests
             // Cancel closes the screen.
             Click(window, "cancelCommand");
             Assert.True(window.IsClosed);
+        }
+
+        /// <summary>A private field or property of the object (the screens keep their view models to themselves).</summary>
+        private static object Member(object owner, string name) =>
+            (object)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(owner)
+            ?? owner.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+
+        private static string P(string getter) => PlatformHost.DialogCommands.Resolve(typeof(SessionsManager), "@" + getter);
+
+        private static CustomSessionsContainer Template(string name, params CustomSession[] sessions)
+        {
+            var template = new CustomSessionsContainer(name, null, sessions, null);
+            Core.Instance.CustomSessions.Add(template);
+            return template;
+        }
+
+        [Fact]
+        public void SessionsManagerListsTheAssignmentsAndDeletesOneAfterTheUserConfirms()
+        {
+            var template = Template("manager " + Guid.NewGuid().ToString("N"));
+            var window = Open<SessionsManager>();
+            var model = Member(window.Plugin, "model");
+            var shown = (ObservableCollection<CustomSessionsAssignment>)Member(model, "Assignments");
+            Assert.True((bool)Member(model, "IsAssigningAllowed"));
+
+            var assignment = new CustomSessionsAssignment(template.Id, null, null, null);
+            Core.Instance.CustomSessions.Assignments.Add(assignment);
+            Assert.Contains(assignment, shown);
+
+            // Delete asks first; No keeps it, Yes deletes it from the platform and the list.
+            var delete = (ICommand)Member(model, "DeleteAssignmentCommand");
+            var boxes = Application.Instance.Notifications.MessageBoxes;
+            delete.Execute(new TableCommandParameters(window.Plugin is TablePlugin t ? t.Table : null, null, assignment));
+            var question = Application.Instance.Notifications.MessageBoxes.Except(boxes).Single();
+            Application.Instance.Notifications.Answer(question, MessageBoxResult.No);
+            Assert.Contains(assignment, Core.Instance.CustomSessions.Assignments);
+            delete.Execute(new TableCommandParameters(null, null, assignment));
+            Application.Instance.Notifications.Answer(Application.Instance.Notifications.MessageBoxes.Except(boxes).Single(), MessageBoxResult.Yes);
+            Assert.DoesNotContain(assignment, Core.Instance.CustomSessions.Assignments);
+            Assert.DoesNotContain(assignment, shown);
+            window.Close();
+        }
+
+        [Fact]
+        public void TemplateEditorHandsTheEditedTemplateToItsCallerOnSave()
+        {
+            CustomSessionsContainer saved = null;
+            var window = Open<TemplateEditor>(new PluginParameters()
+                .Add(P("쒙"), "New template")
+                .Add(P("쓄"), new Action<CustomSessionsContainer>(c => saved = c))
+                .Add(P("쒮"), new CustomSessionsContainer("editor " + Guid.NewGuid().ToString("N"), null, null, null)));
+            var viewModel = Member(window.Plugin, "_viewModel");
+            Assert.False((bool)Member(viewModel, "IsEditing"));
+
+            // Add a session (every day, active), set its hours, Save: the caller gets the template with it; the window closes.
+            ((ICommand)Member(viewModel, "AddSessionCommand")).Execute(null);
+            var session = ((ObservableCollection<global::CustomSessionsManagerScreen.CustomSessionsContainerScreen.CustomSessionModel>)Member(viewModel, "Sessions")).Single();
+            session.OpenTime = TimeSpan.FromHours(9);
+            session.CloseTime = TimeSpan.FromHours(17);
+            ((ICommand)Member(viewModel, "SaveCommand")).Execute(null);
+            Assert.True(window.IsClosed);
+            var result = Assert.Single(saved.Sessions);
+            Assert.Equal((TimeSpan.FromHours(9), TimeSpan.FromHours(17), 7), (result.OpenOffset, result.CloseOffset, result.Days.Length));
+            Assert.Same(result, Assert.Single(saved.ActiveSessions));
+        }
+
+        [Fact]
+        public void TemplateEditorShowsWhyATemplateCannotBeSaved()
+        {
+            string taken = "taken " + Guid.NewGuid().ToString("N");
+            Template(taken);
+            var window = Open<TemplateEditor>(new PluginParameters().Add(P("쒮"), new CustomSessionsContainer(taken, null, null, null)));
+            var viewModel = Member(window.Plugin, "_viewModel");
+            string Error() => (string)Member(viewModel, "SessionsError");
+            string Resource(string name) => PlatformHost.DialogCommands.Resolve(typeof(TemplateEditor), "@" + name);
+
+            // The sessions are checked again when the name changes (their own changes are named by resource strings that the
+            // folder lacks). A new template under a taken name; two active sessions that overlap on a day; one with no day.
+            void Rename() => viewModel.GetType().GetProperty("Name", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(viewModel, "free " + Guid.NewGuid().ToString("N"));
+            ((ICommand)Member(viewModel, "AddSessionCommand")).Execute(null);
+            Assert.Equal(Resource("CustomSessionsContainerViewnewSessionEmulatorRiskCapNameErrorsNameTaken"), Error());
+            Rename();
+            Assert.Null(Error());
+            var sessions = (ObservableCollection<global::CustomSessionsManagerScreen.CustomSessionsContainerScreen.CustomSessionModel>)Member(viewModel, "Sessions");
+            ((ICommand)Member(viewModel, "AddSessionCommand")).Execute(null);
+            (sessions[0].OpenTime, sessions[0].CloseTime) = (TimeSpan.FromHours(9), TimeSpan.FromHours(12));
+            (sessions[1].OpenTime, sessions[1].CloseTime) = (TimeSpan.FromHours(11), TimeSpan.FromHours(14));
+            Rename();
+            Assert.Equal(Resource("CustomSessionsContainerViewSessionsIntersectionError"), Error());
+            sessions[1].OpenTime = TimeSpan.FromHours(12);
+            Rename();
+            Assert.Null(Error());
+            sessions[1].Days = Array.Empty<DayOfWeek>();
+            Rename();
+            Assert.Equal(Resource("CustomSessionsContainerViewSessionsDaysRequiredError"), Error());
+            window.Close();
+        }
+
+        [Fact]
+        public void AssignmentEditorAssignsTheChosenTemplateToTheChosenConnection()
+        {
+            var first = Template("first " + Guid.NewGuid().ToString("N"));
+            var connection = Futures(("ESZ6", new DateTime(2026, 12, 18)));
+            CustomSessionsAssignment saved = null;
+            string R(string name) => PlatformHost.DialogCommands.Resolve(typeof(AssignmentEditor), "@" + name);
+            var window = Open<AssignmentEditor>(new PluginParameters()
+                .Add(R("CustomSessionsAssignmentArgsTitleKey"), "Assign")
+                .Add(R("CustomSessionsAssignmentArgsActionKey"), new Action<CustomSessionsAssignment>(a => saved = a))
+                .Add(R("CustomSessionsAssignmentArgsAssignmentKey"), new CustomSessionsAssignment(first.Id, null, null, null)));
+
+            // The connections drop-down ("All" first) and the templates drop-down; the user picks the connection and presses OK.
+            var connections = window.Browser.ViewControllers.OfType<TradingPlatform.PresentationLayer.Plugins.ViewControllers.DropDownViewController>().First(c => c.ElementId == "ConnectionId");
+            int index = connections.Items.FindIndex(i => Equals(i.Value, connection.Id));
+            Assert.True(window.Browser.RaiseEvent("ConnectionId_value", "change", index.ToString()));
+            Click(window, "OkButton");
+            Assert.True(window.IsClosed);
+            Assert.Equal((first.Id, connection.Id, (string)null, (string)null), (saved.CustomSessionsContainerId, saved.ConnectionId, saved.ExchangeId, saved.SymbolId));
+            Assert.Same(first, saved.SessionsContainer);
         }
     }
 }

@@ -6,6 +6,7 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.DataBinding;
 using TradingPlatform.BusinessLayer.DataBinding.Commands;
 using TradingPlatform.BusinessLayer.DataBinding.Mvvm;
+using BindableAttribute = TradingPlatform.BusinessLayer.DataBinding.BindableAttribute;
 
 namespace CustomSessionsManagerScreen.CustomSessionsAssignmentScreen
 {

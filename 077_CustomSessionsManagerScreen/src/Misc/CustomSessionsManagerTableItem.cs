@@ -66,7 +66,7 @@ namespace CustomSessionsManagerScreen.Misc
         /// <summary>
         /// Columns 6 to 8 have no case and always return a null value.
         /// </summary>
-        public override (object Value, string Text) GetCellValue(int columnIndex, bool requireFormattedValue = true)
+        public override (object, string) GetCellValue(int columnIndex, bool requireFormattedValue = true)
         {
             string cellText = null;
 

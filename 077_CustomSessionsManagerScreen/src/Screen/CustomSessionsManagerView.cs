@@ -41,7 +41,7 @@ namespace CustomSessionsManagerScreen.Screen
                 // don't reach the table. The copy is stored only when BindingComparer reports a
                 // difference, and only then do handlers move and the table get rebuilt.
                 if (SetValue(ref _assignments,
-                        new ObservableCollection<CustomSessionsAssignment>(value), CustomSessionsManagerScreen.BindingComparer))
+                        new ObservableCollection<CustomSessionsAssignment>(value), CustomSessionsManagerScreen.AssignmentsComparer))
                 {
                     // The change handler moves from the old collection to the copy, so edits to a
                     // replaced collection no longer touch the table.

@@ -9,8 +9,8 @@ namespace TradingPlatform.BusinessLayer.DataBinding.Converters
         {
             convertedValue = value switch
             {
-                int i when valueType == typeof(decimal) => (decimal)i,
-                decimal m when valueType == typeof(int) => (int)Math.Round(m),
+                int i => (decimal)i,
+                decimal m => (int)Math.Round(m),
                 _ => null,
             };
             return convertedValue != null;

@@ -1,6 +1,7 @@
 // Stand-in for the trading platform's API: one binding of a target's property to a property of the binding context,
 // both named by their [Bindable] name or property name (case aside). A change of the source (PropertyChanged under either
-// name) is written to the target through the converter; a collection source also hands each added item to the items
+// name) is written to the target through the converter (told the type of the value it converts, as the modules'
+// converters read it); a collection source also hands each added item to the items
 // factory and each removed one to the remove callback (without a factory, a change of the collection writes it again); a target that tells of its value's change (its ValueChanged, or
 // a bindable target's PropertyChanged of the bound property) is written back. A number bound to a number of another
 // type (a double to a decimal box) is converted.
@@ -92,7 +93,7 @@ namespace TradingPlatform.BusinessLayer.DataBinding
             if (this.applying || sourceProperty == null || targetProperty == null || !sourceProperty.CanWrite)
                 return;
             object value = targetProperty.GetValue(this.target);
-            if (this.converter != null && !this.converter.TryConvert(value, sourceProperty.PropertyType, this.source, out value))
+            if (this.converter != null && !this.converter.TryConvert(value, targetProperty.PropertyType, this.source, out value))
                 return;
             value = ToNumber(value, sourceProperty.PropertyType);
             if (value == null || sourceProperty.PropertyType.IsInstanceOfType(value))
@@ -116,7 +117,7 @@ namespace TradingPlatform.BusinessLayer.DataBinding
             this.Watch(value as INotifyCollectionChanged);
             if (this.converter != null)
             {
-                if (!this.converter.TryConvert(value, targetProperty.PropertyType, this.source, out value))
+                if (!this.converter.TryConvert(value, sourceProperty.PropertyType, this.source, out value))
                     return;
             }
             else if (this.itemsFactory != null && value is IEnumerable items && targetProperty.PropertyType.IsAssignableFrom(typeof(System.Collections.Generic.List<object>)) == false)

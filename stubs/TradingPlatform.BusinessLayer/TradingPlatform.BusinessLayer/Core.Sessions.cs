@@ -1,10 +1,8 @@
-// Stand-in for the trading platform's API: the user's custom sessions containers.
-using System.Collections.Generic;
-
+// Stand-in for the trading platform's API: the user's custom sessions templates and their assignments.
 namespace TradingPlatform.BusinessLayer
 {
     public sealed partial class Core
     {
-        public IList<ISessionsContainer> CustomSessions { get; } = new List<ISessionsContainer>();
+        public CustomSessions CustomSessions { get; } = new CustomSessions();
     }
 }

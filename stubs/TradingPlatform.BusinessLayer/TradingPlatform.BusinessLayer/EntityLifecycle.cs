@@ -8,5 +8,7 @@ namespace TradingPlatform.BusinessLayer
         Terminated,
         Added = Created,
         Deleted = Terminated,
+        Changed = Updated,
+        Removed = Terminated,
     }
 }

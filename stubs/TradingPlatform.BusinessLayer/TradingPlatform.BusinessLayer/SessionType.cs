@@ -8,5 +8,7 @@ namespace TradingPlatform.BusinessLayer
         PostMarket,
         Ecn,
         Otc,
+        // the main session under the name of another version of the platform (the custom sessions editor's)
+        Trading = Main,
     }
 }

@@ -10,8 +10,8 @@ namespace TradingPlatform.BusinessLayer.DataBinding.Converters
         {
             convertedValue = value switch
             {
-                ComboItem item when valueType.IsEnum && item.Value?.GetType() == valueType => item.Value,
-                Enum e when valueType == typeof(ComboItem) => new ComboItem(e.ToString(), e),
+                ComboItem item when item.Value is Enum => item.Value,
+                Enum e => new ComboItem(e.ToString(), e),
                 _ => null,
             };
             return convertedValue != null;

@@ -5,7 +5,7 @@ using TradingPlatform.BusinessLayer.DataBinding.Mvvm;
 
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
-    public abstract partial class ViewController
+    public partial class ViewController
     {
         private BindableView bindings;
 

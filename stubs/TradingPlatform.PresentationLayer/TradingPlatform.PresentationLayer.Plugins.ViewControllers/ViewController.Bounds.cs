@@ -3,7 +3,7 @@ using System.Drawing;
 
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
-    public abstract partial class ViewController
+    public partial class ViewController
     {
         /// <summary>The element's bounds in the window, as the view reports them.</summary>
         public Rectangle Bounds { get; set; }

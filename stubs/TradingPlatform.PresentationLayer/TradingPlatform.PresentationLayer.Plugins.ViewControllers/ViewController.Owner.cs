@@ -2,7 +2,7 @@
 // owned by that plug-in).
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
-    public abstract partial class ViewController
+    public partial class ViewController
     {
         public IPlugin OwnerPlugin { get; set; }
     }

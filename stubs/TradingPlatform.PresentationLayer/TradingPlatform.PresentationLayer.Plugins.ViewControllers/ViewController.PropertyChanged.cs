@@ -4,7 +4,7 @@ using System.ComponentModel;
 
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
-    public abstract partial class ViewController : INotifyPropertyChanged
+    public partial class ViewController : INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
 

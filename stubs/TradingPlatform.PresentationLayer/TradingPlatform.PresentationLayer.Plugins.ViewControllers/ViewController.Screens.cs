@@ -2,7 +2,7 @@
 // unless a controller names another).
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
-    public abstract partial class ViewController
+    public partial class ViewController
     {
         protected virtual string MainElementId => this.ElementId;
     }

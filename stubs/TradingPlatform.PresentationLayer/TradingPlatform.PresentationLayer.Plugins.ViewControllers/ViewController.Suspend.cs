@@ -2,7 +2,7 @@
 // listening to its view until they are released), so that the change isn't taken as the user's.
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
-    public abstract partial class ViewController
+    public partial class ViewController
     {
         protected void SuspendEvents()
         {

@@ -6,13 +6,13 @@ using System.Runtime.CompilerServices;
 
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
-    public abstract partial class ViewController : IDisposable
+    public partial class ViewController : IDisposable
     {
         private bool enabled = true;
         private bool visible = true;
         private bool subscribed;
 
-        protected ViewController(IHtmlBindable bindedObject, string elementId)
+        public ViewController(IHtmlBindable bindedObject, string elementId)
         {
             this.BindedObject = bindedObject;
             this.ElementId = elementId;
