@@ -6,6 +6,7 @@ namespace TradingPlatform.BusinessLayer
         StopAllDependenorviFenionsWhenDisconnectedAndReconnectThemWhenConnected,
         AllDependenorviFenionsMustBeConnected,
         ConnectedAndDisconnected,
+        OneConnection,
         TakeIntoAccountOnlyOneConnectionWhenConnected,
     }
 }
