@@ -5,6 +5,7 @@ using System.Linq;
 
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
+using BindPanel.Internal;
 
 namespace BindPanel;
 public class BindPanel : ContainerPlugin, IContainerPlugin
@@ -12,10 +13,10 @@ public class BindPanel : ContainerPlugin, IContainerPlugin
 	private NativeMenuItem lockMenuItem;
 
 	private const string inBind = "inBind";
-	private readonly Dictionary<IPlugin, BindPanelStorage.MarginState> originRelativeMarginTypes = new Dictionary<IPlugin, BindPanelStorage.MarginState>();
+	private readonly Dictionary<IPlugin, BindMargins> originRelativeMarginTypes = new Dictionary<IPlugin, BindMargins>();
 	private Rectangle lastBounds_Bind;
 	private Rectangle lastBounds_MarginArea;
-	private List<BindPanelStorage.SettingAction> bindPanelSettings;
+	private List<ChildBinding> bindPanelSettings;
 	private IPlugin focusedPlugin = null;
 
 	public static new PluginInfo GetInfo()
@@ -142,7 +143,7 @@ public class BindPanel : ContainerPlugin, IContainerPlugin
 			);
 			// A margin restored from saved settings overrides the one measured from current
 			// bounds, so a restored workspace keeps the saved layout.
-			var bindPanelSetting = bindPanelSettings?.FirstOrDefault((BindPanelStorage.SettingAction p) => p.ChildPluginID == childPlugin.ID);
+			var bindPanelSetting = bindPanelSettings?.FirstOrDefault((ChildBinding p) => p.ChildPluginID == childPlugin.ID);
 			if (bindPanelSetting != null)
 			{
 				childMargin = bindPanelSetting.MarginRelative;
@@ -313,7 +314,7 @@ public class BindPanel : ContainerPlugin, IContainerPlugin
 				// The margins in use before going full screen are kept per child, so leaving full
 				// screen can put the child back. A child with no saved entry keeps its full-screen
 				// margins.
-				originRelativeMarginTypes[q] = new BindPanelStorage.MarginState { Margin = q.Window.Layout.MarginRelative, FixedMargin = q.Window.Layout.MarginNonClient };
+				originRelativeMarginTypes[q] = new BindMargins { Margin = q.Window.Layout.MarginRelative, FixedMargin = q.Window.Layout.MarginNonClient };
 				q.Window.Layout.SetRelativeMarginType(new NativeThickness(0), Window, new NativeThickness(0));
 			}
 			else if (originRelativeMarginTypes.TryGetValue(q, out var item))
@@ -383,7 +384,7 @@ public class BindPanel : ContainerPlugin, IContainerPlugin
 				{
 					for (int p = 0; p < bindPanelSettings.Count; p++)
 					{
-						BindPanelStorage.SettingAction setting = bindPanelSettings[p];
+						ChildBinding setting = bindPanelSettings[p];
 						try
 						{
 							childpluginSettings.Add(new SettingItemGroup(setting.ChildPluginID, new List<SettingItem> {
@@ -423,7 +424,7 @@ public class BindPanel : ContainerPlugin, IContainerPlugin
 			base.Settings = value;
 			// This list is rebuilt on every set and only filled for ids in childIDtoRestore.
 			// AttachChilds reads it to place restored children.
-			bindPanelSettings = new List<BindPanelStorage.SettingAction>();
+			bindPanelSettings = new List<ChildBinding>();
 
 			if (childIDtoRestore != null)
 			{
@@ -443,7 +444,7 @@ public class BindPanel : ContainerPlugin, IContainerPlugin
 								Right = (double)((List<SettingItem>)settingGroup.Value).GetItemByName("Right").Value,
 								Bottom = (double)((List<SettingItem>)settingGroup.Value).GetItemByName("Bottom").Value
 							};
-							bindPanelSettings.Add(new BindPanelStorage.SettingAction() { ChildPluginID = childIDtoRestore[k], MarginRelative = marginRelative });
+							bindPanelSettings.Add(new ChildBinding() { ChildPluginID = childIDtoRestore[k], MarginRelative = marginRelative });
 						}
 					}
 					catch (Exception ex)
@@ -463,7 +464,7 @@ public class BindPanel : ContainerPlugin, IContainerPlugin
 		{
 			for (int h = 0; h < bindPanelSettings.Count; h++)
 			{
-				BindPanelStorage.SettingAction setting = bindPanelSettings[h];
+				ChildBinding setting = bindPanelSettings[h];
 				// Restored child ids are remapped so the saved margins still match the children
 				// after their ids are replaced.
 				if (guidMaps.TryGetValue(setting.ChildPluginID, out string newGUID))
@@ -495,22 +496,22 @@ public class BindPanel : ContainerPlugin, IContainerPlugin
 			Tag = "Multidiemsional_buttons",
 			Text = loc._(BindPanelMenuItemText_Mutlidimensional, null, "BindPanelMenuItemsGroup")
 		},
-		lockMenuItem = new NativeMenuItem {
+		(lockMenuItem = new NativeMenuItem {
 			Action = OnHeaderContextMenuClick,
 			Tag = "Lock",
 			Text = loc._(BindPanelMenuItemText_Locked, null, "BindPanelMenuItemsGroup")
-		},
+		}),
 		new NativeMenuItem {
 			Action = OnHeaderContextMenuClick,
 			Tag = "Unbind",
 			Text = loc._("Unbind Windows", null, "BindPanelMenuItemsGroup")
 		},
-		topMostMenuItem = new NativeMenuItem {
+		(topMostMenuItem = new NativeMenuItem {
 			IsCheckable = true,
 			Action = OnHeaderContextMenuClick,
 			Tag = "topMost",
 			Text = loc._(BindPanelMenuItemText_MoveToMostFront, null, "BindPanelMenuItemsGroup")
-		}
+		})
 	};
 
 	public override void OnKeyDown(NativeKeyEventArgs ev)

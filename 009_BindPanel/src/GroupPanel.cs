@@ -512,31 +512,31 @@ namespace BindPanel
 						Tag = HeaderItemCommand.BeginWindow,
 						Text = loc._(HeaderItemCommand.BeginWindow)
 					},
-					windowMenuItem = new NativeMenuItem
+					(windowMenuItem = new NativeMenuItem
 					{
 						Action = OnHeaderContextMenuClick,
 						Tag = HeaderItemCommand.Window,
 						Text = loc._(HeaderItemCommand.Window)
-					},
-					sepMenuItem = new NativeMenuItem
+					}),
+					(sepMenuItem = new NativeMenuItem
 					{
 						Action = OnHeaderContextMenuClick,
 						Tag = HeaderItemCommand.CloseGroup,
 						Text = loc._(HeaderItemCommand.CloseGroup)
-					},
+					}),
 					new NativeMenuItem
 					{
 						Action = OnHeaderContextMenuClick,
 						Tag = HeaderItemCommand.CloseAllGroups,
 						Text = loc._(HeaderItemCommand.CloseAllGroups)
 					},
-                    topMostMenuItem = new NativeMenuItem
+                    (topMostMenuItem = new NativeMenuItem
 					{
 						IsCheckable = true,
 						Action = OnHeaderContextMenuClick,
 						Tag = HeaderItemCommand.TopMost,
 						Text = loc._(HeaderItemCommand.TopMost)
-					}
+					})
 				};
 				return items;
 			}

@@ -27,6 +27,7 @@ namespace PlatformHost
             ("chart", ChartCommands.Usage, ChartCommands.Run),
             ("rollover", RolloverCommands.Usage, RolloverCommands.Run),
             ("sessions", SessionsCommands.Usage, SessionsCommands.Run),
+            ("container", ContainerCommands.Usage, ContainerCommands.Run),
         };
 
         public static int Main(string[] args)

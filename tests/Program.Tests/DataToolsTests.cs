@@ -8,6 +8,10 @@ using TradingPlatform.PresentationLayer.Plugins;
 using Xunit;
 using RolloverScreen = global::FuturesRolloverScreen.FuturesRolloverScreen;
 using SessionsManager = global::CustomSessionsManagerScreen.CustomSessionsManagerScreen;
+using BindWindow = global::BindPanel.BindPanel;
+using GroupWindow = global::BindPanel.GroupPanel;
+using System.Drawing;
+using TradingPlatform.PresentationLayer.Renderers.Toolbar;
 using TemplateEditor = global::CustomSessionsManagerScreen.CustomSessionsContainerScreen.CustomSessionsContainerScreen;
 using AssignmentEditor = global::CustomSessionsManagerScreen.CustomSessionsAssignmentScreen.CustomSessionsAssignmentScreen;
 using System.Collections.ObjectModel;
@@ -21,7 +25,7 @@ namespace Program.Tests
     /// <summary>
     /// The data tools and containers (issue 23): the futures rollover screen (011), opened from its GetInfo() as the
     /// platform opens it, over panels that the platform opened in its workspace; the custom sessions screens (077) on the
-    /// platform's custom sessions templates and assignments.
+    /// platform's custom sessions templates and assignments; the container panels (009) over panels that the platform opened.
     /// </summary>
     public class DataToolsTests
     {
@@ -233,6 +237,102 @@ namespace Program.Tests
             Assert.True(window.IsClosed);
             Assert.Equal((first.Id, connection.Id, (string)null, (string)null), (saved.CustomSessionsContainerId, saved.ConnectionId, saved.ExchangeId, saved.SymbolId));
             Assert.Same(first, saved.SessionsContainer);
+        }
+
+        /// <summary>Panels opened through the platform at the bounds given.</summary>
+        private static List<IPlugin> Panels(params Rectangle[] bounds) => bounds.Select(b =>
+        {
+            var panel = OpenPanel(null);
+            panel.Window.Bounds = b;
+            return (IPlugin)panel;
+        }).ToList();
+
+        /// <summary>Opens a container as the platform does when panels are dropped together (they come as "Plugins").</summary>
+        private static NativeWindow OpenContainer<T>(object plugins, IList<SettingItem> settings = null)
+        {
+            NativeWindow window = null;
+            Application.Instance.SendCommand(new ApplicationCommandOpenPlugin { Name = Application.Instance.RegisterPlugin(typeof(T)), Parameters = plugins == null ? null : new PluginParameters().Add("Plugins", plugins), CommandCallback = p => window = (NativeWindow)p.Window });
+            return window;
+        }
+
+        [Fact]
+        public void BindPanelGluesThePanelsAndKeepsTheirRelativePlacesWhenResizedAndRestored()
+        {
+            var panels = Panels(new Rectangle(100, 100, 200, 100), new Rectangle(300, 100, 200, 100));
+            var window = OpenContainer<BindWindow>(panels);
+
+            // The panel encloses both (plus its 20-pixel header and 3-pixel border); each is its child, without control box.
+            Assert.Equal(new Rectangle(97, 77, 406, 126), window.Bounds);
+            Assert.All(panels, p => Assert.Same(window.Plugin, p.ParentPlugin));
+            Assert.All(panels, p => Assert.False(((Plugin)p).ControlBoxVisible));
+            Assert.Equal(new Rectangle(300, 100, 200, 100), panels[1].Window.Bounds);
+
+            // Twice as wide: each child keeps its share (the second starts halfway across the area).
+            window.Bounds = new Rectangle(97, 77, 806, 126);
+            Assert.Equal(new Rectangle(500, 100, 400, 100), panels[1].Window.Bounds);
+
+            // The children are saved by id with their margins, and a bind panel restored from those settings takes them again.
+            var settings = window.Plugin.Settings;
+            window.Close();
+            foreach (var panel in panels)
+                Application.Instance.SendCommand(new ApplicationCommandSetParent { Plugin = panel });
+            var restored = Application.Instance.FindPlugin(Application.Instance.RegisterPlugin(typeof(BindWindow)));
+            var plugin = (Plugin)Activator.CreateInstance(restored);
+            plugin.Settings = settings;
+            var again = NativeWindow.Open(plugin, BindWindow.GetInfo());
+            Assert.All(panels, p => Assert.Same(again.Plugin, p.ParentPlugin));
+            again.Bounds = new Rectangle(97, 77, 806, 126);
+            Assert.Equal(new Rectangle(500, 100, 400, 100), panels[1].Window.Bounds);
+        }
+
+        [Fact]
+        public void GroupPanelShowsOnePanelATabAndLetsATabOutToItsOwnWindow()
+        {
+            var panels = Panels(new Rectangle(100, 100, 300, 200), new Rectangle(500, 100, 300, 200), new Rectangle(900, 100, 300, 200));
+            var window = OpenContainer<GroupWindow>(panels);
+            var group = (IContainerPlugin)window.Plugin;
+            var tabs = (GroupPanelTabsRenderer)window.RenderingControls.Single().Renderer;
+            window.Pump();
+            Assert.Equal(3, tabs.Items.Count);
+            Assert.Same(panels[0], group.ActivePlugin);
+            Assert.Equal(new[] { true, false, false }, panels.Select(p => p.Window.Layout.Visible));
+
+            // Pressing the second tab shows its panel; paging goes on to the third and stops there.
+            ((ToolBarRendererGroupPanelItem)tabs.Items[1]).MouseDown();
+            window.Pump();
+            Assert.Equal(new[] { false, true, false }, panels.Select(p => p.Window.Layout.Visible));
+            ((ISupportPaging)group).MoveNext();
+            ((ISupportPaging)group).MoveNext();
+            Assert.Same(panels[2], group.ActivePlugin);
+
+            // Dragging a tab out gives its panel back its own window (moving with the mouse) and drops its tab.
+            ((NativeWindow)window).MoveMouse(new Point(700, 50));
+            tabs.DragOutside(tabs.Items[2]);
+            Assert.Null(panels[2].ParentPlugin);
+            Assert.Equal(2, tabs.Items.Count);
+            Assert.Equal(new Point(650, 40), panels[2].Window.Bounds.Location);
+            Assert.True(((NativeWindow)panels[2].Window).IsMoving);
+        }
+
+        [Fact]
+        public void GroupPanelAsksBeforeTheUserClosesItWhenTheSettingSaysSo()
+        {
+            Application.Instance.Settings.SetSettingValue("GroupPanelCloseConfirmation", true);
+            var window = OpenContainer<GroupWindow>(Panels(new Rectangle(100, 100, 300, 200), new Rectangle(500, 100, 300, 200)));
+            var boxes = Application.Instance.Notifications.MessageBoxes;
+            Assert.True(window.Plugin.Close(null, PluginClosingContext.ClosingByUser));
+            var question = Application.Instance.Notifications.MessageBoxes.Except(boxes).Single();
+            Assert.False(window.IsClosed);
+            Application.Instance.Notifications.Answer(question, MessageBoxResult.No);
+            Assert.False(window.IsClosed);
+
+            // Yes closes it; "don't show again" ticked turns the question off.
+            Assert.True(window.Plugin.Close(null, PluginClosingContext.ClosingByUser));
+            question = Application.Instance.Notifications.MessageBoxes.Except(boxes).Single();
+            question.NotShowNextTime = true;
+            Application.Instance.Notifications.Answer(question, MessageBoxResult.Yes);
+            Assert.True(window.IsClosed);
+            Assert.Equal(false, Application.Instance.Settings.GetSettingValue("GroupPanelCloseConfirmation"));
         }
     }
 }

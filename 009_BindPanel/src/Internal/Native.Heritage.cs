@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using App.Strings;
 using BindPanel.Internal;
+using TradingPlatform.BusinessLayer;
 namespace BindPanel.Internal
 
 {
@@ -83,6 +84,10 @@ namespace BindPanel
 		protected virtual void Unbind(bool correctPosition = true)
 		{
 		}
+		// Menu texts of the panels' header menus (the folder lacks them): each gives its own name.
+		protected const string BindPanelMenuItemText_Mutlidimensional = nameof(BindPanelMenuItemText_Mutlidimensional);
+		protected const string BindPanelMenuItemText_Locked = nameof(BindPanelMenuItemText_Locked);
+		protected const string BindPanelMenuItemText_MoveToMostFront = nameof(BindPanelMenuItemText_MoveToMostFront);
 		protected System.Collections.Generic.List<TradingPlatform.PresentationLayer.Plugins.IPlugin> childPlugins;
 		protected System.Collections.Generic.List<string> childIDtoRestore;
 		protected TradingPlatform.PresentationLayer.Plugins.NativeMenuItem topMostMenuItem;

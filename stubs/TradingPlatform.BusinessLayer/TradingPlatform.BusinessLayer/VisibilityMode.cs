@@ -17,6 +17,7 @@ namespace TradingPlatform.BusinessLayer
         NeverVisible,
         Default = Visible,
         HiddenFromUser = Hidden,
+        Hide = Hidden,
         Never = AlwaysInvisible,
         Always = Visible,
     }

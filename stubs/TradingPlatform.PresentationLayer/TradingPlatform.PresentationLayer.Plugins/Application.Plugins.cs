@@ -1,7 +1,9 @@
 // Stand-in for the trading platform's API: the plug-ins the platform knows (by their GetInfo() name), the windows it has
-// opened, the commands plug-ins send, and the linking of panels.
+// opened (found again by id), the commands plug-ins send (a window set into another's: its plug-in is the other's child),
+// and the linking of panels.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models;
 
@@ -47,6 +49,11 @@ namespace TradingPlatform.PresentationLayer.Plugins
                     break;
                 case ApplicationCommandSetParent setParent when setParent.Plugin?.Window != null:
                     setParent.Plugin.Window.ParentWindow = setParent.Parent?.Window;
+                    if (setParent.Plugin is Plugin child)
+                        (child.ParentPlugin, child.ChildMode) = (setParent.Parent, setParent.Parent != null);
+                    break;
+                case ApplicationCommandGetPluginByID getById:
+                    getById.CommandCallback?.Invoke(this.OpenedWindows.ToArray().FirstOrDefault(w => w?.Plugin?.ID == getById.ID && !w.IsClosed)?.Plugin);
                     break;
             }
         }

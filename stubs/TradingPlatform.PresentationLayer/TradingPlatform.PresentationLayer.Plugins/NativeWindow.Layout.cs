@@ -12,7 +12,10 @@ namespace TradingPlatform.PresentationLayer.Plugins
 
         public Rectangle Bounds
         {
-            get => new Rectangle(this.Position, this.Size);
+            // A window set into another and laid out by relative margins takes its place from its parent's bounds.
+            get => this.ParentWindow != null && this.Layout.RelativeTo == this.ParentWindow
+                ? this.Layout.GetRelativeBounds(this.ParentWindow.Bounds)
+                : new Rectangle(this.Position, this.Size);
             set
             {
                 this.Position = value.Location;

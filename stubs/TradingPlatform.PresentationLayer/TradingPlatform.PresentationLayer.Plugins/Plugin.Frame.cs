@@ -6,7 +6,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
     {
         public string Title => this.Window?.Title ?? this.Info?.Title;
 
-        public bool HeaderVisible { get; set; } = true;
+        public virtual bool HeaderVisible { get; set; } = true;
 
         public bool BorderVisible { get; set; } = true;
     }

@@ -3,7 +3,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
 {
     public abstract partial class Plugin
     {
-        protected void UpdateLayout()
+        public void UpdateLayout()
         {
             if (this.Window is NativeWindow window)
                 window.ArrangeControls();
