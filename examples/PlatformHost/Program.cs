@@ -28,6 +28,8 @@ namespace PlatformHost
             ("rollover", RolloverCommands.Usage, RolloverCommands.Run),
             ("sessions", SessionsCommands.Usage, SessionsCommands.Run),
             ("container", ContainerCommands.Usage, ContainerCommands.Run),
+            ("lookup", InfoCommands.Usage, InfoCommands.Run),
+            ("notifications", NotificationCommands.Usage, NotificationCommands.Run),
         };
 
         public static int Main(string[] args)
