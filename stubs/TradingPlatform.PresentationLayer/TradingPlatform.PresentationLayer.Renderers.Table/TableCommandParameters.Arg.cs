@@ -1,8 +1,11 @@
-// Stand-in for the trading platform's API: a table command's table, row and the item it is run for.
+// Stand-in for the trading platform's API: a table command's table, row and the item it is run for (the one given, else
+// the item of the row whose button ran the command).
 namespace TradingPlatform.PresentationLayer.Renderers.Table
 {
     public partial class TableCommandParameters
     {
+        private object arg;
+
         public TableCommandParameters()
         {
         }
@@ -11,11 +14,15 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         {
             this.Table = table;
             this.Row = row;
-            this.Arg = arg;
+            this.arg = arg;
         }
 
         public Table Table { get; set; }
 
-        public object Arg { get; set; }
+        public object Arg
+        {
+            get => this.arg ?? this.Row?.item?.DataObject;
+            set => this.arg = value;
+        }
     }
 }
