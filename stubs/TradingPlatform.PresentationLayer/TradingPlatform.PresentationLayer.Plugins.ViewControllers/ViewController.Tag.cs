@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: what the owner of a view controller keeps with it.
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
-    public abstract partial class ViewController
+    public partial class ViewController
     {
         public object Tag { get; set; }
     }
