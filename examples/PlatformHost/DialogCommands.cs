@@ -173,6 +173,10 @@ namespace PlatformHost
                     return new PluginSettingsMerger(NativeWindow.Open(Application.Instance.FindPlugin(rest), null).Plugin);
                 case "textsetting":
                     return new SettingItemString(rest.Split('=', 2)[0], rest.Substring(rest.IndexOf('=') + 1));
+                case "alertmonitor":
+                    // a new alert monitor's parameters, as the alerts manager's Add menu hands them to the monitor screen
+                    return TradingPlatform.PresentationLayer.Plugins.CustomActions.Expressions.Misc.AlertMonitorFactory.Instance.CreateDefaultAlertMonitorParameters(
+                        Enum.Parse<TradingPlatform.PresentationLayer.Plugins.Abstractions.CustomActions.AlertMonitorType>(rest));
                 case "otp":
                     var holder = new OTPHolder();
                     holder.Callback = () => output.WriteLine($"callback(OTPValue={holder.OTPValue ?? "null"})");
