@@ -127,6 +127,10 @@ namespace Program.Tests
             ((Action<DateTime>)sent.Parameters["ParameterKey_DateSelected"])(DateTime.UtcNow.Date);
             SyteNoFixture.WaitFor(() => Math.Abs(Value(Cell(window, "Grid", this.f.Symbol)) - 500d / 105) < 1e-9);
             Assert.Equal(DateTime.UtcNow.Date.ToShortDateString(), toolbar.Items[10].Text);
+
+            // a day with no bar of its own (tomorrow) shows no change
+            toolbar.Items[11].Click();
+            SyteNoFixture.WaitFor(() => Value(Cell(window, "Grid", this.f.Symbol)) == 0 && toolbar.Items.Last().Text == string.Empty);
             window.Close();
         }
 

@@ -76,6 +76,67 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AddSymbolAsksForASymbolAndItsCellSettingsAndClearEmptiesTheBoardWhenConfirmed()
+        {
+            Application.Instance.RegisterPlugin(typeof(global::QuoteBoardPanel.QBoardCellSettingScreen));
+            var window = Open<global::QuoteBoardPanel.QuoteBoardPanel>(new PluginParameters());
+            Assert.Empty(Cells(window));
+
+            var sent = new List<ApplicationCommandOpenPlugin>();
+            NativeWindow screen = null;
+            Action<ApplicationCommand> capture = c =>
+            {
+                if (c is ApplicationCommandOpenPlugin open)
+                {
+                    sent.Add(open);
+                    open.CommandCallback = p => screen = p.Window as NativeWindow;
+                }
+            };
+            Application.Instance.CommandSent += capture;
+            try
+            {
+                window.Browser.RaiseEvent("ApplyButton", "click");
+                Assert.Equal("CmdOpenSymbolSelection", sent.Single().Name);
+                ((Action<IList<Symbol>>)sent.Single().Parameters["Callback"])(new List<Symbol> { this.f.Symbol });
+                SyteNoFixture.WaitFor(() =>
+                {
+                    window.Run(TimeSpan.FromMilliseconds(10));
+                    return screen != null;
+                });
+            }
+            finally
+            {
+                Application.Instance.CommandSent -= capture;
+            }
+
+            screen.Browser.RaiseEvent("Button_Submit", "click");
+            Assert.Equal(this.f.Symbol, Get(Get(Cells(window).Cast<object>().Single(), "State"), "Symbol"));
+
+            window.Browser.RaiseEvent("SettingsButton", "click");
+            var question = Application.Instance.Notifications.MessageBoxes.Last(b => b.Message == "MsgChangeConnection");
+            Application.Instance.Notifications.Answer(question, MessageBoxResult.Yes);
+            Assert.Empty(Cells(window));
+            Assert.DoesNotContain("EmptyStateClass", window.Browser["EmptyState"].Classes);
+            window.Close();
+        }
+
+        [Fact]
+        public void SavedCellsComeBackOnABoardOpenedFromTheWorkspace()
+        {
+            var first = Open<global::QuoteBoardPanel.QuoteBoardPanel>(new PluginParameters { ["SettingsKey"] = new List<Symbol> { this.f.Symbol } });
+            var saved = first.Plugin.Settings;
+            first.Close();
+
+            var window = Open<global::QuoteBoardPanel.QuoteBoardPanel>(new PluginParameters());
+            window.Plugin.Settings = saved;
+            window.Plugin.Populate(new PluginParameters());
+            var cell = Cells(window).Cast<object>().Single();
+            Assert.Equal(this.f.Symbol, Get(Get(cell, "State"), "Symbol"));
+            Assert.Equal("Day", Get(Get(Get(cell, "State"), "Range"), "Name"));
+            window.Close();
+        }
+
+        [Fact]
         public void CellMenuEditOpensTheSettingsScreenWhoseChoiceChangesTheCell()
         {
             Application.Instance.RegisterPlugin(typeof(global::QuoteBoardPanel.QBoardCellSettingScreen));
