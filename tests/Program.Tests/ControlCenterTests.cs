@@ -36,8 +36,7 @@ namespace Program.Tests
 
         private static NativeWindow OpenMainBar()
         {
-            if (Application.Instance.ActiveWorkspace == null)
-                Application.Instance.AddWorkspace("Workspace1");
+            Application.Instance.ActiveWorkspace.Name ??= "Workspace1";
             return Open<MainBar>();
         }
 

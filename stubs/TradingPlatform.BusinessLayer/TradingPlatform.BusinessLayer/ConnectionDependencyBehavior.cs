@@ -9,5 +9,6 @@ namespace TradingPlatform.BusinessLayer
         /// <summary>Works while any of the connections is connected.</summary>
         Any,
         OneConnection,
+        TakeIntoAccountOnlyOneConnectionWhenConnected,
     }
 }

@@ -23,6 +23,7 @@ namespace TradingPlatform.BusinessLayer
         Enabled,
         Default = Visible,
         HiddenFromUser = Hidden,
+        Hide = Hidden,
         Never = AlwaysInvisible,
         Always = Visible,
     }

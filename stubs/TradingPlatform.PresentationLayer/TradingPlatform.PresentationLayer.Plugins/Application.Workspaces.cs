@@ -1,5 +1,5 @@
-// Stand-in for the trading platform's API: the user's workspaces (the run adds them; the workspace commands go to the host)
-// and the active one.
+// Stand-in for the trading platform's API: the platform's workspaces: the one that its windows open in (the active one)
+// and those that the run adds (their commands go to the host).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -14,21 +14,21 @@ namespace TradingPlatform.PresentationLayer.Plugins
             get
             {
                 lock (this.workspaces)
+                {
+                    if (this.workspaces.Count == 0)
+                        this.workspaces.Add(new Workspace(this) { IsActive = true });
                     return this.workspaces.ToArray();
+                }
             }
         }
 
         public Workspace ActiveWorkspace => this.Workspaces.FirstOrDefault(w => w.IsActive);
 
-        /// <summary>Adds a workspace; the first one added is the active one.</summary>
         public Workspace AddWorkspace(string name)
         {
-            var workspace = new Workspace { Name = name };
+            var workspace = new Workspace(this) { Name = name };
             lock (this.workspaces)
-            {
-                workspace.IsActive = this.workspaces.Count == 0;
                 this.workspaces.Add(workspace);
-            }
             return workspace;
         }
     }

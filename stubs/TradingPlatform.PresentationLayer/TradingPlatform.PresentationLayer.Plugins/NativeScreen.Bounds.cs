@@ -1,4 +1,5 @@
-// Stand-in for the trading platform's API: a screen's bounds (the stand-in's screens have no task bar: their working area).
+// Stand-in for the trading platform's API: a screen's whole area (the stand-in's screens have no task bar: the working
+// area).
 using System.Drawing;
 
 namespace TradingPlatform.PresentationLayer.Plugins
