@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: adding or removing a CSS class of an element of the controller's own.
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
-    public abstract partial class ViewController
+    public partial class ViewController
     {
         public void AddClass(string cssClass, string elementId) => this.BindedObject.UpdateHtml(elementId, HtmlAction.AddClass, cssClass);
 
