@@ -104,8 +104,7 @@ namespace Program.Tests
 
                 // Refresh: the feed's old news go, then the vendor is asked for the range (one hour back by default).
                 feeds.Manager.Load();
-                feeds.Wait(() => feeds.Received.Count == 2);
-                Assert.Contains(connection.Id, feeds.Removed);
+                feeds.Wait(() => feeds.Received.Count == 2 && feeds.Removed.Contains(connection.Id));
                 GetNewsRequestParameters request;
                 lock (vendor.Requests)
                     request = vendor.Requests.Last();
