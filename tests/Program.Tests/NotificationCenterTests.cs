@@ -154,6 +154,36 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void SettingsAddEditAndRemoveACustomCategory()
+        {
+            var manager = Center.NotificationsManager;
+            var customGroup = (SettingItemVisualGroup)manager.Settings.Single(s => s.Name == global::a.j.쓔()).VisualGroup;
+            string name = customGroup.SecondActionInfo.Action(customGroup.SecondActionInfo);   // the group's "add" button
+            var added = manager.CustomCategories.Single(c => c.Name == name);
+            try
+            {
+                // the category's own settings come back under its id: a new name and priority, switched off
+                var settings = manager.Settings;
+                var own = (List<SettingItem>)((List<SettingItem>)settings.Single(s => s.Name == global::a.j.쓔()).Value).Single(s => s.Name == added.Id).Value;
+                own.Single(s => s.Name == global::NotificationCenter.Strings.NameSettingName()).Value = "Fills";
+                own.Single(s => s.Name == global::NotificationCenter.Strings.EnableSettingName()).Value = false;
+                own.Single(s => s.Name == global::NotificationCenter.Strings.PrioritySettingName()).Value = 7;
+                manager.Settings = settings;
+                Assert.Equal(("Fills", false, 7), (added.Name, added.Enable, added.SortIndex));
+
+                // its group's "remove" button (tagged with its id) removes it
+                var removeInfo = ((SettingItemVisualGroup)own[0].VisualGroup).SecondActionInfo;
+                Assert.Equal(added.Id, removeInfo.Tag);
+                removeInfo.Action(removeInfo);
+                Assert.DoesNotContain(added, manager.CustomCategories);
+            }
+            finally
+            {
+                manager.CustomCategories.Remove(added);
+            }
+        }
+
+        [Fact]
         public void SavedCategoryFilterKeepsOnlyCategoriesThatStillExist()
         {
             var kept = new NotificationRule { Name = "Kept" };
