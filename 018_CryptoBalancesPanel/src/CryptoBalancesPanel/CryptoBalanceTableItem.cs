@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Resources;
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Renderers.Table;
 
 namespace CryptoBalancesPanel

@@ -32,3 +32,9 @@ internal static class plugin
 {
     public static string IsNotCompatibleWithOptimizedWpf => nameof(IsNotCompatibleWithOptimizedWpf);
 }
+
+/// <summary>The names of the panel's images in the platform's resources.</summary>
+internal static class res
+{
+    public static string no_data_glyph() => nameof(no_data_glyph);
+}

@@ -19,7 +19,7 @@ namespace TradingPlatform.BusinessLayer
             var vendor = this.Vendor;
             if (vendor != null && this.vendorLists.Vendor != vendor)
                 this.vendorLists = (vendor,
-                    (vendor.GetAssets(CancellationToken.None) ?? new List<MessageAsset>()).Select(a => new Asset(a)).ToArray(),
+                    (vendor.GetAssets(CancellationToken.None) ?? new List<MessageAsset>()).Select(a => new Asset(a) { ConnectionId = this.Id }).ToArray(),
                     (vendor.GetExchanges(CancellationToken.None) ?? new List<MessageExchange>()).Select(e => new Exchange(e.Id, e.ExchangeName) { ConnectionId = this.Id }).ToArray());
             return this.vendorLists.Vendor == null ? (null, new Asset[0], new Exchange[0]) : this.vendorLists;
         }

@@ -6,5 +6,6 @@ namespace TradingPlatform.BusinessLayer
         StopAllDependenorviFenionsWhenDisconnectedAndReconnectThemWhenConnected,
         AllDependenorviFenionsMustBeConnected,
         ConnectedAndDisconnected,
+        NoDependency,
     }
 }

@@ -25,13 +25,17 @@ namespace TradingPlatform.BusinessLayer
         internal void UpdateBalances(MessageCryptoAssetBalances message)
         {
             CryptoAssetBalances balance;
+            var reason = AccountBalanceEventReason.Update;
             lock (this.balances)
             {
                 if (!this.balances.TryGetValue(message.AssetId ?? string.Empty, out balance))
+                {
                     this.balances.Add(message.AssetId ?? string.Empty, balance = new CryptoAssetBalances(this));
+                    reason = AccountBalanceEventReason.Time;
+                }
                 balance.Update(message);
             }
-            this.BalanceUpdated?.Invoke(this, new CryptoAccountEventArgs(balance));
+            this.BalanceUpdated?.Invoke(this, new CryptoAccountEventArgs(balance, reason));
         }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the trading platform's API: a table as a panel sets it up: its columns from an item, its menus handed to
-// the panel, its font, and its timer tick (rows whose data changed are redrawn).
+// the panel, its font, and its timer tick (rows whose data changed are redrawn, their group rows and filter
+// brought up to date).
 using System;
 using System.Drawing;
 using System.Threading.Tasks;
@@ -34,6 +35,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
 
         public Task OnTickAsync()
         {
+            if (this.groupIndex >= 0 || this.filters.Count > 0 || this.needResort)
+                this.UpdateGroupRows();
             this.Redraw();
             return Task.CompletedTask;
         }

@@ -1,5 +1,6 @@
 // Stand-in for the trading platform's API: what table panels do with their rows while they reload them: a rows limit,
-// the rows of one item type, and the selection kept over a refill (SaveGroupsState, then Regroup).
+// the rows of one item type, and the selection kept over a refill (SaveGroupsState, then Regroup, which also rebuilds the
+// group rows: Table.Grouping.cs).
 using System.Collections.Generic;
 using System.Linq;
 using TradingPlatform.PresentationLayer.Plugins;
@@ -41,6 +42,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
 
         public void Regroup()
         {
+            this.UpdateGroupRows();
             lock (this.rows)
             {
                 foreach (var row in this.rows)

@@ -11,6 +11,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         AbsoluteSum,
         SUM = Sum,
         AVG = Average,
-        Count = Number
+        Count = Number,
+        SumValue = Sum
     }
 }

@@ -15,5 +15,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         UrlLink,
         TextBox,
         CustomSettingItem,
+        NumericUpDown,
     }
 }

@@ -23,5 +23,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         Number = Double,
         Date = DateTime,
         Color = DateTime + 1,
+        Byte = Color + 1,
+        Decimal = Double,
     } 
 }
