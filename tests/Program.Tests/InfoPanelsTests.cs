@@ -209,7 +209,7 @@ namespace Program.Tests
         private static List<string> RowKeys(NativeWindow window, Symbol symbol)
         {
             window.Plugin.CurrentSymbol = symbol;
-            return ((TablePlugin)window.Plugin).Table.RowsArray.Select(r => ((VerticalTableItem)r.item).InfoKey).ToList();
+            return ((TablePlugin)window.Plugin).Table.RowsArray.Where(r => r is not TableGroupRow).Select(r => ((VerticalTableItem)r.item).InfoKey).ToList();
         }
 
         /// <summary>Which rows a symbol gets follows its type, netting and quote delay: a future has the derivative rows,
