@@ -5,7 +5,7 @@ namespace AccountPerformancePanel;
 using System;
 using TradingPlatform.BusinessLayer;
 
-internal class AccountPerformanceBuffer : BufferedProcessor<Trade>
+internal class ActionThrottler : BufferedProcessor<Trade>
 {
     /// <summary>
     /// Must be assigned before trades are processed, because Process calls it without a null check.
@@ -28,5 +28,5 @@ internal class AccountPerformanceBuffer : BufferedProcessor<Trade>
         }
     }
 
-    public void ClearBuffer() => Clear();
+    public void ClearData() => Clear();
 }

@@ -1,5 +1,4 @@
 using System;
-using TradingPlatform.BusinessLayer.Localization;
 using TradingPlatform.BusinessLayer.Utils;
 
 namespace AccountPerformancePanel

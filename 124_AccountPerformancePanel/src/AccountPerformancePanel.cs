@@ -17,7 +17,6 @@ using TradingPlatform.PresentationLayer.Renderers.AccountPerformanceChart;
 using TradingPlatform.PresentationLayer.Renderers.Table;
 using TradingPlatform.PresentationLayer.Renderers.Toolbar;
 using TradingPlatform.PresentationLayer.Exporting;
-using TradingPlatform.PresentationLayer.Plugins.Exporting;
 
 using ACPanel.Model;
 
@@ -426,7 +425,8 @@ namespace AccountPerformancePanel
             {
                 // Adds the toolbar height to the top of the margin and sets its bottom to the
                 // fixed chart height.
-                NonClientMargin.AddTop(ShowToolBar ? 30 : 0).Bottom = chartHeight;
+                var margin = NonClientMargin.AddTop(ShowToolBar ? 30 : 0);
+                margin.Bottom = chartHeight;
                 tabsRenderer.Layout.Margin = new(3, 3, 3, 0);
                 tabsRenderer.Layout.VerticalAlignment = NativeVerticalAlignment.Top;
                 tabsRenderer.Layout.Height = statisticsPartHeight;

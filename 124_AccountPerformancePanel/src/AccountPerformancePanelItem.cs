@@ -1,11 +1,12 @@
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Utils;
 
 namespace AccountPerformancePanel;
 
 using System.Collections.Generic;
 using TradingPlatform.PresentationLayer.Renderers.Table;
 
-internal class AccountPerformancePanelItem : TableItem
+internal class AccountPerformanceItem : TableItem
 {
     /// <summary>
     /// Column order here must match the column indexes switched on in GetCellValue; Group and
@@ -21,7 +22,7 @@ internal class AccountPerformancePanelItem : TableItem
         new TableColumnDefinition("SortIndex", TableComparingType.Int, 70, true) {Visible = false, Hidden = true}
     };
 
-    private readonly AccountPerformanceStats _stats;
+    private readonly AccountPerformanceHolder _stats;
     private readonly AccountPerformanceItemType _performanceItemType;
 
     public int SortIndex { get; private set; }
@@ -30,7 +31,7 @@ internal class AccountPerformancePanelItem : TableItem
 
     public override List<TableColumnDefinition> ColumnsDefinition => ColumnDefinitions;
 
-    public AccountPerformancePanelItem()
+    public AccountPerformanceItem()
     {
         
     }
@@ -39,7 +40,7 @@ internal class AccountPerformancePanelItem : TableItem
     /// tradeStatsKey selects which statistic this row shows; the stats object is shared and read
     /// live, so each cell read reflects the latest trades.
     /// </summary>
-    public AccountPerformancePanelItem(AccountPerformanceStats stats, AccountPerformanceItemType tradeStatsKey, string name, string group, int sortIndex)
+    public AccountPerformanceItem(AccountPerformanceHolder stats, AccountPerformanceItemType tradeStatsKey, string name, string group, int sortIndex)
     {
         SortIndex = sortIndex;
         Name = name;

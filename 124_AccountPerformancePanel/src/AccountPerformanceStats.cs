@@ -3,7 +3,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace AccountPerformancePanel;
 
-internal class AccountPerformanceStats
+internal class AccountPerformanceHolder
 {
     public double Commission { get; private set; }
     public double ProfitFactor { get; private set; }
@@ -23,7 +23,7 @@ internal class AccountPerformanceStats
     private readonly Section _lossSection;
     private readonly Section _totalSection;
 
-    public AccountPerformanceStats() 
+    public AccountPerformanceHolder() 
     {
         Drawdown = new Property<double>();
         _winSection = new Section();
@@ -31,7 +31,7 @@ internal class AccountPerformanceStats
         _totalSection = new Section();
     }
 
-    public void UpdateStats(Trade trade)
+    public void Push(Trade trade)
     {
         // Net PnL is preferred over gross; a trade with neither counts as a zero result but still
         // increments the total count.

@@ -8,7 +8,7 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Exporting;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
 
-internal class PerformanceChartData
+internal class AccountPerformanceCalculator
 {
     public ChartFormattedValuesSeries ChartFormattedValuesSeries { get; private set;}
     public ChartsData XSerie { get; private set;}
@@ -22,7 +22,7 @@ internal class PerformanceChartData
 
     private int _iterator;
 
-    public PerformanceChartData()
+    public AccountPerformanceCalculator()
     {
         // Series order is X axis first, then result, returns and drawdown.
         ChartFormattedValuesSeries = new ChartFormattedValuesSeries
@@ -49,7 +49,7 @@ internal class PerformanceChartData
     /// <summary>
     /// Resets the X index so the next point starts again at 0.
     /// </summary>
-    internal void Clear()
+    internal void ClearData()
     {
         _iterator = 0;
         
@@ -64,7 +64,7 @@ internal class PerformanceChartData
     /// The raw open time is kept for export, while the label uses the selected time zone; X values
     /// are a sequential index, not time.
     /// </summary>
-    internal void AddPoint(DateTime openTime, double result, double returns, double drawdown)
+    internal void Push(DateTime openTime, double result, double returns, double drawdown)
     {
         DateTime time = openTime.ToSelectedTimeZone();
         XSerie.DateTimeData.Add(openTime);
@@ -75,7 +75,7 @@ internal class PerformanceChartData
         DrawdownSerie.Data.Add(drawdown);
     }
 
-    internal ExporterData GetDataForExport()
+    internal ExporterData Export()
     {
         ExporterData charts = new();
 

@@ -15,5 +15,6 @@ namespace TradingPlatform.BusinessLayer.Utils
         From = Current,
         To = DynamicFromTheLastPeriod,
         ServerToServer = DynamicFromTheLastPeriod,
+        Past = DynamicFromTheLastPeriod,
     }
 }

@@ -27,7 +27,7 @@ namespace TradingPlatform.BusinessLayer
         public string ConnectionId => this.Connection.Id;
         public string Id { get; }
         public Symbol Symbol { get; }
-        public Account Account { get; }
+        public override Account Account { get; }
         public string OrderId { get; }
         public Side Side { get; }
         public double Price { get; }

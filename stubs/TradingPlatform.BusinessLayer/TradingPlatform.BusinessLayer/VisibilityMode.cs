@@ -1,4 +1,5 @@
-// Stand-in for the trading platform's API: when a setting item is shown (User: in the settings that the user edits).
+// Stand-in for the trading platform's API: when a setting item is shown (User: in the settings that the user edits;
+// Level2: among the advanced ones).
 namespace TradingPlatform.BusinessLayer
 {
     public enum VisibilityMode
@@ -15,6 +16,7 @@ namespace TradingPlatform.BusinessLayer
         User,
         HideRestore,
         NeverVisible,
+        Level2,
         Default = Visible,
         HiddenFromUser = Hidden,
         Never = AlwaysInvisible,

@@ -9,7 +9,9 @@ namespace TradingPlatform.PresentationLayer.Plugins
         public void ReinitializeGridStructure(NativeGridDefinition grid)
         {
             this.Grid = grid;
-            this.ArrangeControls();
+            // A plug-in that sets its grid while it initializes is laid out once the window opens.
+            if (this.Plugin?.PluginState >= PluginState.Initialized)
+                this.ArrangeControls();
         }
     }
 }

@@ -52,6 +52,8 @@ namespace TradingPlatform.PresentationLayer.Plugins
             plugin.PluginState = PluginState.Initialized;
             window.InvokeAsync(window.Browser.RaiseLoaded);
             window.ArrangeControls();
+            // The plug-in loads what it is opened with.
+            plugin.PluginState = PluginState.Loading;
             plugin.Populate(parameters ?? new PluginParameters());
             plugin.PluginState = PluginState.Populated;
             plugin.Localize();

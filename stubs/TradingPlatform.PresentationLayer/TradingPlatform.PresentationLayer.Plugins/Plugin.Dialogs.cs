@@ -25,6 +25,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
         {
             if (this.Window != null)
                 this.Window.Title = (string.IsNullOrEmpty(this.customTitle) ? this.Info?.Title ?? this.Info?.Name : this.customTitle) + this.CustomPluginTitle?.Text;
+            this.RaiseTitleChanged();
         }
 
         public virtual void UpdateSettings()

@@ -86,7 +86,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
             {
                 if (!this.ShowTotal || !this.tableColumns[column].Definition.ShowTotal)
                 {
-                    group.AddCell(column == 0 ? value : null);
+                    group.AddCell(column == 0 ? value : null, column == 0 ? this.GetGroupText(value) : null);
                     continue;
                 }
                 double total = shown.Where(r => column < r.Cells.Count && r.Cells[column].Value is IConvertible and not string)

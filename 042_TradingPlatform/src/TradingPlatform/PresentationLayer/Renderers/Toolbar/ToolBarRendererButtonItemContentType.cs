@@ -13,5 +13,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
         ImageWithSuffix,
         Symbol,
         TextOnly = Text,
+        TextAndFrame,
     }
 }
