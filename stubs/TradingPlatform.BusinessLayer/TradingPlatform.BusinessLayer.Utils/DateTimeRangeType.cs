@@ -16,5 +16,6 @@ namespace TradingPlatform.BusinessLayer.Utils
         To = DynamicFromTheLastPeriod,
         ServerToServer = DynamicFromTheLastPeriod,
         Past = DynamicFromTheLastPeriod,
+        ToNow = DynamicFromTheLastPeriod,
     }
 }

@@ -7,5 +7,6 @@ namespace TradingPlatform.BusinessLayer
         AllDependenorviFenionsMustBeConnected,
         ConnectedAndDisconnected,
         NoDependency,
+        OneConnection,
     }
 }

@@ -17,8 +17,10 @@ namespace TradingPlatform.BusinessLayer
         HideRestore,
         NeverVisible,
         Level2,
+        Enabled,
         Default = Visible,
         HiddenFromUser = Hidden,
         Never = AlwaysInvisible,
+        Always = Visible,
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: a splitter that the window places in its grid.
+// Stand-in for the trading platform's API: a splitter that a plug-in places in its window.
 namespace TradingPlatform.PresentationLayer.Plugins
 {
     public partial interface INativeWindow

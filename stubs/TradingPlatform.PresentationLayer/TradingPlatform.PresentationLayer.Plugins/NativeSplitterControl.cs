@@ -1,5 +1,5 @@
-// Stand-in for the trading platform's API: a splitter that a window places in its grid (the user drags it to share the
-// space of the rows or columns beside it).
+// Stand-in for the trading platform's API: a splitter that a plug-in places between its window's controls (the stand-in
+// keeps where it sits; it is not dragged).
 namespace TradingPlatform.PresentationLayer.Plugins
 {
     public partial class NativeSplitterControl : INativeControl

@@ -1,9 +1,9 @@
-// Stand-in for the trading platform's API: the direction of a splitter between a window's grid rows or columns.
+// Stand-in for the trading platform's API: which way a splitter between a window's controls runs.
 namespace TradingPlatform.PresentationLayer.Plugins
 {
     public enum NativeSplitterType
     {
-        Horizontal,
         Vertical,
+        Horizontal,
     }
 }

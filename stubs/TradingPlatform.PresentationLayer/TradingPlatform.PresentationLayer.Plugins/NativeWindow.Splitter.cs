@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: the splitters that the window's plug-in placed.
+// Stand-in for the trading platform's API: the splitters that a plug-in places in its window.
 using System.Collections.Generic;
 
 namespace TradingPlatform.PresentationLayer.Plugins
