@@ -16,6 +16,8 @@ namespace TradingPlatform.BusinessLayer
         User,
         HideRestore,
         NeverVisible,
+        /// <summary>Shown folded (a group whose items show when opened).</summary>
+        Collapsed,
         Level2,
         Enabled,
         Default = Visible,

@@ -13,6 +13,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
         ImageWithSuffix,
         Symbol,
         TextOnly = Text,
+        ImageOnly = Image,
         TextAndFrame,
     }
 }
