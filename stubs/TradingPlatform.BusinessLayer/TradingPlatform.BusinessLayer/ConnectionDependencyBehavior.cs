@@ -10,5 +10,6 @@ namespace TradingPlatform.BusinessLayer
         Any,
         NoDependency,
         OneConnection,
+        TakeIntoAccountOnlyOneConnectionWhenConnected,
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: what a toolbar item stands for (its owner's object).
+// Stand-in for the trading platform's API: what a toolbar item stands for.
 namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
 {
     public partial class ToolBarRendererBaseItem
