@@ -31,6 +31,12 @@ namespace Program.Tests
                 return panel.Table.RowsArray.Select(r => (double)r.Cells[3].Value).ToArray();
         }
 
+        private static System.Drawing.Color[] ForeColors(TablePlugin panel)
+        {
+            lock (panel.Table.RowsArray)
+                return panel.Table.RowsArray.Select(r => r.ForeColor).ToArray();
+        }
+
         private static void Hotkey(TablePlugin panel, string id) =>
             TimeAndSalesPanel.TimeAndSalesPanel.Hotkeys.Single(h => h.Information.Id == id).Action(panel);
 
@@ -60,10 +66,9 @@ namespace Program.Tests
             panel.OnThemeChanged();
             this.Print(100.5, 1);
             this.Print(100, 2);
-            SyteNoFixture.WaitFor(() => Sizes(panel).SequenceEqual(new[] { 1d, 2d }));
             var theme = Application.Instance.Themes.SelectedTheme;
-            Assert.Equal(System.Drawing.Color.FromArgb(200, theme.SellColor), panel.Table.RowsArray[0].ForeColor);
-            Assert.Equal(theme.BuyColor, panel.Table.RowsArray[1].ForeColor);
+            var colours = new[] { System.Drawing.Color.FromArgb(200, theme.SellColor), theme.BuyColor };
+            SyteNoFixture.WaitFor(() => Sizes(panel).SequenceEqual(new[] { 1d, 2d }) && ForeColors(panel).SequenceEqual(colours));
 
             // Ctrl and the mouse wheel cut the prices' first digits.
             var control = window.RenderingControls.Single(c => c.Renderer == panel.Table);
