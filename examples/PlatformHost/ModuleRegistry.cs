@@ -81,6 +81,9 @@ namespace PlatformHost
                     if (Derives(type, baseName))
                     {
                         this.Offers.Add((kind, type.Name, type));
+                        if (kind == "strategy")
+                            TradingPlatform.BusinessLayer.Core.Instance.Strategies.Register(new TradingPlatform.BusinessLayer.StrategyInfo
+                                { Key = TradingPlatform.BusinessLayer.ScriptKey.CreateScriptKeyFromString(type.FullName), Name = type.Name, Type = type });
                         break;
                     }
                 }
