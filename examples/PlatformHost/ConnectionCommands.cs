@@ -12,7 +12,7 @@ namespace PlatformHost
     /// <summary>The platform's part for connections: register a module's vendor, connect it, trade on it.</summary>
     public static class ConnectionCommands
     {
-        public const string Usage = "connect <vendor> [data=FILE] [Setting=value ...] [symbol=NAME] [order=buy|sell,TYPE,QTY[,PRICE] [placing=STRATEGY placing.Setting=value ...]] [strategy=STRATEGY strategy.Input parameter=value ...] [seconds=N] [open=PLUG-IN open.Key=position|value ... setting=Key:value]   connect a vendor (data=FILE: its stand-in servers on that file), print what it loads and pushes";
+        public const string Usage = "connect <vendor> [data=FILE] [Setting=value ...] [symbol=NAME] [order=buy|sell,TYPE,QTY[,PRICE][,sl=TICKS][,tp=TICKS] [placing=STRATEGY placing.Setting=value ...]] [strategy=STRATEGY strategy.Input parameter=value ...] [seconds=N] [open=PLUG-IN open.Key=position|value ... setting=Key:value]   connect a vendor (data=FILE: its stand-in servers on that file), print what it loads and pushes";
 
         public static int Connect(ModuleRegistry registry, string[] args)
         {
@@ -91,7 +91,8 @@ namespace PlatformHost
 
         public static string Describe(TradingOperationResult result) => $"{result.Status} {result.OrderId}{result.Message}";
 
-        /// <summary>buy|sell,TYPE,QTY[,PRICE] on the symbol, for the connection's first account (price: the limit or the stop price).</summary>
+        /// <summary>buy|sell,TYPE,QTY[,PRICE][,sl=TICKS][,tp=TICKS] on the symbol, for the connection's first account (price: the limit
+        /// or the stop price; sl/tp: a stop loss and a take profit that many ticks from the open price).</summary>
         public static PlaceOrderRequestParameters ParseOrder(string order, Symbol symbol)
         {
             string[] parts = order.Split(',');
@@ -103,8 +104,16 @@ namespace PlatformHost
                 OrderTypeId = symbol.Connection.OrderTypes.First(t => string.Equals(t.Id.Replace(" ", ""), parts[1], StringComparison.OrdinalIgnoreCase)).Id,
                 Quantity = double.Parse(parts[2], CultureInfo.InvariantCulture),
             };
-            if (parts.Length > 3)
-                parameters.Price = parameters.TriggerPrice = double.Parse(parts[3], CultureInfo.InvariantCulture);
+            foreach (string part in parts.Skip(3))
+            {
+                double value = double.Parse(part.Substring(part.IndexOf('=') + 1), CultureInfo.InvariantCulture);
+                if (part.StartsWith("sl="))
+                    parameters.StopLossItems.Add(parameters.StopLoss = SlTpHolder.CreateSL(value, PriceMeasurement.Offset));
+                else if (part.StartsWith("tp="))
+                    parameters.TakeProfitItems.Add(parameters.TakeProfit = SlTpHolder.CreateTP(value, PriceMeasurement.Offset));
+                else
+                    parameters.Price = parameters.TriggerPrice = value;
+            }
             return parameters;
         }
 

@@ -255,10 +255,40 @@ namespace SyteNoServer
                 position.Size = Math.Abs(after);
                 pushes.Add(this.PushPosition(position, Updated));
             }
+            var sibling = this.orders.FirstOrDefault(o => o.Id == order.LinkedOrderId && o.Status == Open);
+            if (sibling != null)
+            {
+                sibling.Status = Cancelled;
+                sibling.UpdateTimestamp = now;
+                pushes.Add(this.PushOrder(sibling, Updated));
+            }
+            double opened = Math.Abs(after) - (Math.Sign(after) == Math.Sign(held) ? Math.Abs(held) : 0);
+            if (opened > 0)
+                this.PlaceBrackets(account, order, price, (int)opened, pushes);
             this.trades.Add(trade);
             pushes.Add(this.PushOrder(order, Updated));
             pushes.Add(() => this.user.Clients.Group("trades:" + trade.AccountId).SendAsync("GatewayUserTrade", new { Action = Added, Data = trade }));
             pushes.Add(() => this.user.Clients.Group("accounts").SendAsync("GatewayUserAccount", new { Action = Updated, Data = account }));
+        }
+
+        /// <summary>The account's automatic brackets for the quantity a fill opened: a stop loss and a take profit at the
+        /// account's tick offsets from the fill price, one cancelling the other when it fills.</summary>
+        private void PlaceBrackets(AccountData account, OrderData entry, double price, int size, List<Func<Task>> pushes)
+        {
+            double tick = this.Contract(entry.ContractId).TickSize, sign = entry.Side == Buy ? 1 : -1;
+            var stop = account.StopLossTicks == null ? null : new OrderData { Type = Stop, StopPrice = price - sign * account.StopLossTicks * tick };
+            var take = account.TakeProfitTicks == null ? null : new OrderData { Type = Limit, LimitPrice = price + sign * account.TakeProfitTicks * tick };
+            var brackets = new[] { stop, take }.Where(b => b != null).ToList();
+            foreach (var bracket in brackets)
+            {
+                bracket.Id = ++this.lastId;
+                (bracket.AccountId, bracket.ContractId, bracket.Side, bracket.Size, bracket.Status) = (entry.AccountId, entry.ContractId, entry.Side == Buy ? 1 : Buy, size, Open);
+                bracket.CreationTimestamp = bracket.UpdateTimestamp = DateTimeOffset.UtcNow;
+                this.orders.Add(bracket);
+            }
+            if (brackets.Count == 2)
+                (stop.LinkedOrderId, take.LinkedOrderId) = (take.Id, stop.Id);
+            brackets.ForEach(b => pushes.Add(this.PushOrder(b, Added)));
         }
 
         private Func<Task> PushOrder(OrderData order, int action)
@@ -293,6 +323,7 @@ namespace SyteNoServer
         public double? StopPrice { get; set; }
         public double? TrailPrice { get; set; }
         public double? FillVolume { get; set; }
+        public long? LinkedOrderId { get; set; }
         public DateTimeOffset CreationTimestamp { get; set; }
         public DateTimeOffset UpdateTimestamp { get; set; }
 

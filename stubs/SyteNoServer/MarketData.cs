@@ -32,6 +32,10 @@ namespace SyteNoServer
         public string Name { get; set; }
         public double Balance { get; set; }
         public bool CanTrade { get; set; } = true;
+
+        /// <summary>The account's automatic brackets: a stop loss and a take profit this many ticks from each fill that opens.</summary>
+        public int? StopLossTicks { get; set; }
+        public int? TakeProfitTicks { get; set; }
         public bool IsVisible { get; set; } = true;
     }
 

@@ -233,5 +233,29 @@ namespace Program.Tests
                 connection.Disconnect();
             }
         }
+
+
+        [Fact]
+        public void OnThe103ConnectionMergesTheServersBracketsOfTwoEntriesIntoOneStopAndOneTake()
+        {
+            using var f = new SyteNoFixture();
+            // The account's automatic brackets: a stop 8 ticks and a take profit 12 ticks from each fill that opens.
+            (f.Data.Accounts[0].StopLossTicks, f.Data.Accounts[0].TakeProfitTicks) = (8, 12);
+            var registry = new ModuleRegistry();
+            registry.Register(typeof(AdjustSlTpPlacingStrategy.AdjustSlTpPlacingStrategy).Assembly);
+            var strategy = ConnectionCommands.CreatePlacingStrategy(registry, "AdjustSlTpPlacingStrategy", new Dictionary<string, string>());
+            strategy.PlaceOrder(ConnectionCommands.ParseOrder("buy,Market,1,sl=8,tp=12", f.Symbol));
+            Order[] Working() => Core.Instance.Orders.Where(o => o.Connection == f.Connection).OrderBy(o => o.TriggerPrice).ToArray();
+            SyteNoFixture.WaitFor(() => Working().Length == 2);
+
+            // The user adds 1 lot: the server's second stop and take are merged with the first ones for the 2-lot position.
+            Assert.Equal(TradingOperationResultStatus.Success, Core.Instance.PlaceOrder(ConnectionCommands.ParseOrder("buy,Market,1,sl=8,tp=12", f.Symbol)).Status);
+            Assert.True(SpinWait.SpinUntil(() => Working().Length == 2 && Working().All(o => o.TotalQuantity == 2), TimeSpan.FromSeconds(10)));
+            Assert.Equal(new[] { (Side.Sell, 0.0, 100.25 + 3), (Side.Sell, 100.25 - 2, 0.0) }, Working().Select(o => (o.Side, o.TriggerPrice, o.Price)));
+
+            Core.Instance.Positions.Single(p => p.Connection == f.Connection).Close();
+            Assert.True(strategy.Completion.Wait(TimeSpan.FromSeconds(5)));
+            SyteNoFixture.WaitFor(() => Working().Length == 0);
+        }
     }
 }
