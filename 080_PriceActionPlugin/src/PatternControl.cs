@@ -12,7 +12,7 @@ namespace PriceActionPlugin
         private const string progress = "progress";
         private const string scaningProgress = "scaningProgress";
         private LabelViewController labelViewController;
-        private ProgressObserver progressObserver;
+        private Controllers.ProgressViewController progressObserver;
         private CancellationTokenSource cancellationTokenSource;
         private volatile bool _isWorking;
         public bool IsWorking => _isWorking;
@@ -23,7 +23,7 @@ namespace PriceActionPlugin
 
         public PatternControl(IHtmlBindable parentView)
         {
-            progressObserver = new ProgressObserver(parentView, progress);
+            progressObserver = new Controllers.ProgressViewController(parentView, progress);
             labelViewController = new LabelViewController(parentView, m.ScaningLabelName);
             cancellationTokenSource = new CancellationTokenSource();
             // Empty handlers let the events be raised without a null check.
@@ -62,7 +62,7 @@ namespace PriceActionPlugin
             _incrementalProgress = 0;
             try
             {
-                progressObserver.Clear();
+                progressObserver.Reset();
                 // Each pattern on each instrument is given a 0-100 share; e.g. 3 patterns on 4
                 // instruments gives a maximum of 1200.
                 progressObserver.MaxValue = patterns.Count * instruments.Count * 100;
@@ -113,7 +113,7 @@ namespace PriceActionPlugin
         }
         private void Reset()
         {
-            progressObserver.Clear();
+            progressObserver.Reset();
             labelViewController.Text = string.Empty;
         }
 

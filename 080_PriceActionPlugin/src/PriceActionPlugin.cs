@@ -3,7 +3,6 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers.Table;
-using TradingPlatform.PresentationLayer.Utils;
 
 namespace PriceActionPlugin
 {
@@ -45,7 +44,7 @@ namespace PriceActionPlugin
             // The table is drawn in a rendering panel hosted inside the browser-based window.
             panel = Window.CreateRenderingControl(m.RenderingPanel);
             table = new Table(panel, Window.ClipboardManager);
-            table.Initialize(new TableItemInstrument());
+            table.Initialize(new PivotZones.QuaryTableRow());
             table.ContextMenuReady += ShowContextMenu;
 
             patternManager = new PatternManager(Window.Browser, table);

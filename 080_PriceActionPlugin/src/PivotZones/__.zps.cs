@@ -10,7 +10,7 @@ namespace PriceActionPlugin.PivotZones
     /// Table row that shows a PatternResult in ten columns; column indexes in GetCellValue must
     /// match the order of ColumnsDefinition.
     /// </summary>
-    class PatternTableItem : TableItem
+    class QuaryTableRow : TableItem
     {
         public bool Keep { get; set; }
 
@@ -92,12 +92,12 @@ namespace PriceActionPlugin.PivotZones
             return (value, formattedValue);
         }
 
-        public PatternTableItem()
+        public QuaryTableRow()
         {
 
         }
 
-        public PatternTableItem(PatternResult краткийРезультатРасчетаПаз)
+        public QuaryTableRow(PatternResult краткийРезультатРасчетаПаз)
         {
             this.patternResult = краткийРезультатРасчетаПаз;
             DataObject = краткийРезультатРасчетаПаз;

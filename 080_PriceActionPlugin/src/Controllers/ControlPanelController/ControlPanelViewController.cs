@@ -1,5 +1,6 @@
 using PriceActionPlugin.Controllers.PatternViewControler;
 using PriceActionPlugin.Patterns;
+using PriceActionPlugin.PivotZones;
 using System.Collections.Generic;
 using System.Linq;
 using TradingPlatform.BusinessLayer;
@@ -510,7 +511,7 @@ namespace PriceActionPlugin.Controllers.ControlPanelController
             // selected.
             if (arg2.Clicks >= 2
                 && this.table.SelectedItems.Any()
-                && arg2.Button == MouseButton.Left)
+                && arg2.Button == NativeMouseButtons.Left)
             {
                 OpenOrderDocument();
             }
