@@ -19,7 +19,7 @@ namespace Program.Tests
     public class StrategyManagerTests
     {
         /// <summary>A strategy script: it logs when it runs.</summary>
-        private class Counting : Strategy
+        public class Counting : Strategy
         {
             [InputParameter("Period")]
             public int Period = 5;
@@ -27,9 +27,12 @@ namespace Program.Tests
             protected override void OnRun() => this.Log("ran " + this.Period);
         }
 
-        /// <summary>The same script's next version.</summary>
-        private sealed class CountingV2 : Counting
+        private static class NextVersion
         {
+            /// <summary>The same script's next version (its class of the same name).</summary>
+            public sealed class Counting : StrategyManagerTests.Counting
+            {
+            }
         }
 
         private static bool Wait(Func<bool> condition) => SpinWait.SpinUntil(condition, TimeSpan.FromSeconds(5));
@@ -37,8 +40,7 @@ namespace Program.Tests
         [Fact]
         public void ManagerFollowsThePlatformsStrategiesStartsThemAndUpdatesThemToTheScriptsNewVersion()
         {
-            var info = new StrategyInfo { Key = ScriptKey.CreateScriptKeyFromString("StrategyManagerTests.Counting"), Name = "Counting", Type = typeof(Counting) };
-            Core.Instance.Strategies.Register(info);
+            var info = Core.Instance.Strategies.Register(typeof(Counting), nameof(StrategyManagerTests));
             var manager = new StrategyManager();
             var added = new List<StrategyManagerItem>();
             var removed = new List<StrategyManagerItem>();
@@ -60,13 +62,13 @@ namespace Program.Tests
                 // The script's new version: the strategies are marked updatable; updating replaces each by one of the new
                 // version with its settings, running again.
                 first.Settings = new List<SettingItem> { new SettingItemObject("Period", 7) };
-                Core.Instance.Strategies.Register(new StrategyInfo { Key = info.Key, Name = "Counting", Type = typeof(CountingV2) });
+                Core.Instance.Strategies.Update(typeof(NextVersion.Counting), nameof(StrategyManagerTests));
                 Assert.True(manager.HasNewVersionAvailableStrategies);
                 manager.UpdateAllStrategies();
                 Assert.Equal(new[] { first, second }, removed.Select(i => i.Strategy));
                 var updated = added.Skip(2).ToList();
                 Assert.Equal(2, updated.Count);
-                Assert.All(updated, i => Assert.IsType<CountingV2>(i.Strategy));
+                Assert.All(updated, i => Assert.IsType<NextVersion.Counting>(i.Strategy));
                 Assert.True(Wait(() => updated.All(i => i.IsRunning)));
                 Assert.Equal(new[] { 7, 5 }, updated.Select(i => ((Counting)i.Strategy).Period));
                 Assert.False(manager.HasNewVersionAvailableStrategies);
@@ -85,7 +87,7 @@ namespace Program.Tests
         [Fact]
         public void MetricsOfAStrategysMeterAreCollectedForItsEntryAndShownAsTheirValue()
         {
-            var info = new StrategyInfo { Key = ScriptKey.CreateScriptKeyFromString("StrategyManagerTests.Metrics"), Name = "Metrics", Type = typeof(Counting) };
+            var info = Core.Instance.Strategies.Register(typeof(Counting), nameof(StrategyManagerTests));
             using var item = new StrategyManagerItem(Core.Instance.Strategies.CreateStrategy(info), 1);
             using var meter = new Meter($"StrategyManagerPanel::{item.Strategy.Key}::{item.Strategy.Id}");
             meter.CreateCounter<long>("trades").Add(5);
