@@ -8,8 +8,5 @@ namespace TradingPlatform.BusinessLayer
         Working,
         Stopped,
         Removed,
-        ConnectionLostRunning,
-        Loaded = Created,
-        Running = Working,
     }
 }
