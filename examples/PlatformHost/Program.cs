@@ -25,6 +25,9 @@ namespace PlatformHost
             ("history", HistoryCommands.Usage, HistoryCommands.Run),
             ("replay", EmulatorCommands.Usage, EmulatorCommands.Replay),
             ("chart", ChartCommands.Usage, ChartCommands.Run),
+            ("rollover", RolloverCommands.Usage, RolloverCommands.Run),
+            ("sessions", SessionsCommands.Usage, SessionsCommands.Run),
+            ("container", ContainerCommands.Usage, ContainerCommands.Run),
             ("lookup", InfoCommands.Usage, InfoCommands.Run),
             ("notifications", NotificationCommands.Usage, NotificationCommands.Run),
         };
