@@ -1,5 +1,6 @@
-// Stand-in for the trading platform's API: when a setting item is shown (User: in the settings that the user edits; Both:
-// in the simple and the advanced settings of a connection; Auto: as its group decides).
+// Stand-in for the trading platform's API: when a setting item is shown (User: in the settings that the user edits;
+// Level2: among the advanced ones; Both: in the simple and the advanced settings of a connection; Auto: as its group
+// decides).
 namespace TradingPlatform.BusinessLayer
 {
     public enum VisibilityMode
@@ -20,6 +21,7 @@ namespace TradingPlatform.BusinessLayer
         Both,
         /// <summary>Shown folded (a group whose items show when opened).</summary>
         Collapsed,
+        Level2,
         Enabled,
         Default = Visible,
         HiddenFromUser = Hidden,

@@ -15,6 +15,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
         public string SimulationText { get; set; }
         public int DelayValueMs { get; set; }
         public bool AllowClose { get; set; } = true;
+        public bool AllowBurger { get; set; }
 
         /// <summary>The colour of the tab's text (its link colour's when it has one).</summary>
         public Color TextColor { get; private set; }
