@@ -1,8 +1,0 @@
-// Stand-in for the trading platform's API: how a context menu is drawn.
-namespace TradingPlatform.PresentationLayer.Plugins
-{
-    public partial class NativeContextMenu
-    {
-        public ContextMenuType MenuType { get; set; }
-    }
-}
