@@ -102,9 +102,9 @@ namespace HistoricalSymbolsManagerScreenPlugin
     public override void Localize()
     {
       base.Localize();
-      this.selectSymbolButton.Text = loc._(StringTable.SelectSymbolText(), text2: StringTable.LocalizationGroup());
-      this.applyButton.Text = loc._(StringTable.ApplyText(), text2: StringTable.LocalizationGroup());
-      this.cancelButton.Text = loc._(StringTable.CancelText(), text2: StringTable.LocalizationGroup());
+      this.selectSymbolButton.Text = loc._(StringTable.SelectSymbolText(), null, StringTable.LocalizationGroup());
+      this.applyButton.Text = loc._(StringTable.ApplyText(), null, StringTable.LocalizationGroup());
+      this.cancelButton.Text = loc._(StringTable.CancelText(), null, StringTable.LocalizationGroup());
     }
 
     private void OnSelectSymbolClick(object s, EventArgs t) => ((INativeDispatcher) this.Window).InvokeAsync<bool>(new Func<bool>(this.OpenSymbolLookup));

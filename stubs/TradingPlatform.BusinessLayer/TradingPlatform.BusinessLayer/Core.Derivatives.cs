@@ -12,7 +12,7 @@ namespace TradingPlatform.BusinessLayer
         public IEnumerable<SymbolType> SymbolTypes => this.Connections.All.Where(c => c.State == ConnectionState.Connected).SelectMany(c => c.BusinessObjects.SymbolTypes).Distinct();
 
         /// <summary>The user's historical (custom-history) symbols.</summary>
-        public List<Symbol> HistoricalSymbols { get; } = new List<Symbol>();
+        public List<HistoricalSymbol> HistoricalSymbols { get; } = new List<HistoricalSymbol>();
 
         public IList<Symbol> GetFutureContracts(Symbol underlier) =>
             this.FutureContracts(underlier.Connection, underlier.Root, s => s.UnderlierId == underlier.Id);

@@ -9,7 +9,6 @@ namespace TradingPlatform.BusinessLayer
             : base(type, creationType, folders)
         {
             this.ShortName = type.Name;
-            this.Name = type.Name;
         }
     }
 }

@@ -1,10 +1,9 @@
-// Stand-in for the trading platform's API: what the platform knows of an indicator it offers (its names).
+// Stand-in for the trading platform's API: what the platform knows of an indicator it offers (its names; the script's
+// name is its ScriptInfo's).
 namespace TradingPlatform.BusinessLayer
 {
     public partial class IndicatorInfo
     {
-        public string Name { get; set; }
-
         public string ShortName { get; set; }
     }
 }

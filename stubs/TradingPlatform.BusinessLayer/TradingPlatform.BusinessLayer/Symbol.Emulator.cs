@@ -8,9 +8,9 @@ namespace TradingPlatform.BusinessLayer
     {
         private MessageSymbol message;
 
-        public Asset QuotingCurrency => this.Connection.Assets.FirstOrDefault(a => a.Id == this.QuotingCurrencyAssetID);
+        public virtual Asset QuotingCurrency => this.Connection.Assets.FirstOrDefault(a => a.Id == this.QuotingCurrencyAssetID);
 
-        public Asset Product => this.Connection.Assets.FirstOrDefault(a => a.Id == this.message?.ProductAssetId);
+        public virtual Asset Product => this.Connection.Assets.FirstOrDefault(a => a.Id == this.message?.ProductAssetId);
 
         public Exchange Exchange => this.Connection.Exchanges.FirstOrDefault(e => e.Id == this.ExchangeId);
 

@@ -10,5 +10,7 @@ namespace TradingPlatform.BusinessLayer
         TickCost,
         Regular,
         Variable,
+        RealPrice,
+        ContractPercentageQuotes,
     }
 }

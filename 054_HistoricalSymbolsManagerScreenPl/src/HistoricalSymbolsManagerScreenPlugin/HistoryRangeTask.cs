@@ -9,7 +9,7 @@ using TradingPlatform.BusinessLayer.Utils;
 namespace HistoricalSymbolsManagerScreenPlugin
 {
     ///<inheritdoc/>
-    internal sealed partial class HistoryProcessingTask : IHistoryProcessingTask
+    internal sealed partial class HistoryRangeTask : IHistoryProcessingTask
     {
         #region Events
 
@@ -80,7 +80,7 @@ namespace HistoricalSymbolsManagerScreenPlugin
 
         #region Constructors
 
-        public HistoryProcessingTask(HistoricalSymbol symbol, HistoryAggregation historyAggregation, Interval<DateTime> range)
+        public HistoryRangeTask(HistoricalSymbol symbol, HistoryAggregation historyAggregation, Interval<DateTime> range)
         {
             historicalSymbol = symbol;
             aggregation = historyAggregation;
@@ -144,7 +144,7 @@ namespace HistoricalSymbolsManagerScreenPlugin
         private sealed partial class DownloadContext
         {
             public Interval<DateTime>[] Intervals;
-            public HistoryProcessingTask Owner;
+            public HistoryRangeTask Owner;
             public long TotalTicks;
         }
     }

@@ -1,19 +1,20 @@
 using System.Collections.Generic;
 using System.Linq;
 using App.Text;
+using HistoricalSymbolsManagerScreenPlugin;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 
-namespace HistoricalSymbolsManagerScreenPlugin
+namespace SymbolViews
 {
-    internal sealed class SymbolTasksViewController : ViewController
+    internal sealed class HistoricalSymbolViewController : ViewController
     {
         /// <summary>
         /// Shared across all instances and keyed by symbol id, so every screen sees the same task
         /// lists.
         /// </summary>
-        public static Dictionary<string, List<IHistoryProcessingTask>> SymbolTasks = new Dictionary<string, List<IHistoryProcessingTask>>();
+        public static Dictionary<string, List<IHistoryProcessingTask>> HistoryTasks = new Dictionary<string, List<IHistoryProcessingTask>>();
 
         public HistoricalSymbol HistoricalSymbol
         {
@@ -29,7 +30,7 @@ namespace HistoricalSymbolsManagerScreenPlugin
         private HistoricalSymbol historicalSymbol;
         private readonly List<ViewController> taskControllers;
 
-        public SymbolTasksViewController(IHtmlBindable bindedObject, string elementId) : base(bindedObject, elementId)
+        public HistoricalSymbolViewController(IHtmlBindable bindedObject, string elementId) : base(bindedObject, elementId)
         {
             taskControllers = new List<ViewController>();
         }
@@ -41,7 +42,7 @@ namespace HistoricalSymbolsManagerScreenPlugin
             // are not duplicated and no stale subscriptions remain.
             BindedObject.UpdateHtml(ElementId, HtmlAction.InnerHtml, string.Empty);
             ClearTaskControllers();
-            if (historicalSymbol != null && SymbolTasks.TryGetValue(historicalSymbol.Id, out var tasks))
+            if (historicalSymbol != null && HistoryTasks.TryGetValue(historicalSymbol.Id, out var tasks))
             {
                 foreach (var task in tasks)
                 {
@@ -62,7 +63,7 @@ namespace HistoricalSymbolsManagerScreenPlugin
             if (historicalSymbol == null)
                 return;
 
-            if (SymbolTasks.TryGetValue(historicalSymbol.Id, out var tasks) == false)
+            if (HistoryTasks.TryGetValue(historicalSymbol.Id, out var tasks) == false)
                 return;
 
             // Stop runs before removal, so a processing task has its download cancelled before it

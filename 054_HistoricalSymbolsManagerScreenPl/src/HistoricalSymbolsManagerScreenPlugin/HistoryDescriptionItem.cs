@@ -8,17 +8,17 @@ using System.Threading;
 using System.Threading.Tasks;
 using App.Text;
 
-namespace HistoricalSymbolsManagerScreenPlugin.Items
+namespace HistoricalSymbolsManagerScreenPlugin
 {
     /// <summary>
     /// Table row for one aggregation and period of a historical symbol. The bar count is filled in
     /// later by a background task, so it stays null until that task finishes.
     /// </summary>
-    internal sealed class HistoricalSymbolTableItem : TableItem
+    internal sealed partial class HistoryDescriptionItem : TableItem
     {
         private readonly HistoricalSymbol historicalSymbol;
         public readonly HistoryAggregation Aggregation;
-        public readonly Interval<DateTime> Range;
+        public readonly Interval<DateTime> Interval;
         /// <summary>
         /// Null only for rows built with the parameterless constructor. Dispose checks for null for
         /// that reason.
@@ -36,15 +36,15 @@ namespace HistoricalSymbolsManagerScreenPlugin.Items
             new TableColumnDefinition(loc.key(StringTable.CountColumn()), TableComparingType.Number, 70)
         };
 
-        public HistoricalSymbolTableItem()
+        public HistoryDescriptionItem()
         {
         }
 
-        public HistoricalSymbolTableItem(HistoricalSymbol s, HistoryAggregation t, Interval<DateTime> u)
+        public HistoryDescriptionItem(HistoricalSymbol s, HistoryAggregation t, Interval<DateTime> u)
         {
             this.historicalSymbol = s;
             this.Aggregation = t;
-            this.Range = u;
+            this.Interval = u;
             this.cancellationTokenSource = new CancellationTokenSource();
             // Starts as soon as the row is built, so the row is already reporting updates while it
             // is being added to the table.

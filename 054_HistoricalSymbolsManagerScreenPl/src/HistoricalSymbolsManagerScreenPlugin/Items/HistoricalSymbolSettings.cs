@@ -7,9 +7,9 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Integration;
 using TradingPlatform.BusinessLayer.Serialization;
 
-namespace Materialised
+namespace HistoricalSymbolsManagerScreenPlugin.Items
 {
-    internal sealed class HistoricalSymbolInfo : ICustomizable, IXElementSerialization
+    internal sealed class HistoricalSymbolSettings : ICustomizable, IXElementSerialization
     {
         private MessageSymbol _symbolInfoMessage;
         private MessageAsset _symbolBaseCurrencyInfo;
@@ -20,11 +20,11 @@ namespace Materialised
         /// <summary>
         /// Used only by GetDefault, whose object initializer fills the private fields directly.
         /// </summary>
-        private HistoricalSymbolInfo()
+        private HistoricalSymbolSettings()
         {
         }
 
-        public HistoricalSymbolInfo(Symbol s)
+        public HistoricalSymbolSettings(Symbol s)
         {
             _symbolInfoMessage = s.BuildMessage();
             // A missing product or quoting currency is replaced by a default asset. Both asset
@@ -322,7 +322,7 @@ namespace Materialised
             }
         }
 
-        public static HistoricalSymbolInfo GetDefault
+        public static HistoricalSymbolSettings GetDefault
         {
             get
             {
@@ -341,7 +341,7 @@ namespace Materialised
                         break;
                     }
                 }
-                return new HistoricalSymbolInfo
+                return new HistoricalSymbolSettings
                 {
                     _symbolInfoMessage = new MessageSymbol(Guid.NewGuid().ToString())
                     {

@@ -3,9 +3,9 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 
-namespace HistoricalSymbolsManagerScreenPlugin
+namespace SymbolViews
 {
-    internal sealed class SymbolStatusViewController : TemplateViewController
+    internal sealed partial class HistoricalSymbolItemViewController : TemplateViewController
     {
         public event System.Action<ViewController, HistoricalSymbol> ActiveChanged;
         public bool Active
@@ -30,7 +30,7 @@ namespace HistoricalSymbolsManagerScreenPlugin
         private readonly HistoricalSymbol historicalSymbol;
         private ButtonViewController removeButton;
 
-        public SymbolStatusViewController(IHtmlBindable bindedObject, string templateId, HistoricalSymbol symbol) : base(bindedObject, templateId, null)
+        public HistoricalSymbolItemViewController(IHtmlBindable bindedObject, string templateId, HistoricalSymbol symbol) : base(bindedObject, templateId, null)
         {
             historicalSymbol = symbol;
         }
