@@ -6,6 +6,8 @@ namespace TradingPlatform.BusinessLayer
         StopAllDependenorviFenionsWhenDisconnectedAndReconnectThemWhenConnected,
         AllDependenorviFenionsMustBeConnected,
         ConnectedAndDisconnected,
+        /// <summary>Works while any of the connections is connected.</summary>
+        Any,
         OneConnection,
     }
 }
