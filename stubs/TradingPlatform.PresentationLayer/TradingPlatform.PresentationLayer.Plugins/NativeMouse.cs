@@ -1,5 +1,4 @@
-// Stand-in for the trading platform's API: the mouse as a window sees it (where it is on the screen; the run playing the
-// user moves it).
+// Stand-in for the trading platform's API: the mouse as a window sees it (its position on the screen).
 using System.Drawing;
 
 namespace TradingPlatform.PresentationLayer.Plugins
