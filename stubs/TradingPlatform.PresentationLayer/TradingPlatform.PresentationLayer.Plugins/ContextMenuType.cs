@@ -1,8 +1,12 @@
-// Stand-in for the trading platform's API: how a context menu is shown (as a drop-down menu).
+// Stand-in for the trading platform's API: the looks of a context menu.
 namespace TradingPlatform.PresentationLayer.Plugins
 {
     public enum ContextMenuType
     {
+        Default,
+        None,
+        List,
         Menu,
+        ToolBar,
     }
 }

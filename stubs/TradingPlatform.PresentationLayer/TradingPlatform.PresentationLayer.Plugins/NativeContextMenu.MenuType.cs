@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: how a context menu is shown.
+// Stand-in for the trading platform's API: the look that a context menu is shown with.
 namespace TradingPlatform.PresentationLayer.Plugins
 {
     public partial class NativeContextMenu

@@ -14,5 +14,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
         Symbol,
         TextOnly = Text,
         ImageOnly = Image,
+        TextAndFrame,
     }
 }
