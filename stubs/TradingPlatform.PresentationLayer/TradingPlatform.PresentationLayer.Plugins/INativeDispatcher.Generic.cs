@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: posting work of any result to a dispatcher.
+// Stand-in for the trading platform's API: posting work with a result to the window's UI thread.
 using System;
 
 namespace TradingPlatform.PresentationLayer.Plugins
