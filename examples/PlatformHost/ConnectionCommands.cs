@@ -69,7 +69,7 @@ namespace PlatformHost
                 var strategy = strategyName == null ? null : CreateStrategy(registry, strategyName, strategyInputs, connection);
                 if (strategy != null)
                 {
-                    strategy.NewLog += l => Console.WriteLine($"{strategy.Name}: {l.Level} {l.Message}");
+                    strategy.NewLog += (s, e) => Console.WriteLine($"{strategy.Name}: {((StrategyLog)e.LoggerEvent).Level} {e.LoggerEvent.Event}");
                     strategy.Run();
                     Console.WriteLine($"{strategy.Name}: {strategy.State}");
                 }

@@ -1,6 +1,11 @@
+using System;
 using System.Collections.Generic;
+using System.Diagnostics.Metrics;
 using System.Linq;
+using System.Threading;
 using StrategyManagerPanel;
+using StrategyManagerPanel.Management;
+using StrategyManagerPanel.Service;
 using StrategyManagerPanel.AdditionalScreens;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
@@ -9,9 +14,93 @@ using Settings = ß.StrategyManagerPanelSettings;
 
 namespace Program.Tests
 {
-    /// <summary>The strategy manager's pieces (issue 18): its mode popup and its saved parameter sets.</summary>
+    /// <summary>The strategy manager's pieces (issue 18): its mode popup, its saved parameter sets, and the manager of the
+    /// platform's strategies with its rows, logs and metrics.</summary>
     public class StrategyManagerTests
     {
+        /// <summary>A strategy script: it logs when it runs.</summary>
+        public class Counting : Strategy
+        {
+            [InputParameter("Period")]
+            public int Period = 5;
+
+            protected override void OnRun() => this.Log("ran " + this.Period);
+        }
+
+        private static class NextVersion
+        {
+            /// <summary>The same script's next version (its class of the same name).</summary>
+            public sealed class Counting : StrategyManagerTests.Counting
+            {
+            }
+        }
+
+        private static bool Wait(Func<bool> condition) => SpinWait.SpinUntil(condition, TimeSpan.FromSeconds(5));
+
+        [Fact]
+        public void ManagerFollowsThePlatformsStrategiesStartsThemAndUpdatesThemToTheScriptsNewVersion()
+        {
+            var info = Core.Instance.Strategies.Register(typeof(Counting), nameof(StrategyManagerTests));
+            var manager = new StrategyManager();
+            var added = new List<StrategyManagerItem>();
+            var removed = new List<StrategyManagerItem>();
+            manager.StrategyAdded += added.Add;
+            manager.StrategyRemoved += removed.Add;
+            try
+            {
+                var first = Core.Instance.Strategies.CreateStrategy(info);
+                var second = Core.Instance.Strategies.CreateStrategy(info);
+                Assert.Equal(new[] { "Counting", "Counting-2" }, added.Select(i => i.CustomStrategyName));
+                Assert.Equal("Counting-2", new ß.StrategyRow(added[1]).GetCellValue(ß.StrategyRow.STRATEGY_NAME_COLUMN_INDEX).Item1);
+
+                // Start all: both run (on tasks) and log; the manager keeps each one's log.
+                manager.StartAll();
+                Assert.True(Wait(() => added.All(i => i.IsRunning && i.Logs.Count > 0)));
+                Assert.Equal("ran 5", new ß.StrategyLogItem(added[0].Logs[0]).GetCellValue(ß.StrategyLogItem.EVENT_COLUMN_INDEX).Item1);
+                Assert.False(manager.HasStoppedStrategies);
+
+                // The script's new version: the strategies are marked updatable; updating replaces each by one of the new
+                // version with its settings, running again.
+                first.Settings = new List<SettingItem> { new SettingItemObject("Period", 7) };
+                Core.Instance.Strategies.Update(typeof(NextVersion.Counting), nameof(StrategyManagerTests));
+                Assert.True(manager.HasNewVersionAvailableStrategies);
+                manager.UpdateAllStrategies();
+                Assert.Equal(new[] { first, second }, removed.Select(i => i.Strategy));
+                var updated = added.Skip(2).ToList();
+                Assert.Equal(2, updated.Count);
+                Assert.All(updated, i => Assert.IsType<NextVersion.Counting>(i.Strategy));
+                Assert.True(Wait(() => updated.All(i => i.IsRunning)));
+                Assert.Equal(new[] { 7, 5 }, updated.Select(i => ((Counting)i.Strategy).Period));
+                Assert.False(manager.HasNewVersionAvailableStrategies);
+
+                manager.StopAll();
+                Assert.True(Wait(() => manager.HasStoppedStrategies && !manager.HasWorkingStrategies));
+            }
+            finally
+            {
+                foreach (var item in added)
+                    StrategyManager.DeleteStrategy(item.Strategy);
+                ((IDisposable)manager).Dispose();
+            }
+        }
+
+        [Fact]
+        public void MetricsOfAStrategysMeterAreCollectedForItsEntryAndShownAsTheirValue()
+        {
+            var info = Core.Instance.Strategies.Register(typeof(Counting), nameof(StrategyManagerTests));
+            using var item = new StrategyManagerItem(Core.Instance.Strategies.CreateStrategy(info), 1);
+            using var meter = new Meter($"StrategyManagerPanel::{item.Strategy.Key}::{item.Strategy.Id}");
+            meter.CreateCounter<long>("trades").Add(5);
+            meter.CreateObservableGauge("pnl", () => 1.5);
+
+            item.ClearMetricsList();
+
+            Assert.Equal("5", item.MetricsList.Single(m => m.Name == "trades").FormatMetricValue());
+            Assert.Equal("1.5", item.MetricsList.Single(m => m.Name == "pnl").FormatMetricValue());
+            Assert.Equal("5", new ß.StrategyMetricItem(new StrategyMetric { Name = "trades", Value = 5 }).GetCellValue(ß.StrategyMetricItem.VALUE_COLUMN_INDEX).Item1);
+            StrategyManager.DeleteStrategy(item.Strategy);
+        }
+
         [Fact]
         public void ModePopupShowsWhichTablesThePanelShowsAndTheUsersClicksChangeThem()
         {

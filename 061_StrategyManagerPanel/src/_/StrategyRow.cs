@@ -1,6 +1,7 @@
 namespace ß
 {
     using System.Collections.Generic;
+    using StrategyManagerPanel;
     using TradingPlatform.BusinessLayer;
     using TradingPlatform.PresentationLayer.Renderers.Table;
 
@@ -54,7 +55,7 @@ namespace ß
             }
         }
 
-        public StrategyWrapper? StrategyWrapper { get; private set; }
+        public StrategyManagerItem? StrategyWrapper { get; private set; }
 
         public StrategyRow() : base()
         {
@@ -65,7 +66,7 @@ namespace ß
         /// DataObject points to the same wrapper, so table code that reads the row's data object
         /// gets the StrategyWrapper.
         /// </summary>
-        public StrategyRow(StrategyWrapper strategyWrapper) : this()
+        public StrategyRow(StrategyManagerItem strategyWrapper) : this()
         {
             StrategyWrapper = strategyWrapper;
             this.DataObject = strategyWrapper;
@@ -73,60 +74,60 @@ namespace ß
 
         public override List<TableColumnDefinition> ColumnsDefinition => new List<TableColumnDefinition>()
         {
-            new TableColumnDefinition(loc.key("Strategy Name"), TableComparingType.Alphabetic, 070, true, false)
+            new TableColumnDefinition(loc.key("Strategy Name"), TableComparingType.String, 070, true, false)
             {
                 HeaderToolTip = loc.key("Strategy Name"),
                 Visible = true,
                 AllowGrouping = true,
                 MenuIndex = 100
             },
-            new TableColumnDefinition(loc.key("Instance Name"), TableComparingType.Alphabetic, 070, true, false)
+            new TableColumnDefinition(loc.key("Instance Name"), TableComparingType.String, 070, true, false)
             {
                 HeaderToolTip = loc.key("Instance Name"),
                 Visible = true,
                 AllowGrouping = true,
                 MenuIndex = 150
             },
-            new TableColumnDefinition(loc.key("State"), TableComparingType.Alphabetic, 070, true, false)
+            new TableColumnDefinition(loc.key("State"), TableComparingType.String, 070, true, false)
             {
                 HeaderToolTip = loc.key("State"),
                 Visible = true,
                 AllowGrouping = true,
                 MenuIndex = 200
             },
-            new TableColumnDefinition(loc.key("Symbol"), TableComparingType.Alphabetic, 070, true, false)
+            new TableColumnDefinition(loc.key("Symbol"), TableComparingType.String, 070, true, false)
             {
                 HeaderToolTip = loc.key("Symbol"),
                 Visible = true,
                 AllowGrouping = true,
                 MenuIndex = 300
             },
-            new TableColumnDefinition(loc.key("Account"), TableComparingType.Alphabetic, 070, true, false)
+            new TableColumnDefinition(loc.key("Account"), TableComparingType.String, 070, true, false)
             {
                 HeaderToolTip = loc.key("Account"),
                 Visible = true,
                 AllowGrouping = true,
                 MenuIndex = 400
             },
-            new TableColumnDefinition(loc.key("Tags"), TableComparingType.Alphabetic, 070, true, false)
+            new TableColumnDefinition(loc.key("Tags"), TableComparingType.String, 070, true, false)
             {
                 HeaderToolTip = loc.key("Strategy tags"),
                 Visible = true,
                 MenuIndex = 500
             },
-            new TableColumnDefinition(loc.key("Active Action"), TableComparingType.Alphabetic, 070, true, false)
+            new TableColumnDefinition(loc.key("Active Action"), TableComparingType.String, 070, true, false)
             {
                 HeaderToolTip = loc.key("Strategy Active Action"),
                 Visible = true,
                 MenuIndex = 600
             },
-            new TableColumnDefinition(loc.key("Run Time"), TableComparingType.Alphabetic, 070, true, false)
+            new TableColumnDefinition(loc.key("Run Time"), TableComparingType.String, 070, true, false)
             {
                 HeaderToolTip = loc.key("The amount of time the strategy is running in the current instance of the platform"),
                 Visible = true,
                 MenuIndex = 800
             },
-            new TableColumnDefinition(loc.key("Updatable"), TableComparingType.Alphabetic, 070, true, false)
+            new TableColumnDefinition(loc.key("Updatable"), TableComparingType.String, 070, true, false)
             {
                 HeaderToolTip = loc.key("Indicates whether new strategy version is avaialble"),
                 Visible = true,
@@ -141,7 +142,7 @@ namespace ß
         /// including STRATEGY_RUNTIME_COLUMN_INDEX and STRATEGY_TAGS_COLUMN_INDEX, produce null
         /// values.
         /// </summary>
-        public override (object Value, string ToCompare) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
+        public override (object, string) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
         {
             object? value = null;
             string? ToCompare = null;

@@ -33,17 +33,17 @@ namespace ß
         
         public override List<TableColumnDefinition> ColumnsDefinition => new List<TableColumnDefinition>()
         {
-            new TableColumnDefinition(loc.key("Date"), TableComparingType.Convertible, 070, true)
+            new TableColumnDefinition(loc.key("Date"), TableComparingType.DateTime, 070, true)
             {
                 Width = 12
             },
-            new TableColumnDefinition(loc.key("Event"), TableComparingType.Alphabetic, 070, true),
+            new TableColumnDefinition(loc.key("Event"), TableComparingType.String, 070, true),
         };
 
         /// <summary>
         /// Unknown column indexes return a null value and null comparison text.
         /// </summary>
-        public override (object Value, string ToCompare) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
+        public override (object, string) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
         {
             object? value = null;
             string? ToCompare = null;
@@ -95,14 +95,14 @@ namespace ß
 
         public override List<TableColumnDefinition> ColumnsDefinition => new List<TableColumnDefinition>()
         {
-            new TableColumnDefinition(loc.key("Name"), TableComparingType.Alphabetic, 070, true),
-            new TableColumnDefinition(loc.key("Value"), TableComparingType.Alphabetic, 070, true),
+            new TableColumnDefinition(loc.key("Name"), TableComparingType.String, 070, true),
+            new TableColumnDefinition(loc.key("Value"), TableComparingType.String, 070, true),
         };
 
         /// <summary>
         /// Any other column index gives a null value and null comparison text.
         /// </summary>
-        public override (object Value, string ToCompare) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
+        public override (object, string) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
         {
             object? value = null;
             string? ToCompare = null;

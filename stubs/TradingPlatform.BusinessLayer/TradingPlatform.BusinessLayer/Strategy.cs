@@ -11,13 +11,22 @@ namespace TradingPlatform.BusinessLayer
     {
         private readonly List<StrategyLog> logs = new List<StrategyLog>();
         private bool created;
+        private StrategyState state = StrategyState.Created;
 
-        public StrategyState State { get; private set; } = StrategyState.Created;
+        public StrategyState State
+        {
+            get => this.state;
+            internal set
+            {
+                this.state = value;
+                Core.Instance.Strategies.OnStateChanged(this);
+            }
+        }
 
         /// <summary>The connections that the strategy trades on (the platform runs it while they are connected).</summary>
         public virtual string[] MonitoringConnectionsIds => new string[0];
 
-        public event Action<StrategyLog> NewLog;
+        public event Action<Strategy, StrategyEventArgs> NewLog;
 
         protected virtual void OnCreated() { }
         protected virtual void OnRun() { }
@@ -60,7 +69,7 @@ namespace TradingPlatform.BusinessLayer
             var log = new StrategyLog { Time = DateTime.UtcNow, Message = message, Level = level };
             lock (this.logs)
                 this.logs.Add(log);
-            this.NewLog?.Invoke(log);
+            this.NewLog?.Invoke(this, new StrategyEventArgs { StrategyState = this.State, LoggerEvent = log });
         }
     }
 }

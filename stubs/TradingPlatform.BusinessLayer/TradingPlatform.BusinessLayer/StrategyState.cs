@@ -8,5 +8,8 @@ namespace TradingPlatform.BusinessLayer
         Working,
         Stopped,
         Removed,
+        ConnectionLostRunning,
+        Loaded = Created,
+        Running = Working,
     }
 }

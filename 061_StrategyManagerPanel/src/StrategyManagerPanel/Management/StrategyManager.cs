@@ -8,29 +8,29 @@ using TradingPlatform.BusinessLayer;
 
 internal sealed class StrategyManager : IDisposable
 {
-	private readonly Dictionary<Strategy, StrategyItem> strategies;
+	private readonly Dictionary<Strategy, StrategyManagerItem> strategies;
 
 	private readonly Dictionary<ScriptKey, IList<SettingItem>> copiedSettings;
 
 	public event Action<Strategy> StrategyCreated;
 
-	public event Action<StrategyItem> StrategyAdded;
+	public event Action<StrategyManagerItem> StrategyAdded;
 
-	public event Action<StrategyItem> StrategyRemoved;
+	public event Action<StrategyManagerItem> StrategyRemoved;
 
-	public event Action<StrategyItem> StrategyStateChanged;
+	public event Action<StrategyManagerItem> StrategyStateChanged;
 
-	public event Action<StrategyItem> SelectedStrategyChanged;
+	public event Action<StrategyManagerItem> SelectedStrategyChanged;
 
-	public event Action<StrategyItem> StrategySettingsChanged;
+	public event Action<StrategyManagerItem> StrategySettingsChanged;
 
-	public event Action<StrategyItem> StrategyScriptUpdated;
+	public event Action<StrategyManagerItem> StrategyScriptUpdated;
 
-	public event Action<StrategyItem, LoggerEvent> StrategyLogAdded;
+	public event Action<StrategyManagerItem, LoggerEvent> StrategyLogAdded;
 
-	private StrategyItem selectedStrategy;
+	private StrategyManagerItem selectedStrategy;
 
-	public StrategyItem SelectedStrategy
+	public StrategyManagerItem SelectedStrategy
 	{
 		get
 		{
@@ -46,7 +46,7 @@ internal sealed class StrategyManager : IDisposable
 	{
 		get
 		{
-			return strategies.Values.Any((StrategyItem s) => !s.IsRunning);
+			return strategies.Values.Any((StrategyManagerItem s) => !s.IsRunning);
 		}
 	}
 
@@ -54,7 +54,7 @@ internal sealed class StrategyManager : IDisposable
 	{
 		get
 		{
-			return strategies.Values.Any((StrategyItem s) => s.IsRunning);
+			return strategies.Values.Any((StrategyManagerItem s) => s.IsRunning);
 		}
 	}
 
@@ -62,13 +62,13 @@ internal sealed class StrategyManager : IDisposable
 	{
 		get
 		{
-			return strategies.Values.Any((StrategyItem s) => s.NewVersionAvailable);
+			return strategies.Values.Any((StrategyManagerItem s) => s.NewVersionAvailable);
 		}
 	}
 
 	public StrategyManager()
 	{
-		strategies = new Dictionary<Strategy, StrategyItem>();
+		strategies = new Dictionary<Strategy, StrategyManagerItem>();
 		copiedSettings = new Dictionary<ScriptKey, IList<SettingItem>>();
 
 		Core.Instance.Strategies.StrategyRemoved += OnStrategyRemoved;
@@ -82,7 +82,7 @@ internal sealed class StrategyManager : IDisposable
 		s.NewLog += OnStrategyNewLog;
 		s.SettingsChanged += OnStrategySettingsChanged;
 		var num = GetNextIndex(s);
-		var value = new StrategyItem(s, num);
+		var value = new StrategyManagerItem(s, num);
 		strategies[s] = value;
 		// Written after the item is stored and before StrategyAdded fires, so handlers already
 		// find the item in the dictionary.
@@ -116,7 +116,7 @@ internal sealed class StrategyManager : IDisposable
 		}
 	}
 
-	internal void UpdateStrategy(StrategyItem s)
+	internal void UpdateStrategy(StrategyManagerItem s)
 	{
 		// The running state must be read before the strategy is stopped and deleted, because it
 		// decides whether the replacement gets started.
@@ -189,7 +189,7 @@ internal sealed class StrategyManager : IDisposable
 		return copiedSettings.ContainsKey(s);
 	}
 
-	internal void CopySettings(StrategyItem s)
+	internal void CopySettings(StrategyManagerItem s)
 	{
 		// Only one set of copied settings is kept, so copying from one strategy drops the settings
 		// copied from any other script.
