@@ -8,6 +8,7 @@ namespace TradingPlatform.BusinessLayer
         ConnectedAndDisconnected,
         /// <summary>Works while any of the connections is connected.</summary>
         Any,
+        NoDependency,
         OneConnection,
         TakeIntoAccountOnlyOneConnectionWhenConnected,
     }

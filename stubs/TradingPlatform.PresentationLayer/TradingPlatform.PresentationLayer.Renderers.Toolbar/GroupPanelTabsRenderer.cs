@@ -12,6 +12,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
         {
         }
 
+        /// <summary>Whether the user may drag the tabs into another order (the stand-in's tabs keep theirs).</summary>
+        public bool AllowMovingTabs { get; set; }
+
         /// <summary>The tabs' order changed (the user moved one).</summary>
         public event Action OnTabMoved;
 
