@@ -9,5 +9,8 @@ namespace TradingPlatform.BusinessLayer
         Stopped,
         Stopping,
         Removed,
+        ConnectionLostRunning,
+        Loaded = Created,
+        Running = Working,
     }
 }
