@@ -96,7 +96,10 @@ namespace PlatformHost
             switch (action)
             {
                 case "click":
-                    window.Browser.RaiseEvent(Resolve(pluginType, parts[0]), "click");
+                    // an element of the page, else an item of a native toolbar (or tab strip) with that text
+                    if (!window.Browser.RaiseEvent(Resolve(pluginType, parts[0]), "click"))
+                        window.RenderingControls.Select(c => c.Renderer).OfType<TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRenderer>()
+                            .SelectMany(t => t.Items).FirstOrDefault(i => i.Text == Resolve(pluginType, parts[0]))?.Click();
                     break;
                 case "input":
                     window.Browser.RaiseEvent(Resolve(pluginType, parts[0]) + "_value", "input", parts.Length > 1 ? value.Substring(parts[0].Length + 1) : string.Empty);

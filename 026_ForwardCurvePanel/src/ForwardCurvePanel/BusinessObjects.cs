@@ -55,9 +55,13 @@ namespace ForwardCurvePanel.BusinessObjects
         public ForwardCurveRootItem RootOpen(string root, string exchangeId, string connectionId) =>
             Roots.FirstOrDefault(r => r.Root == root && r.ExchangeID == exchangeId && r.ConnectionID == connectionId);
 
+        /// <summary>A root's contracts were loaded again (its curve points changed).</summary>
+        public event Action RootChanged;
+
         public ForwardCurveRootItem AddRoot(string root, string exchangeId, string connectionId)
         {
             var item = new ForwardCurveRootItem(root, exchangeId, connectionId);
+            item.OnRootChanged += OnRootChanged;
             Roots.Add(item);
             item.Reload(limit);
             return item;
@@ -66,7 +70,10 @@ namespace ForwardCurvePanel.BusinessObjects
         public void CloseTab(ForwardCurveRootItem root)
         {
             if (Roots.Remove(root))
+            {
+                root.OnRootChanged -= OnRootChanged;
                 root.Dispose();
+            }
         }
 
         /// <summary>Loads every root's contracts again.</summary>
@@ -87,8 +94,11 @@ namespace ForwardCurvePanel.BusinessObjects
             Roots.ForEach(r => r.Reload(limit));
         }
 
+        private void OnRootChanged() => RootChanged?.Invoke();
+
         public void Dispose()
         {
+            Roots.ForEach(r => r.OnRootChanged -= OnRootChanged);
             Roots.ForEach(r => r.Dispose());
             Roots.Clear();
         }

@@ -6,10 +6,10 @@ namespace ForwardCurvePanel
         internal static string CustomParameterActionName => nameof(CustomParameterActionName);
         internal static string DefaultPositionParameterName => nameof(DefaultPositionParameterName);
         internal static string DefaultPositionTypeParameterName => nameof(DefaultPositionTypeParameterName);
-        internal static string ErrorMixedConnection => nameof(ErrorMixedConnection);
-        internal static string ErrorMixedPrimCurrency => nameof(ErrorMixedPrimCurrency);
-        internal static string ErrorMixedSymType => nameof(ErrorMixedSymType);
-        internal static string ErrorUnknownRoot => nameof(ErrorUnknownRoot);
+        internal const string ErrorMixedConnection = nameof(ErrorMixedConnection);
+        internal const string ErrorMixedPrimCurrency = nameof(ErrorMixedPrimCurrency);
+        internal const string ErrorMixedSymType = nameof(ErrorMixedSymType);
+        internal const string ErrorUnknownRoot = nameof(ErrorUnknownRoot);
         internal static string ForwardContractSettingsPluginGuid => nameof(ForwardContractSettingsPluginGuid);
         internal static string ForwardCurvePanelGuid => nameof(ForwardCurvePanelGuid);
         internal static string ForwardCurvePanelShortName => nameof(ForwardCurvePanelShortName);

@@ -14,7 +14,7 @@ namespace ForwardCurvePanel.BusinessObjects
 	/// Forward curve for one futures root on one exchange and connection: real contract points plus
 	/// user custom points, kept sorted by expiration date.
 	/// </summary>
-	internal sealed class ForwardCurveRootItem : IDisposable
+	internal sealed partial class ForwardCurveRootItem : IDisposable
 	{
 		public string Root
 		{

@@ -10,5 +10,6 @@ namespace TradingPlatform.BusinessLayer
         Standard,
         Calendar,
         Index,
+        FuturesForwards,
     }
 }

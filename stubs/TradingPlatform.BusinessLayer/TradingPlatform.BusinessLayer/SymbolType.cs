@@ -31,5 +31,6 @@ namespace TradingPlatform.BusinessLayer
         Stocks,
         Combo,
         Spread,
+        FORWARD,
     }
 }

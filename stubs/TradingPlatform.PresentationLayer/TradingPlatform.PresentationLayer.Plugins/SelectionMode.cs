@@ -7,6 +7,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
         Single,
         Multiple,
         List,
+        Source,
         Multiselect = Multiple,
     }
 }

@@ -27,7 +27,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         private ScrollAnimationRenderer scrollBarAnimation;
         private bool disposed;
         private TableMovingType mode = TableMovingType.None;
-        private TableHitTestInfo lastMoveTestInfo;
+        public TableHitTestInfo lastMoveTestInfo;
         private Point movingColumnDownPoint;
         private Point mouseMoveLocation;
         private double movingColumnShift;

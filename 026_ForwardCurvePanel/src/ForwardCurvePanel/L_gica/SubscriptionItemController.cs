@@ -9,7 +9,7 @@ namespace ForwardCurvePanel.BusinessObjects
     /// One curve point: either a listed future or a custom expiry date and price, measured against
     /// a spot symbol.
     /// </summary>
-    internal class ForwardCurveExpDateItem : IDisposable
+    internal partial class ForwardCurveExpDateItem : IDisposable
     {
         public ForwardCurveExpDateItemType ItemType { get; private set; }
         public Symbol Symbol { get; private set; }

@@ -1,0 +1,10 @@
+// Stand-in for the trading platform's API: the mouse as a window sees it (where it is, in screen coordinates).
+using System.Drawing;
+
+namespace TradingPlatform.PresentationLayer.Plugins
+{
+    public partial class NativeMouse
+    {
+        public Point Position { get; set; }
+    }
+}

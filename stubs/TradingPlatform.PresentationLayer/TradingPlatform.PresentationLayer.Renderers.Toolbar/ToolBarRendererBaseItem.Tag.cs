@@ -1,0 +1,8 @@
+// Stand-in for the trading platform's API: what a toolbar item stands for (set by the plug-in that made it).
+namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
+{
+    public partial class ToolBarRendererBaseItem
+    {
+        public object Tag { get; set; }
+    }
+}

@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using ForwardCurvePanel.Presentation;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Integration;
+using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.ForwardCurve;
+using TradingPlatform.PresentationLayer.Renderers.Chart;
+using TradingPlatform.PresentationLayer.Renderers.Table;
+using TradingPlatform.PresentationLayer.Renderers.Toolbar;
+using Xunit;
+using Panel = global::ForwardCurvePanel.ForwardCurvePanel;
+using static Program.Tests.PluginWindows;
+
+namespace Program.Tests
+{
+    /// <summary>The forward curve panel (026, issue 14), opened from its GetInfo() in a stand-in window.</summary>
+    public class ForwardCurveTests
+    {
+        /// <summary>A broker with three forward contracts of the root CL, expiring one, two and three months ahead.</summary>
+        private sealed class ForwardsVendor : Vendor
+        {
+            public void Push(Message message) => this.PushMessage(message);
+
+            public override IList<MessageSymbol> GetSymbols(CancellationToken token) => Enumerable.Range(1, 3).Select(i => new MessageSymbol("CL" + i)
+            {
+                Name = "CL" + i, Root = "CL", ExchangeId = "NYMEX", SymbolType = SymbolType.Futures, FutureContractType = FutureContractType.FuturesForwards,
+                ExpirationDate = DateTime.UtcNow.Date.AddMonths(i), VariableTickList = new List<VariableTick> { new VariableTick(0.01, 0.01) },
+            }).ToList();
+        }
+
+        private static string Cell(Table table, int row, int column) =>
+            table.RowsArray.Single(r => r.item is ForwardCurveTableItem item && item.Index == row).item.GetCellValue(column).Item2;
+
+        [Fact]
+        public void ARootPickedInTheLookupShowsItsCurveAndTakesACustomPointDraggedOnTheChart()
+        {
+            var vendor = new ForwardsVendor();
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = "ForwardsBroker" }, () => vendor);
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = "ForwardsBroker", VendorName = "ForwardsBroker" });
+            Assert.True(connection.Connect().Success);
+            var window = Open<Panel>();
+            try
+            {
+                var panel = (Panel)window.Plugin;
+                var table = panel.Table;
+                var chart = window.RenderingControls.Select(c => c.Renderer).OfType<ForwardCurveChart>().Single();
+                for (int i = 1; i <= 3; i++)
+                    vendor.Push(new Last("CL" + i, 70 + i / 2.0, 1, DateTime.UtcNow));
+
+                // "+" on the tabs: the platform's symbol lookup (by the panel's name for it) picks the root CL.
+                ApplicationCommandOpenPlugin lookup = null;
+                Action<ApplicationCommand> capture = c => lookup = c as ApplicationCommandOpenPlugin ?? lookup;
+                Application.Instance.CommandSent += capture;
+                try
+                {
+                    var tabs = window.RenderingControls.Select(c => c.Renderer).OfType<GroupPanelTabsRenderer>().Single();
+                    tabs.Items.Single(i => i.Text == "+").Click();
+                    window.Pump();
+                }
+                finally
+                {
+                    Application.Instance.CommandSent -= capture;
+                }
+                Assert.Equal(global::ForwardCurvePanel.PluginKeys.SymbolLookupViewControllerGuid, lookup.Name);
+                ((Action<string, string, string>)lookup.Parameters[global::ForwardCurvePanel.PluginKeys.CustomParameterActionName])("CL", "NYMEX", connection.Id);
+
+                // The root's tab, and one column per contract (nearest first) with its price, expiry and days to expiry.
+                Assert.True(SpinWait.SpinUntil(() => { panel.OnAsyncTimer(); return Cell(table, 6, 5) != null && Cell(table, 6, 5) != string.Empty; }, TimeSpan.FromSeconds(5)));
+                var tab = window.RenderingControls.Select(c => c.Renderer).OfType<GroupPanelTabsRenderer>().Single().Items.OfType<ToolBarRendererGroupPanelItem>().Single();
+                Assert.True(tab.Selected);
+                var symbols = Enumerable.Range(1, 3).Select(i => Core.Instance.Symbols.Single(s => s.Connection == connection && s.Id == "CL" + i)).ToList();
+                Assert.Equal(symbols.Select(s => s.FormatPrice(s.Last)), new[] { 3, 4, 5 }.Select(c => Cell(table, 6, c)));
+                Assert.Equal(symbols.Select(s => s.Name), new[] { 3, 4, 5 }.Select(c => table.columns[c].HeaderText));
+                Assert.Equal(Core.Instance.TimeUtils.GetFormatedDate(symbols[0].ExpirationDate.Date), Cell(table, 0, 3));
+                Assert.False(table.columns[6].Visible && !table.columns[6].Hidden);
+
+                // The chart: the curve of the three prices.
+                Assert.Equal(symbols.Select(s => s.Last), chart.PricesSeries.Single().data.Select(p => p.y));
+
+                // A custom point after the first contract (the table's menu over its column), dragged to 71.3 on the chart.
+                table.lastMoveTestInfo = new TableHitTestInfo { ColumnIndex = 3 };
+                table.ContextMenuItems.Single(i => i.Text == global::ForwardCurvePanel.LocKeys.Indicator_mnuContactSettings).Click();
+                panel.OnAsyncTimer();
+                var custom = chart.PricesSeries.Single().data.OfType<TerceraXYSeriesModifyableData>().Single(p => p.AllowModifying);
+                Assert.True(chart.ModifyValue(chart.PricesSeries.Single(), custom, 71.3));
+                panel.OnAsyncTimer();
+                Assert.Contains(symbols[0].FormatPrice(71.3), new[] { 3, 4, 5, 6 }.Select(c => Cell(table, 6, c)));
+            }
+            finally
+            {
+                window.Close();
+                connection.Disconnect();
+            }
+        }
+    }
+}
