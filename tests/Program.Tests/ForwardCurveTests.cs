@@ -24,6 +24,15 @@ namespace Program.Tests
         {
             public void Push(Message message) => this.PushMessage(message);
 
+            /// <summary>Daily bars closing at 60 + the contract's number.</summary>
+            public override IList<IHistoryItem> LoadHistory(HistoryRequestParameters request) =>
+                Enumerable.Range(0, (int)(request.ToTime - request.FromTime).TotalDays).Select(d => (IHistoryItem)new HistoryItemBar
+                {
+                    TicksLeft = request.FromTime.Date.AddDays(d).Ticks,
+                    TicksRight = request.FromTime.Date.AddDays(d + 1).Ticks - 1,
+                    Close = 60 + int.Parse(request.SymbolId.Substring(2)),
+                }).ToList();
+
             public override IList<MessageSymbol> GetSymbols(CancellationToken token) => Enumerable.Range(1, 3).Select(i => new MessageSymbol("CL" + i)
             {
                 Name = "CL" + i, Root = "CL", ExchangeId = "NYMEX", SymbolType = SymbolType.Futures, FutureContractType = FutureContractType.FuturesForwards,
@@ -34,13 +43,23 @@ namespace Program.Tests
         private static string Cell(Table table, int row, int column) =>
             table.RowsArray.Single(r => r.item is ForwardCurveTableItem item && item.Index == row).item.GetCellValue(column).Item2;
 
+        private static (ForwardsVendor, Connection) Connect(string name)
+        {
+            var vendor = new ForwardsVendor();
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => vendor);
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
+            Assert.True(connection.Connect().Success);
+            return (vendor, connection);
+        }
+
+        /// <summary>Runs the panel's timer until the cell of the price row in that column shows something.</summary>
+        private static void WaitForPrice(Panel panel, int column) =>
+            Assert.True(SpinWait.SpinUntil(() => { panel.OnAsyncTimer(); return !string.IsNullOrEmpty(Cell(panel.Table, 6, column)); }, TimeSpan.FromSeconds(5)));
+
         [Fact]
         public void ARootPickedInTheLookupShowsItsCurveAndTakesACustomPointDraggedOnTheChart()
         {
-            var vendor = new ForwardsVendor();
-            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = "ForwardsBroker" }, () => vendor);
-            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = "ForwardsBroker", VendorName = "ForwardsBroker" });
-            Assert.True(connection.Connect().Success);
+            var (vendor, connection) = Connect("ForwardsBroker");
             var window = Open<Panel>();
             try
             {
@@ -92,6 +111,73 @@ namespace Program.Tests
             finally
             {
                 window.Close();
+                connection.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void SavedSettingsReopenTheRootWithItsCustomPointAndTheHistoryDatesShowPastCloses()
+        {
+            var (vendor, connection) = Connect("ForwardsBroker2");
+            var window = Open<Panel>();
+            IList<SettingItem> saved;
+            try
+            {
+                var panel = (Panel)window.Plugin;
+                for (int i = 1; i <= 3; i++)
+                    vendor.Push(new Last("CL" + i, 70 + i, 1, DateTime.UtcNow));
+                // A saved layout with the root CL, a custom point at 72.25 and the term structure.
+                panel.Settings = new List<SettingItem>
+                {
+                    new SettingItemGroup(global::ForwardCurvePanel.LocKeys.ForwardCurveSettings_Group_Contracts, new List<SettingItem>
+                    {
+                        new SettingItemGroup(global::ForwardCurvePanel.LocKeys.ForwardCurveSettings_Group_ChartSettings, new List<SettingItem>
+                        {
+                            new SettingItemString(global::ForwardCurvePanel.LocKeys.ForwardCurveSettings_String_Root, "CL"),
+                            new SettingItemString(global::ForwardCurvePanel.LocKeys.ForwardCurveSettings_String_ExchangeID, "NYMEX"),
+                            new SettingItemString(global::ForwardCurvePanel.LocKeys.ForwardCurveSettings_String_ConnectionID, connection.Id),
+                            new SettingItemBoolean(global::ForwardCurvePanel.LocKeys.ForwardCurveSettings_Boolean_ShowFairPrice, false),
+                            new SettingItemSymbol(global::ForwardCurvePanel.LocKeys.ForwardCurveSettings_SpotSymbol, null),
+                            new SettingItemGroup(global::ForwardCurvePanel.LocKeys.ForwardCurveSettings_Group_ExpirationDates, new List<SettingItem>
+                            {
+                                new SettingItemGroup(global::ForwardCurvePanel.LocKeys.Indicator_row, new List<SettingItem>
+                                {
+                                    new SettingItemDateTime(global::ForwardCurvePanel.LocKeys.ForwardCurveSettings_String_ExpDate, DateTime.UtcNow.Date.AddDays(45)),
+                                    new SettingItemDouble(global::ForwardCurvePanel.LocKeys.Indicator_thPrice, 72.25),
+                                }),
+                            }),
+                        }),
+                    }),
+                };
+                WaitForPrice(panel, 6);
+                var prices = new[] { 3, 4, 5, 6 }.Select(c => Cell(panel.Table, 6, c)).ToList();
+                Assert.Contains("72.25", prices);
+                saved = panel.Settings;
+
+                // History date 1 (three days ago) turned on: the contracts' daily closes of that day.
+                panel.Settings = new List<SettingItem>
+                {
+                    new SettingItemDateTime(global::ForwardCurvePanel.LocKeys.ForwardCurveSettings_HistoryDate1, DateTime.UtcNow.Date.AddDays(-3)),
+                    new SettingItemBoolean(global::ForwardCurvePanel.LocKeys.ForwardCurveSettings_Boolean_HistoryDate1Enabled, true),
+                };
+                Assert.True(SpinWait.SpinUntil(() => { panel.OnAsyncTimer(); return Cell(panel.Table, 13, 3) == "61.00"; }, TimeSpan.FromSeconds(5)));
+            }
+            finally
+            {
+                window.Close();
+            }
+
+            // The layout restored in another panel: the same root and custom point.
+            var restored = Open<Panel>();
+            try
+            {
+                restored.Plugin.Settings = saved;
+                WaitForPrice((Panel)restored.Plugin, 6);
+                Assert.Contains("72.25", new[] { 3, 4, 5, 6 }.Select(c => Cell(((Panel)restored.Plugin).Table, 6, c)));
+            }
+            finally
+            {
+                restored.Close();
                 connection.Disconnect();
             }
         }

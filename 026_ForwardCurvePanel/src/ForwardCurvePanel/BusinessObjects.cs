@@ -43,8 +43,9 @@ namespace ForwardCurvePanel.BusinessObjects
     using System.Linq;
 
     /// <summary>
-    /// The panel's futures roots, one tab each: opened once per root, exchange and connection; their contracts are loaded
-    /// again (up to the panel's expiry limit) when the limit changes or the panel asks for it.
+    /// The panel's futures roots, one tab each: opened once per root, exchange and connection; a new root's contracts are
+    /// loaded on the panel's next timer tick (after the custom points of a saved layout are added to it), and again (up to
+    /// the panel's expiry limit) when the limit changes or the panel asks for it.
     /// </summary>
     internal sealed class ForwardCurveRootItems : IDisposable
     {
@@ -63,7 +64,6 @@ namespace ForwardCurvePanel.BusinessObjects
             var item = new ForwardCurveRootItem(root, exchangeId, connectionId);
             item.OnRootChanged += OnRootChanged;
             Roots.Add(item);
-            item.Reload(limit);
             return item;
         }
 
