@@ -15,6 +15,7 @@ namespace TradingPlatform.BusinessLayer.Utils
         From = Current,
         To = DynamicFromTheLastPeriod,
         ServerToServer = DynamicFromTheLastPeriod,
+        Past = DynamicFromTheLastPeriod,
         ToNow = DynamicFromTheLastPeriod,
     }
 }

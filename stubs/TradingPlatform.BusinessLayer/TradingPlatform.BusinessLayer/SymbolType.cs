@@ -32,5 +32,6 @@ namespace TradingPlatform.BusinessLayer
         Combo,
         Spread,
         FORWARD,
+        Bond,
     }
 }

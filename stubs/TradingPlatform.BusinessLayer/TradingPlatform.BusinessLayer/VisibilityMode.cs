@@ -1,4 +1,5 @@
-// Stand-in for the trading platform's API: when a setting item is shown (User: in the settings that the user edits).
+// Stand-in for the trading platform's API: when a setting item is shown (User: in the settings that the user edits;
+// Level2: among the advanced ones).
 namespace TradingPlatform.BusinessLayer
 {
     public enum VisibilityMode
@@ -17,9 +18,11 @@ namespace TradingPlatform.BusinessLayer
         NeverVisible,
         /// <summary>Shown folded (a group whose items show when opened).</summary>
         Collapsed,
+        Level2,
         Enabled,
         Default = Visible,
         HiddenFromUser = Hidden,
+        Hide = Hidden,
         Never = AlwaysInvisible,
         Always = Visible,
     }

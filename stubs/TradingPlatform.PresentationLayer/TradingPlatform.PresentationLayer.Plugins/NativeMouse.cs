@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: the mouse as a window sees it (where it is, in screen coordinates).
+// Stand-in for the trading platform's API: the mouse as a window sees it (its position on the screen).
 using System.Drawing;
 
 namespace TradingPlatform.PresentationLayer.Plugins

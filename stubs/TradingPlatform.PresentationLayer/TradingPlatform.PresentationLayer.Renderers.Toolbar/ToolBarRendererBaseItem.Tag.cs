@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: what a toolbar item stands for (set by the plug-in that made it).
+// Stand-in for the trading platform's API: what a toolbar item stands for.
 namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
 {
     public partial class ToolBarRendererBaseItem

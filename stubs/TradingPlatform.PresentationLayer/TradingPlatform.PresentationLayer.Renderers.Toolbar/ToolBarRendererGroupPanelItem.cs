@@ -1,36 +1,41 @@
-// Stand-in for the trading platform's API: one tab of a tab strip: its text, whether it is the selected one, and its
-// close button (when allowed).
+// Stand-in for the trading platform's API: a tab of a group panel's tab strip (its panel's title, link colour, simulation
+// and delay marks, whether it can be closed, its selection). The user's part: pressing it, its action button and its
+// close button.
 using System;
 using System.Drawing;
+using TradingPlatform.PresentationLayer.Plugins.Services.Linking;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
 {
-    public partial class ToolBarRendererGroupPanelItem : ToolBarRendererButtonItem
+    public partial class ToolBarRendererGroupPanelItem : ToolBarRendererBaseItem
     {
-        public bool IsSimulated { get; set; }
-        public bool AllowClose { get; set; }
-        public bool AllowBurger { get; set; }
         public bool Selected { get; set; }
+        public LinkingColor LinkingColor { get; set; }
+        public bool IsSimulated { get; set; }
+        public string SimulationText { get; set; }
+        public int DelayValueMs { get; set; }
+        public bool AllowClose { get; set; } = true;
+        public bool AllowBurger { get; set; }
 
+        /// <summary>The colour of the tab's text (its link colour's when it has one).</summary>
+        public Color TextColor { get; private set; }
+
+        public event Action OnMouseDown;
+        public event Action OnActionMouseClick;
         public event Action OnCloseMouseClick;
 
-        /// <summary>The user's click on the tab's close button (nothing happens when closing is not allowed).</summary>
-        public void Close()
+        public void UpdateTextColor() => this.TextColor = this.LinkingColor?.Color ?? Color.Empty;
+
+        public void MouseDown() => this.OnMouseDown?.Invoke();
+
+        public void ActionMouseClick() => this.OnActionMouseClick?.Invoke();
+
+        public void CloseMouseClick()
         {
-            if (this.Visible && this.Enabled && this.AllowClose)
+            if (this.AllowClose)
                 this.OnCloseMouseClick?.Invoke();
         }
 
         public override string ToString() => base.ToString() + (this.Selected ? " selected" : string.Empty);
-
-        internal override void Draw(Graphics graphics, Rectangle bounds, Font font, Color textColor)
-        {
-            if (this.Selected)
-            {
-                using var selected = new SolidBrush(Color.FromArgb(60, textColor));
-                graphics.FillRectangle(selected, bounds);
-            }
-            base.Draw(graphics, bounds, font, textColor);
-        }
     }
 }
