@@ -31,6 +31,7 @@ namespace TradingPlatform.BusinessLayer
         Stocks,
         Combo,
         Spread,
+        FORWARD,
         Bond,
     }
 }
