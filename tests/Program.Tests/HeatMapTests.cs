@@ -44,6 +44,13 @@ namespace Program.Tests
             return container.GetType().GetProperty("Symbol").GetValue(container) == symbol;
         });
 
+        // The cells are made anew while a load runs: a look at one then may find it half made, so a wait looks again.
+        private static void WaitFor(Func<bool> condition) => SyteNoFixture.WaitFor(() =>
+        {
+            try { return condition(); }
+            catch (Exception e) when (e is NullReferenceException || e is InvalidOperationException || e is System.Reflection.TargetInvocationException) { return false; }
+        });
+
         private static double Value(object cell) => (double)cell.GetType().GetMethod("GetValue").Invoke(cell, null);
 
         private static Color Background(object cell) => (Color)cell.GetType().GetProperty("Background").GetValue(cell);
@@ -65,7 +72,7 @@ namespace Program.Tests
         }
 
         /// <summary>The server's quote with the day's change given, pushed until the symbol shows it (the subscription is asynchronous).</summary>
-        private void Quote(Symbol symbol, double changePercent, double volume) => SyteNoFixture.WaitFor(() =>
+        private void Quote(Symbol symbol, double changePercent, double volume) => WaitFor(() =>
         {
             this.f.Exchange.SetQuote(symbol.Id, new QuoteData { Bid = 100, Ask = 100.25, ChangePercent = changePercent / 100, Volume = volume });
             return Math.Abs(symbol.ChangePercentage - changePercent) < 1e-9;
@@ -86,12 +93,12 @@ namespace Program.Tests
             });
             Assert.Equal("쓭", sent.Name);
             ((Action<IList<Symbol>>)sent.Parameters["쒖"])(new List<Symbol> { this.f.Symbol, this.f.Other });
-            SyteNoFixture.WaitFor(() => window.Title.EndsWith(" (2)"));
+            WaitFor(() => window.Title.EndsWith(" (2)"));
 
             this.Quote(this.f.Symbol, 2, 500);
             this.Quote(this.f.Other, -1, 300);
             var theme = Application.Instance.Themes.SelectedTheme;
-            SyteNoFixture.WaitFor(() =>
+            WaitFor(() =>
             {
                 window.Plugin.OnAsyncTimer();
                 return Background(Cell(window, "Grid", this.f.Symbol)) == theme.SuccessColor && Background(Cell(window, "Cells", this.f.Other)) == theme.DangerColor;
@@ -115,22 +122,22 @@ namespace Program.Tests
             data.SelectedItem = data.Items.Single(i => (int)i.Value == 1);
 
             // yesterday by default: 105 after 100
-            SyteNoFixture.WaitFor(() => Math.Abs(Value(Cell(window, "Grid", this.f.Symbol)) - 5) < 1e-9 && toolbar.Items.Last().Text == string.Empty);
+            WaitFor(() => Math.Abs(Value(Cell(window, "Grid", this.f.Symbol)) - 5) < 1e-9 && toolbar.Items.Last().Text == string.Empty);
             Assert.Equal(0, Value(Cell(window, "Grid", this.f.Other)));
             Assert.True(toolbar.Items[9].Visible && toolbar.Items[10].Visible);
 
             toolbar.Items[9].Click();
-            SyteNoFixture.WaitFor(() => Math.Abs(Value(Cell(window, "Grid", this.f.Symbol)) - 400d / 96) < 1e-9);
+            WaitFor(() => Math.Abs(Value(Cell(window, "Grid", this.f.Symbol)) - 400d / 96) < 1e-9);
 
             var sent = Sent(() => toolbar.Items[10].Click());
             Assert.Equal("DatePickerPluginName", sent.Name);
             ((Action<DateTime>)sent.Parameters["ParameterKey_DateSelected"])(DateTime.UtcNow.Date);
-            SyteNoFixture.WaitFor(() => Math.Abs(Value(Cell(window, "Grid", this.f.Symbol)) - 500d / 105) < 1e-9);
+            WaitFor(() => Math.Abs(Value(Cell(window, "Grid", this.f.Symbol)) - 500d / 105) < 1e-9);
             Assert.Equal(DateTime.UtcNow.Date.ToShortDateString(), toolbar.Items[10].Text);
 
             // a day with no bar of its own (tomorrow) shows no change
             toolbar.Items[11].Click();
-            SyteNoFixture.WaitFor(() => Value(Cell(window, "Grid", this.f.Symbol)) == 0 && toolbar.Items.Last().Text == string.Empty);
+            WaitFor(() => Value(Cell(window, "Grid", this.f.Symbol)) == 0 && toolbar.Items.Last().Text == string.Empty);
             window.Close();
         }
 
@@ -145,7 +152,7 @@ namespace Program.Tests
             window.Plugin.Settings = settings;
             Assert.False(window.RenderingControls.Single(c => c.Id == "Grid").Visible);
             Assert.True(window.RenderingControls.Single(c => c.Id == "Cells").Visible);
-            SyteNoFixture.WaitFor(() => Value(Cell(window, "Cells", this.f.Symbol)) == 500);
+            WaitFor(() => Value(Cell(window, "Cells", this.f.Symbol)) == 500);
 
             // a right click on ES's cell: the panel's items come first in its menu; "remove" takes the cell away
             var cells = window.RenderingControls.Single(c => c.Id == "Cells");
