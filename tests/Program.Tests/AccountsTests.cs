@@ -103,13 +103,17 @@ namespace Program.Tests
             var window = NativeWindow.Open(typeof(AccountDetails));
             var table = window.Plugin.Table();
             window.Plugin.CurrentAccount = this.f.Account;
-            TableRow Row(string key) => table.RowsArray.FirstOrDefault(r => (r.item?.DataObject as VerticalTableInfoItem)?.Key == key);
+            TableRow Row(string key)
+            {
+                lock (table.RowsArray)
+                    return table.RowsArray.FirstOrDefault(r => (r.item?.DataObject as VerticalTableInfoItem)?.Key == key);
+            }
             // The details load once the choice has rested a moment (and again for each account chosen meanwhile).
-            SyteNoFixture.WaitFor(() => Row(Key("쓗"))?.Cells[1].Value as string == this.f.Account.Name);
+            var canTrade = this.f.Account.AdditionalInfo.Single();
+            SyteNoFixture.WaitFor(() => Row(Key("쓗"))?.Cells[1].Value as string == this.f.Account.Name && Row(canTrade.Id) != null);
 
             Assert.Equal(this.f.Account.Balance, Row(Key("쑽")).Cells[1].Value);
             // The connection's own info field is a row of its group.
-            var canTrade = this.f.Account.AdditionalInfo.Single();
             Assert.Equal((canTrade.Value, canTrade.GroupInfo), (Row(canTrade.Id).Cells[1].Value, Row(canTrade.Id).Cells[2].Value));
 
             // The account's category is edited in place and kept as the account's own property.
