@@ -43,8 +43,9 @@ namespace ForwardCurvePanel.BusinessObjects
     using System.Linq;
 
     /// <summary>
-    /// The panel's futures roots, one tab each: opened once per root, exchange and connection; their contracts are loaded
-    /// again (up to the panel's expiry limit) when the limit changes or the panel asks for it.
+    /// The panel's futures roots, one tab each: opened once per root, exchange and connection; a new root's contracts are
+    /// loaded on the panel's next timer tick (after the custom points of a saved layout are added to it), and again (up to
+    /// the panel's expiry limit) when the limit changes or the panel asks for it.
     /// </summary>
     internal sealed class ForwardCurveRootItems : IDisposable
     {
@@ -55,18 +56,24 @@ namespace ForwardCurvePanel.BusinessObjects
         public ForwardCurveRootItem RootOpen(string root, string exchangeId, string connectionId) =>
             Roots.FirstOrDefault(r => r.Root == root && r.ExchangeID == exchangeId && r.ConnectionID == connectionId);
 
+        /// <summary>A root's contracts were loaded again (its curve points changed).</summary>
+        public event Action RootChanged;
+
         public ForwardCurveRootItem AddRoot(string root, string exchangeId, string connectionId)
         {
             var item = new ForwardCurveRootItem(root, exchangeId, connectionId);
+            item.OnRootChanged += OnRootChanged;
             Roots.Add(item);
-            item.Reload(limit);
             return item;
         }
 
         public void CloseTab(ForwardCurveRootItem root)
         {
             if (Roots.Remove(root))
+            {
+                root.OnRootChanged -= OnRootChanged;
                 root.Dispose();
+            }
         }
 
         /// <summary>Loads every root's contracts again.</summary>
@@ -87,8 +94,11 @@ namespace ForwardCurvePanel.BusinessObjects
             Roots.ForEach(r => r.Reload(limit));
         }
 
+        private void OnRootChanged() => RootChanged?.Invoke();
+
         public void Dispose()
         {
+            Roots.ForEach(r => r.OnRootChanged -= OnRootChanged);
             Roots.ForEach(r => r.Dispose());
             Roots.Clear();
         }

@@ -1,5 +1,6 @@
 // Stand-in for the trading platform's API: the tab strip of a window that holds several panels as tabs. The user's
-// part: pressing a tab, moving a tab to another place, dragging a tab out of the strip.
+// part: pressing a tab, moving a tab to another place, dragging a tab out of the strip. A tab's menu asks its owner to close the tab
+// or to show its settings (with what the tab stands for).
 using System;
 using TradingPlatform.PresentationLayer.Plugins;
 
@@ -33,5 +34,19 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
 
         /// <summary>The user drags the tab out of the strip.</summary>
         public void DragOutside(ToolBarRendererBaseItem item) => this.OnDragOutside?.Invoke(item);
+        public event Action<object> CloseRequested;
+        public event Action<object> SettingsRequested;
+
+        /// <summary>The user's "close" in a tab's menu.</summary>
+        public void RequestClose(ToolBarRendererBaseItem item) => this.CloseRequested?.Invoke(item.Tag);
+
+        /// <summary>The user's "settings" in a tab's menu.</summary>
+        public void RequestSettings(ToolBarRendererBaseItem item) => this.SettingsRequested?.Invoke(item.Tag);
+
+        public void RemoveItem(ToolBarRendererBaseItem item)
+        {
+            this.Items.Remove(item);
+            this.BGisDirty();
+        }
     }
 }
