@@ -190,7 +190,8 @@ namespace Program.Tests
                 Application.Instance.SaveFileDialog = (name, filter) => file;
                 try
                 {
-                    typeof(Plugin).GetMethod("ExportData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(window.Plugin, null);
+                    // The export starts the matrix's calculation again: its drawing is waited for before the panel closes.
+                    RenderedAgain(window, () => typeof(Plugin).GetMethod("ExportData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(window.Plugin, null));
                     var lines = System.IO.File.ReadAllLines(file);
                     Assert.Equal(4, lines.Length);
                     Assert.StartsWith("C", lines[3]);
