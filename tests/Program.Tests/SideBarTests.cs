@@ -98,7 +98,8 @@ namespace Program.Tests
             // Opened in search mode with the text: each connected connection is searched on a worker thread.
             var window = OpenSideBar(new List<IPluginInfoBase> { chart, tool }, name.ToLowerInvariant() + "z");
             IList<object> Rows() => window.Browser.ViewControllers.Where(c => c.GetType().Name == "쓖쓢").Cast<object>().ToList();
-            SyteNoFixture.WaitFor(() => Rows().Count == 1);
+            // The row comes before its name is written: both are waited for.
+            SyteNoFixture.WaitFor(() => Rows().Count == 1 && window.Browser.Elements.ContainsKey(((ViewController)Rows()[0]).ElementId + "_name"));
             var row = (ViewController)Rows().Single();
             Assert.Contains("<b>" + name + "Z</b>6", window.Browser.Elements[row.ElementId + "_name"].Values.Values);
 
