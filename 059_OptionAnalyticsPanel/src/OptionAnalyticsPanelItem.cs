@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using OptionAnalyticsPanel.Business;
+using global::OptionAnalyticsPanel.Business;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Options;
 using TradingPlatform.PresentationLayer.Plugins.WatchlistPanel;

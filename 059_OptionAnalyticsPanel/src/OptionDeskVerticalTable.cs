@@ -1,5 +1,5 @@
-using OptionAnalyticsPanel.Charts;
-using OptionAnalyticsPanel.Services;
+using global::OptionAnalyticsPanel.Charts;
+using global::OptionAnalyticsPanel.Services;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

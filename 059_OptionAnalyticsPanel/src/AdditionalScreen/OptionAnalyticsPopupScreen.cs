@@ -2,8 +2,8 @@ namespace OptionAnalyticsPanel.AdditionalScreen
 {
     using System.Drawing;
 
-    using OptionAnalyticsPanel.AdditionalScreens.OptionAnalyticsPopupScreen.Screens;
-    using OptionAnalyticsPanel.Business;
+    using global::OptionAnalyticsPanel.AdditionalScreens.OptionAnalyticsPopupScreen.Screens;
+    using global::OptionAnalyticsPanel.Business;
     using TradingPlatform.BusinessLayer;
     using TradingPlatform.PresentationLayer.Plugins;
 

@@ -1,6 +1,6 @@
-using OptionAnalyticsPanel.Business;
-using OptionAnalyticsPanel.AdditionalScreens.Pages;
-using OptionAnalyticsPanel.Components;
+using global::OptionAnalyticsPanel.Business;
+using global::OptionAnalyticsPanel.AdditionalScreens.Pages;
+using global::OptionAnalyticsPanel.Components;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Options;
+using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 
 namespace OptionAnalyticsPanel.Business

@@ -1,4 +1,5 @@
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.PresentationLayer.Plugins.Hotkeys;
 
 namespace OptionAnalyticsPanel.Business
@@ -25,7 +26,7 @@ namespace OptionAnalyticsPanel.Business
             base.Action(sender);
             // The hotkey can fire for any sender. The cast gives null for anything that is not an
             // OptionAnalyticsPanel.
-            var optionAnalyticsPanel = sender as OptionAnalytics.OptionAnalyticsPanel;
+            var optionAnalyticsPanel = sender as global::OptionAnalyticsPanel.OptionAnalyticsPanel;
 
             if (optionAnalyticsPanel == null) return;
             // If the panel's mode selector is not yet set, the key press is ignored.

@@ -1,5 +1,5 @@
-using OptionAnalyticsPanel.AdditionalScreens.OptionAnalyticsPopupScreen.Screens;
-using OptionAnalyticsPanel.Business;
+using global::OptionAnalyticsPanel.AdditionalScreens.OptionAnalyticsPopupScreen.Screens;
+using global::OptionAnalyticsPanel.Business;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

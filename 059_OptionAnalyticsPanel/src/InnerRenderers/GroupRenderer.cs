@@ -1,5 +1,5 @@
 using System.Drawing;
-using OptionAnalyticsPanel.Business;
+using global::OptionAnalyticsPanel.Business;
 using System.Collections.Generic;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;

@@ -1,5 +1,5 @@
 using OptionAnalyticsPanel;
-using OptionAnalyticsPanel.Business;
+using global::OptionAnalyticsPanel.Business;
 using OptionAnalyticsPanel.Renderers;
 using System;
 using System.Collections.Generic;
@@ -16,8 +16,8 @@ using TradingPlatform.PresentationLayer.Renderers.Toolbar;
 namespace OptionAnalyticsPanel.InnerRenderers
 {
     internal class VerticalOptionDesk : 
-    OptionAnalyticsPanel.InnerRenderers.GroupRenderer, 
-    OptionAnalyticsPanel.Business.IOptionAnalyticsData,
+    global::OptionAnalyticsPanel.InnerRenderers.GroupRenderer, 
+    global::OptionAnalyticsPanel.Business.IOptionAnalyticsData,
     쓠.쓠쒠,
     IDisposable,
     TradingPlatform.PresentationLayer.Plugins.ILocalizable,
@@ -30,7 +30,7 @@ namespace OptionAnalyticsPanel.InnerRenderers
         private ToolBarRendererLabelItem rightLabel;
         private ToolBarRendererLabelItem leftLabel;
         private ToolBarSerieSelectorButtonItem serieSelector;
-        private readonly OptionAnalyticsPanel.Business.OptionAnalyticsProcessor processor;
+        private readonly global::OptionAnalyticsPanel.Business.OptionAnalyticsProcessor processor;
         private bool maxVolumeHighlighted;
         private bool maxOIHighlighted;
         private bool _highlightMaxVolume;
@@ -45,7 +45,7 @@ namespace OptionAnalyticsPanel.InnerRenderers
         private int strikesCount = int.MaxValue;
         private List<OptionSerie> selectedSeries = new List<OptionSerie>();
         private bool notifyChanges = true;
-        private OptionAnalyticsPanel.InnerRenderers.OptionDeskState state = OptionAnalyticsPanel.InnerRenderers.OptionDeskState.NoData;
+        private global::OptionAnalyticsPanel.InnerRenderers.OptionDeskState state = global::OptionAnalyticsPanel.InnerRenderers.OptionDeskState.NoData;
 
         public PriceModel PricingModel
         {
@@ -150,7 +150,7 @@ namespace OptionAnalyticsPanel.InnerRenderers
         /// Every state keeps the selector visible. Only the empty-table message and comment differ
         /// between states, and Normal clears them.
         /// </summary>
-        public OptionAnalyticsPanel.InnerRenderers.OptionDeskState State
+        public global::OptionAnalyticsPanel.InnerRenderers.OptionDeskState State
         {
             get => state;
             set
@@ -158,22 +158,22 @@ namespace OptionAnalyticsPanel.InnerRenderers
                 state = value;
                 switch (state)
                 {
-                    case OptionAnalyticsPanel.InnerRenderers.OptionDeskState.Normal:
+                    case global::OptionAnalyticsPanel.InnerRenderers.OptionDeskState.Normal:
                         serieSelector.Visible = true;
                         table.NoDataMessage = string.Empty;
                         table.NoDataComment = string.Empty;
                         break;
-                    case OptionAnalyticsPanel.InnerRenderers.OptionDeskState.Loading:
+                    case global::OptionAnalyticsPanel.InnerRenderers.OptionDeskState.Loading:
                         serieSelector.Visible = true;
                         table.NoDataMessage = a.ax.쓴쑽();
                         table.NoDataComment = a.ax.쓴쓈();
                         break;
-                    case OptionAnalyticsPanel.InnerRenderers.OptionDeskState.NoData:
+                    case global::OptionAnalyticsPanel.InnerRenderers.OptionDeskState.NoData:
                         serieSelector.Visible = true;
                         table.NoDataMessage = a.ax.쓴쓛();
                         table.NoDataComment = a.ax.쓴쓸();
                         break;
-                    case OptionAnalyticsPanel.InnerRenderers.OptionDeskState.NoSelectedData:
+                    case global::OptionAnalyticsPanel.InnerRenderers.OptionDeskState.NoSelectedData:
                         serieSelector.Visible = true;
                         table.NoDataMessage = a.ax.쓴쓛();
                         table.NoDataComment = a.ax.쓴쒄();
@@ -197,7 +197,7 @@ namespace OptionAnalyticsPanel.InnerRenderers
         /// <summary>
         /// The processor is shared and receives the paper orders. It is not disposed here.
         /// </summary>
-        public VerticalOptionDesk(INativeWindow native, OptionAnalyticsPanel.Business.OptionAnalyticsProcessor shared)
+        public VerticalOptionDesk(INativeWindow native, global::OptionAnalyticsPanel.Business.OptionAnalyticsProcessor shared)
     : base(native)
         {
             processor = shared;
@@ -740,10 +740,10 @@ namespace OptionAnalyticsPanel.InnerRenderers
                     var item = table.RowsArray[index].item as 쓠.쓠쓣;
                     if (item != null)
                     {
-                        var verticalItemType = OptionAnalyticsPanel.OptionDeskVerticalItemType.None;
+                        var verticalItemType = global::OptionAnalyticsPanel.OptionDeskVerticalItemType.None;
                         if (item.CallSymbol != null && item.CallSymbol.StrikePrice <= underlierPrice)
                         {
-                            verticalItemType = OptionAnalyticsPanel.OptionDeskVerticalItemType.CallStrikeLessATM;
+                            verticalItemType = global::OptionAnalyticsPanel.OptionDeskVerticalItemType.CallStrikeLessATM;
                             callATM = index;
                         }
 
@@ -751,7 +751,7 @@ namespace OptionAnalyticsPanel.InnerRenderers
                         // ends up as PutStrikeMoreATM.
                         if (item.PutSymbol != null && item.PutSymbol.StrikePrice > underlierPrice)
                         {
-                            verticalItemType = OptionAnalyticsPanel.OptionDeskVerticalItemType.PutStrikeMoreATM;
+                            verticalItemType = global::OptionAnalyticsPanel.OptionDeskVerticalItemType.PutStrikeMoreATM;
                             if (putATM == -1)
                                 putATM = index;
                         }

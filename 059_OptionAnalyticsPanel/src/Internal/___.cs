@@ -1,5 +1,5 @@
-using OptionAnalyticsPanel.Business;
-using OptionAnalyticsPanel.InnerRenderers;
+using global::OptionAnalyticsPanel.Business;
+using global::OptionAnalyticsPanel.InnerRenderers;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,7 +1,7 @@
 namespace OptionAnalyticsPanel.Items;
 
-using OptionAnalyticsPanel.Business;
-using OptionAnalyticsPanel.Problems;
+using global::OptionAnalyticsPanel.Business;
+using global::OptionAnalyticsPanel.Problems;
 using System;
 using System.Collections.Generic;
 using TradingPlatform.BusinessLayer;
@@ -20,7 +20,7 @@ class OptionDeskVerticalItem : TableItem
     internal const int StrikeColumnIndex =31;
 
     private Symbol _currentSymbol;
-    private OptionAnalyticsPanel.OptionDeskVerticalItemType _ItemType;
+    private global::OptionAnalyticsPanel.OptionDeskVerticalItemType _ItemType;
     private Symbol _underlier;
     private double _StrikePrice;
     private DateTime _ExpirationDate;
@@ -41,7 +41,7 @@ class OptionDeskVerticalItem : TableItem
         }
     }
 
-    public OptionAnalyticsPanel.OptionDeskVerticalItemType ItemType {
+    public global::OptionAnalyticsPanel.OptionDeskVerticalItemType ItemType {
         get => _ItemType;
         set
         {
@@ -317,12 +317,12 @@ class OptionDeskVerticalItem : TableItem
 
         new TableColumnDefinition(loc.key(nameof(CallRealPosQnt)), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key("CallBid"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = true
         },
         new TableColumnDefinition(
@@ -332,12 +332,12 @@ class OptionDeskVerticalItem : TableItem
             fullMatch: true,
             touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = true
         },
         new TableColumnDefinition(loc.key("CallAsk"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = true
         },
         new TableColumnDefinition(
@@ -347,13 +347,13 @@ class OptionDeskVerticalItem : TableItem
             fullMatch: true,
             touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = true
         },
         new TableColumnDefinition(
             loc.key("CallLast"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = true
         },
         new TableColumnDefinition(
@@ -363,7 +363,7 @@ class OptionDeskVerticalItem : TableItem
             fullMatch: true,
             touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(
@@ -373,42 +373,42 @@ class OptionDeskVerticalItem : TableItem
             fullMatch: true,
             touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key(nameof(CallPaper)), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = true
         },
         new TableColumnDefinition(loc.key(nameof(CallIV)), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = true
         },
         new TableColumnDefinition(loc.key(nameof(CallDelta)), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key(nameof(CallGamma)), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key(nameof(CallTheta)), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key(nameof(CallVega)), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key(nameof(CallRho)), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(
@@ -418,216 +418,216 @@ class OptionDeskVerticalItem : TableItem
             fullMatch: true,
             touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key("CallTrades"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(
             loc.key("CallLastD"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key("CallBidD"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key("CallAskD"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(
             loc.key("CallChange"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(
             loc.key("CallChangeP"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key("CallOpen"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key("CallHigh"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key("CallLow"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key("CallPrevClose"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key("CallPrevOpenInt"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key("CallOpenInt"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key("CallOIVol"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key("CallVolVolD"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key("CallOIVolD"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         #endregion
         #region PutCall
         new TableColumnDefinition(loc.key("Strike"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = true
         },
         new TableColumnDefinition(loc.key("PutOIVolD"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key("PutVolVolD"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key("PutOIVol"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(
             loc.key("PutOpenInt"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(
             loc.key("PutPrevOpenInt"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key("PutPrevClose"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key("PutLow"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key("PutHigh"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key("PutOpen"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key("PutChangeP"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key("PutChange"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key("PutAskD"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key("PutBidD"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key("PutLastD"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(
             loc.key("PutTrades"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(
             loc.key("PutVolume"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key(nameof(PutRho)), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key(nameof(PutVega)), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key(nameof(PutTheta)), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key(nameof(PutGamma)), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key(nameof(PutDelta)), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key(nameof(PutIV)), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = true
         },
         new TableColumnDefinition(loc.key(nameof(PutPaper)), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = true
         },
         new TableColumnDefinition(loc.key("PutLastDateTime"), TableComparingType.DateTime, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(
@@ -637,12 +637,12 @@ class OptionDeskVerticalItem : TableItem
             fullMatch: true,
             touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
         new TableColumnDefinition(loc.key("PutLast"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = true
         },
         new TableColumnDefinition(
@@ -652,12 +652,12 @@ class OptionDeskVerticalItem : TableItem
             fullMatch: true,
             touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = true
         },
         new TableColumnDefinition(loc.key("PutAsk"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = true
         },
         new TableColumnDefinition(
@@ -667,24 +667,24 @@ class OptionDeskVerticalItem : TableItem
             fullMatch: true,
             touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = true
         },
         new TableColumnDefinition(loc.key("PutBid"), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = true
         },
         new TableColumnDefinition(loc.key(nameof(PutRealPosQnt)), TableComparingType.Double, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false
         },
 
         #endregion
         new TableColumnDefinition(loc.key("ExpirationDateTime"), TableComparingType.String, width: 70, fullMatch: true, touchable: false)
         {
-            HeaderToolTip = loc.key(nameof(OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
+            HeaderToolTip = loc.key(nameof(global::OptionAnalyticsPanel.Business.Constants.ColumndHeaderToopTip)),
             Visible = false,
             Hidden = true
         }

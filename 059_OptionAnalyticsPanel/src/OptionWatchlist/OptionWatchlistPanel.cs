@@ -1,6 +1,6 @@
 #nullable disable
-using OptionAnalyticsPanel.AdditionalScreens;
-using OptionAnalyticsPanel.Business;
+using global::OptionAnalyticsPanel.AdditionalScreens;
+using global::OptionAnalyticsPanel.Business;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -15,8 +15,8 @@ using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using TradingPlatform.PresentationLayer.Plugins.WatchlistPanel;
 using TradingPlatform.PresentationLayer.Renderers.Table;
 using TradingPlatform.PresentationLayer.Renderers.Toolbar;
-using OptionAnalyticsPanel.Tools;
-using static OptionAnalyticsPanel.Business.OptionAnalyticsConstant;
+using global::OptionAnalyticsPanel.Tools;
+using static global::OptionAnalyticsPanel.Business.OptionAnalyticsConstant;
 
 namespace OptionAnalyticsPanel.OptionWatchlist;
 

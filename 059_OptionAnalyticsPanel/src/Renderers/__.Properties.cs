@@ -1,8 +1,8 @@
-using OptionAnalyticsPanel.AdditionalScreens.OptionAnalyticsPopupScreen.Screens;
+using global::OptionAnalyticsPanel.AdditionalScreens.OptionAnalyticsPopupScreen.Screens;
 using System;
 using System.Drawing;
 using System.Linq;
-using OptionAnalyticsPanel.Business;
+using global::OptionAnalyticsPanel.Business;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Plugins;

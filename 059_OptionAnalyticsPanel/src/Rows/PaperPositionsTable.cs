@@ -1,4 +1,4 @@
-using OptionAnalyticsPanel.Business;
+using global::OptionAnalyticsPanel.Business;
 using OptionAnalyticsPanel.Columns.AbstractTabularColumns;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers.Table;

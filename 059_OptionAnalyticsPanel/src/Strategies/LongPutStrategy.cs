@@ -1,7 +1,7 @@
 namespace OptionAnalyticsPanel.Strategies
 {
-    using OptionAnalyticsPanel.Resources;
-    using OptionAnalyticsPanel.Strategies.Common;
+    using global::OptionAnalyticsPanel.Resources;
+    using global::OptionAnalyticsPanel.Strategies.Common;
     using System.IO;
     using TradingPlatform.BusinessLayer;
 

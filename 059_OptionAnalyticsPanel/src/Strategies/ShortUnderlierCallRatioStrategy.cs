@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
-using OptionAnalyticsPanel.Common;
+using global::OptionAnalyticsPanel.Common;
 using TradingPlatform.BusinessLayer;
 
 namespace OptionAnalyticsPanel.Strategies;

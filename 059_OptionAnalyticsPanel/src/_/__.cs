@@ -1,5 +1,5 @@
 using a;
-using OptionAnalyticsPanel.Business;
+using global::OptionAnalyticsPanel.Business;
 using System;
 using System.Collections.Generic;
 using System.Linq;

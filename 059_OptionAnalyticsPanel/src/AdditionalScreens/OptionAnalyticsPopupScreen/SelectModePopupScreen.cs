@@ -1,6 +1,6 @@
 using System.Drawing;
-using OptionAnalyticsPanel.Common;
-using OptionAnalyticsPanel.InnerRenderers;
+using global::OptionAnalyticsPanel.Common;
+using global::OptionAnalyticsPanel.InnerRenderers;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;

@@ -1,5 +1,5 @@
-using OptionAnalyticsPanel.AdditionalScreens.Strategies.Components;
-using OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
+using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Components;
+using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,4 +1,4 @@
-using OptionAnalyticsPanel.Business;
+using global::OptionAnalyticsPanel.Business;
 using System;
 using System.Collections.Generic;
 using TradingPlatform.BusinessLayer;

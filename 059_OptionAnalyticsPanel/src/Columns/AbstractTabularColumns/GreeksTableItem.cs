@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using OptionAnalyticsPanel.Business;
+using global::OptionAnalyticsPanel.Business;
 using OptionAnalyticsPanel.Rows;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Options;

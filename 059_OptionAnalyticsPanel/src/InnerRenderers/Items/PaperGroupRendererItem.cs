@@ -1,9 +1,9 @@
 using System;
-using OptionAnalyticsPanel.Localization;
+using global::OptionAnalyticsPanel.Localization;
 using TradingPlatform.BusinessLayer;
-using OptionAnalyticsPanel.Business;
+using global::OptionAnalyticsPanel.Business;
 using TradingPlatform.BusinessLayer.Options;
-using OptionAnalyticsPanel.InnerRenderers;
+using global::OptionAnalyticsPanel.InnerRenderers;
 
 namespace OptionAnalyticsPanel.InnerRenderers.Items
 {

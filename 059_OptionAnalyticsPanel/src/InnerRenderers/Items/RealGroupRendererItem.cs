@@ -1,8 +1,8 @@
-using OptionAnalyticsPanel.Localization;
+using global::OptionAnalyticsPanel.Localization;
 using System;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Options;
-using OptionAnalyticsPanel.InnerRenderers;
+using global::OptionAnalyticsPanel.InnerRenderers;
 
 namespace OptionAnalyticsPanel.InnerRenderers.Items
 {

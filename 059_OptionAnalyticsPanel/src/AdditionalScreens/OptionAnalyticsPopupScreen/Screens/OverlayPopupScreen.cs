@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using OptionAnalyticsPanel.Business;
-using OptionAnalyticsPanel.Common;
-using OptionAnalyticsPanel.InnerRenderers;
+using global::OptionAnalyticsPanel.Business;
+using global::OptionAnalyticsPanel.Common;
+using global::OptionAnalyticsPanel.InnerRenderers;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;

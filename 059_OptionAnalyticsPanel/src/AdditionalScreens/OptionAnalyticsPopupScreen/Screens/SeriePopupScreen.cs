@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using OptionAnalyticsPanel.Business;
-using OptionAnalyticsPanel.Common;
+using global::OptionAnalyticsPanel.Business;
+using global::OptionAnalyticsPanel.Common;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Options;
 using TradingPlatform.PresentationLayer.Plugins;

@@ -1,6 +1,6 @@
 namespace OptionAnalyticsPanel.AdditionalScreens.OptionAnalyticsPopupScreen.Screens
 {
-    using OptionAnalyticsPanel.Business;
+    using global::OptionAnalyticsPanel.Business;
     using TradingPlatform.PresentationLayer.Plugins;
     using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 

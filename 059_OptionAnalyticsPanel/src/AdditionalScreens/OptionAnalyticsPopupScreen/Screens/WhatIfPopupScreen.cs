@@ -3,9 +3,9 @@ namespace OptionAnalyticsPanel.AdditionalScreens.OptionAnalyticsPopupScreen.Scre
     using System;
     using System.Collections.Generic;
 
-    using OptionAnalyticsPanel.AdditionalScreen;
-    using OptionAnalyticsPanel.Business;
-    using OptionAnalyticsPanel.InnerRenderers;
+    using global::OptionAnalyticsPanel.AdditionalScreen;
+    using global::OptionAnalyticsPanel.Business;
+    using global::OptionAnalyticsPanel.InnerRenderers;
     using TradingPlatform.BusinessLayer;
     using TradingPlatform.PresentationLayer.Plugins;
     using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
