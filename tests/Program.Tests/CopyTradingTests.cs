@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.IO;
 using System.Threading;
+using LocalCopyTradingPanel;
+using LocalCopyTradingPanel.BusinessLayer;
+using LocalCopyTradingPanel.CopyTrading;
 using LocalCopyTradingPanel.Misc;
 using LocalCopyTradingPanel.Misc.Managers;
 using TradingPlatform.BusinessLayer;
@@ -79,6 +83,116 @@ namespace Program.Tests
             finally
             {
                 Core.Instance.OrdersHistoryAdded -= OnHistory;
+                connection.Disconnect();
+            }
+        }
+
+        /// <summary>A broker with a lead account and two followers: it reports the changes of the lead's orders, and keeps
+        /// the orders placed on the followers working, at the asked price, until they are modified or cancelled.</summary>
+        private sealed class CopyBroker : Vendor
+        {
+            private readonly Dictionary<string, MessageOpenOrder> orders = new Dictionary<string, MessageOpenOrder>();
+            private int lastId;
+
+            public override IList<MessageSymbol> GetSymbols(CancellationToken token) => new List<MessageSymbol>
+            {
+                new MessageSymbol("CPY") { Name = "CPY", QuotingCurrencyAssetID = "USD", VariableTickList = new List<VariableTick> { new VariableTick(0.25, 12.5) }, MinLot = 1, MaxLot = 100, LotStep = 1 },
+            };
+
+            public override IList<MessageAccount> GetAccounts(CancellationToken token) => new List<MessageAccount>
+            {
+                new MessageAccount { AccountId = "LEAD", AccountName = "LEAD", AssetId = "USD", Balance = 10000 },
+                new MessageAccount { AccountId = "F1", AccountName = "F1", AssetId = "USD", Balance = 5000 },
+                new MessageAccount { AccountId = "F2", AccountName = "F2", AssetId = "USD", Balance = 20000 },
+            };
+
+            public override IList<OrderType> GetAllowedOrderTypes(CancellationToken token) => new OrderType[] { new MarketOrderType(TimeInForce.GTC), new LimitOrderType(TimeInForce.GTC) };
+
+            /// <summary>The working orders of an account: (price, quantity) each.</summary>
+            public (double, double)[] Orders(string accountId)
+            {
+                lock (this.orders)
+                    return this.orders.Values.Where(o => o.AccountId == accountId).Select(o => (o.Price, o.TotalQuantity)).ToArray();
+            }
+
+            public override TradingOperationResult PlaceOrder(PlaceOrderRequestParameters parameters)
+            {
+                var order = new MessageOpenOrder("CPY")
+                {
+                    OrderId = "C" + Interlocked.Increment(ref this.lastId), AccountId = parameters.AccountId, Status = OrderStatus.Opened, OrderTypeId = parameters.OrderTypeId,
+                    Side = parameters.Side, TotalQuantity = parameters.Quantity, Price = parameters.Price, TimeInForce = TimeInForce.GTC,
+                };
+                lock (this.orders)
+                    this.orders[order.OrderId] = order;
+                this.PushMessage(order);
+                return TradingOperationResult.CreateSuccess(parameters.RequestId, order.OrderId);
+            }
+
+            public override TradingOperationResult ModifyOrder(ModifyOrderRequestParameters parameters)
+            {
+                MessageOpenOrder order;
+                lock (this.orders)
+                {
+                    order = this.orders[parameters.OrderId];
+                    order.Price = parameters.Price;
+                    order.TotalQuantity = parameters.Quantity;
+                }
+                this.PushMessage(order);
+                return TradingOperationResult.CreateSuccess(parameters.RequestId, parameters.OrderId);
+            }
+
+            public override TradingOperationResult CancelOrder(CancelOrderRequestParameters parameters)
+            {
+                lock (this.orders)
+                    this.orders.Remove(parameters.Order.Id);
+                this.PushMessage(new MessageCloseOrder { OrderId = parameters.Order.Id });
+                return TradingOperationResult.CreateSuccess(parameters.RequestId, parameters.Order.Id);
+            }
+
+            /// <summary>The lead's limit buy changed (as the lead's trader placed, moved or cancelled it).</summary>
+            public void Lead(string orderId, OrderStatus status, double price, double quantity = 2) =>
+                this.PushMessage(new MessageOrderHistory("CPY")
+                {
+                    OrderId = orderId, AccountId = "LEAD", Side = Side.Buy, OrderTypeId = OrderType.Limit, Price = price, TotalQuantity = quantity,
+                    Status = status, TimeInForce = TimeInForce.GTC, LastUpdateTime = DateTime.UtcNow,
+                });
+        }
+
+        [Fact]
+        public void ALeadOrderIsCopiedToTheFollowersByTheirQuantityRules()
+        {
+            FilesHelper.PathLogsFolder = Path.Combine(Path.GetTempPath(), "copy-trading-tests");
+            var broker = new CopyBroker();
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = "CopyBroker" }, () => broker);
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = "CopyBroker", VendorName = "CopyBroker" });
+            Assert.True(connection.Connect().Success);
+            var accounts = Core.Instance.Accounts.Where(a => a.Connection == connection).ToDictionary(a => a.Id);
+            var bot = new 쓠.LocalCopyTradingBot { Name = "copy", ConnectionId = connection.Id, Account = accounts["LEAD"] };
+            bot.Dependencies = new[]
+            {
+                // F1 copies by the accounts' balances (5000 to 10000: half), F2 with a multiplier of 1.5.
+                new CopyTradersReversePosition(bot) { ConnectionId = connection.Id, Account = accounts["F1"], IsActive = true },
+                new CopyTradersReversePosition(bot) { ConnectionId = connection.Id, Account = accounts["F2"], IsActive = true, QuantityMode = LocalCopyTradingQuantityMode.Multiplier, QuantityMultiplier = 1.5 },
+            };
+            // The bot comes back from its settings (as the panel keeps it), set to copy requests, and is started.
+            var settings = bot.Settings;
+            settings.OfType<SettingItemSelectorLocalized>().Single().Value = (int)CopyTradingAlgorithmType.RequestCopying;
+            bot.Dispose();
+            var restored = new 쓠.LocalCopyTradingBot { Settings = settings, IsActive = true };
+            LocalCopyTradingBotRepository.Instance.Add(restored);
+            try
+            {
+                broker.Lead("L1", OrderStatus.Opened, 100);
+                Assert.True(SpinWait.SpinUntil(() => broker.Orders("F1").SequenceEqual(new[] { (100.0, 1.0) }) && broker.Orders("F2").SequenceEqual(new[] { (100.0, 3.0) }), TimeSpan.FromSeconds(10)));
+                broker.Lead("L1", OrderStatus.Modified, 99.75);
+                Assert.True(SpinWait.SpinUntil(() => broker.Orders("F1").SequenceEqual(new[] { (99.75, 1.0) }) && broker.Orders("F2").SequenceEqual(new[] { (99.75, 3.0) }), TimeSpan.FromSeconds(10)));
+                broker.Lead("L1", OrderStatus.Cancelled, 99.75);
+                Assert.True(SpinWait.SpinUntil(() => broker.Orders("F1").Length == 0 && broker.Orders("F2").Length == 0, TimeSpan.FromSeconds(10)));
+                Assert.Contains(restored.GetHistory(DateTime.MinValue, DateTime.MaxValue), e => e.Type == LoggingLevel.Trading && e.ConnectionName == "CopyBroker");
+            }
+            finally
+            {
+                LocalCopyTradingBotRepository.Instance.Remove(restored);
                 connection.Disconnect();
             }
         }

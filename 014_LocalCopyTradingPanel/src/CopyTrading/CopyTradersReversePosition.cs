@@ -15,7 +15,7 @@ namespace LocalCopyTradingPanel.CopyTrading
     /// keeps linked order pairs, maps symbols onto its own connection and decides which group
     /// operations it takes part in.
     /// </summary>
-    internal class CopyTradersReversePosition : LocalCopyTradingEntity, ICopyTrader, ICopyTradersReversePosition
+    internal class CopyTradersReversePosition : LocalCopyTradingEntity, ICopyTrader, ICopyTradersReversePosition, ILocalCopyDependencyContext
     {
         private LocalCopyTradingQuantityMode _quantityMode;
         private double _quantityMultiplier;

@@ -138,7 +138,7 @@ internal class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlatform.Bus
 	{
 		UniqueId = Guid.NewGuid().ToShortString();
 		Dependencies = Array.Empty<쓠쓵>();
-		SymbolsMapper = new CopyTradingSymbolsMapper();
+		SymbolsMapper = new CopyTradingSymbolsMapper(null);
 		_botSettings = new LocalCopyTradingBotSettings();
 		AlgorithmType = CopyTradingAlgorithmType.PortfolioCopying;
 	}
@@ -302,7 +302,7 @@ internal class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlatform.Bus
 	private void OnAlgorithmStopped(object e, EventArgs x)
 	{
 		IsActive = false;
-		쓠쓐.Instance.쓢(this);
+		쓠쓐.Instance.Set(this);
 	}
 
 	public void ResetConflictingDependencies()
@@ -350,7 +350,7 @@ internal class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlatform.Bus
 			쓠쓵[] array = Dependencies;
 			foreach (쓠쓵 obj in array)
 			{
-				obj.쒇();
+				obj.ClearLinkedOrders();
 			}
 		}
 		// Runs on every activity change, after inactive dependencies have been handled.
@@ -369,7 +369,7 @@ internal class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlatform.Bus
 		Logger.ChangeFolderPath(text);
 		try
 		{
-			TradingPlatform.PresentationLayer.Plugins.FilesHelper.CopyFolder(_logsFolderPath, text);
+			TradingPlatform.BusinessLayer.FilesHelper.CopyFolder(_logsFolderPath, text);
 			System.IO.Directory.Delete(_logsFolderPath, recursive: true);
 		}
 		catch (Exception ex)
@@ -383,7 +383,7 @@ internal class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlatform.Bus
 	{
 		// The folder name holds both Name and UniqueId, so renaming the bot moves its logs through
 		// UpdateLogsFolder.
-		return System.IO.Path.Combine(TradingPlatform.PresentationLayer.Plugins.FilesHelper.PathLogsFolder, a.bd.쒇쓚(), Name + a.bd.쒇쓱() + UniqueId + a.bd.쓱());
+		return System.IO.Path.Combine(TradingPlatform.BusinessLayer.FilesHelper.PathLogsFolder, a.bd.쒇쓚(), Name + a.bd.쒇쓱() + UniqueId + a.bd.쓱());
 	}
 
 	private void OnLoggerNewLog(object e, LocalCopyTradingEventArgs x)

@@ -11,7 +11,7 @@ using TradingPlatform.BusinessLayer.Utils;
 
 namespace 쓠;
 
-abstract class RequestProcessorBase
+abstract partial class RequestProcessorBase
 	: IDisposable
 {
     const long TimerPeriod = 1000L;
@@ -100,7 +100,7 @@ abstract class RequestProcessorBase
     {
         // The symbol is looked up on the key first; the core lookup by id is only a fallback, and
         // a symbol found by neither throws.
-        if (!e.쒵(
+        if (!e.TryGetMappedSymbol(
             x.SymbolComplexIdentifier, out var by))
         {
             by = Core.Instance
@@ -125,7 +125,7 @@ abstract class RequestProcessorBase
         this.logger
             .LogTrading(
             e.Connection?.Name,
-            쓠쓵.쒵(x),
+            쓠쓵.GetRequestName(x),
             a.bd.쓴쒴());
     }
     protected void CancelAllOrders(
@@ -140,7 +140,7 @@ abstract class RequestProcessorBase
         this.logger
             .LogTrading(
             e.Connection?.Name,
-            쓠쓵.쒵(x),
+            쓠쓵.GetRequestName(x),
             a.bd.쓴쒸());
     }
     protected void CancelAllOrders(
@@ -149,7 +149,7 @@ abstract class RequestProcessorBase
     {
         // Unlike the symbol-only overload, this fallback lookup is bound to the key's connection,
         // and the cancel is limited to that account.
-        if (!e.쒵(
+        if (!e.TryGetMappedSymbol(
             x.SymbolComplexIdentifier, out var by))
         {
             by = Core.Instance
@@ -176,7 +176,7 @@ abstract class RequestProcessorBase
         this.logger
             .LogTrading(
             e.Connection?.Name,
-            쓠쓵.쒵(x),
+            쓠쓵.GetRequestName(x),
             a.bd.쓴쒆());
     }
 
@@ -266,13 +266,13 @@ abstract class RequestProcessorBase
             case ModifyOrderRequestParameters mr:
                 sb.Append(
                     a.bd.쒨() +
-                    쓠쓍.쒵(mr) +
+                    LocalCopyTradingPanel.OrderRequestImpl.Dump(mr) +
                     a.bd.쓱());
                 break;
             case OrderRequestParameters or:
                 sb.Append(
                     a.bd.쒨() +
-                    쓠쓍.쒵(or) +
+                    LocalCopyTradingPanel.OrderRequestImpl.Dump(or) +
                     a.bd.쓱());
                 break;
             case CancelOrderRequestParameters cr:

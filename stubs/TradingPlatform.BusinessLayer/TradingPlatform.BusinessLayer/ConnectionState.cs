@@ -16,5 +16,7 @@ namespace TradingPlatform.BusinessLayer
         Closed,
         Reconnected,
         Reconnecting,
+        ConnectionLost,
+        Failed = Fail,
     }
 }

@@ -7,6 +7,8 @@ namespace TradingPlatform.BusinessLayer
 {
     public partial class Order : IOrder
     {
+        private Account account;
+
         internal Order(Connection connection, string id)
         {
             this.Connection = connection;
@@ -14,10 +16,10 @@ namespace TradingPlatform.BusinessLayer
         }
 
         public Connection Connection { get; }
-        public string ConnectionId => this.Connection.Id;
-        public string Id { get; }
+        public override string ConnectionId => this.Connection.Id;
+        public override string Id { get; }
         public Symbol Symbol { get; private set; }
-        public Account Account { get; private set; }
+        public override Account Account => this.account;
         public Side Side { get; private set; }
         public string OrderTypeId { get; private set; }
         public OrderType OrderType => this.Connection.OrderTypes.FirstOrDefault(t => t.Id == this.OrderTypeId);
@@ -34,7 +36,7 @@ namespace TradingPlatform.BusinessLayer
         internal void Update(MessageOpenOrder message, Symbol symbol, Account account)
         {
             this.Symbol = symbol;
-            this.Account = account;
+            this.account = account;
             this.Side = message.Side;
             this.OrderTypeId = message.OrderTypeId;
             this.Price = message.Price;

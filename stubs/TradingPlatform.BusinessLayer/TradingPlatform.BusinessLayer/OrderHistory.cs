@@ -25,10 +25,10 @@ namespace TradingPlatform.BusinessLayer
         }
 
         public Connection Connection { get; }
-        public string ConnectionId => this.Connection.Id;
-        public string Id { get; }
+        public override string ConnectionId => this.Connection.Id;
+        public override string Id { get; }
         public Symbol Symbol { get; }
-        public Account Account { get; }
+        public override Account Account { get; }
         public Side Side { get; }
         public string OrderTypeId { get; }
         public double Price { get; }

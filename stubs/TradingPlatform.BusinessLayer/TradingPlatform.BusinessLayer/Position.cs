@@ -6,6 +6,8 @@ namespace TradingPlatform.BusinessLayer
 {
     public partial class Position
     {
+        private Account account;
+
         internal Position(Connection connection, string id)
         {
             this.Connection = connection;
@@ -13,10 +15,10 @@ namespace TradingPlatform.BusinessLayer
         }
 
         public Connection Connection { get; }
-        public string ConnectionId => this.Connection.Id;
-        public string Id { get; }
+        public override string ConnectionId => this.Connection.Id;
+        public override string Id { get; }
         public Symbol Symbol { get; private set; }
-        public Account Account { get; private set; }
+        public override Account Account => this.account;
         public Side Side { get; private set; }
         public double Quantity { get; private set; }
         public double OpenPrice { get; private set; }
@@ -34,7 +36,7 @@ namespace TradingPlatform.BusinessLayer
         internal void Update(MessageOpenPosition message, Symbol symbol, Account account)
         {
             this.Symbol = symbol;
-            this.Account = account;
+            this.account = account;
             this.Side = message.Side;
             this.Quantity = message.Quantity;
             this.OpenPrice = message.OpenPrice;

@@ -7,6 +7,8 @@ namespace TradingPlatform.BusinessLayer
         ModifyOrder,
         CancelOrder,
         ClosePosition,
-        Custom
+        Custom,
+        MovePosition,
+        ModifyPosition,
     }
 }

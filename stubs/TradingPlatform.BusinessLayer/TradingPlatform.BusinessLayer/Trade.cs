@@ -24,8 +24,8 @@ namespace TradingPlatform.BusinessLayer
         }
 
         public Connection Connection { get; }
-        public string ConnectionId => this.Connection.Id;
-        public string Id { get; }
+        public override string ConnectionId => this.Connection.Id;
+        public override string Id { get; }
         public Symbol Symbol { get; }
         public override Account Account { get; }
         public string OrderId { get; }

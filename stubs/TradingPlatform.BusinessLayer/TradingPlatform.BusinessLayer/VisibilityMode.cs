@@ -23,6 +23,8 @@ namespace TradingPlatform.BusinessLayer
         Collapsed,
         Level2,
         Enabled,
+        ReadOnly,
+        Static,
         Default = Visible,
         HiddenFromUser = Hidden,
         Hide = Hidden,

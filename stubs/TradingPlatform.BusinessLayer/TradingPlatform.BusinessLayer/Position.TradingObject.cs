@@ -1,0 +1,7 @@
+// Stand-in for the trading platform's API: an open position is a trading object of its account.
+namespace TradingPlatform.BusinessLayer
+{
+    public partial class Position : TradingObject
+    {
+    }
+}
