@@ -30,6 +30,7 @@ namespace PlatformHost
             ("container", ContainerCommands.Usage, ContainerCommands.Run),
             ("lookup", InfoCommands.Usage, InfoCommands.Run),
             ("notifications", NotificationCommands.Usage, NotificationCommands.Run),
+            ("copy", CopyTradingCommands.Usage, CopyTradingCommands.Run),
         };
 
         public static int Main(string[] args)
