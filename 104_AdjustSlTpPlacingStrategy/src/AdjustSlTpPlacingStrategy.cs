@@ -969,6 +969,7 @@ namespace AdjustSlTpPlacingStrategy
 			{
 				Side = order.Side == Side.Buy ? Side.Sell : Side.Buy,
 				Quantity = order.RemainingQuantity,
+				SendingSource = SENDING_SOURCE,
 			};
 			requestParameters.SetExecutionPrice(graduatedPrice);
 

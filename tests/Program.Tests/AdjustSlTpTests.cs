@@ -214,15 +214,14 @@ namespace Program.Tests
                 Assert.True(SpinWait.SpinUntil(() => Orders(connection).Length == 1 && Orders(connection)[0].TotalQuantity == 2, TimeSpan.FromSeconds(10)));
 
                 // The user sells 5 at market: long 2 becomes short 3; the stop is cancelled and placed again as a buy, 8 ticks
-                // above the open price, with its 2 lots (the strategy places it without its own sending source, so it takes
-                // it for another order and leaves it as it is).
+                // above the open price, then resized to the 3 lots of the reversed position.
                 var position = Core.Instance.Positions.Single(p => p.Connection == connection);
                 Assert.Equal(TradingOperationResultStatus.Success, Core.Instance.PlaceOrder(new PlaceOrderRequestParameters
                 {
                     Symbol = position.Symbol, Account = position.Account, Side = Side.Sell, OrderTypeId = OrderType.Market, Quantity = 5, TimeInForce = TimeInForce.GTC,
                 }).Status);
-                Assert.True(SpinWait.SpinUntil(() => Orders(connection).Length == 1 && Orders(connection)[0].Side == Side.Buy, TimeSpan.FromSeconds(10)));
-                Assert.Equal((OrderType.Stop, 2.0, 102.0), (Orders(connection)[0].OrderTypeId, Orders(connection)[0].TotalQuantity, Orders(connection)[0].TriggerPrice));
+                Assert.True(SpinWait.SpinUntil(() => Orders(connection).Length == 1 && Orders(connection)[0].Side == Side.Buy && Orders(connection)[0].TotalQuantity == 3, TimeSpan.FromSeconds(10)));
+                Assert.Equal((OrderType.Stop, 3.0, 102.0), (Orders(connection)[0].OrderTypeId, Orders(connection)[0].TotalQuantity, Orders(connection)[0].TriggerPrice));
                 Assert.Equal(OrderPlacingStrategyState.InProgress, strategy.State);
 
                 Core.Instance.Positions.Single(p => p.Connection == connection).Close();
