@@ -10,6 +10,15 @@ internal abstract class RtdTopic : IDisposable
     // whose text the connection sends back as the cell's value.
     public static RtdTopic Create(RtdMessageDataConnect request, Action<RtdMessageBase> dataHandler)
     {
+        var topic = Build(request, dataHandler);
+        topic.Start();
+        return topic;
+    }
+
+    public abstract void Start();
+
+    static RtdTopic Build(RtdMessageDataConnect request, Action<RtdMessageBase> dataHandler)
+    {
         if (string.IsNullOrEmpty(request.SymbolName))
             throw new ArgumentException("Symbol is not specified");
         int id = request.TopicId;

@@ -8,7 +8,11 @@ namespace TradingPlatform.RTD.Internal;
 internal abstract class SymbolTopic<T> : DataTopic
 {
     protected Symbol? CurrentSymbol;
-    public SymbolTopic(int topicId, Action<RtdMessageDataBase>? dataHandler, string symbolName, string connectionName) : base(topicId, dataHandler) => Initialize(symbolName, connectionName);
+    readonly string symbolName, connectionName;
+    public SymbolTopic(int topicId, Action<RtdMessageDataBase>? dataHandler, string symbolName, string connectionName) : base(topicId, dataHandler) => (this.symbolName, this.connectionName) = (symbolName, connectionName);
+    // Started once the whole topic is built: the search runs on another thread and reads the derived topic's fields
+    // (a greek's type), which are set after this constructor.
+    public override void Start() => Initialize(symbolName, connectionName);
     public override void Dispose()
     {
         if (CurrentSymbol != null)
