@@ -8,5 +8,7 @@ namespace TradingPlatform.BusinessLayer
         Duplicate,
         Accept,
         StaticRemove,
+        Image,
+        Font,
     }
 }

@@ -11,7 +11,7 @@ namespace TradingPlatform.BusinessLayer
             this.Value = value;
         }
 
-        public string Text { get; }
+        public string Text { get; set; }
         public object Value { get; }
 
         public override bool Equals(object obj) => obj is SelectItem other && object.Equals(this.Value, other.Value);

@@ -3,6 +3,6 @@ namespace TradingPlatform.BusinessLayer
 {
     public partial class SettingItemString
     {
-        public static explicit operator string(SettingItemString item) => item?.Value as string;
+        public static implicit operator string(SettingItemString item) => item?.Value as string;
     }
 }

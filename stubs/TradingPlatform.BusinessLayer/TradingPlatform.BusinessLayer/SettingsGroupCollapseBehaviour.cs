@@ -7,5 +7,6 @@ namespace TradingPlatform.BusinessLayer
         Collapsed,
         AlwaysExpanded,
         GroupItemCollapse,
+        ManuallyOnly,
     }
 }
