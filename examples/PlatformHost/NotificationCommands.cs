@@ -11,10 +11,11 @@ namespace PlatformHost
     /// The platform's part for the notification center (058): it opens the center beside the main window (window=X,Y,W,H:
     /// the main window's bounds, which the platform hands it), then connects as connect does (its order= etc.), so that
     /// the connection's trading requests and order events come in as notifications, and prints what the center shows.
+    /// With popup, the platform keeps the center hidden (as the control center does) and shows the pop-up window instead.
     /// </summary>
     public static class NotificationCommands
     {
-        public const string Usage = "notifications <vendor> window=X,Y,W,H [connect's options ...]   open the notification center beside the main window, connect as connect does, print the notifications";
+        public const string Usage = "notifications <vendor> window=X,Y,W,H [popup] [connect's options ...]   open the notification center beside the main window (or its pop-up window), connect as connect does, print the notifications";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -34,16 +35,24 @@ namespace PlatformHost
             // the key under which the platform hands the main window's bounds is the module's own (a hidden name)
             string boundsKey = (string)type.GetField("Localization_Size", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             var center = NativeWindow.Open(type, new PluginParameters(boundsKey, bounds));
+            NativeWindow popup = null;
+            if (args.Contains("popup"))
+            {
+                center.Hide();
+                popup = NativeWindow.Open(PresentationCommands.FindPlugin(registry, "NotificationCenterPlugin.NotificationPopupPlugin"));
+            }
             try
             {
-                int code = ConnectionCommands.Connect(registry, args.Where(a => a != window).ToArray());
-                center.Pump();
-                center.Plugin.OnAsyncTimer();
-                center.Describe(Console.Out);
+                int code = ConnectionCommands.Connect(registry, args.Where(a => a != window && a != "popup").ToArray());
+                var shown = popup ?? center;
+                shown.Pump();
+                shown.Plugin.OnAsyncTimer();
+                shown.Describe(Console.Out);
                 return code;
             }
             finally
             {
+                popup?.Close(PluginClosingContext.Application);
                 center.Close(PluginClosingContext.Application);
             }
         }

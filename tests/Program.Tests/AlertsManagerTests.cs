@@ -67,44 +67,56 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void RowCommandsToggleCloneAndDeleteTheMonitor()
+        public void RowButtonsAndTheAddMenuRunTheirCommands()
         {
             var monitor = NewMonitor(AlertMonitorType.Expression, "CLZ6 crosses 70");
             var opened = new List<ApplicationCommandOpenPlugin>();
             Action<ApplicationCommand> listener = c => { if (c is ApplicationCommandOpenPlugin open) lock (opened) opened.Add(open); };
+            ApplicationCommandOpenPlugin LastOpened() { lock (opened) return opened.Last(); }
+            var window = PluginWindows.Open<Manager>();
+            var table = ((TablePlugin)window.Plugin).Table;
             Application.Instance.CommandSent += listener;
             try
             {
-                var viewModel = new AlertsManagerViewModel();
-                viewModel.Populate();
-                var onRow = new TableCommandParameters { Row = new TableRow(new AlertsManagerTableItem(monitor)) };
-
-                Command(viewModel, "command").Execute(onRow);     // waiting: started
+                var row = RowOf(table, monitor);
+                Assert.True(table.ClickCellButton(row, 5));     // waiting: started
                 Assert.Equal(AlertMonitorStatus.Activated, monitor.Status);
-                Command(viewModel, "command").Execute(onRow);     // running: paused
+                table.ClickCellButton(row, 5);                  // running: paused
                 Assert.Equal(AlertMonitorStatus.NotActive, monitor.Status);
 
-                // a clone opens the expression screen on a copy of the monitor's parameters, not on the monitor
-                Command(viewModel, "cloneCommand").Execute(onRow);
-                ApplicationCommandOpenPlugin clone;
-                lock (opened)
-                    clone = opened.Single();
-                Assert.Equal(nameof(global::AlertsManagerPanel.AdvancedAlertMonitorScreen), clone.Name);
-                var copy = Assert.IsType<AlertMonitorParameters>(clone.Parameters[Glossary.AlertMonitor]);
+                // clone opens the expression screen on a copy of the monitor's parameters; edit on the monitor itself
+                table.ClickCellButton(row, 6);
+                Assert.Equal(nameof(global::AlertsManagerPanel.AdvancedAlertMonitorScreen), LastOpened().Name);
+                var copy = Assert.IsType<AlertMonitorParameters>(LastOpened().Parameters[Glossary.AlertMonitor]);
                 Assert.Same(monitor.ExpressionContainer, copy.ExpressionContainer);
                 Assert.Equal(monitor.Actions.Count, copy.Actions.Length);
+                table.ClickCellButton(row, 7);
+                Assert.Same(monitor, LastOpened().Parameters[Glossary.AlertMonitor]);
 
-                // delete asks first; No keeps the monitor, Yes deletes it
-                Command(viewModel, "deleteCommand").Execute(onRow);
+                // the Add button shows the menu of monitor types; an item opens its type's screen on new parameters
+                var toolbar = window.RenderingControls.Select(c => c.Renderer).OfType<TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRenderer>().Single();
+                toolbar.Items.Single().ProcessMouseClick(null);
+                var menu = Application.Instance.ContextMenu;
+                Assert.Equal(new object[] { AlertMonitorType.Expression, AlertMonitorType.Indicator, AlertMonitorType.None }, menu.Items.Select(i => i.CommandParameter));
+                menu.Items[1].Click();
+                Assert.Equal(nameof(global::AlertsManagerPanel.SimpleAlertMonitorScreen), LastOpened().Name);
+                Assert.Equal(AlertMonitorType.Indicator, Assert.IsType<AlertMonitorParameters>(LastOpened().Parameters[Glossary.AlertMonitor]).AlertMonitorType);
+
+                // delete asks first; No keeps the monitor, Yes deletes it and its row
+                table.ClickCellButton(row, 8);
                 Application.Instance.Notifications.Answer(Application.Instance.Notifications.MessageBoxes.Last(), MessageBoxResult.No);
                 Assert.Contains(monitor, Application.Instance.Alerts);
-                Command(viewModel, "deleteCommand").Execute(onRow);
+                table.ClickCellButton(row, 8);
                 Application.Instance.Notifications.Answer(Application.Instance.Notifications.MessageBoxes.Last(), MessageBoxResult.Yes);
                 Assert.DoesNotContain(monitor, Application.Instance.Alerts);
+                Assert.Null(RowOf(table, monitor));
             }
             finally
             {
                 Application.Instance.CommandSent -= listener;
+                foreach (var screen in Application.Instance.OpenedWindows.ToArray().Where(w => w?.Plugin is global::AlertsManagerPanel.AlertMonitorScreen))
+                    screen.Close();
+                window.Close();
                 Application.Instance.Alerts.Delete(monitor.UniqueId);
             }
         }

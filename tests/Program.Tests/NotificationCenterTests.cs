@@ -207,5 +207,42 @@ namespace Program.Tests
                 Center.NotificationsManager.CustomCategories.Remove(kept);
             }
         }
+
+        [Fact]
+        public void PopUpShowsIncomingTicketsAndHidesAfterItsDelayUnlessTheMouseIsOverIt()
+        {
+            var popup = PluginWindows.Open<global::NotificationCenterPlugin.NotificationPopupPlugin>();
+            INativeWindow window = popup;
+            bool Shows(string title) => popup.Browser.ViewControllers.OfType<global::NotificationCenterPlugin.NotificationView>()
+                .Any(v => popup.Browser[v.ElementId + global::a.j.쒄()]?.Values.GetValueOrDefault("SetHtml") == title);
+            try
+            {
+                // kept by the platform: hidden while it has nothing to show, shown by the next ticket
+                Assert.False(window.IsVisibleNative);
+                Core.Instance.PushDealTicket(new DealTicket { Header = "NTC pop-up one", Description = "Sell 1 NTC" });
+                Assert.True(window.IsVisibleNative);
+                Assert.True(Shows("NTC pop-up one"));
+
+                // the mouse over it holds it; after the delay (3 s, two timer ticks a second) it hides and forgets its items
+                popup.Browser.RaiseEvent(global::a.j.쓤(), global::a.j.쒮());
+                for (int i = 0; i < 6; i++)
+                    popup.Plugin.OnAsyncTimer();
+                Assert.True(window.IsVisibleNative);
+                popup.Browser.RaiseEvent(global::a.j.쓤(), global::a.j.쒥());
+                for (int i = 0; i < 6; i++)
+                    popup.Plugin.OnAsyncTimer();
+                Assert.False(window.IsVisibleNative);
+                Assert.False(popup.IsClosed);
+                Assert.False(Shows("NTC pop-up one"));
+
+                Core.Instance.PushDealTicket(new DealTicket { Header = "NTC pop-up two" });
+                Assert.True(window.IsVisibleNative);
+                Assert.True(Shows("NTC pop-up two"));
+            }
+            finally
+            {
+                popup.Close();
+            }
+        }
     }
 }

@@ -126,7 +126,7 @@ public class AlertsManagerView : BindableView, ILocalizable
 
         foreach (var menuItem in _contextMenu.Items)
         {
-            Bind(menuItem, nameof(NativeMenuItem.CommandParameter), nameof(NativeMenuItem.CommandParameter)).ApplyValue();
+            Bind(menuItem, "command", "addCommand").ApplyValue();
         }
     }
 
@@ -260,7 +260,7 @@ public class AlertsManagerView : BindableView, ILocalizable
                     _ => string.Empty
                 };
             })).ApplyValue();
-        Bind(tableRow.cells[5].QuickTableEditingInfo, nameof(TableEditingInfo.ButtonGlyph)).ApplyValue();
+        Bind(tableRow.cells[5].QuickTableEditingInfo, nameof(TableEditingInfo.command)).ApplyValue();
 
         tableRow.cells[6].ReadOnly = false;
         tableRow.cells[6].QuickTableEditingInfo = new TableEditingInfo
@@ -269,7 +269,7 @@ public class AlertsManagerView : BindableView, ILocalizable
             OnlyImageForButton = true,
             ButtonGlyph = Application.Instance.Themes.SelectedTheme.PropertiesIcon
         };
-        Bind(tableRow.cells[6].QuickTableEditingInfo, nameof(TableEditingInfo.ButtonGlyph), nameof(IAlertMonitor.IconImage)).ApplyValue();
+        Bind(tableRow.cells[6].QuickTableEditingInfo, nameof(TableEditingInfo.command), "cloneCommand").ApplyValue();
 
         tableRow.cells[7].ReadOnly = false;
         tableRow.cells[7].QuickTableEditingInfo = new TableEditingInfo
@@ -278,7 +278,7 @@ public class AlertsManagerView : BindableView, ILocalizable
             OnlyImageForButton = true,
             ButtonGlyph = Application.Instance.Themes.SelectedTheme.EditIcon
         };
-        Bind(tableRow.cells[7].QuickTableEditingInfo, nameof(TableEditingInfo.ButtonGlyph), nameof(IAlertMonitor.IconImage)).ApplyValue();
+        Bind(tableRow.cells[7].QuickTableEditingInfo, nameof(TableEditingInfo.command), "editCommand").ApplyValue();
 
         tableRow.cells[8].ReadOnly = false;
         tableRow.cells[8].QuickTableEditingInfo = new TableEditingInfo
@@ -287,7 +287,7 @@ public class AlertsManagerView : BindableView, ILocalizable
             OnlyImageForButton = true,
             ButtonGlyph = Application.Instance.Themes.SelectedTheme.DeleteIcon
         };
-        Bind(tableRow.cells[8].QuickTableEditingInfo, nameof(TableEditingInfo.ButtonGlyph), nameof(IAlertMonitor.IconImage)).ApplyValue();
+        Bind(tableRow.cells[8].QuickTableEditingInfo, nameof(TableEditingInfo.command), "deleteCommand").ApplyValue();
     }
 
     private void RemoveMonitor(IAlertMonitor monitor)

@@ -36,6 +36,9 @@ namespace TradingPlatform.PresentationLayer.Plugins
             this.CarryOutExporting(command);
             switch (command)
             {
+                case ApplicationCommandOpenPlugin open when open.Parameters?.GetParam(PluginParameter.NotificationContextMenu) is NativeContextMenu menu:
+                    this.ContextMenu = menu;
+                    break;
                 case ApplicationCommandOpenPlugin open:
                     var type = this.FindPlugin(open.Name);
                     if (type == null)

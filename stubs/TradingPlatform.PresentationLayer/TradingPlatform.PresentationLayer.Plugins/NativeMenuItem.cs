@@ -19,12 +19,14 @@ namespace TradingPlatform.PresentationLayer.Plugins
         public List<NativeMenuItem> Items { get; set; }
         public Func<List<NativeMenuItem>> ItemsInitizalizationFunc { get; set; }
 
-        /// <summary>What the user's click does: a checkable item flips its mark first.</summary>
+        /// <summary>What the user's click does: a checkable item flips its mark first; then its action and command run.</summary>
         public void Click()
         {
             if (this.IsCheckable)
                 this.Checked = !this.Checked;
             this.Action?.Invoke(this);
+            if (this.Command?.CanExecute(this.CommandParameter) == true)
+                this.Command.Execute(this.CommandParameter);
         }
 
         public override string ToString() => this.Text;

@@ -32,8 +32,10 @@ namespace TradingPlatform.PresentationLayer.Plugins
 
         public void Show(bool showModal = false)
         {
-            if (!this.IsClosed)
-                this.VisibleChangedNative?.Invoke(this);
+            if (this.IsClosed)
+                return;
+            this.hidden = false;
+            this.VisibleChangedNative?.Invoke(this);
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the trading platform's API: the native window's closing, visibility and loading events. A plug-in
 // closes its window through INativeWindow: the ClosingNative handlers may cancel it, then the window hides
-// (VisibleChangedNative), closes and raises ClosedNative. Its page loads on the UI loop, after the plug-in subscribed.
+// (VisibleChangedNative), closes and raises ClosedNative (a cached window only hides). Its page loads on the UI loop,
+// after the plug-in subscribed.
 using System;
 
 namespace TradingPlatform.PresentationLayer.Plugins
@@ -43,6 +44,8 @@ namespace TradingPlatform.PresentationLayer.Plugins
                 return;
             this.hidden = true;
             this.VisibleChangedNative?.Invoke(this);
+            if (this.IsCached)
+                return;
             this.Close(context);
             this.ClosedNative?.Invoke();
         }

@@ -1,5 +1,5 @@
 // Stand-in for the trading platform's API: hiding a window. The stand-in window is visible while open, so hiding it closes
-// it, and the visibility change is reported.
+// it (a cached window is only hidden), and the visibility change is reported.
 using System;
 
 namespace TradingPlatform.PresentationLayer.Plugins
@@ -10,9 +10,11 @@ namespace TradingPlatform.PresentationLayer.Plugins
 
         public void Hide()
         {
-            if (this.IsClosed)
+            if (this.IsClosed || (this.IsCached && this.hidden))
                 return;
-            this.Close();
+            this.hidden = true;
+            if (!this.IsCached)
+                this.Close();
             this.VisibleChangedNative?.Invoke(this);
         }
     }

@@ -28,7 +28,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
         public ClipboardManager ClipboardManager { get; } = new ClipboardManager();
         public Size Size { get; set; }
         public Point Position { get; set; }
-        public bool IsVisibleNative => !this.IsClosed;
+        public bool IsVisibleNative => !this.IsClosed && !this.hidden;
         public bool IsClosed { get; private set; }
         public PluginClosingContext ClosingContext { get; private set; }
         public List<RenderingNativeControl> RenderingControls { get; } = new List<RenderingNativeControl>();
