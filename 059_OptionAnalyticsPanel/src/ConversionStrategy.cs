@@ -1,3 +1,4 @@
+using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
 using 쓠;
 using System.Collections.Generic;
 using System.IO;
@@ -5,7 +6,7 @@ using System.IO;
 namespace OptionAnalyticsPanel
 {
     /// <summary> Buy underlying, sell call and buy put (with the same ATM price) </summary>
-    internal class ConversionStrategy : 쓠쓅
+    internal class ConversionStrategy : OptionStrategy
     {
         /// <inheritdoc />
         public override string Name => a.ax.쓴쓓();
@@ -20,42 +21,42 @@ namespace OptionAnalyticsPanel
         public override string Description => a.ax.쓴쒬();
 
         /// <inheritdoc />
-        public override 쓠쒰 Structure => new 쓠쒰
+        public override OptionStrategyStructure Structure => new OptionStrategyStructure
         {
             Definition = a.ax.쓴쒨(),
-            Legs = new List<쓠쓁>
+            Legs = new List<OptionStrategyLeg>
             {
-                new 쓠쓁
+                new OptionStrategyLeg
                 {
                     // Three legs of one unit each, with no offsets set. UseSameATMPrice below
                     // makes them share one ATM price. Changing one quantity unbalances the
                     // combination.
                     Quantity = 1,
                     Side = TradingPlatform.BusinessLayer.Side.Buy,
-                    OptionType = 쓠쒂.쓢쒤쓗,
+                    OptionType = OptionStrategyRuleLegType.Underlier,
                 },
-                new 쓠쓁
+                new OptionStrategyLeg
                 {
                     Quantity = 1,
                     Side = TradingPlatform.BusinessLayer.Side.Sell,
-                    OptionType = 쓠쒂.쓢쒤쓧,
+                    OptionType = OptionStrategyRuleLegType.Call,
                 },
-                new 쓠쓁
+                new OptionStrategyLeg
                 {
                     Quantity = 1,
                     Side = TradingPlatform.BusinessLayer.Side.Buy,
-                    OptionType = 쓠쒂.쓢쒤쒦,
+                    OptionType = OptionStrategyRuleLegType.Put,
                 },
             },
             Rule = new StrategyRule
             {
-                AllowedSymbolTypes = new[] { 쓠쒂.쓢쒤쓧, 쓠쒂.쓢쒤쒦 },
+                AllowedSymbolTypes = new[] { OptionStrategyRuleLegType.Call, OptionStrategyRuleLegType.Put },
                 UseSameATMPrice = true,
             }
         };
 
         /// <inheritdoc />
-        public override 쓠쓅 쒵()
+        public override OptionStrategy Clone()
         {
             // Returns a fresh instance, so callers can change the copy without touching this one.
             // Structure is also rebuilt on every get.

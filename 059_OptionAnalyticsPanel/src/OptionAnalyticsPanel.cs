@@ -89,7 +89,7 @@ public sealed class OptionAnalyticsPanel : Plugin, ILinkable, ICurrentSymbol
     private PaperRequestManager _requestsManager;
     private Symbol _currentSymbol;
     private double _prevPrice = double.NaN;
-    private ModeSelector _modeSelector;
+    private PanelsLayoutSettings _modeSelector;
 
     private int _nearestStrikesCheckCounter;
     private double _middleStrikePrice;
@@ -154,7 +154,7 @@ public sealed class OptionAnalyticsPanel : Plugin, ILinkable, ICurrentSymbol
             {
                 var strikesCnt = Core.Instance.RulesManager.GetIntValue(ControlItem.StrikesToDisplay, _currentSymbol.ConnectionId);
                 if (_optionDeskRenderer != null && _currentSymbol != null)
-                    _optionDeskRenderer.ValidateStrikesCount(strikesCnt);
+                    _optionDeskRenderer.LimitStrikesCount(strikesCnt);
                 if (_smileRenderer != null && _currentSymbol != null)
                     _smileRenderer.ValidateStrikesCount(strikesCnt);
 
@@ -248,7 +248,7 @@ public sealed class OptionAnalyticsPanel : Plugin, ILinkable, ICurrentSymbol
         set => ShowConfirmationOnClosePanel = value;
     }
 
-    private OptionDeskRenderer _optionDeskRenderer;
+    private VerticalOptionDesk _optionDeskRenderer;
     private AnalyticsRenderer _analyticsRenderer;
     private VolatilitySmileRenderer _smileRenderer;
     private IPlugin _ordersPanelManager;
@@ -263,7 +263,7 @@ public sealed class OptionAnalyticsPanel : Plugin, ILinkable, ICurrentSymbol
 
     protected override ToolBarRenderer TopToolBar => _TopToolBar;
 
-    internal ModeSelector ModeSelector
+    internal PanelsLayoutSettings ModeSelector
     {
         get => _modeSelector;
         private set => _modeSelector = value;
@@ -375,12 +375,12 @@ public sealed class OptionAnalyticsPanel : Plugin, ILinkable, ICurrentSymbol
         UnSubscribeSymbol();
         if (_optionDeskRenderer != null)
         {
-            _optionDeskRenderer.OnContextMenuShowed -= ShowContextMenu;
-            _optionDeskRenderer.OnHeaderContextMenuShowed -= ShowHeaderContextMenu;
-            _optionDeskRenderer.OnSelectedSeriesChanged -= OptionDeskRendererOnOnSelectedSeriesChanged;
-            _optionDeskRenderer.OnStrikesCountChanged -= OptionDeskRendererOnOnStrikesCountChanged;
-            _optionDeskRenderer.OnDoDragDrop -= _optionDeskRenderer_OnDoDragDrop;
-            _optionDeskRenderer.OnSymbolSelected -= OnSymbolSelected;
+            _optionDeskRenderer.CellContextMenuReady -= ShowContextMenu;
+            _optionDeskRenderer.HeaderContextMenuReady -= ShowHeaderContextMenu;
+            _optionDeskRenderer.SelectedSeriesChanged -= OptionDeskRendererOnOnSelectedSeriesChanged;
+            _optionDeskRenderer.StrikesCountChanged -= OptionDeskRendererOnOnStrikesCountChanged;
+            _optionDeskRenderer.DragDropStarted -= _optionDeskRenderer_OnDoDragDrop;
+            _optionDeskRenderer.SymbolSelected -= OnSymbolSelected;
             _optionDeskRenderer.Dispose();
         }
 
@@ -460,7 +460,7 @@ public sealed class OptionAnalyticsPanel : Plugin, ILinkable, ICurrentSymbol
             _level1Manager?.OnLayoutUpdated(new NativeThickness(3, NonClientMargin.AddTop(topToolBarHeight).Top, 3, 0), 5, level1PanelHeight);
 
             if (_optionDeskRenderer != null && _modeSelector.IsOptionsDeskVisible)
-                _optionDeskRenderer.OnLayoutUpdated(_modeSelector.OptionsDeskPosition);
+                _optionDeskRenderer.ApplyLayout(_modeSelector.OptionsDeskPosition);
             if (_analyticsRenderer != null && _modeSelector.IsAnalyzerVisible)
                 _analyticsRenderer.OnLayoutUpdated(_modeSelector.AnalyzerPosition);
             if (_smileRenderer != null && _modeSelector.IsVolatitilySmileVisible)
@@ -769,14 +769,14 @@ public sealed class OptionAnalyticsPanel : Plugin, ILinkable, ICurrentSymbol
         {
             _level1Manager.DefaultFont = _optionDeskRenderer.DefaultFont;
             _level1Manager.OnTimerTick();
-            _optionDeskRenderer?.Refresh();
+            _optionDeskRenderer?.OnTick();
         }
         _smileRenderer?.Tick(PricingModel, IVCalculationPrice, InterestRatePercent / 100d);
 
         var price = GetPreferredPrice();
         if (IsPriceValid() && _prevPrice != price)
         {
-            _optionDeskRenderer?.ApplyPrice(price);
+            _optionDeskRenderer?.UpdateAtm(price);
             _prevPrice = price;
         }
 
@@ -784,7 +784,7 @@ public sealed class OptionAnalyticsPanel : Plugin, ILinkable, ICurrentSymbol
         _nearestStrikesCheckCounter++;
         if (_nearestStrikesCheckCounter > 1)
         {
-            _optionDeskRenderer?.CheckForNearestStrikes();
+            _optionDeskRenderer?.UpdateHighlights();
             _nearestStrikesCheckCounter = 0;
         }
 
@@ -804,7 +804,7 @@ public sealed class OptionAnalyticsPanel : Plugin, ILinkable, ICurrentSymbol
         if (_symbolUpdatePending)
         {
             _symbolUpdatePending = false;
-            _optionDeskRenderer?.UpdateData(CurrentSymbol);
+            _optionDeskRenderer?.UpdatePositions(CurrentSymbol);
         }
     }
 
@@ -1009,7 +1009,7 @@ public sealed class OptionAnalyticsPanel : Plugin, ILinkable, ICurrentSymbol
                 ProcessingText = "Processing strikes for " + serie.VisualName + "...";
                 if (((IOptionAnalyticsData)_optionDeskRenderer).SelectedSeries.Contains(serie))
                 {
-                    _optionDeskRenderer.AddStrikesForSeries(deskStrikes, serie, symbol);
+                    _optionDeskRenderer.AddStrikes(deskStrikes, serie, symbol);
                     _symbolUpdatePending = true;
                     loadedStrikes.AddRange(deskStrikes);
                 }
@@ -1161,17 +1161,17 @@ public sealed class OptionAnalyticsPanel : Plugin, ILinkable, ICurrentSymbol
 
         CreateToolBar();
 
-        ModeSelector = new ModeSelector();
-        ModeSelector.ModeChanged += OnModeChanged;
+        ModeSelector = new PanelsLayoutSettings();
+        ModeSelector.PositionChanged += OnModeChanged;
 
-        _optionDeskRenderer = new OptionDeskRenderer(Window, _processor);
+        _optionDeskRenderer = new VerticalOptionDesk(Window, _processor);
         _optionDeskRenderer.Initialize();
-        _optionDeskRenderer.OnContextMenuShowed += ShowContextMenu;
-        _optionDeskRenderer.OnHeaderContextMenuShowed += ShowHeaderContextMenu;
-        _optionDeskRenderer.OnSelectedSeriesChanged += OptionDeskRendererOnOnSelectedSeriesChanged;
-        _optionDeskRenderer.OnStrikesCountChanged += OptionDeskRendererOnOnStrikesCountChanged;
-        _optionDeskRenderer.OnDoDragDrop += _optionDeskRenderer_OnDoDragDrop;
-        _optionDeskRenderer.OnSymbolSelected += OnSymbolSelected;
+        _optionDeskRenderer.CellContextMenuReady += ShowContextMenu;
+        _optionDeskRenderer.HeaderContextMenuReady += ShowHeaderContextMenu;
+        _optionDeskRenderer.SelectedSeriesChanged += OptionDeskRendererOnOnSelectedSeriesChanged;
+        _optionDeskRenderer.StrikesCountChanged += OptionDeskRendererOnOnStrikesCountChanged;
+        _optionDeskRenderer.DragDropStarted += _optionDeskRenderer_OnDoDragDrop;
+        _optionDeskRenderer.SymbolSelected += OnSymbolSelected;
         _optionDeskRenderer.PricingModel = PricingModel;
 
         _analyticsRenderer = new AnalyticsRenderer(Window);
@@ -1466,12 +1466,12 @@ public sealed class OptionAnalyticsPanel : Plugin, ILinkable, ICurrentSymbol
 
     private void MakeOwerflow()
     {
-        _optionDeskRenderer?.MakeOwerflow();
+        _optionDeskRenderer?.UpdateToolbarLayout();
     }
 
     public void Window_WindowLoadedNative()
     {
-        _optionDeskRenderer?.MakeOwerflow();
+        _optionDeskRenderer?.UpdateToolbarLayout();
         OnLayoutUpdated();
     }
 

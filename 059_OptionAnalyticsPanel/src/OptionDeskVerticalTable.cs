@@ -1,5 +1,3 @@
-using global::OptionAnalyticsPanel.Charts;
-using global::OptionAnalyticsPanel.Services;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -9,6 +7,7 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Options;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers.Table;
+using global::OptionAnalyticsPanel.Items;
 
 namespace OptionAnalyticsPanel
 {
@@ -133,7 +132,7 @@ namespace OptionAnalyticsPanel
         #endregion
 
         #region /// CONSTRUCTORS ///
-        public OptionDeskVerticalTable(IRenderingNativeControl native, IClipboardManager clipboardManager) : base(native, clipboardManager)
+        public OptionDeskVerticalTable(IRenderingNativeControl native, ClipboardManager clipboardManager) : base(native, clipboardManager)
         {
 
         }
@@ -144,7 +143,7 @@ namespace OptionAnalyticsPanel
         {
             // The base table must build `columns` from the data item before any index below is
             // used.
-            base.Initialize(new OptionDeskVerticalTableDataItem());
+            base.Initialize(new OptionDeskVerticalItem());
 
             this.AllowFilter = false;
             this.AllowGrouping = false;
@@ -283,7 +282,7 @@ namespace OptionAnalyticsPanel
 
             try
             {
-                if (row.item is OptionDeskVerticalTableDataItem item)
+                if (row.item is OptionDeskVerticalItem item)
                 {
                     var rectCall = row.DisplayRectangle;
                     // The call area runs from the row's left edge to the left edge of the strike
@@ -307,7 +306,7 @@ namespace OptionAnalyticsPanel
             { }
         }
 
-        public override void OnTickAsync()
+        public override System.Threading.Tasks.Task OnTickAsync()
         {
             base.OnTickAsync();
 
@@ -315,9 +314,11 @@ namespace OptionAnalyticsPanel
             // price type and rate.
             for (int i = 0; i < RowsArray.Count; i++)
             {
-                if (RowsArray[i].item is OptionDeskVerticalTableDataItem x)
-                    x.UpdatePriceBasedValues(this.PricingModel, this.IVCalculationPrice, this.InterestRatePercent);
+                if (RowsArray[i].item is OptionDeskVerticalItem x)
+                    x.IVUpdate(this.PricingModel, this.IVCalculationPrice, this.InterestRatePercent);
             }
+
+            return System.Threading.Tasks.Task.CompletedTask;
         }
 
         public override void UpdateHeaderContextMenu()
@@ -619,7 +620,7 @@ namespace OptionAnalyticsPanel
                 // left out without an extra separator.
                 for (int i = 0; i < this.SelectedItems.Count; i++)
                 {
-                    OptionDeskVerticalTableDataItem item = this.SelectedItems[i] as OptionDeskVerticalTableDataItem;
+                    OptionDeskVerticalItem item = this.SelectedItems[i] as OptionDeskVerticalItem;
                     if (item is object)
                     {
                         var symbol = type == OptionType.Call ? item.CallSymbol : item.PutSymbol;

@@ -1,3 +1,4 @@
+using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
 using 쓠;
 
 namespace OptionAnalyticsPanel
@@ -9,14 +10,14 @@ namespace OptionAnalyticsPanel
     internal class StrategyRule
     {
         /// <summary> Allowed symbol types for strategy </summary>
-        public 쓠쒂[] AllowedSymbolTypes
+        public OptionStrategyRuleLegType[] AllowedSymbolTypes
         {
             // Returns the array as stored, so a caller that changes its elements changes the rule
             // itself.
             get => allowedSymbolTypes;
             internal set => allowedSymbolTypes = value;
         }
-        private 쓠쒂[] allowedSymbolTypes;
+        private OptionStrategyRuleLegType[] allowedSymbolTypes;
 
         /// <summary> Indicates that same ATM price should be used for all legs/brokers </summary>
         public bool UseSameATMPrice

@@ -21,6 +21,8 @@ namespace OptionAnalyticsPanel
         private readonly ISettingsGroup parentGroup;
 
         public IList<ISettingsGroup> ChildGroups => childGroups;
+
+        IEnumerable<ISettingsGroup> ISettingsGroup.ChildGroups => childGroups;
         private readonly IList<ISettingsGroup> childGroups;
 
         /// <summary> This class does not support secondary action, so it's always default</summary>

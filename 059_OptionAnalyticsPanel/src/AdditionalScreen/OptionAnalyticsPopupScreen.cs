@@ -9,14 +9,21 @@ namespace OptionAnalyticsPanel.AdditionalScreen
 
     public class OptionAnalyticsPopupScreen : Plugin
     {
+        public const string NAME = "OptionAnalyticsPopupScreen";
+
+        /// <summary>
+        /// The key under which a caller hands the screen the point to open at (the window places itself: nothing reads it).
+        /// </summary>
+        public const string LocationPopupParameterKey = nameof(LocationPopupParameterKey);
+
         private IOptionAnalyticsPopupScreen popupScreen;
 
         public static PluginInfo GetInfo()
         {
             return new PluginInfo
             {
-                Name = "OptionAnalyticsPopupScreen",
-                TemplateName = "OptionAnalyticsPopupScreen",
+                Name = NAME,
+                TemplateName = NAME,
                 FolderName = "OptionAnalyticsPanel",
                 WindowParameters = new NativeWindowParameters(NativeWindowParameters.Screen)
                 {

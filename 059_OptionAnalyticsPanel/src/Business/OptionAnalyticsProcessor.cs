@@ -1,9 +1,11 @@
 using System;
+using 쓠;
 using System.Collections.Generic;
 using System.Linq;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Options;
-using Xml.AppData;
+using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
+using global::OptionAnalyticsPanel.Business.Models;
 
 namespace OptionAnalyticsPanel.Business
 {
@@ -20,8 +22,8 @@ namespace OptionAnalyticsPanel.Business
         public Dictionary<OptionSerie, IList<Symbol>> SelectedOptions { get; set; }
 
 
-        internal Dictionary<string, List<OA_PaperStrategy>> StrategyGroups { get; private set; }
-        internal Dictionary<string, OA_PaperStrategy> StrategyGroupsByIDs { get; private set; }
+        internal Dictionary<string, List<TradingTempOrderGroup>> StrategyGroups { get; private set; }
+        internal Dictionary<string, TradingTempOrderGroup> StrategyGroupsByIDs { get; private set; }
 
         public long StrategyIncrementID { get; private set; } = 0;
 
@@ -37,8 +39,8 @@ namespace OptionAnalyticsPanel.Business
             PaperManager = paperManager;
 
             SelectedOptions = new Dictionary<OptionSerie, IList<Symbol>>();
-            StrategyGroups = new Dictionary<string, List<OA_PaperStrategy>>();
-            StrategyGroupsByIDs = new Dictionary<string, OA_PaperStrategy>();
+            StrategyGroups = new Dictionary<string, List<TradingTempOrderGroup>>();
+            StrategyGroupsByIDs = new Dictionary<string, TradingTempOrderGroup>();
         }
 
         /// <summary>
@@ -46,17 +48,17 @@ namespace OptionAnalyticsPanel.Business
         /// </summary>
         internal void ProcessRequestManageProcess(PaperModifyRequest r, OA_PaperSendOrderToAPIMethods sendOrderMethod = OA_PaperSendOrderToAPIMethods.Simulation)
         {
-            if (PaperManager.Contains(r))
+            if (PaperManager.Find(r))
             {
                 if (r.Quantity == 0)
                 {
-                    PaperManager.Remove(r);
+                    PaperManager.RemoveRequest(r);
                     OnRequestRemoved?.Invoke(r);
                     OnCallRemovePaper(r);
                 }
                 else
                 {
-                    var editedPaper = PaperManager.Modify(r, sendOrderMethod);
+                    var editedPaper = PaperManager.UpdateRequest(r, sendOrderMethod == OA_PaperSendOrderToAPIMethods.Real ? ModifyRequestMode.Sum : ModifyRequestMode.Replace);
 
                     // A Real modify can return a request whose quantity is 0. It is passed through
                     // again so that it takes the removal branch and the Modified event is not
@@ -75,7 +77,7 @@ namespace OptionAnalyticsPanel.Business
             }
             else if (r.Quantity != 0)
             {
-                PaperManager.Add(r);
+                PaperManager.AddRequest(r);
 
                 OnCallAddPaper(r);
 
@@ -217,7 +219,7 @@ namespace OptionAnalyticsPanel.Business
         /// </summary>
         internal virtual void ClearStrategyGroups()
         {
-            var storage = new OA_DefinedStrategiesStorage();
+            var storage = new OptionStrategiesCatalog();
 
             StrategyGroups?.Clear();
             StrategyGroupsByIDs?.Clear();
@@ -238,7 +240,7 @@ namespace OptionAnalyticsPanel.Business
                 {
                     if (!StrategyGroups.ContainsKey(r.StrategyName))
                     {
-                        StrategyGroups[r.StrategyName] = new List<OA_PaperStrategy>();
+                        StrategyGroups[r.StrategyName] = new List<TradingTempOrderGroup>();
                     }
 
                     if (!StrategyGroupsByIDs.ContainsKey(r.StrategyId))
@@ -246,20 +248,20 @@ namespace OptionAnalyticsPanel.Business
                         var definedStrategies = storage.DefinedStrategies
                             .Select(x => x.Value.FirstOrDefault(d => d.Name == r.StrategyName))
                             .Where(d => d != null);
-                        OA_PaperStrategy strategy = null;
+                        TradingTempOrderGroup strategy = null;
 
                         if (definedStrategies.Count() > 0)
                         {
-                            strategy = new OA_PaperStrategy(r.StrategyName, r.StrategyId, definedStrategies.First().Copy());
+                            strategy = new TradingTempOrderGroup(r.StrategyName, r.StrategyId, definedStrategies.First().Clone());
                         } 
                         else
                         {
-                            strategy = new OA_PaperStrategy(r.StrategyName, r.StrategyId);
+                            strategy = new TradingTempOrderGroup(r.StrategyName, r.StrategyId);
                         }
 
                         if (!string.IsNullOrEmpty(r.StrategyTradingId))
                         {
-                            strategy.SetTradingId(r.StrategyTradingId);
+                            strategy.SetTradingTempId(r.StrategyTradingId);
                         }
 
                         StrategyGroupsByIDs[r.StrategyId] = strategy;
@@ -289,7 +291,7 @@ namespace OptionAnalyticsPanel.Business
 
         internal void NewPaperRequests()
         {
-            PaperManager?.Clear();
+            PaperManager?.ClearRequests();
 
             StrategyGroups?.Clear();
             StrategyGroupsByIDs?.Clear();
@@ -298,7 +300,7 @@ namespace OptionAnalyticsPanel.Business
             StrategyIncrementID = 0; // сброс счетчика ID стратегий
         }
 
-        internal void CreateStrategies(string strategyName, OA_DefinedStrategy stg, IEnumerable<DateTime> expirationDates = null)
+        internal void CreateStrategies(string strategyName, OptionStrategy stg, IEnumerable<DateTime> expirationDates = null)
         {
             if (SelectedOptions == null || SelectedOptions.Count == 0)
             {
@@ -319,7 +321,7 @@ namespace OptionAnalyticsPanel.Business
 
                 if (activeSymbolLastPrice != 0.0)
                 {
-                    var actualDefinedStrategy = stg.Copy();
+                    var actualDefinedStrategy = stg.Clone();
                     var rows = s.Value.GroupBy(x => x.StrikePrice).OrderBy(x => x.Key).ToArray();
 
                     int OTMStrikeRowIndex = 0, ITMStrikeRowIndex = 0;
@@ -337,11 +339,11 @@ namespace OptionAnalyticsPanel.Business
 
                     if (!StrategyGroups.ContainsKey(strategyName))
                     {
-                        StrategyGroups[strategyName] = new List<OA_PaperStrategy>();
+                        StrategyGroups[strategyName] = new List<TradingTempOrderGroup>();
                     }
 
                     var groupId = GenerateStrategyId().ToString();
-                    var strategy = new OA_PaperStrategy(strategyName, groupId, actualDefinedStrategy)
+                    var strategy = new TradingTempOrderGroup(strategyName, groupId, actualDefinedStrategy)
                     {
                         CurrentIndex = StrategyGroups[strategyName].Count + 1
                     };
@@ -364,15 +366,15 @@ namespace OptionAnalyticsPanel.Business
                             rowIndex2 = rowIndex1;
                         }
 
-                        if (leg.OptionType == OA_StrategyLegOptionType.Stock)
+                        if (leg.OptionType == OptionStrategyRuleLegType.Stock)
                         {
                             instrument = ActiveSymbol;
                         }
-                        else if (leg.OptionType == OA_StrategyLegOptionType.Call)
+                        else if (leg.OptionType == OptionStrategyRuleLegType.Call)
                         {
                             instrument = rows[rowIndex1].FirstOrDefault(opt => opt.OptionType == OptionType.Call);
                         }
-                        else if (leg.OptionType == OA_StrategyLegOptionType.Put)
+                        else if (leg.OptionType == OptionStrategyRuleLegType.Put)
                         {
                             instrument = rows[rowIndex2].FirstOrDefault(opt => opt.OptionType == OptionType.Put);
                         }
@@ -457,10 +459,10 @@ namespace OptionAnalyticsPanel.Business
 
             if (!StrategyGroups.ContainsKey(strategyName))
             {
-                StrategyGroups[strategyName] = new List<OA_PaperStrategy>();
+                StrategyGroups[strategyName] = new List<TradingTempOrderGroup>();
             }
 
-            var strategy = new OA_PaperStrategy(strategyName, GenerateStrategyId().ToString())
+            var strategy = new TradingTempOrderGroup(strategyName, GenerateStrategyId().ToString())
             {
                 CurrentIndex = StrategyGroups[strategyName].Count + 1
             };

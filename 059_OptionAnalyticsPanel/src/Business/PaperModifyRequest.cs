@@ -78,11 +78,11 @@ namespace OptionAnalyticsPanel.Business
             // price.
             if (req.IsUnderlier && IsUnderlier)
             {
-                flag = req.Symbol.Equals(Symbol) && req.Symbol.ExpirationDate.Equals(req.Symbol.ExpirationDate);
+                flag = req.Symbol.Equals(Symbol) && req.Symbol.ExpirationDate.Equals(Symbol.ExpirationDate);
             }
             else
             {
-                flag = req.Symbol.Equals(Symbol) && req.Symbol.ExpirationDate.Equals(req.Symbol.ExpirationDate) &&
+                flag = req.Symbol.Equals(Symbol) && req.Symbol.ExpirationDate.Equals(Symbol.ExpirationDate) &&
                        req.Symbol.StrikePrice.Equals(Symbol.StrikePrice);
             }
 

@@ -8,9 +8,9 @@ namespace OptionAnalyticsPanel.Business
     /// </summary>
     public enum OptionAnalyticsChartType { PL, Delta, Gamma, Theta, Vega, Rho }
     public enum OptionAnalyticsMode { Desk, Analyzer, DeskAnalyzer, DeskAnalyzerVolatilitySmile }
-    public enum OptionAnalyticsPutCallMode { CallPut, Call, Put }
+    public enum OptionAnalyticsPutCallMode { CallPut, Call, Put, OTM }
     public enum OptionAnalyticsPositionType { Paper, Real }
-    public enum WhatIfType { VolatilityChange, TimeChange }
+    public enum WhatIfType { VolatilityChange, TimeChange, PriceChange = VolatilityChange, Price = VolatilityChange }
 
     public interface IOptionAnalyticsData
     {

@@ -7,7 +7,6 @@ using System.Linq;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Options;
 using TradingPlatform.PresentationLayer.Plugins;
-using TradingPlatform.PresentationLayer.Plugins.Extensions;
 using TradingPlatform.PresentationLayer.Plugins.Renderers.OptionsAnalyserChart;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
@@ -236,9 +235,9 @@ namespace OptionAnalyticsPanel.InnerRenderers
             var loc = new Point(pt.X - 55, pt.Y + item.ClientRectangle.Height);
             Application.Instance.SendCommand(new ApplicationCommandOpenPlugin
             {
-                Name = "Option.Analytics",
-                Parameters = new PluginParameters("Instance", new OptionAnalyticsPopupParameters { Parameter = this, ScreenType = screenType })
-                    .Add("StartupLocation", loc)
+                Name = global::OptionAnalyticsPanel.AdditionalScreen.OptionAnalyticsPopupScreen.NAME,
+                Parameters = new PluginParameters(PluginParameters.PARAMETER, new OptionAnalyticsPopupParameters { Parameter = this, ScreenType = screenType })
+                    .Add(global::OptionAnalyticsPanel.AdditionalScreen.OptionAnalyticsPopupScreen.LocationPopupParameterKey, loc)
             });
         }
         private void ChartTypeCombo_ValueChanged() => ChartType = (OptionAnalyticsChartType)chartTypeCombo.SelectedItem.Value;
@@ -330,7 +329,7 @@ namespace OptionAnalyticsPanel.InnerRenderers
         /// Places the toolbar and the chart in the same grid cell; the toolbar is fixed to the top
         /// with DefaultToolbarHeight.
         /// </summary>
-        internal void AddControl(GridRendererControlsCollectionItemInternal item)
+        internal void AddControl(global::OptionAnalyticsPanel.Layout.PanelPosition item)
         {
             if (tools != null)
             {

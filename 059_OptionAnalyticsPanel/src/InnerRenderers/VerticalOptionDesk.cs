@@ -1,6 +1,8 @@
 using OptionAnalyticsPanel;
 using global::OptionAnalyticsPanel.Business;
 using OptionAnalyticsPanel.Renderers;
+using OptionAnalyticsPanel.Items;
+using OptionAnalyticsPanel.Layout;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -18,7 +20,6 @@ namespace OptionAnalyticsPanel.InnerRenderers
     internal class VerticalOptionDesk : 
     global::OptionAnalyticsPanel.InnerRenderers.GroupRenderer, 
     global::OptionAnalyticsPanel.Business.IOptionAnalyticsData,
-    쓠.쓠쒠,
     IDisposable,
     TradingPlatform.PresentationLayer.Plugins.ILocalizable,
     TradingPlatform.BusinessLayer.ICustomizable
@@ -280,7 +281,7 @@ namespace OptionAnalyticsPanel.InnerRenderers
         /// The toolbar and table share a grid cell. The toolbar is pinned to the top with a fixed
         /// height, and the table uses its own margin to clear it.
         /// </summary>
-        public void ApplyLayout(쓠.쓠쓇 rendering)
+        public void ApplyLayout(PanelPosition rendering)
         {
             if (toolbar != null)
             {
@@ -463,7 +464,7 @@ namespace OptionAnalyticsPanel.InnerRenderers
                     && info.ColumnIndex != 31 
                     && info.RowIndex != -1
                     && table.RowsArray.Count > info.RowIndex
-                    && table.RowsArray[info.RowIndex].item is 쓠.쓠쓣
+                    && table.RowsArray[info.RowIndex].item is OptionDeskVerticalItem
                 ? GetSymbol(table.LastMouseDownInfo.ColumnIndex, table.LastMouseDownInfo.RowIndex) : null;
         }
 
@@ -475,12 +476,12 @@ namespace OptionAnalyticsPanel.InnerRenderers
         {
             System.Threading.Tasks.Task.Factory.StartNew(() =>
             {
-                if (item is 쓠.쓠쓣)
+                if (item is OptionDeskVerticalItem)
                 {
-                    var item_casted = (쓠.쓠쓣) item;
+                    var item_casted = (OptionDeskVerticalItem) item;
                     var new_order_parameters = new PaperModifyRequest();
                     // The typed quantity is signed. Zero sends nothing, and the sign is passed to
-                    // 쓠.쓠쒕.쒵 to pick the side.
+                    // Converter.GetSideByQuantity to pick the side.
                     new_order_parameters.Quantity = Convert.ToDouble(value);
                     if (new_order_parameters.Quantity == 0)
                         return;
@@ -501,7 +502,7 @@ namespace OptionAnalyticsPanel.InnerRenderers
                     // The row's symbol is resolved again through Core before the order is built,
                     // and the order is sent against that result.
                     new_order_parameters.Symbol = TradingPlatform.BusinessLayer.Core.Instance.GetSymbol(symbol.CreateInfo());
-                    new_order_parameters.Side = 쓠.쓠쒕.쒵(new_order_parameters.Quantity);
+                    new_order_parameters.Side = Converter.GetSideByQuantity(new_order_parameters.Quantity);
 
                     // The first order type with limit behavior is used. If the symbol allows none,
                     // OrderTypeId stays null.
@@ -520,7 +521,7 @@ namespace OptionAnalyticsPanel.InnerRenderers
                             break;
                     }
 
-                    processor?.쒵(new_order_parameters, 쓠.쓠쒛.쓢쓠쓍);
+                    processor?.ProcessRequestManageProcess(new_order_parameters, OA_PaperSendOrderToAPIMethods.Simulation);
                 }
             });
             ItemEdited?.Invoke(obj, item, column_index, value, action);
@@ -534,7 +535,7 @@ namespace OptionAnalyticsPanel.InnerRenderers
         {
             for (int i = 0; i < items.Length; i++)
             {
-                if (items[i] is 쓠.쓠쓣 rowItem)
+                if (items[i] is OptionDeskVerticalItem rowItem)
                     rowItem.CurrentSymbol = GetSymbol(table.LastMouseDownInfo.ColumnIndex, table.LastMouseDownInfo.RowIndex);
             }
 
@@ -543,7 +544,7 @@ namespace OptionAnalyticsPanel.InnerRenderers
 
         private string FormatGroupName(string column)
         {
-            return 쓠.쓠쒕.쒵(column);
+            return Converter.GetDisplayUniqueId(column);
         }
 
         public void Reset()
@@ -608,7 +609,7 @@ namespace OptionAnalyticsPanel.InnerRenderers
                         callSymbol = item_;
                 }
 
-                var item_0 = new 쓠.쓠쓣()
+                var item_0 = new OptionDeskVerticalItem()
                 {
                     StrikePrice = item.Key,
                     ExpirationDate = serie.ExpirationDate,
@@ -651,8 +652,8 @@ namespace OptionAnalyticsPanel.InnerRenderers
                     };
                 }
 
-                item_0.쓢();
-                item_0.쓢쓺쒲 = true;
+                item_0.UpdateQuotesSubscription();
+                item_0.IsUpdated = true;
             }
 
             // The table is resorted once after all rows are added, rather than after each row.
@@ -678,15 +679,15 @@ namespace OptionAnalyticsPanel.InnerRenderers
         /// <summary>
         /// This is a linear scan over the rows. Errors are logged and give null.
         /// </summary>
-        private 쓠.쓠쓣 FindRowItem(Symbol symb)
+        private OptionDeskVerticalItem FindRowItem(Symbol symb)
         {
             try
             {
                 for (int i = 0; i < table.RowsArray.Count; i++)
                 {
-                    if (table.RowsArray[i].item is 쓠.쓠쓣)
+                    if (table.RowsArray[i].item is OptionDeskVerticalItem)
                     {
-                        var rowItem = (쓠.쓠쓣) table.RowsArray[i].item;
+                        var rowItem = (OptionDeskVerticalItem) table.RowsArray[i].item;
                         if (rowItem.CallSymbol == symb || rowItem.PutSymbol == symb)
                             return rowItem;
                     }
@@ -737,7 +738,7 @@ namespace OptionAnalyticsPanel.InnerRenderers
 
                 for (var index = 0; index < table.RowsArray.Count; index++)
                 {
-                    var item = table.RowsArray[index].item as 쓠.쓠쓣;
+                    var item = table.RowsArray[index].item as OptionDeskVerticalItem;
                     if (item != null)
                     {
                         var verticalItemType = global::OptionAnalyticsPanel.OptionDeskVerticalItemType.None;
@@ -801,7 +802,7 @@ namespace OptionAnalyticsPanel.InnerRenderers
 
                 for (var index = 0; index < table.RowsArray.Count; index++)
                 {
-                    if (table.RowsArray[index].item is 쓠.쓠쓣 item)
+                    if (table.RowsArray[index].item is OptionDeskVerticalItem item)
                     {
                         // A contract with no position shows NaN rather than 0, so an empty cell
                         // differs from a flat position.
@@ -842,7 +843,7 @@ namespace OptionAnalyticsPanel.InnerRenderers
                 var valuesMaxOIP = new Dictionary<DateTime, double>();
                 for (var index = 0; index < table.RowsArray.Count; index++)
                 {
-                    var item = table.RowsArray[index].item as 쓠.쓠쓣;
+                    var item = table.RowsArray[index].item as OptionDeskVerticalItem;
                     if (item != null)
                     {
                         // The maxima are only filled while at least one highlight is on. The
@@ -877,7 +878,7 @@ namespace OptionAnalyticsPanel.InnerRenderers
 
                 for (var index = 0; index < table.RowsArray.Count; index++)
                 {
-                    var item = table.RowsArray[index].item as 쓠.쓠쓣;
+                    var item = table.RowsArray[index].item as OptionDeskVerticalItem;
                     if (item != null)
                     {
                         if (HighlightMaxVolume)
@@ -1028,9 +1029,9 @@ namespace OptionAnalyticsPanel.InnerRenderers
         {
             if (table.RowsArray.Count <= rowIndex)
                 return null;
-            if (!(table.RowsArray[rowIndex].item is 쓠.쓠쓣))
+            if (!(table.RowsArray[rowIndex].item is OptionDeskVerticalItem))
                 return null;
-            var rowItem = (쓠.쓠쓣) table.RowsArray[rowIndex].item;
+            var rowItem = (OptionDeskVerticalItem) table.RowsArray[rowIndex].item;
             
             // Column 31 splits the row: any column index above it belongs to the put side and any
             // below it to the call side. Column 31 itself maps to neither, so clicking it yields

@@ -12,7 +12,7 @@ using global::TradingPlatform.BusinessLayer;
 using global::TradingPlatform.BusinessLayer.Options;
 
 using global::TradingPlatform.PresentationLayer;
-using global::TradingPlatform.PresentationLayer.Drawings;
+using global::OptionAnalyticsPanel.Layout;
 using global::TradingPlatform.PresentationLayer.Plugins;
 using global::TradingPlatform.PresentationLayer.Plugins.Renderers.VolatilitySmileChart;
 using global::TradingPlatform.PresentationLayer.Plugins.ViewControllers;
@@ -89,7 +89,7 @@ public class VolatilitySmileRenderer : GroupRenderer, IOptionAnalyticsData
     public event Action OnStrikesCountChanged;
 
 
-    internal void ApplyLayout(PanelLayoutItem layout)
+    internal void ApplyLayout(PanelPosition layout)
     {
         if (this.Toolbar != null)
         {

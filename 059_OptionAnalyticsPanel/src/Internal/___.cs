@@ -59,7 +59,7 @@ namespace OptionAnalyticsPanel.Internal
         /// </summary>
         event Action<object[]> CellClicked;
         event Action<Symbol> SymbolSelected;
-        void ApplySettings(쓠쓇 settings);
+        void ApplySettings(global::OptionAnalyticsPanel.Layout.PanelPosition settings);
         void ScrollToATM();
     }
 }

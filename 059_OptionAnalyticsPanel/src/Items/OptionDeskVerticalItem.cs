@@ -1,7 +1,6 @@
 namespace OptionAnalyticsPanel.Items;
 
 using global::OptionAnalyticsPanel.Business;
-using global::OptionAnalyticsPanel.Problems;
 using System;
 using System.Collections.Generic;
 using TradingPlatform.BusinessLayer;
@@ -286,6 +285,8 @@ class OptionDeskVerticalItem : TableItem
     /// Set by the quote event handlers and read by IVUpdate to decide whether to recalculate.
     /// </summary>
     public bool IsUpdated;
+
+    private bool needCallFireUpdate;
 
     /// <summary>
     /// Applies a paper quantity change to whichever leg the request's symbol matches. A symbol

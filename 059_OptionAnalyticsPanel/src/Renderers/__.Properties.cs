@@ -3,6 +3,7 @@ using System;
 using System.Drawing;
 using System.Linq;
 using global::OptionAnalyticsPanel.Business;
+using global::OptionAnalyticsPanel.AdditionalScreen;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Plugins;
@@ -71,8 +72,7 @@ namespace OptionAnalyticsPanel.Renderers
             var selectedStrikesCount = deskRenderer.SelectedSeries?.Count ?? 0;
             // Finds the combo entry whose value equals the current strikes count; with no match
             // the label falls back to a fixed localization key.
-            var strikes = OptionAnalyticsPopupScreenServerSideRenderer
-                .StrangleStrikesComboSource
+            var strikes = Converter.PriceSpectrumVariables()
                 .FirstOrDefault(s => OnSameStrikesCount(s));
 
             var bText = string.Format(loc._(Localization.Keys.욢욥옛옒옖용옘용욞우, null, Localization.Keys.옇옊욨욢옏욢).ToUpper(), selectedStrikesCount.ToString(),

@@ -1,7 +1,8 @@
 namespace OptionAnalyticsPanel.Strategies
 {
+    using 쓠;
     using global::OptionAnalyticsPanel.Resources;
-    using global::OptionAnalyticsPanel.Strategies.Common;
+    using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
     using System.IO;
     using TradingPlatform.BusinessLayer;
 
@@ -22,12 +23,12 @@ namespace OptionAnalyticsPanel.Strategies
         /// Each read returns a newly built structure, so edits by a caller do not reach the
         /// template.
         /// </summary>
-        public override StrategyStructure Structure => new()
+        public override OptionStrategyStructure Structure => new()
         {
             Definition = StrategyTexts.BearCallSpreadDefinition(),
             Rule = new()
             {
-                AllowedSymbolTypes = new[] { OptionSymbolType.Call, OptionSymbolType.Put },
+                AllowedSymbolTypes = new[] { OptionStrategyRuleLegType.Call, OptionStrategyRuleLegType.Put },
             },
             Legs = new()
                 {
@@ -37,20 +38,20 @@ namespace OptionAnalyticsPanel.Strategies
                         // offset terms, comes second.
                         Quantity = 1,
                         Side = Side.Sell,
-                        OptionType = OptionSymbolType.Call,
+                        OptionType = OptionStrategyRuleLegType.Call,
                         ATMPriceOffset = 0,
                     },
                     new()
                     {
                         Quantity = 1,
                         Side = Side.Buy,
-                        OptionType = OptionSymbolType.Call,
+                        OptionType = OptionStrategyRuleLegType.Call,
                         ATMPriceOffset = 5,
                     },
                 },
         };
 
-        public override OptionStrategy CreateInstance()
+        public override OptionStrategy Clone()
             => new BearCallSpreadStrategy();
     }
 }

@@ -1,7 +1,8 @@
 namespace OptionAnalyticsPanel.Strategies
 {
+    using 쓠;
     using global::OptionAnalyticsPanel.Resources;
-    using global::OptionAnalyticsPanel.Strategies.Common;
+    using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
     using System.IO;
     using TradingPlatform.BusinessLayer;
 
@@ -21,12 +22,12 @@ namespace OptionAnalyticsPanel.Strategies
         /// <summary>
         /// Each read returns a newly built structure, so edits to it stay local to the caller.
         /// </summary>
-        public override StrategyStructure Structure => new()
+        public override OptionStrategyStructure Structure => new()
         {
             Definition = StrategyTexts.BearPutSpreadDefinition(),
             Rule = new()
             {
-                AllowedSymbolTypes = new[] { OptionSymbolType.Put },
+                AllowedSymbolTypes = new[] { OptionStrategyRuleLegType.Put },
             },
             Legs = new()
                 {
@@ -36,20 +37,20 @@ namespace OptionAnalyticsPanel.Strategies
                         // are 5 apart in offset terms.
                         Quantity = 1,
                         Side = Side.Buy,
-                        OptionType = OptionSymbolType.Put,
+                        OptionType = OptionStrategyRuleLegType.Put,
                         ATMPriceOffset = 0,
                     },
                     new()
                     {
                         Quantity = 1,
                         Side = Side.Sell,
-                        OptionType = OptionSymbolType.Put,
+                        OptionType = OptionStrategyRuleLegType.Put,
                         ATMPriceOffset = -5,
                     }
                 },
         };
 
-        public override OptionStrategy CreateInstance()
+        public override OptionStrategy Clone()
             => new BearPutSpreadStrategy();
     }
 }

@@ -1,3 +1,4 @@
+using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
 using 쓠;
 using System.Collections.Generic;
 using System.IO;
@@ -6,7 +7,7 @@ using TradingPlatform.BusinessLayer;
 namespace OptionAnalyticsPanel.Strategies
 {
     /// <summary> Buy underlying, buy put and sell call </summary>
-    internal class CollarStrategy : 쓠쓅
+    internal class CollarStrategy : OptionStrategy
     {
         /// <inheritdoc />
         public override string Name => a.ax.쓴쒝();
@@ -21,42 +22,42 @@ namespace OptionAnalyticsPanel.Strategies
         public override string Description => a.ax.쓴쒂();
 
         /// <inheritdoc />
-        public override 쓠쒰 Structure => new 쓠쒰
+        public override OptionStrategyStructure Structure => new OptionStrategyStructure
         {
             Definition = a.ax.쓴쒩(),
-            Legs = new List<쓠쓁>
+            Legs = new List<OptionStrategyLeg>
             {
-                new 쓠쓁
+                new OptionStrategyLeg
                 {
                     // Buys the first leg, buys at ATM (offset 0), and sells one step above ATM
                     // (offset 1). The sold leg must stay above the bought one.
                     Quantity = 1,
                     Side = Side.Buy,
-                    OptionType = 쓠쒂.쓢쒤쓗,
+                    OptionType = OptionStrategyRuleLegType.Underlier,
                 },
-                new 쓠쓁
+                new OptionStrategyLeg
                 {
                     Quantity = 1,
                     Side = Side.Buy,
-                    OptionType = 쓠쒂.쓢쒤쒦,
+                    OptionType = OptionStrategyRuleLegType.Put,
                     ATMPriceOffset = 0,
                 },
-                new 쓠쓁
+                new OptionStrategyLeg
                 {
                     Quantity = 1,
                     Side = Side.Sell,
-                    OptionType = 쓠쒂.쓢쒤쓧,
+                    OptionType = OptionStrategyRuleLegType.Call,
                     ATMPriceOffset = 1,
                 },
             },
             Rule = new StrategyRule
             {
-                AllowedSymbolTypes = new[] { 쓠쒂.쓢쒤쓧, 쓠쒂.쓢쒤쒦 },
+                AllowedSymbolTypes = new[] { OptionStrategyRuleLegType.Call, OptionStrategyRuleLegType.Put },
             }
         };
 
         /// <inheritdoc />
-        public override 쓠쓅 쒵()
+        public override OptionStrategy Clone()
         {
             // Returns a fresh instance; no state is shared with this one.
             return new CollarStrategy();

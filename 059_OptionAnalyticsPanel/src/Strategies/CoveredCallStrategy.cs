@@ -1,3 +1,4 @@
+using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
 using 쓠;
 using System.Collections.Generic;
 using System.IO;
@@ -6,7 +7,7 @@ using TradingPlatform.BusinessLayer;
 namespace OptionAnalyticsPanel.Strategies
 {
     /// <summary> Buy underlying and sell call </summary>
-    internal class CoveredCallStrategy : 쓠쓅
+    internal class CoveredCallStrategy : OptionStrategy
     {
         /// <inheritdoc />
         public override string Name => a.ax.쓴쓱();
@@ -21,35 +22,35 @@ namespace OptionAnalyticsPanel.Strategies
         public override string Description => a.ax.쓴쒡();
 
         /// <inheritdoc />
-        public override 쓠쒰 Structure => new 쓠쒰
+        public override OptionStrategyStructure Structure => new OptionStrategyStructure
         {
             Definition = a.ax.쓴쒪(),
-            Legs = new List<쓠쓁>
+            Legs = new List<OptionStrategyLeg>
             {
-                new 쓠쓁
+                new OptionStrategyLeg
                 {
                     // One unit bought, plus one unit sold at offset 0 from ATM. The two quantities
                     // must stay equal for the position to stay covered.
                     Quantity = 1,
                     Side = Side.Buy,
-                    OptionType = 쓠쒂.쓢쒤쓗,
+                    OptionType = OptionStrategyRuleLegType.Underlier,
                 },
-                new 쓠쓁
+                new OptionStrategyLeg
                 {
                     Quantity = 1,
                     Side = Side.Sell,
-                    OptionType = 쓠쒂.쓢쒤쓧,
+                    OptionType = OptionStrategyRuleLegType.Call,
                     ATMPriceOffset = 0,
                 },
             },
             Rule = new StrategyRule
             {
-                AllowedSymbolTypes = new[] { 쓠쒂.쓢쒤쓧 },
+                AllowedSymbolTypes = new[] { OptionStrategyRuleLegType.Call },
             }
         };
 
         /// <inheritdoc />
-        public override 쓠쓅 쒵()
+        public override OptionStrategy Clone()
         {
             // Returns a fresh instance; no state is shared with this one.
             return new CoveredCallStrategy();

@@ -1,3 +1,4 @@
+using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
 using 쓠;
 using System.Collections.Generic;
 using System.IO;
@@ -6,7 +7,7 @@ using TradingPlatform.BusinessLayer;
 namespace OptionAnalyticsPanel.Strategies
 {
     /// <summary> Sell underlying and sell put </summary>
-    internal class CoveredPutStrategy : 쓠쓅
+    internal class CoveredPutStrategy : OptionStrategy
     {
         /// <inheritdoc />
         public override string Name => a.ax.쓴쓟();
@@ -21,35 +22,35 @@ namespace OptionAnalyticsPanel.Strategies
         public override string Description => a.ax.쓴쓆();
 
         /// <inheritdoc />
-        public override 쓠쒰 Structure => new 쓠쒰
+        public override OptionStrategyStructure Structure => new OptionStrategyStructure
         {
             Definition = a.ax.쓴쓲(),
-            Legs = new List<쓠쓁>
+            Legs = new List<OptionStrategyLeg>
             {
-                new 쓠쓁
+                new OptionStrategyLeg
                 {
                     // Both legs are sold one unit each. The second leg sits exactly at ATM (offset
                     // 0).
                     Quantity = 1,
                     Side = Side.Sell,
-                    OptionType = 쓠쒂.쓢쒤쓗,
+                    OptionType = OptionStrategyRuleLegType.Underlier,
                 },
-                new 쓠쓁
+                new OptionStrategyLeg
                 {
                     Quantity = 1,
                     Side = Side.Sell,
-                    OptionType = 쓠쒂.쓢쒤쒦,
+                    OptionType = OptionStrategyRuleLegType.Put,
                     ATMPriceOffset = 0,
                 },
             },
             Rule = new StrategyRule
             {
-                AllowedSymbolTypes = new[] { default(쓠쒂) },
+                AllowedSymbolTypes = new[] { default(OptionStrategyRuleLegType) },
             }
         };
 
         /// <inheritdoc />
-        public override 쓠쓅 쒵()
+        public override OptionStrategy Clone()
         {
             // Returns a fresh instance; no state is shared with this one.
             return new CoveredPutStrategy();

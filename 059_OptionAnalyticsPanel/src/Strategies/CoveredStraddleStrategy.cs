@@ -1,3 +1,4 @@
+using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
 using 쓠;
 using System.Collections.Generic;
 using System.IO;
@@ -6,7 +7,7 @@ using TradingPlatform.BusinessLayer;
 namespace OptionAnalyticsPanel.Strategies
 {
     /// <summary> Buy underlying, sell put and sell call (with the same ATM price) </summary>
-    internal class CoveredStraddleStrategy : 쓠쓅
+    internal class CoveredStraddleStrategy : OptionStrategy
     {
         /// <inheritdoc />
         public override string Name => a.ax.쓴쓥();
@@ -21,41 +22,41 @@ namespace OptionAnalyticsPanel.Strategies
         public override string Description => a.ax.쓴쓣();
 
         /// <inheritdoc />
-        public override 쓠쒰 Structure => new 쓠쒰
+        public override OptionStrategyStructure Structure => new OptionStrategyStructure
         {
             Definition = a.ax.쓴쒭(),
-            Legs = new List<쓠쓁>
+            Legs = new List<OptionStrategyLeg>
             {
-                new 쓠쓁
+                new OptionStrategyLeg
                 {
                     // Buys the first leg and sells the other two, one unit each. The rule below
                     // forces one ATM price across all legs.
                     Quantity = 1,
                     Side = Side.Buy,
-                    OptionType = 쓠쒂.쓢쒤쓗,
+                    OptionType = OptionStrategyRuleLegType.Underlier,
                 },
-                new 쓠쓁
+                new OptionStrategyLeg
                 {
                     Quantity = 1,
                     Side = Side.Sell,
-                    OptionType = 쓠쒂.쓢쒤쒦,
+                    OptionType = OptionStrategyRuleLegType.Put,
                 },
-                new 쓠쓁
+                new OptionStrategyLeg
                 {
                     Quantity = 1,
                     Side = Side.Sell,
-                    OptionType = 쓠쒂.쓢쒤쓧,
+                    OptionType = OptionStrategyRuleLegType.Call,
                 },
             },
             Rule = new StrategyRule
             {
-                AllowedSymbolTypes = new[] { 쓠쒂.쓢쒤쓧, 쓠쒂.쓢쒤쒦 },
+                AllowedSymbolTypes = new[] { OptionStrategyRuleLegType.Call, OptionStrategyRuleLegType.Put },
                 UseSameATMPrice = true,
             }
         };
 
         /// <inheritdoc />
-        public override 쓠쓅 쒵()
+        public override OptionStrategy Clone()
         {
             // Returns a fresh instance; no state is shared with this one.
             return new CoveredStraddleStrategy();

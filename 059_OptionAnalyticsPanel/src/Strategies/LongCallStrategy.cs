@@ -1,3 +1,4 @@
+using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
 using 쓠;
 using System.Collections.Generic;
 using System.IO;
@@ -6,7 +7,7 @@ using TradingPlatform.BusinessLayer;
 namespace OptionAnalyticsPanel.Strategies
 {
     /// <summary> Buy call </summary>
-    internal class LongCallStrategy : 쓠쓅
+    internal class LongCallStrategy : OptionStrategy
     {
         /// <inheritdoc />
         public override string Name => a.ax.쓴쒯();
@@ -21,28 +22,28 @@ namespace OptionAnalyticsPanel.Strategies
         public override string Description => a.ax.쓴쓕();
 
         /// <inheritdoc />
-        public override 쓠쒰 Structure => new 쓠쒰
+        public override OptionStrategyStructure Structure => new OptionStrategyStructure
         {
             Definition = a.ax.쓴쒞(),
-            Legs = new List<쓠쓁>
+            Legs = new List<OptionStrategyLeg>
             {
-                new 쓠쓁
+                new OptionStrategyLeg
                 {
                     // A single bought leg at ATM.
                     Quantity = 1,
                     Side = Side.Buy,
-                    OptionType = 쓠쒂.쓢쒤쓧,
+                    OptionType = OptionStrategyRuleLegType.Call,
                     ATMPriceOffset = 0,
                 },
             },
             Rule = new StrategyRule
             {
-                AllowedSymbolTypes = new[] { 쓠쒂.쓢쒤쓧 },
+                AllowedSymbolTypes = new[] { OptionStrategyRuleLegType.Call },
             }
         };
 
         /// <inheritdoc />
-        public override 쓠쓅 쒵()
+        public override OptionStrategy Clone()
         {
             // Returns a fresh instance; no state is shared with this one.
             return new LongCallStrategy();

@@ -1,7 +1,8 @@
 namespace OptionAnalyticsPanel.Strategies
 {
+    using 쓠;
     using global::OptionAnalyticsPanel.Resources;
-    using global::OptionAnalyticsPanel.Strategies.Common;
+    using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
     using System.IO;
     using TradingPlatform.BusinessLayer;
 
@@ -21,12 +22,12 @@ namespace OptionAnalyticsPanel.Strategies
         /// <summary>
         /// Built anew on each read, so every caller gets its own leg list; only puts are allowed.
         /// </summary>
-        public override StrategyStructure Structure => new()
+        public override OptionStrategyStructure Structure => new()
         {
             Definition = StrategyTexts.LongPutDefinition(),
             Rule = new()
             {
-                AllowedSymbolTypes = new[] { OptionSymbolType.Put },
+                AllowedSymbolTypes = new[] { OptionStrategyRuleLegType.Put },
             },
             Legs = new()
                 {
@@ -35,13 +36,13 @@ namespace OptionAnalyticsPanel.Strategies
                         // Sole leg. Offset 0 ties its strike to the at-the-money price.
                         Quantity = 1,
                         Side = Side.Buy,
-                        OptionType = OptionSymbolType.Put,
+                        OptionType = OptionStrategyRuleLegType.Put,
                         ATMPriceOffset = 0,
                     },
                 },
         };
 
-        public override OptionStrategy CreateInstance()
+        public override OptionStrategy Clone()
             => new LongPutStrategy();
     }
 }

@@ -1,7 +1,8 @@
 namespace OptionAnalyticsPanel.Strategies
 {
+    using 쓠;
     using global::OptionAnalyticsPanel.Resources;
-    using global::OptionAnalyticsPanel.Strategies.Common;
+    using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
     using System.IO;
     using TradingPlatform.BusinessLayer;
 
@@ -21,12 +22,12 @@ namespace OptionAnalyticsPanel.Strategies
         /// <summary>
         /// Rebuilt on every read, so callers can change the legs without touching the template.
         /// </summary>
-        public override StrategyStructure Structure => new()
+        public override OptionStrategyStructure Structure => new()
         {
             Definition = StrategyTexts.ProtectivePutDefinition(),
             Rule = new()
             {
-                AllowedSymbolTypes = new[] { OptionSymbolType.Put },
+                AllowedSymbolTypes = new[] { OptionStrategyRuleLegType.Put },
             },
             Legs = new()
                 {
@@ -35,19 +36,19 @@ namespace OptionAnalyticsPanel.Strategies
                         // Underlying leg first with no offset. The put follows at offset 0.
                         Quantity = 1,
                         Side = Side.Buy,
-                        OptionType = OptionSymbolType.Underlying,
+                        OptionType = OptionStrategyRuleLegType.Underlying,
                     },
                     new()
                     {
                         Quantity = 1,
                         Side = Side.Buy,
-                        OptionType = OptionSymbolType.Put,
+                        OptionType = OptionStrategyRuleLegType.Put,
                         ATMPriceOffset = 0,
                     },
                 },
         };
 
-        public override OptionStrategy CreateInstance()
+        public override OptionStrategy Clone()
             => new ProtectivePutStrategy();
     }
 }

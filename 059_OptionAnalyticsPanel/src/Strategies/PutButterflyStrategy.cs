@@ -1,3 +1,4 @@
+using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
 using 쓠;
 using System.Collections.Generic;
 using System.IO;
@@ -6,7 +7,7 @@ using TradingPlatform.BusinessLayer;
 namespace OptionAnalyticsPanel.Strategies
 {
     /// <summary> Put butterfly strategy </summary>
-    internal class PutButterflyStrategy : 쓠쓅
+    internal class PutButterflyStrategy : OptionStrategy
     {
         /// <inheritdoc />
         public override string Name => a.ax.쒇쓺();
@@ -21,42 +22,42 @@ namespace OptionAnalyticsPanel.Strategies
         public override string Description => a.ax.쓴쒰();
 
         /// <inheritdoc />
-        public override 쓠쒰 Structure => new 쓠쒰
+        public override OptionStrategyStructure Structure => new OptionStrategyStructure
         {
             Definition = a.ax.쒇쒤(),
-            Legs = new List<쓠쓁>
+            Legs = new List<OptionStrategyLeg>
             {
-                new 쓠쓁
+                new OptionStrategyLeg
                 {
                     // Uses a 1-2-1 pattern at offsets -5, ATM and +5. The bought legs (1+1)
                     // balance the two sold units.
                     Quantity = 1,
                     Side = Side.Buy,
-                    OptionType = 쓠쒂.쓢쒤쒦,
+                    OptionType = OptionStrategyRuleLegType.Put,
                     ATMPriceOffset = -5,
                 },
-                new 쓠쓁
+                new OptionStrategyLeg
                 {
                     Quantity = 2,
                     Side = Side.Sell,
-                    OptionType = 쓠쒂.쓢쒤쒦,
+                    OptionType = OptionStrategyRuleLegType.Put,
                 },
-                new 쓠쓁
+                new OptionStrategyLeg
                 {
                     Quantity = 1,
                     Side = Side.Buy,
-                    OptionType = 쓠쒂.쓢쒤쒦,
+                    OptionType = OptionStrategyRuleLegType.Put,
                     ATMPriceOffset = 5,
                 },
             },
             Rule = new StrategyRule
             {
-                AllowedSymbolTypes = new[] { default(쓠쒂) },
+                AllowedSymbolTypes = new[] { default(OptionStrategyRuleLegType) },
             }
         };
 
         /// <inheritdoc />
-        public override 쓠쓅 쒵()
+        public override OptionStrategy Clone()
         {
             // Returns a fresh instance; no state is shared with this one.
             return new PutButterflyStrategy();

@@ -1,3 +1,4 @@
+using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
 using 쓠;
 using System.Collections.Generic;
 using System.IO;
@@ -6,7 +7,7 @@ using TradingPlatform.BusinessLayer;
 namespace OptionAnalyticsPanel.Strategies
 {
     /// <summary> Buy put and sell two puts </summary>
-    internal class PutRatioSpreadStrategy : 쓠쓅
+    internal class PutRatioSpreadStrategy : OptionStrategy
     {
         /// <inheritdoc />
         public override string Name => a.ax.쒇쓴();
@@ -21,35 +22,35 @@ namespace OptionAnalyticsPanel.Strategies
         public override string Description => a.ax.쒇쑻();
 
         /// <inheritdoc />
-        public override 쓠쒰 Structure => new 쓠쒰
+        public override OptionStrategyStructure Structure => new OptionStrategyStructure
         {
             Definition = a.ax.쒇쒁(),
-            Legs = new List<쓠쓁>
+            Legs = new List<OptionStrategyLeg>
             {
-                new 쓠쓁
+                new OptionStrategyLeg
                 {
                     // Buys one at ATM and sells two at offset -5, a 1:2 ratio below ATM.
                     Quantity = 1,
                     Side = Side.Buy,
-                    OptionType = 쓠쒂.쓢쒤쒦,
+                    OptionType = OptionStrategyRuleLegType.Put,
                     ATMPriceOffset = 0,
                 },
-                new 쓠쓁
+                new OptionStrategyLeg
                 {
                     Quantity = 2,
                     Side = Side.Sell,
-                    OptionType = 쓠쒂.쓢쒤쒦,
+                    OptionType = OptionStrategyRuleLegType.Put,
                     ATMPriceOffset = -5,
                 },
             },
             Rule = new StrategyRule
             {
-                AllowedSymbolTypes = new[] { default(쓠쒂) },
+                AllowedSymbolTypes = new[] { default(OptionStrategyRuleLegType) },
             }
         };
 
         /// <inheritdoc />
-        public override 쓠쓅 쒵()
+        public override OptionStrategy Clone()
         {
             // Returns a fresh instance; no state is shared with this one.
             return new PutRatioSpreadStrategy();

@@ -1,7 +1,8 @@
 namespace OptionAnalyticsPanel.Strategies
 {
+    using 쓠;
     using global::OptionAnalyticsPanel.Resources;
-    using global::OptionAnalyticsPanel.Strategies.Common;
+    using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
     using System.IO;
     using TradingPlatform.BusinessLayer;
 
@@ -22,12 +23,12 @@ namespace OptionAnalyticsPanel.Strategies
         /// UseSameATMPrice binds the call and the put to one shared at-the-money strike. Neither
         /// option leg sets an offset.
         /// </summary>
-        public override StrategyStructure Structure => new()
+        public override OptionStrategyStructure Structure => new()
         {
             Definition = StrategyTexts.ReversalDefinition(),
             Rule = new()
             {
-                AllowedSymbolTypes = new[] { OptionSymbolType.Call, OptionSymbolType.Put },
+                AllowedSymbolTypes = new[] { OptionStrategyRuleLegType.Call, OptionStrategyRuleLegType.Put },
                 UseSameATMPrice = true,
             },
             Legs = new()
@@ -37,24 +38,24 @@ namespace OptionAnalyticsPanel.Strategies
                         // Underlying leg first, then call, then put, each with quantity 1.
                         Quantity = 1,
                         Side = Side.Sell,
-                        OptionType = OptionSymbolType.Underlying,
+                        OptionType = OptionStrategyRuleLegType.Underlying,
                     },
                     new()
                     {
                         Quantity = 1,
                         Side = Side.Buy,
-                        OptionType = OptionSymbolType.Call,
+                        OptionType = OptionStrategyRuleLegType.Call,
                     },
                     new()
                     {
                         Quantity = 1,
                         Side = Side.Sell,
-                        OptionType = OptionSymbolType.Put,
+                        OptionType = OptionStrategyRuleLegType.Put,
                     },
                 },
         };
 
-        public override OptionStrategy CreateInstance()
+        public override OptionStrategy Clone()
             => new ReversalStrategy();
     }
 }

@@ -1,7 +1,8 @@
 namespace OptionAnalyticsPanel.Strategies
 {
+    using 쓠;
     using global::OptionAnalyticsPanel.Resources;
-    using global::OptionAnalyticsPanel.Strategies.Common;
+    using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
     using System.IO;
     using TradingPlatform.BusinessLayer;
 
@@ -23,12 +24,12 @@ namespace OptionAnalyticsPanel.Strategies
         /// Same offsets and leg order as IronButterflyStrategy with every side reversed; keep the
         /// two in step when changing offsets.
         /// </summary>
-        public override StrategyStructure Structure => new()
+        public override OptionStrategyStructure Structure => new()
         {
             Definition = StrategyTexts.ReverseIronButterflyDefinition(),
             Rule = new()
             {
-                AllowedSymbolTypes = new[] { OptionSymbolType.Call, OptionSymbolType.Put },
+                AllowedSymbolTypes = new[] { OptionStrategyRuleLegType.Call, OptionStrategyRuleLegType.Put },
             },
             Legs = new()
                 {
@@ -38,32 +39,32 @@ namespace OptionAnalyticsPanel.Strategies
                         // and the offset leg sold.
                         Quantity = 1,
                         Side = Side.Buy,
-                        OptionType = OptionSymbolType.Call,
+                        OptionType = OptionStrategyRuleLegType.Call,
                     },
                     new()
                     {
                         Quantity = 1,
                         Side = Side.Sell,
-                        OptionType = OptionSymbolType.Call,
+                        OptionType = OptionStrategyRuleLegType.Call,
                         ATMPriceOffset = 5,
                     },
                     new()
                     {
                         Quantity = 1,
                         Side = Side.Buy,
-                        OptionType = OptionSymbolType.Put,
+                        OptionType = OptionStrategyRuleLegType.Put,
                     },
                     new()
                     {
                         Quantity = 1,
                         Side = Side.Sell,
-                        OptionType = OptionSymbolType.Put,
+                        OptionType = OptionStrategyRuleLegType.Put,
                         ATMPriceOffset = -5,
                     },
                 },
         };
 
-        public override OptionStrategy CreateInstance()
+        public override OptionStrategy Clone()
             => new ReverseIronButterflyStrategy();
     }
 }

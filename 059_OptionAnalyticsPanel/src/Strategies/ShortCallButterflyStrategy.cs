@@ -1,7 +1,8 @@
 namespace OptionAnalyticsPanel.Strategies
 {
+    using 쓠;
     using global::OptionAnalyticsPanel.Resources;
-    using global::OptionAnalyticsPanel.Strategies.Common;
+    using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
     using System.IO;
     using TradingPlatform.BusinessLayer;
 
@@ -25,12 +26,12 @@ namespace OptionAnalyticsPanel.Strategies
         /// <summary>
         /// Quantities 1, 2, 1 keep the sides equal: two bought calls against two sold.
         /// </summary>
-        public override StrategyStructure Structure => new()
+        public override OptionStrategyStructure Structure => new()
         {
             Definition = StrategyTexts.ShortCallButterflyDefinition(),
             Rule = new()
             {
-                AllowedSymbolTypes = new[] { OptionSymbolType.Call },
+                AllowedSymbolTypes = new[] { OptionStrategyRuleLegType.Call },
             },
             Legs = new()
                 {
@@ -40,26 +41,26 @@ namespace OptionAnalyticsPanel.Strategies
                         // +5. Only the middle leg has quantity 2.
                         Quantity = 1,
                         Side = Side.Sell,
-                        OptionType = OptionSymbolType.Call,
+                        OptionType = OptionStrategyRuleLegType.Call,
                         ATMPriceOffset = -5,
                     },
                     new()
                     {
                         Quantity = 2,
                         Side = Side.Buy,
-                        OptionType = OptionSymbolType.Call,
+                        OptionType = OptionStrategyRuleLegType.Call,
                     },
                     new()
                     {
                         Quantity = 1,
                         Side = Side.Sell,
-                        OptionType = OptionSymbolType.Call,
+                        OptionType = OptionStrategyRuleLegType.Call,
                         ATMPriceOffset = 5,
                     },
                 },
         };
 
-        public override OptionStrategy CreateInstance()
+        public override OptionStrategy Clone()
             => new ShortCallButterflyStrategy();
     }
 }

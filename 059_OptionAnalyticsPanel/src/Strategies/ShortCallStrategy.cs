@@ -1,7 +1,8 @@
 namespace OptionAnalyticsPanel.Strategies
 {
+    using 쓠;
     using global::OptionAnalyticsPanel.Resources;
-    using global::OptionAnalyticsPanel.Strategies.Common;
+    using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
     using System.IO;
     using TradingPlatform.BusinessLayer;
 
@@ -21,12 +22,12 @@ namespace OptionAnalyticsPanel.Strategies
         /// <summary>
         /// Rebuilt on every read. Only calls are allowed, matching the one leg.
         /// </summary>
-        public override StrategyStructure Structure => new()
+        public override OptionStrategyStructure Structure => new()
         {
             Definition = StrategyTexts.ShortCallDefinition(),
             Rule = new()
             {
-                AllowedSymbolTypes = new[] { OptionSymbolType.Call },
+                AllowedSymbolTypes = new[] { OptionStrategyRuleLegType.Call },
             },
             Legs = new()
                 {
@@ -35,13 +36,13 @@ namespace OptionAnalyticsPanel.Strategies
                         // Sole leg. Offset 0 pins its strike to the at-the-money price.
                         Quantity = 1,
                         Side = Side.Sell,
-                        OptionType = OptionSymbolType.Call,
+                        OptionType = OptionStrategyRuleLegType.Call,
                         ATMPriceOffset = 0,
                     },
                 },
         };
 
-        public override OptionStrategy CreateInstance()
+        public override OptionStrategy Clone()
             => new ShortCallStrategy();
     }
 }

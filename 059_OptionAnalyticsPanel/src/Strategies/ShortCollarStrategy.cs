@@ -1,7 +1,8 @@
 namespace OptionAnalyticsPanel.Strategies
 {
+    using 쓠;
     using global::OptionAnalyticsPanel.Resources;
-    using global::OptionAnalyticsPanel.Strategies.Common;
+    using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
     using System.IO;
     using TradingPlatform.BusinessLayer;
 
@@ -23,12 +24,12 @@ namespace OptionAnalyticsPanel.Strategies
         /// A new structure is built on every read, so a caller that edits the returned legs leaves
         /// the template unchanged.
         /// </summary>
-        public override StrategyStructure Structure => new()
+        public override OptionStrategyStructure Structure => new()
         {
             Definition = StrategyTexts.ShortCollarDefinition(),
             Rule = new()
             {
-                AllowedSymbolTypes = new[] { OptionSymbolType.Put, OptionSymbolType.Call },
+                AllowedSymbolTypes = new[] { OptionStrategyRuleLegType.Put, OptionStrategyRuleLegType.Call },
             },
             Legs = new()
                 {
@@ -37,26 +38,26 @@ namespace OptionAnalyticsPanel.Strategies
                         // Legs run underlying, put, call; the underlying leg sets no offset.
                         Quantity = 1,
                         Side = Side.Sell,
-                        OptionType = OptionSymbolType.Underlying,
+                        OptionType = OptionStrategyRuleLegType.Underlying,
                     },
                     new()
                     {
                         Quantity = 1,
                         Side = Side.Sell,
-                        OptionType = OptionSymbolType.Put,
+                        OptionType = OptionStrategyRuleLegType.Put,
                         ATMPriceOffset = 0,
                     },
                     new()
                     {
                         Quantity = 1,
                         Side = Side.Buy,
-                        OptionType = OptionSymbolType.Call,
+                        OptionType = OptionStrategyRuleLegType.Call,
                         ATMPriceOffset = 5,
                     },
                 },
         };
 
-        public override OptionStrategy CreateInstance()
+        public override OptionStrategy Clone()
             => new ShortCollarStrategy();
     }
 }

@@ -1,3 +1,4 @@
+using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
 using 쓠;
 using System.Collections.Generic;
 using System.IO;
@@ -6,7 +7,7 @@ using TradingPlatform.BusinessLayer;
 namespace OptionAnalyticsPanel.Strategies
 {
     /// <summary> Sell underlying, sell put and sell call </summary>
-    internal class ShortCoveredStrangleStrategy : 쓠쓅
+    internal class ShortCoveredStrangleStrategy : OptionStrategy
     {
         /// <inheritdoc />
         public override string Name => a.ax.쓴쓇();
@@ -21,42 +22,42 @@ namespace OptionAnalyticsPanel.Strategies
         public override string Description => a.ax.쓴쓊();
 
         /// <inheritdoc />
-        public override 쓠쒰 Structure => new 쓠쒰
+        public override OptionStrategyStructure Structure => new OptionStrategyStructure
         {
             Definition = a.ax.쓴쓚(),
-            Legs = new List<쓠쓁>
+            Legs = new List<OptionStrategyLeg>
             {
-                new 쓠쓁
+                new OptionStrategyLeg
                 {
                     // All three legs are sold one unit each. Unlike the straddle variant, the rule
                     // leaves UseSameATMPrice false, so each leg may get its own ATM price.
                     Quantity = 1,
                     Side = Side.Sell,
-                    OptionType = 쓠쒂.쓢쒤쓗,
+                    OptionType = OptionStrategyRuleLegType.Underlier,
                 },
-                new 쓠쓁
+                new OptionStrategyLeg
                 {
                     Quantity = 1,
                     Side = Side.Sell,
-                    OptionType = 쓠쒂.쓢쒤쒦,
+                    OptionType = OptionStrategyRuleLegType.Put,
                     ATMPriceOffset = 0,
                 },
-                new 쓠쓁
+                new OptionStrategyLeg
                 {
                     Quantity = 1,
                     Side = Side.Sell,
-                    OptionType = 쓠쒂.쓢쒤쓧,
+                    OptionType = OptionStrategyRuleLegType.Call,
                     ATMPriceOffset = 0,
                 },
             },
             Rule = new StrategyRule
             {
-                AllowedSymbolTypes = new[] { 쓠쒂.쓢쒤쒦, 쓠쒂.쓢쒤쓧 },
+                AllowedSymbolTypes = new[] { OptionStrategyRuleLegType.Put, OptionStrategyRuleLegType.Call },
             }
         };
 
         /// <inheritdoc />
-        public override 쓠쓅 쒵()
+        public override OptionStrategy Clone()
         {
             // Returns a fresh instance; no state is shared with this one.
             return new ShortCoveredStrangleStrategy();

@@ -1,7 +1,8 @@
 namespace OptionAnalyticsPanel.Strategies
 {
+    using 쓠;
     using global::OptionAnalyticsPanel.Resources;
-    using global::OptionAnalyticsPanel.Strategies.Common;
+    using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
     using System.IO;
     using TradingPlatform.BusinessLayer;
 
@@ -25,12 +26,12 @@ namespace OptionAnalyticsPanel.Strategies
         /// <summary>
         /// Quantities 1, 2, 1 keep the sides equal: two bought puts against two sold.
         /// </summary>
-        public override StrategyStructure Structure => new()
+        public override OptionStrategyStructure Structure => new()
         {
             Definition = StrategyTexts.ShortPutButterflyDefinition(),
             Rule = new()
             {
-                AllowedSymbolTypes = new[] { OptionSymbolType.Put },
+                AllowedSymbolTypes = new[] { OptionStrategyRuleLegType.Put },
             },
             Legs = new()
                 {
@@ -40,26 +41,26 @@ namespace OptionAnalyticsPanel.Strategies
                         // +5. Only the middle leg has quantity 2.
                         Quantity = 1,
                         Side = Side.Sell,
-                        OptionType = OptionSymbolType.Put,
+                        OptionType = OptionStrategyRuleLegType.Put,
                         ATMPriceOffset = -5,
                     },
                     new()
                     {
                         Quantity = 2,
                         Side = Side.Buy,
-                        OptionType = OptionSymbolType.Put,
+                        OptionType = OptionStrategyRuleLegType.Put,
                     },
                     new()
                     {
                         Quantity = 1,
                         Side = Side.Sell,
-                        OptionType = OptionSymbolType.Put,
+                        OptionType = OptionStrategyRuleLegType.Put,
                         ATMPriceOffset = 5,
                     },
                 },
         };
 
-        public override OptionStrategy CreateInstance()
+        public override OptionStrategy Clone()
             => new ShortPutButterflyStrategy();
     }
 }

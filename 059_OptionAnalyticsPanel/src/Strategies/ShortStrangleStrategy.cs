@@ -1,7 +1,8 @@
 namespace OptionAnalyticsPanel.Strategies
 {
+    using 쓠;
     using global::OptionAnalyticsPanel.Resources;
-    using global::OptionAnalyticsPanel.Strategies.Common;
+    using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
     using System.IO;
     using TradingPlatform.BusinessLayer;
 
@@ -22,12 +23,12 @@ namespace OptionAnalyticsPanel.Strategies
         /// Unlike the short straddle, this rule leaves UseSameATMPrice unset. It reuses
         /// ShortVolatilityDefinition.
         /// </summary>
-        public override StrategyStructure Structure => new()
+        public override OptionStrategyStructure Structure => new()
         {
             Definition = StrategyTexts.ShortVolatilityDefinition(),
             Rule = new()
             {
-                AllowedSymbolTypes = new[] { OptionSymbolType.Call, OptionSymbolType.Put },
+                AllowedSymbolTypes = new[] { OptionStrategyRuleLegType.Call, OptionStrategyRuleLegType.Put },
             },
             Legs = new()
                 {
@@ -36,18 +37,18 @@ namespace OptionAnalyticsPanel.Strategies
                         // Neither leg sets an offset; call comes first, then put.
                         Quantity = 1,
                         Side = Side.Sell,
-                        OptionType = OptionSymbolType.Call,
+                        OptionType = OptionStrategyRuleLegType.Call,
                     },
                     new()
                     {
                         Quantity = 1,
                         Side = Side.Sell,
-                        OptionType = OptionSymbolType.Put,
+                        OptionType = OptionStrategyRuleLegType.Put,
                     },
                 },
         };
 
-        public override OptionStrategy CreateInstance()
+        public override OptionStrategy Clone()
             => new ShortStrangleStrategy();
     }
 }

@@ -1,3 +1,5 @@
+using 쓠;
+using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
 using System.Collections.Generic;
 using System.IO;
 using global::OptionAnalyticsPanel.Common;
@@ -15,18 +17,18 @@ internal class ShortUnderlierCallRatioStrategy : OptionStrategy
 
     public override string Description => "";
 
-    public override StrategyStructure Structure => new()
+    public override OptionStrategyStructure Structure => new()
     {
         Definition = "",
-        Legs = new List<StrategyLeg>
+        Legs = new List<OptionStrategyLeg>
         {
-            new() { Quantity = 1, Side = Side.Sell, OptionType = StrategySymbolType.Underlier },
-            new() { Quantity = 1, Side = Side.Buy, OptionType = StrategySymbolType.Call, ATMPriceOffset = 0 },
-            new() { Quantity = 2, Side = Side.Sell, OptionType = StrategySymbolType.Call, ATMPriceOffset = -5 }
+            new() { Quantity = 1, Side = Side.Sell, OptionType = OptionStrategyRuleLegType.Underlier },
+            new() { Quantity = 1, Side = Side.Buy, OptionType = OptionStrategyRuleLegType.Call, ATMPriceOffset = 0 },
+            new() { Quantity = 2, Side = Side.Sell, OptionType = OptionStrategyRuleLegType.Call, ATMPriceOffset = -5 }
         },
         Rule = new StrategyRule
         {
-            AllowedSymbolTypes = new StrategySymbolType[1]
+            AllowedSymbolTypes = new OptionStrategyRuleLegType[1]
         }
     };
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using TradingPlatform.PresentationLayer.Plugins;
 
 namespace 쓠
 {
@@ -459,7 +460,7 @@ namespace 쓠
 
 		public abstract string Name { get; }
 
-		public abstract 쓠쒰 Structure { get; }
+		public abstract global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models.OptionStrategyStructure Structure { get; }
 
 		public virtual string GroupName
 		{
@@ -540,62 +541,61 @@ namespace 쓠
 					a.ax.쓀쒪(),
 					new System.Collections.Generic.List<OptionStrategy>
 					{
-						new 쒤.쒤쓯(),
-						new 쒤.쒤쒀(),
-						new 쒤.쒤쑽(),
-						new 쒤.쒤쓖(),
-						new 쒤.쒤쓺(),
-						new 쒤.쒤쒤(),
-						new 쒤.쒤쒵(),
-						new 쒤.쒤쑻(),
-						new 쒤.쒤쓴(),
-						new 쒤.쒤쓸(),
-						new 쒤.쒤쓗(),
-						new 쒤.쒤쒓()
+						new global::OptionAnalyticsPanel.Strategies.BullCallSpreadStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.CallRatioSpreadStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.CollarStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.CoveredCallStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.CoveredStraddleStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.CoveredStrangleStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.LongCallStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.BullPutSpreadStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.ProtectivePutStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.ShortPutStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.SyntheticLongStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.LongUnderlierPutRatioStrategy()
 					}
 				},
 				{
 					a.ax.쓀쓟(),
 					new System.Collections.Generic.List<OptionStrategy>
 					{
-						new 쒤.쒤쒌(),
-						new 쒤.쒤쒮(),
-						new 쒤.쒤쒜(),
-						new 쒤.쒤쓢(),
-						new 쒤.쒤쒄(),
-						new 쒤.쒤쒊(),
-						new 쒤.쒤쒦(),
-						new 쒤.쒤쒇(),
-						new 쒤.쒤쓀(),
-						new 쒤.쒤쒹(),
-						new 쒤.쒤쓧(),
-						new 쒤.쒤쒥()
+						new global::OptionAnalyticsPanel.Strategies.CoveredPutStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.PutRatioSpreadStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.ShortCoveredStraddleStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.ShortCoveredStrangleStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.BearCallSpreadStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.BearPutSpreadStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.LongPutStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.ProtectiveCallStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.ShortCallStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.ShortCollarStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.ShortUnderlierCallRatioStrategy()
 					}
 				},
 				{
 					a.ax.쓀쒣(),
 					new System.Collections.Generic.List<OptionStrategy>
 					{
-						new 쒤.쒤쓈(),
-						new 쒤.쒤쒿(),
-						new 쒤.쒤쓛(),
-						new 쒤.쒤쓮(),
-						new 쒤.쒤쒏(),
-						new 쒤.쒤쒉(),
-						new 쒤.쒤쓠(),
-						new 쒤.쒤쓏(),
-						new 쒤.쒤쓤(),
-						new 쒤.쒤쒍()
+						new global::OptionAnalyticsPanel.Strategies.CallButterflyStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.PutButterflyStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.ShortIronButterflyStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.LongStraddleStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.LongStrangleStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.ReverseIronButterflyStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.ShortCallButterflyStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.ShortPutButterflyStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.ShortStraddleStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.ShortStrangleStrategy()
 					}
 				},
 				{
 					a.ax.쓀쓆(),
 					new System.Collections.Generic.List<OptionStrategy>
 					{
-						new 쒤.쒤쒁(),
-						new 쒤.쒤쓎(),
-						new 쓠쓋(),
-						new 쒤.쒤쑾()
+						new global::OptionAnalyticsPanel.Strategies.LongIronButterflyStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.IronButterflyStrategy(),
+						new global::OptionAnalyticsPanel.ConversionStrategy(),
+						new global::OptionAnalyticsPanel.Strategies.ReversalStrategy()
 					}
 				}
 			};

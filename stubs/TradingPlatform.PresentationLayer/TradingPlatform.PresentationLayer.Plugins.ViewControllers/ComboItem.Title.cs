@@ -1,8 +1,10 @@
-// Stand-in for the trading platform's API: a drop-down item's title (its text).
+// Stand-in for the trading platform's API: a drop-down item's title (its text, unless one is set).
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
     public partial class ComboItem
     {
-        public string Title => this.Text;
+        private string title;
+
+        public string Title { get => this.title ?? this.Text; set => this.title = value; }
     }
 }

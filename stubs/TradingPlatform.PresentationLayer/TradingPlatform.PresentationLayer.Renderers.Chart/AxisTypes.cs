@@ -10,5 +10,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         X = 1,
         Y = 2,
         Secondary = 4,
+        YLeft = Y,
+        YRight = 8,
+        All = X | Y | Secondary | YRight,
     }
 }

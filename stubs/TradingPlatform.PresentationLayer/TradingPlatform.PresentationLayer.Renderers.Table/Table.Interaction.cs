@@ -224,10 +224,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
                 : null;
         }
 
-        private bool IsResizingColumnAllowed(int columnIndex) => columnIndex >= 0 && columnIndex < this.tableColumns.Count;
+        protected virtual bool IsResizingColumnAllowed(int columnIndex) => columnIndex >= 0 && columnIndex < this.tableColumns.Count;
 
         /// <summary>Columns that the user may not move: the grouping column stays where it is.</summary>
-        private bool IsSwitchingColumnsValid(int columnIndex1, int columnIndex2) =>
+        protected virtual bool IsSwitchingColumnsValid(int columnIndex1, int columnIndex2) =>
             columnIndex1 != this.groupIndex && columnIndex2 != this.groupIndex;
 
         public void UpdateSortedColumns()

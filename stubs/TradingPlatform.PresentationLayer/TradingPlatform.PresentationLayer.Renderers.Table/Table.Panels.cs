@@ -33,7 +33,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
 
         public void Localize() => this.Localize(null);
 
-        public Task OnTickAsync()
+        public virtual Task OnTickAsync()
         {
             if (this.groupIndex >= 0 || this.filters.Count > 0 || this.needResort)
                 this.UpdateGroupRows();

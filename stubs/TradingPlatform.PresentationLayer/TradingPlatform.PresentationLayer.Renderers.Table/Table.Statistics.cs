@@ -44,6 +44,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         public void UpdateForceUpdateColumns() => this.UpdateAllItems();
 
         /// <summary>The header's menu lists the columns by their header text, which the panel just changed: redraws it.</summary>
-        public void UpdateHeaderContextMenu() => this.Redraw();
+        public virtual void UpdateHeaderContextMenu() => this.Redraw();
     }
 }

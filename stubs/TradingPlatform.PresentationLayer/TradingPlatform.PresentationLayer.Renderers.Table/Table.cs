@@ -165,6 +165,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
             {
                 if (row.Selected)
                     graphics.FillRectangle(selected, 0, y, this.Bounds.Width, RowHeight);
+                row.DisplayRectangle = new Rectangle(0, y, this.Bounds.Width, RowHeight);
+                foreach (var column in visibleColumns.Where(c => c.Index < row.Cells.Count))
+                    row.Cells[column.Index].DisplayRectangle = new Rectangle(column.HeaderDisplayRect.X, y, (int)column.Width, RowHeight);
+                this.PaintRow?.Invoke(graphics, row, false);
                 bool first = true;
                 foreach (var column in visibleColumns)
                 {

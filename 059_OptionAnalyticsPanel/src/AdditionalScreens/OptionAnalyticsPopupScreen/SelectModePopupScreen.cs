@@ -1,6 +1,7 @@
 using System.Drawing;
 using global::OptionAnalyticsPanel.Common;
 using global::OptionAnalyticsPanel.InnerRenderers;
+using global::OptionAnalyticsPanel.Layout;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
@@ -16,7 +17,7 @@ public class SelectModePopupScreen : Plugin
     private const string AnalyzerId = "analyzer";
     private const string VolatilitySmileId = "volatilitySmile";
 
-    private OptionAnalyticsLayout analyticsLayout;
+    private PanelsLayoutSettings analyticsLayout;
     private bool isPopulating;
     private CheckBoxViewController optionDeskCheckBox;
     private CheckBoxViewController analyzerCheckBox;
@@ -79,7 +80,7 @@ public class SelectModePopupScreen : Plugin
 
         // The layout is replaced only when a new one is passed, so a repopulate without arguments
         // keeps the screen bound to the last layout.
-        if (args?.GetParam("") is OptionAnalyticsLayout parameter)
+        if (args?.GetParam("") is PanelsLayoutSettings parameter)
             analyticsLayout = parameter;
 
         // Without a layout the checkboxes keep their current state and nothing is written.

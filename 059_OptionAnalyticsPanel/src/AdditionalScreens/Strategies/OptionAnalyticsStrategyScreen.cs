@@ -1,5 +1,6 @@
-using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Components;
+using 쓠;
 using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
+using global::OptionAnalyticsPanel.Business;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -38,14 +39,14 @@ namespace OptionAnalyticsPanel.AdditionalScreens.Strategies
 
         private static string LOC_ALL = loc.key(Loc.All);
         private static string LOC_NONE = loc.key(Loc.None);
-        private OptionStrategiesBundle _strategies;
+        private OptionStrategiesCatalog _strategies;
         /// <summary>
         /// Maps each leaf settings group built in FillStrategyGroups to its strategy. Entries are
         /// overwritten by key but never removed, so groups from earlier filter passes stay in the
         /// map.
         /// </summary>
         private Dictionary<ISettingsGroup, OptionStrategy> _settingsToObject;
-        private List<StrategyPanel> _panelsGroup;
+        private List<SettingsGroupViewController> _panelsGroup;
         private TextBoxViewController _strategyNameViewController;
         private TextBoxViewController _strategyFilterViewController;
         private TextBoxViewController _strategyStructureViewController;
@@ -56,7 +57,7 @@ namespace OptionAnalyticsPanel.AdditionalScreens.Strategies
         private ButtonViewController _cancelButtonViewController;
         
         private bool _footerButtonsVisibility = false;
-        private StrategyPanel _selectedGroup;
+        private SettingsGroupViewController _selectedGroup;
         private OptionStrategy _selectedStrategy;
         /// <summary>
         /// Set only from the populate parameters and set back to null when they hold none, in which
@@ -96,7 +97,7 @@ namespace OptionAnalyticsPanel.AdditionalScreens.Strategies
         /// the edit area or clears the edit area when the panel maps to no strategy. Setting the
         /// same panel again does nothing.
         /// </summary>
-        private StrategyPanel SelectedGroup
+        private SettingsGroupViewController SelectedGroup
         {
             get => _selectedGroup;
             set
@@ -146,9 +147,9 @@ namespace OptionAnalyticsPanel.AdditionalScreens.Strategies
         {
             base.Initialize();
 
-            _strategies = new OptionStrategiesBundle();
+            _strategies = new OptionStrategiesCatalog();
             _settingsToObject = new Dictionary<ISettingsGroup, OptionStrategy>();
-            _panelsGroup = new List<StrategyPanel>();
+            _panelsGroup = new List<SettingsGroupViewController>();
             _strategyAllowedOptions = new List<DateTime>();
             _noLimitationCombo = new ComboItem(LOC_ALL, LOC_ALL);
             _noAllowedOptionsCombo = new ComboItem(LOC_NONE, LOC_NONE);
@@ -314,13 +315,13 @@ namespace OptionAnalyticsPanel.AdditionalScreens.Strategies
 
         private void _panel_Click(ViewController sender, EventArgs e)
         {
-            if (sender is StrategyPanel viewController)
+            if (sender is SettingsGroupViewController viewController)
             {
                 if (viewController.IsNeedAutoCollapse)
                     viewController.Collapsed = !viewController.Collapsed;
                 // Only leaf groups, those with an empty child list, are selectable strategies. If
                 // ChildGroups is null the comparison is false and nothing is selected.
-                if (viewController.SettingsGroup?.ChildGroups?.Count == 0)
+                if (viewController.SettingsGroup?.ChildGroups?.Count() == 0)
                     SelectedGroup = viewController;
             }
         }
@@ -380,7 +381,7 @@ namespace OptionAnalyticsPanel.AdditionalScreens.Strategies
             var id = 0;
             foreach (var structure in _strategies.DefinedStrategies)
             {
-                var data = new List<OptionStrategyGroup>();
+                var data = new List<StrategySettingsGroup>();
                 var pos = 0;
                 foreach (var value in structure.Value)
                 {
@@ -389,7 +390,7 @@ namespace OptionAnalyticsPanel.AdditionalScreens.Strategies
                     {
                         // Sort positions go up in steps of 10 within each group, for example 10,
                         // 20, 30, and group ids follow the same pattern.
-                        var item = new OptionStrategyGroup(value.Name, pos += 10, new List<OptionStrategyGroup>());
+                        var item = new StrategySettingsGroup(value.Name, pos += 10, new List<StrategySettingsGroup>());
                         data.Add(item);
                         _settingsToObject[item] = value;
                     }
@@ -397,12 +398,12 @@ namespace OptionAnalyticsPanel.AdditionalScreens.Strategies
                 // Groups left with no strategies after filtering are not rendered.
                 if (data.Count != 0)
                 {
-                    var panel = new StrategyPanel(this.Window.Browser, GROUPS_CONTAINER_ID,
-                        new OptionStrategyGroup(structure.Key, id += 10, data), null);
+                    var panel = new SettingsGroupViewController(this.Window.Browser, GROUPS_CONTAINER_ID,
+                        new StrategySettingsGroup(structure.Key, id += 10, data), null);
                     panel.Initialize();
                     panel.Populate();
                     panel.Localize();
-                    panel.Click += _panel_Click;
+                    panel.GroupClicked += _panel_Click;
                     _panelsGroup.Add(panel);
                 }
             }
@@ -456,7 +457,7 @@ namespace OptionAnalyticsPanel.AdditionalScreens.Strategies
             }
             foreach (var panel in _panelsGroup)
             {
-                var selectedGroup = panel.SubGroupByName(filterText);
+                var selectedGroup = panel.FindGroup(filterText);
                 if (selectedGroup != null)
                 {
                     SelectedGroup = selectedGroup;
@@ -472,7 +473,7 @@ namespace OptionAnalyticsPanel.AdditionalScreens.Strategies
             {
                 foreach (var panel in _panelsGroup)
                 {
-                    panel.Click -= _panel_Click;
+                    panel.GroupClicked -= _panel_Click;
                     panel?.Dispose();
                 }
                 _panelsGroup.Clear();

@@ -58,7 +58,7 @@ public class OverlayPopupScreen : IOptionAnalyticsPopupScreen
         // and before the radio buttons appear below it.
         this.browser.InsertTemplate(FilteringLabelTemplate, FilteringLabelId, ScrollableListId, HtmlInsertPosition.BeforeEnd);
 
-        foreach (var item in ComboItemsFactory.CreateOverlayItems())
+        foreach (var item in XYChartsHelper.GetComboViewItems())
         {
             // The id is built from the item title, so two overlay items with the same title would
             // collide on one element id.

@@ -20,7 +20,7 @@ public class SeriePopupScreen : IOptionAnalyticsPopupScreen
     private const string StrikeSelectId = "strike_select";
     private readonly IOptionAnalyticsData data;
     private readonly IHTMLNativeControl browser;
-    private readonly List<FilterMenuItemView> seriesMenuItems;
+    private readonly List<TableFilterMenuItemController> seriesMenuItems;
     private readonly TableStringFilterMenu seriesFilterMenu;
     private DropDownViewController strikesCountDropDown;
 
@@ -31,7 +31,7 @@ public class SeriePopupScreen : IOptionAnalyticsPopupScreen
     {
         this.data = parameter;
         this.browser = browser;
-        this.seriesMenuItems = new List<FilterMenuItemView>();
+        this.seriesMenuItems = new List<TableFilterMenuItemController>();
         this.seriesFilterMenu = new TableStringFilterMenu()
         {
             Items = new List<TableStringFilterMenuItem>()
@@ -52,7 +52,7 @@ public class SeriePopupScreen : IOptionAnalyticsPopupScreen
         this.strikesCountDropDown.Populate();
         // Items are set before SetValue so the stored strike count can be matched to an existing
         // entry.
-        this.strikesCountDropDown.Items = ComboItemsFactory.CreateStrikesCountItems();
+        this.strikesCountDropDown.Items = Converter.PriceSpectrumVariables();
         this.strikesCountDropDown.SetValue(this.data.StrikesCount);
         // Subscribed after SetValue so restoring the current count does not write it back.
         this.strikesCountDropDown.ValueChanged += OnStrikesCountChanged;
@@ -72,10 +72,10 @@ public class SeriePopupScreen : IOptionAnalyticsPopupScreen
                     IsChecked = this.data.SelectedSeries.Contains(serie)
                 };
                 this.seriesFilterMenu.Items.Add(item);
-                var itemMenu = new FilterMenuItemView(this.browser, item, ScrollableListId);
+                var itemMenu = new TableFilterMenuItemController(this.browser, item, ScrollableListId);
                 // Subscribed before Initialize and Populate so toggles raised while the view
                 // builds are not missed.
-                itemMenu.ItemActionTriggered += OnSerieItemToggled;
+                itemMenu.StateChanged += OnSerieItemToggled;
                 itemMenu.Initialize();
                 itemMenu.Populate();
                 this.seriesMenuItems.Add(itemMenu);
@@ -106,7 +106,7 @@ public class SeriePopupScreen : IOptionAnalyticsPopupScreen
         // new set of series items to both lists.
         foreach (var menu in this.seriesMenuItems)
         {
-            menu.ItemActionTriggered -= OnSerieItemToggled;
+            menu.StateChanged -= OnSerieItemToggled;
             menu.Dispose();
         }
 

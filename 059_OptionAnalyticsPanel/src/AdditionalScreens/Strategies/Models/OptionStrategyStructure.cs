@@ -9,13 +9,13 @@ namespace OptionAnalyticsPanel.AdditionalScreens.Strategies.Models
     internal class OptionStrategyStructure
     {
         private string _definition;
-        private IList<OptionStrategyLeg> _legs;
-        private OptionStrategyRule _rule;
+        private List<OptionStrategyLeg> _legs;
+        private StrategyRule _rule;
 
         public string Definition { get => _definition; set => _definition = value; }
-        public IList<OptionStrategyLeg> Legs { get => _legs; set => _legs = value; }
+        public List<OptionStrategyLeg> Legs { get => _legs; set => _legs = value; }
 
-        public OptionStrategyRule Rule
+        public StrategyRule Rule
         {
             get => _rule;
             internal set => _rule = value;

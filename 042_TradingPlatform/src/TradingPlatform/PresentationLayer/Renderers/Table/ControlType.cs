@@ -16,5 +16,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         TextBox,
         CustomSettingItem,
         NumericUpDown,
+        Numeric = NumericUpDown,
     }
 }

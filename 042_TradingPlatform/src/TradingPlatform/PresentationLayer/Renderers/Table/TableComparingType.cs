@@ -16,6 +16,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         Text = String,
         NaturalText = String,
         StringType = String,
+        String_IgnoreCase = String,
         Numerical = Double,
         DoubleType = Double,
         DateTimeType = DateTime,

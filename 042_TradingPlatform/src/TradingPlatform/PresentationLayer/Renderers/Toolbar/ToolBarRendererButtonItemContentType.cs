@@ -15,5 +15,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
         TextOnly = Text,
         ImageOnly = Image,
         TextAndFrame,
+        TextWithImage = ImageWithText,
+        TextAndShape,
+        IconTextText = ImageWithText,
+        TextAndDropdown = TextAndShape,
     }
 }

@@ -6,6 +6,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
     public enum ToolBarRendererImageButtonItemMode
     {
         Image,
-        Glyph
+        Glyph,
+        UseGlyphIcon = Glyph
     }
 }

@@ -1,0 +1,306 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Threading;
+using OptionAnalyticsPanel;
+using OptionAnalyticsPanel.Business;
+using OptionAnalyticsPanel.InnerRenderers;
+using OptionAnalyticsPanel.Items;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Integration;
+using TradingPlatform.BusinessLayer.Options;
+using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Plugins.Renderers.OptionsAnalyserChart;
+using TradingPlatform.PresentationLayer.Renderers.Chart;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>The option analytics panel (059, issue 17): its option desk on a broker with an option serie.</summary>
+    public class OptionAnalyticsTests
+    {
+        /// <summary>A broker with an underlier and one option serie of it (calls and puts at three strikes).</summary>
+        private sealed class OptionsVendor : Vendor
+        {
+            public void Push(Message message) => this.PushMessage(message);
+
+            public override IList<MessageAsset> GetAssets(CancellationToken token) => new List<MessageAsset> { new MessageAsset { Id = "USD", Name = "USD", MinimumChange = 0.01 } };
+
+            public override IList<MessageExchange> GetExchanges(CancellationToken token) => new List<MessageExchange> { new MessageExchange { Id = "EX", ExchangeName = "EX" } };
+
+            public override IList<MessageSymbol> GetSymbols(CancellationToken token) => new List<MessageSymbol>
+            {
+                new MessageSymbol("OA")
+                {
+                    Name = "OA", SymbolType = SymbolType.Futures, ExchangeId = "EX", QuotingCurrencyAssetID = "USD",
+                    VariableTickList = new List<VariableTick> { new VariableTick(0.01, 0.01) },
+                },
+                Option("OA-C95", OptionType.Call, 95), Option("OA-P95", OptionType.Put, 95),
+                Option("OA-C100", OptionType.Call, 100), Option("OA-P100", OptionType.Put, 100),
+                Option("OA-C105", OptionType.Call, 105), Option("OA-P105", OptionType.Put, 105),
+            };
+
+            public override IList<MessageAccount> GetAccounts(CancellationToken token) => new List<MessageAccount> { new MessageAccount { AccountId = "A1", AccountName = "A1", AssetId = "USD", Balance = 1000 } };
+
+            public override IList<OrderType> GetAllowedOrderTypes(CancellationToken token) => new List<OrderType> { new LimitOrderType(TimeInForce.Day) };
+
+            private static MessageSymbol Option(string id, OptionType type, double strike) => new MessageSymbol(id)
+            {
+                Name = id, SymbolType = SymbolType.Options, ExchangeId = "EX", UnderlierId = "OA", OptionType = type, StrikePrice = strike, OptionSerieId = "OA-M",
+                ExpirationDate = DateTime.UtcNow.Date.AddDays(60), QuotingCurrencyAssetID = "USD",
+                VariableTickList = new List<VariableTick> { new VariableTick(0.01, 0.01) }, MinLot = 1, MaxLot = 10, LotStep = 1,
+            };
+        }
+
+        private static (Connection, OptionsVendor) Connect(string name)
+        {
+            var vendor = new OptionsVendor();
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => vendor);
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
+            Assert.True(connection.Connect().Success);
+            return (connection, vendor);
+        }
+
+        private static Symbol Get(Connection connection, string id) => Core.Instance.Symbols.Single(s => s.Connection == connection && s.Id == id);
+
+        [Fact]
+        public void OptionDeskShowsTheSerieChainWithGreeksAndTurnsAnEditedQuantityIntoAPaperOrder()
+        {
+            var (connection, vendor) = Connect("OptionDeskBroker");
+            // The desk's table reads the platform's general setting that shows its copy-to-clipboard menu (its key is a
+            // hidden string of the table: its own name here).
+            Application.Instance.Settings.SetSettingValue("LOC_EnableToClipboardBuySell", false);
+            var window = new NativeWindow(new PluginInfo { Name = "OptionDesk" }) { Size = new Size(1200, 400) };
+            var processor = new OptionAnalyticsProcessor(new PaperRequestManager());
+            var desk = new VerticalOptionDesk(window, processor);
+            try
+            {
+                desk.Initialize();
+                desk.PricingModel = PriceModel.CreateModel(PriceModels.BlackScholesMerton);
+                desk.IVCalculationPrice = OptionPriceType.Mid;
+                var underlier = Get(connection, "OA");
+                var serie = Assert.Single(Core.Instance.GetOptionSeries(underlier));
+                desk.Series = new List<OptionSerie> { serie };
+                Assert.Equal(serie, Assert.Single(desk.SelectedSeries));
+                desk.AddStrikes(Core.Instance.GetStrikes(serie), serie, underlier);
+
+                // One row per strike, lowest first: the call on the left of the strike column, the put on its right.
+                var table = window.RenderingControls.Select(c => c.Renderer).OfType<OptionDeskVerticalTable>().Single();
+                var rows = table.RowsArray.Where(r => r.item is OptionDeskVerticalItem).ToList();
+                var items = rows.Select(r => (OptionDeskVerticalItem)r.item).ToList();
+                Assert.Equal(new[] { 95.0, 100, 105 }, items.Select(i => i.StrikePrice));
+                Assert.Equal(("OA-C100", "OA-P100"), (items[1].CallSymbol.Id, items[1].PutSymbol.Id));
+
+                // Quotes come in: the call's bid is shown, and on the next tick its implied volatility and greeks follow.
+                vendor.Push(new Quote("OA", 100, 1, 100, 1, DateTime.UtcNow));
+                vendor.Push(new Quote("OA-C100", 4.9, 3, 5.1, 4, DateTime.UtcNow));
+                Assert.True(SpinWait.SpinUntil(() => items[1].CallSymbol.Ask == 5.1, TimeSpan.FromSeconds(5)));
+                Assert.Equal(4.9, items[1].GetCellValue(1).Item1);
+                desk.OnTick();
+                Assert.InRange((double)items[1].GetCellValue(9).Item1, 0.2, 0.4);
+                Assert.InRange((double)items[1].GetCellValue(10).Item1, 0.45, 0.65);
+                Assert.True(double.IsNaN((double)items[0].GetCellValue(9).Item1));
+
+                // At an underlier price of 101 the calls struck below it are in the money, the put struck above it too.
+                desk.UpdateAtm(101);
+                Assert.Equal(new[] { OptionDeskVerticalItemType.CallStrikeLessATM, OptionDeskVerticalItemType.CallStrikeLessATM, OptionDeskVerticalItemType.PutStrikeMoreATM },
+                    items.Select(i => i.ItemType));
+
+                // The user types 2 into the call's paper quantity: a paper buy order of the call at its ask.
+                Assert.True(table.EditCell(rows[1], OptionDeskVerticalTable.CALL_PAPER_COLUMN, 2.0));
+                Assert.True(SpinWait.SpinUntil(() => processor.PaperManager.Requests.Count == 1, TimeSpan.FromSeconds(5)));
+                var request = processor.PaperManager.Requests.Single();
+                Assert.Equal(("OA-C100", Side.Buy, 2.0, 5.1), (request.Symbol.Id, request.Side, request.Quantity, request.Price));
+            }
+            finally
+            {
+                desk.Dispose();
+                connection.Disconnect();
+            }
+        }
+    
+        [Fact]
+        public void AnalyzerDrawsAPaperPositionsProfitAndLossAndItsValueAtExpirationAgainstTheUnderliersPrice()
+        {
+            var (connection, vendor) = Connect("OptionAnalyzerBroker");
+            var window = new NativeWindow(new PluginInfo { Name = "OptionAnalyzer" }) { Size = new Size(800, 400) };
+            var analyzer = new AnalyticsRenderer(window);
+            try
+            {
+                analyzer.Initialize();
+                var underlier = Get(connection, "OA");
+                var call = Get(connection, "OA-C100");
+                vendor.Push(new Last("OA", 100, 1, DateTime.UtcNow));
+                vendor.Push(new Quote("OA-C100", 4.9, 3, 5.1, 4, DateTime.UtcNow));
+                Assert.True(SpinWait.SpinUntil(() => underlier.Last == 100 && call.Ask == 5.1, TimeSpan.FromSeconds(5)));
+
+                // A paper buy of one call at 5, as the panel hands its positions to the analyzer.
+                var bought = new PaperModifyRequest { Symbol = call, Side = Side.Buy, Quantity = 1, Price = 5, OrderTypeId = OrderType.Limit };
+                analyzer.RequestChartCalculationsData += () => new ChartCalculationsData
+                {
+                    Underlier = underlier, Positions = new List<PositionContainer> { new PositionContainer(bought) }, MinStrike = 95, MaxStrike = 105,
+                    PricingModel = PriceModel.CreateModel(PriceModels.BlackScholesMerton), IVCalculationPriceType = OptionPriceType.Mid,
+                };
+                analyzer.UpdateChartData();
+
+                // Over the strikes' range around the price: the value at expiration (the second series) loses the premium
+                // below the strike and gains the price's excess above it; today's P/L (the first) lies above it near the
+                // strike (time value) and equals it nowhere below zero premium.
+                var chart = window.RenderingControls.Select(c => c.Renderer).OfType<OptionsAnalyserChart>().Single();
+                var pnl = ((TerceraChartXYSeries)chart.Series[1]).data;
+                var atExpiration = ((TerceraChartXYSeries)chart.Series[2]).data;
+                Assert.InRange(pnl.First().x, 94.99, 95.01);
+                Assert.InRange(pnl.Last().x, 104.9, 105);
+                Assert.Equal(-5, atExpiration.First(p => p.x >= 97).y, 6);
+                var at104 = atExpiration.First(p => p.x >= 104);
+                Assert.Equal(at104.x - 100 - 5, at104.y, 6);
+                var atStrike = pnl.First(p => p.x >= 100);
+                Assert.InRange(atStrike.y, -0.5, 0.5);
+                Assert.True(pnl.Zip(atExpiration).All(p => p.First.y >= p.Second.y - 1e-6));
+            }
+            finally
+            {
+                analyzer.Dispose();
+                connection.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void AStrategyTemplateAddsItsLegsAsPaperOrdersAroundTheMoneyAndIsRemovedAsAGroup()
+        {
+            var (connection, vendor) = Connect("OptionStrategyBroker");
+            try
+            {
+                var underlier = Get(connection, "OA");
+                var serie = Assert.Single(Core.Instance.GetOptionSeries(underlier));
+                vendor.Push(new Last("OA", 100, 1, DateTime.UtcNow));
+                vendor.Push(new Quote("OA-C100", 4.9, 3, 5.1, 4, DateTime.UtcNow));
+                vendor.Push(new Quote("OA-C105", 2.4, 3, 2.6, 4, DateTime.UtcNow));
+                Assert.True(SpinWait.SpinUntil(() => underlier.Last == 100 && Get(connection, "OA-C105").Bid == 2.4, TimeSpan.FromSeconds(5)));
+
+                var processor = new OptionAnalyticsProcessor(new PaperRequestManager()) { ActiveSymbol = underlier };
+                processor.SelectedOptions[serie] = Core.Instance.GetStrikes(serie);
+                processor.CreateStrategies("Spread", new OptionAnalyticsPanel.Strategies.BullCallSpreadStrategy(), new[] { serie.ExpirationDate });
+
+                // A bull call spread: the call at the money bought at its ask, the next strike's call sold at its bid.
+                var legs = processor.PaperManager.Requests;
+                Assert.Equal(new[] { ("OA-C100", Side.Buy, 1.0, 5.1), ("OA-C105", Side.Sell, -1.0, 2.4) }, legs.Select(r => (r.Symbol.Id, r.Side, r.Quantity, r.Price)));
+                var group = Assert.Single(processor.StrategyGroups["Spread"]);
+                Assert.Equal(2, group.Requests.Count);
+                Assert.All(legs, r => Assert.Equal(group.GroupId, r.StrategyId));
+
+                // A template for an expiration that is not chosen adds nothing; removing the group removes its legs.
+                processor.CreateStrategies("Spread", new OptionAnalyticsPanel.Strategies.BullCallSpreadStrategy(), new[] { serie.ExpirationDate.AddDays(1) });
+                Assert.Equal(2, processor.PaperManager.Requests.Count);
+                processor.RemoveStrategy(group.GroupId);
+                Assert.Empty(processor.PaperManager.Requests);
+                Assert.False(processor.StrategyGroups.ContainsKey("Spread"));
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
+        }
+    
+        [Fact]
+        public void SmileShowsTheImpliedVolatilityOfTheChosenSeriesOptionsByStrikeAndFiltersOutOfTheMoney()
+        {
+            var (connection, vendor) = Connect("OptionSmileBroker");
+            var window = new NativeWindow(new PluginInfo { Name = "OptionSmile" }) { Size = new Size(800, 400) };
+            var smile = new VolatilitySmileRenderer(window);
+            try
+            {
+                smile.Initialize();
+                var underlier = Get(connection, "OA");
+                var serie = Assert.Single(Core.Instance.GetOptionSeries(underlier));
+                smile.Series = new List<OptionSerie> { serie };
+                smile.AddStrikesForSeries(Core.Instance.GetStrikes(serie), serie, underlier);
+                smile.RequestChartCalculationsData += () => new ChartCalculationsData { Underlier = underlier };
+                vendor.Push(new Last("OA", 100, 1, DateTime.UtcNow));
+                // The wings are dearer than the middle: a smile.
+                vendor.Push(new Quote("OA-P95", 2.9, 1, 3.1, 1, DateTime.UtcNow));
+                vendor.Push(new Quote("OA-C100", 4.9, 1, 5.1, 1, DateTime.UtcNow));
+                vendor.Push(new Quote("OA-C105", 3.4, 1, 3.6, 1, DateTime.UtcNow));
+                Assert.True(SpinWait.SpinUntil(() => underlier.Last == 100 && Get(connection, "OA-C105").Ask == 3.6, TimeSpan.FromSeconds(5)));
+
+                smile.PutCallMode = OptionAnalyticsPutCallMode.OTM;
+                smile.UpdateChartData(100);
+                smile.Tick(PriceModel.CreateModel(PriceModels.BlackScholesMerton), OptionPriceType.Mid, 0);
+
+                // One series for the serie: out of the money, the put at 95 and the calls at 100 and 105 (the others have
+                // no quotes: no volatility), in percent.
+                var chart = window.RenderingControls.Select(c => c.Renderer).OfType<TradingPlatform.PresentationLayer.Plugins.Renderers.VolatilitySmileChart.VolatilitySmileChart>().Single();
+                var points = ((TerceraChartXYSeries)Assert.Single(chart.Series)).data.Where(p => !double.IsNaN(p.y)).OrderBy(p => p.x).ToList();
+                Assert.Equal(new[] { 95.0, 100, 105 }, points.Select(p => p.x));
+                Assert.All(points, p => Assert.InRange(p.y, 10, 100));
+                Assert.True(points[0].y > points[1].y && points[2].y > points[1].y);
+            }
+            finally
+            {
+                smile.Dispose();
+                connection.Disconnect();
+            }
+        }
+    
+        [Fact]
+        public void ModePopupShowsWhichPartsThePanelShowsAndTheUsersClicksLayThemOut()
+        {
+            var layout = new OptionAnalyticsPanel.Layout.PanelsLayoutSettings { IsOptionsDeskVisible = true };
+            int changes = 0;
+            layout.PositionChanged += () => changes++;
+
+            var window = NativeWindow.Open(typeof(OptionAnalyticsPanel.AdditionalScreens.OptionAnalyticsPopupScreen.SelectModePopupScreen), new PluginParameters().Add("", layout));
+            try
+            {
+                Assert.Equal("true", window.Browser["optionDesk_value"].Values["SetChecked"]);
+                Assert.Equal("false", window.Browser["analyzer_value"].Values["SetChecked"]);
+
+                // The desk alone spans the panel; with the analyzer checked they share it, the desk on the left.
+                Assert.Equal(5, layout.OptionsDeskPosition.ColumnSpan);
+                window.Browser.RaiseEvent("analyzer_value", "change", true);
+                Assert.True(layout.IsAnalyzerVisible);
+                Assert.Equal((0, 1), (layout.OptionsDeskPosition.Column, layout.OptionsDeskPosition.ColumnSpan));
+                Assert.Equal((2, 3), (layout.AnalyzerPosition.Column, layout.AnalyzerPosition.ColumnSpan));
+                window.Browser.RaiseEvent("optionDesk_value", "change", false);
+                Assert.False(layout.IsOptionsDeskVisible);
+                Assert.Equal((0, 5), (layout.AnalyzerPosition.Column, layout.AnalyzerPosition.ColumnSpan));
+                Assert.True(changes >= 2);
+            }
+            finally
+            {
+                window.Close();
+            }
+        }
+    
+        [Fact]
+        public void StrategyScreenOffersTheTemplatesAndHandsTheChosenOneForTheChosenExpirationToItsCaller()
+        {
+            var (connection, vendor) = Connect("OptionStrategyScreenBroker");
+            var underlier = Get(connection, "OA");
+            var serie = Assert.Single(Core.Instance.GetOptionSeries(underlier));
+            var added = new ManualResetEventSlim();
+            (string Name, 쓠.OptionStrategy Strategy, IEnumerable<DateTime> Dates) chosen = default;
+            var window = NativeWindow.Open(typeof(OptionAnalyticsPanel.AdditionalScreens.Strategies.OptionAnalyticsStrategyScreen), new PluginParameters()
+                .Add(SR.AddOptionStrategyAction, new Action<string, 쓠.OptionStrategy, IEnumerable<DateTime>>((name, strategy, dates) => { chosen = (name, strategy, dates); added.Set(); }))
+                .Add(SR.OptionChainExpirationDates, new List<DateTime> { serie.ExpirationDate })
+                .Add(SR.SymbolParam, underlier));
+            try
+            {
+                // The first template of the first group is shown; the user picks the expiration and presses Add.
+                var first = new 쓠.OptionStrategiesCatalog().DefinedStrategies.First().Value.First();
+                window.Browser.RaiseEvent("allowed_options_value", "change", "0");
+                window.Browser.RaiseEvent("add_strategy", "click");
+                Assert.True(added.Wait(TimeSpan.FromSeconds(5)));
+                Assert.Equal(first.Name, chosen.Name);
+                Assert.IsType(first.GetType(), chosen.Strategy);
+                Assert.Equal(new[] { serie.ExpirationDate }, chosen.Dates);
+            }
+            finally
+            {
+                window.Close();
+                connection.Disconnect();
+            }
+        }
+    }
+}
