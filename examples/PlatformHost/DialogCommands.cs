@@ -17,12 +17,12 @@ namespace PlatformHost
     /// </summary>
     public static class DialogCommands
     {
-        public const string Usage = "dialog <plug-in> [@Key=value ...] [click=@Id] [input=@Id:text] [event=@Id:@Event[:arg]] [key=Enter] [wait=SECONDS] ...   open a dialog as its caller does and act as the user";
+        public const string Usage = "dialog <plug-in> [@Key=value ...] [click=@Id] [input=@Id:text] [event=@Id:@Event[:arg]] [key=Enter] [wait=SECONDS] [menu=ITEM] ...   open a dialog as its caller does and act as the user";
 
         /// <summary>
         /// dialog &lt;name&gt; then, in order: parameters (key=value, where the value is text, int:N, bool:B, list:a,b,
         /// action, action&lt;Type&gt;, renamable:Name, items:key=value;..., otp, textsetting:Name=Value, settingsof:PLUGIN, tools:KEY, datepicker:Format, filtermenu:value,...; a message box's box.Property=value), general settings (setting=key:value), the file that the platform's file dialogs give (file=PATH),
-        /// licences=connect, and user actions (click=id, input=id:text, event=id:event[:arg], key=NativeKey, wait=seconds of the UI loop).
+        /// licences=connect, and user actions (click=id, input=id:text, event=id:event[:arg], key=NativeKey, wait=seconds of the UI loop, menu=text of an item of the context menu the platform shows).
         /// </summary>
         public static int Dialog(ModuleRegistry registry, string[] args)
         {
@@ -44,14 +44,14 @@ namespace PlatformHost
             // A message box is opened with its MessageBoxParameters (box.Property=value).
             var parameters = args.Any(a => a.StartsWith("box.")) ? new MessageBoxParameters { Callback = result => Console.WriteLine($"callback({result})") } : new PluginParameters();
             var actions = new List<(string Name, string Value)>();
-            Application.Instance.CommandSent += command => Console.WriteLine($"command: {command.GetType().Name}{(command is ApplicationCommandPlaySound s ? " " + s.SoundName : string.Empty)}");
+            Application.Instance.CommandSent += command => Console.WriteLine($"command: {command.GetType().Name}{(command is ApplicationCommandPlaySound s ? " " + s.SoundName : command is ApplicationCommandOpenPlugin o ? " " + o.Name : string.Empty)}");
             foreach (string arg in args.Skip(1))
             {
                 int i = arg.IndexOf('=');
                 if (i <= 0)
                     throw new ArgumentException($"'{arg}' is not key=value");
                 string key = arg.Substring(0, i), value = arg.Substring(i + 1);
-                if (key is "click" or "input" or "key" or "event" or "wait")
+                if (key is "click" or "input" or "key" or "event" or "wait" or "menu")
                     actions.Add((key, value));
                 else if (key.StartsWith("box."))
                     SetBoxProperty((MessageBoxParameters)parameters, key.Substring(4), value);
@@ -113,6 +113,10 @@ namespace PlatformHost
                     break;
                 case "key":
                     window.Plugin.OnKeyDown(new NativeKeyEventArgs(Enum.Parse<NativeKey>(value, true)));
+                    break;
+                case "menu":
+                    // an item (by its text) of the context menu that the platform shows for the plug-in
+                    Application.Instance.ContextMenu?.Items.FirstOrDefault(i => i.Text == Resolve(pluginType, value))?.Click();
                     break;
             }
         }

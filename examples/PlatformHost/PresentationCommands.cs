@@ -67,7 +67,7 @@ namespace PlatformHost
             return 0;
         }
 
-        public static bool IsUserAction(string arg) => arg.Split('=')[0] is "click" or "input" or "event" or "key" or "wait";
+        public static bool IsUserAction(string arg) => arg.Split('=')[0] is "click" or "input" or "event" or "key" or "wait" or "menu";
 
         /// <summary>The panel or screen plug-in (a Plugin) whose GetInfo() gives this name (or whose type has it).</summary>
         public static Type FindPlugin(ModuleRegistry registry, string name)
