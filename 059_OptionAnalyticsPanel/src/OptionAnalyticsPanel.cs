@@ -18,6 +18,7 @@ using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using TradingPlatform.PresentationLayer.Renderers;
 using TradingPlatform.PresentationLayer.Renderers.Level1Bar;
 using TradingPlatform.PresentationLayer.Renderers.Toolbar;
+using global::OptionAnalyticsPanel.Layout;
 
 namespace OptionAnalyticsPanel;
 

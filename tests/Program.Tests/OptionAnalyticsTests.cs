@@ -302,5 +302,35 @@ namespace Program.Tests
                 connection.Disconnect();
             }
         }
+    
+        [Fact]
+        public void PaperOrdersComeBackFromTheSettingsAndARealModifyThatNetsAPaperLegOutRemovesIt()
+        {
+            var (connection, vendor) = Connect("OptionPaperBroker");
+            try
+            {
+                var call = Get(connection, "OA-C100");
+                var manager = new PaperRequestManager();
+                var processor = new OptionAnalyticsProcessor(manager);
+                var removed = new List<PaperModifyRequest>();
+                processor.OnRequestRemoved += removed.Add;
+                var leg = new PaperModifyRequest { Symbol = call, Side = Side.Buy, Quantity = 2, Price = 5, OrderTypeId = OrderType.Limit };
+                processor.ProcessRequestManageProcess(leg);
+
+                // The panel saves its paper orders in its settings and reads them back.
+                var restored = new PaperRequestManager { Settings = manager.Settings };
+                var back = Assert.Single(restored.Requests);
+                Assert.Equal((call, Side.Buy, 2.0, 5.0, OrderType.Limit), (back.Symbol, back.Side, back.Quantity, back.Price, back.OrderTypeId));
+
+                // A real sell of the same two is netted with the paper leg: nothing is left, and the leg is removed.
+                processor.ProcessRequestManageProcess(new PaperModifyRequest(leg) { Quantity = -2 }, OA_PaperSendOrderToAPIMethods.Real);
+                Assert.Empty(manager.Requests);
+                Assert.Equal(call, Assert.Single(removed).Symbol);
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
+        }
     }
 }

@@ -1,6 +1,7 @@
 using global::OptionAnalyticsPanel.Business;
-using global::OptionAnalyticsPanel.AdditionalScreens.Pages;
-using global::OptionAnalyticsPanel.Components;
+using global::OptionAnalyticsPanel.InnerRenderers.Items;
+using global::OptionAnalyticsPanel.Rows;
+using 쓠;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers;
@@ -38,8 +39,8 @@ namespace OptionAnalyticsPanel.AdditionalScreens
         private const int PlaceColumnIndex = 32;
         private const int RemoveColumnIndex = 33;
 
-        internal OptionAnalyticsPositionsTable PositionsTable;
-        internal OptionAnalyticsColumnsIds ColumnsIds = new OptionAnalyticsColumnsIds();
+        internal PaperPositionsTable PositionsTable;
+        internal OptionColumnsLayout ColumnsIds = new OptionColumnsLayout();
         private ToolBarRenderer topToolBar;
         private ToolBarRendererButtonItem addUnderlierButton;
         private ToolBarRendererButtonItem addSeriesButton;
@@ -108,7 +109,7 @@ namespace OptionAnalyticsPanel.AdditionalScreens
         {
             base.Initialize();
 
-            PositionsTable = new OptionAnalyticsPositionsTable(Window.CreateRenderingControl(OptionAnalyticsConstants.POSITIONS_TABLE_CONTROL_NAME), Window.ClipboardManager);
+            PositionsTable = new PaperPositionsTable(Window.CreateRenderingControl(OptionAnalyticsConstants.POSITIONS_TABLE_CONTROL_NAME), Window.ClipboardManager);
             InitializeTableColumns();
 
             PositionsTable.ShowTotal = true;
@@ -382,9 +383,9 @@ namespace OptionAnalyticsPanel.AdditionalScreens
 
             if (ColumnsIds.PlaceColumnId == index)
             {
-                if (item is OptionAnalyticsPaperPositionItem placedItem)
+                if (item is PaperGroupRendererItem placedItem)
                     PlacePaper(placedItem.Request);
-                else if (item is OptionAnalyticsMarketPositionItem marketItem)
+                else if (item is RealGroupRendererItem marketItem)
                     Task.Factory.StartNew(() =>
                     {
                         if (marketItem.DataObject is Position position)
@@ -393,14 +394,14 @@ namespace OptionAnalyticsPanel.AdditionalScreens
             }
             else if (ColumnsIds.RemoveColumnId == index)
             {
-                if (item is OptionAnalyticsPaperPositionItem removedItem)
+                if (item is PaperGroupRendererItem removedItem)
                     RemovePaper(removedItem.Request);
             }
         }
 
         protected virtual void PositionsTable_AfterEditItem(object sender, TableItem item, int index, object value, int comboIndex)
         {
-            if (item is OptionAnalyticsPaperPositionItem paperItem)
+            if (item is PaperGroupRendererItem paperItem)
             {
                 if (ColumnsIds.StrikeColumnId == index)
                 {
@@ -585,16 +586,16 @@ namespace OptionAnalyticsPanel.AdditionalScreens
             }
             else if (ColumnsIds.AnalyzeColumnId == columnIndex)
             {
-                IList<OptionAnalyticsPaperPositionItem> btItems = getGroupItems(groupRow.GroupValue);
+                IList<PaperGroupRendererItem> btItems = getGroupItems(groupRow.GroupValue);
                 // If any leg in the group is not selected, the group toggle selects all; only when
                 // every leg is selected does it clear them.
                 bool check = btItems.Any(x => !x.Request.IsSelected);
                 if (btItems?.Count > 0)
                 {
-                    foreach (OptionAnalyticsPaperPositionItem item in btItems)
+                    foreach (PaperGroupRendererItem item in btItems)
                     {
                         TableRow row = PositionsTable.FindRow(item.Request.TestRealTableRowId);
-                        if (row != null && row.item is OptionAnalyticsPaperPositionItem o)
+                        if (row != null && row.item is PaperGroupRendererItem o)
                             AnalyseTestPaperHandler(o, check);
                     }
                 }
@@ -756,12 +757,12 @@ namespace OptionAnalyticsPanel.AdditionalScreens
 
             if (ColumnsIds.StrikeColumnId == cellIndex)
             {
-                var sym = ((OptionAnalyticsPaperPositionItem)row.item).Request.Symbol;
+                var sym = ((PaperGroupRendererItem)row.item).Request.Symbol;
                 return new SelectItem(sym.FormatPrice(sym.StrikePrice), sym.StrikePrice);
             }
             else if (ColumnsIds.SideColumnId == cellIndex)
             {
-                var actionId = ((OptionAnalyticsPaperPositionItem)row.item).Request.Side;
+                var actionId = ((PaperGroupRendererItem)row.item).Request.Side;
                 return new SelectItem(string.Empty, actionId);
             }
 
@@ -879,7 +880,7 @@ namespace OptionAnalyticsPanel.AdditionalScreens
                 foreach (var item in selectedItems)
                 {
                     TableRow row = PositionsTable.FindRow(item.TestRealTableRowId);
-                    if (row != null && row.item is OptionAnalyticsPaperPositionItem o)
+                    if (row != null && row.item is PaperGroupRendererItem o)
                         AnalyseTestPaperHandler(o, !analysePaperMenuItem.Checked);
                 }
             }
@@ -950,7 +951,7 @@ namespace OptionAnalyticsPanel.AdditionalScreens
         {
             foreach (var item in PositionsTable.SelectedItems)
             {
-                if (item is OptionAnalyticsMarketPositionItem marketItem && marketItem.DataObject is Position position)
+                if (item is RealGroupRendererItem marketItem && marketItem.DataObject is Position position)
                     ClosePosition(position);
             }
         }
@@ -961,7 +962,7 @@ namespace OptionAnalyticsPanel.AdditionalScreens
             // is walked.
             foreach (var row in PositionsTable.RowsArray.ToList())
             {
-                if (row.item is OptionAnalyticsMarketPositionItem marketItem && marketItem.DataObject is Position position)
+                if (row.item is RealGroupRendererItem marketItem && marketItem.DataObject is Position position)
                     ClosePosition(position);
             }
         }
@@ -976,8 +977,8 @@ namespace OptionAnalyticsPanel.AdditionalScreens
             });
         }
 
-        internal virtual OptionAnalyticsPaperPositionItem GetPaperPositionTableItem(PaperModifyRequest request) => new OptionAnalyticsPaperPositionItem(request);
-        internal virtual TableItem GetPositionTableItem(Position position) => new OptionAnalyticsMarketPositionItem(position);
+        internal virtual PaperGroupRendererItem GetPaperPositionTableItem(PaperModifyRequest request) => new PaperGroupRendererItem(request);
+        internal virtual TableItem GetPositionTableItem(Position position) => new RealGroupRendererItem(position);
 
         private void OnRequestRemoved(PaperModifyRequest obj)
         {
@@ -998,7 +999,7 @@ namespace OptionAnalyticsPanel.AdditionalScreens
             var row = PositionsTable.FindRow(obj.TestRealTableRowId);
             if (row != null)
             {
-                if (row.item is OptionAnalyticsPaperPositionItem item)
+                if (row.item is PaperGroupRendererItem item)
                 {
                     item.SetRequest(obj);
                     InitializeRowEditingInfo(row, obj);
@@ -1047,16 +1048,16 @@ namespace OptionAnalyticsPanel.AdditionalScreens
         protected IList<PaperModifyRequest> GetSelectedRequests()
         {
             return PositionsTable.SelectedItems
-                .Where(x => x is OptionAnalyticsPaperPositionItem)
-                .Select(x => ((OptionAnalyticsPaperPositionItem)x).Request)
+                .Where(x => x is PaperGroupRendererItem)
+                .Select(x => ((PaperGroupRendererItem)x).Request)
                 .ToList();
         }
 
-        private IList<OptionAnalyticsMarketPositionItem> GetSelectedMarketPositionItems()
+        private IList<RealGroupRendererItem> GetSelectedMarketPositionItems()
         {
             return PositionsTable.SelectedItems
-                .Where(x => x is OptionAnalyticsMarketPositionItem)
-                .Select(x => (OptionAnalyticsMarketPositionItem)x)
+                .Where(x => x is RealGroupRendererItem)
+                .Select(x => (RealGroupRendererItem)x)
                 .ToList();
         }
 
@@ -1065,15 +1066,15 @@ namespace OptionAnalyticsPanel.AdditionalScreens
             return GetSelectedRequests().Where(x => x.StrategyId is not null).ToList();
         }
 
-        private List<OptionAnalyticsPaperPositionItem> getGroupItems(string value)
+        private List<PaperGroupRendererItem> getGroupItems(string value)
         {
-            var items = new List<OptionAnalyticsPaperPositionItem>();
+            var items = new List<PaperGroupRendererItem>();
 
             foreach (var row in PositionsTable.RowsArray)
             {
                 // Group membership is matched by the displayed group cell value, compared as text
                 // with the group id.
-                if (row.item is OptionAnalyticsPaperPositionItem item && item.GetCellValue(ColumnsIds.GroupColumnId, false).Item1.ToString() == value)
+                if (row.item is PaperGroupRendererItem item && item.GetCellValue(ColumnsIds.GroupColumnId, false).Item1.ToString() == value)
                     items.Add(item);
             }
 
@@ -1119,7 +1120,7 @@ namespace OptionAnalyticsPanel.AdditionalScreens
 
         private void UpdateClosePositionsButtonState()
         {
-            closeAllPositionsButton.Enabled = PositionsTable.RowsArray.Any(x => x.item is OptionAnalyticsMarketPositionItem);
+            closeAllPositionsButton.Enabled = PositionsTable.RowsArray.Any(x => x.item is RealGroupRendererItem);
         }
 
         private bool PayperCanBePlaced(PaperModifyRequest r)
@@ -1146,7 +1147,7 @@ namespace OptionAnalyticsPanel.AdditionalScreens
             return list.Where(x => x.OptionType == optionType).OrderBy(x => x.StrikePrice).ToList();
         }
 
-        private void AnalyseTestPaperHandler(OptionAnalyticsPaperPositionItem item, bool addToAnalize)
+        private void AnalyseTestPaperHandler(PaperGroupRendererItem item, bool addToAnalize)
         {
             item.Request.IsSelected = addToAnalize;
             if (item.Request.IsSelected)

@@ -17,14 +17,14 @@ namespace OptionAnalyticsPanel.Rows{
         }
         OptionAnalyticsProcessor paperPositionsProcessor;
 		
-        public PaperPositionsTable(IRenderingNativeControl r, IClipboardManager x): base(r, x){ }
-        public void InitializeTable(){ Initialize(new 쓠쒯(null)); }
+        public PaperPositionsTable(IRenderingNativeControl r, ClipboardManager x): base(r, x){ }
+        public void InitializeTable(){ Initialize(new global::OptionAnalyticsPanel.InnerRenderers.Items.PaperGroupRendererItem(null)); }
 		
         /// <summary>
         /// The base tick runs first, then the Greeks are recalculated with the processor's current
         /// model, price type and rate.
         /// </summary>
-        public override void OnTickAsync(){
+        public override System.Threading.Tasks.Task OnTickAsync(){
             base.OnTickAsync();
             for(var r = 0; r < RowsArray.Count; r++){
                 // Rows whose item is not a GreeksTableItem are skipped.
@@ -32,6 +32,8 @@ namespace OptionAnalyticsPanel.Rows{
                     column.UpdateGreeks(PaperPositionsProcessor.PricingModel, PaperPositionsProcessor.IVCalculationPrice, PaperPositionsProcessor.InterestRatePercent);
                 }
             }
+
+            return System.Threading.Tasks.Task.CompletedTask;
         }
     }
 }

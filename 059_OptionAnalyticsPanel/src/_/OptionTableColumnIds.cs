@@ -3,7 +3,7 @@ namespace 쓠
 	/// <summary>
 	/// Provides column identifiers for an option table.
 	/// </summary>
-	internal class OptionTableColumnIds: 쓠쒾
+	internal class OptionTableColumnIds: OptionColumnsLayout
 	{
 		/// <summary>
 		/// Gets the column ID for place column.
@@ -33,26 +33,26 @@ namespace 쓠
 		/// <summary>
 		/// Gets the column ID for analyze column.
 		/// </summary>
-		public override int AnalyzeColumnId => 쓢쓠쒣;
+		public override int AnalyzeColumnId => NotDefinedColumnId;
 
 		/// <summary>
 		/// Gets the column ID for open price column.
 		/// </summary>
-		public override int OpenPriceColumnId => 쓢쓠쒣;
+		public override int OpenPriceColumnId => NotDefinedColumnId;
 
 		/// <summary>
 		/// Gets the column ID for order_type column.
 		/// </summary>
-		public override int OrderTypeColumnId => 쓢쓠쒣;
+		public override int OrderTypeColumnId => NotDefinedColumnId;
 
 		/// <summary>
 		/// Gets the column ID for remove_order column.
 		/// </summary>
-		public override int RemoveColumnId => 쓢쓠쒣;
+		public override int RemoveColumnId => NotDefinedColumnId;
 
 		/// <summary>
 		/// Gets the column ID for trigger_price column.
 		/// </summary>
-		public override int TriggerPriceColumnId => 쓢쓠쒣;
+		public override int TriggerPriceColumnId => NotDefinedColumnId;
 	}
 }

@@ -11,7 +11,7 @@ namespace OptionAnalyticsPanel.InnerRenderers.Items
     /// Row for a simulated (paper) order request; all values come from the request and its symbol,
     /// not from a position.
     /// </summary>
-    class PaperGroupRendererItem : GroupRendererItem
+    class PaperGroupRendererItem : global::OptionAnalyticsPanel.Columns.AbstractTabularColumns.GreeksTableItem
     {
         /// <summary>
         /// Virtual group

@@ -10,7 +10,7 @@ namespace OptionAnalyticsPanel.InnerRenderers.Items
     /// Row for a live position; values are read from the position on each call, and the row
     /// refreshes on position, quote and order events.
     /// </summary>
-    class RealGroupRendererItem : GroupRendererItem
+    class RealGroupRendererItem : global::OptionAnalyticsPanel.Columns.AbstractTabularColumns.GreeksTableItem
     {
         /// <summary>
         /// Virtual group
