@@ -30,5 +30,6 @@ namespace TradingPlatform.BusinessLayer
         Hide = Hidden,
         Never = AlwaysInvisible,
         Always = Visible,
+        NotVisible = Invisible,
     }
 }
