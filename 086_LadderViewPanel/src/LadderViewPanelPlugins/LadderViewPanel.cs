@@ -19,7 +19,7 @@ namespace LadderViewPanelPlugins
     using TradingPlatform.PresentationLayer.Renderers.Toolbar;
     using k = a.k;
 
-    public sealed class LadderViewPanel : ScalperLikePanelBase,
+    public sealed partial class LadderViewPanel : ScalperLikePanelBase,
         ISupportAutocentering,
         쓠.쓠쒍,
         쓠.쓠쒏,
@@ -118,57 +118,57 @@ namespace LadderViewPanelPlugins
         private ToolbarRendererComboBoxItem bookTabeTypeCombobox;
         private DOMControl domControl;
         private HotkeyInformation activeReduceOnlyHotkey;
-        private 쓠.쓠쒥 stateCache;
+        private global::LadderViewPanel.PanelLayoutSettings stateCache;
         private bool needChangeWidthFlag;
 
         #region Panel properties
 
         private static readonly List<Hotkey> hotkeys = new()
         {
-            쓠.쓠쒀.쒵(),
-            쓠.쓠쒀.쓢(),
-            쓠.쓠쒀.쓀(),
-            쓠.쓠쒀.쓴(),
-            쓠.쓠쒀.쒇(),
-            쓠.쓠쒀.쑻(),
-            쓠.쓠쒀.쓠(),
-            쓠.쓠쒀.쒤(),
-            쓠.쓠쒀.쓖(),
-            쓠.쓠쒀.쒵(NativeKey.D1, 0),
-            쓠.쓠쒀.쒵(NativeKey.D2, 1),
-            쓠.쓠쒀.쒵(NativeKey.D3, 2),
-            쓠.쓠쒀.쒵(NativeKey.D4, 3),
-            쓠.쓠쒀.쒵(NativeKey.D5, 4),
-            쓠.쓠쒀.쒵(NativeKey.D6, 5),
-            쓠.쓠쒀.쒵(NativeKey.D7, 6),
-            쓠.쓠쒀.쒵(NativeKey.D8, 7),
-            쓠.쓠쒀.쒵(NativeKey.D9, 8),
-            쓠.쓠쒮.쒵(),
-            쓠.쓠쒮.쓢(),
-            쓠.쓠쒮.쓀(),
-            쓠.쓠쒮.쓴(),
-            쓠.쓠쒮.쒇(),
-            쓠.쓠쒮.쑻(),
-            쓠.쓠쒮.쒁(),
-            쓠.쓠쒮.쓺(),
-            쓠.쓠쒮.쓠(),
-            쓠.쓠쒮.쒤(),
-            쓠.쓠쒮.쓖(),
-            쓠.쓠쒮.쓯(),
-            쓠.쓠쒮.쒉(),
-            쓠.쓠쒮.쓮(),
-            쓠.쓠쒮.쑾(),
-            쓠.쓠쒮.쒊(),
-            쓠.쓠쒮.쓏(),
-            쓠.쓠쒮.쒹(),
-            쓠.쓠쒮.쒜(),
-            쓠.쓠쒮.쒌(),
-            쓠.쓠쒮.쒿(),
-            쓠.쓠쒮.쓎(),
-            쓠.쓠쒀.쒁(),
-            쓠.쓠쒮.쓤(),
-            쓠.쓠쒮.쒮(),
-            쓠.쓠쒀.쓺()
+            TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin.LadderViewPanelHotkey.CreateCenterDomHotkey(),
+            TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin.LadderViewPanelHotkey.CreateOrderEntryShowHideHotkey(),
+            TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin.LadderViewPanelHotkey.CreateAlternateActionHotkey(),
+            TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin.LadderViewPanelHotkey.CreateResetBidAskTradeSizeHotkey(),
+            TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin.LadderViewPanelHotkey.CreateResetLiquidityChangesHotkey(),
+            TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin.LadderViewPanelHotkey.CreateResetNumberOfChangesHotkey(),
+            TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin.LadderViewPanelHotkey.CreateToggleTableOnlyViewHotkey(),
+            TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin.LadderViewPanelHotkey.CreateResetVolumeAnalysisHotkey(),
+            TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin.LadderViewPanelHotkey.CreateRestoreVolumeAnalysisHotkey(),
+            TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin.LadderViewPanelHotkey.CreateQuantityButtonHotkey(NativeKey.D1, 0),
+            TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin.LadderViewPanelHotkey.CreateQuantityButtonHotkey(NativeKey.D2, 1),
+            TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin.LadderViewPanelHotkey.CreateQuantityButtonHotkey(NativeKey.D3, 2),
+            TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin.LadderViewPanelHotkey.CreateQuantityButtonHotkey(NativeKey.D4, 3),
+            TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin.LadderViewPanelHotkey.CreateQuantityButtonHotkey(NativeKey.D5, 4),
+            TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin.LadderViewPanelHotkey.CreateQuantityButtonHotkey(NativeKey.D6, 5),
+            TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin.LadderViewPanelHotkey.CreateQuantityButtonHotkey(NativeKey.D7, 6),
+            TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin.LadderViewPanelHotkey.CreateQuantityButtonHotkey(NativeKey.D8, 7),
+            TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin.LadderViewPanelHotkey.CreateQuantityButtonHotkey(NativeKey.D9, 8),
+            global::LadderViewPanel.ScalperHotkey.CreateSellMarket(),
+            global::LadderViewPanel.ScalperHotkey.CreateSellBid(),
+            global::LadderViewPanel.ScalperHotkey.CreateSellAsk(),
+            global::LadderViewPanel.ScalperHotkey.CreateBuyMarket(),
+            global::LadderViewPanel.ScalperHotkey.CreateBuyBid(),
+            global::LadderViewPanel.ScalperHotkey.CreateBuyAsk(),
+            global::LadderViewPanel.ScalperHotkey.CreateCancelAllOrders(),
+            global::LadderViewPanel.ScalperHotkey.CreateCancelBuyOrders(),
+            global::LadderViewPanel.ScalperHotkey.CreateCancelClosestBuyOrder(),
+            global::LadderViewPanel.ScalperHotkey.CreateCancelFurthestBuyOrder(),
+            global::LadderViewPanel.ScalperHotkey.CreateCancelSellOrders(),
+            global::LadderViewPanel.ScalperHotkey.CreateCancelClosestSellOrder(),
+            global::LadderViewPanel.ScalperHotkey.CreateCancelFurthestSellOrder(),
+            global::LadderViewPanel.ScalperHotkey.CreateCloseAllPositions(),
+            global::LadderViewPanel.ScalperHotkey.CreateFlatten(),
+            global::LadderViewPanel.ScalperHotkey.CreateReversePosition(),
+            global::LadderViewPanel.ScalperHotkey.CreateBreakeven(),
+            global::LadderViewPanel.ScalperHotkey.CreateAdjustSlTp(),
+            global::LadderViewPanel.ScalperHotkey.CreateReverseAndCancel(),
+            global::LadderViewPanel.ScalperHotkey.CreateCancelLimitOrders(),
+            global::LadderViewPanel.ScalperHotkey.CreateCancelStopOrders(),
+            global::LadderViewPanel.ScalperHotkey.CreateOrderSizeToMatchPositionSize(),
+            TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin.LadderViewPanelHotkey.CreateToggleReduceOnlyHotkey(),
+            global::LadderViewPanel.ScalperHotkey.CreateToggleKeyboardTrading(),
+            global::LadderViewPanel.ScalperHotkey.CreateToggleTradingToolbar(),
+            TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin.LadderViewPanelHotkey.CreateFitAllColumnsWidthHotkey()
         };
 
         public static List<Hotkey> Hotkeys => hotkeys;
@@ -353,7 +353,7 @@ namespace LadderViewPanelPlugins
 
             bookTabeTypeCombobox.SelectedItem = bookTabeTypeCombobox.Items.FirstOrDefault(q => (ImplicitOrderBookType)q.Value == domControl.BookType);
 
-            this.stateCache = new 쓠.쓠쒥();
+            this.stateCache = new global::LadderViewPanel.PanelLayoutSettings();
 
             level1BarManager.AddItem(k.쓢쒫(), () =>
             {
@@ -768,7 +768,7 @@ namespace LadderViewPanelPlugins
                 // ladder stays where it was while OE grows to its left. needChangeWidthFlag
                 // records that the shift has already been made and prevents it from repeating on
                 // every layout.
-                if (OeAlignment == OeAlignment.Left && ShowOe)
+                if (OeAlignment == 0 && ShowOe)
                 {
                     if (!needChangeWidthFlag)
                     {
@@ -1327,7 +1327,7 @@ namespace LadderViewPanelPlugins
                 // templates or symbol switches therefore cannot change this static flag, which is
                 // shared by all panels.
                 if (dict.TryGetValue(k.쓢쓧(), out item) &&
-                    item.ValueChangingReason == SettingItemValueChangingReason.UserAction)
+                    item.ValueChangingReason == SettingItemValueChangingReason.UserInput)
                 {
                     UseCloseConfirmation = (bool)item.Value;
                 }
@@ -1443,7 +1443,7 @@ namespace LadderViewPanelPlugins
 
             // An empty timezone means this is the first call. It takes the control's timezone as
             // the baseline without triggering a refresh.
-            if (containersTimezone.IsEmpty)
+            if (containersTimezone is null)
             {
                 containersTimezone = domControl.CurrentTimeZone;
             }
@@ -1620,14 +1620,14 @@ namespace LadderViewPanelPlugins
 
                 // The cache is cleared only after every flag has been read. Clearing it first
                 // would make the next call take the hide branch with nothing restored.
-                stateCache.쒇();
+                stateCache.Reset();
             }
             else
             {
                 // Saving the current visibility flags before hiding everything lets the next call
                 // restore exactly the elements that were shown; elements that were already hidden
                 // stay hidden after the restore.
-                stateCache.쒵(ShowOe, domControl.ShowTotalBar, Level1PanelVisible, ShowToolbar, domControl.ShowTableHeader, domControl.ShowPositionBar, domControl.DayMapVisible);
+                stateCache.Save(ShowOe, domControl.ShowTotalBar, Level1PanelVisible, ShowToolbar, domControl.ShowTableHeader, domControl.ShowPositionBar, domControl.DayMapVisible);
 
                 ShowOe = false;
                 domControl.ShowTotalBar = false;

@@ -22,7 +22,6 @@ namespace LadderViewPanelPlugins
 	using TradingPlatform.PresentationLayer.Renderers.LadderView;
 	using TradingPlatform.PresentationLayer.Renderers.Scalper;
 	using TradingPlatform.PresentationLayer.Renderers.Toolbar;
-	using TradingPlatform.PresentationLayer.Utils;
 
 	using Application = TradingPlatform.PresentationLayer.Plugins.Application;
 	using EventArgs = System.EventArgs;
@@ -652,7 +651,7 @@ namespace LadderViewPanelPlugins
 
 			m_pnlLatencyObserver.OnStateChanged += m_pnlLatencyObserver_OnStateChanged;
 
-			FormattedValueProvider = new FormattedValueProvider();
+			FormattedValueProvider = new TradingPlatform.PresentationLayer.Plugins.ViewControllers.FormatProviders.FormattedValueProvider();
 
 			LockMouseTradingButtonViewController = new ToolBarRendererButtonItem
 			{

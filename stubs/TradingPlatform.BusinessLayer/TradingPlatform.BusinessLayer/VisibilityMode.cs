@@ -28,5 +28,7 @@ namespace TradingPlatform.BusinessLayer
         Hide = Hidden,
         Never = AlwaysInvisible,
         Always = Visible,
+        /// <summary>Kept in the saved settings, shown to no one.</summary>
+        HiddenExtended = Hidden,
     }
 }

@@ -11,5 +11,9 @@ namespace TradingPlatform.BusinessLayer.Native
         Control = 0x20000,
         Alt = 0x40000,
         Ctrl = Control,
+        NONE = None,
+        SHIFT = Shift,
+        CTRL = Control,
+        ALT = Alt,
     }
 }

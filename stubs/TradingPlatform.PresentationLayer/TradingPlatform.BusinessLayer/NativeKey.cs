@@ -4,6 +4,7 @@ namespace TradingPlatform.BusinessLayer
     public enum NativeKey
     {
         None = 0,
+        NONE = 0,
         Enter = 13,
         Return = 13,
         KEY_ENTER = 13,

@@ -10,6 +10,8 @@ namespace TradingPlatform.PresentationLayer.Plugins
 
         private Application()
         {
+            // The platform's own plug-ins that this stand-in holds.
+            this.RegisterPlugin(typeof(OrderEntry.OrderTablePlugin));
         }
 
         public Themes Themes { get; } = new Themes();

@@ -48,6 +48,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
             plugin.Info = info;
             plugin.Window = window;
             window.Size = plugin.DefaultSize;
+            plugin.CreateCaptionRenderer();
             plugin.Initialize();
             plugin.PluginState = PluginState.Initialized;
             window.InvokeAsync(window.Browser.RaiseLoaded);
@@ -160,6 +161,9 @@ namespace TradingPlatform.PresentationLayer.Plugins
                 }
                 else if (control.Renderer is global::TradingPlatform.PresentationLayer.Renderers.GDI.Tree.Tree tree)
                     DescribeNodes(output, tree.Nodes, "  ");
+                else if (control.Renderer is global::TradingPlatform.PresentationLayer.Renderers.Scalper.ScalperControlBase ladder)
+                    foreach (var row in ladder.Rows.Where(r => r.BidSize > 0 || r.AskSize > 0 || r.Volume > 0))
+                        output.WriteLine($"  | bid {row.BidSize} | {ladder.Symbol.FormatPrice(row.Price)} | ask {row.AskSize} | volume {row.Volume}");
             }
         }
 

@@ -8,5 +8,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.LadderView
         NoCentering = 0,
         AutoCentering = 1,
         KeepInView = 2,
+        // The names the ladder panel (086) uses.
+        None = NoCentering,
+        Fast = AutoCentering,
+        Precision = KeepInView,
     }
 }

@@ -6,6 +6,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
     public enum ToolBarRendererImageButtonItemMode
     {
         Image,
-        Glyph
+        Glyph,
+        // The buttons that keep a checked state (the ladder panel's, 086).
+        Checkbox,
+        Switch
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.PresentationLayer.Plugins.Hotkeys;
 
 namespace TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin
@@ -43,7 +44,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin
         {
             // Any sender that is not a LadderViewPanel is ignored without error, so a hotkey fired
             // elsewhere does nothing.
-            var panel = sender as LadderViewPanel;
+            var panel = sender as 쓠.쓠쒍;
             if (panel == null)
             {
                 return;
@@ -54,15 +55,15 @@ namespace TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin
             var id = base.Information.Id;
             if (id == LadderViewStrings.CenterDomHotkeyId())
             {
-                panel.CenterDom();
+                panel.쒵();
             }
             else if (id == LadderViewStrings.AlternateActionHotkeyId())
             {
-                panel.RunAlternateAction();
+                panel.쓢();
             }
             else if (id == LadderViewStrings.ExtraCommandHotkeyId())
             {
-                panel.ExecuteExtraCommand();
+                panel.Autocenter();
             }
             else if (id == LadderViewStrings.ResetBidAskTradeSizeHotkeyId())
             {
@@ -70,7 +71,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin
             }
             else if (id == LadderViewStrings.OrderEntryShowHideHotkeyId())
             {
-                panel.ToggleOrderEntryVisibility();
+                panel.쓀();
             }
             else if (id == LadderViewStrings.ToggleReduceOnlyHotkeyId())
             {
@@ -78,7 +79,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin
                 // toggle, so reduce-only switches leave a trace.
                 Core.Instance.Loggers.Log(panel.PluginShortName + LadderViewStrings.LogSeparator() + base.Information.Id, (LoggingLevel)1, null);
                 // Unlike the other actions, this passes the hotkey information to the panel.
-                panel.ToggleReduceOnly(base.Information);
+                panel.쒵(base.Information);
             }
             else if (id == LadderViewStrings.FitAllColumnsWidthHotkeyId())
             {
@@ -86,15 +87,15 @@ namespace TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin
             }
             else if (id == LadderViewStrings.ToggleTableOnlyViewHotkeyId())
             {
-                panel.ToggleTableOnlyView();
+                panel.쓴();
             }
             else if (id == LadderViewStrings.ResetVolumeAnalysisHotkeyId())
             {
-                panel.ResetVolumeAnalysis();
+                panel.쒇();
             }
             else if (id == LadderViewStrings.RestoreVolumeAnalysisHotkeyId())
             {
-                panel.RestoreVolumeAnalysis();
+                panel.쑻();
             }
             else if (id == LadderViewStrings.ResetLiquidityChangesHotkeyId())
             {
@@ -111,7 +112,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin
                 // setting Tag does nothing.
                 if (tagValue is System.Int32 index)
                 {
-                    panel.SelectQuantityButton(index);
+                    panel.쒵(index);
                 }
             }
         }

@@ -11,6 +11,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Model
     {
         Last = 1,
         Ask = 2,
-        Bid = 4
+        Bid = 4,
+        BidAsk = Bid | Ask
     }
 }

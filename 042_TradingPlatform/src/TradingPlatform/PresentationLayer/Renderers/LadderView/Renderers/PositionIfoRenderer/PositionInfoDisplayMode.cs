@@ -15,5 +15,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.LadderView.Renderers.Posit
 
         [Description("Hide")]
         Hide,
+
+        [Description("Profit/loss in currency")]
+        ProfitLossCurrency,
     }
 }
