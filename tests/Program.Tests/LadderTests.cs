@@ -93,5 +93,47 @@ namespace Program.Tests
             Assert.Empty(this.WorkingOrders(100.5));
             window.Close();
         }
+
+        [Fact]
+        public void TradingHotkeysPlaceAndCancelOnTheLaddersSymbolAndKeyboardTradingHandsKeysToTheOrderTableOnlyWhenOn()
+        {
+            var (window, panel, dom) = this.OpenOnSymbol();
+            var table = (OrderTablePlugin)Application.Instance.OpenedWindows.Last(w => w.Plugin is OrderTablePlugin && !w.IsClosed).Plugin;
+            Click(dom, 98.25, bidSide: true);
+            SyteNoFixture.WaitFor(() => this.WorkingOrders(98.25).Length == 1);
+
+            // Alt+C cancels all the ladder's orders.
+            Ladder.Hotkeys.Single(h => h.Matches(NativeKey.C, NativeModifierKeys.Alt)).Action(panel);
+            SyteNoFixture.WaitFor(() => this.WorkingOrders(98.25).Length == 0);
+
+            // Keyboard trading: a key reaches the order table as its command only while keyboard trading is on.
+            var keys = (IKeyboardTradingActions)panel;
+            keys.LOnBuyKeyDown();
+            Assert.Null(table.GetSharedPropertyValue("BTCommand"));
+            panel.ToggleKeyboardTrading();
+            Assert.True(dom.IsKeyBoardTradingActive);
+            keys.LOnBuyKeyDown();
+            Assert.Equal("PlaceOrderBuyAction", table.GetSharedPropertyValue("BTCommand"));
+            window.Close();
+        }
+
+        [Fact]
+        public void TheTableOnlyHotkeyHidesTheBarsAndShowsAgainWhatWasShown()
+        {
+            var (window, panel, dom) = this.OpenOnSymbol();
+            var toolbar = window.RenderingControls.Select(c => c.Renderer).OfType<TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRenderer>().Single();
+            dom.DayMapVisible = false;
+            var hotkey = Ladder.Hotkeys.Single(h => h.Information.Id == "ToggleTableOnlyViewHotkeyId");
+            hotkey.Action(panel);
+            Assert.False(toolbar.Visible);
+            Assert.False(dom.ShowTableHeader);
+            Assert.False(dom.ShowTotalBar);
+            hotkey.Action(panel);
+            Assert.True(toolbar.Visible);
+            Assert.True(dom.ShowTableHeader);
+            Assert.True(dom.ShowTotalBar);
+            Assert.False(dom.DayMapVisible);
+            window.Close();
+        }
     }
 }
