@@ -135,5 +135,24 @@ namespace Program.Tests
             Assert.False(dom.DayMapVisible);
             window.Close();
         }
+
+        [Fact]
+        public void EachSymbolPickedInTheToolbarGetsBackTheOrderQuantityThatWasLastUsedOnIt()
+        {
+            var (window, panel, dom) = this.OpenOnSymbol();
+            var table = (OrderTablePlugin)Application.Instance.OpenedWindows.Last(w => w.Plugin is OrderTablePlugin && !w.IsClosed).Plugin;
+            var lookup = window.RenderingControls.Select(c => c.Renderer).OfType<TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRenderer>().Single()
+                .Items.OfType<TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRendererSymbolItem>().Single();
+            var other = Core.Instance.GetSymbol(new GetSymbolRequestParameters { ConnectionId = this.f.Connection.Id, SymbolId = "CON.XX.Z26" });
+            ((IPlugin)table).SetSharedPropertyValue("Toolbar.OeQuantity", 3d);
+            lookup.CurrentSymbol = other;
+            Assert.Equal(other, dom.Symbol);
+            ((IPlugin)table).SetSharedPropertyValue("Toolbar.OeQuantity", 5d);
+            lookup.CurrentSymbol = this.f.Symbol;
+            Assert.Equal(3d, table.Quantity);
+            lookup.CurrentSymbol = other;
+            Assert.Equal(5d, table.Quantity);
+            window.Close();
+        }
     }
 }
