@@ -33,6 +33,5 @@ namespace TradingPlatform.BusinessLayer
         Spread,
         FORWARD,
         Bond,
-        CryptoFutures,
     }
 }

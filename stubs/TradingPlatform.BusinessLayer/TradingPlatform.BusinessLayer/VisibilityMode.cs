@@ -23,12 +23,12 @@ namespace TradingPlatform.BusinessLayer
         Collapsed,
         Level2,
         Enabled,
+        ReadOnly,
+        Static,
         Default = Visible,
         HiddenFromUser = Hidden,
         Hide = Hidden,
         Never = AlwaysInvisible,
         Always = Visible,
-        /// <summary>Kept in the saved settings, shown to no one.</summary>
-        HiddenExtended = Hidden,
     }
 }
