@@ -7,6 +7,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
     {
         Image,
         Glyph,
+        UseGlyphIcon = Glyph,
         // The buttons that keep a checked state (the ladder panel's, 086).
         Checkbox,
         Switch
