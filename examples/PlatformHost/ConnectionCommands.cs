@@ -120,8 +120,15 @@ namespace PlatformHost
         /// <summary>Creates a registered strategy with its input parameters (by their names) set: symbols and accounts by name (on the connection), periods by field name (MIN1).</summary>
         public static Strategy CreateStrategy(ModuleRegistry registry, string name, IDictionary<string, string> inputs, Connection connection)
         {
-            var type = registry.Find("strategy", name);
-            var strategy = (Strategy)Activator.CreateInstance(type);
+            var strategy = (Strategy)Activator.CreateInstance(registry.Find("strategy", name));
+            SetInputs(strategy, inputs, connection);
+            return strategy;
+        }
+
+        /// <summary>Sets a strategy's input parameters by their names (as CreateStrategy does).</summary>
+        public static void SetInputs(Strategy strategy, IDictionary<string, string> inputs, Connection connection)
+        {
+            var type = strategy.GetType();
             const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
             var members = type.GetFields(all).Cast<MemberInfo>().Concat(type.GetProperties(all)).Where(m => m.GetCustomAttribute<InputParameterAttribute>() != null).ToList();
             foreach (var (key, value) in inputs)
@@ -140,7 +147,6 @@ namespace PlatformHost
                 else
                     ((PropertyInfo)member).SetValue(strategy, converted);
             }
-            return strategy;
         }
 
         /// <summary>Creates a registered order placing strategy with its settings set by name.</summary>

@@ -31,6 +31,7 @@ namespace PlatformHost
             ("lookup", InfoCommands.Usage, InfoCommands.Run),
             ("notifications", NotificationCommands.Usage, NotificationCommands.Run),
             ("copy", CopyTradingCommands.Usage, CopyTradingCommands.Run),
+            ("strategies", StrategyManagerCommands.Usage, StrategyManagerCommands.Run),
         };
 
         public static int Main(string[] args)

@@ -85,6 +85,34 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheStartsJobsCopyOneStrategysSettingsOntoAnotherDeleteOneAndListTheRowsLeft()
+        {
+            var info = Core.Instance.Strategies.Register(typeof(Counting), nameof(StrategyManagerTests));
+            var manager = new StrategyManager();
+            var rows = new List<StrategyManagerItem>();
+            manager.StrategyAdded += rows.Add;
+            manager.StrategyRemoved += row => rows.Remove(row);
+            manager.CreateStrategy(info);
+            manager.CreateStrategy(info);
+            var second = rows[1].Strategy;
+            rows[0].Strategy.Settings = new List<SettingItem> { new SettingItemObject("Period", 9) };
+            var output = new System.IO.StringWriter();
+            try
+            {
+                PlatformHost.StrategyManagerCommands.Jobs(manager, rows, new[] { "copy=Counting", "paste=Counting-2", "delete=Counting", "list" }, output);
+
+                Assert.Equal(9, ((Counting)second).Period);
+                Assert.Equal(new[] { second }, rows.Select(r => r.Strategy));
+                Assert.Contains("row: Strategy Name=Counting-2 | ", output.ToString());
+            }
+            finally
+            {
+                StrategyManager.DeleteStrategy(second);
+                ((IDisposable)manager).Dispose();
+            }
+        }
+
+        [Fact]
         public void MetricsOfAStrategysMeterAreCollectedForItsEntryAndShownAsTheirValue()
         {
             var info = Core.Instance.Strategies.Register(typeof(Counting), nameof(StrategyManagerTests));
