@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ProtoBuf;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Integration;
@@ -38,7 +39,13 @@ namespace ConsoleTransportProtocol
         public override int Type => MessageType;
 
         [ProtoMember(1)]
-        public Dictionary<string, string> Metrics { get; set; } = new Dictionary<string, string>();
+        public Dictionary<string, string> MetricValues { get; set; } = new Dictionary<string, string>();
+
+        public List<StrategyMetric> Metrics
+        {
+            get => this.MetricValues.Select(m => new StrategyMetric { Name = m.Key, Value = m.Value }).ToList();
+            set => this.MetricValues = value.ToDictionary(m => m.Name, m => m.FormattedValue);
+        }
     }
 
     /// <summary>

@@ -12,7 +12,11 @@ namespace BacktestOptimizePanel
         /// </summary>
         Cancelling,
         Cancelled,
-        Error
+        Error,
+        /// <summary>
+        /// The run found no history to play.
+        /// </summary>
+        NoData
     }
 
 }

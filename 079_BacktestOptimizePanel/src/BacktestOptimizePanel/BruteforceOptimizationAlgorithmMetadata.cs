@@ -12,7 +12,7 @@ namespace BacktestOptimizePanel
         /// <summary>
         /// Gives the type that is created when this algorithm is chosen.
         /// </summary>
-        internal override Type AlgorithmType()
+        internal override Type GetAlgorithmType()
         {
             return typeof(BruteforceOptimizationAlgorithm);
         }

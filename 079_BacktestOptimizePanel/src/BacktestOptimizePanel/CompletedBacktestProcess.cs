@@ -1,6 +1,5 @@
 namespace BacktestOptimizePanel
 {
-	using BacktestOptimizePanel.Resources;
 	using EmulatorBasedHelper.CustomRequests;
 	using System;
 	using System.Collections.Generic;
@@ -9,7 +8,7 @@ namespace BacktestOptimizePanel
 	using TradingPlatform.BusinessLayer.Utils;
 	using TradingPlatform.PresentationLayer.Plugins;
 
-    abstract class BacktestProcessBase
+    abstract partial class BacktestProcessBase
 	{
 		public Action<string> MessageHandler;
 		private BacktestingIterationOptions iterationOptions;

@@ -16,7 +16,7 @@ namespace BacktestOptimizePanel
     /// keyed by the set's hash. At most DegreeOfParallelism backtests of one run are in flight at
     /// once.
     /// </summary>
-    internal sealed class EnvironmentRunner : IEnvironmentRunner, IDisposable
+    internal sealed partial class EnvironmentRunner : IEnvironmentRunner, IDisposable
     {
         public event Action<string> DataForTitleChanged;
 
@@ -116,7 +116,7 @@ namespace BacktestOptimizePanel
             // The algorithm type is taken from the chosen metadata, so every run gets a fresh
             // algorithm instance with no state left over from earlier runs.
             this.optimizationRunner = Activator.CreateInstance(optimizationManager.CurrentOptimizationAlgorithm.GetAlgorithmType()) as OptimizationAlgorithmBase;
-            this.optimizationRunner.Initialize(optimizationManager.CurrentOptimizationAlgorithm, parameters.Arguments, cancellationToken, this.optimizationProgress);
+            this.optimizationRunner.Initialize(optimizationManager.CurrentOptimizationAlgorithm, parameters.OptimizationValues, cancellationToken, this.optimizationProgress);
 
             this.RunBacktesting(backtestingEnvironment, strategyInfo, strategySettings, optimizationManager, objectiveFunction, cancellationToken);
         }
@@ -206,7 +206,7 @@ namespace BacktestOptimizePanel
                     this.resultIdToArgumentsHash[backtestingRunner.Metadata.Id] = result.Item1;
 
                     backtestingRunner.StateChanged += this.BacktestingRunner_StateChanged;
-                    backtestingRunner.interaction.Start();
+                    backtestingRunner.interaction.StartVisualization();
                 }
             }
             catch(Exception ex)
@@ -232,10 +232,10 @@ namespace BacktestOptimizePanel
                     // reach this handler again.
                     backtestingRunner.StateChanged -= this.BacktestingRunner_StateChanged;
 
-                    backtestingRunner.Metadata.TargetFunctionValue = this.objectiveFunction.Calculate(backtestingRunner);
+                    backtestingRunner.Metadata.TargetFunctionValue = this.objectiveFunction.GetResult(backtestingRunner);
 
                     backtestingRunner.interaction.Stop();
-                    backtestingRunner.Finish();
+                    backtestingRunner.SaveMetadata();
 
                     if (this.resultIdToArgumentsHash.TryGetValue(backtestingRunner.Metadata.Id, out var hash))
                     {
@@ -320,7 +320,7 @@ namespace BacktestOptimizePanel
 
             foreach (var d in this.resultsStore.Results.Where(this.SameOptimizationAsThis).ToArray())
             {
-                d.interaction.Send(new SetHistoryPlayerSpeedRequest
+                d.interaction.SetHistoryPlayerSpeed(new SetHistoryPlayerSpeedRequest
                 {
                     HistoryPlayerSpeed = HistoryPlayerSpeed.Pause
                 });
@@ -343,7 +343,7 @@ namespace BacktestOptimizePanel
 
             foreach (var d in this.resultsStore.Results.Where(this.SameOptimizationAsThis).ToArray())
             {
-                d.interaction.Send(new SetHistoryPlayerSpeedRequest
+                d.interaction.SetHistoryPlayerSpeed(new SetHistoryPlayerSpeedRequest
                 {
                     HistoryPlayerSpeed = HistoryPlayerSpeed.Pause
                 });
@@ -446,7 +446,7 @@ namespace BacktestOptimizePanel
 
             this.DataForTitleChanged?.Invoke(Languages.表().recalulateStrategy);
 
-            this.resumeSession.Function.Initialize(this.resumeSession.Strategy);
+            this.resumeSession.Function.UpdateTargetList(this.resumeSession.Strategy);
 
             this.cancellationTokenSource = new CancellationTokenSource();
             cancellationToken = this.cancellationTokenSource.Token;
@@ -455,7 +455,7 @@ namespace BacktestOptimizePanel
             this.optimizationProgress.ProgressChanged += OptimizationProgress_ProgressChanged;
 
             this.optimizationRunner = Activator.CreateInstance(this.resumeSession.OptimizationManager.CurrentOptimizationAlgorithm.GetAlgorithmType()) as OptimizationAlgorithmBase;
-            this.optimizationRunner.Initialize(this.resumeSession.OptimizationManager.CurrentOptimizationAlgorithm, this.resumeSession.OptimizationParameters.Arguments, cancellationToken, this.optimizationProgress);
+            this.optimizationRunner.Initialize(this.resumeSession.OptimizationManager.CurrentOptimizationAlgorithm, this.resumeSession.OptimizationParameters.OptimizationValues, cancellationToken, this.optimizationProgress);
             // Applied after Initialize, so the restored settings are not overwritten by the
             // defaults.
             this.optimizationRunner.Settings = this.resumeSession.Settings;

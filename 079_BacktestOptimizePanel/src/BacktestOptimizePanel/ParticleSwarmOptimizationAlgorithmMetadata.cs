@@ -169,6 +169,6 @@ namespace BacktestOptimizePanel
         /// <summary>
         /// Links this metadata to the algorithm type it describes.
         /// </summary>
-        internal override Type 쓴() => typeof(ParticleSwarmOptimizationAlgorithm);
+        internal override Type GetAlgorithmType() => typeof(ParticleSwarmOptimizationAlgorithm);
     }
 }

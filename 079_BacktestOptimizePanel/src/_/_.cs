@@ -44,7 +44,7 @@ namespace 쒁
 
         public override bool IsVisualizationActive
         {
-            get => connection != null;
+            get => visualizationConnection != null;
         }
 
         static 쒁쓦()
@@ -58,10 +58,10 @@ namespace 쒁
         /// platform. It sets up communication with the core platform and configures 
         /// components required for running a simulation and visualizing backtest results.
         /// </summary>
-        public 쒁쓦(쒁쓆 strategyInfo, 쒁쒺 backtestingIteractionOptions, ConsoleStartupOptions startupOptions, SnapshotData snapshotData) : base(strategyInfo)
+        public 쒁쓦(쒁쓆 architecture, 쒁쒺 backtestingIteractionOptions, ConsoleStartupOptions startupOptions, SnapshotData snapshotData) : base(architecture)
         {
             // The subscription is made once per instance and is never removed in the code shown.
-            // OnCustomMessage filters on the connection id instead.
+            // OnCustomMessage filters on the visualizationConnection id instead.
             Core.Instance.SubscribeToCustomMessages(
 				this.OnCustomMessage,
                 new[] { 667, 666, 5, 6, 17 });
@@ -71,16 +71,16 @@ namespace 쒁
         }
 
         /// <summary>
-        /// Launches the backtesting engine by establishing a connection, configuring 
+        /// Launches the backtesting engine by establishing a visualizationConnection, configuring 
         /// settings, and initiating the backtest process. This method sets up the 
-        /// connection with the backtesting system and applies the necessary parameters.  
-        /// Side effects: initializes and starts a connection to the backtesting environment
+        /// visualizationConnection with the backtesting system and applies the necessary parameters.  
+        /// Side effects: initializes and starts a visualizationConnection to the backtesting environment
         /// </summary>
-        public override void 쒵()
+        public override void StartVisualization()
         {
             // Only a test that has never been started can be launched. A second call while
             // processing, or after finishing, does nothing.
-            if (strategyInfo.State != BacktestingState.None)
+            if (architecture.State != BacktestingState.Ready)
             {
                 return;
             }
@@ -89,21 +89,21 @@ namespace 쒁
 
             // A non-empty OptimizationId switches off snapshots on completion and on stop, and is
             // also passed to the emulator.
-            is_optimization = !string.IsNullOrEmpty(strategyInfo.Metadata.OptimizationId);
+            is_optimization = !string.IsNullOrEmpty(architecture.Metadata.OptimizationId);
 
             try
             {
                 var stateDonwnCTS = new CancellationTokenSource();
                 var cancellationToken = stateDonwnCTS.Token;
-                // Stored before the environment step, so that 쓢 can cancel a preparation that is
+                // Stored before the environment step, so that Stop can cancel a preparation that is
                 // still in progress.
                 cancellationTokenSource = stateDonwnCTS;
 
                 var progress = new Progress<string>(this.OnPreparationProgress);
 
-                var stateDownStep = environmentManager.쒵(
-                    strategyInfo.Metadata.Id,
-                    strategyInfo.backtestingEnvironment,
+                var stateDownStep = environmentManager.LoadHistory(
+                    architecture.Metadata.Id,
+                    architecture.backtestingEnvironment,
                     cancellationToken,
                     progress
                 );
@@ -115,14 +115,14 @@ namespace 쒁
                 }
 
                 var connectionInfo = Core.Instance.Connections
-                .CreateTechnicalConnectionInfo(strategyInfo.StrategyInfo.Name + a.ai.쓢쓶(), a.ai.쓢쓂(), strategyInfo.Metadata.Id);
+                .CreateTechnicalConnectionInfo(architecture.StrategyInfo.Name + a.ai.쓢쓶(), a.ai.쓢쓂(), architecture.Metadata.Id);
                 var backtestingConnection = Core.Instance.Connections.CreateConnection(connectionInfo);
 
 
 
                 // Assigned before Connect, so that the state, progress and message handlers
-                // already see this connection.
-                connection = backtestingConnection;
+                // already see this visualizationConnection.
+                visualizationConnection = backtestingConnection;
                 backtestingConnection.Type = ConnectionType.Backtesting;
                 // Connection Settings
 
@@ -137,12 +137,12 @@ namespace 쒁
 
                 if (connectionSettings.GetItemByName(a.ai.쓛()) is SettingItemString scriptKeySettingItemString)
                 {
-                    scriptKeySettingItemString.Value = this.strategyInfo.StrategyInfo.Key.ToString();
+                    scriptKeySettingItemString.Value = this.architecture.StrategyInfo.Key.ToString();
                 }
 
                 if (connectionSettings.GetItemByName(a.ai.쓸()) is SettingItemObject stategySettingsSettingItemObject)
                 {
-                    stategySettingsSettingItemObject.Value = strategyInfo.StrategySettings;
+                    stategySettingsSettingItemObject.Value = architecture.StrategySettings;
                 }
 
                 if (connectionSettings.GetItemByName(a.ai.쓢쓨()) is SettingItemBoolean isTestItemBoolean)
@@ -159,20 +159,20 @@ namespace 쒁
 
                 if (connectionSettings.GetItemByName(a.ai.쓢쓔()) is SettingItemDateTime settingItemDateTime1)
                 {
-                    settingItemDateTime1.Value = strategyInfo.backtestingEnvironment.From;
+                    settingItemDateTime1.Value = architecture.backtestingEnvironment.From;
                 }
 
                 if (connectionSettings.GetItemByName(a.ai.쓢쓓()) is SettingItemDateTime settingItemDateTime2)
                 {
-                    settingItemDateTime2.Value = strategyInfo.backtestingEnvironment.To;
+                    settingItemDateTime2.Value = architecture.backtestingEnvironment.To;
                 }
 
                 if (connectionSettings.GetItemByName(a.ai.쓢쓫()) is SettingItemDateTime settingItemDateTime3)
                 {
                     // Get start quote generation time or default
-                    settingItemDateTime3.Value = strategyInfo.backtestingEnvironment.UseSepareteQuoteGenerationStartDateTime
-                        ? strategyInfo.backtestingEnvironment.QuoteGenerationStartDateTime
-                        : strategyInfo.backtestingEnvironment.From;
+                    settingItemDateTime3.Value = architecture.backtestingEnvironment.UseSepareteQuoteGenerationStartDateTime
+                        ? architecture.backtestingEnvironment.QuoteGenerationStartDateTime
+                        : architecture.backtestingEnvironment.From;
                 }
 
                 if (connectionSettings.GetItemByName(a.ai.쓢쑼()) is SettingItemObject settingItemObject0)
@@ -189,7 +189,7 @@ namespace 쒁
                 {
                     // Only symbols in the Fair state and of the market-replay item type are sent.
                     // Others get no fee or clearing parameters.
-                    settingItemObject1.Value = this.strategyInfo.backtestingEnvironment.SymbolItems.Where(item => item.Symbol is Symbol symbol && symbol.State == BusinessObjectState.Fair).OfType<SymboltemMarketReplay>().Select(item => new EmulatorBasedHelper.SymbolAdditionalParametersParameters() { UniqueId = item.UniqueId, Fee = new EmulatorBasedHelper.FeeCalculationSettings(item.Fee), ClearingParameters = new EmulatorBasedHelper.ClearingParameters(item.ClearingParameters) }).ToList();
+                    settingItemObject1.Value = this.architecture.backtestingEnvironment.SymbolItems.Where(item => item.Symbol is Symbol symbol && symbol.State == BusinessObjectState.Fair).OfType<SymboltemMarketReplay>().Select(item => new EmulatorBasedHelper.SymbolAdditionalParametersParameters() { UniqueId = item.UniqueId, Fee = new EmulatorBasedHelper.FeeCalculationSettings(item.Fee), ClearingParameters = new EmulatorBasedHelper.ClearingParameters(item.ClearingParameters) }).ToList();
                 }
 
                 if (connectionSettings.GetItemByName(a.ai.쓢쓱()) is SettingItemObject settingItemObject2)
@@ -206,25 +206,25 @@ namespace 쒁
 
                 if (connectionSettings.GetItemByName(a.ai.쓢쒪()) is SettingItemString settingItemString2)
                 {
-                    settingItemString2.Value = this.strategyInfo.쒕쓴;
+                    settingItemString2.Value = this.architecture.FilterProviderName;
                 }
 
-                // The settings object is written back so that the connection picks up the edited
+                // The settings object is written back so that the visualizationConnection picks up the edited
                 // values before Connect.
                 backtestingConnection.Settings = connectionSettings;
                 var conReult = backtestingConnection.Connect();
 
 
-                // A failed connect is only reported. The state stays Processing until 쓢 runs,
+                // A failed connect is only reported. The state stays Processing until Stop runs,
                 // which the Fail state handler may trigger.
                 if (conReult.State == ConnectionState.Fail)
                 {
-                    쒛쒰?.Invoke(conReult.Message);
+                    MessageHandler?.Invoke(conReult.Message);
                 }
             }
             catch (Exception ex)
             {
-                쒛쒰?.Invoke(ex.Message);
+                MessageHandler?.Invoke(ex.Message);
                 Core.Instance.Loggers.Log(ex);
             }
 
@@ -233,18 +233,18 @@ namespace 쒁
         /// <summary>
         /// Stops and cleans up the backtester engine and its visualization process.
         /// Does nothing if the backtester is not running.
-        /// Cancels all tasks, releases resources, and disconnects the connection.
+        /// Cancels all tasks, releases resources, and disconnects the visualizationConnection.
         /// </summary>
-        public override void 쓢()
+        public override void Stop()
         {
             // Stops a running or finished test. Calls in any other state, including a repeated
             // call after Cancelled, do nothing.
-            if (strategyInfo.State != BacktestingState.Processing && strategyInfo.State != BacktestingState.Finished)
+            if (architecture.State != BacktestingState.Processing && architecture.State != BacktestingState.Finished)
             {
                 return;
             }
 
-            if (strategyInfo.State == BacktestingState.Processing)
+            if (architecture.State == BacktestingState.Processing)
             {
                 쓙쑻?.Invoke(BacktestingState.Cancelling);
             }
@@ -259,9 +259,9 @@ namespace 쒁
             // Cleared so that speed changes after stopping are ignored.
             bactestingIteractionOptions = null;
 
-            if (connection != null)
+            if (visualizationConnection != null)
             {
-                // The snapshot must be taken before Disconnect, while the connection still holds
+                // The snapshot must be taken before Disconnect, while the visualizationConnection still holds
                 // its data.
                 if (!is_optimization)
                 {
@@ -269,18 +269,18 @@ namespace 쒁
                 }
                 // The handlers are detached first so that Disconnect does not raise a
                 // ConnectionLost or Fail event that calls this method again.
-                connection.StateChanged -= this.OnConnectionStateChanged;
-                connection.ConnectingProgressChanged -= this.OnConnectingProgressChanged;
-                connection.Disconnect();
-                Core.Instance.Connections.RemoveConnection(connection);
-                connection = null;
+                visualizationConnection.StateChanged -= this.OnConnectionStateChanged;
+                visualizationConnection.ConnectingProgressChanged -= this.OnConnectingProgressChanged;
+                visualizationConnection.Disconnect();
+                Core.Instance.Connections.RemoveConnection(visualizationConnection);
+                visualizationConnection = null;
             }
 
-            environmentManager.쒵(strategyInfo.Metadata.Id, strategyInfo.backtestingEnvironment);
+            environmentManager.Release(architecture.Metadata.Id, architecture.backtestingEnvironment);
 
             // Only a run that was stopped while processing ends as Cancelled. A finished run keeps
             // its Finished state.
-            if (strategyInfo.State == BacktestingState.Cancelling)
+            if (architecture.State == BacktestingState.Cancelling)
             {
                 쓙쑻?.Invoke(BacktestingState.Cancelled);
             }
@@ -288,9 +288,14 @@ namespace 쒁
             쓙쒁?.Invoke();
         }
 
-        public override void 쒵(EmulatorBasedHelper.CustomRequests.SetHistoryPlayerSpeedRequest speed)
+        /// <summary>
+        /// The run is its own visualization: stopping one stops the other.
+        /// </summary>
+        public override void StopVisualization() => Stop();
+
+        public override void SetHistoryPlayerSpeed(EmulatorBasedHelper.CustomRequests.SetHistoryPlayerSpeedRequest speed)
         {
-            // The speed is stored even when there is no connection yet. It is ignored after
+            // The speed is stored even when there is no visualizationConnection yet. It is ignored after
             // stopping and for non-interactive runs.
             if (bactestingIteractionOptions == null)
             {
@@ -304,26 +309,26 @@ namespace 쒁
             
             bactestingIteractionOptions.Speed = speed;
 
-            connection?.SendCustomRequest(speed);
+            visualizationConnection?.SendCustomRequest(speed);
         }
 
-        public override void 쓀()
+        public override void NextStep()
         {
-            if (connection == null)
+            if (visualizationConnection == null)
             {
                 return;
             }
 
-            // Steps are sent only while the connection is connected. Send errors are logged and
+            // Steps are sent only while the visualizationConnection is connected. Send errors are logged and
             // not rethrown.
-            if (connection.State != ConnectionState.Connected)
+            if (visualizationConnection.State != ConnectionState.Connected)
             {
                 return;
             }
 
             try
             {
-                connection.SendCustomRequest(new EmulatorBasedHelper.CustomRequests.HistoryPlayerStepRequest());
+                visualizationConnection.SendCustomRequest(new EmulatorBasedHelper.CustomRequests.HistoryPlayerStepRequest());
             }
             catch (Exception ex)
             {
@@ -331,27 +336,27 @@ namespace 쒁
             }
         }
 
-        public override NativeContextMenu 쓴()
+        public override NativeContextMenu CreateContextMenu()
         {
             var menu = new NativeContextMenu();
-            menu.Items.AddRange(base.쒇());
+            menu.Items.AddRange(base.CreateSymbolMenuItems());
             return menu;
         }
 
         /// <summary>
-        /// Handles state changes of the backtester connection.
-        /// Stops the backtester if the connection is lost or fails.
+        /// Handles state changes of the backtester visualizationConnection.
+        /// Stops the backtester if the visualizationConnection is lost or fails.
         /// </summary>
         private void OnConnectionStateChanged(object sender, ConnectionStateChangedEventArgs e)
         {
             var currentState = e.NewState;
             switch (currentState)
             {
-                // A lost or failed connection goes through the normal stop path, which also
+                // A lost or failed visualizationConnection goes through the normal stop path, which also
                 // snapshots non-optimization runs.
                 case ConnectionState.ConnectionLost:
                 case ConnectionState.Fail:
-                    쓢();
+                    Stop();
                     break;
                 default:
                     break;
@@ -373,15 +378,15 @@ namespace 쒁
         /// </summary>
         private void OnCustomMessage(TradingPlatform.BusinessLayer.Integration.CustomMessage message)
         {
-            // Messages arrive for every connection on the core. Only those from this instance's
-            // own connection are handled, and nothing is handled before it exists or after 쓢
+            // Messages arrive for every visualizationConnection on the core. Only those from this instance's
+            // own visualizationConnection are handled, and nothing is handled before it exists or after Stop
             // clears it.
-            if (connection == null)
+            if (visualizationConnection == null)
             {
                 return;
             }
 
-            if (message.ConnectionId != connection.Id)
+            if (message.ConnectionId != visualizationConnection.Id)
             {
                 return;
             }
@@ -398,7 +403,7 @@ namespace 쒁
                 // Fraction of the test range already played, 0..1, not a percentage despite the
                 // property name. Example: From 00:00, To 10:00, last quote 02:30 gives 0.25. A
                 // zero-length range (From equal to To) divides by zero ticks.
-                progressValue = (float)((customMessageEmulatorProgress.LastQuoteTime - strategyInfo.backtestingEnvironment.From).Ticks * 1.0f / (strategyInfo.backtestingEnvironment.To - strategyInfo.backtestingEnvironment.From).Ticks);
+                progressValue = (float)((customMessageEmulatorProgress.LastQuoteTime - architecture.backtestingEnvironment.From).Ticks * 1.0f / (architecture.backtestingEnvironment.To - architecture.backtestingEnvironment.From).Ticks);
 
                 // Listeners are notified when the fraction moved by less than 0.01 or the quote
                 // clock jumped by more than a second. Both are measured against the values held
@@ -416,12 +421,12 @@ namespace 쒁
                 // date to the range end. This does not depend on the last progress message
                 // received.
                 progressValue = 1;
-                lastQuoteTime = strategyInfo.backtestingEnvironment.To;
+                lastQuoteTime = architecture.backtestingEnvironment.To;
 
                 쓙쓢?.Invoke();
 
                 // Optimization runs stop here without a snapshot, a Finished state or the
-                // environment call. Their end is left to the result message or to 쓢.
+                // environment call. Their end is left to the result message or to Stop.
                 if (is_optimization)
                 {
                     return;
@@ -431,8 +436,8 @@ namespace 쒁
 
                 쓙쑻?.Invoke(BacktestingState.Finished);
 
-                // Runs after the snapshot, which still reads from the live connection.
-                environmentManager.쒵(strategyInfo.Metadata.Id, strategyInfo.backtestingEnvironment);
+                // Runs after the snapshot, which still reads from the live visualizationConnection.
+                environmentManager.Release(architecture.Metadata.Id, architecture.backtestingEnvironment);
 
                 return;
             }
@@ -451,17 +456,17 @@ namespace 쒁
             {
                 쓙쒇?.Invoke(BactestingCustormMessage.Result);
                 쓙쑻?.Invoke(BacktestingState.Finished);
-                strategyInfo.쓢();
+                architecture.SaveMetadata();
             }
         }
 
         /// <summary>
-        /// Retrieves the current data snapshot from the backtester connection 
+        /// Retrieves the current data snapshot from the backtester visualizationConnection 
         /// and passes it on for further analysis.
         /// </summary>
         private void TakeSnapshot()
         {
-            var data = SnapshotData.Create(connection);
+            var data = SnapshotData.Create(visualizationConnection);
             쓙쒇?.Invoke(data);
         }
 

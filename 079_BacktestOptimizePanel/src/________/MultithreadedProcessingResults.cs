@@ -15,7 +15,7 @@ namespace Кораблик
     /// <summary>
     /// Результат обработки заданий процессором значений на разных потоках
     /// </summary>
-    internal sealed class MultithreadedProcessingResults : IMultithreadedProcessingResults, IDisposable
+    internal sealed partial class MultithreadedProcessingResults : IMultithreadedProcessingResults, IDisposable
     {
         /// <summary>
         /// Список результатов обработки
@@ -58,7 +58,7 @@ namespace Кораблик
             // The result is disposed and its stored data removed before it leaves the list and
             // before subscribers hear of it, so handlers get an object that is already disposed.
             result.Dispose();
-            result.RemoveData();
+            result.DeleteFiles();
             results.Remove(result);
             OnResultRemoved?.Invoke(result);
         }

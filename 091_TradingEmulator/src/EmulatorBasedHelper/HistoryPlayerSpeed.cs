@@ -15,5 +15,14 @@ namespace EmulatorBasedHelper
         Lusion_Speed = Mean,
         Lusion_Speed_with_delay = Normal,
         HighSpeed = Mean,
+        // The backtest panel's names: Custom plays with its Delay; Directly, Maximum, Unlimited and AsFastAsPossible play
+        // at once; DoNot (Pause) plays one quote per step request.
+        DoNot = Slow,
+        Pause = Slow,
+        Custom = Mean,
+        Directly = Max,
+        Maximum = Max,
+        Unlimited = Max,
+        AsFastAsPossible = Max,
     }
 }

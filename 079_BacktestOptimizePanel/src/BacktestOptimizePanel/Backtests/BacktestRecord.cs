@@ -17,7 +17,7 @@ using SettingItem = TradingPlatform.BusinessLayer.SettingItem;
 /// run, which writes its files and starts a running interaction, or reloaded from an existing
 /// folder with a stored interaction.
 /// </summary>
-internal sealed class BacktestRecord : IDisposable
+internal sealed partial class BacktestRecord : IDisposable
 {
     private const string MetadataFile = "metadata.xml";
     private const string EnvironmentSettingsFile = "backtestingEnvironment.xml";
@@ -158,12 +158,12 @@ internal sealed class BacktestRecord : IDisposable
 
         interaction = new RunningResultInteraction(this, interactionClass, startupOptions, snapshot)
         {
-            OnUpdated = RaiseUpdated,
-            OnLog = HandleLog,
-            OnMetrics = HandleMetrics,
-            OnSnapshot = HandleSnapshot,
-            OnStateChanged = HandleState,
-            OnFinished = HandleFinished,
+            쓙쓢 = RaiseUpdated,
+            쓙쓀 = HandleLog,
+            쓙쓴 = HandleMetrics,
+            쓙쒇 = HandleSnapshot,
+            쓙쑻 = HandleState,
+            쓙쒁 = HandleFinished,
         };
 
         // Ready is set last so StateChanged fires only once the record is fully built. Subscribers

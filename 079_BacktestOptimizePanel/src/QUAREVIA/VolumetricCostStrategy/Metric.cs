@@ -48,7 +48,7 @@ namespace QUAREVIA.VolumetricCostStrategy
         /// <param name="columnIndex">Index of the column.</param>
         /// <param name="RequireFormattedValue">The require formatted value.</param>
         /// <returns>The tuple of value and its string representation.</returns>
-        public override (object Value, string FormattedValue) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
+        public override (object, string) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
         {
             string formattedValue = null;
             object value = null;

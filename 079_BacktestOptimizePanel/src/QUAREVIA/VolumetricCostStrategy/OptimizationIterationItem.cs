@@ -99,7 +99,7 @@ namespace QUAREVIA.VolumetricCostStrategy
         /// <returns>
         /// Cell value as object and string representation.
         /// </returns>
-        public override (object Value, string FormattedValue) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
+        public override (object, string) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
         {
             string formattedValue = null;
             object value = null;

@@ -25,5 +25,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         Color = DateTime + 1,
         Byte = Color + 1,
         Decimal = Double,
+        Alphabetical = String,
+        /// <summary>Compared by the cell's own value (a date, a number...), ascending or descending.</summary>
+        CustomCompareAscDesc = Byte + 1,
     } 
 }

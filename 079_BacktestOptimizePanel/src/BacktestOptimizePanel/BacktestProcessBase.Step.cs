@@ -1,0 +1,12 @@
+namespace BacktestOptimizePanel
+{
+    abstract partial class BacktestProcessBase
+    {
+        /// <summary>
+        /// Plays one step of a paused run; a run that can't be stepped ignores it.
+        /// </summary>
+        public virtual void NextStep()
+        {
+        }
+    }
+}

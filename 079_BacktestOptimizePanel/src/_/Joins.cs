@@ -1,0 +1,45 @@
+// The folder holds the backtest panel's classes under several names (its obfuscated names and the readable names of
+// other passes). Each name that stands nowhere is joined here to the class that the folder holds.
+
+// One backtest run and its record on disk.
+global using 쒁쓆 = BacktestOptimizePanel.Backtests.BacktestRecord;
+global using BacktestResult = BacktestOptimizePanel.Backtests.BacktestRecord;
+global using BacktestArchitecture = BacktestOptimizePanel.Backtests.BacktestRecord;
+global using BacktestingRunner = BacktestOptimizePanel.Backtests.BacktestRecord;
+global using BacktesterRunResult = BacktestOptimizePanel.Backtests.BacktestRecord;
+global using OptimizationByTradeResult = BacktestOptimizePanel.Backtests.BacktestRecord;
+global using OptimizationIteration = BacktestOptimizePanel.Backtests.BacktestRecord;
+
+// How a run reaches its connection: running (the backtesting connection) or stored (the result's visualization).
+global using 쒁쒣 = BacktestOptimizePanel.BacktestProcessBase;
+global using ResultInteraction = BacktestOptimizePanel.BacktestProcessBase;
+global using StoredResultInteraction = BacktestOptimizePanel.CompletedBacktestProcess;
+global using RunningResultInteraction = 쒁.쒁쓦;
+
+// The options of a run (interactive or not, and its speed).
+global using 쒁쒺 = BacktestOptimizePanel.BacktestingIterationOptions;
+global using BacktestInteractor = BacktestOptimizePanel.BacktestingIterationOptions;
+global using InteractionSettings = BacktestOptimizePanel.BacktestingIterationOptions;
+
+// The history cache that the runs share.
+global using 쒁쒰 = BacktestOptimizePanel.CachedMarketReplayGetter;
+
+// The runs of a strategy (the results table) and the holder that shares them between panels.
+global using 쒁쒩 = Кораблик.MultithreadedProcessingResults;
+global using BacktestingResultsStore = Кораблик.MultithreadedProcessingResults;
+
+// The optimizer, its state, its settings, its parameters and its target.
+global using 쒁쓉 = BacktestOptimizePanel.EnvironmentRunner;
+global using 쒁쓣 = BacktestOptimizePanel.EnvironmentState;
+global using OptimizationState = BacktestOptimizePanel.EnvironmentState;
+global using 쒁쒭 = BacktestOptimizePanel.OptimizationManager;
+global using 쒁쓊 = dranotra.OptimizationSetupManager;
+global using OptimizationParameters = dranotra.OptimizationSetupManager;
+global using 쒁쓇 = dranotra.AimSetupManager;
+global using ObjectiveFunction = dranotra.AimSetupManager;
+global using 쒁쒼 = BacktestOptimizePanel.Optimization.StrategyOptimizationSettings;
+
+// The table rows: logs, metrics, runs.
+global using 쒁쓬 = BacktestOptimizePanel.LogTableItem;
+global using 쒁쓅 = QUAREVIA.VolumetricCostStrategy.Metric;
+global using 쒁쒃 = QUAREVIA.VolumetricCostStrategy.OptimizationIterationItem;
