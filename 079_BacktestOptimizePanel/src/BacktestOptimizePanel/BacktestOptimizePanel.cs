@@ -40,12 +40,12 @@ namespace BacktestOptimizePanel
         private StrategyLookupViewController strategyLookup;
         private RadioButtonSwitcherViewController modeSwitcher;
         private LabelViewController statusLabel;
-        private 쒁.쒁쓰 backtestControls;
-        private 쒁.쒁쒶 optimizationControls;
-        private 쒁.쒁쑿 environmentSettingsView;
-        private 쒁.쒁쒯 strategySettingsView;
-        private 쒁.쒁쒒 optimizationManagerSettingsView;
-        private 쒁.쒁쒠 optimizationValuesView;
+        private 쒁쓰 backtestControls;
+        private 쒁쒶 optimizationControls;
+        private 쒁쑿 environmentSettingsView;
+        private 쒁쒯 strategySettingsView;
+        private 쒁쒒 optimizationManagerSettingsView;
+        private 쒁쒠 optimizationValuesView;
         private DropDownViewController processingModeDropDown;
         private ButtonViewController startBacktestButton;
         private ButtonViewController startConsoleBacktestButton;
@@ -61,14 +61,14 @@ namespace BacktestOptimizePanel
         private INativeControl bottomSplitter;
         private INativeControl resultsSplitter;
         private 쒁.쒁쒪 currentMode;
-        private 쒁.쒁쒩 resultsManager;
+        private 쒁쒩 resultsManager;
         private BacktestingEnvironment backtestingEnvironment;
-        private 쒁.쒁쒼 strategySettings;
-        private 쒁.쒁쒭 optimizationManagerSettings;
-        private 쒁.쒁쓊 optimizationValuesSettings;
-        private 쒁.쒁쓇 optimizationTargetSettings;
-        private 쒁.쒁쓉 optimizer;
-        private 쒁.쒁쓆 currentBacktestResult;
+        private 쒁쒼 strategySettings;
+        private 쒁쒭 optimizationManagerSettings;
+        private 쒁쓊 optimizationValuesSettings;
+        private 쒁쓇 optimizationTargetSettings;
+        private 쒁쓉 optimizer;
+        private 쒁쓆 currentBacktestResult;
         private Color logsSystemForeColor;
         private Color logsTradingForeColor;
         private Color logsErrorForeColor;
@@ -83,8 +83,8 @@ namespace BacktestOptimizePanel
         /// shares one results manager and one optimizer. Each panel removes its own key on switch
         /// or dispose.
         /// </summary>
-        private static readonly 쒁.쒁쓲<쒁.쒁쒩> ResultsManagers = new 쒁.쒁쓲<쒁.쒁쒩>();
-        private static readonly 쒁.쒁쓲<쒁.쒁쓉> Optimizers = new 쒁.쒁쓲<쒁.쒁쓉>();
+        private static readonly Backtests.InteractorPool<쒁쒩> ResultsManagers = new Backtests.InteractorPool<쒁쒩>();
+        private static readonly Backtests.InteractorPool<쒁쓉> Optimizers = new Backtests.InteractorPool<쒁쓉>();
 
         public static PluginInfo GetInfo() => new PluginInfo
         {
@@ -119,7 +119,7 @@ namespace BacktestOptimizePanel
         /// pending log load, moves the live log subscription to the new result, and hands the
         /// result to the backtest controls. Setting it to null only clears the tables.
         /// </summary>
-        private 쒁.쒁쓆 CurrentBacktestResult
+        private 쒁쓆 CurrentBacktestResult
         {
             get => currentBacktestResult;
             set
@@ -144,7 +144,7 @@ namespace BacktestOptimizePanel
                 // table.
                 if (currentBacktestResult != null)
                 {
-                    currentBacktestResult.쓢(OnNewLog);
+                    currentBacktestResult.LogReceived -= OnNewLog;
                     logsTable.ClearAll();
                     metricsTable.ClearAll();
                 }
@@ -165,7 +165,7 @@ namespace BacktestOptimizePanel
                         // being enumerated.
                         foreach (var item in currentBacktestResult.Logs.TakeLast(logsTable.RowsLimit).ToArray())
                         {
-                            ApplyLogStyle(item, logsTable.AddItem(new 쒁.쒁쓬(item)));
+                            ApplyLogStyle(item, logsTable.AddItem(new 쒁쓬(item)));
                             // The cancellation check runs after each row is added. A load that is
                             // replaced by a newer selection therefore stops within one row,
                             // instead of mixing logs from two results in the table.
@@ -180,7 +180,7 @@ namespace BacktestOptimizePanel
                     // The live log handler is attached after the replay task has been started. A
                     // log raised between the two steps could then appear both in the replay and
                     // through the handler.
-                    currentBacktestResult.쒵(OnNewLog);
+                    currentBacktestResult.LogReceived += OnNewLog;
                     FillMetrics();
                 }
                 backtestControls.CurrentBacktestResult = currentBacktestResult;
@@ -203,10 +203,10 @@ namespace BacktestOptimizePanel
                 UseMultiAccounts = false
             };
             backtestingEnvironment.SymbolItemsChanged += OnSymbolItemsChanged;
-            strategySettings = new 쒁.쒁쒼();
-            optimizationManagerSettings = new 쒁.쒁쒭();
-            optimizationValuesSettings = new 쒁.쒁쓊();
-            optimizationTargetSettings = new 쒁.쒁쓇();
+            strategySettings = new 쒁쒼();
+            optimizationManagerSettings = new 쒁쒭();
+            optimizationValuesSettings = new 쒁쓊();
+            optimizationTargetSettings = new 쒁쓇();
 
             selectStrategyButton = new ButtonViewController(Window.Browser, a.ai.쒇());
             selectStrategyButton.Initialize();
@@ -236,23 +236,23 @@ namespace BacktestOptimizePanel
             statusLabel = new LabelViewController(Window.Browser, a.ai.쓖());
             statusLabel.Initialize();
 
-            backtestControls = new 쒁.쒁쓰(Window.Browser);
+            backtestControls = new 쒁쓰(Window.Browser);
             backtestControls.Initialize();
 
-            optimizationControls = new 쒁.쒁쒶(Window.Browser);
+            optimizationControls = new 쒁쒶(Window.Browser);
             optimizationControls.Initialize();
-            optimizationControls.쒵(StartOptimization);
+            optimizationControls.StartRequested += StartOptimization;
 
-            environmentSettingsView = new 쒁.쒁쑿(Window.Browser, backtestingEnvironment);
+            environmentSettingsView = new 쒁쑿(Window.Browser, backtestingEnvironment);
             environmentSettingsView.Initialize();
 
-            strategySettingsView = new 쒁.쒁쒯(Window.Browser, a.ai.쓯(), strategySettings);
+            strategySettingsView = new 쒁쒯(Window.Browser, a.ai.쓯(), strategySettings);
             strategySettingsView.Initialize();
 
-            optimizationManagerSettingsView = new 쒁.쒁쒒(Window.Browser, a.ai.쒉(), optimizationManagerSettings);
+            optimizationManagerSettingsView = new 쒁쒒(Window.Browser, a.ai.쒉(), optimizationManagerSettings);
             optimizationManagerSettingsView.Initialize();
 
-            optimizationValuesView = new 쒁.쒁쒠(Window.Browser, strategySettings, optimizationValuesSettings, optimizationTargetSettings);
+            optimizationValuesView = new 쒁쒠(Window.Browser, strategySettings, optimizationValuesSettings, optimizationTargetSettings);
             optimizationValuesView.Initialize();
 
             processingModeDropDown = new DropDownViewController(Window.Browser, a.ai.쒊());
@@ -295,7 +295,7 @@ namespace BacktestOptimizePanel
             Window.Browser.Layout.ColumnSpan = 3;
 
             metricsTable = new Table(Window.CreateRenderingControl(a.ai.쓮()), Window.ClipboardManager);
-            metricsTable.Initialize(new 쒁.쒁쓅(), null);
+            metricsTable.Initialize(new 쒁쓅(), null);
             metricsTable.AddToEnd = true;
             metricsTable.Layout.Visible = false;
             metricsTable.Layout.Row = 3;
@@ -305,7 +305,7 @@ namespace BacktestOptimizePanel
             metricsTable.ContextMenuReady += ShowContextMenu;
             metricsTable.TableFilterMenuReady += ShowFilterMenu;
             metricsTable.OnSettingsContextMenuClick += OnMetricsTableSettingsClick;
-            metricsTable.CellClicked += OnTableCellClicked;
+            metricsTable.TableCellClicked += OnTableCellClicked;
 
             bottomSplitter = Window.CreateSplitterControl(NativeSplitterType.CellAndCell);
             bottomSplitter.Layout.Visible = false;
@@ -314,7 +314,7 @@ namespace BacktestOptimizePanel
             bottomSplitter.Layout.Margin = new NativeThickness(0, 30, 0, 0);
 
             logsTable = new Table(Window.CreateRenderingControl(a.ai.쑾()), Window.ClipboardManager);
-            logsTable.Initialize(new 쒁.쒁쓬(), null);
+            logsTable.Initialize(new 쒁쓬(), null);
             logsTable.RowsLimit = 1000;
             logsTable.Layout.Visible = false;
             logsTable.Layout.Row = 3;
@@ -326,7 +326,7 @@ namespace BacktestOptimizePanel
             logsTable.TableFilterMenuReady += ShowFilterMenu;
             logsTable.UseVisibleRowsForRowsLimit = false;
             logsTable.OnSettingsContextMenuClick += OnLogsTableSettingsClick;
-            logsTable.CellClicked += OnTableCellClicked;
+            logsTable.TableCellClicked += OnTableCellClicked;
 
             resultsSplitter = Window.CreateSplitterControl(NativeSplitterType.RowAndRow);
             resultsSplitter.Layout.Visible = false;
@@ -335,7 +335,7 @@ namespace BacktestOptimizePanel
             resultsSplitter.Layout.Margin = new NativeThickness(338, 0, 3, 0);
 
             resultsTable = new Table(Window.CreateRenderingControl(a.ai.쓎()), Window.ClipboardManager);
-            resultsTable.Initialize(new 쒁.쒁쒃(), null);
+            resultsTable.Initialize(new 쒁쒃(), null);
             resultsTable.Layout.Visible = false;
             resultsTable.Layout.Row = 1;
             resultsTable.Layout.ColumnSpan = 3;
@@ -347,7 +347,7 @@ namespace BacktestOptimizePanel
             resultsTable.AfterButtonItem += OnResultButtonClicked;
             resultsTable.SelectionChanged += OnResultsSelectionChanged;
             resultsTable.OnSettingsContextMenuClick += OnResultsTableSettingsClick;
-            resultsTable.CellClicked += OnTableCellClicked;
+            resultsTable.TableCellClicked += OnTableCellClicked;
             resultsTable.ContextMenuItems.Add(createStrategyMenuItem = new NativeMenuItem
             {
                 Text = loc._(a.ai.쓤(), default, a.ai.쒮()),
@@ -481,15 +481,15 @@ namespace BacktestOptimizePanel
             // key. This lets the static holders drop entries that no other panel uses.
             if (optimizer != null)
             {
-                optimizer.쓢(OnOptimizerStatus);
-                optimizer.쓢(OnOptimizerStateChanged);
-                optimizer.쓴(OnOptimizerMessage);
-                Optimizers.쓢(currentStrategyInfo);
+                optimizer.DataForTitleChanged -= OnOptimizerStatus;
+                optimizer.StateChanged -= OnOptimizerStateChanged;
+                optimizer.TableNeedClear -= OnOptimizerMessage;
+                Optimizers.Release(currentStrategyInfo);
             }
             if (resultsManager != null)
             {
-                resultsManager.쓢(OnResultAdded);
-                ResultsManagers.쓢(currentStrategyInfo);
+                resultsManager.OnResultAdded -= OnResultAdded;
+                ResultsManagers.Release(currentStrategyInfo);
             }
             resultsTable.HeaderContextMenuReady -= ShowHeaderContextMenu;
             resultsTable.ContextMenuReady -= OnResultsContextMenuReady;
@@ -497,19 +497,19 @@ namespace BacktestOptimizePanel
             resultsTable.AfterEditItem -= OnResultEdited;
             resultsTable.AfterButtonItem -= OnResultButtonClicked;
             resultsTable.SelectionChanged -= OnResultsSelectionChanged;
-            resultsTable.CellClicked -= OnTableCellClicked;
+            resultsTable.TableCellClicked -= OnTableCellClicked;
             resultsTable.Dispose();
             metricsTable.HeaderContextMenuReady -= ShowHeaderContextMenu;
             metricsTable.ContextMenuReady -= ShowContextMenu;
             metricsTable.TableFilterMenuReady -= ShowFilterMenu;
-            metricsTable.CellClicked -= OnTableCellClicked;
+            metricsTable.TableCellClicked -= OnTableCellClicked;
             metricsTable.Dispose();
             logsTable.HeaderContextMenuReady -= ShowHeaderContextMenu;
             logsTable.ContextMenuReady -= ShowContextMenu;
             logsTable.TableFilterMenuReady -= ShowFilterMenu;
-            logsTable.CellClicked -= OnTableCellClicked;
+            logsTable.TableCellClicked -= OnTableCellClicked;
             logsTable.Dispose();
-            optimizationControls.쓢(StartOptimization);
+            optimizationControls.StartRequested -= StartOptimization;
             Window.ClosingNative -= OnWindowClosing;
             base.Dispose();
         }
@@ -537,7 +537,7 @@ namespace BacktestOptimizePanel
                 {
                     foreach (var tableRow in resultsTable.RowsArray)
                     {
-                        if (tableRow.item.DataObject is 쒁.쒁쓆 backtestResult && backtestResult.interaction != null)
+                        if (tableRow.item.DataObject is 쒁쓆 backtestResult && backtestResult.interaction != null)
                         {
                             var style = inactiveVisualizationStyle;
                             if (backtestResult.interaction.IsVisualizationActive)
@@ -588,7 +588,7 @@ namespace BacktestOptimizePanel
         public override void Localize()
         {
             base.Localize();
-            environmentSettingsView.쒁();
+            environmentSettingsView.UpdateHtmlMessageContent();
             resultsTable.Localize();
             resultsTable.NoDataMessage = loc._(a.ai.쒓(), default, a.ai.쒮());
             resultsTable.NoDataComment = loc._(a.ai.쒦(), default, a.ai.쒮());
@@ -745,7 +745,7 @@ namespace BacktestOptimizePanel
                     // The strategy settings are rebuilt for the selected strategy before the saved
                     // values are applied. Without this, the saved values would land on the
                     // previous strategy's setting list.
-                    strategySettings.쒵(backtestingEnvironment, strategyLookup.SelectedScriptInfo);
+                    strategySettings.UpdateStrategy(backtestingEnvironment, strategyLookup.SelectedScriptInfo);
                     if (value.GetItemByName(a.ai.쓍()) is SettingItemGroup settings)
                     {
                         strategySettings.Settings = (List<SettingItem>)settings.Value;
@@ -889,7 +889,7 @@ namespace BacktestOptimizePanel
             // flag lets the second close pass.
             if (optimizer != null)
             {
-                if (optimizer.State == global::쒁.쒁쓣.쒕쓛 || optimizer.State == global::쒁.쒁쓣.쒕쓸)
+                if (optimizer.State == 쒁쓣.쒕쓛 || optimizer.State == 쒁쓣.쒕쓸)
                 {
                     Application.Instance.Notifications.ShowMessageBox(new MessageBoxParameters
                     {
@@ -954,25 +954,25 @@ namespace BacktestOptimizePanel
             // release uses the old key.
             if (resultsManager != null)
             {
-                resultsManager.쓢(OnResultAdded);
-                ResultsManagers.쓢(currentStrategyInfo);
+                resultsManager.OnResultAdded -= OnResultAdded;
+                ResultsManagers.Release(currentStrategyInfo);
             }
             if (optimizer != null)
             {
-                optimizer.쓢(OnOptimizerStatus);
-                optimizer.쓢(OnOptimizerStateChanged);
-                optimizer.쓴(OnOptimizerMessage);
-                Optimizers.쓢(currentStrategyInfo);
+                optimizer.DataForTitleChanged -= OnOptimizerStatus;
+                optimizer.StateChanged -= OnOptimizerStateChanged;
+                optimizer.TableNeedClear -= OnOptimizerMessage;
+                Optimizers.Release(currentStrategyInfo);
             }
             // The new strategy is stored before the shared holders are looked up, because it is
             // their key. Settings are rebuilt against the current environment so that
             // symbol-dependent inputs match.
             currentStrategyInfo = strategyLookup.SelectedScriptInfo;
-            strategySettings.쒵(backtestingEnvironment, strategyLookup.SelectedScriptInfo);
+            strategySettings.UpdateStrategy(backtestingEnvironment, strategyLookup.SelectedScriptInfo);
             strategySettingsView.Populate();
-            resultsManager = ResultsManagers.쒵(currentStrategyInfo);
-            resultsManager.쒵(OnResultAdded);
-            resultsManager.쓀(OnResultRemoved);
+            resultsManager = ResultsManagers.Acquire(currentStrategyInfo);
+            resultsManager.OnResultAdded += OnResultAdded;
+            resultsManager.OnResultRemoved += OnResultRemoved;
             // The table is rebuilt from the shared manager's existing results. Results made
             // earlier for this strategy, including those from another panel, therefore reappear.
             resultsTable.ClearAll();
@@ -980,14 +980,14 @@ namespace BacktestOptimizePanel
             {
                 AddResultRow(r);
             }
-            optimizer = Optimizers.쒵(currentStrategyInfo);
+            optimizer = Optimizers.Acquire(currentStrategyInfo);
             // The optimizer writes into the same results manager that feeds the table. This is how
             // optimization runs show up as rows.
-            optimizer.쓙쓫 = resultsManager;
-            optimizer.쒵(OnOptimizerStatus);
-            optimizer.쒵(OnOptimizerStateChanged);
-            optimizer.쓀(OnOptimizerMessage);
-            optimizationTargetSettings.쒵(strategyLookup.SelectedScriptInfo);
+            optimizer.resultsStore = resultsManager;
+            optimizer.DataForTitleChanged += OnOptimizerStatus;
+            optimizer.StateChanged += OnOptimizerStateChanged;
+            optimizer.TableNeedClear += OnOptimizerMessage;
+            optimizationTargetSettings.UpdateTargetList(strategyLookup.SelectedScriptInfo);
             optimizationValuesView.Populate();
             // If the shared optimizer keeps data from an interrupted run, the user is asked
             // whether to resume it. Declining leaves that data untouched.
@@ -1012,7 +1012,7 @@ namespace BacktestOptimizePanel
             {
                 // The optimizer receives a copy of the environment, so later edits in the panel do
                 // not change a run that is already started.
-                Task.Factory.StartNew(() => optimizer.쒵(new BacktestingEnvironment(backtestingEnvironment), strategyLookup.SelectedScriptInfo, strategySettings.Settings, optimizationManagerSettings, optimizationValuesSettings, optimizationTargetSettings));
+                Task.Factory.StartNew(() => optimizer.RunBacktesting(new BacktestingEnvironment(backtestingEnvironment), strategyLookup.SelectedScriptInfo, strategySettings.Settings, optimizationManagerSettings, optimizationValuesSettings, optimizationTargetSettings));
             }
             else
             {
@@ -1024,11 +1024,11 @@ namespace BacktestOptimizePanel
             }
         }
 
-        private void OnResultAdded(쒁.쒁쓆 result) => AddResultRow(result);
+        private void OnResultAdded(쒁쓆 result) => AddResultRow(result);
 
-        private void OnResultRemoved(쒁.쒁쓆 result)
+        private void OnResultRemoved(쒁쓆 result)
         {
-            resultsTable.RemoveTableItems<쒁.쒁쒃>(x => x.DataObject == result);
+            resultsTable.RemoveTableItems<쒁쒃>(x => x.DataObject == result);
         }
 
         private void OnOptimizerStatus(string message)
@@ -1036,9 +1036,9 @@ namespace BacktestOptimizePanel
             statusLabel.Text = message;
         }
 
-        private void OnOptimizerStateChanged(쒁.쒁쓣 state)
+        private void OnOptimizerStateChanged(쒁쓣 state)
         {
-            if (state == 쒁.쒁쓣.쒕쓛 || state == 쒁.쒁쓣.쒕쓸)
+            if (state == 쒁쓣.쒕쓛 || state == 쒁쓣.쒕쓸)
             {
                 optimizationManagerSettingsView.Enabled = false;
                 optimizationValuesView.Enabled = false;
@@ -1093,11 +1093,11 @@ namespace BacktestOptimizePanel
         /// <summary>
         /// Live logs are styled as they arrive, using the same rules as replayed logs.
         /// </summary>
-        private void OnNewLog(LoggerEvent logEvent) => ApplyLogStyle(logEvent, logsTable.AddItem(new 쒁.쒁쓬(logEvent)));
+        private void OnNewLog(LoggerEvent logEvent) => ApplyLogStyle(logEvent, logsTable.AddItem(new 쒁쓬(logEvent)));
 
         private void OnSymbolItemsChanged()
         {
-            strategySettings.쒵(backtestingEnvironment, strategyLookup.SelectedScriptInfo);
+            strategySettings.UpdateStrategy(backtestingEnvironment, strategyLookup.SelectedScriptInfo);
             strategySettingsView.Populate();
         }
 
@@ -1105,17 +1105,17 @@ namespace BacktestOptimizePanel
         {
             if (backtestingEnvironment.IsValidParameters(out string message))
             {
-                var result = new 쒁.쒁쓆(
+                var result = new 쒁쓆(
                     strategyLookup.SelectedScriptInfo,
                     strategySettings.Settings,
                     new BacktestingEnvironment(backtestingEnvironment),
                     CreateProcessingMode(),
                     null);
-                resultsManager.쒵(result);
+                resultsManager.Add(result);
                 // The new row is selected so that its logs and metrics appear at once. The run is
                 // then started off the UI thread.
                 resultsTable.SelectRow(result.Metadata.Id);
-                Task.Factory.StartNew(() => result.interaction.쒵());
+                Task.Factory.StartNew(() => result.interaction.StartVisualization());
             }
             else
             {
@@ -1132,15 +1132,15 @@ namespace BacktestOptimizePanel
         {
             if (backtestingEnvironment.IsValidParameters(out string message))
             {
-                var result = new 쒁.쒁쓆(
+                var result = new 쒁쓆(
                     strategyLookup.SelectedScriptInfo,
                     strategySettings.Settings,
                     new BacktestingEnvironment(backtestingEnvironment),
                     CreateProcessingMode(),
                     consoleStartupOptions);
-                resultsManager.쒵(result);
+                resultsManager.Add(result);
                 resultsTable.SelectRow(result.Metadata.Id);
-                Task.Factory.StartNew(() => result.interaction.쒵());
+                Task.Factory.StartNew(() => result.interaction.StartVisualization());
                 // Console startup options are used for a single run only. Clearing them hides the
                 // console button again.
                 ExistedConsoleStartupOptions = null;
@@ -1175,14 +1175,14 @@ namespace BacktestOptimizePanel
                 applyStrategySettingsMenuItem.Enabled = true;
                 visualizationMenuItem.Enabled = true;
                 removeResultMenuItem.Enabled = true;
-                visualizationMenuItem.Items = CurrentBacktestResult.interaction.쓴().Items;
+                visualizationMenuItem.Items = CurrentBacktestResult.interaction.CreateContextMenu().Items;
             }
             ShowContextMenu(e);
         }
 
         private void OnResultsSelectionChanged(object sender, EventArgs e)
         {
-            CurrentBacktestResult = resultsTable.SelectedItems.FirstOrDefault()?.DataObject as 쒁.쒁쓆;
+            CurrentBacktestResult = resultsTable.SelectedItems.FirstOrDefault()?.DataObject as 쒁쓆;
         }
 
         private void OnResultEdited(object o, TableItem i, int j, object p2, int k)
@@ -1191,20 +1191,20 @@ namespace BacktestOptimizePanel
             // refreshed.
             if (j == 5)
             {
-                var backtestResult = i.DataObject as 쒁.쒁쓆;
+                var backtestResult = i.DataObject as 쒁쓆;
                 if (backtestResult == null)
                 {
                     return;
                 }
                 backtestResult.Metadata.Comment = p2.ToString();
-                backtestResult.쓢();
+                backtestResult.SaveMetadata();
                 i.OnUpdate();
             }
         }
 
         private void OnResultButtonClicked(TableItem i, int j)
         {
-            var backtestResult = i?.DataObject as 쒁.쒁쓆;
+            var backtestResult = i?.DataObject as 쒁쓆;
             if (backtestResult == null)
             {
                 return;
@@ -1217,7 +1217,7 @@ namespace BacktestOptimizePanel
                     Application.Instance.SendCommand(new ApplicationCommandOpenPlugin
                     {
                         Name = a.ai.쒋(),
-                        Parameters = new PluginParameters().Add(a.ai.쒆(), backtestResult.interaction.쓴())
+                        Parameters = new PluginParameters().Add(a.ai.쒆(), backtestResult.interaction.CreateContextMenu())
                     });
                     break;
                 case 8:
@@ -1236,7 +1236,7 @@ namespace BacktestOptimizePanel
             {
                 // An edited script replaces the running strategy. An optimization that is not in
                 // the listed state is stopped in the background, and the user is told why.
-                if (optimizer.State != global::쒁.쒁쓣.쒕쓚)
+                if (optimizer.State != 쒁쓣.쒕쓚)
                 {
                     Task.Factory.StartNew(StopOptimization);
                     Application.Instance.Notifications.ShowMessageBox(new MessageBoxParameters
@@ -1251,9 +1251,9 @@ namespace BacktestOptimizePanel
             }
         }
 
-        private void AddResultRow(쒁.쒁쓆 result)
+        private void AddResultRow(쒁쓆 result)
         {
-            var row = resultsTable.AddItem(new 쒁.쒁쒃(result));
+            var row = resultsTable.AddItem(new 쒁쒃(result));
             // The column indexes here (5 for the comment, 7 for visualization, 8 for removal) are
             // the ones the edit and button handlers switch on.
             row.cells[5].ReadOnly = false;
@@ -1288,12 +1288,12 @@ namespace BacktestOptimizePanel
             {
                 foreach (var metric in CurrentBacktestResult.Metrics)
                 {
-                    metricsTable.AddItem(new 쒁.쒁쓅(metric));
+                    metricsTable.AddItem(new 쒁쓅(metric));
                 }
             }
         }
 
-        private void ConfirmRemoveResult(쒁.쒁쓆 result)
+        private void ConfirmRemoveResult(쒁쓆 result)
         {
             Application.Instance.Notifications.ShowMessageBox(new MessageBoxParameters
             {
@@ -1303,13 +1303,13 @@ namespace BacktestOptimizePanel
                 {
                     if (answer == MessageBoxResult.Ok)
                     {
-                        Task.Factory.StartNew(() => resultsManager.쓢(result));
+                        Task.Factory.StartNew(() => resultsManager.Remove(result));
                     }
                 }
             }, ID);
         }
 
-        private 쒁.쒁쒺 CreateProcessingMode()
+        private 쒁쒺 CreateProcessingMode()
         {
             // A dropdown value outside the three known modes throws. The two Maximum and Unlimited
             // cases ask the player for those speeds, and the remaining interactive case asks the
@@ -1317,7 +1317,7 @@ namespace BacktestOptimizePanel
             switch ((쒁.쒁쓟)processingModeDropDown.SelectedItem.Value)
             {
                 case 쒁.쒁쓟.쒛쓅:
-                    return new 쒁.쒁쒺
+                    return new 쒁쒺
                     {
                         IsInteractive = true,
                         Speed = new SetHistoryPlayerSpeedRequest
@@ -1326,13 +1326,13 @@ namespace BacktestOptimizePanel
                         }
                     };
                 case 쒁.쒁쓟.쒛쒃:
-                    return new 쒁.쒁쒺
+                    return new 쒁쒺
                     {
                         IsInteractive = true,
-                        Speed = 쒁.쒁쓰.쒵(3)
+                        Speed = 쒁쓰.CreateSpeedRequest(3)
                     };
                 case 쒁.쒁쓟.쒛쓬:
-                    return new 쒁.쒁쒺
+                    return new 쒁쒺
                     {
                         IsInteractive = false,
                         Speed = new SetHistoryPlayerSpeedRequest
@@ -1485,7 +1485,7 @@ namespace BacktestOptimizePanel
             resultsManager.Results.ToList().ForEach(RemoveResult);
         }
 
-        private void RemoveResult(쒁.쒁쓆 r) => resultsManager.쓢(r);
+        private void RemoveResult(쒁쓆 r) => resultsManager.Remove(r);
 
         private void OnStopOptimizationAndCloseConfirmed(MessageBoxResult result)
         {
@@ -1520,11 +1520,11 @@ namespace BacktestOptimizePanel
                 {
                     try
                     {
-                        optimizer.쒇();
+                        optimizer.ResumeInterruptedBacktesting();
                     }
                     catch (Exception e)
                     {
-                        optimizer.쓢();
+                        optimizer.AbortBacktesting();
                         Core.Instance.Loggers.Log(e);
                     }
                 }
@@ -1533,7 +1533,7 @@ namespace BacktestOptimizePanel
 
         private void StopOptimization()
         {
-            optimizer.쓢();
+            optimizer.AbortBacktesting();
         }
     }
 }

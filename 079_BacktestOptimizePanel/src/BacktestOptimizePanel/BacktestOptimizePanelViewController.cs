@@ -68,7 +68,7 @@ internal sealed class BacktestOptimizePanelViewController : CollapsableViewContr
     {
         base.OnInitialize();
 
-        m_fromViewController = new(target: BindedObject, elementIdPrefix: Strings.DateFromFilterDateTimeFromElementId);
+        m_fromViewController = new(BindedObject, Strings.DateFromFilterDateTimeFromElementId);
         m_fromViewController.Initialize();
         m_fromViewController.ValueChanged += OnFromDateViewControllerValueChanged;
 
@@ -158,7 +158,7 @@ internal sealed class BacktestOptimizePanelViewController : CollapsableViewContr
     /// </summary>
     private SymbolItemViewController OnSymbolItemsCollectionViewAddItem(SymboltemMarketReplay arg)
     {
-        SymbolItemViewController result = new(target: BindedObject, collectionElementId: LocalHtml.MarketReplaySymbolItem, symbolItem: arg);
+        SymbolItemViewController result = new(BindedObject, LocalHtml.MarketReplaySymbolItem, arg);
         result.Initialize();
         result.RemoveSymbolItem += OnRemoveSymbolItem;
         result.RequestSettingsForSymbolItem += OnSettingsSymbolItem;

@@ -8,5 +8,10 @@ namespace BacktestOptimizePanel
         public virtual void NextStep()
         {
         }
+
+        /// <summary>
+        /// What the report of the run shows: the run itself (its metadata, metrics and logs).
+        /// </summary>
+        public BacktestArchitecture GetReport() => this.architecture;
     }
 }

@@ -1,6 +1,6 @@
 namespace BacktestOptimizePanel
 {
-    using BacktestOptimizePanel.Backtests;
+    using global::BacktestOptimizePanel.Backtests;
 
     /// <summary>
     /// The optimizer of one strategy, shared by the panels that show it.

@@ -54,7 +54,7 @@ internal sealed class OptimizerParameterViewController : TemplateViewController
 
         m_deleteButton = new ButtonViewController(target, $"{ElementId}{Strings.DeleteParameterButtonElementIdSuffix}");
 
-        _optimizerItems.ParametersNeedsRefresh += HandleParametersNeedRefreshed;
+        _optimizerItems.TargetsListChanged += HandleParametersNeedRefreshed;
     }
     #endregion
 
@@ -105,7 +105,7 @@ internal sealed class OptimizerParameterViewController : TemplateViewController
     {
         m_weightTextBox.ValueChanged -= OnWeightNumericValueChanged;
         m_deleteButton.Click -= OnDeleteButtonClick;
-        _optimizerItems.ParametersNeedsRefresh -= HandleParametersNeedRefreshed;
+        _optimizerItems.TargetsListChanged -= HandleParametersNeedRefreshed;
 
         base.Dispose();
     }

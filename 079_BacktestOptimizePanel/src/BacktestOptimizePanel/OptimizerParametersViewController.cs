@@ -60,7 +60,7 @@ internal sealed class OptimizerParametersViewController : ViewController
 
         DeleteAllParameterIViewControllers();
 
-        foreach (var item in _optimizer.OptimizationParameters)
+        foreach (var item in _optimizer.OptimizationDirections)
         {
             OnAddParameterViewController(item);
         }
@@ -93,7 +93,7 @@ internal sealed class OptimizerParametersViewController : ViewController
     {
         AopParameter parameter = new();
 
-        _optimizer.OptimizationParameters.Add(parameter);
+        _optimizer.OptimizationDirections.Add(parameter);
 
         OnAddParameterViewController(parameter);
     }
@@ -118,7 +118,7 @@ internal sealed class OptimizerParametersViewController : ViewController
     /// </summary>
     private void OnParameterDeleted(AopParameter parameter)
     {
-        _optimizer.OptimizationParameters.Remove(parameter);
+        _optimizer.OptimizationDirections.Remove(parameter);
 
         Populate();
     }

@@ -43,3 +43,20 @@ global using 쒁쒼 = BacktestOptimizePanel.Optimization.StrategyOptimizationSet
 global using 쒁쓬 = BacktestOptimizePanel.LogTableItem;
 global using 쒁쓅 = QUAREVIA.VolumetricCostStrategy.Metric;
 global using 쒁쒃 = QUAREVIA.VolumetricCostStrategy.OptimizationIterationItem;
+
+// The panel's views: the run's progress and controls, the optimizer's controls, the environment, the strategy's
+// settings, the optimizer's settings, the values to optimize and the target; their bases under other names.
+global using 쒁쓰 = BacktestOptimizePanel.Controllers.BacktestProgressViewController;
+global using 쒁쒶 = BacktestOptimizePanel.Controllers.OptimizationControlsViewController;
+global using 쒁쑿 = BacktestOptimizePanel.BacktestOptimizePanelViewController;
+global using 쒁쒯 = QUAREVIA.VolumetricCostStrategy.RunOptimizeViewController;
+global using 쒁쒒 = BacktestOptimizePanel.OptimizerPluginViewController;
+global using 쒁쒠 = BacktestOptimizePanel.OptimizationSettingsViewController;
+global using StrategyRunViewController = BacktestOptimizePanel.CollapsableViewController;
+global using OptimizationBasePluginViewController = QUAREVIA.VolumetricCostStrategy.RunOptimizeViewController;
+global using CustomizableSettingsViewController = QUAREVIA.VolumetricCostStrategy.ValueListViewController;
+global using Optimizer = BacktestOptimizePanel.OptimizationManager;
+global using OptimizationContext = dranotra.OptimizationSetupManager;
+global using OptimizationPanel = dranotra.OptimizationSetupManager;
+global using OptimizationTargets = dranotra.AimSetupManager;
+global using AopParameter = dranotra.OptimizationDirectionItemHighLevel;

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
-using BacktestOptimizePanel;
+using global::BacktestOptimizePanel;
 using ConsoleStartup;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Serialization;

@@ -33,7 +33,7 @@ namespace BacktestOptimizePanel.Controllers
 				// longer push updates into this panel.
 				if (this.currentBacktestResult != null)
 				{
-					this.currentBacktestResult.ProgressChanged -= new Action(this.UpdateProgress);
+					this.currentBacktestResult.Updated -= new Action(this.UpdateProgress);
 					this.currentBacktestResult.StateChanged -= new Action<BacktestResult, BacktestingState>(this.CurrentBacktestResult_StateChanged);
 				}
 				this.currentBacktestResult = value;
@@ -43,7 +43,7 @@ namespace BacktestOptimizePanel.Controllers
 				if (this.currentBacktestResult != null)
 				{
 					this.currentBacktestResult.StateChanged += new Action<BacktestResult, BacktestingState>(this.CurrentBacktestResult_StateChanged);
-					this.currentBacktestResult.ProgressChanged += new Action(this.UpdateProgress);
+					this.currentBacktestResult.Updated += new Action(this.UpdateProgress);
 				}
 			}
 		}
@@ -235,7 +235,7 @@ namespace BacktestOptimizePanel.Controllers
 		{
 			// The null-conditional covers only the SetSpeed call; the next line dereferences the
 			// result, interaction and options directly.
-			this.CurrentBacktestResult?.interaction?.SetSpeed(BacktestProgressViewController.CreateSpeedRequest(this.speedSlider.CurrentStep));
+			this.CurrentBacktestResult?.interaction?.SetHistoryPlayerSpeed(BacktestProgressViewController.CreateSpeedRequest(this.speedSlider.CurrentStep));
 			this.nextStepButton.Enabled = (this.currentBacktestResult.interaction.bactestingIteractionOptions.IsInteractive && this.currentBacktestResult.State == BacktestingState.Processing && this.currentBacktestResult.interaction.bactestingIteractionOptions.Speed.HistoryPlayerSpeed == HistoryPlayerSpeed.DoNot);
 			this.UpdateProgressBarStyle();
 		}

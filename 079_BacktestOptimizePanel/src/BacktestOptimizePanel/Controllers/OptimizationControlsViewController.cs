@@ -17,7 +17,7 @@ namespace BacktestOptimizePanel.Controllers
 		/// </summary>
 		public event Action StartRequested;
 
-		public OptimizationManager OptimizationManager
+		public EnvironmentRunner OptimizationManager
 		{
 			get
 			{
@@ -121,11 +121,11 @@ namespace BacktestOptimizePanel.Controllers
 		{
 			if (state != OptimizationState.Idle)
 			{
-				if (state != OptimizationState.Running)
+				if (state != OptimizationState.Processing)
 				{
 					// Any state other than Idle, Running or Paused leaves the buttons as they
 					// were.
-					if (state == OptimizationState.Paused)
+					if (state == OptimizationState.OptimizationPaused)
 					{
 						this.startButton.Visible = false;
 						this.stopButton.Visible = true;
@@ -171,20 +171,20 @@ namespace BacktestOptimizePanel.Controllers
 		private void StopButton_Click(object sender, EventArgs e)
 		{
 			// These clicks do nothing when no manager is assigned.
-			this.OptimizationManager?.Stop();
+			this.OptimizationManager?.AbortBacktesting();
 		}
 
 		private void PauseButton_Click(object sender, EventArgs e)
 		{
-			this.OptimizationManager?.Pause();
+			this.OptimizationManager?.PauseOptimization();
 		}
 
 		private void ResumeButton_Click(object sender, EventArgs e)
 		{
-			this.OptimizationManager?.Resume();
+			this.OptimizationManager?.ContiueOptimization();
 		}
 
-		private OptimizationManager optimizationManager;
+		private EnvironmentRunner optimizationManager;
 
 		private ButtonViewController startButton;
 
