@@ -10,8 +10,9 @@ namespace EmulatorBasedHelper
         EveryPriceInsideBar,
         Custom,
         Open,
-        Close,
         StartBar,
         EndBar,
+        // The panels' "Close" is the schema that plays only the bar's close.
+        Close = OnlyClose,
     }
 }

@@ -8,5 +8,6 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
         CheckBox = Checkbox,
         Switcher = Checkbox,
         Toggle = Checkbox,
+        Persistent = Checkbox,
     }
 }

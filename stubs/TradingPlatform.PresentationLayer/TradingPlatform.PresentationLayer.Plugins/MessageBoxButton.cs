@@ -8,5 +8,6 @@ namespace TradingPlatform.PresentationLayer.Plugins
         YesNo,
         YesNoCancel,
         AcceptDecline,
+        OkCancel = OKCancel,
     }
 }

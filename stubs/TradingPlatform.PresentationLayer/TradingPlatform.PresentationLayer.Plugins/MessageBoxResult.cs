@@ -11,5 +11,6 @@ namespace TradingPlatform.PresentationLayer.Plugins
         No,
         Accepted,
         Declined,
+        Ok = OK,
     }
 }

@@ -5,5 +5,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
     {
         Vertical,
         Horizontal,
+        CellAndCell = Vertical,
+        RowAndRow = Horizontal,
     }
 }

@@ -16,6 +16,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         TextBox,
         CustomSettingItem,
         NumericUpDown,
+        MultiLineString = TextBox,
         Numeric = NumericUpDown,
     }
 }

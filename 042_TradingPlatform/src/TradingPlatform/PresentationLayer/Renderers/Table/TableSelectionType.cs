@@ -37,5 +37,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         /// Means that a single cell, not the whole row, is selected by the click
         /// </summary>
         Cell,
+        SingleRow = OnlyOneSelectedLine,
     }
 }
