@@ -19,7 +19,7 @@ namespace TradingPlatform.BusinessLayer.Serialization
             new XElement(RootName, new XAttribute(VersionName, CurrentVersion), items.Select(i => i.ToXElement())).Save(path);
         }
 
-        public static IEnumerable<IXElementSerialization> DeserializeXML(string path, out double version, Func<XElement, IXElementSerialization> create)
+        public static List<IXElementSerialization> DeserializeXML(string path, out double version, Func<XElement, IXElementSerialization> create)
         {
             using var stream = File.OpenRead(path);
             version = 0;
@@ -29,7 +29,7 @@ namespace TradingPlatform.BusinessLayer.Serialization
         /// <summary>
         /// Each element of the file becomes the object that create gives for it, read back by that object.
         /// </summary>
-        public static IEnumerable<IXElementSerialization> DeserializeXML(Stream stream, ref double version, Func<XElement, IXElementSerialization> create)
+        public static List<IXElementSerialization> DeserializeXML(Stream stream, ref double version, Func<XElement, IXElementSerialization> create)
         {
             var root = XElement.Load(stream);
             version = (double?)root.Attribute(VersionName) ?? 0;

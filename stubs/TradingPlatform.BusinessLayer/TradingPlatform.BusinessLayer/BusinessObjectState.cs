@@ -12,6 +12,7 @@ namespace TradingPlatform.BusinessLayer
         Fake,
         Fine = Fully,
         Normal = Fully,
+        Fair = Fully,
         Real = Fully,
     }
 }

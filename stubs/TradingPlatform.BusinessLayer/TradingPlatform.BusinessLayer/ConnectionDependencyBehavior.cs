@@ -11,6 +11,7 @@ namespace TradingPlatform.BusinessLayer
         NoDependency,
         OneConnection,
         TakeIntoAccountOnlyOneConnectionWhenConnected,
+        Hard = AllDependenorviFenionsMustBeConnected,
         OnlyConnectedBeforeConnect,
         And = AllDependenorviFenionsMustBeConnected,
     }

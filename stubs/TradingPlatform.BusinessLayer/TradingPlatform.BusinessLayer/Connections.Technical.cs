@@ -4,7 +4,7 @@ namespace TradingPlatform.BusinessLayer
 {
     public sealed partial class Connections
     {
-        public ConnectionInfo CreateTechnicalConnectionInfo(string connectionId, string name, string vendorName) =>
+        public ConnectionInfo CreateTechnicalConnectionInfo(string name, string vendorName, string connectionId) =>
             new ConnectionInfo { ConnectionId = connectionId, Name = name, VendorName = vendorName, TechnicalName = name };
 
         public void RemoveConnection(Connection connection)

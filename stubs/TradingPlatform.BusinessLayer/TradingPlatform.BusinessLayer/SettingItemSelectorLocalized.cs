@@ -14,11 +14,11 @@ namespace TradingPlatform.BusinessLayer
 
         public new IList<SelectItem> Items { get; set; }
 
-        /// <summary>Takes a SelectItem or one item's value; keeps the matching item.</summary>
+        /// <summary>Takes a SelectItem or one item's value; keeps the matching item (the first item when it is given none).</summary>
         public override object Value
         {
             get => base.Value;
-            set => base.Value = value is SelectItem || this.Items == null ? value : this.Items.FirstOrDefault(i => object.Equals(i.Value, value)) ?? value;
+            set => base.Value = value is SelectItem || this.Items == null ? value : this.Items.FirstOrDefault(i => object.Equals(i.Value, value)) ?? value ?? this.Items.FirstOrDefault();
         }
     }
 }

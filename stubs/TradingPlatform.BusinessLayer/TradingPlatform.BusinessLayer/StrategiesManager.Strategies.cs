@@ -37,6 +37,7 @@ namespace TradingPlatform.BusinessLayer
             strategy.Name ??= info.Name;
             strategy.InstanceName ??= info.Name;
             strategy.State = StrategyState.Loaded;
+            strategy.InitializeMetrics();
             lock (this.strategies)
                 this.strategies.Add(strategy);
             this.StrategyCreated?.Invoke(strategy);

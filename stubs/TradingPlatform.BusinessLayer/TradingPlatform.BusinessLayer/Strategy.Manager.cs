@@ -15,13 +15,17 @@ namespace TradingPlatform.BusinessLayer
 
         public event Action<Strategy> SettingsChanged;
 
-        /// <summary>Its input parameters (fields and properties marked [InputParameter]), by name.</summary>
+        /// <summary>Its input parameters (fields and properties marked [InputParameter]), by name, as items of their kind.</summary>
         public IList<SettingItem> Settings
         {
             get => this.Inputs().Select(m => (SettingItem)(m.Value switch
             {
                 Symbol symbol => new SettingItemSymbol(m.Name, symbol),
                 Account account => new SettingItemAccount(m.Name, account),
+                int number => new SettingItemInteger(m.Name, number),
+                double number => new SettingItemDouble(m.Name, number),
+                bool flag => new SettingItemBoolean(m.Name, flag),
+                string text => new SettingItemString(m.Name, text),
                 var value => new SettingItemObject(m.Name, value),
             })).ToList();
             set

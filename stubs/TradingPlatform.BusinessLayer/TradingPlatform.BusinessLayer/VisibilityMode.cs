@@ -30,6 +30,10 @@ namespace TradingPlatform.BusinessLayer
         Hide = Hidden,
         Never = AlwaysInvisible,
         Always = Visible,
+        HideInInterface = Hidden,
+        OnlyReadable = VisibleLocked,
+        /// <summary>Shown once for all the items of its name (an item that a list repeats).</summary>
+        ManyInstances = Enabled + 1,
         NotVisible = Invisible,
     }
 }
