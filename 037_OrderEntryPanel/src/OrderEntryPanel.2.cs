@@ -1,4 +1,5 @@
-using OrderEntryPanel.Converters;
+using OrderEntryPanel.Integration;
+using OrderEntryPanel.L10n;
 using OrderEntryPanel.ViewModels;
 using OrderEntryPanel.Views;
 using System;
@@ -8,11 +9,9 @@ using System.Xml.Linq;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Plugins;
-using TradingPlatform.PresentationLayer.Plugins.ManagerDialog;
 using TradingPlatform.PresentationLayer.Plugins.OrderEntry;
 using TradingPlatform.PresentationLayer.Plugins.Services.Linking;
 using TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models.Scopes;
-using TradingPlatform.PresentationLayer.Utils;
 
 namespace OrderEntryPanel
 {
@@ -31,16 +30,16 @@ namespace OrderEntryPanel
         /// </summary>
         public override Symbol? CurrentSymbol
         {
-            get => ViewModel?.Symbol;
-            set => ViewModel.Symbol = value;
+            get => orderEntryModel?.Symbol;
+            set => orderEntryModel.Symbol = value;
         }
 
         /// <summary>
         /// The currently selected account.
         /// </summary>
         public override Account? CurrentAccount {
-            get => ViewModel?.Account;
-            set => ViewModel.Account = value;
+            get => orderEntryModel?.Account;
+            set => orderEntryModel.Account = value;
         }
 
         /// <summary>
@@ -52,13 +51,13 @@ namespace OrderEntryPanel
                 var settings = base.Settings;
                 // The returned list combines base settings with view-model settings. The setter
                 // hands the same list to both, and each side picks what it recognises.
-                settings.AddRange(ViewModel.Settings);
+                settings.AddRange(orderEntryModel.Settings);
                 return settings;
             }
             set
             {
                 base.Settings = value;
-                ViewModel.Settings = value;
+                orderEntryModel.Settings = value;
             }
         }
 
@@ -81,15 +80,15 @@ namespace OrderEntryPanel
         /// Populates control with data. Useful when creating duplicate panel.
         /// </summary>
         /// <param name="parameters">Plugin parameters.</param>
-        private protected override void Populate(PluginParameters? parameters = null)
+        private protected override void PopulateOrderEntry(PluginParameters? parameters = null)
         {
             // Read before populating, because generated order settings and templates depend on the
             // lots-versus-units display mode.
-            ViewModel.DisplayQuantityInLots = GetDisplayQuantityInLotsSetting();
+            orderEntryModel.DisplayQuantityInLots = GetDisplayQuantityInLots();
             if (!PopulateFromTemplate(parameters))
             {
-                var model = GetOrderEntryModel(parameters);
-                ViewModel.Populate(model);
+                var model = GetOrderEntryData(parameters);
+                orderEntryModel.Populate(model);
             }
 
             // Localize runs last so texts created during population are translated too.
@@ -118,7 +117,7 @@ namespace OrderEntryPanel
             if (!OrderEntryViewModel.IsDefaultTemplateExists)
                 return false;
 
-            Symbol? symbol = ViewModel.Symbol;
+            Symbol? symbol = orderEntryModel.Symbol;
             // A symbol in the Removed state cannot be applied, so the panel falls back to building
             // a fresh model.
             if (symbol is not null && symbol.State == BusinessObjectState.Removed)
@@ -126,7 +125,7 @@ namespace OrderEntryPanel
 
             // Reports success whenever a default template exists; the caller then skips
             // GetOrderEntryModel entirely.
-            TryPopulateFromExistingTemplate(OrderEntryViewModel.GetDefaultTemplate(), parameters);
+            TryPopulateFromExistingTemplate(OrderEntryViewModel.CreateDefaultTemplate(), parameters);
             return true;
         }
 
@@ -135,11 +134,11 @@ namespace OrderEntryPanel
         /// </summary>
         /// <param name="template">The template to apply.</param>
         /// <param name="parameters">Plugin parameters.</param>
-        private void TryPopulateFromExistingTemplate(TemplateToSave template, PluginParameters? parameters = null)
+        private void TryPopulateFromExistingTemplate(OrderEntryTemplate template, PluginParameters? parameters = null)
         {
             // The panel's current symbol wins over the template's saved one, and the default
             // symbol is the fallback. Linked values below then override both.
-            template.OrderEntryModel.OrderParameters.Symbol = ViewModel.Symbol ?? DefaultSymbol;
+            template.OrderEntryModel.OrderParameters.Symbol = orderEntryModel.Symbol ?? DefaultSymbol;
 
             if (parameters is not null)
             {
@@ -156,14 +155,14 @@ namespace OrderEntryPanel
 
             // Apply runs only after all overrides, so the template is shown with this panel's
             // symbol and account.
-            ViewModel.Apply(template);
+            orderEntryModel.ApplyTemplate(template);
         }
 
 
         /// <summary>
         /// Tries to get OrderEntryModel from plugin parameters
         /// </summary>
-        private protected override OrderEntryModel GetOrderEntryModel(PluginParameters? parameters = null)
+        private protected override OrderEntryModel GetOrderEntryData(PluginParameters? parameters = null)
         {
             var model = parameters?.GetParam(Constants.ORDER_ENTRY_MODEL_PARAMETERS_KEY) as OrderEntryModel;
             if (model is not null)
@@ -181,7 +180,7 @@ namespace OrderEntryPanel
             // Its prices are applied with the nearest-to-clear-number behaviour.
             var orderParameters = parameters?.GetParam(Constants.RENAME_COMMAND_ID) as PlaceOrderRequestParameters;
             if (orderParameters is not null)
-                ViewModel.PriceApplyingBehavior = OrderEntryPriceApplyingBehavior.NearestToClearNumber;
+                orderEntryModel.PriceApplyingBehavior = PriceApplyingBehavior.NearestToClearNumber;
 
             // Precedence for the symbol is the request, then the current symbol, then the linked
             // value, then the default symbol. This value may still be null when no symbols exist.
@@ -205,7 +204,7 @@ namespace OrderEntryPanel
             // formatted in the right units.
             if (orderParameters is null && result.OrderType != null)
             {
-                result.AdditionalParameters = result.OrderType.GetOrderSettings(result, new FormatSettings { DisplayQuantityInLots = ViewModel.DisplayQuantityInLots});
+                result.AdditionalParameters = result.OrderType.GetOrderSettings(result, new FormatSettings { DisplayQuantityInLots = orderEntryModel.DisplayQuantityInLots});
             }
 
             return new OrderEntryModel
@@ -227,7 +226,7 @@ namespace OrderEntryPanel
         /// Get duplicate parameters.
         /// </summary>
         /// <returns>Duplicate parameters.</returns>
-        public override object? GetDuplicateParameters() => ViewModel.GetModel();
+        public override object? GetDuplicateParameters() => orderEntryModel.GetModel();
 
 
         protected override void ShowContextMenu(NativeContextMenu contextMenu)
@@ -265,26 +264,26 @@ namespace OrderEntryPanel
             {
                 new()
                 {
-                    Text = Loc._(Strings.SaveGlobalTemplate, default, CommonId.OrderEntry),
+                    Text = loc._(Strings.SaveGlobalTemplate, default, CommonId.OrderEntry),
                     Action = e => {
                         // The global template is saved from the current view-model state. Its
                         // quantity then becomes the panel's default quantity.
-                        TemplateToSave tempalte = new(ViewModel);
-                        OrderEntryViewModel.SaveToDefaultTemplate(tempalte);
-                        ViewModel.DefaultQuantity = tempalte.OrderEntryModel.OrderParameters.Quantity;
+                        OrderEntryTemplate tempalte = new(orderEntryModel);
+                        OrderEntryViewModel.SetDefaultTemplateFrom(tempalte);
+                        orderEntryModel.DefaultQuantity = tempalte.OrderEntryModel.OrderParameters.Quantity;
                     },
                 },
                 new()
                 {
-                    Text = Loc._(Strings.SaveTemplate, default, CommonId.OrderEntry),
-                    Enabled = TemplatesManager.Instance.AllowToAddItems,
+                    Text = loc._(Strings.SaveTemplate, default, CommonId.OrderEntry),
+                    Enabled = OrderTemplatesCache.Instance.AllowToAddItems,
                     Action = e =>
                     {
                         // For the first template, a simple naming dialog opens. Otherwise the
                         // templates dialog receives the existing names, the item limit and the
                         // limit message. It also gets callbacks for saving under a new name and
                         // replacing an existing one.
-                        if (!TemplatesManager.Instance.HasItems) // show message about creating a new item if it's the first one
+                        if (!OrderTemplatesCache.Instance.HasItems) // show message about creating a new item if it's the first one
                         {
                             Application.Instance.SendCommand(new ApplicationCommandOpenPlugin()
                             {
@@ -295,8 +294,8 @@ namespace OrderEntryPanel
                                     AllowEmptyName = false,
                                     Name = Strings.DefalutTemplateName,
                                 })
-                                .Add(Constants.DIALOG_WINDOW_TITLE, Loc._(Strings.CreateNewItem, default, CommonId.OrderEntry))
-                                .Add(Constants.DIALOG_WINDOW_ACCEPT_TEXT, Loc._(Strings.Create, default, CommonId.OrderEntry))
+                                .Add(Constants.DIALOG_WINDOW_TITLE, loc._(Strings.CreateNewItem, default, CommonId.OrderEntry))
+                                .Add(Constants.DIALOG_WINDOW_ACCEPT_TEXT, loc._(Strings.Create, default, CommonId.OrderEntry))
                                 .Add(Constants.RENAME_COMMAND_ID, (Action<IRenamable>)SaveTemplate),
                             });
                         }
@@ -307,9 +306,9 @@ namespace OrderEntryPanel
                                 Name = Constants.ASSOCIATED_PLANEL_FULLCLASS_NAME,
                                 Marker = ID,
                                 Parameters = new PluginParameters()
-                                .Add(Constants.DIALOG_WINDOW_TITLE, Loc._(Strings.CreateNewItem, default, CommonId.OrderEntry))
-                                .Add(Constants.TEMPLATE_NAMES_KEY, (TemplatesManager.Instance.Cache.Keys.ToList()))
-                                .Add(Constants.LIMIT_ITEMS_KEY, TemplatesManager.Instance.MaxLimitItems)
+                                .Add(Constants.DIALOG_WINDOW_TITLE, loc._(Strings.CreateNewItem, default, CommonId.OrderEntry))
+                                .Add(Constants.TEMPLATE_NAMES_KEY, (OrderTemplatesCache.Instance.Cache.Keys.ToList()))
+                                .Add(Constants.LIMIT_ITEMS_KEY, OrderTemplatesCache.Instance.MaxLimitItems)
                                 .Add(Constants.LIMIT_ITEM_EXCEEDED_SHOW_MESSAGE_KEY, Strings.LimitIsExceeded)
                                 .Add(Constants.RENAME_COMMAND_ID, new Action<string>(SaveTemplate))
                                 .Add(Constants.REMOVE_COMMAND_ID, new Action<string>(ReplaceTemplate))
@@ -320,7 +319,7 @@ namespace OrderEntryPanel
                 new NativeMenuSeparator(),
             };
 
-            var templates = TemplatesManager.Instance.Cache.Values.ToList();
+            var templates = OrderTemplatesCache.Instance.Cache.Values.ToList();
             var comparer = new DotNetNaturalSortComparer(StringComparison.InvariantCultureIgnoreCase);
             // Natural, case-insensitive order, so "Tpl2" sorts before "tpl10".
             templates.Sort((x, y) => comparer.Compare(x.Name, y.Name)); // sort items by the name
@@ -334,13 +333,13 @@ namespace OrderEntryPanel
                     {
                         new()
                         {
-                            Text = Loc._(Strings.LoadTemplate, default, CommonId.OrderEntry),
-                            Action = e => TryPopulateFromExistingTemplate(new TemplateToSave(item)),
+                            Text = loc._(Strings.LoadTemplate, default, CommonId.OrderEntry),
+                            Action = e => TryPopulateFromExistingTemplate(new OrderEntryTemplate(item)),
                         },
                         new NativeMenuSeparator(),
                         new()
                         {
-                            Text = Loc._(Strings.Rename, default, CommonId.OrderEntry),
+                            Text = loc._(Strings.Rename, default, CommonId.OrderEntry),
                             Action = e =>
                             {
                                 // The old name is captured from the item when the menu is built.
@@ -355,16 +354,16 @@ namespace OrderEntryPanel
                                         AllowEmptyName = false,
                                         Name = item.Name,
                                     })
-                                    .Add(Constants.DIALOG_WINDOW_TITLE, Loc._(Strings.CreateNewItem, default, CommonId.OrderEntry))
-                                    .Add(Constants.DIALOG_WINDOW_ACCEPT_TEXT, Loc._(Strings.Create, default, CommonId.OrderEntry))
-                                    .Add(Constants.RENAME_COMMAND_ID, (Action<IRenamable>)(template => TemplatesManager.Instance.Rename(item.Name, template.Name))),
+                                    .Add(Constants.DIALOG_WINDOW_TITLE, loc._(Strings.CreateNewItem, default, CommonId.OrderEntry))
+                                    .Add(Constants.DIALOG_WINDOW_ACCEPT_TEXT, loc._(Strings.Create, default, CommonId.OrderEntry))
+                                    .Add(Constants.RENAME_COMMAND_ID, (Action<IRenamable>)(template => OrderTemplatesCache.Instance.Rename(item.Name, template.Name))),
                                 });
                             },
                         },
                         new()
                         {
-                            Text = Loc._(Strings.Remove, default, CommonId.OrderEntry),
-                            Action = e => TemplatesManager.Instance.Remove(item.Name),
+                            Text = loc._(Strings.Remove, default, CommonId.OrderEntry),
+                            Action = e => OrderTemplatesCache.Instance.Remove(item.Name),
                         },
                     },
                 });
@@ -379,7 +378,7 @@ namespace OrderEntryPanel
         /// <param name="renamable">The item holding the template name.</param>
         private void SaveTemplate(IRenamable renamable)
         {
-            TemplatesManager.Instance.Add(new TemplateToSave(ViewModel, renamable.Name));
+            OrderTemplatesCache.Instance.Add(new OrderEntryTemplate(orderEntryModel, renamable.Name));
         }
 
         /// <summary>
@@ -388,7 +387,7 @@ namespace OrderEntryPanel
         /// <param name="name">The template name.</param>
         private void SaveTemplate(string name)
         {
-            TemplatesManager.Instance.Add(new TemplateToSave(ViewModel, name));
+            OrderTemplatesCache.Instance.Add(new OrderEntryTemplate(orderEntryModel, name));
         }
 
         /// <summary>
@@ -397,7 +396,7 @@ namespace OrderEntryPanel
         /// <param name="name">The template name.</param>
         private void ReplaceTemplate(string name)
         {
-            TemplatesManager.Instance.Replace(name, new TemplateToSave(ViewModel, name));
+            OrderTemplatesCache.Instance.Update(name, new OrderEntryTemplate(orderEntryModel, name));
         }
         #endregion Private methods
 
@@ -450,12 +449,12 @@ namespace OrderEntryPanel
                     {
                         // IsPopulatingNow flags the update as coming from a link. The finally
                         // block resets it even if SetLinkingArgument throws.
-                        ViewModel.IsPopulatingNow = true;
+                        orderEntryModel.IsPopulatingNow = true;
                         SetLinkingArgument(orderEntryLinkingArgument);
                     }
                     finally
                     {
-                        ViewModel.IsPopulatingNow = false;
+                        orderEntryModel.IsPopulatingNow = false;
                     }
                     return true;
                 default:
@@ -469,7 +468,7 @@ namespace OrderEntryPanel
         /// <returns>Linking argument with local data.</returns>
         private protected virtual OrderEntryLinkingArgument GetLinkingArgument() => new OrderEntryLinkingArgument
         {
-            OrderParameters = ViewModel.AdditionalParameters?.DeepCopy()?.ToList(),
+            OrderParameters = orderEntryModel.AdditionalParameters?.DeepCopy()?.ToList(),
         };
 
         /// <summary>
@@ -484,7 +483,7 @@ namespace OrderEntryPanel
 
             // Existing parameters are updated in place by value, so the receiving panel keeps its
             // own parameter objects.
-            ViewModel.AdditionalParameters!.UpdateValues(linkingArgument.OrderParameters);
+            orderEntryModel.AdditionalParameters!.UpdateValues(linkingArgument.OrderParameters);
         }
         #endregion ILinkingArgumentHandler mplementations
 

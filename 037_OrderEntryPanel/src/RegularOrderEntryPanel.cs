@@ -32,8 +32,8 @@ public abstract class RegularOrderEntryPanel<TViewModel, TView>
 	{
 		base.Initialize();
 
-		this.View.PluginFolder = this.PluginInfo.FolderName;
-		this.VM.Window = this.Window;
+		this.orderEntry.PluginFolder = this.PluginInfo.FolderName;
+		this.orderEntryModel.Window = this.Window;
 		this.CustomPluginTitle = new SymbolInPluginTitle(this);
 		this.RegisterService<SymbolsMappingPluginService>();
 
@@ -55,16 +55,16 @@ public abstract class RegularOrderEntryPanel<TViewModel, TView>
 		});
 	}
 
-	private protected override void OnPopulate(PluginParameters? e = default)
+	private protected override void PopulateOrderEntry(PluginParameters? e = default)
 	{
-		base.OnPopulate(e);
+		base.PopulateOrderEntry(e);
 		// The save action is optional; without it the view model keeps whatever it had.
 		if (e is null || !e.TryGetValue(InitParam.SaveAction, out Action<OrderEntryModel> sA))
 		{
 			return;
 		}
 
-		this.VM.SaveAction = sA;
+		this.orderEntryModel.SaveAction = sA;
 	}
 
 	public override void Localize()
@@ -74,10 +74,10 @@ public abstract class RegularOrderEntryPanel<TViewModel, TView>
 		base.Localize();
 	}
 
-	private protected override void SetModel(string propertyName)
+	private protected override void OnOrderEntryModelPropertyChanged(string? propertyName)
 	{
 		// The base stores the change first, so the published value is the new one.
-		base.SetModel(propertyName);
+		base.OnOrderEntryModelPropertyChanged(propertyName);
 
 		if (propertyName == nameof(OrderEntryModel.Symbol))
 		{
@@ -111,7 +111,7 @@ public abstract class RegularOrderEntryPanel<TViewModel, TView>
 			return;
 		}
 
-		this.PublishLinking(LinkingScope.OrderParameters, this.GetOrderEntryLinkingArgument());
+		this.PublishLinking(LinkingScope.OrderParameters, this.GetLinkingArgument());
 	}
 
 	public override void OnDragDrop(NativeDragEventArgs ev)
@@ -166,17 +166,17 @@ public abstract class RegularOrderEntryPanel<TViewModel, TView>
 		remove => this.GetService<LinkingPluginService>().LinkingStateChanged -= value;
 	}
 
-	private protected override OrderEntryLinkingArgument GetOrderEntryLinkingArgument()
+	private protected override OrderEntryLinkingArgument GetLinkingArgument()
 	{
-		OrderEntryLinkingArgument args = base.GetOrderEntryLinkingArgument();
+		OrderEntryLinkingArgument args = base.GetLinkingArgument();
 
 		// Adds the order type on top of the base linking fields, so linked panels also copy it.
-		args.OrderType = this.VM.OrderType;
+		args.OrderType = this.orderEntryModel.OrderType;
 
 		return args;
 	}
 
-	private protected override void ApplyOrderEntryLinkingArgument(OrderEntryLinkingArgument e)
+	private protected override void SetLinkingArgument(OrderEntryLinkingArgument e)
 	{
 		if (!this.IsOrderParametersLinkingAllowed)
 		{
@@ -186,9 +186,9 @@ public abstract class RegularOrderEntryPanel<TViewModel, TView>
 		// A null order type from the sender leaves the current one unchanged.
 		if (e.OrderType is not null)
 		{
-			this.VM.OrderType = e.OrderType;
+			this.orderEntryModel.OrderType = e.OrderType;
 		}
 
-		base.ApplyOrderEntryLinkingArgument(e);
+		base.SetLinkingArgument(e);
 	}
 }

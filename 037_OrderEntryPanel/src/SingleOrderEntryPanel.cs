@@ -78,7 +78,7 @@ public class SingleOrderEntryPanel : RegularOrderEntryPanel<
 			{
 				settings.Add(new SettingItemGroup(
 					Texts.DefaultTemplateSetting,
-					OrderEntryViewModel.DefaultModel.Settings)
+					OrderEntryViewModel.CreateDefaultTemplate().Settings)
 				{
 					VisibilityMode = VisibilityMode.AlwaysVisible,
 				});
@@ -98,7 +98,7 @@ public class SingleOrderEntryPanel : RegularOrderEntryPanel<
 
 			if (value.TryGetValue(Texts.DefaultTemplateSetting, out s))
 			{
-				OrderEntryViewModel.DefaultModel = new Model() { Settings = s };
+				OrderEntryViewModel.SetDefaultTemplateFrom(new OrderEntryTemplate() { Settings = s });
 			}
 
 			OrderEntryViewModel.LocalOrdersApplied =

@@ -9,14 +9,15 @@ namespace PlatformHost
     /// <summary>
     /// The platform's part for the trading screens opened on a connection (e.g. the order entry's position screens):
     /// after connect, open=PLUG-IN opens the plug-in with its parameters (open.Key=value; "position" is the traded
-    /// symbol's position, other values as for dialog), with general settings (setting=Key:value) set first, and prints
-    /// what its window shows.
+    /// symbol's position, "symbol" the traded symbol, other values as for dialog), with general settings
+    /// (setting=Key:value) set first, plays the user's actions (act=input:Id:text;click:Id as for dialog), answers the
+    /// message boxes that they open (answer=Yes), and prints what its window shows.
     /// </summary>
     public static class OrderEntryCommands
     {
         public static Dictionary<string, string> TakeOptions(IDictionary<string, string> options)
         {
-            var taken = options.Where(o => o.Key == "open" || o.Key == "setting" || o.Key.StartsWith("open.")).ToDictionary(o => o.Key, o => o.Value);
+            var taken = options.Where(o => o.Key is "open" or "setting" or "act" or "answer" || o.Key.StartsWith("open.")).ToDictionary(o => o.Key, o => o.Value);
             foreach (string key in taken.Keys)
                 options.Remove(key);
             return taken;
@@ -36,11 +37,26 @@ namespace PlatformHost
             }
             var parameters = new PluginParameters();
             foreach (var (key, value) in options.Where(o => o.Key.StartsWith("open.")))
-                parameters[key.Substring(5)] = value == "position"
-                    ? Core.Instance.Positions.FirstOrDefault(p => p.Symbol == symbol) ?? throw new ArgumentException("No position on the symbol")
-                    : DialogCommands.Value(type, value, Console.Out);
+                parameters[key.Substring(5)] = value switch
+                {
+                    "position" => Core.Instance.Positions.FirstOrDefault(p => p.Symbol == symbol) ?? throw new ArgumentException("No position on the symbol"),
+                    "symbol" => symbol,
+                    _ => DialogCommands.Value(type, value, Console.Out),
+                };
             var window = NativeWindow.Open(type, parameters);
             window.Pump();
+            if (options.TryGetValue("act", out string actions))
+            {
+                foreach (string action in actions.Split(';'))
+                    DialogCommands.Act(window, type, action.Substring(0, action.IndexOf(':')), action.Substring(action.IndexOf(':') + 1));
+                foreach (var box in Application.Instance.Notifications.MessageBoxes.ToList())
+                {
+                    Console.WriteLine($"message box: {box.Message}");
+                    if (options.TryGetValue("answer", out string answer))
+                        Application.Instance.Notifications.Answer(box, Enum.Parse<MessageBoxResult>(answer, true));
+                }
+                window.Run(TimeSpan.FromSeconds(1));
+            }
             window.Describe(Console.Out);
             window.Close(PluginClosingContext.Application);
         }

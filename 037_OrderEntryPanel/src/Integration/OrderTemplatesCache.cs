@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 using System.Linq;
 
+using OrderEntryPanel.L10n;
 using TradingPlatform.BusinessLayer;
 
 namespace OrderEntryPanel.Integration
@@ -16,7 +17,7 @@ namespace OrderEntryPanel.Integration
 	{
 		private static OrderTemplatesCache instance;
 
-		private readonly ConcurrentDictionary<string, OrderTemplate> templates;
+		private readonly ConcurrentDictionary<string, OrderEntryTemplate> templates;
 
 		public static OrderTemplatesCache Instance
 		{
@@ -36,7 +37,7 @@ namespace OrderEntryPanel.Integration
 		/// <summary>
 		/// Returns a copy, so callers can enumerate or edit it without affecting the live cache.
 		/// </summary>
-		public IDictionary<string, OrderTemplate> Cache => new Dictionary<string, OrderTemplate>(templates);
+		public IDictionary<string, OrderEntryTemplate> Cache => new Dictionary<string, OrderEntryTemplate>(templates);
 
 		public bool HasItems
 		{
@@ -61,7 +62,7 @@ namespace OrderEntryPanel.Integration
 		{
 			get
 			{
-				return new List<SettingItem>(templates.Values.Select((OrderTemplate template) => new SettingItemGroup(Strings.OrderTemplateKey(), template.Settings, 0)));
+				return new List<SettingItem>(templates.Values.Select((OrderEntryTemplate template) => new SettingItemGroup(Strings.OrderTemplateKey(), template.Settings, 0)));
 			}
 			set
 			{
@@ -76,9 +77,9 @@ namespace OrderEntryPanel.Integration
 					IList<SettingItem> itemSettings = item.Value as IList<SettingItem>;
 					if (itemSettings != null)
 					{
-						OrderTemplate newTemplate = new OrderTemplate();
+						OrderEntryTemplate newTemplate = new OrderEntryTemplate();
 						newTemplate.Settings = itemSettings;
-						OrderTemplate template = newTemplate;
+						OrderEntryTemplate template = newTemplate;
 						templates[template.Name] = template;
 					}
 				}
@@ -87,15 +88,15 @@ namespace OrderEntryPanel.Integration
 
 		public OrderTemplatesCache()
 		{
-			templates = new ConcurrentDictionary<string, OrderTemplate>();
+			templates = new ConcurrentDictionary<string, OrderEntryTemplate>();
 		}
 
-		public bool Add(OrderTemplate template)
+		public bool Add(OrderEntryTemplate template)
 		{
 			return templates.TryAdd(template.Name, template);
 		}
 
-		public bool Update(string name, OrderTemplate template)
+		public bool Update(string name, OrderEntryTemplate template)
 		{
 			if (!templates.ContainsKey(name))
 			{

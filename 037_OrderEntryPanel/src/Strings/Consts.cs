@@ -8,4 +8,7 @@ internal static partial class Consts
 	internal const string SingleOrderEntryFolderName = nameof(SingleOrderEntryFolderName);
 	internal const string SymphonyConvertPositionScreenTemplateName = nameof(SymphonyConvertPositionScreenTemplateName);
 	internal const string ProductParamName = nameof(ProductParamName);
+	internal const string SingleOrderEntryTemplateName = nameof(SingleOrderEntryTemplateName);
+	internal const string CustomPropertyDownloadSupported = nameof(CustomPropertyDownloadSupported);
+	internal const string CustomPropertyExportImportSupported = nameof(CustomPropertyExportImportSupported);
 }

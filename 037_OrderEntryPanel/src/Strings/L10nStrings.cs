@@ -18,4 +18,20 @@ internal static class Strings
     internal const string PositionProperty = nameof(Position);
     internal const string PositionStopLossProperty = nameof(Position.StopLoss);
     internal const string PositionTakeProfitProperty = nameof(Position.TakeProfit);
+
+    // Texts of the order entry's template menu and dialogs (own names).
+    internal const string SaveGlobalTemplate = nameof(SaveGlobalTemplate);
+    internal const string SaveTemplate = nameof(SaveTemplate);
+    internal const string LoadTemplate = nameof(LoadTemplate);
+    internal const string DefalutTemplateName = nameof(DefalutTemplateName);
+    internal const string CreateNewItem = nameof(CreateNewItem);
+    internal const string Create = nameof(Create);
+    internal const string Rename = nameof(Rename);
+    internal const string Remove = nameof(Remove);
+    internal const string LimitIsExceeded = nameof(LimitIsExceeded);
+
+    /// <summary>
+    /// The key under which the templates are kept in the panel settings.
+    /// </summary>
+    internal static string OrderTemplateKey() => nameof(OrderTemplateKey);
 }

@@ -9,4 +9,11 @@ internal static partial class Texts
 	internal const string SymphonyConvertQuestionScreenTitle = nameof(SymphonyConvertQuestionScreenTitle);
 	internal const string ConvertQuestion_Title = nameof(ConvertQuestion_Title);
 	internal const string ConvertQuestion_Titles = nameof(ConvertQuestion_Titles);
+	internal const string SingleOrderEntryTitle = nameof(SingleOrderEntryTitle);
+	internal const string OrderEntryScreenKey = nameof(OrderEntryScreenKey);
+	internal const string ShortName = nameof(ShortName);
+	internal const string SingleOrder_HelpURL = nameof(SingleOrder_HelpURL);
+	internal const string Style = nameof(Style);
+	internal const string LocalOrdersAppliedSetting = nameof(LocalOrdersAppliedSetting);
+	internal const string DefaultTemplateSetting = nameof(DefaultTemplateSetting);
 }

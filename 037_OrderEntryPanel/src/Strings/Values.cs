@@ -11,4 +11,5 @@ internal static class Values
     internal const string ModifyPositionScreenTemplate = nameof(ModifyPositionScreenTemplate);
     internal const string PositionParamKey = nameof(PositionParamKey);
     internal const string DisplayQuantityInLots = nameof(DisplayQuantityInLots);
+    internal const string MultipleBracketsScreen = nameof(MultipleBracketsScreen);
 }

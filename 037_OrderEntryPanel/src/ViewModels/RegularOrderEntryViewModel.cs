@@ -47,7 +47,7 @@ namespace OrderEntryPanel.ViewModels
 				// old order type while the new one is being applied.
 				if (!base.IsValueEquals<OrderType>(this.selectedOrderType, value, null))
 				{
-					base.쒵(value);
+					base.ApplyOrderType(value);
 				}
 				// When the value is unchanged, this returns early and the settings are not
 				// rebuilt.
@@ -57,7 +57,7 @@ namespace OrderEntryPanel.ViewModels
 				}
 				else
 				{
-					// During population, 쒵(OrderEntryModel) rebuilds the settings itself, so
+					// During population, PopulateSettings(OrderEntryModel) rebuilds the settings itself, so
 					// running the change handler here would only repeat that work.
 					if (base.IsPopulatingNow)
 					{
@@ -173,9 +173,9 @@ namespace OrderEntryPanel.ViewModels
 			this.cancelCommand = new BindingCommand(new Action<object>(this.CloseWindow), null);
 		}
 
-		private protected override void 쒵(OrderEntryModel orderEntryModel)
+		private protected override void PopulateSettings(OrderEntryModel orderEntryModel)
 		{
-			base.쒵(orderEntryModel);
+			base.PopulateSettings(orderEntryModel);
 			// The allowed types have to be set before OrderType so the list the view binds to
 			// already holds the model's type.
 			this.OrderTypes = this.GetAllowedOrderTypes();
@@ -201,7 +201,7 @@ namespace OrderEntryPanel.ViewModels
 					this.AdditionalParameters = Enumerable.ToList<SettingItem>(SettingItemExtensions.DeepCopy(orderEntryModel.OrderParameters.AdditionalParameters));
 				}
 			}
-			this.쓯();
+			this.SubscribeMarketData();
 		}
 
 		public override void OnTimerTick()
@@ -217,7 +217,7 @@ namespace OrderEntryPanel.ViewModels
 			return orderRequestParameters;
 		}
 
-		internal override bool 쒵(OrderRequestParameters orderRequestParameters, Action callback = null)
+		internal override bool PlaceOrder(OrderRequestParameters orderRequestParameters, Action callback = null)
 		{
 			// When SaveAction is set, the order is handed to that action as a model and never
 			// placed, and the window is closed afterwards.
@@ -234,24 +234,24 @@ namespace OrderEntryPanel.ViewModels
 				}
 				return true;
 			}
-			return base.쒵(orderRequestParameters, callback);
+			return base.PlaceOrder(orderRequestParameters, callback);
 		}
 
-		private protected override void 쓺()
+		private protected override void SetSymbol()
 		{
 			this.RefreshOrderTypes();
-			base.쓺();
+			base.SetSymbol();
 		}
 
-		private protected override void 쓠()
+		private protected override void SetAccount()
 		{
 			this.RefreshOrderTypes();
-			base.쓠();
+			base.SetAccount();
 		}
 
-		private protected override void 쒤()
+		private protected override void UpdateDisplayQuantityInLots()
 		{
-			base.쒤();
+			base.UpdateDisplayQuantityInLots();
 			this.RefreshAdditionalParameters();
 		}
 
@@ -335,25 +335,25 @@ namespace OrderEntryPanel.ViewModels
 		private void OnOrderTypeChanged()
 		{
 			this.RefreshAdditionalParameters();
-			this.쓯();
+			this.SubscribeMarketData();
 			// Stop loss and take profit brackets are cleared when the new order type does not
 			// allow them.
-			if (this.StopLossItems != null && this.StopLossItems.Any<SlTpHolder>() && !this.쒵(this.Symbol, this.Account, this.OrderType, this.StopLossItems, a.bm.쓀쓹()))
+			if (this.StopLossItems != null && this.StopLossItems.Any<SlTpHolder>() && !this.CheckBrackets(this.Symbol, this.Account, this.OrderType, this.StopLossItems, a.bm.쓀쓹()))
 			{
 				this.StopLossItems = new List<SlTpHolder>();
 			}
-			if (this.TakeProfitItems != null && this.TakeProfitItems.Any<SlTpHolder>() && !this.쒵(this.Symbol, this.Account, this.OrderType, this.TakeProfitItems, a.bm.쓀쓪()))
+			if (this.TakeProfitItems != null && this.TakeProfitItems.Any<SlTpHolder>() && !this.CheckBrackets(this.Symbol, this.Account, this.OrderType, this.TakeProfitItems, a.bm.쓀쓪()))
 			{
 				this.TakeProfitItems = new List<SlTpHolder>();
 			}
 		}
 
-		private protected override void 쓯()
+		private protected override void SubscribeMarketData()
 		{
-			this.IsMultiBracketAllowed = this.쒵(this.Symbol, this.Account, this.OrderType);
+			this.IsMultiBracketAllowed = this.CheckOrderType(this.Symbol, this.Account, this.OrderType);
 		}
 
-		private protected override bool 쒵(Symbol symbol, Account account, OrderType orderType)
+		private protected override bool CheckOrderType(Symbol symbol, Account account, OrderType orderType)
 		{
 			// An operation is allowed only when the symbol, account and order type all share one
 			// connection.
@@ -372,7 +372,7 @@ namespace OrderEntryPanel.ViewModels
 			return false;
 		}
 
-		private protected override OrderType 쓤()
+		private protected override OrderType GetDefaultOrderType()
 		{
 			return this.OrderType;
 		}
@@ -412,9 +412,9 @@ namespace OrderEntryPanel.ViewModels
 			return Enumerable.ToArray<OrderType>(Enumerable.Where<OrderType>(alowedOrderTypes, new Func<OrderType, bool>(this.IsOrderTypeAllowed)));
 		}
 
-		private protected override bool 쒵(OrderRequestParameters orderRequestParameters, IList<SlTpHolder> items, string fieldName)
+		private protected override bool CheckBrackets(OrderRequestParameters orderRequestParameters, IList<SlTpHolder> items, string fieldName)
 		{
-			return this.쒵(orderRequestParameters.Symbol, orderRequestParameters.Account, orderRequestParameters.OrderType, items, fieldName);
+			return this.CheckBrackets(orderRequestParameters.Symbol, orderRequestParameters.Account, orderRequestParameters.OrderType, items, fieldName);
 		}
 
 		private bool HasSameBehavior(OrderType x)

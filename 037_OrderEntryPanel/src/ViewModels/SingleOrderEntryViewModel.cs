@@ -138,9 +138,9 @@ namespace OrderEntryPanel.ViewModels
 			this.ShowMarginInfo = true;
 		}
 
-		private protected override void 쒵(OrderEntryModel orderEntryModel)
+		private protected override void PopulateSettings(OrderEntryModel orderEntryModel)
 		{
-			base.쒵(orderEntryModel);
+			base.PopulateSettings(orderEntryModel);
 			this.RefreshMarginInfo();
 		}
 
@@ -154,7 +154,7 @@ namespace OrderEntryPanel.ViewModels
 			base.OnTimerTick();
 			this.UpdateMarginInfo();
 			// Default prices wait until the symbol has both a bid and an ask. They are applied
-			// only once after each 쓺 call.
+			// only once after each SetSymbol call.
 			if (!this.defaultPricesPending || this.Symbol == null || double.IsNaN(this.Symbol.Bid) || double.IsNaN(this.Symbol.Ask))
 			{
 				return;
@@ -170,15 +170,15 @@ namespace OrderEntryPanel.ViewModels
 			}
 			// This execution price mode lasts for one pending default price pass only, and
 			// afterwards the mode is reset to None.
-			if (base.PriceApplyingBehavior == PriceApplyingBehaviors.ExecutionPriceBehaviorSupported)
+			if (base.PriceApplyingBehavior == PriceApplyingBehavior.ExecutionPriceBehaviorSupported)
 			{
-				base.PriceApplyingBehavior = PriceApplyingBehaviors.None;
+				base.PriceApplyingBehavior = PriceApplyingBehavior.None;
 			}
 		}
 
-		private protected override void 쓺()
+		private protected override void SetSymbol()
 		{
-			base.쓺();
+			base.SetSymbol();
 			IList<SettingItem> settingItems;
 			// The cached values for this symbol are copied onto the settings that the base call
 			// built.
@@ -195,18 +195,18 @@ namespace OrderEntryPanel.ViewModels
 			this.defaultPricesPending = true;
 		}
 
-		private protected override void 쓠()
+		private protected override void SetAccount()
 		{
-			base.쓠();
+			base.SetAccount();
 			this.RefreshMarginInfo();
 		}
 
-		private protected override void 쓢(object element)
+		private protected override void SettingItemChanged(object element)
 		{
-			base.쓢(element);
+			base.SettingItemChanged(element);
 			// When an element is given, the cache is refreshed only for a change to the quantity
 			// defining setting.
-			if (this.쓢쓏쒵 != null)
+			if (element != null)
 			{
 				SettingItemViewController settingItemViewController = element as SettingItemViewController;
 				if (settingItemViewController == null || settingItemViewController.SettingItem == null || settingItemViewController.SettingItem.Name != this.QuantityDefiningSettingName)

@@ -3,15 +3,12 @@ namespace OrderEntryPanel.Views
     using OrderEntryPanel.ViewControllers.Brackets;
     using OrderEntryPanel.ViewControllers.Brackets.Multiple;
     using OrderEntryPanel.ViewControllers.Brackets.Single;
+    using OrderEntryPanel.ViewModels;
     using System;
     using System.ComponentModel;
     using TradingPlatform.BusinessLayer;
     using TradingPlatform.BusinessLayer.DataBinding;
     using TradingPlatform.BusinessLayer.DataBinding.Mvvm;
-    using TradingPlatform.BusinessLayer.DataBinding.Mvvm.Extensions;
-    using TradingPlatform.BusinessLayer.OrderParameters.Conditions;
-    using TradingPlatform.BusinessLayer.OrderParameters.Conditions.Enums;
-    using TradingPlatform.BusinessLayer.OrderParameters.Multiple;
     using TradingPlatform.PresentationLayer.Plugins;
     using TradingPlatform.PresentationLayer.Plugins.OrderEntry;
     using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
@@ -158,26 +155,26 @@ namespace OrderEntryPanel.Views
             this.Bind(nameof(this.IsTradingLocked)).ApplyValue();
             this.Bind(nameof(this.LockTradingText)).ApplyValue();
 
-            this.Bind(this.AccountLookup, nameof(this.AccountLookup.AccountsList), nameof(this.AccountLookup.Accounts)).ApplyValue();
-            this.Bind(this.AccountLookup, nameof(this.AccountLookup.SelectedAccount)).ApplyValue();
+            this.Bind(this.AccountLookup, nameof(this.AccountLookup.AccountsList), "Accounts").ApplyValue();
+            this.Bind(this.AccountLookup, nameof(this.AccountLookup.SelectedAccount), "account").ApplyValue();
             // Visible takes the bound IsLookupVisible value through BooleanMultiplyRuleEngine
             // rather than a direct copy.
             this.Bind(this.AccountLookup, nameof(this.AccountLookup.IsLookupVisible), nameof(this.AccountLookup.Visible)).WithConvertor(new BooleanMultiplyRuleEngine()).ApplyValue();
 
             // Bind container to VM's OrderTypeParameters
             this.Bind(this.OrderTypeSettingsContainer, nameof(this.OrderTypeSettingsContainer.Visible), "IsOrderTypeSpecificVisible").ApplyValue();
-            this.Bind(this.OrderTypeSettingsContainer, nameof(this.OrderTypeSettingsContainer.Properties), "PropertyEditors").ApplyValue();
+            this.Bind(this.OrderTypeSettingsContainer, nameof(this.OrderTypeSettingsContainer.Settings), "additionalParameters").ApplyValue();
 
             // Bind brackets mode selector's visibility to controller's visibility.
             this.Bind(this.BracketsModeSwitcher, nameof(this.BracketsModeSwitcher.Visible), "IsBracketsModeSwitchVisible").ApplyValue();
-            this.Bind(this.BracketsModeSwitcher, "SelectedValue", "BracketsMode").WithConvertor(new BracketsMode_To_BracketsMode_Convertor()).ApplyValue();
+            this.Bind(this.BracketsModeSwitcher, "SelectedValue", "BracketsMode").WithConvertor(new BracketsModeComboConverter()).ApplyValue();
 
             // Bind "Add SL & TP" button to controller's visibility and mode.
-            this.Bind(this.MultipleSlTpButton, nameof(this.MultipleSlTpButton.Visible), "BracketsMode").WithConvertor(new BooleanToBracketsMode_Convertor(BracketsMode.StopLossTakeProfit)).ApplyValue();
+            this.Bind(this.MultipleSlTpButton, nameof(this.MultipleSlTpButton.Visible), "BracketsMode").WithConvertor(new BracketsModeConverter(BracketsMode.StopLossTakeProfit)).ApplyValue();
             this.Bind(this.MultipleSlTpButton, nameof(this.MultipleSlTpButton.Visible)).ApplyValue();
             this.Bind(this.MultipleSlTpButton, "IsStopLossEnabled").ApplyValue();
             this.Bind(this.MultipleSlTpButton, "IsTakeProfitEnabled").ApplyValue();
-            this.Bind(this.MultipleSlTpButton, "Quantity", "PropertyEditors").WithConvertor(new SettingValueConvertor<double>("Quantity")).ApplyValue();
+            this.Bind(this.MultipleSlTpButton, "Quantity", "additionalParameters").WithConvertor(new ComboBindingConverter<double>("Quantity")).ApplyValue();
 
 
             this.BindBracketController(this.StopLossController);
@@ -198,15 +195,16 @@ namespace OrderEntryPanel.Views
             // Type follows the bracket mode through a convertor built for TakeProfitStopLoss, so
             // switching the mode switcher retypes this controller.
             this
-                .Bind(controller, nameof(controller.Type), "BracketsMode")
-                .WithConvertor(new BooleanToBracketsMode_Convertor(BracketsMode.TakeProfitStopLoss))
+                .Bind(controller, nameof(controller.Show), "BracketsMode")
+                .WithConvertor(new BracketsModeConverter(BracketsMode.TakeProfitStopLoss))
                 .ApplyValue();
 
             this.Bind(controller, nameof(controller.Visible));
-            this.Bind(controller, nameof(controller.Enabled));
+            this.Bind(controller, "symbol").ApplyValue();
+            this.Bind(controller, "account").ApplyValue();
             this
-                .Bind(controller, nameof(controller.ActiveState), "IsStopLossEnabled")
-                .WithConvertor(new BooleanToVisibilityConvertor())
+                .Bind(controller, "bracket", "stopLossItems")
+                .WithConvertor(new SlTpHolderConverter())
                 .WithPredicate(binding => binding == controller ? controller.Visible : true);//FIX for smoke test
         }
 
@@ -219,15 +217,16 @@ namespace OrderEntryPanel.Views
             // Built with the same TakeProfitStopLoss convertor as the stop loss controller, so
             // both controllers change type together when the mode changes.
             this
-                .Bind(controller, nameof(controller.Type), "BracketsMode")
-                .WithConvertor(new BooleanToBracketsMode_Convertor(BracketsMode.TakeProfitStopLoss))
+                .Bind(controller, nameof(controller.Show), "BracketsMode")
+                .WithConvertor(new BracketsModeConverter(BracketsMode.TakeProfitStopLoss))
                 .ApplyValue();
 
             this.Bind(controller, nameof(controller.Visible));
-            this.Bind(controller, nameof(controller.Enabled));
+            this.Bind(controller, "symbol").ApplyValue();
+            this.Bind(controller, "account").ApplyValue();
             this
-                .Bind(controller, nameof(controller.ActiveState), "IsTakeProfitEnabled")
-                .WithConvertor(new BooleanToVisibilityConvertor())
+                .Bind(controller, "bracket", "takeProfitItems")
+                .WithConvertor(new SlTpHolderConverter())
                 .WithPredicate(binding => binding == controller ? controller.Visible : true);//FIX for smoke test
         }
 

@@ -2,7 +2,9 @@ using System;
 using OrderEntryPanel.ViewControllers;
 using OrderEntryPanel.ViewControllers.Brackets.Single;
 using OrderEntryPanel.ViewControllers.Brackets.Single.BracketViewController;
+using OrderEntryPanel.ViewControllers.Brackets.Single.Behaviors;
 using OrderEntryPanel.ViewControllers.OrderTypeSpecific.StockOrderTypeSpecific;
+using OrderEntryPanel.ViewModels;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.DataBinding;
 using TradingPlatform.BusinessLayer.DataBinding.Converters;
@@ -54,7 +56,7 @@ public class RegularOrderEntryView : OrderEntryView
         symbolLookupViewController = new SymbolLookupViewController(window.Browser, "symbolLookup");
         symbolLookupViewController.Initialize();
         symbolLookupViewController.Populate();
-        symbolLookupViewController.PropertyChanged += OnEntitySymbolLookupViewControllerPropertyChanged;
+        symbolLookupViewController.PropertyChanged += OnAccountLookupOnPropertyChanged;
         orderTypeDropDownViewController = new DropDownViewController(window.Browser, "orderTypeDropDown");
         orderTypeDropDownViewController.Initialize();
         orderTypeDropDownViewController.Populate();
@@ -93,14 +95,14 @@ public class RegularOrderEntryView : OrderEntryView
         return null;
     }
 
-    private protected override IBracketViewController CreateTakeProfitBracketViewController(IHtmlBindable e)
+    private protected override IBracketViewController CreateTakeProfitController(IHtmlBindable e)
     {
-        return new BracketViewController(e, "takeProfitBracket", new CreateTakeProfitBracketView());
+        return new BracketViewController(e, "takeProfitBracket", new TakeProfitBehavior());
     }
 
-    private protected override IBracketViewController CreateStopLossBracketViewController(IHtmlBindable e)
+    private protected override IBracketViewController CreateStopLossController(IHtmlBindable e)
     {
-        return new BracketViewController(e, "stopLossBracket", new CreateStopLossBracketView());
+        return new BracketViewController(e, "stopLossBracket", new StopLossBehavior());
     }
 
     protected override void BindContext()
@@ -110,19 +112,19 @@ public class RegularOrderEntryView : OrderEntryView
         Bind(symbolLookupViewController, "Visible", "SymbolLookupValue")
             .ApplyValue();
 
-        Bind(symbolLookupViewController, "symbol");
+        Bind(symbolLookupViewController, nameof(symbolLookupViewController.SelectedSymbol), "symbol");
 
         base.BindContext();
 
         Bind(orderTypeDropDownViewController, "SelectedItem", "orderType")
-            .WithConvertor(new OrderTypeConverter())
+            .WithConvertor(new OrderTypeConveter())
             .ApplyValue();
 
         Bind(orderTypeDropDownViewController, "Items", "orderTypes")
-            .WithConvertor(new OrderTypesConverter())
+            .WithConvertor(new OrderTypeListConverter())
             .ApplyValue();
         
-        Bind(placeOrderButtonViewController, "client")
+        Bind(placeOrderButtonViewController, "command")
             .ApplyValue();
 
         // Place and buy/sell are shown in turn: the place button only while there is no resume
@@ -136,8 +138,8 @@ public class RegularOrderEntryView : OrderEntryView
 
         // No ApplyValue here, so the side is pushed only when the settings change, not once at
         // bind time.
-        Bind(placeOrderButtonViewController, "side", "orderTypeSettings")
-            .WithConvertor(new SettingValueConverter<Side>("Side"));
+        Bind(placeOrderButtonViewController, "side", "additionalParameters")
+            .WithConvertor(new ComboBindingConverter<Side>("Side"));
 
         Bind(buyButtonViewController, "Visible", "onResumeOrder")
             .WithConvertor(new ValueConverter<Action<OrderEntryModel>>(callback => callback != null))
@@ -164,40 +166,40 @@ public class RegularOrderEntryView : OrderEntryView
 
     /// <summary>
     /// The take-profit and stop-loss bindings are the same; both read side, quantity, absolute and
-    /// ticks from "orderTypeSettings" by setting name.
+    /// ticks from "additionalParameters" by setting name.
     /// </summary>
-    private protected override void BindTakeProfitBracketViewController(IBracketViewController controller)
+    private protected override void BindBracketController2(IBracketViewController controller)
     {
-        base.BindTakeProfitBracketViewController(controller);
+        base.BindBracketController2(controller);
         Bind(controller, "orderType");
-        Bind(controller, "side", "orderTypeSettings")
-            .WithConvertor(new SettingValueConverter<Side>("Side"));
+        Bind(controller, "side", "additionalParameters")
+            .WithConvertor(new ComboBindingConverter<Side>("Side"));
         
-        Bind(controller, "quantity", "orderTypeSettings")
-            .WithConvertor(new SettingValueConverter<double>("Quantity"));
+        Bind(controller, "quantity", "additionalParameters")
+            .WithConvertor(new ComboBindingConverter<double>("Quantity"));
         
-        Bind(controller, "absolute", "orderTypeSettings")
-            .WithConvertor(new SettingValueConverter<double>("Absolute"));
+        Bind(controller, "absolute", "additionalParameters")
+            .WithConvertor(new ComboBindingConverter<double>("Absolute"));
         
-        Bind(controller, "ticks", "orderTypeSettings")
-            .WithConvertor(new SettingValueConverter<double>("Ticks"));
+        Bind(controller, "ticks", "additionalParameters")
+            .WithConvertor(new ComboBindingConverter<double>("Ticks"));
     }
 
-    private protected override void BindStopLossBracketViewController(IBracketViewController controller)
+    private protected override void BindBracketController(IBracketViewController controller)
     {
-        base.BindStopLossBracketViewController(controller);
+        base.BindBracketController(controller);
         Bind(controller, "orderType");
-        Bind(controller, "side", "orderTypeSettings")
-            .WithConvertor(new SettingValueConverter<Side>("Side"));
+        Bind(controller, "side", "additionalParameters")
+            .WithConvertor(new ComboBindingConverter<Side>("Side"));
         
-        Bind(controller, "quantity", "orderTypeSettings")
-            .WithConvertor(new SettingValueConverter<double>("Quantity"));
+        Bind(controller, "quantity", "additionalParameters")
+            .WithConvertor(new ComboBindingConverter<double>("Quantity"));
         
-        Bind(controller, "absolute", "orderTypeSettings")
-            .WithConvertor(new SettingValueConverter<double>("Absolute"));
+        Bind(controller, "absolute", "additionalParameters")
+            .WithConvertor(new ComboBindingConverter<double>("Absolute"));
         
-        Bind(controller, "ticks", "orderTypeSettings")
-            .WithConvertor(new SettingValueConverter<double>("Ticks"));
+        Bind(controller, "ticks", "additionalParameters")
+            .WithConvertor(new ComboBindingConverter<double>("Ticks"));
     }
 
     public override void OnTimerTick()
@@ -224,7 +226,7 @@ public class RegularOrderEntryView : OrderEntryView
     public override void Dispose()
     {
         // Unsubscribe before disposing so no property change reaches this view afterwards.
-        symbolLookupViewController.PropertyChanged -= OnEntitySymbolLookupViewControllerPropertyChanged;
+        symbolLookupViewController.PropertyChanged -= OnAccountLookupOnPropertyChanged;
         symbolLookupViewController.Dispose();
         orderTypeDropDownViewController.Dispose();
         placeOrderButtonViewController.Dispose();

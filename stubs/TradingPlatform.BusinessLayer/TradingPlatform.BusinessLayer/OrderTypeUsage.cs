@@ -11,5 +11,7 @@ namespace TradingPlatform.BusinessLayer
         QuickOrder = 4,
         TPSL = 8,
         All = Order | CloseOrder | QuickOrder | TPSL,
+        ManuallyCreation = Order,
+        Create = Order,
     }
 }

@@ -10,12 +10,13 @@ namespace TradingPlatform.BusinessLayer
         public static IEnumerable<SettingItem> GetItemsByPath(this IEnumerable<SettingItem> settings, params string[] path)
             => (settings.GetItemByPath(path) as SettingItemGroup)?.Items ?? Enumerable.Empty<SettingItem>();
 
-        /// <summary>Sets the value of the item with this name, where the list holds one.</summary>
-        public static void UpdateItemValue(this IEnumerable<SettingItem> settings, string name, object value)
+        /// <summary>Sets the value of the item with this name, where the list holds one; gives that item.</summary>
+        public static SettingItem UpdateItemValue(this IEnumerable<SettingItem> settings, string name, object value)
         {
             var item = settings.GetItemByName(name);
             if (item != null)
                 item.Value = value;
+            return item;
         }
     }
 }

@@ -6,6 +6,7 @@ namespace TradingPlatform.BusinessLayer
         Disconnected,
         Connected,
         Allowed = Connected,
+        Running = Connected,
         Locked,
     }
 }

@@ -11,6 +11,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
         private bool enabled = true;
         private bool visible = true;
         private bool subscribed;
+        private bool populating;
 
         public ViewController(IHtmlBindable bindedObject, string elementId)
         {
@@ -70,7 +71,22 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
             this.IsInitialized = true;
         }
 
-        public void Populate() => this.OnPopulate();
+        /// <summary>Writes the current state; a populate that the controller's own state writing asks for again is
+        /// the one already running.</summary>
+        public void Populate()
+        {
+            if (this.populating)
+                return;
+            this.populating = true;
+            try
+            {
+                this.OnPopulate();
+            }
+            finally
+            {
+                this.populating = false;
+            }
+        }
 
         protected virtual void OnInitialize()
         {

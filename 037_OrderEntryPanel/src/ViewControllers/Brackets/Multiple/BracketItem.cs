@@ -1,4 +1,3 @@
-using OrderEntryPanel.Core;
 using System;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Utils;

@@ -5,6 +5,7 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.DataBinding.Mvvm;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
+using OrderEntryPanel.ViewControllers.Brackets.Single.BracketViewController;
 
 namespace OrderEntryPanel.ViewControllers.Brackets.Multiple
 {

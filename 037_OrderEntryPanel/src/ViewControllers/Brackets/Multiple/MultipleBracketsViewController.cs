@@ -5,8 +5,6 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.DataBinding;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
-using OrderEntryPanel.ViewControllers.Brackets.Popover;
-using OrderEntryPanel.ViewControllers.Brackets.Common;
 
 namespace OrderEntryPanel.ViewControllers.Brackets.Multiple
 {
@@ -189,7 +187,7 @@ namespace OrderEntryPanel.ViewControllers.Brackets.Multiple
 
             Application.Instance.SendCommand(new ApplicationCommandOpenPlugin
             {
-                Name = BracketsEntryViewController.PLUGIN_NAME,
+                Name = Values.MultipleBracketsScreen,
                 Parameters = new PluginParameters("callback", (Action<BracketsContainer, BracketsContainer>)callback)
                     .Add("slItems", mSlContainer)
                     .Add("tpItems", mTpContainer)

@@ -55,6 +55,8 @@ namespace OrderEntryPanel.ViewControllers.Brackets.Single.BracketViewController
             Bind(_enableCheckController, Constants.Binding.Enabled).ApplyValue();
             Bind(_enableCheckController, Constants.Binding.Checked, Constants.Binding.CurrentValueGen).WithConvertor(slTpValueConverter).ApplyValue();
             Bind(_enableCheckController, Constants.Binding.Label).ApplyValue();
+            // The user's check or uncheck runs the controller's command, which adds or removes the bracket.
+            Bind(_enableCheckController, "command").ApplyValue();
 
             Bind(_pnlCheckController, Constants.Binding.Enabled, Constants.Binding.CanPnlChange).ApplyValue();
             Bind(_pnlCheckController, Constants.Binding.Checked, Constants.Binding.UsePnlOutput).ApplyValue();

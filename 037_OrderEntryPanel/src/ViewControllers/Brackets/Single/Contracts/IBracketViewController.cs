@@ -12,6 +12,8 @@ public interface IBracketViewController : IBindableEntity, ILocalizable, IDispos
 {
     bool Visible { get; set; }
 
+    bool Show { get; set; }
+
     void Initialize();
 
     void Populate();

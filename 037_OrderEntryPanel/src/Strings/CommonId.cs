@@ -1,0 +1,9 @@
+namespace OrderEntryPanel;
+
+/// <summary>
+/// Localization scopes of the order entry's texts (own names).
+/// </summary>
+internal static class CommonId
+{
+    internal const string OrderEntry = nameof(OrderEntry);
+}

@@ -1,0 +1,13 @@
+namespace OrderEntryPanel;
+
+/// <summary>
+/// How the quantity of one of several brackets is given: a share of the order's quantity, a quantity, an amount in the
+/// quote currency, or lots.
+/// </summary>
+public enum QuantityMeasurement
+{
+    Percentage,
+    Quantity,
+    QuoteCurrency,
+    Lots,
+}

@@ -1,0 +1,132 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using TradingPlatform.BusinessLayer.Integration;
+using OrderEntryPanel;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.PresentationLayer.Plugins;
+using Xunit;
+using static Program.Tests.PluginWindows;
+
+namespace Program.Tests
+{
+    /// <summary>The single order entry panel (037) on its own 103 connection (its positions are its own).</summary>
+    public class OrderEntryPanelTests : IClassFixture<SyteNoFixture>
+    {
+        private readonly SyteNoFixture f;
+
+        public OrderEntryPanelTests(SyteNoFixture fixture) => this.f = fixture;
+
+        private NativeWindow OpenPanel()
+        {
+            Application.Instance.Settings.SetSettingValue("DisplayQuantityInLots", false);
+            var window = Open<SingleOrderEntryPanel>(new PluginParameters { [Plugin.SymbolLinkingKey] = this.f.Symbol, [Plugin.AccountLinkingKey] = this.f.Account });
+            window.Pump();
+            return window;
+        }
+
+        [Fact]
+        public void SingleOrderEntryPanelPlacesTheOrderTheUserEnters()
+        {
+            var window = OpenPanel();
+            // The first order type of the symbol (market) shows its settings; the user sells two and places the order.
+            window.Browser.RaiseEvent("Side_value", "change", "Sell");
+            window.Browser.RaiseEvent("Quantity_value", "change", "2");
+            Assert.True(window.Browser.RaiseEvent("placeOrderButton", "click"));
+            var question = Assert.Single(Application.Instance.Notifications.MessageBoxes, m => m.Message.StartsWith("Sell 2 ESZ6"));
+            Application.Instance.Notifications.Answer(question, MessageBoxResult.Yes);
+            SyteNoFixture.WaitFor(() => Core.Instance.Positions.Any(p => p.Symbol == this.f.Symbol && p.Side == Side.Sell && p.Quantity == 2));
+        }
+    }
+
+    /// <summary>The single order entry panel (037) on a broker of the test that keeps the orders it is asked to place.</summary>
+    public class OrderEntryPanelBrokerTests
+    {
+        /// <summary>A broker with one symbol (lots of 100) whose market and stop order types may carry brackets.</summary>
+        private sealed class BrokerVendor : Vendor
+        {
+            public readonly List<PlaceOrderRequestParameters> Placed = new List<PlaceOrderRequestParameters>();
+
+            public override IList<MessageSymbol> GetSymbols(CancellationToken token) => new List<MessageSymbol>
+            {
+                new MessageSymbol("ES") { Name = "ES", QuotingCurrencyAssetID = "USD", VariableTickList = new List<VariableTick> { new VariableTick(0.25, 12.5) }, MinLot = 1, MaxLot = 100, LotStep = 1, LotSize = 100 },
+            };
+
+            public override IList<MessageAccount> GetAccounts(CancellationToken token) => new List<MessageAccount> { new MessageAccount { AccountId = "A1", AccountName = "A1", AssetId = "USD", Balance = 1000 } };
+
+            public override IList<OrderType> GetAllowedOrderTypes(CancellationToken token) => new List<OrderType> { new MarketOrderType(TimeInForce.GTC), new StopOrderType(TimeInForce.GTC) };
+
+            public override TradingOperationResult PlaceOrder(PlaceOrderRequestParameters parameters)
+            {
+                lock (this.Placed)
+                    this.Placed.Add(parameters);
+                return TradingOperationResult.CreateSuccess(parameters.RequestId, "O" + this.Placed.Count);
+            }
+        }
+
+        private static (Connection, BrokerVendor, NativeWindow) OpenOnBroker(string name)
+        {
+            var vendor = new BrokerVendor();
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => vendor);
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
+            Assert.True(connection.Connect().Success);
+            Application.Instance.Settings.SetSettingValue("DisplayQuantityInLots", false);
+            var symbol = Core.Instance.Symbols.Single(s => s.Connection == connection);
+            var window = Open<SingleOrderEntryPanel>(new PluginParameters { [Plugin.SymbolLinkingKey] = symbol });
+            window.Pump();
+            return (connection, vendor, window);
+        }
+
+        private static void PlaceAndConfirm(NativeWindow window, string question)
+        {
+            Assert.True(window.Browser.RaiseEvent("placeOrderButton", "click"));
+            var box = Assert.Single(Application.Instance.Notifications.MessageBoxes, m => m.Message.StartsWith(question));
+            Application.Instance.Notifications.Answer(box, MessageBoxResult.Yes);
+        }
+
+        [Fact]
+        public void SingleOrderEntryPanelSendsTheStopLossTheUserSetsWithTheOrder()
+        {
+            var (connection, vendor, window) = OpenOnBroker("OrderEntryPanelBracket");
+            try
+            {
+                // The user switches the stop loss on, gives its price and places a buy of one lot (100 units shown and confirmed).
+                window.Browser.RaiseEvent("Quantity_value", "change", "100");
+                window.Browser.RaiseEvent("stopLossBracketEnableCheckNameSuffix_value", "change", "true");
+                window.Browser.RaiseEvent("stopLossBracketValueControllerNameSuffix_value", "change", "98");
+                PlaceAndConfirm(window, "Buy 100 ES");
+                SyteNoFixture.WaitFor(() => { lock (vendor.Placed) return vendor.Placed.Count == 1; });
+                var sl = Assert.Single(vendor.Placed[0].StopLossItems);
+                Assert.Equal((CloseOrderType.SL, 98.0, PriceMeasurement.Absolute), (sl.Type, sl.Price, sl.PriceMeasurement));
+                Assert.Same(sl, vendor.Placed[0].StopLoss);
+                Assert.Empty(vendor.Placed[0].TakeProfitItems);
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void SingleOrderEntryPanelSendsLotsAndRefusesNoQuantity()
+        {
+            var (connection, vendor, window) = OpenOnBroker("OrderEntryPanelLots");
+            try
+            {
+                // Without a quantity the order is not valid: nothing is asked or sent.
+                Assert.True(window.Browser.RaiseEvent("placeOrderButton", "click"));
+                Assert.DoesNotContain(Application.Instance.Notifications.MessageBoxes, m => m.Message.StartsWith("Buy 0 ES"));
+                // Quantities are shown in units (the general setting): 300 units of a 100-lot symbol are 3 lots.
+                window.Browser.RaiseEvent("Side_value", "change", "Sell");
+                window.Browser.RaiseEvent("Quantity_value", "change", "300");
+                PlaceAndConfirm(window, "Sell 300 ES");
+                SyteNoFixture.WaitFor(() => { lock (vendor.Placed) return vendor.Placed.Count == 1; });
+                Assert.Equal((Side.Sell, 3.0, OrderType.Market), (vendor.Placed[0].Side, vendor.Placed[0].Quantity, vendor.Placed[0].OrderTypeId));
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
+        }
+    }
+}
