@@ -1,5 +1,5 @@
-using OptionAnalyticsPanel.Business;
-using OptionAnalyticsPanel.InnerRenderers;
+using global::OptionAnalyticsPanel.Business;
+using global::OptionAnalyticsPanel.InnerRenderers;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -59,7 +59,7 @@ namespace OptionAnalyticsPanel.Internal
         /// </summary>
         event Action<object[]> CellClicked;
         event Action<Symbol> SymbolSelected;
-        void ApplySettings(쓠쓇 settings);
+        void ApplySettings(global::OptionAnalyticsPanel.Layout.PanelPosition settings);
         void ScrollToATM();
     }
 }

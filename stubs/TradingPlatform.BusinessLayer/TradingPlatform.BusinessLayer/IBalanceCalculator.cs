@@ -1,19 +1,13 @@
-// Stand-in for the trading platform's API: what an order type offers to work out an order's quantity from another of
-// its settings (an amount of money, a share of the balance); an order entry tells it of the order's settings.
-using System;
-
+// Stand-in for the trading platform's API: what an order type's balance calculator does with an order's settings (fills
+// in the quantity that the account's balance allows).
 namespace TradingPlatform.BusinessLayer
 {
-    public partial interface IBalanceCalculator : IDisposable
+    public partial interface IBalanceCalculator
     {
-        string QuantityDefiningSettingName { get; set; }
-
-        bool DisplayQuantityInLots { get; set; }
+        double? CurrentFillPrice { get; set; }
 
         void Populate(SettingItem[] settings, OrderRequestParameters parameters);
 
         void OnOrderSettingChanged(string settingName, OrderRequestParameters parameters);
-
-        void OnTimerTick();
     }
 }
