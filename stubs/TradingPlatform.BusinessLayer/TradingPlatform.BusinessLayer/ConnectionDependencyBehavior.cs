@@ -12,5 +12,6 @@ namespace TradingPlatform.BusinessLayer
         OneConnection,
         TakeIntoAccountOnlyOneConnectionWhenConnected,
         OnlyConnectedBeforeConnect,
+        And = AllDependenorviFenionsMustBeConnected,
     }
 }

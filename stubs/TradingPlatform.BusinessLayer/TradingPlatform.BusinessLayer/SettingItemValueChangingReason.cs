@@ -11,5 +11,6 @@ namespace TradingPlatform.BusinessLayer
         ManualChange = UserInput,
         Manually = UserInput,
         User = UserInput,
+        UI = UserInput,
     }
 }

@@ -8,5 +8,6 @@ namespace TradingPlatform.BusinessLayer
         Allowed = Connected,
         Running = Connected,
         Locked,
+        Started = Connected,
     }
 }

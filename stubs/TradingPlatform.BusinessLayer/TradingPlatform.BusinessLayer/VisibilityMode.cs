@@ -30,6 +30,7 @@ namespace TradingPlatform.BusinessLayer
         Hide = Hidden,
         Never = AlwaysInvisible,
         Always = Visible,
+        NotVisible = Invisible,
         AlwaysVisible = Visible,
     }
 }

@@ -7,6 +7,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
     {
         Image,
         Glyph,
-        UseGlyphIcon = Glyph
+        UseGlyphIcon = Glyph,
+        // The buttons that keep a checked state (the ladder panel's, 086).
+        Checkbox,
+        Switch
     }
 }
