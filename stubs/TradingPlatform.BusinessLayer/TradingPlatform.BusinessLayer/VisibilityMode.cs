@@ -35,5 +35,6 @@ namespace TradingPlatform.BusinessLayer
         /// <summary>Shown once for all the items of its name (an item that a list repeats).</summary>
         ManyInstances = Enabled + 1,
         NotVisible = Invisible,
+        AlwaysVisible = Visible,
     }
 }
