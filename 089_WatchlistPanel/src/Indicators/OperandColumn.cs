@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.PresentationLayer.Plugins.WatchlistPanel;
 using TradingPlatform.PresentationLayer.Renderers.Table;
 
 namespace WatchlistPanel.Indicators

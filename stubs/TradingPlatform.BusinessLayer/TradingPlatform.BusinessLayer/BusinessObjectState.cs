@@ -12,5 +12,6 @@ namespace TradingPlatform.BusinessLayer
         Fake,
         Fine = Fully,
         Normal = Fully,
+        Expired,
     }
 }

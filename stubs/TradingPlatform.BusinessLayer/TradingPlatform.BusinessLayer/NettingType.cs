@@ -13,5 +13,7 @@ namespace TradingPlatform.BusinessLayer
         OnePositionPerSide,
         Gross,
         Hedging,
+        Netting,
+        Consolidation,
     }
 }

@@ -15,8 +15,9 @@ namespace TradingPlatform.BusinessLayer
         public string FormatPriceWithMaxPrecision(double price) => price.FormatPriceWithMaxPrecision();
 
         /// <summary>A quantity given in lots, shown in lots or in units (lots times the lot size), with thousands separators if asked
-        /// (always with all its decimals, so that quantities line up as fillUpDelimiter asks).</summary>
-        public string FormatQuantity(double quantity, bool displayQuantityInLots = false, bool useGroupSeparator = true, bool fillUpDelimiter = false)
+        /// (always with all its decimals, so that quantities line up as fillUpDelimiter asks; no fractional quantities here, so
+        /// no fraction symbol either).</summary>
+        public string FormatQuantity(double quantity, bool displayQuantityInLots = false, bool useGroupSeparator = true, bool fillUpDelimiter = false, bool displayFractionSymbol = false)
         {
             double value = displayQuantityInLots ? quantity : quantity * this.LotSize;
             int precision = Math.Max(DoubleExtensions.Precision(displayQuantityInLots ? this.LotStep : this.LotStep * this.LotSize), 0);

@@ -12,5 +12,6 @@ namespace TradingPlatform.BusinessLayer
         Variable,
         RealPrice,
         ContractPercentageQuotes,
+        Fixed,
     }
 }

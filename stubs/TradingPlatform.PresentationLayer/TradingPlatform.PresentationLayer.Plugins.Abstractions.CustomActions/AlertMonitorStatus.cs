@@ -9,5 +9,6 @@ namespace TradingPlatform.PresentationLayer.Plugins.Abstractions.CustomActions
         Failed,
         Run = Activated,
         Pause = NotActive,
+        Subscribed = Activated,
     }
 }

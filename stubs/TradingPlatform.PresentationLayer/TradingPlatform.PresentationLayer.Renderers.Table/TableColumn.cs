@@ -18,9 +18,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
             this.DisplayIndex = index;
         }
 
-        public int Index { get; }
+        public int Index { get; internal set; }
         public int DisplayIndex { get; set; }
-        public TableColumnDefinition Definition { get; }
+        public TableColumnDefinition Definition { get; protected set; }
         public string HeaderText { get; set; }
         public double Width { get; set; }
         public bool Hidden { get; set; }

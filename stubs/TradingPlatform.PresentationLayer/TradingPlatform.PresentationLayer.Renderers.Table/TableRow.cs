@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: a row of a table, filled from its item's cells.
+// Stand-in for the trading platform's API: a row of a table, filled from its item's cells (and its table's added columns).
 using System.Collections.Generic;
 using System.Drawing;
 
@@ -33,9 +33,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         {
             this.item = item;
             this.Cells.Clear();
-            for (int i = 0; i < item.ColumnsDefinition.Count; i++)
+            for (int i = 0; i < this.CellCount(item); i++)
             {
-                var (value, text) = item.GetCellValue(i);
+                var (value, text) = this.GetCellValue(item, i);
                 this.AddCell(value, text);
             }
         }
@@ -46,7 +46,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
                 return;
             for (int i = 0; i < this.Cells.Count; i++)
             {
-                var (value, text) = item.GetCellValue(i);
+                var (value, text) = this.GetCellValue(item, i);
                 this.Cells[i].Value = value;
                 this.Cells[i].FormattedValue = text;
             }

@@ -9,5 +9,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         Numeric,
         Date,
         DateTime = Date,
+        Custom,
     }
 }

@@ -25,5 +25,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         Color = DateTime + 1,
         Byte = Color + 1,
         Decimal = Double,
+        TEXT = String,
+        NUMERIC = Double,
+        DATETIME = DateTime,
+        INTEGER = Int,
+        TIME = DateTime,
     } 
 }

@@ -4,6 +4,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.WatchlistPanel
     using System.Collections.Generic;
     using System.Linq;
     using TradingPlatform.BusinessLayer;
+    using TradingPlatform.BusinessLayer.Utils;
     using TradingPlatform.PresentationLayer.Plugins.Abstractions.Expressions;
     using TradingPlatform.PresentationLayer.Renderers.Table;
 
@@ -474,7 +475,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.WatchlistPanel
         /// string means "show blank"; a null text is replaced by nativeValue.ToString() at the end
         /// when requireFormattedValue is set. For a null symbol both values are null.
         /// </summary>
-        public override (object nativeValue, string formattedValue) GetCellValue(int columnIndex, bool requireFormattedValue = true)
+        public override (object, string) GetCellValue(int columnIndex, bool requireFormattedValue = true)
         {
             Symbol symbol = (Symbol)this.DataObject;
             string formattedValue = null;
@@ -1056,10 +1057,10 @@ namespace TradingPlatform.PresentationLayer.Plugins.WatchlistPanel
         /// a symbol at most once because of Distinct. For example, two subscribed alerts both using
         /// the same symbol give it a count of 2.
         /// </summary>
-        private static void OnAlertsUpdated(object sender, Abstractions.CustomActions.Models.AlertsManagerEventArgs e)
+        private static void OnAlertsUpdated(object sender, Abstractions.CustomActions.AlertsManagerEventArgs e)
         {
             var symbolUsageCounter = new Dictionary<Symbol, int>();
-            foreach (var alert in Application.Instance.Alerts.Where(x => x.Status == Abstractions.CustomActions.Models.AlertMonitorStatus.Subscribed))
+            foreach (var alert in Application.Instance.Alerts.Where(x => x.Status == Abstractions.CustomActions.AlertMonitorStatus.Subscribed))
                 foreach (var symbol in alert.ExpressionContainer.ExpressionLists
                                             .SelectMany(x => x.Expressions)
                                             .SelectMany(GetUsedSymbols)
