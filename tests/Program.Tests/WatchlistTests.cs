@@ -43,6 +43,31 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void RowShowsTheSymbolsPositionAndItsProfitOnTheTimer()
+        {
+            var window = Open<ScreenerWatchlistPanel>(new PluginParameters().Add("Symbols", new List<Symbol> { this.f.Symbol }));
+            var panel = (ScreenerWatchlistPanel)window.Plugin;
+            Position Held() => Core.Instance.Positions.SingleOrDefault(p => p.Symbol == this.f.Symbol);
+            this.f.Exchange.SetQuote("CON.ES.Z26", new QuoteData { Bid = 100, Ask = 100.25 });
+            Assert.Equal(TradingOperationResultStatus.Success, Core.Instance.PlaceOrder(new PlaceOrderRequestParameters
+            {
+                Symbol = this.f.Symbol, Account = this.f.Account, Side = Side.Sell, Quantity = 2, OrderTypeId = OrderType.Market,
+            }).Status);
+            SyteNoFixture.WaitFor(() => Held()?.Quantity == 2);
+
+            // A short position is negative, with its profit beside it.
+            panel.OnAsyncTimer();
+            Assert.Equal(-2d, Column(panel, 37)[0]);
+            Assert.NotEqual(string.Empty, panel.Table.RowsArray[0].Cells[38].FormattedValue);
+
+            Assert.Equal(TradingOperationResultStatus.Success, Held().Close().Status);
+            SyteNoFixture.WaitFor(() => Held() == null);
+            panel.OnAsyncTimer();
+            Assert.True(double.IsNaN((double)Column(panel, 37)[0]));
+            window.Close();
+        }
+
+        [Fact]
         public void ScreenerTakesItsHostsSymbolsAndColumnsAndRelaysSelectionAndButtons()
         {
             var window = Open<ScreenerWatchlistPanel>(new PluginParameters().Add("Symbols", new List<Symbol> { this.f.Symbol }));
