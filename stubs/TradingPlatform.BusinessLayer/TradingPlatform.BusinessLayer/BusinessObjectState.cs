@@ -13,5 +13,6 @@ namespace TradingPlatform.BusinessLayer
         Fine = Fully,
         Normal = Fully,
         Real = Fully,
+        Expired,
     }
 }
