@@ -33,6 +33,7 @@ namespace TradingPlatform.BusinessLayer
         Spread,
         FORWARD,
         Bond,
+        FUNDAMENTAL,
         TrendLine,
     }
 }
