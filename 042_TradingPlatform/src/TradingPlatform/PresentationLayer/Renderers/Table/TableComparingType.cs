@@ -29,5 +29,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         Alphabetical = String,
         /// <summary>Compared by the cell's own value (a date, a number...), ascending or descending.</summary>
         CustomCompareAscDesc = Byte + 1,
+        TEXT = String,
+        NUMERIC = Double,
+        DATETIME = DateTime,
+        INTEGER = Int,
+        TIME = DateTime,
     } 
 }
