@@ -34,5 +34,6 @@ namespace TradingPlatform.BusinessLayer
         FORWARD,
         Bond,
         FUNDAMENTAL,
+        CryptoFutures,
     }
 }

@@ -31,5 +31,7 @@ namespace TradingPlatform.BusinessLayer
         Never = AlwaysInvisible,
         Always = Visible,
         NotVisible = Invisible,
+        /// <summary>Kept in the saved settings, shown to no one.</summary>
+        HiddenExtended = Hidden,
     }
 }
