@@ -34,6 +34,5 @@ namespace TradingPlatform.BusinessLayer
         FORWARD,
         Bond,
         FUNDAMENTAL,
-        CryptoFutures,
     }
 }

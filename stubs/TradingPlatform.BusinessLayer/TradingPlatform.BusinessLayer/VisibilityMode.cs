@@ -31,7 +31,5 @@ namespace TradingPlatform.BusinessLayer
         Never = AlwaysInvisible,
         Always = Visible,
         NotVisible = Invisible,
-        /// <summary>Kept in the saved settings, shown to no one.</summary>
-        HiddenExtended = Hidden,
     }
 }
