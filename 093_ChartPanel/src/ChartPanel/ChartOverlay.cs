@@ -1,13 +1,9 @@
 using System.Runtime.CompilerServices;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Utils;
-using TradingPlatform.PresentationLayer.Chart;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models.Scopes;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
-using TradingPlatform.PresentationLayer.Renderers.Chart.Base;
-using TradingPlatform.PresentationLayer.Renderers.Chart.TransparentCustomRenderers;
-using TradingPlatform.PresentationLayer.Renderers.Main.Shared;
 
 namespace ChartPanel
 {

@@ -1,24 +1,17 @@
-using ChartPanel.Commands;
-using ChartPanel.Extensions;
 using System;
 using System.Drawing.Drawing2D;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Chart;
 using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer;
-using TradingPlatform.PresentationLayer.Alerts;
-using TradingPlatform.PresentationLayer.Controls.TradingControls;
-using TradingPlatform.PresentationLayer.Design;
-using TradingPlatform.PresentationLayer.Design.Steps;
-using TradingPlatform.PresentationLayer.Panels.Interfaces;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.Hotkeys;
-using TradingPlatform.PresentationLayer.Plugins.Services.Export;
 using TradingPlatform.PresentationLayer.Plugins.Services.Linking;
 using TradingPlatform.PresentationLayer.Plugins.Services.SymbolsMapping;
-using TradingPlatform.PresentationLayer.Plugins.TimeAndSales;
 using TradingPlatform.PresentationLayer.Renderers;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
+using TradingPlatform.PresentationLayer.Renderers.LadderView;
+using ChartPanel.Commands;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.CloseAll;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.CloseAll.Unit;
@@ -37,8 +30,6 @@ using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.UnitPortfolio.F
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.UnitPortfolio.LIFO;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnalysis;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Workspace;
-using TradingPlatform.PresentationLayer.Renderers.LadderView;
-using TradingPlatform.PresentationLayer.Utils;
 
 #nullable enable
 

@@ -6,6 +6,7 @@ using TradingPlatform.PresentationLayer.Plugins.Services.SymbolsMapping;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
 using TradingPlatform.PresentationLayer.Renderers.LadderView;
 using TradingPlatform.PresentationLayer.Renderers.Toolbar;
+using TradingPlatform.PresentationLayer.Plugins.ViewControllers.FormatProviders;
 
 namespace ChartPanel;
 
@@ -23,24 +24,24 @@ public partial class ChartPanel : Plugin, IGetOrderParameters, IIndicatorSupport
 
         AllowDataExport = true;
 
-        SetMinimumSize(4d, 2d);
+        NormalizeSplitterPositions(4d, 2d);
 
-        쒃쓆 = Window.CreateSplitterControl(NativeSplitterType.Vertical);
-        쒃쓆.Layout.Column = 3;
+        secondPanelSeparator = Window.CreateSplitterControl(NativeSplitterType.Vertical);
+        secondPanelSeparator.Layout.Column = 3;
 
-        쒃쓲 = Window.CreateSplitterControl(NativeSplitterType.Vertical);
-        쒃쓲.Layout.Column = 1;
+        firstPanelSeparator = Window.CreateSplitterControl(NativeSplitterType.Vertical);
+        firstPanelSeparator.Layout.Column = 1;
 
         // Assigned before ChartFactory, which passes FormattedValueProvider into the chart; an
         // override of ChartFactory can rely on it being set.
         FormattedValueProvider = new FormattedValueProvider();
         chart = ChartFactory();
-        chart.ContextMenuReady += Chart_ContextMenuReady;
-        chart.ClipboardTextReady += Chart_ClipboardTextReady;
+        chart.ContextMenuReady += Chart_ContextMenuOpening;
+        chart.ClipboardTextReady += Chart_CopyClusterProfileToClipboard;
         chart.Model.ModelItemChanged += Model_ModelItemChanged;
-        chart.MouseTradingEnabledChanged += Chart_MouseTradingEnabledChanged;
-        chart.barSelectorRenderer.SelectedBarChanged += BarSelectorRenderer_SelectedBarChanged;
-        chart.PowerTradesRenderer.OnNewAreaAdded += ChartPowerTradesRendererOnNewAreaAdded;
+        chart.MouseTradingEnabledChanged += UpdateMouseTradingButton;
+        chart.barSelectorRenderer.SelectedBarChanged += RefreshBarSelector;
+        chart.PowerTradesRenderer.OnNewAreaAdded += TemplateSendPowerTradesAreaChanged;
         chart.PowerTradesRenderer.OnAreaSelected += ChartPowerTradesRenderer_OnAreaSelected;
         chart.PowerTradesRenderer.OnClearAll += ChartPowerTradesRendererOnOnClearAll;
 
@@ -56,42 +57,42 @@ public partial class ChartPanel : Plugin, IGetOrderParameters, IIndicatorSupport
         chart.Layout.ColumnSpan = 1;
 
         // Both take the chart, so they must be created after ChartFactory.
-        쒃쓱 = new(chart);
-        쒃쓃 = new(chart);
+        showQuickOrderEntryCommand = new(chart);
+        showEndOfBarChartCommand = new(chart);
 
         // Must run before the toolbar is built: it assigns symbolController, which is added to the
         // toolbar below. An override has to assign it too, or AddItem receives null.
         InitializeSymbolLookup();
 
         // Created active. The handler reports the latency only while a delay is flagged.
-        쒃쒭 = new() { IsActive = true };
-        쒃쒭.OnStateChanged += DelayStateChanged;
+        dataLatencyObserver = new() { IsActive = true };
+        dataLatencyObserver.OnStateChanged += DelayStateChanged;
 
 
         // Set after the chart exists and before the managers below are initialized.
         CurrentHistoryAggregation = DefaultHistoryAggregation;
 
-        Core.Instance.OnTradingStatusChanged += Core_OnTradingStatusChanged;
-        Core.Instance.CustomAccountPropertiesProvider.ParametersChanged += CustomAccountPropertiesProvider_ParametersChanged;
-        chart.SettingsRequested += Chart_SettingsRequested;
-        chart.VASettingsRequested += Chart_VASettingsRequested;
-        chart.SymbolChangingRequested += Chart_SymbolChangingRequested;
-        chart.OnRangeChanged += Chart_OnRangeChanged;
-        chart.OnPowerTradesVisibilityChanged += ChartOnOnPowerTradesVisibilityChanged;
-        chart.AggregationChangingRequested += Chart_AggregationChangingRequested;
-        chart.ShowToolbarRequested += Chart_ShowToolbarRequested;
-        chart.ShowToolbarStatusRequested += Chart_ShowToolbarStatusRequested;
-        chart.ShowTimeSalesRequested += Chart_ShowTimeSalesRequested;
-        chart.ShowTimeSalesStatusRequested += Chart_ShowTimeSalesStatusRequested;
-        chart.ShowVAToolbarRequested += Chart_ShowVAToolbarRequested;
-        chart.ShowTradingToolbarRequested += Chart_ShowTradingToolbarRequested;
-        chart.ShowTradingToolbarStatusRequested += Chart_ShowTradingToolbarStatusRequested;
-        chart.ShowObjectsToolbarRequested += Chart_ShowObjectsToolbarRequested;
-        chart.ShowObjectsToolbarStatusRequested += Chart_ShowObjectsToolbarStatusRequested;
-        chart.ShowVAToolbarStatusRequested += Chart_ShowVAToolbarStatusRequested;
-        chart.ExportScreenRequested += Chart_ExportScreenRequested;
+        Core.Instance.OnTradingStatusChanged += Core_TradingStatusChanged;
+        Core.Instance.CustomAccountPropertiesProvider.ParametersChanged += UpdateMouseTradingButton;
+        chart.SettingsRequested += chartController_LeftPanelActionCalled;
+        chart.VASettingsRequested += chartController_RightPanelActionCalled;
+        chart.SymbolChangingRequested += symbolController_OnSymbolLookupClicked;
+        chart.OnRangeChanged += SelectCurrentRange;
+        chart.OnPowerTradesVisibilityChanged += chartController_OnShowPowerTradePanel;
+        chart.AggregationChangingRequested += tfController_OnDataSelected;
+        chart.ShowToolbarRequested += chartController_OnShowTimeSalesPanel;
+        chart.ShowToolbarStatusRequested += chartController_OnShowTimeSalesPanelStatus;
+        chart.ShowTimeSalesRequested += chartController_OnShowTimeSalesPanel1;
+        chart.ShowTimeSalesStatusRequested += chartController_OnShowTimeSalesPanelStatus1;
+        chart.ShowVAToolbarRequested += chartController_OnShowVaPanel;
+        chart.ShowTradingToolbarRequested += chartController_OnShowOe;
+        chart.ShowTradingToolbarStatusRequested += chartController_OnShowOeStatus;
+        chart.ShowObjectsToolbarRequested += chartController_OnShowSidebar;
+        chart.ShowObjectsToolbarStatusRequested += chartController_OnShowSidebarStatus;
+        chart.ShowVAToolbarStatusRequested += chartController_OnShowToolBarStatus;
+        chart.ExportScreenRequested += chartController_OnExportData;
         
-        CustomPluginTitle = new ChartPluginTitleProvider(this);
+        CustomPluginTitle = new ChartPanelTitles.HistoryAggregationPluginTitle(this);
 
         // Takes the chart, so it is created after ChartFactory. Initialize is called right away so
         // export is usable at once.
@@ -115,7 +116,7 @@ public partial class ChartPanel : Plugin, IGetOrderParameters, IIndicatorSupport
             Glyph = ChartPluginResources.SidebarGlyph,
         });
         // Subscribed after AddItem, once the field holds the button instance.
-        showSideBarButton.OnMouseClick += ShowSideBarButton_OnMouseClick;
+        showSideBarButton.OnMouseClick += ShowHideSideBar_Click;
         topToolBarRenderer.AddItem(symbolController);
         symbolController.Padding = 5;
 
@@ -135,7 +136,7 @@ public partial class ChartPanel : Plugin, IGetOrderParameters, IIndicatorSupport
             TextCorrectionY = -2,
             Padding = 5
         });
-        rangeController.ValueChanged += RangeController_ValueChanged;
+        rangeController.ValueChanged += SelectHistoryRange;
 
         topToolBarRenderer.AddItem(styleController = new ToolbarRendererComboBoxItem
         {
@@ -144,7 +145,7 @@ public partial class ChartPanel : Plugin, IGetOrderParameters, IIndicatorSupport
             TextCorrectionY = -2,
             Padding = 5
         });
-        styleController.ValueChanged += SyleController_ValueChanged;
+        styleController.ValueChanged += styleController_OnSelectItemChanged;
         topToolBarRenderer.AddItem(showVolAnalysisToolbarButton = new ToolBarRendererButtonItem
         {
             Width = 20,
@@ -154,7 +155,7 @@ public partial class ChartPanel : Plugin, IGetOrderParameters, IIndicatorSupport
             Glyph = ChartPluginResources.VolumeAnalysisGlyph,
             HorizontalAligment = ToolBarRendererBaseItemHorizontalAligment.Right
         });
-        showVolAnalysisToolbarButton.OnMouseClick += ShowVolAnalysisToolbarButton_OnMouseClick;
+        showVolAnalysisToolbarButton.OnMouseClick += chartController_OnShowVaPanel1;
         topToolBarRenderer.AddItem(separatorItem1 = new ToolBarRendererSeparatorItem
         {
             HorizontalAligment = ToolBarRendererBaseItemHorizontalAligment.Right,
@@ -171,7 +172,7 @@ public partial class ChartPanel : Plugin, IGetOrderParameters, IIndicatorSupport
             Glyph = ChartPluginResources.EventTradingGlyph,
             HorizontalAligment = ToolBarRendererBaseItemHorizontalAligment.Right
         });
-        eventTradingButtonViewController.OnMouseClick += EventTradingButtonViewController_OnMouseClick;
+        eventTradingButtonViewController.OnMouseClick += EventTradingButton_Click;
         topToolBarRenderer.AddItem(mouseTradingButtonViewController = new ToolBarRendererButtonItem
         {
             Width = 20,
@@ -181,7 +182,7 @@ public partial class ChartPanel : Plugin, IGetOrderParameters, IIndicatorSupport
             Glyph = ChartPluginResources.ArrowGlyph,
             HorizontalAligment = ToolBarRendererBaseItemHorizontalAligment.Right
         });
-        mouseTradingButtonViewController.OnMouseClick += MouseTradingButtonViewController_OnMouseClick;
+        mouseTradingButtonViewController.OnMouseClick += newOrderButton_click;
         // Inserted at the index of the mouse trading button, so the keyboard button sits just
         // before it in item order. This must follow the AddItem of
         // mouseTradingButtonViewController; otherwise IndexOf returns -1.
@@ -194,7 +195,7 @@ public partial class ChartPanel : Plugin, IGetOrderParameters, IIndicatorSupport
             Glyph = ChartPluginResources.GlobalSettingKeyBindingGlyph,
             HorizontalAligment = ToolBarRendererBaseItemHorizontalAligment.Right,
         }, topToolBarRenderer.Items.IndexOf(mouseTradingButtonViewController));
-        enabledKeyBoardTradingButtonItem.OnMouseClick += EnabledKeyBoardTradingButtonItem_OnMouseClick;
+        enabledKeyBoardTradingButtonItem.OnMouseClick += EnableDisableKeyBoardTradingButton_Click;
         topToolBarRenderer.AddItem(quickOEButtonViewController = new ToolBarRendererButtonItem
         {
             Width = 20,
@@ -204,7 +205,7 @@ public partial class ChartPanel : Plugin, IGetOrderParameters, IIndicatorSupport
             Glyph = ChartPluginResources.QuickOrderGlyph,
             HorizontalAligment = ToolBarRendererBaseItemHorizontalAligment.Right
         });
-        quickOEButtonViewController.OnMouseClick += QuickOEButtonViewController_OnMouseClick;
+        quickOEButtonViewController.OnMouseClick += ShowQuickOrderEntryChartCommand_Click;
 
         topToolBarRenderer.AddItem(endofbarButtonViewController = new ToolBarRendererButtonItem
         {
@@ -215,7 +216,7 @@ public partial class ChartPanel : Plugin, IGetOrderParameters, IIndicatorSupport
             Glyph = ChartPluginResources.EndOfBarGlyph,
             HorizontalAligment = ToolBarRendererBaseItemHorizontalAligment.Right
         });
-        endofbarButtonViewController.OnMouseClick += EndofbarButtonViewController_OnMouseClick;
+        endofbarButtonViewController.OnMouseClick += ShowEndOfBarChartCommand_Click;
         // Hidden initially, matching the hidden EndofBarRenderer above.
         endofbarButtonViewController.Visible = false;
 
@@ -241,9 +242,9 @@ public partial class ChartPanel : Plugin, IGetOrderParameters, IIndicatorSupport
         // Spans the whole row of the panel grid, unlike the chart, which spans one column.
         topToolBarRenderer.Layout.ColumnSpan = 7;
 
-        chart.EventTradingRenderer.StrikesAvailabilityStateChanged += EventTradingRenderer_OnStrikesAvailabilityStateChanged;
+        chart.EventTradingRenderer.StrikesAvailabilityStateChanged += WarnEmptyOptionStrikes;
 
-        showQuickTradingToolbarButton.OnMouseClick += ShowQuickTradingToolbarButton_OnMouseClick;
+        showQuickTradingToolbarButton.OnMouseClick += ActiveOrderExecutionButton_Click;
 
         // Called only after every toolbar item exists, so the initial objects toolbar state can be
         // applied to the built toolbar.
@@ -252,7 +253,7 @@ public partial class ChartPanel : Plugin, IGetOrderParameters, IIndicatorSupport
         // Services are registered last. Linking and symbol mapping may call back into the panel,
         // so the chart and toolbar must already be in place.
         RegisterService<SymbolsMappingPluginService>(null);
-        RegisterService<LinkingPluginService>(ConfigureLinkingService);
+        RegisterService<LinkingPluginService>(linkingPluginService_GetAllowedScopes);
     }
 
     /// <summary>
@@ -261,7 +262,7 @@ public partial class ChartPanel : Plugin, IGetOrderParameters, IIndicatorSupport
     /// </summary>
     private void DelayStateChanged()
     {
-        UpdateDelayState(쒃쒭.HasDataDelay ? (int)쒃쒭.DataLatency.TotalMilliseconds : 0);
+        UpdateDelayState(dataLatencyObserver.HasDataDelay ? (int)dataLatencyObserver.DataLatency.TotalMilliseconds : 0);
     }
     
     /// <summary>

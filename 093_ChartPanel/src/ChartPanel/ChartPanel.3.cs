@@ -5,39 +5,23 @@ namespace ChartPanel
     using System.Linq;
     using System.Linq.Expressions;
     using TradingPlatform.BusinessLayer;
-    using TradingPlatform.BusinessLayer.GraphicsWrappers;
     using System.Collections;
     using System.Security.Cryptography;
     using TradingPlatform.PresentationLayer.Plugins;
     using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.Model;
-    using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.Renderers.Indicators;
-    using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.Renderers.Indicators.Packs;
-    using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.Renderers.Indicators.Packs.BUILT_IN;
-    using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.Renderers.Indicators.Packs.EXTERNAL;
-    using TradingPlatform.BusinessLayer.GraphicsWrappers.Chart;
+    using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.View;
     using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
-    using TradingPlatform.PresentationLayer.Plugins.Renderers.Toolbar;
     using TradingPlatform.PresentationLayer.Renderers;
     using TradingPlatform.PresentationLayer.Renderers.Chart;
     using TradingPlatform.PresentationLayer.Renderers.Toolbar;
     using TradingPlatform.PresentationLayer.Plugins.Renderers;
     using TradingPlatform.PresentationLayer.Renderers.LadderView;
-    using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.General;
-    using TradingPlatform.PresentationLayer.Renderers.Chart.Renderers.Drawings;
-    using TradingPlatform.BusinessLayer.GraphicsWrappers.Chart.Drawings.Components;
-    using TradingPlatform.BusinessLayer.GraphicsWrappers.Chart.Drawings;
     using TradingPlatform.PresentationLayer.Plugins.Services.SymbolsMapping;
     using TradingPlatform.PresentationLayer.Plugins.Services.Linking;
     using TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models;
-    using TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models.Arguments;
-    using TradingPlatform.PresentationLayer.Plugins.ViewControllers.WatchList;
     using TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models.Scopes;
-    using TradingPlatform.BusinessLayer.Model.OrderExecutionHistory.Parsing.Presets;
-    using TradingPlatform.BusinessLayer.Model.OrderExecutionHistory.Parsing.Presets.Filtering.Models.Terms;
-    using TradingPlatform.BusinessLayer.Model.FilteringModels;
-    using TradingPlatform.BusinessLayer.Model.FilteringModels.Properties;
     using TradingPlatform.BusinessLayer.Utils;
-    using TradingPlatform.BusinessLayer.Model.FilteringModels.Items;
+    using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.General;
 
     public partial class ChartPanel : Plugin, IGetOrderParameters, IIndicatorSupportedPlugin, IAggregationSupportedPlugin, IDrawingToolSupportedPlugin, ISymbolsMappingDependency, ILinkable, ILinkingArgumentProvider, ILinkingArgumentHandler, ISupportGlobalRefreshAndReloadHistory
     {
@@ -187,7 +171,7 @@ namespace ChartPanel
                 // since those steps may trigger a refresh themselves.
                 this.chart.Controller.SuspendRefreshChart = false;
                 this.UpdateTitle();
-                this.UpdateTradingStatus(Core.Instance.TradingStatus);
+                this.Core_TradingStatusChanged(Core.Instance.TradingStatus);
 
                 this.Model_CurrentChartTypeChanged();
                 var dict = args?.GetParam(Constants.CurrentIndicators) as IDictionary<IndicatorInfo, IList<SettingItem>>;
@@ -227,7 +211,7 @@ namespace ChartPanel
                     Application.Instance.Notifications.ShowError(Strings.TradingRestrictedDueToRulesManager, null);
                     return;
                 }
-                chartDataExporter.ExportData();
+                chartDataExporter.UpdateCollectors();
                 // The exporter is handed to a new plugin window that shows the exported data, with
                 // this panel as owner.
                 Application.Instance.SendCommand(new ApplicationCommandOpenPlugin()
@@ -326,11 +310,11 @@ namespace ChartPanel
                     this.UpdateTitle();
                     this.UpdateToolbarState();
                     this.UpdateTimeLeftTbControllerValue();
-                    if (this.providerLocal != null)
+                    if (this.dataLatencyObserver != null)
                     {
                         // The local provider follows the chart symbol so its data matches the
                         // symbol on display.
-                        this.providerLocal.CurrentSymbol = this.chart.Model.Symbol;
+                        this.dataLatencyObserver.CurrentSymbol = this.chart.Model.Symbol;
                     }
                     break;
                 case ModelDataType.SymbolDataProviderChanged:
@@ -432,23 +416,23 @@ namespace ChartPanel
             {
                 // The handler is removed before the chart is disposed, so no clipboard event
                 // reaches a half-disposed panel.
-                this.chart.ClipboardTextReady -= this.Chart_ClipboardTextReady;
+                this.chart.ClipboardTextReady -= this.Chart_CopyClusterProfileToClipboard;
             }
 
             this.chart?.Dispose();
-            this.oe?.UnSubscribeEvent(Constants.OE_Selected_Symbol_Changed, this.OnOESymbolChanged);
-            this.oe?.UnSubscribeEvent(Constants.OE_Properties_Changed, this.Oe_OnPropertiesChanged);
-            this.oe?.UnSubscribeEvent(Constants.OE_Open_Invoke, this.Oe_OnOpenInvoke);
+            this.auxiliaryPlugin?.UnSubscribeEvent(Constants.OE_Selected_Symbol_Changed, this.OnOESymbolChanged);
+            this.auxiliaryPlugin?.UnSubscribeEvent(Constants.OE_Properties_Changed, this.Oe_OnPropertiesChanged);
+            this.auxiliaryPlugin?.UnSubscribeEvent(Constants.OE_Open_Invoke, this.Oe_OnOpenInvoke);
             this.sidebarManager?.Dispose();
             this.VolumeAnalisisBar?.Dispose();
             this.topToolBarRenderer?.Dispose();
-            if(this.providerLocal != null)
+            if(this.dataLatencyObserver != null)
             {
-                this.providerLocal.OnStateChanged -= this.Model_SymbolDataProviderChanged;
-                this.providerLocal.Dispose();
+                this.dataLatencyObserver.OnStateChanged -= this.DelayStateChanged;
+                this.dataLatencyObserver.Dispose();
             }
             Core.Instance.OnTradingStatusChanged -= this.Oe_OnTradingStatusChanged;
-            Core.Instance.CustomAccountPropertiesProvider.ParametersChanged -= this.CustomAccountPropertiesProvider_ParametersChanged;
+            Core.Instance.CustomAccountPropertiesProvider.ParametersChanged -= this.UpdateMouseTradingButton;
             // Base disposal runs last, after every subscription this class added has been removed.
             base.Dispose();
         }
@@ -542,13 +526,13 @@ namespace ChartPanel
             // two do not overlap.
             var offsetX = OeAlignment == OeAlignment.Right ? 0 : ShowSideBar ? 30 : 0;
             var marginOE = base.NonClientMargin.Add(offsetX, toolbarHeight, 0d, bottomToolbarHeight);
-            if (oe?.Window?.Layout != null)
+            if (auxiliaryPlugin?.Window?.Layout != null)
             {
-                this.oe.Window.Layout.Margin = marginOE;
-                this.oe.Window.Layout.HorizontalAlignment = OeAlignment == OeAlignment.Right ? NativeHorizontalAlignment.Right : NativeHorizontalAlignment.Left;
-                this.oe.Window.Layout.Width = OeWidth;
-                this.oe.Window.Layout.Column = this.chart.Layout.Column;
-                this.oe.Window.Layout.ColumnSpan = this.chart.Layout.ColumnSpan;
+                this.auxiliaryPlugin.Window.Layout.Margin = marginOE;
+                this.auxiliaryPlugin.Window.Layout.HorizontalAlignment = OeAlignment == OeAlignment.Right ? NativeHorizontalAlignment.Right : NativeHorizontalAlignment.Left;
+                this.auxiliaryPlugin.Window.Layout.Width = OeWidth;
+                this.auxiliaryPlugin.Window.Layout.Column = this.chart.Layout.Column;
+                this.auxiliaryPlugin.Window.Layout.ColumnSpan = this.chart.Layout.ColumnSpan;
             }
 
             INativeControl[] separators = new INativeControl[] { this.firstPanelSeparator, this.secondPanelSeparator };

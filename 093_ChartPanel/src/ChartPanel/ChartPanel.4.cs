@@ -1,5 +1,3 @@
-using ChartPanel.EventsTrading;
-using ChartPanel.VolumeAnalysisPlugin;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -10,12 +8,11 @@ using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.Services.Linking;
 using TradingPlatform.PresentationLayer.Plugins.Services.SymbolsMapping;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
+using TradingPlatform.PresentationLayer.Renderers.LadderView;
+using TradingPlatform.PresentationLayer.Renderers.Toolbar;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.General;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.General.View;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Trading;
-using TradingPlatform.PresentationLayer.Renderers.LadderView;
-using TradingPlatform.PresentationLayer.Renderers.Toolbar;
-using TradingPlatform.PresentationLayer.Theme;
 
 namespace ChartPanel
 {
@@ -56,7 +53,7 @@ namespace ChartPanel
             base.OnAsyncTimer();
             this.chart?.TickAsync();
 
-            this.sidebarManager?.OnAsyncTimer();
+            this.sidebarManager?.RefreshUndoRedoButtons();
 
             // Flipped on every tick; WarnEmptyOptionStrikes reads it to alternate the event
             // trading glyph between the warning and primary text colors, so the button blinks
@@ -82,7 +79,7 @@ namespace ChartPanel
                 {
                     ID = this.TimeSalesRestoreId,
                     CallerPlugin = this,
-                    CommandCallback = this.OnTimeSalesPluginFound,
+                    CommandCallback = this.CreateTimeSales,
                 });
             #endregion
             #region Power trades
@@ -91,7 +88,7 @@ namespace ChartPanel
                 {
                     ID = this.PowerTradesRestoreId,
                     CallerPlugin = this,
-                    CommandCallback = this.OnPowerTradesPluginFound,
+                    CommandCallback = this.CreatePowerTrades,
                 });
             #endregion
 
@@ -104,7 +101,7 @@ namespace ChartPanel
                 {
                     ID = this.RestoreOeId,
                     CallerPlugin = this,
-                    CommandCallback = this.OnOrderEntryPluginFound,
+                    CommandCallback = this.CreateOrderEntry,
                 });
             #endregion
             this.chart?.OnAsyncTimer();
@@ -258,12 +255,12 @@ namespace ChartPanel
 
         private void ShowEndOfBarChartCommand_Click(ToolBarRendererBaseItem b)
         {
-            this.chart.CommandProcessor.ExecuteCommand(this.쒃쓃);
+            this.chart.CommandProcessor.ExecuteCommand(this.showEndOfBarChartCommand);
         }
 
         private void ShowQuickOrderEntryChartCommand_Click(ToolBarRendererBaseItem b)
         {
-            this.chart.CommandProcessor.ExecuteCommand(this.쒃쓱);
+            this.chart.CommandProcessor.ExecuteCommand(this.showQuickOrderEntryCommand);
         }
 
         private void ShowHideSideBar_Click(ToolBarRendererBaseItem b)

@@ -4,14 +4,10 @@ using System.Linq;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Chart;
 using TradingPlatform.PresentationLayer.Plugins;
-using TradingPlatform.PresentationLayer.DrawingTools.SettingsEditor;
-using TradingPlatform.PresentationLayer.FormattedValue;
-using TradingPlatform.PresentationLayer.HotKeyTrading;
 using TradingPlatform.PresentationLayer.Renderers.LadderView;
 using TradingPlatform.PresentationLayer.Renderers.Toolbar;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
 using TradingPlatform.PresentationLayer.Plugins.Services.Linking;
-using TradingPlatform.PresentationLayer.Plugins.ExtensionMethods;
 using TradingPlatform.PresentationLayer.Plugins.Services.SymbolsMapping;
 using System.Drawing;
 using TradingPlatform.PresentationLayer.Renderers;
@@ -85,9 +81,9 @@ namespace ChartPanel
                 string dockPanelID = null;
                 // Same live-then-restore rule as the other linked panels: a panel that has not
                 // been recreated yet keeps the ID it was saved with.
-                if (쒃쓁 != null)
+                if (auxiliaryPlugin != null)
                 {
-                    dockPanelID = 쒃쓁.ID;
+                    dockPanelID = auxiliaryPlugin.ID;
                 }
                 else if (!string.IsNullOrEmpty(RestoreOeId))
                 {
@@ -99,9 +95,9 @@ namespace ChartPanel
                 // Visible sub-panel items that have no relation of their own are tied to the Quick
                 // OE checkbox, so they are disabled while Quick OE is off. Items that already have
                 // a relation keep it.
-                if (쒃쓁 != null)
+                if (auxiliaryPlugin != null)
                 {
-                    var subItems = 쒃쓁.Settings;
+                    var subItems = auxiliaryPlugin.Settings;
                     var relation2 = new SettingItemRelationEnability(ChartPanelSettingsCaters.ShowOeType, true);
                     var expandedItems = subItems.ExpandGroups();
                     if (expandedItems != null)
@@ -272,7 +268,7 @@ namespace ChartPanel
                             PowerTradesPanel.Settings = obj;
                         }
 
-                        쒃쒛 = obj;
+                        powerTradesSettings = obj;
 
 
                     }
@@ -290,13 +286,13 @@ namespace ChartPanel
                         // If the OE sub-panel does not exist yet, its settings are kept for later.
                         // Otherwise they are applied now, and a layout update is sent through the
                         // window dispatcher when either of the two listed items is present.
-                        if (쒃쓁 == null)
+                        if (auxiliaryPlugin == null)
                         {
                             쒃쒝 = obj;
                         }
                         else
                         {
-                            쒃쓁.Settings = obj;
+                            auxiliaryPlugin.Settings = obj;
                             if (obj.GetItemByName(ChartPanelSettingsCaters.PositionsPanelTradeWhileGlancing) != null || obj.GetItemByName(ChartPanelSettingsCaters.QuickTradingSizeTextBox) != null)
                             {
                                 ((INativeDispatcher)Window).Invoke(new Action(OnLayoutUpdated));
@@ -316,7 +312,7 @@ namespace ChartPanel
                         {
                             double column1 = (double)column1Size.Value;
                             double column2 = (double)column2Size.Value;
-                            SetColumnSize(column1, column2);
+                            NormalizeSplitterPositions(column1, column2);
                         }
                     }
                 }
@@ -390,7 +386,7 @@ namespace ChartPanel
         public override object GetDuplicateParameters()
         {
             // Returns null when no OE sub-panel exists.
-            var plugin = 쒃쓁 as Plugin;
+            var plugin = auxiliaryPlugin as Plugin;
             return plugin?.GetDuplicateParameters();
         }
 

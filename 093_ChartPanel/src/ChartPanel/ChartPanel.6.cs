@@ -9,6 +9,7 @@ using TradingPlatform.PresentationLayer.Plugins.Hotkeys.Custom;
 using TradingPlatform.PresentationLayer.Plugins.Services.Linking;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
 using TradingPlatform.PresentationLayer.Plugins.Services.SymbolsMapping;
+using TradingPlatform.BusinessLayer.Utils;
 
 public partial class ChartPanel : Plugin, IGetOrderParameters, IIndicatorSupportedPlugin, IAggregationSupportedPlugin, IDrawingToolSupportedPlugin, ISymbolsMappingDependency, ILinkable, ILinkingArgumentProvider, ILinkingArgumentHandler, ISupportGlobalRefreshAndReloadHistory
 {
@@ -127,7 +128,7 @@ public partial class ChartPanel : Plugin, IGetOrderParameters, IIndicatorSupport
         // abbreviation flag so they stay consistent.
         this.chart.volumeBarsRenderer.AbbreviateVolumes = _AbbreviateVolumes;
         this.chart.InfoWindowRenderer.AbbreviateVolume = _AbbreviateVolumes;
-        this.쒃쒭.DataLatencyLimitMs = (int)Application.Instance.Settings.GetSettingValue(Strings.DataLatencyLimitKey());
+        this.dataLatencyObserver.DataLatencyLimitMs = (int)Application.Instance.Settings.GetSettingValue(Strings.DataLatencyLimitKey());
         // VolumeAnalysisUtils and Chart.DisplayQuantityInLots are static, so these values are
         // shared by every chart panel. The panel that last ran UpdateSettings decides them.
         VolumeAnalysisUtils.AbbreviateVolume = _AbbreviateVolumes;
@@ -136,7 +137,7 @@ public partial class ChartPanel : Plugin, IGetOrderParameters, IIndicatorSupport
         // The time zone is refreshed only when the chart's current zone equals the zone selected
         // in TimeUtils. When they differ, the chart keeps its own zone and this step is skipped.
         if (this.chart.Model.CurrentTimeZone.Equals(Core.Instance.TimeUtils.SelectedTimeZone))
-            this.RefreshTimeZone();
+            this.RegisterTimeZoneChange();
         // Settings are applied before RedrawBuffer so the redrawn buffer already reflects the new
         // values.
         this.ApplyChartSettings();
@@ -148,8 +149,8 @@ public partial class ChartPanel : Plugin, IGetOrderParameters, IIndicatorSupport
     /// </summary>
     public static CustomHotkeysContainer CustomHotkeysContainer
     {
-        get { return 쒃쓊; }
-        set { 쒃쓊 = value; }
+        get { return customHotkeysContainer; }
+        set { customHotkeysContainer = value; }
     }
 
     /// <summary>
@@ -158,7 +159,7 @@ public partial class ChartPanel : Plugin, IGetOrderParameters, IIndicatorSupport
     /// </summary>
     public static List<Hotkey> Hotkeys
     {
-        get { return 쒃쒈; }
+        get { return hotkeys; }
     }
 
     public override void OnDragDrop(NativeDragEventArgs ev)

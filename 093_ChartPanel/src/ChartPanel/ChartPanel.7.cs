@@ -6,28 +6,18 @@ namespace ChartPanel
     using TradingPlatform.PresentationLayer;
     using System.Drawing;
     using System.Collections.Generic;
-    using TradingPlatform.PresentationLayer.Charting;
     using TradingPlatform.PresentationLayer.Renderers;
-    using TradingPlatform.PresentationLayer.Localization;
-    using TradingPlatform.PresentationLayer.Chart;
-    using TradingPlatform.PresentationLayer.Drawings;
-    using TradingPlatform.PresentationLayer.Rendering;
-    using TradingPlatform.PresentationLayer.Plugins.TemplateSystem;
     using TradingPlatform.PresentationLayer.Plugins;
     using TradingPlatform.PresentationLayer.Plugins.Services.Linking;
     using TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models.Scopes;
-    using static TradingPlatform.PresentationLayer.Plugins.NamespaceStructure;
     using TradingPlatform.PresentationLayer.Renderers.LadderView;
     using TradingPlatform.PresentationLayer.Plugins.Hotkeys;
-    using Model = TradingPlatform.PresentationLayer.Charting.Model.Model;
     using TradingPlatform.PresentationLayer.Plugins.Services.SymbolsMapping;
-    using TradingPlatform.PresentationLayer.Renderers.Chart.Commands;
-    using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.General;
     using TradingPlatform.PresentationLayer.Renderers.Chart;
     using TradingPlatform.PresentationLayer.Renderers.Toolbar;
-    using TradingPlatform.PresentationLayer.Renderers.Chart.CandleRenderer;
-    using PaneRenderer = TradingPlatform.PresentationLayer.Rendering.PaneRenderer;
-    using TradingPlatform.PresentationLayer.Renderers.Chart.CandleRenderer.Commands;
+    using TradingPlatform.PresentationLayer.Renderers.Chart.Commands;
+    using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.General;
+    using TradingPlatform.BusinessLayer.Utils;
 
     /// <summary>
     /// Represent a plugin that holds a candlechart.
@@ -179,10 +169,10 @@ namespace ChartPanel
         {
             // Reduce-only mode lasts only while the bound hotkey is held; pressing any other key
             // combination cancels it before the chart handles the key.
-            if (this.chart.ReduceOnlyMode && this.쒃쓣 != null)
+            if (this.chart.ReduceOnlyMode && this.hkTimeSales != null)
             {
-                if (this.쒃쓣.Modifiers != ev.Modifiers || 
-                    this.쒃쓣.Key != ev.Key)
+                if (this.hkTimeSales.Modifiers != ev.Modifiers || 
+                    this.hkTimeSales.Key != ev.Key)
                 {
                     this.chart.ReduceOnlyMode = false;
                 }
@@ -200,10 +190,10 @@ namespace ChartPanel
         {
             // On key up, releasing either the bound modifiers or the bound key clears reduce-only
             // mode. Note this uses OR, unlike the key-down check.
-            if (this.chart.ReduceOnlyMode && this.쒃쓣 != null)
+            if (this.chart.ReduceOnlyMode && this.hkTimeSales != null)
             {
-                if (this.쒃쓣.Modifiers == ev.Modifiers ||
-                    this.쒃쓣.Key == ev.Key)
+                if (this.hkTimeSales.Modifiers == ev.Modifiers ||
+                    this.hkTimeSales.Key == ev.Key)
                 {
                     this.chart.ReduceOnlyMode = false;
                 }
@@ -363,7 +353,7 @@ namespace ChartPanel
                 // window.
                 this.Window.Invoke(() =>
                 {
-                    this.TimeSalesPanelRecreated();
+                    this.SetupTimeSalesPanel();
                 });
             }
             catch (Exception ex)
@@ -422,9 +412,9 @@ namespace ChartPanel
                 result.Add(this.PowerTradesPanel);
             }
 
-            if (this.쒃쓁 != null)
+            if (this.auxiliaryPlugin != null)
             {
-                result.Add(this.쒃쓁);
+                result.Add(this.auxiliaryPlugin);
             }
 
             result.AddRange(base.GetPanelsForSaveTemplate());
@@ -577,7 +567,7 @@ namespace ChartPanel
                 this.PowerTradesPanel = plugin;
                 this.Window.Invoke(() =>
                 {
-                    this.PowerTradesPanelRecreated();
+                    this.SetupPowerTradesPanel();
                 });
             }
             catch (Exception ex)
@@ -647,9 +637,9 @@ namespace ChartPanel
 
             // The first call records the current time zone as the baseline, so it is not reported
             // as a change.
-            if (this.쒃쒾.IsEmpty)
+            if (this.timeZone.IsEmpty)
             {
-                this.쒃쒾 = this.chart.Model.CurrentTimeZone;
+                this.timeZone = this.chart.Model.CurrentTimeZone;
             }
 
             // Chart cash item could be null if data is not received yet.
@@ -660,12 +650,12 @@ namespace ChartPanel
 
             // The stored zone is updated only after OnTimeZoneChanged runs, so a subclass override
             // still sees the previous value.
-            if (this.쒃쒾 != this.chart.Model.CurrentTimeZone)
+            if (this.timeZone != this.chart.Model.CurrentTimeZone)
             {
-                _ = this.쒃쒾;
+                _ = this.timeZone;
 
                 this.OnTimeZoneChanged();
-                this.쒃쒾 = this.chart.Model.CurrentTimeZone;
+                this.timeZone = this.chart.Model.CurrentTimeZone;
             }
         }
 
@@ -700,16 +690,16 @@ namespace ChartPanel
 
         private void ShowOeSharedPanel()
         {
-            if (this.쒃쓁 != null)
+            if (this.auxiliaryPlugin != null)
             {
-                this.Window.Invoke(this.ShowOeSharedPanelInternal);
+                this.Window.Invoke(this.ToggleOEvisibility);
             }
         }
 
         /// <summary>
         /// Gets the width of the oe panel.
         /// </summary>
-        private int OeWidth => (int)(this.쒃쓁?.GetSharedPropertyValue("size") ?? 113);
+        private int OeWidth => (int)(this.auxiliaryPlugin?.GetSharedPropertyValue("size") ?? 113);
 
         /// <summary>
         /// Represent the quantity property.
@@ -718,7 +708,7 @@ namespace ChartPanel
         protected double OeQuantity
         {
             // Returns 0 when the OE panel is absent, whatever value was last cached.
-            get { return (double)(this.쒃쓁?.GetSharedPropertyValue("quantity") ?? 0d); }
+            get { return (double)(this.auxiliaryPlugin?.GetSharedPropertyValue("quantity") ?? 0d); }
             set
             {
                 // Equal values are skipped, so the shared property is not set again and any
@@ -729,7 +719,7 @@ namespace ChartPanel
                 }
 
                 this.쒃쒩 = value;
-                this.쒃쓁?.SetSharedPropertyValue("quantity", value);
+                this.auxiliaryPlugin?.SetSharedPropertyValue("quantity", value);
             }
         }
 
@@ -864,12 +854,12 @@ namespace ChartPanel
 
             try
             {
-                this.쒃쓁 = plugin;
+                this.auxiliaryPlugin = plugin;
                 // Stored parameters are passed to the new OE panel before OeCreated runs on the UI
                 // thread.
                 if (this.쒃쓦 != null)
                 {
-                    this.쒃쓁.Populate(this.쒃쓦);
+                    this.auxiliaryPlugin.Populate(this.쒃쓦);
                 }
 
                 this.Window.Invoke(this.OeCreated);

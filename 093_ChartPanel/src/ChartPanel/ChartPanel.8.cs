@@ -8,15 +8,14 @@ namespace ChartPanel
     using System.Threading;
     using System.Threading.Tasks;
     using TradingPlatform.BusinessLayer;
+    using TradingPlatform.BusinessLayer.Native;
+    using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.View;
     using TradingPlatform.BusinessLayer.Utils;
     using TradingPlatform.PresentationLayer.Plugins;
     using TradingPlatform.PresentationLayer.Renderers.Chart;
-    using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Drawings;
-    using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.General;
     using TradingPlatform.PresentationLayer.Renderers.Toolbar;
     using TradingPlatform.PresentationLayer.Plugins.Services.Linking.EventArgs;
     using TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models.Scopes;
-    using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.General.View;
     using TradingPlatform.PresentationLayer.Plugins.Services.Linking;
     using TradingPlatform.PresentationLayer.Renderers.LadderView;
     using TradingPlatform.PresentationLayer.Plugins.Services.SymbolsMapping;
@@ -24,6 +23,9 @@ namespace ChartPanel
     using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
     using TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRenderers.PowerTrades;
     using TradingPlatform.PresentationLayer.Plugins.Hotkeys;
+    using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Drawings;
+    using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.General;
+    using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.General.View;
     public partial class ChartPanel : Plugin, IGetOrderParameters, IIndicatorSupportedPlugin, IAggregationSupportedPlugin, IDrawingToolSupportedPlugin, ISymbolsMappingDependency, ILinkable, ILinkingArgumentProvider, ILinkingArgumentHandler, ISupportGlobalRefreshAndReloadHistory
     {
         private bool stateFlag = true;
@@ -34,11 +36,11 @@ namespace ChartPanel
         {
             get
             {
-                return 쒃쒘;
+                return settingsForSymbolCacheActive;
             }
             set
             {
-                쒃쒘 = value;
+                settingsForSymbolCacheActive = value;
             }
         }
 
@@ -52,9 +54,9 @@ namespace ChartPanel
 
         protected override IHTMLNativeControl GetActiveBrowser()
         {
-            if (쒃쓁 != null)
+            if (auxiliaryPlugin != null)
             {
-                return 쒃쓁.Window?.Browser;
+                return auxiliaryPlugin.Window?.Browser;
             }
             return base.GetActiveBrowser();
         }
@@ -66,7 +68,7 @@ namespace ChartPanel
 
         void IAggregationSupportedPlugin.SetAggregation(HistoryAggregation historyAggregation, DateTimeRange dtr)
         {
-            ApplyAggregation(historyAggregation, dtr);
+            Instance_HistoryAggregationRangeSelected(historyAggregation, dtr);
         }
 
         void IDrawingToolSupportedPlugin.AddDrawingTool(TradingPlatform.BusinessLayer.Chart.DrawingType drawingType, IList<SettingItem> customSettings)
@@ -79,10 +81,10 @@ namespace ChartPanel
             try
             {
                 if (quickOEButtonViewController != null)
-                    ((ToolBarRendererImageButtonItem)quickOEButtonViewController).Checked = 쒃쓱.IsActive;
+                    ((ToolBarRendererImageButtonItem)quickOEButtonViewController).Checked = showQuickOrderEntryCommand.IsActive;
 
                 if (endofbarButtonViewController != null)
-                    ((ToolBarRendererImageButtonItem)endofbarButtonViewController).Checked = 쒃쓃.IsActive;
+                    ((ToolBarRendererImageButtonItem)endofbarButtonViewController).Checked = showEndOfBarChartCommand.IsActive;
 
                 topToolBarRenderer?.BGisDirty();
             }
@@ -194,7 +196,7 @@ namespace ChartPanel
                         // The tick distance from the old contract's close to the new one's, on the
                         // target symbol's tick grid. With a 0.25 tick, closes of 100.00 and 101.50
                         // give 6 ticks if the result is signed from last to first.
-                        adjustmentTicks = targetSymbol.CalculateTicks(last, first);
+                        adjustmentTicks = (int)targetSymbol.CalculateTicks(last, first);
                     }
 
 
@@ -310,7 +312,7 @@ namespace ChartPanel
                     // Order parameters are forwarded to the attached order entry panel. With no
                     // panel, or one that does not handle linking, the argument is dropped but
                     // reported as handled.
-                    if (쒃쓁 is ILinkingArgumentHandler handler)
+                    if (auxiliaryPlugin is ILinkingArgumentHandler handler)
                         return handler.HandleLinkingArgument(scope, argument);
                     return true;
 
@@ -323,7 +325,7 @@ namespace ChartPanel
         {
             // Returns null unless the order entry panel both provides an argument and that
             // argument is an OrderEntryLinkingArgument.
-            if (쒃쓁 is not ILinkingArgumentProvider provider ||
+            if (auxiliaryPlugin is not ILinkingArgumentProvider provider ||
                 !provider.TryGetLinkingArgument(LinkingScope.OrderParameters, out var argument) ||
                 argument is not OrderEntryLinkingArgument oelArgument)
                 return null;
@@ -505,7 +507,7 @@ namespace ChartPanel
             RestoreOeId = null;
             Window.InvokeAsync(() =>
             {
-                쒃쓁 = target;
+                auxiliaryPlugin = target;
                 ToggleOEvisibility();
                 return true;
             });
@@ -522,7 +524,7 @@ namespace ChartPanel
                 {
                     Aggregation = CurrentHistoryAggregation,
                     Range = chart.Model.Range,
-                    OnSelectedValueCallback = ApplyAggregation
+                    OnSelectedValueCallback = Instance_HistoryAggregationRangeSelected
                 }).Add(Strings.ScreenLocationKey, topToolBarRenderer.PointToScreen(bounds.X - 1, bounds.Bottom + 3))
             });
             return true;
@@ -608,7 +610,7 @@ namespace ChartPanel
         {
             // Assumes the order entry panel has been assigned; it is called only after
             // CreateOrderEntry sets it.
-            쒃쓁.Window.Layout.Visible = IsOeVisible;
+            auxiliaryPlugin.Window.Layout.Visible = IsOeVisible;
             OnLayoutUpdated();
         }
 
@@ -647,7 +649,7 @@ namespace ChartPanel
                 if (chartPanel != null && chartPanel.EnabledKeyBoardTrading)
                 {
                     Core.Instance.Loggers.Log(chartPanel.Title + " " + this.Information.Id, LoggingLevel.Trading, null);
-                    ((ISharedProperties)chartPanel.쒃쓁)?.SetSharedPropertyValue(Strings.SharedMouseClickType, Strings.MouseClickTypeSellMarket);
+                    ((ISharedProperties)chartPanel.auxiliaryPlugin)?.SetSharedPropertyValue(Strings.SharedMouseClickType, Strings.MouseClickTypeSellMarket);
                 }
             }
         }
@@ -667,7 +669,7 @@ namespace ChartPanel
                 if (chartPanel != null && chartPanel.EnabledKeyBoardTrading)
                 {
                     Core.Instance.Loggers.Log(chartPanel.Title + " " + this.Information.Id, LoggingLevel.Trading, null);
-                    ((ISharedProperties)chartPanel.쒃쓁)?.SetSharedPropertyValue(Strings.SharedMouseClickType, Strings.MouseClickTypeBuyMarket);
+                    ((ISharedProperties)chartPanel.auxiliaryPlugin)?.SetSharedPropertyValue(Strings.SharedMouseClickType, Strings.MouseClickTypeBuyMarket);
                 }
             }
         }

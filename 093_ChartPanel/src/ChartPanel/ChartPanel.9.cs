@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Chart;
-using TradingPlatform.PresentationLayer.Indicators.Settings;
 using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.Hotkeys;
@@ -455,7 +454,7 @@ public partial class ChartPanel
         }
     }
 
-    public class BarByBarMovingHotkey : Hotkey
+    public partial class BarByBarMovingHotkey : Hotkey
     {
         /// <summary>
         /// There is no Action override, so pressing F12 runs only the base hotkey behaviour.

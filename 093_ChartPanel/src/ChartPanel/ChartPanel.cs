@@ -9,26 +9,21 @@ namespace ChartPanel
     using TradingPlatform.BusinessLayer.Native;
     using TradingPlatform.PresentationLayer.Plugins;
     using TradingPlatform.PresentationLayer.Plugins.Hotkeys;
-    using TradingPlatform.PresentationLayer.Plugins.Hotkeys.Custom;
     using TradingPlatform.PresentationLayer.Plugins.Renderers;
     using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.Controller;
     using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.Model;
     using TradingPlatform.PresentationLayer.Plugins.Services.Linking;
     using TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models;
     using TradingPlatform.PresentationLayer.Plugins.Services.SymbolsMapping;
+    using TradingPlatform.PresentationLayer.Plugins.Hotkeys.Custom;
+    using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.General.View;
+    using Scopes = TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models.Scopes;
     using TradingPlatform.PresentationLayer.Renderers.LadderView;
     using TradingPlatform.PresentationLayer.Renderers.Chart;
-    using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.General.Chart;
-    using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.General.View;
-    using TradingPlatform.PresentationLayer.Renderers.Chart.CompositeToolsCache;
-    using TradingPlatform.PresentationLayer.Renderers.Chart.Models.Options;
-    using TradingPlatform.PresentationLayer.Renderers.Chart.Models.Options.Impl;
-    using TradingPlatform.PresentationLayer.Renderers.Chart.Utils;
-    using TradingPlatform.PresentationLayer.Renderers.Chart.VABase.Settings;
-    using TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysis;
     using TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRenderers.PowerTrades;
-    using TradingPlatform.PresentationLayer.Renderers.Common;
     using TradingPlatform.PresentationLayer.Renderers.Toolbar;
+    using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.General.View;
+    using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.View;
     using Point = System.Drawing.Point;
     using TimeZone = TradingPlatform.BusinessLayer.TimeZone;
 
@@ -128,7 +123,7 @@ namespace ChartPanel
             // stored state; the setter must be used to apply changes.
             get => new List<SettingItem>
             {
-                new SettingItemGroup(a.bj.쓀쓛(), global::쓺.쓺쓤.Settings, QuantitiesCount)
+                new SettingItemGroup(a.bj.쓀쓛(), DrawingToolsRegistry.Settings, QuantitiesCount)
                 {
                     VisibilityMode = VisibilityMode.Hidden
                 },
@@ -153,7 +148,7 @@ namespace ChartPanel
                 {
                     // The cast throws if the stored value is not a List<SettingItem>; no catch
                     // covers this assignment.
-                    global::쓺.쓺쓤.Settings = (List<SettingItem>)settingItem.Value;
+                    DrawingToolsRegistry.Settings = (List<SettingItem>)settingItem.Value;
                 }
 
                 if (settingsHolder.TryGetValue(a.bj.쓀쓸(), out settingItem))
@@ -463,7 +458,7 @@ namespace ChartPanel
         /// Falls back to 1 when there is no analysis tab or it returns no value. A non-null value
         /// that is not an int throws on the cast.
         /// </summary>
-        protected int OeAlignment => (int)(_AnalysisTab?.GetSharedPropertyValue(a.bj.쓀쓝()) ?? 1);
+        protected OeAlignment OeAlignment => (OeAlignment)(int)(_AnalysisTab?.GetSharedPropertyValue(a.bj.쓀쓝()) ?? 1);
 
         #endregion Properties
 

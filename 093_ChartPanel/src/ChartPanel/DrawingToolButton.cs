@@ -106,9 +106,9 @@ namespace ChartPanel
         {
             if(NeedSeparator)
             {
-                base.BindedObject.InsertTemplate(a.bj.쓀쒀(), $"{ToolType}{a.bj.쒫()}{a.bj.쓀쒀()}", ParentId, HtmlInsertPosition.BeforeBegin);
+                base.BindedObject.InsertTemplate(a.bj.쓀쒀(), $"{ToolType}{a.bj.쒫()}{a.bj.쓀쒀()}", DrawingsContainerId, HtmlInsertPosition.BeforeBegin);
             }
-            base.BindedObject.InsertTemplate(base.TemplateName, $"{ToolType}{a.bj.쒫()}{a.bj.쓀쒍()}", ParentId, HtmlInsertPosition.Content);
+            base.BindedObject.InsertTemplate(base.TemplateName, $"{ToolType}{a.bj.쒫()}{a.bj.쓀쒍()}", DrawingsContainerId, HtmlInsertPosition.Content);
             button = new ButtonViewController(base.BindedObject, ToolType.ToString());
             // The style class comes from the registry, so a tool without an icon entry throws
             // here.
@@ -129,7 +129,7 @@ namespace ChartPanel
         {
             button.Dispose();
             base.BindedObject.UpdateHtml($"{ToolType}{a.bj.쒫()}{a.bj.쓀쒍()}", HtmlAction.RemoveNode, string.Empty);
-            base.BindedObject.UpdateHtml($"{ToolType}{a.bj.쒫()}{a.bj.쓀쒀()}", HtmlAction.RemoveNode, ParentId);
+            base.BindedObject.UpdateHtml($"{ToolType}{a.bj.쒫()}{a.bj.쓀쒀()}", HtmlAction.RemoveNode, DrawingsContainerId);
             base.Dispose();
         }
         /// <summary>

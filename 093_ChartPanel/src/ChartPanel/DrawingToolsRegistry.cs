@@ -11,7 +11,7 @@ namespace ChartPanel
     /// glyph and style class, and holds the favourite list that settings restore. Every member is
     /// static, so all charts in the process share one favourite list and one set of event handlers.
     /// </summary>
-    internal static class DrawingToolsRegistry
+    internal static partial class DrawingToolsRegistry
     {
         private const string TrendGroupName = "Trend";
         private const string GeometryGroupName = "Geometry";

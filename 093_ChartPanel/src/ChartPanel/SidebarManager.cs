@@ -5,17 +5,18 @@ namespace ChartPanel
     using System.Drawing;
     using System;
     using TradingPlatform.BusinessLayer;
+    using Uids = global::ChartPanel.Resources.Uids;
     using TradingPlatform.BusinessLayer.Chart;
     using TradingPlatform.PresentationLayer.Plugins;
     using TradingPlatform.PresentationLayer.Plugins.Resources;
     using TradingPlatform.PresentationLayer.Renderers.Chart;
     using TradingPlatform.PresentationLayer.Renderers.Chart.Commands;
+    using TradingPlatform.PresentationLayer.Renderers.Chart.Extensions;
+    using TradingPlatform.PresentationLayer.Renderers.Toolbar;
     using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Drawings;
     using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Indicators;
     using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Overlays;
     using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Trading;
-    using TradingPlatform.PresentationLayer.Renderers.Chart.Extensions;
-    using TradingPlatform.PresentationLayer.Renderers.Toolbar;
 
     /// <summary>
     /// Builds and manages the chart's side toolbar. It covers indicator, overlay and alert buttons,
@@ -209,14 +210,14 @@ namespace ChartPanel
             // The dictionary must exist before the favourite loop and before AllowDrawings or
             // Localize run, since all three use it.
             this.drawingbuttons = [];
-            foreach (DrawingType key in FavoriteDrawingTools.FavoriteTools)
+            foreach (DrawingType key in DrawingToolsRegistry.FavoriteTools)
             {
                 AddFavoriteToolsButton(key);
             }
 
             // These subscriptions are undone in Dispose with the same method groups.
-            FavoriteDrawingTools.SubscribeAdded(OnFavoriteDrawingAdded);
-            FavoriteDrawingTools.SubscribeRemoved(RemoveFavoriteToolsButton);
+            DrawingToolsRegistry.SubscribeAdded(OnFavoriteDrawingAdded);
+            DrawingToolsRegistry.SubscribeRemoved(RemoveFavoriteToolsButton);
             // When the chart cancels tool creation, the checked favourite button is unchecked.
             chart.NewToolStrategy.OnCancelToolCreation += OldDrawingToolCancelToolCreation;
         }
@@ -242,8 +243,8 @@ namespace ChartPanel
         {
             // Unsubscribing first stops favourite changes from reaching this instance after its
             // toolbar is disposed.
-            FavoriteDrawingTools.UnsubscribeAdded(OnFavoriteDrawingAdded);
-            FavoriteDrawingTools.UnsubscribeRemoved(RemoveFavoriteToolsButton);
+            DrawingToolsRegistry.UnsubscribeAdded(OnFavoriteDrawingAdded);
+            DrawingToolsRegistry.UnsubscribeRemoved(RemoveFavoriteToolsButton);
             this.toolbar?.Dispose();
         }
 

@@ -6,6 +6,8 @@ namespace ChartPanel
     /// </summary>
     internal static class Strings
     {
+        internal const string PowerTradesAreaSelected = nameof(PowerTradesAreaSelected);
+        internal const string PowerTradesClearAll = nameof(PowerTradesClearAll);
         internal const string ExportFailed = nameof(ExportFailed);
         internal const string ExportedData = nameof(ExportedData);
         internal const string HotkeyGroupName = nameof(HotkeyGroupName);

@@ -235,7 +235,7 @@ namespace ChartPanel
                 Height = BUTTON_WIDTH,
                 Mode = ToolBarRendererImageButtonItemMode.Mode1,
                 Padding = BUTTON_PADDING,
-                Glyph = '\ue99b',
+                Glyph = "\ue99b",
                 Checked = false,
                 HorizontalAligment = ToolBarRendererBaseItemHorizontalAligment.Left
             });
@@ -341,72 +341,72 @@ namespace ChartPanel
                     // While this overlay loads, its glyph alternates between null and the icon,
                     // drawn in the warning colour. Once loading ends, the glyph is restored and
                     // the success colour is used, so a button never stays blank after loading.
-                    ClusterBtn.Glyph = prevIsPaintModeState ? null : '\ue99b';
+                    ClusterBtn.Glyph = prevIsPaintModeState ? null : "\ue99b";
                     ClusterBtn.FontBrushActive = warningBrush;
                 }
                 else
                 {
-                    ClusterBtn.Glyph = '\ue99b';
+                    ClusterBtn.Glyph = "\ue99b";
                     ClusterBtn.FontBrushActive = successBrush;
                 }
                 ClusterBtn.Enabled = active;
 
                 if (chart.VolumeAnalysisRenderersSet.TimeHistogramIsLoading)
                 {
-                    DrawHistogramBtn.Glyph = prevIsPaintModeState ? null : '\ue99b';
+                    DrawHistogramBtn.Glyph = prevIsPaintModeState ? null : "\ue99b";
                     DrawHistogramBtn.FontBrushActive = warningBrush;
                 }
                 else
                 {
-                    DrawHistogramBtn.Glyph = '\ue99b';
+                    DrawHistogramBtn.Glyph = "\ue99b";
                     DrawHistogramBtn.FontBrushActive = successBrush;
                 }
                 DrawHistogramBtn.Enabled = active;
 
                 if (chart.VolumeAnalysisRenderersSet.TimeStatisticsIsLoading)
                 {
-                    HistogramBtn.Glyph = prevIsPaintModeState ? null : '\ue99b';
+                    HistogramBtn.Glyph = prevIsPaintModeState ? null : "\ue99b";
                     HistogramBtn.FontBrushActive = warningBrush;
                 }
                 else
                 {
-                    HistogramBtn.Glyph = '\ue99b';
+                    HistogramBtn.Glyph = "\ue99b";
                     HistogramBtn.FontBrushActive = successBrush;
                 }
                 HistogramBtn.Enabled = active;
 
                 if (chart.VolumeAnalysisRenderersSet.StepProfileIsLoading)
                 {
-                    StepProfileBtn.Glyph = prevIsPaintModeState ? null : '\ue99b';
+                    StepProfileBtn.Glyph = prevIsPaintModeState ? null : "\ue99b";
                     StepProfileBtn.FontBrushActive = warningBrush;
                 }
                 else
                 {
-                    StepProfileBtn.Glyph = '\ue99b';
+                    StepProfileBtn.Glyph = "\ue99b";
                     StepProfileBtn.FontBrushActive = successBrush;
                 }
                 StepProfileBtn.Enabled = active;
 
                 if (chart.VolumeAnalysisRenderersSet.LeftProfileIsLoading)
                 {
-                    LeftProfileBtn.Glyph = prevIsPaintModeState ? null : '\ue99b';
+                    LeftProfileBtn.Glyph = prevIsPaintModeState ? null : "\ue99b";
                     LeftProfileBtn.FontBrushActive = warningBrush;
                 }
                 else
                 {
-                    LeftProfileBtn.Glyph = '\ue99b';
+                    LeftProfileBtn.Glyph = "\ue99b";
                     LeftProfileBtn.FontBrushActive = successBrush;
                 }
                 LeftProfileBtn.Enabled = active;
 
                 if (chart.VolumeAnalysisRenderersSet.RightProfileIsLoading)
                 {
-                    RightProfileBtn.Glyph = prevIsPaintModeState ? null : '\ue99b';
+                    RightProfileBtn.Glyph = prevIsPaintModeState ? null : "\ue99b";
                     RightProfileBtn.FontBrushActive = warningBrush;
                 }
                 else
                 {
-                    RightProfileBtn.Glyph = '\ue99b';
+                    RightProfileBtn.Glyph = "\ue99b";
                     RightProfileBtn.FontBrushActive = successBrush;
                 }
                 RightProfileBtn.Enabled = active;
@@ -415,12 +415,12 @@ namespace ChartPanel
                 MeasureBtn.Enabled = active;
                 if (chart.PowerTradesRenderer.IsLoading)
                 {
-                    PowerTradesBtn.Glyph = prevIsPaintModeState ? null : '\ue99b';
+                    PowerTradesBtn.Glyph = prevIsPaintModeState ? null : "\ue99b";
                     PowerTradesBtn.FontBrushActive = warningBrush;
                 }
                 else
                 {
-                    PowerTradesBtn.Glyph = '\ue99b';
+                    PowerTradesBtn.Glyph = "\ue99b";
                     PowerTradesBtn.FontBrushActive = successBrush;
                 }
 
@@ -434,12 +434,12 @@ namespace ChartPanel
                     VIPAnalysisLineToolView customToolProfileView = chart.ToolsRenderer.AllTools.FirstOrDefault(x => x is VIPAnalysisLineToolView) as VIPAnalysisLineToolView;
                     if (customToolProfileView != null && ((VIPAnalysisDataCacheTool)(object)customToolProfileView.dataCacheTool).LoadingTaskInProcess && ((VIPAnalysisDataCacheTool)(object)customToolProfileView.dataCacheTool).LoadingTaskWasInitiazed)
                     {
-                        POCBtn.Glyph = prevIsPaintModeState ? null : '\ue99b';
+                        POCBtn.Glyph = prevIsPaintModeState ? null : "\ue99b";
                         POCBtn.FontBrushActive = warningBrush;
                     }
                     else
                     {
-                        POCBtn.Glyph = '\ue99b';
+                        POCBtn.Glyph = "\ue99b";
                         POCBtn.FontBrushActive = successBrush;
                     }
 
@@ -448,12 +448,12 @@ namespace ChartPanel
 
                 if (chart.VolumeAnalysisRenderersSet.VwapIsLoading)
                 {
-                    POIBtn.Glyph = prevIsPaintModeState ? null : '\ue99b';
+                    POIBtn.Glyph = prevIsPaintModeState ? null : "\ue99b";
                     POIBtn.FontBrushActive = warningBrush;
                 }
                 else
                 {
-                    POIBtn.Glyph = '\ue99b';
+                    POIBtn.Glyph = "\ue99b";
                     POIBtn.FontBrushActive = successBrush;
                 }
                 POIBtn.Enabled = active;
@@ -744,7 +744,7 @@ namespace ChartPanel
             int textCorrectionx = mode == ToolBarRendererButtonItemContentType.Icon ? -3 : 0;
             var button = new SimpleToolBarButton(checkable, uncheckable)
             {
-                Glyph = '\ue99b',
+                Glyph = "\ue99b",
                 Mode = ToolBarRendererImageButtonItemMode.Mode1,
                 ColorStyle = ToolBarRendererButtonItemColorStyle.Style2,
                 ContentType = mode,

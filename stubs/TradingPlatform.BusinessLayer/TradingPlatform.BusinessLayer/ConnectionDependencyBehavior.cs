@@ -11,5 +11,6 @@ namespace TradingPlatform.BusinessLayer
         NoDependency,
         OneConnection,
         TakeIntoAccountOnlyOneConnectionWhenConnected,
+        And = AllDependenorviFenionsMustBeConnected,
     }
 }

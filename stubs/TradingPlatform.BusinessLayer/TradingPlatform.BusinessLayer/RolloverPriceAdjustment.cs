@@ -6,8 +6,10 @@ namespace TradingPlatform.BusinessLayer
     {
         Auto,
         Manual,
+        Disabled,
         // the same two under the names of another version of the platform (the futures rollover screen's)
         Enabled = Auto,
         Custom = Manual,
+        YesUseCloseValue = Auto,
     }
 }

@@ -10,5 +10,6 @@ namespace TradingPlatform.BusinessLayer
         ManualChange = UserInput,
         Manually = UserInput,
         User = UserInput,
+        UI = UserInput,
     }
 }

@@ -33,5 +33,6 @@ namespace TradingPlatform.BusinessLayer
         Spread,
         FORWARD,
         Bond,
+        FUNDAMENTAL,
     }
 }

@@ -5,6 +5,7 @@ namespace TradingPlatform.BusinessLayer
     {
         DEFAULT,
         TICKS,
+        Crypto,
         Real = DEFAULT,
         VOLUME = DEFAULT,
     }

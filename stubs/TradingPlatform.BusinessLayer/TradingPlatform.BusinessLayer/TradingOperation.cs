@@ -5,5 +5,6 @@ namespace TradingPlatform.BusinessLayer
     {
         Buy,
         Sell,
+        PlaceOrder,
     }
 }

@@ -9,5 +9,6 @@ namespace TradingPlatform.BusinessLayer
         OK = Allowed,
         Failure = NotAllowed,
         Success = Allowed,
+        Allow = Allowed,
     }
 }

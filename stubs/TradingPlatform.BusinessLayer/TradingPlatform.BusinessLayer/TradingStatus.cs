@@ -7,5 +7,6 @@ namespace TradingPlatform.BusinessLayer
         Connected,
         Allowed = Connected,
         Locked,
+        Started = Connected,
     }
 }

@@ -28,5 +28,6 @@ namespace TradingPlatform.BusinessLayer
         Hide = Hidden,
         Never = AlwaysInvisible,
         Always = Visible,
+        NotVisible = Invisible,
     }
 }

@@ -6,5 +6,14 @@ namespace TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.View
         Symbol,
         Period,
         Range,
+        SymbolChanged,
+        AggregationChanged,
+        RangeChanged,
+        SymbolDataProviderChanged,
+        ChartType,
+        CurrentChartType,
+        Styles,
+        StyleChanged,
+        InvalidBars,
     }
 }

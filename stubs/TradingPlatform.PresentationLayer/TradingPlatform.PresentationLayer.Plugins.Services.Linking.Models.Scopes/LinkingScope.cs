@@ -7,15 +7,19 @@ namespace TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models.Scop
         public static readonly LinkingScope Account = new AccountLinkingScope();
         public static readonly LinkingScope OrderParameters = new OrderParametersLinkingScope();
 
+        protected LinkingScope()
+        {
+        }
+
         protected LinkingScope(string id, bool isEnabledByDefault)
         {
             this.Id = id;
             this.IsEnabledByDefault = isEnabledByDefault;
         }
 
-        public string Id { get; }
-        public string Name => this.Id;
-        public bool IsEnabledByDefault { get; }
+        public virtual string Id { get; }
+        public virtual string Name => this.Id;
+        public virtual bool IsEnabledByDefault { get; }
 
         public override string ToString() => this.Name;
     }

@@ -3,6 +3,6 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
     public partial class ViewController
     {
-        public object Tag { get; set; }
+        public virtual object Tag { get; set; }
     }
 }

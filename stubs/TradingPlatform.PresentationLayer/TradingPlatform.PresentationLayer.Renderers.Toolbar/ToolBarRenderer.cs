@@ -23,7 +23,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
 
         public List<ToolBarRendererBaseItem> Items { get; } = new List<ToolBarRendererBaseItem>();
 
-        public NativeThickness Padding { get; set; }
+        public NativeThickness Padding;
 
         public T AddItem<T>(T item)
             where T : ToolBarRendererBaseItem

@@ -9,7 +9,7 @@ namespace ChartPanel.Internal
     /// The base of the collectors whose columns are values of the chart's main series (each column's ValueKey is the
     /// PriceType read for its cells); hidden columns add no cell (defined nowhere in the repo; written from its callers).
     /// </summary>
-    internal abstract class ChartDataCollectorBase : ChartPanel.Export.IChartDataCollector
+    internal abstract class ChartDataCollectorBase : global::ChartPanel.Export.IChartDataCollector
     {
         protected readonly Chart chart;
 

@@ -48,6 +48,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.LadderView
         /// <summary>
         /// Moves only the limit price of a stop limit order.
         /// </summary>
-        MoveStopLimitLimitPrice
+        MoveStopLimitLimitPrice,
+        ShowChartContextMenu,
     }
 }

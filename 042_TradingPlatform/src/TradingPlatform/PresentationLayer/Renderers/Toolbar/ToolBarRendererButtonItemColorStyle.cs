@@ -7,6 +7,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
         /// </summary>
         Custom,
         Default,
-        Accent, WithChecked
+        Accent, WithChecked,
+        Style2,
     }
 }

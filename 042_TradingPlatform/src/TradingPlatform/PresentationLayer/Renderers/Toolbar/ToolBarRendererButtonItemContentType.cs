@@ -11,9 +11,11 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
         ImageAndText = ImageWithText,
         ImageText = ImageWithText,
         ImageWithSuffix,
+        Icon = Image,
         Symbol,
         TextOnly = Text,
         ImageOnly = Image,
         TextAndFrame,
+        All,
     }
 }

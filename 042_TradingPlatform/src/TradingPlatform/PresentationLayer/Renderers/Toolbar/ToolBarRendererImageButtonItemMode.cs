@@ -6,6 +6,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
     public enum ToolBarRendererImageButtonItemMode
     {
         Image,
-        Glyph
+        Glyph,
+        Transparent,
+        Check,
+        Mode1,
     }
 }

@@ -6,6 +6,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
     public enum ToolBarRendererPlacingType
     {
         Horisontal,
-        Vertical
+        Vertical,
+        SeparatedBlock,
     }
 }

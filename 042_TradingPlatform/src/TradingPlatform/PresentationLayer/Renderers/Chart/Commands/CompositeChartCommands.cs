@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using TradingPlatform.PresentationLayer.Commands.Primitives;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart.Commands
 {

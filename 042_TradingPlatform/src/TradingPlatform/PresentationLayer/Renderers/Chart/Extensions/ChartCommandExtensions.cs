@@ -1,7 +1,6 @@
 using System;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
-using TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow;
 
 #nullable disable
 namespace TradingPlatform.PresentationLayer.Renderers.Chart.Extensions;

@@ -1,7 +1,4 @@
 using System;
-using TradingPlatform.PresentationLayer.Commands.Primitives;
-using TradingPlatform.PresentationLayer.Controls;
-using TradingPlatform.PresentationLayer.VolumeAnalysis.Primitives;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnalysis
 {

@@ -21,6 +21,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRender
         /// None has value 3, not 0, so a default value of this enum means Full.
         /// </summary>
         [Description("None")]
-        None = 3
+        None = 3,
+        PriceArea,
     }
 }

@@ -1,0 +1,22 @@
+// Stand-in for the trading platform's API: what a plug-in's settings become when the platform saves them into a template,
+// applies a template, duplicates the plug-in, or keeps them per symbol. The base keeps them as they are.
+using System.Collections.Generic;
+using TradingPlatform.BusinessLayer;
+
+namespace TradingPlatform.PresentationLayer.Plugins
+{
+    public abstract partial class Plugin
+    {
+        public virtual IList<SettingItem> SettingsForSymbol => new List<SettingItem>();
+
+        public virtual object GetDuplicateParameters() => null;
+
+        public virtual IList<SettingItem> FilterPluginSettingsBeforeSavingIntoTemplate(IList<SettingItem> settings) => settings;
+
+        protected virtual IList<SettingItem> FilterSettingsForDublicate(IList<SettingItem> settings) => settings;
+
+        protected virtual IList<SettingItem> FilterSettingsBeforeApplyTemplate(IList<SettingItem> settings) => settings;
+
+        protected virtual void ApplyTemplate(IList<SettingItem> settings) => this.Settings = this.FilterSettingsBeforeApplyTemplate(settings);
+    }
+}

@@ -1,0 +1,29 @@
+// Stand-in for the trading platform's API: the chart command that shows or hides one of the chart's five step profiles (1 to 5).
+
+namespace TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnalysis
+{
+    public partial class SetStepProfileVisibilityChartCommand : IChartCommand, ICheckable
+    {
+        private readonly Chart chart;
+        private readonly ChartBaseRenderer renderer;
+
+        public SetStepProfileVisibilityChartCommand(Chart chart, int number)
+        {
+            this.chart = chart;
+            this.renderer = chart.VolumeAnalysisRenderersSet.StepProfileRenderer(number);
+        }
+
+        public bool Visible => true;
+
+        public bool Enabled => this.chart != null;
+
+        public string VisualName => nameof(SetStepProfileVisibilityChartCommand);
+
+        public bool IsActive => this.renderer.Visible;
+
+        public void Execute()
+        {
+            this.renderer.Visible = !this.renderer.Visible;
+        }
+    }
+}

@@ -1,0 +1,50 @@
+// Stand-in for the trading platform's API: the chart's volume-analysis renderers (clusters, profiles, time statistics and
+// histogram, VWAP lines), each allowed (shown) or not, and whether each is still loading its data.
+namespace TradingPlatform.PresentationLayer.Renderers.Chart
+{
+    public partial class VolumeAnalysisRenderersSet
+    {
+        public ChartBaseRenderer ClusterChartRenderer { get; } = new ChartVolumeAnalysisRenderer { Visible = false };
+        public ChartBaseRenderer LeftProfileRenderer { get; } = new ChartVolumeAnalysisRenderer { Visible = false };
+        public ChartBaseRenderer RightProfileRenderer { get; } = new ChartVolumeAnalysisRenderer { Visible = false };
+        public ChartBaseRenderer TimeStatisticRenderer { get; } = new ChartVolumeAnalysisRenderer { Visible = false };
+        public ChartBaseRenderer TimeHistogramRenderer { get; } = new ChartVolumeAnalysisRenderer { Visible = false };
+        public ChartStepProfileRenderer StepProfileRenderer1 { get; } = new ChartStepProfileRenderer { Visible = false };
+        public ChartStepProfileRenderer StepProfileRenderer2 { get; } = new ChartStepProfileRenderer { Visible = false };
+        public ChartStepProfileRenderer StepProfileRenderer3 { get; } = new ChartStepProfileRenderer { Visible = false };
+        public ChartStepProfileRenderer StepProfileRenderer4 { get; } = new ChartStepProfileRenderer { Visible = false };
+        public ChartStepProfileRenderer StepProfileRenderer5 { get; } = new ChartStepProfileRenderer { Visible = false };
+        public ChartVwapRenderer VwapRenderer1 { get; } = new ChartVwapRenderer { Visible = false };
+        public ChartVwapRenderer VwapRenderer2 { get; } = new ChartVwapRenderer { Visible = false };
+        public ChartVwapRenderer VwapRenderer3 { get; } = new ChartVwapRenderer { Visible = false };
+        public ChartVwapRenderer VwapRenderer4 { get; } = new ChartVwapRenderer { Visible = false };
+        public ChartVwapRenderer VwapRenderer5 { get; } = new ChartVwapRenderer { Visible = false };
+
+        public bool AllowCluster { get => this.ClusterChartRenderer.Visible; set => this.ClusterChartRenderer.Visible = value; }
+        public bool AllowStepProfile { get => this.StepProfileRenderer1.Visible; set => this.StepProfileRenderer1.Visible = value; }
+        public bool AllowLeftProfile { get => this.LeftProfileRenderer.Visible; set => this.LeftProfileRenderer.Visible = value; }
+        public bool AllowRightProfile { get => this.RightProfileRenderer.Visible; set => this.RightProfileRenderer.Visible = value; }
+        public bool AllowTimeStatistics { get => this.TimeStatisticRenderer.Visible; set => this.TimeStatisticRenderer.Visible = value; }
+        public bool AllowTimeHistogram { get => this.TimeHistogramRenderer.Visible; set => this.TimeHistogramRenderer.Visible = value; }
+        public bool AllowVWAP { get => this.VwapRenderer1.Visible; set => this.VwapRenderer1.Visible = value; }
+        public bool AllowPowerTrades { get; set; }
+
+        /// <summary>The step profile of that number (1 to 5).</summary>
+        public ChartStepProfileRenderer StepProfileRenderer(int number) =>
+            new[] { this.StepProfileRenderer1, this.StepProfileRenderer2, this.StepProfileRenderer3, this.StepProfileRenderer4, this.StepProfileRenderer5 }[number - 1];
+
+        /// <summary>The VWAP line of that number (1 to 5).</summary>
+        public ChartVwapRenderer VwapRenderer(int number) =>
+            new[] { this.VwapRenderer1, this.VwapRenderer2, this.VwapRenderer3, this.VwapRenderer4, this.VwapRenderer5 }[number - 1];
+
+        public VolumeAnalysisGeneralSettings GeneralSettings { get; } = new VolumeAnalysisGeneralSettings();
+
+        public bool ClusterIsLoading { get; set; }
+        public bool StepProfileIsLoading { get; set; }
+        public bool LeftProfileIsLoading { get; set; }
+        public bool RightProfileIsLoading { get; set; }
+        public bool TimeStatisticsIsLoading { get; set; }
+        public bool TimeHistogramIsLoading { get; set; }
+        public bool VwapIsLoading { get; set; }
+    }
+}
