@@ -2,24 +2,24 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Plugins;
-using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.Controller;
-using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.View;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
 
 namespace PlatformHost
 {
     /// <summary>
-    /// The platform's part for the chart (093's panels drive the host chart, which isn't here): connects a vendor, sets the
-    /// symbol on the stand-in chart as the chart panel does, prints the bars it loads, and with export= exports them as
-    /// the panel's export does (its exporter handed to the exporter screen, whose Save answers the file dialog).
+    /// The platform's part for the chart: connects a vendor, opens 093's chart panel from its GetInfo() in a stand-in
+    /// window, hands it the range and the period (as linked panels do) and the symbol, prints the bars that its chart
+    /// loads, and with export= exports them as the panel's export does (its exporter handed to the exporter screen, whose
+    /// Save answers the file dialog).
     /// </summary>
     public static class ChartCommands
     {
-        public const string Usage = "chart <vendor> symbol=NAME [data=FILE] [from=UTC to=UTC] [export=FILE.csv] [Setting=value ...]   show a symbol's bars on a chart, export them";
+        public const string Usage = "chart <vendor> symbol=NAME [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [Setting=value ...]   show a symbol's bars in the chart panel, export them";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -32,6 +32,7 @@ namespace PlatformHost
             using var standIns = options.Remove("data", out string data) ? new ConnectionCommands.StandIns(data, options) : null;
             bool ranged = options.Remove("from", out string from) & options.Remove("to", out string to);
             options.Remove("export", out string exportFile);
+            var minutes = options.Remove("minutes", out string period) ? int.Parse(period, CultureInfo.InvariantCulture) : 0;
             foreach (var offer in registry.Offers.Where(o => o.Kind == "plug-in"))
                 Application.Instance.RegisterPlugin(offer.Type);
 
@@ -42,10 +43,16 @@ namespace PlatformHost
                 return 1;
             try
             {
-                var chart = new Chart();
+                var window = NativeWindow.Open(typeof(ChartPanel.ChartPanel));
+                var panel = (ChartPanel.ChartPanel)window.Plugin;
                 if (ranged)
-                    chart.Model.Range = new DateTimeRange(Utc(from), Utc(to));
-                chart.Controller.ExecuteCommand(new ChartMvcCommand(ModelDataType.Symbol), Core.Instance.Symbols.First(s => s.Connection == connection && s.Name == symbolName));
+                    panel.HandleLinkingArgument(new ChartPanel.HistoryRangeLinkingScope(), new DateTimeRange(Utc(from), Utc(to)));
+                if (minutes > 0)
+                    panel.HandleLinkingArgument(new ChartPanel.HistoryAggregationLinkingScope(), new HistoryAggregationTime(new Period(BasePeriod.Minute, minutes), HistoryType.Last));
+                panel.CurrentSymbol = Core.Instance.Symbols.First(s => s.Connection == connection && s.Name == symbolName);
+                // The panel's chart (the host's, not public): what it shows is printed.
+                var chart = (Chart)typeof(ChartPanel.ChartPanel).GetField("chart", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
+                Console.WriteLine($"{window.Plugin.Title}");
                 var bars = chart.MainCashItemSeries.CashItem;
                 Console.WriteLine($"{symbolName} {chart.Model.Aggregation.Name}: {bars.Count} bars");
                 for (int i = bars.Count - 1; i >= 0; i--)

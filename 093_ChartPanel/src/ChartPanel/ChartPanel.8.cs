@@ -81,10 +81,10 @@ namespace ChartPanel
             try
             {
                 if (quickOEButtonViewController != null)
-                    ((ToolBarRendererImageButtonItem)quickOEButtonViewController).Checked = showQuickOrderEntryCommand.IsActive;
+                    quickOEButtonViewController.Checked = showQuickOrderEntryCommand.IsActive;
 
                 if (endofbarButtonViewController != null)
-                    ((ToolBarRendererImageButtonItem)endofbarButtonViewController).Checked = showEndOfBarChartCommand.IsActive;
+                    endofbarButtonViewController.Checked = showEndOfBarChartCommand.IsActive;
 
                 topToolBarRenderer?.BGisDirty();
             }
@@ -254,7 +254,7 @@ namespace ChartPanel
             this.Populate(null);
         }
 
-        public LinkingState LinkingState => this.GetService<LinkingPluginService>().LinkingState;
+        public LinkingState LinkingState => this.GetService<LinkingPluginService>()?.LinkingState ?? default;
         public event EventHandler<LinkingEntityEventArgs> LinkingStateChanged
         {
             add => this.GetService<LinkingPluginService>().LinkingStateChanged += value;

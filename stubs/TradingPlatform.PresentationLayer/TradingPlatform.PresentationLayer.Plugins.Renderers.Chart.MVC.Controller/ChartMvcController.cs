@@ -1,5 +1,6 @@
 // Stand-in for the trading platform's API: the chart's controller: a command sets the model's data of its kind (the
-// symbol, the aggregation's period, the range) and the chart reloads what it shows, unless refreshing is suspended.
+// symbol, the aggregation or its period, the range), tells the model's listeners, and the chart reloads what it shows,
+// unless refreshing is suspended.
 using System;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Utils;
@@ -27,12 +28,14 @@ namespace TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.Controll
             {
                 case ModelDataType.Symbol:
                     this.model.Symbol = (Symbol)value;
+                    this.model.RaiseItemChanged(ModelDataType.SymbolChanged, value);
                     break;
                 case ModelDataType.Period:
-                    this.model.Aggregation = new HistoryAggregationTime((Period)value, this.model.Symbol?.HistoryType ?? HistoryType.Last);
+                    this.model.Aggregation = value as HistoryAggregation ?? new HistoryAggregationTime((Period)value, this.model.Symbol?.HistoryType ?? HistoryType.Last);
+                    this.model.RaiseItemChanged(ModelDataType.AggregationChanged, this.model.Aggregation);
                     break;
                 case ModelDataType.Range:
-                    this.model.Range = (DateTimeRange)value;
+                    this.model.SetRange((DateTimeRange)value);
                     break;
             }
             if (!this.SuspendRefreshChart)

@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Integration;
+using TradingPlatform.BusinessLayer.Utils;
+using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Renderers.Chart;
+using TradingPlatform.PresentationLayer.Renderers.Toolbar;
+using Xunit;
+using ChartPanelPlugin = global::ChartPanel.ChartPanel;
+using static Program.Tests.PluginWindows;
+
+namespace Program.Tests
+{
+    /// <summary>The chart panel (093, issue 12) opened from its GetInfo() in a stand-in window, fed by a connection.</summary>
+    public class ChartPanelTests
+    {
+        /// <summary>A connection whose symbol has bars of the period asked for (open 100 + the bar's index) over the range asked for.</summary>
+        private sealed class BarsVendor : Vendor
+        {
+            public override IList<MessageSymbol> GetSymbols(CancellationToken token) => new List<MessageSymbol>
+            {
+                new MessageSymbol("ES") { Name = "ES", VariableTickList = new List<VariableTick> { new VariableTick(0.25, 12.5) }, HistoryType = HistoryType.Last },
+            };
+
+            public override IList<IHistoryItem> LoadHistory(HistoryRequestParameters request)
+            {
+                var step = request.Aggregation.GetPeriod.Duration;
+                var count = (int)((request.ToTime - request.FromTime).Ticks / step.Ticks);
+                return Enumerable.Range(0, count)
+                    .Select(i => (IHistoryItem)new HistoryItemBar { TicksLeft = request.FromTime.Ticks + i * step.Ticks, TicksRight = request.FromTime.Ticks + (i + 1) * step.Ticks - 1, Open = 100 + i, High = 101 + i, Low = 99 + i, Close = 100.5 + i, Volume = 10 })
+                    .ToList();
+            }
+        }
+
+        private static Symbol BarsSymbol()
+        {
+            string name = "chart panel " + Guid.NewGuid().ToString("N");
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => new BarsVendor());
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
+            Assert.True(connection.Connect().Success);
+            return Core.Instance.Symbols.First(s => s.Connection == connection);
+        }
+
+        private static Chart ChartOf(ChartPanelPlugin panel) =>
+            (Chart)typeof(ChartPanelPlugin).GetField("chart", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
+
+        private static T Field<T>(ChartPanelPlugin panel, string name) =>
+            (T)typeof(ChartPanelPlugin).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
+
+        [Fact]
+        public void ChartPanelShowsItsSymbolsBarsAndFollowsTheSymbolAndPeriodChosen()
+        {
+            var window = Open<ChartPanelPlugin>();
+            var panel = (ChartPanelPlugin)window.Plugin;
+            var chart = ChartOf(panel);
+
+            // The symbol comes as linking or the symbol box hands it: the chart loads its history (a day of minutes).
+            panel.CurrentSymbol = BarsSymbol();
+            var bars = chart.MainCashItemSeries.CashItem;
+            Assert.Equal(24 * 60, bars.Count);
+            Assert.Equal(100 + 24 * 60 - 1, bars[0, PriceType.Open]);
+            Assert.Contains("ES", panel.Title);
+
+            // Another period: the chart loads the bars of that period, and the time-frame button shows it.
+            var fiveMinutes = new HistoryAggregationTime(Period.MIN5, HistoryType.Last);
+            panel.CurrentHistoryAggregation = fiveMinutes;
+            Assert.Equal(24 * 12, chart.MainCashItemSeries.CashItem.Count);
+            Assert.Equal(fiveMinutes.ToString(), Field<ToolBarRendererComboButtonItem>(panel, "tfController").Text);
+        }
+
+        [Fact]
+        public void ChartPanelsToolbarButtonsRunTheChartsCommandsThatTheSideBarUndoes()
+        {
+            var window = Open<ChartPanelPlugin>();
+            var panel = (ChartPanelPlugin)window.Plugin;
+            var chart = ChartOf(panel);
+            panel.CurrentSymbol = BarsSymbol();
+
+            // The quick order entry starts hidden; its toolbar button shows it through the chart's command.
+            Assert.False(chart.QuickOERenderer.Visible);
+            var quickOrderEntry = Field<ToolBarRendererButtonItem>(panel, "quickOEButtonViewController");
+            quickOrderEntry.Click();
+            Assert.True(chart.QuickOERenderer.Visible);
+
+            // The side bar's undo switches it back.
+            Assert.True(chart.CommandProcessor.CanUndo());
+            chart.CommandProcessor.Undo();
+            Assert.False(chart.QuickOERenderer.Visible);
+        }
+    }
+}
