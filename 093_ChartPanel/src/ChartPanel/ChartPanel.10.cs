@@ -11,25 +11,16 @@ using TradingPlatform.PresentationLayer.Plugins.Services.SymbolsMapping;
 using TradingPlatform.PresentationLayer.Renderers;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
 using TradingPlatform.PresentationLayer.Renderers.LadderView;
-using ChartPanel.Commands;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands;
-using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.CloseAll;
-using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.CloseAll.Unit;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Drawings;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.General;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.General.View;
-using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Orders;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Overlays;
-using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Portfolio;
-using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Portfolio.FIFO;
-using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Portfolio.LIFO;
-using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Portfolio.Unit;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Trading;
-using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.UnitPortfolio;
-using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.UnitPortfolio.FIFO;
-using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.UnitPortfolio.LIFO;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnalysis;
-using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Workspace;
+using TradingPlatform.BusinessLayer.Native;
+using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.Controller;
+using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.View;
 
 #nullable enable
 
@@ -281,7 +272,7 @@ namespace ChartPanel
                     // A sender that is not a ChartPanel, or a panel with no shared properties,
                     // turns the whole chain into a no-op rather than an exception.
                     var plugin = sender as ChartPanel;
-                    ((ISharedProperties?)plugin?.sharedProperties)?.SetSharedPropertyValue(a.bj.쓺쓖(), btnIndex);
+                    ((ISharedProperties?)plugin?.auxiliaryPlugin)?.SetSharedPropertyValue(a.bj.쓺쓖(), btnIndex);
                 }
                 catch (Exception ex)
                 {

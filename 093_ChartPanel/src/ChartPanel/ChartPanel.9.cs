@@ -12,6 +12,7 @@ using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.General.View;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Indicators;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Overlays;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Trading;
+using TradingPlatform.BusinessLayer.Native;
 using static a.bj;
 
 namespace ChartPanel;
@@ -66,7 +67,7 @@ public partial class ChartPanel
             // Only applies when keyboard trading is enabled; the null-conditional call makes this
             // a no-op when the panel has no shared properties.
             if (sender is ChartPanel cpanel && cpanel.EnabledKeyBoardTrading)
-                ((ISharedProperties)cpanel.sharedProperties)?.SetSharedPropertyValue(쓺쓖(), 쓺쒐());
+                ((ISharedProperties)cpanel.auxiliaryPlugin)?.SetSharedPropertyValue(쓺쓖(), 쓺쒐());
         }
     }
 
@@ -85,7 +86,7 @@ public partial class ChartPanel
             // chart is ignored rather than throwing.
             if (sender is not ChartPanel cpanel || cpanel.chart == null || !cpanel.chart.MouseTradingEnabled) return;
             // The hotkey information is stored on the panel before the mode flips.
-            cpanel.HotkeyInfo = Information;
+            cpanel.hkTimeSales = Information;
             cpanel.chart.ReduceOnlyMode = !cpanel.chart.ReduceOnlyMode;
         }
     }

@@ -6,6 +6,7 @@ using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.Hotkeys;
 using TradingPlatform.PresentationLayer.Plugins.Services.SymbolsMapping;
 using TradingPlatform.PresentationLayer.Renderers.LadderView;
+using TradingPlatform.BusinessLayer.Native;
 
 namespace ChartPanel
 {
@@ -23,8 +24,8 @@ namespace ChartPanel
             }
 
             /// <summary>
-            /// The explicit cast to ISharedProperties gives null when chartControl is null, and the
-            /// ?. then skips the call. If chartControl is non-null but does not implement the
+            /// The explicit cast to ISharedProperties gives null when auxiliaryPlugin is null, and the
+            /// ?. then skips the call. If auxiliaryPlugin is non-null but does not implement the
             /// interface, the cast throws InvalidCastException.
             /// </summary>
             public override void Action(object sender)
@@ -36,7 +37,7 @@ namespace ChartPanel
                     return;
                 // The log entry has the form "Title[Id" and carries no closing bracket.
                 Core.Instance.Loggers.Log(plugin.Title + "[" + Information.Id);
-                ((ISharedProperties)plugin.chartControl)?.SetSharedPropertyValue("HotkeyAction", "AltStopOrder");
+                ((ISharedProperties)plugin.auxiliaryPlugin)?.SetSharedPropertyValue("HotkeyAction", "AltStopOrder");
             }
         }
 
@@ -60,7 +61,7 @@ namespace ChartPanel
                 if (plugin == null || !plugin.EnabledKeyBoardTrading)
                     return;
                 Core.Instance.Loggers.Log(plugin.Title + "[" + Information.Id);
-                ((ISharedProperties)plugin.chartControl)?.SetSharedPropertyValue("HotkeyAction", "MarketOrder");
+                ((ISharedProperties)plugin.auxiliaryPlugin)?.SetSharedPropertyValue("HotkeyAction", "MarketOrder");
             }
         }
 
@@ -77,7 +78,7 @@ namespace ChartPanel
                 if (plugin == null || !plugin.EnabledKeyBoardTrading)
                     return;
                 Core.Instance.Loggers.Log(plugin.Title + "[" + Information.Id);
-                ((ISharedProperties)plugin.chartControl)?.SetSharedPropertyValue("HotkeyAction", "ControlMarketOrder");
+                ((ISharedProperties)plugin.auxiliaryPlugin)?.SetSharedPropertyValue("HotkeyAction", "ControlMarketOrder");
             }
         }
 
@@ -94,7 +95,7 @@ namespace ChartPanel
                 if (plugin == null || !plugin.EnabledKeyBoardTrading)
                     return;
                 Core.Instance.Loggers.Log(plugin.Title + "[" + Information.Id);
-                ((ISharedProperties)plugin.chartControl)?.SetSharedPropertyValue("HotkeyAction", "AltMarketOrder");
+                ((ISharedProperties)plugin.auxiliaryPlugin)?.SetSharedPropertyValue("HotkeyAction", "AltMarketOrder");
             }
         }
 
@@ -115,7 +116,7 @@ namespace ChartPanel
                 if (plugin == null || !plugin.EnabledKeyBoardTrading)
                     return;
                 Core.Instance.Loggers.Log(plugin.Title + "[" + Information.Id);
-                ((ISharedProperties)plugin.chartControl)?.SetSharedPropertyValue("HotkeyAction", "ControlCloseAllPositions");
+                ((ISharedProperties)plugin.auxiliaryPlugin)?.SetSharedPropertyValue("HotkeyAction", "ControlCloseAllPositions");
             }
         }
 
@@ -142,7 +143,7 @@ namespace ChartPanel
                 if (plugin == null || !plugin.EnabledKeyBoardTrading)
                     return;
                 Core.Instance.Loggers.Log(plugin.Title + "[" + Information.Id);
-                ((ISharedProperties)plugin.chartControl)?.SetSharedPropertyValue("HotkeyAction", "Zoomin");
+                ((ISharedProperties)plugin.auxiliaryPlugin)?.SetSharedPropertyValue("HotkeyAction", "Zoomin");
             }
         }
 
@@ -165,7 +166,7 @@ namespace ChartPanel
                 if (plugin == null || !plugin.EnabledKeyBoardTrading)
                     return;
                 Core.Instance.Loggers.Log(plugin.Title + "[" + Information.Id);
-                ((ISharedProperties)plugin.chartControl)?.SetSharedPropertyValue("HotkeyAction", "Zoomout");
+                ((ISharedProperties)plugin.auxiliaryPlugin)?.SetSharedPropertyValue("HotkeyAction", "Zoomout");
             }
         }
 
@@ -192,7 +193,7 @@ namespace ChartPanel
                 if (plugin == null || !plugin.EnabledKeyBoardTrading)
                     return;
                 Core.Instance.Loggers.Log(plugin.Title + "[" + Information.Id);
-                ((ISharedProperties)plugin.chartControl)?.SetSharedPropertyValue("HotkeyAction", "ZoomoutControl");
+                ((ISharedProperties)plugin.auxiliaryPlugin)?.SetSharedPropertyValue("HotkeyAction", "ZoomoutControl");
             }
         }
 
@@ -219,7 +220,7 @@ namespace ChartPanel
                 if (plugin == null || !plugin.EnabledKeyBoardTrading)
                     return;
                 Core.Instance.Loggers.Log(plugin.Title + "[" + Information.Id);
-                ((ISharedProperties)plugin.chartControl)?.SetSharedPropertyValue("HotkeyAction", "ZoominControl");
+                ((ISharedProperties)plugin.auxiliaryPlugin)?.SetSharedPropertyValue("HotkeyAction", "ZoominControl");
             }
         }
 
@@ -245,7 +246,7 @@ namespace ChartPanel
                 if (plugin == null || !plugin.EnabledKeyBoardTrading)
                     return;
                 Core.Instance.Loggers.Log(plugin.Title + "[" + Information.Id);
-                ((ISharedProperties)plugin.chartControl)?.SetSharedPropertyValue("HotkeyAction", "ZoomoutAlt");
+                ((ISharedProperties)plugin.auxiliaryPlugin)?.SetSharedPropertyValue("HotkeyAction", "ZoomoutAlt");
             }
         }
 
@@ -271,7 +272,7 @@ namespace ChartPanel
                 if (plugin == null || !plugin.EnabledKeyBoardTrading)
                     return;
                 Core.Instance.Loggers.Log(plugin.Title + "[" + Information.Id);
-                ((ISharedProperties)plugin.chartControl)?.SetSharedPropertyValue("HotkeyAction", "ZoominAlt");
+                ((ISharedProperties)plugin.auxiliaryPlugin)?.SetSharedPropertyValue("HotkeyAction", "ZoominAlt");
             }
         }
 
@@ -287,7 +288,7 @@ namespace ChartPanel
                 if (plugin == null || !plugin.EnabledKeyBoardTrading)
                     return;
                 Core.Instance.Loggers.Log(plugin.Title + "[" + Information.Id);
-                ((ISharedProperties)plugin.chartControl)?.SetSharedPropertyValue("HotkeyAction", "CloseAllPositions");
+                ((ISharedProperties)plugin.auxiliaryPlugin)?.SetSharedPropertyValue("HotkeyAction", "CloseAllPositions");
             }
         }
 
@@ -308,7 +309,7 @@ namespace ChartPanel
                 if (plugin == null || !plugin.EnabledKeyBoardTrading)
                     return;
                 Core.Instance.Loggers.Log(plugin.Title + "[" + Information.Id);
-                ((ISharedProperties)plugin.chartControl)?.SetSharedPropertyValue("HotkeyAction", "AltCloseAllPositions");
+                ((ISharedProperties)plugin.auxiliaryPlugin)?.SetSharedPropertyValue("HotkeyAction", "AltCloseAllPositions");
             }
         }
 
@@ -329,7 +330,7 @@ namespace ChartPanel
                 if (plugin == null || !plugin.EnabledKeyBoardTrading)
                     return;
                 Core.Instance.Loggers.Log(plugin.Title + "[" + Information.Id);
-                ((ISharedProperties)plugin.chartControl)?.SetSharedPropertyValue("HotkeyAction", "ControlLimitOrder");
+                ((ISharedProperties)plugin.auxiliaryPlugin)?.SetSharedPropertyValue("HotkeyAction", "ControlLimitOrder");
             }
         }
 
@@ -346,7 +347,7 @@ namespace ChartPanel
                 if (plugin == null || !plugin.EnabledKeyBoardTrading)
                     return;
                 Core.Instance.Loggers.Log(plugin.Title + "[" + Information.Id);
-                ((ISharedProperties)plugin.chartControl)?.SetSharedPropertyValue("HotkeyAction", "AltLimitOrder");
+                ((ISharedProperties)plugin.auxiliaryPlugin)?.SetSharedPropertyValue("HotkeyAction", "AltLimitOrder");
             }
         }
 
@@ -362,7 +363,7 @@ namespace ChartPanel
                 if (plugin == null || !plugin.EnabledKeyBoardTrading)
                     return;
                 Core.Instance.Loggers.Log(plugin.Title + "[" + Information.Id);
-                ((ISharedProperties)plugin.chartControl)?.SetSharedPropertyValue("HotkeyAction", "LimitOrder");
+                ((ISharedProperties)plugin.auxiliaryPlugin)?.SetSharedPropertyValue("HotkeyAction", "LimitOrder");
             }
         }
 
@@ -382,7 +383,7 @@ namespace ChartPanel
                 if (plugin == null || !plugin.EnabledKeyBoardTrading)
                     return;
                 Core.Instance.Loggers.Log(plugin.Title + "[" + Information.Id);
-                ((ISharedProperties)plugin.chartControl)?.SetSharedPropertyValue("HotkeyAction", "ControlCancelAllOrders");
+                ((ISharedProperties)plugin.auxiliaryPlugin)?.SetSharedPropertyValue("HotkeyAction", "ControlCancelAllOrders");
             }
         }
 
@@ -399,7 +400,7 @@ namespace ChartPanel
                 if (plugin == null || !plugin.EnabledKeyBoardTrading)
                     return;
                 Core.Instance.Loggers.Log(plugin.Title + "[" + Information.Id);
-                ((ISharedProperties)plugin.chartControl)?.SetSharedPropertyValue("HotkeyAction", "AltCancelAllOrders");
+                ((ISharedProperties)plugin.auxiliaryPlugin)?.SetSharedPropertyValue("HotkeyAction", "AltCancelAllOrders");
             }
         }
 
@@ -415,7 +416,7 @@ namespace ChartPanel
                 if (plugin == null || !plugin.EnabledKeyBoardTrading)
                     return;
                 Core.Instance.Loggers.Log(plugin.Title + "[" + Information.Id);
-                ((ISharedProperties)plugin.chartControl)?.SetSharedPropertyValue("HotkeyAction", "CancelAllOrders");
+                ((ISharedProperties)plugin.auxiliaryPlugin)?.SetSharedPropertyValue("HotkeyAction", "CancelAllOrders");
             }
         }
 

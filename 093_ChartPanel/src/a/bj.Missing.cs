@@ -304,5 +304,32 @@ namespace a
         internal static string 쓺쓴() => nameof(쓺쓴);
         internal static string 쓺쓶() => nameof(쓺쓶);
         internal static string 씔() => nameof(씔);
+        internal static string 쒇쒅() => nameof(쒇쒅);
+        internal static string 쒇쒆() => nameof(쒇쒆);
+        internal static string 쓀쒂() => nameof(쓀쒂);
+        internal static string 쓺쒆() => nameof(쓺쒆);
+        internal static string 쓺쒋() => nameof(쓺쒋);
+        internal static string 쓺쒐() => nameof(쓺쒐);
+        internal static string 쓺쒗() => nameof(쓺쒗);
+        internal static string 쓺쒟() => nameof(쓺쒟);
+        internal static string 쓺쒢() => nameof(쓺쒢);
+        internal static string 쓺쒤() => nameof(쓺쒤);
+        internal static string 쓺쒱() => nameof(쓺쒱);
+        internal static string 쓺쒳() => nameof(쓺쒳);
+        internal static string 쓺쒴() => nameof(쓺쒴);
+        internal static string 쓺쒸() => nameof(쓺쒸);
+        internal static string 쓺쒻() => nameof(쓺쒻);
+        internal static string 쓺쓌() => nameof(쓺쓌);
+        internal static string 쓺쓑() => nameof(쓺쓑);
+        internal static string 쓺쓒() => nameof(쓺쓒);
+        internal static string 쓺쓘() => nameof(쓺쓘);
+        internal static string 쓺쓜() => nameof(쓺쓜);
+        internal static string 쓺쓠() => nameof(쓺쓠);
+        internal static string 쓺쓡() => nameof(쓺쓡);
+        internal static string 쓺쓩() => nameof(쓺쓩);
+        internal static string 쓺쓪() => nameof(쓺쓪);
+        internal static string 쓺쓵() => nameof(쓺쓵);
+        internal static string 쓺쓷() => nameof(쓺쓷);
+        internal static string 쓺쓹() => nameof(쓺쓹);
     }
 }

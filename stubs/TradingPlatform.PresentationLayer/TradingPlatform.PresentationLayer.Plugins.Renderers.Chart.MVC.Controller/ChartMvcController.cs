@@ -1,5 +1,5 @@
 // Stand-in for the trading platform's API: the chart's controller: a command sets the model's data of its kind (the
-// symbol, the aggregation or its period, the range), tells the model's listeners, and the chart reloads what it shows,
+// symbol, the aggregation or its period, the range, whether bars out of the sessions show), tells the model's listeners, and the chart reloads what it shows,
 // unless refreshing is suspended.
 using System;
 using TradingPlatform.BusinessLayer;
@@ -36,6 +36,10 @@ namespace TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.Controll
                     break;
                 case ModelDataType.Range:
                     this.model.SetRange((DateTimeRange)value);
+                    break;
+                case ModelDataType.Show24K:
+                    this.model.ShowAllSessions = (bool)value;
+                    this.model.RaiseItemChanged(ModelDataType.Show24K, value);
                     break;
             }
             if (!this.SuspendRefreshChart)

@@ -17,6 +17,9 @@ namespace TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.Model
 
         public ChartDrawingType ChartDrawingType { get; set; }
 
+        /// <summary>Whether the chart shows the bars out of its sessions too.</summary>
+        public bool ShowAllSessions { get; set; }
+
         public ChartDrawingType CurrentType => this.ChartDrawingType;
 
         public BusinessLayer.TimeZone CurrentTimeZone => Core.Instance.TimeUtils.SelectedTimeZone;

@@ -15,5 +15,6 @@ namespace TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.View
         Styles,
         StyleChanged,
         InvalidBars,
+        Show24K,
     }
 }

@@ -1,0 +1,10 @@
+// Stand-in for the trading platform's API: a hotkey created without information (the platform lists it with none).
+namespace TradingPlatform.PresentationLayer.Plugins.Hotkeys
+{
+    public abstract partial class Hotkey
+    {
+        protected Hotkey()
+        {
+        }
+    }
+}

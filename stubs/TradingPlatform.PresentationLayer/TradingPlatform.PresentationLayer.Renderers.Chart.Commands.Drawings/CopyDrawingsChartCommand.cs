@@ -1,0 +1,27 @@
+// Stand-in for the trading platform's API: the chart command that copies the chart's drawings (those of a scope) to be pasted on another chart.
+
+namespace TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Drawings
+{
+    public partial class CopyDrawingsChartCommand : IChartCommand
+    {
+        private readonly Chart chart;
+        private readonly CopyDrawingsScope scope;
+
+        public CopyDrawingsChartCommand(Chart chart, CopyDrawingsScope scope)
+        {
+            this.chart = chart;
+            this.scope = scope;
+        }
+
+        public bool Visible => true;
+
+        public bool Enabled => this.chart != null;
+
+        public string VisualName => nameof(CopyDrawingsChartCommand);
+
+        public void Execute()
+        {
+            ChartDrawings.Copy(this.chart.Drawings.GetAll(this.chart.Instrument), this.scope);
+        }
+    }
+}

@@ -1,0 +1,26 @@
+// Stand-in for the trading platform's API: the chart command that zooms in (fewer bars shown).
+
+namespace TradingPlatform.PresentationLayer.Renderers.Chart.Commands.General.View
+{
+    public partial class ZoomInChartCommand : IChartCommand
+    {
+        private readonly Chart chart;
+        private const double ZoomFactor = 1.25;
+
+        public ZoomInChartCommand(Chart chart, bool byMouse, bool keepRightBar)
+        {
+            this.chart = chart;
+        }
+
+        public bool Visible => true;
+
+        public bool Enabled => this.chart != null;
+
+        public string VisualName => nameof(ZoomInChartCommand);
+
+        public void Execute()
+        {
+            this.chart.Zoom(1 / ZoomFactor);
+        }
+    }
+}

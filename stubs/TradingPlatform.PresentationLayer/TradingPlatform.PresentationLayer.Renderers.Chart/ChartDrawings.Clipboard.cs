@@ -1,0 +1,28 @@
+// Stand-in for the trading platform's API: the chart's drawings locked against editing, and the drawings copied from one
+// chart to be pasted on another (copies of them, moved to the other chart's symbol).
+using System.Collections.Generic;
+using System.Linq;
+using TradingPlatform.BusinessLayer;
+
+namespace TradingPlatform.PresentationLayer.Renderers.Chart
+{
+    public partial class ChartDrawings
+    {
+        private static List<DataCacheTool> copied = new List<DataCacheTool>();
+
+        public bool Locked { get; set; }
+
+        public static void Copy(IEnumerable<DataCacheTool> drawings, CopyDrawingsScope scope) =>
+            copied = drawings.Where(d => scope == CopyDrawingsScope.All || !d.Locked).ToList();
+
+        public void Paste(Symbol symbol)
+        {
+            foreach (var drawing in copied)
+            {
+                var copy = new DataCacheTool { Symbol = symbol };
+                copy.Points.AddRange(drawing.Points.Select(p => (double[])p.Clone()));
+                this.Add(copy);
+            }
+        }
+    }
+}
