@@ -65,6 +65,12 @@ namespace Program.Tests
             Assert.Equal(100 + 24 * 60 - 1, bars[0, PriceType.Open]);
             Assert.Contains("ES", panel.Title);
 
+            // Another symbol, as the symbol box or linking hands it: the chart shows that symbol's bars.
+            var other = BarsSymbol();
+            panel.CurrentSymbol = other;
+            Assert.Same(other, chart.Model.Symbol);
+            Assert.Same(other, chart.MainCashItemSeries.CashItem.historicalData.Symbol);
+
             // Another period: the chart loads the bars of that period, and the time-frame button shows it.
             var fiveMinutes = new HistoryAggregationTime(Period.MIN5, HistoryType.Last);
             panel.CurrentHistoryAggregation = fiveMinutes;
@@ -90,6 +96,45 @@ namespace Program.Tests
             Assert.True(chart.CommandProcessor.CanUndo());
             chart.CommandProcessor.Undo();
             Assert.False(chart.QuickOERenderer.Visible);
+        }
+        [Fact]
+        public void ChartPanelsHotkeysScrollAndZoomItsChart()
+        {
+            var window = Open<ChartPanelPlugin>();
+            var panel = (ChartPanelPlugin)window.Plugin;
+            var chart = ChartOf(panel);
+            panel.CurrentSymbol = BarsSymbol();
+            int newest = chart.MainCashItemSeries.CashItem.Count - 1;
+
+            new ChartPanelPlugin.ToEndHotkey().Action(panel);
+            Assert.Equal(newest, chart.i1);
+            // Zooming in shows fewer bars; a page back scrolls by the bars shown; the oldest page stops at its last bar.
+            new ChartPanelPlugin.ZoomInHotkey().Action(panel);
+            Assert.Equal(80, chart.MainWindow.im);
+            new ChartPanelPlugin.PageBackHotkey().Action(panel);
+            Assert.Equal(newest - 80, chart.i1);
+            new ChartPanelPlugin.ToBeginHotkey().Action(panel);
+            Assert.Equal(79, chart.i1);
+        }
+
+        [Theory]
+        [InlineData(RolloverPriceAdjustment.Manual, 101.0)]
+        [InlineData(RolloverPriceAdjustment.Disabled, 100.0)]
+        public void RolloverMovesTheChartsDrawingsToTheNewContractShiftingTheirPricesByTheTicksAsked(RolloverPriceAdjustment adjustment, double price)
+        {
+            var window = Open<ChartPanelPlugin>();
+            var panel = (ChartPanelPlugin)window.Plugin;
+            var chart = ChartOf(panel);
+            Symbol expiring = BarsSymbol(), next = BarsSymbol();
+            panel.CurrentSymbol = expiring;
+            var drawing = new DataCacheTool { Symbol = expiring };
+            drawing.Points.Add(new[] { 0, 100.0 });
+            chart.Drawings.Add(drawing);
+
+            panel.Rollover(new RolloverParameters { SymbolsMap = { [expiring] = next }, PriceAdjustment = adjustment, CustomPriceAdjustmentValue = 4 }, CancellationToken.None);
+
+            Assert.Same(next, drawing.Symbol);
+            Assert.Equal(price, drawing.Points[0][1]);
         }
     }
 }

@@ -95,7 +95,7 @@ namespace ChartPanel
 
         private TimeZone timeZone;
 
-        private static Dictionary<Symbol, IList<SettingItem>> settingsForSymbolCacheActive;
+        private static Dictionary<Symbol, IList<SettingItem>> settingsForSymbolCacheActive = new Dictionary<Symbol, IList<SettingItem>>();
 
         #region [SETTINGS]
 
