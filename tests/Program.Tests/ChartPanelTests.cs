@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Chart;
 using TradingPlatform.BusinessLayer.Integration;
 using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Plugins;
@@ -128,13 +129,32 @@ namespace Program.Tests
             Symbol expiring = BarsSymbol(), next = BarsSymbol();
             panel.CurrentSymbol = expiring;
             var drawing = new DataCacheTool { Symbol = expiring };
-            drawing.Points.Add(new[] { 0, 100.0 });
+            drawing.Points = new[] { new[] { 0, 100.0 } };
             chart.Drawings.Add(drawing);
 
             panel.Rollover(new RolloverParameters { SymbolsMap = { [expiring] = next }, PriceAdjustment = adjustment, CustomPriceAdjustmentValue = 4 }, CancellationToken.None);
 
             Assert.Same(next, drawing.Symbol);
             Assert.Equal(price, drawing.Points[0][1]);
+        }
+        [Fact]
+        public void ObjectManagerListsTheChartsDrawingsAndRemovesTheOneWhoseRemoveButtonIsClicked()
+        {
+            var panel = (ChartPanelPlugin)Open<ChartPanelPlugin>().Plugin;
+            var chart = ChartOf(panel);
+            panel.CurrentSymbol = BarsSymbol();
+            var line = new DataCacheTool { Symbol = panel.CurrentSymbol, Type = DrawingType.TrendLine, Points = new[] { new[] { 0, 100.0 }, new[] { 1, 101.0 } } };
+            var level = new DataCacheTool { Symbol = panel.CurrentSymbol, Type = DrawingType.HorizontalLine, Points = new[] { new[] { 0, 99.0 } } };
+            chart.Drawings.Add(line);
+            chart.Drawings.Add(level);
+
+            var window = Open<global::ObjectManagerPlugin.ObjectManagerPlugin>(new PluginParameters().Add("chart", chart));
+            var rows = window.Browser.ViewControllers.OfType<global::쓺.쓺쓎>().Where(r => r.Tag is ToolView).ToList();
+            Assert.Equal(new[] { line, level }, rows.Select(r => ((ToolView)r.Tag).dataCacheTool));
+
+            // The row's remove button removes its drawing from the chart.
+            window.Browser.RaiseEvent(rows[0].ElementId + "removeButton", "click");
+            Assert.Equal(new[] { level }, chart.Drawings.GetAll(panel.CurrentSymbol));
         }
     }
 }

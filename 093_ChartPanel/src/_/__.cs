@@ -9,7 +9,7 @@ using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Indicators;
 
 namespace 쓺;
 
-internal class 쓺쓎 : ViewController
+internal partial class 쓺쓎 : ViewController
 {
     const string ExtendedGroupClass = "extendedgroup";
     const string ChildsClass = "childs";

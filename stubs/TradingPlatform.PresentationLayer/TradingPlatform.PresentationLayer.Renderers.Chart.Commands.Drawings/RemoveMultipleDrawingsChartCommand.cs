@@ -1,4 +1,7 @@
-// Stand-in for the trading platform's API: the chart command that removes the drawings of the chart's symbol (or all of them).
+// Stand-in for the trading platform's API: the chart command that removes the drawings of the chart's symbol (all of
+// them, or the selected ones) and then tells its caller.
+using System;
+using System.Linq;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Drawings
 {
@@ -13,6 +16,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Drawings
             this.all = all;
         }
 
+        public Action OnRemoved { get; set; }
+
         public bool Visible => true;
 
         public bool Enabled => this.chart != null;
@@ -21,8 +26,13 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Drawings
 
         public void Execute()
         {
-            this.chart.Drawings.RemoveAll(this.all ? null : this.chart.Instrument);
+            var drawings = this.all
+                ? this.chart.Drawings.GetAll(this.chart.Instrument).ToList()
+                : this.chart.ToolsRenderer.GetSelectedToolsList().Select(v => v.dataCacheTool).ToList();
+            foreach (var drawing in drawings)
+                this.chart.Drawings.Remove(drawing);
             this.chart.ToolsRenderer.RepopulateTools();
+            this.OnRemoved?.Invoke();
         }
     }
 }

@@ -82,9 +82,13 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         public VolumeAnalysisRenderersSet VolumeAnalysisRenderersSet { get; } = new VolumeAnalysisRenderersSet();
 
-        public ChartToolsRenderer ToolsRenderer { get; } = new ChartToolsRenderer();
+        private ChartToolsRenderer toolsRenderer;
 
-        public ChartDrawings Drawings { get; } = new ChartDrawings();
+        public ChartToolsRenderer ToolsRenderer => this.toolsRenderer ??= new ChartToolsRenderer(this);
+
+        private ChartDrawings drawings;
+
+        public ChartDrawings Drawings => this.drawings ??= new ChartDrawings(() => this.ToolsRenderer.RepopulateTools());
 
         public List<ChartOverlay> Overlays { get; } = new List<ChartOverlay>();
 
@@ -125,7 +129,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                 return;
             if (customSettings != null)
                 indicator.Settings = customSettings;
-            this.IndicatorRenderers.Add(new ChartIndicatorRenderer(indicator));
+            this.IndicatorRenderers.Add(new ChartIndicatorRenderer(indicator) { Chart = this });
+            this.CallIndicatorsOverlaysChanged();
             if (redraw)
                 this.RedrawBuffer();
         }
@@ -133,11 +138,16 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         public void RemoveAllIndicators(bool redraw)
         {
             this.IndicatorRenderers.Clear();
+            this.CallIndicatorsOverlaysChanged();
             if (redraw)
                 this.RedrawBuffer();
         }
 
-        public void RemoveAllOverlays() => this.Overlays.Clear();
+        public void RemoveAllOverlays()
+        {
+            this.Overlays.Clear();
+            this.CallIndicatorsOverlaysChanged();
+        }
 
         /// <summary>Drops the indicators whose kind the platform no longer offers.</summary>
         public void CheckIndicatorsAvailability() =>

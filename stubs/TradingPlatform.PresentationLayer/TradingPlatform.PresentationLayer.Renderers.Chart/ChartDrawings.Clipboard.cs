@@ -19,9 +19,13 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         {
             foreach (var drawing in copied)
             {
-                var copy = new DataCacheTool { Symbol = symbol };
-                copy.Points.AddRange(drawing.Points.Select(p => (double[])p.Clone()));
-                this.Add(copy);
+                this.Add(new DataCacheTool
+                {
+                    Type = drawing.Type,
+                    Color = drawing.Color,
+                    Symbol = symbol,
+                    Points = drawing.Points.Select(p => (double[])p.Clone()).ToArray(),
+                });
             }
         }
     }

@@ -1,5 +1,5 @@
-// Stand-in for the trading platform's API: the chart's drawing tools as drawn (their views), rebuilt from the chart's
-// drawings when those changed (a rollover moved them).
+// Stand-in for the trading platform's API: the chart's drawing tools as drawn (their views), rebuilt from the drawings
+// of the chart's symbol when those changed.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -7,13 +7,20 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
     public partial class ChartToolsRenderer : ChartBaseRenderer
     {
-        public List<object> AllTools { get; } = new List<object>();
+        private readonly Chart chart;
 
-        public List<ChartToolView> GetSelectedToolsList() => this.AllTools.OfType<ChartToolView>().Where(v => v.Selected).ToList();
+        public ChartToolsRenderer(Chart chart) => this.chart = chart;
 
-        /// <summary>How many times the tools were rebuilt from the drawings.</summary>
-        public int RepopulateCount { get; private set; }
+        public List<ToolView> AllTools { get; } = new List<ToolView>();
 
-        public void RepopulateTools() => this.RepopulateCount++;
+        public List<ToolView> GetSelectedToolsList() => this.AllTools.Where(v => v.Selected).ToList();
+
+        public void RepopulateTools()
+        {
+            var views = this.AllTools.ToDictionary(v => v.dataCacheTool);
+            this.AllTools.Clear();
+            foreach (var drawing in this.chart.Drawings.GetAll(this.chart.Instrument))
+                this.AllTools.Add(views.TryGetValue(drawing, out var view) ? view : new ToolView(drawing));
+        }
     }
 }

@@ -10,6 +10,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             this.CoordinatesConverter = new ChartCoordinatesConverter(chart);
         }
 
+        public bool IsMainWindow => true;
+
         /// <summary>The number of bars the window shows.</summary>
         public double im { get; set; } = 100;
 

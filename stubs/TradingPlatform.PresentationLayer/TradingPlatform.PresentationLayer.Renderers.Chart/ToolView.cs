@@ -1,0 +1,23 @@
+// Stand-in for the trading platform's API: a drawing tool as drawn on the chart, over its drawing's data: shown or not,
+// selected by the user or not.
+namespace TradingPlatform.PresentationLayer.Renderers.Chart
+{
+    public partial class ToolView
+    {
+        public ToolView(DataCacheTool dataCacheTool) => this.dataCacheTool = dataCacheTool;
+
+        public readonly DataCacheTool dataCacheTool;
+
+        public bool Selected { get; private set; }
+
+        public bool Visible { get; set; } = true;
+
+        public string Title => this.dataCacheTool.CustomName ?? this.dataCacheTool.Name;
+
+        public ChartToolElement ToolElement { get; } = new ChartToolElement();
+
+        public void SelectTool() => this.Selected = true;
+
+        public void ResetSelection() => this.Selected = false;
+    }
+}
