@@ -16,6 +16,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
         TextOnly = Text,
         ImageOnly = Image,
         TextAndFrame,
+        TextWithImage = ImageWithText,
+        TextAndShape,
+        IconTextText = ImageWithText,
+        TextAndDropdown = TextAndShape,
         All,
     }
 }

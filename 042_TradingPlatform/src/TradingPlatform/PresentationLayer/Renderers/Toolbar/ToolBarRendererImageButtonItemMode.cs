@@ -7,6 +7,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
     {
         Image,
         Glyph,
+        UseGlyphIcon = Glyph,
         Transparent,
         Check,
         Mode1,
