@@ -1,15 +1,14 @@
-// Stand-in for the trading platform's API: a setting enabled only while its parent setting holds one of the given values.
+// Stand-in for the trading platform's API: a setting is enabled only while the setting of that name has that value.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace TradingPlatform.BusinessLayer
 {
     public partial class SettingItemRelationEnability : SettingItemRelation
     {
-        public SettingItemRelationEnability(string parentName, params object[] values)
-            : base(new Dictionary<string, IEnumerable<object>> { [parentName] = values })
+        public SettingItemRelationEnability(string name, object value)
+            : base(new Dictionary<string, IEnumerable<object>> { [name] = new[] { value } },
+                p => Equals(p.ChangedItem.Value, value))
         {
-            this.RelationDelegate = p => values.Any(v => object.Equals(v, p.ChangedItem.Value));
         }
     }
 }

@@ -1,16 +1,9 @@
-// Stand-in for the trading platform's API: what one plug-in does to another that it hosts beside it: sets its settings
-// and shared properties, raises its events, calls its methods by name.
-using System.Collections.Generic;
-using TradingPlatform.BusinessLayer;
-
+// Stand-in for the trading platform's API: an event raised on a plug-in hosted beside another, with one argument (or
+// none).
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public partial interface IPlugin : ISharedProperties
+    public partial interface IPlugin
     {
-        IList<SettingItem> Settings { get; set; }
-
         void RizeEvent(string eventName, object argument = null);
-
-        object InvokeMethod(string methodName, params object[] args);
     }
 }

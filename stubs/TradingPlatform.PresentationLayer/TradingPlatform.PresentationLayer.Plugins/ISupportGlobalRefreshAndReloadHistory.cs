@@ -1,10 +1,10 @@
-// Stand-in for the trading platform's API: a plug-in that the host's global "refresh" and "reload history" reach.
+// Stand-in for the trading platform's API: a panel whose history-based data the platform's global refresh and reload
+// commands recompute.
 namespace TradingPlatform.PresentationLayer.Plugins
 {
-    public partial interface ISupportGlobalRefreshAndReloadHistory
+    public interface ISupportGlobalRefreshAndReloadHistory
     {
         void RefreshHistory();
-
         void ReloadHistory();
     }
 }

@@ -1,12 +1,10 @@
-// Stand-in for the trading platform's API: the font and colours of a toolbar button's glyph (normal, hovered, active).
+// Stand-in for the trading platform's API: the colours of a toolbar button's glyph (normal, hovered, active).
 using System.Drawing;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
 {
     public partial class ToolBarRendererButtonItem
     {
-        public Font GlyphFont { get; set; }
-
         public Color GlyphColor { get; set; }
 
         public Color glyphHoverColor { get; set; }

@@ -8,6 +8,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
         Image,
         Glyph,
         UseGlyphIcon = Glyph,
+        // The buttons that keep a checked state (the ladder panel's, 086).
+        Checkbox,
+        Switch,
         Transparent,
         Check,
         Mode1,
