@@ -6,5 +6,15 @@ namespace TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.View
         Symbol,
         Period,
         Range,
+        SymbolChanged,
+        AggregationChanged,
+        RangeChanged,
+        SymbolDataProviderChanged,
+        ChartType,
+        CurrentChartType,
+        Styles,
+        StyleChanged,
+        InvalidBars,
+        Show24K,
     }
 }

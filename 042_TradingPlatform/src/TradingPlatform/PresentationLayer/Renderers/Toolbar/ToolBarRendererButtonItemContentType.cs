@@ -11,6 +11,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
         ImageAndText = ImageWithText,
         ImageText = ImageWithText,
         ImageWithSuffix,
+        Icon = Image,
         Symbol,
         TextOnly = Text,
         ImageOnly = Image,
@@ -19,5 +20,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
         TextAndShape,
         IconTextText = ImageWithText,
         TextAndDropdown = TextAndShape,
+        All,
     }
 }

@@ -10,6 +10,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
         UseGlyphIcon = Glyph,
         // The buttons that keep a checked state (the ladder panel's, 086).
         Checkbox,
-        Switch
+        Switch,
+        Transparent,
+        Check,
+        Mode1,
     }
 }
