@@ -110,7 +110,7 @@ namespace Program.Tests
             }
             // The details load once the choice has rested a moment (and again for each account chosen meanwhile).
             var canTrade = this.f.Account.AdditionalInfo.Single();
-            SyteNoFixture.WaitFor(() => Row(Key("쓗"))?.Cells[1].Value as string == this.f.Account.Name && Row(canTrade.Id) != null);
+            SyteNoFixture.WaitFor(() => Row(Key("쓗"))?.Cells[1].Value as string == this.f.Account.Name && Row(canTrade.Id) != null && Row(Key("쓞")) != null);
 
             Assert.Equal(this.f.Account.Balance, Row(Key("쑽")).Cells[1].Value);
             // The connection's own info field is a row of its group.
