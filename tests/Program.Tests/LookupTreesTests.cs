@@ -385,6 +385,7 @@ namespace Program.Tests
                     QuotesSymbol = data.BusinessObjects.Symbols.Single(),
                 });
                 // A map added anywhere gets its row: tradable symbol and connection, data symbol and connection.
+                WaitFor(() => table.RowsArray.Any(r => MapOf(r) == map));
                 var row = table.RowsArray.Single(r => MapOf(r) == map);
                 Assert.Equal(new[] { "EURUSD", "MapsTrading", "EUR/USD", "MapsData" }, row.Cells.Take(4).Select(c => c.FormattedValue));
 
@@ -394,8 +395,7 @@ namespace Program.Tests
                 Assert.True(table.ClickCellButton(row, 6));
                 var question = Application.Instance.Notifications.MessageBoxes.Last();
                 Application.Instance.Notifications.Answer(question, MessageBoxResult.Yes);
-                WaitFor(() => !Core.Instance.SymbolsMapping.AllMaps.Contains(map));
-                Assert.DoesNotContain(table.RowsArray, r => MapOf(r) == map);
+                WaitFor(() => !Core.Instance.SymbolsMapping.AllMaps.Contains(map) && !table.RowsArray.Any(r => MapOf(r) == map));
                 window.Close();
             }
             finally
