@@ -92,12 +92,20 @@ namespace Program.Tests
         private sealed class CopyBroker : Vendor
         {
             private readonly Dictionary<string, MessageOpenOrder> orders = new Dictionary<string, MessageOpenOrder>();
+            private readonly Dictionary<string, double> positions = new Dictionary<string, double>();
             private int lastId;
 
             public override IList<MessageSymbol> GetSymbols(CancellationToken token) => new List<MessageSymbol>
             {
                 new MessageSymbol("CPY") { Name = "CPY", QuotingCurrencyAssetID = "USD", VariableTickList = new List<VariableTick> { new VariableTick(0.25, 12.5) }, MinLot = 1, MaxLot = 100, LotStep = 1 },
             };
+
+            /// <summary>The net position of an account (bought less sold at market).</summary>
+            public double Position(string accountId)
+            {
+                lock (this.positions)
+                    return this.positions.GetValueOrDefault(accountId);
+            }
 
             public override IList<MessageAccount> GetAccounts(CancellationToken token) => new List<MessageAccount>
             {
@@ -117,6 +125,15 @@ namespace Program.Tests
 
             public override TradingOperationResult PlaceOrder(PlaceOrderRequestParameters parameters)
             {
+                if (parameters.OrderTypeId == OrderType.Market)
+                {
+                    double net;
+                    lock (this.positions)
+                        net = this.positions[parameters.AccountId] = this.positions.GetValueOrDefault(parameters.AccountId) + (parameters.Side == Side.Buy ? parameters.Quantity : -parameters.Quantity);
+                    this.PushMessage(net == 0 ? new MessageClosePosition { PositionId = "P" + parameters.AccountId }
+                        : new MessageOpenPosition("CPY") { PositionId = "P" + parameters.AccountId, AccountId = parameters.AccountId, Side = net > 0 ? Side.Buy : Side.Sell, Quantity = Math.Abs(net), OpenPrice = 100 });
+                    return TradingOperationResult.CreateSuccess(parameters.RequestId, "M" + Interlocked.Increment(ref this.lastId));
+                }
                 var order = new MessageOpenOrder("CPY")
                 {
                     OrderId = "C" + Interlocked.Increment(ref this.lastId), AccountId = parameters.AccountId, Status = OrderStatus.Opened, OrderTypeId = parameters.OrderTypeId,
@@ -158,22 +175,29 @@ namespace Program.Tests
                 });
         }
 
-        [Fact]
-        public void ALeadOrderIsCopiedToTheFollowersByTheirQuantityRules()
+        /// <summary>Connects a copy broker under the name; a bot for its lead account with the two followers: F1 copies by
+        /// the accounts' balances (5000 to 10000: half), F2 with a multiplier of 1.5.</summary>
+        private static (Connection, CopyBroker, 쓠.LocalCopyTradingBot) Connect(string name)
         {
             FilesHelper.PathLogsFolder = Path.Combine(Path.GetTempPath(), "copy-trading-tests");
             var broker = new CopyBroker();
-            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = "CopyBroker" }, () => broker);
-            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = "CopyBroker", VendorName = "CopyBroker" });
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => broker);
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
             Assert.True(connection.Connect().Success);
             var accounts = Core.Instance.Accounts.Where(a => a.Connection == connection).ToDictionary(a => a.Id);
             var bot = new 쓠.LocalCopyTradingBot { Name = "copy", ConnectionId = connection.Id, Account = accounts["LEAD"] };
             bot.Dependencies = new[]
             {
-                // F1 copies by the accounts' balances (5000 to 10000: half), F2 with a multiplier of 1.5.
                 new CopyTradersReversePosition(bot) { ConnectionId = connection.Id, Account = accounts["F1"], IsActive = true },
                 new CopyTradersReversePosition(bot) { ConnectionId = connection.Id, Account = accounts["F2"], IsActive = true, QuantityMode = LocalCopyTradingQuantityMode.Multiplier, QuantityMultiplier = 1.5 },
             };
+            return (connection, broker, bot);
+        }
+
+        [Fact]
+        public void ALeadOrderIsCopiedToTheFollowersByTheirQuantityRules()
+        {
+            var (connection, broker, bot) = Connect("CopyBroker");
             // The bot comes back from its settings (as the panel keeps it), set to copy requests, and is started.
             var settings = bot.Settings;
             settings.OfType<SettingItemSelectorLocalized>().Single().Value = (int)CopyTradingAlgorithmType.RequestCopying;
@@ -193,6 +217,27 @@ namespace Program.Tests
             finally
             {
                 LocalCopyTradingBotRepository.Instance.Remove(restored);
+                connection.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void PortfolioCopyingKeepsTheFollowersPositionsInStepWithTheLeads()
+        {
+            var (connection, broker, bot) = Connect("CopyPortfolio");
+            bot.IsActive = true;
+            LocalCopyTradingBotRepository.Instance.Add(bot);
+            try
+            {
+                var lead = bot.Account;
+                Assert.Equal(TradingOperationResultStatus.Success, Core.Instance.PlaceOrder(new PlaceOrderRequestParameters { Symbol = Core.Instance.Symbols.Single(s => s.Connection == connection), Account = lead, Side = Side.Buy, Quantity = 2, OrderTypeId = OrderType.Market }).Status);
+                Assert.True(SpinWait.SpinUntil(() => broker.Position("F1") == 1 && broker.Position("F2") == 3, TimeSpan.FromSeconds(10)));
+                Assert.Equal(TradingOperationResultStatus.Success, Core.Instance.PlaceOrder(new PlaceOrderRequestParameters { Symbol = Core.Instance.Symbols.Single(s => s.Connection == connection), Account = lead, Side = Side.Sell, Quantity = 2, OrderTypeId = OrderType.Market }).Status);
+                Assert.True(SpinWait.SpinUntil(() => broker.Position("F1") == 0 && broker.Position("F2") == 0, TimeSpan.FromSeconds(10)));
+            }
+            finally
+            {
+                LocalCopyTradingBotRepository.Instance.Remove(bot);
                 connection.Disconnect();
             }
         }

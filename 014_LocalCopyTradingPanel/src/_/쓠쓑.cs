@@ -29,7 +29,20 @@ internal sealed class 쓠쓑 : RequestProcessorBase
         base.Dispose();
     }
 
+    public override void Start()
+    {
+        this.TakeBaseline();
+        base.Start();
+    }
+
     public override void Refresh()
+    {
+        this.TakeBaseline();
+        base.Refresh();
+    }
+
+    /// <summary>What the lead holds when copying begins counts as copied, unless existing positions are included.</summary>
+    void TakeBaseline()
     {
         lock (this.copied)
         {
@@ -38,7 +51,6 @@ internal sealed class 쓠쓑 : RequestProcessorBase
                 foreach (var (symbol, quantity) in this.LeadPositions())
                     this.copied[symbol] = quantity;
         }
-        base.Refresh();
     }
 
     protected override void OnTimer(object e)
