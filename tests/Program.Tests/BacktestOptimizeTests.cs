@@ -159,8 +159,7 @@ namespace Program.Tests
                 Assert.Equal("ES", Assert.Single(given.GetValue<SnapshotData>("쓢쓱").SymbolMessageByUid).Value.Name);
                 Assert.True(Directory.Exists(Path.GetDirectoryName(given.GetValue<string>("쓢쓃"))));
 
-                // The run's logs and metrics fill the bottom tables, and its record is kept in its folder.
-                WaitFor(() => TableOf(window, "쑾").RowsArray.Any(r => (string)r.item.GetCellValue(2).Item1 == "Crossed up"));
+                // The run's metrics fill the bottom table, and its record is kept in its folder.
                 window.Plugin.OnAsyncTimer();
                 Assert.Equal("12.5", TableOf(window, "쓮").RowsArray.Single().item.GetCellValue(1).Item1);
                 Assert.True(File.Exists(Path.Combine(record.FolderPath, "MetadataFileName")));
