@@ -134,7 +134,7 @@ namespace Program.Tests
             Assert.Same(host.Plugin, table.OwnerPlugin);
             Assert.False(window.RenderingControls.Select(c => c.Renderer).OfType<TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRenderer>().Single().Visible);
             window.Plugin.CurrentAccount = this.f.Account;
-            SyteNoFixture.WaitFor(() => table.RowsArray.Any(r => r.Cells[1].Value as string == this.f.Account.Name));
+            SyteNoFixture.WaitFor(() => table.RowsArray.ToArray().Any(r => r?.Cells?.ElementAtOrDefault(1)?.Value as string == this.f.Account.Name));
             window.Close();
             host.Close();
         }
