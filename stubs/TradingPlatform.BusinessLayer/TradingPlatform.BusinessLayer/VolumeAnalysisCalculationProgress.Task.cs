@@ -1,5 +1,6 @@
 // Stand-in for the trading platform's API: the progress of a calculation that runs in the background: its state and
-// percent, raised as they change; waiting ends when it finishes.
+// percent, raised as they change (a handler added after it finished gets the finished state at once, as a calculation
+// from loaded history may end before its caller subscribes); waiting ends when it finishes.
 using System;
 
 namespace TradingPlatform.BusinessLayer
@@ -14,14 +15,41 @@ namespace TradingPlatform.BusinessLayer
 
         public int ProgressPercent { get; private set; }
 
-        public event EventHandler<VolumeAnalysisTaskEventArgs> StateChanged;
+        private readonly object stateLock = new object();
+
+        private EventHandler<VolumeAnalysisTaskEventArgs> stateChanged;
+
+        public event EventHandler<VolumeAnalysisTaskEventArgs> StateChanged
+        {
+            add
+            {
+                bool finished;
+                lock (this.stateLock)
+                {
+                    this.stateChanged += value;
+                    finished = this.State == VolumeAnalysisCalculationState.Finished;
+                }
+                if (finished)
+                    value(this, new VolumeAnalysisTaskEventArgs(VolumeAnalysisCalculationState.Finished, this.ProgressPercent));
+            }
+            remove
+            {
+                lock (this.stateLock)
+                    this.stateChanged -= value;
+            }
+        }
 
         public event EventHandler<VolumeAnalysisTaskEventArgs> ProgressChanged;
 
         internal void SetState(VolumeAnalysisCalculationState state)
         {
-            this.State = state;
-            this.StateChanged?.Invoke(this, new VolumeAnalysisTaskEventArgs(state, this.ProgressPercent));
+            EventHandler<VolumeAnalysisTaskEventArgs> handlers;
+            lock (this.stateLock)
+            {
+                this.State = state;
+                handlers = this.stateChanged;
+            }
+            handlers?.Invoke(this, new VolumeAnalysisTaskEventArgs(state, this.ProgressPercent));
             if (state == VolumeAnalysisCalculationState.Finished)
                 this.done.Set();
         }
