@@ -5,7 +5,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.Chart.Utils
     using System.Drawing.Drawing2D;
     using System.Linq;
     using TradingPlatform.BusinessLayer;
-    using TradingPlatform.BusinessLayer.Core;
+
     using TradingPlatform.PresentationLayer.Renderers.Chart;
 
     /// <summary>
@@ -56,7 +56,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.Chart.Utils
                 Alignment = StringAlignment.Center,
             };
 
-            this.defaultTotalFont = TradingPlatform.PresentationLayer.Resources.Fonts.UbuntuMedium10;
+            this.defaultTotalFont = TradingPlatform.PresentationLayer.Plugins.Resources.Fonts.UbuntuMedium10;
 
             this.barChartRectangle = default;
             this.priceTextRect = default;
@@ -775,7 +775,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.Chart.Utils
 
                             if (histogramSettings.ShowDataTypeLabel)
                             {
-                                totalInfoText = TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisUtils.GetLocalized(histogramSettings.Field, default(SymbolVolumeType)) + $"{TOTAL}";
+                                totalInfoText = VolumeAnalysisUtils.GetLocalized(histogramSettings.Field, default(SymbolVolumeType)) + $"{TOTAL}";
                             }
 
                             totalInfoText += VolumeAnalysisUtils.FormatValue(valueAreaData[i].Total, histogramSettings.Field, symbol, formattedValueProvider);

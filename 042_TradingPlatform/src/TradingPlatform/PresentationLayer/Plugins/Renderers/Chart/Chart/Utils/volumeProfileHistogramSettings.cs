@@ -604,10 +604,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.Chart.Utils
                 // border pen with width and dash style, and a fill brush. Changing only the
                 // LineOptions object's fields later does not refresh them.
                 this.valueAreaPen = new Pen(value.Color);
-                this.valueAreaBordersPen = new Pen(value.Color, value.Width)
-                {
-                    DashStyle = value.LineStyle,
-                };
+                this.valueAreaBordersPen = TradingPlatform.PresentationLayer.Renderers.Chart.Utils.ProcessPen(new Pen(value.Color, value.Width), value.LineStyle);
                 this.valueAreaSolidBrush = new SolidBrush(value.Color);
             }
         }
@@ -1337,23 +1334,23 @@ namespace TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.Chart.Utils
         /// </summary>
         public void OnThemeChanged()
         {
-            MaxTextColor = Core.Application.Instance.Themes.SelectedTheme.WarningColor;
-            MaxBackColor = Core.Application.Instance.Themes.SelectedTheme.WarningColor;
+            MaxTextColor = Application.Instance.Themes.SelectedTheme.WarningColor;
+            MaxBackColor = Application.Instance.Themes.SelectedTheme.WarningColor;
 
-            MaxTextColor2 = Core.Application.Instance.Themes.SelectedTheme.SuccessColor;
-            MaxBackColor2 = Core.Application.Instance.Themes.SelectedTheme.SuccessColor;
+            MaxTextColor2 = Application.Instance.Themes.SelectedTheme.SuccessColor;
+            MaxBackColor2 = Application.Instance.Themes.SelectedTheme.SuccessColor;
 
             // FromArgb(255, c) forces full opacity on the theme color. The label background below
             // uses 200 so it stays partly transparent.
-            PositiveColor = Color.FromArgb(255, Core.Application.Instance.Themes.SelectedTheme.SuccessColor);
-            NegativeColor = Color.FromArgb(255, Core.Application.Instance.Themes.SelectedTheme.DangerColor);
-            DeltaDefaultColor = Color.FromArgb(255, Core.Application.Instance.Themes.SelectedTheme.AccentColor);
+            PositiveColor = Color.FromArgb(255, Application.Instance.Themes.SelectedTheme.SuccessColor);
+            NegativeColor = Color.FromArgb(255, Application.Instance.Themes.SelectedTheme.DangerColor);
+            DeltaDefaultColor = Color.FromArgb(255, Application.Instance.Themes.SelectedTheme.AccentColor);
 
-            TradeColor = Color.FromArgb(255, Core.Application.Instance.Themes.SelectedTheme.WarningColor);
-            VolumeColor = Color.FromArgb(255, Core.Application.Instance.Themes.SelectedTheme.AccentColor);
+            TradeColor = Color.FromArgb(255, Application.Instance.Themes.SelectedTheme.WarningColor);
+            VolumeColor = Color.FromArgb(255, Application.Instance.Themes.SelectedTheme.AccentColor);
 
-            LabelFontColor = Core.Application.Instance.Themes.SelectedTheme.PrimaryTextColor;
-            LabelBackColor = Color.FromArgb(200, Core.Application.Instance.Themes.SelectedTheme.SecondaryBackColor);
+            LabelFontColor = Application.Instance.Themes.SelectedTheme.PrimaryTextColor;
+            LabelBackColor = Color.FromArgb(200, Application.Instance.Themes.SelectedTheme.SecondaryBackColor);
 
             // Assigning through the property rebuilds the value-area pens and brush. Without this,
             // they would stay null after construction.
@@ -1361,16 +1358,16 @@ namespace TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.Chart.Utils
             {
                 Width = 1,
                 LineStyle = LineStyle.Solid,
-                Color = Core.Application.Instance.Themes.SelectedTheme.AccentColor,
+                Color = Application.Instance.Themes.SelectedTheme.AccentColor,
                 WithCheckBox = false,
             };
 
-            GridColor = Core.Application.Instance.Themes.SelectedTheme.DisabledTextColor;
+            GridColor = Application.Instance.Themes.SelectedTheme.DisabledTextColor;
 
-            OutOfValueAreaCustomBackColor.Color = Core.Application.Instance.Themes.SelectedTheme.PrimaryBackColor;
-            OutOfValueAreaCustomTextColor.Color = Core.Application.Instance.Themes.SelectedTheme.PrimaryTextColor;
+            OutOfValueAreaCustomBackColor.Color = Application.Instance.Themes.SelectedTheme.PrimaryBackColor;
+            OutOfValueAreaCustomTextColor.Color = Application.Instance.Themes.SelectedTheme.PrimaryTextColor;
 
-            TotalFontColor = Color.FromArgb(255, Core.Application.Instance.Themes.SelectedTheme.AccentColor);
+            TotalFontColor = Color.FromArgb(255, Application.Instance.Themes.SelectedTheme.AccentColor);
             // A new Font is created on every theme change, and the previous TotalFont is not
             // disposed here.
             TotalFont = new Font("Microsoft Sans Serif", 10F, FontStyle.Regular);

@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Threading;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Integration;
+using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.Chart.Utils;
+using TradingPlatform.PresentationLayer.Renderers.Chart;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>042's chart renderers (issue 3), drawn into a bitmap as the chart draws them.</summary>
+    public class ChartRenderersTests
+    {
+        /// <summary>A connection with one symbol of tick 1.</summary>
+        private sealed class OneSymbolVendor : Vendor
+        {
+            public override IList<MessageSymbol> GetSymbols(CancellationToken token) => new List<MessageSymbol>
+            {
+                new MessageSymbol("ES") { Name = "ES", VariableTickList = new List<VariableTick> { new VariableTick(1, 10) } },
+            };
+        }
+
+        private static Symbol OneSymbol()
+        {
+            string name = "renderers " + Guid.NewGuid().ToString("N");
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => new OneSymbolVendor());
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
+            Assert.True(connection.Connect().Success);
+            return Core.Instance.Symbols.First(s => s.Connection == connection);
+        }
+
+        private static VolumeAnalysisData Profile(params (double Price, double Volume)[] levels) => new VolumeAnalysisData
+        {
+            PriceLevels = levels.ToDictionary(l => l.Price, l => new VolumeAnalysisItem { Volume = l.Volume, BuyVolume = l.Volume }),
+        };
+
+        [Fact]
+        public void VolumeProfileHistogramDrawsEachLevelAsLongAsItsShareOfTheLargestAndMarksThePoc()
+        {
+            // A window of 800 x 400 pixels over prices 90 to 110: one price is 20 pixels high.
+            var window = new ChartWindow(new Chart()) { Width = 800, Height = 400, MinPrice = 90, MaxPrice = 110 };
+            var settings = new VolumeProfileHistogramSettings { Field = VolumeAnalysisField.Volume, LabelPosition = LabelPosition.Hide };
+            using var bitmap = new Bitmap(800, 400);
+            using (var graphics = Graphics.FromImage(bitmap))
+                new VolumeProfileHistogramRenderer().DrawVolumeProfileHistogram(
+                    new[] { new VolumeProfileHistogramParameters { VolumeAnalysisData = Profile((99, 10), (100, 40), (101, 20)), Settings = settings } },
+                    OneSymbol(), graphics, window, null, new RectangleF(100, 0, 200, 400), 1, 1);
+
+            // Bars grow from the area's left side: the POC (100, at y 200) the whole width in the max colour, 101 (y 180)
+            // half of it in the volume colour and 99 (y 220) a quarter of it, shadowed: the value area (70% of 70) is
+            // the POC and its larger neighbour.
+            Assert.Equal(settings.MaxBackColor.ToArgb(), bitmap.GetPixel(280, 200).ToArgb());
+            var shadowed = bitmap.GetPixel(140, 220);
+            Assert.Equal(76, shadowed.A);
+            Assert.InRange(Math.Abs(shadowed.G - settings.VolumeColor.G) + Math.Abs(shadowed.B - settings.VolumeColor.B), 0, 6);
+            Assert.Equal(0, bitmap.GetPixel(170, 220).A);
+            Assert.Equal(settings.VolumeColor.ToArgb(), bitmap.GetPixel(190, 180).ToArgb());
+            Assert.Equal(0, bitmap.GetPixel(210, 180).A);
+            // Nothing above the highest level or outside the area.
+            Assert.Equal(0, bitmap.GetPixel(150, 150).A);
+            Assert.Equal(0, bitmap.GetPixel(350, 200).A);
+        }
+    }
+}
