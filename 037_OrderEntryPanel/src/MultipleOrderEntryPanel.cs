@@ -1,10 +1,6 @@
 namespace OrderEntryPanel;
 
-using global::OrderEntryPanel.Services.Linking;
-
 using global::OrderEntryPanel.Views;
-
-using OrderEntryPanel.Renderers.MultipleOrderEntry;
 
 using OrderEntryPanel.ViewModels;
 
@@ -12,13 +8,15 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 
 using TradingPlatform.PresentationLayer.Plugins.Services.Linking;
-using TradingPlatform.PresentationLayer.Plugins.Services.Linking.Extensions;
 using TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models.Scopes;
 using TradingPlatform.PresentationLayer.Renderers.Table;
 using static OrderEntryPanel.Values;
 using SettingExtensions = TradingPlatform.BusinessLayer.SettingItemExtensions;
 
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
 
 /// <summary>
 /// Multiple order entry panel
@@ -136,11 +134,11 @@ public class MultipleOrderEntryPanel : RegularOrderEntryPanel<MultipleOrderEntry
         this.multipleOrderEntryModel = new MultipleOrderEntryModel();
         // The view and the view model must both use the same saved-order model so the table and
         // the form show one data set.
-        this.orderEntry.SetOrderEntryModel(this.multipleOrderEntryModel);
+        this.orderEntry.SetSavedOrdersManager(this.multipleOrderEntryModel);
         this.orderEntry.NoDataGlyph = @"""Saved Orders"" are shown in this panel.\nTo see the list of created saved orders - click a ""Trading - OE"" arrow at the top right side of this orders favorites panel or click the button below to ""Open saved orders"" menu and select the ""Saved Orders"" option like at the image.\n\nYou can still click a ""Trading - OE"" arrow and get the same result.";
         this.orderEntry.OrdersTable.ContextMenuReady += this.OrdersTable_ContextMenuReady;
 
-        this.orderEntryModel.SetOrderEntryModel(this.multipleOrderEntryModel);
+        this.orderEntryModel.SetSavedGroupsManager(this.multipleOrderEntryModel);
         this.orderEntryModel.Window = this.Window;
         this.orderEntryModel.ShowContextMenu = this.ShowContextMenu;
         this.orderEntryModel.PanelId = this.ID;
@@ -150,7 +148,7 @@ public class MultipleOrderEntryPanel : RegularOrderEntryPanel<MultipleOrderEntry
         this.orderEntryModel.PropertyChanged += this.OrderEntryView_PropertyChanged;
     }
 
-    private protected override void RegisterLinkingService()
+    private protected override void InitInternal()
     {
         // The table acts as the linking source, so linked values follow the selected row.
         this.RegisterService<LinkingPluginService>(static s => s.AllowedScopes =
@@ -242,7 +240,7 @@ public class MultipleOrderEntryPanel : RegularOrderEntryPanel<MultipleOrderEntry
         this.ShowContextMenu(e);
     }
 
-    private protected override OrderEntryLinkingArgument? GetLinkingParameters() =>
+    private protected override OrderEntryLinkingArgument? GetLinkingArgument() =>
         this.orderEntry?.OrdersTable?.SelectedItems?.FirstOrDefault() is SavedOrderItem { SavedOrder: not null } item
             ? new OrderEntryLinkingArgument()
             {

@@ -130,3 +130,34 @@ namespace Program.Tests
         }
     }
 }
+
+namespace Program.Tests
+{
+    /// <summary>The multiple order entry panel (037) on its own 103 connection: the orders it saves and sends.</summary>
+    public class MultipleOrderEntryPanelTests : IClassFixture<SyteNoFixture>
+    {
+        private readonly SyteNoFixture f;
+
+        public MultipleOrderEntryPanelTests(SyteNoFixture fixture) => this.f = fixture;
+
+        [Fact]
+        public void MultipleOrderEntryPanelSavesOrdersAndSendsThemAll()
+        {
+            Application.Instance.Settings.SetSettingValue("DisplayQuantityInLots", false);
+            var window = Open<MultipleOrderEntryPanel>(new PluginParameters { [Plugin.SymbolLinkingKey] = this.f.Symbol, [Plugin.AccountLinkingKey] = this.f.Account });
+            window.Pump();
+            // The form's button saves the order in the panel's table (nothing is placed yet): a buy of 1 and a sell of 3.
+            window.Browser.RaiseEvent("Quantity_value", "change", "1");
+            Assert.True(window.Browser.RaiseEvent("placeOrderButton", "click"));
+            window.Browser.RaiseEvent("Side_value", "change", "Sell");
+            window.Browser.RaiseEvent("Quantity_value", "change", "3");
+            Assert.True(window.Browser.RaiseEvent("placeOrderButton", "click"));
+            var panel = (MultipleOrderEntryPanel)window.Plugin;
+            Assert.Equal(new[] { -3.0, 1.0 }, panel.Table.GetTableItems<TradingPlatform.PresentationLayer.Renderers.Table.TableItem>().Select(i => (double)i.GetCellValue(5).Item1).OrderBy(q => q));
+            Assert.DoesNotContain(Core.Instance.Positions, p => p.Symbol == this.f.Symbol);
+            // Send all places the saved (selected) orders: the position nets them.
+            Assert.True(window.Browser.RaiseEvent("send-all-btn", "click"));
+            SyteNoFixture.WaitFor(() => Core.Instance.Positions.Any(p => p.Symbol == this.f.Symbol && p.Side == Side.Sell && p.Quantity == 2));
+        }
+    }
+}

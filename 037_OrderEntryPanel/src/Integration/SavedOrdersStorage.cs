@@ -4,6 +4,8 @@ using System.Collections.Generic;
 
 using System.Linq;
 
+using OrderEntryPanel.L10n;
+
 using TradingPlatform.BusinessLayer;
 
 namespace OrderEntryPanel.Integration
@@ -378,6 +380,11 @@ namespace OrderEntryPanel.Integration
 					groups.Remove(groupId);
 				}
 			}
+		}
+
+		public void Dispose()
+		{
+			connectionStateObserver.Dispose();
 		}
 
 		public ConnectionDependency GetConnectionStateDependency()

@@ -34,4 +34,13 @@ internal static class Strings
     /// The key under which the templates are kept in the panel settings.
     /// </summary>
     internal static string OrderTemplateKey() => nameof(OrderTemplateKey);
+
+    // The keys under which the multiple order entry keeps its saved orders and groups in the panel settings; an order
+    // (a group) is read back under the prefix that it is written with.
+    internal static string SavedOrdersKey() => nameof(SavedOrdersKey);
+    internal static string SavedOrderPrefix() => nameof(SavedOrderPrefix);
+    internal static string SavedOrderItemPrefix() => SavedOrderPrefix();
+    internal static string SavedGroupsKey() => nameof(SavedGroupsKey);
+    internal static string SavedGroupPrefix() => nameof(SavedGroupPrefix);
+    internal static string SavedGroupItemPrefix() => SavedGroupPrefix();
 }

@@ -1,6 +1,3 @@
-using OrderEntryPanel.Models.OrderEntry;
-using OrderEntryPanel.Models.SavedOrders;
-using OrderEntryPanel.Models.SavedOrders.Renderer.Table;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -12,7 +9,6 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.DataBinding;
 using TradingPlatform.BusinessLayer.DataBinding.Commands;
 using TradingPlatform.PresentationLayer.Plugins;
-using TradingPlatform.PresentationLayer.Plugins.ExtendedOrderEntry;
 using TradingPlatform.PresentationLayer.Plugins.OrderEntry;
 using TradingPlatform.PresentationLayer.Renderers.Table;
 
@@ -271,25 +267,25 @@ namespace OrderEntryPanel.ViewModels
             base.Dispose();
 
             // Mirrors the subscriptions made in SetSavedGroupsManager.
-            SavedOrdersManager.OrderChecked -= AddChecked;
-            SavedOrdersManager.OrderUnchecked -= RemoveChecked;
+            SavedOrdersManager.OrderSavedEvent -= AddChecked;
+            SavedOrdersManager.OrderDeletedEvent -= RemoveChecked;
         }
 
         /// <summary>
         /// Stores the order instead of placing it. A new order is added only if IsValid passes. An
         /// order being edited is passed to ModifyOrder under its own UniqueId without that check.
         /// </summary>
-        internal override bool ValidateAndPublishOrder(OrderRequestParameters e, System.Action validAction = null)
+        internal override bool PlaceOrder(OrderRequestParameters e, System.Action validAction = null)
         {
             if (ModifyingOrder == null)
             {
                 if (!e.IsValid())
                     return false;
-                SavedOrdersManager.AddOrder(e);
+                SavedOrdersManager.SaveOrder(e);
             }
             else
             {
-                SavedOrdersManager.ModifyOrder(ModifyingOrder.UniqueId, e);
+                SavedOrdersManager.UpdateOrder(ModifyingOrder.UniqueId, e);
                 // Clearing this ends the edit, so the following submission creates a new saved
                 // order.
                 ModifyingOrder = null;
@@ -303,14 +299,14 @@ namespace OrderEntryPanel.ViewModels
             // SelectedOrders, and handlers are never attached twice.
             if (SavedOrdersManager != null)
             {
-                SavedOrdersManager.OrderChecked -= AddChecked;
-                SavedOrdersManager.OrderUnchecked -= RemoveChecked;
+                SavedOrdersManager.OrderSavedEvent -= AddChecked;
+                SavedOrdersManager.OrderDeletedEvent -= RemoveChecked;
             }
 
             SavedOrdersManager = manager;
 
-            SavedOrdersManager.OrderChecked += AddChecked;
-            SavedOrdersManager.OrderUnchecked += RemoveChecked;
+            SavedOrdersManager.OrderSavedEvent += AddChecked;
+            SavedOrdersManager.OrderDeletedEvent += RemoveChecked;
         }
 
         #endregion
@@ -335,7 +331,7 @@ namespace OrderEntryPanel.ViewModels
             Core.Instance.PlaceOrders(savedOrders.Cast<PlaceOrderRequestParameters>().ToList(), type);
         }
 
-        private protected override void EmptyItem_OnCommand(object source) => ModifyingOrder = null;
+        private protected void EmptyItem_OnCommand(object source) => ModifyingOrder = null;
         #endregion
 
         #region Private methods
@@ -413,7 +409,7 @@ namespace OrderEntryPanel.ViewModels
             if (obj is not TableCommandParameters d || d.Arg is not IEnumerable<OrderRequestParametersItem> orders)
                 return;
 
-            SavedOrdersManager.ExcludeFromGroup(orders);
+            SavedOrdersManager.RemoveFromGroup(orders);
 
             d.Table.UpdateAllItems(false);
         }
@@ -480,7 +476,7 @@ namespace OrderEntryPanel.ViewModels
             if (d.Arg is IEnumerable<string> ids)
             {
                 foreach (var id in ids)
-                    SavedOrdersManager.RemoveGroup(id);
+                    SavedOrdersManager.DeleteGroup(id);
 
                 d.Table.UpdateAllItems(false);
                 return;
@@ -489,7 +485,7 @@ namespace OrderEntryPanel.ViewModels
             if (d.Row is not TableGroupRow r)
                 return;
 
-            SavedOrdersManager.RemoveGroup(r.GroupValue);
+            SavedOrdersManager.DeleteGroup(r.GroupValue);
             d.Table.UpdateAllItems(false);
         }
 
@@ -504,7 +500,7 @@ namespace OrderEntryPanel.ViewModels
             if (side == o.Side)
                 return;
             o.Side = side;
-            SavedOrdersManager.ModifyOrder(o.UniqueId, o);
+            SavedOrdersManager.UpdateOrder(o.UniqueId, o);
         }
 
         private void ReverseSide(object obj)
@@ -525,8 +521,8 @@ namespace OrderEntryPanel.ViewModels
             {
                 // One menu is shared by quantity, price and trigger price. Its item actions are
                 // reassigned on every open, so they always act on the group that was clicked last.
-                _setOrdersContextMenu.Items[0].Action = _ => ChangeGroupRow(g, e => e.SetBuyQuantity());
-                _setOrdersContextMenu.Items[1].Action = _ => ChangeGroupRow(g, e => e.SetSellQuantity());
+                _setOrdersContextMenu.Items[0].Action = _ => ChangeGroupRow(g, e => e.IncreaseQty());
+                _setOrdersContextMenu.Items[1].Action = _ => ChangeGroupRow(g, e => e.DecreaseQty());
                 // Places the menu 70 pixels above the cursor.
                 _setOrdersContextMenu.Position = new Point(Window.Mouse.Position.X, Window.Mouse.Position.Y - 70);
                 ShowContextMenu(_setOrdersContextMenu);
@@ -540,7 +536,7 @@ namespace OrderEntryPanel.ViewModels
             // Sell 5 and 3 becomes Buy 3. Zero gives Sell with quantity 0.
             o.Side = quantity > 0 ? Side.Buy : Side.Sell;
             o.Quantity = Math.Abs(quantity);
-            SavedOrdersManager.ModifyOrder(o.UniqueId, o);
+            SavedOrdersManager.UpdateOrder(o.UniqueId, o);
         }
 
         private void ChangePrice(object obj)
@@ -550,8 +546,8 @@ namespace OrderEntryPanel.ViewModels
 
             if (d.Row is TableGroupRow g)
             {
-                _setOrdersContextMenu.Items[0].Action = _ => ChangeGroupRow(g, e => e.SetBuyPrice());
-                _setOrdersContextMenu.Items[1].Action = _ => ChangeGroupRow(g, e => e.SetSellPrice());
+                _setOrdersContextMenu.Items[0].Action = _ => ChangeGroupRow(g, e => e.IncreasePrice());
+                _setOrdersContextMenu.Items[1].Action = _ => ChangeGroupRow(g, e => e.DecreasePrice());
                 _setOrdersContextMenu.Position = new Point(Window.Mouse.Position.X, Window.Mouse.Position.Y - 70);
                 ShowContextMenu(_setOrdersContextMenu);
                 return;
@@ -563,7 +559,7 @@ namespace OrderEntryPanel.ViewModels
             // The price is stored as entered and sent to the manager for every edit, even when
             // unchanged.
             o.Price = price;
-            SavedOrdersManager.ModifyOrder(o.UniqueId, o);
+            SavedOrdersManager.UpdateOrder(o.UniqueId, o);
         }
 
         private void ChangeTriggerPrice(object obj)
@@ -573,8 +569,8 @@ namespace OrderEntryPanel.ViewModels
 
             if (d.Row is TableGroupRow g)
             {
-                _setOrdersContextMenu.Items[0].Action = _ => ChangeGroupRow(g, e => e.SetBuyTriggerPrice());
-                _setOrdersContextMenu.Items[1].Action = _ => ChangeGroupRow(g, e => e.SetSellTriggerPrice());
+                _setOrdersContextMenu.Items[0].Action = _ => ChangeGroupRow(g, e => e.IncreaseTriggerPrice());
+                _setOrdersContextMenu.Items[1].Action = _ => ChangeGroupRow(g, e => e.DecreaseTriggerPrice());
                 _setOrdersContextMenu.Position = new Point(Window.Mouse.Position.X, Window.Mouse.Position.Y - 70);
                 ShowContextMenu(_setOrdersContextMenu);
                 return;
@@ -584,7 +580,7 @@ namespace OrderEntryPanel.ViewModels
                 return;
 
             o.TriggerPrice = triggerPrice;
-            SavedOrdersManager.ModifyOrder(o.UniqueId, o);
+            SavedOrdersManager.UpdateOrder(o.UniqueId, o);
         }
 
         private void ChangeTimeInForce(object obj)
@@ -597,12 +593,12 @@ namespace OrderEntryPanel.ViewModels
             if (timeInForce == o.TimeInForce)
                 return;
             o.TimeInForce = timeInForce;
-            SavedOrdersManager.ModifyOrder(o.UniqueId, o);
+            SavedOrdersManager.UpdateOrder(o.UniqueId, o);
         }
 
         private void SelectItem(object obj)
         {
-            if (obj is not TableCommandParameters d || d.Row is not { item: SavedOrder o })
+            if (obj is not TableCommandParameters d || d.Row is not { item: SavedOrdersRow o })
                 return;
 
             // Toggles the row, refreshes it, then syncs SelectedOrders. All three steps are needed
@@ -620,7 +616,7 @@ namespace OrderEntryPanel.ViewModels
 
             // Collects only rows that carry a saved order in this group. Group header rows are
             // excluded.
-            var items = d.Table.GetTableItems<SavedOrder>(o => o.SavedOrder != null && o.SavedOrder.SavedGroupId == g.GroupValue);
+            var items = d.Table.GetTableItems<SavedOrdersRow>(o => o.SavedOrder != null && o.SavedOrder.SavedGroupId == g.GroupValue);
             // isSelected is true if any order in the group is unselected. Clicking a partly
             // selected group therefore selects every order, and only a fully selected group gets
             // cleared.
@@ -659,11 +655,11 @@ namespace OrderEntryPanel.ViewModels
                 action(order);
                 // Each order is saved individually after the change, so the manager sees every
                 // edited order.
-                SavedOrdersManager.ModifyOrder(order.UniqueId, order);
+                SavedOrdersManager.UpdateOrder(order.UniqueId, order);
             }
         }
 
-        private void ToggleChecked(SavedOrder savedOrder)
+        private void ToggleChecked(SavedOrdersRow savedOrder)
         {
             if (savedOrder.IsSelected)
             {
@@ -682,7 +678,7 @@ namespace OrderEntryPanel.ViewModels
             // modify an order that no longer exists.
             if (ModifyingOrder == o)
                 ModifyingOrder = null;
-            SavedOrdersManager.RemoveOrder(o.UniqueId);
+            SavedOrdersManager.DeleteOrder(o.UniqueId);
         }
 
         #endregion

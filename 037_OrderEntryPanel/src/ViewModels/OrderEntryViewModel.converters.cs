@@ -1,4 +1,3 @@
-using OrderEntryPanel.Business.ButtonActions;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -93,7 +92,7 @@ namespace OrderEntryPanel.ViewModels
         }
 
         /// <inheritdoc/>
-        public override (object value, string formattedVal) GetCellValue(int columnIndex, bool requireFormattedValue = true)
+        public override (object, string) GetCellValue(int columnIndex, bool requireFormattedValue = true)
         {
             string formattedValue=default;
             object value=default;
@@ -210,22 +209,6 @@ namespace OrderEntryPanel.ViewModels
         }
 
         internal static readonly string TableName = "SavedOrders";
-    }
-
-    internal class ButtonVisibleConverter : IBindingValueConverter
-    {
-        public bool TryConvert(object value, Type valueType, IBindableEntity source, out object convertedValue)
-        {
-            convertedValue = null;
-            // Reads visibility from the bound source rather than from value, so the source must be
-            // a ButtonAction.
-            if (source is not ButtonAction ba)
-                return false;
-
-            // A button shows only when it is visible and also not hidden.
-            convertedValue = ba.Visible && !ba.Hidden;
-            return true;
-        }
     }
 
 }

@@ -11,7 +11,7 @@ using TradingPlatform.PresentationLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using TradingPlatform.PresentationLayer.Renderers.Table;
-using OrderEntryPanel.Persistence;
+using OrderEntryPanel.Integration;
 using OrderEntryPanel.ViewModels;
 
 namespace OrderEntryPanel.Views;
@@ -28,6 +28,8 @@ public class MultipleOrderEntryView : RegularOrderEntryView
     private ButtonViewController addBtnController;
     private ButtonViewController deleteBtnController;
     private ButtonViewController sendAllBtnController;
+    private ButtonViewController saveBtnController;
+    private ButtonViewController cancelBtnController;
 
     internal string NoDataGlyph
     {
@@ -69,6 +71,14 @@ public class MultipleOrderEntryView : RegularOrderEntryView
         sendAllBtnController = new ButtonViewController(window.Browser, "send-all-btn");
         sendAllBtnController.Initialize();
         sendAllBtnController.Populate();
+
+        saveBtnController = new ButtonViewController(window.Browser, "save-btn");
+        saveBtnController.Initialize();
+        saveBtnController.Populate();
+
+        cancelBtnController = new ButtonViewController(window.Browser, "cancel-btn");
+        cancelBtnController.Initialize();
+        cancelBtnController.Populate();
 
         OrdersTable = new Table(window.CreateRenderingControl("orders-table"), window.ClipboardManager);
         OrdersTable.Initialize(new SavedOrdersRow(), null);
@@ -114,7 +124,7 @@ public class MultipleOrderEntryView : RegularOrderEntryView
         {
             // All ungrouped orders share the sentinel group value, which is shown with the
             // localized text set in Localize.
-            if (e == SavedOrdersRow.UnspecifiedGroupValue)
+            if (e == SavedOrderConstants.NoGroupId)
             {
                 return unspecifiedGroupText;
             }
@@ -162,37 +172,37 @@ public class MultipleOrderEntryView : RegularOrderEntryView
 
         // Send is visible only while no order is being edited. Save and cancel are visible only
         // while one is being edited.
-        Bind(sendBtnController, "Visible", "EditedOrder").WithConvertor(new ValueConverter<SavedOrder>(e => e == null)).ApplyValue();
-        Bind(saveBtnController, "Visible", "EditedOrder").WithConvertor(new ValueConverter<SavedOrder>(e => e != null)).ApplyValue();
-        Bind(cancelBtnController, "Visible", "EditedOrder").WithConvertor(new ValueConverter<SavedOrder>(e => e != null)).ApplyValue();
+        Bind(placeOrderButtonViewController, "Visible", "ModifyingOrder").WithConvertor(new ValueConverter<SavedOrder>(e => e == null)).ApplyValue();
+        Bind(saveBtnController, "Visible", "ModifyingOrder").WithConvertor(new ValueConverter<SavedOrder>(e => e != null)).ApplyValue();
+        Bind(cancelBtnController, "Visible", "ModifyingOrder").WithConvertor(new ValueConverter<SavedOrder>(e => e != null)).ApplyValue();
 
         Bind(addBtnController, "Enabled", "CanAddOrder").ApplyValue();
-        Bind(addBtnController, "Command", "AddOrderCommand").ApplyValue();
+        Bind(addBtnController, "Command", "ToggleOeCommand").ApplyValue();
 
         // The same target is bound to two sources so the converter runs again when either
         // EditedOrder or SavedOrders changes.
-        Bind(deleteBtnController, "Hidden", "EditedOrder").WithConvertor(new DeleteButtonStateConverter()).ApplyValue();
-        Bind(deleteBtnController, "Hidden", "SavedOrders").WithConvertor(new DeleteButtonStateConverter()).ApplyValue();
-        Bind(deleteBtnController, "Command", "DeleteSelectedOrdersCommand").ApplyValue();
+        Bind(deleteBtnController, "Hidden", "ModifyingOrder").WithConvertor(new DeleteButtonStateConverter()).ApplyValue();
+        Bind(deleteBtnController, "Hidden", "SelectedOrders").WithConvertor(new DeleteButtonStateConverter()).ApplyValue();
+        Bind(deleteBtnController, "Command", "RemoveOrderCommand").ApplyValue();
 
-        Bind(sendAllBtnController, "Hidden", "EditedOrder").WithConvertor(new SendAllButtonStateConverter()).ApplyValue();
-        Bind(sendAllBtnController, "Hidden", "SavedOrders").WithConvertor(new SendAllButtonStateConverter()).ApplyValue();
-        Bind(sendAllBtnController, "Text", "SavedOrders").WithConvertor(new SendAllButtonTextConverter()).ApplyValue();
-        Bind(sendAllBtnController, "Command", "SendAllOrdersCommand").ApplyValue();
+        Bind(sendAllBtnController, "Hidden", "ModifyingOrder").WithConvertor(new SendAllButtonStateConverter()).ApplyValue();
+        Bind(sendAllBtnController, "Hidden", "SelectedOrders").WithConvertor(new SendAllButtonStateConverter()).ApplyValue();
+        Bind(sendAllBtnController, "Text", "SelectedOrders").WithConvertor(new SendAllButtonTextConverter()).ApplyValue();
+        Bind(sendAllBtnController, "Command", "SubmitCommand").ApplyValue();
 
         Bind(sendOrderItem, "Command", "SendOrderCommand").ApplyValue();
-        Bind(deleteOrdersItem, "Command", "DeleteOrdersCommand").ApplyValue();
+        Bind(deleteOrdersItem, "Command", "RemoveOrderCommand").ApplyValue();
         Bind(createGroupItem, "Command", "CreateGroupCommand").ApplyValue();
-        Bind(removeFromGroupItem, "Command", "RemoveFromGroupCommand").ApplyValue();
+        Bind(removeFromGroupItem, "Command", "ExcludeFromGroupCommand").ApplyValue();
         Bind(renameGroupItem, "Command", "RenameGroupCommand").ApplyValue();
         Bind(ungroupItem, "Command", "UngroupCommand").ApplyValue();
-        Bind(deleteGroupsItem, "Command", "DeleteGroupsCommand").ApplyValue();
-        Bind(sideInfo, "Command", "ChangeGroupSideCommand").ApplyValue();
+        Bind(deleteGroupsItem, "Command", "RemoveGroupCommand").ApplyValue();
+        Bind(sideInfo, "Command", "ReverseSideCommand").ApplyValue();
         Bind(quantityInfo, "Command", "ChangeQuantityCommand").ApplyValue();
         Bind(priceInfo, "Command", "ChangePriceCommand").ApplyValue();
         Bind(triggerPriceInfo, "Command", "ChangeTriggerPriceCommand").ApplyValue();
-        Bind(selectionInfo, "Command", "ChangeGroupSelectionCommand").ApplyValue();
-        Bind(deleteGroupInfo, "Command", "DeleteGroupsCommand").ApplyValue();
+        Bind(selectionInfo, "Command", "SelectGroupCommand").ApplyValue();
+        Bind(deleteGroupInfo, "Command", "RemoveGroupCommand").ApplyValue();
     }
 
     public void PopulateTable()
@@ -236,22 +246,22 @@ public class MultipleOrderEntryView : RegularOrderEntryView
         // view and handlers are not attached twice.
         if (SavedOrdersManager is not null)
         {
-            SavedOrdersManager.OrderAdded -= OnSavedOrderAdded;
-            SavedOrdersManager.OrderChanged -= OnSavedOrderChanged;
-            SavedOrdersManager.OrderRemoved -= OnSavedOrderRemoved;
+            SavedOrdersManager.OrderSavedEvent -= OnSavedOrderAdded;
+            SavedOrdersManager.OrderUpdatedEvent -= OnSavedOrderChanged;
+            SavedOrdersManager.OrderDeletedEvent -= OnSavedOrderRemoved;
         }
 
         SavedOrdersManager = savedOrdersManager;
 
-        SavedOrdersManager.OrderAdded += OnSavedOrderAdded;
-        SavedOrdersManager.OrderChanged += OnSavedOrderChanged;
-        SavedOrdersManager.OrderRemoved += OnSavedOrderRemoved;
+        SavedOrdersManager.OrderSavedEvent += OnSavedOrderAdded;
+        SavedOrdersManager.OrderUpdatedEvent += OnSavedOrderChanged;
+        SavedOrdersManager.OrderDeletedEvent += OnSavedOrderRemoved;
     }
 
     public override void Localize()
     {
         base.Localize();
-        sendBtnController.Text = loc._("Send All", null, "OrderEntry");
+        placeOrderButtonViewController.Text = loc._("Send All", null, "OrderEntry");
         addBtnController.Tooltip = loc._("Add Row", null, "OrderEntry");
         deleteBtnController.Text = loc._("Delete Row", null, "OrderEntry");
         sendOrderItem.Text = loc._("Copy cell", null, "OrderEntry");
@@ -270,9 +280,9 @@ public class MultipleOrderEntryView : RegularOrderEntryView
     {
         base.Dispose();
 
-        SavedOrdersManager.OrderAdded -= OnSavedOrderAdded;
-        SavedOrdersManager.OrderChanged -= OnSavedOrderChanged;
-        SavedOrdersManager.OrderRemoved -= OnSavedOrderRemoved;
+        SavedOrdersManager.OrderSavedEvent -= OnSavedOrderAdded;
+        SavedOrdersManager.OrderUpdatedEvent -= OnSavedOrderChanged;
+        SavedOrdersManager.OrderDeletedEvent -= OnSavedOrderRemoved;
 
         addBtnController.Dispose();
         deleteBtnController.Dispose();
@@ -310,7 +320,7 @@ public class MultipleOrderEntryView : RegularOrderEntryView
         // gives null.
         row.cells[3].QuickTableEditingInfo = new TableEditingInfo()
         {
-            ControlType = ControlType.SettingItem,
+            ControlType = ControlType.CustomSettingItem,
             Settings = new SettingItemSelectorLocalized(string.Empty, sideItems.FirstOrDefault(i => (Side)i.Value == savedOrder.Side), sideItems)
         };
         Bind(row.cells[3].QuickTableEditingInfo, "Command", "ChangeSideCommand").ApplyValue();
@@ -320,7 +330,7 @@ public class MultipleOrderEntryView : RegularOrderEntryView
         // example, a MinLot of 0.01 gives a step of 0.01 shown with 2 decimals.
         row.cells[5].QuickTableEditingInfo = new TableEditingInfo()
         {
-            ControlType = ControlType.SettingItem,
+            ControlType = ControlType.CustomSettingItem,
             Settings = new SettingItemDouble(string.Empty, default, 0)
             {
                 Increment = savedOrder.Symbol.MinLot,
@@ -337,7 +347,7 @@ public class MultipleOrderEntryView : RegularOrderEntryView
             row.cells[6].ReadOnly = false;
             row.cells[6].QuickTableEditingInfo = new TableEditingInfo()
             {
-                ControlType = ControlType.SettingItem,
+                ControlType = ControlType.CustomSettingItem,
                 Settings = new SettingItemDouble(string.Empty, default, 0)
                 {
                     Increment = savedOrder.Symbol.TickSize,
@@ -353,7 +363,7 @@ public class MultipleOrderEntryView : RegularOrderEntryView
             row.cells[7].ReadOnly = false;
             row.cells[7].QuickTableEditingInfo = new TableEditingInfo()
             {
-                ControlType = ControlType.SettingItem,
+                ControlType = ControlType.CustomSettingItem,
                 Settings = new SettingItemDouble(string.Empty, default, 0)
                 {
                     Increment = savedOrder.Symbol.TickSize,
@@ -372,10 +382,10 @@ public class MultipleOrderEntryView : RegularOrderEntryView
             row.cells[8].ReadOnly = false;
             row.cells[8].QuickTableEditingInfo = new TableEditingInfo()
             {
-                ControlType = ControlType.SettingItem,
+                ControlType = ControlType.CustomSettingItem,
                 Settings = new SettingItemSelectorLocalized(string.Empty, tifItems.FirstOrDefault(i => (TimeInForce)i.Value == savedOrder.TimeInForce), tifItems)
             };
-            Bind(row.cells[8].QuickTableEditingInfo, "Command", "ChangeTifCommand").ApplyValue();
+            Bind(row.cells[8].QuickTableEditingInfo, "Command", "ChangeTimeInForceCommand").ApplyValue();
         }
 
         row.cells[12].ReadOnly = false;
@@ -383,7 +393,7 @@ public class MultipleOrderEntryView : RegularOrderEntryView
         {
             ControlType = ControlType.CheckBox
         };
-        Bind(row.cells[12].QuickTableEditingInfo, "Command", "ChangeSelectionCommand").ApplyValue();
+        Bind(row.cells[12].QuickTableEditingInfo, "Command", "SelectItemCommand").ApplyValue();
 
         row.cells[13].ReadOnly = false;
         row.cells[13].QuickTableEditingInfo = new TableEditingInfo()
@@ -399,7 +409,7 @@ public class MultipleOrderEntryView : RegularOrderEntryView
             OnlyImageForButton = true,
             ButtonGlyph = StandardGlyphs.BIN
         };
-        Bind(row.cells[14].QuickTableEditingInfo, "Command", "DeleteOrdersCommand").ApplyValue();
+        Bind(row.cells[14].QuickTableEditingInfo, "Command", "RemoveOrderCommand").ApplyValue();
 
         // This runs last, so a NaN price or trigger price sets those cells to read-only after the
         // editors above have set them editable.
@@ -446,7 +456,7 @@ public class MultipleOrderEntryView : RegularOrderEntryView
         var singleOrder = selectedOrders.Count == 1 ? selectedOrders[0] : null;
         // Only orders that belong to a real group are kept here, so the group actions ignore
         // ungrouped rows.
-        var groupedOrders = selectedOrders.Where(e => e.SavedGroupId != SavedOrdersRow.UnspecifiedGroupValue).ToList();
+        var groupedOrders = selectedOrders.Where(e => e.SavedGroupId != SavedOrderConstants.NoGroupId).ToList();
         var distinctSavedGroupIds = groupedOrders.Select(e => e.SavedGroupId).Distinct().ToList();
         // This is set only when all grouped selected orders share one group. For example, orders
         // in groups A, A and none give "A", while A and B give null.
@@ -485,7 +495,7 @@ public class MultipleOrderEntryView : RegularOrderEntryView
             // The parameter carries the target group together with the full selection, including
             // ungrouped orders.
             var subMenuItem = new NativeMenuItem { Text = group.ToString(), CommandParameter = new TableCommandParameters(OrdersTable, null, (group, selectedOrders)) };
-            Bind(subMenuItem, "Command", "MoveOrderToGroup").ApplyValue();
+            Bind(subMenuItem, "Command", "MoveToGroupCommand").ApplyValue();
             moveToGroupItem.Items.Add(subMenuItem);
         }
 
@@ -554,7 +564,7 @@ public class MultipleOrderEntryView : RegularOrderEntryView
     private void DeleteSelectedOrders(IEnumerable<SavedOrder>? orders)
     {
         deleteOrdersItem.CommandParameter = new TableCommandParameters(OrdersTable, null, orders);
-        deleteOrdersItem.TryExecuteCommand(null);
+        deleteOrdersItem.TryExecuteCommand(deleteOrdersItem.Command, deleteOrdersItem.CommandParameter);
     }
 
     #endregion

@@ -13,6 +13,9 @@ namespace TradingPlatform.BusinessLayer
         TakeIntoAccountOnlyOneConnectionWhenConnected,
         Hard = AllDependenorviFenionsMustBeConnected,
         OnlyConnectedBeforeConnect,
+        /// <summary>Shows whether the connections are connected (nothing is stopped).</summary>
+        Visibility,
+        AtLeastOne = Any,
         And = AllDependenorviFenionsMustBeConnected,
     }
 }

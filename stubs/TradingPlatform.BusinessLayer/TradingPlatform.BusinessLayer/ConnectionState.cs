@@ -17,6 +17,8 @@ namespace TradingPlatform.BusinessLayer
         Reconnected,
         Reconnecting,
         ConnectionLost,
+        OK,
+        OKDelayed,
         Failed = Fail,
     }
 }

@@ -6,5 +6,6 @@ namespace TradingPlatform.BusinessLayer
         AfterDataSource,
         Normal,
         High,
+        Low,
     }
 }

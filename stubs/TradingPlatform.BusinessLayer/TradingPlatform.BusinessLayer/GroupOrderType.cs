@@ -4,6 +4,9 @@ namespace TradingPlatform.BusinessLayer
     public enum GroupOrderType
     {
         ChainedOrder,
-        OneCancelsOther
+        OneCancelsOther,
+        /// <summary>Orders placed together, each on its own.</summary>
+        Independent,
+        OCO = OneCancelsOther,
     }
 }

@@ -5,6 +5,7 @@ namespace TradingPlatform.BusinessLayer
     {
         Absolute,
         Offset,
-        Relative
+        Relative,
+        Price = Absolute,
     }
 }

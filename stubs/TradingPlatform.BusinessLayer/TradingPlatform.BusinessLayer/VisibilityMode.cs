@@ -21,6 +21,8 @@ namespace TradingPlatform.BusinessLayer
         Both,
         /// <summary>Shown folded (a group whose items show when opened).</summary>
         Collapsed,
+        /// <summary>Shown as a group that the user may open.</summary>
+        Expandable,
         Level2,
         Enabled,
         ReadOnly,

@@ -44,7 +44,7 @@ namespace OrderEntryPanel.Model.Settings.Common
         {
             UniqueId = Guid.NewGuid().ToShortString();
             // New entries start outside any saved group.
-            SavedGroupId = OrderEntrySettingsGenerator.NoSavedGroup;
+            SavedGroupId = Integration.SavedOrderConstants.NoGroupId;
             UpdateFrom(orderRequestParameters);
         }
 
