@@ -84,7 +84,7 @@ namespace LadderViewPanelPlugins
 
 				// Reassigning the same symbol is skipped, except for crypto futures, which are
 				// pushed through again even when equal.
-				if (SymbolController.CurrentSymbol == value && SymbolController.CurrentSymbol.SymbolType.ToString() != "CryptoFutures")
+				if (SymbolController.CurrentSymbol == value && SymbolController.CurrentSymbol.SymbolType != SymbolType.CryptoFutures)
 					return;
 
 				SymbolController.CurrentSymbol = value;
@@ -167,9 +167,9 @@ namespace LadderViewPanelPlugins
 					oeId = RestoreOeId;
 				}
 
-				settings.Add(new SettingItemString("OETablGuid", oeId) { VisibilityMode = VisibilityMode.Hidden });
+				settings.Add(new SettingItemString("OETablGuid", oeId) { VisibilityMode = VisibilityMode.HiddenExtended });
 
-				settings.Add(new SettingItemBoolean("Toolbar.OESwitch", ShowOe) { Text = loc._("Show Order Entry Table"), VisibilityMode = ScalperControlBase.IsTradingAllowed ? VisibilityMode.Default : VisibilityMode.Hidden, SortIndex = 10 });
+				settings.Add(new SettingItemBoolean("Toolbar.OESwitch", ShowOe) { Text = loc._("Show Order Entry Table"), VisibilityMode = ScalperControlBase.IsTradingAllowed ? VisibilityMode.Default : VisibilityMode.HiddenExtended, SortIndex = 10 });
 
 				// Save & Restore TS-Trader Plugin Panel GUID
 				string tsId = null;
@@ -182,7 +182,7 @@ namespace LadderViewPanelPlugins
 					tsId = TSPluginRestoreId;
 				}
 
-				settings.Add(new SettingItemString("TSTraderPanelGuid", tsId) { VisibilityMode = VisibilityMode.Hidden });
+				settings.Add(new SettingItemString("TSTraderPanelGuid", tsId) { VisibilityMode = VisibilityMode.HiddenExtended });
 
 				settings.Add(new SettingItemBoolean("Toolbar.TSSwitch", ShowTS) { Text = loc._("Show Trading & Signals"), SortIndex = 51 });
 
@@ -190,7 +190,7 @@ namespace LadderViewPanelPlugins
 					settings.AddRange(ScalperControlBase.Settings);
 
 				settings.Add(new SettingItemBoolean("Toolbar.Switch", ShowToolbar) { Text = loc._("Show Toolbar"), SortIndex = 50 });
-				settings.Add(new SettingItemDouble("Toolbar.OeQuantity", OeQuantity) { VisibilityMode = VisibilityMode.Hidden, SortIndex = 70 });
+				settings.Add(new SettingItemDouble("Toolbar.OeQuantity", OeQuantity) { VisibilityMode = VisibilityMode.HiddenExtended, SortIndex = 70 });
 
 				settings.Add(new SettingItemGroup("Format", FormattedValueProvider.GetSettings(10)));
 
@@ -216,7 +216,7 @@ namespace LadderViewPanelPlugins
 				try
 				{
 					if (tsPlugin != null)
-						settings.Add(new SettingItemGroup("TSTrader Panel", tsPlugin.Settings) { VisibilityMode = VisibilityMode.Hidden });
+						settings.Add(new SettingItemGroup("TSTrader Panel", tsPlugin.Settings) { VisibilityMode = VisibilityMode.HiddenExtended });
 				}
 				catch
 				{
@@ -234,7 +234,7 @@ namespace LadderViewPanelPlugins
 					// then no "Factor" item is saved.
 					factor = (m_plugin.Window.Size.Width + ScalperControlBase.Width) / (double)tsPlugin.Window.Size.Width;
 
-					settings.Add(new SettingItemDouble("Factor", factor) { VisibilityMode = VisibilityMode.Hidden });
+					settings.Add(new SettingItemDouble("Factor", factor) { VisibilityMode = VisibilityMode.HiddenExtended });
 				}
 				catch
 				{

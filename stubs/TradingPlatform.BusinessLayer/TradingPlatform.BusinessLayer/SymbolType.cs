@@ -35,5 +35,6 @@ namespace TradingPlatform.BusinessLayer
         Bond,
         FUNDAMENTAL,
         TrendLine,
+        CryptoFutures,
     }
 }
