@@ -1,15 +1,13 @@
-// Stand-in for the trading platform's API: the symbol lookup control of a plug-in's HTML view. The user types or picks a
-// symbol; its value element reports the symbol's id or name, which is looked up among the platform's symbols that
-// the filtration allows.
-using System;
+// Stand-in for the trading platform's API: the symbol lookup control of a plug-in's HTML view: it offers the platform's
+// symbols that the filtration allows, found by their id or name; an empty text clears it.
+using System.Collections.Generic;
 using System.Linq;
 using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
-    public partial class SymbolLookupViewController : ViewController
+    public partial class SymbolLookupViewController : LookupViewController<Symbol>
     {
-        private Symbol selectedSymbol;
         private string label;
 
         public SymbolLookupViewController(IHtmlBindable bindedObject, string elementId)
@@ -24,14 +22,8 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 
         public Symbol SelectedSymbol
         {
-            get => this.selectedSymbol;
-            set
-            {
-                if (!this.SetValue(ref this.selectedSymbol, value))
-                    return;
-                this.WriteValue();
-                this.OnValueChanged();
-            }
+            get => this.Selected;
+            set => this.Selected = value;
         }
 
         public string Label
@@ -46,38 +38,10 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 
         public virtual void Localize() => this.BindedObject.UpdateHtml(this.ValueId, HtmlAction.SetPlaceholder, loc._("Symbol"));
 
-        protected override void OnPopulate()
-        {
-            base.OnPopulate();
-            this.WriteValue();
-        }
+        protected override IEnumerable<Symbol> Offered => Core.Instance.Symbols.Where(s => this.Filtration?.Allows(s) ?? true);
 
-        protected override void SubscribeEvents() => this.BindedObject.AddEventHandler(this.ValueId, JavaScriptEvent.Change, this.OnUserChange, true);
+        protected override string IdOf(Symbol item) => item.Id;
 
-        protected override void UnsubscribeEvents() => this.BindedObject.RemoveEventHandler(this.ValueId, JavaScriptEvent.Change, this.OnUserChange);
-
-        protected override void UpdateEnability() => this.BindedObject.UpdateHtml(this.ValueId, HtmlAction.SetDisabled, !this.Enabled);
-
-        private void WriteValue() => this.BindedObject.UpdateHtml(this.ValueId, HtmlAction.SetValueString, this.selectedSymbol?.Name);
-
-        /// <summary>The user's pick: an empty text clears the lookup; a symbol that the filtration refuses isn't taken.</summary>
-        private void OnUserChange(string elementId, object args)
-        {
-            if (!this.Enabled)
-                return;
-            string text = args?.ToString();
-            if (string.IsNullOrEmpty(text))
-            {
-                this.SelectedSymbol = null;
-                return;
-            }
-            var offered = Core.Instance.Symbols.Where(s => this.Filtration?.Allows(s) ?? true).ToList();
-            var symbol = offered.FirstOrDefault(s => s.Id == text)
-                ?? offered.FirstOrDefault(s => string.Equals(s.Name, text, StringComparison.OrdinalIgnoreCase));
-            if (symbol != null)
-                this.SelectedSymbol = symbol;
-            else
-                this.WriteValue();
-        }
+        protected override string NameOf(Symbol item) => item.Name;
     }
 }
