@@ -6,6 +6,7 @@ using System.Threading;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Chart;
 using TradingPlatform.BusinessLayer.Integration;
+using TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
@@ -107,14 +108,16 @@ namespace Program.Tests
             panel.CurrentSymbol = BarsSymbol();
             int newest = chart.MainCashItemSeries.CashItem.Count - 1;
 
-            new ChartPanelPlugin.ToEndHotkey().Action(panel);
+            // The keys pressed run the hotkeys that the panel type lists, as the platform runs them.
+            void Press(NativeKey key) => ChartPanelPlugin.Hotkeys.Single(h => h.Matches(key, NativeModifierKeys.None)).Action(panel);
+            Press(NativeKey.End);
             Assert.Equal(newest, chart.i1);
             // Zooming in shows fewer bars; a page back scrolls by the bars shown; the oldest page stops at its last bar.
-            new ChartPanelPlugin.ZoomInHotkey().Action(panel);
+            Press(NativeKey.OemPlus);
             Assert.Equal(80, chart.MainWindow.im);
-            new ChartPanelPlugin.PageBackHotkey().Action(panel);
+            Press(NativeKey.PageDown);
             Assert.Equal(newest - 80, chart.i1);
-            new ChartPanelPlugin.ToBeginHotkey().Action(panel);
+            Press(NativeKey.Home);
             Assert.Equal(79, chart.i1);
         }
 

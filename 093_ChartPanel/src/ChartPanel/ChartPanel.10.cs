@@ -264,6 +264,8 @@ namespace ChartPanel
         {
             private int btnIndex;
 
+            public OEQtyButtonByIndexHotkey(int btnIndex) => this.btnIndex = btnIndex;
+
             public override void Action(object sender)
             {
                 base.Action(sender);

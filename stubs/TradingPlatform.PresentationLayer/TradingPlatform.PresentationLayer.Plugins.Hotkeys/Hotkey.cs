@@ -14,7 +14,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.Hotkeys
 
         public HotkeyInformation Information { get; }
 
-        public bool Matches(NativeKey key, NativeModifierKeys modifiers) => this.Information.Key == key && this.Information.Modifiers == modifiers;
+        public bool Matches(NativeKey key, NativeModifierKeys modifiers) => this.Information != null && this.Information.Key == key && this.Information.Modifiers == modifiers;
 
         /// <summary>The base has no action of its own; each hotkey adds its own.</summary>
         public virtual void Action(object sender)
