@@ -33,6 +33,67 @@ namespace Program.Tests
             return Core.Instance.Symbols.First(s => s.Connection == connection);
         }
 
+        /// <summary>A connection whose symbol (tick 1) trades one-minute bars at 100 + the minute's place in a five-minute
+        /// cycle, with volume 10 times that place plus one (so the highest price trades most).</summary>
+        private sealed class CycleVendor : Vendor
+        {
+            public override IList<MessageSymbol> GetSymbols(CancellationToken token) => new List<MessageSymbol>
+            {
+                new MessageSymbol("ES") { Name = "ES", VariableTickList = new List<VariableTick> { new VariableTick(1, 10) }, HistoryType = HistoryType.Last },
+            };
+
+            public override IList<IHistoryItem> LoadHistory(HistoryRequestParameters request)
+            {
+                var items = new List<IHistoryItem>();
+                for (var t = new DateTime(request.FromTime.Ticks / TimeSpan.TicksPerMinute * TimeSpan.TicksPerMinute, DateTimeKind.Utc); t < request.ToTime; t = t.AddMinutes(1))
+                {
+                    long k = t.Ticks / TimeSpan.TicksPerMinute % 5;
+                    items.Add(new HistoryItemBar { TicksLeft = t.Ticks, TicksRight = t.AddMinutes(1).Ticks - 1, Open = 100 + k, High = 101 + k, Low = 99 + k, Close = 100 + k, Volume = 10 * (k + 1), Ticks = 1 });
+                }
+                return items;
+            }
+        }
+
+        private static Symbol Connect(Vendor vendor)
+        {
+            string name = "renderers " + Guid.NewGuid().ToString("N");
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => vendor);
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
+            Assert.True(connection.Connect().Success);
+            return Core.Instance.Symbols.First(s => s.Connection == connection);
+        }
+
+        [Fact]
+        public void LeftProfileShownOnTheChartLoadsItsLastQuarterHourAndDrawsItAtTheLeftEdge()
+        {
+            var chart = new Chart();
+            chart.Model.Symbol = Connect(new CycleVendor());
+            chart.RefreshChart();
+            chart.windowsContainer.LayoutWindows();
+            var window = chart.MainWindow;
+            window.Width = 800;
+            Assert.Equal((99d, 105d), (window.MinPrice, window.MaxPrice));
+
+            // Shown as the chart's volume analysis bar shows it: its enabled profile (the last 15 minutes) is calculated.
+            var renderer = chart.VolumeAnalysisRenderersSet.LeftProfileRenderer;
+            renderer.Field = VolumeAnalysisField.Volume;
+            chart.VolumeAnalysisRenderersSet.AllowLeftProfile = true;
+            Assert.True(SpinWait.SpinUntil(() => !chart.VolumeAnalysisRenderersSet.LeftProfileIsLoading && renderer.Items.Any(i => i.HasData), TimeSpan.FromSeconds(10)));
+            var profile = renderer.Items.Single(i => i.HasData);
+            Assert.Equal(new[] { 100d, 101, 102, 103, 104 }, profile.Data.PriceLevels.Keys.OrderBy(p => p));
+
+            using var bitmap = new Bitmap(800, 400);
+            using (var graphics = Graphics.FromImage(bitmap))
+                renderer.Draw(graphics, window, chart.windowsContainer);
+
+            // 20% of the window from its left edge: the POC (104, at y 67) across it in the max colour, 100 (y 333) a
+            // fifth of it; nothing to the right of it.
+            Assert.Equal(profile.HistogramSettings.MaxBackColor.ToArgb(), bitmap.GetPixel(100, 67).ToArgb());
+            Assert.NotEqual(0, bitmap.GetPixel(10, 333).A);
+            Assert.Equal(0, bitmap.GetPixel(100, 333).A);
+            Assert.Equal(0, bitmap.GetPixel(300, 67).A);
+        }
+
         private static VolumeAnalysisData Profile(params (double Price, double Volume)[] levels) => new VolumeAnalysisData
         {
             PriceLevels = levels.ToDictionary(l => l.Price, l => new VolumeAnalysisItem { Volume = l.Volume, BuyVolume = l.Volume }),

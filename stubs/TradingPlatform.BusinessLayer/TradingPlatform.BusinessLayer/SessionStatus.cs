@@ -9,5 +9,6 @@ namespace TradingPlatform.BusinessLayer
         Closed,
         DayOfStart,
         DayOfFinish,
+        AfterBreak,
     }
 }

@@ -6,6 +6,7 @@ namespace TradingPlatform.BusinessLayer
         DEFAULT,
         TICKS,
         Crypto,
+        Unknown,
         Real = DEFAULT,
         VOLUME = DEFAULT,
     }

@@ -1,4 +1,5 @@
-// Stand-in for the trading platform's API: the chart command that shows or hides the chart's left profile.
+// Stand-in for the trading platform's API: the chart command that shows or hides the chart's left profile (toggles it,
+// or sets it as asked).
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnalysis
 {
@@ -21,7 +22,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnaly
 
         public void Execute()
         {
-            this.chart.VolumeAnalysisRenderersSet.AllowLeftProfile = !this.IsActive;
+            this.chart.VolumeAnalysisRenderersSet.AllowLeftProfile = this.show ?? !this.IsActive;
         }
     }
 }

@@ -80,7 +80,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         public PowerTradesSettingsManager PowerTradesSettingsManager { get; } = new PowerTradesSettingsManager();
 
-        public VolumeAnalysisRenderersSet VolumeAnalysisRenderersSet { get; } = new VolumeAnalysisRenderersSet();
+        private VolumeAnalysisRenderersSet volumeAnalysisRenderersSet;
+
+        public VolumeAnalysisRenderersSet VolumeAnalysisRenderersSet => this.volumeAnalysisRenderersSet ??= new VolumeAnalysisRenderersSet(this);
 
         private ChartToolsRenderer toolsRenderer;
 

@@ -5,7 +5,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
-    public partial class ChartWindowsContainer
+    public partial class ChartWindowsContainer : ChartWindowsContainerBase
     {
         private readonly Chart chart;
 

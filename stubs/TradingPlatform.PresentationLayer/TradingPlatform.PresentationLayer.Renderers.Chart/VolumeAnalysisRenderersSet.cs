@@ -1,12 +1,13 @@
 // Stand-in for the trading platform's API: the chart's volume-analysis renderers (clusters, profiles, time statistics and
-// histogram, VWAP lines), each allowed (shown) or not, and whether each is still loading its data.
+// histogram, VWAP lines), each allowed (shown) or not, and whether each is still loading its data (the side profiles are
+// 042's, see VolumeAnalysisRenderersSet.Profiles.cs).
 namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
     public partial class VolumeAnalysisRenderersSet
     {
         public ChartBaseRenderer ClusterChartRenderer { get; } = new ChartVolumeAnalysisRenderer { Visible = false };
-        public ChartBaseRenderer LeftProfileRenderer { get; } = new ChartVolumeAnalysisRenderer { Visible = false };
-        public ChartBaseRenderer RightProfileRenderer { get; } = new ChartVolumeAnalysisRenderer { Visible = false };
+        public ChartLeftProfileRenderer LeftProfileRenderer { get; }
+        public ChartRightProfileRenderer RightProfileRenderer { get; }
         public ChartBaseRenderer TimeStatisticRenderer { get; } = new ChartVolumeAnalysisRenderer { Visible = false };
         public ChartBaseRenderer TimeHistogramRenderer { get; } = new ChartVolumeAnalysisRenderer { Visible = false };
         public ChartStepProfileRenderer StepProfileRenderer1 { get; } = new ChartStepProfileRenderer { Visible = false };
@@ -22,8 +23,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         public bool AllowCluster { get => this.ClusterChartRenderer.Visible; set => this.ClusterChartRenderer.Visible = value; }
         public bool AllowStepProfile { get => this.StepProfileRenderer1.Visible; set => this.StepProfileRenderer1.Visible = value; }
-        public bool AllowLeftProfile { get => this.LeftProfileRenderer.Visible; set => this.LeftProfileRenderer.Visible = value; }
-        public bool AllowRightProfile { get => this.RightProfileRenderer.Visible; set => this.RightProfileRenderer.Visible = value; }
+        public bool AllowLeftProfile { get => this.LeftProfileRenderer.Visible; set => Show(this.LeftProfileRenderer, value); }
+        public bool AllowRightProfile { get => this.RightProfileRenderer.Visible; set => Show(this.RightProfileRenderer, value); }
         public bool AllowTimeStatistics { get => this.TimeStatisticRenderer.Visible; set => this.TimeStatisticRenderer.Visible = value; }
         public bool AllowTimeHistogram { get => this.TimeHistogramRenderer.Visible; set => this.TimeHistogramRenderer.Visible = value; }
         public bool AllowVWAP { get => this.VwapRenderer1.Visible; set => this.VwapRenderer1.Visible = value; }
@@ -41,8 +42,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         public bool ClusterIsLoading { get; set; }
         public bool StepProfileIsLoading { get; set; }
-        public bool LeftProfileIsLoading { get; set; }
-        public bool RightProfileIsLoading { get; set; }
+        public bool LeftProfileIsLoading => this.LeftProfileRenderer.IsLoading;
+        public bool RightProfileIsLoading => this.RightProfileRenderer.IsLoading;
         public bool TimeStatisticsIsLoading { get; set; }
         public bool TimeHistogramIsLoading { get; set; }
         public bool VwapIsLoading { get; set; }

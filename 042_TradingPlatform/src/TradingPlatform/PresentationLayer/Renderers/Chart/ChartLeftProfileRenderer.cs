@@ -3,7 +3,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
     using System.Drawing;
     using TradingPlatform.BusinessLayer;
     using TradingPlatform.BusinessLayer.Utils;
-    using TradingPlatform.PresentationLayer.Plugins.CommandsSystem;
     using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.Chart.Utils;
     using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnalysis;
 
@@ -76,8 +75,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             base.DrawProfile(gr, window, windowsContainer, X0, X1);
         }
 
-        /// <inheritdoc cref="ChartSideProfileRenderer.ShowLeftProfile(bool)"/>
-        internal override void ShowLeftProfile(bool show)
+        /// <inheritdoc cref="VolumeAnalysisBaseRenderer.ApplyVisibility(bool)"/>
+        internal override void ApplyVisibility(bool show)
         {
             // The visibility change goes through the command processor, not a direct field change.
             this.chart.CommandProcessor.ExecuteCommand(new SetLeftProfileVisibilityChartCommand(this.chart, show));

@@ -3,7 +3,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
     using System.Drawing;
     using TradingPlatform.BusinessLayer;
     using TradingPlatform.BusinessLayer.Utils;
-    using TradingPlatform.PresentationLayer.Plugins.CommandsSystem;
     using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.Chart.Utils;
     using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnalysis;
 
@@ -79,10 +78,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             base.DrawProfile(gr, window, windowsContainer, X0, X1);
         }
 
-        /// <inheritdoc cref="ChartSideProfileRenderer.ShowLeftProfile(bool)"/>
-        internal override void ShowLeftProfile(bool show)
+        /// <inheritdoc cref="VolumeAnalysisBaseRenderer.ApplyVisibility(bool)"/>
+        internal override void ApplyVisibility(bool show)
         {
-            // This override is named for the left profile but switches the right profile's
+            // This override switches the right profile's
             // visibility through a chart command.
             this.chart.CommandProcessor.ExecuteCommand(new SetRightProfileVisibilityChartCommand(this.chart, show));
         }

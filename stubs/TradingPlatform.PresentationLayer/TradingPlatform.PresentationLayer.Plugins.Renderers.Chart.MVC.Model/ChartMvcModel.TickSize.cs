@@ -1,0 +1,10 @@
+// Stand-in for the trading platform's API: the chart's tick size: the user's own when set, else its symbol's.
+namespace TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.Model
+{
+    public partial class ChartMvcModel
+    {
+        public double CustomTickSize { get; set; } = double.NaN;
+
+        public double CurrentSymbolTickSize => double.IsNaN(this.CustomTickSize) ? this.Symbol?.TickSize ?? double.NaN : this.CustomTickSize;
+    }
+}

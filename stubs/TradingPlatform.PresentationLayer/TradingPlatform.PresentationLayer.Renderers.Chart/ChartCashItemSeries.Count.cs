@@ -1,0 +1,8 @@
+// Stand-in for the trading platform's API: the number of bars of a chart's series.
+namespace TradingPlatform.PresentationLayer.Renderers.Chart
+{
+    public partial class ChartCashItemSeries
+    {
+        public int Count => this.CashItem?.Count ?? 0;
+    }
+}
