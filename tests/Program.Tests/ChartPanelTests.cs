@@ -121,6 +121,25 @@ namespace Program.Tests
             Assert.Equal(79, chart.i1);
         }
 
+        [Fact]
+        public void TimeFrameButtonOpensThePickerWhoseApplyButtonHandsTheChartThePeriodInItsLargestUnit()
+        {
+            Application.Instance.RegisterPlugin(typeof(global::ChartPanel.AdditionalScreens.TimeFrameScreen));
+            var panel = (ChartPanelPlugin)Open<ChartPanelPlugin>().Plugin;
+            var chart = ChartOf(panel);
+            panel.CurrentSymbol = BarsSymbol();
+            panel.CurrentHistoryAggregation = new HistoryAggregationTime(new Period(BasePeriod.Minute, 60), HistoryType.Last);
+
+            // The time-frame button opens the picker by name with the chart's aggregation; its apply button hands 60 minutes back as an hour.
+            Field<ToolBarRendererComboButtonItem>(panel, "tfController").Click();
+            var picker = Application.Instance.OpenedWindows.Last(w => w.Plugin is global::ChartPanel.AdditionalScreens.TimeFrameScreen);
+            picker.Browser.RaiseEvent("Favorites_HistoryButton_Text", "click");
+
+            Assert.Equal(Period.HOUR1, ((HistoryAggregationTime)chart.Model.Aggregation).Period);
+            Assert.Equal(24, chart.MainCashItemSeries.CashItem.Count);
+            Assert.True(picker.IsClosed);
+        }
+
         [Theory]
         [InlineData(RolloverPriceAdjustment.Manual, 101.0)]
         [InlineData(RolloverPriceAdjustment.Disabled, 100.0)]

@@ -4,7 +4,7 @@ namespace ChartPanel
     /// The side bar's resource ids (icons, rendering controls, the plug-ins it opens and their parameters), named by its
     /// files and defined nowhere in the repo: each gives its own name.
     /// </summary>
-    internal static class Resources
+    internal static partial class Resources
     {
         internal static class Uids
         {

@@ -8,7 +8,7 @@ using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using TradingPlatform.BusinessLayer;
 
-using ChartPanel.Columns;
+using global::ChartPanel.Columns;
 
 
 public class SettingItemColumnsContainerViewController : SettingItemContainerViewController

@@ -5,5 +5,7 @@ namespace TradingPlatform.BusinessLayer
     {
         Value,
         Group,
+        /// <summary>An empty place in a list of settings (nothing to edit).</summary>
+        Blank,
     }
 }

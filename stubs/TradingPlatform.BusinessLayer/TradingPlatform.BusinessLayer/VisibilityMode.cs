@@ -25,6 +25,8 @@ namespace TradingPlatform.BusinessLayer
         Enabled,
         ReadOnly,
         Static,
+        /// <summary>Shown as usual (in the settings that the user edits).</summary>
+        Regular = Visible,
         Default = Visible,
         HiddenFromUser = Hidden,
         Hide = Hidden,

@@ -24,9 +24,14 @@ namespace TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.Model
 
         public BusinessLayer.TimeZone CurrentTimeZone => Core.Instance.TimeUtils.SelectedTimeZone;
 
-        /// <summary>The ranges the chart offers: the one it has (none before a range is set).</summary>
-        public Dictionary<string, DateTimeRange> GetAllowedRanges() =>
-            this.Range == null ? new Dictionary<string, DateTimeRange>() : new Dictionary<string, DateTimeRange> { [this.Range.ToString()] = this.Range };
+        /// <summary>The ranges the chart offers: the one it has (none before a range is set); kept in the cache of the
+        /// ranges that charts offer.</summary>
+        public Dictionary<string, DateTimeRange> GetAllowedRanges()
+        {
+            var ranges = this.Range == null ? new Dictionary<string, DateTimeRange>() : new Dictionary<string, DateTimeRange> { [this.Range.ToString()] = this.Range };
+            AddToAllowedRangesCache(ranges);
+            return ranges;
+        }
 
         public IList<ChartDrawingType> GetAllowedStyles() => Enum.GetValues<ChartDrawingType>();
 

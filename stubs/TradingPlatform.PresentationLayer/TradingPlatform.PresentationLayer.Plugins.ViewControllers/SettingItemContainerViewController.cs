@@ -91,7 +91,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
             this.UpdateRelations(null);
         }
 
-        protected void Clear()
+        protected virtual void Clear()
         {
             foreach (var controller in this.Controllers)
             {

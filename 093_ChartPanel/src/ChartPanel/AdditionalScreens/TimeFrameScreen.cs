@@ -7,6 +7,7 @@ using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
+using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.Model;
 
 namespace ChartPanel.AdditionalScreens
 {
