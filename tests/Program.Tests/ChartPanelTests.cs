@@ -140,6 +140,31 @@ namespace Program.Tests
             Assert.True(picker.IsClosed);
         }
 
+        [Fact]
+        public void FavoriteDrawingsScreenStarsAToolIntoTheFavouritesAndAClickOnAToolStartsDrawingItOnTheChart()
+        {
+            var panel = (ChartPanelPlugin)Open<ChartPanelPlugin>().Plugin;
+            var chart = ChartOf(panel);
+            panel.CurrentSymbol = BarsSymbol();
+            var window = Open<global::ChartPanel.AdditionalScreens.FavoriteDrawingsScreen.FavoriteDrawingsScreen>(
+                new PluginParameters().Add("ScreenContainer", new global::ChartPanel.AdditionalScreens.FavoriteDrawingsScreen.ScreenContainer { Chart = chart }));
+
+            // The screen lists the registry's tools by group, each with its star; the first tool is the first group's.
+            var tool = global::ChartPanel.DrawingToolsRegistry.ToolGroups.First().Value.First();
+            var star = window.Browser.ViewControllers.OfType<global::ChartPanel.AdditionalScreens.FavoriteDrawingsScreen.View.ViewControllers.DrawingButtonViewController>().First();
+            bool wasFavourite = global::ChartPanel.DrawingToolsRegistry.FavoriteTools.Contains(tool);
+            window.Browser.RaiseEvent(star.ElementId, "click");
+            Assert.Equal(!wasFavourite, global::ChartPanel.DrawingToolsRegistry.FavoriteTools.Contains(tool));
+            window.Browser.RaiseEvent(star.ElementId, "click");
+            Assert.Equal(wasFavourite, global::ChartPanel.DrawingToolsRegistry.FavoriteTools.Contains(tool));
+
+            // A click on the tool starts drawing it on the chart and closes the screen.
+            var item = window.Browser.ViewControllers.OfType<global::ChartPanel.Drawings.DrawingItemViewController>().First();
+            window.Browser.RaiseEvent(item.ElementId, global::a.bj.쒠());
+            Assert.Equal(tool, chart.NewToolStrategy.DrawingType);
+            Assert.True(window.IsClosed);
+        }
+
         [Theory]
         [InlineData(RolloverPriceAdjustment.Manual, 101.0)]
         [InlineData(RolloverPriceAdjustment.Disabled, 100.0)]

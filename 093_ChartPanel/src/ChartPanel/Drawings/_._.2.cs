@@ -2,14 +2,13 @@ using System;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Chart;
 using TradingPlatform.BusinessLayer.DataBinding;
-using TradingPlatform.BusinessLayer.Localization;
 using TradingPlatform.BusinessLayer.Serialization;
 using TradingPlatform.PresentationLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Drawings;
-using 쓺;
+using ChartPanel.AdditionalScreens.FavoriteDrawingsScreen.View.ViewControllers;
 
 namespace ChartPanel.Drawings
 {
@@ -28,7 +27,7 @@ namespace ChartPanel.Drawings
         private readonly DrawingType drawingType;
 
         private readonly LabelViewController nameLabel;
-        private readonly 쓺쒑 favoriteToggle;
+        private readonly DrawingButtonViewController favoriteToggle;
         private readonly TradingPlatform.PresentationLayer.Renderers.Chart.Chart chart;
 
         public DrawingItemViewController(IHtmlBindable bindedObject, DrawingType drawingType, TradingPlatform.PresentationLayer.Renderers.Chart.Chart chart, string elementId = null)
@@ -36,7 +35,7 @@ namespace ChartPanel.Drawings
         {
             this.drawingType = drawingType;
             this.nameLabel = new LabelViewController(this.BindedObject, this.ElementId + a.bj.쒁쒙());
-            this.favoriteToggle = new 쓺쒑(this.BindedObject, this.ElementId + a.bj.쒁쓍());
+            this.favoriteToggle = new DrawingButtonViewController(this.BindedObject, this.ElementId + a.bj.쒁쓍());
             this.chart = chart;
         }
 
@@ -50,10 +49,10 @@ namespace ChartPanel.Drawings
             this.favoriteToggle.Initialize();
             // The star starts from the shared favourites set, so it matches the other lists
             // showing the same tool.
-            this.favoriteToggle.IsSelected = 쓺쓤.FavoriteTools.Contains(this.drawingType);
+            this.favoriteToggle.IsSelected = DrawingToolsRegistry.FavoriteTools.Contains(this.drawingType);
 
             // The icon element is updated with the icon markup for this drawing type.
-            this.BindedObject.UpdateHtml(this.ElementId + a.bj.쒁쓞(), HtmlAction.Hide, 쓺쓤.쓴(this.drawingType));
+            this.BindedObject.UpdateHtml(this.ElementId + a.bj.쒁쓞(), HtmlAction.Hide, DrawingToolsRegistry.GetGlyph(this.drawingType));
         }
 
         protected override void OnPopulate()
@@ -67,7 +66,7 @@ namespace ChartPanel.Drawings
         protected override void SubscribeEvents()
         {
             base.SubscribeEvents();
-            this.favoriteToggle.쒵(this.OnFavoriteToggled);
+            this.favoriteToggle.StateChanged += this.OnFavoriteToggled;
 
             // Click handler on the whole item element; it must be removed with the same element id
             // and event name in UnsubscribeEvents.
@@ -77,7 +76,7 @@ namespace ChartPanel.Drawings
         protected override void UnsubscribeEvents()
         {
             base.UnsubscribeEvents();
-            this.favoriteToggle.쓢(this.OnFavoriteToggled);
+            this.favoriteToggle.StateChanged -= this.OnFavoriteToggled;
 
             this.BindedObject.RemoveEventHandler(this.ElementId, a.bj.쒠(), this.OnClick);
         }
@@ -105,17 +104,19 @@ namespace ChartPanel.Drawings
         }
 
         /// <summary>
-        /// Adds or removes the tool in the shared favourites to match the star's new state.
+        /// Adds or removes the tool in the shared favourites to match the star's new state (the star tells its state when
+        /// it is set from the favourites too, which leaves them as they are).
         /// </summary>
         private void OnFavoriteToggled()
         {
-            if (this.favoriteToggle.IsSelected)
+            bool isFavorite = DrawingToolsRegistry.FavoriteTools.Contains(this.drawingType);
+            if (this.favoriteToggle.IsSelected && !isFavorite)
             {
-                쓺쓤.쒵(this.drawingType);
+                DrawingToolsRegistry.AddFavorite(this.drawingType);
             }
-            else
+            else if (!this.favoriteToggle.IsSelected && isFavorite)
             {
-                쓺쓤.쓢(this.drawingType);
+                DrawingToolsRegistry.RemoveFavorite(this.drawingType);
             }
         }
 
