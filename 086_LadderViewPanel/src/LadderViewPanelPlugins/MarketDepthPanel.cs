@@ -12,11 +12,10 @@ using TradingPlatform.PresentationLayer.Renderers.LadderView;
 using TradingPlatform.PresentationLayer.Renderers.Scalper.Controls;
 using TradingPlatform.PresentationLayer.Renderers.Toolbar;
 using static LadderViewPanelPlugins.Hotkeys;
-using EventHandler = TradingPlatform.BusinessLayer.EventHandler;
 
 namespace LadderViewPanelPlugins
 {
-    public class MarketDepthPanel : ScalperLikePanelBase, IVerticalRegression, ILadderViewPanel
+    public partial class MarketDepthPanel : ScalperLikePanelBase, IVerticalRegression, ILadderViewPanel
     {
         public static PluginInfo GetInfo()
         {
@@ -81,8 +80,8 @@ namespace LadderViewPanelPlugins
             ((IRenderer)ScalperControlBase).ContextMenuReady += ShowContextMenu;
 
 
-            ((ToolBarRendererImageButtonItem)LockMouseTradingButtonViewController).Checked = ScalperControlBase.IsTradingAllowed;
-            ((ToolBarRendererImageButtonItem)enabledKeyBoardTradingButtonItem).Checked = ScalperControlBase.IsKeyBoardTradingActive;
+            LockMouseTradingButtonViewController.Checked = ScalperControlBase.IsTradingAllowed;
+            enabledKeyBoardTradingButtonItem.Checked = ScalperControlBase.IsKeyBoardTradingActive;
 
             // These keep the toolbar buttons in step with later changes. The buttons above only
             // took the starting state. Dispose detaches them.

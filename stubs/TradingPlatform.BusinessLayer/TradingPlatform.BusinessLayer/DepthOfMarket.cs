@@ -47,6 +47,6 @@ namespace TradingPlatform.BusinessLayer
         }
 
         private static IEnumerable<Level2Item> Aggregate(IEnumerable<Level2Quote> levels) =>
-            levels.GroupBy(l => l.Price).Select(g => new Level2Item { Price = g.Key, Size = g.Sum(l => l.Size) });
+            levels.GroupBy(l => l.Price).Select(g => new Level2Item { Price = g.Key, Size = g.Sum(l => l.Size), Quotes = g.Count() });
     }
 }

@@ -15,5 +15,6 @@ namespace TradingPlatform.BusinessLayer
         Hedging,
         Netting,
         Consolidation,
+        NotSet = Undefined,
     }
 }

@@ -10,5 +10,7 @@ namespace TradingPlatform.BusinessLayer
         Failure = NotAllowed,
         Success = Allowed,
         Allow = Allowed,
+        /// <summary>No rule restricts the operation.</summary>
+        None = Disallowed + 1,
     }
 }

@@ -37,5 +37,6 @@ namespace TradingPlatform.BusinessLayer
         NotVisible = Invisible,
         AlwaysVisible = Visible,
         HiddenExtended = Hidden,
+        Simple = Visible,
     }
 }

@@ -161,6 +161,14 @@ namespace TradingPlatform.PresentationLayer.Plugins
                 }
                 else if (control.Renderer is global::TradingPlatform.PresentationLayer.Renderers.GDI.Tree.Tree tree)
                     DescribeNodes(output, tree.Nodes, "  ");
+                else if (control.Renderer is global::TradingPlatform.PresentationLayer.Renderers.Scalper.ScalperControlBase depth && depth.Renderers.Count > 0)
+                {
+                    // A depth made of columns: their titles, then a line per level of the book.
+                    var columns = depth.Renderers.OfType<global::TradingPlatform.PresentationLayer.Renderers.Scalper.Controls.ContainerControls.MarketDepthContainerControl.MarketDepthColumnBase>().Where(c => c.Visible && !c.IsSeparator).ToList();
+                    output.WriteLine("  | " + string.Join(" | ", columns.Select(c => c.Title)));
+                    for (int i = 0; columns.Any(c => c.TextAt(i) != null); i++)
+                        output.WriteLine("  | " + string.Join(" | ", columns.Select(c => c.TextAt(i) ?? string.Empty)));
+                }
                 else if (control.Renderer is global::TradingPlatform.PresentationLayer.Renderers.Scalper.ScalperControlBase ladder)
                     foreach (var row in ladder.Rows.Where(r => r.BidSize > 0 || r.AskSize > 0 || r.Volume > 0))
                         output.WriteLine($"  | bid {row.BidSize} | {ladder.Symbol.FormatPrice(row.Price)} | ask {row.AskSize} | volume {row.Volume}");

@@ -1,6 +1,7 @@
 // Stand-in for the trading platform's API: the base of the host's charts: the cursor and tooltip that it shows for a mouse
 // position (none of its own here; the chart's renderers give theirs).
 using TradingPlatform.BusinessLayer.Native;
+using TradingPlatform.PresentationLayer.Plugins;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {

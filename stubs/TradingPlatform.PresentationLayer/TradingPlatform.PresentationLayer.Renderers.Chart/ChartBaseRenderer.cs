@@ -1,6 +1,7 @@
 // Stand-in for the trading platform's API: the base of what draws on a chart; by default it asks for no cursor and no
 // tooltip, so the next renderer (or the chart) is asked.
 using TradingPlatform.BusinessLayer.Native;
+using TradingPlatform.PresentationLayer.Plugins;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {

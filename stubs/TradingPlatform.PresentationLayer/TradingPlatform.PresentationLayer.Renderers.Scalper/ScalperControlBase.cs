@@ -35,7 +35,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper
             this.VisualTradingController = visualTradingController;
             this.FormattedValueProvider = formattedValueProvider;
             this.canvas = new BufferedGraphic(this.Draw, base.Refresh, native.DisposeImage, native.IsDisplayed, BufferedGraphicRequiredThreadType.RenderingThread);
-            native.MouseDownNative += this.OnMouseDown;
+            native.MouseDownNative += e => this.ProcessMouseDown(this.ArgsOf(e));
+            native.MouseMoveNative += e => this.ProcessMouseMove(this.ArgsOf(e));
+            native.MouseUpNative += e => this.ProcessMouseUp(this.ArgsOf(e));
+            native.MouseEnterNative += e => this.ProcessMouseEnter(EventArgs.Empty);
         }
 
         public IGetOrderParameters VisualTradingController { get; }
@@ -153,6 +156,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper
         {
             this.InitDataModel();
             this.InitRenderers();
+            this.initialized = true;
             this.OnResize();
         }
 
@@ -176,10 +180,13 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper
                 this.IsKeyBoardTradingActive = false;
         }
 
-        /// <summary>Rebuilds the rows from the symbol's book, around the centre price.</summary>
-        public virtual void OnTimerTick()
+        public virtual void OnTimerTick() => this.InstanceOnTimer1BackgrEvent();
+
+        /// <summary>Rebuilds the rows (and the model) from the symbol's book, around the centre price.</summary>
+        protected virtual void InstanceOnTimer1BackgrEvent()
         {
             var symbol = this.symbol;
+            this.model?.Update(symbol);
             if (symbol == null)
             {
                 this.Rows = Array.Empty<ScalperRow>();
@@ -240,6 +247,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper
         public override void OnResize()
         {
             this.canvas.Resize(this.Bounds.Width, this.Bounds.Height);
+            this.LayoutIfInitialized();
             this.OnTimerTick();
         }
 
@@ -259,14 +267,20 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper
             return y < this.TopMargin || index >= rows.Count ? null : rows[index];
         }
 
-        private void OnMouseDown(NativeMouseEventArgs e)
+        protected virtual void ProcessMouseDown(ScalperMouseNativeEventArgs e)
         {
             var row = this.RowAt(e.Y);
             if (e.Button == NativeMouseButtons.Right)
             {
-                var items = this.ContextMenuRequested?.Invoke(new ScalperMouseNativeEventArgs(e, row?.Price ?? double.NaN));
+                var items = this.ContextMenuRequested?.Invoke(e);
                 if (items != null)
                     this.ContextMenuReady?.Invoke(new NativeContextMenu(items.ToArray()) { Position = e.Location });
+                return;
+            }
+            // A control made of renderers hands the click to the one under the cursor.
+            if (this.Renderers.Count > 0)
+            {
+                this.Renderers.FirstOrDefault(r => r.Visible && r.Rectangle.Contains(e.Location))?.ProcessMouseDown(e);
                 return;
             }
             if (row == null || e.Button != NativeMouseButtons.Left || !this.IsTradingAllowed || this.IsMouseTradingLocked)
@@ -294,7 +308,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper
         {
         }
 
-        private void Draw(Graphics graphics)
+        public virtual void Draw(Graphics graphics)
         {
             var theme = Application.Instance.Themes.SelectedTheme;
             graphics.Clear(theme.MiddleBackColor);
@@ -304,6 +318,12 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper
             if (symbol == null)
             {
                 graphics.DrawString(this.NoDataGlyph ?? string.Empty, font, text, 3, 3);
+                return;
+            }
+            if (this.Renderers.Count > 0)
+            {
+                foreach (var renderer in this.Renderers.Where(r => r.Visible).ToList())
+                    renderer.Draw(graphics);
                 return;
             }
             int third = this.Bounds.Width / 3;

@@ -1,5 +1,5 @@
 // Stand-in for the trading platform's API: the mouse cursors that a rendering control shows.
-namespace TradingPlatform.BusinessLayer.Native
+namespace TradingPlatform.PresentationLayer.Plugins
 {
     public enum NativeCursors
     {
