@@ -41,6 +41,7 @@ namespace PlatformHost
                 {
                     "position" => Core.Instance.Positions.FirstOrDefault(p => p.Symbol == symbol) ?? throw new ArgumentException("No position on the symbol"),
                     "symbol" => symbol,
+                    "order" => Core.Instance.Orders.FirstOrDefault(o => o.Symbol == symbol) ?? throw new ArgumentException("No order on the symbol"),
                     _ => DialogCommands.Value(type, value, Console.Out),
                 };
             var window = NativeWindow.Open(type, parameters);

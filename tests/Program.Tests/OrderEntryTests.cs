@@ -172,6 +172,33 @@ namespace Program.Tests
             box.Dispose();
         }
         [Fact]
+        public void ModifyOrderScreenChangesTheOrdersPrice()
+        {
+            var vendor = new BrokerVendor();
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = "OrderEntryModifyOrder" }, () => vendor);
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = "OrderEntryModifyOrder", VendorName = "OrderEntryModifyOrder" });
+            Assert.True(connection.Connect().Success);
+            try
+            {
+                Application.Instance.Settings.SetSettingValue(Value("DisplayQuantityInLots"), false);
+                var order = Core.Instance.Orders.Single(o => o.Connection == connection);
+                // The screen is opened for the order (its parameter is the module's hidden key, which gives its own name).
+                var window = Open<ModifyOrderScreen>(new PluginParameters { ["쓝"] = order });
+                window.Pump();
+                // The order's settings show its trigger price; the user moves it a tick lower and confirms.
+                Assert.Equal("99", window.Browser["TriggerPrice_value"].Values["SetValueString"]);
+                window.Browser.RaiseEvent("TriggerPrice_value", "change", "98.75");
+                Assert.True(window.Browser.RaiseEvent("okButton", "click"));
+                var modify = Assert.Single(vendor.Modified);
+                Assert.Equal(("SL1", OrderType.Stop, 98.75, 2.0), (modify.OrderId, modify.OrderTypeId, modify.TriggerPrice, modify.Quantity));
+                Assert.True(window.IsClosed);
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
+        }
+        [Fact]
         public void ConvertPositionScreenSendsTheConvertRequestForTheProduct()
         {
             var vendor = new BrokerVendor();

@@ -6,4 +6,5 @@ namespace OrderEntryPanel;
 internal static class TPStyle
 {
 	internal const string ButtonClosePositionStyle = nameof(ButtonClosePositionStyle);
+	internal const string ButtonModifyOrderStyle = nameof(ButtonModifyOrderStyle);
 }

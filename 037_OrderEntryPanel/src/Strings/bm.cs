@@ -54,4 +54,12 @@ internal static class bm
 	internal static string 쓴쒒() => nameof(쓴쒒);
 
 	internal static string 쓴쓫() => nameof(쓴쓫);
+
+	internal static string 쓧() => nameof(쓧);
+
+	internal static string 쓗() => nameof(쓗);
+
+	internal static string 쒷() => nameof(쒷);
+
+	internal static string 쓝() => nameof(쓝);
 }

@@ -9,5 +9,6 @@ namespace TradingPlatform.PresentationLayer.Plugins
         YesNoCancel,
         AcceptDecline,
         OkCancel = OKCancel,
+        Ok = OK,
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 using System.Linq;
+using OrderEntryPanel.L10n;
 using OrderEntryPanel.ViewModels;
 using System.Threading.Tasks;
 using TradingPlatform.BusinessLayer;
@@ -92,36 +93,36 @@ namespace OrderEntryPanel.ViewModels.ModifyScreens
 
         #region Methods
 
-        private protected override void InitializeForOrder(OrderEntryModel model)
+        private protected override void PopulateSettings(OrderEntryModel model)
         {
-            base.InitializeForOrder(model);
+            base.PopulateSettings(model);
 
             // The settings are rebuilt from the order's own parameters, so the fields start from
             // the order being edited.
             var parameters = OrderType.GetOrderSettings(model.OrderParameters, new FormatSettings { DisplayQuantityInLots = DisplayQuantityInLots });
             parameters.UpdateValues(model.OrderParameters.AdditionalParameters);
-            this.UpdateFavoritesWhenChanged(parameters);
+            this.ApplyAdditionalParameters(parameters);
 
             // The order-type switch is enabled by the account rule alone.
             this.AllowModifyOrderType = Core.Instance.RulesManager.IsAllowed(PluginStrings.AllowModifyOrderType, this.Account).Status == TradingOperationStatus.Allowed;
         }
 
-        private protected override void InitializeOrderTypes()
+        private protected override void RefreshOrderTypes()
         {
-            var orderTypes = GetOrderTypes();
+            var orderTypes = GetAllowedOrderTypes();
             this.OrderTypes = orderTypes;
         }
 
-        private protected override void InitializeBrowserData()
+        private protected override void UpdateSLTPValues()
         {
             // Browser data is not built while populating. It is initialised after population ends.
             if (this.IsPopulatingNow)
                 return;
 
-            base.InitializeBrowserData();
+            base.UpdateSLTPValues();
         }
 
-        private protected override void UpdateFavoritesWhenChanged(IList<SettingItem> parameters)
+        private protected override void ApplyAdditionalParameters(IList<SettingItem> parameters)
         {
             // The order's stored additional info overrides the parameter values before the base
             // class applies favourites.
@@ -130,7 +131,7 @@ namespace OrderEntryPanel.ViewModels.ModifyScreens
                 parameters.UpdateValues(Order.AdditionalInfo);
             }
 
-            base.UpdateFavoritesWhenChanged(parameters);
+            base.ApplyAdditionalParameters(parameters);
 
             // The rule results are evaluated per account, symbol and order type, and applied to
             // the matching fields below. Fields that are missing are left untouched.
@@ -180,13 +181,13 @@ namespace OrderEntryPanel.ViewModels.ModifyScreens
             return parameters;
         }
 
-        internal override bool SendOrder(OrderRequestParameters parameters, Action? onSuccess = null)
+        internal override bool PlaceOrder(OrderRequestParameters parameters, Action? onSuccess = null)
         {
             // Invalid parameters are rejected before any confirmation is shown.
             if (!parameters.IsValid())
                 return false;
 
-            this.Call(parameters.OrderType.GetConfirmMessage(parameters, new FormatSettings { DisplayQuantityInLots = DisplayQuantityInLots }), callbackResult =>
+            this.ConfirmPlaceOrder(parameters.OrderType.GetConfirmMessage(parameters, new FormatSettings { DisplayQuantityInLots = DisplayQuantityInLots }), callbackResult =>
             {
                 // Only an explicit Yes sends the modification. Any other answer leaves the panel
                 // open.
@@ -214,7 +215,7 @@ namespace OrderEntryPanel.ViewModels.ModifyScreens
             base.Dispose();
         }
 
-        private protected override OrderRequestParameters? GetInitialOrderParameters()
+        private protected override OrderRequestParameters? CreateOrderRequestParameters()
         {
             var modifyOrderParameters = new ModifyOrderRequestParameters(this.Order);
 
@@ -263,13 +264,13 @@ namespace OrderEntryPanel.ViewModels.ModifyScreens
             this.Window.Close();
         }
 
-        private protected override void Cancel(object? e)
+        private protected override void CloseWindow(object? e)
         {
             // The order is cleared first, so events arriving while the panel closes trigger no "no
             // longer exists" message.
             this.Order = null;
 
-            base.Cancel(e);
+            base.CloseWindow(e);
         }
 
         #endregion

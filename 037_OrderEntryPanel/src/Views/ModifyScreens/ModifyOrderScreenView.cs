@@ -2,6 +2,8 @@ using OrderEntryPanel.ViewControllers.Brackets.Multiple;
 using OrderEntryPanel.ViewControllers.Brackets.Single;
 using OrderEntryPanel.ViewControllers.Brackets.Single.BracketViewController;
 using OrderEntryPanel.ViewControllers.ModifyScreens;
+using OrderEntryPanel.ViewModels;
+using OrderEntryPanel.ViewModels.ModifyScreens;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -174,7 +176,7 @@ namespace OrderEntryPanel.Views.ModifyScreens
             this.Bind(this.bracketsVC, L10n.Strings.SymbolProperty)
                 .ApplyValue();
             this.Bind(this.bracketsVC, L10n.Strings.Quantity, L10n.Strings.OrderSettings)
-                .WithConvertor(new PropertyValueConverter<double>(L10n.Strings.OrderQuantity))
+                .WithConvertor(new ComboBindingConverter<double>(L10n.Strings.OrderQuantity))
                 .ApplyValue();
             // The predicate lets the stop-loss value flow only while the multiple-brackets control
             // is visible, so a hidden control does not take or apply bracket values.
@@ -213,16 +215,16 @@ namespace OrderEntryPanel.Views.ModifyScreens
             this.Bind((IBindableEntity)sender, L10n.Strings.SymbolInfo);
             
             this.Bind((IBindableEntity)sender, L10n.Strings.SideProperty, L10n.Strings.OrderSettings)
-                .WithConvertor(new PropertyValueConverter<Side>(L10n.Strings.Side));
+                .WithConvertor(new ComboBindingConverter<Side>(L10n.Strings.Side));
             
             this.Bind((IBindableEntity)sender, L10n.Strings.Quantity, L10n.Strings.OrderSettings)
-                .WithConvertor(new PropertyValueConverter<double>(L10n.Strings.OrderQuantity));
+                .WithConvertor(new ComboBindingConverter<double>(L10n.Strings.OrderQuantity));
             
             this.Bind((IBindableEntity)sender, L10n.Strings.OpenPrice, L10n.Strings.OrderSettings)
-                .WithConvertor(new PropertyValueConverter<double>(L10n.Strings.OrderPrice));
+                .WithConvertor(new ComboBindingConverter<double>(L10n.Strings.OrderPrice));
             
             this.Bind((IBindableEntity)sender, L10n.Strings.TriggerPrice, L10n.Strings.OrderSettings)
-                .WithConvertor(new PropertyValueConverter<double>(L10n.Strings.OrderTriggerPrice));
+                .WithConvertor(new ComboBindingConverter<double>(L10n.Strings.OrderTriggerPrice));
         }
 
         /// <summary>
