@@ -91,7 +91,9 @@ namespace Program.Tests
                 int period = ((IList<SettingItem>)this.given.GetValue<object>("쓸")).GetValue<int>("Period");
                 lock (Periods)
                     Periods.Add(period);
-                this.PushMessage(new StrategyLogCustomMessage { Time = Start.AddMinutes(1), Event = "Crossed up", EventType = LoggingLevel.Trading });
+                // Stamped now: the panel replays a run's stored logs from the run's creation time on, so a log that came before
+                // the row was selected shows only if it is no older than the run.
+                this.PushMessage(new StrategyLogCustomMessage { Time = Core.Instance.TimeUtils.DateTimeUtcNow, Event = "Crossed up", EventType = LoggingLevel.Trading });
                 this.PushMessage(new StrategyMetricsCustomMessage { Metrics = new List<StrategyMetric> { new StrategyMetric { Name = "Net profit", Value = (2.5 * period).ToString(System.Globalization.CultureInfo.InvariantCulture) } } });
                 this.PushMessage(new CustomMessageEmulatorProgress { LastQuoteTime = Start.AddMinutes(2) });
                 this.PushMessage(new CustomMessageAllQuotesHaveBeenSent());
@@ -159,7 +161,8 @@ namespace Program.Tests
                 Assert.Equal("ES", Assert.Single(given.GetValue<SnapshotData>("쓢쓱").SymbolMessageByUid).Value.Name);
                 Assert.True(Directory.Exists(Path.GetDirectoryName(given.GetValue<string>("쓢쓃"))));
 
-                // The run's metrics fill the bottom table, and its record is kept in its folder.
+                // The run's logs and metrics fill the bottom tables, and its record is kept in its folder.
+                WaitFor(() => TableOf(window, "쑾").RowsArray.Any(r => (string)r.item.GetCellValue(2).Item1 == "Crossed up"));
                 window.Plugin.OnAsyncTimer();
                 Assert.Equal("12.5", TableOf(window, "쓮").RowsArray.Single().item.GetCellValue(1).Item1);
                 Assert.True(File.Exists(Path.Combine(record.FolderPath, "MetadataFileName")));
