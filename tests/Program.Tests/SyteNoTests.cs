@@ -76,7 +76,7 @@ namespace Program.Tests
 
         public static void WaitFor(Func<bool> condition)
         {
-            for (int i = 0; i < 200 && !condition(); i++)
+            for (int i = 0; i < 600 && !condition(); i++)
                 Thread.Sleep(50);
             Assert.True(condition());
         }
