@@ -94,6 +94,48 @@ namespace Program.Tests
             Assert.Equal(0, bitmap.GetPixel(300, 67).A);
         }
 
+        [Fact]
+        public void StepProfileShownByItsCommandDrawsOneProfilePerHourWithItsPoc()
+        {
+            var chart = new Chart();
+            chart.Model.Symbol = Connect(new CycleVendor());
+            chart.RefreshChart();
+            chart.ToEnd();
+            chart.windowsContainer.LayoutWindows();
+            chart.MainWindow.Width = 800;
+
+            // The sidebar's command shows the first step profile: hourly steps over the chart's day of bars.
+            new TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnalysis.SetStepProfileVisibilityChartCommand(chart, 1).Execute();
+            var renderer = chart.VolumeAnalysisRenderersSet.StepProfileRenderer1;
+            Assert.True(renderer.Visible);
+            Assert.True(SpinWait.SpinUntil(() => !chart.VolumeAnalysisRenderersSet.StepProfileIsLoading, TimeSpan.FromSeconds(10)));
+
+            using var bitmap = new Bitmap(800, 400);
+            using (var graphics = Graphics.FromImage(bitmap))
+                renderer.Draw(graphics, chart.MainWindow, chart.windowsContainer);
+
+            // Each hour of the window (the last 100 minutes) has its profile drawn in the hour's span: its POC (104, at
+            // y 67) the widest row in the max colour, the row of 102 (y 200) shorter.
+            var poc = renderer.HistogramSettings.MaxBackColor.ToArgb();
+            var ends = new List<int>();
+            for (int x = 0, start = -1; x <= 800; x++)
+            {
+                bool isPoc = x < 800 && bitmap.GetPixel(x, 67).ToArgb() == poc;
+                if (isPoc && start < 0)
+                    start = x;
+                else if (!isPoc && start >= 0)
+                {
+                    if (x - start >= 20)
+                        ends.Add(x - 1);
+                    start = -1;
+                }
+            }
+            Assert.NotEmpty(ends);
+            Assert.All(ends, end => Assert.Equal(0, bitmap.GetPixel(end - 10, 200).A));
+            // Nothing above the highest price.
+            Assert.All(Enumerable.Range(0, 800), x => Assert.Equal(0, bitmap.GetPixel(x, 10).A));
+        }
+
         private static VolumeAnalysisData Profile(params (double Price, double Volume)[] levels) => new VolumeAnalysisData
         {
             PriceLevels = levels.ToDictionary(l => l.Price, l => new VolumeAnalysisItem { Volume = l.Volume, BuyVolume = l.Volume }),

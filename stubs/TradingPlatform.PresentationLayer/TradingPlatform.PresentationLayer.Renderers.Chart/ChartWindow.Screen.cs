@@ -1,4 +1,5 @@
-// Stand-in for the trading platform's API: a chart window's client area in pixels and the width of one bar in it.
+// Stand-in for the trading platform's API: a chart window's client area in pixels, its chart, the first bar it shows and
+// the width of one bar in it.
 using System.Drawing;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart
@@ -7,8 +8,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
     {
         public int Width { get; set; } = 800;
 
-        /// <summary>The index of the bar at the window's left edge.</summary>
-        public int FirstBarIndex { get; set; }
+        public Chart Chart { get; }
+
+        /// <summary>The index (from the oldest) of the bar at the window's left edge: the chart shows im bars up to i1.</summary>
+        public int FirstBarIndex => this.Chart == null ? 0 : System.Math.Max(0, (int)this.Chart.i1 - (int)this.im + 1);
 
         public Rectangle ClientRectangle => new Rectangle(0, 0, this.Width, this.Height);
 

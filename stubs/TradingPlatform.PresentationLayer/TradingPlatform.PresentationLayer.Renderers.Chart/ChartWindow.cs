@@ -8,6 +8,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         {
             this.PointsConverter = new ChartPointsConverter(this);
             this.CoordinatesConverter = new ChartCoordinatesConverter(chart);
+            this.Chart = chart;
         }
 
         public bool IsMainWindow => true;

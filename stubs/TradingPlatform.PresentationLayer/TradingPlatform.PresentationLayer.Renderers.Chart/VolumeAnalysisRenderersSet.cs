@@ -1,6 +1,6 @@
 // Stand-in for the trading platform's API: the chart's volume-analysis renderers (clusters, profiles, time statistics and
-// histogram, VWAP lines), each allowed (shown) or not, and whether each is still loading its data (the side profiles are
-// 042's, see VolumeAnalysisRenderersSet.Profiles.cs).
+// histogram, VWAP lines), each allowed (shown) or not, and whether each is still loading its data (the side and step
+// profiles are 042's, see VolumeAnalysisRenderersSet.Profiles.cs).
 namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
     public partial class VolumeAnalysisRenderersSet
@@ -10,11 +10,11 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         public ChartRightProfileRenderer RightProfileRenderer { get; }
         public ChartBaseRenderer TimeStatisticRenderer { get; } = new ChartVolumeAnalysisRenderer { Visible = false };
         public ChartBaseRenderer TimeHistogramRenderer { get; } = new ChartVolumeAnalysisRenderer { Visible = false };
-        public ChartStepProfileRenderer StepProfileRenderer1 { get; } = new ChartStepProfileRenderer { Visible = false };
-        public ChartStepProfileRenderer StepProfileRenderer2 { get; } = new ChartStepProfileRenderer { Visible = false };
-        public ChartStepProfileRenderer StepProfileRenderer3 { get; } = new ChartStepProfileRenderer { Visible = false };
-        public ChartStepProfileRenderer StepProfileRenderer4 { get; } = new ChartStepProfileRenderer { Visible = false };
-        public ChartStepProfileRenderer StepProfileRenderer5 { get; } = new ChartStepProfileRenderer { Visible = false };
+        public ChartStepProfileRenderer StepProfileRenderer1 { get; }
+        public ChartStepProfileRenderer StepProfileRenderer2 { get; }
+        public ChartStepProfileRenderer StepProfileRenderer3 { get; }
+        public ChartStepProfileRenderer StepProfileRenderer4 { get; }
+        public ChartStepProfileRenderer StepProfileRenderer5 { get; }
         public ChartVwapRenderer VwapRenderer1 { get; } = new ChartVwapRenderer { Visible = false };
         public ChartVwapRenderer VwapRenderer2 { get; } = new ChartVwapRenderer { Visible = false };
         public ChartVwapRenderer VwapRenderer3 { get; } = new ChartVwapRenderer { Visible = false };
@@ -41,7 +41,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         public VolumeAnalysisGeneralSettings GeneralSettings { get; } = new VolumeAnalysisGeneralSettings();
 
         public bool ClusterIsLoading { get; set; }
-        public bool StepProfileIsLoading { get; set; }
+        public bool StepProfileIsLoading => this.StepProfileRenderer1.IsLoading;
         public bool LeftProfileIsLoading => this.LeftProfileRenderer.IsLoading;
         public bool RightProfileIsLoading => this.RightProfileRenderer.IsLoading;
         public bool TimeStatisticsIsLoading { get; set; }

@@ -14,7 +14,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
     /// <summary>
     /// This class uses for drawing step profile of the selected symbol.
     /// </summary>
-    public sealed class ChartStepProfileRenderer
+    public sealed partial class ChartStepProfileRenderer
         : VolumeAnalysisBaseRenderer
     {
         #region Constants
@@ -71,7 +71,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             }
         }
 
-        public ISessionsContainer CurrentSessionContainer => CustomSessionTemplate ?? chart?.Model?.SessionsContainer;
+        public ISessionsContainer CurrentSessionContainer => CustomSessionTemplate ?? (ISessionsContainer)chart?.Model?.SessionsContainer;
 
         public StepProfilePeriod StepValue
         {
@@ -763,7 +763,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             this.HistogramSettings?.OnThemeChanged();
         }
 
-        internal override void OnToggleStepProfileVisibility(bool isVisible)
+        internal override void ApplyVisibility(bool isVisible)
         {
             this.ChartCommand.Visibility = isVisible;
             chart.CommandProcessor.ExecuteCommand(ChartCommand.Clone() as IChartCommand);
