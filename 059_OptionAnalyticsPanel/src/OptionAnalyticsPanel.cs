@@ -165,7 +165,7 @@ public sealed class OptionAnalyticsPanel : Plugin, ILinkable, ICurrentSymbol
 
             if (_level1Manager != null) _level1Manager.Symbol = value;
             if (_processor != null) _processor.ActiveSymbol = value;
-            _processor?.Clear();
+            _processor?.NewPaperRequests();
             OnCurrentSymbolChanged();
 
             // The desk data is refreshed on the next timer tick, not here.
@@ -409,7 +409,7 @@ public sealed class OptionAnalyticsPanel : Plugin, ILinkable, ICurrentSymbol
         if (_positionsPanel != null)
         {
             _positionsPanel.OnTitleChanged -= UpdateTabTitle;
-            _positionsPanel.PositionsRenderer.HeaderContextMenuReady -= ShowHeaderContextMenu;
+            _positionsPanel.PositionsTable.HeaderContextMenuReady -= ShowHeaderContextMenu;
         }
 
         _tabsRenderer?.Dispose();
@@ -438,7 +438,8 @@ public sealed class OptionAnalyticsPanel : Plugin, ILinkable, ICurrentSymbol
 
             var level1PanelHeight = _level1Manager.Visible ? _level1Manager.PanelHeight : 0;
 
-            NonClientMargin.AddTop(topToolBarHeight + level1PanelHeight).Bottom = 274;
+            var margin = NonClientMargin.AddTop(topToolBarHeight + level1PanelHeight);
+            margin.Bottom = 274;
 
             if (CaptionRenderer != null)
                 CaptionRenderer.Layout.ColumnSpan = 5;
@@ -463,13 +464,14 @@ public sealed class OptionAnalyticsPanel : Plugin, ILinkable, ICurrentSymbol
             if (_optionDeskRenderer != null && _modeSelector.IsOptionsDeskVisible)
                 _optionDeskRenderer.ApplyLayout(_modeSelector.OptionsDeskPosition);
             if (_analyticsRenderer != null && _modeSelector.IsAnalyzerVisible)
-                _analyticsRenderer.OnLayoutUpdated(_modeSelector.AnalyzerPosition);
+                _analyticsRenderer.AddControl(_modeSelector.AnalyzerPosition);
             if (_smileRenderer != null && _modeSelector.IsVolatitilySmileVisible)
-                _smileRenderer.OnLayoutUpdated(_modeSelector.VolatitilySmilePosition);
+                _smileRenderer.ApplyLayout(_modeSelector.VolatitilySmilePosition);
             // tab renderer
             if (_tabsRenderer != null)
             {
-                NonClientMargin.AddTop(topToolBarHeight + level1PanelHeight).Bottom = BottomPanelHeight;
+                margin = NonClientMargin.AddTop(topToolBarHeight + level1PanelHeight);
+                margin.Bottom = BottomPanelHeight;
                 _tabsRenderer.Layout.Margin = new NativeThickness(3, 3, 3, 0);
                 _tabsRenderer.Layout.VerticalAlignment = NativeVerticalAlignment.Top;
                 _tabsRenderer.Layout.Height = TabsHeaderHeight;
@@ -1738,7 +1740,7 @@ public sealed class OptionAnalyticsPanel : Plugin, ILinkable, ICurrentSymbol
             _positionsPanel.CurrentSymbol = CurrentSymbol;
             _positionsPanel.DataObjectFilter = CanAppendDataObject;
             _positionsPanel.Populate();
-            _positionsPanel.PositionsRenderer.HeaderContextMenuReady += ShowHeaderContextMenu;
+            _positionsPanel.PositionsTable.HeaderContextMenuReady += ShowHeaderContextMenu;
             var tabTitle = string.Empty;
             var btn = true;
             Window.Invoke(() =>

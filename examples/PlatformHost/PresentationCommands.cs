@@ -14,7 +14,7 @@ namespace PlatformHost
     /// </summary>
     public static class PresentationCommands
     {
-        /// <summary>open &lt;name&gt; [seconds=N] [png=FOLDER] [key=value ...]</summary>
+        /// <summary>open &lt;name&gt; [seconds=N] [png=FOLDER] [setting=KEY:VALUE] [key=value ...]</summary>
         public static int Open(ModuleRegistry registry, string[] args) => Open(registry, args, Console.Out);
 
         public static int Open(ModuleRegistry registry, string[] args, System.IO.TextWriter output)
@@ -40,6 +40,9 @@ namespace PlatformHost
             options.Remove("png", out string pngFolder);
             // link=NAME: the connected symbol of that name, handed to the plug-in as the platform's linking does
             options.Remove("link", out string linkedSymbol);
+            // setting=KEY:VALUE: a general setting of the platform (as the dialog command sets it)
+            if (options.Remove("setting", out string setting))
+                Application.Instance.Settings.SetSettingValue(DialogCommands.Resolve(type, setting.Split(':')[0]), DialogCommands.Value(type, setting.Substring(setting.IndexOf(':') + 1), output));
             // parameters=TYPE: the platform's typed parameters (e.g. NotificationParameters), whose properties the
             // key=value pairs of the same names set
             var parameters = options.Remove("parameters", out string typeName)

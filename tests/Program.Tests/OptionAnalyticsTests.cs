@@ -10,7 +10,9 @@ using OptionAnalyticsPanel.Items;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Integration;
 using TradingPlatform.BusinessLayer.Options;
+using TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Plugins.Hotkeys;
 using TradingPlatform.PresentationLayer.Plugins.Renderers.OptionsAnalyserChart;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
 using Xunit;
@@ -33,7 +35,7 @@ namespace Program.Tests
             {
                 new MessageSymbol("OA")
                 {
-                    Name = "OA", SymbolType = SymbolType.Futures, ExchangeId = "EX", QuotingCurrencyAssetID = "USD",
+                    Name = "OA", SymbolType = SymbolType.Futures, ExchangeId = "EX", QuotingCurrencyAssetID = "USD", AvailableOptions = AvailableDerivatives.Present,
                     VariableTickList = new List<VariableTick> { new VariableTick(0.01, 0.01) },
                 },
                 Option("OA-C95", OptionType.Call, 95), Option("OA-P95", OptionType.Put, 95),
@@ -330,6 +332,70 @@ namespace Program.Tests
             finally
             {
                 connection.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void PanelLoadsTheLinkedUnderliersChainIntoItsDeskAndEmbedsItsPositionsPanel()
+        {
+            var (connection, vendor) = Connect("OptionPanelBroker");
+            Application.Instance.Settings.SetSettingValue("LOC_EnableToClipboardBuySell", false);
+            Application.Instance.RegisterPlugin(typeof(OptionAnalyticsPanel.AdditionalScreens.OptionAnalyticsPositionsPanel));
+            vendor.Push(new Quote("OA", 100, 1, 100.2, 1, DateTime.UtcNow));
+            var window = NativeWindow.Open(typeof(OptionAnalyticsPanel.OptionAnalyticsPanel));
+            var positions = Application.Instance.OpenedWindows.Last(w => w.Plugin is OptionAnalyticsPanel.AdditionalScreens.OptionAnalyticsPositionsPanel);
+            try
+            {
+                // The panel opened its positions panel and set it into its own window.
+                Assert.Same(window, positions.ParentWindow);
+
+                // The linked underlier's serie is loaded in the background: one desk row per strike.
+                var underlier = Get(connection, "OA");
+                window.Plugin.CurrentSymbol = underlier;
+                var table = window.RenderingControls.Select(c => c.Renderer).OfType<OptionDeskVerticalTable>().Single();
+                Assert.True(SpinWait.SpinUntil(() => { window.Pump(); return table.RowsArray.Count(r => r.item is OptionDeskVerticalItem) == 3; }, TimeSpan.FromSeconds(10)));
+
+                // "Add underlier" on the positions panel adds a paper order of the underlier, shown as its row.
+                var positionsPanel = (OptionAnalyticsPanel.AdditionalScreens.OptionAnalyticsPositionsPanel)positions.Plugin;
+                var toolbar = positions.RenderingControls.Select(c => c.Renderer).OfType<TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRenderer>().Single();
+                toolbar.Items.Single(i => i.Text == OptionAnalyticsConstants.PLUGIN_TOOLBAR_ADD_UNDERLIER.ToUpper()).Click();
+                var row = Assert.Single(positionsPanel.PositionsTable.RowsArray.Where(r => r.item is OptionAnalyticsPanel.InnerRenderers.Items.PaperGroupRendererItem));
+                Assert.Equal(underlier, ((OptionAnalyticsPanel.InnerRenderers.Items.PaperGroupRendererItem)row.item).Request.Symbol);
+
+                // "Remove all" takes it out again.
+                toolbar.Items.Single(i => i.Text == OptionAnalyticsConstants.PLUGIN_TOOLBAR_REMOVE_ALL.ToUpper()).Click();
+                Assert.True(SpinWait.SpinUntil(() => positionsPanel.PositionsTable.RowsArray.Count(r => r.item is OptionAnalyticsPanel.InnerRenderers.Items.PaperGroupRendererItem) == 0, TimeSpan.FromSeconds(5)));
+            }
+            finally
+            {
+                window.Close();
+                positions.Close();
+                connection.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void PanelsHotkeysShowAndHideTheDeskTheAnalyzerAndTheSmile()
+        {
+            Application.Instance.Settings.SetSettingValue("LOC_EnableToClipboardBuySell", false);
+            var window = NativeWindow.Open(typeof(OptionAnalyticsPanel.OptionAnalyticsPanel));
+            try
+            {
+                var panel = (OptionAnalyticsPanel.OptionAnalyticsPanel)window.Plugin;
+                Hotkey Key(NativeKey key) => OptionAnalyticsPanel.OptionAnalyticsPanel.Hotkeys.Single(h => h.Matches(key, NativeModifierKeys.Alt));
+                Assert.True(panel.ModeSelector.IsOptionsDeskVisible);
+                Key(NativeKey.D2).Action(panel);
+                Key(NativeKey.D3).Action(panel);
+                Assert.True(panel.ModeSelector.IsAnalyzerVisible && panel.ModeSelector.IsVolatitilySmileVisible);
+                Key(NativeKey.D1).Action(panel);
+                Assert.False(panel.ModeSelector.IsOptionsDeskVisible);
+                window.Pump();
+                var analyzer = window.RenderingControls.Single(c => c.Renderer is OptionsAnalyserChart);
+                Assert.True(analyzer.Layout.Visible);
+            }
+            finally
+            {
+                window.Close();
             }
         }
     }

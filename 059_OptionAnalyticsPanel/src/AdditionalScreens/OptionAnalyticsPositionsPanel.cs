@@ -316,8 +316,8 @@ namespace OptionAnalyticsPanel.AdditionalScreens
         {
             base.UpdateSettings();
 
-            OptionAnalyticsSetting.AbbreviateVolumes = (bool)Application.Instance.Settings.GetSettingValue(OptionAnalyticsConstants.PLUGIN_SETTINGS_ABBREVIATE_VOLUMES);
-            OptionAnalyticsSetting.DisplayQuantityInLots = (bool)Application.Instance.Settings.GetSettingValue(OptionAnalyticsConstants.PLUGIN_SETTINGS_DISPLAY_QUANTITY_IN_LOTS);
+            global::OptionAnalyticsPanel.Columns.AbstractTabularColumns.GreeksTableItem.AbbreviateVolumes = (bool)Application.Instance.Settings.GetSettingValue(OptionAnalyticsConstants.PLUGIN_SETTINGS_ABBREVIATE_VOLUMES);
+            global::OptionAnalyticsPanel.Columns.AbstractTabularColumns.GreeksTableItem.DisplayQuantityInLots = (bool)Application.Instance.Settings.GetSettingValue(OptionAnalyticsConstants.PLUGIN_SETTINGS_DISPLAY_QUANTITY_IN_LOTS);
 
             PositionsTable.UpdateAllItems(true);
         }
@@ -422,13 +422,13 @@ namespace OptionAnalyticsPanel.AdditionalScreens
                             // the +2.
                             request.Side = OptionsHelper.GetSideByQuantity(paperItem.Request.Quantity);
 
-                            processor.Modify(request, PaperModifySource.Table);
+                            processor.ProcessRequestManageProcess(request);
 
                             // Zeroing the quantity leaves the request in place; the processor
                             // decides what a zero-quantity leg becomes.
                             paperItem.Request.Quantity = 0;
                             paperItem.Request.Side = OptionsHelper.GetSideByQuantity(paperItem.Request.Quantity);
-                            processor.Modify(paperItem.Request, PaperModifySource.Table);
+                            processor.ProcessRequestManageProcess(paperItem.Request);
                         }
                         else
                         {
@@ -440,8 +440,8 @@ namespace OptionAnalyticsPanel.AdditionalScreens
 
                             if (newSymbol != null)
                             {
-                                paperItem.SetSymbol(newSymbol);
-                                processor.Modify(paperItem.Request, PaperModifySource.Table);
+                                paperItem.ReplaceSymbol(newSymbol);
+                                processor.ProcessRequestManageProcess(paperItem.Request);
                             }
                         }
                     }
@@ -457,7 +457,7 @@ namespace OptionAnalyticsPanel.AdditionalScreens
                         if ((Side)((SelectItem)value).Value != paperItem.Request.Side)
                         {
                             ProcessRequestSideReverseHandler(paperItem.Request);
-                            processor.Modify(paperItem.Request, PaperModifySource.Table);
+                            processor.ProcessRequestManageProcess(paperItem.Request);
                         }
                     }
                     catch (Exception ex)
@@ -469,12 +469,12 @@ namespace OptionAnalyticsPanel.AdditionalScreens
                 if (ColumnsIds.QuantityColumnId == index)
                 {
                     ProcessRequestUpdateQuantity(paperItem.Request, Convert.ToDouble(value));
-                    processor.Modify(paperItem.Request, PaperModifySource.Table);
+                    processor.ProcessRequestManageProcess(paperItem.Request);
                 }
                 else if (ColumnsIds.OpenPriceColumnId == index)
                 {
                     paperItem.Request.Price = Convert.ToDouble(value);
-                    processor.Modify(paperItem.Request, PaperModifySource.Table);
+                    processor.ProcessRequestManageProcess(paperItem.Request);
                 }
                 else if (ColumnsIds.OrderTypeColumnId == index)
                 {
@@ -507,12 +507,12 @@ namespace OptionAnalyticsPanel.AdditionalScreens
                         }
                     }
 
-                    processor.Modify(paperItem.Request, PaperModifySource.Table);
+                    processor.ProcessRequestManageProcess(paperItem.Request);
                 }
                 else if (ColumnsIds.TriggerPriceColumnId == index)
                 {
                     paperItem.Request.TriggerPrice = Convert.ToDouble(value);
-                    processor.Modify(paperItem.Request, PaperModifySource.Table);
+                    processor.ProcessRequestManageProcess(paperItem.Request);
                 }
                 else if (ColumnsIds.AnalyzeColumnId == index)
                 {
@@ -785,13 +785,13 @@ namespace OptionAnalyticsPanel.AdditionalScreens
 
         private void toolbarAddUnderlierClick(ToolBarRendererBaseItem toolBarRendererBaseItem)
         {
-            processor?.AddUnderlier();
+            processor?.AddInstrument();
         }
 
         private void toolbarAddSeriesClick(ToolBarRendererBaseItem toolBarRendererBaseItem)
         {
             var parameters = new PluginParameters()
-                .Add(OptionAnalyticsConstants.PLUGIN_METADATA_NAME, new Action<string, SeriesMode, IEnumerable<DateTime>>(toolbarAddSeriesClickHandler))
+                .Add(OptionAnalyticsConstants.PLUGIN_METADATA_NAME, new Action<string, OptionStrategy, IEnumerable<DateTime>>(toolbarAddSeriesClickHandler))
                 .Add(OptionAnalyticsConstants.PLUGIN_METADATA_SYMBOL, processor.ActiveSymbol);
 
             // When options are selected, their expirations are passed so the board opens on them.
@@ -806,22 +806,22 @@ namespace OptionAnalyticsPanel.AdditionalScreens
             });
         }
 
-        private void toolbarAddSeriesClickHandler(string id, SeriesMode mode, IEnumerable<DateTime> dates)
+        private void toolbarAddSeriesClickHandler(string id, OptionStrategy mode, IEnumerable<DateTime> dates)
         {
             Task.Factory.StartNew(() =>
             {
-                processor?.AddOrder(id, mode, dates);
+                processor?.CreateStrategies(id, mode, dates);
             });
         }
 
         private void toolbarPlaceAllClick(ToolBarRendererBaseItem toolBarRendererBaseItem)
         {
-            Task.Factory.StartNew(() => processor?.OrderAll());
+            Task.Factory.StartNew(() => processor?.ClearPaper());
         }
 
         private void toolbarRemoveAllClick(ToolBarRendererBaseItem toolBarRendererBaseItem)
         {
-            Task.Factory.StartNew(() => processor?.RemoveAll());
+            Task.Factory.StartNew(() => processor?.Round());
         }
 
         private void toolbarCloseAllPositionsClick(ToolBarRendererBaseItem toolBarRendererBaseItem)
@@ -858,7 +858,7 @@ namespace OptionAnalyticsPanel.AdditionalScreens
                         .Add(OptionAnalyticsConstants.PLUGIN_METADATA_PROMT_TEXT, OptionAnalyticsConstants.PLUGIN_PROMT_TEXT)
                         .Add(OptionAnalyticsConstants.PLUGIN_METADATA_NAME, new Action<IRenamable>(renamable =>
                         {
-                            Processor.AddStrategy(renamable.Name, selectedRequests);
+                            Processor.ReplaceStrategy(renamable.Name, selectedRequests);
                             PositionsTable.Regroup();
                         }));
 
@@ -894,7 +894,7 @@ namespace OptionAnalyticsPanel.AdditionalScreens
                 Task.Run(() =>
                 {
                     foreach (var key in keys)
-                        Processor?.RemoveStrategyDefinedByKey(key);
+                        Processor?.RemoveStrategy(key);
                 });
         }
 
@@ -905,7 +905,7 @@ namespace OptionAnalyticsPanel.AdditionalScreens
                 Task.Run(() =>
                 {
                     foreach (var key in keys)
-                        Processor?.UngroupStrategyDefinedByKey(key);
+                        Processor?.ReflectStrategyToReal(key);
                 });
         }
 
@@ -914,7 +914,7 @@ namespace OptionAnalyticsPanel.AdditionalScreens
             var selectedRequests = GetSelectedStrategyRequests();
             if (selectedRequests.Count > 0)
             {
-                Task.Run(() => processor?.Modify(selectedRequests));
+                Task.Run(() => processor?.ReflectRequestsToReal(selectedRequests));
             }
         }
 
@@ -935,7 +935,7 @@ namespace OptionAnalyticsPanel.AdditionalScreens
         {
             Task.Factory.StartNew(() =>
             {
-                processor?.Place(request, invertSide);
+                processor?.TransaqPaper(request, invertSide);
             });
         }
 
@@ -1001,7 +1001,7 @@ namespace OptionAnalyticsPanel.AdditionalScreens
             {
                 if (row.item is PaperGroupRendererItem item)
                 {
-                    item.SetRequest(obj);
+                    item.UpdateRequest(obj);
                     InitializeRowEditingInfo(row, obj);
                 }
             }
@@ -1156,7 +1156,7 @@ namespace OptionAnalyticsPanel.AdditionalScreens
             item.OnUpdate();
             PositionsTable.UpdateDisplayedRows();
             // The processor is told last, after the row has been redrawn with the new selection.
-            processor.Modify(item.Request);
+            processor.ProcessRequestManageProcess(item.Request);
 
             UpdateAddStrategyButtonState();
         }
@@ -1346,7 +1346,7 @@ namespace OptionAnalyticsPanel.AdditionalScreens
 
         protected virtual void InitializeTableColumns()
         {
-            PositionsTable.InitializeDefaultSettings();
+            PositionsTable.InitializeTable();
 
             // These columns show group and table totals as summed values; the cost and price
             // columns are then reformatted in the total formatter.

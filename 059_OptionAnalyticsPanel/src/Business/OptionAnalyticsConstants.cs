@@ -1,15 +1,17 @@
 namespace OptionAnalyticsPanel.Business
 {
     /// <summary>
-    /// The positions panel's names, texts and control ids (their resource is not in the repo): each gives its own name.
+    /// The positions panel's names, texts and control ids (their resource is not in the repo): each gives its own name,
+    /// but for the plug-ins that it opens and the parameters that it hands them, which are theirs (the strategy screen's
+    /// name and keys, this panel's name).
     /// </summary>
     internal static class OptionAnalyticsConstants
     {
-        internal const string BOARD_PLUGIN_NAME = nameof(BOARD_PLUGIN_NAME);
+        internal const string BOARD_PLUGIN_NAME = nameof(AdditionalScreens.Strategies.OptionAnalyticsStrategyScreen);
         internal const string DEFAULT_STRATEGY_NAME = nameof(DEFAULT_STRATEGY_NAME);
         internal const string MARKET_GROUP_ID = nameof(MARKET_GROUP_ID);
         internal const string ORDERS_SERIES_GROUP_ID = nameof(ORDERS_SERIES_GROUP_ID);
-        internal const string PAPER_POSITIONS_PLUGIN_NAME = nameof(PAPER_POSITIONS_PLUGIN_NAME);
+        internal const string PAPER_POSITIONS_PLUGIN_NAME = nameof(AdditionalScreens.OptionAnalyticsPositionsPanel);
         internal const string PLUGIN_ADD_QUANTITY_CONTEXT_MENU_NAME = nameof(PLUGIN_ADD_QUANTITY_CONTEXT_MENU_NAME);
         internal const string PLUGIN_CONTEXT_MENU_ANALYZE = nameof(PLUGIN_CONTEXT_MENU_ANALYZE);
         internal const string PLUGIN_CONTEXT_MENU_CLOSE_POSITIONS = nameof(PLUGIN_CONTEXT_MENU_CLOSE_POSITIONS);
@@ -25,11 +27,11 @@ namespace OptionAnalyticsPanel.Business
         internal const string PLUGIN_LOCALIZATION_CATEGORY = nameof(PLUGIN_LOCALIZATION_CATEGORY);
         internal const string PLUGIN_LOWER_QUANTITY_CONTEXT_MENU_NAME = nameof(PLUGIN_LOWER_QUANTITY_CONTEXT_MENU_NAME);
         internal const string PLUGIN_MARKET_GROUP_NAME = nameof(PLUGIN_MARKET_GROUP_NAME);
-        internal const string PLUGIN_METADATA_EXPIRATIONS = nameof(PLUGIN_METADATA_EXPIRATIONS);
+        internal const string PLUGIN_METADATA_EXPIRATIONS = SR.OptionChainExpirationDates;
         internal const string PLUGIN_METADATA_LOCALIZE_TAG = nameof(PLUGIN_METADATA_LOCALIZE_TAG);
-        internal const string PLUGIN_METADATA_NAME = nameof(PLUGIN_METADATA_NAME);
+        internal const string PLUGIN_METADATA_NAME = SR.AddOptionStrategyAction;
         internal const string PLUGIN_METADATA_PROMT_TEXT = nameof(PLUGIN_METADATA_PROMT_TEXT);
-        internal const string PLUGIN_METADATA_SYMBOL = nameof(PLUGIN_METADATA_SYMBOL);
+        internal const string PLUGIN_METADATA_SYMBOL = SR.SymbolParam;
         internal const string PLUGIN_NAME = nameof(PLUGIN_NAME);
         internal const string PLUGIN_NAME_PROMT_WINDOW = nameof(PLUGIN_NAME_PROMT_WINDOW);
         internal const string PLUGIN_OPTIONS_TABLE_SETTINGS = nameof(PLUGIN_OPTIONS_TABLE_SETTINGS);

@@ -129,6 +129,14 @@ namespace OptionAnalyticsPanel.Business
             }
         }
 
+        /// <summary>
+        /// Until an account is chosen, paper requests go to the active symbol's default account, else the first one.
+        /// </summary>
+        internal void SetFirstClient()
+        {
+            ActiveAccount ??= ActiveSymbol?.GetDefaultAccount(null) ?? Core.Instance.Accounts.FirstOrDefault();
+        }
+
         internal void AddInstrument()
         {
             if (ActiveSymbol == null)

@@ -7,6 +7,7 @@ namespace TradingPlatform.BusinessLayer.Options
         Bid,
         Ask,
         Last,
-        Mid
+        Mid,
+        MidPoint = Mid
     }
 }

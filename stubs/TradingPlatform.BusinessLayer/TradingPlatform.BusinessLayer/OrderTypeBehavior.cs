@@ -18,5 +18,6 @@ namespace TradingPlatform.BusinessLayer
         Immediate = Limit,
         OpenPosition = Market,
         CloseByStopLoss = Stop,
+        Unspecified = -1,
     }
 }

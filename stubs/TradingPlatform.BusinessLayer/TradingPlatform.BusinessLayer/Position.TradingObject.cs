@@ -3,5 +3,6 @@ namespace TradingPlatform.BusinessLayer
 {
     public partial class Position : TradingObject
     {
+        protected override Symbol TradedSymbol => this.Symbol;
     }
 }

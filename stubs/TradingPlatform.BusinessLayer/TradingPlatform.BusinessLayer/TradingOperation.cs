@@ -6,5 +6,6 @@ namespace TradingPlatform.BusinessLayer
         Buy,
         Sell,
         PlaceOrder,
+        CreateOrder = PlaceOrder,
     }
 }

@@ -36,5 +36,7 @@ namespace TradingPlatform.BusinessLayer
         ManyInstances = Enabled + 1,
         NotVisible = Invisible,
         AlwaysVisible = Visible,
+        /// <summary>Shown in the platform's own screens but not in a plug-in's settings (a value the plug-in keeps for itself).</summary>
+        ExceptPlugins = ManyInstances + 1,
     }
 }

@@ -15,5 +15,6 @@ namespace TradingPlatform.BusinessLayer.Native
         SHIFT = Shift,
         CTRL = Control,
         ALT = Alt,
+        LeftAlt = Alt,
     }
 }

@@ -51,6 +51,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
             plugin.CreateCaptionRenderer();
             plugin.Initialize();
             plugin.PluginState = PluginState.Initialized;
+            plugin.PluginState = PluginState.PostInitialized;
             window.InvokeAsync(window.Browser.RaiseLoaded);
             window.ArrangeControls();
             // The plug-in loads what it is opened with.
@@ -67,11 +68,12 @@ namespace TradingPlatform.PresentationLayer.Plugins
             return window;
         }
 
-        /// <summary>Shows the window: each rendering control takes the window's size, its renderer lays itself out, and the plug-in hears of it.</summary>
+        /// <summary>Shows the window: each rendering control takes the window's size, its renderer lays itself out, and the plug-in hears of it (its new size, its layout).</summary>
         public void ArrangeControls()
         {
             foreach (var control in this.RenderingControls)
                 control.Size = this.Size;
+            this.Plugin?.Window_Resize(this.Size);
             this.Plugin?.OnLayoutUpdated();
         }
 

@@ -86,7 +86,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
             {
                 if (!this.ShowTotal || !this.tableColumns[column].Definition.ShowTotal)
                 {
-                    group.AddCell(column == 0 ? value : null, column == 0 ? this.GetGroupText(value) : null);
+                    var editing = column == 0 ? null : this.GetGroupRowEditingValue(group, column);
+                    group.AddCell(column == 0 ? value : editing, column == 0 ? this.GetGroupText(value) : editing?.ToString());
                     continue;
                 }
                 double total = shown.Where(r => column < r.Cells.Count && r.Cells[column].Value is IConvertible and not string)

@@ -311,8 +311,11 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
             this.bgCanvas.IsDirty = true;
         }
 
-        private void BeginEditGroupRow(TableEditingInfo editingInfo, int columnIndex, TableGroupRow row) =>
+        private void BeginEditGroupRow(TableEditingInfo editingInfo, int columnIndex, TableGroupRow row)
+        {
             this.BeginEdit(editingInfo, columnIndex < row.Cells.Count ? row.Cells[columnIndex] : null, row);
+            this.PressGroupRowButton(editingInfo, columnIndex, row);
+        }
 
         private void CallHeaderContextMenuReady(NativeContextMenu menu) => this.HeaderContextMenuReady?.Invoke(menu);
 

@@ -3,7 +3,7 @@ using global::OptionAnalyticsPanel.Business;
 using OptionAnalyticsPanel.Rows;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Options;
-using TradingPlatform.PresentationLayer.Renderers.Cells;
+
 using TradingPlatform.PresentationLayer.Renderers.Table;
 
 namespace OptionAnalyticsPanel.Columns.AbstractTabularColumns{

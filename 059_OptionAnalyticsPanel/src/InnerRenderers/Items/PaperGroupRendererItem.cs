@@ -3,6 +3,7 @@ using global::OptionAnalyticsPanel.Localization;
 using TradingPlatform.BusinessLayer;
 using global::OptionAnalyticsPanel.Business;
 using TradingPlatform.BusinessLayer.Options;
+using TradingPlatform.BusinessLayer.Utils;
 using global::OptionAnalyticsPanel.InnerRenderers;
 
 namespace OptionAnalyticsPanel.InnerRenderers.Items
@@ -220,7 +221,7 @@ namespace OptionAnalyticsPanel.InnerRenderers.Items
                         value = Delta;
                         if (!double.IsNaN(Delta))
                         {
-                            formattedValue = GreeksFormatter.Format(Delta);
+                            formattedValue = OptionDeskHelper.FormatGreek(Delta);
                         }
                     }
                     break;
@@ -229,7 +230,7 @@ namespace OptionAnalyticsPanel.InnerRenderers.Items
                         value = Gamma;
                         if (!double.IsNaN(Gamma))
                         {
-                            formattedValue = GreeksFormatter.Format(Gamma);
+                            formattedValue = OptionDeskHelper.FormatGreek(Gamma);
                         }
                     }
                     break;
@@ -238,7 +239,7 @@ namespace OptionAnalyticsPanel.InnerRenderers.Items
                         value = Theta;
                         if (!double.IsNaN(Theta))
                         {
-                            formattedValue = GreeksFormatter.Format(Theta);
+                            formattedValue = OptionDeskHelper.FormatGreek(Theta);
                         }
                     }
                     break;
@@ -247,7 +248,7 @@ namespace OptionAnalyticsPanel.InnerRenderers.Items
                         value = Vega;
                         if (!double.IsNaN(Vega))
                         {
-                            formattedValue = GreeksFormatter.Format(Vega);
+                            formattedValue = OptionDeskHelper.FormatGreek(Vega);
                         }
                     }
                     break;
@@ -256,7 +257,7 @@ namespace OptionAnalyticsPanel.InnerRenderers.Items
                         value = Rho;
                         if (!double.IsNaN(Rho))
                         {
-                            formattedValue = GreeksFormatter.Format(Rho);
+                            formattedValue = OptionDeskHelper.FormatGreek(Rho);
                         }
                     }
                     break;

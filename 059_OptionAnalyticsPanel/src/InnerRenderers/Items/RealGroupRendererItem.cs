@@ -1,7 +1,9 @@
 using global::OptionAnalyticsPanel.Localization;
 using System;
+using global::OptionAnalyticsPanel.Business;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Options;
+using TradingPlatform.BusinessLayer.Utils;
 using global::OptionAnalyticsPanel.InnerRenderers;
 
 namespace OptionAnalyticsPanel.InnerRenderers.Items
@@ -320,7 +322,7 @@ namespace OptionAnalyticsPanel.InnerRenderers.Items
                         value = Delta;
                         if (!double.IsNaN(Delta))
                         {
-                            formattedValue = GreeksFormatter.Format(Delta);
+                            formattedValue = OptionDeskHelper.FormatGreek(Delta);
                         }
                     }
                     break;
@@ -329,7 +331,7 @@ namespace OptionAnalyticsPanel.InnerRenderers.Items
                         value = Gamma;
                         if (!double.IsNaN(Gamma))
                         {
-                            formattedValue = GreeksFormatter.Format(Gamma);
+                            formattedValue = OptionDeskHelper.FormatGreek(Gamma);
                         }
                     }
                     break;
@@ -338,7 +340,7 @@ namespace OptionAnalyticsPanel.InnerRenderers.Items
                         value = Theta;
                         if (!double.IsNaN(Theta))
                         {
-                            formattedValue = GreeksFormatter.Format(Theta);
+                            formattedValue = OptionDeskHelper.FormatGreek(Theta);
                         }
                     }
                     break;
@@ -347,7 +349,7 @@ namespace OptionAnalyticsPanel.InnerRenderers.Items
                         value = Vega;
                         if (!double.IsNaN(Vega))
                         {
-                            formattedValue = GreeksFormatter.Format(Vega);
+                            formattedValue = OptionDeskHelper.FormatGreek(Vega);
                         }
                     }
                     break;
@@ -356,7 +358,7 @@ namespace OptionAnalyticsPanel.InnerRenderers.Items
                         value = Rho;
                         if (!double.IsNaN(Rho))
                         {
-                            formattedValue = GreeksFormatter.Format(Rho);
+                            formattedValue = OptionDeskHelper.FormatGreek(Rho);
                         }
                     }
                     break;

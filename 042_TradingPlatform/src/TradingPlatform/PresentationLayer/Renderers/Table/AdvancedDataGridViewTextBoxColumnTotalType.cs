@@ -12,6 +12,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         SUM = Sum,
         AVG = Average,
         Count = Number,
-        SumValue = Sum
+        SumValue = Sum,
+        TotalValue = Sum
     }
 }

@@ -18,5 +18,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         NumericUpDown,
         MultiLineString = TextBox,
         Numeric = NumericUpDown,
+        Selector = ComboBox,
+        ButtonItem = Button,
     }
 }

@@ -34,5 +34,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         DATETIME = DateTime,
         INTEGER = Int,
         TIME = DateTime,
+        ColorOrCheckbox = Color,
     } 
 }

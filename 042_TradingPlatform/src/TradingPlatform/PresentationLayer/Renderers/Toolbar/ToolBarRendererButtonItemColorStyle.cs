@@ -9,5 +9,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
         Default,
         Accent, WithChecked,
         Style2,
+        Blue, White,
     }
 }

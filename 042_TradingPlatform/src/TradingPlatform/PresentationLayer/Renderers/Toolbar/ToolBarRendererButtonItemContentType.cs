@@ -21,5 +21,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
         IconTextText = ImageWithText,
         TextAndDropdown = TextAndShape,
         All,
+        OnlyText = Text,
     }
 }

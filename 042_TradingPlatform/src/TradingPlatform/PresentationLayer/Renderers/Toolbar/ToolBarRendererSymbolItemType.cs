@@ -7,6 +7,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
     {
         General,
         Options,
-        Futures
+        Futures,
+        Full
     }
 }
