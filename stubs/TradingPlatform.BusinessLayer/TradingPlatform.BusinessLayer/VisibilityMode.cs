@@ -21,10 +21,14 @@ namespace TradingPlatform.BusinessLayer
         Both,
         /// <summary>Shown folded (a group whose items show when opened).</summary>
         Collapsed,
+        /// <summary>Shown as a group that the user may open.</summary>
+        Expandable,
         Level2,
         Enabled,
         ReadOnly,
         Static,
+        /// <summary>Shown as usual (in the settings that the user edits).</summary>
+        Regular = Visible,
         Default = Visible,
         HiddenFromUser = Hidden,
         Hide = Hidden,
@@ -36,6 +40,7 @@ namespace TradingPlatform.BusinessLayer
         ManyInstances = Enabled + 1,
         NotVisible = Invisible,
         AlwaysVisible = Visible,
+        HiddenExtended = Hidden,
         /// <summary>Shown in the platform's own screens but not in a plug-in's settings (a value the plug-in keeps for itself).</summary>
         ExceptPlugins = ManyInstances + 1,
     }

@@ -86,8 +86,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
             {
                 if (!this.ShowTotal || !this.tableColumns[column].Definition.ShowTotal)
                 {
-                    var editing = column == 0 ? null : this.GetGroupRowEditingValue(group, column);
-                    group.AddCell(column == 0 ? value : editing, column == 0 ? this.GetGroupText(value) : editing?.ToString());
+                    group.AddCell(column == 0 ? value : null, column == 0 ? this.GetGroupText(value) : null);
                     continue;
                 }
                 double total = shown.Where(r => column < r.Cells.Count && r.Cells[column].Value is IConvertible and not string)
