@@ -132,7 +132,7 @@ namespace LocalCopyTradingPanel
                 CreatePanelItem.Visible = false;
             }
 
-            _view.AddContextMenuOptions();
+            _view.OnBotItemSelected();
             base.ShowContextMenu(contextMenu);
         }
 
@@ -156,7 +156,7 @@ namespace LocalCopyTradingPanel
                 openPluginService.PluginParametersProvider = (state) => _viewModel.GetBotParameters(state);
             }, ShowPanelSettingsAction, Window.IsDocked);
 
-            _view = new LocalCopyTradingView(Window.Browser)
+            _view = new LocalCopyTradingView(Window, Table, new Table(Window.CreateRenderingControl("logs"), Window.ClipboardManager))
             {
                 BindingContext = _viewModel
             };

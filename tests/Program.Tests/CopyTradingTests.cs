@@ -10,6 +10,8 @@ using LocalCopyTradingPanel.Misc;
 using LocalCopyTradingPanel.Misc.Managers;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Integration;
+using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Renderers.Table;
 using Xunit;
 
 namespace Program.Tests
@@ -237,6 +239,36 @@ namespace Program.Tests
             }
             finally
             {
+                LocalCopyTradingBotRepository.Instance.Remove(bot);
+                connection.Disconnect();
+            }
+        }
+            [Fact]
+        public void ThePanelListsTheBotsStartsOneAndShowsItsLog()
+        {
+            var (connection, broker, bot) = Connect("CopyPanel");
+            LocalCopyTradingBotRepository.Instance.Add(bot);
+            var window = PluginWindows.Open<global::LocalCopyTradingPanel.LocalCopyTradingPanel>();
+            try
+            {
+                var bots = ((TablePlugin)window.Plugin).Table;
+                var logs = (Table)window.RenderingControls.Single(c => c.Renderer is Table && c.Renderer != bots).Renderer;
+                var row = bots.RowsArray.Single(r => r.item.DataObject == bot);
+                Assert.Equal("copy", row.item.GetCellValue(LocalCopyTradingTableItem.COLUMN_NAME).Item2);
+                Assert.Equal("CopyPanel, CopyPanel", row.item.GetCellValue(LocalCopyTradingTableItem.COLUMN_DEPENDENCIES).Item2);
+
+                // the user selects the bot (its log shows) and starts it with its row's button: the lead's trade is copied
+                bots.SelectRow(row);
+                Assert.True(bots.ClickCellButton(row, LocalCopyTradingTableItem.COLUMN_INSTANCE_IS_ACTIVATED));
+                Assert.True(bot.IsActive);
+                Thread.Sleep(1500); // the bot's algorithm looks at its activity once a second (README) and then takes the lead's baseline
+                Assert.Equal(TradingOperationResultStatus.Success, Core.Instance.PlaceOrder(new PlaceOrderRequestParameters { Symbol = Core.Instance.Symbols.Single(s => s.Connection == connection), Account = bot.Account, Side = Side.Buy, Quantity = 2, OrderTypeId = OrderType.Market }).Status);
+                Assert.True(SpinWait.SpinUntil(() => broker.Position("F1") == 1 && broker.Position("F2") == 3, TimeSpan.FromSeconds(10)));
+                Assert.True(SpinWait.SpinUntil(() => logs.RowsArray.Any(r => r.item.DataObject is LocalCopyTradingLoggerEvent { ConnectionName: "CopyPanel" }), TimeSpan.FromSeconds(10)));
+            }
+            finally
+            {
+                window.Close();
                 LocalCopyTradingBotRepository.Instance.Remove(bot);
                 connection.Disconnect();
             }

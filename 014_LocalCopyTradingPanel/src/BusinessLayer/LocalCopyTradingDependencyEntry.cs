@@ -17,8 +17,8 @@ namespace LocalCopyTradingPanel.BusinessLayer
         /// Ids of orders that already exist, so they are not copied again.
         /// </summary>
         System.Collections.Generic.HashSet<string> ExistingOrdersCache { get; }
-        LocalCopyTradingPanel.Misc.LocalCopyTradingBotSettings Settings { get; }
-        LocalCopyTradingPanel.BusinessLayer.Logging.ILocalCopyLogger Logger { get; }
+        global::LocalCopyTradingPanel.Misc.LocalCopyTradingBotSettings Settings { get; }
+        global::LocalCopyTradingPanel.BusinessLayer.Logging.ILocalCopyLogger Logger { get; }
         void UpdateOrderState(string orderId, TradingPlatform.BusinessLayer.OrderStatus status);
     }
 
@@ -27,13 +27,13 @@ namespace LocalCopyTradingPanel.BusinessLayer
     /// </summary>
     internal interface ILocalCopyDependencyContext : ILocalCopyTradingContext
     {
-        LocalCopyTradingPanel.BusinessLayer.LocalCopyTradingQuantityMode QuantityMode { get; }
+        global::LocalCopyTradingPanel.BusinessLayer.LocalCopyTradingQuantityMode QuantityMode { get; }
         /// <summary>
         /// Used when QuantityMode is Multiplier.
         /// </summary>
         double QuantityMultiplier { get; }
         ILocalCopyParentContext ParentContext { get; }
-        LocalCopyTradingPanel.BusinessLayer.Synchronization.LinkedOrdersCollection LinkedOrders { get; }
+        global::LocalCopyTradingPanel.BusinessLayer.Synchronization.LinkedOrdersCollection LinkedOrders { get; }
     }
 
     /// <summary>
@@ -49,7 +49,7 @@ namespace LocalCopyTradingPanel.BusinessLayer
         /// Tells whether an order or position belongs to this context's connection and account.
         /// </summary>
         bool IsRelatedTradingObject(TradingObject tradingObject);
-        LocalCopyTradingPanel.BusinessLayer.SymbolsMapping.ICopyTradingSymbolsMapper SymbolsMapper { get; }
+        global::LocalCopyTradingPanel.BusinessLayer.SymbolsMapping.ICopyTradingSymbolsMapper SymbolsMapper { get; }
         /// <summary>
         /// Order states keyed by order id.
         /// </summary>

@@ -1,8 +1,8 @@
 namespace LocalCopyTradingPanel.Models;
 
 using System;
-using LocalCopyTradingPanel.BusinessLayer;
-using LocalCopyTradingPanel.BusinessLayer.SymbolsMapping;
+using global::LocalCopyTradingPanel.BusinessLayer;
+using global::LocalCopyTradingPanel.BusinessLayer.SymbolsMapping;
 using TradingPlatform.BusinessLayer.DataBinding;
 using TradingPlatform.BusinessLayer;
 using 쓠;

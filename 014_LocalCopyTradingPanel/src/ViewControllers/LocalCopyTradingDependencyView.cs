@@ -1,7 +1,7 @@
 namespace LocalCopyTradingPanel.ViewControllers;
 
-using LocalCopyTradingPanel.BusinessLayer;
-using LocalCopyTradingPanel.Convertors;
+using global::LocalCopyTradingPanel.BusinessLayer;
+using global::LocalCopyTradingPanel.Convertors;
 using System.Collections.Generic;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.DataBinding;

@@ -20,7 +20,7 @@ namespace LocalCopyTradingPanel.ViewModels
     /// <summary>
     /// Represent main tool panel's view model.
     /// </summary>
-    public class LocalCopyTradingViewModel : BindableEntity, ICustomizable, IDisposable
+    public partial class LocalCopyTradingViewModel : BindableEntity, ICustomizable, IDisposable
     {
         #region Private fields
 		private bool _showToolbar;

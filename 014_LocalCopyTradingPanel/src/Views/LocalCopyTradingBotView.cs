@@ -201,17 +201,17 @@ public class LocalCopyTradingBotView : BindableView, ILocalizable
 
         // Add child connection element: visibility
         Bind(addchildconnection, nameof(BindableView.Visible), Model.Connected)
-            .WithConvertor(new ValueConverter<ObservableCollection<LocalCopyTradingPanel.Dependency>>(connections => connections is null || connections.Count == 0))
+            .WithConvertor(new ValueConverter<ObservableCollection<Models.DependencyAccountModel>>(connections => connections is null || connections.Count == 0))
             .ApplyValue();
 
         // Child connections element: visibility
         Bind(childconnections, nameof(BindableView.Visible), Model.Connected)
-            .WithConvertor(new ValueConverter<ObservableCollection<LocalCopyTradingPanel.Dependency>>(connections => connections is not null && connections.Count > 0))
+            .WithConvertor(new ValueConverter<ObservableCollection<Models.DependencyAccountModel>>(connections => connections is not null && connections.Count > 0))
             .ApplyValue();
 
         // Dependencies: view controllers for each item
         Bind(Model.Connected)
-            .WithConvertor(new ValueConverter<ObservableCollection<LocalCopyTradingPanel.Dependency>>(OnModelDependenciesConvert))
+            .WithConvertor(new ValueConverter<ObservableCollection<Models.DependencyAccountModel>>(OnModelDependenciesConvert))
             .WithItemsFactory(OnModelDependencyExpectControllerValue)
             .WithRemoveItemCallback(OnModelDependenciesCleanup);
 
@@ -314,7 +314,7 @@ public class LocalCopyTradingBotView : BindableView, ILocalizable
         // checks below would then dereference.
         var connections = DependencyViewControllers
             .Select(controller => controller.BindingContext)
-            .Cast<LocalCopyTradingPanel.Dependency>()
+            .Cast<Models.DependencyAccountModel>()
             .ToArray();
 
         // With no target accounts the label keeps its colon and trailing space and shows no count.
@@ -334,7 +334,7 @@ public class LocalCopyTradingBotView : BindableView, ILocalizable
     /// <summary>
     /// Update Model.Dependencies binding
     /// </summary>
-    private object? OnModelDependenciesConvert(ObservableCollection<LocalCopyTradingPanel.Dependency>? dependencies)
+    private object? OnModelDependenciesConvert(ObservableCollection<Models.DependencyAccountModel>? dependencies)
     {
         // Unbind all view controllers
         foreach (var dependencyItemView in DependencyViewControllers)

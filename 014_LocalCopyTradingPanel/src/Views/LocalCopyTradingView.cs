@@ -127,11 +127,11 @@ public class LocalCopyTradingView : BindableView, ILocalizable, IThemeChanged
         ((Renderer)_toolbar).Layout.Row = 0;
         _toolbar.Padding = new NativeThickness(5.0, 5.0, 5.0, 5.0);
         _botsFilterButton = new ToolBarRendererButtonItem();
-        ((ToolBarRendererImageButtonItem)_botsFilterButton).Width = 20;
-        ((ToolBarRendererImageButtonItem)_botsFilterButton).Height = 20;
+        _botsFilterButton.Width = 20;
+        _botsFilterButton.Height = 20;
         ((ToolBarRendererBaseItem)_botsFilterButton).Padding = 5;
-        ((ToolBarRendererImageButtonItem)_botsFilterButton).Mode = ToolBarRendererImageButtonItemMode.SolidShadow;
-        ((ToolBarRendererImageButtonItem)_botsFilterButton).Glyph = Resources.GearWheelGlyph;
+        _botsFilterButton.Mode = ToolBarRendererImageButtonItemMode.SolidShadow;
+        _botsFilterButton.Glyph = Resources.GearWheelGlyph;
         _toolbar.AddItem((ToolBarRendererBaseItem)(object)_botsFilterButton);
         // Grid rows: 0 holds the toolbar, 1 the bots table, 2 the splitter, and 3 both the log
         // toolbar and the log table; OnLayoutUpdated pushes the log table down 30 to clear the log
@@ -146,9 +146,9 @@ public class LocalCopyTradingView : BindableView, ILocalizable, IThemeChanged
         ((Renderer)_logToolbar).Layout.Height = 30.0;
         _logToolbar.Padding = new NativeThickness(5.0, 5.0, 5.0, 5.0);
         _dateTimeRangesItem = new ToolbarRendererComboBoxItem();
-        ((ToolBarRendererImageButtonItem)_dateTimeRangesItem).Width = 95;
-        ((ToolBarRendererImageButtonItem)_dateTimeRangesItem).Height = 20;
-        ((ToolBarRendererButtonItem)(object)_dateTimeRangesItem).TextCorrectionY = -2;
+        _dateTimeRangesItem.Width = 95;
+        _dateTimeRangesItem.Height = 20;
+        _dateTimeRangesItem.TextCorrectionY = -2;
         ((ToolBarRendererBaseItem)_dateTimeRangesItem).Padding = 5;
         _logToolbar.AddItem((ToolBarRendererBaseItem)(object)_dateTimeRangesItem);
         _customStartDatePicker = new ToolBarRendererButtonItem
@@ -157,8 +157,8 @@ public class LocalCopyTradingView : BindableView, ILocalizable, IThemeChanged
             FontBrush = new SolidBrush(Application.Instance.Themes.SelectedTheme.PrimaryTextColor),
             Visible = false
         };
-        ((ToolBarRendererImageButtonItem)_customStartDatePicker).Width = 95;
-        ((ToolBarRendererImageButtonItem)_customStartDatePicker).Height = 20;
+        _customStartDatePicker.Width = 95;
+        _customStartDatePicker.Height = 20;
         _customStartDatePicker.TextCorrectionY = -2;
         ((ToolBarRendererBaseItem)_customStartDatePicker).Padding = 5;
         _logToolbar.AddItem((ToolBarRendererBaseItem)(object)_customStartDatePicker);
@@ -168,8 +168,8 @@ public class LocalCopyTradingView : BindableView, ILocalizable, IThemeChanged
             FontBrush = new SolidBrush(Application.Instance.Themes.SelectedTheme.PrimaryTextColor),
             Visible = false
         };
-        ((ToolBarRendererImageButtonItem)_customStopDatePicker).Width = 95;
-        ((ToolBarRendererImageButtonItem)_customStopDatePicker).Height = 20;
+        _customStopDatePicker.Width = 95;
+        _customStopDatePicker.Height = 20;
         _customStopDatePicker.TextCorrectionY = -2;
         ((ToolBarRendererBaseItem)_customStopDatePicker).Padding = 5;
         _logToolbar.AddItem((ToolBarRendererBaseItem)(object)_customStopDatePicker);
@@ -180,15 +180,15 @@ public class LocalCopyTradingView : BindableView, ILocalizable, IThemeChanged
             Text = loc._("ZOOM_OUT", null, LocalizationGroup).ToUpper(),
             Visible = false
         };
-        ((ToolBarRendererImageButtonItem)_zoomOutButton).Width = 95;
-        ((ToolBarRendererImageButtonItem)_zoomOutButton).Height = 20;
+        _zoomOutButton.Width = 95;
+        _zoomOutButton.Height = 20;
         _zoomOutButton.TextCorrectionY = -2;
         ((ToolBarRendererBaseItem)_zoomOutButton).Padding = 5;
         _logToolbar.AddItem((ToolBarRendererBaseItem)(object)_zoomOutButton);
         _logsTable = logsTable;
         // The log table is initialized with a blank item, which supplies its column layout; column
         // 3 is the draw button cell bound in AddLogItem.
-        _logsTable.Initialize((TableItem)(object)new LocalCopyTradingPanel.Misc.LocalCopyTradingLogTableItem(), (object?)null);
+        _logsTable.Initialize((TableItem)(object)new global::LocalCopyTradingPanel.Misc.LocalCopyTradingLogTableItem(), (object?)null);
         ((Renderer)_logsTable).Layout.Row = 3;
         ((Renderer)_logsTable).Layout.Column = 0;
         _logsTable.columns[3].ContentAlignment = DataGridViewContentAlignment.MiddleCenter;
@@ -200,31 +200,31 @@ public class LocalCopyTradingView : BindableView, ILocalizable, IThemeChanged
     protected override void BindContext()
     {
         base.BindContext();
-        base.Bind(_toolbar, "visible", "dashboard").ApplyValue();
-        base.Bind((IBindableEntity)(object)_botsFilterButton, "command", "editCopyingInDashboardCommand").ApplyValue();
-        base.Bind((IBindableEntity)(object)_splitter.Layout, "visible", "logsPanel").ApplyValue();
-        base.Bind((IBindableEntity)(object)((Renderer)_logToolbar).Layout, "visible", "logsPanel").ApplyValue();
-        base.Bind((IBindableEntity)(object)((Renderer)_logsTable).Layout, "visible", "logsPanel").ApplyValue();
+        base.Bind(_toolbar, "visible", "showToolbar").ApplyValue();
+        base.Bind(_botsFilterButton, "command", "addCommand").ApplyValue();
+        base.Bind(_splitter.Layout, "visible", "showLogs").ApplyValue();
+        base.Bind(((Renderer)_logToolbar).Layout, "visible", "showLogs").ApplyValue();
+        base.Bind(((Renderer)_logsTable).Layout, "visible", "showLogs").ApplyValue();
         // Applying "items" triggers the Bots setter, which builds the bot rows.
         base.Bind("items").ApplyValue();
         base.Bind("selectCommand").ApplyValue();
-        base.Bind(_editXPInDashboardMenuItem, "command", "editCopyingInDashboardCommand").ApplyValue();
-        base.Bind(_switchToLocalCopyTradingMenuItem, "command", "activeCommand").ApplyValue();
+        base.Bind(_editXPInDashboardMenuItem, "command", "editCommand").ApplyValue();
+        base.Bind(_switchToLocalCopyTradingMenuItem, "command", "isActiveCommand").ApplyValue();
         base.Bind(_copyXPCodeMenuItem, "command", "copyToClipboardCommand").ApplyValue();
         base.Bind(_deleteXPCopyTradingMenuItem, "command", "deleteCommand").ApplyValue();
-        base.Bind((IBindableEntity)(object)_dateTimeRangesItem, "items", "dateTimeRanges").WithConvertor((IBindingValueConverter)new DateTimeRangesToComboItemsConverter()).ApplyValue();
-        base.Bind((IBindableEntity)(object)_dateTimeRangesItem, "selectedValue", "dateTimeRange").WithConvertor((IBindingValueConverter)new DateTimeRangeToComboItemConverter()).ApplyValue();
+        base.Bind(_dateTimeRangesItem, "items", "allowedLogsRanges").WithConvertor((IBindingValueConverter)new DateTimeRangesToComboItemsConverter()).ApplyValue();
+        base.Bind(_dateTimeRangesItem, "selectedValue", "logsRange").WithConvertor((IBindingValueConverter)new DateTimeRangeToComboItemConverter()).ApplyValue();
         // The start picker, stop picker and zoom-out button show only while the selected range is
         // Custom.
-        base.Bind((IBindableEntity)(object)_customStartDatePicker, "visible", "dateTimeRange").WithConvertor((IBindingValueConverter)new ValueConverter<DateTimeRange>((DateTimeRange e) => e.RangeType == DateTimeRangeType.Custom)).ApplyValue();
+        base.Bind(_customStartDatePicker, "visible", "logsRange").WithConvertor((IBindingValueConverter)new ValueConverter<DateTimeRange>((DateTimeRange e) => e.RangeType == DateTimeRangeType.Custom)).ApplyValue();
         // Stored times are UTC; they are shown as short dates in the user's selected time zone.
-        base.Bind((IBindableEntity)(object)_customStartDatePicker, "text", "customStartTime").WithConvertor((IBindingValueConverter)new ValueConverter<DateTime>((DateTime e) => Core.Instance.TimeUtils.ConvertFromUTCToSelectedTimeZone(e).ToShortDateString())).WithApplyCallback(CustomStartDatePicker_OnDrawDateTimePicker).ApplyValue();
-        base.Bind((IBindableEntity)(object)_customStartDatePicker, "command", "customStartCommand").ApplyValue();
-        base.Bind((IBindableEntity)(object)_customStopDatePicker, "visible", "dateTimeRange").WithConvertor((IBindingValueConverter)new ValueConverter<DateTimeRange>((DateTimeRange e) => e.RangeType == DateTimeRangeType.Custom)).ApplyValue();
-        base.Bind((IBindableEntity)(object)_customStopDatePicker, "text", "customStopTime").WithConvertor((IBindingValueConverter)new ValueConverter<DateTime>((DateTime e) => Core.Instance.TimeUtils.ConvertFromUTCToSelectedTimeZone(e).ToShortDateString())).WithApplyCallback(CustomStopDatePicker_OnDrawDateTimePicker).ApplyValue();
-        base.Bind((IBindableEntity)(object)_customStopDatePicker, "command", "customStopCommand").ApplyValue();
-        base.Bind((IBindableEntity)(object)_zoomOutButton, "visible", "dateTimeRange").WithConvertor((IBindingValueConverter)new ValueConverter<DateTimeRange>((DateTimeRange e) => e.RangeType == DateTimeRangeType.Custom)).ApplyValue();
-        base.Bind((IBindableEntity)(object)_zoomOutButton, "command", "zoomOutCommand").ApplyValue();
+        base.Bind(_customStartDatePicker, "text", "from").WithConvertor((IBindingValueConverter)new ValueConverter<DateTime>((DateTime e) => Core.Instance.TimeUtils.ConvertFromUTCToSelectedTimeZone(e).ToShortDateString())).WithApplyCallback(CustomStartDatePicker_OnDrawDateTimePicker).ApplyValue();
+        base.Bind(_customStartDatePicker, "command", "setCustomFromCommand").ApplyValue();
+        base.Bind(_customStopDatePicker, "visible", "logsRange").WithConvertor((IBindingValueConverter)new ValueConverter<DateTimeRange>((DateTimeRange e) => e.RangeType == DateTimeRangeType.Custom)).ApplyValue();
+        base.Bind(_customStopDatePicker, "text", "to").WithConvertor((IBindingValueConverter)new ValueConverter<DateTime>((DateTime e) => Core.Instance.TimeUtils.ConvertFromUTCToSelectedTimeZone(e).ToShortDateString())).WithApplyCallback(CustomStopDatePicker_OnDrawDateTimePicker).ApplyValue();
+        base.Bind(_customStopDatePicker, "command", "setCustomToCommand").ApplyValue();
+        base.Bind(_zoomOutButton, "visible", "logsRange").WithConvertor((IBindingValueConverter)new ValueConverter<DateTimeRange>((DateTimeRange e) => e.RangeType == DateTimeRangeType.Custom)).ApplyValue();
+        base.Bind(_zoomOutButton, "command", "loadLogsCustomRangeCommand").ApplyValue();
         base.Bind(_saveXPCopyingInDashboardMenuItem, "command", "saveCopyingInDashboardCommand").ApplyValue();
         // Whole-list changes go through the collection overload and single added events through
         // the object overload; the clear callback unbinds each row before clearing so no binding
@@ -350,8 +350,8 @@ public class LocalCopyTradingView : BindableView, ILocalizable, IThemeChanged
         };
         // Cell 5 follows the bot's isActive flag: the success colour while active, the danger
         // colour while inactive.
-        base.Bind((IBindableEntity)(object)tableRow.cells[5], "value", (IBindableEntity)(object)bot, "isActive").WithConvertor((IBindingValueConverter)new ValueConverter<bool>((bool e) => (!e) ? Application.Instance.Themes.SelectedTheme.DangerColor : Application.Instance.Themes.SelectedTheme.SuccessColor)).ApplyValue();
-        base.Bind((IBindableEntity)(object)tableRow.cells[4].QuickTableEditingInfo, "command", "activeCommand").ApplyValue();
+        base.Bind(tableRow.cells[5], "value", bot, "isActive").WithConvertor((IBindingValueConverter)new ValueConverter<bool>((bool e) => (!e) ? Application.Instance.Themes.SelectedTheme.DangerColor : Application.Instance.Themes.SelectedTheme.SuccessColor)).ApplyValue();
+        base.Bind(tableRow.cells[4].QuickTableEditingInfo, "command", "isActiveCommand").ApplyValue();
         tableRow.cells[7].ReadOnly = false;
         tableRow.cells[7].QuickTableEditingInfo = new TableEditingInfo
         {
@@ -359,7 +359,7 @@ public class LocalCopyTradingView : BindableView, ILocalizable, IThemeChanged
             OnlyImageForButton = true,
             ButtonGlyph = Resources.CopyGlyph
         };
-        base.Bind((IBindableEntity)(object)tableRow.cells[7].QuickTableEditingInfo, "command", "copyToClipboardCommand").ApplyValue();
+        base.Bind(tableRow.cells[7].QuickTableEditingInfo, "command", "copyToClipboardCommand").ApplyValue();
         tableRow.cells[8].ReadOnly = false;
         tableRow.cells[8].QuickTableEditingInfo = new TableEditingInfo
         {
@@ -367,14 +367,14 @@ public class LocalCopyTradingView : BindableView, ILocalizable, IThemeChanged
             OnlyImageForButton = true,
             ButtonGlyph = Resources.TrashGlyph
         };
-        base.Bind((IBindableEntity)(object)tableRow.cells[8].QuickTableEditingInfo, "command", "deleteCommand").ApplyValue();
+        base.Bind(tableRow.cells[8].QuickTableEditingInfo, "command", "deleteCommand").ApplyValue();
         tableRow.cells[6].ReadOnly = false;
         tableRow.cells[6].QuickTableEditingInfo = new TableEditingInfo
         {
             ControlType = ControlType.Button,
             OnlyImageForButton = false
         };
-        base.Bind((IBindableEntity)(object)tableRow.cells[6].QuickTableEditingInfo, "command", "activeCommand").ApplyValue();
+        base.Bind(tableRow.cells[6].QuickTableEditingInfo, "command", "isActiveCommand").ApplyValue();
     }
 
     private void RemoveBotItem(XabstractCopyTradingModel bot)
@@ -394,11 +394,11 @@ public class LocalCopyTradingView : BindableView, ILocalizable, IThemeChanged
 
     private void UnbindTableRow(TableRow item)
     {
-        base.Unbind((IBindableEntity)(object)item.cells[5]);
-        base.Unbind((IBindableEntity)(object)item.cells[4].QuickTableEditingInfo);
-        base.Unbind((IBindableEntity)(object)item.cells[7].QuickTableEditingInfo);
-        base.Unbind((IBindableEntity)(object)item.cells[8].QuickTableEditingInfo);
-        base.Unbind((IBindableEntity)(object)item.cells[6].QuickTableEditingInfo);
+        base.Unbind(item.cells[5]);
+        base.Unbind(item.cells[4].QuickTableEditingInfo);
+        base.Unbind(item.cells[7].QuickTableEditingInfo);
+        base.Unbind(item.cells[8].QuickTableEditingInfo);
+        base.Unbind(item.cells[6].QuickTableEditingInfo);
     }
 
     private void RecalculateBotsUI()
@@ -432,6 +432,7 @@ public class LocalCopyTradingView : BindableView, ILocalizable, IThemeChanged
             _switchToLocalCopyTradingMenuItem.Text = (xabstractCopyTradingModel.IsActive ? loc._("DISABLE", null, LocalizationGroup) : loc._("ENABLE", null, LocalizationGroup));
             _switchToLocalCopyTradingMenuItem.CommandParameter = new TableCommandParameters(_botsTable, null, xabstractCopyTradingModel);
         }
+        _editXPInDashboardMenuItem.CommandParameter = new TableCommandParameters(_botsTable, null, xabstractCopyTradingModel);
         _copyXPCodeMenuItem.Enabled = xabstractCopyTradingModel != null;
         // The parameter is set even with no selection and then carries a null item; the disabled
         // item cannot be clicked.
@@ -457,7 +458,7 @@ public class LocalCopyTradingView : BindableView, ILocalizable, IThemeChanged
         // rows are never duplicated.
         if (LogItems != null)
         {
-            foreach (LocalCopyTradingPanel.Misc.LocalCopyTradingLogTableItem logItem in LogItems)
+            foreach (global::LocalCopyTradingPanel.Misc.LocalCopyTradingLogTableItem logItem in LogItems)
             {
                 TableRow tableRow = _logsTable.RemoveItem(logItem.ItemId);
                 UnbindLogsTableRow(tableRow);
@@ -477,9 +478,9 @@ public class LocalCopyTradingView : BindableView, ILocalizable, IThemeChanged
         return AddLogItem(loggerEvent);
     }
 
-    private LocalCopyTradingPanel.Misc.LocalCopyTradingLogTableItem AddLogItem(LocalCopyTradingLoggerEvent e)
+    private global::LocalCopyTradingPanel.Misc.LocalCopyTradingLogTableItem AddLogItem(LocalCopyTradingLoggerEvent e)
     {
-        LocalCopyTradingPanel.Misc.LocalCopyTradingLogTableItem localCopyTradingLogTableItem = new LocalCopyTradingPanel.Misc.LocalCopyTradingLogTableItem(e);
+        global::LocalCopyTradingPanel.Misc.LocalCopyTradingLogTableItem localCopyTradingLogTableItem = new global::LocalCopyTradingPanel.Misc.LocalCopyTradingLogTableItem(e);
         TableRow tableRow = _logsTable.AddItem((TableItem)(object)localCopyTradingLogTableItem);
         tableRow.cells[3].ReadOnly = false;
         tableRow.cells[3].QuickTableEditingInfo = new TableEditingInfo
@@ -487,13 +488,13 @@ public class LocalCopyTradingView : BindableView, ILocalizable, IThemeChanged
             ControlType = ControlType.Button,
             IsDrawControl = (e.OrderRequestParameters != null)
         };
-        base.Bind((IBindableEntity)(object)tableRow.cells[3].QuickTableEditingInfo, "command", "drawOrderRequestCommand").ApplyValue();
+        base.Bind(tableRow.cells[3].QuickTableEditingInfo, "command", "openOeCommand").ApplyValue();
         return localCopyTradingLogTableItem;
     }
 
     private void UnbindLogsTableRow(TableRow e)
     {
         // Only cell 3 has a binding, so this mirrors the single Bind in AddLogItem.
-        base.Unbind((IBindableEntity)(object)e.cells[3].QuickTableEditingInfo);
+        base.Unbind(e.cells[3].QuickTableEditingInfo);
     }
 }

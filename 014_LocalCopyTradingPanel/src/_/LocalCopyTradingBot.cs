@@ -16,7 +16,7 @@ namespace 쓠;
 /// Bot that mirrors its own account's trading to the linked dependency accounts through one of two
 /// algorithms, chosen by AlgorithmType and rebuilt when that type changes after Initialize.
 /// </summary>
-internal class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlatform.BusinessLayer.IUniqueID, 쓠쒑, 쓠쓞
+internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlatform.BusinessLayer.IUniqueID, 쓠쒑, 쓠쓞
 {
 	private string _name;
 

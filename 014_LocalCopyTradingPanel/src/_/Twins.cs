@@ -6,3 +6,12 @@ global using 쓠쓞 = LocalCopyTradingPanel.CopyTrading.ICopyTrader;
 global using LocalCopyTradingContext = LocalCopyTradingPanel.BusinessLayer.ILocalCopyParentContext;
 global using LocalCopyTradingDependency = LocalCopyTradingPanel.CopyTrading.CopyTradersReversePosition;
 global using 쓠쓐 = LocalCopyTradingPanel.LocalCopyTradingBotRepository;
+global using 쓠쓷 = 쓠.LocalCopyTradingBot;
+// The panel's files name the bot (the screens' parameter, the table's row object) by the names of other versions.
+global using LocalCopyTradingBot = 쓠.LocalCopyTradingBot;
+global using LocalCopyTradingBotServiceParam = 쓠.LocalCopyTradingBot;
+global using LocalCopyTrading = 쓠.LocalCopyTradingBot;
+global using XabstractCopyTradingModel = 쓠.LocalCopyTradingBot;
+global using XabstractCopyTradingTableItem = LocalCopyTradingPanel.Misc.LocalCopyTradingTableItem;
+global using TraderGroup = LocalCopyTradingPanel.Misc.LocalCopyTradingTableItem;
+global using 쓠쒓 = LocalCopyTradingPanel.Models.DependencyAccountModel;

@@ -129,6 +129,7 @@ namespace TradingPlatform.BusinessLayer.DataBinding
             try
             {
                 targetProperty.SetValue(this.target, value);
+                this.applyCallback?.Invoke();
             }
             finally
             {
@@ -154,6 +155,12 @@ namespace TradingPlatform.BusinessLayer.DataBinding
             }
             if (Find(this.target, this.targetName)?.GetValue(this.target) is not IList list)
                 return;
+            if (e.Action == NotifyCollectionChangedAction.Reset && this.clearItemsCallback != null)
+            {
+                this.clearItemsCallback();
+                list.Clear();
+                return;
+            }
             if (e.OldItems != null && e.Action is NotifyCollectionChangedAction.Remove or NotifyCollectionChangedAction.Replace)
             {
                 for (int i = e.OldItems.Count - 1; i >= 0; i--)

@@ -17,5 +17,8 @@ namespace TradingPlatform.BusinessLayer.Utils
         ServerToServer = DynamicFromTheLastPeriod,
         Past = DynamicFromTheLastPeriod,
         ToNow = DynamicFromTheLastPeriod,
+        CustomRange = Custom,
+        CurrentTime = Current,
+        Default = DynamicFromTheLastPeriod,
     }
 }

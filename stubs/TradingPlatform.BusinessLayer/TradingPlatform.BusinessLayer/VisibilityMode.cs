@@ -36,5 +36,6 @@ namespace TradingPlatform.BusinessLayer
         ManyInstances = Enabled + 1,
         NotVisible = Invisible,
         AlwaysVisible = Visible,
+        Content = Hidden,
     }
 }

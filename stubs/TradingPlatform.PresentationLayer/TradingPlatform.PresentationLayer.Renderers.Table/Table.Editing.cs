@@ -14,11 +14,17 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
 
         public event Action<TableItem, int> CellClicked;
 
-        public void RemoveItem(string itemId)
+        /// <summary>Removes the rows of the item's id; gives the first removed.</summary>
+        public TableRow RemoveItem(string itemId)
         {
+            TableRow removed;
             lock (this.rows)
+            {
+                removed = this.rows.FirstOrDefault(r => r.item != null && r.item.ItemId == itemId);
                 this.rows.RemoveAll(r => r.item != null && r.item.ItemId == itemId);
+            }
             this.Redraw();
+            return removed;
         }
 
         /// <summary>The user's click on a cell.</summary>

@@ -13,9 +13,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
 
         public int RowsLimit { get; set; }
 
-        /// <summary>The items offered in the table's context menu, after the platform's own.</summary>
-        public List<NativeMenuItem> ContextMenuItems { get; } = new List<NativeMenuItem>();
-
         /// <summary>Gives the table its columns from an item of the type it shows, before any row comes.</summary>
         public void SetColumns(TableItem item)
         {

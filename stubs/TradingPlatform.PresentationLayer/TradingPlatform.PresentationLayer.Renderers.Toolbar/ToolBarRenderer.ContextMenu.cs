@@ -8,8 +8,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
 {
     public partial class ToolBarRenderer
     {
-        public List<NativeMenuItem> ContextMenuItems { get; } = new List<NativeMenuItem>();
-
         public bool AllowScrolling { get; set; }
 
         /// <summary>Raised with the toolbar's menu when the user asks for it; the plug-in shows it.</summary>

@@ -16,6 +16,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         TextBox,
         CustomSettingItem,
         NumericUpDown,
+        Switch,
         MultiLineString = TextBox,
         Numeric = NumericUpDown,
     }

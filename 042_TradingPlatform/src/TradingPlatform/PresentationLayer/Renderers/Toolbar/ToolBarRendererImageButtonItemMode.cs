@@ -14,5 +14,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
         Transparent,
         Check,
         Mode1,
+        SolidShadow,
     }
 }
