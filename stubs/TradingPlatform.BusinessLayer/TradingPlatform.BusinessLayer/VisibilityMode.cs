@@ -42,5 +42,6 @@ namespace TradingPlatform.BusinessLayer
         AlwaysVisible = Visible,
         Content = Hidden,
         HiddenExtended = Hidden,
+        Simple = Visible,
     }
 }
