@@ -40,7 +40,9 @@ namespace TradingPlatform.BusinessLayer
         ManyInstances = Enabled + 1,
         NotVisible = Invisible,
         AlwaysVisible = Visible,
+        Content = Hidden,
         HiddenExtended = Hidden,
+        Simple = Visible,
         /// <summary>Shown in the platform's own screens but not in a plug-in's settings (a value the plug-in keeps for itself).</summary>
         ExceptPlugins = ManyInstances + 1,
     }
