@@ -1,5 +1,8 @@
 namespace OrderEntryPanel;
 
+using System;
+using System.Drawing;
+
 using OrderEntryPanel.ViewControllers.Brackets.Multiple;
 
 using TradingPlatform.BusinessLayer;

@@ -7,7 +7,6 @@ using OrderEntryPanel.ViewControllers.Brackets.Single.BracketViewController;
 
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.DataBinding;
-using TradingPlatform.BusinessLayer.DataBinding.Convertors.Common;
 using TradingPlatform.BusinessLayer.DataBinding.Mvvm;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.OrderEntry;

@@ -11,7 +11,7 @@ namespace PlatformHost
     /// after connect, open=PLUG-IN opens the plug-in with its parameters (open.Key=value; "position" is the traded
     /// symbol's position, "symbol" the traded symbol, other values as for dialog), with general settings
     /// (setting=Key:value) set first, plays the user's actions (act=input:Id:text;click:Id as for dialog), answers the
-    /// message boxes that they open (answer=Yes), and prints what its window shows.
+    /// message boxes that they open (answer=Yes), and prints what its window (and the windows that they open) shows.
     /// </summary>
     public static class OrderEntryCommands
     {
@@ -59,6 +59,9 @@ namespace PlatformHost
                 window.Run(TimeSpan.FromSeconds(1));
             }
             window.Describe(Console.Out);
+            // the windows that the user's actions opened (e.g. a screen that a button opens), as they show
+            foreach (var opened in Application.Instance.OpenedWindows.Where(w => w != window && !w.IsClosed).ToList())
+                opened.Describe(Console.Out);
             window.Close(PluginClosingContext.Application);
         }
     }

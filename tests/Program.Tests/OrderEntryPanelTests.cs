@@ -108,6 +108,38 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void MultipleBracketsScreenSetsTheOrdersStopLossLevels()
+        {
+            Application.Instance.RegisterPlugin(typeof(MultipleBracketsScreen));
+            var (connection, vendor, window) = OpenOnBroker("OrderEntryPanelBrackets");
+            try
+            {
+                // In the multi-bracket mode the panel's SL/TP button opens the brackets screen for the order's quantity
+                // (one lot: 100 units).
+                window.Browser.RaiseEvent("brackets_mode", "change", "1");
+                window.Browser.RaiseEvent("Quantity_value", "change", "100");
+                Assert.True(window.Browser.RaiseEvent("slTpBox", "click"));
+                var screen = Application.Instance.OpenedWindows.Last(w => w.Plugin is MultipleBracketsScreen && !w.IsClosed);
+                // The user switches the stop losses on, adds one 8 ticks away and saves.
+                screen.Browser.RaiseEvent("SlSavedOrdersScripterNameEnabledSuffix_value", "change", "true");
+                Assert.True(screen.Browser.RaiseEvent("SlSavedOrdersScripterNameButtonSuffix", "click"));
+                string offset = screen.Browser.Elements.Keys.Single(k => k.EndsWith("numericEditor_value") && !k.EndsWith("lotNumericEditor_value"));
+                screen.Browser.RaiseEvent(offset, "change", "8");
+                Assert.True(screen.Browser.RaiseEvent("SaveButton", "click"));
+                Assert.True(screen.IsClosed);
+                // The order that the panel places carries that stop loss.
+                PlaceAndConfirm(window, "Buy 100 ES");
+                SyteNoFixture.WaitFor(() => { lock (vendor.Placed) return vendor.Placed.Count == 1; });
+                var sl = Assert.Single(vendor.Placed[0].StopLossItems);
+                Assert.Equal((CloseOrderType.SL, 8.0, PriceMeasurement.Offset), (sl.Type, sl.Price, sl.PriceMeasurement));
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
+        }
+
+        [Fact]
         public void SingleOrderEntryPanelSendsLotsAndRefusesNoQuantity()
         {
             var (connection, vendor, window) = OpenOnBroker("OrderEntryPanelLots");

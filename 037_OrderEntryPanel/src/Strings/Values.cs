@@ -20,4 +20,20 @@ internal static class Values
     internal const string NoWindowInJSonParameter = nameof(NoWindowInJSonParameter);
     internal const string NotifyAboutPossibleAutocloseParameter = nameof(NotifyAboutPossibleAutocloseParameter);
     internal const string SavedOrdersSettings = nameof(SavedOrdersSettings);
+    internal const string MultipleBracketsScreenTitle = nameof(MultipleBracketsScreenTitle);
+    internal const string MultipleBracketsScreenTemplate = nameof(MultipleBracketsScreenTemplate);
+    internal const string SlScripterName = nameof(SlScripterName);
+    internal const string SlSavedOrdersScripterName = nameof(SlSavedOrdersScripterName);
+    internal const string TpScripterName = nameof(TpScripterName);
+    internal const string TpSavedOrdersScripterName = nameof(TpSavedOrdersScripterName);
+    internal const string SaveButton = nameof(SaveButton);
+    internal const string CloseButton = nameof(CloseButton);
+    internal const string BodyId = nameof(BodyId);
+
+    // The parameters that the multi-bracket button (MultipleBracketsViewController) opens the brackets screen with.
+    internal const string ApplyActionParameter = "callback";
+    internal const string SlContainerParameter = "slItems";
+    internal const string TpContainerParameter = "tpItems";
+    internal const string SymbolParameter = "symbol";
+    internal const string LastPriceParameter = "quantity";
 }

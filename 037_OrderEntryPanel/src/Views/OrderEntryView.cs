@@ -175,6 +175,10 @@ namespace OrderEntryPanel.Views
             this.Bind(this.MultipleSlTpButton, "IsStopLossEnabled").ApplyValue();
             this.Bind(this.MultipleSlTpButton, "IsTakeProfitEnabled").ApplyValue();
             this.Bind(this.MultipleSlTpButton, "Quantity", "additionalParameters").WithConvertor(new ComboBindingConverter<double>("Quantity")).ApplyValue();
+            // The button's screen needs the symbol, and the brackets it sets are the order's while the button shows.
+            this.Bind(this.MultipleSlTpButton, "symbol").ApplyValue();
+            this.Bind(this.MultipleSlTpButton, "stopLossItems").WithPredicate(binding => binding == this.MultipleSlTpButton ? this.MultipleSlTpButton.Visible : true);
+            this.Bind(this.MultipleSlTpButton, "takeProfitItems").WithPredicate(binding => binding == this.MultipleSlTpButton ? this.MultipleSlTpButton.Visible : true);
 
 
             this.BindBracketController(this.StopLossController);

@@ -2,7 +2,7 @@
 // both named by their [Bindable] name or property name (case aside). A change of the source (PropertyChanged under either
 // name) is written to the target through the converter (told the type of the value it converts, as the modules'
 // converters read it); a collection source also hands each added item to the items
-// factory and each removed one to the remove callback (without a factory, a change of the collection writes it again); a target that tells of its value's change (its ValueChanged, or
+// factory and each removed one to the remove callback (without a factory, a change of the collection writes it again); a target that tells of its value's change (its ValueChanged, and
 // a bindable target's PropertyChanged of the bound property) is written back. A number bound to a number of another
 // type (a double to a decimal box) is converted.
 using System;
@@ -33,7 +33,7 @@ namespace TradingPlatform.BusinessLayer.DataBinding
             var valueChanged = target?.GetType().GetEvent("ValueChanged");
             if (valueChanged != null && valueChanged.EventHandlerType.GetMethod("Invoke").GetParameters().Length == 1)
                 valueChanged.AddEventHandler(target, Delegate.CreateDelegate(valueChanged.EventHandlerType, this, typeof(Binding).GetMethod(nameof(OnTargetValueChanged), BindingFlags.Instance | BindingFlags.NonPublic)));
-            else if (target is IBindableEntity bindableTarget)
+            if (target is IBindableEntity bindableTarget)
                 bindableTarget.PropertyChanged += (_, e) => { if (Matches(Find(this.target, this.targetName), e.PropertyName)) this.OnTargetChanged(); };
         }
 

@@ -9,5 +9,6 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
         Switcher = Checkbox,
         Toggle = Checkbox,
         Persistent = Checkbox,
+        CheckButton = Checkbox,
     }
 }

@@ -8,6 +8,7 @@ public enum QuantityMeasurement
 {
     Percentage,
     Quantity,
-    QuoteCurrency,
-    Lots,
+    // The files of other versions name the quantity (not a share) under these names.
+    QuoteCurrency = Quantity,
+    Lots = Quantity,
 }

@@ -5,7 +5,6 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.DataBinding.Mvvm;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
-using OrderEntryPanel.ViewControllers.Brackets.Single.BracketViewController;
 
 namespace OrderEntryPanel.ViewControllers.Brackets.Multiple
 {
@@ -43,7 +42,7 @@ namespace OrderEntryPanel.ViewControllers.Brackets.Multiple
         private readonly ButtonViewController _addBracketButton;
         private readonly LabelViewController _addBracketButtonLabel;
         private readonly LabelViewController _validationLabel;
-        private readonly List<BracketViewController> _bracketItems;
+        private readonly List<BracketItem> _bracketItems;
         private BracketsContainer _bracketsContainer;
         private Symbol _symbol;
         private double _totalQty;
@@ -105,7 +104,7 @@ namespace OrderEntryPanel.ViewControllers.Brackets.Multiple
             _name = name;
             _itemsHtmlId = $"{ElementId}{Text.ItemsSuffix}";
             _buttonsHtmlId = $"{ElementId}{Text.PercentageButtonsSuffix}";
-            _bracketItems = new List<BracketViewController>();
+            _bracketItems = new List<BracketItem>();
             _enabledCheckBox = new CheckBoxViewController(bindedObject, $"{ElementId}{Text.EnabledSuffix}");
             _nameLabel = new LabelViewController(bindedObject, $"{ElementId}{Text.LabelSuffix}");
             _changeQtyMeasurementButton = new ButtonViewController(bindedObject, $"{ElementId}{Text.PercentButtonSuffix}");
@@ -194,7 +193,7 @@ namespace OrderEntryPanel.ViewControllers.Brackets.Multiple
         {
             foreach (var bracket in _bracketItems)
             {
-                bracket.BracketDeleted -= Bracket_BracketDeleted;
+                bracket.RemoveButtonClicked -= Bracket_BracketDeleted;
                 bracket.Dispose();
             }
             _bracketItems.Clear();
@@ -225,15 +224,15 @@ namespace OrderEntryPanel.ViewControllers.Brackets.Multiple
 
         private void AddBracket(Bracket bracket = null)
         {
-            var bracketViewController = new BracketViewController(BindedObject, _itemsHtmlId);
+            var bracketViewController = new BracketItem(BindedObject, _itemsHtmlId);
             bracketViewController.Initialize();
-            bracketViewController.Populate(QuantityMeasurement, bracket, _symbol, _totalQty);
+            bracketViewController.UpdateViewModel(QuantityMeasurement, bracket, _symbol, _totalQty);
             // The first bracket added becomes the leftover. Because OnPopulate adds in reverse,
             // this is the last item of the stored container.
             if (!_bracketItems.Any())
                 bracketViewController.IsLeftOver = true;
-            bracketViewController.ButtonActivityChanged += BracketItem_ButtonActivityChanged;
-            bracketViewController.BracketDeleted += Bracket_BracketDeleted;
+            bracketViewController.QuantityMeasurementChanged += BracketItem_ButtonActivityChanged;
+            bracketViewController.RemoveButtonClicked += Bracket_BracketDeleted;
             _bracketItems.Add(bracketViewController);
         }
 
@@ -242,11 +241,11 @@ namespace OrderEntryPanel.ViewControllers.Brackets.Multiple
             SetButtonsActivity();
         }
 
-        private void Bracket_BracketDeleted(BracketViewController obj)
+        private void Bracket_BracketDeleted(BracketItem obj)
         {
             _bracketItems.Remove(obj);
-            obj.ButtonActivityChanged -= BracketItem_ButtonActivityChanged;
-            obj.BracketDeleted -= Bracket_BracketDeleted;
+            obj.QuantityMeasurementChanged -= BracketItem_ButtonActivityChanged;
+            obj.RemoveButtonClicked -= Bracket_BracketDeleted;
             obj.Dispose();
             // IsLeftOver is read after Dispose. If the leftover was deleted, the first remaining
             // bracket takes its role, so a non-empty group always has exactly one leftover.

@@ -4,8 +4,6 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.DataBinding;
 using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Plugins;
-using TradingPlatform.PresentationLayer.Plugins.Extensions;
-using TradingPlatform.PresentationLayer.Plugins.TemplateControls;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 
 namespace OrderEntryPanel.ViewControllers.Brackets.Single
