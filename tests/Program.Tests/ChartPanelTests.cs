@@ -141,6 +141,51 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TimeFramePickersFavouriteTileHandsTheChartItsAggregationAndRangeAtOneClickWhenTheSettingsAreUnpinned()
+        {
+            Application.Instance.RegisterPlugin(typeof(global::ChartPanel.AdditionalScreens.TimeFrameScreen));
+            var panel = (ChartPanelPlugin)Open<ChartPanelPlugin>().Plugin;
+            var chart = ChartOf(panel);
+            panel.CurrentSymbol = BarsSymbol();
+            var now = Core.Instance.TimeUtils.DateTimeUtcNow;
+            panel.HandleLinkingArgument(new global::ChartPanel.HistoryRangeLinkingScope(), new DateTimeRange(now.AddHours(-2), now));
+            panel.CurrentHistoryAggregation = new HistoryAggregationTime(Period.MIN5, HistoryType.Last);
+            NativeWindow OpenPicker()
+            {
+                Field<ToolBarRendererComboButtonItem>(panel, "tfController").Click();
+                return Application.Instance.OpenedWindows.Last(w => w.Plugin is global::ChartPanel.AdditionalScreens.TimeFrameScreen);
+            }
+
+            // The star button keeps the chart's aggregation and range as a favourite: a tile.
+            var picker = OpenPicker();
+            picker.Browser.RaiseEvent("Favorites_DeleteButton_Html", "click");
+            var tile = picker.Browser.ViewControllers.OfType<global::ChartPanel.AdditionalScreens.HtmlResources.FavoriteTile>().Single();
+            Assert.Equal(Period.MIN5, ((HistoryAggregationTime)tile.Aggregation).Period);
+
+            // Another period later; with the settings unpinned, the tile's click hands the chart the favourite at once.
+            panel.CurrentHistoryAggregation = new HistoryAggregationTime(Period.MIN1, HistoryType.Last);
+            picker = OpenPicker();
+            tile = picker.Browser.ViewControllers.OfType<global::ChartPanel.AdditionalScreens.HtmlResources.FavoriteTile>().Single();
+            picker.Browser.RaiseEvent("Favorites_PinButton_Html", "click");
+            try
+            {
+                picker.Browser.RaiseEvent(tile.ElementId, "click");
+                Assert.Equal(Period.MIN5, ((HistoryAggregationTime)chart.Model.Aggregation).Period);
+                Assert.Equal(24, chart.MainCashItemSeries.CashItem.Count);
+                Assert.True(picker.IsClosed);
+            }
+            finally
+            {
+                // The favourites and the pin are the screen type's: put back as they were.
+                picker = OpenPicker();
+                picker.Browser.RaiseEvent("Favorites_PinButton_Html", "click");
+                tile = picker.Browser.ViewControllers.OfType<global::ChartPanel.AdditionalScreens.HtmlResources.FavoriteTile>().Single();
+                picker.Browser.RaiseEvent(tile.ElementId + "_Favorites_DeleteButton_Html", "click");
+            }
+            Assert.Empty(OpenPicker().Browser.ViewControllers.OfType<global::ChartPanel.AdditionalScreens.HtmlResources.FavoriteTile>());
+        }
+
+        [Fact]
         public void FavoriteDrawingsScreenStarsAToolIntoTheFavouritesAndAClickOnAToolStartsDrawingItOnTheChart()
         {
             var panel = (ChartPanelPlugin)Open<ChartPanelPlugin>().Plugin;
