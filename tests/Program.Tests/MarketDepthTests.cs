@@ -1,9 +1,12 @@
 using System.Linq;
 using SyteNoServer;
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Renderers.LadderView.Renderers.PositionIfoRenderer;
 using TradingPlatform.PresentationLayer.Renderers.Scalper.Controls;
 using TradingPlatform.PresentationLayer.Renderers.Scalper.Controls.ContainerControls.MarketDepthContainerControl;
+using TradingPlatform.PresentationLayer.Renderers.Toolbar;
 using Xunit;
 using Depth = global::LadderViewPanelPlugins.MarketDepthPanel;
 using static Program.Tests.PluginWindows;
@@ -59,6 +62,37 @@ namespace Program.Tests
 
             Depth.Hotkeys.Single(h => h.Information.Id == "CancelAllHotkey").Action(panel);
             SyteNoFixture.WaitFor(() => working().Length == 0);
+            window.Close();
+        }
+
+        [Fact]
+        public void AnOpenPositionOnTheDepthsSymbolShowsThePositionStripUntilTheFlattenHotkeyClosesIt()
+        {
+            var (window, panel, depth) = this.OpenOnBook(6);
+            var strip = (PositionInfoRenderer)typeof(MarketDepthControl).GetField("positionInfoRenderer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(depth);
+            bool open() => Core.Instance.Positions.Any(p => p.Symbol == this.f.Symbol);
+            Assert.False(strip.Visible);
+            Depth.Hotkeys.Single(h => h.Information.Id == "BuyMarketHotkey").Action(panel);
+            SyteNoFixture.WaitFor(open);
+            panel.OnAsyncTimer();
+            Assert.True(strip.Visible);
+
+            Depth.Hotkeys.Single(h => h.Information.Id == "TriggerFlattenGoFlatPosition").Action(panel);
+            SyteNoFixture.WaitFor(() => !open());
+            panel.OnAsyncTimer();
+            Assert.False(strip.Visible);
+            window.Close();
+        }
+
+        [Fact]
+        public void ARightClickOnTheDepthOpensItsMenuWhoseItemsShowAndHideThePanelsParts()
+        {
+            var (window, _, depth) = this.OpenOnBook(2);
+            var toolbar = window.RenderingControls.Select(c => c.Renderer).OfType<ToolBarRenderer>().Single();
+            ((RenderingNativeControl)depth.NativeControl).RaiseMouseDown(new NativeMouseEventArgs(NativeMouseButtons.Right, 1, 50, 60, 0));
+            Assert.True(toolbar.Visible);
+            window.ContextMenu.Items.Single(i => i.Text == "MainSettings").Items.Single(i => i.Text == "ToolbarContextMenu").Click();
+            Assert.False(toolbar.Visible);
             window.Close();
         }
     }

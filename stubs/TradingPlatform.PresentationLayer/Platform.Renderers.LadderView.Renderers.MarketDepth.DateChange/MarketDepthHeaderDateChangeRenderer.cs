@@ -1,5 +1,5 @@
 // Stand-in for the trading platform's API: the time of the book's last change, shown at the foot of the market depth's
-// first visible column, as its display mode says.
+// first visible column (above its ruler), as its display mode says.
 using TradingPlatform.PresentationLayer.Renderers.Scalper.Controls.ContainerControls.MarketDepthContainerControl;
 using System.Collections.Generic;
 using System.Drawing;
@@ -35,7 +35,7 @@ namespace Platform.Renderers.LadderView.Renderers.MarketDepth.DateChange
                 return;
             var font = Resources.Fonts.Regular9F;
             using var brush = new SolidBrush(Application.Instance.Themes.SelectedTheme.SecondaryTextColor);
-            gr.DrawString(this.Text, font, brush, column.Rectangle.X + 2, this.Rectangle.Bottom - font.Height - 2);
+            gr.DrawString(this.Text, font, brush, column.Rectangle.X + 2, this.Rectangle.Bottom - this.model.Tick_HeightPixel - font.Height - 2);
         }
     }
 }
