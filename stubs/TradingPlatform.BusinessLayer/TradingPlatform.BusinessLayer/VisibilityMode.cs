@@ -40,6 +40,7 @@ namespace TradingPlatform.BusinessLayer
         ManyInstances = Enabled + 1,
         NotVisible = Invisible,
         AlwaysVisible = Visible,
+        Content = Hidden,
         HiddenExtended = Hidden,
         Simple = Visible,
     }
