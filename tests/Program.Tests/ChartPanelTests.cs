@@ -140,6 +140,76 @@ namespace Program.Tests
             Assert.True(picker.IsClosed);
         }
 
+        [Fact]
+        public void TimeFramePickersFavouriteTileHandsTheChartItsAggregationAndRangeAtOneClickWhenTheSettingsAreUnpinned()
+        {
+            Application.Instance.RegisterPlugin(typeof(global::ChartPanel.AdditionalScreens.TimeFrameScreen));
+            var panel = (ChartPanelPlugin)Open<ChartPanelPlugin>().Plugin;
+            var chart = ChartOf(panel);
+            panel.CurrentSymbol = BarsSymbol();
+            var now = Core.Instance.TimeUtils.DateTimeUtcNow;
+            panel.HandleLinkingArgument(new global::ChartPanel.HistoryRangeLinkingScope(), new DateTimeRange(now.AddHours(-2), now));
+            panel.CurrentHistoryAggregation = new HistoryAggregationTime(Period.MIN5, HistoryType.Last);
+            NativeWindow OpenPicker()
+            {
+                Field<ToolBarRendererComboButtonItem>(panel, "tfController").Click();
+                return Application.Instance.OpenedWindows.Last(w => w.Plugin is global::ChartPanel.AdditionalScreens.TimeFrameScreen);
+            }
+
+            // The star button keeps the chart's aggregation and range as a favourite: a tile.
+            var picker = OpenPicker();
+            picker.Browser.RaiseEvent("Favorites_DeleteButton_Html", "click");
+            var tile = picker.Browser.ViewControllers.OfType<global::ChartPanel.AdditionalScreens.HtmlResources.FavoriteTile>().Single();
+            Assert.Equal(Period.MIN5, ((HistoryAggregationTime)tile.Aggregation).Period);
+
+            // Another period later; with the settings unpinned, the tile's click hands the chart the favourite at once.
+            panel.CurrentHistoryAggregation = new HistoryAggregationTime(Period.MIN1, HistoryType.Last);
+            picker = OpenPicker();
+            tile = picker.Browser.ViewControllers.OfType<global::ChartPanel.AdditionalScreens.HtmlResources.FavoriteTile>().Single();
+            picker.Browser.RaiseEvent("Favorites_PinButton_Html", "click");
+            try
+            {
+                picker.Browser.RaiseEvent(tile.ElementId, "click");
+                Assert.Equal(Period.MIN5, ((HistoryAggregationTime)chart.Model.Aggregation).Period);
+                Assert.Equal(24, chart.MainCashItemSeries.CashItem.Count);
+                Assert.True(picker.IsClosed);
+            }
+            finally
+            {
+                // The favourites and the pin are the screen type's: put back as they were.
+                picker = OpenPicker();
+                picker.Browser.RaiseEvent("Favorites_PinButton_Html", "click");
+                tile = picker.Browser.ViewControllers.OfType<global::ChartPanel.AdditionalScreens.HtmlResources.FavoriteTile>().Single();
+                picker.Browser.RaiseEvent(tile.ElementId + "_Favorites_DeleteButton_Html", "click");
+            }
+            Assert.Empty(OpenPicker().Browser.ViewControllers.OfType<global::ChartPanel.AdditionalScreens.HtmlResources.FavoriteTile>());
+        }
+
+        [Fact]
+        public void FavoriteDrawingsScreenStarsAToolIntoTheFavouritesAndAClickOnAToolStartsDrawingItOnTheChart()
+        {
+            var panel = (ChartPanelPlugin)Open<ChartPanelPlugin>().Plugin;
+            var chart = ChartOf(panel);
+            panel.CurrentSymbol = BarsSymbol();
+            var window = Open<global::ChartPanel.AdditionalScreens.FavoriteDrawingsScreen.FavoriteDrawingsScreen>(
+                new PluginParameters().Add("ScreenContainer", new global::ChartPanel.AdditionalScreens.FavoriteDrawingsScreen.ScreenContainer { Chart = chart }));
+
+            // The screen lists the registry's tools by group, each with its star; the first tool is the first group's.
+            var tool = global::ChartPanel.DrawingToolsRegistry.ToolGroups.First().Value.First();
+            var star = window.Browser.ViewControllers.OfType<global::ChartPanel.AdditionalScreens.FavoriteDrawingsScreen.View.ViewControllers.DrawingButtonViewController>().First();
+            bool wasFavourite = global::ChartPanel.DrawingToolsRegistry.FavoriteTools.Contains(tool);
+            window.Browser.RaiseEvent(star.ElementId, "click");
+            Assert.Equal(!wasFavourite, global::ChartPanel.DrawingToolsRegistry.FavoriteTools.Contains(tool));
+            window.Browser.RaiseEvent(star.ElementId, "click");
+            Assert.Equal(wasFavourite, global::ChartPanel.DrawingToolsRegistry.FavoriteTools.Contains(tool));
+
+            // A click on the tool starts drawing it on the chart and closes the screen.
+            var item = window.Browser.ViewControllers.OfType<global::ChartPanel.Drawings.DrawingItemViewController>().First();
+            window.Browser.RaiseEvent(item.ElementId, global::a.bj.쒠());
+            Assert.Equal(tool, chart.NewToolStrategy.DrawingType);
+            Assert.True(window.IsClosed);
+        }
+
         [Theory]
         [InlineData(RolloverPriceAdjustment.Manual, 101.0)]
         [InlineData(RolloverPriceAdjustment.Disabled, 100.0)]

@@ -40,6 +40,8 @@ namespace TradingPlatform.BusinessLayer
         ManyInstances = Enabled + 1,
         NotVisible = Invisible,
         AlwaysVisible = Visible,
+        Content = Hidden,
         HiddenExtended = Hidden,
+        Simple = Visible,
     }
 }
