@@ -1,5 +1,6 @@
 // Stand-in for the trading platform's API: the controls in the cells of group rows (GroupRowCellsEditingInfo, by column):
-// whether a group row shows one, the value it shows, and the user's click on it (it runs the control's command).
+// whether a group row shows one, the value it shows, and the user's click on it (it runs the control's command; a
+// button's press is told to the table's owner).
 using System;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Table
@@ -9,6 +10,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         public event Func<TableGroupRow, int, object> GetValueForGroupRowEditingInfo;
 
         public event Func<TableGroupRow, int, bool> AllowGroupRowEditingInfo;
+
+        /// <summary>The user pressed the button in a group row's cell: the group row and the column.</summary>
+        public event Action<TableGroupRow, int> AfterGroupRowButtonItem;
 
         /// <summary>The value that the control in a group row's cell shows (null where it shows none).</summary>
         public object GetGroupRowEditingValue(TableGroupRow row, int columnIndex) =>
@@ -24,7 +28,14 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
             var parameters = new TableCommandParameters { Row = row, ColumnIndex = columnIndex };
             if (editing.command?.CanExecute(parameters) == true)
                 editing.command.Execute(parameters);
+            this.PressGroupRowButton(editing, columnIndex, row);
             return true;
+        }
+
+        private void PressGroupRowButton(TableEditingInfo editingInfo, int columnIndex, TableGroupRow row)
+        {
+            if (editingInfo?.ControlType == ControlType.Button && !editingInfo.IsDisabled)
+                this.AfterGroupRowButtonItem?.Invoke(row, columnIndex);
         }
     }
 }

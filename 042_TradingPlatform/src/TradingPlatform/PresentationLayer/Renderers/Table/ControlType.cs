@@ -16,7 +16,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         TextBox,
         CustomSettingItem,
         NumericUpDown,
+        Switch,
         MultiLineString = TextBox,
         Numeric = NumericUpDown,
+        Selector = ComboBox,
+        ButtonItem = Button,
     }
 }
