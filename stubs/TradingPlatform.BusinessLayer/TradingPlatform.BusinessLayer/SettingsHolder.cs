@@ -14,7 +14,11 @@ namespace TradingPlatform.BusinessLayer
                 this.items[item.Name] = item;
         }
 
-        public SettingItem this[string name] => name != null && this.items.TryGetValue(name, out var item) ? item : null;
+        public SettingItem this[string name]
+        {
+            get => name != null && this.items.TryGetValue(name, out var item) ? item : null;
+            set => this.items[name] = value;
+        }
 
         public IEnumerable<SettingItem> Values => this.items.Values;
 

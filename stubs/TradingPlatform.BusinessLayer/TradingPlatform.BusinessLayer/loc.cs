@@ -7,7 +7,7 @@ namespace TradingPlatform.BusinessLayer
     {
         public static string key(string key) => key;
 
-        public static string _(string key, string comment = null, string caption = null, string dependency = null, System.Func<string, string> format = null, string parent = null, string prefix = null, string part = null, string groupName = null, string optionsMenu = null, string sourceLocale = null, string application = null) =>
+        public static string _(string key, string comment = null, string caption = null, string dependency = null, System.Func<string, string> format = null, string parent = null, string prefix = null, string part = null, string groupName = null, string optionsMenu = null, string sourceLocale = null, string application = null, string defaultValue = null) =>
             format == null ? key : format(key);
     }
 }

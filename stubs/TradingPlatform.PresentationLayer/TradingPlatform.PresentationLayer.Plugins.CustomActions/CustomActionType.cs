@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: the kinds of custom action (a setting "Type" holds it as a number).
+// Stand-in for the trading platform's API: the kinds of custom action (a setting "Type" holds it as a number; a table alert's editor offers its own set).
 namespace TradingPlatform.PresentationLayer.Plugins.CustomActions
 {
     public enum CustomActionType
@@ -7,5 +7,11 @@ namespace TradingPlatform.PresentationLayer.Plugins.CustomActions
         Sound = 2,
         EnablePlatformByTime,
         DisablePlatformByTime,
+        ColoringCell, ColoringRow,
+        PlaceOrder, PlaceBuyMarkerOrder, PlaceSellMarkerOrder,
+        CancelAllOrders, CancelBuyOrders, CancelSellOrders, CancelLimitOrders, CancelStopOrders,
+        CloseAllPositions, ClosePositionBySymbol, CloseNegativePositions, ClosePositivePositions, CloseLongPositions, CloseShortPositions,
+        Flatten,
+        Webhook,
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the trading platform's API: the editor that a setting gets (a number editor for integer and double
-// settings, the plain editor for the others), initialized in its parent element (what its owner tags it with is every view controller's Tag).
+// settings, the condition builder for a condition, the alert editor for an alert's data, the plain editor for the others), initialized in its parent element (what its owner tags it with is every view controller's Tag).
 using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
@@ -12,6 +12,8 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
             {
                 SettingItemInteger => new SettingItemNumberViewController<int>(bindedObject, item, null, parentId),
                 SettingItemDouble => new SettingItemNumberViewController<double>(bindedObject, item, null, parentId),
+                SettingItemCondition => new Condition.SettingItemConditionViewController(bindedObject, item, parentId),
+                { Value: AlertData } => new SettingItemAlertDataViewController(bindedObject, item, parentId),
                 _ => new SettingItemViewController(bindedObject, item, null, parentId),
             };
             controller.Initialize();

@@ -3,6 +3,7 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers.TableFilterControllers;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers.CustomActions;
+using TradingPlatform.PresentationLayer.Plugins.CustomActions;
 using System.Net;
 
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
@@ -77,19 +78,19 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 
 			// The data container must exist before the templates below, which are inserted into it
 			// by id.
-			BindedObject.InsertTemplate(TemplateName.SettingsAlertsDataContainer, IdName.AlertsDataContainer, null, HtmlInsertPosition.BeforeEnd);
+			BindedObject.InsertTemplate(ViewControllers.TemplateName.SettingsAlertsDataContainer, IdName.AlertsDataContainer, null, HtmlInsertPosition.BeforeEnd);
 
 			if (alertDataType == AlertDataType.Default)
 			{
-				BindedObject.InsertTemplate(TemplateName.SettingsSwitchBoxLabelTemplate, IdName.AlertsNameTextBox, IdName.AlertsDataContainer, HtmlInsertPosition.BeforeEnd);
-				BindedObject.InsertTemplate(TemplateName.SettingsSwitchBoxTemplate, IdName.AlerTradingOperationCheckBox, IdName.AlertsDataContainer, HtmlInsertPosition.BeforeEnd);
-				BindedObject.InsertTemplate(TemplateName.RepeatParametersTemplate, IdName.RepeatActionsParametersControl, IdName.AlertsDataContainer, HtmlInsertPosition.BeforeEnd);
-				BindedObject.InsertTemplate(TemplateName.ExpiryParametersTemplate, IdName.ExpiryAlertParametersControl, IdName.AlertsDataContainer, HtmlInsertPosition.BeforeEnd);
+				BindedObject.InsertTemplate(ViewControllers.TemplateName.SettingsSwitchBoxLabelTemplate, IdName.AlertsNameTextBox, IdName.AlertsDataContainer, HtmlInsertPosition.BeforeEnd);
+				BindedObject.InsertTemplate(ViewControllers.TemplateName.SettingsSwitchBoxTemplate, IdName.AlerTradingOperationCheckBox, IdName.AlertsDataContainer, HtmlInsertPosition.BeforeEnd);
+				BindedObject.InsertTemplate(ViewControllers.TemplateName.RepeatParametersTemplate, IdName.RepeatActionsParametersControl, IdName.AlertsDataContainer, HtmlInsertPosition.BeforeEnd);
+				BindedObject.InsertTemplate(ViewControllers.TemplateName.ExpiryParametersTemplate, IdName.ExpiryAlertParametersControl, IdName.AlertsDataContainer, HtmlInsertPosition.BeforeEnd);
 			}
 
 			// The separator is inserted before the condition sets initialize, so it sits above
 			// them in the shared container.
-			BindedObject.InsertTemplate(TemplateName.CustomActionsSeparatorTemplate, IdName.CustomActionsSeparator, StyleClass.SettingsControlsContainer, HtmlInsertPosition.BeforeEnd);
+			BindedObject.InsertTemplate(ViewControllers.TemplateName.CustomActionsSeparatorTemplate, IdName.CustomActionsSeparator, StyleClass.SettingsControlsContainer, HtmlInsertPosition.BeforeEnd);
 			conditionSetViewController.Initialize();
 			conditionSetViewController.ValueChanged += ConditionSetViewController_ValueChanged;
 			conditionSetViewController.OnAdd += ConditionSetViewController_OnAdd;
@@ -99,7 +100,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 			{
 				// Default alerts get a second separator between the condition sets and the
 				// actions.
-				BindedObject.InsertTemplate(TemplateName.CustomActionsSeparatorTemplate, IdName.CustomActionsSeparator, StyleClass.SettingsControlsContainer, HtmlInsertPosition.BeforeEnd);
+				BindedObject.InsertTemplate(ViewControllers.TemplateName.CustomActionsSeparatorTemplate, IdName.CustomActionsSeparator, StyleClass.SettingsControlsContainer, HtmlInsertPosition.BeforeEnd);
 			}
 			customActionsContainerTemplateViewController.Initialize();
 			customActionsContainerTemplateViewController.ValueChanged += CustomActionsContainerTemplateViewController_ValueChanged;

@@ -1,7 +1,6 @@
 #nullable disable
 using System;
 using TradingPlatform.BusinessLayer;
-using TradingPlatform.BusinessLayer.Core.Instance;
 using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers.DateTimeViewController;
 

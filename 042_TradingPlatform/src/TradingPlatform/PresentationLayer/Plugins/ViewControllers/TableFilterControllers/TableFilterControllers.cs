@@ -6,6 +6,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers.TableFilterC
 	using BusinessLayer.Utils;
 	using ViewControllers;
 	using PresentationLayer.Renderers.Table;
+	using PresentationLayer.Plugins.CustomActions;
 
 	/// <summary>
 	/// Represents class for actions of alerts and monitorings.
