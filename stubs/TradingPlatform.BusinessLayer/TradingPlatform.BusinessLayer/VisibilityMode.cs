@@ -41,5 +41,6 @@ namespace TradingPlatform.BusinessLayer
         NotVisible = Invisible,
         AlwaysVisible = Visible,
         HiddenExtended = Hidden,
+        Simple = Visible,
     }
 }
