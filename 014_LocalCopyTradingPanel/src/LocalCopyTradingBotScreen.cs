@@ -76,7 +76,7 @@ namespace LocalCopyTradingPanel
             }
 
             _viewModel.OnSaveCallback = OnSaveCallback;
-            _viewModel.ApplyPluginMode(modeParam);
+            _viewModel.Load(modeParam);
         }
 
         public override void Dispose()
@@ -100,11 +100,11 @@ namespace LocalCopyTradingPanel
 
         private void Window_VisibleChangedNative(INativeWindow sender)
         {
-            // When the window is hidden, the view model is told to show the symbols combobox
-            // again, resetting it for the next opening.
+            // When the window is hidden, the view model lets the bot go (changed flag cleared,
+            // its handler removed), resetting it for the next opening.
             if (!sender.IsVisibleNative)
             {
-                _viewModel?.ShowSymbolsCombobox();
+                _viewModel?.Detach();
             }
         }
     }

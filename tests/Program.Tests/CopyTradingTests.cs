@@ -12,6 +12,11 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Integration;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers.Table;
+using TradingPlatform.PresentationLayer.Renderers.Toolbar;
+using TradingPlatform.BusinessLayer.DataBinding;
+using System.Windows.Input;
+using PlatformHost;
+using SyteNoServer;
 using Xunit;
 
 namespace Program.Tests
@@ -271,6 +276,68 @@ namespace Program.Tests
                 window.Close();
                 LocalCopyTradingBotRepository.Instance.Remove(bot);
                 connection.Disconnect();
+            }
+        }
+            [Fact]
+        public void ABotAddedFromItsScreenAndStartedCopiesTheLeadsTradeOnThe103Connection()
+        {
+            var data = new MarketData
+            {
+                QuoteIntervalMs = 0,
+                Users = { new UserData { UserName = "demo", Password = "key" } },
+                Accounts = { new AccountData { Id = 1, Name = "LEAD", Balance = 20000 }, new AccountData { Id = 2, Name = "FOLLOW", Balance = 10000 } },
+                Contracts = { new ContractData { Id = "CON.ES.Z26", Name = "ESZ6", TickSize = 0.25, TickValue = 12.5, Quotes = { new QuoteData { Bid = 100, Ask = 100.25 } } } },
+            };
+            var server = StandInServer.Start(data);
+            var audit = UsersAuditGateway.AuditGateway.Start().App;
+            var registry = new ModuleRegistry();
+            registry.Register(typeof(SyteNo.SyteNo).Assembly);
+            var connection = ConnectionCommands.CreateConnection(registry, "SyteNo", new Dictionary<string, string>
+            {
+                ["Username"] = "demo", ["Password"] = "key", ["ServerAddress"] = StandInServer.Address(server), ["AuditAddress"] = audit.Urls.First(),
+            });
+            Assert.True(connection.Connect().Success);
+            Account Find(string name) => Core.Instance.Accounts.Single(a => a.Connection == connection && a.Name == name);
+            Application.Instance.RegisterPlugin(typeof(LocalCopyTradingBotScreen));
+            var window = PluginWindows.Open<global::LocalCopyTradingPanel.LocalCopyTradingPanel>();
+            쓠.LocalCopyTradingBot bot = null;
+            try
+            {
+                // the user adds a bot with the toolbar's button (agreeing to the first-use terms): its screen opens
+                window.RenderingControls.Select(c => c.Renderer).OfType<ToolBarRenderer>().SelectMany(t => t.Items).OfType<ToolBarRendererButtonItem>().Single(i => i.Glyph == global::LocalCopyTradingPanel.Resources.GearWheelGlyph).Click();
+                foreach (var box in Application.Instance.Notifications.MessageBoxes)
+                    Application.Instance.Notifications.Answer(box, MessageBoxResult.Yes);
+                var screen = Application.Instance.OpenedWindows.Last(w => w.Plugin is LocalCopyTradingBotScreen && !w.IsClosed);
+                var settings = (쓠.BotSettingsViewModel)typeof(LocalCopyTradingBotScreen).GetField("_viewModel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(screen.Plugin);
+                void Run(string command) => ((ICommand)Binding.Find(settings, command).GetValue(settings)).Execute(null);
+
+                // it names the bot, picks the lead account, adds a follower (multiplier 1) and saves: the panel lists the bot
+                settings.Name = "copy-103";
+                settings.SelectedConnection = connection.Info;
+                settings.SelectedAccount = Find("LEAD");
+                Run("addCommand");
+                settings.Dependencies.Single().ConnectionId = connection.Id;
+                settings.Dependencies.Single().Account = Find("FOLLOW");
+                Run("command");
+                Assert.True(screen.IsClosed);
+                bot = LocalCopyTradingBotRepository.Instance.Single(b => b.Name == "copy-103");
+                var bots = ((TablePlugin)window.Plugin).Table;
+                var row = bots.RowsArray.Single(r => r.item.DataObject == bot);
+
+                // started from its row, it copies the lead's market buy to the follower
+                Assert.True(bots.ClickCellButton(row, LocalCopyTradingTableItem.COLUMN_INSTANCE_IS_ACTIVATED));
+                Thread.Sleep(1500); // the bot's algorithm looks at its activity once a second (README) and then takes the lead's baseline
+                Assert.Equal(TradingOperationResultStatus.Success, Core.Instance.PlaceOrder(new PlaceOrderRequestParameters { Symbol = Core.Instance.Symbols.Single(s => s.Connection == connection && s.Name == "ESZ6"), Account = Find("LEAD"), Side = Side.Buy, Quantity = 2, OrderTypeId = OrderType.Market }).Status);
+                Assert.True(SpinWait.SpinUntil(() => Core.Instance.Positions.Any(p => p.Account == Find("FOLLOW") && p.Side == Side.Buy && p.Quantity == 2), TimeSpan.FromSeconds(10)));
+            }
+            finally
+            {
+                window.Close();
+                if (bot != null)
+                    LocalCopyTradingBotRepository.Instance.Remove(bot);
+                connection.Disconnect();
+                server.StopAsync().Wait();
+                audit.StopAsync().Wait();
             }
         }
     }

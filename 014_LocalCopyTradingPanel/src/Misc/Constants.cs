@@ -13,6 +13,8 @@ namespace LocalCopyTradingPanel
         public const string IsAgreementsAgreedSettingKey = nameof(IsAgreementsAgreedSettingKey);
         public const string IsDuplicateAllowedKey = nameof(IsDuplicateAllowedKey);
         public const string TitleSeparator = nameof(TitleSeparator);
+        public const string LocalizationContext = nameof(LocalizationContext);
+        public const string TemplateLocalCopyTradingDependencyViewPath = nameof(TemplateLocalCopyTradingDependencyViewPath);
 
         public static string LocalCopyTradingBotScreenGuid => a.bd.쓺();
         public static string LocalCopySymbolsMappingScreenGuid => a.bd.쒵();

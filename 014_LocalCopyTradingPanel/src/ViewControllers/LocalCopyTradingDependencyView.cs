@@ -5,6 +5,7 @@ using global::LocalCopyTradingPanel.Convertors;
 using System.Collections.Generic;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.DataBinding;
+using TradingPlatform.BusinessLayer.DataBinding.Converters;
 using TradingPlatform.BusinessLayer.DataBinding.Mvvm;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;

@@ -341,10 +341,10 @@ namespace 쓠
 
 		private void AddDependency(object e)
 		{
-			Connection connection = (from e in Core.Instance.Connections.Connected
-			where this.IsSameVendorAndGroup(e)
-			orderby e.Name
-			select e).FirstOrDefault<Connection>();
+			Connection connection = (from c in Core.Instance.Connections.Connected
+			where this.IsSameVendorAndGroup(c)
+			orderby c.Name
+			select c).FirstOrDefault<Connection>();
 			// New follower: active, multiplier 1.0, and on the first connection by name with the
 			// same vendor and group as the source.
 			쓠쒓 dependency = new 쓠쒓(this.SymbolsMap);

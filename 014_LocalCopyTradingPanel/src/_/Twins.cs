@@ -15,3 +15,5 @@ global using XabstractCopyTradingModel = 쓠.LocalCopyTradingBot;
 global using XabstractCopyTradingTableItem = LocalCopyTradingPanel.Misc.LocalCopyTradingTableItem;
 global using TraderGroup = LocalCopyTradingPanel.Misc.LocalCopyTradingTableItem;
 global using 쓠쒓 = LocalCopyTradingPanel.Models.DependencyAccountModel;
+// The bot screen's view model (its settings of one bot) under the name that the screens call it by.
+global using LocalCopyTradingBotViewModel = 쓠.BotSettingsViewModel;

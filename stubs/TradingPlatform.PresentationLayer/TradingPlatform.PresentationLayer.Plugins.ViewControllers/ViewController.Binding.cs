@@ -25,6 +25,9 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 
         protected Binding Bind(string path) => this.Bindings.Bind(path);
 
+        /// <summary>Binds the controller's own property of that name to the context's property of the other.</summary>
+        protected Binding Bind(string targetName, string sourcePath) => this.Bindings.Bind(this, targetName, sourcePath);
+
         protected void Unbind(object target) => this.Bindings.Unbind(target);
 
         /// <summary>Brings the controller's element into view (focusing an element scrolls the page to it).</summary>

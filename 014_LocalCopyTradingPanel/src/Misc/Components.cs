@@ -1,0 +1,16 @@
+namespace LocalCopyTradingPanel
+{
+    /// <summary>
+    /// The html ids of a follower row's template and of its controls (after the row's id): each gives its own name.
+    /// </summary>
+    internal static class Components
+    {
+        public const string LocalCopyTradingDependencyView = nameof(LocalCopyTradingDependencyView);
+        public const string CheckBoxIsActive = nameof(CheckBoxIsActive);
+        public const string DropdownConnections = nameof(DropdownConnections);
+        public const string DropdownAccounts = nameof(DropdownAccounts);
+        public const string DropdownQuantityMode = nameof(DropdownQuantityMode);
+        public const string NumericMultiplier = nameof(NumericMultiplier);
+        public const string ButtonRemove = nameof(ButtonRemove);
+    }
+}
