@@ -43,5 +43,7 @@ namespace TradingPlatform.BusinessLayer
         Content = Hidden,
         HiddenExtended = Hidden,
         Simple = Visible,
+        /// <summary>Shown in the platform's own screens but not in a plug-in's settings (a value the plug-in keeps for itself).</summary>
+        ExceptPlugins = ManyInstances + 1,
     }
 }
