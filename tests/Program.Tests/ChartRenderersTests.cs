@@ -136,6 +136,38 @@ namespace Program.Tests
             Assert.All(Enumerable.Range(0, 800), x => Assert.Equal(0, bitmap.GetPixel(x, 10).A));
         }
 
+        [Fact]
+        public void TimeStatisticsShownUnderTheBarsShadeEachBarsVolumeCellByItsShareOfTheLargest()
+        {
+            var chart = new Chart();
+            chart.Model.Symbol = Connect(new CycleVendor());
+            chart.RefreshChart();
+            chart.ToEnd();
+            chart.windowsContainer.LayoutWindows();
+            chart.MainWindow.Width = 800;
+
+            // Shown, they get each bar's volume analysis; the chart docks them under the bars (here y 300 to 398).
+            chart.VolumeAnalysisRenderersSet.AllowTimeStatistics = true;
+            var renderer = chart.VolumeAnalysisRenderersSet.TimeStatisticRenderer;
+            renderer.Rectangle = new Rectangle(0, 300, 800, 96);
+            using var bitmap = new Bitmap(800, 400);
+            using (var graphics = Graphics.FromImage(bitmap))
+                renderer.Draw(graphics, chart.MainWindow, chart.windowsContainer, new ChartRendererDrawingAdvancedParams());
+
+            // One cell per shown bar, the newest at the right; its first row is the volume (10 to 50 here): the largest
+            // cells are shaded in the highlight colour, the smallest keep the cells' colour; the trades row (none
+            // counted from bars) is not shaded.
+            var bars = chart.MainCashItemSeries.ChartScreenData;
+            Assert.Equal(100, bars.Count);
+            Color Cell(int i, int row) => bitmap.GetPixel(800 - 8 * (bars.Count - i) + 4, 300 + 16 * row + 8);
+            var byVolume = Enumerable.Range(0, bars.Count).GroupBy(i => bars[i].HistoryItem[PriceType.Volume]).ToDictionary(g => g.Key, g => g.Select(i => Cell(i, 0).ToArgb()).Distinct().Single());
+            var plain = Application.Instance.Themes.SelectedTheme.MiddleBackColor.ToArgb();
+            Assert.Equal(plain, byVolume[10]);
+            Assert.NotEqual(plain, byVolume[50]);
+            Assert.Equal(5, byVolume.Values.Distinct().Count());
+            Assert.All(Enumerable.Range(0, bars.Count), i => Assert.Equal(plain, Cell(i, 3).ToArgb()));
+        }
+
         private static VolumeAnalysisData Profile(params (double Price, double Volume)[] levels) => new VolumeAnalysisData
         {
             PriceLevels = levels.ToDictionary(l => l.Price, l => new VolumeAnalysisItem { Volume = l.Volume, BuyVolume = l.Volume }),

@@ -7,6 +7,7 @@ namespace TradingPlatform.BusinessLayer
         TICKS,
         Crypto,
         Unknown,
+        NOT_INITIALIZED,
         Real = DEFAULT,
         VOLUME = DEFAULT,
     }

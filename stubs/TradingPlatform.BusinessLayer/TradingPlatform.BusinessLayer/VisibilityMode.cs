@@ -12,6 +12,7 @@ namespace TradingPlatform.BusinessLayer
         HiddenInTable,
         OnlyExpand,
         VisibleLocked,
+        Modal,
         Group,
         ExpertOnly,
         User,

@@ -1,17 +1,14 @@
-// Stand-in for the trading platform's API: the volume analysis fields that an item has (the best ask/bid, total and
-// delta extras aside) and their names as the user sees them.
-using System.Collections.Generic;
-
+// Stand-in for the trading platform's API: the volume analysis fields that an item has (the best ask/bid and total
+// extras aside; the buy and sell delta columns when asked) and their names as the user sees them.
 namespace TradingPlatform.BusinessLayer
 {
     public static partial class VolumeAnalysisUtils
     {
-        public static IEnumerable<VolumeAnalysisField> VolumeAnalysisResultItemFieldTypes(bool showBestAsk, bool showBestBid, bool showTotal, bool showDelta)
+        public static VolumeAnalysisField[] VolumeAnalysisResultItemFieldTypes(bool showBestAsk, bool showBestBid, bool showTotal, bool showDelta)
         {
             var item = new VolumeAnalysisItem();
-            foreach (VolumeAnalysisField field in System.Enum.GetValues(typeof(VolumeAnalysisField)))
-                if (!double.IsNaN(item.GetValue(field)))
-                    yield return field;
+            return System.Array.FindAll(System.Enum.GetValues<VolumeAnalysisField>(), field => !double.IsNaN(item.GetValue(field))
+                || showDelta && field is VolumeAnalysisField.BuyDelta or VolumeAnalysisField.SellDelta);
         }
 
         public static string GetLocalized(VolumeAnalysisField field, SymbolVolumeType volumeType) => loc._(field.ToString());

@@ -1,4 +1,5 @@
-// Stand-in for the trading platform's API: the chart command that shows or hides the chart's time statistics.
+// Stand-in for the trading platform's API: the chart command that shows or hides the chart's time statistics (toggles them, or
+// sets them as asked).
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnalysis
 {
@@ -21,7 +22,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnaly
 
         public void Execute()
         {
-            this.chart.VolumeAnalysisRenderersSet.AllowTimeStatistics = !this.IsActive;
+            this.chart.VolumeAnalysisRenderersSet.AllowTimeStatistics = this.show ?? !this.IsActive;
         }
     }
 }

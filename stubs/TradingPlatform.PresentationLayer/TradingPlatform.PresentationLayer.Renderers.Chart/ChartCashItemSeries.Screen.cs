@@ -1,23 +1,21 @@
 // Stand-in for the trading platform's API: the bars of a chart's series that its main window shows, oldest first (none
 // when the series isn't the shown chart's).
-using System.Collections.Generic;
-
 namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
     public partial class ChartCashItemSeries
     {
         public Chart Chart { get; set; }
 
-        public List<ChartScreenDataItem> ChartScreenData
+        public ChartCashItemSeriesCacheScreenDataStorage ChartScreenData
         {
             get
             {
-                var items = new List<ChartScreenDataItem>();
+                var items = new ChartCashItemSeriesCacheScreenDataStorage();
                 if (this.Chart == null || this.CashItem == null)
                     return items;
                 var window = this.Chart.MainWindow;
                 for (int index = window.FirstBarIndex; index <= (int)this.Chart.i1 && index < this.CashItem.Count; index++)
-                    items.Add(new ChartScreenDataItem { BarIndex = index, Time = this.CashItem[this.CashItem.Count - 1 - index].TicksLeft });
+                    items.Add(new ChartScreenDataItem { BarIndex = index, HistoryItem = this.CashItem[this.CashItem.Count - 1 - index] });
                 return items;
             }
         }

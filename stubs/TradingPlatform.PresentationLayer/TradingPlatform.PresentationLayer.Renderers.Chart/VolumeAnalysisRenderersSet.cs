@@ -1,6 +1,6 @@
 // Stand-in for the trading platform's API: the chart's volume-analysis renderers (clusters, profiles, time statistics and
 // histogram, VWAP lines), each allowed (shown) or not, and whether each is still loading its data (the side and step
-// profiles are 042's, see VolumeAnalysisRenderersSet.Profiles.cs).
+// profiles and the time statistics are 042's, see VolumeAnalysisRenderersSet.Profiles.cs).
 namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
     public partial class VolumeAnalysisRenderersSet
@@ -8,7 +8,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         public ChartBaseRenderer ClusterChartRenderer { get; } = new ChartVolumeAnalysisRenderer { Visible = false };
         public ChartLeftProfileRenderer LeftProfileRenderer { get; }
         public ChartRightProfileRenderer RightProfileRenderer { get; }
-        public ChartBaseRenderer TimeStatisticRenderer { get; } = new ChartVolumeAnalysisRenderer { Visible = false };
+        public ChartBarStatisticRenderer TimeStatisticRenderer { get; }
         public ChartBaseRenderer TimeHistogramRenderer { get; } = new ChartVolumeAnalysisRenderer { Visible = false };
         public ChartStepProfileRenderer StepProfileRenderer1 { get; }
         public ChartStepProfileRenderer StepProfileRenderer2 { get; }
@@ -25,7 +25,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         public bool AllowStepProfile { get => this.StepProfileRenderer1.Visible; set => this.StepProfileRenderer1.Visible = value; }
         public bool AllowLeftProfile { get => this.LeftProfileRenderer.Visible; set => Show(this.LeftProfileRenderer, value); }
         public bool AllowRightProfile { get => this.RightProfileRenderer.Visible; set => Show(this.RightProfileRenderer, value); }
-        public bool AllowTimeStatistics { get => this.TimeStatisticRenderer.Visible; set => this.TimeStatisticRenderer.Visible = value; }
+        public bool AllowTimeStatistics { get => this.TimeStatisticRenderer.Visible; set => this.ShowTimeStatistics(value); }
         public bool AllowTimeHistogram { get => this.TimeHistogramRenderer.Visible; set => this.TimeHistogramRenderer.Visible = value; }
         public bool AllowVWAP { get => this.VwapRenderer1.Visible; set => this.VwapRenderer1.Visible = value; }
         public bool AllowPowerTrades { get; set; }

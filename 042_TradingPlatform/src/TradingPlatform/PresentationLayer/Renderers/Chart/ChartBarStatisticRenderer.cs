@@ -75,7 +75,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         private void BuildSettings()
         {
             ColumnsSettings = new Dictionary<VolumeAnalysisField, ChartBarStatisticRendererColumnSettings>();
-            var fields = VolumeAnalysisUtils.VolumeAnalysisResultItemFieldTypes(true, true, hideMidPrice: false, supportCustomHistoryItemField: true);
+            var fields = VolumeAnalysisUtils.VolumeAnalysisResultItemFieldTypes(true, true, false, true);
             for (int i = 0; i < fields.Length; i++)
                 ColumnsSettings[fields [i]] = new ChartBarStatisticRendererColumnSettings { Visible = false };
             ColumnsSettings[VolumeAnalysisField.Trades].Visible = true;
@@ -683,7 +683,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             }
         }
 
-        internal override void RefreshVisibility(bool visible)
+        internal override void ApplyVisibility(bool visible)
         {
             chart.CommandProcessor.ExecuteCommand(new SetTimeStatisticsVisibilityChartCommand(chart, visible));
         }
