@@ -341,7 +341,9 @@ namespace Program.Tests
             var (connection, vendor) = Connect("OptionPanelBroker");
             Application.Instance.Settings.SetSettingValue("LOC_EnableToClipboardBuySell", false);
             Application.Instance.RegisterPlugin(typeof(OptionAnalyticsPanel.AdditionalScreens.OptionAnalyticsPositionsPanel));
+            Application.Instance.RegisterPlugin(typeof(OptionAnalyticsPanel.AdditionalScreens.Strategies.OptionAnalyticsStrategyScreen));
             vendor.Push(new Quote("OA", 100, 1, 100.2, 1, DateTime.UtcNow));
+            vendor.Push(new Last("OA", 100, 1, DateTime.UtcNow));
             var window = NativeWindow.Open(typeof(OptionAnalyticsPanel.OptionAnalyticsPanel));
             var positions = Application.Instance.OpenedWindows.Last(w => w.Plugin is OptionAnalyticsPanel.AdditionalScreens.OptionAnalyticsPositionsPanel);
             try
@@ -355,9 +357,23 @@ namespace Program.Tests
                 var table = window.RenderingControls.Select(c => c.Renderer).OfType<OptionDeskVerticalTable>().Single();
                 Assert.True(SpinWait.SpinUntil(() => { window.Pump(); return table.RowsArray.Count(r => r.item is OptionDeskVerticalItem) == 3; }, TimeSpan.FromSeconds(10)));
 
-                // "Add underlier" on the positions panel adds a paper order of the underlier, shown as its row.
+                // "Add series" opens the strategy screen on the loaded expiration; the template that the user adds there
+                // comes back as paper legs of one strategy, shown as rows.
                 var positionsPanel = (OptionAnalyticsPanel.AdditionalScreens.OptionAnalyticsPositionsPanel)positions.Plugin;
                 var toolbar = positions.RenderingControls.Select(c => c.Renderer).OfType<TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRenderer>().Single();
+                toolbar.Items.Single(i => i.Text == OptionAnalyticsConstants.PLUGIN_TOOLBAR_ADD_SERIES.ToUpper()).Click();
+                var screen = Application.Instance.OpenedWindows.Last(w => w.Plugin is OptionAnalyticsPanel.AdditionalScreens.Strategies.OptionAnalyticsStrategyScreen);
+                screen.Browser.RaiseEvent("allowed_options_value", "change", "0");
+                screen.Browser.RaiseEvent("add_strategy", "click");
+                var legs = new 쓠.OptionStrategiesCatalog().DefinedStrategies.First().Value.First().Structure.Legs.Count;
+                Assert.True(SpinWait.SpinUntil(() => positionsPanel.PositionsTable.RowsArray.Count(r => r.item is OptionAnalyticsPanel.InnerRenderers.Items.PaperGroupRendererItem) == legs, TimeSpan.FromSeconds(5)));
+                var strategy = Assert.Single(positionsPanel.Processor.StrategyGroupsByIDs.Values);
+                Assert.Equal(legs, strategy.Requests.Count);
+                screen.Close();
+                toolbar.Items.Single(i => i.Text == OptionAnalyticsConstants.PLUGIN_TOOLBAR_REMOVE_ALL.ToUpper()).Click();
+                Assert.True(SpinWait.SpinUntil(() => positionsPanel.PositionsTable.RowsArray.Count(r => r.item is OptionAnalyticsPanel.InnerRenderers.Items.PaperGroupRendererItem) == 0, TimeSpan.FromSeconds(5)));
+
+                // "Add underlier" adds a paper order of the underlier, shown as its row.
                 toolbar.Items.Single(i => i.Text == OptionAnalyticsConstants.PLUGIN_TOOLBAR_ADD_UNDERLIER.ToUpper()).Click();
                 var row = Assert.Single(positionsPanel.PositionsTable.RowsArray.Where(r => r.item is OptionAnalyticsPanel.InnerRenderers.Items.PaperGroupRendererItem));
                 Assert.Equal(underlier, ((OptionAnalyticsPanel.InnerRenderers.Items.PaperGroupRendererItem)row.item).Request.Symbol);
@@ -396,6 +412,8 @@ namespace Program.Tests
             finally
             {
                 window.Close();
+                foreach (var child in Application.Instance.OpenedWindows.Where(w => w.ParentWindow == window).ToList())
+                    child.Close();
             }
         }
     }
