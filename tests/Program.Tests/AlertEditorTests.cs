@@ -64,7 +64,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void AlertEditorWritesTheEditedConditionToTheAlertAndAllowsEnablingOnceItHasAnAction()
+        public void AlertEditorWritesTheEditedConditionAndActionsToTheAlert()
         {
             var holder = new AlertHolder();
             var window = OpenSettings(holder);
@@ -86,6 +86,23 @@ namespace Program.Tests
             Click(window, Shown<CustomActionsContainerTemplateViewController>(window).ElementId + "AddButton");
             Assert.Equal((int)TradingPlatform.PresentationLayer.Plugins.CustomActions.CustomActionType.ColoringRow, Assert.Single(holder.Alert.Actions).Settings.First(s => s.Name == Glossary.Type).Value);
             Assert.True(enabled.Enabled);
+
+            // Changing the action's type to a webhook gives it the webhook's row, whose set-up opens the webhook plug-in.
+            window.Browser.RaiseEvent(Glossary.Type + "_value", "change", ((int)TradingPlatform.PresentationLayer.Plugins.CustomActions.CustomActionType.Webhook).ToString());
+            var webhook = Shown<TableFilter.WebhookActionTemplateViewController>(window);
+            var opened = new List<ApplicationCommandOpenPlugin>();
+            void Listener(ApplicationCommand command) => opened.AddRange(new[] { command }.OfType<ApplicationCommandOpenPlugin>());
+            Application.Instance.CommandSent += Listener;
+            try
+            {
+                Click(window, webhook.ElementId + "settingsPanelButtonViewController");
+            }
+            finally
+            {
+                Application.Instance.CommandSent -= Listener;
+            }
+            Assert.Equal(("WebhookAction", webhook.ElementId), (Assert.Single(opened).Name, opened[0].Marker));
+            Assert.Same(webhook.ActionWrapper.Settings, Assert.Single(holder.Alert.Actions).Settings);
         }
     }
 }

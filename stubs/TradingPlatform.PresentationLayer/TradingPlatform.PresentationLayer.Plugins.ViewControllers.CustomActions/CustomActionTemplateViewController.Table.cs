@@ -21,6 +21,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers.CustomAction
             : base(bindedObject, templateName, new ExpressionContainerViewControllerConfig(), null, parentId)
         {
             this.ActionWrapper = actionWrapper;
+            this.shownType = this.ActionType;
         }
 
         /// <summary>A row for a table alert's action of the type, offering the types of the table alerts' editor.</summary>

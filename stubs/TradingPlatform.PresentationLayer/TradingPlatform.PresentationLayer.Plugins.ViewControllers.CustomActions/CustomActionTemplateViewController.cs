@@ -15,10 +15,13 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers.CustomAction
     {
         private const string ActionTemplate = "custom_action";
 
+        private CustomActionType? shownType;
+
         private CustomActionTemplateViewController(IHtmlBindable bindedObject, ActionWrapper actionWrapper, string parentId)
             : base(bindedObject, ActionTemplate, new ExpressionContainerViewControllerConfig(), null, parentId)
         {
             this.ActionWrapper = actionWrapper;
+            this.shownType = this.ActionType;
         }
 
         /// <summary>A row for the action; the table columns are those of a table's actions (none for an alert's).</summary>
@@ -43,12 +46,14 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers.CustomAction
             get => this.ActionWrapper.Settings;
             set
             {
-                var before = this.ActionType;
                 foreach (var item in value)
                     if (this.ActionWrapper.Settings.FirstOrDefault(s => s.Name == item.Name) is SettingItem own)
                         own.Value = item.Value;
-                if (!Equals(before, this.ActionType))
-                    this.ActionTypeChanged?.Invoke(this);
+                // The row's editors set the wrapper's own items before this: the type is compared with the one shown.
+                if (Equals(this.shownType, this.ActionType))
+                    return;
+                this.shownType = this.ActionType;
+                this.ActionTypeChanged?.Invoke(this);
             }
         }
 
