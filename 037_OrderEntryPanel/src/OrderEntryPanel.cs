@@ -1,14 +1,7 @@
 using a;
-using OrderEntryPanel.Business;
 using OrderEntryPanel.Business.ButtonActions;
-using OrderEntryPanel.DataProviders;
-using OrderEntryPanel.Models;
-using OrderEntryPanel.Models.TPOrderSides;
-using OrderEntryPanel.PresentationLayer.Controls;
 using OrderEntryPanel.ViewModels;
-using OrderEntryPanel.ViewModels.ClipboardControls;
 using OrderEntryPanel.ViewModels.ModifyScreens;
-using OrderEntryPanel.ViewModels.TPOrderSides;
 using OrderEntryPanel.Views;
 using OrderEntryPanel.Views.ModifyScreens;
 using System;
@@ -17,12 +10,8 @@ using System.Drawing;
 using System.Linq;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
-using TradingPlatform.PresentationLayer.Plugins.Brokerage_Interaction.Focus_Order_Placement;
 using TradingPlatform.PresentationLayer.Plugins.OrderEntry;
-using TradingPlatform.PresentationLayer.Plugins.PluginsSynchronization;
-using TradingPlatform.PresentationLayer.Plugins.Services.Events;
 using TradingPlatform.PresentationLayer.Plugins.Services.Linking;
-using TradingPlatform.PresentationLayer.Plugins.Table;
 
 namespace OrderEntryPanel
 {
@@ -73,38 +62,38 @@ namespace OrderEntryPanel
         [SharedMember]
         public double Quantity
         {
-            get => EOPPluginModelInternal.Quantity;
-            set => EOPPluginModelInternal.Quantity = value;
+            get => orderEntryModel.Quantity;
+            set => orderEntryModel.Quantity = value;
         }
 
         [SharedMember]
         public string QuickButtons
         {
-            get => EOPPluginModelInternal.QuickButtons;
-            set => EOPPluginModelInternal.QuickButtons = value;
+            get => orderEntryModel.QuickButtons;
+            set => orderEntryModel.QuickButtons = value;
         }
 
         [SharedMember]
         public bool IsTradingLocked
         {
-            get => EOPPluginModelInternal.IsTradingLockedManually;
-            set => EOPPluginModelInternal.IsTradingLockedManually = value;
+            get => orderEntryModel.IsTradingLockedManually;
+            set => orderEntryModel.IsTradingLockedManually = value;
         }
 
         [SharedMember]
         public string SendingSource
         {
-            get => EOPPluginModelInternal.SendingSource;
-            set => EOPPluginModelInternal.SendingSource = value;
+            get => orderEntryModel.SendingSource;
+            set => orderEntryModel.SendingSource = value;
         }
 
         [SharedMember]
         public int Width
         {
-            get => EOPPluginModelInternal.Width;
+            get => orderEntryModel.Width;
             set
             {
-                EOPPluginModelInternal.Width = value;
+                orderEntryModel.Width = value;
 
                 if (Window?.Layout != null)
                 {
@@ -135,14 +124,14 @@ namespace OrderEntryPanel
         [SharedMember]
         public PlaceOrderRequestParameters GetCurrentPlaceOrderParameters(OrderType orderType)
         {
-            var parameters = EOPPluginModelInternal.GetOrderParameters();
+            var parameters = orderEntryModel.GetOrderParameters();
             // A null order type keeps whatever type the panel already has selected.
             if (orderType != null)
             {
                 parameters.OrderTypeId = orderType.Id;
             }
 
-            parameters = EOPPluginModelInternal.PrepareOrderParameters(parameters);
+            parameters = orderEntryModel.ResetAdditionalParameters(parameters);
 
             // The parameters describe the panel's current order setup rather than a priced order,
             // so price, trigger price and trail offset are cleared to NaN and left for the caller
@@ -172,9 +161,9 @@ namespace OrderEntryPanel
         /// The base handler always runs first; only the keys listed here add panel-specific work,
         /// and any other key returns after the base call.
         /// </summary>
-        private protected override void SendEvent(string key)
+        private protected override void OnOrderEntryModelPropertyChanged(string? key)
         {
-            base.SendEvent(key);
+            base.OnOrderEntryModelPropertyChanged(key);
 
             Action action;
 
@@ -215,13 +204,13 @@ namespace OrderEntryPanel
         {
             // When the model is not yet available this reports false instead of throwing, so
             // callers can treat it like a rejected order.
-            return EOPPluginModelInternal?.ProcessOrder(requestParameters, onSuccessCallback) ?? false;
+            return orderEntryModel?.PlaceOrder(requestParameters, onSuccessCallback) ?? false;
         }
 
         [SharedMember]
         public object ExecuteAction
         {
-            set => EOPPluginModelInternal.ExecuteCommand(value);
+            set => orderEntryModel.ExecuteCommand(value);
         }
 
         private void SendSymbol()
@@ -236,7 +225,7 @@ namespace OrderEntryPanel
 
         private void SendKeyValues()
         {
-            RizeEvent(bm.쓠(), EOPPluginModelInternal.AdditionalParameters
+            RizeEvent(bm.쓠(), orderEntryModel.AdditionalParameters
                 .DeepCopy()
                 .ToList());
         }
@@ -244,16 +233,16 @@ namespace OrderEntryPanel
         private void UpdateFlip()
         {
             Window?.Browser?.UpdateHtml(bm.쒌(), HtmlAction.SetAttribute,
-                bm.쓮() + EOPPluginModelInternal.IsSwitchSidesEnabled.ToString().ToLower() + bm.쑾());
+                bm.쓮() + orderEntryModel.IsSwitchSidesEnabled.ToString().ToLower() + bm.쑾());
         }
 
         private void UpdateSlimParameter()
         {
             Window?.Browser?.UpdateHtml(bm.쒌(), 
-                EOPPluginModelInternal.IsSlimModeEnabled ? HtmlAction.Enable : HtmlAction.Disable, bm.쒿());
+                orderEntryModel.IsSlimModeEnabled ? HtmlAction.Enable : HtmlAction.Disable, bm.쒿());
             // Slim mode narrows the panel from 113 to 53; setting Width also resizes the window
             // layout when one exists.
-            Width = EOPPluginModelInternal.IsSlimModeEnabled ? SlimWidth : DefaultWidth;
+            Width = orderEntryModel.IsSlimModeEnabled ? SlimWidth : DefaultWidth;
             // Labels are localized again after the width change, presumably because the text has
             // to suit the new mode.
             Localize();
@@ -269,7 +258,7 @@ namespace OrderEntryPanel
         private void UpdateNoLabelsParameter()
         {
             Window?.Browser?.UpdateHtml(bm.쒌(), 
-                EOPPluginModelInternal.IsNoLabelsEnabled ? HtmlAction.Enable : HtmlAction.Disable, bm.쓎());
+                orderEntryModel.IsNoLabelsEnabled ? HtmlAction.Enable : HtmlAction.Disable, bm.쓎());
         }
 
         public override IList<SettingItem> Settings
@@ -308,9 +297,9 @@ namespace OrderEntryPanel
             }
         }
 
-        private protected override List<NativeMenuItem> TaskBarMenuinit()
+        private protected override List<NativeMenuItem> GetSettingsMenu()
         {
-            var menuItemsList = base.TaskBarMenuinit();
+            var menuItemsList = base.GetSettingsMenu();
 
             // A separator is added only when the base menu already has items, so the menu never
             // starts with a separator.
@@ -329,7 +318,7 @@ namespace OrderEntryPanel
             {
                 Text = loc.@_(bm.쑽(), null, bm.쒍()),
                 IsCheckable = true,
-                Checked = EOPPluginModelInternal.IsSwitchSidesEnabled,
+                Checked = orderEntryModel.IsSwitchSidesEnabled,
                 Action = (NativeMenuItemHandler)SwitchSidesApply
             });
 
@@ -337,7 +326,7 @@ namespace OrderEntryPanel
             {
                 Text = loc.@_(bm.쓈(), null, bm.쒍()),
                 IsCheckable = true,
-                Checked = EOPPluginModelInternal.IsSlimModeEnabled,
+                Checked = orderEntryModel.IsSlimModeEnabled,
                 Action = (NativeMenuItemHandler)SwitchSlimModeApply
             });
 
@@ -345,7 +334,7 @@ namespace OrderEntryPanel
             {
                 Text = loc.@_(bm.쓛(), null, bm.쒍()),
                 IsCheckable = true,
-                Checked = EOPPluginModelInternal.IsNoLabelsEnabled,
+                Checked = orderEntryModel.IsNoLabelsEnabled,
                 Action = (NativeMenuItemHandler)SwitchNoLabelsModeApply
             });
 
@@ -354,25 +343,25 @@ namespace OrderEntryPanel
                 Text = loc.@_(bm.쓸(), null, bm.쒍()),
                 Items =
                 [
-                    CreateGroupButtonContainsSingleAction(EOPPluginModelInternal.SellAskAction, EOPPluginModelInternal.BuyAskAction),
-                    CreateGroupButtonContainsSingleAction(EOPPluginModelInternal.SellBidAction, EOPPluginModelInternal.BuyBidAction),
-                    CreateGroupButtonContainsSingleAction(EOPPluginModelInternal.SellMarketAction, EOPPluginModelInternal.BuyMarketAction),
-                    CreateGroupButtonContainsSingleAction(EOPPluginModelInternal.FlattenAction),
-                    CreateGroupButtonContainsSingleAction(EOPPluginModelInternal.ClosePositionsAction),
-                    CreateGroupButtonContainsSingleAction(EOPPluginModelInternal.ReverseAction),
-                    CreateGroupButtonContainsSingleAction(EOPPluginModelInternal.BreakEventAction),
-                    CreateGroupButtonContainsSingleAction(EOPPluginModelInternal.AdjustSlTpAction),
-                    CreateGroupButtonContainsSingleAction(EOPPluginModelInternal.ReverseAndCancelAction),
-                    CreateGroupButtonContainsSingleAction(EOPPluginModelInternal.CancelAllOrdersAction),
-                    CreateGroupButtonContainsSingleAction(EOPPluginModelInternal.CancelBuyAction),
-                    CreateGroupButtonContainsSingleAction(EOPPluginModelInternal.CancelSellAction),
-                    CreateGroupButtonContainsSingleAction(EOPPluginModelInternal.CancelLimitsAction),
-                    CreateGroupButtonContainsSingleAction(EOPPluginModelInternal.CancelStopsAction),
+                    CreateGroupButtonContainsSingleAction(orderEntryModel.SellAskAction, orderEntryModel.BuyAskAction),
+                    CreateGroupButtonContainsSingleAction(orderEntryModel.SellBidAction, orderEntryModel.BuyBidAction),
+                    CreateGroupButtonContainsSingleAction(orderEntryModel.SellMarketAction, orderEntryModel.BuyMarketAction),
+                    CreateGroupButtonContainsSingleAction(orderEntryModel.FlattenAction),
+                    CreateGroupButtonContainsSingleAction(orderEntryModel.ClosePositionsAction),
+                    CreateGroupButtonContainsSingleAction(orderEntryModel.ReverseAction),
+                    CreateGroupButtonContainsSingleAction(orderEntryModel.BreakEventAction),
+                    CreateGroupButtonContainsSingleAction(orderEntryModel.AdjustSlTpAction),
+                    CreateGroupButtonContainsSingleAction(orderEntryModel.ReverseAndCancelAction),
+                    CreateGroupButtonContainsSingleAction(orderEntryModel.CancelAllOrdersAction),
+                    CreateGroupButtonContainsSingleAction(orderEntryModel.CancelBuyAction),
+                    CreateGroupButtonContainsSingleAction(orderEntryModel.CancelSellAction),
+                    CreateGroupButtonContainsSingleAction(orderEntryModel.CancelLimitsAction),
+                    CreateGroupButtonContainsSingleAction(orderEntryModel.CancelStopsAction),
                     new NativeMenuItem
                     {
                         Text = loc.@_(bm.쒄(), null, bm.쒍()),
                         Action = ShowHideAccountLookupAction,
-                        Checked = EOPPluginModelInternal.ShowAccountLookup,
+                        Checked = orderEntryModel.ShowAccountLookup,
                         ClickType = NativeMenuClickType.Item,
                         IsCheckable = true
                     }
@@ -442,7 +431,7 @@ namespace OrderEntryPanel
             // NumPad keys sit above D9 in the enum, so a key past D9 is measured from NumPad0 and
             // the rest from D0; both rows therefore map to the same preset index 0–9, for example
             // NumPad3 and D3 both give 3.
-            DataProvider.ActivateQuantity(ev.Key > NativeKey.D9
+            orderEntry.ActivateQuantity(ev.Key > NativeKey.D9
                 ? ev.Key - NativeKey.NumPad0
                 : ev.Key - NativeKey.D0);
 
@@ -451,9 +440,9 @@ namespace OrderEntryPanel
             ev.Handled = true;
         }
 
-        private protected override OrderEntryLinkingArgument GetOrderEntryLinkingArgument()
+        private protected override OrderEntryLinkingArgument GetLinkingArgument()
         {
-            var template = base.GetOrderEntryLinkingArgument();
+            var template = base.GetLinkingArgument();
 
             // The side-swap setting is specific to this panel's layout, so it is removed before
             // the template is shared with linked panels and never flips their sides.
@@ -466,7 +455,7 @@ namespace OrderEntryPanel
             return template;
         }
 
-        private protected override void HandlingOrderEntryLinkingArgument(OrderEntryLinkingArgument orderEntryLinkingArgument)
+        private protected override void SetLinkingArgument(OrderEntryLinkingArgument orderEntryLinkingArgument)
         {
             // A linking argument without order parameters is ignored entirely, including the base
             // handling.
@@ -482,7 +471,7 @@ namespace OrderEntryPanel
                 orderEntryLinkingArgument.OrderParameters.Remove(SwitchOrderSides);
             }
 
-            base.HandlingOrderEntryLinkingArgument(orderEntryLinkingArgument);
+            base.SetLinkingArgument(orderEntryLinkingArgument);
         }
 
         private void TaskBarMenuHide(NativeMenuItem item)
@@ -494,24 +483,24 @@ namespace OrderEntryPanel
 
         private void SwitchSidesApply(NativeMenuItem item)
         {
-            EOPPluginModelInternal.IsSwitchSidesEnabled = item.Checked;
+            orderEntryModel.IsSwitchSidesEnabled = item.Checked;
         }
 
         private void SwitchSlimModeApply(NativeMenuItem item)
         {
-            EOPPluginModelInternal.IsSlimModeEnabled = item.Checked;
+            orderEntryModel.IsSlimModeEnabled = item.Checked;
         }
 
         private void SwitchNoLabelsModeApply(NativeMenuItem item)
         {
-            EOPPluginModelInternal.IsNoLabelsEnabled = item.Checked;
+            orderEntryModel.IsNoLabelsEnabled = item.Checked;
         }
 
         private void ShowHideAccountLookupAction(NativeMenuItem item)
         {
             // This toggles the model value instead of reading item.Checked, unlike the other
             // checkable entries.
-            EOPPluginModelInternal.ShowAccountLookup = !EOPPluginModelInternal.ShowAccountLookup;
+            orderEntryModel.ShowAccountLookup = !orderEntryModel.ShowAccountLookup;
         }
 
         private void TaskBarMenuSettings(NativeMenuItem item)

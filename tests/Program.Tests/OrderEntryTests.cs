@@ -83,6 +83,15 @@ namespace Program.Tests
                     this.Custom.Add(parameters);
             }
 
+            public readonly List<CancelOrderRequestParameters> Cancelled = new List<CancelOrderRequestParameters>();
+
+            public override TradingOperationResult CancelOrder(CancelOrderRequestParameters parameters)
+            {
+                lock (this.Cancelled)
+                    this.Cancelled.Add(parameters);
+                return TradingOperationResult.CreateSuccess(parameters.RequestId, parameters.Order.Id);
+            }
+
             public override TradingOperationResult ModifyOrder(ModifyOrderRequestParameters parameters)
             {
                 this.Modified.Add(parameters);
@@ -192,6 +201,30 @@ namespace Program.Tests
                 var modify = Assert.Single(vendor.Modified);
                 Assert.Equal(("SL1", OrderType.Stop, 98.75, 2.0), (modify.OrderId, modify.OrderTypeId, modify.TriggerPrice, modify.Quantity));
                 Assert.True(window.IsClosed);
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
+        }
+        [Fact]
+        public void EmbeddedOrderEntryPanelCancelsTheSymbolsOrdersWithItsButton()
+        {
+            var vendor = new BrokerVendor();
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = "OrderEntryEmbedded" }, () => vendor);
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = "OrderEntryEmbedded", VendorName = "OrderEntryEmbedded" });
+            Assert.True(connection.Connect().Success);
+            try
+            {
+                Application.Instance.Settings.SetSettingValue(Value("DisplayQuantityInLots"), false);
+                var symbol = Core.Instance.Symbols.Single(s => s.Connection == connection);
+                var window = Open<EmbeddedOrderEntryPanel>(new PluginParameters { [Plugin.SymbolLinkingKey] = symbol });
+                window.Pump();
+                // The panel that hosts it runs a quick button's action by its id: "cancel all" cancels the working
+                // orders of the panel's symbol and account.
+                ((EmbeddedOrderEntryPanel)window.Plugin).ExecuteAction = "CancelAllOrdersButtonAction";
+                SyteNoFixture.WaitFor(() => { lock (vendor.Cancelled) return vendor.Cancelled.Count == 1; });
+                Assert.Equal("SL1", vendor.Cancelled[0].Order.Id);
             }
             finally
             {

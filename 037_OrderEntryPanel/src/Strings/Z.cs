@@ -16,6 +16,14 @@ internal static class Z
 	internal static string 쒘(Language key) => nameof(쒘);
 
 	internal static string 쒞(int index) => nameof(쒞);
+
+	internal static string 叾() => nameof(叾);
+
+	internal static string 啴() => nameof(啴);
+
+	internal static string 啼() => nameof(啼);
+
+	internal static string 삾() => nameof(삾);
 }
 
 /// <summary>

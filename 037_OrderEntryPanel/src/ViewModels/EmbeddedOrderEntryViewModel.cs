@@ -1,3 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using OrderEntryPanel.Business.ButtonActions;
 using OrderEntryPanel.ViewControllers.QuickButtons;
 using TradingPlatform.BusinessLayer;
@@ -5,9 +10,6 @@ using TradingPlatform.BusinessLayer.DataBinding;
 using TradingPlatform.BusinessLayer.DataBinding.Commands;
 using TradingPlatform.BusinessLayer.DataBinding.Extensions;
 using TradingPlatform.BusinessLayer.DataBinding.Mvvm;
-using TradingPlatform.BusinessLayer.PlatformSettings;
-using TradingPlatform.BusinessLayer.Settings;
-using TradingPlatform.BusinessLayer.Settings.Comparers;
 using TradingPlatform.BusinessLayer.Utils.EqualityComparers;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.OrderEntry;
@@ -554,7 +556,7 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 		set
 		{
 			isShowRiskValueChecked = value;
-			((OrderEntryViewModel)this).쓛();
+			UpdateSLTPValues();
 		}
 	}
 
@@ -567,7 +569,7 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 		set
 		{
 			isShowRiskPercentChecked = value;
-			((OrderEntryViewModel)this).쓛();
+			UpdateSLTPValues();
 		}
 	}
 
@@ -732,14 +734,14 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 		QuickButtonsMode = a.bm.쒢();
 	}
 
-	private protected override void 쒵(TradingPlatform.PresentationLayer.Plugins.OrderEntry.OrderEntryModel model)
+	private protected override void PopulateSettings(TradingPlatform.PresentationLayer.Plugins.OrderEntry.OrderEntryModel model)
 	{
 		// Parameters are rebuilt with current values kept and the multi-bracket flag is refreshed
 		// before the model's stored values are laid over a deep copy. The copy means the list
 		// items currently bound are not edited in place.
-		base.쒵(model);
+		base.PopulateSettings(model);
 		UpdateAdditionalParameters(forceSet: true);
-		쓯();
+		SubscribeMarketData();
 		if (model.OrderParameters.AdditionalParameters.Any())
 		{
 			List<SettingItem> list = AdditionalParameters.DeepCopy().ToList();
@@ -748,9 +750,9 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 		}
 	}
 
-	internal override void 쒵(쒤.쒤쒲 parameters)
+	internal override void ApplyTemplate(OrderEntryTemplate parameters)
 	{
-		base.쒵(parameters);
+		base.ApplyTemplate(parameters);
 		// A null list keeps the current quick buttons, but an empty string is applied. An empty or
 		// null mode keeps the current mode.
 		if (parameters.QuantityQuickButtons != null)
@@ -817,9 +819,9 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 		BreakEventAction.Enabled = AllowedOperations.EnableBreakEven;
 	}
 
-	private protected override void 쓺()
+	private protected override void SetSymbol()
 	{
-		base.쓺();
+		base.SetSymbol();
 		UpdateAdditionalParameters(OrderEntryViewModel.IsDefaultTemplateExists);
 	}
 
@@ -828,27 +830,27 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 		UpdateAdditionalParameters(forceSet: true);
 	}
 
-	private protected override void 쒤()
+	private protected override void SetAccount()
 	{
-		base.쒤();
+		base.SetAccount();
 		UpdateAdditionalParameters(forceSet: false);
 	}
 
-	private protected override void 쓏()
+	private protected override void SetAdditionalParameters()
 	{
-		base.쓏();
+		base.SetAdditionalParameters();
 		// The comment item is looked up again each time, because rebuilding the parameters
 		// replaces the item instances.
 		commentSettingItem = AdditionalParameters?.GetItemByName("m_trader_custom_comment");
 		UpdateCommentVisibility();
 	}
 
-	private protected override void 쓯()
+	private protected override void SubscribeMarketData()
 	{
-		IsMultiBracketAllowed = 쒵(Symbol, Account, null);
+		IsMultiBracketAllowed = CheckOrderType(Symbol, Account, null);
 	}
 
-	private protected override bool 쒵(Symbol symbol, Account account, OrderType orderType)
+	private protected override bool CheckOrderType(Symbol symbol, Account account, OrderType orderType)
 	{
 		// Multi-bracket needs both a symbol and an account on the same connection.
 		if (symbol == null || account == null || symbol.ConnectionId != account.ConnectionId)
@@ -869,28 +871,28 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 	private void OnQuickButtonPressed(object parameter)
 	{
 		// Presses without the expected event args are ignored.
-		if (parameter is 쒤.쒤쓞 buttonPressedEventArgs)
+		if (parameter is ValueQuickButton buttonPressedEventArgs)
 		{
 			SettingItem settingItem;
 			if (QuickButtonsMode == a.bm.쒢())
 			{
-				settingItem = 쓢쒊쒯;
+				settingItem = quantitySetting;
 			}
 			else if (QuickButtonsMode == a.bm.쓀쒋())
 			{
-				settingItem = 쓢쒊쒒;
+				settingItem = slTypeSetting;
 			}
 			else if (QuickButtonsMode == a.bm.쓀쒆())
 			{
-				settingItem = 쓢쒊쓕;
+				settingItem = tPTypeSetting;
 			}
 			else
 			{
-				settingItem = 쓢쒊쒯;
+				settingItem = quantitySetting;
 			}
 			// An unknown mode, or a mode whose target item is missing, falls back to the first
 			// target. If that is also missing, the press does nothing.
-			settingItem ??= 쓢쒊쒯;
+			settingItem ??= quantitySetting;
 			if (settingItem == null)
 			{
 				return;
@@ -975,7 +977,7 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 		orderParameters.Side = Side.Buy;
 		// The limit price is taken from the symbol's current quote at the moment of the press.
 		orderParameters.Price = Symbol.Ask;
-		쒵(orderParameters, null);
+		PlaceOrder(orderParameters, null);
 	}
 
 	private void SellAsk(object sender)
@@ -986,7 +988,7 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 		orderParameters = ResetAdditionalParameters(orderParameters);
 		orderParameters.Side = Side.Sell;
 		orderParameters.Price = Symbol.Ask;
-		쒵(orderParameters, null);
+		PlaceOrder(orderParameters, null);
 	}
 
 	private void BuyBid(object sender)
@@ -997,7 +999,7 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 		orderParameters = ResetAdditionalParameters(orderParameters);
 		orderParameters.Side = Side.Buy;
 		orderParameters.Price = Symbol.Bid;
-		쒵(orderParameters, null);
+		PlaceOrder(orderParameters, null);
 	}
 
 	private void SellBid(object sender)
@@ -1008,7 +1010,7 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 		orderParameters = ResetAdditionalParameters(orderParameters);
 		orderParameters.Side = Side.Sell;
 		orderParameters.Price = Symbol.Bid;
-		쒵(orderParameters, null);
+		PlaceOrder(orderParameters, null);
 	}
 
 	private void BuyMarket(object sender)
@@ -1020,7 +1022,7 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 		orderParameters.OrderTypeId = GetOrderType(OrderTypeBehavior.Market)?.Id;
 		orderParameters = ResetAdditionalParameters(orderParameters);
 		orderParameters.Side = Side.Buy;
-		쒵(orderParameters, null);
+		PlaceOrder(orderParameters, null);
 	}
 
 	private void SellMarket(object sender)
@@ -1030,7 +1032,7 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 		orderParameters.OrderTypeId = GetOrderType(OrderTypeBehavior.Market)?.Id;
 		orderParameters = ResetAdditionalParameters(orderParameters);
 		orderParameters.Side = Side.Sell;
-		쒵(orderParameters, null);
+		PlaceOrder(orderParameters, null);
 	}
 
 	private void Flatten(object sender)
@@ -1039,28 +1041,28 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 		// The confirmation wording depends on whether the symbol or account uses one-position
 		// netting.
 		string text = (IsOnePosition ? loc.key(a.bm.쓴쒞()) : loc.key(a.bm.쓴쓕()));
-		쒵(loc._(string.Format(text, Symbol?.Name)), OnFlattenConfirmed, a.bm.쓴쓋());
+		ConfirmPlaceOrder(loc._(string.Format(text, Symbol?.Name)), OnFlattenConfirmed, a.bm.쓴쓋());
 	}
 
 	private void ClosePositions(object sender)
 	{
 		LogButtonPressed(sender);
 		string text = (IsOnePosition ? loc.key(a.bm.쒇쓢()) : loc.key(a.bm.쒇쒵()));
-		쒵(loc._(string.Format(text, Symbol.Name)), OnClosePositionsConfirmed, a.bm.쓴쓋());
+		ConfirmPlaceOrder(loc._(string.Format(text, Symbol.Name)), OnClosePositionsConfirmed, a.bm.쓴쓋());
 	}
 
 	private void Reverse(object sender)
 	{
 		LogButtonPressed(sender);
 		string text = string.Format(loc.key(a.bm.쒇쓀()), Symbol?.Name);
-		쒵(loc._(text), OnReverseConfirmed, a.bm.쓴쓋());
+		ConfirmPlaceOrder(loc._(text), OnReverseConfirmed, a.bm.쓴쓋());
 	}
 
 	private void ReverseAndCancel(object sender)
 	{
 		LogButtonPressed(sender);
 		string text = string.Format(loc.key(a.bm.쒇쓴()), Symbol?.Name);
-		쒵(loc._(text), OnReverseAndCancelConfirmed, a.bm.쒇쒇());
+		ConfirmPlaceOrder(loc._(text), OnReverseAndCancelConfirmed, a.bm.쒇쒇());
 	}
 
 	private void BreakEven(object sender)
@@ -1072,7 +1074,7 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 		if (position != null)
 		{
 			string text = string.Format(loc.key(a.bm.쒇쑻()), Symbol?.Name);
-			쒵(loc._(text), delegate(MessageBoxResult r)
+			ConfirmPlaceOrder(loc._(text), delegate(MessageBoxResult r)
 			{
 				if (r == MessageBoxResult.Yes)
 				{
@@ -1091,7 +1093,7 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 		if (position != null)
 		{
 			string text = string.Format(loc.key(a.bm.쒇쒁()), Symbol?.Name);
-			쒵(loc._(text), delegate(MessageBoxResult r)
+			ConfirmPlaceOrder(loc._(text), delegate(MessageBoxResult r)
 			{
 				if (r == MessageBoxResult.Yes)
 				{
@@ -1105,14 +1107,14 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 	{
 		LogButtonPressed(sender);
 		string text = string.Format(loc.key(a.bm.쒇쓺()), Symbol?.Name);
-		쒵(loc._(text), OnCancelAllOrdersConfirmed, a.bm.쓴쓋());
+		ConfirmPlaceOrder(loc._(text), OnCancelAllOrdersConfirmed, a.bm.쓴쓋());
 	}
 
 	private void CancelBuyOrders(object sender)
 	{
 		LogButtonPressed(sender);
 		string text = string.Format(loc.key(a.bm.쒇쓠()), Symbol?.Name);
-		쒵(loc._(text), OnCancelBuyOrdersConfirmed, a.bm.쓴쓋());
+		ConfirmPlaceOrder(loc._(text), OnCancelBuyOrdersConfirmed, a.bm.쓴쓋());
 	}
 
 	private void CancelClosestBuyOrder(object sender)
@@ -1126,7 +1128,7 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 		if (closestBuyOrder != null)
 		{
 			string text = string.Format(loc.key(a.bm.쒇쒤()), Symbol?.Name);
-			쒵(loc._(text), delegate(MessageBoxResult r)
+			ConfirmPlaceOrder(loc._(text), delegate(MessageBoxResult r)
 			{
 				if (r == MessageBoxResult.Yes)
 				{
@@ -1147,7 +1149,7 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 		if (furthestBuyOrder != null)
 		{
 			string text = string.Format(loc.key(a.bm.쒇쓖()), Symbol?.Name);
-			쒵(loc._(text), delegate(MessageBoxResult r)
+			ConfirmPlaceOrder(loc._(text), delegate(MessageBoxResult r)
 			{
 				if (r == MessageBoxResult.Yes)
 				{
@@ -1161,7 +1163,7 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 	{
 		LogButtonPressed(sender);
 		string text = string.Format(loc.key(a.bm.쒇쓯()), Symbol?.Name);
-		쒵(loc._(text), OnCancelSellOrdersConfirmed, a.bm.쓴쓋());
+		ConfirmPlaceOrder(loc._(text), OnCancelSellOrdersConfirmed, a.bm.쓴쓋());
 	}
 
 	private void CancelClosestSellOrder(object sender)
@@ -1171,7 +1173,7 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 		if (closestSellOrder != null)
 		{
 			string text = string.Format(loc.key(a.bm.쒇쒉()), Symbol?.Name);
-			쒵(loc._(text), delegate(MessageBoxResult r)
+			ConfirmPlaceOrder(loc._(text), delegate(MessageBoxResult r)
 			{
 				if (r == MessageBoxResult.Yes)
 				{
@@ -1188,7 +1190,7 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 		if (furthestSellOrder != null)
 		{
 			string text = string.Format(loc.key(a.bm.쒇쒊()), Symbol?.Name);
-			쒵(loc._(text), delegate(MessageBoxResult r)
+			ConfirmPlaceOrder(loc._(text), delegate(MessageBoxResult r)
 			{
 				if (r == MessageBoxResult.Yes)
 				{
@@ -1202,14 +1204,14 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 	{
 		LogButtonPressed(sender);
 		string text = string.Format(loc.key(a.bm.쒇쓏()), Symbol?.Name);
-		쒵(loc._(text), OnCancelLimitOrdersConfirmed, a.bm.쓴쓋());
+		ConfirmPlaceOrder(loc._(text), OnCancelLimitOrdersConfirmed, a.bm.쓴쓋());
 	}
 
 	private void CancelStopOrders(object sender)
 	{
 		LogButtonPressed(sender);
 		string text = string.Format(loc.key(a.bm.쒇쒹()), Symbol?.Name);
-		쒵(loc._(text), OnCancelStopOrdersConfirmed, a.bm.쓴쓋());
+		ConfirmPlaceOrder(loc._(text), OnCancelStopOrdersConfirmed, a.bm.쓴쓋());
 	}
 
 	private void CopyQuantityFromPosition()
@@ -1237,7 +1239,7 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 	{
 		// A fresh list is built from current order parameters.
 		OrderRequestParameters orderParameters = GetOrderParameters();
-		IList<SettingItem> settings = 쒵(orderParameters);
+		IList<SettingItem> settings = CreateOrderSettings(orderParameters);
 		// With forceSet, the values the user entered are carried over by name onto the new items.
 		// Without it, the new items keep the values the order types supply.
 		if (forceSet)
@@ -1247,7 +1249,7 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 		AdditionalParameters = settings;
 	}
 
-	private protected override IList<SettingItem> 쒵(OrderRequestParameters orderParameters)
+	private protected override IList<SettingItem> CreateOrderSettings(OrderRequestParameters orderParameters)
 	{
 		// Settings are gathered for every allowed type, in the order Market, Limit, Stop.
 		OrderType[] orderTypes = GetAllowedOrderTypes();
@@ -1273,7 +1275,7 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 			}
 			// With parameters shown, everything except the excluded names is kept.
 			return !ExcludedParameterNames.Contains(a.Name);
-		}).Distinct(new TradingPlatform.BusinessLayer.Settings.Comparers.SettingItemNameComparer())
+		}).Distinct(new SettingItemNameComparer())
 			.ToList();
 		SettingItemSelectorLocalized settingItemSelectorLocalized = list.FirstOrDefault((SettingItem a) => a.Name == "TimeInForce") as SettingItemSelectorLocalized;
 		if (settingItemSelectorLocalized != null)
@@ -1334,19 +1336,19 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 	{
 		// Returns null when there is no symbol or the symbol offers no order type of that
 		// behaviour.
-		return Symbol?.GetAlowedOrderTypes(OrderTypeUsage.Order)?.Find((OrderType a) => a.Behavior == behavior);
+		return Symbol?.GetAlowedOrderTypes(OrderTypeUsage.Order)?.FirstOrDefault((OrderType a) => a.Behavior == behavior);
 	}
 
-	private protected override OrderRequestParameters 쓎()
+	private protected override OrderRequestParameters GetCalculationOrderParameters()
 	{
-		OrderRequestParameters orderParameters = base.쓎();
+		OrderRequestParameters orderParameters = base.GetCalculationOrderParameters();
 		// The base parameters always take the market order type. The id is null when the symbol
 		// has no market type.
-		orderParameters.OrderTypeId = 쓤()?.Id;
+		orderParameters.OrderTypeId = GetDefaultOrderType()?.Id;
 		return orderParameters;
 	}
 
-	private protected override OrderType 쓤()
+	private protected override OrderType GetDefaultOrderType()
 	{
 		return GetOrderType(OrderTypeBehavior.Market);
 	}
@@ -1369,9 +1371,9 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 		}
 	}
 
-	private protected override void 쑾()
+	private protected override void UpdateSLTPValues()
 	{
-		OrderRequestParameters orderParameters = 쓎();
+		OrderRequestParameters orderParameters = GetCalculationOrderParameters();
 		SettingItem settingItem = AdditionalParameters?.GetItemByName("m_trader_custom_risk");
 		SettingItem settingItem2 = AdditionalParameters?.GetItemByName("m_trader_custom_risk_percent");
 		if (settingItem != null)
@@ -1386,15 +1388,15 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 		}
 		// The list is copied to an array before it is passed on, so later changes to
 		// AdditionalParameters do not alter the snapshot.
-		쓢쓏쒵?.Populate(AdditionalParameters.ToArray(), orderParameters);
+		balanceCalculator?.Populate(AdditionalParameters.ToArray(), orderParameters);
 	}
 
-	private protected override void 쓢(SettingItem settingItem)
+	private protected override void SettingItemChanged(SettingItem settingItem)
 	{
 		// Quantity changes do not go through the base handling here.
 		if (settingItem.Name != "Quantity")
 		{
-			base.쓢(settingItem);
+			base.SettingItemChanged(settingItem);
 		}
 	}
 

@@ -1,4 +1,7 @@
 using System.ComponentModel;
+using OrderEntryPanel.Business.ButtonActions;
+using OrderEntryPanel.ViewControllers.Brackets.Single.Behaviors;
+using OrderEntryPanel.ViewControllers.QuickButtons;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.DataBinding;
 using TradingPlatform.BusinessLayer.DataBinding.Converters;
@@ -14,7 +17,7 @@ namespace OrderEntryPanel.Views;
 /// </summary>
 public class EmbeddedOrderEntryView : OrderEntryView
 {
-    [Bindable("index")]
+    [TradingPlatform.BusinessLayer.DataBinding.Bindable("index")]
     private int ButtonIndexToExecute
     {
         get => buttonIndexToExecute;
@@ -25,7 +28,7 @@ public class EmbeddedOrderEntryView : OrderEntryView
             if (!SetValue(ref buttonIndexToExecute, value, null, a.bm.쓴쓡())) return;
             // The quick-buttons controller exists only after the custom factory has built it for a
             // quick-buttons setting item, so it may still be null here.
-            quickButtonsController?.쒵(ButtonIndexToExecute);
+            quickButtonsController?.ClickButton(ButtonIndexToExecute);
         }
     }
 
@@ -82,14 +85,14 @@ public class EmbeddedOrderEntryView : OrderEntryView
         OrderTypeSettingsContainer.CustomFactory = CreateSettingItemViewController;
     }
 
-    private protected override ViewControllers.Brackets.Single.IBracketViewController 쒵(IHtmlBindable e)
+    private protected override ViewControllers.Brackets.Single.IBracketViewController CreateStopLossController(IHtmlBindable e)
     {
-        return new ViewControllers.Brackets.Single.BracketButtonViewController(new 쒤.쒤쒴(), e, a.bm.쓴쒴());
+        return new ViewControllers.Brackets.Single.BracketButtonViewController(new StopLossBehavior(), e, a.bm.쓴쒴());
     }
 
-    private protected override ViewControllers.Brackets.Single.IBracketViewController 쓢(IHtmlBindable e)
+    private protected override ViewControllers.Brackets.Single.IBracketViewController CreateTakeProfitController(IHtmlBindable e)
     {
-        return new ViewControllers.Brackets.Single.BracketButtonViewController(new 쒤.쒤쒸(), e, a.bm.쓴쒸());
+        return new ViewControllers.Brackets.Single.BracketButtonViewController(new TakeProfitBehavior(), e, a.bm.쓴쒸());
     }
 
     /// <summary>
@@ -107,7 +110,7 @@ public class EmbeddedOrderEntryView : OrderEntryView
         // Only quick-buttons setting items get a custom controller, and that instance is kept so
         // the bound index can reach it; returning null for any other item leaves that item to the
         // container's default handling.
-        return settingItem is ViewControllers.QuickButtons.SettingItemQuickButtons settingItemQuickButtons ? quickButtonsController = new 쒤.쒤쓐(e, settingItemQuickButtons) : null;
+        return settingItem is ViewControllers.QuickButtons.SettingItemQuickButtons settingItemQuickButtons ? quickButtonsController = new QuickButtonsViewController(e, settingItemQuickButtons) : null;
     }
 
     protected override void BindContext()
@@ -188,8 +191,8 @@ public class EmbeddedOrderEntryView : OrderEntryView
         button.BindingContext = action;
         // The same converter is applied to two bindings of the same property, once on its own and
         // once with an extra argument.
-        button.Bind(a.bm.쓢쓗()).WithConvertor(new 쒤.쒤쓵()).ApplyValue();
-        button.Bind(a.bm.쓢쓗(), a.bm.쓴쒱()).WithConvertor(new 쒤.쒤쓵()).ApplyValue();
+        button.Bind(a.bm.쓢쓗()).WithConvertor(new ButtonVisibleConverter()).ApplyValue();
+        button.Bind(a.bm.쓢쓗(), a.bm.쓴쒱()).WithConvertor(new ButtonVisibleConverter()).ApplyValue();
         button.Bind(a.bm.쓢쓍()).ApplyValue();
         button.Bind(a.bm.쓢쒟()).WithConvertor(new StringToLocalizedStringConverter()).ApplyValue();
         button.Bind(a.bm.쓴쓩()).ApplyValue();
@@ -331,5 +334,5 @@ public class EmbeddedOrderEntryView : OrderEntryView
     private SeparatorViewController positionSeparator;
     private SeparatorViewController cancelSeparator;
     private ViewModels.EmbeddedOrderEntryViewModel viewModel;
-    private 쒤.쒤쓐 quickButtonsController;
+    private QuickButtonsViewController quickButtonsController;
 }

@@ -7,7 +7,7 @@ namespace TradingPlatform.BusinessLayer
 {
     public abstract partial class SettingItem
     {
-        public SettingItemType Type => this is SettingItemGroup ? SettingItemType.Group : SettingItemType.Value;
+        public virtual SettingItemType Type => this is SettingItemGroup ? SettingItemType.Group : SettingItemType.Value;
 
         public SettingItem RestoreGroupsNesting()
         {

@@ -16,6 +16,19 @@ namespace TradingPlatform.BusinessLayer
         public string Description { get; set; }
         public int SortIndex { get; set; }
         public SettingItemRelation Relation { get; set; }
-        public virtual object Value { get; set; }
+        private object value;
+
+        /// <summary>The setting's value (its change is told to the setting's bindings).</summary>
+        public virtual object Value
+        {
+            get => this.value;
+            set
+            {
+                if (Equals(this.value, value))
+                    return;
+                this.value = value;
+                this.OnPropertyChanged(nameof(this.Value));
+            }
+        }
     }
 }

@@ -7,5 +7,7 @@ namespace TradingPlatform.BusinessLayer
         Group,
         /// <summary>An empty place in a list of settings (nothing to edit).</summary>
         Blank,
+        /// <summary>A setting of a module's own kind (its own control shows it).</summary>
+        CustomerType,
     }
 }

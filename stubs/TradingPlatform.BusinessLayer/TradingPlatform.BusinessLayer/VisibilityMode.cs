@@ -23,6 +23,10 @@ namespace TradingPlatform.BusinessLayer
         Collapsed,
         /// <summary>Shown as a group that the user may open.</summary>
         Expandable,
+        /// <summary>Shown but not editable.</summary>
+        Disable,
+        /// <summary>Hidden by the user (the panel's own setting).</summary>
+        ManuallyHidden,
         Level2,
         Enabled,
         ReadOnly,

@@ -66,6 +66,8 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 
         protected override void OnPopulate()
         {
+            // The editor binds to its setting (an editor of a module's own setting binds the setting's properties).
+            this.BindingContext ??= this.SettingItem;
             base.OnPopulate();
             this.BindedObject.UpdateHtml(this.LabelId, HtmlAction.SetText, this.SettingItem.Text);
             this.WriteValue();

@@ -7,6 +7,6 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 {
     public partial class ViewController : IBindableEntity
     {
-        public static explicit operator BindableView(ViewController controller) => controller?.Bindings;
+        public static implicit operator BindableView(ViewController controller) => controller?.Bindings;
     }
 }

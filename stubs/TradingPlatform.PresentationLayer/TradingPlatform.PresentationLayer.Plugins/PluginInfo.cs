@@ -16,7 +16,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
         public string HelpURL { get; set; }
         public int SortIndex { get; set; }
         public bool AllowSettings { get; set; }
-        public object SupportedEvents { get; set; }
+        public string[] SupportedEvents { get; set; }
         public NativeWindowParameters WindowParameters { get; set; }
         public Dictionary<string, object> CustomProperties { get; set; }
     }

@@ -12,7 +12,7 @@ namespace OrderEntryPanel.Business.ButtonActions;
 /// Base for the panel buttons: bindable display state, a show/hide setting keyed by Id, and an
 /// enablement rule that subclasses tighten by calling base first.
 /// </summary>
-public class ButtonAction : BindableEntity, ICustomizable
+public class ButtonAction : BindableEntity, ICustomizable, ICommandBindableEntity
 {
     private string _text;
     private string _tooltip;

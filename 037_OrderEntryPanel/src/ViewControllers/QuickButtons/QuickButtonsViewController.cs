@@ -7,8 +7,6 @@ using TradingPlatform.BusinessLayer.DataBinding;
 using TradingPlatform.BusinessLayer.DataBinding.Extensions;
 using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Plugins;
-using TradingPlatform.PresentationLayer.Plugins.Extensions;
-using TradingPlatform.PresentationLayer.Plugins.TemplateControls;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 
 namespace OrderEntryPanel.ViewControllers.QuickButtons
@@ -83,13 +81,13 @@ namespace OrderEntryPanel.ViewControllers.QuickButtons
         {
             base.BindContext();
 
-            Bind(_ => _.QuickButtons)
+            Bind(this, nameof(QuickButtons), nameof(SettingItem.Value))
                 .ApplyValue();
 
-            Bind(_ => _.Width)
+            Bind(nameof(Width))
                 .ApplyValue();
 
-            Bind(_ => _.Visible)
+            Bind(nameof(Visible))
                 .ApplyValue();
         }
 

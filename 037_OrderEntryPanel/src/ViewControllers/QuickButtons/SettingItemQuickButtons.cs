@@ -9,7 +9,7 @@ using TradingPlatform.BusinessLayer.DataBinding;
 /// Setting item of customer type that carries the quick quantity buttons; the value must be a
 /// string.
 /// </summary>
-public class SettingItemQuickButtons : SettingItem
+public class SettingItemQuickButtons : SettingItem, ICommandBindableEntity
 {
     public const string NAME = "qtyButtons";
     private int width;

@@ -60,6 +60,12 @@ namespace OrderEntryPanel.ViewControllers.Brackets.Single
             }
         }
 
+        /// <summary>
+        /// Shows only the bracket's value (the embedded panel's slim mode).
+        /// </summary>
+        [Bindable("isSlimModeEnabled")]
+        public bool SlimModeEnabled { get; set; }
+
         [Bindable("show")]
         public bool Show
         {
@@ -94,7 +100,7 @@ namespace OrderEntryPanel.ViewControllers.Brackets.Single
                     return;
                 }
 
-                var feature = BracketViewController.BracketViewController.GetFeature(Symbol, Account, null, false, false);
+                var feature = BracketViewController.BracketViewController.GetPriceMeasurement(Symbol, Account, null, false, false);
                 if (feature == null)
                 {
                     showButtons = false;

@@ -1,0 +1,2 @@
+global using QuickButtonParameter = OrderEntryPanel.ViewControllers.QuickButtons.ValueQuickButton;
+global using AllowedTradingOperationsResult = TradingPlatform.BusinessLayer.AllowedOperations;
