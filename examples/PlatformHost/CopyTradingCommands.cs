@@ -18,7 +18,7 @@ namespace PlatformHost
     /// </summary>
     public static class CopyTradingCommands
     {
-        public const string Usage = "copy <vendor> [data=FILE] [Setting=value ...] lead=ACCOUNT follower=ACCOUNT[,MULTIPLIER] ... [algorithm=RequestCopying|PortfolioCopying] symbol=NAME order=buy|sell,TYPE,QTY[,PRICE] ... [seconds=N]   copy the lead account's trading to the followers (by their balances, or times the multiplier)";
+        public const string Usage = "copy <vendor> [data=FILE] [Setting=value ...] lead=ACCOUNT follower=ACCOUNT[,MULTIPLIER] ... [algorithm=RequestCopying|PortfolioCopying] symbol=NAME order=buy|sell,TYPE,QTY[,PRICE] ... [seconds=N] [open=PLUG-IN]   copy the lead account's trading to the followers (by their balances, or times the multiplier); open=: then opens that plug-in (the copy trading panel) and prints it";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -32,6 +32,7 @@ namespace PlatformHost
             options.Remove("lead", out string leadName);
             options.Remove("symbol", out string symbolName);
             options.Remove("algorithm", out string algorithm);
+            options.Remove("open", out string open);
             int seconds = options.Remove("seconds", out string secondsText) ? int.Parse(secondsText, CultureInfo.InvariantCulture) : 3;
             options.Remove("order");
             options.Remove("follower");
@@ -75,6 +76,8 @@ namespace PlatformHost
                     Console.WriteLine("place: " + ConnectionCommands.Describe(Core.Instance.PlaceOrder(request)));
                 }
                 Thread.Sleep(TimeSpan.FromSeconds(seconds));
+                if (open != null)
+                    PresentationCommands.Open(registry, new[] { open });
                 foreach (var account in bot.Dependencies.Select(d => d.Account).Prepend(lead))
                 {
                     foreach (var order in Core.Instance.Orders.Where(o => o.Account == account))

@@ -340,5 +340,62 @@ namespace Program.Tests
                 audit.StopAsync().Wait();
             }
         }
+            [Fact]
+        public void ThePanelsGeneralSettingsKeepTheBotsAndTheAgreementForTheNextStart()
+        {
+            var (connection, broker, bot) = Connect("CopyKept");
+            LocalCopyTradingBotRepository.Instance.Add(bot);
+            bool agreed = global::LocalCopyTradingPanel.ViewModels.LocalCopyTradingViewModel.IsAgreementsApplied;
+            global::LocalCopyTradingPanel.ViewModels.LocalCopyTradingViewModel.IsAgreementsApplied = true;
+            var kept = global::LocalCopyTradingPanel.LocalCopyTradingPanel.GeneralSettings;
+            LocalCopyTradingBotRepository.Instance.Remove(bot);
+            global::LocalCopyTradingPanel.ViewModels.LocalCopyTradingViewModel.IsAgreementsApplied = false;
+
+            // the platform's next start hands the kept settings back
+            global::LocalCopyTradingPanel.LocalCopyTradingPanel.GeneralSettings = kept;
+            var restored = LocalCopyTradingBotRepository.Instance.Single(b => b.UniqueId == bot.UniqueId);
+            try
+            {
+                Assert.True(global::LocalCopyTradingPanel.ViewModels.LocalCopyTradingViewModel.IsAgreementsApplied);
+                Assert.Equal(("copy", bot.Account), (restored.Name, restored.Account));
+                Assert.Equal(new[] { ("F1", LocalCopyTradingQuantityMode.Percentage), ("F2", LocalCopyTradingQuantityMode.Multiplier) },
+                    restored.Dependencies.Select(d => (d.Account.Name, d.QuantityMode)));
+            }
+            finally
+            {
+                global::LocalCopyTradingPanel.ViewModels.LocalCopyTradingViewModel.IsAgreementsApplied = agreed;
+                LocalCopyTradingBotRepository.Instance.Remove(restored);
+                connection.Disconnect();
+            }
+        }
+            [Fact]
+        public void TheBotScreenWarnsOfTheFirstBrokenRuleInItsOrder()
+        {
+            var (connection, broker, other) = Connect("CopyRules");
+            LocalCopyTradingBotRepository.Instance.Add(other);
+            var settings = new 쓠.BotSettingsViewModel(_ => { });
+            string Text(string key) => loc._(key, null, a.bd.쓢쓧());
+            try
+            {
+                settings.Load(new 쓠.LocalCopyTradingBot());
+                settings.SelectedConnection = null;
+                settings.Name = "";
+                Assert.Equal(Text(a.bd.쓢쒦()), settings.Warning);   // a name first
+                settings.Name = "a/b";
+                Assert.Equal(Text(a.bd.쓢쓝()), settings.Warning);   // one that can name the bot's log folder
+                Assert.Contains("/", settings.BotNameError);
+                settings.Name = "copy";
+                Assert.Equal(Text(a.bd.쓢쒙()), settings.Warning);   // not another bot's
+                settings.Name = "copy 2";
+                Assert.Equal(Text(a.bd.쓢쓍()), settings.Warning);   // then the lead's connection
+                Assert.False(settings.IsSaveAllowed);
+            }
+            finally
+            {
+                settings.Dispose();
+                LocalCopyTradingBotRepository.Instance.Remove(other);
+                connection.Disconnect();
+            }
+        }
     }
 }
