@@ -19,5 +19,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         Switch,
         MultiLineString = TextBox,
         Numeric = NumericUpDown,
+        Selector = ComboBox,
+        ButtonItem = Button,
     }
 }
