@@ -19,7 +19,7 @@ namespace PlatformHost
     /// </summary>
     public static class ChartCommands
     {
-        public const string Usage = "chart <vendor> symbol=NAME [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [Setting=value ...]   show a symbol's bars in the chart panel, export them";
+        public const string Usage = "chart <vendor> symbol=NAME [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics png=FILE.png] [Setting=value ...]   show a symbol's bars in the chart panel, export them, draw its volume analysis";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -32,6 +32,8 @@ namespace PlatformHost
             using var standIns = options.Remove("data", out string data) ? new ConnectionCommands.StandIns(data, options) : null;
             bool ranged = options.Remove("from", out string from) & options.Remove("to", out string to);
             options.Remove("export", out string exportFile);
+            options.Remove("va", out string volumeAnalysis);
+            options.Remove("png", out string pngFile);
             var minutes = options.Remove("minutes", out string period) ? int.Parse(period, CultureInfo.InvariantCulture) : 0;
             foreach (var offer in registry.Offers.Where(o => o.Kind == "plug-in"))
                 Application.Instance.RegisterPlugin(offer.Type);
@@ -59,6 +61,8 @@ namespace PlatformHost
                     Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0:u} O {1} H {2} L {3} C {4} V {5}", bars[i].TimeLeft, bars[i, PriceType.Open], bars[i, PriceType.High], bars[i, PriceType.Low], bars[i, PriceType.Close], bars[i, PriceType.Volume]));
                 if (exportFile != null)
                     Export(chart, symbolName, Path.GetFullPath(exportFile));
+                if (volumeAnalysis != null)
+                    DrawVolumeAnalysis(chart, volumeAnalysis.Split(','), pngFile);
                 return 0;
             }
             finally
@@ -68,6 +72,46 @@ namespace PlatformHost
         }
 
         private static DateTime Utc(string text) => DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);
+
+        /// <summary>
+        /// Shows the volume analysis renderers asked for, as the chart's volume analysis bar does, waits for their data
+        /// and draws them, as the chart draws them in its window, into a PNG (042's side and step profiles and time
+        /// statistics; the stand-in chart draws no bars of its own).
+        /// </summary>
+        private static void DrawVolumeAnalysis(Chart chart, string[] names, string pngFile)
+        {
+            var set = chart.VolumeAnalysisRenderersSet;
+            var renderers = new System.Collections.Generic.List<(string Name, ChartBaseRenderer Renderer)>();
+            foreach (var name in names)
+            {
+                switch (name)
+                {
+                    case "left": set.AllowLeftProfile = true; renderers.Add((name, set.LeftProfileRenderer)); break;
+                    case "right": set.AllowRightProfile = true; renderers.Add((name, set.RightProfileRenderer)); break;
+                    case "step": new TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnalysis.SetStepProfileVisibilityChartCommand(chart, 1).Execute(); renderers.Add((name, set.StepProfileRenderer1)); break;
+                    case "statistics": set.AllowTimeStatistics = true; renderers.Add((name, set.TimeStatisticRenderer)); break;
+                    default: Console.WriteLine($"No volume analysis renderer {name}"); break;
+                }
+            }
+            SpinWait.SpinUntil(() => !set.LeftProfileIsLoading && !set.RightProfileIsLoading && !set.StepProfileIsLoading, TimeSpan.FromSeconds(30));
+            chart.ToEnd();
+            chart.windowsContainer.LayoutWindows();
+            var window = chart.MainWindow;
+            using var bitmap = new System.Drawing.Bitmap(window.Width, window.Height);
+            using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
+            {
+                set.TimeStatisticRenderer.Rectangle = new System.Drawing.Rectangle(0, window.Height * 3 / 4, window.Width, window.Height / 4);
+                foreach (var (name, renderer) in renderers)
+                {
+                    renderer.Draw(graphics, window, chart.windowsContainer, new ChartRendererDrawingAdvancedParams());
+                    Console.WriteLine($"Volume analysis {name}: drawn");
+                }
+            }
+            if (pngFile == null)
+                return;
+            bitmap.Save(Path.GetFullPath(pngFile), System.Drawing.Imaging.ImageFormat.Png);
+            Console.WriteLine($"Saved {Path.GetFullPath(pngFile)}");
+        }
 
         private static void Export(Chart chart, string name, string file)
         {

@@ -14,7 +14,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                 if (this.Chart == null || this.CashItem == null)
                     return items;
                 var window = this.Chart.MainWindow;
-                for (int index = window.FirstBarIndex; index <= (int)this.Chart.i1 && index < this.CashItem.Count; index++)
+                for (int index = System.Math.Max(0, window.FirstBarIndex); index <= (int)this.Chart.i1 && index < this.CashItem.Count; index++)
                     items.Add(new ChartScreenDataItem { BarIndex = index, HistoryItem = this.CashItem[this.CashItem.Count - 1 - index] });
                 return items;
             }

@@ -10,8 +10,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         public Chart Chart { get; }
 
-        /// <summary>The index (from the oldest) of the bar at the window's left edge: the chart shows im bars up to i1.</summary>
-        public int FirstBarIndex => this.Chart == null ? 0 : System.Math.Max(0, (int)this.Chart.i1 - (int)this.im + 1);
+        /// <summary>The index (from the oldest) of the bar slot at the window's left edge: the chart shows im slots up to
+        /// the bar i1 at its right edge (below 0 when it has fewer bars).</summary>
+        public int FirstBarIndex => this.Chart == null ? 0 : (int)this.Chart.i1 - (int)this.im + 1;
 
         public Rectangle ClientRectangle => new Rectangle(0, 0, this.Width, this.Height);
 
