@@ -15,6 +15,7 @@ using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.Hotkeys;
 using TradingPlatform.PresentationLayer.Plugins.Renderers.OptionsAnalyserChart;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
+using TradingPlatform.PresentationLayer.Renderers.Toolbar;
 using Xunit;
 
 namespace Program.Tests
@@ -23,7 +24,7 @@ namespace Program.Tests
     public class OptionAnalyticsTests
     {
         /// <summary>A broker with an underlier and one option serie of it (calls and puts at three strikes).</summary>
-        private sealed class OptionsVendor : Vendor
+        private class OptionsVendor : Vendor
         {
             public void Push(Message message) => this.PushMessage(message);
 
@@ -55,9 +56,32 @@ namespace Program.Tests
             };
         }
 
-        private static (Connection, OptionsVendor) Connect(string name)
+        /// <summary>The same broker that also trades: market orders, its orders and closes recorded.</summary>
+        private sealed class TradingOptionsVendor : OptionsVendor
         {
-            var vendor = new OptionsVendor();
+            public readonly List<PlaceOrderRequestParameters> Placed = new List<PlaceOrderRequestParameters>();
+            public readonly List<ClosePositionRequestParameters> Closed = new List<ClosePositionRequestParameters>();
+
+            public override IList<OrderType> GetAllowedOrderTypes(CancellationToken token) => new List<OrderType> { new MarketOrderType(TimeInForce.Day) };
+
+            public override TradingOperationResult PlaceOrder(PlaceOrderRequestParameters parameters)
+            {
+                lock (this.Placed)
+                    this.Placed.Add(parameters);
+                return TradingOperationResult.CreateSuccess(parameters.RequestId, "O" + parameters.RequestId);
+            }
+
+            public override TradingOperationResult ClosePosition(ClosePositionRequestParameters parameters)
+            {
+                lock (this.Closed)
+                    this.Closed.Add(parameters);
+                return TradingOperationResult.CreateSuccess(parameters.RequestId, parameters.Position.Id);
+            }
+        }
+
+        private static (Connection, OptionsVendor) Connect(string name, OptionsVendor vendor = null)
+        {
+            vendor ??= new OptionsVendor();
             Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => vendor);
             var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
             Assert.True(connection.Connect().Success);
@@ -414,6 +438,53 @@ namespace Program.Tests
                 window.Close();
                 foreach (var child in Application.Instance.OpenedWindows.Where(w => w.ParentWindow == window).ToList())
                     child.Close();
+            }
+        }
+
+        [Fact]
+        public void PositionsPanelListsTheUnderliersPositionsClosesThemAndPlacesThePaperOrdersMarkedForAnalysis()
+        {
+            var vendor = new TradingOptionsVendor();
+            var (connection, _) = Connect("OptionPositionsBroker", vendor);
+            Application.Instance.Settings.SetSettingValue("LOC_EnableToClipboardBuySell", false);
+            Application.Instance.RegisterPlugin(typeof(OptionAnalyticsPanel.AdditionalScreens.OptionAnalyticsPositionsPanel));
+            vendor.Push(new Quote("OA", 100, 1, 100.2, 1, DateTime.UtcNow));
+            var window = NativeWindow.Open(typeof(OptionAnalyticsPanel.OptionAnalyticsPanel));
+            var positions = Application.Instance.OpenedWindows.Last(w => w.Plugin is OptionAnalyticsPanel.AdditionalScreens.OptionAnalyticsPositionsPanel);
+            try
+            {
+                var underlier = Get(connection, "OA");
+                window.Plugin.CurrentSymbol = underlier;
+                var positionsPanel = (OptionAnalyticsPanel.AdditionalScreens.OptionAnalyticsPositionsPanel)positions.Plugin;
+                var toolbar = positions.RenderingControls.Select(c => c.Renderer).OfType<TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRenderer>().Single();
+                ToolBarRendererBaseItem Button(string text) => toolbar.Items.Single(i => i.Text == text.ToUpper());
+
+                // A position opened on the underlier's call is listed; "Close all positions" closes it.
+                vendor.Push(new MessageOpenPosition("OA-C100") { PositionId = "P1", AccountId = "A1", Side = Side.Buy, Quantity = 2, OpenPrice = 5 });
+                Assert.True(SpinWait.SpinUntil(() => positionsPanel.PositionsTable.RowsArray.Any(r => r.item is OptionAnalyticsPanel.InnerRenderers.Items.RealGroupRendererItem), TimeSpan.FromSeconds(5)));
+                var position = Assert.Single(positionsPanel.PositionsTable.RowsArray.Select(r => r.item).OfType<OptionAnalyticsPanel.InnerRenderers.Items.RealGroupRendererItem>());
+                Assert.Equal("P1", ((Position)position.DataObject).Id);
+                Button(OptionAnalyticsConstants.PLUGIN_TOOLBAR_CLOSE_ALL_POSITIONS).Click();
+                Assert.True(SpinWait.SpinUntil(() => { lock (vendor.Closed) return vendor.Closed.Count == 1; }, TimeSpan.FromSeconds(5)));
+                Assert.Equal("P1", vendor.Closed[0].Position.Id);
+
+                // A paper order of the underlier is placed by "Place all" only while it is marked for analysis: a market buy, and
+                // its row leaves the table.
+                Button(OptionAnalyticsConstants.PLUGIN_TOOLBAR_ADD_UNDERLIER).Click();
+                var row = positionsPanel.PositionsTable.RowsArray.Single(r => r.item is OptionAnalyticsPanel.InnerRenderers.Items.PaperGroupRendererItem);
+                Assert.True(positionsPanel.PositionsTable.EditCell(row, positionsPanel.ColumnsIds.AnalyzeColumnId, false));
+                Assert.False(Button(OptionAnalyticsConstants.PLUGIN_TOOLBAR_PLACE_ALL).Enabled);
+                Assert.True(positionsPanel.PositionsTable.EditCell(row, positionsPanel.ColumnsIds.AnalyzeColumnId, true));
+                Button(OptionAnalyticsConstants.PLUGIN_TOOLBAR_PLACE_ALL).Click();
+                Assert.True(SpinWait.SpinUntil(() => { lock (vendor.Placed) return vendor.Placed.Count == 1; }, TimeSpan.FromSeconds(5)));
+                Assert.Equal((underlier, Side.Buy, 1.0, OrderType.Market), (vendor.Placed[0].Symbol, vendor.Placed[0].Side, vendor.Placed[0].Quantity, vendor.Placed[0].OrderTypeId));
+                Assert.True(SpinWait.SpinUntil(() => !positionsPanel.PositionsTable.RowsArray.Any(r => r.item is OptionAnalyticsPanel.InnerRenderers.Items.PaperGroupRendererItem), TimeSpan.FromSeconds(5)));
+            }
+            finally
+            {
+                window.Close();
+                positions.Close();
+                connection.Disconnect();
             }
         }
     }
