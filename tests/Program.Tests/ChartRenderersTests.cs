@@ -15,24 +15,6 @@ namespace Program.Tests
     /// <summary>042's chart renderers (issue 3), drawn into a bitmap as the chart draws them.</summary>
     public class ChartRenderersTests
     {
-        /// <summary>A connection with one symbol of tick 1.</summary>
-        private sealed class OneSymbolVendor : Vendor
-        {
-            public override IList<MessageSymbol> GetSymbols(CancellationToken token) => new List<MessageSymbol>
-            {
-                new MessageSymbol("ES") { Name = "ES", VariableTickList = new List<VariableTick> { new VariableTick(1, 10) } },
-            };
-        }
-
-        private static Symbol OneSymbol()
-        {
-            string name = "renderers " + Guid.NewGuid().ToString("N");
-            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => new OneSymbolVendor());
-            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
-            Assert.True(connection.Connect().Success);
-            return Core.Instance.Symbols.First(s => s.Connection == connection);
-        }
-
         /// <summary>A connection whose symbol (tick 1) trades one-minute bars at 100 + the minute's place in a five-minute
         /// cycle, with volume 10 times that place plus one (so the highest price trades most).</summary>
         private sealed class CycleVendor : Vendor
@@ -151,7 +133,7 @@ namespace Program.Tests
             using (var graphics = Graphics.FromImage(bitmap))
                 new VolumeProfileHistogramRenderer().DrawVolumeProfileHistogram(
                     new[] { new VolumeProfileHistogramParameters { VolumeAnalysisData = Profile((99, 10), (100, 40), (101, 20)), Settings = settings } },
-                    OneSymbol(), graphics, window, null, new RectangleF(100, 0, 200, 400), 1, 1);
+                    Connect(new CycleVendor()), graphics, window, null, new RectangleF(100, 0, 200, 400), 1, 1);
 
             // Bars grow from the area's left side: the POC (100, at y 200) the whole width in the max colour, 101 (y 180)
             // half of it in the volume colour and 99 (y 220) a quarter of it, shadowed: the value area (70% of 70) is

@@ -182,6 +182,18 @@ namespace Program.Tests
                 });
         }
 
+        /// <summary>Waits until the started bot's algorithm has seen it active (it looks at its activity once a second, README)
+        /// and has taken the lead's baseline (both under its lock).</summary>
+        private static void WaitUntilCopying(쓠.LocalCopyTradingBot bot)
+        {
+            const System.Reflection.BindingFlags Own = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            var algorithm = typeof(쓠.LocalCopyTradingBot).GetField("_algorithm", Own).GetValue(bot);
+            Assert.True(SpinWait.SpinUntil(() => (bool)typeof(쓠.RequestProcessorBase).GetField("running", Own).GetValue(algorithm), TimeSpan.FromSeconds(10)));
+            var lookLock = typeof(쓠.RequestProcessorBase).GetField("usedPositionIds", Own).GetValue(algorithm);
+            Monitor.Enter(lookLock); // free again once the look that saw it active has taken the baseline
+            Monitor.Exit(lookLock);
+        }
+
         /// <summary>Connects a copy broker under the name; a bot for its lead account with the two followers: F1 copies by
         /// the accounts' balances (5000 to 10000: half), F2 with a multiplier of 1.5.</summary>
         private static (Connection, CopyBroker, 쓠.LocalCopyTradingBot) Connect(string name)
@@ -266,7 +278,7 @@ namespace Program.Tests
                 bots.SelectRow(row);
                 Assert.True(bots.ClickCellButton(row, LocalCopyTradingTableItem.COLUMN_INSTANCE_IS_ACTIVATED));
                 Assert.True(bot.IsActive);
-                Thread.Sleep(1500); // the bot's algorithm looks at its activity once a second (README) and then takes the lead's baseline
+                WaitUntilCopying(bot);
                 Assert.Equal(TradingOperationResultStatus.Success, Core.Instance.PlaceOrder(new PlaceOrderRequestParameters { Symbol = Core.Instance.Symbols.Single(s => s.Connection == connection), Account = bot.Account, Side = Side.Buy, Quantity = 2, OrderTypeId = OrderType.Market }).Status);
                 Assert.True(SpinWait.SpinUntil(() => broker.Position("F1") == 1 && broker.Position("F2") == 3, TimeSpan.FromSeconds(10)));
                 Assert.True(SpinWait.SpinUntil(() => logs.RowsArray.Any(r => r.item.DataObject is LocalCopyTradingLoggerEvent { ConnectionName: "CopyPanel" }), TimeSpan.FromSeconds(10)));
@@ -326,7 +338,7 @@ namespace Program.Tests
 
                 // started from its row, it copies the lead's market buy to the follower
                 Assert.True(bots.ClickCellButton(row, LocalCopyTradingTableItem.COLUMN_INSTANCE_IS_ACTIVATED));
-                Thread.Sleep(1500); // the bot's algorithm looks at its activity once a second (README) and then takes the lead's baseline
+                WaitUntilCopying(bot);
                 Assert.Equal(TradingOperationResultStatus.Success, Core.Instance.PlaceOrder(new PlaceOrderRequestParameters { Symbol = Core.Instance.Symbols.Single(s => s.Connection == connection && s.Name == "ESZ6"), Account = Find("LEAD"), Side = Side.Buy, Quantity = 2, OrderTypeId = OrderType.Market }).Status);
                 Assert.True(SpinWait.SpinUntil(() => Core.Instance.Positions.Any(p => p.Account == Find("FOLLOW") && p.Side == Side.Buy && p.Quantity == 2), TimeSpan.FromSeconds(10)));
             }

@@ -12,13 +12,13 @@ namespace TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.Chart.Utils
             public const string COLORING_MODE = nameof(ColoringMode);
             public const string VOLUME_COLOR = nameof(VolumeColor);
             public const string TRADE_COLOR = nameof(TradeColor);
-            public const string DELTA_COLORS = "DeltaColors";
+            public const string DELTA_COLORS = nameof(DELTA_COLORS);
             public const string SHOW_PROFILE = nameof(ShowProfile);
-            public const string GRID_OPTIONS = "GridOptions";
+            public const string GRID_OPTIONS = nameof(GRID_OPTIONS);
             public const string HIGHLIGHT_MAX_VALUE = nameof(HighlightMaxValue);
             public const string DRAW_VALUE_AREA_MAX_VALUE_UNTIL_INTERSECTION = nameof(DrawMaxValueUntilIntersection);
             public const string SHOW_POC_RAY = nameof(ShowPOCRay);
-            public const string VALUE_AREA_COLOR = "ValueAreaColor";
+            public const string VALUE_AREA_COLOR = nameof(VALUE_AREA_COLOR);
             public const string SHOW_TOTAL_INFO = nameof(ShowTotalInfo);
             public const string FIELD_TYPE_LABEL = nameof(ShowDataTypeLabel);
             public const string USE_CUSTOM_TOTAL_FONT_COLOR = nameof(UseCustomTotalFontColor);

@@ -24,7 +24,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         private const string GraphicVolumeAnalysisMaxWidthPercent = nameof(GraphicVolumeAnalysisMaxWidthPercent);
 
-        private string StepCoefficientId => nameof(this.StepCoefficient);
+        private string StepCoefficientId => nameof(StepCoefficientId);
 
         private string MaxWitdhPercentId => nameof(MaxWitdhPercentId);
 
