@@ -191,5 +191,22 @@ namespace Program.Tests
             Assert.True(window.Browser.RaiseEvent("send-all-btn", "click"));
             SyteNoFixture.WaitFor(() => Core.Instance.Positions.Any(p => p.Symbol == this.f.Symbol && p.Side == Side.Sell && p.Quantity == 2));
         }
+
+        [Fact]
+        public void MultipleOrderEntryPanelKeepsItsSavedOrdersInItsSettings()
+        {
+            Application.Instance.Settings.SetSettingValue("DisplayQuantityInLots", false);
+            var window = Open<MultipleOrderEntryPanel>(new PluginParameters { [Plugin.SymbolLinkingKey] = this.f.Symbol, [Plugin.AccountLinkingKey] = this.f.Account });
+            window.Browser.RaiseEvent("Quantity_value", "change", "4");
+            Assert.True(window.Browser.RaiseEvent("placeOrderButton", "click"));
+            var settings = window.Plugin.Settings;
+            // A panel restored with those settings shows the saved order again.
+            var restored = Open<MultipleOrderEntryPanel>();
+            var panel = (MultipleOrderEntryPanel)restored.Plugin;
+            panel.Settings = settings;
+            panel.Populate(new PluginParameters());
+            var row = Assert.Single(panel.Table.GetTableItems<TradingPlatform.PresentationLayer.Renderers.Table.TableItem>());
+            Assert.Equal((this.f.Symbol, 4.0), (row.CurrentSymbol, (double)row.GetCellValue(5).Item1));
+        }
     }
 }
