@@ -15,24 +15,6 @@ namespace Program.Tests
     /// <summary>042's chart renderers (issue 3), drawn into a bitmap as the chart draws them.</summary>
     public class ChartRenderersTests
     {
-        /// <summary>A connection with one symbol of tick 1.</summary>
-        private sealed class OneSymbolVendor : Vendor
-        {
-            public override IList<MessageSymbol> GetSymbols(CancellationToken token) => new List<MessageSymbol>
-            {
-                new MessageSymbol("ES") { Name = "ES", VariableTickList = new List<VariableTick> { new VariableTick(1, 10) } },
-            };
-        }
-
-        private static Symbol OneSymbol()
-        {
-            string name = "renderers " + Guid.NewGuid().ToString("N");
-            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => new OneSymbolVendor());
-            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
-            Assert.True(connection.Connect().Success);
-            return Core.Instance.Symbols.First(s => s.Connection == connection);
-        }
-
         /// <summary>A connection whose symbol (tick 1) trades one-minute bars at 100 + the minute's place in a five-minute
         /// cycle, with volume 10 times that place plus one (so the highest price trades most).</summary>
         private sealed class CycleVendor : Vendor
@@ -136,6 +118,38 @@ namespace Program.Tests
             Assert.All(Enumerable.Range(0, 800), x => Assert.Equal(0, bitmap.GetPixel(x, 10).A));
         }
 
+        [Fact]
+        public void TimeStatisticsShownUnderTheBarsShadeEachBarsVolumeCellByItsShareOfTheLargest()
+        {
+            var chart = new Chart();
+            chart.Model.Symbol = Connect(new CycleVendor());
+            chart.RefreshChart();
+            chart.ToEnd();
+            chart.windowsContainer.LayoutWindows();
+            chart.MainWindow.Width = 800;
+
+            // Shown, they get each bar's volume analysis; the chart docks them under the bars (here y 300 to 398).
+            chart.VolumeAnalysisRenderersSet.AllowTimeStatistics = true;
+            var renderer = chart.VolumeAnalysisRenderersSet.TimeStatisticRenderer;
+            renderer.Rectangle = new Rectangle(0, 300, 800, 96);
+            using var bitmap = new Bitmap(800, 400);
+            using (var graphics = Graphics.FromImage(bitmap))
+                renderer.Draw(graphics, chart.MainWindow, chart.windowsContainer, new ChartRendererDrawingAdvancedParams());
+
+            // One cell per shown bar, the newest at the right; its first row is the volume (10 to 50 here): the largest
+            // cells are shaded in the highlight colour, the smallest keep the cells' colour; the trades row (none
+            // counted from bars) is not shaded.
+            var bars = chart.MainCashItemSeries.ChartScreenData;
+            Assert.Equal(100, bars.Count);
+            Color Cell(int i, int row) => bitmap.GetPixel(800 - 8 * (bars.Count - i) + 4, 300 + 16 * row + 8);
+            var byVolume = Enumerable.Range(0, bars.Count).GroupBy(i => bars[i].HistoryItem[PriceType.Volume]).ToDictionary(g => g.Key, g => g.Select(i => Cell(i, 0).ToArgb()).Distinct().Single());
+            var plain = Application.Instance.Themes.SelectedTheme.MiddleBackColor.ToArgb();
+            Assert.Equal(plain, byVolume[10]);
+            Assert.NotEqual(plain, byVolume[50]);
+            Assert.Equal(5, byVolume.Values.Distinct().Count());
+            Assert.All(Enumerable.Range(0, bars.Count), i => Assert.Equal(plain, Cell(i, 3).ToArgb()));
+        }
+
         private static VolumeAnalysisData Profile(params (double Price, double Volume)[] levels) => new VolumeAnalysisData
         {
             PriceLevels = levels.ToDictionary(l => l.Price, l => new VolumeAnalysisItem { Volume = l.Volume, BuyVolume = l.Volume }),
@@ -151,7 +165,7 @@ namespace Program.Tests
             using (var graphics = Graphics.FromImage(bitmap))
                 new VolumeProfileHistogramRenderer().DrawVolumeProfileHistogram(
                     new[] { new VolumeProfileHistogramParameters { VolumeAnalysisData = Profile((99, 10), (100, 40), (101, 20)), Settings = settings } },
-                    OneSymbol(), graphics, window, null, new RectangleF(100, 0, 200, 400), 1, 1);
+                    Connect(new CycleVendor()), graphics, window, null, new RectangleF(100, 0, 200, 400), 1, 1);
 
             // Bars grow from the area's left side: the POC (100, at y 200) the whole width in the max colour, 101 (y 180)
             // half of it in the volume colour and 99 (y 220) a quarter of it, shadowed: the value area (70% of 70) is
