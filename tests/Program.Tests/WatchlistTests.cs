@@ -34,8 +34,14 @@ namespace Program.Tests
             var panel = (ScreenerWatchlistPanel)window.Plugin;
             Assert.Equal(new object[] { SyteNoFixture.Es }, Column(panel, 0));
 
-            this.f.Exchange.SetQuote("CON.ES.Z26", new QuoteData { Bid = 101, Ask = 101.5, Last = 101.25, LastSize = 3 });
-            SyteNoFixture.WaitFor(() => Equals(Column(panel, 9)[0], 101d) && Equals(Column(panel, 11)[0], 101.5) && Equals(Column(panel, 6)[0], 101.25));
+            // The connection may join the symbol's prints after the first one: the exchange prints again until the row shows it.
+            bool shown() => Equals(Column(panel, 9)[0], 101d) && Equals(Column(panel, 11)[0], 101.5) && Equals(Column(panel, 6)[0], 101.25);
+            SyteNoFixture.WaitFor(() =>
+            {
+                if (!shown())
+                    this.f.Exchange.SetQuote("CON.ES.Z26", new QuoteData { Bid = 101, Ask = 101.5, Last = 101.25, LastSize = 3 });
+                return shown();
+            });
             var row = panel.Table.RowsArray[0];
             Assert.Equal("101.00", row.Cells[9].FormattedValue);
             Assert.Equal(0.5, (double)row.Cells[13].Value, 6);
