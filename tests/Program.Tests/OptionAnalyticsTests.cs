@@ -487,5 +487,42 @@ namespace Program.Tests
                 connection.Disconnect();
             }
         }
+
+        [Fact]
+        public void WatchlistProcessorSendsALegsOrderUnderItsIdAndCountsTheTradesThatComeBackWithItIntoTheLeg()
+        {
+            var vendor = new TradingOptionsVendor();
+            var (connection, _) = Connect("OptionWatchlistBroker", vendor);
+            var processor = new 쓠.쓠쒞(new PaperRequestManager());
+            try
+            {
+                var call = Get(connection, "OA-C100");
+                processor.ActiveSymbol = call;
+                processor.쒁();
+                var account = Core.Instance.Accounts.Single(a => a.Connection == connection);
+                var leg = new PaperModifyRequest { Symbol = call, Account = account, Side = Side.Buy, Quantity = 2, Price = 5, OrderTypeId = OrderType.Limit, TradingQuantity = 2 };
+                processor.ProcessRequestManageProcess(leg);
+
+                // The leg's order, of its trading size, carries the leg's id as its comment.
+                processor.TransaqPaper(leg, false);
+                Assert.True(SpinWait.SpinUntil(() => { lock (vendor.Placed) return vendor.Placed.Count == 1; }, TimeSpan.FromSeconds(5)));
+                Assert.Equal((leg.UniqueIdHash, 2.0), (vendor.Placed[0].Comment, vendor.Placed[0].Quantity));
+
+                // A trade with that comment counts into the leg; one without a comment, or with another, does not.
+                var tracker = processor.쓀(leg.UniqueIdHash);
+                vendor.Push(new MessageTrade { TradeId = "T0", AccountId = "A1", SymbolId = "OA-C100", Side = Side.Buy, Quantity = 7, Price = 4, DateTime = DateTime.UtcNow });
+                vendor.Push(new MessageTrade { TradeId = "T1", AccountId = "A1", SymbolId = "OA-C100", Side = Side.Buy, Quantity = 2, Price = 5, DateTime = DateTime.UtcNow, Comment = "other" });
+                vendor.Push(new MessageTrade { TradeId = "T2", AccountId = "A1", SymbolId = "OA-C100", Side = Side.Buy, Quantity = 2, Price = 5, DateTime = DateTime.UtcNow, Comment = leg.UniqueIdHash });
+                vendor.Push(new MessageTrade { TradeId = "T3", AccountId = "A1", SymbolId = "OA-C100", Side = Side.Sell, Quantity = 1, Price = 6, DateTime = DateTime.UtcNow, Comment = leg.UniqueIdHash });
+                Assert.True(SpinWait.SpinUntil(() => tracker.TotalSellQuantity == 1, TimeSpan.FromSeconds(5)));
+                Assert.Equal((2.0, 1.0, 1.0, 4.0), (tracker.TotalBuyQuantity, tracker.TotalSellQuantity, tracker.OpenQuantity, tracker.OpenPrice));
+            }
+            finally
+            {
+                processor.쓺();
+                connection.Disconnect();
+            }
+        }
+
     }
 }

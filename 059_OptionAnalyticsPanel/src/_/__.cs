@@ -1,5 +1,6 @@
 using a;
 using global::OptionAnalyticsPanel.Business;
+using global::OptionAnalyticsPanel.Business.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,14 +18,14 @@ namespace 쓠
 	{
 		private const string StrategiesGroupName = "Option Watchlist Strategies";
 		protected Dictionary<string, string> commentsById = new Dictionary<string, string>();
-		protected Dictionary<string, 쓠쓰> legTrackers;
+		protected Dictionary<string, TradeStatisticsAdditionalInfo> legTrackers;
 
 		public 쓠쒞(PaperRequestManager manager) : base(manager)
 		{
-			legTrackers = new Dictionary<string, 쓠쓰>();
+			legTrackers = new Dictionary<string, TradeStatisticsAdditionalInfo>();
 		}
 
-		internal override void 쒵(PaperModifyRequest request, bool reverse)
+		internal override void TransaqPaper(PaperModifyRequest request, bool reverse)
 		{
 			if (request.Account == null)
 			{
@@ -50,12 +51,12 @@ namespace 쓠
 		/// Each tracker's state is reset first and then every trade since terminal start is
 		/// replayed, so trades are not counted twice.
 		/// </summary>
-		internal override void 쑻()
+		internal override void ClearStrategyGroups()
 		{
-			base.쑻();
+			base.ClearStrategyGroups();
 			foreach (var tracker in legTrackers.Values)
 			{
-				tracker.쒵();
+				tracker.Reset();
 			}
 			foreach (var trade in LoadTrades())
 			{
@@ -70,9 +71,9 @@ namespace 쓠
 			{
 				// Created with an empty comment so the leg can be matched to trades before any
 				// note is saved for it.
-				legTrackers[request.UniqueIdHash] = tracker = new 쓠쓰(request.UniqueIdHash, string.Empty);
+				legTrackers[request.UniqueIdHash] = tracker = new TradeStatisticsAdditionalInfo(request.UniqueIdHash, string.Empty);
 			}
-			tracker.쒵();
+			tracker.Reset();
 			// Only trades whose comment equals this leg's id are applied; trades with no comment
 			// can never belong to a leg.
 			foreach (var trade in LoadTrades())
@@ -83,7 +84,7 @@ namespace 쓠
 				}
 				if (tracker.Id.Equals(trade.Comment))
 				{
-					tracker.쒵(trade);
+					tracker.AddTrade(trade);
 				}
 			}
 		}
@@ -115,7 +116,7 @@ namespace 쓠
 					// The trackers are replaced wholesale from the saved notes, so legs missing
 					// from the settings are dropped; if the group value is not a list, legTrackers
 					// becomes null.
-					legTrackers = (commentsGroup.Value as IList<SettingItem>)?.Select(x => new 쓠쓰(x.Name, x.Value.ToString())).ToDictionary(x => x.Id, x => x);
+					legTrackers = (commentsGroup.Value as IList<SettingItem>)?.Select(x => new TradeStatisticsAdditionalInfo(x.Name, x.Value.ToString())).ToDictionary(x => x.Id, x => x);
 				}
 			}
 		}
@@ -144,7 +145,7 @@ namespace 쓠
 			{
 				legTrackers.Remove(request.UniqueIdHash);
 			}
-			group.쓢(Guid.NewGuid().ToString().Substring(0, 20));
+			group.SetTradingTempId(Guid.NewGuid().ToString().Substring(0, 20));
 			// Copies are taken so that setting StrategyTradingId does not change the group's
 			// stored requests.
 			var copies = group.Requests.Select(x => new PaperModifyRequest(x)).ToList();
@@ -153,21 +154,21 @@ namespace 쓠
 				request.StrategyTradingId = group.TradingTempId;
 				if (!legTrackers.TryGetValue(request.UniqueIdHash, out _))
 				{
-					legTrackers[request.UniqueIdHash] = new 쓠쓰(request.UniqueIdHash, string.Empty);
+					legTrackers[request.UniqueIdHash] = new TradeStatisticsAdditionalInfo(request.UniqueIdHash, string.Empty);
 				}
 			}
 			foreach (var request in copies)
 			{
-				base.쒵(request, 쓠쒛.쓢쓠쒙);
+				ProcessRequestManageProcess(request, OA_PaperSendOrderToAPIMethods.Real);
 			}
 			SyncSynthetics(null);
 		}
 
-		internal 쓠쓰 쓀(string id)
+		internal TradeStatisticsAdditionalInfo 쓀(string id)
 		{
 			if (!legTrackers.TryGetValue(id, out var tracker))
 			{
-				legTrackers[id] = tracker = new 쓠쓰(id, string.Empty);
+				legTrackers[id] = tracker = new TradeStatisticsAdditionalInfo(id, string.Empty);
 			}
 			return tracker;
 		}
@@ -188,7 +189,7 @@ namespace 쓠
 			{
 				return;
 			}
-			tracker.쒵(trade);
+			tracker.AddTrade(trade);
 		}
 
 		private IList<Trade> RequestTrades(Connection connection, CancellationToken token)
@@ -225,15 +226,15 @@ namespace 쓠
 			return trades;
 		}
 
-		internal override void 쒵(string groupId, IList<PaperModifyRequest> requests)
+		internal override void ReplaceStrategy(string groupId, IList<PaperModifyRequest> requests)
 		{
-			base.쒵(groupId, requests);
+			base.ReplaceStrategy(groupId, requests);
 			SyncSynthetics(null);
 		}
 
-		internal override void 쒵(string groupId)
+		internal override void RemoveStrategy(string groupId)
 		{
-			base.쒵(groupId);
+			base.RemoveStrategy(groupId);
 			SyncSynthetics(groupId);
 		}
 
@@ -311,7 +312,7 @@ namespace 쓠
 		/// The name carries the trading id and group id, so re-issuing a group produces a synthetic
 		/// with a new name.
 		/// </summary>
-		public string 쒵(쓠쒔 group)
+		public string 쒵(TradingTempOrderGroup group)
 		{
 			return $"{ax.쓴쒖()}{group.StrategyName}{ax.쓴쓶()}{group.TradingTempId}{ax.쓴쒅()}{group.GroupId}{ax.쓴쓭()}";
 		}

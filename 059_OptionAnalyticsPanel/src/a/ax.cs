@@ -229,5 +229,15 @@ namespace a
         internal static string 쓴쓱() => nameof(쓴쓱);
         internal static string 쓴쓲() => nameof(쓴쓲);
         internal static string 쓴쓸() => nameof(쓴쓸);
+        internal static string 쓗() => nameof(쓗);
+        internal static string 쓴쒆() => nameof(쓴쒆);
+        internal static string 쓴쒱() => nameof(쓴쒱);
+        internal static string 쓴쓩() => nameof(쓴쓩);
+        internal static string 쓴쒅() => nameof(쓴쒅);
+        internal static string 쓴쓭() => nameof(쓴쓭);
+        internal static string 쓴쒖() => nameof(쓴쒖);
+        internal static string 쓴쓶() => nameof(쓴쓶);
+        internal static string 쓴쒸() => nameof(쓴쒸);
+        internal static string 쓴쒋() => nameof(쓴쒋);
     }
 }

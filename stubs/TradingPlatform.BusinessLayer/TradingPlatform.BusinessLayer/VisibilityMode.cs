@@ -50,5 +50,7 @@ namespace TradingPlatform.BusinessLayer
         Simple = Visible,
         /// <summary>Shown in the platform's own screens but not in a plug-in's settings (a value the plug-in keeps for itself).</summary>
         ExceptPlugins = ManyInstances + 1,
+        /// <summary>Hidden where settings are shown to automated strategies.</summary>
+        HiddenInAutomated = ManyInstances + 2,
     }
 }
