@@ -13,7 +13,7 @@ namespace LocalCopyTradingPanel
         public const string ConnectionId = "connectionId";
         public const string Accounts = "accounts";
         public const string SelectedAccount = "account";
-        public const string SelectedQuantityMode = "quantityMode";
+        public const string SelectedQuantityMode = Misc.LocalCopyTradingBinding.QUANTITY_MODE;
         public const string SelectedMultiplier = "multiplier";
         public const string DeleteCommand = "deleteCommand";
     }
