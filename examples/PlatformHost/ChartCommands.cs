@@ -19,7 +19,7 @@ namespace PlatformHost
     /// </summary>
     public static class ChartCommands
     {
-        public const string Usage = "chart <vendor> symbol=NAME [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics png=FILE.png] [Setting=value ...]   show a symbol's bars in the chart panel, export them, draw its volume analysis";
+        public const string Usage = "chart <vendor> symbol=NAME [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,cluster png=FILE.png] [Setting=value ...]   show a symbol's bars in the chart panel, export them, draw its volume analysis";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -76,7 +76,7 @@ namespace PlatformHost
         /// <summary>
         /// Shows the volume analysis renderers asked for, as the chart's volume analysis bar does, waits for their data
         /// and draws them, as the chart draws them in its window, into a PNG (042's side and step profiles and time
-        /// statistics; the stand-in chart draws no bars of its own).
+        /// statistics; 042's clusters, which the main series' renderer draws; the stand-in chart draws no bars of its own).
         /// </summary>
         private static void DrawVolumeAnalysis(Chart chart, string[] names, string pngFile)
         {
@@ -90,6 +90,7 @@ namespace PlatformHost
                     case "right": set.AllowRightProfile = true; renderers.Add((name, set.RightProfileRenderer)); break;
                     case "step": new TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnalysis.SetStepProfileVisibilityChartCommand(chart, 1).Execute(); renderers.Add((name, set.StepProfileRenderer1)); break;
                     case "statistics": set.AllowTimeStatistics = true; renderers.Add((name, set.TimeStatisticRenderer)); break;
+                    case "cluster": set.AllowCluster = true; renderers.Add((name, chart.mainPriceRenderer)); break;
                     default: Console.WriteLine($"No volume analysis renderer {name}"); break;
                 }
             }

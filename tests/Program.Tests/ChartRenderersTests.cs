@@ -150,6 +150,41 @@ namespace Program.Tests
             Assert.All(Enumerable.Range(0, bars.Count), i => Assert.Equal(plain, Cell(i, 3).ToArgb()));
         }
 
+        [Fact]
+        public void ClustersShownByTheirCommandFillEachBarsLevelsInItsColumn()
+        {
+            var chart = new Chart();
+            chart.Model.Symbol = Connect(new CycleVendor());
+            chart.RefreshChart();
+            chart.ToEnd();
+            chart.windowsContainer.LayoutWindows();
+            var window = chart.MainWindow;
+            window.Width = 800;
+            Assert.Equal((99d, 105d), (window.MinPrice, window.MaxPrice));
+
+            // The volume analysis bar's command shows them: each bar's volume analysis is calculated (one level here, at
+            // its close), and the main series' renderer draws them, one 8-pixel column per shown bar.
+            new TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnalysis.SetClusterVisibilityChartCommand(chart).Execute();
+            Assert.True(chart.VolumeAnalysisRenderersSet.ClusterChartRenderer.Visible);
+            using var bitmap = new Bitmap(800, 400);
+            using (var graphics = Graphics.FromImage(bitmap))
+                chart.mainPriceRenderer.Draw(graphics, window, chart.windowsContainer);
+
+            // Each bar's level is its largest, so its cell has the max colour; the column is empty at the other prices.
+            var max = Color.FromArgb(127, Application.Instance.Themes.SelectedTheme.WarningColor);
+            var bars = chart.MainCashItemSeries.ChartScreenData;
+            Assert.Equal(100, bars.Count);
+            int Y(double price) => (int)(400 - (price - 99) * 400 / 6);
+            Assert.All(Enumerable.Range(0, bars.Count), i =>
+            {
+                double close = bars[i].Close;
+                var cell = bitmap.GetPixel(8 * i + 4, Y(close));
+                Assert.Equal(max.A, cell.A);
+                Assert.InRange(Math.Abs(cell.R - max.R) + Math.Abs(cell.G - max.G) + Math.Abs(cell.B - max.B), 0, 6);
+                Assert.Equal(0, bitmap.GetPixel(8 * i + 4, Y(close < 102 ? close + 2 : close - 2)).A);
+            });
+        }
+
         private static VolumeAnalysisData Profile(params (double Price, double Volume)[] levels) => new VolumeAnalysisData
         {
             PriceLevels = levels.ToDictionary(l => l.Price, l => new VolumeAnalysisItem { Volume = l.Volume, BuyVolume = l.Volume }),

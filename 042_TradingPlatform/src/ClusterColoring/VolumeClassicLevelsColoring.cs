@@ -43,12 +43,12 @@ class VolumeClassicLevelsColoring : ClusterLevelsColoring
         _id = id;
         _levels = new()
         {
-            CreateLevel(false, 15, null, null),
-            CreateLevel(false, 25, null, null),
-            CreateLevel(false, 50, null, null),
-            CreateLevel(false, 70, null, null),
-            CreateLevel(false, 90, null, null),
-            CreateLevel(false, 100, null, null)
+            Level(false, 15, null, null),
+            Level(false, 25, null, null),
+            Level(false, 50, null, null),
+            Level(false, 70, null, null),
+            Level(false, 90, null, null),
+            Level(false, 100, null, null)
         };
     }
 
@@ -70,7 +70,7 @@ class VolumeClassicLevelsColoring : ClusterLevelsColoring
             Application.Instance.Themes.SelectedTheme.AccentColor);
 
         Color color = Color.FromArgb(204, Application.Instance.Themes.SelectedTheme.AccentColor);
-        ApplyDefaultColors(_levels, DefaultTextColor, color);
+        SetDefault(_levels, DefaultTextColor, color);
     }
 
     #region Settings
@@ -209,7 +209,7 @@ class VolumeClassicLevelsColoring : ClusterLevelsColoring
                 continue;
             }
 
-            var val = GetThreshold(lvl.Level, delta);
+            var val = GetLevelValue(lvl.Level, delta);
             // Values equal to the threshold count as reaching it.
             if (value < val)
             {

@@ -6,7 +6,6 @@ using System.Drawing;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
-using TradingPlatform.PresentationLayer.Utils;
 
 using ClusterData;
 using ClusterDeltaColoring;

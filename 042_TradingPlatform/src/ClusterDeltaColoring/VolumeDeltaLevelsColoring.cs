@@ -41,7 +41,7 @@ class VolumeDeltaLevelsColoring : DeltaLevelsColoringBase
         // negative set.
         if (value > 0)
         {
-            foreach (var lvl in LevelsByKey[g.pe.쒿쒀()])
+            foreach (var lvl in _levelList[FIRST_GROUP])
             {
                 if (!lvl.Level.IsChecked)
                 {
@@ -53,7 +53,7 @@ class VolumeDeltaLevelsColoring : DeltaLevelsColoringBase
                     continue;
                 }
 
-                var val = GetThreshold(lvl.Level, delta);
+                var val = GetLevelValue(lvl.Level, delta);
                 if (value < val)
                 {
                     continue;
@@ -70,7 +70,7 @@ class VolumeDeltaLevelsColoring : DeltaLevelsColoringBase
             return level;
         }
 
-        foreach (var lvl in LevelsByKey[g.pe.쒿쒍()])
+        foreach (var lvl in _levelList[SECOND_GROUP])
         {
             if (!lvl.Level.IsChecked)
             {
@@ -83,7 +83,7 @@ class VolumeDeltaLevelsColoring : DeltaLevelsColoringBase
                 continue;
             }
 
-            var val = GetThreshold(lvl.Level, delta);
+            var val = GetLevelValue(lvl.Level, delta);
             // Compares magnitudes, so a value of -40 reaches a threshold of 30 or of -30 alike.
             if (Math.Abs(value) < Math.Abs(val))
             {

@@ -14,7 +14,7 @@ namespace 쓢
     /// </summary>
     internal class ImbalanceZoneCalculator
     {
-        private readonly 쓀.쓀쓏 settings;
+        private readonly ImbalancesClusterChart.ImbalancesClusterChartSettings settings;
         /// <summary>
         /// A bar is treated as new only when its left time is absent here, so two bars sharing a
         /// left time would share one cache.
@@ -69,7 +69,7 @@ namespace 쓢
         /// </summary>
         private const int MaxHistoryZones = 1_000;
 
-        public ImbalanceZoneCalculator(쓀.쓀쓏 settings)
+        public ImbalanceZoneCalculator(ImbalancesClusterChart.ImbalancesClusterChartSettings settings)
         {
             this.settings = settings;
             HistoryZones = new List<ImbalanceZone>();

@@ -5,5 +5,6 @@ namespace TradingPlatform.BusinessLayer
     {
         Or,
         And,
+        AND = And,
     }
 }

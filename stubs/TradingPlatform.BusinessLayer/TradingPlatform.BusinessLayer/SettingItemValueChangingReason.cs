@@ -12,5 +12,6 @@ namespace TradingPlatform.BusinessLayer
         Manually = UserInput,
         User = UserInput,
         UI = UserInput,
+        UserInteraction = UserInput,
     }
 }

@@ -52,5 +52,7 @@ namespace TradingPlatform.BusinessLayer
         ExceptPlugins = ManyInstances + 1,
         /// <summary>Hidden where settings are shown to automated strategies.</summary>
         HiddenInAutomated = ManyInstances + 2,
+        /// <summary>Kept with the settings and read by code, not shown to the user.</summary>
+        Access = ManyInstances + 3,
     }
 }

@@ -21,6 +21,7 @@ namespace TradingPlatform.BusinessLayer
                     data.PriceLevels[item[PriceType.Close]] = new VolumeAnalysisItem { Volume = volume };
                 item.VolumeAnalysisData = data;
             }
+            history.OnHistoryItemVolumeAnalysisUpdated();
             this.done.Set();
         }
 

@@ -21,7 +21,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnaly
 
         public void Execute()
         {
-            this.chart.VolumeAnalysisRenderersSet.AllowCluster = !this.IsActive;
+            this.chart.VolumeAnalysisRenderersSet.AllowCluster = this.show ?? !this.IsActive;
         }
     }
 }

@@ -15,7 +15,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                     return items;
                 var window = this.Chart.MainWindow;
                 for (int index = System.Math.Max(0, window.FirstBarIndex); index <= (int)this.Chart.i1 && index < this.CashItem.Count; index++)
-                    items.Add(new ChartScreenDataItem { BarIndex = index, HistoryItem = this.CashItem[this.CashItem.Count - 1 - index] });
+                    items.Add(new ChartScreenDataItem { BarIndex = index, HistoryItem = this.CashItem[this.CashItem.Count - 1 - index], Chart = this.Chart });
                 return items;
             }
         }

@@ -6,5 +6,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         Absolute,
         Log,
         Relative,
+        True = Absolute,
     }
 }

@@ -9,6 +9,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         {
             this.chart = chart;
             this.TimeStatisticRenderer = new ChartBarStatisticRenderer(chart);
+            this.ClusterChartRenderer = new ClusterChartRenderer(chart);
             this.LeftProfileRenderer = new ChartLeftProfileRenderer(chart);
             this.RightProfileRenderer = new ChartRightProfileRenderer(chart);
             this.StepProfileRenderer1 = new ChartStepProfileRenderer(chart, new Commands.VolumeAnalysis.SetStepProfileVisibilityChartCommand(chart, 1));

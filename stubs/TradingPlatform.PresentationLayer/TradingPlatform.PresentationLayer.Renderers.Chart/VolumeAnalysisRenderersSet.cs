@@ -5,7 +5,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
     public partial class VolumeAnalysisRenderersSet
     {
-        public ChartBaseRenderer ClusterChartRenderer { get; } = new ChartVolumeAnalysisRenderer { Visible = false };
+        public ClusterChartRenderer ClusterChartRenderer { get; }
         public ChartLeftProfileRenderer LeftProfileRenderer { get; }
         public ChartRightProfileRenderer RightProfileRenderer { get; }
         public ChartBarStatisticRenderer TimeStatisticRenderer { get; }
@@ -21,7 +21,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         public ChartVwapRenderer VwapRenderer4 { get; } = new ChartVwapRenderer { Visible = false };
         public ChartVwapRenderer VwapRenderer5 { get; } = new ChartVwapRenderer { Visible = false };
 
-        public bool AllowCluster { get => this.ClusterChartRenderer.Visible; set => this.ClusterChartRenderer.Visible = value; }
+        public bool AllowCluster { get => this.ClusterChartRenderer.Visible; set => this.ShowCluster(value); }
         public bool AllowStepProfile { get => this.StepProfileRenderer1.Visible; set => this.StepProfileRenderer1.Visible = value; }
         public bool AllowLeftProfile { get => this.LeftProfileRenderer.Visible; set => Show(this.LeftProfileRenderer, value); }
         public bool AllowRightProfile { get => this.RightProfileRenderer.Visible; set => Show(this.RightProfileRenderer, value); }

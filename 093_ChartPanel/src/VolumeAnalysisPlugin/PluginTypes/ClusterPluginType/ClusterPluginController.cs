@@ -219,10 +219,10 @@ namespace VolumeAnalysisPlugin.PluginTypes.ClusterPluginType
             var items = new List<ComboItem>();
             // The field list decides both the order and the integer values of the items; each
             // value is the field cast to int, matching the casts used when reading the renderer.
-            var fields = TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisUtils.VolumeAnalysisResultItemFieldTypes(false, false, false, false);
+            var fields = TradingPlatform.BusinessLayer.VolumeAnalysisUtils.VolumeAnalysisResultItemFieldTypes(false, false, false, false);
             for (int i = 0; i < fields.Length; i++)
             {
-                items.Add(new ComboItem(TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisUtils.GetLocalized(fields[i], SymbolVolumeType), (int)fields[i]));
+                items.Add(new ComboItem(TradingPlatform.BusinessLayer.VolumeAnalysisUtils.GetLocalized(fields[i], SymbolVolumeType), (int)fields[i]));
             }
             return items;
         }

@@ -69,14 +69,14 @@ abstract class ClusterColoringType : IThemeChanged, ICustomizable, IDisposable
     /// <summary>
     /// Calculate foreground based on volume
     /// </summary>
-    internal virtual Color GetVolumeTextColor(long value, double maxVolume, double maxDelta, int side)
+    internal virtual Color GetLeftColor(long value, double maxVolume, double maxDelta, int side)
     {
         return Color.Empty;
     }
     /// <summary>
     /// Calculate background based on volume
     /// </summary>
-    internal virtual Color GetColoringColor(long value, double maxVolume, double maxDelta, int side)
+    internal virtual Color GetRightColor(long value, double maxVolume, double maxDelta, int side)
     {
         return Color.Empty;
     }

@@ -27,7 +27,7 @@ abstract class DefaultClusterColoringType : ClusterColoringType
     /// so lookups by these names never throw.
     /// </summary>
     protected readonly Dictionary<string, List<ColorLevel>> _levelList;
-    protected abstract ClusterCustomColoringLevel GetColoringLevels(long value, double maxVolume, double maxDelta, int side);
+    protected abstract ClusterCustomColoringLevel FindLevel(long value, double maxVolume, double maxDelta, int side);
 
     protected virtual string FirstGroupSeparatorText => loc.key(Res.L);
     protected virtual string SecondGroupSeparatorText => loc.key(Res.LX);
@@ -245,9 +245,9 @@ abstract class DefaultClusterColoringType : ClusterColoringType
     /// <summary>
     /// Level text color when a level matches, otherwise the default text color.
     /// </summary>
-    internal override Color GetVolumeTextColor(long value, double maxVolume, double maxDelta, int side = 0)
+    internal override Color GetLeftColor(long value, double maxVolume, double maxDelta, int side = 0)
     {
-        var resultColor = GetColoringLevels(value, maxVolume, maxDelta, side);
+        var resultColor = FindLevel(value, maxVolume, maxDelta, side);
 
         if (resultColor != null)
         {
@@ -257,9 +257,9 @@ abstract class DefaultClusterColoringType : ClusterColoringType
         return DefaultTextColor;
     }
 
-    internal override Color GetColoringColor(long value, double maxVolume, double maxDelta, int side = 0)
+    internal override Color GetRightColor(long value, double maxVolume, double maxDelta, int side = 0)
     {
-        var resultColor = GetColoringLevels(value, maxVolume, maxDelta, side);
+        var resultColor = FindLevel(value, maxVolume, maxDelta, side);
 
         if (resultColor != null)
         {

@@ -5,8 +5,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
     using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnalysis;
     using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.Chart;
     using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.Chart.Utils;
-    using TradingPlatform.PresentationLayer.Renderers.Chart.ClusterColoring;
-    using TradingPlatform.PresentationLayer.Renderers.Chart.ClusterData;
+    using global::ClusterColoring;
+    using global::ClusterData;
     using System;
     using System.Collections.Generic;
     using System.Drawing;
@@ -162,7 +162,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                     // loaded. Otherwise the rebuild is left to later recalculation.
                     if (_chart?.MainCashItemSeries?.CashItem?.historicalData != null && Visible)
                     {
-                        _storage?.Refresh(_chart?.MainCashItemSeries?.CashItem?.historicalData);
+                        _storage?.Update(_chart?.MainCashItemSeries?.CashItem?.historicalData);
                     }
                 }
                 SetupDataSources();
@@ -402,7 +402,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             _imbalanceManager = new ImbalanceManager();
             // A symbol change in the imbalance manager only raises a flag. The actual
             // recalculation happens later, in RendererOnHistoryPreloadingCompleted.
-            _imbalanceManager.OnUpdateObject(new Action(OnSymbolInvalidate));
+            _imbalanceManager.SettingsChanged += OnSymbolInvalidate;
 
             _storage = new VADataStorage(_imbalanceManager);
             ImbalancePOCType = ImbalancePOCType.D3AsAZero;
@@ -655,7 +655,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                     {
                         // A bar with no cached imbalance data keeps null, and its levels then draw
                         // without imbalance styling.
-                        _storage.ImbalanceDataCollection.TryGetValue(cashItem[i].Time, out imbalanceData);
+                        _storage.BarCaches.TryGetValue(cashItem[i].Time, out imbalanceData);
                     }
 
                     this.DrawCluster(gr,
@@ -1308,7 +1308,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             var topY = (int)window.PointsConverter.GetScreenYFast(zone.TopPrice, heightConstant) - d180 + 1;
             var bottomY = (int)window.PointsConverter.GetScreenYFast(zone.BottomPrice, heightConstant) + d180;
 
-            var left = (int)(window.PointsConverter.GetScreenX(zone.LeftTime) + barW + 6);
+            var left = (int)(window.PointsConverter.GetScreenX(zone.LeftTime, null) + barW + 6);
 
             // Zones starting left of the window begin off-screen, so no left edge shows.
             if (window.ClientRectangle.Left > left)
@@ -1325,7 +1325,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             }
             else
             {
-                right = (int)window.PointsConverter.GetScreenX(zone.RightTime) + 5;
+                right = (int)window.PointsConverter.GetScreenX(zone.RightTime, null) + 5;
             }
 
             var width = right - left;
@@ -1423,7 +1423,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
             if (DataSourceMode == ClusterChartRendererDataSourceMode.ImbalanceView && Visible)
             {
-                _storage?.Refresh(_chart.MainCashItemSeries.CashItem.historicalData);
+                _storage?.Update(_chart.MainCashItemSeries.CashItem.historicalData);
             }
         }
 
@@ -1451,7 +1451,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                 for (int i = _storage.LastUpdatedBarIndex; i < _chart.MainCashItemSeries.CashItem.historicalData.Count; i++)
                 {
                     IHistoryItem hi = _chart.MainCashItemSeries.CashItem.historicalData[i, SeekOriginHistory.Begin];
-                    _storage.ProcessBar(hi, prevHi, i, false);
+                    _storage.Update(hi, prevHi, i, false);
                     prevHi = hi;
                 }
             }
@@ -1514,7 +1514,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                 // the key is expected to be there.
                 var value = volumeAnalysisData.VolumeAnalysisData.PriceLevels[price].GetValue(field);
                 var greateValue = GetGreateValue(field, value, volumeAnalysisData.UtcTimeTicks);
-                return _customColoring.GetBrushForValue(volumeAnalysisData.UtcTimeTicks, value, greateValue, 0);
+                return _customColoring.GetRightBrush(volumeAnalysisData.UtcTimeTicks, value, greateValue, 0);
             }
 
             return _clusterRegularBrush;
@@ -1674,7 +1674,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                     greateValue = firstDataSource ? volumeAnalysisData.DeltaMax : volumeAnalysisData.DeltaMaxDataSource2;
                     calcValue = item.GetValue(field);
                     double greateValue2 = GetGreateValue(field, calcValue, volumeAnalysisData.UtcTimeTicks);
-                    clr = _customColoring.GetColor(volumeAnalysisData.UtcTimeTicks, calcValue, greateValue2, 0);
+                    clr = _customColoring.GetRightColor(volumeAnalysisData.UtcTimeTicks, calcValue, greateValue2, 0);
 
                     // Row mode makes the range collapse to the value, which skips shading below,
                     // so the custom colour is used unchanged.
@@ -1833,7 +1833,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
                 settingItems.AddRange(_realTimeCalculation.GetFirstColoringModesSettings(relationCustom3, backGroundGroup));
 
-                settingItems.AddRange(_customColoring.GetBackGroundsCustomColoringSettings(relationCustom2, relationCustom, relationCustom3, backGroundGroup));
+                settingItems.AddRange(_customColoring.GetSettings(relationCustom2, relationCustom, relationCustom3, backGroundGroup));
 
                 // Fresh separator groups on each read place the imbalance settings between the
                 // background group (20) and the maximum group (30).
@@ -1945,7 +1945,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                 var lines = new SettingItemSeparatorGroup(string.Empty, 50);
 
                 settingItems.Add(new SettingItemLineOptions(g.pe.쒤쒹(),
-                new TradingPlatform.BusinessLayer.Utils.LineOptions()
+                new LineOptions()
                 {
                     Color = GridColor,
                     LineStyle = GridStyle,
@@ -2082,7 +2082,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
                 if (settings.TryGetValue(g.pe.쒤쒹(), out var settingItemLines5))
                 {
-                    var lines = (TradingPlatform.BusinessLayer.Utils.LineOptions)settingItemLines5.Value;
+                    var lines = (LineOptions)settingItemLines5.Value;
 
                     this.GridColor = lines.Color;
                     this.GridStyle = lines.LineStyle;

@@ -1,0 +1,12 @@
+namespace ImbalancesClusterChart.Common;
+
+/// <summary>
+/// Which part of a later bar ends an imbalance zone that it reaches (missing from the repo): its whole range (the zone
+/// calculator's 쒄쒢), or its body.
+/// </summary>
+enum IntersectionType
+{
+    Rectangle,
+    Circle,
+    쒄쒢 = Rectangle,
+}
