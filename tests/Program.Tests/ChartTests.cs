@@ -106,6 +106,53 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void DomSurfaceKeepsTheBookEachTickFitsItsPricesAndItsGapsRendererMarksATickWithoutABook()
+        {
+            var vendor = new BookVendor();
+            string name = "surface " + Guid.NewGuid().ToString("N");
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => vendor);
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
+            Assert.True(connection.Connect().Success);
+            var chart = new DomSurfaceChart(null, null, null);
+            chart.Model.Symbol = Core.Instance.Symbols.First(s => s.Connection == connection);
+            chart.RefreshChart();
+            var data = (DomSurfaceHistoricalData)chart.MainCashItemSeries.CashItem.historicalData;
+
+            // A snapshot of the book, a tick without a book (a gap), and the book again.
+            vendor.Book((QuotePriceType.Bid, 99, 5), (QuotePriceType.Bid, 98, 2), (QuotePriceType.Ask, 101, 3));
+            data.OnTimerTick();
+            vendor.Book();
+            data.OnTimerTick();
+            vendor.Book((QuotePriceType.Bid, 99, 1), (QuotePriceType.Ask, 100, 4), (QuotePriceType.Ask, 102, 6));
+            data.OnTimerTick();
+            var items = data.Cast<DomSurfaceHistoryItem>().ToArray();
+            Assert.Equal(new[] { false, true, false }, items.Select(i => i.Gap));
+            Assert.Equal(new[] { 99d, 98 }, items[0].Bids.Select(b => b.Price));
+            Assert.Equal(new[] { 0, 1, 2 }, chart.MainCashItemSeries.FIndexList);
+
+            // The window fits the prices from the lowest bid to the highest ask that it shows.
+            chart.MainWindow.AutoFit();
+            Assert.Equal((98d, 102d), (chart.MainWindow.FminFloatY, chart.MainWindow.FmaxFloatY));
+
+            // The newest snapshot is at the right edge, a bar of 8 px each: the gap's column (18 px, ending at its bar's
+            // right edge) is filled, the bars beside it aren't.
+            chart.MainWindow.Width = 800;
+            using var bitmap = new System.Drawing.Bitmap(800, 400);
+            using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
+            {
+                graphics.Clear(System.Drawing.Color.White);
+                var gaps = new DomSurfaceGapsRenderer();
+                gaps.Localize();
+                gaps.Draw(graphics, chart.MainWindow, chart.windowsContainer, new ChartRendererDrawingAdvancedParams { TerceraChart = chart });
+            }
+            var back = Application.Instance.Themes.SelectedTheme.SecondaryBackColor.ToArgb();
+            Assert.Equal(back, bitmap.GetPixel(777, 399).ToArgb());
+            Assert.Equal(System.Drawing.Color.White.ToArgb(), bitmap.GetPixel(770, 399).ToArgb());
+            Assert.Equal(System.Drawing.Color.White.ToArgb(), bitmap.GetPixel(795, 399).ToArgb());
+            connection.Disconnect();
+        }
+
+        [Fact]
         public void AddOverlayScreenAddsAnOverlayOnlyOnceItHasASymbol()
         {
             int added = 0;

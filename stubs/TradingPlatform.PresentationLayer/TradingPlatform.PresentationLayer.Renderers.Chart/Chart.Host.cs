@@ -31,10 +31,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         public List<ChartIndicatorRenderer> IndicatorRenderers { get; } = new List<ChartIndicatorRenderer>();
 
-        public ChartCashItemSeries MainCashItemSeries { get; private set; }
+        public ChartCashItemSeries MainCashItemSeries { get; protected set; }
 
         /// <summary>Loads the symbol's history again (a day back when the model has no range).</summary>
-        public void RefreshChart(bool reloadHistory = true)
+        public virtual void RefreshChart(bool reloadHistory = true)
         {
             if (this.Model.Symbol == null || this.Model.Aggregation == null || !reloadHistory && this.MainCashItemSeries != null)
                 return;
@@ -42,6 +42,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             var history = this.Model.Symbol.GetHistory(this.Model.Aggregation, from, this.Model.Range?.To ?? default);
             this.MainCashItemSeries?.CashItem.historicalData.Dispose();
             this.MainCashItemSeries = new ChartCashItemSeries(new CashItem(history)) { Chart = this };
+            this.CallReplaceCacheItemSeries();
         }
     }
 }

@@ -10,9 +10,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
     {
         private ChartWindow mainWindow;
 
-        public ChartWindow MainWindow => this.mainWindow ??= new ChartWindow(this);
+        public ChartWindow MainWindow => this.mainWindow ??= this.CreateMainWindow();
 
-        public ChartWindowsContainer windowsContainer => new ChartWindowsContainer(this);
+        public ChartWindowsContainer windowsContainer => this.CreateWindowsContainer();
 
         public double i1 { get; private set; }
 

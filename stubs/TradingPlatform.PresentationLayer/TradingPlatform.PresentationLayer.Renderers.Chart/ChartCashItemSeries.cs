@@ -10,7 +10,5 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         public ChartCashItemSeries(CashItem cashItem) => this.CashItem = cashItem;
 
         public CashItem CashItem { get; }
-
-        public List<int> FIndexList => Enumerable.Range(0, this.CashItem.Count).ToList();
     }
 }

@@ -11,9 +11,11 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         public ChartWindowsContainer(Chart chart) => this.chart = chart;
 
-        public void LayoutWindows()
+        public virtual void LayoutWindows()
         {
             var window = this.chart.MainWindow;
+            if (!this.Rectangle.IsEmpty)
+                window.Width = this.Rectangle.Width;
             if (this.chart.Control != null)
                 window.Height = this.chart.Control.Size.Height;
             this.chart.CheckAndSeti1(this.chart.i1);

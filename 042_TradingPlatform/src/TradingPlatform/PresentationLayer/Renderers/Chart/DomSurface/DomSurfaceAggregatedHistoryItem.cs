@@ -1,6 +1,5 @@
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Utils;
-using TradingPlatform.PresentationLayer.Controls.DomSurface;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Extensions;
 
 #nullable disable

@@ -3,12 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Utils;
-using TradingPlatform.PresentationLayer.Controls.DomSurface;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Extensions;
-using TradingPlatform.PresentationLayer.Renderers.Chart.SuperDom;
-using TradingPlatform.PresentationLayer.Renderers.Dom;
-using TradingPlatform.PresentationLayer.Renderers.DOM;
-using TradingPlatform.PresentationLayer.Renderers.MainDOM;
 
 #nullable disable
 namespace TradingPlatform.PresentationLayer.Renderers.Chart.DomSurface;
