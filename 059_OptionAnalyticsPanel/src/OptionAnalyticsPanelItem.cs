@@ -6,12 +6,15 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Options;
 using TradingPlatform.PresentationLayer.Plugins.WatchlistPanel;
 using TradingPlatform.PresentationLayer.Renderers.Table;
+using 쓠;
+using TradingPlatform.BusinessLayer.Utils;
+using global::OptionAnalyticsPanel.Localization;
 
 namespace OptionAnalyticsPanel
 {
-    class OptionAnalyticsPanelItem: WatchlistPanelItem
+    class OptionAnalyticsPanelItem: global::OptionAnalyticsPanel.InnerRenderers.Items.PaperGroupRendererItem
     {
-        public OptionAnalyticsPanelItem(PaperModifyRequest r, OptionPaperPositionInfo x
+        public OptionAnalyticsPanelItem(PaperModifyRequest r, TradeStatisticsAdditionalInfo x
             , WatchlistPanelButtonAction[] y) : base(r)
         {
             // Without a symbol the request, position info and buttons are never stored. Every
@@ -113,35 +116,35 @@ namespace OptionAnalyticsPanel
                     r = Delta;
                     if (!double.IsNaN(Delta))
                     {
-                        f = Delta.FormatOption();
+                        f = OptionDeskHelper.FormatGreek(Delta);
                     }
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.Gamma:
                     r = Gamma;
                     if (!double.IsNaN(Gamma))
                     {
-                        f = Gamma.FormatOption();
+                        f = OptionDeskHelper.FormatGreek(Gamma);
                     }
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.Theta:
                     r = Theta;
                     if (!double.IsNaN(Theta))
                     {
-                        f = Theta.FormatOption();
+                        f = OptionDeskHelper.FormatGreek(Theta);
                     }
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.Vega:
                     r = Vega;
                     if (!double.IsNaN(Vega))
                     {
-                        f = Vega.FormatOption();
+                        f = OptionDeskHelper.FormatGreek(Vega);
                     }
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.Rho:
                     r = Rho;
                     if (!double.IsNaN(Rho))
                     {
-                        f = Rho.FormatOption();
+                        f = OptionDeskHelper.FormatGreek(Rho);
                     }
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.Exchange:
@@ -166,7 +169,7 @@ namespace OptionAnalyticsPanel
                     }
                     else
                     {
-                        f = Request.Symbol.FormatQuantity(Request.Symbol.LastSize, OptionAnalyticsPanelDefaultValues.DisplayQuantityInLots, OptionAnalyticsPanelDefaultValues.AbbreviateVolumes);
+                        f = Request.Symbol.FormatQuantity(Request.Symbol.LastSize, DisplayQuantityInLots, AbbreviateVolumes);
                     }
 
                     r = Request.Symbol.LastSize;
@@ -218,7 +221,7 @@ namespace OptionAnalyticsPanel
                     }
                     else
                     {
-                        f = Request.Symbol.FormatQuantity(Request.Symbol.BidSize, OptionAnalyticsPanelDefaultValues.DisplayQuantityInLots, OptionAnalyticsPanelDefaultValues.AbbreviateVolumes);
+                        f = Request.Symbol.FormatQuantity(Request.Symbol.BidSize, DisplayQuantityInLots, AbbreviateVolumes);
                     }
 
                     r = Request.Symbol.BidSize;
@@ -242,7 +245,7 @@ namespace OptionAnalyticsPanel
                     }
                     else
                     {
-                        f = Request.Symbol.FormatQuantity(Request.Symbol.AskSize, OptionAnalyticsPanelDefaultValues.DisplayQuantityInLots, OptionAnalyticsPanelDefaultValues.AbbreviateVolumes);
+                        f = Request.Symbol.FormatQuantity(Request.Symbol.AskSize, DisplayQuantityInLots, AbbreviateVolumes);
                     }
 
                     r = Request.Symbol.AskSize;
@@ -344,7 +347,7 @@ namespace OptionAnalyticsPanel
                     }
                     else
                     {
-                        f = Request.Symbol.FormatQuantity(Request.Symbol.Volume, OptionAnalyticsPanelDefaultValues.DisplayQuantityInLots, OptionAnalyticsPanelDefaultValues.AbbreviateVolumes);
+                        f = Request.Symbol.FormatQuantity(Request.Symbol.Volume, DisplayQuantityInLots, AbbreviateVolumes);
                     }
 
                     r = Request.Symbol.Volume;
@@ -356,7 +359,7 @@ namespace OptionAnalyticsPanel
                     }
                     else
                     {
-                        f = Request.Symbol.FormatQuantity(Request.Symbol.OpenInterest, OptionAnalyticsPanelDefaultValues.DisplayQuantityInLots, OptionAnalyticsPanelDefaultValues.AbbreviateVolumes);
+                        f = Request.Symbol.FormatQuantity(Request.Symbol.OpenInterest, DisplayQuantityInLots, AbbreviateVolumes);
                     }
 
                     r = Request.Symbol.OpenInterest;
@@ -403,7 +406,7 @@ namespace OptionAnalyticsPanel
                     if (AdditionalInfo != null && CurrentSymbol != null)
                     {
                         r = AdditionalInfo.OpenQuantity;
-                        f = CurrentSymbol.FormatQuantity(AdditionalInfo.OpenQuantity, OptionAnalyticsPanelDefaultValues.DisplayQuantityInLots, OptionAnalyticsPanelDefaultValues.AbbreviateVolumes);
+                        f = CurrentSymbol.FormatQuantity(AdditionalInfo.OpenQuantity, DisplayQuantityInLots, AbbreviateVolumes);
                     }
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.OpenPrice:
@@ -562,7 +565,7 @@ namespace OptionAnalyticsPanel
                     if (CurrentSymbol != null)
                     {
                         r = Request.TradingQuantity;
-                        f = CurrentSymbol.FormatQuantity(Request.TradingQuantity, OptionAnalyticsPanelDefaultValues.DisplayQuantityInLots, OptionAnalyticsPanelDefaultValues.AbbreviateVolumes);
+                        f = CurrentSymbol.FormatQuantity(Request.TradingQuantity, DisplayQuantityInLots, AbbreviateVolumes);
                     }
                     else
                     {
@@ -640,7 +643,7 @@ namespace OptionAnalyticsPanel
 
         #region Properties
 
-        public OptionPaperPositionInfo AdditionalInfo { get; set; }
+        public TradeStatisticsAdditionalInfo AdditionalInfo { get; set; }
 
 
 

@@ -493,12 +493,12 @@ namespace Program.Tests
         {
             var vendor = new TradingOptionsVendor();
             var (connection, _) = Connect("OptionWatchlistBroker", vendor);
-            var processor = new 쓠.쓠쒞(new PaperRequestManager());
+            var processor = new 쓠.WatchlistOptionAnalyticsProcessor(new PaperRequestManager());
             try
             {
                 var call = Get(connection, "OA-C100");
                 processor.ActiveSymbol = call;
-                processor.쒁();
+                processor.LoadProcessor();
                 var account = Core.Instance.Accounts.Single(a => a.Connection == connection);
                 var leg = new PaperModifyRequest { Symbol = call, Account = account, Side = Side.Buy, Quantity = 2, Price = 5, OrderTypeId = OrderType.Limit, TradingQuantity = 2 };
                 processor.ProcessRequestManageProcess(leg);
@@ -509,7 +509,7 @@ namespace Program.Tests
                 Assert.Equal((leg.UniqueIdHash, 2.0), (vendor.Placed[0].Comment, vendor.Placed[0].Quantity));
 
                 // A trade with that comment counts into the leg; one without a comment, or with another, does not.
-                var tracker = processor.쓀(leg.UniqueIdHash);
+                var tracker = processor.GetRowForRequest(leg.UniqueIdHash);
                 vendor.Push(new MessageTrade { TradeId = "T0", AccountId = "A1", SymbolId = "OA-C100", Side = Side.Buy, Quantity = 7, Price = 4, DateTime = DateTime.UtcNow });
                 vendor.Push(new MessageTrade { TradeId = "T1", AccountId = "A1", SymbolId = "OA-C100", Side = Side.Buy, Quantity = 2, Price = 5, DateTime = DateTime.UtcNow, Comment = "other" });
                 vendor.Push(new MessageTrade { TradeId = "T2", AccountId = "A1", SymbolId = "OA-C100", Side = Side.Buy, Quantity = 2, Price = 5, DateTime = DateTime.UtcNow, Comment = leg.UniqueIdHash });
@@ -519,7 +519,7 @@ namespace Program.Tests
             }
             finally
             {
-                processor.쓺();
+                processor.ResetProcessor();
                 connection.Disconnect();
             }
         }

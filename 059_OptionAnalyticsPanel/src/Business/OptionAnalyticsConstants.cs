@@ -57,5 +57,35 @@ namespace OptionAnalyticsPanel.Business
         internal const string PRICE_FORMAT = nameof(PRICE_FORMAT);
         internal const string REMOVE_POSITION_BUTTON_GLYPH = nameof(REMOVE_POSITION_BUTTON_GLYPH);
         internal const string SETTING_ITEM_COMBOBOX_NAME = nameof(SETTING_ITEM_COMBOBOX_NAME);
+
+        // The option watchlist's texts, setting ids and group key (same: each gives its own name).
+        internal const string ID_LockWatchlist = nameof(ID_LockWatchlist);
+        internal const string ID_ShowWatchlistToolbar = nameof(ID_ShowWatchlistToolbar);
+        internal const string Instrument = nameof(Instrument);
+        internal const string LOC_Analyze = nameof(LOC_Analyze);
+        internal const string LOC_Calculation = nameof(LOC_Calculation);
+        internal const string LOC_Credit = nameof(LOC_Credit);
+        internal const string LOC_Delete_all_row = nameof(LOC_Delete_all_row);
+        internal const string LOC_Locked_title = nameof(LOC_Locked_title);
+        internal const string LOC_No_data_available_to_display = nameof(LOC_No_data_available_to_display);
+        internal const string LOC_Option_watchlist = nameof(LOC_Option_watchlist);
+        internal const string LOC_Populate_and_subscribe_row_prices = nameof(LOC_Populate_and_subscribe_row_prices);
+        internal const string LOC_STEP_1 = nameof(LOC_STEP_1);
+        internal const string LOC_Shift_price_down = nameof(LOC_Shift_price_down);
+        internal const string LOC_Shift_price_up = nameof(LOC_Shift_price_up);
+        internal const string LOC_Show_watchlist_toolbar = nameof(LOC_Show_watchlist_toolbar);
+        internal const string LOC_Subscribe = nameof(LOC_Subscribe);
+        internal const string LOC_Subscribe_leg_prices = nameof(LOC_Subscribe_leg_prices);
+        internal const string LOC_Subscribing = nameof(LOC_Subscribing);
+        internal const string LOC_Subscription = nameof(LOC_Subscription);
+        internal const string LOC_To_load_contract_data_this_windows_need_to_receive_updated_market_data = nameof(LOC_To_load_contract_data_this_windows_need_to_receive_updated_market_data);
+        internal const string LOC_Unlocked_title = nameof(LOC_Unlocked_title);
+        internal const string strategy = nameof(strategy);
+
+        internal static class temp
+        {
+            internal const string empty = nameof(empty);
+            internal const string strategy = nameof(strategy);
+        }
     }
 }

@@ -14,6 +14,7 @@ namespace OptionAnalyticsPanel.Localization
         internal static string Real() => nameof(Real);
         internal static string RealLocalizationContext() => nameof(RealLocalizationContext);
         internal static string Short() => nameof(Short);
+        internal static string Space() => nameof(Space);
         internal static string Ticks() => nameof(Ticks);
         internal static string Yellow() => nameof(Yellow);
     }

@@ -15,8 +15,9 @@ using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using TradingPlatform.PresentationLayer.Plugins.WatchlistPanel;
 using TradingPlatform.PresentationLayer.Renderers.Table;
 using TradingPlatform.PresentationLayer.Renderers.Toolbar;
-using global::OptionAnalyticsPanel.Tools;
-using static global::OptionAnalyticsPanel.Business.OptionAnalyticsConstant;
+using 쓠;
+using global::OptionAnalyticsPanel.Columns.AbstractTabularColumns;
+using static global::OptionAnalyticsPanel.Business.OptionAnalyticsConstants;
 
 namespace OptionAnalyticsPanel.OptionWatchlist;
 
@@ -122,12 +123,12 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
 
             // Locking freezes the table layout and filtering, and disables the subscribe and
             // underlying buttons. Unlocking restores them.
-            this.positionsTable.AllowRowsReordering = !LockWatchlist;
-            this.positionsTable.LockSorting = LockWatchlist;
-            this.positionsTable.AllowColumnsReordering = !LockWatchlist;
-            this.positionsTable.AllowFilter = !LockWatchlist;
-            this.positionsTable.AllowGroupContextMenu = !LockWatchlist;
-            this.positionsTable.AllowHeaderContextMenu = !LockWatchlist;
+            this.PositionsTable.AllowRowsReordering = !LockWatchlist;
+            this.PositionsTable.LockSorting = LockWatchlist;
+            this.PositionsTable.AllowColumnsReordering = !LockWatchlist;
+            this.PositionsTable.AllowFilter = !LockWatchlist;
+            this.PositionsTable.AllowGroupContextMenu = !LockWatchlist;
+            this.PositionsTable.AllowHeaderContextMenu = !LockWatchlist;
 
             this.tbrSubscribeSymbols.Enabled = !LockWatchlist;
             this.tbrCalculateUnderlying.Enabled = !LockWatchlist;
@@ -166,7 +167,7 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
     public override void Initialize()
     {
         // Must be assigned before base.Initialize, which builds the table using these sub columns.
-        this.currentBuySellSubColumns = new OptionWatchlistBuySellColumnContainer();
+        this.ColumnsIds = new OptionTableColumnIds();
         DataObjectFilter = OnDataObject;
         base.Initialize();
         this.cancellationTokenSource = new CancellationTokenSource();
@@ -186,14 +187,14 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
         CreateButtons();
         CreateContextMenuItems();
 
-        this.CustomPluginTitle = new TablePluginTitle(this.positionsTable);
+        this.CustomPluginTitle = new TablePluginTitle(this.PositionsTable);
 
-        this.positionsTable.ShowTotal = true;
-        this.positionsTable.ShowCreatePanelContextMenu = true;
+        this.PositionsTable.ShowTotal = true;
+        this.PositionsTable.ShowCreatePanelContextMenu = true;
 
         // Register event handlers
-        this.positionsTable.OnDoDragDrop += OptionWatchlistPanel_OnDoDragDrop;
-        this.positionsTable.OnSettingsContextMenuClick += OptionWatchlistPanel_OnSettingsHandler;
+        this.PositionsTable.OnDoDragDrop += OptionWatchlistPanel_OnDoDragDrop;
+        this.PositionsTable.OnSettingsContextMenuClick += OptionWatchlistPanel_OnSettingsHandler;
         ShowWatchlistToolbar = true;
     }
 
@@ -208,9 +209,9 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
             // Each action column stores its button action in AdditionalSettings. Click handlers
             // read it from there, and the order must match buttonAction[0..2].
             var buttonAction = new WatchlistPanelButtonAction(false) { Code = templateNames[i] };
-            this.positionsTable.columns[templates[i]].AllowFiltering = false;
-            this.positionsTable.columns[templates[i]].AdditionalSettings = buttonAction;
-            this.positionsTable.columns[templates[i]].ContentAlignment = DataGridViewContentAlignment.MiddleCenter;
+            this.PositionsTable.columns[templates[i]].AllowFiltering = false;
+            this.PositionsTable.columns[templates[i]].AdditionalSettings = buttonAction;
+            this.PositionsTable.columns[templates[i]].ContentAlignment = DataGridViewContentAlignment.MiddleCenter;
             actions.Add(buttonAction);
             buttonAction.CodeChanged += ButtonAction_CodeChanged;
             buttonAction.ButtonTextChanged += ButtonAction_ButtonTextChanged;
@@ -256,7 +257,7 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
         });
         this.toolbarRenderer.AddItem(this.tbrCalculateUnderlying = new ToolBarRendererButtonItem
         {
-            GlyphFont = Resources.Fonts.ChartIconsFont12,
+            GlyphFont = global::TradingPlatform.PresentationLayer.Plugins.Resources.Fonts.ChartIconsFont12,
             Width = 20,
             Height = 20,
             Padding = 5,
@@ -272,7 +273,7 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
             Mode = ToolBarRendererImageButtonItemMode.Image,
             HorizontalAligment = ToolBarRendererBaseItemHorizontalAligment.Right,
             Glyph = "storage//default//images//lock.svg",
-            GlyphFont = Resources.Fonts.IconsFont16,
+            GlyphFont = global::TradingPlatform.PresentationLayer.Plugins.Resources.Fonts.IconsFont16,
         });
 
         this.tbrSubscribeSymbols.OnMouseClick += TbrSubscribeSymbols_OnMouseClick;
@@ -306,91 +307,91 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
             ClickType = default
         };
 
-        this.positionsTable.ContextMenuItems.Remove(this.analysePaperMenuItem);
-        this.positionsTable.ContextMenuItems.Remove(this.removePaperMenuItem);
+        this.PositionsTable.ContextMenuItems.Remove(this.analysePaperMenuItem);
+        this.PositionsTable.ContextMenuItems.Remove(this.removePaperMenuItem);
 
-        this.positionsTable.ContextMenuItems.Add(new NativeMenuSeparator());
-        this.positionsTable.ContextMenuItems.Add(this.subscribeStrategyMenuItem);
-        this.positionsTable.ContextMenuItems.Add(new NativeMenuSeparator());
-        this.positionsTable.ContextMenuItems.Add(this.subscribeWatchlistMenuItem);
-        this.positionsTable.ContextMenuItems.Add(this.removePaperMenuItem);
-        this.positionsTable.ContextMenuItems.Add(this.analyseStrategyMenuItem);
-        this.positionsTable.ContextMenuItems.Add(this.lockWatchlistMenuItem);
+        this.PositionsTable.ContextMenuItems.Add(new NativeMenuSeparator());
+        this.PositionsTable.ContextMenuItems.Add(this.subscribeStrategyMenuItem);
+        this.PositionsTable.ContextMenuItems.Add(new NativeMenuSeparator());
+        this.PositionsTable.ContextMenuItems.Add(this.subscribeWatchlistMenuItem);
+        this.PositionsTable.ContextMenuItems.Add(this.removePaperMenuItem);
+        this.PositionsTable.ContextMenuItems.Add(this.analyseStrategyMenuItem);
+        this.PositionsTable.ContextMenuItems.Add(this.lockWatchlistMenuItem);
     }
 
     #region Override Methods
     protected override void InitializeTableColumns()
     {
-        this.positionsTable.Initialize(new OptionAnalyticsPanleRow(null, null, null));
+        this.PositionsTable.Initialize(new OptionAnalyticsPanelItem(null, null, null));
 
-        this.positionsTable.columns[COLUMN_DE].ShowTotal = true;
-        this.positionsTable.columns[COLUMN_D].ShowTotal = true;
-        this.positionsTable.columns[COLUMN_G].ShowTotal = true;
-        this.positionsTable.columns[COLUMN_V].ShowTotal = true;
-        this.positionsTable.columns[COLUMN_R].ShowTotal = true;
-        this.positionsTable.columns[COLUMN_B].ShowTotal = true;
-        this.positionsTable.columns[COLUMN_T].ShowTotal = true;
-        this.positionsTable.columns[COLUMN_AVGBLD].ShowTotal = true;
-        this.positionsTable.columns[COLUMN_AVGSLD].ShowTotal = true;
-        this.positionsTable.columns[COLUMN_BLD].ShowTotal = true;
-        this.positionsTable.columns[COLUMN_SLD].ShowTotal = true;
-        this.positionsTable.columns[COLUMN_IMPLIED_VOLATILITY].ShowTotal = true;
-        this.positionsTable.columns[COLUMN_PNL_COST].ShowTotal = true;
-        this.positionsTable.columns[COLUMN_PNL_COST_PERCENT].ShowTotal = true;
+        this.PositionsTable.columns[COLUMN_DE].ShowTotal = true;
+        this.PositionsTable.columns[COLUMN_D].ShowTotal = true;
+        this.PositionsTable.columns[COLUMN_G].ShowTotal = true;
+        this.PositionsTable.columns[COLUMN_V].ShowTotal = true;
+        this.PositionsTable.columns[COLUMN_R].ShowTotal = true;
+        this.PositionsTable.columns[COLUMN_B].ShowTotal = true;
+        this.PositionsTable.columns[COLUMN_T].ShowTotal = true;
+        this.PositionsTable.columns[COLUMN_AVGBLD].ShowTotal = true;
+        this.PositionsTable.columns[COLUMN_AVGSLD].ShowTotal = true;
+        this.PositionsTable.columns[COLUMN_BLD].ShowTotal = true;
+        this.PositionsTable.columns[COLUMN_SLD].ShowTotal = true;
+        this.PositionsTable.columns[COLUMN_IMPLIED_VOLATILITY].ShowTotal = true;
+        this.PositionsTable.columns[COLUMN_PNL_COST].ShowTotal = true;
+        this.PositionsTable.columns[COLUMN_PNL_COST_PERCENT].ShowTotal = true;
 
-        this.positionsTable.columns[COLUMN_IMPLIED_VOLATILITY].TotalType = AdvancedDataGridViewTextBoxColumnTotalType.Sum;
-        this.positionsTable.columns[COLUMN_PNL_COST].TotalType = AdvancedDataGridViewTextBoxColumnTotalType.Sum;
-        this.positionsTable.columns[COLUMN_PNL_COST_PERCENT].TotalType = AdvancedDataGridViewTextBoxColumnTotalType.Sum;
-        this.positionsTable.columns[COLUMN_DE].TotalType = AdvancedDataGridViewTextBoxColumnTotalType.Sum;
-        this.positionsTable.columns[COLUMN_D].TotalType = AdvancedDataGridViewTextBoxColumnTotalType.Sum;
-        this.positionsTable.columns[COLUMN_G].TotalType = AdvancedDataGridViewTextBoxColumnTotalType.Sum;
-        this.positionsTable.columns[COLUMN_V].TotalType = AdvancedDataGridViewTextBoxColumnTotalType.Sum;
-        this.positionsTable.columns[COLUMN_R].TotalType = AdvancedDataGridViewTextBoxColumnTotalType.Sum;
+        this.PositionsTable.columns[COLUMN_IMPLIED_VOLATILITY].TotalType = AdvancedDataGridViewTextBoxColumnTotalType.Sum;
+        this.PositionsTable.columns[COLUMN_PNL_COST].TotalType = AdvancedDataGridViewTextBoxColumnTotalType.Sum;
+        this.PositionsTable.columns[COLUMN_PNL_COST_PERCENT].TotalType = AdvancedDataGridViewTextBoxColumnTotalType.Sum;
+        this.PositionsTable.columns[COLUMN_DE].TotalType = AdvancedDataGridViewTextBoxColumnTotalType.Sum;
+        this.PositionsTable.columns[COLUMN_D].TotalType = AdvancedDataGridViewTextBoxColumnTotalType.Sum;
+        this.PositionsTable.columns[COLUMN_G].TotalType = AdvancedDataGridViewTextBoxColumnTotalType.Sum;
+        this.PositionsTable.columns[COLUMN_V].TotalType = AdvancedDataGridViewTextBoxColumnTotalType.Sum;
+        this.PositionsTable.columns[COLUMN_R].TotalType = AdvancedDataGridViewTextBoxColumnTotalType.Sum;
 
-        this.positionsTable.GroupRowCellsEditingInfo[COLUMN_STEP] = new TableEditingInfo
+        this.PositionsTable.GroupRowCellsEditingInfo[COLUMN_STEP] = new TableEditingInfo
         {
             ControlType = ControlType.Button,
         };
-        this.positionsTable.GroupRowCellsEditingInfo[COLUMN_SUBSCRIBE] = new TableEditingInfo
+        this.PositionsTable.GroupRowCellsEditingInfo[COLUMN_SUBSCRIBE] = new TableEditingInfo
         {
             ControlType = ControlType.Button,
             ButtonColor = TableEditingInfoButtonColor.Red
         };
-        this.positionsTable.GroupRowCellsEditingInfo[COLUMN_BOOK] = new TableEditingInfo
+        this.PositionsTable.GroupRowCellsEditingInfo[COLUMN_BOOK] = new TableEditingInfo
         {
             ControlType = ControlType.Button,
             ButtonColor = TableEditingInfoButtonColor.Green
         };
-        this.positionsTable.GroupRowCellsEditingInfo[COLUMN_ACTION_BUTTONS_1] = new TableEditingInfo
+        this.PositionsTable.GroupRowCellsEditingInfo[COLUMN_ACTION_BUTTONS_1] = new TableEditingInfo
         {
             ControlType = ControlType.Button,
         };
-        this.positionsTable.GroupRowCellsEditingInfo[COLUMN_ACTION_BUTTONS_2] = new TableEditingInfo
+        this.PositionsTable.GroupRowCellsEditingInfo[COLUMN_ACTION_BUTTONS_2] = new TableEditingInfo
         {
             ControlType = ControlType.Button,
         };
-        this.positionsTable.GroupRowCellsEditingInfo[COLUMN_ACTION_BUTTONS_3] = new TableEditingInfo
+        this.PositionsTable.GroupRowCellsEditingInfo[COLUMN_ACTION_BUTTONS_3] = new TableEditingInfo
         {
             ControlType = ControlType.Button,
         };
 
-        this.positionsTable.columns[COLUMN_ACTION_BUTTONS_1].AllowFiltering = false;
-        this.positionsTable.columns[COLUMN_ACTION_BUTTONS_2].AllowFiltering = false;
-        this.positionsTable.columns[COLUMN_ACTION_BUTTONS_3].AllowFiltering = false;
-        this.positionsTable.columns[COLUMN_SUBSCRIBE].AllowFiltering = false;
-        this.positionsTable.columns[COLUMN_BOOK].AllowFiltering = false;
+        this.PositionsTable.columns[COLUMN_ACTION_BUTTONS_1].AllowFiltering = false;
+        this.PositionsTable.columns[COLUMN_ACTION_BUTTONS_2].AllowFiltering = false;
+        this.PositionsTable.columns[COLUMN_ACTION_BUTTONS_3].AllowFiltering = false;
+        this.PositionsTable.columns[COLUMN_SUBSCRIBE].AllowFiltering = false;
+        this.PositionsTable.columns[COLUMN_BOOK].AllowFiltering = false;
 
-        this.positionsTable.columns[COLUMN_ACTION_BUTTONS_1].UseSorting = false;
-        this.positionsTable.columns[COLUMN_ACTION_BUTTONS_2].UseSorting = false;
-        this.positionsTable.columns[COLUMN_ACTION_BUTTONS_3].UseSorting = false;
-        this.positionsTable.columns[COLUMN_SUBSCRIBE].UseSorting = false;
-        this.positionsTable.columns[COLUMN_BOOK].UseSorting = false;
+        this.PositionsTable.columns[COLUMN_ACTION_BUTTONS_1].UseSorting = false;
+        this.PositionsTable.columns[COLUMN_ACTION_BUTTONS_2].UseSorting = false;
+        this.PositionsTable.columns[COLUMN_ACTION_BUTTONS_3].UseSorting = false;
+        this.PositionsTable.columns[COLUMN_SUBSCRIBE].UseSorting = false;
+        this.PositionsTable.columns[COLUMN_BOOK].UseSorting = false;
         
-        this.positionsTable.columns[COLUMN_ACTION_BUTTONS_1].ContentAlignment = DataGridViewContentAlignment.MiddleCenter;
-        this.positionsTable.columns[COLUMN_ACTION_BUTTONS_2].ContentAlignment = DataGridViewContentAlignment.MiddleCenter;
-        this.positionsTable.columns[COLUMN_ACTION_BUTTONS_3].ContentAlignment = DataGridViewContentAlignment.MiddleCenter;
-        this.positionsTable.columns[COLUMN_SUBSCRIBE].ContentAlignment = DataGridViewContentAlignment.MiddleCenter;
-        this.positionsTable.columns[COLUMN_BOOK].ContentAlignment = DataGridViewContentAlignment.MiddleCenter;
+        this.PositionsTable.columns[COLUMN_ACTION_BUTTONS_1].ContentAlignment = DataGridViewContentAlignment.MiddleCenter;
+        this.PositionsTable.columns[COLUMN_ACTION_BUTTONS_2].ContentAlignment = DataGridViewContentAlignment.MiddleCenter;
+        this.PositionsTable.columns[COLUMN_ACTION_BUTTONS_3].ContentAlignment = DataGridViewContentAlignment.MiddleCenter;
+        this.PositionsTable.columns[COLUMN_SUBSCRIBE].ContentAlignment = DataGridViewContentAlignment.MiddleCenter;
+        this.PositionsTable.columns[COLUMN_BOOK].ContentAlignment = DataGridViewContentAlignment.MiddleCenter;
     }
 
     public override void Populate(PluginParameters args = null)
@@ -402,9 +403,9 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
 
         ProcessingText = string.Empty;
         execMethodCancellationTokenResource();
-        this.positionsTable.ClearAll();
-        Processor?.CalculateForAll();
-        this.positionsTable.Regroup();
+        this.PositionsTable.ClearAll();
+        Processor?.ClearStrategyGroups();
+        this.PositionsTable.Regroup();
     }
 
     protected override void OnLayoutUpdated()
@@ -412,8 +413,8 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
         base.OnLayoutUpdated();
 
         // Reserves 30 pixels at the top for the toolbar when it is shown.
-        if (this.positionsTable != null)
-            this.positionsTable.Layout.Margin = NonClientMargin.AddTop(ShowWatchlistToolbar ? 30 : 0);
+        if (this.PositionsTable != null)
+            this.PositionsTable.Layout.Margin = NonClientMargin.AddTop(ShowWatchlistToolbar ? 30 : 0);
 
         if (this.toolbarRenderer != null)
         {
@@ -430,11 +431,11 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
     {
         base.Localize();
 
-        if (this.positionsTable != null)
+        if (this.PositionsTable != null)
         {
-            this.positionsTable.Localize(PluginInfo.FolderName);
-            this.positionsTable.NoDataMessage = loc._(LOC_No_data_available_to_display, null, Instrument);
-            this.positionsTable.NoDataComment = loc._(LOC_To_load_contract_data_this_windows_need_to_receive_updated_market_data, null, Instrument);
+            this.PositionsTable.Localize(PluginInfo.FolderName);
+            this.PositionsTable.NoDataMessage = loc._(LOC_No_data_available_to_display, null, Instrument);
+            this.PositionsTable.NoDataComment = loc._(LOC_To_load_contract_data_this_windows_need_to_receive_updated_market_data, null, Instrument);
         }
         if (this.subscribeWatchlistMenuItem != null)
             this.subscribeWatchlistMenuItem.Text = loc._(LOC_Populate_and_subscribe_row_prices, null, Instrument);
@@ -489,7 +490,7 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
             panelSettings.Add(new SettingItemGroup(LOC_Calculation, calculationSettings, 10));
 
             // Table settings
-            panelSettings.AddRange(this.positionsTable.Settings);
+            panelSettings.AddRange(this.PositionsTable.Settings);
 
             // Watchlist toolbar
             panelSettings.Add(new SettingItemBoolean(ID_ShowWatchlistToolbar, ShowWatchlistToolbar, 150)
@@ -512,7 +513,7 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
         set
         {
             base.Settings = value;
-            this.positionsTable.Settings = value;
+            this.PositionsTable.Settings = value;
 
             // Captures the action button codes before the new settings are applied. Comparing them
             // afterward lets the table redraw every item only when a code actually changed.
@@ -542,11 +543,11 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
 
             var actionButtonCode = string.Join(",", this.buttonAction.Select(x => x.Code).ToArray());
             if (button1Code != actionButtonCode)
-                this.positionsTable.UpdateAllItems();
+                this.PositionsTable.UpdateAllItems();
         }
     }
 
-    internal override OptionAnalyticsPanelItem GetRequestAnalysis(PaperModifyRequest request)
+    internal override OptionAnalyticsPanelItem GetPaperPositionTableItem(PaperModifyRequest request)
     {
         // Fake symbols are replaced with the real symbol looked up from their info, so that the
         // default account and quotes resolve.
@@ -554,7 +555,7 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
             request.Symbol = Core.Instance.GetSymbol(request.Symbol.CreateInfo());
 
         request.Account = request.Symbol.GetDefaultAccount();
-        return new OptionAnalyticsPanleRow(request,
+        return new OptionAnalyticsPanelItem(request,
             this.watchlistProcessor.GetRowForRequest(request.UniqueIdHash), this.buttonAction);
     }
 
@@ -581,7 +582,7 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
 
         this.lockWatchlistMenuItem.Text = LockWatchlist ? loc._(LOC_Unlocked_title, null, Instrument) : loc._(LOC_Locked_title, null, Instrument);
         this.subscribeWatchlistMenuItem.Enabled = !LockWatchlist;
-        this.analyseStrategyMenuItem.Enabled = this.positionsTable.RowsArray.Count > 0 && !LockWatchlist;
+        this.analyseStrategyMenuItem.Enabled = this.PositionsTable.RowsArray.Count > 0 && !LockWatchlist;
         this.excludeFromStrategyMenuItem.Enabled = false;
         this.ungroupStrategyMenuItem.Enabled = false;
         var selectedStrategy = GetSelectedStrategyRequests();
@@ -627,7 +628,7 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
             case COLUMN_G:
             case COLUMN_V:
             case COLUMN_R:
-                return value.Format();
+                return OptionDeskHelper.FormatGreek(value);
 
             case COLUMN_B:
             case COLUMN_T:
@@ -660,7 +661,7 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
                     if (isPriceColumn)
                         return groupRow.ChildRows[0].item.CurrentSymbol.FormatPrice(total);
                     else
-                        return groupRow.ChildRows[0].item.CurrentSymbol.FormatQuantity(total, DisplayQuantityInLots, AbbreviateVolumes);
+                        return groupRow.ChildRows[0].item.CurrentSymbol.FormatQuantity(total, GreeksTableItem.DisplayQuantityInLots, GreeksTableItem.AbbreviateVolumes);
                 }
 
             case COLUMN_BLD:
@@ -759,14 +760,14 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
                     else
                         total = (totalCost / totalQuantity) * (sign < 0 ? -1 : 1);
 
-                    return groupRow.ChildRows[0].item.CurrentSymbol.FormatQuantity(total, DisplayQuantityInLots, AbbreviateVolumes);
+                    return groupRow.ChildRows[0].item.CurrentSymbol.FormatQuantity(total, GreeksTableItem.DisplayQuantityInLots, GreeksTableItem.AbbreviateVolumes);
                 }
 
             case COLUMN_PNL_COST_PERCENT:
-                return value.ToStringMinimal();
+                return OptionsHelper.FormatVolume(value);
 
             default:
-                return value.ToStringMinimal();
+                return OptionsHelper.FormatVolume(value);
         }
     }
 
@@ -780,7 +781,7 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
         if (LockWatchlist)
             return;
 
-        if (item is not OptionAnalyticsPanleRow row)
+        if (item is not OptionAnalyticsPanelItem row)
             return;
 
         switch (index)
@@ -794,7 +795,7 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
                 {
                     // A step edit sets the quantity directly and then recalculates that row.
                     ProcessRequestUpdateQuantity(row.Request, Convert.ToDouble(value));
-                    this.watchlistProcessor.CalculateForRow(row.Request, QuoteAction.Calculate);
+                    this.watchlistProcessor.ProcessRequestManageProcess(row.Request);
                     break;
                 }
 
@@ -811,7 +812,7 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
 
         if (index == COLUMN_ACTION_BUTTONS_1 || index == COLUMN_ACTION_BUTTONS_2 || index == COLUMN_ACTION_BUTTONS_3)
         {
-            if (this.positionsTable.columns[index].AdditionalSettings is WatchlistPanelButtonAction buttonAction)
+            if (this.PositionsTable.columns[index].AdditionalSettings is WatchlistPanelButtonAction buttonAction)
             {
                 if (item is ICurrentSymbol currentSymbol && currentSymbol.CurrentSymbol != null)
                 {
@@ -847,7 +848,7 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
                         row.OnUpdate();
                     }
 
-                    this.positionsTable.UpdateDisplayedRows();
+                    this.PositionsTable.UpdateDisplayedRows();
                 },
                 ClickType = NativeMenuClickType.NoCache,
             });
@@ -871,7 +872,7 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
                         row.OnUpdate();
                     }
 
-                    this.positionsTable.UpdateDisplayedRows();
+                    this.PositionsTable.UpdateDisplayedRows();
                 },
                 ClickType = NativeMenuClickType.NoCache,
             });
@@ -881,7 +882,7 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
         }
         else if (COLUMN_ACTION_BUTTONS_1 == columnIndex || COLUMN_ACTION_BUTTONS_2 == columnIndex || COLUMN_ACTION_BUTTONS_3 == columnIndex)
         {
-            if (this.positionsTable.columns[columnIndex].AdditionalSettings is WatchlistPanelButtonAction buttonAction)
+            if (this.PositionsTable.columns[columnIndex].AdditionalSettings is WatchlistPanelButtonAction buttonAction)
             {
                 var rows = GetGroupStrategyPaperRows(groupRow.GroupValue);
                 // Action buttons on a group act on the synthetic symbol built for the strategy. If
@@ -917,7 +918,7 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
                     for (int i = 0; i < rrows.Count; i++)
                     {
                         var row = rrows[i];
-                        Task.Factory.StartNew(() => { this.watchlistProcessor?.SubscribeAndBook(row.Request, isBooked); });
+                        Task.Factory.StartNew(() => { this.watchlistProcessor?.TransaqPaper(row.Request, isBooked); });
                         // The delay is skipped after the last leg, and also whenever it is below
                         // 10. This means settings from 1 to 9, which the settings minimum allows,
                         // produce no pause at all.
@@ -956,7 +957,7 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
         // The side is always derived from the sign of the new quantity. The base class handling
         // runs only for rows that are not strategy legs.
         request.TradingQuantity = value;
-        request.Side = value.GetSide();
+        request.Side = OptionsHelper.GetSideByQuantity(value);
 
         if (string.IsNullOrEmpty(request.StrategyId))
         {
@@ -1036,7 +1037,7 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
             row.cells[COLUMN_SIDE].QuickTableEditingInfo = null;
         }
 
-        if (row.item is OptionAnalyticsPanleRow optionAnalyticsPanleRow)
+        if (row.item is OptionAnalyticsPanelItem optionAnalyticsPanleRow)
         {
             var runtimeInfo = this.watchlistProcessor.GetRowForRequest(obj.UniqueIdHash);
             if (runtimeInfo != null)
@@ -1124,7 +1125,7 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
     void OptionWatchlistPanel_OnAnalyseStrategy(NativeMenuItem item)
     {
         execMethodCancellationTokenResource();
-        Processor?.CalculateStrategy();
+        Processor?.ClearStrategyGroups();
     }
 
     void OptionWatchlistPanel_OnSettingsHandler()
@@ -1146,7 +1147,7 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
     {
         try
         {
-            foreach (var row in this.positionsTable.RowsArray)
+            foreach (var row in this.PositionsTable.RowsArray)
             {
                 if (row.cells[COLUMN_ACTION_BUTTONS_1].QuickTableEditingInfo != null)
                     row.cells[COLUMN_ACTION_BUTTONS_1].QuickTableEditingInfo.ButtonColor = this.buttonAction[0].ButtonColor;
@@ -1156,7 +1157,7 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
                     row.cells[COLUMN_ACTION_BUTTONS_3].QuickTableEditingInfo.ButtonColor = this.buttonAction[2].ButtonColor;
             }
 
-            this.positionsTable.BGIsDirty();
+            this.PositionsTable.BGIsDirty();
         }
         catch (Exception ex)
         {
@@ -1168,8 +1169,8 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
     {
         try
         {
-            this.positionsTable.UpdateAllItems();
-            this.positionsTable?.BGIsDirty();
+            this.PositionsTable.UpdateAllItems();
+            this.PositionsTable?.BGIsDirty();
         }
         catch (Exception ex)
         {
@@ -1181,12 +1182,12 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
     {
         try
         {
-            for (int i = 0; i < this.positionsTable.RowsArray.Count; i++)
+            for (int i = 0; i < this.PositionsTable.RowsArray.Count; i++)
             {
-                UpdateActionButtonsState(this.positionsTable.RowsArray[i]);
+                UpdateActionButtonsState(this.PositionsTable.RowsArray[i]);
             }
 
-            this.positionsTable.BGIsDirty();
+            this.PositionsTable.BGIsDirty();
         }
         catch (Exception ex)
         {
@@ -1214,7 +1215,7 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
                 // therefore a Buy side.
                 request.Quantity = request.Symbol.MinLot;
                 request.TradingQuantity = request.Symbol.MinLot;
-                request.Side = request.Quantity.GetSide();
+                request.Side = OptionsHelper.GetSideByQuantity(request.Quantity);
 
                 request.OrderTypeId = request.Symbol.GetAlowedOrderTypes(OrderTypeUsage.Order)?.FirstOrDefault(c => c.Behavior == OrderTypeBehavior.Market)?.Id;
                 if (request.Symbol.SymbolType == SymbolType.Option)
@@ -1233,7 +1234,7 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
                     request.Price = 0.0;
                 }
 
-                Processor?.CalculateForRow(request, QuoteAction.Book);
+                Processor?.ProcessRequestManageProcess(request);
             }
             UpdateTitle();
 
@@ -1262,7 +1263,7 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
             // Rows dragged out of the panel are copied with a refreshed symbol, and their strategy
             // id and table row link are cleared. The target therefore receives independent single
             // legs.
-            if (data[i] is OptionAnalyticsPanleRow row)
+            if (data[i] is OptionAnalyticsPanelItem row)
                 symbols.Add(new PaperModifyRequest(row.Request) { Symbol = Core.Instance.GetSymbol(row.Request.Symbol.CreateInfo()), StrategyId = null, TestRealTableRowId = null });
         }
         base.DoDragDrop(symbols.ToArray());
@@ -1285,7 +1286,7 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
             // Anything else exposing a symbol goes through the same path as picked symbols.
             if (data is PaperModifyRequest request && request.Symbol != null) // drop from internal
             {
-                Processor.CalculateForRow(request, QuoteAction.Book);
+                Processor.ProcessRequestManageProcess(request);
                 continue;
             }
             if (data is ICurrentSymbol iSymbol && iSymbol.CurrentSymbol != null) // drop from external
@@ -1323,7 +1324,7 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
     {
         if (symbol == null)
         {
-            if (row.item is OptionAnalyticsPanleRow optionAnalyticsPanleRow)
+            if (row.item is OptionAnalyticsPanelItem optionAnalyticsPanleRow)
                 symbol = optionAnalyticsPanleRow.CurrentSymbol;
         }
 
@@ -1383,13 +1384,13 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
     /// Collects the rows whose group column text equals the given group value. The comparison is
     /// ordinal and case-sensitive.
     /// </summary>
-    private List<OptionAnalyticsPanleRow> GetGroupStrategyPaperRows(string groupValue)
+    private List<OptionAnalyticsPanelItem> GetGroupStrategyPaperRows(string groupValue)
     {
-        var rows = new List<OptionAnalyticsPanleRow>();
-        foreach (var row in this.positionsTable.RowsArray)
+        var rows = new List<OptionAnalyticsPanelItem>();
+        foreach (var row in this.PositionsTable.RowsArray)
             if (row is TableRow tableRow)
-                if (tableRow.item is OptionAnalyticsPanleRow optionAnalyticsPanleRow)
-                    if (optionAnalyticsPanleRow.GetCellValue(this.currentBuySellSubColumns.GroupColumnId).Item1.ToString() == groupValue)
+                if (tableRow.item is OptionAnalyticsPanelItem optionAnalyticsPanleRow)
+                    if (optionAnalyticsPanleRow.GetCellValue(this.ColumnsIds.GroupColumnId).Item1.ToString() == groupValue)
                         rows.Add(optionAnalyticsPanleRow);
         return rows;
     }

@@ -14,13 +14,13 @@ namespace 쓠
 	/// Links executed trades to strategy legs by order comment: each order's Comment is set to its
 	/// request's UniqueIdHash, and a trade is passed to the leg tracker stored under that same key.
 	/// </summary>
-	internal class 쓠쒞 : OptionAnalyticsProcessor, ICustomizable
+	internal class WatchlistOptionAnalyticsProcessor : OptionAnalyticsProcessor, ICustomizable
 	{
 		private const string StrategiesGroupName = "Option Watchlist Strategies";
 		protected Dictionary<string, string> commentsById = new Dictionary<string, string>();
 		protected Dictionary<string, TradeStatisticsAdditionalInfo> legTrackers;
 
-		public 쓠쒞(PaperRequestManager manager) : base(manager)
+		public WatchlistOptionAnalyticsProcessor(PaperRequestManager manager) : base(manager)
 		{
 			legTrackers = new Dictionary<string, TradeStatisticsAdditionalInfo>();
 		}
@@ -121,12 +121,12 @@ namespace 쓠
 			}
 		}
 
-		internal void 쒁()
+		internal void LoadProcessor()
 		{
 			Core.Instance.TradeAdded += OnTradeAdded;
 		}
 
-		internal void 쓺()
+		internal void ResetProcessor()
 		{
 			Core.Instance.TradeAdded -= OnTradeAdded;
 		}
@@ -135,7 +135,7 @@ namespace 쓠
 		/// Re-issues a group: trackers for the old legs are removed, the group gets a new
 		/// 20-character trading id, and copied requests are sent under that id.
 		/// </summary>
-		internal void 쓢(string groupId)
+		internal void PlaceStrategy(string groupId)
 		{
 			if (!StrategyGroupsByIDs.TryGetValue(groupId, out var group))
 			{
@@ -164,7 +164,7 @@ namespace 쓠
 			SyncSynthetics(null);
 		}
 
-		internal TradeStatisticsAdditionalInfo 쓀(string id)
+		internal TradeStatisticsAdditionalInfo GetRowForRequest(string id)
 		{
 			if (!legTrackers.TryGetValue(id, out var tracker))
 			{
@@ -245,7 +245,7 @@ namespace 쓠
 				var synthetics = new Dictionary<string, Synthetic>();
 				foreach (var group in StrategyGroupsByIDs.Values)
 				{
-					var name = 쒵(group);
+					var name = GetStrategySyntheticName(group);
 					var items = new List<SyntheticItem>();
 					foreach (var request in group.Requests)
 					{
@@ -312,7 +312,7 @@ namespace 쓠
 		/// The name carries the trading id and group id, so re-issuing a group produces a synthetic
 		/// with a new name.
 		/// </summary>
-		public string 쒵(TradingTempOrderGroup group)
+		public string GetStrategySyntheticName(TradingTempOrderGroup group)
 		{
 			return $"{ax.쓴쒖()}{group.StrategyName}{ax.쓴쓶()}{group.TradingTempId}{ax.쓴쒅()}{group.GroupId}{ax.쓴쓭()}";
 		}

@@ -5,6 +5,7 @@ namespace TradingPlatform.BusinessLayer.Options
     {
         BlackScholesMerton,
         Black,
+        Black76 = Black,
         Binomial
     }
 }

@@ -17,5 +17,7 @@ namespace TradingPlatform.BusinessLayer
         Visibility,
         AtLeastOne = Any,
         And = AllDependenorviFenionsMustBeConnected,
+        /// <summary>Follows the connections that it names.</summary>
+        Advanced = 20,
     }
 }

@@ -29,6 +29,7 @@ namespace TradingPlatform.BusinessLayer
         /// <summary>Hidden by the user (the panel's own setting).</summary>
         ManuallyHidden,
         Level2,
+        Advanced = Level2,
         Enabled,
         ReadOnly,
         Static,

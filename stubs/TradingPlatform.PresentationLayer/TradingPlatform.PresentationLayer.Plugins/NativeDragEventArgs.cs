@@ -3,8 +3,8 @@ namespace TradingPlatform.PresentationLayer.Plugins
 {
     public partial class NativeDragEventArgs
     {
-        public NativeDragEventArgs(object data) => this.Data = data;
+        public NativeDragEventArgs(object[] data) => this.Data = data;
 
-        public object Data { get; }
+        public object[] Data { get; }
     }
 }

@@ -15,7 +15,18 @@ namespace TradingPlatform.PresentationLayer.Plugins.WatchlistPanel
 
         public bool RequireTradingAllowed { get; }
 
-        public string Code { get; set; }
+        public string Code
+        {
+            get => this.code;
+            set
+            {
+                this.code = value;
+                this.CodeChanged?.Invoke();
+                this.ButtonTextChanged?.Invoke();
+            }
+        }
+
+        private string code;
 
         public string LocalizedCode => loc.key(this.Code);
     }
