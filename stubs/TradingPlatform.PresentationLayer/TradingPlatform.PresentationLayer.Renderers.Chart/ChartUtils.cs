@@ -1,16 +1,24 @@
-// Stand-in for the trading platform's API: a colour shaded by a value's place between a smallest and a largest value
-// (the largest gives the colour itself, the smallest none of it).
+// Stand-in for the trading platform's API: the chart's text helpers: a span of time written in its units ("1d 2h 5m 3s",
+// the units that are not zero).
 using System;
-using System.Drawing;
+using System.Collections.Generic;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
     public static partial class ChartUtils
     {
-        public static Color GetLighterColor(double min, double max, double value, Color color)
+        public static string ToTimeSpanString(TimeSpan span, TimeSpanFormat format)
         {
-            double share = max > min ? Math.Clamp((value - min) / (max - min), 0, 1) : 1;
-            return Color.FromArgb((int)Math.Round(color.A * share), color);
+            var parts = new List<string>();
+            if (span.Days != 0)
+                parts.Add(span.Days + "d");
+            if (span.Hours != 0)
+                parts.Add(span.Hours + "h");
+            if (span.Minutes != 0)
+                parts.Add(span.Minutes + "m");
+            if (span.Seconds != 0 || parts.Count == 0)
+                parts.Add(span.Seconds + "s");
+            return string.Join(" ", parts);
         }
     }
 }
