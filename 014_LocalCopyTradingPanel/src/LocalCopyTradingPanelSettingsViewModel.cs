@@ -8,14 +8,14 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using LocalCopyTradingPanel.Models;
-using LocalCopyTradingPanel.ServiceModel;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.DataBinding;
 using TradingPlatform.BusinessLayer.DataBinding.Commands;
 using TradingPlatform.BusinessLayer.DataBinding.Mvvm;
+using BindableAttribute = TradingPlatform.BusinessLayer.DataBinding.BindableAttribute;
 
 namespace LocalCopyTradingPanel {
-    internal class LocalCopyTradingPanelSettingsViewModel: BindableEntity, IDisposable {
+    internal partial class LocalCopyTradingPanelSettingsViewModel: BindableEntity, IDisposable {
         private ObservableCollection<SymbolMapModel> maps;
         private ObservableCollection<DependencyMapModel> dependencyMaps;
         private string warningText;
@@ -54,7 +54,7 @@ namespace LocalCopyTradingPanel {
         private ICommand CancelCommand { get; }
 
         private readonly Action<object> _completeSymbolMap;
-        private LocalCopyTradingPanelSettings _settings;
+        private LocalCopyTradingBotViewModel _settings;
         private Connection _parenorviFenion;
         private Connection _childConnection;
 
@@ -68,7 +68,7 @@ namespace LocalCopyTradingPanel {
             CancelCommand = new BindingCommand(completeSymbolMap);
         }
         
-        public void Initialize(LocalCopyTradingPanelSettings settings) {
+        public void Initialize(LocalCopyTradingBotViewModel settings) {
             _settings = settings;
             _settings.Dependencies.CollectionChanged += Dependencies_CollectionChanged;
             
@@ -199,7 +199,7 @@ namespace LocalCopyTradingPanel {
                 }));
             }
             
-            _settings.Save();
+            _settings.OnSymbolsMapChanged();
             // Closes the screen only after the settings have been saved.
             _completeSymbolMap?.Invoke(null);
         }

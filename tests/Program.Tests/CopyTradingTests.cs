@@ -17,6 +17,10 @@ using TradingPlatform.BusinessLayer.DataBinding;
 using System.Windows.Input;
 using PlatformHost;
 using SyteNoServer;
+using LocalCopyTradingPanel.Models;
+using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
+using TradingPlatform.PresentationLayer.Plugins.ViewControllers.Table;
+using TradingPlatform.PresentationLayer.Plugins.ViewControllers.Table.Abstractions;
 using Xunit;
 
 namespace Program.Tests
@@ -347,6 +351,83 @@ namespace Program.Tests
                 window.Close();
                 if (bot != null)
                     LocalCopyTradingBotRepository.Instance.Remove(bot);
+                connection.Disconnect();
+                server.StopAsync().Wait();
+                audit.StopAsync().Wait();
+            }
+        }
+            [Fact]
+        public void ASymbolMappedOnTheMappingScreenIsWhatTheFollowerTradesForTheLeadsSymbol()
+        {
+            var data = new MarketData
+            {
+                QuoteIntervalMs = 0,
+                Users = { new UserData { UserName = "demo", Password = "key" } },
+                Accounts = { new AccountData { Id = 1, Name = "LEAD", Balance = 20000 }, new AccountData { Id = 2, Name = "FOLLOW", Balance = 20000 } },
+                Contracts =
+                {
+                    new ContractData { Id = "CON.ES.Z26", Name = "ESZ6", TickSize = 0.25, TickValue = 12.5, Quotes = { new QuoteData { Bid = 100, Ask = 100.25 } } },
+                    new ContractData { Id = "CON.NQ.Z26", Name = "NQZ6", TickSize = 0.25, TickValue = 5, Quotes = { new QuoteData { Bid = 200, Ask = 200.25 } } },
+                },
+            };
+            var server = StandInServer.Start(data);
+            var audit = UsersAuditGateway.AuditGateway.Start().App;
+            var registry = new ModuleRegistry();
+            registry.Register(typeof(SyteNo.SyteNo).Assembly);
+            var connection = ConnectionCommands.CreateConnection(registry, "SyteNo", new Dictionary<string, string>
+            {
+                ["Username"] = "demo", ["Password"] = "key", ["ServerAddress"] = StandInServer.Address(server), ["AuditAddress"] = audit.Urls.First(),
+            });
+            Assert.True(connection.Connect().Success);
+            Account Find(string name) => Core.Instance.Accounts.Single(a => a.Connection == connection && a.Name == name);
+            Symbol Symbol(string name) => Core.Instance.Symbols.Single(s => s.Connection == connection && s.Name == name);
+            T ViewModel<T>(NativeWindow w) => (T)w.Plugin.GetType().GetField("_viewModel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(w.Plugin);
+            void Run(object viewModel, string command) => ((ICommand)Binding.Find(viewModel, command).GetValue(viewModel)).Execute(null);
+            Application.Instance.RegisterPlugin(typeof(LocalCopySymbolsMappingScreen));
+            var bot = new 쓠.LocalCopyTradingBot();
+            var botScreen = PluginWindows.Open<LocalCopyTradingBotScreen>(new PluginParameters(Constants.ModeParam, bot)
+                .Add(Constants.OnSaveCallback, new Action<쓠.LocalCopyTradingBot>(LocalCopyTradingBotRepository.Instance.Add)));
+            try
+            {
+                // the bot screen: lead and follower, then its symbols command opens the mapping screen with the bot
+                var settings = ViewModel<쓠.BotSettingsViewModel>(botScreen);
+                settings.Name = "mapped";
+                settings.SelectedConnection = connection.Info;
+                settings.SelectedAccount = Find("LEAD");
+                Run(settings, "addCommand");
+                settings.Dependencies.Single().Account = Find("FOLLOW");
+                Run(settings, "openSymbolsMappingScreenCommand");
+                var screen = Application.Instance.OpenedWindows.Last(w => w.Plugin is LocalCopySymbolsMappingScreen && !w.IsClosed);
+                var mapping = ViewModel<LocalCopyTradingPanelSettingsViewModel>(screen);
+
+                // a map added shows as a column of the table: the user picks its lead symbol and the symbol to trade for it
+                Run(mapping, "addCommand");
+                var table = screen.Browser.ViewControllers.OfType<TableViewController>().Single();
+                var map = table.Columns.OfType<SymbolMapModel>().Single();
+                var follower = table.Rows.OfType<DependencySymbolMapsModel>().Single();
+                Assert.True(SpinWait.SpinUntil(() => !map.IsLoading && !follower.Maps.Single().IsLoading, TimeSpan.FromSeconds(10)));
+                void Pick(ITableDataObject row, string symbol) =>
+                    screen.Browser.RaiseEvent(((ViewController)table.GetCell(row, map)).ElementId + Components.SymbolLookup + "_value", "change", symbol);
+                Pick(table.Rows.First(), "ESZ6");
+                Pick(table.Rows.ElementAt(1), "NQZ6");
+                Assert.Equal((Symbol("ESZ6"), Symbol("NQZ6")), (map.ParentSymbol, map.ChildSymbol));
+                Assert.True(SpinWait.SpinUntil(() => !follower.Maps.Single().IsLoading, TimeSpan.FromSeconds(10)));
+                Run(mapping, "saveCommand");
+                Assert.True(screen.IsClosed);
+
+                // the bot saved and started: the lead's buy of ESZ6 is copied to the follower as NQZ6
+                Run(settings, "command");
+                bot.IsActive = true;
+                WaitUntilCopying(bot);
+                Assert.Equal(TradingOperationResultStatus.Success, Core.Instance.PlaceOrder(new PlaceOrderRequestParameters { Symbol = Symbol("ESZ6"), Account = Find("LEAD"), Side = Side.Buy, Quantity = 2, OrderTypeId = OrderType.Market }).Status);
+                Assert.True(SpinWait.SpinUntil(() => Core.Instance.Positions.Any(p => p.Account == Find("FOLLOW") && p.Symbol == Symbol("NQZ6") && p.Quantity == 2), TimeSpan.FromSeconds(10)));
+                Assert.DoesNotContain(Core.Instance.Positions, p => p.Account == Find("FOLLOW") && p.Symbol == Symbol("ESZ6"));
+            }
+            finally
+            {
+                botScreen.Close();
+                bot.IsActive = false;
+                LocalCopyTradingBotRepository.Instance.Remove(bot);
                 connection.Disconnect();
                 server.StopAsync().Wait();
                 audit.StopAsync().Wait();

@@ -15,6 +15,8 @@ namespace LocalCopyTradingPanel
         public const string TitleSeparator = nameof(TitleSeparator);
         public const string LocalizationContext = nameof(LocalizationContext);
         public const string TemplateLocalCopyTradingDependencyViewPath = nameof(TemplateLocalCopyTradingDependencyViewPath);
+        public const string TemplateTableRowParentSymbol = nameof(TemplateTableRowParentSymbol);
+        public const string TemplateTableRowChildSymbol = nameof(TemplateTableRowChildSymbol);
 
         public static string LocalCopyTradingBotScreenGuid => a.bd.쓺();
         public static string LocalCopySymbolsMappingScreenGuid => a.bd.쒵();

@@ -16,5 +16,10 @@ namespace LocalCopyTradingPanel
         public const string SelectedQuantityMode = Misc.LocalCopyTradingBinding.QUANTITY_MODE;
         public const string SelectedMultiplier = "multiplier";
         public const string DeleteCommand = "deleteCommand";
+        // A symbols map's cells: its lead symbol, whether it (a follower's map: its own symbol) is on, which also
+        // enables its controls, and the symbol that a lookup shows.
+        public const string ParentSymbol = "parentSymbol";
+        public const string Value = "enabled";
+        public const string DataToDisplay = nameof(DataToDisplay);
     }
 }

@@ -1,7 +1,7 @@
 namespace LocalCopyTradingPanel
 {
     /// <summary>
-    /// The names of the view controllers' properties that a follower row binds: each gives its own name.
+    /// The names of the view controllers' properties that a follower row binds: each gives its own name, but a click, which is the button's command.
     /// </summary>
     internal static class Properties
     {
@@ -10,6 +10,8 @@ namespace LocalCopyTradingPanel
         public const string SelectedItem = nameof(SelectedItem);
         public const string Value = nameof(Value);
         public const string Visible = nameof(Visible);
-        public const string Click = nameof(Click);
+        public const string Disabled = nameof(Disabled);
+        // A button's click runs its bound command.
+        public const string Click = "command";
     }
 }

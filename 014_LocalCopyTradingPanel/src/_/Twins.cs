@@ -17,3 +17,10 @@ global using TraderGroup = LocalCopyTradingPanel.Misc.LocalCopyTradingTableItem;
 global using 쓠쒓 = LocalCopyTradingPanel.Models.DependencyAccountModel;
 // The bot screen's view model (its settings of one bot) under the name that the screens call it by.
 global using LocalCopyTradingBotViewModel = 쓠.BotSettingsViewModel;
+// The symbols mapping screen's view model is the settings view model of the symbol maps (of another version: the settings
+// it edits are the bot screen's); a follower's maps stand under the names that the view, the table and that view model use.
+global using LocalCopySymbolsMappingViewModel = LocalCopyTradingPanel.LocalCopyTradingPanelSettingsViewModel;
+global using Dependency = LocalCopyTradingPanel.Models.DependencyAccountModel;
+global using DependencyMapModel = LocalCopyTradingPanel.Models.DependencySymbolMapsModel;
+global using DependencyModelWrapper = LocalCopyTradingPanel.Models.DependencySymbolMapsModel;
+global using SymbolMapChildModel = LocalCopyTradingPanel.Models.DependencySymbolMapsModel;
