@@ -366,8 +366,8 @@ namespace Program.Tests
                 Accounts = { new AccountData { Id = 1, Name = "LEAD", Balance = 20000 }, new AccountData { Id = 2, Name = "FOLLOW", Balance = 20000 } },
                 Contracts =
                 {
-                    new ContractData { Id = "CON.ES.Z26", Name = "ESZ6", TickSize = 0.25, TickValue = 12.5, Quotes = { new QuoteData { Bid = 100, Ask = 100.25 } } },
-                    new ContractData { Id = "CON.NQ.Z26", Name = "NQZ6", TickSize = 0.25, TickValue = 5, Quotes = { new QuoteData { Bid = 200, Ask = 200.25 } } },
+                    new ContractData { Id = "CON.MAP.ES", Name = "ESZ6", TickSize = 0.25, TickValue = 12.5, Quotes = { new QuoteData { Bid = 100, Ask = 100.25 } } },
+                    new ContractData { Id = "CON.MAP.NQ", Name = "NQZ6", TickSize = 0.25, TickValue = 5, Quotes = { new QuoteData { Bid = 200, Ask = 200.25 } } },
                 },
             };
             var server = StandInServer.Start(data);
@@ -401,6 +401,7 @@ namespace Program.Tests
                 var mapping = ViewModel<LocalCopyTradingPanelSettingsViewModel>(screen);
 
                 // a map added shows as a column of the table: the user picks its lead symbol and the symbol to trade for it
+                // (by their ids: other tests' connections have symbols of these names)
                 Run(mapping, "addCommand");
                 var table = screen.Browser.ViewControllers.OfType<TableViewController>().Single();
                 var map = table.Columns.OfType<SymbolMapModel>().Single();
@@ -408,8 +409,8 @@ namespace Program.Tests
                 Assert.True(SpinWait.SpinUntil(() => !map.IsLoading && !follower.Maps.Single().IsLoading, TimeSpan.FromSeconds(10)));
                 void Pick(ITableDataObject row, string symbol) =>
                     screen.Browser.RaiseEvent(((ViewController)table.GetCell(row, map)).ElementId + Components.SymbolLookup + "_value", "change", symbol);
-                Pick(table.Rows.First(), "ESZ6");
-                Pick(table.Rows.ElementAt(1), "NQZ6");
+                Pick(table.Rows.First(), Symbol("ESZ6").Id);
+                Pick(table.Rows.ElementAt(1), Symbol("NQZ6").Id);
                 Assert.Equal((Symbol("ESZ6"), Symbol("NQZ6")), (map.ParentSymbol, map.ChildSymbol));
                 Assert.True(SpinWait.SpinUntil(() => !follower.Maps.Single().IsLoading, TimeSpan.FromSeconds(10)));
                 Run(mapping, "saveCommand");
