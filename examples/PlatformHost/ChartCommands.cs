@@ -19,7 +19,7 @@ namespace PlatformHost
     /// </summary>
     public static class ChartCommands
     {
-        public const string Usage = "chart <vendor> symbol=NAME [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics png=FILE.png] [Setting=value ...]   show a symbol's bars in the chart panel, export them, draw its volume analysis";
+        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics png=FILE.png] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles), export them, draw its volume analysis";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -34,6 +34,7 @@ namespace PlatformHost
             options.Remove("export", out string exportFile);
             options.Remove("va", out string volumeAnalysis);
             options.Remove("png", out string pngFile);
+            options.Remove("panel", out string panelName);
             var minutes = options.Remove("minutes", out string period) ? int.Parse(period, CultureInfo.InvariantCulture) : 0;
             foreach (var offer in registry.Offers.Where(o => o.Kind == "plug-in"))
                 Application.Instance.RegisterPlugin(offer.Type);
@@ -45,7 +46,7 @@ namespace PlatformHost
                 return 1;
             try
             {
-                var window = NativeWindow.Open(typeof(ChartPanel.ChartPanel));
+                var window = NativeWindow.Open(panelName == null ? typeof(ChartPanel.ChartPanel) : PresentationCommands.FindPlugin(registry, panelName));
                 var panel = (ChartPanel.ChartPanel)window.Plugin;
                 if (ranged)
                     panel.HandleLinkingArgument(new ChartPanel.HistoryRangeLinkingScope(), new DateTimeRange(Utc(from), Utc(to)));
@@ -59,6 +60,8 @@ namespace PlatformHost
                 Console.WriteLine($"{symbolName} {chart.Model.Aggregation.Name}: {bars.Count} bars");
                 for (int i = bars.Count - 1; i >= 0; i--)
                     Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0:u} O {1} H {2} L {3} C {4} V {5}", bars[i].TimeLeft, bars[i, PriceType.Open], bars[i, PriceType.High], bars[i, PriceType.Low], bars[i, PriceType.Close], bars[i, PriceType.Volume]));
+                if (chart is TradingPlatform.PresentationLayer.Renderers.Chart.TPO.TPOChart tpoChart)
+                    PrintProfiles(tpoChart);
                 if (exportFile != null)
                     Export(chart, symbolName, Path.GetFullPath(exportFile));
                 if (volumeAnalysis != null)
@@ -68,6 +71,17 @@ namespace PlatformHost
             finally
             {
                 connection.Disconnect();
+            }
+        }
+
+        /// <summary>The TPO chart's profiles: their bars, TPO count, POC and value area, and their letters per price level.</summary>
+        private static void PrintProfiles(TradingPlatform.PresentationLayer.Renderers.Chart.TPO.TPOChart chart)
+        {
+            foreach (var profile in ((TradingPlatform.PresentationLayer.Renderers.Chart.TPO.TPOChartCasheItem)chart.CashItem).Profiles)
+            {
+                Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "Profile {0:u}: bars {1}-{2} TPO {3} POC {4} VA {5}-{6}", profile.StartTime, profile.LeftIndex, profile.RightIndex, profile.TPO, profile.POCLevel, profile.ValueAreaLow, profile.ValueAreaHigh));
+                foreach (var level in profile.Letters.Reverse())
+                    Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0,10} {1}", level.Key, level.Value));
             }
         }
 

@@ -5,17 +5,18 @@ using System.Linq;
 using System.Threading;
 using ChartPanel;
 using ChartPanel.AdditionalScreens;
+using ChartPanel.AdditionalScreens.TPOChartQuickSettingsScreen;
 using ChartPanel.Export;
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.BusinessLayer.Chart;
 using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Plugins;
-using TradingPlatform.PresentationLayer.Plugins.Helpers;
 using TradingPlatform.PresentationLayer.Plugins.Hotkeys;
 using TradingPlatform.PresentationLayer.Plugins.Hotkeys.Custom;
-using TradingPlatform.PresentationLayer.Plugins.KeyboardInput;
 using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.Controller;
 using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.Model;
+using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.View;
 using TradingPlatform.PresentationLayer.Plugins.Resources;
 using TradingPlatform.PresentationLayer.Plugins.Services.Linking;
 using TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models.Scopes;
@@ -68,7 +69,7 @@ namespace TPOChartPanel
 
 		private DateTime lastLicenseCheckTime;
 
-		private 쓺쒹 tpoViewState;
+		private TPOViewState tpoViewState;
 
 		public new static PluginInfo GetInfo()
 		{
@@ -212,7 +213,7 @@ namespace TPOChartPanel
 
 		public TPOChart TPOChart => base.chart as TPOChart;
 
-		internal 쓺쒹 TPOViewState
+		internal TPOViewState TPOViewState
 		{
 			get
 			{
@@ -263,34 +264,34 @@ namespace TPOChartPanel
 				new TPOMUndoLastMergeHotkey(),
 				new TPOResetAllHotkey(),
 				new TPOToggleViewHotkey(),
-				new p(),
-				new q(),
-				new r(),
-				new s(),
-				new t(),
-				new u(),
-				new v(),
-				new w(),
-				new x(),
-				new y(),
-				new 쓖(),
-				new 쓯(),
-				new 쒉(),
-				new 쒜(),
-				new 쒌(),
-				new 쒊(),
-				new 쓏(),
-				new 쒿(),
-				new 쓮(),
-				new 쑾(),
-				new 쓎(),
-				new 쓤(),
-				new 쒮(),
-				new 쒹(),
-				new z(),
-				new aa(),
-				new ab(),
-				new ac(),
+				new KeyBoardAltStopOrderHotkey(),
+				new OnMarketOrderHotkey(),
+				new KeyBoardControlMarketOrderHotkey(),
+				new KeyBoardAltMarketOrderHotkey(),
+				new KeyBoardControlCloseAllPositionsHotkey(),
+				new KeyboardZoomInChartHotkey(),
+				new KeyboardZoomOutChartHotkey(),
+				new KeyboardZoomInChartHotkeyControl(),
+				new KeyboardZoomOutChartHotkeyControl(),
+				new KeyboardZoomInChartHotkeyAlt(),
+				new KeyboardZoomOutChartHotkeyAlt(),
+				new OnCloseAllPositionsHotkey(),
+				new KeyBoardAltCloseAllPositionsHotkey(),
+				new KeyBoardControlLimitOrderHotkey(),
+				new KeyBoardAltLimitOrderHotkey(),
+				new OnLimitOrderHotkey(),
+				new KeyBoardControlCancelAllOrdersHotkey(),
+				new KeyBoardAltCancelAllOrdersHotkey(),
+				new OnCancelAllOrdersHotkey(),
+				new OnKeyboardTradingStateHotkey(),
+				new OnKeyboardTradingStateTPHotkey(),
+				new OnKeyboardTradingStateArmHotkey(),
+				new UpBuy(),
+				new DownSell(),
+				new RemoveStopLossTakeProfitHotkey(),
+				new SetSharedPropertyHotkey(),
+				new ReduceOnlyModeHotkey(),
+				new KeyboardTradingHotkey(),
 				new OEQtyButtonByIndexHotkey(0),
 				new OEQtyButtonByIndexHotkey(1),
 				new OEQtyButtonByIndexHotkey(2),
@@ -360,20 +361,20 @@ namespace TPOChartPanel
 				new PasteAllToolsHotkey(),
 				new RefreshHotkey(),
 				new ReloadFromServerHotkey(),
-				RemoveChartObjectsHotkey.쓴(),
-				RemoveChartObjectsHotkey.쒵(),
-				RemoveChartObjectsHotkey.쓢(),
+				RemoveChartObjectsHotkey.ShowOrHideAllObjects(),
+				RemoveChartObjectsHotkey.ShowOrHideIndicators(),
+				RemoveChartObjectsHotkey.ShowOrHideDrawings(),
 				RemoveChartObjectsHotkey.RemoveDrawings(),
 				new CollapseAllPositionsAndOrdersHotkey(),
-				MakeScreenshotHotkey.쒵(),
-				ChangeTradingToolVisibilityHotkey.쒵(),
-				ChangeTradingToolVisibilityHotkey.쓢(),
-				ChangeTradingToolVisibilityHotkey.쓀(),
-				new ad(),
-				new ae(),
-				new af(),
-				new ag(),
-				new ah(),
+				MakeScreenshotHotkey.Create(),
+				ChangeTradingToolVisibilityHotkey.CreatePositionsVisibilityHotkey(),
+				ChangeTradingToolVisibilityHotkey.CreateOrdersVisibilityHotkey(),
+				ChangeTradingToolVisibilityHotkey.CreateTradesVisibilityHotkey(),
+				new LockDrawingsHotkey(),
+				new ToBeginHotkey(),
+				new ToEndHotkey(),
+				new PageForwardHotkey(),
+				new PageBackHotkey(),
 				new SetPriceLevelsVisibilityHotkey(),
 				new SetLeftProfileVisibilityHotkey(),
 				new SetRightProfileVisibilityHotkey()
@@ -389,7 +390,7 @@ namespace TPOChartPanel
 			// Statistics start on. This is set before Initialize, where the statistics button
 			// reads it for its initial Checked state.
 			showTPOStatistics = true;
-			TPOViewState = new 쓺쒹();
+			TPOViewState = new TPOViewState();
 		}
 
 		/// <summary>
@@ -401,7 +402,7 @@ namespace TPOChartPanel
 		{
 			base.Initialize();
 			base.chart.OnReplaceCacheItemSeries += Chart_OnReplaceCacheItemSeries;
-			base.chartDataExporter.쒵((IChartDataCollector)new 쓺쒴(base.chart as TPOChart));
+			base.chartDataExporter.AddCollector((IChartDataCollector)new global::ChartPanel.Internal.TpoStatisticsDataCollector(base.chart as TPOChart));
 			tfController.Visible = false;
 			rangeController.Visible = false;
 			styleController.Visible = false;
@@ -419,10 +420,10 @@ namespace TPOChartPanel
 			{
 				base.chart.EndofBarRenderer.Visible = false;
 			}
-			// Forces single-candle drawing, then pushes the TPO history range type into the model.
+			// Forces single-candle drawing, then pushes the TPO history range into the model.
 			// This must run after the chart exists and before the first data request.
-			base.chart.Controller.ExecuteCommand((IMvcCommand<ModelDataType>)new ChartMvcCommand((ModelDataType)1), ChartDrawingType.SingleCandle);
-			base.chart.Controller.ExecuteCommand((IMvcCommand<ModelDataType>)new ChartMvcCommand((ModelDataType)0), ((TPOChart)base.chart).TPOChartSettings.HistoryRange.RangeType);
+			base.chart.Controller.ExecuteCommand(new ChartMvcCommand(ModelDataType.CurrentChartType), ChartDrawingType.SingleCandle);
+			base.chart.Controller.ExecuteCommand(new ChartMvcCommand(ModelDataType.Range), ((TPOChart)base.chart).TPOChartSettings.HistoryRange);
 			// AllowPowerTrades is set twice. The second assignment has no further effect.
 			VolumeAnalisisBar.AllowPowerTrades = false;
 			VolumeAnalisisBar.AllowCluster = false;
@@ -449,7 +450,7 @@ namespace TPOChartPanel
 				Padding = 5,
 				Height = 20,
 				TextCorrectionY = -2,
-				Tag = TPOChartQuickSettingsScreen.TPOChartQuickSettingsScreenType.Aggregation
+				Tag = TPOChartQuickSettingsScreenType.Aggregation
 			};
 			ToolBarRendererButtonItem val = aggregationButton = obj2;
 			obj.AddItem(val);
@@ -462,7 +463,7 @@ namespace TPOChartPanel
 				Padding = 5,
 				Height = 20,
 				TextCorrectionY = -2,
-				Tag = TPOChartQuickSettingsScreen.TPOChartQuickSettingsScreenType.Style
+				Tag = TPOChartQuickSettingsScreenType.Style
 			};
 			val = (styleButton = obj4);
 			obj3.AddItem(val);
@@ -475,7 +476,7 @@ namespace TPOChartPanel
 				Padding = 5,
 				Height = 20,
 				TextCorrectionY = -2,
-				Tag = TPOChartQuickSettingsScreen.TPOChartQuickSettingsScreenType.VolumeAnalysis,
+				Tag = TPOChartQuickSettingsScreenType.VolumeAnalysis,
 				Mode = ToolBarRendererImageButtonItemMode.Toggle,
 				Glyph = a.bj.쒇쑼(),
 				ColorStyle = ToolBarRendererButtonItemColorStyle.ImageColors
@@ -872,12 +873,12 @@ namespace TPOChartPanel
 			Point location = new Point(screenPoint.X, screenPoint.Y + clientRectangle.Height);
 			Application.Instance.SendCommand(new ApplicationCommandOpenPlugin
 			{
-				Name = a.bj.쑻쓨(),
-				Parameters = new PluginParameters(a.bj.쓛(), new 쓺쓞
+				Name = TPOChartQuickSettingsScreen.QUICK_SCREEN_NAME,
+				Parameters = new PluginParameters(a.bj.쓛(), new TPOChartQuickSettingsContext
 				{
 					Chart = (TPOChart)base.chart,
 					SettingsDelegate = ShowPanelSettings,
-					Type = (TPOChartQuickSettingsScreen.TPOChartQuickSettingsScreenType)item.Tag
+					Type = (TPOChartQuickSettingsScreenType)item.Tag
 				}).Add(a.bj.쒇쓂(), NativeWindowDefaultPositionType.UnderMouse)
 					.Add(a.bj.쓢쓯(), location)
 			});

@@ -1,4 +1,5 @@
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.PresentationLayer.Plugins.Hotkeys;
 using TradingPlatform.PresentationLayer.Renderers.Chart.TPO;
 namespace TPOChartPanel

@@ -12,5 +12,6 @@ namespace TradingPlatform.BusinessLayer
         Week,
         Month,
         Year,
+        Customizable,
     }
 }

@@ -10,5 +10,6 @@ namespace TradingPlatform.BusinessLayer
         NOT_INITIALIZED,
         Real = DEFAULT,
         VOLUME = DEFAULT,
+        SingleValue = DEFAULT,
     }
 }

@@ -41,7 +41,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             var from = this.Model.Range?.From ?? Core.Instance.TimeUtils.DateTimeUtcNow.AddDays(-1);
             var history = this.Model.Symbol.GetHistory(this.Model.Aggregation, from, this.Model.Range?.To ?? default);
             this.MainCashItemSeries?.CashItem.historicalData.Dispose();
-            this.MainCashItemSeries = new ChartCashItemSeries(new CashItem(history)) { Chart = this };
+            this.MainCashItemSeries = new ChartCashItemSeries(this.CreateCashItem(history)) { Chart = this };
+            this.OnReplaceCacheItemSeries?.Invoke(this.MainCashItemSeries);
         }
     }
 }

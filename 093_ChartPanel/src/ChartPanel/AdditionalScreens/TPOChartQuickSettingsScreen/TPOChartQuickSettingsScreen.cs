@@ -583,7 +583,7 @@ namespace ChartPanel.AdditionalScreens.TPOChartQuickSettingsScreen
             base.Populate(args);
             // Without chart content the screen keeps its previous chart and settings and skips
             // loading values.
-            var chartContent = args?.GetParam(TPO_CHART_CONTENT_ARG_ID) as TPOChartQuickSettingsScreenContent;
+            var chartContent = args?.GetParam(TPO_CHART_CONTENT_ARG_ID) as TPOChartQuickSettingsContext;
             if (chartContent != null)
             {
                 this.hostChart = chartContent.Chart;
@@ -901,7 +901,7 @@ namespace ChartPanel.AdditionalScreens.TPOChartQuickSettingsScreen
                 var vaFieldTypes = new List<ComboItem>();
                 // The boolean arguments select which volume-analysis field types are offered;
                 // their meaning is defined by VolumeAnalysisUtils.
-                var vaFields = TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisUtils.VolumeAnalysisResultItemFieldTypes(true, false, true, false);
+                var vaFields = TradingPlatform.BusinessLayer.VolumeAnalysisUtils.VolumeAnalysisResultItemFieldTypes(true, false, true, false);
                 for (var i = 0; i < vaFields.Length; i++)
                 {
                     // Evaluated for every field even though it does not depend on the index.
@@ -913,7 +913,7 @@ namespace ChartPanel.AdditionalScreens.TPOChartQuickSettingsScreen
                         type = this.hostChart.Model.Symbol.VolumeType;
                     }
 
-                    vaFieldTypes.Add(new ComboItem(TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisUtils.GetLocalized(vaFields[i], type), vaFields[i]));
+                    vaFieldTypes.Add(new ComboItem(TradingPlatform.BusinessLayer.VolumeAnalysisUtils.GetLocalized(vaFields[i], type), vaFields[i]));
                 }
 
                 return vaFieldTypes;

@@ -10,5 +10,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
         Accent, WithChecked,
         Style2,
         Blue, White,
+        ImageColors,
     }
 }

@@ -22,5 +22,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
         TextAndDropdown = TextAndShape,
         All,
         OnlyText = Text,
+        Glyph,
     }
 }

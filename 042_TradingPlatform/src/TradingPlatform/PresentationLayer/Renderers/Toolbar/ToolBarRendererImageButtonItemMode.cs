@@ -10,6 +10,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
         UseGlyphIcon = Glyph,
         // The buttons that keep a checked state (the ladder panel's, 086).
         Checkbox,
+        Toggle = Checkbox,
         Switch,
         Transparent,
         Check,

@@ -1076,18 +1076,18 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                 }
                 var ValueAreaHistogram_Base_OpenColor_SettingItemPairColor = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.EachBarMarkerOpenColor) ) as SettingItemPairColor;
                 if (ValueAreaHistogram_Base_OpenColor_SettingItemPairColor != null) {
-                    EachBarMarkerOpenColor.Color = ((PairColor)ValueAreaHistogram_Base_OpenColor_SettingItemPairColor).Color1;
-                    EachBarMarkerOpenBorderColor.Color = ((PairColor)ValueAreaHistogram_Base_OpenColor_SettingItemPairColor).Color2;
+                    EachBarMarkerOpenColor.Color = ((PairColor)ValueAreaHistogram_Base_OpenColor_SettingItemPairColor.Value).Color1;
+                    EachBarMarkerOpenBorderColor.Color = ((PairColor)ValueAreaHistogram_Base_OpenColor_SettingItemPairColor.Value).Color2;
                 }
                 var EachBarMarkerClose_SettingItemPairColor = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.EachBarMarkerCloseColor) ) as SettingItemPairColor;
                 if (EachBarMarkerClose_SettingItemPairColor != null) {
-                    EachBarMarkerCloseColor.Color = ((PairColor)EachBarMarkerClose_SettingItemPairColor).Color1;
-                    EachBarMarkerCloseBorderColor.Color = ((PairColor)EachBarMarkerClose_SettingItemPairColor).Color2;
+                    EachBarMarkerCloseColor.Color = ((PairColor)EachBarMarkerClose_SettingItemPairColor.Value).Color1;
+                    EachBarMarkerCloseBorderColor.Color = ((PairColor)EachBarMarkerClose_SettingItemPairColor.Value).Color2;
                 }
                 var ValueAreaHistogram_Low_VA_lColor_SettingItemPairColor = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.EachBarMarkerHalfBackColor) ) as SettingItemPairColor;
                 if (ValueAreaHistogram_Low_VA_lColor_SettingItemPairColor != null) {
-                    EachBarMarkerHalfBackColor.Color = ((PairColor)ValueAreaHistogram_Low_VA_lColor_SettingItemPairColor).Color1;
-                    EachBarMarkerHalfBackBorderColor.Color = ((PairColor)ValueAreaHistogram_Low_VA_lColor_SettingItemPairColor).Color2;
+                    EachBarMarkerHalfBackColor.Color = ((PairColor)ValueAreaHistogram_Low_VA_lColor_SettingItemPairColor.Value).Color1;
+                    EachBarMarkerHalfBackBorderColor.Color = ((PairColor)ValueAreaHistogram_Low_VA_lColor_SettingItemPairColor.Value).Color2;
                 }
                 var EachBarMarkersType_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.EachBarMarkersType) ) as SettingItemSelectorLocalized;
                 if (EachBarMarkersType_SettingItemSelectorLocalized != null)

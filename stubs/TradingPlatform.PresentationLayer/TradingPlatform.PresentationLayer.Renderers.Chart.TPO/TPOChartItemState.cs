@@ -1,0 +1,12 @@
+// Stand-in for the trading platform's API: how a TPO profile is shown: whole (standard), one column per period (split),
+// or both side by side in either order.
+namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
+{
+    public enum TPOChartItemState
+    {
+        Standard,
+        Split,
+        StandardSplit,
+        SplitStandard,
+    }
+}

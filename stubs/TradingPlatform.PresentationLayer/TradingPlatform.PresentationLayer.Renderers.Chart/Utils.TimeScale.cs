@@ -1,0 +1,14 @@
+// Stand-in for the trading platform's API: the chart helpers that the time scale's settings use: whether a theme change
+// resets the user's layout colours (the platform's option), and the line options (colour, width, style, shown) of
+// the chart's lines.
+namespace TradingPlatform.PresentationLayer.Renderers.Chart
+{
+    public static partial class Utils
+    {
+        public static bool ResetLayouts { get; set; }
+
+        public class LineOptions : TradingPlatform.BusinessLayer.LineOptions
+        {
+        }
+    }
+}
