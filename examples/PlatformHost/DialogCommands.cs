@@ -114,6 +114,10 @@ namespace PlatformHost
                 case "key":
                     window.Plugin.OnKeyDown(new NativeKeyEventArgs(Enum.Parse<NativeKey>(value, true)));
                     break;
+                case "drop":
+                    // a symbol dragged from another panel onto the window: what the platform hands is an object naming it
+                    window.Plugin.OnDragDrop(new NativeDragEventArgs(new object[] { new DraggedSymbol { CurrentSymbol = Core.Instance.Symbols.First(s => s.Name == value) } }));
+                    break;
                 case "menu":
                     // an item (by its text) of the context menu that the platform shows for the plug-in
                     Application.Instance.ContextMenu?.Items.FirstOrDefault(i => i.Text == Resolve(pluginType, value))?.Click();
@@ -219,5 +223,10 @@ namespace PlatformHost
             _ => AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetName().Name.StartsWith("TradingPlatform"))
                 .SelectMany(a => a.GetTypes()).First(t => t.Name == name),
         };
+
+        private sealed class DraggedSymbol : ICurrentSymbol
+        {
+            public Symbol CurrentSymbol { get; set; }
+        }
     }
 }

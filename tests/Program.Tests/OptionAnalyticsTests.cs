@@ -524,5 +524,49 @@ namespace Program.Tests
             }
         }
 
+        /// <summary>What another panel drags: an object that names its symbol.</summary>
+        private sealed class DraggedSymbol : ICurrentSymbol
+        {
+            public Symbol CurrentSymbol { get; set; }
+        }
+
+        [Fact]
+        public void OptionWatchlistListsADroppedOptionThatFollowsItsQuotesAndItsGroupsSubscribeButtonPlacesTheLegsOrder()
+        {
+            var vendor = new TradingOptionsVendor();
+            var (connection, _) = Connect("OptionWatchlistPanelBroker", vendor);
+            vendor.Push(new Quote("OA-C100", 4.9, 3, 5.1, 4, DateTime.UtcNow));
+            var window = NativeWindow.Open(typeof(OptionAnalyticsPanel.OptionWatchlist.OptionWatchlistPanel));
+            try
+            {
+                var panel = (OptionAnalyticsPanel.OptionWatchlist.OptionWatchlistPanel)window.Plugin;
+                var call = Get(connection, "OA-C100");
+                object Cell(OptionAnalyticsPanelItem item, OptionAnalyticsPanelColumnCodes code) => item.GetCellValue((int)code).Item1;
+
+                // A dropped option becomes a row: a buy of one lot.
+                panel.OnDragDrop(new NativeDragEventArgs(new object[] { new DraggedSymbol { CurrentSymbol = call } }));
+                Assert.True(SpinWait.SpinUntil(() => panel.PositionsTable.RowsArray.Any(r => r.item is OptionAnalyticsPanelItem), TimeSpan.FromSeconds(5)));
+                var row = panel.PositionsTable.RowsArray.Select(r => r.item).OfType<OptionAnalyticsPanelItem>().Single();
+                Assert.Equal(("OA-C100", Side.Buy, 1.0), ((string)Cell(row, OptionAnalyticsPanelColumnCodes.Symbol), row.Request.Side, row.Request.TradingQuantity));
+
+                // The row follows the option's quotes.
+                Assert.Equal(4.9, Cell(row, OptionAnalyticsPanelColumnCodes.Bid));
+                vendor.Push(new Quote("OA-C100", 5.2, 3, 5.4, 4, DateTime.UtcNow));
+                Assert.True(SpinWait.SpinUntil(() => Equals(Cell(row, OptionAnalyticsPanelColumnCodes.Bid), 5.2), TimeSpan.FromSeconds(5)));
+
+                // The group's subscribe button places the leg's order, of its trading size, with the leg's id as comment (the
+                // stand-in table builds its groups when asked, as the platform's does when it draws).
+                panel.PositionsTable.Regroup();
+                var group = panel.PositionsTable.RowsArray.OfType<TradingPlatform.PresentationLayer.Renderers.Table.TableGroupRow>().Single();
+                Assert.True(panel.PositionsTable.ClickGroupRowCell(group, (int)OptionAnalyticsPanelColumnCodes.ButtonFour));
+                Assert.True(SpinWait.SpinUntil(() => { lock (vendor.Placed) return vendor.Placed.Count == 1; }, TimeSpan.FromSeconds(5)));
+                Assert.Equal((call, Side.Buy, 1.0, row.Request.UniqueIdHash), (vendor.Placed[0].Symbol, vendor.Placed[0].Side, vendor.Placed[0].Quantity, vendor.Placed[0].Comment));
+            }
+            finally
+            {
+                window.Close();
+                connection.Disconnect();
+            }
+        }
     }
 }
