@@ -2,8 +2,10 @@ namespace OrderEntryPanel;
 
 using System.Drawing;
 
+using OrderEntryPanel.ViewControllers.Brackets.Single;
 using OrderEntryPanel.ViewControllers.Brackets.Single.Behaviors;
 using OrderEntryPanel.ViewControllers.Brackets.Single.BracketViewController;
+using OrderEntryPanel.ViewModels;
 
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.DataBinding;
@@ -54,50 +56,48 @@ public class SingleBracketPopup : Plugin
 			return;
 		}
 
-		if (!args.TryGetValue(InitParam.BindingView, out this.bindingView))
+		// The opener hands itself: the SL/TP button, bound like a view to the order entry's view model.
+		if (!args.TryGetValue(InitParam.BindingView, out BracketButtonViewController button))
 		{
 			return;
 		}
 
+		this.bindingView = button;
+
 		this.view = new BracketViewController(
-			owner: this.Window.Browser,
-			name: Consts.SingleBracket,
+			browser: this.Window.Browser,
+			elementId: Consts.SingleBracket,
 			behavior: behavior);
 
 		this.view.Initialize();
 
 		// Each binding applies its value at once, so the controller shows current values before it
-		// is populated and localized.
-		this.bindingView.Bind(this.view, nameof(this.view.BracketOrderStatus), nameof(this.view.BindTo))
-			.WithConvertor(new BracketModeToBracketOrderStatusConvertor(BracketsMode.Activator))
+		// is populated and localized. The field shows in the single-bracket mode, as the order entry's own do.
+		this.bindingView.Bind(this.view, nameof(this.view.Show), "BracketsMode")
+			.WithConvertor(new BracketsModeConverter(BracketsMode.TakeProfitStopLoss))
 			.ApplyValue();
 
-		this.bindingView.Bind(this.view, nameof(this.view.OrderParameters))
+		this.bindingView.Bind(this.view, "symbol")
 			.ApplyValue();
 
-		this.bindingView.Bind(this.view, nameof(this.view.SymphonyProduct))
+		this.bindingView.Bind(this.view, "account")
 			.ApplyValue();
 
-		this.bindingView.Bind(this.view, nameof(this.view.BindTo), behavior.BindTo)
-			.WithConvertor(new EntityToBoolConvertor())
+		this.bindingView.Bind(this.view, "orderType")
+			.ApplyValue();
+
+		// The bracket is the button's (its behavior's side of the order's brackets): an edit here is the button's.
+		this.bindingView.Bind(this.view, nameof(this.view.Bracket), button, nameof(button.Bracket))
 			.WithPredicate(e => e != this.view || this.view.Visible)
 			.ApplyValue();
 
-		// Side and the three offsets are read out of the bound order parameters by property name.
-		this.bindingView.Bind(this.view, nameof(this.view.Side), nameof(view.OrderParameters))
-			.WithConvertor(new OrderParametersConvertor<Side>(nameof(OrderRequestParameters.Side)))
+		// Side and quantity are read out of the order's parameters by setting name.
+		this.bindingView.Bind(this.view, nameof(this.view.Side), "additionalParameters")
+			.WithConvertor(new ComboBindingConverter<Side>(nameof(OrderRequestParameters.Side)))
 			.ApplyValue();
 
-		this.bindingView.Bind(this.view, nameof(this.view.TakeProfitOffset), nameof(view.OrderParameters))
-			.WithConvertor(new OrderParametersConvertor<double>(nameof(BracketOrderParameters.TakeProfitOffset)))
-			.ApplyValue();
-
-		this.bindingView.Bind(this.view, nameof(this.view.StopLossOffset), nameof(view.OrderParameters))
-			.WithConvertor(new OrderParametersConvertor<double>(nameof(BracketOrderParameters.StopLossOffset)))
-			.ApplyValue();
-
-		this.bindingView.Bind(this.view, nameof(this.view.StopLossLimitOffset), nameof(view.OrderParameters))
-			.WithConvertor(new OrderParametersConvertor<double>(nameof(BracketOrderParameters.StopLossLimitOffset)))
+		this.bindingView.Bind(this.view, nameof(this.view.Quantity), "additionalParameters")
+			.WithConvertor(new ComboBindingConverter<double>(nameof(OrderRequestParameters.Quantity)))
 			.ApplyValue();
 
 		this.view.Populate();

@@ -140,6 +140,39 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void EmbeddedOrderEntryPanelsStopLossButtonOpensThePopupThatSetsTheOrdersStopLoss()
+        {
+            Application.Instance.RegisterPlugin(typeof(SingleBracketPopup));
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = "OrderEntryEmbeddedSl" }, () => new BrokerVendor());
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = "OrderEntryEmbeddedSl", VendorName = "OrderEntryEmbeddedSl" });
+            Assert.True(connection.Connect().Success);
+            try
+            {
+                var symbol = Core.Instance.Symbols.Single(s => s.Connection == connection);
+                var account = Core.Instance.Accounts.Single(a => a.Connection == connection);
+                Application.Instance.Settings.SetSettingValue("DisplayQuantityInLots", false);
+                var window = Open<EmbeddedOrderEntryPanel>(new PluginParameters { [Plugin.SymbolLinkingKey] = symbol, [Plugin.AccountLinkingKey] = account });
+                window.Pump();
+                // The user clicks the panel's stop-loss button: its popup opens on the order's stop loss.
+                var button = window.Browser.ViewControllers.OfType<OrderEntryPanel.ViewControllers.Brackets.Single.BracketButtonViewController>().First();
+                Assert.True(window.Browser.RaiseEvent(button.ElementId, "click"));
+                var popup = Application.Instance.OpenedWindows.Last(w => w.Plugin is SingleBracketPopup && !w.IsClosed);
+                popup.Pump();
+                // There the user switches the stop loss on and gives its price; the button shows it.
+                popup.Browser.RaiseEvent("SingleBracketEnableCheckNameSuffix_value", "change", "true");
+                popup.Browser.RaiseEvent("SingleBracketValueControllerNameSuffix_value", "change", "98");
+                Assert.Equal((CloseOrderType.SL, 98.0), (button.Bracket.Type, button.Bracket.Price));
+                // The button is bound to the order's stop loss: the order that the panel hands its host carries it.
+                var order = ((EmbeddedOrderEntryPanel)window.Plugin).GetCurrentPlaceOrderParameters(null);
+                Assert.Same(button.Bracket, Assert.Single(order.StopLossItems));
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
+        }
+
+        [Fact]
         public void SingleOrderEntryPanelSendsLotsAndRefusesNoQuantity()
         {
             var (connection, vendor, window) = OpenOnBroker("OrderEntryPanelLots");

@@ -11,4 +11,7 @@ internal static partial class Consts
 	internal const string SingleOrderEntryTemplateName = nameof(SingleOrderEntryTemplateName);
 	internal const string CustomPropertyDownloadSupported = nameof(CustomPropertyDownloadSupported);
 	internal const string CustomPropertyExportImportSupported = nameof(CustomPropertyExportImportSupported);
+	internal const string SingleBracketFolderName = nameof(SingleBracketFolderName);
+	internal const string SingleBracketTemplateName = nameof(SingleBracketTemplateName);
+	internal const string SingleBracket = nameof(SingleBracket);
 }

@@ -16,4 +16,6 @@ internal static partial class Texts
 	internal const string Style = nameof(Style);
 	internal const string LocalOrdersAppliedSetting = nameof(LocalOrdersAppliedSetting);
 	internal const string DefaultTemplateSetting = nameof(DefaultTemplateSetting);
+	// The SL/TP popup is opened by the name that its button (BracketButtonViewController) opens it with.
+	internal const string SingleBracketsTitle = Properties.Resources.TaskManagerPopupName;
 }
