@@ -1,12 +1,19 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
+using System.Windows.Input;
 using LocalCopyTradingPanel;
 using LocalCopyTradingPanel.BusinessLayer;
 using LocalCopyTradingPanel.CopyTrading;
 using LocalCopyTradingPanel.Misc;
+using LocalCopyTradingPanel.Models;
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.DataBinding;
+using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
+using TradingPlatform.PresentationLayer.Plugins.ViewControllers.Table;
 using 쓠;
 
 namespace PlatformHost
@@ -18,7 +25,7 @@ namespace PlatformHost
     /// </summary>
     public static class CopyTradingCommands
     {
-        public const string Usage = "copy <vendor> [data=FILE] [Setting=value ...] lead=ACCOUNT follower=ACCOUNT[,MULTIPLIER] ... [algorithm=RequestCopying|PortfolioCopying] symbol=NAME order=buy|sell,TYPE,QTY[,PRICE] ... [seconds=N] [open=PLUG-IN]   copy the lead account's trading to the followers (by their balances, or times the multiplier); open=: then opens that plug-in (the copy trading panel) and prints it";
+        public const string Usage = "copy <vendor> [data=FILE] [Setting=value ...] lead=ACCOUNT follower=ACCOUNT[,MULTIPLIER] ... [algorithm=RequestCopying|PortfolioCopying] symbol=NAME [map=LEAD-SYMBOL:SYMBOL] order=buy|sell,TYPE,QTY[,PRICE] ... [seconds=N] [open=PLUG-IN]   copy the lead account's trading to the followers (by their balances, or times the multiplier); map=: the follower trades that symbol for the lead's, set on the bot's symbols mapping screen; open=: then opens that plug-in (the copy trading panel) and prints it";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -33,6 +40,7 @@ namespace PlatformHost
             options.Remove("symbol", out string symbolName);
             options.Remove("algorithm", out string algorithm);
             options.Remove("open", out string open);
+            options.Remove("map", out string map);
             int seconds = options.Remove("seconds", out string secondsText) ? int.Parse(secondsText, CultureInfo.InvariantCulture) : 3;
             options.Remove("order");
             options.Remove("follower");
@@ -58,6 +66,8 @@ namespace PlatformHost
                     QuantityMode = f.Length > 1 ? LocalCopyTradingQuantityMode.Multiplier : LocalCopyTradingQuantityMode.Percentage,
                     QuantityMultiplier = f.Length > 1 ? double.Parse(f[1], CultureInfo.InvariantCulture) : 1,
                 }).ToArray();
+                if (map != null)
+                    MapSymbols(draft, map.Split(':'));
                 var settings = draft.Settings;
                 settings.OfType<SettingItemSelectorLocalized>().Single().Value = (int)Enum.Parse<CopyTradingAlgorithmType>(algorithm ?? nameof(CopyTradingAlgorithmType.RequestCopying));
                 draft.Dispose();
@@ -92,6 +102,33 @@ namespace PlatformHost
             {
                 connection.Disconnect();
             }
+        }
+
+        /// <summary>
+        /// The bot's symbols mapped as the user maps them: the bot screen's view model, loaded with the bot, opens the symbols
+        /// mapping screen by its symbols command; there a map is added (its add command: the view binds none), its lead
+        /// symbol and the symbol to trade for it picked in the table's lookups, and saved; the bot screen saves the bot.
+        /// </summary>
+        private static void MapSymbols(LocalCopyTradingBot bot, string[] symbols)
+        {
+            static void Run(object viewModel, string command) => ((ICommand)Binding.Find(viewModel, command).GetValue(viewModel)).Execute(null);
+            Application.Instance.RegisterPlugin(typeof(LocalCopySymbolsMappingScreen));
+            var settings = new BotSettingsViewModel(_ => { }) { OnSaveCallback = _ => { } };
+            settings.Load(bot);
+            Run(settings, "openSymbolsMappingScreenCommand");
+            var screen = Application.Instance.OpenedWindows.Last(w => w.Plugin is LocalCopySymbolsMappingScreen && !w.IsClosed);
+            var mapping = typeof(LocalCopySymbolsMappingScreen).GetField("_viewModel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen.Plugin);
+            Run(mapping, "addCommand");
+            var table = screen.Browser.ViewControllers.OfType<TableViewController>().Single();
+            var map = table.Columns.OfType<SymbolMapModel>().Single();
+            bool Loaded() => !map.IsLoading && table.Rows.OfType<DependencySymbolMapsModel>().All(f => f.Maps.All(m => !m.IsLoading));
+            SpinWait.SpinUntil(Loaded, TimeSpan.FromSeconds(10));
+            foreach (var (row, name) in table.Rows.Take(2).Zip(symbols))
+                screen.Browser.RaiseEvent(((ViewController)table.GetCell(row, map)).ElementId + Components.SymbolLookup + "_value", "change", name);
+            SpinWait.SpinUntil(Loaded, TimeSpan.FromSeconds(10));
+            Console.WriteLine($"map: {map}");
+            Run(mapping, "saveCommand");
+            Run(settings, "command");
         }
     }
 }
