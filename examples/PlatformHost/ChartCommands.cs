@@ -19,7 +19,7 @@ namespace PlatformHost
     /// </summary>
     public static class ChartCommands
     {
-        public const string Usage = "chart <vendor> symbol=NAME [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics png=FILE.png] [Setting=value ...]   show a symbol's bars in the chart panel, export them, draw its volume analysis";
+        public const string Usage = "chart <vendor> symbol=NAME [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades png=FILE.png] [Setting=value ...]   show a symbol's bars in the chart panel, export them, draw its volume analysis";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -90,10 +90,11 @@ namespace PlatformHost
                     case "right": set.AllowRightProfile = true; renderers.Add((name, set.RightProfileRenderer)); break;
                     case "step": new TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnalysis.SetStepProfileVisibilityChartCommand(chart, 1).Execute(); renderers.Add((name, set.StepProfileRenderer1)); break;
                     case "statistics": set.AllowTimeStatistics = true; renderers.Add((name, set.TimeStatisticRenderer)); break;
+                    case "powertrades": chart.PowerTradesRenderer.OnNewAreaAdded += a => Console.WriteLine($"Power trade {a.Data.LeftTime:u} to {a.Data.RightTime:u}: {a.Data.MinPrice} to {a.Data.MaxPrice}, {a.Data.Cumulative} traded, delta {a.Data.Delta}"); set.AllowPowerTrades = true; renderers.Add((name, chart.PowerTradesRenderer)); break;
                     default: Console.WriteLine($"No volume analysis renderer {name}"); break;
                 }
             }
-            SpinWait.SpinUntil(() => !set.LeftProfileIsLoading && !set.RightProfileIsLoading && !set.StepProfileIsLoading, TimeSpan.FromSeconds(30));
+            SpinWait.SpinUntil(() => !set.LeftProfileIsLoading && !set.RightProfileIsLoading && !set.StepProfileIsLoading && !set.PowerTradesIsLoading, TimeSpan.FromSeconds(30));
             chart.ToEnd();
             chart.windowsContainer.LayoutWindows();
             var window = chart.MainWindow;

@@ -216,7 +216,7 @@ namespace Program.Tests
         [Fact]
         public void PowerTradesZoneIsEmittedWhenATimeWindowOfAggressiveVolumePassesTheFilters()
         {
-            var settings = new TradingPlatform.BusinessLayer.PowerTrades.PowerTradesSettings { TimeInterval = 1, BasisVolumeInterval = 60, MaxZoneHeight = 10, TotalVolume = 10 };
+            var settings = new TradingPlatform.BusinessLayer.History.Aggregations.HistoryAggregationPowerTradesParameters { TimeInterval = 1, BasisVolumeInterval = 60, MaxZoneHeight = 10, TotalVolume = 10 };
             var connection = Connect(out _);
             var manager = new PowerTradesEngine.DataManager(settings) { Symbol = connection.GetSymbol("ESZ6"), UseCustomTickSize = true, CurrentTickSize = 0.25 };
             manager.Init();
@@ -230,7 +230,7 @@ namespace Program.Tests
             Assert.Equal(T0, zone.LeftTime);
 
             // Too little volume in the window: no zone.
-            var quiet = new PowerTradesEngine.DataManager(new TradingPlatform.BusinessLayer.PowerTrades.PowerTradesSettings { TimeInterval = 1, TotalVolume = 100 }) { Symbol = manager.Symbol, UseCustomTickSize = true, CurrentTickSize = 0.25 };
+            var quiet = new PowerTradesEngine.DataManager(new TradingPlatform.BusinessLayer.History.Aggregations.HistoryAggregationPowerTradesParameters { TimeInterval = 1, TotalVolume = 100 }) { Symbol = manager.Symbol, UseCustomTickSize = true, CurrentTickSize = 0.25 };
             quiet.Init();
             Assert.All(new[] { (0, 100.0), (200, 100.25), (2000, 100.5) }, t => Assert.Null(quiet.Process(new PowerTradesEngine.TradeTick { Time = T0.AddMilliseconds(t.Item1), Price = t.Item2, Volume = 5 })));
         }

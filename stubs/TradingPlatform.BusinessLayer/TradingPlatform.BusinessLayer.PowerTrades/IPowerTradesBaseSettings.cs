@@ -11,9 +11,9 @@ namespace TradingPlatform.BusinessLayer.PowerTrades
         double BasisVolumeInterval { get; }
 
         /// <summary>Highest zone, in ticks.</summary>
-        double MaxZoneHeight { get; }
+        int MaxZoneHeight { get; }
 
-        double MinZoneHeight { get; }
+        int MinZoneHeight { get; }
 
         double TotalVolume { get; }
 
@@ -24,7 +24,5 @@ namespace TradingPlatform.BusinessLayer.PowerTrades
         double MinTradeVolume { get; }
 
         double MaxTradeVolume { get; }
-
-        double? CustomTickSize { get; }
     }
 }

@@ -7,5 +7,7 @@ namespace TradingPlatform.BusinessLayer
         BySizeByPriceLevel,
         /// <summary>One row per step of the tick size asked for (the prices are rounded to it).</summary>
         BySizeUsingTickSize,
+        /// <summary>One row per price (another name of BySizeByPriceLevel).</summary>
+        ByPriceLVL = BySizeByPriceLevel,
     }
 }

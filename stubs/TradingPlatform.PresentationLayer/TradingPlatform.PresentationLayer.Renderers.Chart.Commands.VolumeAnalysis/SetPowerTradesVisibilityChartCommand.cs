@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: the chart command that shows or hides the chart's power trades.
+// Stand-in for the trading platform's API: the chart command that shows or hides the chart's power trades (toggles them, or sets them as asked).
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnalysis
 {
@@ -21,7 +21,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnaly
 
         public void Execute()
         {
-            this.chart.VolumeAnalysisRenderersSet.AllowPowerTrades = !this.IsActive;
+            this.chart.VolumeAnalysisRenderersSet.AllowPowerTrades = this.show ?? !this.IsActive;
         }
     }
 }

@@ -76,9 +76,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         public ChartBarSelectorRenderer barSelectorRenderer { get; } = new ChartBarSelectorRenderer();
 
-        public ChartPowerTradesRenderer PowerTradesRenderer { get; } = new ChartPowerTradesRenderer();
+        public ChartPowerTradesRenderer PowerTradesRenderer => this.powerTradesRenderer ??= this.CreatePowerTradesRenderer();
 
-        public PowerTradesSettingsManager PowerTradesSettingsManager { get; } = new PowerTradesSettingsManager();
+        public PowerTradesSettingsManager PowerTradesSettingsManager => this.powerTradesSettings ??= new PowerTradesPresetSettingsManager(this);
 
         private VolumeAnalysisRenderersSet volumeAnalysisRenderersSet;
 

@@ -3,7 +3,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
     public abstract partial class ChartBaseRenderer
     {
-        public bool Visible { get; set; } = true;
+        public virtual bool Visible { get; set; } = true;
 
         public bool Enabled { get; set; } = true;
     }

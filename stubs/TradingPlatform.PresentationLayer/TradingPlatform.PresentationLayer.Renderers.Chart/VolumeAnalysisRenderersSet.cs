@@ -28,7 +28,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         public bool AllowTimeStatistics { get => this.TimeStatisticRenderer.Visible; set => this.ShowTimeStatistics(value); }
         public bool AllowTimeHistogram { get => this.TimeHistogramRenderer.Visible; set => this.TimeHistogramRenderer.Visible = value; }
         public bool AllowVWAP { get => this.VwapRenderer1.Visible; set => this.VwapRenderer1.Visible = value; }
-        public bool AllowPowerTrades { get; set; }
+        public bool AllowPowerTrades { get => this.chart.PowerTradesRenderer.Visible; set => this.ShowPowerTrades(value); }
 
         /// <summary>The step profile of that number (1 to 5).</summary>
         public ChartStepProfileRenderer StepProfileRenderer(int number) =>

@@ -13,6 +13,7 @@ using TradingPlatform.BusinessLayer.History.Aggregations;
 using TradingPlatform.BusinessLayer.PowerTrades;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.Model;
+using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.View;
 using TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRenderers.PowerTrades;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart;
@@ -191,7 +192,7 @@ public class ChartPowerTradesRenderer : ChartBaseRenderer, ICurrentSymbol
         gr.ResetClip();
     }
 
-    public override bool ProcessMouseClick(BusinessLayer.Chart.ChartMouseNativeEventArgs e)
+    public override bool ProcessMouseClick(ChartMouseNativeEventArgs e)
     {
         if (_hoveredArea is null)
         {

@@ -11,6 +11,7 @@ using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnalysis;
 using TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRenderers.PowerTrades.ColoringModes;
 using TradingPlatform.BusinessLayer.Localization;
+using Indicators;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRenderers.PowerTrades
 {
@@ -23,16 +24,16 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRender
     {
         #region Fields
 
-        protected readonly TradingPlatform.PresentationLayer.Chart.Chart Chart;
+        protected readonly TradingPlatform.PresentationLayer.Renderers.Chart.Chart Chart;
 
         private double _totalVolume;
         private double _timeInterval;
         private PowerTradesViewMode _viewMode;
         private PowerTradesColoringMode _coloringMode;
 
-        private readonly DefaultColoringMode _defaultColoringMode;
-        private readonly DeltaColoringMode _deltaColoringMode;
-        private readonly VolumeColoringMode _volumeColoringMode;
+        private readonly PowerTradesNoColoring _defaultColoringMode;
+        private readonly PowerTradesDeltaColoring _deltaColoringMode;
+        private readonly PowerTradesFilteredVolumeColoring _volumeColoringMode;
 
         #endregion
         #region Properties
@@ -531,15 +532,15 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRender
         /// because its setter picks one of them. ResetSettingsToDefault calls ActiveColoringMode,
         /// so it has to run after that.
         /// </summary>
-        protected PowerTradesSettingsManager(TradingPlatform.PresentationLayer.Chart.Chart chart)
+        protected PowerTradesSettingsManager(TradingPlatform.PresentationLayer.Renderers.Chart.Chart chart)
         {
             this.Chart = chart;
 
             //default view mode
             ViewMode = PowerTradesViewMode.Full;
-            _defaultColoringMode = new DefaultColoringMode();
-            _deltaColoringMode = new DeltaColoringMode();
-            _volumeColoringMode = new VolumeColoringMode();
+            _defaultColoringMode = new PowerTradesNoColoring();
+            _deltaColoringMode = new PowerTradesDeltaColoring();
+            _volumeColoringMode = new PowerTradesFilteredVolumeColoring();
             ColoringMode = PowerTradesColoringMode.Default;
 
             ResetSettingsToDefault();

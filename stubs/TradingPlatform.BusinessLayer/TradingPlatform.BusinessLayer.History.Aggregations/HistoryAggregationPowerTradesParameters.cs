@@ -1,16 +1,17 @@
 // Stand-in for the trading platform's API: the settings a Power Trades aggregation carries.
 using System;
-namespace TradingPlatform.BusinessLayer.PowerTrades
+using TradingPlatform.BusinessLayer.PowerTrades;
+namespace TradingPlatform.BusinessLayer.History.Aggregations
 {
-    public partial class PowerTradesSettings : IPowerTradesBaseSettings
+    public partial class HistoryAggregationPowerTradesParameters : IPowerTradesBaseSettings
     {
         public double TimeInterval { get; set; } = 1;
 
         public double BasisVolumeInterval { get; set; } = 300;
 
-        public double MaxZoneHeight { get; set; } = 10;
+        public int MaxZoneHeight { get; set; } = 10;
 
-        public double MinZoneHeight { get; set; }
+        public int MinZoneHeight { get; set; }
 
         public double TotalVolume { get; set; } = 100;
 

@@ -1,0 +1,22 @@
+// Stand-in for the trading platform's API: the chart's power trades renderer (042's) and its settings, made when first
+// asked for; both follow the theme from then on.
+using TradingPlatform.PresentationLayer.Plugins;
+
+namespace TradingPlatform.PresentationLayer.Renderers.Chart
+{
+    public partial class Chart
+    {
+        private ChartPowerTradesRenderer powerTradesRenderer;
+        private PowerTradesPresetSettingsManager powerTradesSettings;
+
+        private ChartPowerTradesRenderer CreatePowerTradesRenderer()
+        {
+            var renderer = new ChartPowerTradesRenderer(this, (PowerTradesPresetSettingsManager)this.PowerTradesSettingsManager);
+            renderer.ThemeChanged(false);
+            Application.Instance.Themes.ThemeChanged += () => renderer.ThemeChanged(false);
+            return renderer;
+        }
+
+        internal void RaisePowerTradesVisibilityChanged(bool visible) => this.OnPowerTradesVisibilityChanged?.Invoke(visible, true);
+    }
+}

@@ -1,0 +1,128 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Threading;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Integration;
+using TradingPlatform.BusinessLayer.PowerTrades;
+using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Renderers.Chart;
+using TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRenderers.PowerTrades;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>042's power trades renderer and its colourings (issue 3), on the chart that holds them.</summary>
+    public class PowerTradesTests
+    {
+        /// <summary>A power trade as the platform's power trades history gives it.</summary>
+        private sealed class Zone(DateTime leftTime, DateTime rightTime, double minPrice, double maxPrice, double cumulative, double delta) : IPowerTradesHistoryItem
+        {
+            public DateTime LeftTime => leftTime;
+            public DateTime RightTime => rightTime;
+            public double MinPrice => minPrice;
+            public double MaxPrice => maxPrice;
+            public double Cumulative => cumulative;
+            public double Delta => delta;
+            public double DeltaPercent => 100 * this.Delta / this.Cumulative;
+            public double BasisRatioPercent => double.NaN;
+            public DateTime TimeLeft => this.LeftTime;
+            public long TicksLeft { get => this.LeftTime.Ticks; set { } }
+            public long TicksRight { get => this.RightTime.Ticks; set { } }
+            public VolumeAnalysisData VolumeAnalysisData { get; set; }
+            public double this[PriceType priceType] => double.NaN;
+            public void SetData(string key, object value) { }
+            public bool TryGetData<T>(string key, out T value) { value = default; return false; }
+            public object Clone() => this.MemberwiseClone();
+        }
+
+        /// <summary>A connection whose symbol (tick 1) trades one-minute bars between 99 and 105; its power trades: one
+        /// bought (100 to 102) half an hour before the last bar, one sold (103 to 104) 20 minutes before it.</summary>
+        private sealed class PowerTradesVendor : Vendor
+        {
+            public override IList<MessageSymbol> GetSymbols(CancellationToken token) => new List<MessageSymbol>
+            {
+                new MessageSymbol("ES") { Name = "ES", VariableTickList = new List<VariableTick> { new VariableTick(1, 10) }, HistoryType = HistoryType.Last },
+            };
+
+            public override IList<IHistoryItem> LoadHistory(HistoryRequestParameters request)
+            {
+                var last = new DateTime(request.ToTime.Ticks / TimeSpan.TicksPerMinute * TimeSpan.TicksPerMinute, DateTimeKind.Utc);
+                if (request.Aggregation is HistoryAggregationPowerTrades)
+                    return new List<IHistoryItem>
+                    {
+                        new Zone(last.AddMinutes(-30), last.AddMinutes(-28), 100, 102, 150, 90),
+                        new Zone(last.AddMinutes(-20), last.AddMinutes(-18), 103, 104, 120, -60),
+                    };
+                var items = new List<IHistoryItem>();
+                for (var t = new DateTime(request.FromTime.Ticks / TimeSpan.TicksPerMinute * TimeSpan.TicksPerMinute, DateTimeKind.Utc); t < request.ToTime; t = t.AddMinutes(1))
+                {
+                    long k = t.Ticks / TimeSpan.TicksPerMinute % 5;
+                    items.Add(new HistoryItemBar { TicksLeft = t.Ticks, TicksRight = t.AddMinutes(1).Ticks - 1, Open = 100 + k, High = 101 + k, Low = 99 + k, Close = 100 + k, Volume = 10, Ticks = 1 });
+                }
+                return items;
+            }
+        }
+
+        private static bool Near(Color expected, Color actual) =>
+            Math.Abs(expected.R - actual.R) <= 3 && Math.Abs(expected.G - actual.G) <= 3 && Math.Abs(expected.B - actual.B) <= 3 && actual.A > 0;
+
+        [Fact]
+        public void PowerTradesShownOnTheChartAreDrawnByDeltaAndAClickedOneIsSelectedAndHighlighted()
+        {
+            string name = "power trades " + Guid.NewGuid().ToString("N");
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => new PowerTradesVendor());
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
+            Assert.True(connection.Connect().Success);
+            var chart = new Chart();
+            chart.Model.Symbol = Core.Instance.Symbols.First(s => s.Connection == connection);
+            chart.RefreshChart();
+            chart.ToEnd();
+            chart.windowsContainer.LayoutWindows();
+            var window = chart.MainWindow;
+            window.Width = 800;
+
+            // Coloured by delta (the settings' colouring mode), then shown as the volume analysis bar shows them.
+            var settings = chart.PowerTradesSettingsManager.Settings;
+            settings.GetItemByName("ColoringMode").Value = new SelectItem(string.Empty, (int)PowerTradesColoringMode.ByDelta);
+            chart.PowerTradesSettingsManager.Settings = settings;
+            var renderer = chart.PowerTradesRenderer;
+            var areas = new List<PowerTradesArea>();
+            DateTime selected = default;
+            renderer.OnNewAreaAdded += areas.Add;
+            renderer.OnAreaSelected += time => selected = time;
+            chart.VolumeAnalysisRenderersSet.AllowPowerTrades = true;
+            Assert.True(SpinWait.SpinUntil(() => areas.Count == 2 && !chart.VolumeAnalysisRenderersSet.PowerTradesIsLoading, TimeSpan.FromSeconds(10)));
+
+            using var bitmap = new Bitmap(800, 400);
+            void Draw()
+            {
+                using var graphics = Graphics.FromImage(bitmap);
+                graphics.Clear(Color.Transparent);
+                renderer.Draw(graphics, window, chart.windowsContainer);
+            }
+            Draw();
+
+            // Each box spans its prices and bars; the bought one in the theme's buy colour, the sold one in its sell colour.
+            var theme = Application.Instance.Themes.SelectedTheme;
+            var (bought, sold) = (areas[0].Bounds, areas[1].Bounds);
+            Assert.Equal(window.PointsConverter.GetScreenY(102), bought.Top, 1);
+            Assert.Equal(window.PointsConverter.GetScreenY(100), bought.Bottom, 1);
+            Assert.True(bought.Right < sold.Left);
+            Point Center(RectangleF r) => new Point((int)(r.Left + r.Width / 2), (int)(r.Top + r.Height / 2));
+            Assert.True(Near(theme.BuyColor, bitmap.GetPixel(Center(bought).X, Center(bought).Y)));
+            Assert.True(Near(theme.SellColor, bitmap.GetPixel(Center(sold).X, Center(sold).Y)));
+
+            // The mouse over the sold one, a click selects it: its time is told and it is drawn in the highlight colour.
+            chart.lastMouseMoveArgs = new ChartMouseNativeEventArgs { Location = Center(sold) };
+            Draw();
+            renderer.ProcessMouseClick(chart.lastMouseMoveArgs);
+            Assert.Equal(areas[1].Data.LeftTime, selected);
+            Draw();
+            Assert.True(Near(theme.AccentTextColor, bitmap.GetPixel(Center(sold).X, Center(sold).Y)));
+            Assert.True(Near(theme.BuyColor, bitmap.GetPixel(Center(bought).X, Center(bought).Y)));
+            connection.Disconnect();
+        }
+    }
+}
