@@ -554,17 +554,60 @@ namespace Program.Tests
                 vendor.Push(new Quote("OA-C100", 5.2, 3, 5.4, 4, DateTime.UtcNow));
                 Assert.True(SpinWait.SpinUntil(() => Equals(Cell(row, OptionAnalyticsPanelColumnCodes.Bid), 5.2), TimeSpan.FromSeconds(5)));
 
-                // The group's subscribe button places the leg's order, of its trading size, with the leg's id as comment (the
-                // stand-in table builds its groups when asked, as the platform's does when it draws).
-                panel.PositionsTable.Regroup();
+                // The group's subscribe button (the table groups its rows by strategy on its tick) places the leg's order, of
+                // its trading size, with the leg's id as comment.
+                window.Run(TimeSpan.FromSeconds(0.1));
                 var group = panel.PositionsTable.RowsArray.OfType<TradingPlatform.PresentationLayer.Renderers.Table.TableGroupRow>().Single();
                 Assert.True(panel.PositionsTable.ClickGroupRowCell(group, (int)OptionAnalyticsPanelColumnCodes.ButtonFour));
                 Assert.True(SpinWait.SpinUntil(() => { lock (vendor.Placed) return vendor.Placed.Count == 1; }, TimeSpan.FromSeconds(5)));
                 Assert.Equal((call, Side.Buy, 1.0, row.Request.UniqueIdHash), (vendor.Placed[0].Symbol, vendor.Placed[0].Side, vendor.Placed[0].Quantity, vendor.Placed[0].Comment));
+
+                // A note typed in the row is kept as the leg's; a step typed in it sets the leg's trading quantity.
+                var tableRow = panel.PositionsTable.RowsArray.Single(r => r.item == row);
+                Assert.True(panel.PositionsTable.EditCell(tableRow, (int)OptionAnalyticsPanelColumnCodes.PaperPositionComment, "hedge"));
+                Assert.Equal("hedge", Cell(row, OptionAnalyticsPanelColumnCodes.PaperPositionComment));
+                Assert.True(panel.PositionsTable.EditCell(tableRow, (int)OptionAnalyticsPanelColumnCodes.Quantity, 3.0));
+                Assert.Equal(3.0, Cell(row, OptionAnalyticsPanelColumnCodes.Quantity));
             }
             finally
             {
                 window.Close();
+                connection.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void OptionWatchlistRowsUnrealizedProfitMarksTheOpenPartAtTheClosingQuoteAndBooksTheClosedPart()
+        {
+            var (connection, vendor) = Connect("OptionWatchlistProfitBroker");
+            var processor = new 쓠.WatchlistOptionAnalyticsProcessor(new PaperRequestManager());
+            try
+            {
+                var call = Get(connection, "OA-C100");
+                processor.ActiveSymbol = call;
+                processor.LoadProcessor();
+                vendor.Push(new Quote("OA-C100", 2.2, 1, 2.8, 1, DateTime.UtcNow));
+                Assert.True(SpinWait.SpinUntil(() => call.Ask == 2.8, TimeSpan.FromSeconds(5)));
+                double Profit(string leg, params (Side Side, double Quantity, double Price)[] trades)
+                {
+                    var tracker = processor.GetRowForRequest(leg);
+                    foreach (var (side, quantity, price) in trades)
+                        vendor.Push(new MessageTrade { TradeId = leg + price, AccountId = "A1", SymbolId = "OA-C100", Side = side, Quantity = quantity, Price = price, DateTime = DateTime.UtcNow, Comment = leg });
+                    Assert.True(SpinWait.SpinUntil(() => tracker.TotalBuyQuantity + tracker.TotalSellQuantity == trades.Sum(t => t.Quantity), TimeSpan.FromSeconds(5)));
+                    var row = new OptionAnalyticsPanelItem(new PaperModifyRequest { Symbol = call }, tracker, null);
+                    return (double)row.GetCellValue((int)OptionAnalyticsPanelColumnCodes.UnrealizedPL).Item1;
+                }
+
+                // Long: the open part at the bid, the closed part at the average sell less the average buy.
+                Assert.Equal(0.2 * 2 + 0.5 * 3, Profit("long", (Side.Buy, 5, 2.0), (Side.Sell, 3, 2.5)), 9);
+                // Short: the open part at the ask.
+                Assert.Equal(0.2 * 3 + 0.4 * 1, Profit("short", (Side.Sell, 4, 3.0), (Side.Buy, 1, 2.6)), 9);
+                // Flat: what was sold less what was bought.
+                Assert.Equal(5.0 - 4.0, Profit("flat", (Side.Buy, 2, 2.0), (Side.Sell, 2, 2.5)), 9);
+            }
+            finally
+            {
+                processor.ResetProcessor();
                 connection.Disconnect();
             }
         }
