@@ -173,6 +173,37 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void SingleOrderEntryPanelSavesATemplateThatAnotherPanelLoads()
+        {
+            var (connection, vendor, window) = OpenOnBroker("OrderEntryPanelTemplate");
+            try
+            {
+                window.Browser.RaiseEvent("Side_value", "change", "Sell");
+                window.Browser.RaiseEvent("Quantity_value", "change", "300");
+                // The user saves the panel as a template from its settings menu and names it in the dialog it opens.
+                ApplicationCommandOpenPlugin dialog = null;
+                System.Action<ApplicationCommand> sent = c => dialog = c as ApplicationCommandOpenPlugin ?? dialog;
+                Application.Instance.CommandSent += sent;
+                window.Browser.RaiseEvent("DIALOG_TRIGGERS_SETTINGS", "CONTEXT_MENU");
+                window.ContextMenu.Items.Single(i => i.Text == "SaveTemplate").Click();
+                Application.Instance.CommandSent -= sent;
+                ((System.Action<IRenamable>)dialog.Parameters.GetParam("RENAME_COMMAND_ID"))(new Renamable { Name = "Sell 300" });
+                // Another panel on the symbol loads it from its menu: the side and quantity come back.
+                var other = Open<SingleOrderEntryPanel>(new PluginParameters { [Plugin.SymbolLinkingKey] = window.Plugin.CurrentSymbol });
+                other.Pump();
+                Assert.NotEqual("Sell", other.Browser["Side_value"].Values["SetValueString"]);
+                other.Browser.RaiseEvent("DIALOG_TRIGGERS_SETTINGS", "CONTEXT_MENU");
+                other.ContextMenu.Items.Single(i => i.Text == "Sell 300").Items.Single(i => i.Text == "LoadTemplate").Click();
+                other.Pump();
+                Assert.Equal(("Sell", "300"), (other.Browser["Side_value"].Values["SetValueString"], other.Browser["Quantity_value"].Values["SetValueString"]));
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
+        }
+
+        [Fact]
         public void SingleOrderEntryPanelSendsLotsAndRefusesNoQuantity()
         {
             var (connection, vendor, window) = OpenOnBroker("OrderEntryPanelLots");
