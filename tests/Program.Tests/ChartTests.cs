@@ -19,6 +19,8 @@ using ExporterScreen = global::ChartPanel.AdditionalScreens.ExporterScreen.Expor
 using ChartDataGroupExporter = global::ChartPanel.Export.ChartDataGroupExporter;
 using AddOverlayScreen = global::ChartPanel.AdditionalScreens.OverlayScreen.AddOverlayScreen;
 using RolloverScreen = global::ChartPanel.AdditionalScreens.FuturesRolloverScreen.ChartFuturesRolloverScreen;
+using DomSurfaceQuickSettingsScreen = global::ChartPanel.AdditionalScreens.OrderFlowSurfaceScreen.DomSurfaceQuickSettingsScreen;
+using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.Model;
 using static Program.Tests.PluginWindows;
 
 namespace Program.Tests
@@ -150,6 +152,23 @@ namespace Program.Tests
             Assert.Equal(System.Drawing.Color.White.ToArgb(), bitmap.GetPixel(770, 399).ToArgb());
             Assert.Equal(System.Drawing.Color.White.ToArgb(), bitmap.GetPixel(795, 399).ToArgb());
             connection.Disconnect();
+        }
+
+        [Fact]
+        public void DomSurfaceQuickSettingsWriteTheMarkerSizeFromItsSliderAndTheChartsOwnTickSize()
+        {
+            var settings = new DomSurfaceSettings();
+            var model = new ChartMvcModel();
+            var window = Open<DomSurfaceQuickSettingsScreen>(new PluginParameters().Add(a.bj.쓛(), settings).Add(a.bj.쑻쓪(), new Action<string, ICustomizable>((_, _) => { })).Add(a.bj.쑻쓘(), model));
+
+            // The marker size slider runs from 5 px a step at a time: its 30th step is 35 px.
+            Assert.True(window.Browser.RaiseEvent(a.bj.쑻쒟() + "_value", "change", "30"));
+            Assert.Equal(35, settings.TradeMarkerSize);
+
+            // The chart's own tick size is in use: the step typed is the chart's tick size.
+            Assert.True(window.Browser.RaiseEvent(a.bj.쑻쓒() + "_value", "change", "0.5"));
+            Assert.Equal(0.5, model.CurrentSymbolTickSize);
+            window.Close();
         }
 
         [Fact]

@@ -1,5 +1,5 @@
 // Stand-in for the trading platform's API: a slider of a plug-in's HTML view with a number of steps and a label that
-// shows the current one; the user's move changes the step and raises ValueChanged.
+// shows the current one (a subclass may show another value for it); the user's move changes the step and raises ValueChanged.
 using System;
 
 namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
@@ -13,7 +13,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
         public SliderViewController(IHtmlBindable bindedObject, string elementId, string labelId)
             : base(bindedObject, elementId) => this.stepLabelId = labelId;
 
-        public ulong StepsCount
+        public virtual ulong StepsCount
         {
             get => this.stepsCount;
             set
@@ -28,7 +28,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
             get => this.currentStep;
             set
             {
-                if (this.SetValue(ref this.currentStep, Math.Min(value, this.stepsCount)))
+                if (this.SetValue(ref this.currentStep, Math.Min(value, this.StepsCount)))
                     this.WriteStep();
             }
         }
@@ -48,7 +48,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
         private void WriteStep()
         {
             this.BindedObject.UpdateHtml(this.ValueId, HtmlAction.SetValueString, this.currentStep.ToString());
-            this.BindedObject.UpdateHtml(this.stepLabelId, HtmlAction.SetInnerHtml, this.currentStep.ToString());
+            this.UpdateDotToolTip(this.currentStep);
         }
 
         private void OnChange(string elementId, object args)

@@ -7,6 +7,8 @@ using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
 using TradingPlatform.PresentationLayer.Renderers.Chart.DomSurface;
+using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.Model;
+using ValueSliderViewController = ChartPanel.Controls.DecimalSliderViewController;
 
 namespace ChartPanel.AdditionalScreens.OrderFlowSurfaceScreen
 {

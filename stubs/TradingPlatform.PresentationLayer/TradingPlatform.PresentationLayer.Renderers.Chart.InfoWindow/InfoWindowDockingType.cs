@@ -1,0 +1,8 @@
+// Stand-in for the trading platform's API: where a chart's info window in a line is docked (above the chart's windows).
+namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow
+{
+    public enum InfoWindowDockingType
+    {
+        Above,
+    }
+}
