@@ -165,7 +165,8 @@ namespace Program.Tests
             Assert.True(window.Browser.RaiseEvent(a.bj.쑻쒟() + "_value", "change", "30"));
             Assert.Equal(35, settings.TradeMarkerSize);
 
-            // The chart's own tick size is in use: the step typed is the chart's tick size.
+            // Ticking the chart's own step and typing one makes it the chart's tick size.
+            Assert.True(window.Browser.RaiseEvent(a.bj.쑻쓡() + "_value", "change", "true"));
             Assert.True(window.Browser.RaiseEvent(a.bj.쑻쓒() + "_value", "change", "0.5"));
             Assert.Equal(0.5, model.CurrentSymbolTickSize);
             window.Close();

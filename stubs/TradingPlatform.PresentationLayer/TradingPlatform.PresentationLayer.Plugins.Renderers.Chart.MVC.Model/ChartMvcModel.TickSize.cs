@@ -5,9 +5,6 @@ namespace TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.Model
     {
         public double CustomTickSize { get; set; } = double.NaN;
 
-        /// <summary>Whether the user's tick size is used (it is kept when it isn't).</summary>
-        public bool UseCustomTickSize { get; set; } = true;
-
-        public double CurrentSymbolTickSize => double.IsNaN(this.CustomTickSize) || !this.UseCustomTickSize ? this.Symbol?.TickSize ?? double.NaN : this.CustomTickSize;
+        public double CurrentSymbolTickSize => !this.UseCustomTickSize ? this.Symbol?.TickSize ?? double.NaN : this.CustomTickSize;
     }
 }
