@@ -41,6 +41,9 @@ namespace Program.Tests
         /// bought (100 to 102) half an hour before the last bar, one sold (103 to 104) 20 minutes before it.</summary>
         private sealed class PowerTradesVendor : Vendor
         {
+            /// <summary>The total volume that the last power trades request asked zones to reach.</summary>
+            public double RequestedTotalVolume { get; private set; }
+
             public override IList<MessageSymbol> GetSymbols(CancellationToken token) => new List<MessageSymbol>
             {
                 new MessageSymbol("ES") { Name = "ES", VariableTickList = new List<VariableTick> { new VariableTick(1, 10) }, HistoryType = HistoryType.Last },
@@ -49,12 +52,15 @@ namespace Program.Tests
             public override IList<IHistoryItem> LoadHistory(HistoryRequestParameters request)
             {
                 var last = new DateTime(request.ToTime.Ticks / TimeSpan.TicksPerMinute * TimeSpan.TicksPerMinute, DateTimeKind.Utc);
-                if (request.Aggregation is HistoryAggregationPowerTrades)
+                if (request.Aggregation is HistoryAggregationPowerTrades powerTrades)
+                {
+                    this.RequestedTotalVolume = powerTrades.Parameters.TotalVolume;
                     return new List<IHistoryItem>
                     {
                         new Zone(last.AddMinutes(-30), last.AddMinutes(-28), 100, 102, 150, 90),
                         new Zone(last.AddMinutes(-20), last.AddMinutes(-18), 103, 104, 120, -60),
                     };
+                }
                 var items = new List<IHistoryItem>();
                 for (var t = new DateTime(request.FromTime.Ticks / TimeSpan.TicksPerMinute * TimeSpan.TicksPerMinute, DateTimeKind.Utc); t < request.ToTime; t = t.AddMinutes(1))
                 {
@@ -65,14 +71,10 @@ namespace Program.Tests
             }
         }
 
-        private static bool Near(Color expected, Color actual) =>
-            Math.Abs(expected.R - actual.R) <= 3 && Math.Abs(expected.G - actual.G) <= 3 && Math.Abs(expected.B - actual.B) <= 3 && actual.A > 0;
-
-        [Fact]
-        public void PowerTradesShownOnTheChartAreDrawnByDeltaAndAClickedOneIsSelectedAndHighlighted()
+        private static Chart ShowChart(Vendor vendor)
         {
             string name = "power trades " + Guid.NewGuid().ToString("N");
-            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => new PowerTradesVendor());
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => vendor);
             var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
             Assert.True(connection.Connect().Success);
             var chart = new Chart();
@@ -80,8 +82,18 @@ namespace Program.Tests
             chart.RefreshChart();
             chart.ToEnd();
             chart.windowsContainer.LayoutWindows();
+            chart.MainWindow.Width = 800;
+            return chart;
+        }
+
+        private static bool Near(Color expected, Color actual) =>
+            Math.Abs(expected.R - actual.R) <= 3 && Math.Abs(expected.G - actual.G) <= 3 && Math.Abs(expected.B - actual.B) <= 3 && actual.A > 0;
+
+        [Fact]
+        public void PowerTradesShownOnTheChartAreDrawnByDeltaAndAClickedOneIsSelectedAndHighlighted()
+        {
+            var chart = ShowChart(new PowerTradesVendor());
             var window = chart.MainWindow;
-            window.Width = 800;
 
             // Coloured by delta (the settings' colouring mode), then shown as the volume analysis bar shows them.
             var settings = chart.PowerTradesSettingsManager.Settings;
@@ -122,7 +134,31 @@ namespace Program.Tests
             Draw();
             Assert.True(Near(theme.AccentTextColor, bitmap.GetPixel(Center(sold).X, Center(sold).Y)));
             Assert.True(Near(theme.BuyColor, bitmap.GetPixel(Center(bought).X, Center(bought).Y)));
-            connection.Disconnect();
+            chart.Model.Symbol.Connection.Disconnect();
+        }
+
+        /// <summary>The volume analysis screen's power trades editor (093), as the screen makes it for the chart's settings.</summary>
+        [Fact]
+        public void PowerTradesEditorShowsThePowerTradesAndReloadsThemWithTheTotalVolumeTyped()
+        {
+            var vendor = new PowerTradesVendor();
+            var chart = ShowChart(vendor);
+            var browser = new NativeBrowser();
+            var editor = new ChartPanel.PowerTradesPluginTypeViewController(chart.PowerTradesSettingsManager, browser, chart);
+            editor.Populate();
+
+            browser.RaiseEvent(VolumeAnalysisPlugin.PluginTypes.PowerTradesPluginType.ID.VISIBLE + "_value", "change", true);
+            Assert.True(chart.VolumeAnalysisRenderersSet.AllowPowerTrades);
+            Assert.True(SpinWait.SpinUntil(() => vendor.RequestedTotalVolume == 100 && !chart.VolumeAnalysisRenderersSet.PowerTradesIsLoading, TimeSpan.FromSeconds(10)));
+
+            // A total volume typed is the settings' and the power trades are asked for again with it.
+            browser.RaiseEvent(VolumeAnalysisPlugin.PluginTypes.PowerTradesPluginType.ID.TOTAL_VOLUME + "_value", "change", "250");
+            Assert.Equal(250, chart.PowerTradesSettingsManager.TotalVolume);
+            Assert.True(SpinWait.SpinUntil(() => vendor.RequestedTotalVolume == 250, TimeSpan.FromSeconds(10)));
+
+            browser.RaiseEvent(VolumeAnalysisPlugin.PluginTypes.PowerTradesPluginType.ID.VIEW_MODE + "_value", "change", "2");
+            Assert.Equal(PowerTradesViewMode.MarketDepth, chart.PowerTradesSettingsManager.ViewMode);
+            chart.Model.Symbol.Connection.Disconnect();
         }
     }
 }

@@ -102,7 +102,7 @@ namespace ChartPanel
       this._visibleCheckBox.ValueChanged += new ViewControllerValueChangedHandler(this.OnVisibleChanged);
       // Each numeric control is created only when its setting exists as a double; otherwise the
       // field stays null and Dispose skips it.
-      SettingItemDouble settingItemDouble1 = settings.GetPowerTradesSettings().GetItemByName("") as SettingItemDouble;
+      SettingItemDouble settingItemDouble1 = settings.GetPowerTradesSettings().GetItemByName(nameof(IPowerTradesRendererSettingsSet.TotalVolume)) as SettingItemDouble;
       if (settingItemDouble1 != null)
       {
         this._totalVolumeNumeric = new NumericViewController((IHtmlBindable) this._nativeControl, VolumeAnalysisPlugin.PluginTypes.PowerTradesPluginType.ID.TOTAL_VOLUME);
@@ -110,7 +110,7 @@ namespace ChartPanel
         this._totalVolumeNumeric.Populate();
         this._totalVolumeNumeric.ValueChanged += new ViewControllerValueChangedHandler(this.OnTotalVolumeChanged);
       }
-      SettingItemDouble settingItemDouble2 = settings.GetPowerTradesSettings().GetItemByName("") as SettingItemDouble;
+      SettingItemDouble settingItemDouble2 = settings.GetPowerTradesSettings().GetItemByName(nameof(IPowerTradesRendererSettingsSet.TimeInterval)) as SettingItemDouble;
       if (settingItemDouble2 != null)
       {
         this._timeIntervalNumeric = new NumericViewController((IHtmlBindable) this._nativeControl, VolumeAnalysisPlugin.PluginTypes.PowerTradesPluginType.ID.TIME_INTERVAL);
@@ -120,7 +120,7 @@ namespace ChartPanel
       }
       // Without a localized selector setting the constructor stops here, leaving the dropdown
       // null, which OnViewModeChanged and Dispose allow for.
-      if (!(settings.GetVisualSettings().GetItemByName("") is SettingItemSelectorLocalized))
+      if (!(settings.GetVisualSettings().GetItemByName(nameof(IPowerTradesRendererSettingsSet.ViewMode)) is SettingItemSelectorLocalized))
         return;
       this._viewModeDropDown = new DropDownViewController((IHtmlBindable) this._nativeControl, VolumeAnalysisPlugin.PluginTypes.PowerTradesPluginType.ID.VIEW_MODE);
       this._viewModeDropDown.Initialize();
@@ -128,10 +128,10 @@ namespace ChartPanel
       // enum's integer values.
       this._viewModeDropDown.Items = new List<ComboItem>()
       {
-        new ComboItem(loc._(PowerTradesViewMode.Disc.GetDescription(), (string) null, LocalizationCategory.Common), (IComparable) 0),
-        new ComboItem(loc._(PowerTradesViewMode.Histogram.GetDescription(), (string) null, LocalizationCategory.Common), (IComparable) 1),
-        new ComboItem(loc._(PowerTradesViewMode.ClassicProfile.GetDescription(), (string) null, LocalizationCategory.Common), (IComparable) 2),
-        new ComboItem(loc._(PowerTradesViewMode.IndividualExpirations.GetDescription(), (string) null, LocalizationCategory.Common), (IComparable) 3)
+        new ComboItem(loc._(PowerTradesViewMode.Full.GetDescription(), (string) null, LocalizationCategory.Common), (IComparable) 0),
+        new ComboItem(loc._(PowerTradesViewMode.TableResult.GetDescription(), (string) null, LocalizationCategory.Common), (IComparable) 1),
+        new ComboItem(loc._(PowerTradesViewMode.MarketDepth.GetDescription(), (string) null, LocalizationCategory.Common), (IComparable) 2),
+        new ComboItem(loc._(PowerTradesViewMode.None.GetDescription(), (string) null, LocalizationCategory.Common), (IComparable) 3)
       };
       // The handler is attached only after the initial value is set, so the startup selection is
       // not written back to settings.
