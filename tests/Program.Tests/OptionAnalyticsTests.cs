@@ -543,11 +543,11 @@ namespace Program.Tests
                 var call = Get(connection, "OA-C100");
                 object Cell(OptionAnalyticsPanelItem item, OptionAnalyticsPanelColumnCodes code) => item.GetCellValue((int)code).Item1;
 
-                // A dropped option becomes a row: a buy of one lot.
+                // A dropped option becomes a row: a buy of one lot, priced at the ask.
                 panel.OnDragDrop(new NativeDragEventArgs(new object[] { new DraggedSymbol { CurrentSymbol = call } }));
                 Assert.True(SpinWait.SpinUntil(() => panel.PositionsTable.RowsArray.Any(r => r.item is OptionAnalyticsPanelItem), TimeSpan.FromSeconds(5)));
                 var row = panel.PositionsTable.RowsArray.Select(r => r.item).OfType<OptionAnalyticsPanelItem>().Single();
-                Assert.Equal(("OA-C100", Side.Buy, 1.0), ((string)Cell(row, OptionAnalyticsPanelColumnCodes.Symbol), row.Request.Side, row.Request.TradingQuantity));
+                Assert.Equal(("OA-C100", Side.Buy, 1.0, 5.1), ((string)Cell(row, OptionAnalyticsPanelColumnCodes.Symbol), row.Request.Side, row.Request.TradingQuantity, row.Request.Price));
 
                 // The row follows the option's quotes.
                 Assert.Equal(4.9, Cell(row, OptionAnalyticsPanelColumnCodes.Bid));

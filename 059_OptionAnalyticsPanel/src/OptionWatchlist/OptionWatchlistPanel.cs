@@ -1218,7 +1218,7 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
                 request.Side = OptionsHelper.GetSideByQuantity(request.Quantity);
 
                 request.OrderTypeId = request.Symbol.GetAlowedOrderTypes(OrderTypeUsage.Order)?.FirstOrDefault(c => c.Behavior == OrderTypeBehavior.Market)?.Id;
-                if (request.Symbol.SymbolType == SymbolType.Option)
+                if (request.Symbol.SymbolType == SymbolType.Options)
                 {
                     // Options are priced at the side's own quote: Ask when buying and Bid when
                     // selling. Other symbols use Last. A missing quote (NaN) becomes 0.
