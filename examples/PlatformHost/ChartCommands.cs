@@ -19,7 +19,7 @@ namespace PlatformHost
     /// </summary>
     public static class ChartCommands
     {
-        public const string Usage = "chart <vendor> symbol=NAME [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics png=FILE.png] [Setting=value ...]   show a symbol's bars in the chart panel, export them, draw its volume analysis";
+        public const string Usage = "chart <vendor> symbol=NAME [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,vwap png=FILE.png] [Setting=value ...]   show a symbol's bars in the chart panel, export them, draw its volume analysis";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -37,6 +37,8 @@ namespace PlatformHost
             var minutes = options.Remove("minutes", out string period) ? int.Parse(period, CultureInfo.InvariantCulture) : 0;
             foreach (var offer in registry.Offers.Where(o => o.Kind == "plug-in"))
                 Application.Instance.RegisterPlugin(offer.Type);
+            // The chart's VWAP lines are built by the VWAP history processor (035).
+            Core.Instance.HistoryAggregations.Register(registry.Find("history processor", "HistoryProcessorVwap"));
 
             var connection = ConnectionCommands.CreateConnection(registry, args[0], options);
             var result = connection.Connect();
@@ -75,8 +77,8 @@ namespace PlatformHost
 
         /// <summary>
         /// Shows the volume analysis renderers asked for, as the chart's volume analysis bar does, waits for their data
-        /// and draws them, as the chart draws them in its window, into a PNG (042's side and step profiles and time
-        /// statistics; the stand-in chart draws no bars of its own).
+        /// and draws them, as the chart draws them in its window, into a PNG (042's side and step profiles, time
+        /// statistics and VWAP line; the stand-in chart draws no bars of its own).
         /// </summary>
         private static void DrawVolumeAnalysis(Chart chart, string[] names, string pngFile)
         {
@@ -90,10 +92,11 @@ namespace PlatformHost
                     case "right": set.AllowRightProfile = true; renderers.Add((name, set.RightProfileRenderer)); break;
                     case "step": new TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnalysis.SetStepProfileVisibilityChartCommand(chart, 1).Execute(); renderers.Add((name, set.StepProfileRenderer1)); break;
                     case "statistics": set.AllowTimeStatistics = true; renderers.Add((name, set.TimeStatisticRenderer)); break;
+                    case "vwap": set.AllowVWAP = true; renderers.Add((name, set.VwapRenderer1)); break;
                     default: Console.WriteLine($"No volume analysis renderer {name}"); break;
                 }
             }
-            SpinWait.SpinUntil(() => !set.LeftProfileIsLoading && !set.RightProfileIsLoading && !set.StepProfileIsLoading, TimeSpan.FromSeconds(30));
+            SpinWait.SpinUntil(() => !set.LeftProfileIsLoading && !set.RightProfileIsLoading && !set.StepProfileIsLoading && !set.VwapIsLoading, TimeSpan.FromSeconds(30));
             chart.ToEnd();
             chart.windowsContainer.LayoutWindows();
             var window = chart.MainWindow;

@@ -21,6 +21,7 @@ namespace TradingPlatform.BusinessLayer
             this.HistoryType = other.HistoryType;
             this.ForceReload = other.ForceReload;
             this.SessionsContainer = other.SessionsContainer;
+            this.IsResetOnSessionBoundaryEnabled = other.IsResetOnSessionBoundaryEnabled;
         }
 
         private string symbolId;

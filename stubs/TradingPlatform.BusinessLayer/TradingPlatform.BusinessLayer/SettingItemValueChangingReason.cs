@@ -6,6 +6,7 @@ namespace TradingPlatform.BusinessLayer
     {
         Default,
         UserInput,
+        UserInteraction = UserInput,
         ChangeByScript,
         UserChange = UserInput,
         ManualChange = UserInput,

@@ -103,6 +103,8 @@ namespace TradingPlatform.BusinessLayer
                 case HistoryAggregationDomByUpdatesCount:
                 case HistoryAggregationDomAggregated:
                     return new HistoryAggregationLevel2();
+                case HistoryAggregationVwap vwap when vwap.Parameters?.Aggregation != null:
+                    return this.GetSourceAggregation(vwap.Parameters.Aggregation);
                 default:
                     return new HistoryAggregationTick(HistoryType.Last);
             }

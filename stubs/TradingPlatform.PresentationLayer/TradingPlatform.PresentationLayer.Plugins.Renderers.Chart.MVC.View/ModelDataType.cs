@@ -16,5 +16,6 @@ namespace TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.View
         StyleChanged,
         InvalidBars,
         Show24K,
+        CustomSession,
     }
 }

@@ -1,16 +1,16 @@
-// Stand-in for the trading platform's API: the chart command that shows or hides one of the chart's five VWAP lines (1 to 5).
+// Stand-in for the trading platform's API: the chart command that shows or hides one of the chart's five VWAP lines (1 to 5)
+// (toggles it, or sets it to its Visibility).
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnalysis
 {
     public partial class SetVwapVisibilityChartCommand : IChartCommand, ICheckable
     {
         private readonly Chart chart;
-        private readonly ChartBaseRenderer renderer;
 
         public SetVwapVisibilityChartCommand(Chart chart, int number)
         {
             this.chart = chart;
-            this.renderer = chart.VolumeAnalysisRenderersSet.VwapRenderer(number);
+            this.Index = number;
         }
 
         public bool Visible => true;
@@ -23,7 +23,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnaly
 
         public void Execute()
         {
-            this.renderer.Visible = !this.renderer.Visible;
+            this.Show();
         }
     }
 }

@@ -16,6 +16,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             this.StepProfileRenderer3 = new ChartStepProfileRenderer(chart, new Commands.VolumeAnalysis.SetStepProfileVisibilityChartCommand(chart, 3));
             this.StepProfileRenderer4 = new ChartStepProfileRenderer(chart, new Commands.VolumeAnalysis.SetStepProfileVisibilityChartCommand(chart, 4));
             this.StepProfileRenderer5 = new ChartStepProfileRenderer(chart, new Commands.VolumeAnalysis.SetStepProfileVisibilityChartCommand(chart, 5));
+            (this.VwapRenderer1, this.VwapRenderer2, this.VwapRenderer3, this.VwapRenderer4, this.VwapRenderer5) =
+                (this.CreateVwapRenderer(1), this.CreateVwapRenderer(2), this.CreateVwapRenderer(3), this.CreateVwapRenderer(4), this.CreateVwapRenderer(5));
         }
 
         private readonly Chart chart;

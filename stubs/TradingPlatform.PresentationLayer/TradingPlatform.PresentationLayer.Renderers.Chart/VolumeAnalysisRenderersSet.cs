@@ -15,11 +15,11 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         public ChartStepProfileRenderer StepProfileRenderer3 { get; }
         public ChartStepProfileRenderer StepProfileRenderer4 { get; }
         public ChartStepProfileRenderer StepProfileRenderer5 { get; }
-        public ChartVwapRenderer VwapRenderer1 { get; } = new ChartVwapRenderer { Visible = false };
-        public ChartVwapRenderer VwapRenderer2 { get; } = new ChartVwapRenderer { Visible = false };
-        public ChartVwapRenderer VwapRenderer3 { get; } = new ChartVwapRenderer { Visible = false };
-        public ChartVwapRenderer VwapRenderer4 { get; } = new ChartVwapRenderer { Visible = false };
-        public ChartVwapRenderer VwapRenderer5 { get; } = new ChartVwapRenderer { Visible = false };
+        public ChartVwapRenderer VwapRenderer1 { get; }
+        public ChartVwapRenderer VwapRenderer2 { get; }
+        public ChartVwapRenderer VwapRenderer3 { get; }
+        public ChartVwapRenderer VwapRenderer4 { get; }
+        public ChartVwapRenderer VwapRenderer5 { get; }
 
         public bool AllowCluster { get => this.ClusterChartRenderer.Visible; set => this.ClusterChartRenderer.Visible = value; }
         public bool AllowStepProfile { get => this.StepProfileRenderer1.Visible; set => this.StepProfileRenderer1.Visible = value; }
@@ -27,7 +27,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         public bool AllowRightProfile { get => this.RightProfileRenderer.Visible; set => Show(this.RightProfileRenderer, value); }
         public bool AllowTimeStatistics { get => this.TimeStatisticRenderer.Visible; set => this.ShowTimeStatistics(value); }
         public bool AllowTimeHistogram { get => this.TimeHistogramRenderer.Visible; set => this.TimeHistogramRenderer.Visible = value; }
-        public bool AllowVWAP { get => this.VwapRenderer1.Visible; set => this.VwapRenderer1.Visible = value; }
+        public bool AllowVWAP { get => this.VwapRenderer1.Visible; set => new Commands.VolumeAnalysis.SetVwapVisibilityChartCommand(this.chart, 1) { Visibility = value }.Execute(); }
         public bool AllowPowerTrades { get; set; }
 
         /// <summary>The step profile of that number (1 to 5).</summary>
@@ -46,6 +46,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         public bool RightProfileIsLoading => this.RightProfileRenderer.IsLoading;
         public bool TimeStatisticsIsLoading { get; set; }
         public bool TimeHistogramIsLoading { get; set; }
-        public bool VwapIsLoading { get; set; }
+        public bool VwapIsLoading => this.VwapRenderer1.IsLoading;
     }
 }

@@ -4,6 +4,7 @@ using System.Drawing;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Abstractions;
 using TradingPlatform.BusinessLayer.Utils;
+using TradingPlatform.PresentationLayer.Renderers.Chart;
 using TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRenderers.VWAPRenreder;
 
 namespace TradingPlatform.PresentationLayer.Plugins

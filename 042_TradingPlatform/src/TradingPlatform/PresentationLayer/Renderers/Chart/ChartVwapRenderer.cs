@@ -12,11 +12,9 @@ using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.BusinessLayer.History;
 using TradingPlatform.BusinessLayer.History.Aggregations;
 using TradingPlatform.BusinessLayer.Abstractions;
-using TradingPlatform.PresentationLayer.Chart.Rendering;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnalysis;
-using TradingPlatform.PresentationLayer.Controls;
 using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.Model;
-using ColorConverter = TradingPlatform.PresentationLayer.UtilityClasses.ColorConverter;
+using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.View;
 
 using ClientPlatformPluginsUiElements.Renderers.Chart.VolumeAnalysis;
 #endregion Imports
@@ -41,7 +39,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         private readonly VwapRendererSettings settings;
 
-        private readonly VwapForwardExtensionProvider forwardExtensionProvider;
+        private readonly VwapForwardExtensionsCalculator forwardExtensionProvider;
 
         private double maxVwapValue;
         private double minVwapValue;
@@ -100,8 +98,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             historyManager = new VwapHistoryManager();
             historyManager.AddDataLoadChangedHandler(OnDataLoadStateChanged);
 
-            forwardExtensionProvider = new VwapForwardExtensionProvider(historyManager, settings);
-            forwardExtensionProvider.OnDataReadyChanged += OnForwardExtensionDataChanged;
+            forwardExtensionProvider = new VwapForwardExtensionsCalculator(historyManager, settings);
+            forwardExtensionProvider.OnRecalculated += OnForwardExtensionDataChanged;
             drawHelper = new VwapIndicatorDrawHelper(settings);
 
             Visible = false;
@@ -186,8 +184,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                         // In gradient mode the marker uses the neutral brush. Otherwise it follows
                         // the last item's direction, so the marker matches the colour of the
                         // line's end.
-                        var brush = settings.VwapLineDrawingMode == VwapLineDrawMode.GradientLine ?
-                                    settings.NeutralLineBrush : historyManager.LastVwapItem.Direction == VwapDirection.Bullach ? settings.BullachLineBrush : settings.BearishLineBrush;
+                        var brush = settings.VwapLineDrawingMode == DvwapDrawingMethod.VwapAverage ?
+                                    settings.VwapLineBrush : historyManager.LastVwapItem.Direction == VwapDirection.Up ? settings.VwapPositiveLineBrush : settings.VwapNegativeLineBrush;
 
                         var markerPoiner = createPricePointer(historyManager.LastVwapItem.Value, chart.mainPriceRenderer.cashSettings.DataType, brush, strFormat);
                         // Only prices strictly inside the window's vertical range get a marker.
@@ -205,7 +203,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                         {
                             // Each enabled deviation with markers adds two pointers, one at +value
                             // and one at -value around the VWAP. Each is range-checked separately.
-                            double deviationValue = deviation.GetDeviationValue(historyManager.LastVwapItem);
+                            double deviationValue = deviation.GetOffset(historyManager.LastVwapItem);
                             double nextLinePrive = historyManager.LastVwapItem.GetDeviationPrice(deviationValue);
                             DrawPricePointer pointer = createPricePointer(nextLinePrive, chart.mainPriceRenderer.cashSettings.DataType, deviation.LineBrush, strFormat);
 
@@ -230,7 +228,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         public override void ThemeChanged(bool applyToTable)
         {
             base.ThemeChanged(applyToTable);
-            settings.ThemeChanged();
+            settings.SetColors();
         }
 
         /// <summary>
@@ -275,7 +273,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             }
             if(forwardExtensionProvider != null)
             {
-                forwardExtensionProvider.OnDataReadyChanged -= OnForwardExtensionDataChanged;
+                forwardExtensionProvider.OnRecalculated -= OnForwardExtensionDataChanged;
                 forwardExtensionProvider.Dispose();
             }
 
@@ -329,7 +327,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         /// set directly. Cloning keeps the stored command instance from being handed to the
         /// processor.
         /// </summary>
-        internal override void SetVisibility(bool visible)
+        internal override void ApplyVisibility(bool visible)
         {
             ChartCommand.Visibility = visible;
             chart.CommandProcessor.ExecuteCommand(ChartCommand.Clone() as IChartCommand);
@@ -431,11 +429,11 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         {
             if (settings.ShowVwapForwardExtension || settings.ShowDeviationsForwardExtensions)
             {
-                forwardExtensionProvider.Invalidate(chart.MainCashItemSeries.CashItem.historicalData, CurrentSessionContainer);
+                forwardExtensionProvider.Recalculate(chart.MainCashItemSeries.CashItem.historicalData, CurrentSessionContainer);
             }
             else
             {
-                forwardExtensionProvider.Reset();
+                forwardExtensionProvider.ClearAreas();
             }
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TradingPlatform.BusinessLayer.Abstractions;
+using TradingPlatform.PresentationLayer.Plugins;
 using 쓢;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRenderers.VWAPRenreder;
@@ -103,16 +104,16 @@ internal class VwapForwardArea : IDisposable
 	/// Needs vwapItem set by Initialize first. Each upper line points to the previous pair, and
 	/// every line after the first is marked limited.
 	/// </summary>
-	public void CreateDeviationLines(List<쓢쒫> enabledDeviation)
+	public void CreateDeviationLines(List<VwapStdBand> enabledDeviation)
 	{
 		List<VwapDeviationForwardLine> list = new List<VwapDeviationForwardLine>();
 		VwapDeviationForwardLine previousUpperLine = null;
 		VwapForwardLine previousLowerLine = null;
-		foreach (쓢쒫 item in enabledDeviation)
+		foreach (VwapStdBand item in enabledDeviation)
 		{
 			VwapDeviationForwardLine upperLine = new VwapDeviationForwardLine(item.Id)
 			{
-				Price = 쓢쓳.쒵(vwapItem, item.쒵(vwapItem)),
+				Price = 쓢쓳.쒵(vwapItem, item.GetOffset(vwapItem)),
 				StartTimeTicks = vwapItem.TicksLeft,
 				Type = 쓢쓞.쓸쒄,
 				PreviousUpperLine = previousUpperLine,
@@ -121,7 +122,7 @@ internal class VwapForwardArea : IDisposable
 			};
 			VwapForwardLine lowerLine = new VwapForwardLine
 			{
-				Price = 쓢쓳.쒵(vwapItem, -item.쒵(vwapItem)),
+				Price = 쓢쓳.쒵(vwapItem, -item.GetOffset(vwapItem)),
 				StartTimeTicks = vwapItem.TicksLeft,
 				Type = 쓢쓞.쓸쒄
 			};
@@ -159,20 +160,20 @@ internal class VwapForwardArea : IDisposable
 		DownMpd = list2;
 	}
 
-	internal void Update(IVwapHistoryItem item, List<쓢쒫> deviations, double mpdValue)
+	internal void Update(IVwapHistoryItem item, List<VwapStdBand> deviations, double mpdValue)
 	{
 		UpdateVwapLine(item);
 		if (DeviationLines != null)
 		{
-			foreach (쓢쒫 deviation in deviations)
+			foreach (VwapStdBand deviation in deviations)
 			{
 				// Throws if an enabled deviation has no line with its id, for example when
 				// settings changed since the lines were created.
 				VwapDeviationForwardLine upperLine = DeviationLines.First((VwapDeviationForwardLine s) => s.DeviationId == deviation.Id);
-				upperLine.Price = 쓢쓳.쒵(item, deviation.쒵(item));
+				upperLine.Price = 쓢쓳.쒵(item, deviation.GetOffset(item));
 				upperLine.StartTimeTicks = item.TicksLeft;
 				VwapForwardLine lowerLine = upperLine.LowerLine;
-				lowerLine.Price = 쓢쓳.쒵(item, -deviation.쒵(item));
+				lowerLine.Price = 쓢쓳.쒵(item, -deviation.GetOffset(item));
 				lowerLine.StartTimeTicks = item.TicksLeft;
 			}
 		}

@@ -6,7 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Abstractions;
-using 쓢;
+using ClientPlatformPluginsUiElements.Renderers.Chart.VolumeAnalysis;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRenderers.VWAPRenreder;
 
@@ -16,7 +16,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRender
 /// </summary>
 internal class VwapForwardExtensionsCalculator : IDisposable
 {
-	private readonly 쓢쓐 vwapSource;
+	private readonly VwapHistoryManager vwapSource;
 
 	private readonly VwapRendererSettings settings;
 
@@ -85,11 +85,11 @@ internal class VwapForwardExtensionsCalculator : IDisposable
 		}
 	}
 
-	public VwapForwardExtensionsCalculator(쓢쓐 tool, VwapRendererSettings settings)
+	public VwapForwardExtensionsCalculator(VwapHistoryManager tool, VwapRendererSettings settings)
 	{
 		vwapSource = tool;
-		vwapSource.쓀(OnVwapItemReceived);
-		vwapSource.쒵(HandleVwapItem);
+		vwapSource.AddNewVwapItemHandler(OnVwapItemReceived);
+		vwapSource.AddVwapItemUpdatedHandler(HandleVwapItem);
 		this.settings = settings;
 		cancellationTokenSource = new CancellationTokenSource();
 		Areas = new ConcurrentDictionary<int, VwapForwardArea>();
@@ -278,8 +278,8 @@ internal class VwapForwardExtensionsCalculator : IDisposable
 		CancelRecalculation();
 		if (vwapSource != null)
 		{
-			vwapSource.쓴(OnVwapItemReceived);
-			vwapSource.쓢(HandleVwapItem);
+			vwapSource.RemoveNewVwapItemHandler(OnVwapItemReceived);
+			vwapSource.RemoveVwapItemUpdatedHandler(HandleVwapItem);
 		}
 		ClearAreas();
 	}

@@ -1,6 +1,7 @@
 namespace TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRenderers.VWAPRenreder
 {
     using global::TradingPlatform.BusinessLayer;
+    using global::TradingPlatform.BusinessLayer.History.Aggregations;
     using global::TradingPlatform.BusinessLayer.Utils;
     using global::TradingPlatform.PresentationLayer.Plugins;
     using System;
@@ -100,7 +101,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRender
         internal bool ShowPermissibleDeviation { get; set; }
 
         internal double MPDDeviationsValue { get; private set; }
-        internal List<DvwapDeviation> EnabledDeviations { get; private set; } = new List<DvwapDeviation>();
+        internal List<VwapStdBand> EnabledDeviations { get; private set; } = new List<VwapStdBand>();
 
         internal List<int> STDForwardExtensionsIds { get; private set; }
 
@@ -211,12 +212,12 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRender
         /// Five fixed deviation bands, each built from an id and a multiplier; the id is also the
         /// dictionary key used below.
         /// </summary>
-        private readonly DvwapDeviation deviation1 = new DvwapDeviation(1, 0.5);
-        private readonly DvwapDeviation deviation2 = new DvwapDeviation(2, 1);
-        private readonly DvwapDeviation deviation3 = new DvwapDeviation(3, 1.5);
-        private readonly DvwapDeviation deviation4 = new DvwapDeviation(4, 2);
-        private readonly DvwapDeviation deviation5 = new DvwapDeviation(5, 2.5);
-        internal readonly Dictionary<int, DvwapDeviation> deviations;
+        private readonly VwapStdBand deviation1 = new VwapStdBand(1, 0.5);
+        private readonly VwapStdBand deviation2 = new VwapStdBand(2, 1);
+        private readonly VwapStdBand deviation3 = new VwapStdBand(3, 1.5);
+        private readonly VwapStdBand deviation4 = new VwapStdBand(4, 2);
+        private readonly VwapStdBand deviation5 = new VwapStdBand(5, 2.5);
+        internal readonly Dictionary<int, VwapStdBand> deviations;
         private readonly string defaultVwapLabel;
         private string customVwapLabel;
         internal Color labelVwapColor;
@@ -242,7 +243,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRender
         {
             // Keys come from each deviation's Id, so the ids must stay unique or the dictionary
             // initializer throws.
-            deviations = new Dictionary<int, DvwapDeviation>
+            deviations = new Dictionary<int, VwapStdBand>
             {
                 { deviation1.Id, deviation1 },
                 { deviation2.Id, deviation2 },
@@ -494,7 +495,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRender
                 // are already set.
                 foreach (var deviation in deviations.Values)
                 {
-                    deviation.UpdateSettings(value, ref isGraphicsUpdatingRequired, ref isVwapRecalculateRequired,
+                    deviation.ApplySettings(value, ref isGraphicsUpdatingRequired, ref isVwapRecalculateRequired,
                         ref forwardExtensionsUpdatingRequired);
                 }
 
@@ -575,7 +576,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRender
             PeriodValue = 1;
             DataType = VwapDataType.CLOSE_AVERAGE_PRICE;
             PriceType = VwapPriceType.OPEN_PRICE;
-            VwapCalculationType = VwapCalculationType.Period;
+            VwapCalculationType = VwapCalculationType.StandardVWAP;
             VwapRollingPeriod = 20;
             ShowPriceMarker = true;
             ShowVwapLabel = false;
@@ -586,7 +587,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRender
             ForwardExtensions = 1;
             VwapLineDrawingMode = DvwapDrawingMethod.VwapAverage;
             ShowStandardDeviation = true;
-            StandardDeviationCalcualtionType = VwapStdCalculationType.Rolling;
+            StandardDeviationCalcualtionType = VwapStdCalculationType.VWAPVariance;
             ShowPermissibleDeviation = false;
             MPDDeviationsValue = 2.0;
             VwapForwardExtensions = 1;
@@ -605,7 +606,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRender
         {
             foreach (var deviation in deviations.Values)
             {
-                deviation.SetColors();
+                deviation.ApplyDefaultStyle();
             }
 
             VwapLineStyle = new LineOptions
@@ -749,8 +750,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRender
                 new SelectItem(SettingNames.VWAP_CALCULATION_TYPE_SI, (int)VwapCalculationType),
                 new List<SelectItem>
                 {
-                    new SelectItem(EnumExtensions.GetDescription(VwapCalculationType.Period), 0),
-                    new SelectItem(EnumExtensions.GetDescription(VwapCalculationType.Rolling), 1),
+                    new SelectItem(EnumExtensions.GetDescription(VwapCalculationType.StandardVWAP), 0),
+                    new SelectItem(EnumExtensions.GetDescription(VwapCalculationType.RollingVWAP), 1),
                 }, 0)
             {
                 Text = loc._("VWAP calculation type", localizationKey: "Basic settings"),
@@ -883,7 +884,7 @@ new object[] { 1 });
             var extensionTypeSelectItems = new List<SelectItem>
                     {
                         new SelectItem(EnumExtensions.GetDescription(VwapForwardExtensionTypes.VWAPOnly), 0),
-                        new SelectItem(EnumExtensions.GetDescription(VwapForwardExtensionTypes.VWAPAndStdDeviations), 1)
+                        new SelectItem(EnumExtensions.GetDescription(VwapForwardExtensionTypes.VwapPlusMpd), 1)
                     };
 
             var settingsGroup = new SettingItemSeparatorGroup(loc._("Forward extension", localizationKey: "Basic settings"), 0);
@@ -955,7 +956,7 @@ new object[] { 1 });
 
             foreach(var deviation in deviations.Values)
             {
-                var settingns = deviation.GetSettingsList();
+                var settingns = deviation.CreateSettings();
                 foreach(var setting in settingns)
                 {
                     setting.SeparatorGroup = settingsGroup;
