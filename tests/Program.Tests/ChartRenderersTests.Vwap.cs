@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Threading;
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Integration;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnalysis;
@@ -12,13 +14,34 @@ namespace Program.Tests
 {
     public partial class ChartRenderersTests
     {
+        /// <summary>A connection whose symbol trades one-minute bars at 100 (volume 90) in even minutes and at 110 (volume
+        /// 10) in odd ones: after each odd minute the hour's VWAP is 101, while the prices' average is 105.</summary>
+        private sealed class TwoPriceVendor : Vendor
+        {
+            public override IList<MessageSymbol> GetSymbols(CancellationToken token) => new List<MessageSymbol>
+            {
+                new MessageSymbol("NQ") { Name = "NQ", VariableTickList = new List<VariableTick> { new VariableTick(1, 10) }, HistoryType = HistoryType.Last },
+            };
+
+            public override IList<IHistoryItem> LoadHistory(HistoryRequestParameters request)
+            {
+                var items = new List<IHistoryItem>();
+                for (var t = new DateTime(request.FromTime.Ticks / TimeSpan.TicksPerMinute * TimeSpan.TicksPerMinute, DateTimeKind.Utc); t < request.ToTime; t = t.AddMinutes(1))
+                {
+                    double price = t.Minute % 2 == 0 ? 100 : 110;
+                    items.Add(new HistoryItemBar { TicksLeft = t.Ticks, TicksRight = t.AddMinutes(1).Ticks - 1, Open = price, High = price, Low = price, Close = price, Volume = price == 100 ? 90 : 10, Ticks = 1 });
+                }
+                return items;
+            }
+        }
+
         [Fact]
         public void VwapShownByItsCommandDrawsItsLineAtTheVolumeWeightedPriceOfTheHourSoFar()
         {
             // The platform builds VWAP history with the processor registered for it (035's).
             Core.Instance.HistoryAggregations.Register(typeof(HistoryProcessorVwap.HistoryProcessorVwap));
             var chart = new Chart();
-            chart.Model.Symbol = Connect(new CycleVendor());
+            chart.Model.Symbol = Connect(new TwoPriceVendor());
             chart.RefreshChart();
             chart.ToEnd();
             chart.windowsContainer.LayoutWindows();
@@ -33,20 +56,15 @@ namespace Program.Tests
             using (var graphics = Graphics.FromImage(bitmap))
                 renderer.Draw(graphics, window, chart.windowsContainer, new ChartRendererDrawingAdvancedParams());
 
-            // The newest shown bar with an earlier bar of its hour (hourly VWAP of the bars' open prices, the settings'
-            // default): the line reaches it at the open prices weighed by volume since the hour began.
+            // The newest shown bar of an odd minute past 3 (hourly VWAP of the bars' open prices, the settings'
+            // default): the line passes it at 101, not at the average of the prices.
             var bars = chart.MainCashItemSeries.ChartScreenData;
-            int i = Enumerable.Range(1, bars.Count - 1).Last(n => bars[n - 1].HistoryItem.TimeLeft.Hour == bars[n].HistoryItem.TimeLeft.Hour);
-            var time = bars[i].HistoryItem.TimeLeft;
-            var hour = chart.MainCashItemSeries.CashItem.historicalData.Where(b => b.TimeLeft.Date == time.Date && b.TimeLeft.Hour == time.Hour && b.TimeLeft <= time).ToList();
-            double vwap = hour.Sum(b => b[PriceType.Open] * b[PriceType.Volume]) / hour.Sum(b => b[PriceType.Volume]);
-            double average = hour.Average(b => b[PriceType.Open]);
-            int x = 800 - 8 * (bars.Count - i) + 4 - 1;
-            bool Line(double price) => Enumerable.Range(-2, 5).Any(d => bitmap.GetPixel(x, (int)Math.Round(window.PointsConverter.GetScreenY(price)) + d).ToArgb() ==
+            int i = Enumerable.Range(0, bars.Count).Last(n => bars[n].HistoryItem.TimeLeft.Minute % 2 == 1 && bars[n].HistoryItem.TimeLeft.Minute >= 3);
+            int x = 800 - 8 * (bars.Count - i) + 4;
+            bool Line(double price) => Enumerable.Range(-3, 7).Any(d => bitmap.GetPixel(x, (int)Math.Round(window.PointsConverter.GetScreenY(price)) + d).ToArgb() ==
                 Application.Instance.Themes.SelectedTheme.WarningColor.ToArgb());
-            Assert.True(Line(vwap));
-            if (Math.Abs(window.PointsConverter.GetScreenY(vwap) - window.PointsConverter.GetScreenY(average)) > 8)
-                Assert.False(Line(average));
+            Assert.True(Line(101));
+            Assert.False(Line(105));
         }
     }
 }
