@@ -17,5 +17,6 @@ namespace TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.View
         InvalidBars,
         Show24K,
         CustomSession,
+        CustomTickSize,
     }
 }
