@@ -16,6 +16,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.View
         StyleChanged,
         InvalidBars,
         Show24K,
+        CustomSession,
         CustomTickSize,
     }
 }
