@@ -13,6 +13,5 @@ namespace TradingPlatform.BusinessLayer
         Manually = UserInput,
         User = UserInput,
         UI = UserInput,
-        UserInteraction = UserInput,
     }
 }
