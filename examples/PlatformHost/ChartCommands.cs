@@ -63,7 +63,7 @@ namespace PlatformHost
                 for (int i = bars.Count - 1; i >= 0; i--)
                     Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0:u} O {1} H {2} L {3} C {4} V {5}", bars[i].TimeLeft, bars[i, PriceType.Open], bars[i, PriceType.High], bars[i, PriceType.Low], bars[i, PriceType.Close], bars[i, PriceType.Volume]));
                 if (chart is TradingPlatform.PresentationLayer.Renderers.Chart.TPO.TPOChart tpoChart)
-                    PrintProfiles(tpoChart);
+                    PrintProfiles(tpoChart, volumeAnalysis == null ? pngFile : null);
                 if (exportFile != null)
                     Export(chart, symbolName, Path.GetFullPath(exportFile));
                 if (volumeAnalysis != null)
@@ -77,7 +77,7 @@ namespace PlatformHost
         }
 
         /// <summary>The TPO chart's profiles: their bars, TPO count, POC and value area, and their letters per price level.</summary>
-        private static void PrintProfiles(TradingPlatform.PresentationLayer.Renderers.Chart.TPO.TPOChart chart)
+        private static void PrintProfiles(TradingPlatform.PresentationLayer.Renderers.Chart.TPO.TPOChart chart, string pngFile)
         {
             foreach (var profile in ((TradingPlatform.PresentationLayer.Renderers.Chart.TPO.TPOChartCasheItem)chart.CashItem).Profiles)
             {
@@ -85,6 +85,20 @@ namespace PlatformHost
                 foreach (var level in profile.Letters.Reverse())
                     Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0,10} {1}", level.Key, level.Value));
             }
+            if (pngFile == null)
+                return;
+            // With png=: the profiles and their statistics drawn as the chart draws its renderers in its window.
+            chart.ToEnd();
+            chart.windowsContainer.LayoutWindows();
+            var window = chart.MainWindow;
+            using var bitmap = new System.Drawing.Bitmap(window.Width, window.Height);
+            using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
+            {
+                chart.TPOChartRenderer.Draw(graphics, window, chart.windowsContainer);
+                chart.tpoChartStatisticrender.Draw(graphics, window, chart.windowsContainer);
+            }
+            bitmap.Save(Path.GetFullPath(pngFile), System.Drawing.Imaging.ImageFormat.Png);
+            Console.WriteLine($"Saved {Path.GetFullPath(pngFile)}");
         }
 
         private static DateTime Utc(string text) => DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);
