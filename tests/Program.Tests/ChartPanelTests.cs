@@ -248,5 +248,29 @@ namespace Program.Tests
             window.Browser.RaiseEvent(rows[0].ElementId + "removeButton", "click");
             Assert.Equal(new[] { level }, chart.Drawings.GetAll(panel.CurrentSymbol));
         }
+
+        /// <summary>The volume analysis screen's time statistics editor (093), made as the screen makes it for the chart's renderer.</summary>
+        [Fact]
+        public void TimeStatisticsEditorShowsTheStatisticsAndItsColumnBoxTogglesThatColumn()
+        {
+            var panel = (ChartPanelPlugin)Open<ChartPanelPlugin>().Plugin;
+            var chart = ChartOf(panel);
+            panel.CurrentSymbol = BarsSymbol();
+            var renderer = chart.VolumeAnalysisRenderersSet.TimeStatisticRenderer;
+            var browser = new NativeBrowser();
+            var editor = new VolumeAnalysisPlugin.PluginTypes.TimeStatisticsPluginType.TimeStatisticsPluginType(renderer, browser, chart);
+            editor.Populate();
+
+            browser.RaiseEvent(VolumeAnalysisPlugin.PluginTypes.TimeStatisticsPluginType.ID.VISIBLE + "_value", "change", true);
+            Assert.True(chart.VolumeAnalysisRenderersSet.AllowTimeStatistics);
+
+            // One box per column, in the columns' order: a click on the first box toggles the first column.
+            var first = renderer.ColumnsSettings.OrderBy(c => c.Value.SortIndex).First().Value;
+            var shown = first.Visible;
+            var box = browser.ViewControllers.OfType<TradingPlatform.PresentationLayer.Plugins.ViewControllers.CheckBoxViewController>()
+                .First(c => c.ElementId.EndsWith(VolumeAnalysisPlugin.PluginTypes.TimeStatisticsPluginType.ID.CHECKBOX));
+            browser.RaiseEvent(box.ElementId + "_value", "change", !box.Checked);
+            Assert.Equal(!shown, first.Visible);
+        }
     }
 }
