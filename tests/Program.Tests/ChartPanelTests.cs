@@ -272,5 +272,95 @@ namespace Program.Tests
             browser.RaiseEvent(box.ElementId + "_value", "change", !box.Checked);
             Assert.Equal(!shown, first.Visible);
         }
+
+        private static (Chart Chart, NativeBrowser Browser) ChartAndEditorView()
+        {
+            var panel = (ChartPanelPlugin)Open<ChartPanelPlugin>().Plugin;
+            panel.CurrentSymbol = BarsSymbol();
+            return (ChartOf(panel), new NativeBrowser());
+        }
+
+        /// <summary>The volume analysis screen's step profile editor (093): a row per step profile, as the bar's button hands them.</summary>
+        [Fact]
+        public void StepProfileEditorsRowShowsItsProfileAndSetsItsStepBase()
+        {
+            var (chart, browser) = ChartAndEditorView();
+            var set = chart.VolumeAnalysisRenderersSet;
+            var editor = new VolumeAnalysisPlugin.PluginTypes.StepProfilePlugin(new[] { set.StepProfileRenderer1, set.StepProfileRenderer2 }, browser, chart);
+            editor.Populate();
+
+            var row = browser.ViewControllers.OfType<VolumeAnalysisPlugin.PluginTypes.StepProfileItemController>().ToList();
+            Assert.Equal(2, row.Count);
+            browser.RaiseEvent(row[1].ElementId + "_" + VolumeAnalysisPlugin.PluginTypes.StepProfilePluginType.ID.VISIBLE + "_value", "change", true);
+            Assert.True(set.StepProfileRenderer2.Visible);
+            Assert.False(set.StepProfileRenderer1.Visible);
+            // The step bases offered are the renderer's own periods (minute, hour, day, week, month).
+            browser.RaiseEvent(row[1].ElementId + "_" + VolumeAnalysisPlugin.PluginTypes.StepProfilePluginType.ID.STEPBASE + "_value", "change", "2");
+            Assert.Equal(StepProfilePeriod.Day, set.StepProfileRenderer2.StepValue);
+        }
+
+        /// <summary>The volume analysis screen's side profile editor (093), for the left profile as the screen makes it.</summary>
+        [Fact]
+        public void SideProfileEditorShowsTheLeftProfileAndSetsItsDataSource()
+        {
+            var (chart, browser) = ChartAndEditorView();
+            var renderer = chart.VolumeAnalysisRenderersSet.LeftProfileRenderer;
+            var editor = new VolumeAnalysisPlugin.PluginTypes.SideProfilePluginType(renderer, browser, chart, new TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnalysis.SetLeftProfileVisibilityChartCommand(chart), null);
+            editor.Populate();
+
+            browser.RaiseEvent(VolumeAnalysisPlugin.PluginTypes.LeftProfilePluginType.ID.VISIBLE + "_value", "change", true);
+            Assert.True(chart.VolumeAnalysisRenderersSet.AllowLeftProfile);
+            // One row per range (the custom range's row is the chart panel's custom range controller).
+            Assert.Equal(renderer.Items.Count(), browser.ViewControllers.OfType<VolumeAnalysisPlugin.PluginTypes.LeftProfileChartItemViewController>().Count());
+            var source = browser.ViewControllers.OfType<TradingPlatform.PresentationLayer.Plugins.ViewControllers.DropDownViewController>()
+                .Single(d => d.ElementId == VolumeAnalysisPlugin.PluginTypes.Languages.VolumeDataSource + VolumeAnalysisPlugin.PluginTypes.LeftProfilePluginType.ID.DATASOURCE);
+            var other = source.Items.FindIndex(i => !Equals(i.Value, renderer.Field));
+            browser.RaiseEvent(source.ElementId + "_value", "change", other.ToString());
+            Assert.Equal(source.Items[other].Value, renderer.Field);
+        }
+
+        /// <summary>The volume analysis screen's time histogram editor (093), for the chart's time histogram.</summary>
+        [Fact]
+        public void TimeHistogramEditorShowsTheHistogramAndSetsItsField()
+        {
+            var (chart, browser) = ChartAndEditorView();
+            var renderer = chart.VolumeAnalysisRenderersSet.TimeHistogramRenderer;
+            var editor = new VolumeAnalysisPlugin.PluginTypes.TimeHistogramPlugin(renderer, browser, chart);
+            editor.Populate();
+
+            browser.RaiseEvent(VolumeAnalysisPlugin.PluginTypes.TimeHistogramPluginType.ID.VISIBLE + "_value", "change", true);
+            Assert.True(chart.VolumeAnalysisRenderersSet.AllowTimeHistogram);
+            browser.RaiseEvent(VolumeAnalysisPlugin.PluginTypes.TimeHistogramPluginType.ID.VISIBLE + "_value", "change", false);
+            Assert.False(chart.VolumeAnalysisRenderersSet.AllowTimeHistogram);
+            browser.RaiseEvent(VolumeAnalysisPlugin.PluginTypes.TimeHistogramPluginType.ID.DATASOURCE + "_value", "change", "1");
+            Assert.Equal(VolumeAnalysisUtils.VolumeAnalysisResultItemFieldTypes(true, true, true, false)[1], renderer.HistogramSettings.Field);
+        }
+
+        /// <summary>The volume analysis screen's VIP analysis editor (093), for a VIP analysis line's view.</summary>
+        [Fact]
+        public void VipAnalysisEditorHidesTheLineReloadingItAndARangesBoxDrawsItsPocLine()
+        {
+            var (chart, browser) = ChartAndEditorView();
+            var tool = new VIPAnalysisDataCacheTool();
+            var week = new WeekPOCLineDataCacheToolItem { Text = "week" };
+            tool.AllItems.Add(week);
+            tool.AllItems.Add(new WeekPOCLineDataCacheToolItem { Text = "extra", Additional = true });
+            int refreshed = 0;
+            var editor = new VolumeAnalysisPlugin.PluginTypes.VIPAnalysisIPluginType.VIPAnalysisIPluginType(new VIPAnalysisLineToolView(tool), browser, () => refreshed++, chart, null, null);
+            editor.Populate();
+
+            // A row for each range offered (the additional one too, while the line is shown); a row's box draws its POC line.
+            var boxes = browser.ViewControllers.OfType<TradingPlatform.PresentationLayer.Plugins.ViewControllers.CheckBoxViewController>()
+                .Where(c => c.ElementId.EndsWith(VolumeAnalysisPlugin.PluginTypes.VIPAnalysisIPluginType.ID.CHECKBOX)).ToList();
+            Assert.Equal(2, boxes.Count);
+            browser.RaiseEvent(boxes[0].ElementId + "_value", "change", true);
+            Assert.True(week.ShowLine);
+
+            refreshed = 0;
+            browser.RaiseEvent(VolumeAnalysisPlugin.PluginTypes.VIPAnalysisIPluginType.ID.VISIBLE + "_value", "change", false);
+            Assert.False(tool.Visible);
+            Assert.Equal(1, refreshed);
+            Assert.True(tool.LoadingTaskWasInitiazed);
+        }
     }
 }

@@ -15,7 +15,7 @@ namespace ChartPanel;
 /// range and reloads it.
 /// </summary>
 internal sealed class ChartSideProfileRendererChartCustomRangeViewController
-  : ChartSideProfileRendererItemViewController
+  : VolumeAnalysisPlugin.PluginTypes.LeftProfileChartItemViewController
 {
   private readonly ChartSideProfileRendererChartCustomRangeItem 
     _customRangeItem;
@@ -82,9 +82,9 @@ internal sealed class ChartSideProfileRendererChartCustomRangeViewController
     this.Enabled = this._customRangeItem.Enabled;
   }
 
-  protected override void OnItemValueChanged(ViewController viewController)
+  protected override void Checkbox_ValueChanged(ViewController viewController)
   {
-    base.OnItemValueChanged(viewController);
+    base.Checkbox_ValueChanged(viewController);
     this.Enabled = this._customRangeItem.Enabled;
   }
 

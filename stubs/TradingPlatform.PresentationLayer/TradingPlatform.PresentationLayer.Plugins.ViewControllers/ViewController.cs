@@ -65,9 +65,15 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
         /// <summary>Raised when the controller's value changes, by the user or by code.</summary>
         public event ViewControllerValueChangedHandler ValueChanged;
 
+        /// <summary>Initializes the controller, then adds its handlers (those of the children it made too).</summary>
         public void Initialize()
         {
             this.OnInitialize();
+            if (!this.subscribed)
+            {
+                this.SubscribeEvents();
+                this.subscribed = true;
+            }
             this.IsInitialized = true;
         }
 
@@ -90,10 +96,6 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 
         protected virtual void OnInitialize()
         {
-            if (this.subscribed)
-                return;
-            this.SubscribeEvents();
-            this.subscribed = true;
         }
 
         protected virtual void OnPopulate()

@@ -21,7 +21,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnaly
 
         public void Execute()
         {
-            this.chart.VolumeAnalysisRenderersSet.AllowTimeHistogram = !this.IsActive;
+            this.chart.VolumeAnalysisRenderersSet.AllowTimeHistogram = this.show ?? !this.IsActive;
         }
     }
 }

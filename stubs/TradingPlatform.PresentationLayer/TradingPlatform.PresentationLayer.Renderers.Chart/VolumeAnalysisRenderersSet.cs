@@ -9,7 +9,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         public ChartLeftProfileRenderer LeftProfileRenderer { get; }
         public ChartRightProfileRenderer RightProfileRenderer { get; }
         public ChartBarStatisticRenderer TimeStatisticRenderer { get; }
-        public ChartBaseRenderer TimeHistogramRenderer { get; } = new ChartVolumeAnalysisRenderer { Visible = false };
+        public ChartTimeHistogramRenderer TimeHistogramRenderer { get; } = new ChartTimeHistogramRenderer { Visible = false };
         public ChartStepProfileRenderer StepProfileRenderer1 { get; }
         public ChartStepProfileRenderer StepProfileRenderer2 { get; }
         public ChartStepProfileRenderer StepProfileRenderer3 { get; }

@@ -277,11 +277,11 @@ namespace VolumeAnalysisPlugin.PluginTypes
         /// </summary>
         private List<ComboItem> CreateStepBase() => new()
         {
-            new ComboItem(StepProfilePeriod.Tick.GetDescription(), StepProfilePeriod.Tick),
             new ComboItem(StepProfilePeriod.Minute.GetDescription(), StepProfilePeriod.Minute),
-            new ComboItem(StepProfilePeriod.Hour1.GetDescription(), StepProfilePeriod.Hour1),
-            new ComboItem(StepProfilePeriod.Hour4.GetDescription(), StepProfilePeriod.Hour4),
-            new ComboItem(StepProfilePeriod.Day1.GetDescription(), StepProfilePeriod.Day1)
+            new ComboItem(StepProfilePeriod.Hour.GetDescription(), StepProfilePeriod.Hour),
+            new ComboItem(StepProfilePeriod.Day.GetDescription(), StepProfilePeriod.Day),
+            new ComboItem(StepProfilePeriod.Week.GetDescription(), StepProfilePeriod.Week),
+            new ComboItem(StepProfilePeriod.Month.GetDescription(), StepProfilePeriod.Month)
         };
     }
 

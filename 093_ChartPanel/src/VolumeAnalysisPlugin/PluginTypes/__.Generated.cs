@@ -120,7 +120,7 @@ namespace VolumeAnalysisPlugin.PluginTypes
             {
                 // Custom range items get their own controller subtype; every other item uses the
                 // base controller.
-                LeftProfileChartItemViewController leftProfileChartItemViewController = ((chartSideProfileRendererItem is ChartSideProfileRendererChartCustomRangeItem) ? ((LeftProfileChartItemViewController)new LeftProfileCustomRangeChartItemViewController(_htmlView, chartSideProfileRendererItem, Languages.VA_OrderFlowDeltaAnalysis)) : new LeftProfileChartItemViewController(_htmlView, chartSideProfileRendererItem, Languages.VA_OrderFlowDeltaAnalysis));
+                LeftProfileChartItemViewController leftProfileChartItemViewController = ((chartSideProfileRendererItem is ChartSideProfileRendererChartCustomRangeItem) ? ((LeftProfileChartItemViewController)new global::ChartPanel.ChartSideProfileRendererChartCustomRangeViewController(_htmlView, chartSideProfileRendererItem, Languages.VA_OrderFlowDeltaAnalysis)) : new LeftProfileChartItemViewController(_htmlView, chartSideProfileRendererItem, Languages.VA_OrderFlowDeltaAnalysis));
                 // Assigned before Initialize because the item controller copies OwnerPlugin into
                 // its trade colour picker while initializing.
                 leftProfileChartItemViewController.OwnerPlugin = _plugin;

@@ -18,7 +18,7 @@ namespace VolumeAnalysisPlugin.PluginTypes.VIPAnalysisIPluginType
         private readonly IHTMLNativeControl browser;
         private CheckBoxViewController checkBoxViewController;
         private DropDownViewController dataSourceFieldDropDown;
-        private readonly List<VIPAnalysisRangeViewController> vipAnalysisRangeViewControllers;
+        private readonly List<SettingsElements.WeekPOCLineCacheViewController> vipAnalysisRangeViewControllers;
         private ButtonViewController btnSettings;
         private readonly Action invalidateCallback;
         private readonly Chart chart;
@@ -71,7 +71,7 @@ namespace VolumeAnalysisPlugin.PluginTypes.VIPAnalysisIPluginType
         {
             this.browser = browser;
             this.viewVIPAnalysis = _viewVIPAnalysis;
-            vipAnalysisRangeViewControllers = new List<VIPAnalysisRangeViewController>();
+            vipAnalysisRangeViewControllers = new List<SettingsElements.WeekPOCLineCacheViewController>();
             this.invalidateCallback = invalidateCallback;
             this.chart = chart;
             this.sessions = sessions;
@@ -108,8 +108,8 @@ namespace VolumeAnalysisPlugin.PluginTypes.VIPAnalysisIPluginType
                 {
                     // rangeIndex counts only the visible ranges. The flag passed is true for the
                     // 10th, 19th and 22nd visible range.
-                    var vipViewController = new VIPAnalysisRangeViewController(browser, item, rangeIndex == 9 || rangeIndex == 18 || rangeIndex == 21, JSGenerator.VIPRangePrefixId());
-                    vipViewController.VipAnalysisSettingChangedEvent += RangeViewController_VipAnalysisSettingChangedEvent;
+                    var vipViewController = new SettingsElements.WeekPOCLineCacheViewController(browser, item, rangeIndex == 9 || rangeIndex == 18 || rangeIndex == 21, JSGenerator.VIPRangePrefixId());
+                    vipViewController.OnValueChanged += RangeViewController_VipAnalysisSettingChangedEvent;
                     vipViewController.Initialize();
                     vipViewController.Populate();
 
@@ -128,7 +128,7 @@ namespace VolumeAnalysisPlugin.PluginTypes.VIPAnalysisIPluginType
             dataSourceFieldDropDown.SetValue(vipAnalysisDataCacheTool.Field);
         }
 
-        private void RangeViewController_VipAnalysisSettingChangedEvent(VIPAnalysisRangeViewController viewController)
+        private void RangeViewController_VipAnalysisSettingChangedEvent(SettingsElements.WeekPOCLineCacheViewController viewController)
         {
             invalidateCallback?.Invoke();
             vipAnalysisDataCacheTool.ReloadData(sessions, false, false, timeZone);
