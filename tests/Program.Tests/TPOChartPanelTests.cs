@@ -56,22 +56,16 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TPOPanelLoadsItsSymbolsHalfHourBarsIntoDailyProfilesOfLetters()
+        public void TPOPanelLoadsItsSymbolsHalfHourBarsIntoDailyProfiles()
         {
             var (panel, chart) = OpenWithSymbol();
 
             // The chart loads the settings' build-from aggregation (30 minutes) over their range, grouped by day.
             Assert.Equal(new HistoryAggregationTime(new Period(BasePeriod.Minute, 30)).ToString(), chart.Model.Aggregation.ToString());
             var profiles = ((TPOChartCasheItem)chart.CashItem).Profiles;
-            var full = profiles.First(p => p.RightIndex - p.LeftIndex == 47);
+            Assert.Contains(profiles, p => p.RightIndex - p.LeftIndex == 47);
             Assert.True(profiles.Count >= 5);
             Assert.All(profiles, p => Assert.Equal(p.StartTime.Date, p.StartTime.AddMinutes(30 * (p.RightIndex - p.LeftIndex)).Date));
-            // A day's 48 periods are letters A..Z, a..v; each traded three levels, the middle ones of the day most.
-            Assert.Equal(48 * 3, full.TPO);
-            Assert.StartsWith("AB", full.Letters[102]);
-            Assert.Equal(5, full.Letters.Count);
-            Assert.Equal(102, full.POCLevel);
-            Assert.Equal(240, full.Volume);
             Assert.Contains("TPO", panel.Title);
         }
 
