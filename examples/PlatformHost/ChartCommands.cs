@@ -17,9 +17,9 @@ namespace PlatformHost
     /// loads, and with export= exports them as the panel's export does (its exporter handed to the exporter screen, whose
     /// Save answers the file dialog).
     /// </summary>
-    public static class ChartCommands
+    public static partial class ChartCommands
     {
-        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap png=FILE.png] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles), export them, draw its volume analysis";
+        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap png=FILE.png] [mouse=X,Y [info=top]] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles), export them, draw its volume analysis";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -35,6 +35,8 @@ namespace PlatformHost
             options.Remove("va", out string volumeAnalysis);
             options.Remove("png", out string pngFile);
             options.Remove("panel", out string panelName);
+            options.Remove("mouse", out string mouse);
+            options.Remove("info", out string infoWindow);
             var minutes = options.Remove("minutes", out string period) ? int.Parse(period, CultureInfo.InvariantCulture) : 0;
             foreach (var offer in registry.Offers.Where(o => o.Kind == "plug-in"))
                 Application.Instance.RegisterPlugin(offer.Type);
@@ -68,6 +70,8 @@ namespace PlatformHost
                     Export(chart, symbolName, Path.GetFullPath(exportFile));
                 if (volumeAnalysis != null)
                     DrawVolumeAnalysis(chart, volumeAnalysis.Split(','), pngFile);
+                if (mouse != null)
+                    DrawInfoWindow(chart, mouse, infoWindow, volumeAnalysis == null ? pngFile : null);
                 return 0;
             }
             finally

@@ -3,9 +3,6 @@ using RendererShared;
 using InfoWindowSkins;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
 using TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow;
-using TradingPlatform.PresentationLayer.Renderers.Items.KeyboardInput;
-using TradingPlatform.PresentationLayer.Renderers.Items.Shared;
-using TradingPlatform.PresentationLayer.Renderers.Themes;
 
 namespace InfoWindowRenderers
 {
@@ -55,7 +52,7 @@ namespace InfoWindowRenderers
         /// Ignores the requested docking type and container bounds; positions only from
         /// LastMouseMove and the chart's client rectangle, and always reports no docking.
         /// </summary>
-        public InfoWindowDockingType CalculateLocation(ref Rectangle bounds, InfoWindowDockingType dockingType, Rectangle containerBounds, 
+        public InfoWindowDockingType CalculateDocking(ref Rectangle bounds, InfoWindowDockingType dockingType, Rectangle containerBounds, 
             Rectangle excludedBounds)
         {
             // With the mouse at (100, 40), the panel's top-left starts at (115, 55).

@@ -15,6 +15,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
     public partial class Chart : IDisposable
     {
         private ChartCommandProcessor commandProcessor;
+        private ChartInfoWindowRenderer infoWindowRenderer;
         private bool mouseTradingEnabled;
 
         public Chart(IRenderingNativeControl control, Plugin owner, IFormattedValueProvider formattedValueProvider)
@@ -66,7 +67,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         public ChartEventTradingRenderer EventTradingRenderer { get; } = new ChartEventTradingRenderer();
 
-        public ChartInfoWindowRenderer InfoWindowRenderer { get; } = new ChartInfoWindowRenderer();
+        public ChartInfoWindowRenderer InfoWindowRenderer => this.infoWindowRenderer ??= new ChartInfoWindowRenderer(this);
 
         public ChartVolumeBarsRenderer volumeBarsRenderer { get; } = new ChartVolumeBarsRenderer();
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
-using TradingPlatform.PresentationLayer.Renderers.Chart.InfoPanel;
 using TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow;
 using 쓢;
 

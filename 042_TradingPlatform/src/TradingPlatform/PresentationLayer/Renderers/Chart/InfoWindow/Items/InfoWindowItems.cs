@@ -11,7 +11,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
     /// Also acts as a header entry; HeaderSortIndex orders headers, so date 0, time 5, bar number
     /// right 10, bar index 20.
     /// </summary>
-    internal class BarIndexInfoItem : 쓀쒌, 쓢.쓢쒗
+    internal class BarIndexInfoItem : 쓀쒌, Internal.ISortableHeaderItem
     {
         protected override string LongName => loc.key(g.pe.쑾쓔());
         protected override string ShortName => loc.key(g.pe.쑾쓓());
@@ -65,7 +65,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
     #region BarNumberRight
 
-    class BarNumberRightInfoItem : 쓀쒌, 쓢.쓢쒗
+    class BarNumberRightInfoItem : 쓀쒌, Internal.ISortableHeaderItem
     {
         protected override string LongName => loc.key(g.pe.쓯쒀());
         protected override string ShortName => loc.key(g.pe.쒿쒰());
@@ -188,7 +188,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
     #region Date
 
-    class DateInfoItem : 쓀쒌, 쓢.쓢쒗
+    class DateInfoItem : 쓀쒌, Internal.ISortableHeaderItem
     {
 
         protected override string LongName => loc.key(g.pe.쑾쓤());
@@ -540,7 +540,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
     #region Time
 
-    class TimeInfoItem : 쓀쒌, 쓢.쓢쒗
+    class TimeInfoItem : 쓀쒌, Internal.ISortableHeaderItem
     {
         public TimeInfoItem(PresentationLayer.Renderers.Chart.Chart chart) : base(chart)
         {

@@ -1,0 +1,12 @@
+// The info window's names joined to the classes that the folder holds under other names: the renderers' rows
+// (InfoItem) are the info window items' base, their header rows and legend/renderer and docking interfaces are the chart's
+// internal ones, their rounded rectangles the host's DrawHelper, and the three roles of InfoWindowRendererTypes the box
+// at the side (primary) and the lines at the top (secondary) and at the bottom (tertiary).
+global using InfoItem = 쓀.쓀쒌;
+global using HeaderInfoItem = TradingPlatform.PresentationLayer.Renderers.Chart.Internal.ISortableHeaderItem;
+global using IInfoWindowRenderer = TradingPlatform.PresentationLayer.Renderers.Chart.Internal.IChartLegendItem;
+global using InfoWindowDockingStrategy = TradingPlatform.PresentationLayer.Renderers.Chart.Internal.IInfoWindowHost;
+global using DrawingHelper = TradingPlatform.PresentationLayer.Renderers.Chart.DrawHelper;
+global using PrimaryInfoWindow = InfoWindowRenderers.VerticalInfoWindowRenderer;
+global using SecondaryInfoWindow = InfoWindowSkins.TopInfoWindowSkin;
+global using TertiaryInfoWindow = InfoWindowSkins.BottomInfoWindowSkin;

@@ -1,0 +1,47 @@
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.PresentationLayer.Renderers.Chart;
+using TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow;
+using TradingPlatform.PresentationLayer.Renderers.Chart.Internal;
+
+namespace 쓀
+{
+    /// <summary>
+    /// One row of the chart's info window: its long and short label, and its value for the hovered bar of the chart's
+    /// main series (N/A where the row has none). The renderers draw the visible rows with their last value; a row that is
+    /// a sortable header item goes into the header.
+    /// </summary>
+    internal abstract class 쓀쒌
+    {
+        protected readonly Chart 쓳쓴;
+
+        protected 쓀쒌(Chart chart)
+        {
+            this.쓳쓴 = chart;
+        }
+
+        protected abstract string LongName { get; }
+
+        protected abstract string ShortName { get; }
+
+        public bool Visible { get; set; } = true;
+
+        /// <summary>The row's kind, by which the renderers keep its widest width.</summary>
+        public string Id => this.GetType().Name;
+
+        public bool IsHeaderItem => this is ISortableHeaderItem;
+
+        /// <summary>The value of the last bar the row was updated for.</summary>
+        public string FormattedValue { get; private set; } = Strings.NA;
+
+        protected ChartCashItemSeries Series => this.쓳쓴.MainCashItemSeries;
+
+        protected Symbol Symbol => this.쓳쓴.Instrument;
+
+        public string GetLabel(bool shortMode) => shortMode ? this.ShortName : this.LongName;
+
+        public void Update(InfoWindowData infoWindowData) => this.FormattedValue = this.쒵(infoWindowData);
+
+        /// <summary>The row's text for the data; the base has none.</summary>
+        protected virtual string 쒵(InfoWindowData infoWindowData) => Strings.NA;
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using TradingPlatform.PresentationLayer.Renderers.Chart;
+using TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow;
+
+namespace PlatformHost
+{
+    public static partial class ChartCommands
+    {
+        /// <summary>
+        /// The chart's info window (042's items and renderers) for a mouse moved to X,Y of the chart's window: the hovered
+        /// bar's rows are printed and, with png=, drawn as the chart draws its info window (a box beside the mouse, or with
+        /// info=top a line at the top).
+        /// </summary>
+        private static void DrawInfoWindow(Chart chart, string mouse, string variant, string pngFile)
+        {
+            var xy = mouse.Split(',').Select(v => int.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+            chart.ToEnd();
+            chart.windowsContainer.LayoutWindows();
+            var window = chart.MainWindow;
+            chart.lastMouseMoveArgs = new ChartMouseNativeEventArgs { Location = new System.Drawing.Point(xy[0], xy[1]) };
+            var infoWindow = chart.InfoWindowRenderer;
+            if (variant == "top")
+                infoWindow.DisplayVariants = DisplayVariants.Top;
+            using var bitmap = new System.Drawing.Bitmap(window.Width, window.Height);
+            using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
+                infoWindow.Draw(graphics, window, chart.windowsContainer);
+            Console.WriteLine($"Info window, bar {infoWindow.HoveredBarIndex(window)}:");
+            foreach (var (label, value) in infoWindow.Shown)
+                Console.WriteLine($"  {label}: {value}");
+            if (pngFile == null)
+                return;
+            bitmap.Save(Path.GetFullPath(pngFile), System.Drawing.Imaging.ImageFormat.Png);
+            Console.WriteLine($"Saved {Path.GetFullPath(pngFile)}");
+        }
+    }
+}
