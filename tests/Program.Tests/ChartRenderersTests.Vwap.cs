@@ -6,6 +6,7 @@ using System.Threading;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Integration;
 using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnalysis;
 using Xunit;
@@ -65,6 +66,34 @@ namespace Program.Tests
                 Application.Instance.Themes.SelectedTheme.WarningColor.ToArgb());
             Assert.True(Line(101));
             Assert.False(Line(105));
+        }
+
+        [Fact]
+        public void VwapRowOfTheVolumeAnalysisScreenShowsItsLineOnTheChart()
+        {
+            Core.Instance.HistoryAggregations.Register(typeof(HistoryProcessorVwap.HistoryProcessorVwap));
+            var chart = new Chart();
+            chart.Model.Symbol = Connect(new TwoPriceVendor());
+            chart.RefreshChart();
+            var set = chart.VolumeAnalysisRenderersSet;
+
+            // As the volume analysis screen makes it for the chart's VWAP button: a row per VWAP line.
+            var browser = new NativeBrowser();
+            var type = new VolumeAnalysisPlugin.PluginTypes.VwapPluginType.VwapPluginType(
+                new[] { set.VwapRenderer1, set.VwapRenderer2, set.VwapRenderer3, set.VwapRenderer4, set.VwapRenderer5 }, browser, chart);
+            type.Populate();
+            var boxes = browser.ViewControllers.OfType<CheckBoxViewController>().ToList();
+            Assert.Equal(5, boxes.Count);
+
+            // Ticking the second row shows the second line (through the chart's command), which loads its VWAP history.
+            browser.RaiseEvent(boxes[1].ElementId + "_value", "change", true);
+            Assert.True(set.VwapRenderer2.Visible);
+            Assert.False(set.VwapRenderer1.Visible);
+            Assert.Same(chart.Model.Symbol, set.VwapRenderer2.CurrentSymbol);
+            Assert.True(SpinWait.SpinUntil(() => !set.VwapRenderer2.IsLoading, TimeSpan.FromSeconds(10)));
+            browser.RaiseEvent(boxes[1].ElementId + "_value", "change", false);
+            Assert.False(set.VwapRenderer2.Visible);
+            type.Dispose();
         }
     }
 }

@@ -4,6 +4,12 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnaly
 {
     public partial class SetVwapVisibilityChartCommand
     {
+        public SetVwapVisibilityChartCommand(Chart chart, int number, bool visibility)
+            : this(chart, number)
+        {
+            this.Visibility = visibility;
+        }
+
         public int Index { get; private set; }
 
         public bool? Visibility { get; set; }

@@ -237,7 +237,7 @@ namespace VolumeAnalysisPlugin.PluginTypes.VwapPluginType
             });
         }
 
-        private List<ComboItem> GetComboItems(List<SelectItem> items)
+        private List<ComboItem> GetComboItems(IList<SelectItem> items)
         {
             var comboItems = new List<ComboItem>();
             foreach (var item in items)

@@ -21,7 +21,7 @@ using ClientPlatformPluginsUiElements.Renderers.Chart.VolumeAnalysis;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
-    public class ChartVwapRenderer : VolumeAnalysisBaseRenderer, Addon::ICurrentSymbol
+    public partial class ChartVwapRenderer : VolumeAnalysisBaseRenderer, Addon::ICurrentSymbol
     {
         #region Constants
 
