@@ -33,9 +33,9 @@ internal class TPOCountInfoWindowItem : 쓀쒌
   /// <summary>
   /// Profiles with no TPO item show the base text.
   /// </summary>
-  protected override string 쒵(InfoWindowData data)
+  protected override string GetText(InfoWindowData data)
   {
-    return data.TPOItem == null ? base.쒵(data) : data.TPOItem.TPO.ToString();
+    return data.TPOItem == null ? base.GetText(data) : data.TPOItem.TPO.ToString();
   }
 }
 }

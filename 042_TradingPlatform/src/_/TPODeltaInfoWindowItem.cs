@@ -33,14 +33,14 @@ internal class TPODeltaInfoWindowItem : 쓀쒌
   {
   }
 
-  protected override string 쒵(InfoWindowData data)
+  protected override string GetText(InfoWindowData data)
   {
     // Volume info is computed from the series history and the current sessions, and may be null,
     // in which case the base text is shown.
-    TPOChartItemVolumeInfo itemVolumeInfo = data.TPOItem?.GetTPOChartItemVolumeInfo(this.Series.CashItem.historicalData, 쓳쓴.CurrentSessionContainer);
+    TPOChartItemVolumeInfo itemVolumeInfo = data.TPOItem?.GetTPOChartItemVolumeInfo(this.Series.CashItem.historicalData, context.CurrentSessionContainer);
     if (itemVolumeInfo == null)
-      return base.쒵(data);
-    return 쓳쓴.FormattedValueProvider.FormatQuantity(itemVolumeInfo.TotalDelta, 쓳쓴.Instrument, VolumeAnalysisUtils.DisplayInLots);
+      return base.GetText(data);
+    return context.FormattedValueProvider.FormatQuantity(itemVolumeInfo.TotalDelta, context.Instrument, VolumeAnalysisUtils.DisplayInLots);
   }
 }
 }

@@ -31,9 +31,9 @@ internal class TPOMidPOCInfoWindowItem : 쓀쒌
   {
   }
 
-  protected override string 쒵(InfoWindowData data)
+  protected override string GetText(InfoWindowData data)
   {
-    return data.TPOItem == null ? base.쒵(data) : SymbolExtensions.FormatPrice(쓳쓴.Instrument, data.TPOItem.POCLevel, 쓳쓴.Model);
+    return data.TPOItem == null ? base.GetText(data) : SymbolExtensions.FormatPrice(context.Instrument, data.TPOItem.POCLevel, context.Model);
   }
 }
 }

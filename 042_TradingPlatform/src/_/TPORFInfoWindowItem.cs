@@ -32,9 +32,9 @@ internal class TPORFInfoWindowItem : 쓀쒌
   /// <summary>
   /// ToString uses the current culture.
   /// </summary>
-  protected override string 쒵(InfoWindowData data)
+  protected override string GetText(InfoWindowData data)
   {
-    return data.TPOItem == null ? base.쒵(data) : data.TPOItem.RF.ToString();
+    return data.TPOItem == null ? base.GetText(data) : data.TPOItem.RF.ToString();
   }
 }
 }

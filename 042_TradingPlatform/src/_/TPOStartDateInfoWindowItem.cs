@@ -8,7 +8,7 @@ namespace 쓀 {
 /// Info-window field with the profile's start date in the current time zone; HeaderSortIndex 0 puts
 /// it before the start time.
 /// </summary>
-internal class TPOStartDateInfoWindowItem : 쓀쒌, 쓢쒗
+internal class TPOStartDateInfoWindowItem : 쓀쒌, TradingPlatform.PresentationLayer.Renderers.Chart.Internal.ISortableHeaderItem
 {
   protected override string LongName
   {
@@ -36,11 +36,11 @@ internal class TPOStartDateInfoWindowItem : 쓀쒌, 쓢쒗
   /// <summary>
   /// Items with no TPO data use the base text.
   /// </summary>
-  protected override string 쒵(InfoWindowData data)
+  protected override string GetText(InfoWindowData data)
   {
     if (data.TPOItem == null)
-      return base.쒵(data);
-    return Core.Instance.TimeUtils.GetFormatedDate(Core.Instance.TimeUtils.ConvertFromUTCToTimeZone(data.TPOItem.LeftTime, 쓳쓴.CurrentTimeZone));
+      return base.GetText(data);
+    return Core.Instance.TimeUtils.GetFormatedDate(Core.Instance.TimeUtils.ConvertFromUTCToTimeZone(data.TPOItem.LeftTime, context.CurrentTimeZone));
   }
 
   public bool DrawLabel => false;

@@ -9,7 +9,7 @@ namespace 쓀 {
 /// Info-window field with the profile's start time; HeaderSortIndex 10 places it after the start
 /// date.
 /// </summary>
-internal class TPOStartTimeInfoWindowItem : 쓀쒌, 쓢쒗
+internal class TPOStartTimeInfoWindowItem : 쓀쒌, TradingPlatform.PresentationLayer.Renderers.Chart.Internal.ISortableHeaderItem
 {
   protected override string LongName
   {
@@ -34,12 +34,12 @@ internal class TPOStartTimeInfoWindowItem : 쓀쒌, 쓢쒗
 
   public int HeaderSortIndex => 10;
 
-  protected override string 쒵(InfoWindowData data)
+  protected override string GetText(InfoWindowData data)
   {
     if (data.TPOItem == null)
-      return base.쒵(data);
+      return base.GetText(data);
     // Uses the long time format so seconds show for short profiles.
-    return Core.Instance.TimeUtils.GetFormatedLongTime(Core.Instance.TimeUtils.ConvertFromUTCToTimeZone(data.TPOItem.LeftTime, 쓳쓴.CurrentTimeZone));
+    return Core.Instance.TimeUtils.GetFormatedLongTime(Core.Instance.TimeUtils.ConvertFromUTCToTimeZone(data.TPOItem.LeftTime, context.CurrentTimeZone));
   }
 
   public bool DrawLabel => false;

@@ -32,11 +32,11 @@ internal class TPOTradesInfoWindowItem : 쓀쒌
   {
   }
 
-  protected override string 쒵(InfoWindowData data)
+  protected override string GetText(InfoWindowData data)
   {
-    TPOChartItemVolumeInfo itemVolumeInfo = data.TPOItem?.GetTPOChartItemVolumeInfo(this.Series.CashItem.historicalData, 쓳쓴.CurrentSessionContainer);
+    TPOChartItemVolumeInfo itemVolumeInfo = data.TPOItem?.GetTPOChartItemVolumeInfo(this.Series.CashItem.historicalData, context.CurrentSessionContainer);
     // The invariant culture keeps the count free of culture-specific digit grouping.
-    return itemVolumeInfo == null ? base.쒵(data) : itemVolumeInfo.TotalTrades.ToString(CultureInfo.InvariantCulture);
+    return itemVolumeInfo == null ? base.GetText(data) : itemVolumeInfo.TotalTrades.ToString(CultureInfo.InvariantCulture);
   }
 }
 }

@@ -32,10 +32,10 @@ internal class TPOVolumeInfoWindowItem : 쓀쒌
   {
   }
 
-  protected override string 쒵(InfoWindowData data)
+  protected override string GetText(InfoWindowData data)
   {
-    TPOChartItemVolumeInfo itemVolumeInfo = data.TPOItem?.GetTPOChartItemVolumeInfo(this.Series.CashItem.historicalData, 쓳쓴.CurrentSessionContainer);
-    return itemVolumeInfo == null ? base.쒵(data) : 쓳쓴.FormattedValueProvider.FormatQuantity(itemVolumeInfo.TotalVolume, 쓳쓴.Instrument, VolumeAnalysisUtils.DisplayInLots);
+    TPOChartItemVolumeInfo itemVolumeInfo = data.TPOItem?.GetTPOChartItemVolumeInfo(this.Series.CashItem.historicalData, context.CurrentSessionContainer);
+    return itemVolumeInfo == null ? base.GetText(data) : context.FormattedValueProvider.FormatQuantity(itemVolumeInfo.TotalVolume, context.Instrument, VolumeAnalysisUtils.DisplayInLots);
   }
 }
 }

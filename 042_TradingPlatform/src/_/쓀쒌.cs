@@ -12,11 +12,11 @@ namespace 쓀
     /// </summary>
     internal abstract class 쓀쒌
     {
-        protected readonly Chart 쓳쓴;
+        protected readonly Chart context;
 
         protected 쓀쒌(Chart chart)
         {
-            this.쓳쓴 = chart;
+            this.context = chart;
         }
 
         protected abstract string LongName { get; }
@@ -33,15 +33,15 @@ namespace 쓀
         /// <summary>The value of the last bar the row was updated for.</summary>
         public string FormattedValue { get; private set; } = Strings.NA;
 
-        protected ChartCashItemSeries Series => this.쓳쓴.MainCashItemSeries;
+        protected ChartCashItemSeries Series => this.context.MainCashItemSeries;
 
-        protected Symbol Symbol => this.쓳쓴.Instrument;
+        protected Symbol Symbol => this.context.Instrument;
 
         public string GetLabel(bool shortMode) => shortMode ? this.ShortName : this.LongName;
 
-        public void Update(InfoWindowData infoWindowData) => this.FormattedValue = this.쒵(infoWindowData);
+        public void Update(InfoWindowData infoWindowData) => this.FormattedValue = this.GetText(infoWindowData);
 
         /// <summary>The row's text for the data; the base has none.</summary>
-        protected virtual string 쒵(InfoWindowData infoWindowData) => Strings.NA;
+        protected virtual string GetText(InfoWindowData infoWindowData) => Strings.NA;
     }
 }

@@ -9,7 +9,7 @@ using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.View;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
 {
-    public class TPOChart : Chart
+    public partial class TPOChart : Chart
     {
         public readonly TPOChartStatisticRenderer tpoChartStatisticrender;
 

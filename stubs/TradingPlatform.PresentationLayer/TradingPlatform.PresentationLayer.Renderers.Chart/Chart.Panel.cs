@@ -67,7 +67,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         public ChartEventTradingRenderer EventTradingRenderer { get; } = new ChartEventTradingRenderer();
 
-        public ChartInfoWindowRenderer InfoWindowRenderer => this.infoWindowRenderer ??= new ChartInfoWindowRenderer(this);
+        public ChartInfoWindowRenderer InfoWindowRenderer => this.infoWindowRenderer ??= this.CreateInfoWindowRenderer();
 
         public ChartVolumeBarsRenderer volumeBarsRenderer { get; } = new ChartVolumeBarsRenderer();
 

@@ -1,4 +1,5 @@
-// Stand-in for the trading platform's API: the chart's info window: 042's info window items, filled from the bar under
+// Stand-in for the trading platform's API: the chart's info window (the base of the charts' kinds of it, whose rows and
+// data a kind replaces): 042's info window items, filled from the bar under
 // the chart's last mouse move (none while the mouse has not moved over the chart), drawn by 042's info window renderers:
 // a box beside the mouse at the side of the chart (the primary renderer, docked by 042's FollowMouseDocking) or a line at
 // its top (the secondary one), in the theme's colours; it keeps the rows it showed last.
@@ -16,22 +17,37 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
     public partial class ChartInfoWindowRenderer
     {
-        private Chart chart;
+        private readonly Chart chart;
         private List<InfoItem> items;
+        internal Dictionary<InfoWindowShowingType, List<InfoItem>> _itemsByHeaderType;
         private IChartLegendItem sideWindow;
         private IChartLegendItem topWindow;
         private FollowMouseDocking docking;
 
-        internal ChartInfoWindowRenderer(Chart chart)
+        public ChartInfoWindowRenderer(Chart chart, ChartWindow window)
         {
             this.chart = chart;
         }
 
+        protected Chart Chart => this.chart;
+
         /// <summary>Whether the mouse is over the info window (nothing in the stand-in puts it there).</summary>
         public bool IsMouseIn => this.docking?.IsMouseIn ?? false;
 
-        /// <summary>The rows: the chart's bar values, as the platform lists them.</summary>
-        internal List<InfoItem> Items => this.items ??= new List<InfoItem>
+        /// <summary>The rows (made by InitializeItems on first use).</summary>
+        internal List<InfoItem> Items
+        {
+            get
+            {
+                if (this.items == null)
+                    this.InitializeItems();
+                return this.items;
+            }
+            set => this.items = value;
+        }
+
+        /// <summary>The rows of a chart: its bar values, as the platform lists them.</summary>
+        protected virtual void InitializeItems() => this.Items = new List<InfoItem>
         {
             new DateInfoItem(this.chart), new TimeInfoItem(this.chart), new BarNumberRightInfoItem(this.chart), new BarIndexInfoItem(this.chart),
             new OpenInfoItem(this.chart), new HighInfoItem(this.chart), new LowInfoItem(this.chart), new CloseInfoItem(this.chart),
@@ -55,7 +71,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         {
             if (this.chart == null || !this.Visible || this.DisplayVariants == DisplayVariants.None || this.chart.lastMouseMoveArgs == null)
                 return;
-            var data = new InfoWindowData { BarIndex = this.HoveredBarIndex(window), IsAbbreviate = this.AbbreviateVolume };
+            this.hoveredBarIndex = this.HoveredBarIndex(window);
+            var data = this.GetInfoWindowData(this.chart.MainCashItemSeries);
             foreach (var item in this.Items)
                 item.Update(data);
             this.Shown = this.Items.Where(i => i.Visible).Select(i => (i.GetLabel(false), i.FormattedValue)).ToList();
@@ -76,6 +93,12 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             }
             renderer.Draw(gr, window, this.Items);
         }
+
+        private int hoveredBarIndex = -1;
+
+        /// <summary>The data of the bar under the mouse of the series that the rows read.</summary>
+        protected virtual InfoWindowData GetInfoWindowData(ChartCashItemSeries cashItemSeries) =>
+            new InfoWindowData { BarIndex = this.hoveredBarIndex, IsAbbreviate = this.AbbreviateVolume };
 
         private IChartLegendItem CreateWindow(System.Type type)
         {

@@ -25,9 +25,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
             Visible = false;
         }
 
-        protected override string 쒵(InfoWindowData infoWindowData)
+        protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.쒵(infoWindowData);
+            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
             return infoWindowData.BarIndex.ToString();
         }
     }
@@ -44,9 +44,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
         protected override string LongName => loc.key(g.pe.쑻쓨());
         protected override string ShortName => loc.key(g.pe.쒿쓬());
 
-        protected override string 쒵(InfoWindowData infoWindowData)
+        protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.쒵(infoWindowData);
+            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
 
             // Slot 9 holds the histogram low; a zero, negative or NaN value fails the check below
             // and shows the fallback text.
@@ -77,9 +77,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
         {
         }
 
-        protected override string 쒵(InfoWindowData infoWindowData)
+        protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.쒵(infoWindowData);
+            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
             // Counts bars from the right edge: with 100 bars, index 99 shows 0 and index 0 shows
             // 99.
             return (Series.Count - 1 - infoWindowData.BarIndex).ToString();
@@ -99,9 +99,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
         protected override string LongName => loc.key(g.pe.쑻쒽());
         protected override string ShortName => loc.key(g.pe.쒿쒰());
 
-        protected override string 쒵(InfoWindowData infoWindowData)
+        protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.쒵(infoWindowData);
+            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
 
             // Slot 7 holds the histogram high; like the low, anything not above zero, NaN
             // included, shows the fallback text.
@@ -127,12 +127,12 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
         protected override string LongName => loc.key(g.pe.쒁쒌());
         protected override string ShortName => loc.key(g.pe.쑾쓫());
 
-        protected override string 쒵(InfoWindowData infoWindowData)
+        protected override string GetText(InfoWindowData infoWindowData)
         {
             // Both the hovered bar and the one before it must pass the check, because the change
             // is measured against the previous close.
             if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series) || 쓢.쓢쒳.쒵(infoWindowData.BarIndex - 1, Series))
-                return base.쒵(infoWindowData);
+                return base.GetText(infoWindowData);
 
             double previousClose = Series.GetValue(infoWindowData.BarIndex - 1, 3);
             double currentClose = Series.GetValue(infoWindowData.BarIndex, 3);
@@ -176,12 +176,12 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
         protected override string LongName => loc.key(g.pe.쓀쓩());
         protected override string ShortName => loc.key(g.pe.쓀쑼());
 
-        protected override string 쒵(InfoWindowData infoWindowData)
+        protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.쒵(infoWindowData);
+            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
             return 쓢.쓢쒳.쒵(Series.GetValue(infoWindowData.BarIndex,
                     3),
-                Series, Symbol, 쓳쓴.Model);
+                Series, Symbol, context.Model);
         }
     }
     #endregion
@@ -201,9 +201,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
         {
         }
 
-        protected override string 쒵(InfoWindowData infoWindowData)
+        protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.쒵(infoWindowData);
+            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
 
             long dt1 = 0, dt2 = 0;
             // Only the first time value is used; the second one is read and ignored.
@@ -219,10 +219,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
             // previous day. The comparison is false when the period is null, which falls through
             // to the time-zone path.
             if (period >= Period.DAY1)
-                return Core.Instance.TimeUtils.GetFormatedDate(쓳쓴.GetCorrectDateForDailyBar(utcTime));
+                return Core.Instance.TimeUtils.GetFormatedDate(context.GetCorrectDateForDailyBar(utcTime));
 
             DateTime dateTime = Core.Instance.TimeUtils.ConvertFromUTCToTimeZone(utcTime,
-                쓳쓴.Model.CurrentTimeZone);
+                context.Model.CurrentTimeZone);
 
             return Core.Instance.TimeUtils.GetFormatedDate(dateTime);
         }
@@ -241,9 +241,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
         {
         }
 
-        protected override string 쒵(InfoWindowData infoWindowData)
+        protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.쒵(infoWindowData);
+            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
 
             double value = Series.GetValue(infoWindowData.BarIndex, 20);
             // NaN and the default value both show the fallback text, so a zero reading is never
@@ -268,13 +268,13 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
         protected override string LongName => loc.key(g.pe.쒁쓮());
         protected override string ShortName => loc.key(g.pe.쑻쒥());
 
-        protected override string 쒵(InfoWindowData infoWindowData)
+        protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.쒵(infoWindowData);
+            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
 
             return 쓢.쓢쒳.쒵(Series.GetValue(infoWindowData.BarIndex,
                     1),
-                Series, Symbol, 쓳쓴.Model);
+                Series, Symbol, context.Model);
         }
     }
 
@@ -292,17 +292,17 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
         protected override string ShortName => g.pe.쑾쓃() + loc.key(g.pe.쑻쒥()) + g.pe.쒹쒇() + loc.key(g.pe.쑾쒡());
         protected override string LongName => g.pe.쑾쓃() + loc.key(g.pe.쒁쓮()) + g.pe.쒹쒇() + loc.key(g.pe.쒁쑾());
 
-        protected override string 쒵(InfoWindowData infoWindowData)
+        protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.쒵(infoWindowData);
+            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
 
             double high = Series.GetValue(infoWindowData.BarIndex, 1);
             double low = Series.GetValue(infoWindowData.BarIndex, 2);
 
-            Symbol symbol = 쓳쓴.Model.Symbol;
+            Symbol symbol = context.Model.Symbol;
             // The raw difference of two doubles can carry float noise, so it is rounded to the
             // current tick size before formatting.
-            var diff = symbol.RoundPriceToTickSize(high - low, 쓳쓴.Model.CurrentSymbolTickSize);
+            var diff = symbol.RoundPriceToTickSize(high - low, context.Model.CurrentSymbolTickSize);
 
             return symbol.FormatPrice(diff);
         }
@@ -322,9 +322,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
         protected override string ShortName => g.pe.쑾쓃() + loc.key(g.pe.쑻쒥()) + g.pe.쒹쒇() + loc.key(g.pe.쑾쒡()) + g.pe.쑾쒪();
         protected override string LongName => g.pe.쑾쓃() + loc.key(g.pe.쒁쓮()) + g.pe.쒹쒇() + loc.key(g.pe.쒁쑾()) + g.pe.쑾쒪();
 
-        protected override string 쒵(InfoWindowData infoWindowData)
+        protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.쒵(infoWindowData);
+            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
 
             double high = Series.GetValue(infoWindowData.BarIndex, 1);
             double low = Series.GetValue(infoWindowData.BarIndex, 2);
@@ -348,14 +348,14 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
         protected override string ShortName => g.pe.쑾쓃() + loc.key(g.pe.쑻쒥()) + g.pe.쒹쒇() + loc.key(g.pe.쑾쒡()) + g.pe.쑾쓟();
         protected override string LongName => g.pe.쑾쓃() + loc.key(g.pe.쒁쓮()) + g.pe.쒹쒇() + loc.key(g.pe.쒁쑾()) + g.pe.쑾쒣();
 
-        protected override string 쒵(InfoWindowData infoWindowData)
+        protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.쒵(infoWindowData);
+            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
 
             double high = Series.GetValue(infoWindowData.BarIndex, 1);
             double low = Series.GetValue(infoWindowData.BarIndex, 2);
 
-            Symbol symbol = 쓳쓴.Model.Symbol;
+            Symbol symbol = context.Model.Symbol;
             // Low is passed before high, so the tick count is taken from the low up to the high.
             return symbol.FormatOffset(symbol.CalculateTicks(low, high));
         }
@@ -375,14 +375,14 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
         protected override string ShortName => loc.key(g.pe.쑻쒥()) + g.pe.쒹쒇() + loc.key(g.pe.쑾쒡());
         protected override string LongName => loc.key(g.pe.쒁쓮()) + g.pe.쒹쒇() + loc.key(g.pe.쒁쑾()) + g.pe.쑾쓆();
 
-        protected override string 쒵(InfoWindowData infoWindowData)
+        protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.쒵(infoWindowData);
+            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
 
             double high = Series.GetValue(infoWindowData.BarIndex, 1);
             double low = Series.GetValue(infoWindowData.BarIndex, 2);
 
-            Symbol symbol = 쓳쓴.Model.Symbol;
+            Symbol symbol = context.Model.Symbol;
 
             return symbol.FormatPrice(high) + g.pe.쒹쒇() + symbol.FormatPrice(low);
         }
@@ -401,9 +401,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
         protected override string LongName => loc.key(g.pe.쑻쒎());
         protected override string ShortName => loc.key(g.pe.쑾쒡());
 
-        protected override string 쒵(InfoWindowData infoWindowData)
+        protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.쒵(infoWindowData);
+            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
             // Unlike the histogram items, the slot 11 value is formatted even when it is zero or
             // NaN.
             double value = Series.GetValue(infoWindowData.BarIndex, 11);
@@ -424,13 +424,13 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
         protected override string LongName => loc.key(g.pe.쒁쑾());
         protected override string ShortName => loc.key(g.pe.쑾쒡());
 
-        protected override string 쒵(InfoWindowData infoWindowData)
+        protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.쒵(infoWindowData);
+            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
 
             return 쓢.쓢쒳.쒵(Series.GetValue(infoWindowData.BarIndex,
                     2),
-                Series, Symbol, 쓳쓴.Model);
+                Series, Symbol, context.Model);
         }
     }
 
@@ -447,9 +447,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
         protected override string LongName => loc.key(g.pe.쓀쒄());
         protected override string ShortName => loc.key(g.pe.쑾쓲());
 
-        protected override string 쒵(InfoWindowData infoWindowData)
+        protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.쒵(infoWindowData);
+            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
 
             // Slot 18 holds the delta; NaN and the default value both show the fallback text.
             double value = Series.GetValue(infoWindowData.BarIndex, 18);
@@ -457,7 +457,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
             if (value.IsNanOrDefault())
                 return g.pe.쒁쒲();
 
-            return 쓳쓴.FormattedValueProvider.FormatQuantity(value, Symbol, false);
+            return context.FormattedValueProvider.FormatQuantity(value, Symbol, false);
         }
     }
 
@@ -474,13 +474,13 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
         protected override string LongName => loc.key(g.pe.쓀쒱());
         protected override string ShortName => loc.key(g.pe.쓀쓫());
 
-        protected override string 쒵(InfoWindowData infoWindowData)
+        protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.쒵(infoWindowData);
+            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
 
             return 쓢.쓢쒳.쒵(Series.GetValue(infoWindowData.BarIndex,
                     0),
-                Series, Symbol, 쓳쓴.Model);
+                Series, Symbol, context.Model);
         }
     }
 
@@ -497,19 +497,19 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
         {
         }
 
-        protected override string 쒵(InfoWindowData infoWindowData)
+        protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.쒵(infoWindowData);
+            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
             double value = Series.GetValue(infoWindowData.BarIndex, 21);
 
             // For futures on range bars both tick counters are forced to zero instead of showing
             // the stored value; TicksNumberInfoItem does the same.
-            HistoryAggregationRangeBars? rangeAggregation = 쓳쓴.Model.Aggregation as HistoryAggregationRangeBars;
+            HistoryAggregationRangeBars? rangeAggregation = context.Model.Aggregation as HistoryAggregationRangeBars;
 
-            if (쓳쓴.Instrument.SymbolType == SymbolType.Futures && rangeAggregation is not null)
+            if (context.Instrument.SymbolType == SymbolType.Futures && rangeAggregation is not null)
                 value = 0;
 
-            return 쓳쓴.FormattedValueProvider.FormatValue(value);
+            return context.FormattedValueProvider.FormatValue(value);
         }
     }
 
@@ -526,9 +526,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
         protected override string LongName => loc.key(g.pe.쓢쒞());
         protected override string ShortName => loc.key(g.pe.쑾쒺());
 
-        protected override string 쒵(InfoWindowData infoWindowData)
+        protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.쒵(infoWindowData);
+            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
             // Volume comes from slot 13 with zero decimals, shortened when the panel asks for
             // abbreviated values.
             return Series.GetValue(infoWindowData.BarIndex,
@@ -552,16 +552,16 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
         public int HeaderSortIndex => 5;
         public bool DrawLabel => false;
 
-        protected override string 쒵(InfoWindowData infoWindowData)
+        protected override string GetText(InfoWindowData infoWindowData)
         {
             // Weekly and monthly time aggregation has no meaningful time of day, so this check
             // runs before the bar-index check and even for bars that fail it.
-            var period = 쓳쓴.Model.Aggregation as HistoryAggregationTime;
+            var period = context.Model.Aggregation as HistoryAggregationTime;
 
             if (period?.Period.BasePeriod is BasePeriod.Week or BasePeriod.Month)
                 return g.pe.쒁쒲();
 
-            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.쒵(infoWindowData);
+            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
 
             var cashPeriod = Series.CashItem?.historicalData.Aggregation.GetPeriod;
 
@@ -576,7 +576,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
             // passed to the UTC-to-zone conversion.
             return Core.Instance.TimeUtils.GetFormatedLongTime(
                 Core.Instance.TimeUtils.ConvertFromUTCToTimeZone(new DateTime(dt1),
-                    쓳쓴.Model.CurrentTimeZone));
+                    context.Model.CurrentTimeZone));
         }
     }
 
@@ -593,20 +593,20 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
         protected override string LongName => loc.key(g.pe.쓢쓝());
         protected override string ShortName => loc.key(g.pe.쒿쓕());
 
-        protected override string 쒵(InfoWindowData infoWindowData)
+        protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.쒵(infoWindowData);
+            if (쓢.쓢쒳.쒵(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
             // Slot 12 holds the tick count; slot 21 used by TickCountInfoItem is a separate value.
             double value = Series.GetValue(infoWindowData.BarIndex, 12);
 
-            HistoryAggregationRangeBars? rangeAggregation = 쓳쓴.Model.Aggregation as HistoryAggregationRangeBars;
+            HistoryAggregationRangeBars? rangeAggregation = context.Model.Aggregation as HistoryAggregationRangeBars;
 
-            if (쓳쓴.Instrument.SymbolType == SymbolType.Futures && rangeAggregation is not null)
+            if (context.Instrument.SymbolType == SymbolType.Futures && rangeAggregation is not null)
                 value = 0;
 
             // Whether the quantity is shown in lots follows the chart-wide static setting, not a
             // per-item choice.
-            return 쓳쓴.FormattedValueProvider.FormatQuantity(value, Symbol, PresentationLayer.Renderers.Chart.Chart.DisplayQuantityInLots);
+            return context.FormattedValueProvider.FormatQuantity(value, Symbol, PresentationLayer.Renderers.Chart.Chart.DisplayQuantityInLots);
         }
     }
 
