@@ -64,7 +64,8 @@ namespace HistoryProcessorVwap
 			var items = new List<IHistoryItem>();
 			foreach (IHistoryItem bar in historyHolder.History.OrderBy(i => i.TicksLeft))
 			{
-				var point = this.Add(this.CreateSourceItem(bar.TimeLeft, bar[PriceType.Open], bar[PriceType.High], bar[PriceType.Low], bar[PriceType.Close], bar[PriceType.Volume]), true);
+				this.StartLiveBar(bar.TimeLeft, bar[PriceType.Open], bar[PriceType.High], bar[PriceType.Low], bar[PriceType.Close], bar[PriceType.Volume]);
+				var point = this.Add(this.liveBar, true);
 				if (point != null)
 					items.Add(this.lastItem = new HistoryItemVwap(point));
 			}
@@ -81,10 +82,7 @@ namespace HistoryProcessorVwap
 			bool isNewBar = this.liveBar == null || last.Time >= this.liveBarEnd;
 			if (isNewBar)
 			{
-				var period = this.parameters.Aggregation?.GetPeriod ?? default;
-				this.liveOpen = this.liveHigh = this.liveLow = last.Price;
-				this.liveBarEnd = period.Duration > TimeSpan.Zero ? new DateTime(last.Time.Ticks / period.Duration.Ticks * period.Duration.Ticks, DateTimeKind.Utc) + period.Duration : last.Time.AddTicks(1);
-				this.liveBar = this.CreateSourceItem(last.Time, last.Price, last.Price, last.Price, last.Price, last.Size);
+				this.StartLiveBar(last.Time, last.Price, last.Price, last.Price, last.Price, last.Size);
 			}
 			else
 			{
@@ -112,6 +110,17 @@ namespace HistoryProcessorVwap
 		{
 			this.vwap?.Dispose();
 			base.Dispose();
+		}
+
+		/// <summary>The bar that live trades update until its period (the source aggregation's) ends.</summary>
+		private void StartLiveBar(DateTime time, double open, double high, double low, double close, double volume)
+		{
+			var period = this.parameters.Aggregation?.GetPeriod ?? default;
+			this.liveOpen = open;
+			this.liveHigh = high;
+			this.liveLow = low;
+			this.liveBarEnd = period.Duration > TimeSpan.Zero ? new DateTime(time.Ticks / period.Duration.Ticks * period.Duration.Ticks, DateTimeKind.Utc) + period.Duration : time.AddTicks(1);
+			this.liveBar = this.CreateSourceItem(time, open, high, low, close, volume);
 		}
 
 		/// <summary>Starts the range that the item's time falls in (for a period VWAP) and adds the item to it.</summary>
