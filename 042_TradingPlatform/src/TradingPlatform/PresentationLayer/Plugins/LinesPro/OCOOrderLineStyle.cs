@@ -5,8 +5,6 @@ using System.Runtime.InteropServices;
 
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Utils;
-using TradingPlatform.PresentationLayer.Chart;
-using TradingPlatform.PresentationLayer.Chart.TradingTools.Plugin;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
 
 namespace TradingPlatform.PresentationLayer.Plugins.LinesPro

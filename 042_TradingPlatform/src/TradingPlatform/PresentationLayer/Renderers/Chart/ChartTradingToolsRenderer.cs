@@ -24,7 +24,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
   private const int PlateOffsetY = 24;
 
   internal readonly 쓀.쓀쒳 positionStyle;
-  internal readonly 쓀.쓀쒗 orderStyle;
+  internal readonly Plugins.LinesPro.OCOOrderLineStyle orderStyle;
   internal readonly IGetOrderParameters orderParametersProvider;
   public bool NotTradingContext;
   private Account currentAccount;
@@ -241,7 +241,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     : base(-1L, chart, null, newToolRenderer, modifierKeys)
   {
     positionStyle = new 쓀.쓀쒳();
-    orderStyle = new 쓀.쓀쒗(Constants.Order);
+    orderStyle = new Plugins.LinesPro.OCOOrderLineStyle(Constants.Order);
 
     bracketsStyle = new BracketsTradingToolStyle();
     tradeStyle = new 쓢.쓢쒯();

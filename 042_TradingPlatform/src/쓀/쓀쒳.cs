@@ -1,0 +1,6 @@
+namespace 쓀
+{
+    internal class 쓀쒳
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace 쓢
+{
+    internal class 쓢쒯
+    {
+    }
+}

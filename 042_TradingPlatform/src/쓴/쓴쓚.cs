@@ -1,0 +1,6 @@
+namespace 쓴
+{
+    internal class 쓴쓚
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the trading platform's API: TODO
+namespace TradingPlatform.PresentationLayer.Renderers.Chart
+{
+    public partial interface ITradingToolVisualGroupingSupport
+    {
+    }
+}
