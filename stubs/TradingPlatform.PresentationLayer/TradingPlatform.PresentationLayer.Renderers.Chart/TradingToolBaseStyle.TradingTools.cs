@@ -1,8 +1,7 @@
 // Stand-in for the trading platform's API: the style of a kind of trading tool on the chart (orders, positions, their
-// brackets): shown or not, its plates' and lines' colours, where its plates sit, its P&L type, and its settings (the
-// visibility switch first, the others shown while it is on).
+// brackets): its name (the prefix of its settings' names), shown or not, and its settings: the visibility switch first,
+// in the general group, the style's other settings shown while it is on.
 using System.Collections.Generic;
-using System.Drawing;
 using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart
@@ -14,41 +13,24 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         public TradingToolBaseStyle(string name)
         {
-            this.Name = name;
-            this.visibilityRelation = new SettingItemRelationVisibility(this.UniqueId + nameof(this.Visible), true);
+            this.UniqueId = name;
+            this.visibilityRelation = new SettingItemRelationVisibility(this.VisibleSettingName, true);
         }
 
-        public string Name { get; }
-
-        public string UniqueId => this.Name;
+        public string UniqueId { get; }
 
         public bool Visible { get; set; } = true;
 
-        public double OffsetPercentage { get; set; }
+        public virtual string LocalizedVisibleSettingText => this.UniqueId;
 
-        public ChartTradingToolsRendererPnlType PnLType { get; set; }
-
-        public TradingToolBaseStyleElementVisibility SlTPVisibility { get; set; }
-
-        public bool ShowPriceLabel { get; set; } = true;
-
-        public ColorResource BuyPlateStyle { get; } = new ColorResource { Color = Color.DodgerBlue };
-
-        public ColorResource SellPlateStyle { get; } = new ColorResource { Color = Color.Crimson };
-
-        public ColorResource BuyPlateTextStyle { get; } = new ColorResource { Color = Color.White };
-
-        public ColorResource SellPlateTextStyle { get; } = new ColorResource { Color = Color.White };
-
-        public Pen LinePen { get; } = new Pen(Color.Gray) { DashStyle = System.Drawing.Drawing2D.DashStyle.Dash };
-
-        public virtual string LocalizedVisibleSettingText => this.Name;
+        /// <summary>The visibility switch's name, as the styles look it up (the id, then the getter's text).</summary>
+        private string VisibleSettingName => this.UniqueId + g.pe.쓠쒅();
 
         public virtual IList<SettingItem> Settings
         {
             get => new List<SettingItem>
             {
-                new SettingItemBooleanSwitcher(this.UniqueId + nameof(this.Visible), this.Visible)
+                new SettingItemBooleanSwitcher(this.VisibleSettingName, this.Visible)
                 {
                     Text = this.LocalizedVisibleSettingText,
                     SeparatorGroup = this.generalSeparatorGroup
@@ -56,13 +38,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             };
             set
             {
-                if (value.GetItemByName(this.UniqueId + nameof(this.Visible)) is SettingItem item)
+                if (value.GetItemByName(this.VisibleSettingName) is SettingItem item)
                     this.Visible = (bool)item.Value;
             }
-        }
-
-        public virtual void OnThemeChanged()
-        {
         }
     }
 }
