@@ -62,6 +62,8 @@ namespace PlatformHost
                 Console.WriteLine($"{symbolName} {chart.Model.Aggregation.Name}: {bars.Count} bars");
                 for (int i = bars.Count - 1; i >= 0; i--)
                     Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0:u} O {1} H {2} L {3} C {4} V {5}", bars[i].TimeLeft, bars[i, PriceType.Open], bars[i, PriceType.High], bars[i, PriceType.Low], bars[i, PriceType.Close], bars[i, PriceType.Volume]));
+                foreach (var tool in chart.TerceraChartTradingToolsRenderer.Tools.OfType<TradingToolViewBase>())
+                    Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  trading tool {0} at {1}", tool.ID, tool.Price));
                 if (chart is TradingPlatform.PresentationLayer.Renderers.Chart.TPO.TPOChart tpoChart)
                     PrintProfiles(tpoChart, volumeAnalysis == null ? pngFile : null);
                 if (exportFile != null)

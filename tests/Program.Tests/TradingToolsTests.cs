@@ -1,6 +1,11 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
-using System.Reflection;
+using System.Threading;
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Integration;
+using TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
 using Xunit;
 
@@ -25,6 +30,82 @@ namespace Program.Tests
 
             Assert.True((bool)type.GetProperty("MovedByLine").GetValue(style));
             Assert.Equal(TradingToolBaseStyleElementVisibility.Hidden, type.GetProperty("OCOVisibility").GetValue(style));
+        }
+
+        /// <summary>A broker with one symbol of one-minute bars at 100, one account, a working limit order at 98 and a long
+        /// position opened at 100; it modifies working orders as asked.</summary>
+        private sealed class TradingToolsBroker : Vendor
+        {
+            private readonly MessageOpenOrder limit = new MessageOpenOrder("TT")
+            {
+                OrderId = "L1", AccountId = "A1", Status = OrderStatus.Opened, OrderTypeId = OrderType.Limit, TimeInForce = TimeInForce.GTC, Side = Side.Buy, TotalQuantity = 1, Price = 98,
+            };
+
+            public override IList<MessageSymbol> GetSymbols(CancellationToken token) => new List<MessageSymbol>
+            {
+                new MessageSymbol("TT") { Name = "TT", VariableTickList = new List<VariableTick> { new VariableTick(0.25, 12.5) }, MinLot = 1, MaxLot = 100, LotStep = 1, HistoryType = HistoryType.Last },
+            };
+
+            public override IList<MessageAccount> GetAccounts(CancellationToken token) => new List<MessageAccount> { new MessageAccount { AccountId = "A1", AccountName = "A1", AssetId = "USD", Balance = 1000 } };
+
+            public override IList<OrderType> GetAllowedOrderTypes(CancellationToken token) => new List<OrderType> { new LimitOrderType(TimeInForce.GTC) };
+
+            public override IList<MessageOpenOrder> GetPendingOrders(CancellationToken token) => new List<MessageOpenOrder> { this.limit };
+
+            public override IList<MessageOpenPosition> GetPositions(CancellationToken token) => new List<MessageOpenPosition>
+            {
+                new MessageOpenPosition("TT") { PositionId = "P1", AccountId = "A1", Side = Side.Buy, Quantity = 1, OpenPrice = 100 },
+            };
+
+            public override IList<IHistoryItem> LoadHistory(HistoryRequestParameters request)
+            {
+                var items = new List<IHistoryItem>();
+                for (var t = new DateTime(request.FromTime.Ticks / TimeSpan.TicksPerMinute * TimeSpan.TicksPerMinute, DateTimeKind.Utc); t < request.ToTime; t = t.AddMinutes(1))
+                    items.Add(new HistoryItemBar { TicksLeft = t.Ticks, TicksRight = t.AddMinutes(1).Ticks - 1, Open = 100, High = 100.5, Low = 99.5, Close = 100, Volume = 1, Ticks = 1 });
+                return items;
+            }
+
+            public override TradingOperationResult ModifyOrder(ModifyOrderRequestParameters parameters)
+            {
+                this.limit.Price = parameters.Price;
+                this.PushMessage(this.limit);
+                return TradingOperationResult.CreateSuccess(parameters.RequestId, parameters.OrderId);
+            }
+        }
+
+        [Fact]
+        public void ChartShowsTheAccountsOrdersAndPositionsAsToolsAndAnOrderDraggedToAnotherPriceIsModified()
+        {
+            string name = "trading tools " + Guid.NewGuid().ToString("N");
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => new TradingToolsBroker());
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
+            Assert.True(connection.Connect().Success);
+
+            var chart = new Chart();
+            chart.Model.Account = Core.Instance.Accounts.First(a => a.Connection == connection);
+            chart.Model.Symbol = Core.Instance.Symbols.First(s => s.Connection == connection);
+            chart.RefreshChart();
+            var renderer = chart.TerceraChartTradingToolsRenderer;
+            var tools = renderer.Tools.OfType<TradingToolViewBase>().ToList();
+            Assert.Equal(98, tools.Single(t => t.ID == "L1").Price);
+            Assert.Equal(100, tools.Single(t => t.ID == "P1").Price);
+
+            // Drawn in the main window (prices 96 to 102 over 400 px), then dragged from 98 to 97.
+            var window = chart.MainWindow;
+            window.MaxPrice = 102;
+            window.MinPrice = 96;
+            var draw = new ChartRendererDrawingAdvancedParams { EvnorixChart = chart, MainPriceRenderer = new ChartMainPriceRenderer { Series = chart.MainCashItemSeries } };
+            draw.Tag[ChartRendererDrawingAdvancedParamsEnum.CurrentDrawingType] = ChartToolRendererDrawingType.Foreground;
+            using (var bitmap = new Bitmap(window.Width, window.Height))
+            using (var graphics = Graphics.FromImage(bitmap))
+                renderer.Draw(graphics, window, chart.windowsContainer, draw);
+            ChartMouseNativeEventArgs At(int y) => new ChartMouseNativeEventArgs { Location = new Point(200, y), Button = NativeMouseButtons.Left, Window = window };
+            int from = (int)window.PointsConverter.GetScreenY(98), to = (int)window.PointsConverter.GetScreenY(97);
+            Assert.True(renderer.ProcessMouseDown(At(from)));
+            renderer.ProcessMouseMove(At(to));
+            renderer.ProcessMouseUp(At(to));
+
+            Assert.Equal(97, Core.Instance.GetOrderById("L1", connection.Id).Price);
         }
     }
 }

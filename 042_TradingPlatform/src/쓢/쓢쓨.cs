@@ -1,6 +1,24 @@
+using System.Drawing;
+using TradingPlatform.PresentationLayer.Renderers.Chart;
+
 namespace 쓢
 {
-    internal class 쓢쓨
+    /// <summary>
+    /// The chart's plate painter as the trading tools renderer calls it (written from its calls): its first form is the
+    /// platform's rounded plate (DrawHelper.DrawRoundedRectangle, same parameters), the second the same plate with its
+    /// edges filter and text offset.
+    /// </summary>
+    internal static class 쓢쓨
     {
+        internal static void 쒵(Graphics graphics, Rectangle rectangle, int radius, string text, Brush backBrush, Color fontColor,
+            Pen borderPen, bool option1, StringFormat format, Font font, bool option2, bool option3, int option4) =>
+            DrawHelper.DrawRoundedRectangle(graphics, rectangle, radius, text, backBrush, fontColor, borderPen, option1, format, font, option2, option3, option4);
+
+        internal static void 쒵(Graphics graphics, Rectangle rectangle, int radius, string text, Brush backBrush, Color fontColor,
+            Pen borderPen, bool option1, StringFormat format, Font font, RectangleEdgeFilter edges, Point textOffset, int option4, int option5)
+        {
+            rectangle.Offset(textOffset);
+            DrawHelper.DrawRoundedRectangle(graphics, rectangle, edges == RectangleEdgeFilter.None ? 0 : radius, text, backBrush, fontColor, borderPen, option1, format, font, false, false, option4);
+        }
     }
 }

@@ -7,5 +7,6 @@ namespace TradingPlatform.BusinessLayer
         Error,
         Success = Ok,
         Fail = Error,
+        Failed = Error,
     }
 }

@@ -17,11 +17,15 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Trading
 
         public string VisualName => nameof(CollapseAllPositionsOrdersChartCommand);
 
-        public bool IsActive => this.chart.TerceraChartTradingToolsRenderer.Collapsed;
+        private System.Collections.Generic.IEnumerable<TradingToolViewBase> Tools => System.Linq.Enumerable.OfType<TradingToolViewBase>(this.chart.TerceraChartTradingToolsRenderer.Tools);
+
+        public bool IsActive => System.Linq.Enumerable.Any(this.Tools) && System.Linq.Enumerable.All(this.Tools, t => t.Collapsed);
 
         public void Execute()
         {
-            this.chart.TerceraChartTradingToolsRenderer.Collapsed = !this.chart.TerceraChartTradingToolsRenderer.Collapsed;
+            bool collapse = !this.IsActive;
+            foreach (var tool in this.Tools)
+                tool.Collapsed = collapse;
         }
     }
 }

@@ -8,6 +8,7 @@ using System.Linq;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Renderers.LadderView;
 using TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRenderers.PowerTrades;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart
@@ -72,7 +73,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         public ChartSymbolDescriptionRenderer SymbolDescOnChartRenderer { get; } = new ChartSymbolDescriptionRenderer();
 
-        public ChartTradingToolsRenderer TerceraChartTradingToolsRenderer { get; } = new ChartTradingToolsRenderer();
+        private ChartTradingToolsRenderer tradingToolsRenderer;
+
+        public ChartTradingToolsRenderer TerceraChartTradingToolsRenderer => this.tradingToolsRenderer ??= new ChartTradingToolsRenderer(this.Owner as IGetOrderParameters, this, null, this);
 
         public ChartBarSelectorRenderer barSelectorRenderer { get; } = new ChartBarSelectorRenderer();
 

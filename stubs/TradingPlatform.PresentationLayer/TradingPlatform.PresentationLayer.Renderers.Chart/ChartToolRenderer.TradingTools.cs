@@ -37,6 +37,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         /// <summary>The tools being dragged with the mouse (from a press on a tool to the release).</summary>
         public List<ToolView> MovingTools { get; } = new List<ToolView>();
 
+        /// <summary>The tool highlighted from outside the chart (none unless set).</summary>
+        public ToolView HightlightedTool { get; set; }
+
         public virtual bool AllowTrackCursor => true;
 
         public virtual void RepopulateTools()
@@ -79,8 +82,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         {
             foreach (var tool in this.tools.ToArray())
             {
-                if (!this.SkipTool(tool))
-                    tool.Draw(gr, window, param);
+                if (this.SkipTool(tool))
+                    continue;
+                tool.UpdateScreenPoints(window, this.Chart.MainCashItemSeries);
+                tool.Draw(gr, window, param);
             }
         }
 
@@ -99,12 +104,14 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             }
         }
 
-        /// <summary>A press on a tool that can be moved starts dragging it.</summary>
+        /// <summary>A press on a tool that can be moved starts dragging it; on another tool it is that tool's click.</summary>
         public virtual bool ProcessMouseDown(ChartMouseNativeEventArgs e)
         {
             this.ProcessHoverTool(e, e.Location.X, e.Location.Y);
-            if (this.HoverTool == null || !this.HoverTool.AllowMove)
+            if (this.HoverTool == null)
                 return false;
+            if (!this.HoverTool.AllowMove)
+                return this.HoverTool.ProcessClick(e);
             this.MovingTools.Add(this.HoverTool);
             this.HoverTool.StartMove(e);
             e.NeedRedraw = true;

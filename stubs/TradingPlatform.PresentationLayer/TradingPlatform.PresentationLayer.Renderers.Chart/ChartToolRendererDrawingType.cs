@@ -5,5 +5,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
     {
         Background,
         Foreground,
+        Picture,
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: TODO
+// Stand-in for the trading platform's API: a chart window as a tool renderer's filter names it.
 namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
     public partial interface IChartWindow

@@ -9,6 +9,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         /// <summary>The tool's mouse state: 쑽쓰 while it is being dragged.</summary>
         public ToolViewMouseState 쓐쒻 { get; } = new ToolViewMouseState();
 
+        /// <summary>Its points' screen places (x, y), as last drawn.</summary>
+        public int[][] screenPoints = { new int[2] };
+
         /// <summary>The tool's selection.</summary>
         public ToolViewSelection 쓐쓜 { get; } = new ToolViewSelection();
 
@@ -20,9 +23,17 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         public virtual bool IsHit(Point point, ChartWindow window) => false;
 
+        /// <summary>Takes its points' screen places in the window.</summary>
+        public virtual void UpdateScreenPoints(ChartWindow window, ChartCashItemSeries series)
+        {
+        }
+
         public virtual void HandleMouseMove(ChartMouseNativeEventArgs e)
         {
         }
+
+        /// <summary>A press on the tool (one that can't be moved); true when it handled it.</summary>
+        public virtual bool ProcessClick(ChartMouseNativeEventArgs e) => false;
 
         public virtual void StartMove(ChartMouseNativeEventArgs e) => this.쓐쒻.쑽쓰 = true;
 

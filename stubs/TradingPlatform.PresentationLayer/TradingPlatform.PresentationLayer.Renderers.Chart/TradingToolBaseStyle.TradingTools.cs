@@ -2,6 +2,7 @@
 // brackets): its name (the prefix of its settings' names), shown or not, and its settings: the visibility switch first,
 // in the general group, the style's other settings shown while it is on.
 using System.Collections.Generic;
+using System.Drawing;
 using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart
@@ -15,11 +16,25 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         {
             this.UniqueId = name;
             this.visibilityRelation = new SettingItemRelationVisibility(this.VisibleSettingName, true);
+            this.OnThemeChanged();
         }
 
         public string UniqueId { get; }
 
         public bool Visible { get; set; } = true;
+
+        /// <summary>How far in from the window's side the plates sit, in percent of its width.</summary>
+        public double OffsetPercentage { get; set; }
+
+        public ChartTradingToolsRendererPnlType PnLType { get; set; }
+
+        public ColorResource BuyPlateStyle { get; } = new ColorResource();
+
+        public ColorResource SellPlateStyle { get; } = new ColorResource();
+
+        public ColorResource BuyPlateTextStyle { get; } = new ColorResource();
+
+        public ColorResource SellPlateTextStyle { get; } = new ColorResource();
 
         public virtual string LocalizedVisibleSettingText => this.UniqueId;
 
@@ -41,6 +56,16 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                 if (value.GetItemByName(this.VisibleSettingName) is SettingItem item)
                     this.Visible = (bool)item.Value;
             }
+        }
+    
+        /// <summary>Takes the selected theme's colours: buy and sell plates, text on them.</summary>
+        public virtual void OnThemeChanged()
+        {
+            var theme = Plugins.Application.Instance.Themes.SelectedTheme;
+            this.BuyPlateStyle.Color = theme.BuyColor;
+            this.SellPlateStyle.Color = theme.SellColor;
+            this.BuyPlateTextStyle.Color = theme.SecondaryBackColor;
+            this.SellPlateTextStyle.Color = theme.SecondaryBackColor;
         }
     }
 }

@@ -1223,7 +1223,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
   /// </summary>
   private void LoadHistoricalTrades()
   {
-    if (CurrentSymbol?.State != SymbolState.Ok)
+    if (CurrentSymbol?.State != BusinessObjectState.Fully)
     {
       return;
     }
@@ -1242,7 +1242,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
   {
     // Progress arrives as 0 to 100 and is divided by 100 for the P format. For example, 45 becomes
     // 0.45 and shows as a percentage.
-    loadingProgressText = $"{loadingTradesText}{global::글.글온.Trust}{e / 100f:P}{global::글.글온.Yearbook}";
+    loadingProgressText = $"{loadingTradesText}{(global::글.글온.Trust)}{e / 100f:P}{(global::글.글온.Yearbook)}";
   }
 
   private void OnTradeStyleChanged(bool s)
@@ -2442,7 +2442,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
   /// </summary>
   private void OnOrderPlaced() {
     if (Chart.ModifierKeys.ModifierKeys != NativeModifierKeys.Ctrl && !ContinuousMultiplePlacementMode) {
-      Chart.CommandProcessor.ExecuteCommand((ChartCommand) new MouseTradingChartCommand(Chart, new bool?(false)));
+      Chart.CommandProcessor.ExecuteCommand(new MouseTradingChartCommand(Chart, new bool?(false)));
     } else {
       Chart.ActionWasContinuedByPressedCTRL = true;
     }
