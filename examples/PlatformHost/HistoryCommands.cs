@@ -99,6 +99,7 @@ namespace PlatformHost
             HistoryItemLast last => FormattableString.Invariant($"{last.Price} x {last.Volume} {last.AggressorFlag}"),
             HistoryItemDom dom => $"bids: {Levels(dom.Bids)} | asks: {Levels(dom.Asks)}",
             HistoryItemLevel2 level => FormattableString.Invariant($"{level.PriceType} {level.Id} {level.Price} x {level.Size}{(level.Closed ? " closed" : "")}"),
+            TradingPlatform.BusinessLayer.Abstractions.IVwapHistoryItem vwap => FormattableString.Invariant($"VWAP={vwap.Value} range={vwap.RangeIndex} std={vwap.STDCoefficient} {vwap.Direction}"),
             _ => item.ToString(),
         };
     }
