@@ -24,8 +24,8 @@ namespace ChartPanel
         internal static string TimeAndSalesTooltip() => nameof(TimeAndSalesTooltip);
         internal static string TimeHistogramTitle() => nameof(TimeHistogramTitle);
         internal static string TimeStatisticsTitle() => nameof(TimeStatisticsTitle);
-        internal static string VolumeAnalysisParameter() => nameof(VolumeAnalysisParameter);
-        internal static string VolumeAnalysisPluginName() => nameof(VolumeAnalysisPluginName);
+        internal static string VolumeAnalysisParameter() => a.bj.쓛();
+        internal static string VolumeAnalysisPluginName() => a.bj.쒍();
         internal static string VwapTitle() => nameof(VwapTitle);
     }
 }

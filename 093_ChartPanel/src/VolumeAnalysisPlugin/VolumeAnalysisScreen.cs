@@ -1,6 +1,5 @@
 using System;
 using TradingPlatform.BusinessLayer;
-using TradingPlatform.PresentationLayer.HtmlGraphics;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnalysis;
@@ -58,30 +57,30 @@ namespace VolumeAnalysisPlugin
             switch(analysisParameters.Type)
             {
                 case TradingPlatform.BusinessLayer.Utils.VolumeAnalysisPluginType.DepthOfMarket:
-                    pluginType = new DepthOfMarketPluginType((IClusterChartRenderer)analysisParameters.Parameter, Window.Browser, (Chart)analysisParameters.Chart);
+                    pluginType = new PluginTypes.ClusterPluginType.ClusterPluginController((IClusterChartRenderer)analysisParameters.Parameter, Window.Browser, (Chart)analysisParameters.Chart);
                     break;
                 case TradingPlatform.BusinessLayer.Utils.VolumeAnalysisPluginType.TimeStatistics:
                     pluginType = new TimeStatisticsPluginType((ChartBarStatisticRenderer)analysisParameters.Parameter, Window.Browser, (Chart)analysisParameters.Chart);
                     break;
                 case TradingPlatform.BusinessLayer.Utils.VolumeAnalysisPluginType.VolumesHistogram:
-                    pluginType = new VolumesHistogramPluginType((ChartTimeHistogramRenderer)analysisParameters.Parameter, Window.Browser, (Chart)analysisParameters.Chart);
+                    pluginType = new TimeHistogramPlugin((ChartTimeHistogramRenderer)analysisParameters.Parameter, Window.Browser, (Chart)analysisParameters.Chart);
                     break;
                 case TradingPlatform.BusinessLayer.Utils.VolumeAnalysisPluginType.StepProfile:
                     // Step profile and VWAP receive arrays of renderers, so a single editor can
                     // configure several renderers at once.
-                    pluginType = new StepProfilePluginType((ChartStepProfileRenderer[])analysisParameters.Parameter, Window.Browser, (Chart)analysisParameters.Chart);
+                    pluginType = new StepProfilePlugin((ChartStepProfileRenderer[])analysisParameters.Parameter, Window.Browser, (Chart)analysisParameters.Chart);
                     break;
                 case TradingPlatform.BusinessLayer.Utils.VolumeAnalysisPluginType.LeftProfile:
                     // Left and right profiles share one editor type and differ only in the
                     // renderer and the visibility command given to it; this window is also passed
                     // in.
-                    pluginType = new ProfilePluginType((ChartLeftProfileRenderer)analysisParameters.Parameter, Window.Browser, (Chart)analysisParameters.Chart, new SetLeftProfileVisibilityChartCommand((Chart)analysisParameters.Chart), this);
+                    pluginType = new SideProfilePluginType((ChartLeftProfileRenderer)analysisParameters.Parameter, Window.Browser, (Chart)analysisParameters.Chart, new SetLeftProfileVisibilityChartCommand((Chart)analysisParameters.Chart), this);
                     break;
                 case TradingPlatform.BusinessLayer.Utils.VolumeAnalysisPluginType.RightProfile:
-                    pluginType = new ProfilePluginType((ChartRightProfileRenderer)analysisParameters.Parameter, Window.Browser, (Chart)analysisParameters.Chart, new SetRightProfileVisibilityChartCommand((Chart)analysisParameters.Chart), this);
+                    pluginType = new SideProfilePluginType((ChartRightProfileRenderer)analysisParameters.Parameter, Window.Browser, (Chart)analysisParameters.Chart, new SetRightProfileVisibilityChartCommand((Chart)analysisParameters.Chart), this);
                     break;
                 case TradingPlatform.BusinessLayer.Utils.VolumeAnalysisPluginType.PowerTrades:
-                    pluginType = new PowerTradesPluginType((TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRenderers.PowerTrades.IPowerTradesRendererSettingsSet)analysisParameters.Parameter, Window.Browser, (Chart)analysisParameters.Chart);
+                    pluginType = new global::ChartPanel.PowerTradesPluginTypeViewController((TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRenderers.PowerTrades.IPowerTradesRendererSettingsSet)analysisParameters.Parameter, Window.Browser, (Chart)analysisParameters.Chart);
                     break;
                 case TradingPlatform.BusinessLayer.Utils.VolumeAnalysisPluginType.Vwap:
                     pluginType = new VwapPluginType((ChartVwapRenderer[])analysisParameters.Parameter, Window.Browser, (Chart)analysisParameters.Chart);
@@ -89,7 +88,7 @@ namespace VolumeAnalysisPlugin
                 case TradingPlatform.BusinessLayer.Utils.VolumeAnalysisPluginType.VIPAutoAnalysisLineTool:
                     // This tool also needs a chart refresh callback, the sessions container and
                     // the current time zone in addition to the renderer.
-                    pluginType = new VIPAnalysisLineToolPluginType((TradingPlatform.PresentationLayer.Renderers.Chart.VIPAnalysisLineToolView)analysisParameters.Parameter, Window.Browser, analysisParameters.RefreshChart, (Chart)analysisParameters.Chart, analysisParameters.SessionsContainer, analysisParameters.CurrentTimezone);
+                    pluginType = new PluginTypes.VIPAnalysisIPluginType.VIPAnalysisIPluginType((TradingPlatform.PresentationLayer.Renderers.Chart.VIPAnalysisLineToolView)analysisParameters.Parameter, Window.Browser, analysisParameters.RefreshChart, (Chart)analysisParameters.Chart, analysisParameters.SessionsContainer, analysisParameters.CurrentTimezone);
                     break;
                 default:
                     // An unknown tool type throws instead of opening an empty window, so adding a
