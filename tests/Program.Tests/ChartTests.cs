@@ -29,7 +29,7 @@ namespace Program.Tests
     /// The chart panel's screens (093, issue 12) and 042's chart pieces (issue 3), opened from their GetInfo() in a
     /// stand-in window as the chart opens them.
     /// </summary>
-    public class ChartTests
+    public partial class ChartTests
     {
         private static readonly DateTime T0 = new DateTime(2026, 12, 1, 14, 30, 0, DateTimeKind.Utc);
 

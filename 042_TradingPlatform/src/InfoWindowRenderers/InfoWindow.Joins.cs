@@ -1,8 +1,13 @@
 // The info window's names joined to the classes that the folder holds under other names: the renderers' rows
-// (InfoItem) are the info window items' base, their header rows and legend/renderer and docking interfaces are the chart's
-// internal ones, their rounded rectangles the host's DrawHelper, and the three roles of InfoWindowRendererTypes the box
+// (InfoItem) and the DOM surface's rows (InfoWindowItem, TextItemLongShortNames) are the info window items' base, the DOM
+// surface's IHeader the items' header interface, its InfoWindowRenderer the host chart's info window, the renderers'
+// header rows and legend/renderer and docking interfaces are the chart's internal ones, their rounded rectangles the host's DrawHelper, and the three roles of InfoWindowRendererTypes the box
 // at the side (primary) and the lines at the top (secondary) and at the bottom (tertiary).
 global using InfoItem = 쓀.쓀쒌;
+global using InfoWindowItem = 쓀.쓀쒌;
+global using TextItemLongShortNames = 쓀.쓀쒌;
+global using IHeader = TradingPlatform.PresentationLayer.Renderers.Chart.Internal.ISortableHeaderItem;
+global using InfoWindowRenderer = TradingPlatform.PresentationLayer.Renderers.Chart.ChartInfoWindowRenderer;
 global using HeaderInfoItem = TradingPlatform.PresentationLayer.Renderers.Chart.Internal.ISortableHeaderItem;
 global using IInfoWindowRenderer = TradingPlatform.PresentationLayer.Renderers.Chart.Internal.IChartLegendItem;
 global using InfoWindowDockingStrategy = TradingPlatform.PresentationLayer.Renderers.Chart.Internal.IInfoWindowHost;

@@ -8,7 +8,7 @@ using TradingPlatform.PresentationLayer.Plugins;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart.DomSurface
 {
-    public class DomSurfaceChart : Chart
+    public partial class DomSurfaceChart : Chart
     {
         private readonly DomSurfaceCashItem cashItem = new DomSurfaceCashItem();
         private DomSurfaceChartWindowsContainer container;
