@@ -24,7 +24,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
   private const int PlateOffsetY = 24;
 
   internal readonly 쓀.쓀쒳 positionStyle;
-  internal readonly 쓀.쓀쒗 orderStyle;
+  internal readonly Plugins.LinesPro.OCOOrderLineStyle orderStyle;
   internal readonly IGetOrderParameters orderParametersProvider;
   public bool NotTradingContext;
   private Account currentAccount;
@@ -241,7 +241,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     : base(-1L, chart, null, newToolRenderer, modifierKeys)
   {
     positionStyle = new 쓀.쓀쒳();
-    orderStyle = new 쓀.쓀쒗(Constants.Order);
+    orderStyle = new Plugins.LinesPro.OCOOrderLineStyle(Constants.Order);
 
     bracketsStyle = new BracketsTradingToolStyle();
     tradeStyle = new 쓢.쓢쒯();
@@ -1223,7 +1223,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
   /// </summary>
   private void LoadHistoricalTrades()
   {
-    if (CurrentSymbol?.State != SymbolState.Ok)
+    if (CurrentSymbol?.State != BusinessObjectState.Fully)
     {
       return;
     }
@@ -1242,7 +1242,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
   {
     // Progress arrives as 0 to 100 and is divided by 100 for the P format. For example, 45 becomes
     // 0.45 and shows as a percentage.
-    loadingProgressText = $"{loadingTradesText}{global::글.글온.Trust}{e / 100f:P}{global::글.글온.Yearbook}";
+    loadingProgressText = $"{loadingTradesText}{(global::글.글온.Trust)}{e / 100f:P}{(global::글.글온.Yearbook)}";
   }
 
   private void OnTradeStyleChanged(bool s)
@@ -2442,7 +2442,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
   /// </summary>
   private void OnOrderPlaced() {
     if (Chart.ModifierKeys.ModifierKeys != NativeModifierKeys.Ctrl && !ContinuousMultiplePlacementMode) {
-      Chart.CommandProcessor.ExecuteCommand((ChartCommand) new MouseTradingChartCommand(Chart, new bool?(false)));
+      Chart.CommandProcessor.ExecuteCommand(new MouseTradingChartCommand(Chart, new bool?(false)));
     } else {
       Chart.ActionWasContinuedByPressedCTRL = true;
     }
