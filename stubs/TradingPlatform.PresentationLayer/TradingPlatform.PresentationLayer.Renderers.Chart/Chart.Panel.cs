@@ -8,6 +8,7 @@ using System.Linq;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Renderers.LadderView;
 using TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRenderers.PowerTrades;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart
@@ -67,13 +68,15 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         public ChartEventTradingRenderer EventTradingRenderer { get; } = new ChartEventTradingRenderer();
 
-        public ChartInfoWindowRenderer InfoWindowRenderer => this.infoWindowRenderer ??= new ChartInfoWindowRenderer(this);
+        public ChartInfoWindowRenderer InfoWindowRenderer => this.infoWindowRenderer ??= this.CreateInfoWindowRenderer();
 
         public ChartVolumeBarsRenderer volumeBarsRenderer { get; } = new ChartVolumeBarsRenderer();
 
         public ChartSymbolDescriptionRenderer SymbolDescOnChartRenderer { get; } = new ChartSymbolDescriptionRenderer();
 
-        public ChartTradingToolsRenderer TerceraChartTradingToolsRenderer { get; } = new ChartTradingToolsRenderer();
+        private ChartTradingToolsRenderer tradingToolsRenderer;
+
+        public ChartTradingToolsRenderer TerceraChartTradingToolsRenderer => this.tradingToolsRenderer ??= new ChartTradingToolsRenderer(this.Owner as IGetOrderParameters, this, null, this);
 
         public ChartBarSelectorRenderer barSelectorRenderer { get; } = new ChartBarSelectorRenderer();
 
