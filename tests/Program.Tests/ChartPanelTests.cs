@@ -362,5 +362,22 @@ namespace Program.Tests
             Assert.Equal(1, refreshed);
             Assert.True(tool.LoadingTaskWasInitiazed);
         }
+
+        /// <summary>The volume analysis bar's settings buttons open the volume analysis screen (093) with the chart's renderers.</summary>
+        [Fact]
+        public void VolumeAnalysisBarsTimeStatisticsButtonOpensTheScreenWhoseEditorShowsTheChartsTimeStatistics()
+        {
+            Application.Instance.RegisterPlugin(typeof(VolumeAnalysisPlugin.VolumeAnalysisScreen));
+            var panel = (ChartPanelPlugin)Open<ChartPanelPlugin>().Plugin;
+            var chart = ChartOf(panel);
+            panel.CurrentSymbol = BarsSymbol();
+
+            var bar = Field<global::ChartPanel.VolumeAnalisisBar>(panel, "VolumeAnalisisBar");
+            ((ToolBarRendererButtonItem)typeof(global::ChartPanel.VolumeAnalisisBar).GetField("HistogramBtn", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(bar)).Click();
+            var screen = Application.Instance.OpenedWindows.Last(w => w.Plugin is VolumeAnalysisPlugin.VolumeAnalysisScreen);
+
+            screen.Browser.RaiseEvent(VolumeAnalysisPlugin.PluginTypes.TimeStatisticsPluginType.ID.VISIBLE + "_value", "change", true);
+            Assert.True(chart.VolumeAnalysisRenderersSet.AllowTimeStatistics);
+        }
     }
 }
