@@ -83,7 +83,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         private bool IsShown(Order order) => this.IsShown(order.Symbol, order.Account);
 
         private bool IsShown(Symbol symbol, Account account) =>
-            this.Instrument != null && symbol != null && symbol.Id == this.Instrument.Id && (this.Account == null || account == this.Account);
+            this.Instrument != null && symbol == this.Instrument && (this.Account == null || account == this.Account);
 
         private void OnOrderAdded(Order order)
         {
