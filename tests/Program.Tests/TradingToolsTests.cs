@@ -80,32 +80,38 @@ namespace Program.Tests
             Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => new TradingToolsBroker());
             var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
             Assert.True(connection.Connect().Success);
+            try
+            {
+                var chart = new Chart();
+                chart.Model.Account = Core.Instance.Accounts.First(a => a.Connection == connection);
+                chart.Model.Symbol = Core.Instance.Symbols.First(s => s.Connection == connection);
+                chart.RefreshChart();
+                var renderer = chart.TerceraChartTradingToolsRenderer;
+                var tools = renderer.Tools.OfType<TradingToolViewBase>().ToList();
+                Assert.Equal(98, tools.Single(t => t.ID == "L1").Price);
+                Assert.Equal(100, tools.Single(t => t.ID == "P1").Price);
 
-            var chart = new Chart();
-            chart.Model.Account = Core.Instance.Accounts.First(a => a.Connection == connection);
-            chart.Model.Symbol = Core.Instance.Symbols.First(s => s.Connection == connection);
-            chart.RefreshChart();
-            var renderer = chart.TerceraChartTradingToolsRenderer;
-            var tools = renderer.Tools.OfType<TradingToolViewBase>().ToList();
-            Assert.Equal(98, tools.Single(t => t.ID == "L1").Price);
-            Assert.Equal(100, tools.Single(t => t.ID == "P1").Price);
+                // Drawn in the main window (prices 96 to 102 over 400 px), then dragged from 98 to 97.
+                var window = chart.MainWindow;
+                window.MaxPrice = 102;
+                window.MinPrice = 96;
+                var draw = new ChartRendererDrawingAdvancedParams { EvnorixChart = chart, MainPriceRenderer = new ChartMainPriceRenderer { Series = chart.MainCashItemSeries } };
+                draw.Tag[ChartRendererDrawingAdvancedParamsEnum.CurrentDrawingType] = ChartToolRendererDrawingType.Foreground;
+                using (var bitmap = new Bitmap(window.Width, window.Height))
+                using (var graphics = Graphics.FromImage(bitmap))
+                    renderer.Draw(graphics, window, chart.windowsContainer, draw);
+                ChartMouseNativeEventArgs At(int y) => new ChartMouseNativeEventArgs { Location = new Point(200, y), Button = NativeMouseButtons.Left, Window = window };
+                int from = (int)window.PointsConverter.GetScreenY(98), to = (int)window.PointsConverter.GetScreenY(97);
+                Assert.True(renderer.ProcessMouseDown(At(from)));
+                renderer.ProcessMouseMove(At(to));
+                renderer.ProcessMouseUp(At(to));
 
-            // Drawn in the main window (prices 96 to 102 over 400 px), then dragged from 98 to 97.
-            var window = chart.MainWindow;
-            window.MaxPrice = 102;
-            window.MinPrice = 96;
-            var draw = new ChartRendererDrawingAdvancedParams { EvnorixChart = chart, MainPriceRenderer = new ChartMainPriceRenderer { Series = chart.MainCashItemSeries } };
-            draw.Tag[ChartRendererDrawingAdvancedParamsEnum.CurrentDrawingType] = ChartToolRendererDrawingType.Foreground;
-            using (var bitmap = new Bitmap(window.Width, window.Height))
-            using (var graphics = Graphics.FromImage(bitmap))
-                renderer.Draw(graphics, window, chart.windowsContainer, draw);
-            ChartMouseNativeEventArgs At(int y) => new ChartMouseNativeEventArgs { Location = new Point(200, y), Button = NativeMouseButtons.Left, Window = window };
-            int from = (int)window.PointsConverter.GetScreenY(98), to = (int)window.PointsConverter.GetScreenY(97);
-            Assert.True(renderer.ProcessMouseDown(At(from)));
-            renderer.ProcessMouseMove(At(to));
-            renderer.ProcessMouseUp(At(to));
-
-            Assert.Equal(97, Core.Instance.GetOrderById("L1", connection.Id).Price);
+                Assert.Equal(97, Core.Instance.GetOrderById("L1", connection.Id).Price);
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
         }
     }
 }
