@@ -41,11 +41,7 @@ namespace Program.Tests
         {
             // The platform builds VWAP history with the processor registered for it (035's).
             Core.Instance.HistoryAggregations.Register(typeof(HistoryProcessorVwap.HistoryProcessorVwap));
-            var chart = new Chart();
-            chart.Model.Symbol = Connect(new TwoPriceVendor());
-            chart.RefreshChart();
-            chart.ToEnd();
-            chart.windowsContainer.LayoutWindows();
+            var chart = ChartAtEnd(new TwoPriceVendor());
             var window = chart.MainWindow;
             window.Width = 800;
 

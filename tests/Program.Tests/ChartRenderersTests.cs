@@ -45,6 +45,17 @@ namespace Program.Tests
             return Core.Instance.Symbols.First(s => s.Connection == connection);
         }
 
+        /// <summary>A chart of the vendor's symbol with its bars loaded, scrolled to the newest and laid out.</summary>
+        private static Chart ChartAtEnd(Vendor vendor)
+        {
+            var chart = new Chart();
+            chart.Model.Symbol = Connect(vendor);
+            chart.RefreshChart();
+            chart.ToEnd();
+            chart.windowsContainer.LayoutWindows();
+            return chart;
+        }
+
         [Fact]
         public void LeftProfileShownOnTheChartLoadsItsLastQuarterHourAndDrawsItAtTheLeftEdge()
         {
@@ -79,11 +90,7 @@ namespace Program.Tests
         [Fact]
         public void StepProfileShownByItsCommandDrawsOneProfilePerHourWithItsPoc()
         {
-            var chart = new Chart();
-            chart.Model.Symbol = Connect(new CycleVendor());
-            chart.RefreshChart();
-            chart.ToEnd();
-            chart.windowsContainer.LayoutWindows();
+            var chart = ChartAtEnd(new CycleVendor());
             chart.MainWindow.Width = 800;
 
             // The sidebar's command shows the first step profile: hourly steps over the chart's day of bars.
@@ -121,11 +128,7 @@ namespace Program.Tests
         [Fact]
         public void TimeStatisticsShownUnderTheBarsShadeEachBarsVolumeCellByItsShareOfTheLargest()
         {
-            var chart = new Chart();
-            chart.Model.Symbol = Connect(new CycleVendor());
-            chart.RefreshChart();
-            chart.ToEnd();
-            chart.windowsContainer.LayoutWindows();
+            var chart = ChartAtEnd(new CycleVendor());
             chart.MainWindow.Width = 800;
 
             // Shown, they get each bar's volume analysis; the chart docks them under the bars (here y 300 to 398).
@@ -153,11 +156,7 @@ namespace Program.Tests
         [Fact]
         public void ClustersShownByTheirCommandFillEachBarsLevelsInItsColumn()
         {
-            var chart = new Chart();
-            chart.Model.Symbol = Connect(new CycleVendor());
-            chart.RefreshChart();
-            chart.ToEnd();
-            chart.windowsContainer.LayoutWindows();
+            var chart = ChartAtEnd(new CycleVendor());
             var window = chart.MainWindow;
             window.Width = 800;
             Assert.Equal((99d, 105d), (window.MinPrice, window.MaxPrice));
