@@ -158,6 +158,8 @@ namespace TradingPlatform.BusinessLayer
             this.Volume = Keep(dayBar.Volume, this.Volume);
             this.PrevClose = Keep(dayBar.PreviousClose, this.PrevClose);
             this.PrevSettlement = Keep(dayBar.PrevSettlementPrice, this.PrevSettlement);
+            this.TopPriceLimit = Keep(dayBar.TopPriceLimit, this.TopPriceLimit);
+            this.BottomPriceLimit = Keep(dayBar.BottomPriceLimit, this.BottomPriceLimit);
             this.OpenInterest = Keep(dayBar.OpenInterest, this.OpenInterest);
             this.FundingRate = Keep(dayBar.FundingRate, this.FundingRate);
             this.Ticks = Keep(dayBar.Ticks, this.Ticks);

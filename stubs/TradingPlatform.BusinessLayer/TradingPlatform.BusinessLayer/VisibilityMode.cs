@@ -55,5 +55,7 @@ namespace TradingPlatform.BusinessLayer
         HiddenInAutomated = ManyInstances + 2,
         /// <summary>Kept with the settings and read by code, not shown to the user.</summary>
         Access = ManyInstances + 3,
+        /// <summary>Shown only in a plug-in's own settings (not in the platform's screens).</summary>
+        OnlyPlugins = ManyInstances + 4,
     }
 }

@@ -1,13 +1,11 @@
-// Stand-in for the trading platform's API: what the chart's commands (042's composite commands) use of it: its price
-// levels, its trading tools under the name of another version of the platform, the clusters' maximised view, and its
-// request of the volume-analysis settings.
+// Stand-in for the trading platform's API: what the chart's commands (042's composite commands) use of it: its
+// trading tools under the name of another version of the platform, the clusters' maximised view, and its request of
+// the volume-analysis settings.
 namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
     public partial class Chart
     {
         private bool clusterMaxView;
-
-        public ChartPriceLevelsRenderer PriceLevelsRenderer { get; } = new ChartPriceLevelsRenderer();
 
         public ChartTradingToolsRenderer EvnorixChartTradingToolsRenderer => this.TerceraChartTradingToolsRenderer;
 

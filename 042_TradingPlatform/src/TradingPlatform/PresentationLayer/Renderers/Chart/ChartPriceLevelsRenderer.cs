@@ -1090,7 +1090,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             Brush labelBrush = priceLevelItem.LabelBrush;
             Pen pen = null;
             StringFormat aTextFormat = labelTextFormat;
-            g.FillRoundedRectangle(rectangle, 5, text, labelBrush, priceLevelItem.LabelFontColor, pen, false, aTextFormat, priceLevelItem.LabelFont, edgeFilter, Point.Empty, num, 0);
+            DrawHelper.DrawRoundedRectangle(g, rectangle, 5, text, labelBrush, priceLevelItem.LabelFontColor, pen, false, aTextFormat, priceLevelItem.LabelFont, edgeFilter, Point.Empty, num, 0);
         }
 
 
