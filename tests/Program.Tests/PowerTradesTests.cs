@@ -160,5 +160,74 @@ namespace Program.Tests
             Assert.Equal(PowerTradesViewMode.MarketDepth, chart.PowerTradesSettingsManager.ViewMode);
             chart.Model.Symbol.Connection.Disconnect();
         }
+
+        /// <summary>093's power trades table beside the chart panel: the chart's power trades are its rows, and a row selected
+        /// highlights its area on the chart.</summary>
+        [Fact]
+        public void PowerTradesTableListsTheChartsPowerTradesAndARowSelectedHighlightsItsArea()
+        {
+            // The chart opens its table as "PowerTradesPanel" and tells it of each new area as "PowerTradesAreaChanged" (plain
+            // names), while the table's GetInfo name and events are hidden names: here the platform maps the two.
+            ChartPanel.PowerTrades.PowerTradesTablePanel table = null;
+            void OpenTable(ApplicationCommand command)
+            {
+                if (command is ApplicationCommandOpenPlugin { Name: "PowerTradesPanel" } open)
+                    Application.Instance.SendCommand(new ApplicationCommandOpenPlugin
+                    {
+                        Name = Application.Instance.RegisterPlugin(typeof(ChartPanel.PowerTrades.PowerTradesTablePanel)),
+                        Parameters = open.Parameters,
+                        CommandCallback = plugin =>
+                        {
+                            table = (ChartPanel.PowerTrades.PowerTradesTablePanel)plugin;
+                            plugin.SubscribeEvent("PowerTradesAreaChanged", (_, args) => plugin.RizeEvent(global::a.PowerTradesTablePanel_m.ć2, args[0]));
+                            open.CommandCallback(plugin);
+                        },
+                    });
+            }
+            Application.Instance.CommandSent += OpenTable;
+            NativeWindow window;
+            try
+            {
+                window = PluginWindows.Open<ChartPanel.ChartPanel>();
+            }
+            finally
+            {
+                Application.Instance.CommandSent -= OpenTable;
+            }
+            var chartPanel = (ChartPanel.ChartPanel)window.Plugin;
+            var chart = (Chart)typeof(ChartPanel.ChartPanel).GetField("chart", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(chartPanel);
+            string name = "power trades table " + Guid.NewGuid().ToString("N");
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => new PowerTradesVendor());
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
+            Assert.True(connection.Connect().Success);
+            chartPanel.CurrentSymbol = Core.Instance.Symbols.First(s => s.Connection == connection);
+
+            // Shown on the chart, its power trades come as the table's rows: start time, delta % coloured by its sign.
+            chart.VolumeAnalysisRenderersSet.AllowPowerTrades = true;
+            Assert.True(SpinWait.SpinUntil(() => table.Table.RowsArray.Count == 2 && !chart.VolumeAnalysisRenderersSet.PowerTradesIsLoading, TimeSpan.FromSeconds(10)));
+            var rows = table.Table.RowsArray.OrderBy(r => (DateTime)r.Cells[0].Value).ToList();
+            Assert.Equal(new[] { 60.0, -50.0 }, rows.Select(r => (double)r.Cells[3].Value));
+            var theme = Application.Instance.Themes.SelectedTheme;
+            Assert.Equal(new[] { theme.BuyColor, theme.SellColor }, rows.Select(r => r.Cells[3].ForeColor));
+
+            // The sold one's row selected: the chart highlights its area.
+            var sold = ((ChartPanel.Internal.PowerTradesTableItem)rows[1].item).Area;
+            table.Table.SelectRow(rows[1]);
+            Assert.True(sold.IsSelected);
+            var bought = ((ChartPanel.Internal.PowerTradesTableItem)rows[0].item).Area;
+            Assert.False(bought.IsSelected);
+
+            // The bought one clicked on the chart: its row is selected.
+            using var bitmap = new Bitmap(chart.MainWindow.Width, 400);
+            using (var graphics = Graphics.FromImage(bitmap))
+                chart.PowerTradesRenderer.Draw(graphics, chart.MainWindow, chart.windowsContainer);
+            chart.lastMouseMoveArgs = new ChartMouseNativeEventArgs { Location = Point.Round(new PointF(bought.Bounds.Left + bought.Bounds.Width / 2, bought.Bounds.Top + bought.Bounds.Height / 2)) };
+            using (var graphics = Graphics.FromImage(bitmap))
+                chart.PowerTradesRenderer.Draw(graphics, chart.MainWindow, chart.windowsContainer);
+            chart.PowerTradesRenderer.ProcessMouseClick(chart.lastMouseMoveArgs);
+            Assert.True(rows[0].Selected);
+            window.Close();
+            connection.Disconnect();
+        }
     }
 }

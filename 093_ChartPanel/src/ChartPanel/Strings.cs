@@ -6,8 +6,10 @@ namespace ChartPanel
     /// </summary>
     internal static class Strings
     {
-        internal const string PowerTradesAreaSelected = nameof(PowerTradesAreaSelected);
-        internal const string PowerTradesClearAll = nameof(PowerTradesClearAll);
+        // The events between the chart and its power trades table are the table's own (PowerTradesTablePanel): the area
+        // selected on the chart selects its row, a cleared chart clears the table, a row selected highlights its area.
+        internal const string PowerTradesAreaSelected = a.table_m.ć3;
+        internal const string PowerTradesClearAll = a.PowerTradesTablePanel_m.ć4;
         internal const string ExportFailed = nameof(ExportFailed);
         internal const string ExportedData = nameof(ExportedData);
         internal const string HotkeyGroupName = nameof(HotkeyGroupName);
@@ -15,7 +17,7 @@ namespace ChartPanel
         internal const string MouseClickTypeBuyMarket = nameof(MouseClickTypeBuyMarket);
         internal const string MouseClickTypeSellMarket = nameof(MouseClickTypeSellMarket);
         internal const string OnSetAlignmentsTextscale = nameof(OnSetAlignmentsTextscale);
-        internal const string OnSetHighlightPeriod = nameof(OnSetHighlightPeriod);
+        internal const string OnSetHighlightPeriod = a.PowerTradesTablePanel_m.ć5;
         internal const string ScreenLocationKey = nameof(ScreenLocationKey);
         internal const string SetDisableTradingByKeyboard = nameof(SetDisableTradingByKeyboard);
         internal const string SetEnableTradingByKeyboard = nameof(SetEnableTradingByKeyboard);

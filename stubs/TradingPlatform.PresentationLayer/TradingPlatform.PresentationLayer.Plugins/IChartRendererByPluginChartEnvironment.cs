@@ -6,7 +6,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
 {
     public partial interface IChartRendererByPluginChartEnvironment
     {
-        PowerTradesSettingsManager PowerTradesSettings { get; set; }
+        IPowerTradesRendererPresetSettingsSet PowerTradesSettings { get; set; }
 
         IMarketDepthPanelSettingsSet MarketDepthSettings { get; set; }
 

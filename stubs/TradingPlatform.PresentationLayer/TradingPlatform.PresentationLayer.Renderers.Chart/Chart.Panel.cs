@@ -82,7 +82,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         public ChartPowerTradesRenderer PowerTradesRenderer => this.powerTradesRenderer ??= this.CreatePowerTradesRenderer();
 
-        public PowerTradesSettingsManager PowerTradesSettingsManager => this.powerTradesSettings ??= new PowerTradesPresetSettingsManager(this);
+        public PowerTradesPresetSettingsManager PowerTradesSettingsManager => this.powerTradesSettings ??= new PowerTradesPresetSettingsManager(this);
 
         private VolumeAnalysisRenderersSet volumeAnalysisRenderersSet;
 

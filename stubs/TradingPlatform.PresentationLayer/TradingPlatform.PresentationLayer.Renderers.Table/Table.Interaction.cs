@@ -24,6 +24,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         public readonly TableAlerts alerts = new TableAlerts();
         private readonly TableActionProcessor actionProcessor = new TableActionProcessor();
         private readonly List<string> itemIdsSelection = new List<string>();
+        private bool inMouseSelection;
         private ScrollAnimationRenderer scrollBarAnimation;
         private bool disposed;
         private TableMovingType mode = TableMovingType.None;
@@ -302,6 +303,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         {
             if (itemId != null && !this.itemIdsSelection.Contains(itemId))
                 this.itemIdsSelection.Add(itemId);
+            // Outside a mouse action (which applies its selection to the rows at its end) the row is selected at once.
+            if (!this.inMouseSelection && itemId != null && this.RowsArray.ToArray().FirstOrDefault(r => r.item?.ItemId == itemId) is TableRow row)
+                this.SelectRow(row, true);
         }
 
         private void BeginEdit(TableEditingInfo editingInfo, TableCell cell, TableRow row)
@@ -340,7 +344,15 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
             var before = this.rows.Where(r => r.Selected && r.item != null).Select(r => r.item.ItemId).ToList();
             this.itemIdsSelection.Clear();
             this.itemIdsSelection.AddRange(before);
-            mouseAction();
+            this.inMouseSelection = true;
+            try
+            {
+                mouseAction();
+            }
+            finally
+            {
+                this.inMouseSelection = false;
+            }
             foreach (var row in this.rows)
                 row.Selected = row.item != null && this.itemIdsSelection.Contains(row.item.ItemId);
             if (!before.SequenceEqual(this.itemIdsSelection))

@@ -14,8 +14,12 @@ using TradingPlatform.PresentationLayer.Renderers.Table;
 using System.Collections.Generic;
 using System.Drawing;
 using a;
+using PowerTradesRowTableItem = global::ChartPanel.Internal.PowerTradesTableItem;
+using PowerTradesDomTableItem = global::ChartPanel.Internal.MarketDepthTableItem;
+using PowerTradesClosedTradesValue = global::ChartPanel.Internal.PowerTradesTableSettings;
+using PowerTradesPriceValue = global::ChartPanel.Internal.MarketDepthTableSettings;
 
-public class PowerTradesTablePanel : TablePlugin, IEmbeddedChartPlugin, IPowerTradesTableContainer
+public partial class PowerTradesTablePanel : TablePlugin, IEmbeddedChartPlugin, IPowerTradesTableContainer
 {
     static private Dictionary<Symbol, IList<SettingItem>> settingsForSymbolCache = new Dictionary<Symbol, IList<SettingItem>>();
     private TradingPlatform.BusinessLayer.TimeZone timeZone;
@@ -363,7 +367,7 @@ public class PowerTradesTablePanel : TablePlugin, IEmbeddedChartPlugin, IPowerTr
                 ControlType = ControlType.Histogram,
                 TableHistogramItemInfo = new TableHistogramItemInfo {
                     MinValue = 0,
-                    Orientation = TableHistogramItemOrientation.RightToLeft,
+                    Orientation = TableHistogramItemOrientation.Right,
                 }
             };
             
@@ -374,7 +378,7 @@ public class PowerTradesTablePanel : TablePlugin, IEmbeddedChartPlugin, IPowerTr
                 TableHistogramItemInfo = new TableHistogramItemInfo {
                     MinValue = 0,
                     MaxValue = 100,
-                    Orientation = TableHistogramItemOrientation.LeftToRight,
+                    Orientation = TableHistogramItemOrientation.Left,
                 }
             };
             
@@ -476,8 +480,8 @@ public class PowerTradesTablePanel : TablePlugin, IEmbeddedChartPlugin, IPowerTr
         get {
             if (PowerTradesSettings == null)
                 return false;
-            return PowerTradesSettings.ViewMode == PowerTradesViewMode.Combined ||
-                   PowerTradesSettings.ViewMode == PowerTradesViewMode.MarketDepthOnly;
+            return PowerTradesSettings.ViewMode == PowerTradesViewMode.Full ||
+                   PowerTradesSettings.ViewMode == PowerTradesViewMode.MarketDepth;
         }
     }
     
@@ -485,7 +489,7 @@ public class PowerTradesTablePanel : TablePlugin, IEmbeddedChartPlugin, IPowerTr
         get {
             if (PowerTradesSettings == null)
                 return false;
-            return PowerTradesSettings.ViewMode == PowerTradesViewMode.Combined || PowerTradesSettings.ViewMode == PowerTradesViewMode.TableResultOnly;
+            return PowerTradesSettings.ViewMode == PowerTradesViewMode.Full || PowerTradesSettings.ViewMode == PowerTradesViewMode.TableResult;
         }
     }
     
