@@ -7,7 +7,6 @@ using TradingPlatform.PresentationLayer.Renderers.Chart;
 using System.Linq;
 using TradingPlatform.BusinessLayer.Chart;
 using TradingPlatform.PresentationLayer.Plugins;
-using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.Chart.Toolbar.API;
 
 namespace 쓴
 {
@@ -87,7 +86,7 @@ namespace 쓴
                     // The request spans from the start of the left bar to the end of the right
                     // bar, so both edge bars are covered in full. Times are built as UTC from raw
                     // ticks.
-                    this.profileTool.쒵(Param.Symbol, new DateTime(leftPointDataStartTicks, DateTimeKind.Utc), new DateTime(rightPointDataEndTicks, DateTimeKind.Utc), forceReload, Param.TerceraChart.Model.CustomTickSize, Param.TerceraChart.Model.SessionsContainer);
+                    this.profileTool.UpdateProfile(Param.Symbol, new DateTime(leftPointDataStartTicks, DateTimeKind.Utc), new DateTime(rightPointDataEndTicks, DateTimeKind.Utc), forceReload, Param.TerceraChart.Model.CustomTickSize, Param.TerceraChart.Model.SessionsContainer);
                 }
                 // Both flags are cleared after one pass, so a request is made only once per
                 // trigger rather than on every frame.
@@ -252,7 +251,7 @@ namespace 쓴
                             }
                             volumeTotal += pricelevels.Value.GetValue(volumesProfilesHistogramsParameters[0].Settings.Field);
                         }
-                        this.totalLabel.Text = VolumeAnalysisUtils.쒵(volumeTotal, volumesProfilesHistogramsParameters[0].Settings.Field, Param.Symbol, Param.formattedValueProvider);
+                        this.totalLabel.Text = VolumeAnalysisUtils.FormatValue(volumeTotal, volumesProfilesHistogramsParameters[0].Settings.Field, Param.Symbol, Param.formattedValueProvider);
                         this.totalLabel.쒵(graphics, (int)this.histogramRectangle.X - 3, (int)this.histogramRectangle.Bottom + 8);
                     }
                 }
@@ -400,7 +399,7 @@ namespace 쓴
             // 50% gives a body of 95. With LEFT position the body is pushed right by width - body
             // - 5, which is 100, so X = left + 2.5 + 100.
             float bodyWidth = width * (this.profileTool.WidthPercent / 100f) - 5;
-            float oversize = this.profileTool.HistogramSettings.Position == MotionPosition.LEFT ? width - bodyWidth - 5 : 0;
+            float oversize = this.profileTool.HistogramSettings.Position == HistogramPosition.Left ? width - bodyWidth - 5 : 0;
             // Half a tick in pixels is added above and below, so the edge price levels are fully
             // visible. For example, a YScale of 40 and a tick of 0.25 give 5 px.
             int extendedVertical = (int)Math.Round(TradingWindow.YScale * this.profileTool.Symbol.TickSize * 0.5);

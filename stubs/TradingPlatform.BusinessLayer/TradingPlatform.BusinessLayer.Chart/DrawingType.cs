@@ -68,6 +68,7 @@ namespace TradingPlatform.BusinessLayer.Chart
         Elliot35PatternFibonacci,
         Rectangle,
         POI_Tail,
+        CustomProfileDataCacheTool = Rectangle,
         Trendline = TrendLine,
     }
 }

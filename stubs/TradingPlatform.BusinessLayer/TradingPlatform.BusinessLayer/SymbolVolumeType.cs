@@ -8,6 +8,7 @@ namespace TradingPlatform.BusinessLayer
         Crypto,
         Unknown,
         NOT_INITIALIZED,
+        Synthetic,
         Real = DEFAULT,
         VOLUME = DEFAULT,
         SingleValue = DEFAULT,

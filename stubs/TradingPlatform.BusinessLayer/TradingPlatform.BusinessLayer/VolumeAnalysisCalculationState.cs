@@ -5,9 +5,9 @@ namespace TradingPlatform.BusinessLayer
     {
         Waiting,
         Loading,
-        WasLoaded,
         Processing,
         Finished,
         Completed = Finished,
+        WasLoaded = Finished,
     }
 }

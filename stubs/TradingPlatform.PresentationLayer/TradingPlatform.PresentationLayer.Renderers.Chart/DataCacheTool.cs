@@ -8,7 +8,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
     public partial class DataCacheTool
     {
-        public DrawingType Type { get; set; }
+        public virtual DrawingType Type { get; set; }
 
         public string Name => this.Type.ToString();
 

@@ -12,7 +12,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         public bool Visible { get; set; } = true;
 
-        public string Title => this.dataCacheTool.CustomName ?? this.dataCacheTool.Name;
+        public virtual string Title => this.dataCacheTool.CustomName ?? this.dataCacheTool.Name;
 
         public ChartToolElement ToolElement { get; } = new ChartToolElement();
 

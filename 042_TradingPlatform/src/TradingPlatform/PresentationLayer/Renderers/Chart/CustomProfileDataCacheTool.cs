@@ -126,7 +126,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                 // DecimalPlaces is taken from the same step, so a step of 0.01 gives 2 places.
                 double steps = 1d;
                 if (Symbol != null)
-                    steps = this.Chart.DisplayQuantityInLots ? Symbol.LotStep : Symbol.NotionalValueStep;
+                    steps = Chart.DisplayQuantityInLots ? Symbol.LotStep : Symbol.NotionalValueStep;
 
                 settings.Add(new SettingItemDouble(nameof(FilteredVolume), this.FilteredVolume, 0)
                 {

@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Renderers.Chart;
+
+namespace 쓀
+{
+    /// <summary>
+    /// A chart button that opens a menu (written from the custom profile's view, its caller): a click on it asks its
+    /// items (쓪쓂) and shows them below it in the chart's panel.
+    /// </summary>
+    internal class 쓀쒖 : 쓀쓀
+    {
+        /// <summary>Makes the menu's items.</summary>
+        public Func<List<NativeMenuItem>> 쓪쓂 { get; set; }
+
+        protected override void OnClick(ChartMouseNativeEventArgs args)
+        {
+            var items = this.쓪쓂?.Invoke();
+            if (items == null || args.Window?.Chart?.Owner == null)
+                return;
+            args.Window.Chart.Owner.ShowContextMenu(new NativeContextMenu(items.ToArray()) { Position = new Point(this.ClientRectangle.X, this.ClientRectangle.Bottom) });
+        }
+    }
+}

@@ -1,0 +1,69 @@
+using System;
+using System.Drawing;
+using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Renderers.Chart;
+
+namespace 쓀
+{
+    /// <summary>
+    /// A switch button drawn on the chart beside a drawing (written from the custom profile's view, its caller): a label
+    /// whose plate shows whether it is on (the accent colour) or under the mouse; a press and release on it switches it
+    /// and tells its listeners.
+    /// </summary>
+    internal class 쓀쓀 : 쓀쓴
+    {
+        private Action<쓀쓀> switched;
+        private Color activeColor;
+        private Color hoverColor;
+        private bool hovered;
+        private bool pressed;
+
+        public bool IsActive { get; set; }
+
+        /// <summary>Adds a listener of its switching.</summary>
+        public void 쒵(Action<쓀쓀> handler) => this.switched += handler;
+
+        public override void 쒵()
+        {
+            base.쒵();
+            var theme = Application.Instance.Themes.SelectedTheme;
+            this.activeColor = theme.AccentColor;
+            this.hoverColor = theme.AccentHoverColor;
+        }
+
+        /// <summary>Draws the button at the point (x, y).</summary>
+        public new void 쒵(Graphics graphics, int x, int y)
+        {
+            var size = graphics.MeasureString(this.Text ?? string.Empty, Control.DefaultFont).ToSize();
+            this.ClientRectangle = new Rectangle(x, y, size.Width + 12, size.Height + 6);
+            this.DrawPlate(graphics, this.IsActive ? this.activeColor : this.hovered ? this.hoverColor : this.backColor, this.textColor);
+            this.DrawParts(graphics);
+        }
+
+        protected virtual void DrawParts(Graphics graphics)
+        {
+        }
+
+        /// <summary>The mouse moved over the chart.</summary>
+        public void 쒵(ChartMouseNativeEventArgs args) => this.hovered = this.ClientRectangle.Contains(args.Location);
+
+        /// <summary>A mouse press on the chart.</summary>
+        public void 쓀(ChartMouseNativeEventArgs args) => this.pressed = this.ClientRectangle.Contains(args.Location);
+
+        /// <summary>A click on the chart: the button's when it was pressed and released on it.</summary>
+        public void 쓢(ChartMouseNativeEventArgs args)
+        {
+            if (!this.pressed)
+                return;
+            this.pressed = false;
+            if (this.ClientRectangle.Contains(args.Location))
+                this.OnClick(args);
+        }
+
+        protected virtual void OnClick(ChartMouseNativeEventArgs args)
+        {
+            this.IsActive = !this.IsActive;
+            this.switched?.Invoke(this);
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using System.Drawing;
+using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Renderers.Chart;
+
+namespace 쓀
+{
+    /// <summary>
+    /// A text label drawn on the chart beside a drawing (written from the custom profile's view, its caller): its text on
+    /// a plate in the theme's colours, placed at a point (from it, or ending at it with 쓢쒥.쑽쑿).
+    /// </summary>
+    internal class 쓀쓴
+    {
+        protected Color backColor;
+        protected Color textColor;
+
+        public 쓀쓴() => this.쒵();
+
+        public string Text { get; set; }
+
+        public 쓢.쓢쒥 Alignment { get; set; }
+
+        /// <summary>Where it was last drawn.</summary>
+        public Rectangle ClientRectangle { get; protected set; }
+
+        /// <summary>Takes the colours of the selected theme.</summary>
+        public virtual void 쒵()
+        {
+            var theme = Application.Instance.Themes.SelectedTheme;
+            this.backColor = theme.SecondaryBackColor;
+            this.textColor = theme.PrimaryTextColor;
+        }
+
+        /// <summary>Draws the label at the point (x, y).</summary>
+        public void 쒵(Graphics graphics, int x, int y)
+        {
+            var size = graphics.MeasureString(this.Text ?? string.Empty, Control.DefaultFont).ToSize();
+            var rectangle = new Rectangle(x, y, size.Width + 8, size.Height + 4);
+            if (this.Alignment == 쓢.쓢쒥.쑽쑿)
+                rectangle.X -= rectangle.Width;
+            this.ClientRectangle = rectangle;
+            this.DrawPlate(graphics, this.backColor, this.textColor);
+        }
+
+        protected void DrawPlate(Graphics graphics, Color back, Color text)
+        {
+            using var brush = new SolidBrush(back);
+            using var format = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
+            DrawHelper.DrawRoundedRectangle(graphics, this.ClientRectangle, 2, this.Text ?? string.Empty, brush, text, null, false, format, Control.DefaultFont, false, false, 0);
+        }
+    }
+}

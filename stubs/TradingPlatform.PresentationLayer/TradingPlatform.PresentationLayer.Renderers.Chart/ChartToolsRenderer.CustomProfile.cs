@@ -1,0 +1,78 @@
+// Stand-in for the trading platform's API: the chart's drawings as drawn: each drawing's view (made by its kind), drawn
+// in a window with the chart's drawing parameters; a press on the chart while a drawing tool is chosen places the new
+// drawing's next point (the time of the bar under the mouse, the price at its row) and, with its points all placed,
+// adds it to the chart's drawings (its placing finished); a press on a drawing selects it.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using TradingPlatform.BusinessLayer.Chart;
+
+namespace TradingPlatform.PresentationLayer.Renderers.Chart
+{
+    public partial class ChartToolsRenderer
+    {
+        private readonly List<double[]> newPoints = new List<double[]>();
+        private DataCacheTool newDrawing;
+
+        /// <summary>The view of a drawing, by its kind.</summary>
+        private static ToolView CreateView(DataCacheTool drawing) => drawing switch
+        {
+            CustomProfileDataCacheTool profile => new 쓴.쓴쒷(profile),
+            _ => new ToolView(drawing),
+        };
+
+        public bool ProcessMouseDown(ChartMouseNativeEventArgs e)
+        {
+            var strategy = this.chart.NewToolStrategy;
+            if (strategy.DrawingType == DrawingType.None || e.Window == null || this.chart.MainCashItemSeries == null)
+                return this.Select(e);
+            this.newDrawing ??= DataCacheTool.Create(strategy.DrawingType, this.chart.Instrument, strategy.Settings);
+            long left = 0, right = 0;
+            int barIndex = (int)Math.Floor(e.Window.PointsConverter.GetBarIndexByScreenX(e.X));
+            this.chart.MainCashItemSeries.GetTime(Math.Min(Math.Max(barIndex, 0), this.chart.MainCashItemSeries.Count - 1), ref left, ref right);
+            this.newPoints.Add(new double[] { left, e.Window.PointsConverter.GetDataY(e.Y) });
+            if (this.newPoints.Count < Math.Max(1, this.newDrawing.MinPointsCount))
+                return true;
+            var drawing = this.newDrawing;
+            drawing.Points = this.newPoints.ToArray();
+            this.newPoints.Clear();
+            this.newDrawing = null;
+            strategy.Finish();
+            this.chart.Drawings.Add(drawing);
+            this.AllTools.FirstOrDefault(v => v.dataCacheTool == drawing)?.OnFinishCreationTool();
+            e.NeedRedraw = true;
+            return true;
+        }
+
+        /// <summary>The drawing under the mouse is selected (the others no longer).</summary>
+        private bool Select(ChartMouseNativeEventArgs e)
+        {
+            var hit = this.AllTools.LastOrDefault(v => v.Visible && v.IsSelectCheck(e.X, e.Y, e.Window?.ClientRectangle ?? Rectangle.Empty));
+            foreach (var view in this.AllTools)
+            {
+                if (view == hit)
+                    view.SelectTool();
+                else
+                    view.ResetSelection();
+                view.쓐쓜.CurrentState = view == hit ? SelectionState.Selected : SelectionState.None;
+            }
+            return hit != null;
+        }
+
+        /// <summary>Draws the chart's drawings in the window (the chart's symbol, series and formatting handed to them).</summary>
+        public override void Draw(Graphics gr, ChartWindow window, ChartWindowsContainerBase windowsContainer, object advParams = null)
+        {
+            var param = advParams as ChartRendererDrawingAdvancedParams ?? new ChartRendererDrawingAdvancedParams();
+            param.TerceraChart ??= this.chart;
+            param.MainPriceRenderer ??= new ChartMainPriceRenderer { Series = this.chart.MainCashItemSeries };
+            param.Symbol ??= this.chart.Instrument;
+            param.formattedValueProvider ??= this.chart.FormattedValueProvider;
+            foreach (var view in this.AllTools.Where(v => v.Visible).ToList())
+            {
+                view.UpdateScreenPoints(window, this.chart.MainCashItemSeries);
+                view.Draw(gr, window, param);
+            }
+        }
+    }
+}
