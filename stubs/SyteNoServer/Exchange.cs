@@ -10,7 +10,7 @@ namespace SyteNoServer
     /// The server's numbers: side 0 buy, 1 sell; order type 1 limit, 2 market, 4 stop, 5 trailing stop;
     /// status 1 open, 2 filled, 3 cancelled; position type 1 long, 2 short; push action 0 added, 1 updated, 2 deleted.
     /// </summary>
-    public class Exchange
+    public partial class Exchange
     {
         public const int Buy = 0, Limit = 1, Market = 2, Stop = 4, TrailingStop = 5, Open = 1, Filled = 2, Cancelled = 3, Added = 0, Updated = 1, Deleted = 2;
 
@@ -84,7 +84,7 @@ namespace SyteNoServer
                     this.TryFill(order, quote, pushes);
             }
             var now = DateTimeOffset.UtcNow;
-            pushes.Insert(0, () => this.market.Clients.Group("quotes:" + contractId).SendAsync("GatewayQuote", contractId, QuoteMessage(contractId, quote, now)));
+            pushes.Insert(0, () => this.market.Clients.Group("quotes:" + contractId).SendAsync("GatewayQuote", contractId, this.QuoteMessage(contractId, quote, now)));
             pushes.Insert(1, () => this.market.Clients.Group("depth:" + contractId).SendAsync("GatewayDepth", contractId, DepthMessage(quote, now)));
             if (quote.Last.HasValue)
                 pushes.Insert(2, () => this.market.Clients.Group("trades:" + contractId).SendAsync("GatewayTrade", contractId, new[]
@@ -94,8 +94,11 @@ namespace SyteNoServer
             Send(pushes);
         }
 
-        public static object QuoteMessage(string contractId, QuoteData quote, DateTimeOffset time) =>
-            new { Symbol = contractId, BestBid = quote.Bid, BestAsk = quote.Ask, LastPrice = quote.Last, quote.Change, quote.ChangePercent, quote.Volume, Timestamp = time, LastUpdated = time };
+        public object QuoteMessage(string contractId, QuoteData quote, DateTimeOffset time)
+        {
+            var day = this.Day(contractId, quote);
+            return new { Symbol = contractId, BestBid = quote.Bid, BestAsk = quote.Ask, LastPrice = quote.Last, quote.Change, quote.ChangePercent, quote.Volume, day.Open, day.High, day.Low, Timestamp = time, LastUpdated = time };
+        }
 
         public static object[] DepthMessage(QuoteData quote, DateTimeOffset time) => new object[]
         {

@@ -32,7 +32,7 @@ namespace SyteNoServer
             await this.Join("quotes:" + contractId);
             var quote = this.Exchange.Quote(contractId);
             if (quote != null)
-                await this.Clients.Caller.SendAsync("GatewayQuote", contractId, Exchange.QuoteMessage(contractId, quote, DateTimeOffset.UtcNow));
+                await this.Clients.Caller.SendAsync("GatewayQuote", contractId, this.Exchange.QuoteMessage(contractId, quote, DateTimeOffset.UtcNow));
         }
 
         public Task UnsubscribeContractQuotes(string contractId) => this.Leave("quotes:" + contractId);
