@@ -24,9 +24,12 @@ namespace PlatformHost
             var infoWindow = chart.InfoWindowRenderer;
             if (variant == "top")
                 infoWindow.DisplayVariants = DisplayVariants.Top;
-            using var bitmap = new System.Drawing.Bitmap(window.Width, window.Height);
+            using var bitmap = ChartBitmap(chart);
             using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
+            {
                 infoWindow.Draw(graphics, window, chart.windowsContainer);
+                DrawTimeScale(graphics, chart);
+            }
             Console.WriteLine($"Info window, bar {infoWindow.HoveredBarIndex(window)}:");
             foreach (var (label, value) in infoWindow.Shown)
                 Console.WriteLine($"  {label}: {value}");

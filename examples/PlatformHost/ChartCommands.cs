@@ -19,7 +19,7 @@ namespace PlatformHost
     /// </summary>
     public static partial class ChartCommands
     {
-        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster png=FILE.png] [mouse=X,Y [info=top]] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles), export them, draw its volume analysis";
+        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster png=FILE.png] [mouse=X,Y [info=top]] [png=FILE.png] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles), export them, draw its volume analysis";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -74,6 +74,8 @@ namespace PlatformHost
                     DrawVolumeAnalysis(chart, volumeAnalysis.Split(','), pngFile);
                 if (mouse != null)
                     DrawInfoWindow(chart, mouse, infoWindow, volumeAnalysis == null ? pngFile : null);
+                else if (pngFile != null && volumeAnalysis == null && chart is not TradingPlatform.PresentationLayer.Renderers.Chart.TPO.TPOChart)
+                    DrawTimeScale(chart, pngFile);
                 return 0;
             }
             finally
@@ -97,11 +99,12 @@ namespace PlatformHost
             chart.ToEnd();
             chart.windowsContainer.LayoutWindows();
             var window = chart.MainWindow;
-            using var bitmap = new System.Drawing.Bitmap(window.Width, window.Height);
+            using var bitmap = ChartBitmap(chart);
             using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
             {
                 chart.TPOChartRenderer.Draw(graphics, window, chart.windowsContainer);
                 chart.tpoChartStatisticrender.Draw(graphics, window, chart.windowsContainer);
+                DrawTimeScale(graphics, chart);
             }
             bitmap.Save(Path.GetFullPath(pngFile), System.Drawing.Imaging.ImageFormat.Png);
             Console.WriteLine($"Saved {Path.GetFullPath(pngFile)}");
@@ -138,9 +141,10 @@ namespace PlatformHost
             chart.ToEnd();
             chart.windowsContainer.LayoutWindows();
             var window = chart.MainWindow;
-            using var bitmap = new System.Drawing.Bitmap(window.Width, window.Height);
+            using var bitmap = ChartBitmap(chart);
             using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
             {
+                DrawTimeScale(graphics, chart);
                 set.TimeStatisticRenderer.Rectangle = new System.Drawing.Rectangle(0, window.Height * 3 / 4, window.Width, window.Height / 4);
                 foreach (var (name, renderer) in renderers)
                 {

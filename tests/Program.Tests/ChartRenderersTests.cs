@@ -45,10 +45,11 @@ namespace Program.Tests
             return Core.Instance.Symbols.First(s => s.Connection == connection);
         }
 
-        /// <summary>A chart of the vendor's symbol with its bars loaded, scrolled to the newest and laid out.</summary>
-        private static Chart ChartAtEnd(Vendor vendor)
+        /// <summary>A chart (a new one, or the one given) of the vendor's symbol with its bars loaded, scrolled to the newest
+        /// and laid out.</summary>
+        private static Chart ChartAtEnd(Vendor vendor, Chart chart = null)
         {
-            var chart = new Chart();
+            chart ??= new Chart();
             chart.Model.Symbol = Connect(vendor);
             chart.RefreshChart();
             chart.ToEnd();

@@ -61,7 +61,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.DomSurface
             new DomSurfaceChartWindow(new ChartPriceScaleRenderer(this), new ChartPriceScaleRenderer(this)) { DomSurfaceChart = this };
 
         protected override ChartWindowsContainer CreateWindowsContainer() =>
-            this.container ??= new DomSurfaceChartWindowsContainer(this, new ChartTimeScaleRenderer()) { MarketDepthDataRenderer = this.MarketDepthDataRenderer };
+            this.container ??= new DomSurfaceChartWindowsContainer(this, this.TimeScaleRenderer) { MarketDepthDataRenderer = this.MarketDepthDataRenderer };
 
         /// <summary>Starts the symbol's DOM surface from now (from the snapshots kept of it, when it had one before).</summary>
         public override void RefreshChart(bool reloadHistory = true)

@@ -10,7 +10,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         protected virtual ChartWindow CreateMainWindow() => new ChartWindow(this);
 
-        protected virtual ChartWindowsContainer CreateWindowsContainer() => new ChartWindowsContainer(this);
+        protected virtual ChartWindowsContainer CreateWindowsContainer() => new ChartWindowsContainer(this, this.TimeScaleRenderer);
 
         protected void CallReplaceCacheItemSeries() => this.OnReplaceCacheItemSeries?.Invoke(this.MainCashItemSeries);
     }

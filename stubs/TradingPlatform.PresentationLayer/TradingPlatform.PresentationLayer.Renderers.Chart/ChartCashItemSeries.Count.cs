@@ -3,6 +3,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
     public partial class ChartCashItemSeries
     {
-        public int Count => this.CashItem?.Count ?? 0;
+        public override int Count => this.CashItem?.Count ?? 0;
     }
 }

@@ -7,7 +7,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
     public partial class ChartCashItemSeries
     {
-        public double GetValue(int index, int level)
+        public override double GetValue(int index, int level)
         {
             if (index < 0 || index >= this.Count)
                 return double.NaN;

@@ -1,5 +1,5 @@
-// Stand-in for the trading platform's API: the bars of a chart's series that its main window shows, oldest first (none
-// when the series isn't the shown chart's).
+// Stand-in for the trading platform's API: the bars of a chart's series that its main window shows, oldest first, each
+// with the time boundary it opens (none when the series isn't the shown chart's).
 namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
     public partial class ChartCashItemSeries
@@ -15,7 +15,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                     return items;
                 var window = this.Chart.MainWindow;
                 for (int index = System.Math.Max(0, window.FirstBarIndex); index <= (int)this.Chart.i1 && index < this.CashItem.Count; index++)
-                    items.Add(new ChartScreenDataItem { BarIndex = index, HistoryItem = this.CashItem[this.CashItem.Count - 1 - index], Chart = this.Chart });
+                    items.Add(new ChartCashItemSeriesCacheScreenData { BarIndex = index, HistoryItem = this.CashItem[this.CashItem.Count - 1 - index], Chart = this.Chart });
+                items.FindDateSeparators(this.CashItem, this.CashItem.historicalData?.Aggregation?.GetPeriod ?? default);
                 return items;
             }
         }

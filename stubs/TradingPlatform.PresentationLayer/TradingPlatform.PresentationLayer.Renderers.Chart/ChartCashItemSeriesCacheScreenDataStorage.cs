@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
-    public partial class ChartCashItemSeriesCacheScreenDataStorage : List<ChartScreenDataItem>
+    public partial class ChartCashItemSeriesCacheScreenDataStorage : List<ChartCashItemSeriesCacheScreenData>
     {
     }
 }

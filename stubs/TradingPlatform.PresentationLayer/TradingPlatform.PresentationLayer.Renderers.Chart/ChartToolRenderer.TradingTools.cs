@@ -105,7 +105,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         }
 
         /// <summary>A press on a tool that can be moved starts dragging it; on another tool it is that tool's click.</summary>
-        public virtual bool ProcessMouseDown(ChartMouseNativeEventArgs e)
+        public override bool ProcessMouseDown(ChartMouseNativeEventArgs e)
         {
             this.ProcessHoverTool(e, e.Location.X, e.Location.Y);
             if (this.HoverTool == null)
@@ -119,7 +119,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         }
 
         /// <summary>The dragged tools follow the mouse; otherwise the tool under it becomes the hover tool.</summary>
-        public virtual bool ProcessMouseMove(ChartMouseNativeEventArgs e)
+        public override bool ProcessMouseMove(ChartMouseNativeEventArgs e)
         {
             if (this.MovingTools.Count == 0)
             {
@@ -133,7 +133,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         }
 
         /// <summary>The release ends the drag: each dragged tool applies where it was dropped.</summary>
-        public virtual bool ProcessMouseUp(ChartMouseNativeEventArgs e)
+        public override bool ProcessMouseUp(ChartMouseNativeEventArgs e)
         {
             if (this.MovingTools.Count == 0)
                 return false;

@@ -18,6 +18,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                 window.Width = this.Rectangle.Width;
             if (this.chart.Control != null)
                 window.Height = this.chart.Control.Size.Height;
+            this.LayoutTimeScale(window);
             this.chart.CheckAndSeti1(this.chart.i1);
             var cashItem = this.chart.MainCashItemSeries?.CashItem;
             if (cashItem == null || cashItem.Count == 0)

@@ -3,7 +3,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
-    public partial class ChartScreenDataItem
+    public partial class ChartCashItemSeriesCacheScreenData
     {
         public bool Hole => this.HistoryItem == null;
 

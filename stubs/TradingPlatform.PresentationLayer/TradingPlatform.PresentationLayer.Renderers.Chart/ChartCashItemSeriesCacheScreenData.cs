@@ -4,7 +4,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
-    public partial class ChartScreenDataItem
+    public partial class ChartCashItemSeriesCacheScreenData
     {
         public int BarIndex { get; init; }
 

@@ -1,13 +1,13 @@
 // Stand-in for the trading platform's API: the chart command that zooms in (fewer bars shown).
 
-namespace TradingPlatform.PresentationLayer.Renderers.Chart.Commands.General.View
+namespace TradingPlatform.PresentationLayer.Renderers.Chart.Commands.General
 {
     public partial class ZoomInChartCommand : IChartCommand
     {
         private readonly Chart chart;
         private const double ZoomFactor = 1.25;
 
-        public ZoomInChartCommand(Chart chart, bool byMouse, bool keepRightBar)
+        public ZoomInChartCommand(Chart chart, bool keepRightAnchor, bool animate)
         {
             this.chart = chart;
         }

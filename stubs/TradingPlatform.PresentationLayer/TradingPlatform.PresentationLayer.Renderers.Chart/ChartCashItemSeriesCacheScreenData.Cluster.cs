@@ -2,7 +2,7 @@
 // two data sources), none while the bar's volume analysis isn't calculated.
 namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
-    public partial class ChartScreenDataItem
+    public partial class ChartCashItemSeriesCacheScreenData
     {
         public Chart Chart { get; init; }
 

@@ -1,0 +1,61 @@
+// Stand-in for the trading platform's API: the time boundaries of the shown bars: each bar opens the largest boundary
+// (year, month, week, day, hour, minute) between the bar before it and itself, in the selected time zone, when the bars'
+// period is shorter than that boundary (a daily bar opens no day); else none.
+using System;
+using TradingPlatform.BusinessLayer;
+
+namespace TradingPlatform.PresentationLayer.Renderers.Chart
+{
+    public partial class ChartCashItemSeriesCacheScreenDataStorage
+    {
+        public Period Period { get; private set; }
+
+        public bool AllowDisplayMinSeparators => this.Period < Period.MIN1;
+
+        public bool AllowDisplayHourSeparators => this.Period < Period.HOUR1;
+
+        public bool AllowDisplayDaySeparators => this.Period < Period.DAY1;
+
+        public bool AllowDisplayWeekSeparators => this.Period < Period.WEEK1;
+
+        public bool AllowDisplayMonthSeparators => this.Period < Period.MONTH1;
+
+        public bool AllowDisplayYearSeparators => this.Period < Period.YEAR1;
+
+        /// <summary>Sets each shown bar's boundary; the first is measured from the bar before it in the series.</summary>
+        internal void FindDateSeparators(CashItem cashItem, Period period)
+        {
+            this.Period = period;
+            for (int i = 0; i < this.Count; i++)
+            {
+                var item = this[i];
+                var previous = i > 0 ? this[i - 1].HistoryItem : item.BarIndex > 0 ? cashItem[cashItem.Count - item.BarIndex] : null;
+                item.DateSeparatorType = previous == null ? DateSeparatorType.None
+                    : this.SeparatorBetween(Core.Instance.TimeUtils.ConvertFromUTCToSelectedTimeZone(previous.TimeLeft), item.DateTime);
+            }
+        }
+
+        private DateSeparatorType SeparatorBetween(DateTime previous, DateTime time)
+        {
+            if (time.Year != previous.Year)
+                return this.AllowDisplayYearSeparators ? DateSeparatorType.Year : DateSeparatorType.None;
+            if (time.Month != previous.Month)
+                return this.AllowDisplayMonthSeparators ? DateSeparatorType.Month : DateSeparatorType.None;
+            if (WeekStart(time) != WeekStart(previous))
+                return this.AllowDisplayWeekSeparators ? DateSeparatorType.Week : DateSeparatorType.None;
+            if (time.Date != previous.Date)
+                return this.AllowDisplayDaySeparators ? DateSeparatorType.Day : DateSeparatorType.None;
+            if (time.Hour != previous.Hour)
+                return this.AllowDisplayHourSeparators ? DateSeparatorType.Hour : DateSeparatorType.None;
+            if (time.Minute != previous.Minute)
+                return this.AllowDisplayMinSeparators ? DateSeparatorType.Minute : DateSeparatorType.None;
+            return DateSeparatorType.None;
+        }
+
+        private static DateTime WeekStart(DateTime time)
+        {
+            var firstDay = Core.Instance.TimeUtils.CultureInfo.DateTimeFormat.FirstDayOfWeek;
+            return time.Date.AddDays(-(((int)time.DayOfWeek - (int)firstDay + 7) % 7));
+        }
+    }
+}
