@@ -19,7 +19,7 @@ namespace PlatformHost
     /// </summary>
     public static partial class ChartCommands
     {
-        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster png=FILE.png] [mouse=X,Y [info=top]] [levels=DayHigh,PreviousDayHigh,PreviousCloseLine,... png=FILE.png] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles), export them, draw its volume analysis, info window or price levels";
+        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster png=FILE.png] [mouse=X,Y [info=top]] [levels=DayHigh,PreviousDayHigh,PreviousCloseLine,... png=FILE.png] [png=FILE.png] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles), export them, draw its volume analysis, info window or price levels";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -75,6 +75,8 @@ namespace PlatformHost
                     DrawVolumeAnalysis(chart, volumeAnalysis.Split(','), pngFile);
                 if (mouse != null)
                     DrawInfoWindow(chart, mouse, infoWindow, volumeAnalysis == null ? pngFile : null);
+                else if (pngFile != null && volumeAnalysis == null && priceLevels == null && chart is not TradingPlatform.PresentationLayer.Renderers.Chart.TPO.TPOChart)
+                    DrawTimeScale(chart, pngFile);
                 if (priceLevels != null)
                     DrawPriceLevels(chart, priceLevels.Split(','), volumeAnalysis == null && mouse == null ? pngFile : null);
                 return 0;
@@ -100,11 +102,12 @@ namespace PlatformHost
             chart.ToEnd();
             chart.windowsContainer.LayoutWindows();
             var window = chart.MainWindow;
-            using var bitmap = new System.Drawing.Bitmap(window.Width, window.Height);
+            using var bitmap = ChartBitmap(chart);
             using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
             {
                 chart.TPOChartRenderer.Draw(graphics, window, chart.windowsContainer);
                 chart.tpoChartStatisticrender.Draw(graphics, window, chart.windowsContainer);
+                DrawTimeScale(graphics, chart);
             }
             bitmap.Save(Path.GetFullPath(pngFile), System.Drawing.Imaging.ImageFormat.Png);
             Console.WriteLine($"Saved {Path.GetFullPath(pngFile)}");
@@ -141,9 +144,10 @@ namespace PlatformHost
             chart.ToEnd();
             chart.windowsContainer.LayoutWindows();
             var window = chart.MainWindow;
-            using var bitmap = new System.Drawing.Bitmap(window.Width, window.Height);
+            using var bitmap = ChartBitmap(chart);
             using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
             {
+                DrawTimeScale(graphics, chart);
                 set.TimeStatisticRenderer.Rectangle = new System.Drawing.Rectangle(0, window.Height * 3 / 4, window.Width, window.Height / 4);
                 foreach (var (name, renderer) in renderers)
                 {
