@@ -19,7 +19,7 @@ namespace PlatformHost
     /// </summary>
     public static partial class ChartCommands
     {
-        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster png=FILE.png] [mouse=X,Y [info=top]] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles), export them, draw its volume analysis";
+        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster png=FILE.png] [mouse=X,Y [info=top]] [seconds=N] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles, the DOM surface's snapshots of the book over seconds=N), export them, draw its volume analysis";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -37,6 +37,7 @@ namespace PlatformHost
             options.Remove("panel", out string panelName);
             options.Remove("mouse", out string mouse);
             options.Remove("info", out string infoWindow);
+            var seconds = options.Remove("seconds", out string wait) ? double.Parse(wait, CultureInfo.InvariantCulture) : 2;
             var minutes = options.Remove("minutes", out string period) ? int.Parse(period, CultureInfo.InvariantCulture) : 0;
             foreach (var offer in registry.Offers.Where(o => o.Kind == "plug-in"))
                 Application.Instance.RegisterPlugin(offer.Type);
@@ -68,6 +69,8 @@ namespace PlatformHost
                     Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  trading tool {0} at {1}", tool.ID, tool.Price));
                 if (chart is TradingPlatform.PresentationLayer.Renderers.Chart.TPO.TPOChart tpoChart)
                     PrintProfiles(tpoChart, volumeAnalysis == null ? pngFile : null);
+                if (chart is TradingPlatform.PresentationLayer.Renderers.Chart.DomSurface.DomSurfaceChart surface)
+                    PrintSurface(surface, seconds, volumeAnalysis == null && mouse == null ? pngFile : null);
                 if (exportFile != null)
                     Export(chart, symbolName, Path.GetFullPath(exportFile));
                 if (volumeAnalysis != null)

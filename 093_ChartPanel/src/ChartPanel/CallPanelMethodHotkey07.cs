@@ -4,7 +4,7 @@ namespace ChartPanel {
     /// and it always reports handled.
     /// </summary>
     public class CallPanelMethodHotkey07 : TradingPlatform.PresentationLayer.Plugins.Hotkeys.Hotkey {
-        public override bool Execute(TradingPlatform.BusinessLayer.NativeKey key, TradingPlatform.BusinessLayer.NativeModifierKeys modifierKeys) {
+        public override bool Execute(TradingPlatform.BusinessLayer.NativeKey key, TradingPlatform.BusinessLayer.Native.NativeModifierKeys modifierKeys) {
             TradingPlatform.BusinessLayer.Utils.Extensions.PluginExtensions.CallMethod((TradingPlatform.PresentationLayer.Plugins.IPlugin)Panel, a.bj.쓀쓞());
             return true;
         }

@@ -10,7 +10,7 @@ namespace ChartPanel
     /// </summary>
     public class CallPanelMethodHotkey14 : Hotkey
     {
-        public override bool Execute(TradingPlatform.BusinessLayer.NativeKey key, TradingPlatform.BusinessLayer.NativeModifierKeys modifierKeys)
+        public override bool Execute(TradingPlatform.BusinessLayer.NativeKey key, TradingPlatform.BusinessLayer.Native.NativeModifierKeys modifierKeys)
         {
             Panel.CallMethod(a.bj.쒷());
             return true;

@@ -1,4 +1,5 @@
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.BusinessLayer.Utils.Extensions;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.Hotkeys;

@@ -4,7 +4,7 @@ namespace ChartPanel {
     /// linking untouched; always reports handled.
     /// </summary>
     public class LinkSymbolHotkey : TradingPlatform.PresentationLayer.Plugins.Hotkeys.Hotkey {
-        public override bool Execute(TradingPlatform.BusinessLayer.NativeKey key, TradingPlatform.BusinessLayer.NativeModifierKeys modifierKeys) {
+        public override bool Execute(TradingPlatform.BusinessLayer.NativeKey key, TradingPlatform.BusinessLayer.Native.NativeModifierKeys modifierKeys) {
             TradingPlatform.BusinessLayer.Utils.Extensions.BusinessObjectExtensions.GetPluginLinkSourceIdManager(Panel).LinkTo(TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models.Scopes.LinkingScope.Symbol);
             return true;
         }

@@ -1,5 +1,6 @@
 using System;
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.BusinessLayer.Utils.Extensions;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.Hotkeys;

@@ -68,6 +68,14 @@ namespace TradingPlatform.BusinessLayer.Chart
         Elliot35PatternFibonacci,
         Rectangle,
         POI_Tail,
+        // The names that the DOM surface panel's drawing hotkeys give (093)
+        Arrow, Selection, Templates, Note,
+        Text, Polyline, passivePriceRange, Marker, Fibonacci, Gannfan, EllipseByCenterAndPoint, Channel,
+        DerivativeChannel, Ruler, Median, SpeedResistLines, EllipseByTwoPoints, TriangleEquilateral, TriangleRectangled,
+        TriangleObtuse, TrianglePitchfork, ArcsRiemann, ArcsRiemannReverse, LayoutLineVertical, PolygonRectangle,
+        PolygonTriangle, PolygonEllipse, LayoutLineHorizontal, AnalyticTrendLine, SymbolsGann, SectorGann, Sphere, Cone,
+        ElliotImpulse, SymbolLabel, SymbolRelativeStrength, TironeLevels, ElliotCorrection, Pitchfork, FibonacciFan,
+        SqareCross, FibonacciArc, FibonacciParallelLines, FibonacciTrendRetrace,
         Trendline = TrendLine,
     }
 }

@@ -15,5 +15,6 @@ namespace TradingPlatform.BusinessLayer
         Fair = Fully,
         Real = Fully,
         Expired,
+        Fabricated = Fake,
     }
 }

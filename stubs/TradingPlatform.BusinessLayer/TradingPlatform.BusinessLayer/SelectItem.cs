@@ -12,7 +12,7 @@ namespace TradingPlatform.BusinessLayer
         }
 
         public string Text { get; set; }
-        public object Value { get; }
+        public object Value { get; set; }
 
         public override bool Equals(object obj) => obj is SelectItem other && object.Equals(this.Value, other.Value);
         public override int GetHashCode() => this.Value?.GetHashCode() ?? 0;

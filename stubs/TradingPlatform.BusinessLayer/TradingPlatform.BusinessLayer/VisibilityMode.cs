@@ -55,5 +55,7 @@ namespace TradingPlatform.BusinessLayer
         HiddenInAutomated = ManyInstances + 2,
         /// <summary>Kept with the settings and read by code, not shown to the user.</summary>
         Access = ManyInstances + 3,
+        /// <summary>Shown among the general settings of a plug-in type (shared by all its panels).</summary>
+        Generic = ManyInstances + 4,
     }
 }

@@ -16,9 +16,11 @@ namespace TradingPlatform.PresentationLayer.Plugins.Hotkeys
 
         public bool Matches(NativeKey key, NativeModifierKeys modifiers) => this.Information != null && this.Information.Key == key && this.Information.Modifiers == modifiers;
 
-        /// <summary>The base has no action of its own; each hotkey adds its own.</summary>
+        /// <summary>The base runs the hotkey's Execute on the plug-in (the sender) with its keys; a hotkey may override it.</summary>
         public virtual void Action(object sender)
         {
+            this.Panel = sender as Plugin;
+            this.Execute(this.Information?.Key ?? NativeKey.None, this.Information?.Modifiers ?? NativeModifierKeys.None);
         }
     }
 }

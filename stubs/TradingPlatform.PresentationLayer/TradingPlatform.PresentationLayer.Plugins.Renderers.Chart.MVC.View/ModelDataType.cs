@@ -18,5 +18,6 @@ namespace TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.View
         Show24K,
         CustomSession,
         CustomTickSize,
+        HistoryPeriod,
     }
 }

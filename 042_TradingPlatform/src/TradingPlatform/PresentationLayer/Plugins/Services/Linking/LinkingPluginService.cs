@@ -16,7 +16,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.Services.Linking;
 /// <summary>
 /// Service to linking link interface <see cref="ILinkable"/> with the <see cref="IPlugin"/>.
 /// </summary>
-public class LinkingPluginService : IPluginService, IDisposable, IHeaderContextMenuBuilder, ICustomizable
+public partial class LinkingPluginService : IPluginService, IDisposable, IHeaderContextMenuBuilder, ICustomizable
 {
     /// <summary>
     /// Holds one panel's link colour and its selected scopes. The Application.Instance.Linking

@@ -1,0 +1,43 @@
+using System;
+using System.Linq;
+using System.Threading;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Integration;
+using TradingPlatform.PresentationLayer.Renderers.Chart.DomSurface;
+using Xunit;
+using DOMSurfacePanel = global::ChartPanel.DOMSurfacePanel;
+using static Program.Tests.PluginWindows;
+
+namespace Program.Tests
+{
+    public partial class ChartTests
+    {
+        [Fact]
+        public void DomSurfacePanelTakesTheSymbolsBookAtEachTickOfItsTimerWithTheLevelsItsSettingsAsk()
+        {
+            var vendor = new BookVendor();
+            string name = "surface panel " + Guid.NewGuid().ToString("N");
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => vendor);
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
+            Assert.True(connection.Connect().Success);
+            var window = Open<DOMSurfacePanel>();
+            var panel = (DOMSurfacePanel)window.Plugin;
+            panel.CurrentSymbol = Core.Instance.Symbols.First(s => s.Connection == connection);
+            // The panel hands its trades renderer the surface's history (which its chart made for the symbol).
+            var data = panel.tradesOrderFlowRenderer.HistoricalData;
+            DomSurfaceHistoryItem Newest() => data.OfType<DomSurfaceHistoryItem>().LastOrDefault();
+
+            // The panel's timer takes the book as it is at each tick.
+            vendor.Book((QuotePriceType.Bid, 99, 5), (QuotePriceType.Bid, 98, 2), (QuotePriceType.Ask, 101, 3));
+            Assert.True(SpinWait.SpinUntil(() => Newest()?.Bids.Length == 2, TimeSpan.FromSeconds(5)));
+            Assert.Equal(new[] { 101d }, Newest().Asks.Select(a => a.Price));
+
+            // Fewer levels in its settings: the next snapshots keep that many a side.
+            panel.tradesOrderFlowRenderer.TradesOrderFlowRendererSettings.DomLevelsCount = 1;
+            vendor.Book((QuotePriceType.Bid, 100, 1), (QuotePriceType.Bid, 99, 4), (QuotePriceType.Ask, 102, 6));
+            Assert.True(SpinWait.SpinUntil(() => Newest().Bids.Select(b => b.Price).SequenceEqual(new[] { 100d }), TimeSpan.FromSeconds(5)));
+            window.Close();
+            connection.Disconnect();
+        }
+    }
+}
