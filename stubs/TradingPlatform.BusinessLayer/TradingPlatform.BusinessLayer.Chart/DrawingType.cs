@@ -76,6 +76,7 @@ namespace TradingPlatform.BusinessLayer.Chart
         PolygonTriangle, PolygonEllipse, LayoutLineHorizontal, AnalyticTrendLine, SymbolsGann, SectorGann, Sphere, Cone,
         ElliotImpulse, SymbolLabel, SymbolRelativeStrength, TironeLevels, ElliotCorrection, Pitchfork, FibonacciFan,
         SqareCross, FibonacciArc, FibonacciParallelLines, FibonacciTrendRetrace,
+        CustomProfileDataCacheTool = Rectangle,
         Trendline = TrendLine,
     }
 }
