@@ -229,5 +229,42 @@ namespace Program.Tests
             window.Close();
             connection.Disconnect();
         }
+
+        /// <summary>The power trades table's market depth table: the symbol's book, bids under asks, each size and imbalance
+        /// drawn as a bar in its side's colour on the scale of the largest size.</summary>
+        [Fact]
+        public void PowerTradesTableShowsTheBookAsBarsInItsSidesColours()
+        {
+            var vendor = new ChartTests.BookVendor();
+            string name = "power trades book " + Guid.NewGuid().ToString("N");
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => vendor);
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
+            Assert.True(connection.Connect().Success);
+
+            // Handed the chart's settings and symbol as the chart hands them, then shown.
+            var window = PluginWindows.Open<ChartPanel.PowerTrades.PowerTradesTablePanel>();
+            var table = (ChartPanel.PowerTrades.PowerTradesTablePanel)window.Plugin;
+            var chart = new Chart();
+            table.PowerTradesSettings = chart.PowerTradesSettingsManager;
+            table.MarketDepthSettings = chart.PowerTradesSettingsManager;
+            table.FormattedValueProvider = chart.FormattedValueProvider;
+            table.CurrentSymbol = Core.Instance.Symbols.First(s => s.Connection == connection);
+            ((IPlugin)table).RizeEvent(global::a.PowerTradesTablePanel_m.ć6, true);
+            var book = (TradingPlatform.PresentationLayer.Renderers.Table.Table)window.RenderingControls.Single(c => c.Id == "marketDepthTable").Renderer;
+            Assert.True(SpinWait.SpinUntil(() =>
+            {
+                vendor.Book((QuotePriceType.Bid, 99, 5), (QuotePriceType.Bid, 98, 2), (QuotePriceType.Ask, 101, 3), (QuotePriceType.Ask, 102, 8));
+                return book.RowsArray.Count == 4;
+            }, TimeSpan.FromSeconds(5)));
+
+            Assert.Equal(new[] { 98d, 99, 101, 102 }, book.RowsArray.Select(r => (double)r.Cells[2].Value));
+            var theme = Application.Instance.Themes.SelectedTheme;
+            var colours = new[] { theme.BuyColor, theme.BuyColor, theme.SellColor, theme.SellColor };
+            Assert.Equal(colours, book.RowsArray.Select(r => r.Cells[0].QuickTableEditingInfo.TableHistogramItemInfo.HistogramColor));
+            Assert.Equal(colours, book.RowsArray.Select(r => r.Cells[4].QuickTableEditingInfo.TableHistogramItemInfo.HistogramColor));
+            Assert.All(book.RowsArray, r => Assert.Equal(8, r.Cells[0].QuickTableEditingInfo.TableHistogramItemInfo.MaxValue));
+            window.Close();
+            connection.Disconnect();
+        }
     }
 }

@@ -90,8 +90,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
                 return null;
             item.Table = this;
             var row = new TableRow(item);
-            lock (item.Listeners)
-                item.Listeners.Add(row);
             lock (this.rows)
             {
                 this.rows.Add(row);

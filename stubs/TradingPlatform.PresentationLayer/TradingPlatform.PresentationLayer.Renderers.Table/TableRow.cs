@@ -12,8 +12,12 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         public TableRow(TableItem item)
         {
             this.item = item;
-            if (item != null)
-                this.FillRowByItem(item);
+            if (item == null)
+                return;
+            // The row is the item's before it reads its cells (an item may reach its own row's cells).
+            lock (item.Listeners)
+                item.Listeners.Add(this);
+            this.FillRowByItem(item);
         }
 
         public List<TableCell> Cells { get; } = new List<TableCell>();
@@ -28,15 +32,19 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
             return cell;
         }
 
-        /// <summary>Reads every cell again from the item.</summary>
+        /// <summary>Reads every cell again from the item; the cells stay (with what a panel set on them, e.g. their editor).</summary>
         public void FillRowByItem(TableItem item)
         {
             this.item = item;
-            this.Cells.Clear();
-            for (int i = 0; i < this.CellCount(item); i++)
+            int count = this.CellCount(item);
+            if (this.Cells.Count > count)
+                this.Cells.RemoveRange(count, this.Cells.Count - count);
+            while (this.Cells.Count < count)
+                this.AddCell(null);
+            for (int i = 0; i < count; i++)
             {
                 var (value, text) = this.GetCellValue(item, i);
-                this.AddCell(value, text);
+                (this.Cells[i].Value, this.Cells[i].FormattedValue) = (value, text ?? value?.ToString());
             }
         }
 
