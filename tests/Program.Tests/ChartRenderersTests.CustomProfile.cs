@@ -1,11 +1,13 @@
 using System;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using TradingPlatform.BusinessLayer.Chart;
 using TradingPlatform.BusinessLayer.Native;
+using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.Chart.Utils;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
-using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Drawings;
+using TradingPlatform.PresentationLayer.Renderers.Toolbar;
 using Xunit;
 
 namespace Program.Tests
@@ -15,7 +17,12 @@ namespace Program.Tests
         [Fact]
         public void CustomProfileDrawnOverBarsHoldsTheirVolumeByPriceWithItsPocWhereMostTraded()
         {
-            var chart = ChartAtEnd(new CycleVendor());
+            // The chart panel (093) on the symbol, its chart at the newest bar.
+            var panel = (global::ChartPanel.ChartPanel)PluginWindows.Open<global::ChartPanel.ChartPanel>().Plugin;
+            panel.CurrentSymbol = Connect(new CycleVendor());
+            var chart = (Chart)typeof(global::ChartPanel.ChartPanel).GetField("chart", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
+            chart.ToEnd();
+            chart.windowsContainer.LayoutWindows();
             var window = chart.MainWindow;
             int last = chart.MainCashItemSeries.Count - 1;
             ChartMouseNativeEventArgs At(int bar, double price) => new ChartMouseNativeEventArgs
@@ -26,7 +33,8 @@ namespace Program.Tests
             };
 
             // The volume analysis bar's custom profile button, then the rectangle's two corners over the last 10 bars.
-            new CreationDrawingChartCommand(chart, DrawingType.Rectangle).Execute();
+            var bar = typeof(global::ChartPanel.ChartPanel).GetField("VolumeAnalisisBar", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
+            ((ToolBarRendererButtonItem)bar.GetType().GetField("CustomProfileBtn", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(bar)).Click();
             chart.ProcessMouseDown(At(last - 9, 100));
             chart.ProcessMouseDown(At(last, 103));
             var profile = Assert.IsType<CustomProfileDataCacheTool>(chart.Drawings.GetAll(chart.Instrument).Single());
@@ -45,6 +53,19 @@ namespace Program.Tests
             Assert.Equal(new[] { 20d, 40, 60, 80, 100 }, new[] { 100d, 101, 102, 103, 104 }.Select(p => levels[p].Volume));
             int pocY = (int)window.PointsConverter.GetScreenY(104);
             Assert.Equal(profile.HistogramSettings.MaxBackColor.ToArgb(), bitmap.GetPixel((int)window.PointsConverter.GetScreenX(last - 5), pocY).ToArgb());
+
+            // A press on it selects it: drawn again, its buttons show below it, and a click on the value area's switches
+            // the histogram's value area off.
+            chart.ProcessMouseDown(At(last - 5, 102));
+            using (var graphics = Graphics.FromImage(bitmap))
+                chart.ToolsRenderer.Draw(graphics, window, chart.windowsContainer);
+            var view = chart.ToolsRenderer.AllTools.Single();
+            var button = view.GetType().GetField("valueAreaButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+            var onButton = (Rectangle)button.GetType().GetProperty("ClientRectangle").GetValue(button);
+            var click = new ChartMouseNativeEventArgs { Location = new Point(onButton.X + 2, onButton.Y + 2), Button = NativeMouseButtons.Left, Window = window };
+            chart.ProcessMouseDown(click);
+            chart.ProcessMouseUp(click);
+            Assert.Equal(VolumeProfileValueAreaView.None, profile.HistogramSettings.ValueAreaView);
         }
     }
 }
