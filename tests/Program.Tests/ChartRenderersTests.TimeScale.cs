@@ -68,5 +68,24 @@ namespace Program.Tests
             Assert.Empty(SeparatorColumns(chart, Color.Lime));
             Assert.Equal(new[] { 564 }, SeparatorColumns(chart, Color.Orange));
         }
+
+        [Fact]
+        public void DraggingTheTimeScaleWithTheMiddleButtonZoomsInToTheRightAndOutToTheLeft()
+        {
+            var chart = ChartAroundMidnight();
+            var window = chart.MainWindow;
+            int y = chart.TimeScaleRenderer.Rectangle.Y + 5;
+            double shown = window.im;
+            chart.ProcessMouseDown(new ChartMouseNativeEventArgs { Location = new Point(400, y), Button = NativeMouseButtons.Middle });
+            chart.ProcessMouseMove(new ChartMouseNativeEventArgs { Location = new Point(410, y) });
+            Assert.Equal(shown, window.im);
+            chart.ProcessMouseMove(new ChartMouseNativeEventArgs { Location = new Point(420, y) });
+            Assert.True(window.im < shown);
+            chart.ProcessMouseMove(new ChartMouseNativeEventArgs { Location = new Point(400, y) });
+            Assert.Equal(shown, window.im, 6);
+            chart.ProcessMouseUp(new ChartMouseNativeEventArgs { Location = new Point(400, y) });
+            chart.ProcessMouseMove(new ChartMouseNativeEventArgs { Location = new Point(300, y) });
+            Assert.Equal(shown, window.im, 6);
+        }
     }
 }
