@@ -19,7 +19,7 @@ namespace PlatformHost
     /// </summary>
     public static partial class ChartCommands
     {
-        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster png=FILE.png] [mouse=X,Y [info=top]] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles), export them, draw its volume analysis";
+        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster] [png=FILE.png] [mouse=X,Y [info=top]] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles), export them, draw its volume analysis";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -74,6 +74,8 @@ namespace PlatformHost
                     DrawVolumeAnalysis(chart, volumeAnalysis.Split(','), pngFile);
                 if (mouse != null)
                     DrawInfoWindow(chart, mouse, infoWindow, volumeAnalysis == null ? pngFile : null);
+                if (pngFile != null && volumeAnalysis == null && mouse == null && chart is not TradingPlatform.PresentationLayer.Renderers.Chart.TPO.TPOChart)
+                    DrawChart(chart, pngFile);
                 return 0;
             }
             finally

@@ -6,8 +6,8 @@ namespace TradingPlatform.BusinessLayer
 {
     public partial class SettingItemRelation
     {
-        public SettingItemRelation(Dictionary<string, IEnumerable<object>> dependencies, Func<SettingItemRelationParameters, bool> handler)
-            : this(dependencies) => this.RelationDelegate = handler;
+        public SettingItemRelation(Dictionary<string, IEnumerable<object>> dependencies, SettingItemRelationDelegate handler)
+            : this(dependencies) => this.RelationDelegate = handler == null ? null : handler.Invoke;
 
         public MultipleRelationCondition MultipleRelationCondition { get; set; }
     }

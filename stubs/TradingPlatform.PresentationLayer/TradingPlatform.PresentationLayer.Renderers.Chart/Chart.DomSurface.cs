@@ -8,7 +8,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
     {
         public event Action<ChartCashItemSeries> OnReplaceCacheItemSeries;
 
-        protected virtual ChartWindow CreateMainWindow() => new ChartWindow(this);
+        protected virtual ChartWindow CreateMainWindow() => new ChartWindow(new ChartPriceScaleRenderer(this), null);
 
         protected virtual ChartWindowsContainer CreateWindowsContainer() => new ChartWindowsContainer(this);
 

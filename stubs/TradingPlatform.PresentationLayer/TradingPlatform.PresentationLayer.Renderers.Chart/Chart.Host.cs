@@ -43,6 +43,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             this.MainCashItemSeries?.CashItem.historicalData.Dispose();
             this.MainCashItemSeries = new ChartCashItemSeries(this.CreateCashItem(history)) { Chart = this };
             this.CallReplaceCacheItemSeries();
+            this.TakeQuotes(this.Model.Symbol);
             this.UpdateTradingTools();
         }
     }

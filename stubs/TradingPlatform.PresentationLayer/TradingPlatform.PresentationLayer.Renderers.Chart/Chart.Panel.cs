@@ -191,6 +191,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         public void Dispose()
         {
             this.MainCashItemSeries?.CashItem.historicalData.Dispose();
+            this.TakeQuotes(null);
             this.Overlays.Clear();
             this.IndicatorRenderers.Clear();
         }

@@ -1,0 +1,32 @@
+using System;
+using System.IO;
+using System.Threading;
+using TradingPlatform.PresentationLayer.Renderers.Chart;
+
+namespace PlatformHost
+{
+    public static partial class ChartCommands
+    {
+        /// <summary>
+        /// With png= alone: paints the chart's main window as the platform paints it (its renderers, among them 042's
+        /// spread renderer with the bid, ask and last price lines, and its price scale with their markers) into a PNG,
+        /// once the symbol has had a quote.
+        /// </summary>
+        private static void DrawChart(Chart chart, string pngFile)
+        {
+            var symbol = chart.Model.Symbol;
+            SpinWait.SpinUntil(() => !double.IsNaN(symbol.Bid) && !double.IsNaN(symbol.Last), TimeSpan.FromSeconds(10));
+            Console.WriteLine($"{symbol.Name}: bid {symbol.Bid} ask {symbol.Ask} last {symbol.Last}");
+            chart.ToEnd();
+            chart.windowsContainer.LayoutWindows();
+            var window = chart.MainWindow;
+            using var canvas = new System.Drawing.Bitmap(window.Width * 2, window.Height);
+            using (var graphics = System.Drawing.Graphics.FromImage(canvas))
+                chart.Paint(graphics);
+            // The window and its price scale (as wide as the chart made it).
+            using var bitmap = canvas.Clone(new System.Drawing.Rectangle(0, 0, window.PriceScaleRenderer.Rectangle.Right, window.Height), canvas.PixelFormat);
+            bitmap.Save(Path.GetFullPath(pngFile), System.Drawing.Imaging.ImageFormat.Png);
+            Console.WriteLine($"Saved {Path.GetFullPath(pngFile)}");
+        }
+    }
+}
