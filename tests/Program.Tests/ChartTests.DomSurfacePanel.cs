@@ -13,7 +13,7 @@ namespace Program.Tests
     public partial class ChartTests
     {
         [Fact]
-        public void DomSurfacePanelTakesTheSymbolsBookAtEachTickOfItsTimerWithTheLevelsItsSettingsAsk()
+        public void DomSurfacePanelTakesTheSymbolsBookAtEachTickOfItsTimerWithTheLevelsItsSettingsAskAndKeepsThePriceLevelsItsHotkeyGives()
         {
             var vendor = new BookVendor();
             string name = "surface panel " + Guid.NewGuid().ToString("N");
@@ -36,6 +36,11 @@ namespace Program.Tests
             panel.tradesOrderFlowRenderer.TradesOrderFlowRendererSettings.DomLevelsCount = 1;
             vendor.Book((QuotePriceType.Bid, 100, 1), (QuotePriceType.Bid, 99, 4), (QuotePriceType.Ask, 102, 6));
             Assert.True(SpinWait.SpinUntil(() => Newest().Bids.Select(b => b.Price).SequenceEqual(new[] { 100d }), TimeSpan.FromSeconds(5)));
+
+            // Its price levels hotkey hands the panel its levels, in order.
+            DOMSurfacePanel.Hotkeys.OfType<global::ChartPanel.SetPriceLevelsHotkey>().Single().Action(panel);
+            Assert.Equal((142.68999999999999, 143.52), (panel.PriceLevels[0].Price1, panel.PriceLevels[0].Price2));
+            Assert.Equal(248, panel.PriceLevels.Count);
             window.Close();
             connection.Disconnect();
         }
