@@ -78,7 +78,7 @@ namespace PlatformHost
                 if (mouse != null)
                     DrawInfoWindow(chart, mouse, infoWindow, volumeAnalysis == null ? pngFile : null);
                 else if (pngFile != null && volumeAnalysis == null && chart is not TradingPlatform.PresentationLayer.Renderers.Chart.TPO.TPOChart and not TradingPlatform.PresentationLayer.Renderers.Chart.DomSurface.DomSurfaceChart)
-                    DrawTimeScale(chart, pngFile);
+                    DrawChart(chart, pngFile);
                 return 0;
             }
             finally
