@@ -79,7 +79,7 @@ namespace PlatformHost
                 if (mouse != null)
                     DrawInfoWindow(chart, mouse, infoWindow, volumeAnalysis == null ? pngFile : null);
                 else if (pngFile != null && volumeAnalysis == null && priceLevels == null && chart is not TradingPlatform.PresentationLayer.Renderers.Chart.TPO.TPOChart and not TradingPlatform.PresentationLayer.Renderers.Chart.DomSurface.DomSurfaceChart)
-                    DrawTimeScale(chart, pngFile);
+                    DrawChart(chart, pngFile);
                 if (priceLevels != null)
                     DrawPriceLevels(chart, priceLevels.Split(','), volumeAnalysis == null && mouse == null ? pngFile : null);
                 return 0;
