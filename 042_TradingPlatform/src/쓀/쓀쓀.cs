@@ -31,11 +31,11 @@ namespace 쓀
             this.hoverColor = theme.AccentHoverColor;
         }
 
-        /// <summary>Draws the button at the point (x, y).</summary>
-        public new void 쒵(Graphics graphics, int x, int y)
+        protected override Rectangle Place(Size textSize, int x, int y) => new Rectangle(x, y, textSize.Width + 12, textSize.Height + 6);
+
+        /// <summary>Its plate in the colour of its state (on, under the mouse, off), then its other parts.</summary>
+        protected override void Paint(Graphics graphics)
         {
-            var size = graphics.MeasureString(this.Text ?? string.Empty, Control.DefaultFont).ToSize();
-            this.ClientRectangle = new Rectangle(x, y, size.Width + 12, size.Height + 6);
             this.DrawPlate(graphics, this.IsActive ? this.activeColor : this.hovered ? this.hoverColor : this.backColor, this.textColor);
             this.DrawParts(graphics);
         }

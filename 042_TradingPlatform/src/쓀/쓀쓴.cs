@@ -34,12 +34,17 @@ namespace 쓀
         public void 쒵(Graphics graphics, int x, int y)
         {
             var size = graphics.MeasureString(this.Text ?? string.Empty, Control.DefaultFont).ToSize();
-            var rectangle = new Rectangle(x, y, size.Width + 8, size.Height + 4);
+            var rectangle = this.Place(size, x, y);
             if (this.Alignment == 쓢.쓢쒥.쑽쑿)
                 rectangle.X -= rectangle.Width;
             this.ClientRectangle = rectangle;
-            this.DrawPlate(graphics, this.backColor, this.textColor);
+            this.Paint(graphics);
         }
+
+        /// <summary>Its plate for a text of the size, from the point (x, y).</summary>
+        protected virtual Rectangle Place(Size textSize, int x, int y) => new Rectangle(x, y, textSize.Width + 8, textSize.Height + 4);
+
+        protected virtual void Paint(Graphics graphics) => this.DrawPlate(graphics, this.backColor, this.textColor);
 
         protected void DrawPlate(Graphics graphics, Color back, Color text)
         {
