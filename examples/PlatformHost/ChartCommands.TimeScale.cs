@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.IO;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
 
 namespace PlatformHost
@@ -15,18 +14,6 @@ namespace PlatformHost
         {
             chart.TimeScaleRenderer.Draw(graphics, chart.MainWindow, chart.windowsContainer);
             Console.WriteLine("Time scale: drawn");
-        }
-
-        /// <summary>With png= alone: the chart's time scale under its window, as the chart draws it.</summary>
-        private static void DrawTimeScale(Chart chart, string pngFile)
-        {
-            chart.ToEnd();
-            chart.windowsContainer.LayoutWindows();
-            using var bitmap = ChartBitmap(chart);
-            using (var graphics = Graphics.FromImage(bitmap))
-                DrawTimeScale(graphics, chart);
-            bitmap.Save(Path.GetFullPath(pngFile), System.Drawing.Imaging.ImageFormat.Png);
-            Console.WriteLine($"Saved {Path.GetFullPath(pngFile)}");
         }
     }
 }
