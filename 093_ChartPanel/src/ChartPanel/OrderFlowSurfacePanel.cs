@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.Hotkeys;
 using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.Controller;
+using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.View;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
 using TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow;
 using TradingPlatform.PresentationLayer.Renderers.Toolbar;
@@ -50,7 +52,7 @@ namespace ChartPanel
 		//хоткеи
 		public static List<Hotkey> Hotkeys => new List<Hotkey>
 		{
-			MakeScreenshotHotkey
+			MakeScreenshotHotkey.Create()
 		};
 
 		public override void Initialize()
@@ -112,10 +114,10 @@ namespace ChartPanel
 			if (rangeController == null || rangeController.SelectedItem == null)
 				return;
 
-			var selectedRange = rangeController.SelectedItem.Value;
+			var selectedRange = (DateTimeRange)rangeController.SelectedItem.Value;
 
 			// The selected range's start and end are sent to the chart as an Interval command.
-			chart.Controller.ExecuteCommand(new ChartMvcCommand(ModelDataType.Interval), new[] { selectedRange.StartTime, selectedRange.EndTime });
+			chart.Controller.ExecuteCommand(new ChartMvcCommand(ModelDataType.HistoryPeriod), new[] { selectedRange.From, selectedRange.To });
 		}
 
 		public override void OnAsyncTimer()

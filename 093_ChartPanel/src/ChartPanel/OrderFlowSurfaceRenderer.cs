@@ -7,12 +7,13 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
 using TradingPlatform.PresentationLayer.Renderers.Chart.DomSurface;
+using Utils = TradingPlatform.PresentationLayer.Renderers.Chart.Utils;
 
 namespace ChartPanel
 {
     public class OrderFlowSurfaceRenderer : ChartBaseRenderer
     {
-        private readonly Dictionary<long, 쓺.쓺쑽> levelsByTime;
+        private readonly Dictionary<long, Level2Snapshot> levelsByTime;
         private Symbol symbol;
         private readonly Chart chart;
 
@@ -183,7 +184,7 @@ namespace ChartPanel
         public OrderFlowSurfaceRenderer(Chart chart)
         {
             UseInAutoScale = true;
-            levelsByTime = new Dictionary<long, 쓺.쓺쑽>();
+            levelsByTime = new Dictionary<long, Level2Snapshot>();
             this.chart = chart;
         }
 
@@ -237,7 +238,7 @@ namespace ChartPanel
                             case ChartCashItemSeriesDataType.Relative:
                                 v = (decimal)((ChartSeriesDataConverter)advancedParams.MainPriceRenderer.cashSettings.relativeDataConverter).Revert((double)p);
                                 break;
-                            case ChartCashItemSeriesDataType.Logagarmevio:
+                            case ChartCashItemSeriesDataType.Log:
                                 v = (decimal)((ChartSeriesDataConverter)advancedParams.MainPriceRenderer.cashSettings.logDataConverter).Revert((double)p);
                                 break;
                         }
@@ -251,7 +252,7 @@ namespace ChartPanel
                 double minVolume = double.MaxValue;
                 var clientRectangle = new Rectangle(0, 0, 0, 0);
 
-                var lines = new List<쓺.쓺쒍>();
+                var lines = new List<Level2VolumeAccumulator>();
 
                 // Screen data is walked from the rightmost bar to the left, and x moves one bar
                 // width left on every pass, including gaps and bars without a snapshot, so columns
@@ -270,25 +271,25 @@ namespace ChartPanel
 
                     if (ci != null && levelsByTime.TryGetValue(ci.TicksLeft, out var j))
                     {
-                        var barLine = new 쓺.쓺쒍();
+                        var barLine = new Level2VolumeAccumulator();
 
                         var k = 0;
 
                         // Skips book levels below the lowest visible row; they are sorted by
                         // price, so k only moves forward.
-                        while (k < j.쓅쒏.Count && (decimal)j.쓅쒏[k].Price < prices[0])
+                        while (k < j.Items.Count && (decimal)j.Items[k].Price < prices[0])
                         {
                             ++k;
                         }
                         
                         for (var m = 0; m < prices.Count; m++)
                         {
-                            if (k >= j.쓅쒏.Count)
+                            if (k >= j.Items.Count)
                                 break;
 
                             // Rows below the lowest book level are skipped; this compares against
                             // the first level, not the current cursor.
-                            if ((decimal)j.쓅쒏[0].Price > prices[m]) 
+                            if ((decimal)j.Items[0].Price > prices[m]) 
                                 continue;
 
                             var volume = 0d;
@@ -297,10 +298,10 @@ namespace ChartPanel
                             // Every level up to the row price is summed into that row, so with a
                             // step of 4 ticks each row sums the levels in its step. The side
                             // reported is the last level's side.
-                            for (; k < j.쓅쒏.Count && (decimal)j.쓅쒏[k].Price <= prices[m]; k++)
+                            for (; k < j.Items.Count && (decimal)j.Items[k].Price <= prices[m]; k++)
                             {
-                                volume += j.쓅쒏[k].Volume;
-                                side = j.쓅쒏[k].Side;
+                                volume += j.Items[k].Volume;
+                                side = j.Items[k].Side;
                             }
 
                             // maxVolume and minVolume are taken over every visible bar, not per
@@ -317,16 +318,16 @@ namespace ChartPanel
                                 continue;
 
                             if (side == 1)
-                                barLine.쓅쓎.Add((double)volumes[m], volume);
+                                barLine.BuyVolumes.Add((double)volumes[m], volume);
                             else
-                                barLine.쓅쓤.Add((double)volumes[m], volume);
+                                barLine.SellVolumes.Add((double)volumes[m], volume);
                         }
 
                         // Bars with no levels in view are left out, so list indexes do not match
                         // screen positions.
-                        if (barLine.쓅쓤.Count != 0 || barLine.쓅쓎.Count != 0)
+                        if (barLine.SellVolumes.Count != 0 || barLine.BuyVolumes.Count != 0)
                         {
-                            barLine.쓅쒮 = (int)x;
+                            barLine.Count = (int)x;
                             lines.Add(barLine);
                         }
 
@@ -381,17 +382,17 @@ namespace ChartPanel
         /// Fills one cell per price level on one side of a bar, with opacity taken from the volume
         /// relative to maxVolume.
         /// </summary>
-        private void DrawHeatmapLevels(Graphics gr, ChartWindow window, List<쓺.쓺쒍> lines, bool positive, int listIndex,
+        private void DrawHeatmapLevels(Graphics gr, ChartWindow window, List<Level2VolumeAccumulator> lines, bool positive, int listIndex,
             double height, double maxVolume, double minVolume, int barWidth)
         {
-            쓺.쓺쒍 line = lines[listIndex];
-            var volumes = positive ? line.쓅쓎 : line.쓅쓤;
+            Level2VolumeAccumulator line = lines[listIndex];
+            var volumes = positive ? line.BuyVolumes : line.SellVolumes;
 
             foreach (var volume in volumes)
             {
                 double y = window.PointsConverter.GetScreenY(volume.Key);
 
-                RectangleF barRectangle = new RectangleF(line.쓅쒮, (float)(y - (height / 2)), barWidth,
+                RectangleF barRectangle = new RectangleF(line.Count, (float)(y - (height / 2)), barWidth,
                     (float)height);
 
                 double variableVolume = volume.Value;
@@ -513,7 +514,7 @@ namespace ChartPanel
                 // Volume labels are only drawn for lines[0], the rightmost drawn bar.
                 if (ShowVolumeMarkers && listIndex == 0)
                 {
-                    DrawVolumeMarker(gr, volume.Value, line.쓅쒮 + barWidth + 10, y);
+                    DrawVolumeMarker(gr, volume.Value, line.Count + barWidth + 10, y);
                 }
             }
         }
@@ -536,16 +537,16 @@ namespace ChartPanel
         /// Draws volume as a bar whose height is proportional to the volume. Bids grow up from the
         /// price line and asks grow down from it.
         /// </summary>
-        private void DrawVolumeBars(Graphics gr, Rectangle rect, ChartWindow window, List<쓺.쓺쒍> lines, bool upPrice,
+        private void DrawVolumeBars(Graphics gr, Rectangle rect, ChartWindow window, List<Level2VolumeAccumulator> lines, bool upPrice,
             int listIndex, double yDelta, double maxVolume, int stepX, Rectangle clientRectangle)
         {
-            쓺.쓺쒍 line = lines[listIndex];
+            Level2VolumeAccumulator line = lines[listIndex];
 
             bool k = false;
 
             Dictionary<double, double> oldLineSide = null;
 
-            foreach (var volume in upPrice ? line.쓅쓎 : line.쓅쓤)
+            foreach (var volume in upPrice ? line.BuyVolumes : line.SellVolumes)
             {
                 var variableVolume = volume.Value;
 
@@ -558,7 +559,7 @@ namespace ChartPanel
                 // changed gets marked with a vertical line on its left edge.
                 if (listIndex != lines.Count - 1)
                 {
-                    oldLineSide = upPrice ? lines[listIndex + 1].쓅쓎 : lines[listIndex + 1].쓅쓤;
+                    oldLineSide = upPrice ? lines[listIndex + 1].BuyVolumes : lines[listIndex + 1].SellVolumes;
 
                     if (oldLineSide.ContainsKey(volume.Key))
                         k = !(oldLineSide[volume.Key] == volume.Value);
@@ -572,7 +573,7 @@ namespace ChartPanel
                 variableHeight = Math.Max(variableHeight, 1);
                 variableHeight = Math.Min(variableHeight, yDelta);
 
-                var clientR = new Rectangle(line.쓅쒮,
+                var clientR = new Rectangle(line.Count,
                     (int)(y - (upPrice ? variableHeight : 0)), stepX, (int)variableHeight);
                 gr.FillRectangle(upPrice ? bidBrush : askBrush, clientR);
 
@@ -581,7 +582,7 @@ namespace ChartPanel
 
                 if (ShowVolumeMarkers && listIndex == 0)
                 {
-                    DrawVolumeMarker(gr, volume.Value, line.쓅쒮 + stepX + 10, y);
+                    DrawVolumeMarker(gr, volume.Value, line.Count + stepX + 10, y);
                 }
             }
         }
@@ -629,7 +630,7 @@ namespace ChartPanel
             scaleStep = priceScaleRenderer.CorrectStep(yStep: scaleStep, symbol: p.Symbol, tickSizeValue: p.Symbol != null ? (double)p.Symbol.TickSize : 0d,
                 cashItemDataType: p.MainPriceRenderer.Series != null
                     ? ((ChartCashItemSeries)p.MainPriceRenderer.Series).settings.DataType
-                    : ChartCashItemSeriesDataType.Actual);
+                    : ChartCashItemSeriesDataType.Absolute);
             return (decimal)scaleStep;
         }
 
@@ -701,24 +702,24 @@ namespace ChartPanel
                     }
                 });
 
-            var snapshot = new 쓺.쓺쑽()
+            var snapshot = new Level2Snapshot()
             {
-                쓅쒥 = item.TicksLeft,
+                Time = item.TicksLeft,
             };
 
             foreach (var quote in quotes.Bids)
             {
                 // Side 1 marks bids and 0 marks asks; Draw sends side 1 to the bid collection.
-                snapshot.쓅쒏.Add(new Level2ChartItem(quote.Price, quote.Size, 1));
+                snapshot.Items.Add(new Level2ChartItem(quote.Price, quote.Size, 1));
             }
 
             foreach (var quote in quotes.Asks)
             {
-                snapshot.쓅쒏.Add(new Level2ChartItem(quote.Price, quote.Size, 0));
+                snapshot.Items.Add(new Level2ChartItem(quote.Price, quote.Size, 0));
             }
 
             // Draw's single forward scan needs the levels sorted in ascending price order.
-            snapshot.쓅쒏.Sort();
+            snapshot.Items.Sort();
             levelsByTime[item.TicksLeft] = snapshot;
 
             try
@@ -732,13 +733,13 @@ namespace ChartPanel
 
                         if (ci2 != null)
                         {
-                            var previousSnapshot = new 쓺.쓺쑽()
+                            var previousSnapshot = new Level2Snapshot()
                             {
-                                쓅쒥 = ci2.TicksLeft
+                                Time = ci2.TicksLeft
                             };
                             // The level list is shared, not copied, so changing one snapshot's
                             // list changes the filled bars too.
-                            previousSnapshot.쓅쒏 = snapshot.쓅쒏;
+                            previousSnapshot.Items = snapshot.Items;
                             levelsByTime[ci2.TicksLeft] = previousSnapshot;
                         }
                     }

@@ -51,6 +51,7 @@ namespace TradingPlatform.BusinessLayer
         Simple = Visible,
         /// <summary>Shown in the platform's own screens but not in a plug-in's settings (a value the plug-in keeps for itself).</summary>
         ExceptPlugins = ManyInstances + 1,
+        OnlyPlatform = ExceptPlugins,
         /// <summary>Hidden where settings are shown to automated strategies.</summary>
         HiddenInAutomated = ManyInstances + 2,
         /// <summary>Kept with the settings and read by code, not shown to the user.</summary>

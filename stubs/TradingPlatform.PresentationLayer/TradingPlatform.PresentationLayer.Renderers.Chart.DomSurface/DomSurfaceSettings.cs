@@ -7,7 +7,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart.DomSurface
 {
-    public class DomSurfaceSettings
+    public partial class DomSurfaceSettings
     {
         public Symbol CurrentSymbol { get; set; }
 
