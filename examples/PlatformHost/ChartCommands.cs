@@ -19,7 +19,7 @@ namespace PlatformHost
     /// </summary>
     public static partial class ChartCommands
     {
-        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster png=FILE.png] [mouse=X,Y [info=top]] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles), export them, draw its volume analysis";
+        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster png=FILE.png] [mouse=X,Y [info=top]] [alert=PRICE png=FILE.png] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles), export them, draw its volume analysis, show a price alert's line";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -37,6 +37,7 @@ namespace PlatformHost
             options.Remove("panel", out string panelName);
             options.Remove("mouse", out string mouse);
             options.Remove("info", out string infoWindow);
+            options.Remove("alert", out string alertPrice);
             var minutes = options.Remove("minutes", out string period) ? int.Parse(period, CultureInfo.InvariantCulture) : 0;
             foreach (var offer in registry.Offers.Where(o => o.Kind == "plug-in"))
                 Application.Instance.RegisterPlugin(offer.Type);
@@ -68,10 +69,12 @@ namespace PlatformHost
                     Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  trading tool {0} at {1}", tool.ID, tool.Price));
                 if (chart is TradingPlatform.PresentationLayer.Renderers.Chart.TPO.TPOChart tpoChart)
                     PrintProfiles(tpoChart, volumeAnalysis == null ? pngFile : null);
+                if (alertPrice != null)
+                    MakePriceAlert(chart, alertPrice);
                 if (exportFile != null)
                     Export(chart, symbolName, Path.GetFullPath(exportFile));
-                if (volumeAnalysis != null)
-                    DrawVolumeAnalysis(chart, volumeAnalysis.Split(','), pngFile);
+                if (volumeAnalysis != null || alertPrice != null)
+                    DrawVolumeAnalysis(chart, volumeAnalysis?.Split(',') ?? Array.Empty<string>(), pngFile);
                 if (mouse != null)
                     DrawInfoWindow(chart, mouse, infoWindow, volumeAnalysis == null ? pngFile : null);
                 return 0;
@@ -147,6 +150,8 @@ namespace PlatformHost
                     renderer.Draw(graphics, window, chart.windowsContainer, new ChartRendererDrawingAdvancedParams());
                     Console.WriteLine($"Volume analysis {name}: drawn");
                 }
+                // The chart's drawings (e.g. its alert lines) above them.
+                chart.ToolsRenderer.Draw(graphics, window, chart.windowsContainer, new ChartRendererDrawingAdvancedParams());
             }
             if (pngFile == null)
                 return;

@@ -69,5 +69,6 @@ namespace TradingPlatform.BusinessLayer.Chart
         Rectangle,
         POI_Tail,
         Trendline = TrendLine,
+        AlertHorizontalLineDataCacheTool = HorizontalLineAlert,
     }
 }

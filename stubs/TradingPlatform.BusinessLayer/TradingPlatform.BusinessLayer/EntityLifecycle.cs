@@ -10,5 +10,8 @@ namespace TradingPlatform.BusinessLayer
         Deleted = Terminated,
         Changed = Updated,
         Removed = Terminated,
+        Add = Created,
+        Update = Updated,
+        Remove = Terminated,
     }
 }

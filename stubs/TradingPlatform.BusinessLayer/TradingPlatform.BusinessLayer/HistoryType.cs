@@ -14,6 +14,7 @@ namespace TradingPlatform.BusinessLayer
         MarkPrice,
         AggregatedQuote,
         Medium,
+        LastBid,
         Quote = BidAsk,
         Trades = Last,
         Mid = MidPoint,

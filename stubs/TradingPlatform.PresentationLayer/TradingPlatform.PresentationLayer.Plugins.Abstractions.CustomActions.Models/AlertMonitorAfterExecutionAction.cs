@@ -1,8 +1,11 @@
-// Stand-in for the trading platform's API: what an alert monitor does after its actions ran (the stand-in's monitors
-// run no actions, so it names none).
+// Stand-in for the trading platform's API: what an alert (a monitor or its chart line) does after it fired: nothing,
+// turn itself off, or go away.
 namespace TradingPlatform.PresentationLayer.Plugins.Abstractions.CustomActions.Models
 {
     public enum AlertMonitorAfterExecutionAction
     {
+        None,
+        Disable,
+        Remove,
     }
 }

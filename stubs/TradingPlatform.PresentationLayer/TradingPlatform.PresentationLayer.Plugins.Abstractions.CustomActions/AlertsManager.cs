@@ -1,5 +1,6 @@
-// Stand-in for the trading platform's API: the user's alert monitors: created, edited and deleted, each change told to
-// the listeners; and whether the alerts log opens by itself.
+// Stand-in for the trading platform's API: the user's alert monitors (a price alert where the condition is a symbol
+// against a price): created, edited and deleted, each change told to the listeners; and whether the alerts log opens by
+// itself.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,7 +20,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.Abstractions.CustomActions
 
         public IAlertMonitor Create(AlertMonitorParameters parameters)
         {
-            var monitor = new AlertMonitor(parameters);
+            var monitor = PriceAlertMonitor.IsPriceAlert(parameters) ? new PriceAlertMonitor(parameters) : new AlertMonitor(parameters);
             monitor.Updated += (_, e) => this.Updated?.Invoke(this, new AlertsManagerEventArgs(e.AlertMonitor, EntityLifecycle.Updated));
             lock (this.monitors)
                 this.monitors.Add(monitor);

@@ -1,5 +1,6 @@
 // Stand-in for the trading platform's API: the chart's controller: a command sets the model's data of its kind (the
-// symbol, the aggregation or its period, the range, whether bars out of the sessions show), tells the model's listeners, and the chart reloads what it shows,
+// symbol, the aggregation or its period, the range, whether bars out of the sessions show), tells the model's listeners
+// (a symbol as its model item and as a change), and the chart reloads what it shows,
 // unless refreshing is suspended.
 using System;
 using TradingPlatform.BusinessLayer;
@@ -28,6 +29,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.Controll
             {
                 case ModelDataType.Symbol:
                     this.model.Symbol = (Symbol)value;
+                    this.model.RaiseItemChanged(ModelDataType.Symbol, value);
                     this.model.RaiseItemChanged(ModelDataType.SymbolChanged, value);
                     break;
                 case ModelDataType.Period:

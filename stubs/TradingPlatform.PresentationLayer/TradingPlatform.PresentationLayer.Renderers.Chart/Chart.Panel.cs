@@ -25,6 +25,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             this.Control = control;
             this.Owner = owner;
             this.FormattedValueProvider = formattedValueProvider;
+            this.JoinAlertLines();
         }
 
         public static bool DisplayQuantityInLots { get; set; }
@@ -170,10 +171,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             return menu;
         }
 
-        /// <summary>Loads the history again when the aggregation has a bar due (the platform's timer).</summary>
-        public void OnAsyncTimer()
-        {
-        }
+        /// <summary>The platform's timer: hands its tick to the chart's alert lines.</summary>
+        public void OnAsyncTimer() => this.AlertsToolsCache?.OnAsyncTimer();
 
         public void TickAsync() => this.RedrawBuffer();
 
@@ -190,6 +189,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         public void Dispose()
         {
+            this.LeaveAlertLines();
             this.MainCashItemSeries?.CashItem.historicalData.Dispose();
             this.Overlays.Clear();
             this.IndicatorRenderers.Clear();

@@ -20,7 +20,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             var views = this.AllTools.ToDictionary(v => v.dataCacheTool);
             this.AllTools.Clear();
             foreach (var drawing in this.chart.Drawings.GetAll(this.chart.Instrument))
-                this.AllTools.Add(views.TryGetValue(drawing, out var view) ? view : new ToolView(drawing));
+                this.AllTools.Add(views.TryGetValue(drawing, out var view) ? view : drawing.CreateToolView());
         }
     }
 }

@@ -9,6 +9,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
     using TradingPlatform.PresentationLayer.Plugins.Abstractions.CustomActions.AlertMonitors;
     using TradingPlatform.PresentationLayer.Plugins.Abstractions.CustomActions.Models;
     using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.Model;
+    using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.View;
 
     /// <summary>
     /// Mirrors price alert monitors onto the registered charts: one horizontal line per alert per
