@@ -1,7 +1,6 @@
 // Stand-in for the trading platform's API: a horizontal alert line on a chart: one point at its alert's price on its
 // symbol, the id of the alert monitor it shows (none for a line the user drew), and the alert's text and after-firing
 // action. It fires when a price reaches it from either side.
-using System.Collections.Generic;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Chart;
 using TradingPlatform.PresentationLayer.Plugins.Abstractions.CustomActions.AlertMonitors;
@@ -19,8 +18,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         /// <summary>True while the line handles a price (it may fire and go away).</summary>
         public bool IsAlertMonitorProcessingNow { get; private set; }
-
-        public IList<SettingItem> Settings { get; set; } = new List<SettingItem>();
 
         public bool Enabled { get; set; } = true;
 
@@ -59,7 +56,5 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                 this.IsAlertMonitorProcessingNow = false;
             }
         }
-
-        public override ToolView CreateToolView() => new AlertHorizontalLineToolView(this);
     }
 }
