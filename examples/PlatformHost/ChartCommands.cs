@@ -76,12 +76,12 @@ namespace PlatformHost
                     MakePriceAlert(chart, alertPrice);
                 if (exportFile != null)
                     Export(chart, symbolName, Path.GetFullPath(exportFile));
-                if (volumeAnalysis != null || alertPrice != null)
-                    DrawVolumeAnalysis(chart, volumeAnalysis?.Split(',') ?? Array.Empty<string>(), pngFile);
+                if (volumeAnalysis != null)
+                    DrawVolumeAnalysis(chart, volumeAnalysis.Split(','), pngFile);
                 if (mouse != null)
                     DrawInfoWindow(chart, mouse, infoWindow, volumeAnalysis == null ? pngFile : null);
-                else if (pngFile != null && volumeAnalysis == null && alertPrice == null && chart is not TradingPlatform.PresentationLayer.Renderers.Chart.TPO.TPOChart and not TradingPlatform.PresentationLayer.Renderers.Chart.DomSurface.DomSurfaceChart)
-                    DrawTimeScale(chart, pngFile);
+                else if (pngFile != null && volumeAnalysis == null && chart is not TradingPlatform.PresentationLayer.Renderers.Chart.TPO.TPOChart and not TradingPlatform.PresentationLayer.Renderers.Chart.DomSurface.DomSurfaceChart)
+                    DrawChart(chart, pngFile);
                 return 0;
             }
             finally
@@ -157,8 +157,6 @@ namespace PlatformHost
                     renderer.Draw(graphics, window, chart.windowsContainer, new ChartRendererDrawingAdvancedParams());
                     Console.WriteLine($"Volume analysis {name}: drawn");
                 }
-                // The chart's drawings (e.g. its alert lines) above them.
-                chart.ToolsRenderer.Draw(graphics, window, chart.windowsContainer, new ChartRendererDrawingAdvancedParams());
             }
             if (pngFile == null)
                 return;
