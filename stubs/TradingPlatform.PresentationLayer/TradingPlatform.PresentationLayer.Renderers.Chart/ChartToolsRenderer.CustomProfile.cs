@@ -19,6 +19,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         private static ToolView CreateView(DataCacheTool drawing) => drawing switch
         {
             CustomProfileDataCacheTool profile => new 쓴.쓴쒷(profile),
+            AlertHorizontalLineDataCacheTool line => new AlertHorizontalLineToolView(line),
             _ => new ToolView(drawing),
         };
 

@@ -57,12 +57,17 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         }
 
         /// <summary>
-        /// A new drawing of the kind (the custom profile's own class; the plain data for the others) on the symbol, with
+        /// A new drawing of the kind (the custom profile's and the alert line's own classes; the plain data for the others) on the symbol, with
         /// the settings chosen with its tool, set up for its chart.
         /// </summary>
         public static DataCacheTool Create(DrawingType type, Symbol symbol, IList<SettingItem> settings)
         {
-            var drawing = type == DrawingType.CustomProfileDataCacheTool ? new CustomProfileDataCacheTool() : new DataCacheTool { Type = type };
+            DataCacheTool drawing = type switch
+            {
+                DrawingType.CustomProfileDataCacheTool => new CustomProfileDataCacheTool(),
+                DrawingType.HorizontalLineAlert => new AlertHorizontalLineDataCacheTool(),
+                _ => new DataCacheTool { Type = type },
+            };
             drawing.Symbol = symbol;
             if (settings != null)
                 drawing.Settings = settings;
