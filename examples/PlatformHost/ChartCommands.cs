@@ -19,7 +19,7 @@ namespace PlatformHost
     /// </summary>
     public static partial class ChartCommands
     {
-        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster png=FILE.png] [mouse=X,Y [info=top]] [levels=DayHigh,PreviousDayHigh,PreviousCloseLine,... png=FILE.png] [png=FILE.png] [seconds=N] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles, the DOM surface's snapshots of the book over seconds=N), export them, draw its volume analysis, info window or price levels";
+        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster png=FILE.png] [mouse=X,Y [info=top]] [alert=PRICE] [levels=DayHigh,PreviousDayHigh,PreviousCloseLine,... png=FILE.png] [png=FILE.png] [seconds=N] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles, the DOM surface's snapshots of the book over seconds=N), export them, draw its volume analysis, show a price alert's line or the price levels";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -38,6 +38,7 @@ namespace PlatformHost
             options.Remove("mouse", out string mouse);
             options.Remove("info", out string infoWindow);
             options.Remove("levels", out string priceLevels);
+            options.Remove("alert", out string alertPrice);
             var seconds = options.Remove("seconds", out string wait) ? double.Parse(wait, CultureInfo.InvariantCulture) : 2;
             var minutes = options.Remove("minutes", out string period) ? int.Parse(period, CultureInfo.InvariantCulture) : 0;
             foreach (var offer in registry.Offers.Where(o => o.Kind == "plug-in"))
@@ -72,6 +73,8 @@ namespace PlatformHost
                     PrintProfiles(tpoChart, volumeAnalysis == null ? pngFile : null);
                 if (chart is TradingPlatform.PresentationLayer.Renderers.Chart.DomSurface.DomSurfaceChart surface)
                     PrintSurface(surface, seconds, volumeAnalysis == null && mouse == null ? pngFile : null);
+                if (alertPrice != null)
+                    MakePriceAlert(chart, alertPrice);
                 if (exportFile != null)
                     Export(chart, symbolName, Path.GetFullPath(exportFile));
                 if (volumeAnalysis != null)
