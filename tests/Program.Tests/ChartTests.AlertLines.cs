@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Chart;
 using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.Abstractions.CustomActions;
@@ -90,6 +92,34 @@ namespace Program.Tests
             {
                 Application.Instance.Alerts.Delete(alert.UniqueId);
                 Application.Instance.Alerts.Delete(other.UniqueId);
+            }
+        }
+
+        [Fact]
+        public void ChartsAlertLineFiresWhenItsChartsPriceKindReachesItAndGoesAwayAsItSays()
+        {
+            // A line the user drew in a chart window (not a monitor's): the chart hands its cache its symbol's prices.
+            var symbol = BarsSymbol();
+            using var chart = ChartOn(symbol);
+            var line = (AlertHorizontalLineDataCacheTool)DataCacheTool.Create(DrawingType.HorizontalLineAlert, symbol, null);
+            (line.WinNum, line.Points, line.AfterExecutionAction) = (1, new[] { new[] { 0d, 101d } }, AlertMonitorAfterExecutionAction.Remove);
+            chart.Drawings.Add(line);
+            var alerts = new List<Alert>();
+            Action<Alert> raised = alerts.Add;
+            Core.Instance.OnAlert += raised;
+            try
+            {
+                // A quote's bid is no trade price on a chart of trades; a trade below the line doesn't reach it.
+                chart.AlertsToolsCache.ProcessQuote(symbol, new Quote(symbol.Id, 102, 1, 102.5, 1, DateTime.UtcNow));
+                chart.AlertsToolsCache.ProcessQuote(symbol, new Last(symbol.Id, 100, 1, DateTime.UtcNow));
+                Assert.Empty(alerts);
+                chart.AlertsToolsCache.ProcessQuote(symbol, new Last(symbol.Id, 101.25, 1, DateTime.UtcNow));
+                Assert.Equal((symbol.Name, "101.25"), (Assert.Single(alerts).SymbolName, alerts[0].Value));
+                Assert.Empty(Lines(chart));
+            }
+            finally
+            {
+                Core.Instance.OnAlert -= raised;
             }
         }
     }
