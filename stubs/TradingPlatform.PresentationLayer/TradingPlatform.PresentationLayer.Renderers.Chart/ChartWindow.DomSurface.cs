@@ -26,6 +26,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             this.Chart.volumeBarsRenderer,
             this.Chart.mainPriceRenderer,
             this.Chart.SpreadRenderer,
+            this.Chart.PriceLevelsRenderer,
             this.Chart.VolumeAnalysisRenderersSet.LeftProfileRenderer,
             this.Chart.VolumeAnalysisRenderersSet.RightProfileRenderer,
             this.Chart.ToolsRenderer,
