@@ -1,5 +1,5 @@
 // Stand-in for the trading platform's API: the names of the spread renderer's settings and texts (each its own name),
-// and the format of a percentage value on relative and log charts with its sign (their own names too: see README).
+// and the format of a percentage value on relative and log charts with its sign (plain formats, after their names).
 namespace TradingPlatform.BusinessLayer
 {
     public static partial class Const
@@ -24,7 +24,7 @@ namespace TradingPlatform.BusinessLayer
         public const string ChartSpreadSelector_showSpreadLinesWithPrices = nameof(ChartSpreadSelector_showSpreadLinesWithPrices);
         public const string ChartSpreadSelector_showSpreadPrice = nameof(ChartSpreadSelector_showSpreadPrice);
         public const string ChartSpreadSelector_showSpreadColor = nameof(ChartSpreadSelector_showSpreadColor);
-        public const string doubleToStringWithTwoSigDigits = nameof(doubleToStringWithTwoSigDigits);
-        public const string charPercent = nameof(charPercent);
+        public const string doubleToStringWithTwoSigDigits = "0.00";
+        public const string charPercent = "%";
     }
 }
