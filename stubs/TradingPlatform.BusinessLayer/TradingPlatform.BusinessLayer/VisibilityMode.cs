@@ -58,5 +58,7 @@ namespace TradingPlatform.BusinessLayer
         Access = ManyInstances + 3,
         /// <summary>Shown among the general settings of a plug-in type (shared by all its panels).</summary>
         Generic = ManyInstances + 4,
+        /// <summary>Shown only in a plug-in's own settings (not in the platform's screens).</summary>
+        OnlyPlugins = ManyInstances + 5,
     }
 }
