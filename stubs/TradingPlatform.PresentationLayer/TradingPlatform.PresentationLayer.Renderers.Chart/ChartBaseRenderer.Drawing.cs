@@ -1,5 +1,6 @@
-// Stand-in for the trading platform's API: what a chart renderer offers the chart: its settings (kept as given; none by
-// default), whether the chart stores them itself, its drawing into a window (nothing of the base's own) and its release.
+// Stand-in for the trading platform's API: what a chart renderer offers the chart: its settings (the base holds none of
+// its own: each read is a new list that a renderer adds its own to, so reads don't pile them up), whether the chart
+// stores them itself, its drawing into a window (nothing of the base's own) and its release.
 using System.Collections.Generic;
 using System.Drawing;
 using TradingPlatform.BusinessLayer;
@@ -8,7 +9,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
     public abstract partial class ChartBaseRenderer
     {
-        public virtual IList<SettingItem> Settings { get; set; } = new List<SettingItem>();
+        public virtual IList<SettingItem> Settings { get => new List<SettingItem>(); set { } }
 
         public virtual bool StoreSettingsManually => false;
 
