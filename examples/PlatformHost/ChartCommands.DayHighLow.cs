@@ -1,0 +1,45 @@
+using System;
+using System.Drawing;
+using System.Globalization;
+using System.IO;
+using System.Threading;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.PresentationLayer.Renderers.Chart;
+
+namespace PlatformHost
+{
+    public static partial class ChartCommands
+    {
+        /// <summary>
+        /// The chart's day high/low lines (042's renderer): each line named is shown by its chart command (DayHighLow,
+        /// PreviousDayHighLow, PriceRange: Show...ChartCommand), then, once the symbol's quotes have brought the day's high
+        /// and low, the chart draws the renderer; the prices are printed and, with png=, the lines saved.
+        /// </summary>
+        private static void DrawDayHighLow(Chart chart, string[] names, string pngFile)
+        {
+            var renderer = chart.DayHighLowRenderer;
+            foreach (var name in names)
+            {
+                var command = typeof(Chart).Assembly.GetType($"TradingPlatform.PresentationLayer.Renderers.Chart.Commands.General.View.Show{name}ChartCommand");
+                var constructor = command?.GetConstructor(new[] { typeof(ChartDayHighLowRenderer) });
+                if (constructor == null && command?.GetConstructor(new[] { typeof(Chart) }) == null)
+                    Console.WriteLine($"No day high/low line {name}");
+                else
+                    chart.CommandProcessor.ExecuteCommand((IChartCommand)(constructor != null ? constructor.Invoke(new object[] { renderer }) : Activator.CreateInstance(command, chart)));
+            }
+            var symbol = chart.Model.Symbol;
+            SpinWait.SpinUntil(() => !double.IsNaN(symbol.High) && !double.IsNaN(symbol.Low), TimeSpan.FromSeconds(10));
+            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "Day high {0} low {1}", symbol.High, symbol.Low));
+            chart.ToEnd();
+            chart.windowsContainer.LayoutWindows();
+            var window = chart.MainWindow;
+            using var bitmap = new Bitmap(window.Width, window.Height);
+            using (var graphics = Graphics.FromImage(bitmap))
+                renderer.Draw(graphics, window, chart.windowsContainer, new ChartRendererDrawingAdvancedParams { MainPriceRenderer = chart.mainPriceRenderer, Symbol = symbol });
+            if (pngFile == null)
+                return;
+            bitmap.Save(Path.GetFullPath(pngFile), System.Drawing.Imaging.ImageFormat.Png);
+            Console.WriteLine($"Saved {Path.GetFullPath(pngFile)}");
+        }
+    }
+}
