@@ -37,6 +37,7 @@ namespace PlatformHost
             options.Remove("panel", out string panelName);
             options.Remove("mouse", out string mouse);
             options.Remove("info", out string infoWindow);
+            options.Remove("highlow", out string dayHighLow);
             var minutes = options.Remove("minutes", out string period) ? int.Parse(period, CultureInfo.InvariantCulture) : 0;
             foreach (var offer in registry.Offers.Where(o => o.Kind == "plug-in"))
                 Application.Instance.RegisterPlugin(offer.Type);
@@ -74,6 +75,8 @@ namespace PlatformHost
                     DrawVolumeAnalysis(chart, volumeAnalysis.Split(','), pngFile);
                 if (mouse != null)
                     DrawInfoWindow(chart, mouse, infoWindow, volumeAnalysis == null ? pngFile : null);
+                else if (dayHighLow != null)
+                    DrawDayHighLow(chart, dayHighLow.Split(','), volumeAnalysis == null ? pngFile : null);
                 else if (pngFile != null && volumeAnalysis == null && chart is not TradingPlatform.PresentationLayer.Renderers.Chart.TPO.TPOChart)
                     DrawTimeScale(chart, pngFile);
                 return 0;
