@@ -1,9 +1,6 @@
 using System;
-using System.Drawing;
 using System.Globalization;
-using System.IO;
 using System.Threading;
-using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
 
 namespace PlatformHost
@@ -12,10 +9,10 @@ namespace PlatformHost
     {
         /// <summary>
         /// The chart's day high/low lines (042's renderer): each line named is shown by its chart command (DayHighLow,
-        /// PreviousDayHighLow, PriceRange: Show...ChartCommand), then, once the symbol's quotes have brought the day's high
-        /// and low, the chart draws the renderer; the prices are printed and, with png=, the lines saved.
+        /// PreviousDayHighLow, PriceRange: Show...ChartCommand); once the symbol's quotes have brought the day's high and
+        /// low they are printed, and png= draws them with the chart.
         /// </summary>
-        private static void DrawDayHighLow(Chart chart, string[] names, string pngFile)
+        private static void ShowDayHighLow(Chart chart, string[] names)
         {
             var renderer = chart.DayHighLowRenderer;
             foreach (var name in names)
@@ -30,16 +27,6 @@ namespace PlatformHost
             var symbol = chart.Model.Symbol;
             SpinWait.SpinUntil(() => !double.IsNaN(symbol.High) && !double.IsNaN(symbol.Low), TimeSpan.FromSeconds(10));
             Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "Day high {0} low {1}", symbol.High, symbol.Low));
-            chart.ToEnd();
-            chart.windowsContainer.LayoutWindows();
-            var window = chart.MainWindow;
-            using var bitmap = new Bitmap(window.Width, window.Height);
-            using (var graphics = Graphics.FromImage(bitmap))
-                renderer.Draw(graphics, window, chart.windowsContainer, new ChartRendererDrawingAdvancedParams { MainPriceRenderer = chart.mainPriceRenderer, Symbol = symbol });
-            if (pngFile == null)
-                return;
-            bitmap.Save(Path.GetFullPath(pngFile), System.Drawing.Imaging.ImageFormat.Png);
-            Console.WriteLine($"Saved {Path.GetFullPath(pngFile)}");
         }
     }
 }
