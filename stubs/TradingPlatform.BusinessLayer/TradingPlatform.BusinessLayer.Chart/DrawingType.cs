@@ -78,5 +78,6 @@ namespace TradingPlatform.BusinessLayer.Chart
         SqareCross, FibonacciArc, FibonacciParallelLines, FibonacciTrendRetrace,
         CustomProfileDataCacheTool = Rectangle,
         Trendline = TrendLine,
+        AlertHorizontalLineDataCacheTool = HorizontalLineAlert,
     }
 }
