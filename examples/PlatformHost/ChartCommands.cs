@@ -19,7 +19,7 @@ namespace PlatformHost
     /// </summary>
     public static partial class ChartCommands
     {
-        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster png=FILE.png] [mouse=X,Y [info=top]] [alert=PRICE] [highlow=DayHighLow,PreviousDayHighLow,PriceRange] [png=FILE.png] [seconds=N] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles, the DOM surface's snapshots of the book over seconds=N), export them, draw its volume analysis, show a price alert's line or its day high/low lines";
+        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster png=FILE.png] [mouse=X,Y [info=top]] [alert=PRICE] [levels=DayHigh,PreviousDayHigh,PreviousCloseLine,... png=FILE.png] [highlow=DayHighLow,PreviousDayHighLow,PriceRange] [png=FILE.png] [seconds=N] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles, the DOM surface's snapshots of the book over seconds=N), export them, draw its volume analysis, show a price alert's line the price levels or the day high/low lines";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -38,6 +38,7 @@ namespace PlatformHost
             options.Remove("mouse", out string mouse);
             options.Remove("info", out string infoWindow);
             options.Remove("highlow", out string dayHighLow);
+            options.Remove("levels", out string priceLevels);
             options.Remove("alert", out string alertPrice);
             var seconds = options.Remove("seconds", out string wait) ? double.Parse(wait, CultureInfo.InvariantCulture) : 2;
             var minutes = options.Remove("minutes", out string period) ? int.Parse(period, CultureInfo.InvariantCulture) : 0;
@@ -83,8 +84,10 @@ namespace PlatformHost
                     DrawVolumeAnalysis(chart, volumeAnalysis.Split(','), pngFile);
                 if (mouse != null)
                     DrawInfoWindow(chart, mouse, infoWindow, volumeAnalysis == null ? pngFile : null);
-                else if (pngFile != null && volumeAnalysis == null && chart is not TradingPlatform.PresentationLayer.Renderers.Chart.TPO.TPOChart and not TradingPlatform.PresentationLayer.Renderers.Chart.DomSurface.DomSurfaceChart)
+                else if (pngFile != null && volumeAnalysis == null && priceLevels == null && chart is not TradingPlatform.PresentationLayer.Renderers.Chart.TPO.TPOChart and not TradingPlatform.PresentationLayer.Renderers.Chart.DomSurface.DomSurfaceChart)
                     DrawChart(chart, pngFile);
+                if (priceLevels != null)
+                    DrawPriceLevels(chart, priceLevels.Split(','), volumeAnalysis == null && mouse == null ? pngFile : null);
                 return 0;
             }
             finally
