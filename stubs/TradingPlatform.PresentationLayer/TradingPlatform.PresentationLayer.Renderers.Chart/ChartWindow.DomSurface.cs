@@ -27,6 +27,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             this.Chart.mainPriceRenderer,
             this.Chart.SpreadRenderer,
             this.Chart.PriceLevelsRenderer,
+            this.Chart.DayHighLowRenderer,
             this.Chart.VolumeAnalysisRenderersSet.LeftProfileRenderer,
             this.Chart.VolumeAnalysisRenderersSet.RightProfileRenderer,
             this.Chart.ToolsRenderer,
