@@ -189,6 +189,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         public void Dispose()
         {
+            this.GoingToDispose = true;
             this.LeaveAlertLines();
             this.MainCashItemSeries?.CashItem.historicalData.Dispose();
             this.TakeQuotes(null);

@@ -25,6 +25,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         public bool ProcessMouseDown(ChartMouseNativeEventArgs e)
         {
+            if (this.ProcessToolbarClick(e))
+                return true;
             var strategy = this.chart.NewToolStrategy;
             if (strategy.DrawingType == DrawingType.None || e.Window == null || this.chart.MainCashItemSeries == null)
                 return this.Select(e);
@@ -58,6 +60,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                     view.ResetSelection();
                 view.쓐쓜.CurrentState = view == hit ? SelectionState.Selected : SelectionState.None;
             }
+            this.ShowToolbar(hit);
             return hit != null;
         }
 
@@ -74,6 +77,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                 view.UpdateScreenPoints(window, this.chart.MainCashItemSeries);
                 view.Draw(gr, window, param);
             }
+            this.DrawToolbar(gr, window);
         }
     }
 }

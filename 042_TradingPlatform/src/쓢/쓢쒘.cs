@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using System.Linq;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Renderers.Chart;
+
+namespace 쓢
+{
+    /// <summary>
+    /// A button of the selected drawing's floating toolbar over one of its settings (written from its subclasses, the
+    /// _/*ToolButton classes): the setting it shows (쓍쒊), refreshed from the drawing's settings (Update), a new value
+    /// written to the drawing under the setting's name (쒵); a click on a list button (쓢쓀) shows its items below it.
+    /// </summary>
+    internal abstract class 쓢쒘 : ToolButton
+    {
+        protected SettingItem 쓍쒊;
+
+        public SettingItem SettingItem
+        {
+            get => this.쓍쒊;
+            set => this.쓍쒊 = value;
+        }
+
+        public override int SortIndex => this.쓍쒊.SortIndex;
+
+        public virtual void Update(IList<SettingItem> settings)
+        {
+            if (settings.GetItemByName(this.SettingItem.Name) is { } item)
+                this.SettingItem = item;
+        }
+
+        protected void 쒵(string name, object value)
+        {
+            var settings = this.ToolView.dataCacheTool.Settings;
+            if (settings.GetItemByName(name) is not { } item)
+                return;
+            item.Value = value;
+            this.ToolView.dataCacheTool.Settings = settings;
+            this.Update(this.ToolView.dataCacheTool.Settings);
+        }
+
+        public override void ProcessAction()
+        {
+            if (this is not 쓢쓀 list || this.Renderer?.Chart?.Owner == null)
+                return;
+            var items = list.쒵().Select(i => new NativeMenuItem { Text = i.Key, Tag = i.Value, IsCheckable = true, Checked = list.쒵(i), Action = m => list.쒵(m.Tag) });
+            list.IsContextMenuExpanded = true;
+            this.Renderer.Chart.Owner.ShowContextMenu(new NativeContextMenu(items.ToArray())
+            {
+                Position = new System.Drawing.Point(this.Bounds.X, this.Bounds.Bottom),
+                OnClosedCallback = () => list.IsContextMenuExpanded = false,
+            });
+        }
+    }
+}

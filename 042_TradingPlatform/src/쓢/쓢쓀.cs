@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+
+namespace 쓢
+{
+    /// <summary>
+    /// A toolbar button that picks one value from a list (written from its implementers, the line style, line width and
+    /// selector buttons): its items, whether its list is shown, the pick of a value, and whether an item is the current one.
+    /// </summary>
+    internal interface 쓢쓀
+    {
+        bool IsContextMenuExpanded { get; set; }
+
+        IEnumerable<쓢쒇> 쒵();
+
+        void 쒵(object value);
+
+        bool 쒵(쓢쒇 item);
+    }
+}

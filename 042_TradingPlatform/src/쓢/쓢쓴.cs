@@ -1,0 +1,10 @@
+namespace 쓢
+{
+    /// <summary>
+    /// A toolbar button shown pressed while its state is on (written from its implementers, the on/off and clone buttons).
+    /// </summary>
+    internal interface 쓢쓴
+    {
+        bool State { get; }
+    }
+}
