@@ -14,10 +14,10 @@ namespace Program.Tests
 {
     public partial class ChartRenderersTests
     {
-        [Fact]
-        public void CustomProfileDrawnOverBarsHoldsTheirVolumeByPriceWithItsPocWhereMostTraded()
+        // The chart panel (093) on the symbol, its chart at the newest bar; its volume analysis bar's custom profile button,
+        // then the rectangle's two corners over the last 10 bars. Gives the chart, a left press at a bar and price, the last bar.
+        private static (Chart Chart, Func<int, double, ChartMouseNativeEventArgs> At, int Last) ChartPanelWithCustomProfileDrawn()
         {
-            // The chart panel (093) on the symbol, its chart at the newest bar.
             var panel = (global::ChartPanel.ChartPanel)PluginWindows.Open<global::ChartPanel.ChartPanel>().Plugin;
             panel.CurrentSymbol = Connect(new CycleVendor());
             var chart = (Chart)typeof(global::ChartPanel.ChartPanel).GetField("chart", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
@@ -32,11 +32,18 @@ namespace Program.Tests
                 Window = window,
             };
 
-            // The volume analysis bar's custom profile button, then the rectangle's two corners over the last 10 bars.
             var bar = typeof(global::ChartPanel.ChartPanel).GetField("VolumeAnalisisBar", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
             ((ToolBarRendererButtonItem)bar.GetType().GetField("CustomProfileBtn", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(bar)).Click();
             chart.ProcessMouseDown(At(last - 9, 100));
             chart.ProcessMouseDown(At(last, 103));
+            return (chart, At, last);
+        }
+
+        [Fact]
+        public void CustomProfileDrawnOverBarsHoldsTheirVolumeByPriceWithItsPocWhereMostTraded()
+        {
+            var (chart, At, last) = ChartPanelWithCustomProfileDrawn();
+            var window = chart.MainWindow;
             var profile = Assert.IsType<CustomProfileDataCacheTool>(chart.Drawings.GetAll(chart.Instrument).Single());
             Assert.Equal(DrawingType.None, chart.NewToolStrategy.DrawingType);
 
