@@ -57,7 +57,7 @@ namespace Program.Tests
         }
 
         /// <summary>A connection with one symbol whose order book the test pushes.</summary>
-        internal sealed class BookVendor : Vendor
+        internal class BookVendor : Vendor
         {
             public override IList<MessageSymbol> GetSymbols(CancellationToken token) => new List<MessageSymbol> { new MessageSymbol("NQ") { Name = "NQ" } };
 
