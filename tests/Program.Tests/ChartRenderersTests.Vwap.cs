@@ -24,16 +24,11 @@ namespace Program.Tests
                 new MessageSymbol("NQ") { Name = "NQ", VariableTickList = new List<VariableTick> { new VariableTick(1, 10) }, HistoryType = HistoryType.Last },
             };
 
-            public override IList<IHistoryItem> LoadHistory(HistoryRequestParameters request)
+            public override IList<IHistoryItem> LoadHistory(HistoryRequestParameters request) => MinuteBars.Over(request, t =>
             {
-                var items = new List<IHistoryItem>();
-                for (var t = new DateTime(request.FromTime.Ticks / TimeSpan.TicksPerMinute * TimeSpan.TicksPerMinute, DateTimeKind.Utc); t < request.ToTime; t = t.AddMinutes(1))
-                {
-                    double price = t.Minute % 2 == 0 ? 100 : 110;
-                    items.Add(new HistoryItemBar { TicksLeft = t.Ticks, TicksRight = t.AddMinutes(1).Ticks - 1, Open = price, High = price, Low = price, Close = price, Volume = price == 100 ? 90 : 10, Ticks = 1 });
-                }
-                return items;
-            }
+                double price = t.Minute % 2 == 0 ? 100 : 110;
+                return (price, price, price, price, price == 100 ? 90 : 10);
+            });
         }
 
         [Fact]

@@ -24,16 +24,11 @@ namespace Program.Tests
                 new MessageSymbol("ES") { Name = "ES", VariableTickList = new List<VariableTick> { new VariableTick(1, 10) }, HistoryType = HistoryType.Last },
             };
 
-            public override IList<IHistoryItem> LoadHistory(HistoryRequestParameters request)
+            public override IList<IHistoryItem> LoadHistory(HistoryRequestParameters request) => MinuteBars.Over(request, t =>
             {
-                var items = new List<IHistoryItem>();
-                for (var t = new DateTime(request.FromTime.Ticks / TimeSpan.TicksPerMinute * TimeSpan.TicksPerMinute, DateTimeKind.Utc); t < request.ToTime; t = t.AddMinutes(1))
-                {
-                    long k = t.Ticks / TimeSpan.TicksPerMinute % 5;
-                    items.Add(new HistoryItemBar { TicksLeft = t.Ticks, TicksRight = t.AddMinutes(1).Ticks - 1, Open = 100 + k, High = 101 + k, Low = 99 + k, Close = 100 + k, Volume = 10 * (k + 1), Ticks = 1 });
-                }
-                return items;
-            }
+                long k = t.Ticks / TimeSpan.TicksPerMinute % 5;
+                return (100 + k, 101 + k, 99 + k, 100 + k, 10 * (k + 1));
+            });
         }
 
         private static Symbol Connect(Vendor vendor)

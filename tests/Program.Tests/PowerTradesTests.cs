@@ -61,13 +61,11 @@ namespace Program.Tests
                         new Zone(last.AddMinutes(-20), last.AddMinutes(-18), 103, 104, 120, -60),
                     };
                 }
-                var items = new List<IHistoryItem>();
-                for (var t = new DateTime(request.FromTime.Ticks / TimeSpan.TicksPerMinute * TimeSpan.TicksPerMinute, DateTimeKind.Utc); t < request.ToTime; t = t.AddMinutes(1))
+                return MinuteBars.Over(request, t =>
                 {
                     long k = t.Ticks / TimeSpan.TicksPerMinute % 5;
-                    items.Add(new HistoryItemBar { TicksLeft = t.Ticks, TicksRight = t.AddMinutes(1).Ticks - 1, Open = 100 + k, High = 101 + k, Low = 99 + k, Close = 100 + k, Volume = 10, Ticks = 1 });
-                }
-                return items;
+                    return (100 + k, 101 + k, 99 + k, 100 + k, 10);
+                });
             }
         }
 

@@ -57,13 +57,7 @@ namespace Program.Tests
                 new MessageOpenPosition("TT") { PositionId = "P1", AccountId = "A1", Side = Side.Buy, Quantity = 1, OpenPrice = 100 },
             };
 
-            public override IList<IHistoryItem> LoadHistory(HistoryRequestParameters request)
-            {
-                var items = new List<IHistoryItem>();
-                for (var t = new DateTime(request.FromTime.Ticks / TimeSpan.TicksPerMinute * TimeSpan.TicksPerMinute, DateTimeKind.Utc); t < request.ToTime; t = t.AddMinutes(1))
-                    items.Add(new HistoryItemBar { TicksLeft = t.Ticks, TicksRight = t.AddMinutes(1).Ticks - 1, Open = 100, High = 100.5, Low = 99.5, Close = 100, Volume = 1, Ticks = 1 });
-                return items;
-            }
+            public override IList<IHistoryItem> LoadHistory(HistoryRequestParameters request) => MinuteBars.Over(request, _ => (100, 100.5, 99.5, 100, 1));
 
             public override TradingOperationResult ModifyOrder(ModifyOrderRequestParameters parameters)
             {
