@@ -35,8 +35,7 @@ namespace PlatformHost
                 foreach (var renderer in window.Renderers.Where(r => r.GetType().Name.StartsWith("DomSurface")))
                     renderer.Draw(graphics, window, chart.windowsContainer, new ChartRendererDrawingAdvancedParams { TerceraChart = chart });
             }
-            bitmap.Save(Path.GetFullPath(pngFile), System.Drawing.Imaging.ImageFormat.Png);
-            Console.WriteLine($"Saved {Path.GetFullPath(pngFile)}");
+            SavePng(bitmap, pngFile);
         }
     }
 }

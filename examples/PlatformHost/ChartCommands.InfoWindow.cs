@@ -35,8 +35,7 @@ namespace PlatformHost
                 Console.WriteLine($"  {label}: {value}");
             if (pngFile == null)
                 return;
-            bitmap.Save(Path.GetFullPath(pngFile), System.Drawing.Imaging.ImageFormat.Png);
-            Console.WriteLine($"Saved {Path.GetFullPath(pngFile)}");
+            SavePng(bitmap, pngFile);
         }
     }
 }

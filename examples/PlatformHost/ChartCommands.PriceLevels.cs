@@ -59,8 +59,7 @@ namespace PlatformHost
                 Console.WriteLine($"Price level at {marker.Text}");
             if (pngFile == null)
                 return;
-            bitmap.Save(Path.GetFullPath(pngFile), System.Drawing.Imaging.ImageFormat.Png);
-            Console.WriteLine($"Saved {Path.GetFullPath(pngFile)}");
+            SavePng(bitmap, pngFile);
         }
     }
 }

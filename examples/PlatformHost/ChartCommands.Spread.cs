@@ -28,8 +28,7 @@ namespace PlatformHost
             }
             // The window with its price scale beside it (as wide as the chart made it) and its time scale under it.
             using var bitmap = canvas.Clone(new System.Drawing.Rectangle(0, 0, window.PriceScaleRenderer.Rectangle.Right, canvas.Height), canvas.PixelFormat);
-            bitmap.Save(Path.GetFullPath(pngFile), System.Drawing.Imaging.ImageFormat.Png);
-            Console.WriteLine($"Saved {Path.GetFullPath(pngFile)}");
+            SavePng(bitmap, pngFile);
         }
     }
 }

@@ -19,6 +19,13 @@ namespace PlatformHost
     /// </summary>
     public static partial class ChartCommands
     {
+        /// <summary>Saves a chart's picture as the PNG file asked for, and says where.</summary>
+        private static void SavePng(System.Drawing.Bitmap bitmap, string pngFile)
+        {
+            bitmap.Save(Path.GetFullPath(pngFile), System.Drawing.Imaging.ImageFormat.Png);
+            Console.WriteLine($"Saved {Path.GetFullPath(pngFile)}");
+        }
+
         public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster png=FILE.png] [mouse=X,Y [info=top]] [alert=PRICE] [levels=DayHigh,PreviousDayHigh,PreviousCloseLine,... png=FILE.png] [highlow=DayHighLow,PreviousDayHighLow,PriceRange] [png=FILE.png] [seconds=N] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles, the DOM surface's snapshots of the book over seconds=N), export them, draw its volume analysis, show a price alert's line the price levels or the day high/low lines";
 
         public static int Run(ModuleRegistry registry, string[] args)
@@ -118,8 +125,7 @@ namespace PlatformHost
                 chart.tpoChartStatisticrender.Draw(graphics, window, chart.windowsContainer);
                 DrawTimeScale(graphics, chart);
             }
-            bitmap.Save(Path.GetFullPath(pngFile), System.Drawing.Imaging.ImageFormat.Png);
-            Console.WriteLine($"Saved {Path.GetFullPath(pngFile)}");
+            SavePng(bitmap, pngFile);
         }
 
         private static DateTime Utc(string text) => DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);
@@ -166,8 +172,7 @@ namespace PlatformHost
             }
             if (pngFile == null)
                 return;
-            bitmap.Save(Path.GetFullPath(pngFile), System.Drawing.Imaging.ImageFormat.Png);
-            Console.WriteLine($"Saved {Path.GetFullPath(pngFile)}");
+            SavePng(bitmap, pngFile);
         }
 
         private static void Export(Chart chart, string name, string file)
