@@ -10,7 +10,7 @@ using TradingPlatform.PresentationLayer.Renderers.LadderView;
 using TradingPlatform.PresentationLayer.Renderers.LadderView.Model;
 using TradingPlatform.PresentationLayer.Renderers.Scalper;
 using TradingPlatform.PresentationLayer.Renderers.Scalper.Model;
-using 쒵;
+using TradingPlatform.PresentationLayer.Renderers.Internal;
 
 namespace 쒇
 {
@@ -20,7 +20,7 @@ namespace 쒇
     /// background fill, the histogram, the per-order breakdown, the hover rectangle and mouse order
     /// entry.
     /// </summary>
-    internal abstract class ScalperQuantityRendererBase : 쒇쓠, 쓇
+    internal abstract class ScalperQuantityRendererBase : ScalperIndicatorBase, INewOrderPreview
     {
         /// <summary>
         /// Returns the scale for the visible rows. Draw divides by max, and by max - min in one
@@ -201,11 +201,11 @@ namespace 쒇
                         TradingOperation.PlaceOrder,
                         new TradingOperationParameters
                         {
-                            Account = 쓷쑽.Account,
-                            Symbol = 쓷쑽.Symbol
+                            Account = DomModel.Account,
+                            Symbol = DomModel.Symbol
                         });
 
-                    return !쒨쓯.IsMouseTradingLocked && result.Status == TradingOperationStatus.Allowed;
+                    return !Level2Model.IsMouseTradingLocked && result.Status == TradingOperationStatus.Allowed;
                 }
                 catch (Exception e)
                 {
@@ -215,7 +215,7 @@ namespace 쒇
             }
         }
 
-        private bool IsSyntheticSymbol => 쓷쑽?.Symbol?.SymbolType == SymbolType.Spread;
+        private bool IsSyntheticSymbol => DomModel?.Symbol?.SymbolType == SymbolType.Spread;
 
         private Point? CursorPosition
         {
@@ -235,7 +235,7 @@ namespace 쒇
                 {
                     if (Rectangle.Contains(CursorPosition.Value) && highlightSpread)
                     {
-                        return 쒨쓯.PixelToPrice(Rectangle.Y, CursorPosition.Value.Y);
+                        return Level2Model.PixelToPrice(Rectangle.Y, CursorPosition.Value.Y);
                     }
                 }
 
@@ -260,12 +260,12 @@ namespace 쒇
                         var orderType = orderTypeProvider.OrderType;
                         // With NaN every comparison is false, so a NaN price lands on the final
                         // buy pen.
-                        if (mouseOnPrice > 쓷쑽.Symbol.Bid && mouseOnPrice < 쓷쑽.Symbol.Ask)
+                        if (mouseOnPrice > DomModel.Symbol.Bid && mouseOnPrice < DomModel.Symbol.Ask)
                         {
                             return buyLineColor.Pen;
                         }
 
-                        if (mouseOnPrice <= 쓷쑽.Symbol.Bid)
+                        if (mouseOnPrice <= DomModel.Symbol.Bid)
                         {
                             if (orderType is null ||
                                 orderType.Behavior != OrderTypeBehavior.StopLimit)
@@ -276,7 +276,7 @@ namespace 쒇
                             return sellLineColor.Pen;
                         }
 
-                        if (mouseOnPrice >= 쓷쑽.Symbol.Ask)
+                        if (mouseOnPrice >= DomModel.Symbol.Ask)
                         {
                             if (orderType is null ||
                                 orderType.Behavior != OrderTypeBehavior.StopLimit)
@@ -311,8 +311,8 @@ namespace 쒇
             Level2ModelBase level2Model,
             IModifierKeys modifierKeys,
             IGetOrderParameters orderParameters,
-            쓊 orderTypeSource,
-            쒭 positionCloser,
+            IOrderTypeProvider orderTypeSource,
+            IClosableAtPrice positionCloser,
             INativeWindow nativeWindow) : base(generalSettings, level2Model, modifierKeys)
         {
             dataFillType = 쓃.쒀쓴;
@@ -358,8 +358,8 @@ namespace 쒇
         }
 
         private readonly IGetOrderParameters orderParametersProvider;
-        private readonly 쓊 orderTypeProvider;
-        private readonly 쒭 positionCloser;
+        private readonly IOrderTypeProvider orderTypeProvider;
+        private readonly IClosableAtPrice positionCloser;
         private readonly ColorResource bidFillColor;
         private readonly ColorResource bidTextColor;
         private readonly ColorResource askFillColor;
@@ -391,7 +391,7 @@ namespace 쒇
         {
             base.Draw(gr);
 
-            if (쓷쑽 == null)
+            if (DomModel == null)
             {
                 return;
             }
@@ -399,7 +399,7 @@ namespace 쒇
             if (!Visible)
                 return;
 
-            var font = ContentFont ?? 쒱쒐.MainTextFont;
+            var font = ContentFont ?? GeneralSettings.Font;
 
             double max;
             double min;
@@ -415,22 +415,22 @@ namespace 쒇
                     var minAsk = int.MaxValue;
                     var minSpread = int.MaxValue;
                     var minBid = int.MaxValue;
-                    for (var i = 0; i < 쓷쑽.Items.Count; i++)
+                    for (var i = 0; i < DomModel.Items.Count; i++)
                     {
-                        var item = 쓷쑽.Items[i];
+                        var item = DomModel.Items[i];
                         if (item.Type == ScalperDataItemType.Ask && minAsk == int.MaxValue)
                         {
-                            minAsk = Rectangle.Y + i * 쓷쑽.Tick_HeightPixel;
+                            minAsk = Rectangle.Y + i * DomModel.Tick_HeightPixel;
                         }
 
                         if (item.Type == ScalperDataItemType.Spread && minSpread == int.MaxValue)
                         {
-                            minSpread = Rectangle.Y + i * 쓷쑽.Tick_HeightPixel;
+                            minSpread = Rectangle.Y + i * DomModel.Tick_HeightPixel;
                         }
 
                         if (item.Type == ScalperDataItemType.Bid && minBid == int.MaxValue)
                         {
-                            minBid = Rectangle.Y + i * 쓷쑽.Tick_HeightPixel;
+                            minBid = Rectangle.Y + i * DomModel.Tick_HeightPixel;
                         }
                     }
 
@@ -468,11 +468,11 @@ namespace 쒇
             var tuple = GetMaxMinValues();
             max = tuple.max;
             min = tuple.min;
-            for (var i = 0; i < 쓷쑽.Items.Count; i++)
+            for (var i = 0; i < DomModel.Items.Count; i++)
             {
-                var dataItem = 쓷쑽.Items[i];
+                var dataItem = DomModel.Items[i];
 
-                var y = Rectangle.Y + i * 쓷쑽.Tick_HeightPixel;
+                var y = Rectangle.Y + i * DomModel.Tick_HeightPixel;
                 var value = GetItemValue(dataItem);
                 // Rows that are empty or belong to the hidden side still get the hover rectangle,
                 // so an order can be aimed at any price.
@@ -494,17 +494,17 @@ namespace 쒇
                     continue;
                 }
 
-                var nativeRectangle = new Rectangle(Rectangle.X, y, Rectangle.Width, 쓷쑽.Tick_HeightPixel);
+                var nativeRectangle = new Rectangle(Rectangle.X, y, Rectangle.Width, DomModel.Tick_HeightPixel);
 
                 var text = AllowFormatQuantity
-                    ? 쒱쒐.FormattedValueProvider.FormatQuantity(value, 쓷쑽.Symbol,
+                    ? GeneralSettings.FormattedValueProvider.FormatQuantity(value, DomModel.Symbol,
                         ScalperRendererBase.DisplayQuantityInLots)
                     : value.ToString();
 
                 var textWidth = gr.MeasureString(text, font).Width;
                 // Records the widest text plus 10 px of padding, presumably for sizing the column.
                 // It only ever grows.
-                쒎쓥 = Math.Max(쒎쓥, (int)textWidth + 10);
+                MaxTextWidth = Math.Max(MaxTextWidth, (int)textWidth + 10);
 
                 // The filter colour takes priority over the side text colour. It can still be
                 // replaced by a per-row cache colour further down.
@@ -513,7 +513,7 @@ namespace 쒇
 
                 var fillBrush = dataItem.Type == ScalperDataItemType.Bid ? bidsBackBrush : asksBackBrush;
 
-                var cacheColors = 쓢(dataItem);
+                var cacheColors = DefaultCalculate(dataItem);
                 if (cacheColors.CellBrush is not null)
                     fillBrush = cacheColors.CellBrush;
 
@@ -533,11 +533,11 @@ namespace 쒇
                 // numbers. With centred text the text is dropped instead.
                 if (displayMode == 쒡.쒀쒁)
                 {
-                    var s4 = 쒱쒐.FormattedValueProvider.FormatQuantity(max, 쓷쑽.Symbol,
+                    var s4 = GeneralSettings.FormattedValueProvider.FormatQuantity(max, DomModel.Symbol,
                         ScalperRendererBase.DisplayQuantityInLots);
 
                     var textSpace = (int)gr.MeasureString(s4, font).Width + 3;
-                    switch (쒎쒪.Alignment)
+                    switch (strFormatPrice.Alignment)
                     {
                         case StringAlignment.Near:
                             histogramRect = new Rectangle(nativeRectangle.X + textSpace, nativeRectangle.Y,
@@ -569,8 +569,8 @@ namespace 쒇
                             // and left otherwise.
                             var width = (int)(value / max * histogramRect.Width);
                             histogramRect = HistogramAlignment == 쓟.쒀쓯
-                                ? new Rectangle(histogramRect.Right - width, y, width, 쓷쑽.Tick_HeightPixel)
-                                : new Rectangle(histogramRect.Left, y, width, 쓷쑽.Tick_HeightPixel);
+                                ? new Rectangle(histogramRect.Right - width, y, width, DomModel.Tick_HeightPixel)
+                                : new Rectangle(histogramRect.Left, y, width, DomModel.Tick_HeightPixel);
                             break;
                         }
                         case 쓃.쒀쓢:
@@ -686,7 +686,7 @@ namespace 쒇
                                 rectangle.Width++;
                             }
 
-                            var s5 = 쒱쒐.FormattedValueProvider.FormatQuantity(level.Size, 쓷쑽.Symbol,
+                            var s5 = GeneralSettings.FormattedValueProvider.FormatQuantity(level.Size, DomModel.Symbol,
                                 ScalperRendererBase.DisplayQuantityInLots);
 
                             // A label is drawn only if it fits in the unrounded segment width. The
@@ -713,14 +713,14 @@ namespace 쒇
                 // a negative width and no text shows.
                 textRectangle.Inflate(-2, 0);
 
-                gr.DrawString(text, font, fontBrush, textRectangle, 쒎쒪);
+                gr.DrawString(text, font, fontBrush, textRectangle, strFormatPrice);
 
                 DrawNewOrderRectangle(gr, dataItem, y);
 
                 if (dataItem.AdditionalType.HasFlag(ScalperDataItemAdditionalType.Last))
                 {
                     if (cacheColors.BracketPen is not null)
-                        쒵(gr, nativeRectangle, cacheColors.BracketPen);
+                        DrawDeltaProfile(gr, nativeRectangle, cacheColors.BracketPen);
                 }
             }
         }
@@ -740,7 +740,7 @@ namespace 쒇
             if (MouseOnPrice != dataItem.Price)
                 return;
 
-            var nativeRectangle = new Rectangle(Rectangle.X + 1, y + 1, Rectangle.Width - 2, 쓷쑽.Tick_HeightPixel - 2);
+            var nativeRectangle = new Rectangle(Rectangle.X + 1, y + 1, Rectangle.Width - 2, DomModel.Tick_HeightPixel - 2);
             graphics.DrawRectangle(NewOrderRectanglePen, nativeRectangle);
         }
 
@@ -776,13 +776,13 @@ namespace 쒇
             {
                 case NativeMouseButtons.Left:
                 {
-                    var priceByY = 쒨쓯.PixelToPrice(Rectangle.Y, e.Y);
+                    var priceByY = Level2Model.PixelToPrice(Rectangle.Y, e.Y);
 
                     if (IsMouseTraidingOn)
                     {
                         // Clicks are handled but ignored while the ladder has no data, so they do
                         // not fall through to other handlers.
-                        if (쒨쓯.HasNoData)
+                        if (Level2Model.HasNoData)
                             return true;
 
                         var orderType = orderTypeProvider.OrderType;
@@ -794,10 +794,10 @@ namespace 쒇
 
                         // In reduce-only mode the ManualOrder rule must allow the order first. The
                         // order is also flagged ReducePositionOnly further down.
-                        if (쒨쓯.ReduceOnlyMode)
+                        if (Level2Model.ReduceOnlyMode)
                         {
                             var operationResult =
-                                Core.Instance.RulesManager.IsAllowed("ManualOrder", 쒨쓯.Account, 쒨쓯.Symbol);
+                                Core.Instance.RulesManager.IsAllowed("ManualOrder", Level2Model.Account, Level2Model.Symbol);
                             if (operationResult.Status != TradingOperationStatus.Allowed)
                                 return true;
                         }
@@ -889,7 +889,7 @@ namespace 쒇
                         // Reuses an existing ReducePositionOnly item if there is one, otherwise
                         // adds a new one. The collection is assigned back after the Add so the
                         // parameters see the change.
-                        if (쒨쓯.ReduceOnlyMode)
+                        if (Level2Model.ReduceOnlyMode)
                         {
                             var item = orderRequestParameters.AdditionalParameters.GetItemByName("ReducePositionOnly");
                             if (item == null)
@@ -934,7 +934,7 @@ namespace 쒇
                 {
                     // Remembers the right press so the matching mouse-up is treated as handled.
                     rightButtonPressed = true;
-                    var priceByY = 쒨쓯.PixelToPrice(Rectangle.Y, e.Y);
+                    var priceByY = Level2Model.PixelToPrice(Rectangle.Y, e.Y);
                     positionCloser.Close(priceByY);
                     break;
                 }
@@ -1207,13 +1207,13 @@ namespace 쒇
                     switch (DataType)
                     {
                         case 쒪.쒀쓠:
-                            쒨쓯.GetMBOBidItems |= displayMode == 쒡.쒀쒁;
+                            Level2Model.GetMBOBidItems |= displayMode == 쒡.쒀쒁;
                             break;
                         case 쒪.쒀쒤:
-                            쒨쓯.GetMBOAskItems |= displayMode == 쒡.쒀쒁;
+                            Level2Model.GetMBOAskItems |= displayMode == 쒡.쒀쒁;
                             break;
                         case 쒪.쒀쓺:
-                            쒨쓯.GetMBOBidAskItems |= displayMode == 쒡.쒀쒁;
+                            Level2Model.GetMBOBidAskItems |= displayMode == 쒡.쒀쒁;
                             break;
                     }
                 }

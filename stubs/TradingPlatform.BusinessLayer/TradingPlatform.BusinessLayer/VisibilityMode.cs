@@ -60,5 +60,7 @@ namespace TradingPlatform.BusinessLayer
         Generic = ManyInstances + 4,
         /// <summary>Shown only in a plug-in's own settings (not in the platform's screens).</summary>
         OnlyPlugins = ManyInstances + 5,
+        /// <summary>Shown only among the appearance settings (a hidden column's look).</summary>
+        Appearance = ManyInstances + 6,
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the trading platform's API: the platform's order table (a plug-in of the host, not here), which trading
 // panels open by its name and host in their window: it keeps the order's symbol, account and quantity that the panel
 // shares with it (its account: the one set, else the symbol's connection's default), hands the current order
-// parameters for an order type, and places the orders that the panel asks for unless trading is locked on it.
+// parameters for an order type (the prices it takes at the market), and places the orders that the panel asks for unless
+// trading is locked on it.
 using System;
 using TradingPlatform.BusinessLayer;
 
@@ -40,8 +41,13 @@ namespace TradingPlatform.PresentationLayer.Plugins.OrderEntry
             Account = this.CurrentAccount,
             OrderTypeId = orderType?.Id,
             Quantity = this.Quantity,
+            // The prices that its type takes start at the market (the last price, else the bid) until the caller sets them.
+            Price = orderType?.Behavior is OrderTypeBehavior.Limit or OrderTypeBehavior.StopLimit ? this.MarketPrice : double.NaN,
+            TriggerPrice = orderType?.Behavior is OrderTypeBehavior.Stop or OrderTypeBehavior.StopLimit ? this.MarketPrice : double.NaN,
             SendingSource = this.GetSharedPropertyValue("OESendingSource") as string,
         };
+
+        private double MarketPrice => this.CurrentSymbol is Symbol symbol ? (double.IsNaN(symbol.Last) ? symbol.Bid : symbol.Last) : double.NaN;
 
         /// <summary>Places the order (a new one); false when trading is locked here or the connection refuses it.</summary>
         public bool TryPlaceOrder(OrderRequestParameters requestParameters, Action onSuccessCallback = null)

@@ -84,7 +84,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Controls
         /// <summary>Only futures have implied books.</summary>
         public bool SupportImpliedBook => this.Symbol?.SymbolType == SymbolType.Futures;
 
-        public bool ReduceOnlyMode { get; set; }
         public bool MarkPriceMode { get; set; }
         public bool InEditQuantityMode { get; set; }
 

@@ -34,6 +34,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper
         {
             this.VisualTradingController = visualTradingController;
             this.FormattedValueProvider = formattedValueProvider;
+            this.GeneralSettings.FormattedValueProvider = formattedValueProvider;
             this.canvas = new BufferedGraphic(this.Draw, base.Refresh, native.DisposeImage, native.IsDisplayed, BufferedGraphicRequiredThreadType.RenderingThread);
             native.MouseDownNative += e => this.ProcessMouseDown(this.ArgsOf(e));
             native.MouseMoveNative += e => this.ProcessMouseMove(this.ArgsOf(e));

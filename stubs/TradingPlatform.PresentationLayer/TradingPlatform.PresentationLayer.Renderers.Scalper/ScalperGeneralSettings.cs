@@ -3,7 +3,7 @@ using System.Drawing;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Scalper
 {
-    public class ScalperGeneralSettings
+    public partial class ScalperGeneralSettings
     {
         public Font Font { get; set; } = Resources.Fonts.Regular9F;
     }

@@ -1,0 +1,42 @@
+// Stand-in for the trading platform's API: the ladder's bid size and ask size columns: each row shows the book's size
+// at its price on the column's side, scaled by the largest size in the rows shown. Drawing (fill, histogram, orders one
+// by one, hover) and placing an order of the column's side by a click on a row are 042's ScalperQuantityRendererBase's.
+using System.Linq;
+using TradingPlatform.BusinessLayer.Native;
+using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Renderers.Internal;
+using TradingPlatform.PresentationLayer.Renderers.LadderView;
+using TradingPlatform.PresentationLayer.Renderers.LadderView.Model;
+using TradingPlatform.PresentationLayer.Renderers.Scalper.Model;
+using 쒇;
+
+namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Indicators
+{
+    internal sealed class ScalperSizeIndicator : ScalperQuantityRendererBase
+    {
+        private readonly bool bids;
+
+        public ScalperSizeIndicator(bool bids, ScalperGeneralSettings settings, Level2ModelBase model, IModifierKeys modifierKeys,
+            IGetOrderParameters orderParameters, IOrderTypeProvider orderTypeSource, IClosableAtPrice positionCloser, INativeWindow window)
+            : base(settings, model, modifierKeys, orderParameters, orderTypeSource, positionCloser, window)
+        {
+            this.bids = bids;
+            this.DataType = bids ? 쒪.쒀쓠 : 쒪.쒀쒤;
+        }
+
+        public override string ColumnId => this.bids ? Column_Id.Scalper_BidSize : Column_Id.Scalper_AskSize;
+
+        /// <summary>The book's size at the row's price on the column's side (0: none).</summary>
+        protected override double GetItemValue(ScalperDataItemBase dataItem)
+        {
+            var symbol = this.DomModel.Symbol;
+            return symbol == null ? 0 : this.DomModel.Levels(this.bids).Where(l => symbol.RoundPriceToTickSize(l.Price) == dataItem.Price).Sum(l => l.Size);
+        }
+
+        protected override (double max, double min) GetMaxMinValues()
+        {
+            var values = this.DomModel.Items.Select(this.GetItemValue).ToList();
+            return values.Count == 0 ? (0, 0) : (values.Max(), values.Min());
+        }
+    }
+}
