@@ -95,6 +95,25 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AnAltClickOnAPriceMarksItAndThePriceColumnDrawsItsRowInTheMarkedColour()
+        {
+            var (window, panel, dom) = this.OpenOnSymbol();
+            var control = (RenderingNativeControl)dom.NativeControl;
+            var theme = Application.Instance.Themes.SelectedTheme;
+            int x = control.Size.Width / 3 + 2, y = dom.TopMargin + dom.Rows.ToList().FindIndex(r => r.Price == 98.5) * ScalperControlBase.RowHeight + 2;
+            Assert.Equal(theme.PrimaryBackColor.ToArgb(), control.GetImage().GetPixel(x, y).ToArgb());
+
+            control.RaiseMouseMove(new NativeMouseEventArgs(NativeMouseButtons.None, 0, x, y, 0));
+            control.ModifierKeys = NativeModifierKeys.Alt;
+            control.RaiseMouseDown(new NativeMouseEventArgs(NativeMouseButtons.Left, 1, x, y, 0));
+            control.RaiseMouseUp(new NativeMouseEventArgs(NativeMouseButtons.Left, 1, x, y, 0));
+            control.ModifierKeys = NativeModifierKeys.None;
+            Assert.Equal(theme.WarningColor.ToArgb(), control.GetImage().GetPixel(x, y).ToArgb());
+            Assert.Empty(this.WorkingOrders(98.5));
+            window.Close();
+        }
+
+        [Fact]
         public void TradingHotkeysPlaceAndCancelOnTheLaddersSymbolAndKeyboardTradingHandsKeysToTheOrderTableOnlyWhenOn()
         {
             var (window, panel, dom) = this.OpenOnSymbol();

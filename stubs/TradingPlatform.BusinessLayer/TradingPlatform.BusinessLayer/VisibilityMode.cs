@@ -60,5 +60,7 @@ namespace TradingPlatform.BusinessLayer
         Generic = ManyInstances + 4,
         /// <summary>Shown only in a plug-in's own settings (not in the platform's screens).</summary>
         OnlyPlugins = ManyInstances + 5,
+        /// <summary>A group shown as a drop-down of its items (out of the settings grid).</summary>
+        Combobox = ManyInstances + 6,
     }
 }

@@ -7,7 +7,7 @@ using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.MVC.Model;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
-    public static class SymbolExtensions
+    public static partial class SymbolExtensions
     {
         public static string FormatPrice(this Symbol symbol, double price, ChartMvcModel model)
         {

@@ -8,7 +8,7 @@ using TradingPlatform.PresentationLayer.Renderers.LadderView.Renderers.MarketDep
 
 namespace TradingPlatform.PresentationLayer.Renderers.LadderView.Model
 {
-    public abstract class Level2ModelBase
+    public partial class Level2ModelBase
     {
         public Symbol Symbol { get; private set; }
 
@@ -36,6 +36,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.LadderView.Model
             var book = symbol?.DepthOfMarket.GetDepthOfMarketAggregatedCollections();
             var bids = Levels(symbol, book?.Bids);
             var asks = Levels(symbol, book?.Asks);
+            if (symbol != this.Symbol && symbol != null)
+                this.IsSymbolChanged?.Invoke(symbol);
             if (symbol == this.Symbol && bids.SequenceEqual(this.Bids) && asks.SequenceEqual(this.Asks))
                 return;
             this.Symbol = symbol;

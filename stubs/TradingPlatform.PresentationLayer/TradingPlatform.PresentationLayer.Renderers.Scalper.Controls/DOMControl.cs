@@ -1,13 +1,18 @@
 // Stand-in for the trading platform's API: the ladder of the DOM panel: the price ladder with its display options (each
 // kept, a change told by its event), auto-centering on the market, the liquidity changes and trade sizes collected per
-// price (reset and restored on request), the VWAP of the trades seen, and the quantity-edit and reduce-only modes.
+// price (reset and restored on request), the VWAP of the trades seen, and the quantity-edit and reduce-only modes. Its
+// price column is 042's ScalperTradeData (middle third); the bid and ask sides beside it show the book's sizes, and a left
+// click on them places a limit order at the row's price through the panel's order parameters.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers.LadderView;
+using TradingPlatform.PresentationLayer.Renderers.LadderView.Model;
+using TradingPlatform.PresentationLayer.Renderers.Scalper.Indicators;
 using TradingPlatform.PresentationLayer.Renderers.Scalper.Model;
 using TradingPlatform.PresentationLayer.Renderers.Scalper.Renderers.LiqidationChangesRenderers;
 
@@ -23,6 +28,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Controls
         private ImplicitOrderBookType bookType;
         private double vwapAmount;
         private double vwapVolume;
+        private readonly object tradesLock = new object();
+        private readonly ScalperTypes.MouseOrderState mouseOrderState = new ScalperTypes.MouseOrderState();
+        private readonly ScalperTypes.PositionState positionState = new ScalperTypes.PositionState();
+        private ScalperTradeData priceColumn;
 
         public DOMControl(IRenderingNativeControl native, IGetOrderParameters visualTradingController, INativeWindow window, IFormattedValueProvider formattedValueProvider)
             : base(native, visualTradingController, formattedValueProvider)
@@ -41,9 +50,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Controls
 
         /// <summary>How many times the book changed at each price since the last reset.</summary>
         public Dictionary<double, int> LiquidityNumberOfChanges { get; } = new Dictionary<double, int>();
-
-        /// <summary>The size traded at each price since the last reset of the recent cumulative sizes.</summary>
-        public Dictionary<double, double> RecentCumulativeSizes { get; } = new Dictionary<double, double>();
 
         public bool CollapseSpread
         {
@@ -65,6 +71,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Controls
                 if (this.autoCenteringMode == value)
                     return;
                 this.autoCenteringMode = value;
+                if (this.model != null)
+                    this.model.AutoCenteringMode = value;
                 this.AutocenterChanged?.Invoke();
             }
         }
@@ -191,20 +199,15 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Controls
 
         protected override void OnNewTrade(Last last)
         {
-            lock (this.RecentCumulativeSizes)
+            this.model?.RecentCumulativeLevelsCache.Add(this.Symbol.RoundPriceToTickSize(last.Price), last.Size);
+            lock (this.tradesLock)
             {
-                double price = this.Symbol.RoundPriceToTickSize(last.Price);
-                this.RecentCumulativeSizes[price] = (this.RecentCumulativeSizes.TryGetValue(price, out var v) ? v : 0) + last.Size;
                 this.vwapAmount += last.Price * last.Size;
                 this.vwapVolume += last.Size;
             }
         }
 
-        public void ResetRecentCumulativeSizeColumns(RecentCumulativeLevelType type)
-        {
-            lock (this.RecentCumulativeSizes)
-                this.RecentCumulativeSizes.Clear();
-        }
+        public void ResetRecentCumulativeSizeColumns(RecentCumulativeLevelType type) => this.model?.RecentCumulativeLevelsCache.Clear();
 
         public void ResetLiquidityChanges(ScalperLiquidityChangesDataType type)
         {
@@ -265,8 +268,86 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Controls
             this.OnLayoutRenderers?.Invoke();
         }
 
-        /// <summary>The hovered column's own items; the ladder's columns have none.</summary>
-        public IEnumerable<NativeMenuItem> GetHoverRendererContextMenu(ScalperMouseNativeEventArgs e) => null;
+        /// <summary>The hovered column's own items (the price column's with its marking items).</summary>
+        public IEnumerable<NativeMenuItem> GetHoverRendererContextMenu(ScalperMouseNativeEventArgs e)
+        {
+            var column = this.RendererAt(e.Location) as ScalperIndicatorBase;
+            var items = column?.GetMouseMenu();
+            return column == this.priceColumn && column != null ? items.Concat(this.priceColumn.GetMarkedMenuItems()) : items;
+        }
+
+        protected override void InitDataModel() => this.model = new Level2ModelBase { AutoCenteringMode = this.AutoCenteringMode };
+
+        protected override void InitRenderers()
+        {
+            base.InitRenderers();
+            this.priceColumn = new ScalperTradeData(this.GeneralSettings, this.model, this.NativeControl as IModifierKeys, this.mouseOrderState, this.positionState);
+            // A double click on the prices centres the ladder on the market again.
+            this.priceColumn.DoubleClickAction = this.ResetScale;
+            this.Renderers.Add(this.priceColumn);
+        }
+
+        /// <summary>The price column takes the middle third, the bid side is left of it, the ask side right.</summary>
+        protected override void LayoutRenderers()
+        {
+            base.LayoutRenderers();
+            int third = this.Bounds.Width / 3;
+            this.priceColumn.Rectangle = new Rectangle(third, this.TopMargin, this.Bounds.Width - 2 * third, Math.Max(0, this.Bounds.Height - this.TopMargin));
+        }
+
+        /// <summary>The side of the book at that x (buy left of the prices, sell right of them), or null on the prices.</summary>
+        private Side? SideAt(int x) => x < this.priceColumn.Rectangle.Left ? Side.Buy : x >= this.priceColumn.Rectangle.Right ? Side.Sell : null;
+
+        protected override double VwapPrice => this.VWAPValue;
+
+        protected override void InstanceOnTimer1BackgrEvent()
+        {
+            var position = this.OpenPositions.FirstOrDefault();
+            this.positionState.PositionPrice = position == null ? double.NaN : position.Symbol.RoundPriceToTickSize(position.OpenPrice);
+            this.positionState.PositionSide = position?.Side ?? Side.Buy;
+            base.InstanceOnTimer1BackgrEvent();
+        }
+
+        public override void Draw(Graphics graphics)
+        {
+            base.Draw(graphics);
+            var symbol = this.Symbol;
+            if (symbol == null)
+                return;
+            var font = this.DefaultFont ?? Resources.Fonts.Regular9F;
+            using var text = new SolidBrush(Application.Instance.Themes.SelectedTheme.PrimaryTextColor);
+            int y = this.TopMargin;
+            foreach (var row in this.Rows)
+            {
+                if (row.BidSize > 0)
+                    graphics.DrawString(symbol.FormatQuantity(row.BidSize), font, text, 3, y);
+                if (row.AskSize > 0)
+                    graphics.DrawString(symbol.FormatQuantity(row.AskSize), font, text, this.priceColumn.Rectangle.Right + 3, y);
+                y += RowHeight;
+            }
+        }
+
+        /// <summary>The mouse over a side marks the price that a click would trade at (on the price column's row).</summary>
+        protected override void ProcessMouseMove(ScalperMouseNativeEventArgs e)
+        {
+            double price = this.SideAt(e.X) != null && this.IsTradingAllowed && !this.IsMouseTradingLocked ? e.Price : double.NaN;
+            if (!price.Equals(this.mouseOrderState.MouseOnPrice))
+            {
+                this.mouseOrderState.MouseOnPrice = price;
+                this.RedrawBuffer();
+            }
+            base.ProcessMouseMove(e);
+        }
+
+        /// <summary>A left click on a side places a limit order at the row's price (buy on the bid side, sell on the ask side).</summary>
+        protected override void ProcessMouseDown(ScalperMouseNativeEventArgs e)
+        {
+            base.ProcessMouseDown(e);
+            var row = this.RowAt(e.Y);
+            var side = this.SideAt(e.X);
+            if (row != null && side != null && e.Button == NativeMouseButtons.Left && this.IsTradingAllowed && !this.IsMouseTradingLocked)
+                this.PlaceOrder(side.Value, OrderTypeBehavior.Limit, row.Price);
+        }
 
         public Point PointToScreen(int x, int y) => this.NativeControl.PointToScreen(x, y);
     }

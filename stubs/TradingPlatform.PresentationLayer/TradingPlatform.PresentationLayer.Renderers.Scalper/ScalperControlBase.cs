@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: the price ladder that trading panels draw: one row per price step around the
 // market, each with the book's bid and ask sizes at that price and the traded volume, kept from the symbol's depth and
-// trades; a left click on the bid or ask side places a limit order at the row's price through the panel's order
-// parameters, a right click asks the panel for its context menu.
+// trades, and handed to its columns as the model's rows; a right click asks the panel for its context menu, another
+// click goes to the column under the mouse.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -155,6 +155,11 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper
         public virtual void Initialize()
         {
             this.InitDataModel();
+            if (this.model != null)
+            {
+                this.model.Tick_HeightPixel = RowHeight;
+                this.model.Scrolled = this.Scroll;
+            }
             this.InitRenderers();
             this.initialized = true;
             this.OnResize();
@@ -170,7 +175,12 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper
 
         public virtual void Populate() => this.OnTimerTick();
 
-        public virtual void Localize() => this.canvas.IsDirty = true;
+        public virtual void Localize()
+        {
+            foreach (var renderer in this.Renderers.ToList())
+                renderer.Localize();
+            this.canvas.IsDirty = true;
+        }
 
         public void UpdateTradingEnability()
         {
@@ -216,6 +226,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper
                         this.tradedVolume.TryGetValue(price, out var v) ? v : 0));
                 }
             this.Rows = rows;
+            if (this.model != null)
+                this.model.Items = this.ItemsOf(symbol, rows, book);
             this.canvas.IsDirty = true;
         }
 
@@ -237,11 +249,18 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper
         {
             if (this.symbol == null || double.IsNaN(this.centerPrice) || (ev.Key != NativeKey.Up && ev.Key != NativeKey.Down) || ev.Modifiers != NativeModifierKeys.None)
                 return false;
-            int step = ev.Key == NativeKey.Up ? 1 : -1;
-            this.centerPrice += step * this.symbol.TickSize;
-            this.CenterDirection += step;
-            this.OnTimerTick();
+            this.Scroll(ev.Key == NativeKey.Up ? 1 : -1);
             return ev.Handled = true;
+        }
+
+        /// <summary>Moves the rows by that many price steps (positive: to higher prices).</summary>
+        private void Scroll(int steps)
+        {
+            if (this.symbol == null || double.IsNaN(this.centerPrice))
+                return;
+            this.centerPrice += steps * this.symbol.TickSize;
+            this.CenterDirection += steps;
+            this.OnTimerTick();
         }
 
         public override void OnResize()
@@ -269,7 +288,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper
 
         protected virtual void ProcessMouseDown(ScalperMouseNativeEventArgs e)
         {
-            var row = this.RowAt(e.Y);
             if (e.Button == NativeMouseButtons.Right)
             {
                 var items = this.ContextMenuRequested?.Invoke(e);
@@ -277,18 +295,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper
                     this.ContextMenuReady?.Invoke(new NativeContextMenu(items.ToArray()) { Position = e.Location });
                 return;
             }
-            // A control made of renderers hands the click to the one under the cursor.
-            if (this.Renderers.Count > 0)
-            {
-                this.Renderers.FirstOrDefault(r => r.Visible && r.Rectangle.Contains(e.Location))?.ProcessMouseDown(e);
-                return;
-            }
-            if (row == null || e.Button != NativeMouseButtons.Left || !this.IsTradingAllowed || this.IsMouseTradingLocked)
-                return;
-            // Left third: the bid side (buy at that price); right third: the ask side (sell at that price).
-            var side = e.X < this.Bounds.Width / 3 ? Side.Buy : e.X >= this.Bounds.Width * 2 / 3 ? Side.Sell : (Side?)null;
-            if (side != null)
-                this.PlaceOrder(side.Value, OrderTypeBehavior.Limit, row.Price);
+            // The control hands the click to the renderer under the cursor.
+            var renderer = this.RendererAt(e.Location);
+            if (renderer != null && renderer.ProcessMouseDown(e))
+                this.AfterMouse(e);
         }
 
         /// <summary>A change of the book (one level, or a whole snapshot).</summary>
@@ -320,23 +330,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper
                 graphics.DrawString(this.NoDataGlyph ?? string.Empty, font, text, 3, 3);
                 return;
             }
-            if (this.Renderers.Count > 0)
-            {
-                foreach (var renderer in this.Renderers.Where(r => r.Visible).ToList())
-                    renderer.Draw(graphics);
-                return;
-            }
-            int third = this.Bounds.Width / 3;
-            int y = this.TopMargin;
-            foreach (var row in this.Rows)
-            {
-                if (row.BidSize > 0)
-                    graphics.DrawString(symbol.FormatQuantity(row.BidSize), font, text, 3, y);
-                graphics.DrawString(symbol.FormatPrice(row.Price), font, text, third + 3, y);
-                if (row.AskSize > 0)
-                    graphics.DrawString(symbol.FormatQuantity(row.AskSize), font, text, 2 * third + 3, y);
-                y += RowHeight;
-            }
+            foreach (var renderer in this.Renderers.Where(r => r.Visible).ToList())
+                renderer.Draw(graphics);
         }
     }
 }

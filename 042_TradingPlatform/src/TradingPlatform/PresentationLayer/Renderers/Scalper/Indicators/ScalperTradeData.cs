@@ -10,6 +10,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Indicators
 	using TradingPlatform.PresentationLayer.Renderers.Chart;
 	using TradingPlatform.PresentationLayer.Renderers.LadderView;
 	using TradingPlatform.BusinessLayer;
+	using TradingPlatform.BusinessLayer.Native;
 	using TradingPlatform.PresentationLayer.Renderers.Scalper.Model;
 	using TradingPlatform.PresentationLayer.Plugins;
 
@@ -595,7 +596,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Indicators
 					new List<SelectItem> 
 					{ 
 						new SelectItem(lp.Text_Executed, (int)RecentLastTradeSizeType.Cumulative), 
-						new SelectItem(lp.RecentLastExecutedSizeType_LastExecutedSize, (int)RecentLastTradeSizeType.LastExecutedSize),
+						new SelectItem(lp.RecentLastExecutedSizeType_LastExecutedSize, (int)RecentLastTradeSizeType.OnlyLast),
 					}, 0) 
 				{ 
 					Text = loc._(lp.DisplayType, null, lp.ScalperGroup), 
@@ -952,7 +953,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Indicators
 
 			// Left click with modifier value 1 toggles a mark on the hovered price. NaN means no
 			// row has been hovered yet, so nothing is toggled.
-			if(e.Button == PresentationLayer.Plugins.NativeMouseButtons.Left && (int)ModifierKeys == 1 && !double.IsNaN(this.mouseOverPrice))
+			if(e.Button == BusinessLayer.Native.NativeMouseButtons.Left && (int)ModifierKeys == 1 && !double.IsNaN(this.mouseOverPrice))
 			{
 				if(this.markedPrices.Contains(this.mouseOverPrice))
 					this.markedPrices.Remove(this.mouseOverPrice);
