@@ -1,8 +1,11 @@
 using System.Drawing;
 using System.Linq;
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Chart;
 using TradingPlatform.BusinessLayer.Native;
+using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
+using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Drawings;
 using Xunit;
 
 namespace Program.Tests
@@ -28,6 +31,42 @@ namespace Program.Tests
             Assert.True(profile.ShowTotal);
             chart.ProcessMouseDown(new ChartMouseNativeEventArgs { Location = new Point(showTotal.Bounds.X + 2, showTotal.Bounds.Y + 2), Button = NativeMouseButtons.Left, Window = window });
             Assert.False(profile.ShowTotal);
+        }
+
+        [Fact]
+        public void FloatingToolbarsTemplateButtonAppliesASavedTemplateToTheSelectedDrawing()
+        {
+            // An alert line drawn on the chart panel (its sidebar's command), then pressed on at the window's left edge: its
+            // toolbar shows. The user saved a blue template of alert lines.
+            var (chart, At, last) = ChartPanelWithCustomProfileDrawn();
+            var window = chart.MainWindow;
+            chart.CommandProcessor.ExecuteCommand(new CreationDrawingChartCommand(chart, DrawingType.HorizontalLineAlert));
+            chart.ProcessMouseDown(At(last - 20, 101));
+            var line = chart.Drawings.GetAll(chart.Instrument).OfType<AlertHorizontalLineDataCacheTool>().Single();
+            var settings = line.Settings;
+            settings.GetItemByName(nameof(line.Color)).Value = Color.Blue;
+            var template = new DrawingTemplate { Name = "Blue", Type = line.Type, Settings = settings };
+            Application.Instance.TemplatesManager.DrawingTemplates.Add(template);
+            try
+            {
+                using var bitmap = new Bitmap(window.Width, window.Height);
+                using var graphics = Graphics.FromImage(bitmap);
+                chart.ToolsRenderer.Draw(graphics, window, chart.windowsContainer);
+                var y = (int)window.PointsConverter.GetScreenY(101);
+                chart.ProcessMouseDown(new ChartMouseNativeEventArgs { Location = new Point(window.ClientRectangle.Left, y), Button = NativeMouseButtons.Left, Window = window });
+                chart.ToolsRenderer.Draw(graphics, window, chart.windowsContainer);
+
+                // Its template button lists the saved templates; the one picked gives the line its colour.
+                var button = chart.ToolsRenderer.ToolbarButtons.Single(b => b.GetType().Name == "TemplateToolButton");
+                chart.ProcessMouseDown(new ChartMouseNativeEventArgs { Location = new Point(button.Bounds.X + 2, button.Bounds.Y + 2), Button = NativeMouseButtons.Left, Window = window });
+                Assert.NotEqual(Color.Blue.ToArgb(), line.Color.ToArgb());
+                ((NativeWindow)chart.Owner.Window).ContextMenu.Items.Single(i => i.Text == "Blue").Click();
+                Assert.Equal(Color.Blue.ToArgb(), line.Color.ToArgb());
+            }
+            finally
+            {
+                Application.Instance.TemplatesManager.DrawingTemplates.Remove(template);
+            }
         }
     }
 }

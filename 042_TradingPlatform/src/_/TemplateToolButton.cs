@@ -3,11 +3,12 @@ namespace 쓀;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
+using TradingPlatform.PresentationLayer.Renderers.Chart.Internal;
 
 /// <summary>
 /// Button that lists saved templates for the drawing's type and applies the one the user picks.
 /// </summary>
-class TemplateToolButton : 쓢.쓢쒘, 쓢.쓢쓉, 쓢.쓢쓀, IComparer<object>
+class TemplateToolButton : 쓢.쓢쒘, IContextMenuOwner, 쓢.쓢쓀, IComparer<object>
 {
     internal Chart Chart { get; private set; }
 
@@ -96,12 +97,18 @@ class TemplateToolButton : 쓢.쓢쒘, 쓢.쓢쓉, 쓢.쓢쓀, IComparer<object>
         return false;
     }
 
+    IEnumerable<쓢.쓢쒇> IContextMenuItemsProvider.GetItems() => this.쒵();
+
+    void IContextMenuItemsProvider.Select(object item) => this.쒵(item);
+
+    bool IContextMenuItemsProvider.Contains(쓢.쓢쒇 item) => this.쒵(item);
+
     public int Compare(object x, object y)
     {
         return String.CompareOrdinal(Convert.ToString(x), Convert.ToString(y));
     }
 
-    public NativeContextMenu 쓢()
+    public NativeContextMenu CreateContextMenu()
     {
         var menu = new NativeContextMenu(Array.Empty<NativeMenuItem>())
         {

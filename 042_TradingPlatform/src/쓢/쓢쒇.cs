@@ -5,13 +5,13 @@ namespace 쓢
     /// </summary>
     internal class 쓢쒇
     {
-        public 쓢쒇(string key, object value)
+        public 쓢쒇(string text, object value)
         {
-            this.Key = key;
+            this.Text = text;
             this.Value = value;
         }
 
-        public string Key { get; }
+        public string Text { get; }
 
         public object Value { get; }
     }

@@ -3,13 +3,15 @@ using System.Linq;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
+using TradingPlatform.PresentationLayer.Renderers.Chart.Internal;
 
 namespace 쓢
 {
     /// <summary>
     /// A button of the selected drawing's floating toolbar over one of its settings (written from its subclasses, the
     /// _/*ToolButton classes): the setting it shows (쓍쒊), refreshed from the drawing's settings (Update), a new value
-    /// written to the drawing under the setting's name (쒵); a click on a list button (쓢쓀) shows its items below it.
+    /// written to the drawing under the setting's name (쒵); a click on a list button (쓢쓀) shows its items below it, or
+    /// the menu that it builds itself (IContextMenuOwner: the template button).
     /// </summary>
     internal abstract class 쓢쒘 : ToolButton
     {
@@ -43,7 +45,15 @@ namespace 쓢
         {
             if (this is not 쓢쓀 list || this.Renderer?.Chart?.Owner == null)
                 return;
-            var items = list.쒵().Select(i => new NativeMenuItem { Text = i.Key, Tag = i.Value, IsCheckable = true, Checked = list.쒵(i), Action = m => list.쒵(m.Tag) });
+            if (this is IContextMenuOwner owner)
+            {
+                // A button that owns its menu builds it (its items, their actions, its closing); it shows below it.
+                var menu = owner.CreateContextMenu();
+                menu.Position = new System.Drawing.Point(this.Bounds.X, this.Bounds.Bottom);
+                this.Renderer.Chart.Owner.ShowContextMenu(menu);
+                return;
+            }
+            var items = list.쒵().Select(i => new NativeMenuItem { Text = i.Text, Tag = i.Value, IsCheckable = true, Checked = list.쒵(i), Action = m => list.쒵(m.Tag) });
             list.IsContextMenuExpanded = true;
             this.Renderer.Chart.Owner.ShowContextMenu(new NativeContextMenu(items.ToArray())
             {

@@ -1,6 +1,7 @@
 // Stand-in for the trading platform's API: the floating toolbar over the selected drawing: its buttons, made from the
-// drawing's settings by their kind (colour, pair colours, line, selector, on/off, action) then clone, settings and
-// remove; drawn at the top of the drawing's window, a press on one runs it; the chart's clone mode it toggles.
+// drawing's settings by their kind (colour, pair colours, line, selector, on/off, action) then its saved templates (for a
+// drawing that allows them), clone, settings and remove; drawn at the top of the drawing's window, a press on one runs
+// it; the chart's clone mode it toggles.
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
@@ -34,6 +35,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                     case SettingItemAction action: this.ToolbarButtons.Add(new 쓀.ActionToolButton(action)); break;
                 }
             }
+            if (view.dataCacheTool.IsTemplateAllowed)
+                this.ToolbarButtons.Add(new 쓀.TemplateToolButton(this.chart));
             this.ToolbarButtons.AddRange(new ToolButton[] { new 쓢.CloneToolButton(), new 쓢.SettingsToolButton(), new 쓢.RemoveToolButton() });
             foreach (var button in this.ToolbarButtons)
             {

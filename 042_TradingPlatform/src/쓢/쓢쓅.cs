@@ -1,0 +1,26 @@
+using System.Linq;
+using TradingPlatform.BusinessLayer.Chart;
+using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Renderers.Chart;
+
+namespace 쓢
+{
+    /// <summary>
+    /// The drawings' saved templates (written from its caller, the floating toolbar's template button): the templates of a
+    /// drawing kind, as the platform keeps them (its templates manager), and one applied to a drawing on a chart (the
+    /// template's settings become the drawing's, and the chart is drawn again).
+    /// </summary>
+    internal class 쓢쓅
+    {
+        internal static 쓢쓅 Instance { get; } = new 쓢쓅();
+
+        internal DrawingTemplate[] 쒵(DrawingType type) =>
+            Application.Instance.TemplatesManager.DrawingTemplates.Where(t => t.Type == type).ToArray();
+
+        internal void 쒵(DrawingTemplate template, DataCacheTool tool, Chart chart)
+        {
+            tool.Settings = template.Settings;
+            chart.RedrawBuffer();
+        }
+    }
+}
