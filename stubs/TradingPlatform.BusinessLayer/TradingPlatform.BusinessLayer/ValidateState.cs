@@ -8,5 +8,6 @@ namespace TradingPlatform.BusinessLayer
         Success = Ok,
         Fail = Error,
         Failed = Error,
+        Done = Ok,
     }
 }

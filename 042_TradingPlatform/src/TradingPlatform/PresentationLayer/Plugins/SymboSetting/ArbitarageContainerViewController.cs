@@ -188,7 +188,6 @@ namespace TradingPlatform.PresentationLayer.Plugins.SymboSetting
                 }
                 else
                 {
-                    this.BindedObject.UpdateHtml(this.ElementId + arbitragerItemElementID, HtmlAction.SetVisible, false);
                     this.BindedObject.UpdateHtml(Consts.BaseConfigValueHtmlPath, HtmlAction.SetVisible, false);
                     this.BindedObject.UpdateHtml(Consts.QuotingConfigValueHtmlPath, HtmlAction.SetVisible, false);
                 }
