@@ -2,10 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Integration;
 using TradingPlatform.BusinessLayer.Native;
+using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.Chart.Tools.View.TradingTools.Controls;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
 using Xunit;
 
@@ -67,8 +69,9 @@ namespace Program.Tests
             }
         }
 
-        [Fact]
-        public void ChartShowsTheAccountsOrdersAndPositionsAsToolsAndAnOrderDraggedToAnotherPriceIsModified()
+        /// <summary>A chart of the broker's symbol and account with its trading tools, drawn in the main window (prices 96
+        /// to 102 over 400 px); the test gets the renderer, a mouse event at a place, the order's row and draws again.</summary>
+        private static void OnChartWithTools(Action<ChartTradingToolsRenderer, Func<int, int, ChartMouseNativeEventArgs>, int, Action> test)
         {
             string name = "trading tools " + Guid.NewGuid().ToString("N");
             Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => new TradingToolsBroker());
@@ -81,31 +84,65 @@ namespace Program.Tests
                 chart.Model.Symbol = Core.Instance.Symbols.First(s => s.Connection == connection);
                 chart.RefreshChart();
                 var renderer = chart.TerceraChartTradingToolsRenderer;
-                var tools = renderer.Tools.OfType<TradingToolViewBase>().ToList();
-                Assert.Equal(98, tools.Single(t => t.ID == "L1").Price);
-                Assert.Equal(100, tools.Single(t => t.ID == "P1").Price);
-
-                // Drawn in the main window (prices 96 to 102 over 400 px), then dragged from 98 to 97.
                 var window = chart.MainWindow;
                 window.MaxPrice = 102;
                 window.MinPrice = 96;
                 var draw = new ChartRendererDrawingAdvancedParams { EvnorixChart = chart, MainPriceRenderer = new ChartMainPriceRenderer { Series = chart.MainCashItemSeries } };
                 draw.Tag[ChartRendererDrawingAdvancedParamsEnum.CurrentDrawingType] = ChartToolRendererDrawingType.Foreground;
-                using (var bitmap = new Bitmap(window.Width, window.Height))
-                using (var graphics = Graphics.FromImage(bitmap))
-                    renderer.Draw(graphics, window, chart.windowsContainer, draw);
-                ChartMouseNativeEventArgs At(int y) => new ChartMouseNativeEventArgs { Location = new Point(200, y), Button = NativeMouseButtons.Left, Window = window };
-                int from = (int)window.PointsConverter.GetScreenY(98), to = (int)window.PointsConverter.GetScreenY(97);
-                Assert.True(renderer.ProcessMouseDown(At(from)));
-                renderer.ProcessMouseMove(At(to));
-                renderer.ProcessMouseUp(At(to));
-
-                Assert.Equal(97, Core.Instance.GetOrderById("L1", connection.Id).Price);
+                void Draw()
+                {
+                    using (var bitmap = new Bitmap(window.Width, window.Height))
+                    using (var graphics = Graphics.FromImage(bitmap))
+                        renderer.Draw(graphics, window, chart.windowsContainer, draw);
+                }
+                Draw();
+                test(renderer, (x, y) => new ChartMouseNativeEventArgs { Location = new Point(x, y), Button = NativeMouseButtons.Left, Window = window },
+                    (int)window.PointsConverter.GetScreenY(98), Draw);
             }
             finally
             {
                 connection.Disconnect();
             }
         }
+
+        [Fact]
+        public void ChartShowsTheAccountsOrdersAndPositionsAsToolsAndAnOrderDraggedToAnotherPriceIsModified() => OnChartWithTools((renderer, at, from, draw) =>
+        {
+            var tools = renderer.Tools.OfType<TradingToolViewBase>().ToList();
+            Assert.Equal(98, tools.Single(t => t.ID == "L1").Price);
+            Assert.Equal(100, tools.Single(t => t.ID == "P1").Price);
+
+            // The order's plate (its description, right of its glyph) dragged from 98 to 97.
+            int to = (int)renderer.Chart.MainWindow.PointsConverter.GetScreenY(97);
+            Assert.True(renderer.ProcessMouseDown(at(30, from)));
+            renderer.ProcessMouseMove(at(30, to));
+            renderer.ProcessMouseUp(at(30, to));
+
+            Assert.Equal(97, Core.Instance.GetOrderById("L1", renderer.CurrentSymbol.Connection.Id).Price);
+        });
+
+        [Fact]
+        public void AnOrdersPlateShowsItsQuantityAndDescriptionAndAPressOnItsGlyphCollapsesItsTexts() => OnChartWithTools((renderer, at, from, draw) =>
+        {
+            var tool = renderer.Tools.OfType<TradingToolViewBase>().Single(t => t.ID == "L1");
+            object plate = tool.GetType().GetField("plate", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tool);
+            TradingTextRectangle Part(string name) => (TradingTextRectangle)plate.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(plate);
+            var quantity = Part("quantityRectangle");
+            var description = Part("descriptionRectangle");
+            Assert.Equal("1", quantity.Text);
+            Assert.Contains("Buy", description.Text);
+            Assert.True(quantity.IsVisible && description.IsVisible);
+
+            renderer.ProcessMouseDown(at(5, from));
+            renderer.ProcessMouseUp(at(5, from));
+            Assert.True(tool.Collapsed);
+            Assert.False(quantity.IsVisible || description.IsVisible);
+
+            draw();
+            renderer.ProcessMouseDown(at(5, from));
+            renderer.ProcessMouseUp(at(5, from));
+            Assert.False(tool.Collapsed);
+            Assert.True(quantity.IsVisible && description.IsVisible);
+        });
     }
 }

@@ -10,6 +10,7 @@ using TradingPlatform.PresentationLayer.Renderers;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
 using 쓀;
 using 쒵;
+using 쓀쒗 = TradingPlatform.PresentationLayer.Plugins.LinesPro.OCOOrderLineStyle;
 
 namespace 쓴;
 
@@ -29,8 +30,8 @@ internal class OrderTradingControl : TradingObjectControl
     public override bool AlreadyHasSl => order.StopLoss is not null;
 
     /// <summary>
-    /// Collapsing hides the text parts of the plate. It also collapses any SL/TP preview tools
-    /// registered under the order id, so they follow the plate's state. Setting the same value
+    /// Collapsing hides the text parts of the plate. It also collapses the order's SL/TP bracket tools
+    /// (registered under the order id and the bracket's suffix), so they follow the plate's state. Setting the same value
     /// again does nothing.
     /// </summary>
     public override bool IsCollapsed
@@ -48,13 +49,13 @@ internal class OrderTradingControl : TradingObjectControl
             descriptionRectangle.IsVisible = !value;
             if (order.StopLoss is not null)
             {
-                TradingToolViewBase slTool = renderer.쒵(order.Id + "_SLPreview", typeof(쓴쓞));
+                TradingToolViewBase slTool = renderer.FindTool(order.Id + Constants.Stop, typeof(쓴쓞));
                 if (slTool is not null)
                     slTool.Collapsed = IsCollapsed;
             }
             if (order.TakeProfit is null)
                 return;
-            TradingToolViewBase tpTool = renderer.쒵(order.Id + "_TPPreview", typeof(쓴쓞));
+            TradingToolViewBase tpTool = renderer.FindTool(order.Id + Constants.Take, typeof(쓴쓞));
             if (tpTool is null)
                 return;
             tpTool.Collapsed = IsCollapsed;

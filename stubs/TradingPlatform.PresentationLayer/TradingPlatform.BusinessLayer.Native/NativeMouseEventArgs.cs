@@ -14,10 +14,10 @@ namespace TradingPlatform.BusinessLayer.Native
             this.Delta = delta;
         }
 
-        public NativeMouseButtons Button { get; }
+        public NativeMouseButtons Button { get; protected set; }
         public int Clicks { get; }
-        public int X { get; }
-        public int Y { get; }
+        public int X { get; protected set; }
+        public int Y { get; protected set; }
         public int Delta { get; }
         public Point Location => new Point(this.X, this.Y);
         public bool Handled { get; set; }

@@ -5,6 +5,14 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
     public partial class ChartMouseNativeEventArgs
     {
-        public Point Location { get; set; }
+        public new Point Location
+        {
+            get => base.Location;
+            set
+            {
+                this.X = value.X;
+                this.Y = value.Y;
+            }
+        }
     }
 }

@@ -6,14 +6,14 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
     public partial class ChartMouseNativeEventArgs
     {
-        public NativeMouseButtons Button { get; set; }
+        public new NativeMouseButtons Button
+        {
+            get => base.Button;
+            set => base.Button = value;
+        }
 
         public ChartWindow Window { get; set; }
 
         public bool NeedRedraw { get; set; }
-
-        public int X => this.Location.X;
-
-        public int Y => this.Location.Y;
     }
 }

@@ -1,7 +1,9 @@
-// Stand-in for the trading platform's API: a mouse event over a chart.
+// Stand-in for the trading platform's API: a mouse event over a chart (a native control's mouse event).
+using TradingPlatform.BusinessLayer.Native;
+
 namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
-    public partial class ChartMouseNativeEventArgs
+    public partial class ChartMouseNativeEventArgs : NativeMouseEventArgs
     {
     }
 }

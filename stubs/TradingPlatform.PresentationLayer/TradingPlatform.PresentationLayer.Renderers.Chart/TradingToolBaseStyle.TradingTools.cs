@@ -66,6 +66,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             this.SellPlateStyle.Color = theme.SellColor;
             this.BuyPlateTextStyle.Color = theme.SecondaryBackColor;
             this.SellPlateTextStyle.Color = theme.SecondaryBackColor;
+            this.OnPlateThemeChanged(theme);
         }
     }
 }

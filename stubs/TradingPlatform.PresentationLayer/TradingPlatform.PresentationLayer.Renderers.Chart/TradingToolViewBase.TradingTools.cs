@@ -43,7 +43,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         public int? ShiftedYCoord { get; set; }
 
-        public int MaxX { get; private set; }
+        public int MaxX { get; protected set; }
 
         public bool InGroup { get; set; }
 
