@@ -66,13 +66,19 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void AClickOnTheBidSidePlacesABuyLimitAtThatPriceThroughTheHostedOrderTableUnlessMouseTradingIsLocked()
+        public void AClickOnABidRowOfTheBidSizeColumnPlacesABuyLimitAtThatPriceThroughTheHostedOrderTableUnlessMouseTradingIsLocked()
         {
             var (window, panel, dom) = this.OpenOnSymbol();
             // The panel opened the platform's order table in its window; the order's quantity is the table's.
             var table = (OrderTablePlugin)Application.Instance.OpenedWindows.Last(w => w.Plugin is OrderTablePlugin && !w.IsClosed).Plugin;
             ((IPlugin)table).SetSharedPropertyValue("Toolbar.OeQuantity", 2d);
             Assert.True(dom.IsTradingAllowed);
+
+            // The bid size column (042's quantity column) frames the row under the mouse in the buy colour.
+            var control = (RenderingNativeControl)dom.NativeControl;
+            int y = dom.TopMargin + dom.Rows.ToList().FindIndex(r => r.Price == 98.5) * ScalperControlBase.RowHeight;
+            control.RaiseMouseMove(new NativeMouseEventArgs(NativeMouseButtons.None, 0, 5, y + 5, 0));
+            Assert.Equal(Application.Instance.Themes.SelectedTheme.BuyColor.ToArgb(), control.GetImage().GetPixel(1, y + 1).ToArgb());
 
             Click(dom, 98.5, bidSide: true);
             SyteNoFixture.WaitFor(() => this.WorkingOrders(98.5).Length == 1);
@@ -91,6 +97,25 @@ namespace Program.Tests
             Click(dom, 100.5, bidSide: false);
             SyteNoFixture.WaitFor(() => this.WorkingOrders(98.5).Length == 0);
             Assert.Empty(this.WorkingOrders(100.5));
+            window.Close();
+        }
+
+        [Fact]
+        public void AnAltClickOnAPriceMarksItAndThePriceColumnDrawsItsRowInTheMarkedColour()
+        {
+            var (window, panel, dom) = this.OpenOnSymbol();
+            var control = (RenderingNativeControl)dom.NativeControl;
+            var theme = Application.Instance.Themes.SelectedTheme;
+            int x = control.Size.Width / 3 + 2, y = dom.TopMargin + dom.Rows.ToList().FindIndex(r => r.Price == 98.5) * ScalperControlBase.RowHeight + 2;
+            Assert.Equal(theme.PrimaryBackColor.ToArgb(), control.GetImage().GetPixel(x, y).ToArgb());
+
+            control.RaiseMouseMove(new NativeMouseEventArgs(NativeMouseButtons.None, 0, x, y, 0));
+            control.ModifierKeys = NativeModifierKeys.Alt;
+            control.RaiseMouseDown(new NativeMouseEventArgs(NativeMouseButtons.Left, 1, x, y, 0));
+            control.RaiseMouseUp(new NativeMouseEventArgs(NativeMouseButtons.Left, 1, x, y, 0));
+            control.ModifierKeys = NativeModifierKeys.None;
+            Assert.Equal(theme.WarningColor.ToArgb(), control.GetImage().GetPixel(x, y).ToArgb());
+            Assert.Empty(this.WorkingOrders(98.5));
             window.Close();
         }
 

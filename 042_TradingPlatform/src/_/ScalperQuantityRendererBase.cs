@@ -10,6 +10,7 @@ using TradingPlatform.PresentationLayer.Renderers.LadderView;
 using TradingPlatform.PresentationLayer.Renderers.LadderView.Model;
 using TradingPlatform.PresentationLayer.Renderers.Scalper;
 using TradingPlatform.PresentationLayer.Renderers.Scalper.Model;
+using 쒵;
 using TradingPlatform.PresentationLayer.Renderers.Internal;
 
 namespace 쒇

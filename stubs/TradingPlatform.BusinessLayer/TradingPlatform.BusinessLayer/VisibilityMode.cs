@@ -60,7 +60,9 @@ namespace TradingPlatform.BusinessLayer
         Generic = ManyInstances + 4,
         /// <summary>Shown only in a plug-in's own settings (not in the platform's screens).</summary>
         OnlyPlugins = ManyInstances + 5,
+        /// <summary>A group shown as a drop-down of its items (out of the settings grid).</summary>
+        Combobox = ManyInstances + 6,
         /// <summary>Shown only among the appearance settings (a hidden column's look).</summary>
-        Appearance = ManyInstances + 6,
+        Appearance = ManyInstances + 7,
     }
 }

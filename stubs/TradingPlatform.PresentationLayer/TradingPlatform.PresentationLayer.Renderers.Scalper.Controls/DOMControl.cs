@@ -1,13 +1,20 @@
 // Stand-in for the trading platform's API: the ladder of the DOM panel: the price ladder with its display options (each
 // kept, a change told by its event), auto-centering on the market, the liquidity changes and trade sizes collected per
-// price (reset and restored on request), the VWAP of the trades seen, and the quantity-edit and reduce-only modes.
+// price (reset and restored on request), the VWAP of the trades seen, and the quantity-edit mode. Its
+// price column is 042's ScalperTradeData (middle third); the bid and ask size columns beside it (042's ladder quantity
+// columns) show the book's sizes, a click on them places an order at the row's price through the panel's order
+// parameters (the price column marks that row while the mouse is over them), a right press on them closes the
+// positions at the row's price.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using TradingPlatform.BusinessLayer;
+using TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers.LadderView;
+using TradingPlatform.PresentationLayer.Renderers.LadderView.Model;
+using TradingPlatform.PresentationLayer.Renderers.Scalper.Indicators;
 using TradingPlatform.PresentationLayer.Renderers.Scalper.Model;
 using TradingPlatform.PresentationLayer.Renderers.Scalper.Renderers.LiqidationChangesRenderers;
 
@@ -23,6 +30,12 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Controls
         private ImplicitOrderBookType bookType;
         private double vwapAmount;
         private double vwapVolume;
+        private readonly object tradesLock = new object();
+        private readonly ScalperTypes.MouseOrderState mouseOrderState = new ScalperTypes.MouseOrderState();
+        private readonly ScalperTypes.PositionState positionState = new ScalperTypes.PositionState();
+        private ScalperTradeData priceColumn;
+        private ScalperSizeIndicator bidColumn;
+        private ScalperSizeIndicator askColumn;
 
         public DOMControl(IRenderingNativeControl native, IGetOrderParameters visualTradingController, INativeWindow window, IFormattedValueProvider formattedValueProvider)
             : base(native, visualTradingController, formattedValueProvider)
@@ -41,9 +54,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Controls
 
         /// <summary>How many times the book changed at each price since the last reset.</summary>
         public Dictionary<double, int> LiquidityNumberOfChanges { get; } = new Dictionary<double, int>();
-
-        /// <summary>The size traded at each price since the last reset of the recent cumulative sizes.</summary>
-        public Dictionary<double, double> RecentCumulativeSizes { get; } = new Dictionary<double, double>();
 
         public bool CollapseSpread
         {
@@ -65,6 +75,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Controls
                 if (this.autoCenteringMode == value)
                     return;
                 this.autoCenteringMode = value;
+                if (this.model != null)
+                    this.model.AutoCenteringMode = value;
                 this.AutocenterChanged?.Invoke();
             }
         }
@@ -190,20 +202,15 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Controls
 
         protected override void OnNewTrade(Last last)
         {
-            lock (this.RecentCumulativeSizes)
+            this.model?.RecentCumulativeLevelsCache.Add(this.Symbol.RoundPriceToTickSize(last.Price), last.Size);
+            lock (this.tradesLock)
             {
-                double price = this.Symbol.RoundPriceToTickSize(last.Price);
-                this.RecentCumulativeSizes[price] = (this.RecentCumulativeSizes.TryGetValue(price, out var v) ? v : 0) + last.Size;
                 this.vwapAmount += last.Price * last.Size;
                 this.vwapVolume += last.Size;
             }
         }
 
-        public void ResetRecentCumulativeSizeColumns(RecentCumulativeLevelType type)
-        {
-            lock (this.RecentCumulativeSizes)
-                this.RecentCumulativeSizes.Clear();
-        }
+        public void ResetRecentCumulativeSizeColumns(RecentCumulativeLevelType type) => this.model?.RecentCumulativeLevelsCache.Clear();
 
         public void ResetLiquidityChanges(ScalperLiquidityChangesDataType type)
         {
@@ -264,8 +271,84 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Controls
             this.OnLayoutRenderers?.Invoke();
         }
 
-        /// <summary>The hovered column's own items; the ladder's columns have none.</summary>
-        public IEnumerable<NativeMenuItem> GetHoverRendererContextMenu(ScalperMouseNativeEventArgs e) => null;
+        /// <summary>The hovered column's own items (the price column's with its marking items).</summary>
+        public IEnumerable<NativeMenuItem> GetHoverRendererContextMenu(ScalperMouseNativeEventArgs e)
+        {
+            var column = this.RendererAt(e.Location) as ScalperIndicatorBase;
+            var items = column?.GetMouseMenu();
+            return column == this.priceColumn && column != null ? items.Concat(this.priceColumn.GetMarkedMenuItems()) : items;
+        }
+
+        protected override void InitDataModel() => this.model = new Level2ModelBase { AutoCenteringMode = this.AutoCenteringMode };
+
+        protected override void InitRenderers()
+        {
+            base.InitRenderers();
+            this.priceColumn = new ScalperTradeData(this.GeneralSettings, this.model, this.NativeControl as IModifierKeys, this.mouseOrderState, this.positionState);
+            // A double click on the prices centres the ladder on the market again.
+            this.priceColumn.DoubleClickAction = this.ResetScale;
+            this.Renderers.Add(this.priceColumn);
+            var keys = this.NativeControl as IModifierKeys;
+            this.Renderers.Add(this.bidColumn = new ScalperSizeIndicator(true, this.GeneralSettings, this.model, keys, this.VisualTradingController, this, this, this.window));
+            this.Renderers.Add(this.askColumn = new ScalperSizeIndicator(false, this.GeneralSettings, this.model, keys, this.VisualTradingController, this, this, this.window));
+        }
+
+        /// <summary>The price column takes the middle third, the bid side is left of it, the ask side right.</summary>
+        protected override void LayoutRenderers()
+        {
+            base.LayoutRenderers();
+            int third = this.Bounds.Width / 3;
+            int height = Math.Max(0, this.Bounds.Height - this.TopMargin);
+            this.priceColumn.Rectangle = new Rectangle(third, this.TopMargin, this.Bounds.Width - 2 * third, height);
+            this.bidColumn.Rectangle = new Rectangle(0, this.TopMargin, third, height);
+            this.askColumn.Rectangle = new Rectangle(this.priceColumn.Rectangle.Right, this.TopMargin, this.Bounds.Width - this.priceColumn.Rectangle.Right, height);
+        }
+
+        protected override double VwapPrice => this.VWAPValue;
+
+        protected override void InstanceOnTimer1BackgrEvent()
+        {
+            var position = this.OpenPositions.FirstOrDefault();
+            this.positionState.PositionPrice = position == null ? double.NaN : position.Symbol.RoundPriceToTickSize(position.OpenPrice);
+            this.positionState.PositionSide = position?.Side ?? Side.Buy;
+            base.InstanceOnTimer1BackgrEvent();
+            // The size columns that show orders one by one get them.
+            this.model?.UpdateDetailedLevels();
+        }
+
+        /// <summary>The price column marks the row that a click on the size column under the mouse would trade at.</summary>
+        protected override void ProcessMouseMove(ScalperMouseNativeEventArgs e)
+        {
+            base.ProcessMouseMove(e);
+            this.MarkMouseOrderPrice();
+        }
+
+        protected override void ProcessMouseLeave(EventArgs e)
+        {
+            base.ProcessMouseLeave(e);
+            this.MarkMouseOrderPrice();
+        }
+
+        private void MarkMouseOrderPrice()
+        {
+            var column = new[] { this.bidColumn, this.askColumn }.FirstOrDefault(c => !double.IsNaN(c.MouseOnPrice) && c.IsMouseTraidingOn);
+            double price = column?.MouseOnPrice ?? double.NaN;
+            if (price.Equals(this.mouseOrderState.MouseOnPrice))
+                return;
+            this.mouseOrderState.MouseOnPrice = price;
+            if (column != null)
+                this.mouseOrderState.NewOrderRectanglePen = column.NewOrderRectanglePen;
+            this.RedrawBuffer();
+        }
+
+        /// <summary>A right press on a size column closes the positions at its row's price (the column takes it); elsewhere
+        /// it asks for the context menu.</summary>
+        protected override void ProcessMouseDown(ScalperMouseNativeEventArgs e)
+        {
+            if (e.Button == NativeMouseButtons.Right && this.RendererAt(e.Location) is ScalperSizeIndicator column && column.ProcessMouseDown(e))
+                return;
+            base.ProcessMouseDown(e);
+        }
 
         public Point PointToScreen(int x, int y) => this.NativeControl.PointToScreen(x, y);
     }
