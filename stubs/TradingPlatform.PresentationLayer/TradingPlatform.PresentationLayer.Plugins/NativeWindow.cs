@@ -163,7 +163,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
                 }
                 else if (control.Renderer is global::TradingPlatform.PresentationLayer.Renderers.GDI.Tree.Tree tree)
                     DescribeNodes(output, tree.Nodes, "  ");
-                else if (control.Renderer is global::TradingPlatform.PresentationLayer.Renderers.Scalper.ScalperControlBase depth && depth.Renderers.Count > 0)
+                else if (control.Renderer is global::TradingPlatform.PresentationLayer.Renderers.Scalper.ScalperControlBase depth && depth.Renderers.OfType<global::TradingPlatform.PresentationLayer.Renderers.Scalper.Controls.ContainerControls.MarketDepthContainerControl.MarketDepthColumnBase>().Any())
                 {
                     // A depth made of columns: their titles, then a line per level of the book.
                     var columns = depth.Renderers.OfType<global::TradingPlatform.PresentationLayer.Renderers.Scalper.Controls.ContainerControls.MarketDepthContainerControl.MarketDepthColumnBase>().Where(c => c.Visible && !c.IsSeparator).ToList();
