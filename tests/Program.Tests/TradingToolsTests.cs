@@ -35,7 +35,7 @@ namespace Program.Tests
         }
 
         /// <summary>A broker with one symbol of one-minute bars at 100, one account, a working limit order at 98 and a long
-        /// position opened at 100; it modifies working orders as asked.</summary>
+        /// position opened at 100; it modifies working orders (price, stop loss) as asked.</summary>
         private sealed class TradingToolsBroker : Vendor
         {
             private readonly MessageOpenOrder limit = new MessageOpenOrder("TT")
@@ -64,6 +64,7 @@ namespace Program.Tests
             public override TradingOperationResult ModifyOrder(ModifyOrderRequestParameters parameters)
             {
                 this.limit.Price = parameters.Price;
+                this.limit.StopLossItems = parameters.StopLoss == null ? new List<SlTpHolder>() : new List<SlTpHolder> { parameters.StopLoss };
                 this.PushMessage(this.limit);
                 return TradingOperationResult.CreateSuccess(parameters.RequestId, parameters.OrderId);
             }
@@ -143,6 +144,33 @@ namespace Program.Tests
             renderer.ProcessMouseUp(at(5, from));
             Assert.False(tool.Collapsed);
             Assert.True(quantity.IsVisible && description.IsVisible);
+        });
+
+        [Fact]
+        public void AStopLossPreviewDraggedFromAnOrdersPlateAddsItsStopLossOnlyOnTheLossSide() => OnChartWithTools((renderer, at, from, draw) =>
+        {
+            var tool = renderer.Tools.OfType<TradingToolViewBase>().Single(t => t.ID == "L1");
+            object plate = tool.GetType().GetField("plate", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tool);
+            var preview = (TradingSlTpPreviewController)typeof(TradingObjectControl).GetField("slPreviewController", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(plate);
+            var button = new Point(preview.Rectangle.X + 3, preview.Rectangle.Y + 3);
+            void DragTo(double price)
+            {
+                int y = (int)renderer.Chart.MainWindow.PointsConverter.GetScreenY(price);
+                renderer.ProcessMouseMove(at(button.X, button.Y));
+                Assert.True(renderer.ProcessMouseDown(at(button.X, button.Y)));
+                renderer.ProcessMouseMove(at(button.X, y));
+                draw();
+                renderer.ProcessMouseUp(at(button.X, y));
+                draw();
+            }
+
+            // A buy's stop loss above its price is refused; below it, the order is modified with it.
+            DragTo(99);
+            var order = Core.Instance.GetOrderById("L1", renderer.CurrentSymbol.Connection.Id);
+            Assert.Null(order.StopLoss);
+            DragTo(97);
+            Assert.Equal(97, order.StopLoss.Price);
+            Assert.Equal(98, order.Price);
         });
     }
 }
