@@ -140,8 +140,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Controls
                 settings.Add(new SettingItemBoolean(nameof(AutoSizeColumns), this.AutoSizeColumns) { VisibilityMode = VisibilityMode.Hidden });
                 settings.Add(new SettingItemInteger(nameof(AutoCenteringMode), (int)this.AutoCenteringMode) { VisibilityMode = VisibilityMode.Hidden });
                 // Each column's settings in a group of its id.
-                if (this.priceColumn != null)
-                    settings.Add(new SettingItemGroup(this.priceColumn.ColumnId, this.priceColumn.Settings));
+                foreach (var column in this.Renderers.OfType<ScalperIndicatorBase>())
+                    settings.Add(new SettingItemGroup(column.ColumnId, column.Settings));
                 return settings;
             }
             set
@@ -159,8 +159,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Controls
                     this.AutoSizeColumns = (bool)autoSize.Value;
                 if (value?.GetItemByName(nameof(AutoCenteringMode)) is SettingItem centering)
                     this.AutoCenteringMode = (AutoCenteringMode)Convert.ToInt32(centering.Value);
-                if (this.priceColumn != null && value?.GetItemByName(this.priceColumn.ColumnId) is SettingItemGroup column)
-                    this.priceColumn.Settings = column.Value;
+                foreach (var column in this.Renderers.OfType<ScalperIndicatorBase>())
+                    if (value?.GetItemByName(column.ColumnId) is SettingItemGroup group)
+                        column.Settings = group.Value;
             }
         }
 

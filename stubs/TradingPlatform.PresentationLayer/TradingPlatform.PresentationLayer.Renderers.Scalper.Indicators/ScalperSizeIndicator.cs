@@ -22,6 +22,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Indicators
         {
             this.bids = bids;
             this.DataType = bids ? 쒪.쒀쓠 : 쒪.쒀쒤;
+            // The book's orders can be shown one by one (its display setting's third value).
+            this.EnabledMBO = true;
         }
 
         public override string ColumnId => this.bids ? Column_Id.Scalper_BidSize : Column_Id.Scalper_AskSize;
