@@ -66,13 +66,19 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void AClickOnTheBidSidePlacesABuyLimitAtThatPriceThroughTheHostedOrderTableUnlessMouseTradingIsLocked()
+        public void AClickOnABidRowOfTheBidSizeColumnPlacesABuyLimitAtThatPriceThroughTheHostedOrderTableUnlessMouseTradingIsLocked()
         {
             var (window, panel, dom) = this.OpenOnSymbol();
             // The panel opened the platform's order table in its window; the order's quantity is the table's.
             var table = (OrderTablePlugin)Application.Instance.OpenedWindows.Last(w => w.Plugin is OrderTablePlugin && !w.IsClosed).Plugin;
             ((IPlugin)table).SetSharedPropertyValue("Toolbar.OeQuantity", 2d);
             Assert.True(dom.IsTradingAllowed);
+
+            // The bid size column (042's quantity column) frames the row under the mouse in the buy colour.
+            var control = (RenderingNativeControl)dom.NativeControl;
+            int y = dom.TopMargin + dom.Rows.ToList().FindIndex(r => r.Price == 98.5) * ScalperControlBase.RowHeight;
+            control.RaiseMouseMove(new NativeMouseEventArgs(NativeMouseButtons.None, 0, 5, y + 5, 0));
+            Assert.Equal(Application.Instance.Themes.SelectedTheme.BuyColor.ToArgb(), control.GetImage().GetPixel(1, y + 1).ToArgb());
 
             Click(dom, 98.5, bidSide: true);
             SyteNoFixture.WaitFor(() => this.WorkingOrders(98.5).Length == 1);

@@ -62,5 +62,7 @@ namespace TradingPlatform.BusinessLayer
         OnlyPlugins = ManyInstances + 5,
         /// <summary>A group shown as a drop-down of its items (out of the settings grid).</summary>
         Combobox = ManyInstances + 6,
+        /// <summary>Shown only among the appearance settings (a hidden column's look).</summary>
+        Appearance = ManyInstances + 7,
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the trading platform's API: the ladder of the DOM panel: the price ladder with its display options (each
 // kept, a change told by its event), auto-centering on the market, the liquidity changes and trade sizes collected per
-// price (reset and restored on request), the VWAP of the trades seen, and the quantity-edit and reduce-only modes. Its
-// price column is 042's ScalperTradeData (middle third); the bid and ask sides beside it show the book's sizes, and a left
-// click on them places a limit order at the row's price through the panel's order parameters.
+// price (reset and restored on request), the VWAP of the trades seen, and the quantity-edit mode. Its
+// price column is 042's ScalperTradeData (middle third); the bid and ask size columns beside it (042's ladder quantity
+// columns) show the book's sizes, a click on them places an order at the row's price through the panel's order
+// parameters (the price column marks that row while the mouse is over them), a right press on them closes the
+// positions at the row's price.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -32,6 +34,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Controls
         private readonly ScalperTypes.MouseOrderState mouseOrderState = new ScalperTypes.MouseOrderState();
         private readonly ScalperTypes.PositionState positionState = new ScalperTypes.PositionState();
         private ScalperTradeData priceColumn;
+        private ScalperSizeIndicator bidColumn;
+        private ScalperSizeIndicator askColumn;
 
         public DOMControl(IRenderingNativeControl native, IGetOrderParameters visualTradingController, INativeWindow window, IFormattedValueProvider formattedValueProvider)
             : base(native, visualTradingController, formattedValueProvider)
@@ -92,7 +96,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Controls
         /// <summary>Only futures have implied books.</summary>
         public bool SupportImpliedBook => this.Symbol?.SymbolType == SymbolType.Futures;
 
-        public bool ReduceOnlyMode { get; set; }
         public bool MarkPriceMode { get; set; }
         public bool InEditQuantityMode { get; set; }
 
@@ -290,6 +293,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Controls
             // A double click on the prices centres the ladder on the market again.
             this.priceColumn.DoubleClickAction = this.ResetScale;
             this.Renderers.Add(this.priceColumn);
+            var keys = this.NativeControl as IModifierKeys;
+            this.Renderers.Add(this.bidColumn = new ScalperSizeIndicator(true, this.GeneralSettings, this.model, keys, this.VisualTradingController, this, this, this.window));
+            this.Renderers.Add(this.askColumn = new ScalperSizeIndicator(false, this.GeneralSettings, this.model, keys, this.VisualTradingController, this, this, this.window));
         }
 
         /// <summary>The price column takes the middle third, the bid side is left of it, the ask side right.</summary>
@@ -297,11 +303,11 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Controls
         {
             base.LayoutRenderers();
             int third = this.Bounds.Width / 3;
-            this.priceColumn.Rectangle = new Rectangle(third, this.TopMargin, this.Bounds.Width - 2 * third, Math.Max(0, this.Bounds.Height - this.TopMargin));
+            int height = Math.Max(0, this.Bounds.Height - this.TopMargin);
+            this.priceColumn.Rectangle = new Rectangle(third, this.TopMargin, this.Bounds.Width - 2 * third, height);
+            this.bidColumn.Rectangle = new Rectangle(0, this.TopMargin, third, height);
+            this.askColumn.Rectangle = new Rectangle(this.priceColumn.Rectangle.Right, this.TopMargin, this.Bounds.Width - this.priceColumn.Rectangle.Right, height);
         }
-
-        /// <summary>The side of the book at that x (buy left of the prices, sell right of them), or null on the prices.</summary>
-        private Side? SideAt(int x) => x < this.priceColumn.Rectangle.Left ? Side.Buy : x >= this.priceColumn.Rectangle.Right ? Side.Sell : null;
 
         protected override double VwapPrice => this.VWAPValue;
 
@@ -311,47 +317,42 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Controls
             this.positionState.PositionPrice = position == null ? double.NaN : position.Symbol.RoundPriceToTickSize(position.OpenPrice);
             this.positionState.PositionSide = position?.Side ?? Side.Buy;
             base.InstanceOnTimer1BackgrEvent();
+            // The size columns that show orders one by one get them.
+            this.model?.UpdateDetailedLevels();
         }
 
-        public override void Draw(Graphics graphics)
-        {
-            base.Draw(graphics);
-            var symbol = this.Symbol;
-            if (symbol == null)
-                return;
-            var font = this.DefaultFont ?? Resources.Fonts.Regular9F;
-            using var text = new SolidBrush(Application.Instance.Themes.SelectedTheme.PrimaryTextColor);
-            int y = this.TopMargin;
-            foreach (var row in this.Rows)
-            {
-                if (row.BidSize > 0)
-                    graphics.DrawString(symbol.FormatQuantity(row.BidSize), font, text, 3, y);
-                if (row.AskSize > 0)
-                    graphics.DrawString(symbol.FormatQuantity(row.AskSize), font, text, this.priceColumn.Rectangle.Right + 3, y);
-                y += RowHeight;
-            }
-        }
-
-        /// <summary>The mouse over a side marks the price that a click would trade at (on the price column's row).</summary>
+        /// <summary>The price column marks the row that a click on the size column under the mouse would trade at.</summary>
         protected override void ProcessMouseMove(ScalperMouseNativeEventArgs e)
         {
-            double price = this.SideAt(e.X) != null && this.IsTradingAllowed && !this.IsMouseTradingLocked ? e.Price : double.NaN;
-            if (!price.Equals(this.mouseOrderState.MouseOnPrice))
-            {
-                this.mouseOrderState.MouseOnPrice = price;
-                this.RedrawBuffer();
-            }
             base.ProcessMouseMove(e);
+            this.MarkMouseOrderPrice();
         }
 
-        /// <summary>A left click on a side places a limit order at the row's price (buy on the bid side, sell on the ask side).</summary>
+        protected override void ProcessMouseLeave(EventArgs e)
+        {
+            base.ProcessMouseLeave(e);
+            this.MarkMouseOrderPrice();
+        }
+
+        private void MarkMouseOrderPrice()
+        {
+            var column = new[] { this.bidColumn, this.askColumn }.FirstOrDefault(c => !double.IsNaN(c.MouseOnPrice) && c.IsMouseTraidingOn);
+            double price = column?.MouseOnPrice ?? double.NaN;
+            if (price.Equals(this.mouseOrderState.MouseOnPrice))
+                return;
+            this.mouseOrderState.MouseOnPrice = price;
+            if (column != null)
+                this.mouseOrderState.NewOrderRectanglePen = column.NewOrderRectanglePen;
+            this.RedrawBuffer();
+        }
+
+        /// <summary>A right press on a size column closes the positions at its row's price (the column takes it); elsewhere
+        /// it asks for the context menu.</summary>
         protected override void ProcessMouseDown(ScalperMouseNativeEventArgs e)
         {
+            if (e.Button == NativeMouseButtons.Right && this.RendererAt(e.Location) is ScalperSizeIndicator column && column.ProcessMouseDown(e))
+                return;
             base.ProcessMouseDown(e);
-            var row = this.RowAt(e.Y);
-            var side = this.SideAt(e.X);
-            if (row != null && side != null && e.Button == NativeMouseButtons.Left && this.IsTradingAllowed && !this.IsMouseTradingLocked)
-                this.PlaceOrder(side.Value, OrderTypeBehavior.Limit, row.Price);
         }
 
         public Point PointToScreen(int x, int y) => this.NativeControl.PointToScreen(x, y);

@@ -3,7 +3,7 @@
 // settlement).
 namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Model
 {
-    public class ScalperDataItemBase
+    public partial class ScalperDataItemBase
     {
         public double Price { get; set; }
         public ScalperDataItemType Type { get; set; }

@@ -4,5 +4,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper
     public static class Column_Id
     {
         public const string Scalper_TradeData = nameof(Scalper_TradeData);
+        public const string Scalper_BidSize = nameof(Scalper_BidSize);
+        public const string Scalper_AskSize = nameof(Scalper_AskSize);
     }
 }
