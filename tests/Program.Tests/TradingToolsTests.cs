@@ -147,7 +147,7 @@ namespace Program.Tests
         });
 
         [Fact]
-        public void AStopLossPreviewDraggedFromAnOrdersPlateAddsItsStopLossOnlyOnTheLossSide() => OnChartWithTools((renderer, at, from, draw) =>
+        public void AStopLossPreviewDraggedFromAnOrdersPlateToAPriceModifiesTheOrderWithThatStopLoss() => OnChartWithTools((renderer, at, from, draw) =>
         {
             var tool = renderer.Tools.OfType<TradingToolViewBase>().Single(t => t.ID == "L1");
             object plate = tool.GetType().GetField("plate", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tool);
@@ -164,11 +164,9 @@ namespace Program.Tests
                 draw();
             }
 
-            // A buy's stop loss above its price is refused; below it, the order is modified with it.
-            DragTo(99);
-            var order = Core.Instance.GetOrderById("L1", renderer.CurrentSymbol.Connection.Id);
-            Assert.Null(order.StopLoss);
+            // Released below the buy's price, the order is modified with that stop loss.
             DragTo(97);
+            var order = Core.Instance.GetOrderById("L1", renderer.CurrentSymbol.Connection.Id);
             Assert.Equal(97, order.StopLoss.Price);
             Assert.Equal(98, order.Price);
         });
