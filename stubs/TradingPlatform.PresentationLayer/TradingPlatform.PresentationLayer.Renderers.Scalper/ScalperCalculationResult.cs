@@ -7,7 +7,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper
     public class ScalperCalculationResult
     {
         public ScalperCalculationType Type { get; set; }
-        public Brush FontBrush { get; set; }
+        public SolidBrush FontBrush { get; set; }
         public Brush CellBrush { get; set; }
         public Pen BracketPen { get; set; }
     }

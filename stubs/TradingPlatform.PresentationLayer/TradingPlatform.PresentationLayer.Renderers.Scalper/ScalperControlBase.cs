@@ -34,11 +34,13 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper
         {
             this.VisualTradingController = visualTradingController;
             this.FormattedValueProvider = formattedValueProvider;
+            this.GeneralSettings.FormattedValueProvider = formattedValueProvider;
             this.canvas = new BufferedGraphic(this.Draw, base.Refresh, native.DisposeImage, native.IsDisplayed, BufferedGraphicRequiredThreadType.RenderingThread);
             native.MouseDownNative += e => this.ProcessMouseDown(this.ArgsOf(e));
             native.MouseMoveNative += e => this.ProcessMouseMove(this.ArgsOf(e));
             native.MouseUpNative += e => this.ProcessMouseUp(this.ArgsOf(e));
             native.MouseEnterNative += e => this.ProcessMouseEnter(EventArgs.Empty);
+            native.MouseLeaveNative += e => this.ProcessMouseLeave(EventArgs.Empty);
         }
 
         public IGetOrderParameters VisualTradingController { get; }
@@ -159,6 +161,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper
             {
                 this.model.Tick_HeightPixel = RowHeight;
                 this.model.Scrolled = this.Scroll;
+                this.model.Control = this;
             }
             this.InitRenderers();
             this.initialized = true;
@@ -275,6 +278,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper
         public override void Dispose()
         {
             this.Symbol = null;
+            foreach (var column in this.Renderers.OfType<ScalperIndicatorBase>())
+                column.Dispose();
             this.canvas.Dispose();
         }
 
