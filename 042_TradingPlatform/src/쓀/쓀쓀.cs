@@ -36,7 +36,7 @@ namespace 쓀
         /// <summary>Its plate in the colour of its state (on, under the mouse, off), then its other parts.</summary>
         protected override void Paint(Graphics graphics)
         {
-            this.DrawPlate(graphics, this.IsActive ? this.activeColor : this.hovered ? this.hoverColor : this.backColor, this.textColor);
+            this.DrawPlate(graphics, this.ClientRectangle, this.Text, this.IsActive ? this.activeColor : this.hovered ? this.hoverColor : this.backColor, this.textColor);
             this.DrawParts(graphics);
         }
 

@@ -44,13 +44,14 @@ namespace 쓀
         /// <summary>Its plate for a text of the size, from the point (x, y).</summary>
         protected virtual Rectangle Place(Size textSize, int x, int y) => new Rectangle(x, y, textSize.Width + 8, textSize.Height + 4);
 
-        protected virtual void Paint(Graphics graphics) => this.DrawPlate(graphics, this.backColor, this.textColor);
+        protected virtual void Paint(Graphics graphics) => this.DrawPlate(graphics, this.ClientRectangle, this.Text, this.backColor, this.textColor);
 
-        protected void DrawPlate(Graphics graphics, Color back, Color text)
+        /// <summary>A plate at the rectangle with the text on it, in the colours.</summary>
+        protected void DrawPlate(Graphics graphics, Rectangle rectangle, string text, Color back, Color fore)
         {
             using var brush = new SolidBrush(back);
             using var format = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
-            DrawHelper.DrawRoundedRectangle(graphics, this.ClientRectangle, 2, this.Text ?? string.Empty, brush, text, null, false, format, Control.DefaultFont, false, false, 0);
+            DrawHelper.DrawRoundedRectangle(graphics, rectangle, 2, text ?? string.Empty, brush, fore, null, false, format, Control.DefaultFont, false, false, 0);
         }
     }
 }

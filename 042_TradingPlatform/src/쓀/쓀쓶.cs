@@ -34,14 +34,8 @@ namespace 쓀
             var button = this.ClientRectangle;
             this.minus = new Rectangle(button.Right + 2, button.Y, button.Height, button.Height);
             this.plus = new Rectangle(this.minus.Right + 2, button.Y, button.Height, button.Height);
-            var text = this.Text;
-            foreach (var (rectangle, sign) in new[] { (this.minus, "-"), (this.plus, "+") })
-            {
-                this.ClientRectangle = rectangle;
-                this.Text = sign;
-                this.DrawPlate(graphics, this.backColor, this.textColor);
-            }
-            this.Text = text;
+            this.DrawPlate(graphics, this.minus, "-", this.backColor, this.textColor);
+            this.DrawPlate(graphics, this.plus, "+", this.backColor, this.textColor);
             this.ClientRectangle = Rectangle.Union(button, this.plus);
         }
 
