@@ -20,6 +20,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         private Color labelBackColor;
         private Pen linePen;
         private Brush labelBrush;
+        private Brush markerBackBrush;
+        private Brush markerFontBrush;
 
         public PriceLevelItem(string name, string text, string label)
         {
@@ -59,9 +61,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         public Brush LabelBrush => this.labelBrush ??= new SolidBrush(this.labelBackColor);
 
-        public Brush MarkerBackBrush => new SolidBrush(this.line.Color);
+        public Brush MarkerBackBrush => this.markerBackBrush ??= new SolidBrush(this.line.Color);
 
-        public Brush MarkerFontBrush => new SolidBrush(this.LabelFontColor);
+        public Brush MarkerFontBrush => this.markerFontBrush ??= new SolidBrush(this.LabelFontColor);
 
         private string Text { get; set; }
 
@@ -87,6 +89,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             this.labelBackColor = backColor;
             this.linePen = null;
             this.labelBrush = null;
+            this.markerBackBrush = null;
+            this.markerFontBrush = null;
         }
 
         public IList<SettingItem> Settings
