@@ -23,7 +23,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             _ => new ToolView(drawing),
         };
 
-        public bool ProcessMouseDown(ChartMouseNativeEventArgs e)
+        public override bool ProcessMouseDown(ChartMouseNativeEventArgs e)
         {
             if (this.ProcessToolbarClick(e))
                 return true;
