@@ -36,12 +36,7 @@ namespace Program.Tests
         /// the markers), and the row of a price in its main window.</summary>
         private static (Chart Chart, Func<Bitmap> Paint, Func<double, int> Y) SpreadChart(QuotingVendor vendor, HistoryAggregation aggregation)
         {
-            var chart = new Chart();
-            chart.Model.Symbol = Connect(vendor);
-            chart.Model.Aggregation = aggregation;
-            chart.RefreshChart();
-            chart.ToEnd();
-            chart.windowsContainer.LayoutWindows();
+            var chart = ChartAtEnd(vendor, new Chart { Model = { Aggregation = aggregation } });
             var window = chart.MainWindow;
             return (chart, () =>
             {
