@@ -28,11 +28,11 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Indicators
 
         public override string ColumnId => this.bids ? Column_Id.Scalper_BidSize : Column_Id.Scalper_AskSize;
 
-        /// <summary>The book's size at the row's price on the column's side (0: none).</summary>
+        /// <summary>The book's size at the row's price on the column's side (0: none), as the control's row holds it.</summary>
         protected override double GetItemValue(ScalperDataItemBase dataItem)
         {
-            var symbol = this.DomModel.Symbol;
-            return symbol == null ? 0 : this.DomModel.Levels(this.bids).Where(l => symbol.RoundPriceToTickSize(l.Price) == dataItem.Price).Sum(l => l.Size);
+            var row = this.DomModel.Control.Rows.FirstOrDefault(r => r.Price == dataItem.Price);
+            return row == null ? 0 : this.bids ? row.BidSize : row.AskSize;
         }
 
         protected override (double max, double min) GetMaxMinValues()
