@@ -2,7 +2,6 @@
 // through its corners' screen places and, when its data is filled, its area in the fill colour.
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using System.Linq;
 using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart
@@ -24,9 +23,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         {
             if (this.screenPoints.Length < 2)
                 return;
-            int left = this.screenPoints.Min(p => p[0]), right = this.screenPoints.Max(p => p[0]);
-            int top = this.screenPoints.Min(p => p[1]), bottom = this.screenPoints.Max(p => p[1]);
-            var rectangle = new Rectangle(left, top, right - left, bottom - top);
+            var rectangle = this.ScreenBounds();
             if (this.dataCacheTool is FillableDataCacheTool fillable && fillable.fill)
             {
                 using var brush = new SolidBrush(fillable.FillColor);

@@ -29,9 +29,16 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         {
             if (this.screenPoints.Length == 0)
                 return false;
+            var bounds = this.ScreenBounds();
+            return x >= bounds.Left && x <= bounds.Right && y >= bounds.Top && y <= bounds.Bottom;
+        }
+
+        /// <summary>The bounds of its points' screen places (it has at least one).</summary>
+        protected Rectangle ScreenBounds()
+        {
             int left = this.screenPoints.Min(p => p[0]), right = this.screenPoints.Max(p => p[0]);
             int top = this.screenPoints.Min(p => p[1]), bottom = this.screenPoints.Max(p => p[1]);
-            return x >= left && x <= right && y >= top && y <= bottom;
+            return Rectangle.FromLTRB(left, top, right, bottom);
         }
 
         /// <summary>Takes all its points' screen places in the window (time to the bar's column, price to its row).</summary>
