@@ -26,12 +26,13 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         internal void FindDateSeparators(CashItem cashItem, Period period)
         {
             this.Period = period;
-            for (int i = 0; i < this.Count; i++)
+            DateTime? previous = this.Count > 0 && this[0].BarIndex > 0
+                ? Core.Instance.TimeUtils.ConvertFromUTCToSelectedTimeZone(cashItem[cashItem.Count - this[0].BarIndex].TimeLeft) : null;
+            foreach (var item in this)
             {
-                var item = this[i];
-                var previous = i > 0 ? this[i - 1].HistoryItem : item.BarIndex > 0 ? cashItem[cashItem.Count - item.BarIndex] : null;
-                item.DateSeparatorType = previous == null ? DateSeparatorType.None
-                    : this.SeparatorBetween(Core.Instance.TimeUtils.ConvertFromUTCToSelectedTimeZone(previous.TimeLeft), item.DateTime);
+                var time = item.DateTime;
+                item.DateSeparatorType = previous == null ? DateSeparatorType.None : this.SeparatorBetween(previous.Value, time);
+                previous = time;
             }
         }
 
