@@ -327,12 +327,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper
         {
             var theme = Application.Instance.Themes.SelectedTheme;
             graphics.Clear(theme.MiddleBackColor);
-            var symbol = this.symbol;
-            var font = this.DefaultFont ?? Resources.Fonts.Regular9F;
-            using var text = new SolidBrush(theme.PrimaryTextColor);
-            if (symbol == null)
+            if (this.symbol == null)
             {
-                graphics.DrawString(this.NoDataGlyph ?? string.Empty, font, text, 3, 3);
+                using var text = new SolidBrush(theme.PrimaryTextColor);
+                graphics.DrawString(this.NoDataGlyph ?? string.Empty, this.DefaultFont ?? Resources.Fonts.Regular9F, text, 3, 3);
                 return;
             }
             foreach (var renderer in this.Renderers.Where(r => r.Visible).ToList())
