@@ -58,7 +58,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                     view.SelectTool();
                 else
                     view.ResetSelection();
-                view.쓐쓜.CurrentState = view == hit ? SelectionState.Selected : SelectionState.None;
             }
             this.ShowToolbar(hit);
             return hit != null;

@@ -1,5 +1,5 @@
 // Stand-in for the trading platform's API: a drawing tool as drawn on the chart, over its drawing's data: shown or not,
-// selected by the user or not.
+// selected by the user or not (its selection state).
 namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
     public partial class ToolView
@@ -8,7 +8,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         public readonly DataCacheTool dataCacheTool;
 
-        public bool Selected { get; private set; }
+        public bool Selected => this.쓐쓜.CurrentState == SelectionState.Selected;
 
         public bool Visible { get; set; } = true;
 
@@ -16,8 +16,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         public ChartToolElement ToolElement { get; } = new ChartToolElement();
 
-        public void SelectTool() => this.Selected = true;
+        public void SelectTool() => this.쓐쓜.CurrentState = SelectionState.Selected;
 
-        public void ResetSelection() => this.Selected = false;
+        public void ResetSelection() => this.쓐쓜.CurrentState = SelectionState.None;
     }
 }
