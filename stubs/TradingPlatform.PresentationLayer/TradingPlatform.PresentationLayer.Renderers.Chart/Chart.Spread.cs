@@ -1,6 +1,7 @@
 // Stand-in for the trading platform's API: the chart's spread renderer (042's: the bid, ask and last price lines and
 // their markers on the price scale), drawn in its main window after its bars; the quotes of the chart's symbol, which
-// it takes (their bid and ask are what the renderer shows) and is redrawn at; and the chart's paint of its main window:
+// it takes (their bid and ask are what the renderer shows) and is redrawn at, with its trades and marks (each handed to
+// the chart's alert lines, Chart.AlertLines.cs); and the chart's paint of its main window:
 // its renderers bottom first, handed the chart's symbol and main series, then its price scale beside the window (as wide
 // as the prices it shows) with the price markers that they handed it.
 using System;
@@ -17,19 +18,31 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         public ChartSpreadRenderer SpreadRenderer => this.spreadRenderer ??= new ChartSpreadRenderer(this);
 
-        /// <summary>Takes the symbol's quotes (none: null) instead of the former symbol's.</summary>
+        /// <summary>Takes the symbol's quotes, trades and marks (none: null) instead of the former symbol's.</summary>
         private void TakeQuotes(Symbol symbol)
         {
             if (this.quotedSymbol == symbol)
                 return;
             if (this.quotedSymbol != null)
+            {
                 this.quotedSymbol.NewQuote -= this.OnQuote;
+                this.quotedSymbol.NewLast -= this.AlertLinesLast;
+                this.quotedSymbol.NewMark -= this.AlertLinesMark;
+            }
             this.quotedSymbol = symbol;
             if (symbol != null)
+            {
                 symbol.NewQuote += this.OnQuote;
+                symbol.NewLast += this.AlertLinesLast;
+                symbol.NewMark += this.AlertLinesMark;
+            }
         }
 
-        private void OnQuote(Symbol symbol, Quote quote) => this.RedrawBuffer();
+        private void OnQuote(Symbol symbol, Quote quote)
+        {
+            this.AlertsToolsCache?.ProcessQuote(symbol, quote);
+            this.RedrawBuffer();
+        }
 
         public void Paint(Graphics gr)
         {
