@@ -39,12 +39,14 @@ namespace Program.Tests
             return (window, panel, DomOf(window));
         }
 
+        /// <summary>The top of the price's row in the control.</summary>
+        private static int RowTop(DOMControl dom, double price) => dom.TopMargin + dom.Rows.ToList().FindIndex(r => r.Price == price) * ScalperControlBase.RowHeight;
+
         private static void Click(DOMControl dom, double price, bool bidSide)
         {
-            int index = dom.Rows.ToList().FindIndex(r => r.Price == price);
             var control = (RenderingNativeControl)dom.NativeControl;
             int x = bidSide ? 5 : control.Size.Width - 5;
-            control.RaiseMouseDown(new NativeMouseEventArgs(NativeMouseButtons.Left, 1, x, dom.TopMargin + index * ScalperControlBase.RowHeight + 1, 0));
+            control.RaiseMouseDown(new NativeMouseEventArgs(NativeMouseButtons.Left, 1, x, RowTop(dom, price) + 1, 0));
         }
 
         private Order[] WorkingOrders(double price) => Core.Instance.Orders.Where(o => o.Connection == this.f.Connection && o.Price == price).ToArray();
@@ -76,7 +78,7 @@ namespace Program.Tests
 
             // The bid size column (042's quantity column) frames the row under the mouse in the buy colour.
             var control = (RenderingNativeControl)dom.NativeControl;
-            int y = dom.TopMargin + dom.Rows.ToList().FindIndex(r => r.Price == 98.5) * ScalperControlBase.RowHeight;
+            int y = RowTop(dom, 98.5);
             control.RaiseMouseMove(new NativeMouseEventArgs(NativeMouseButtons.None, 0, 5, y + 5, 0));
             Assert.Equal(Application.Instance.Themes.SelectedTheme.BuyColor.ToArgb(), control.GetImage().GetPixel(1, y + 1).ToArgb());
 
@@ -106,7 +108,7 @@ namespace Program.Tests
             var (window, panel, dom) = this.OpenOnSymbol();
             var control = (RenderingNativeControl)dom.NativeControl;
             var theme = Application.Instance.Themes.SelectedTheme;
-            int x = control.Size.Width / 3 + 2, y = dom.TopMargin + dom.Rows.ToList().FindIndex(r => r.Price == 98.5) * ScalperControlBase.RowHeight + 2;
+            int x = control.Size.Width / 3 + 2, y = RowTop(dom, 98.5) + 2;
             Assert.Equal(theme.PrimaryBackColor.ToArgb(), control.GetImage().GetPixel(x, y).ToArgb());
 
             control.RaiseMouseMove(new NativeMouseEventArgs(NativeMouseButtons.None, 0, x, y, 0));
