@@ -123,7 +123,7 @@ namespace Program.Tests
         });
 
         [Fact]
-        public void AnOrdersPlateShowsItsQuantityAndDescriptionAndAPressOnItsGlyphCollapsesItsTexts() => OnChartWithTools((renderer, at, from, draw) =>
+        public void AnOrdersPlateShowsItsQuantityAndDescriptionAndAPressOnItsGlyphOnTheChartCollapsesItsTexts() => OnChartWithTools((renderer, at, from, draw) =>
         {
             var tool = renderer.Tools.OfType<TradingToolViewBase>().Single(t => t.ID == "L1");
             object plate = tool.GetType().GetField("plate", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tool);
@@ -134,14 +134,14 @@ namespace Program.Tests
             Assert.Contains("Buy", description.Text);
             Assert.True(quantity.IsVisible && description.IsVisible);
 
-            renderer.ProcessMouseDown(at(5, from));
-            renderer.ProcessMouseUp(at(5, from));
+            renderer.Chart.ProcessMouseDown(at(5, from));
+            renderer.Chart.ProcessMouseUp(at(5, from));
             Assert.True(tool.Collapsed);
             Assert.False(quantity.IsVisible || description.IsVisible);
 
             draw();
-            renderer.ProcessMouseDown(at(5, from));
-            renderer.ProcessMouseUp(at(5, from));
+            renderer.Chart.ProcessMouseDown(at(5, from));
+            renderer.Chart.ProcessMouseUp(at(5, from));
             Assert.False(tool.Collapsed);
             Assert.True(quantity.IsVisible && description.IsVisible);
         });

@@ -1,6 +1,9 @@
 // Stand-in for the trading platform's API: the chart's mouse: a press, a move and a release over it are told to its
-// listeners (a release is a click) and handed to its drawings (placing a new drawing's points, selecting one).
+// listeners (a release is a click) and handed to the renderers of its main window, the top one first, until one takes
+// it (its drawings place a new drawing's points or select one, its trading tools drag an order's plate or line); a
+// renderer that asks for a redraw gets one.
 using System;
+using System.Linq;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
@@ -15,15 +18,29 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         public void ProcessMouseDown(ChartMouseNativeEventArgs e)
         {
             this.MouseDown?.Invoke(this, e);
-            this.ToolsRenderer.ProcessMouseDown(e);
+            this.HandToRenderers(e, r => r.ProcessMouseDown(e));
         }
 
         public void ProcessMouseMove(ChartMouseNativeEventArgs e)
         {
             this.lastMouseMoveArgs = e;
             this.MouseMove?.Invoke(this, e);
+            this.HandToRenderers(e, r => r.ProcessMouseMove(e));
         }
 
-        public void ProcessMouseUp(ChartMouseNativeEventArgs e) => this.MouseClick?.Invoke(this, e);
+        public void ProcessMouseUp(ChartMouseNativeEventArgs e)
+        {
+            this.MouseClick?.Invoke(this, e);
+            this.HandToRenderers(e, r => r.ProcessMouseUp(e));
+        }
+
+        private void HandToRenderers(ChartMouseNativeEventArgs e, Func<ChartBaseRenderer, bool> process)
+        {
+            foreach (var renderer in Enumerable.Reverse(this.MainWindow.Renderers))
+                if (renderer != null && process(renderer))
+                    break;
+            if (e.NeedRedraw)
+                this.RedrawBuffer();
+        }
     }
 }
