@@ -285,7 +285,7 @@ namespace Program.Tests
                 WaitUntilCopying(bot);
                 Assert.Equal(TradingOperationResultStatus.Success, Core.Instance.PlaceOrder(new PlaceOrderRequestParameters { Symbol = Core.Instance.Symbols.Single(s => s.Connection == connection), Account = bot.Account, Side = Side.Buy, Quantity = 2, OrderTypeId = OrderType.Market }).Status);
                 Assert.True(SpinWait.SpinUntil(() => broker.Position("F1") == 1 && broker.Position("F2") == 3, TimeSpan.FromSeconds(10)));
-                Assert.True(SpinWait.SpinUntil(() => logs.RowsArray.Any(r => r.item.DataObject is LocalCopyTradingLoggerEvent { ConnectionName: "CopyPanel" }), TimeSpan.FromSeconds(10)));
+                Assert.True(SpinWait.SpinUntil(() => { lock (logs.RowsArray) return logs.RowsArray.Any(r => r.item.DataObject is LocalCopyTradingLoggerEvent { ConnectionName: "CopyPanel" }); }, TimeSpan.FromSeconds(10)));
             }
             finally
             {

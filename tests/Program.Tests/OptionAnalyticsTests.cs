@@ -395,7 +395,7 @@ namespace Program.Tests
                 Assert.Equal(legs, strategy.Requests.Count);
                 screen.Close();
                 toolbar.Items.Single(i => i.Text == OptionAnalyticsConstants.PLUGIN_TOOLBAR_REMOVE_ALL.ToUpper()).Click();
-                Assert.True(SpinWait.SpinUntil(() => positionsPanel.PositionsTable.RowsArray.Count(r => r.item is OptionAnalyticsPanel.InnerRenderers.Items.PaperGroupRendererItem) == 0, TimeSpan.FromSeconds(5)));
+                Assert.True(SpinWait.SpinUntil(() => { lock (positionsPanel.PositionsTable.RowsArray) return positionsPanel.PositionsTable.RowsArray.Count(r => r.item is OptionAnalyticsPanel.InnerRenderers.Items.PaperGroupRendererItem) == 0; }, TimeSpan.FromSeconds(5)));
 
                 // "Add underlier" adds a paper order of the underlier, shown as its row.
                 toolbar.Items.Single(i => i.Text == OptionAnalyticsConstants.PLUGIN_TOOLBAR_ADD_UNDERLIER.ToUpper()).Click();
@@ -404,7 +404,7 @@ namespace Program.Tests
 
                 // "Remove all" takes it out again.
                 toolbar.Items.Single(i => i.Text == OptionAnalyticsConstants.PLUGIN_TOOLBAR_REMOVE_ALL.ToUpper()).Click();
-                Assert.True(SpinWait.SpinUntil(() => positionsPanel.PositionsTable.RowsArray.Count(r => r.item is OptionAnalyticsPanel.InnerRenderers.Items.PaperGroupRendererItem) == 0, TimeSpan.FromSeconds(5)));
+                Assert.True(SpinWait.SpinUntil(() => { lock (positionsPanel.PositionsTable.RowsArray) return positionsPanel.PositionsTable.RowsArray.Count(r => r.item is OptionAnalyticsPanel.InnerRenderers.Items.PaperGroupRendererItem) == 0; }, TimeSpan.FromSeconds(5)));
             }
             finally
             {
@@ -461,7 +461,7 @@ namespace Program.Tests
 
                 // A position opened on the underlier's call is listed; "Close all positions" closes it.
                 vendor.Push(new MessageOpenPosition("OA-C100") { PositionId = "P1", AccountId = "A1", Side = Side.Buy, Quantity = 2, OpenPrice = 5 });
-                Assert.True(SpinWait.SpinUntil(() => positionsPanel.PositionsTable.RowsArray.Any(r => r.item is OptionAnalyticsPanel.InnerRenderers.Items.RealGroupRendererItem), TimeSpan.FromSeconds(5)));
+                Assert.True(SpinWait.SpinUntil(() => { lock (positionsPanel.PositionsTable.RowsArray) return positionsPanel.PositionsTable.RowsArray.Any(r => r.item is OptionAnalyticsPanel.InnerRenderers.Items.RealGroupRendererItem); }, TimeSpan.FromSeconds(5)));
                 var position = Assert.Single(positionsPanel.PositionsTable.RowsArray.Select(r => r.item).OfType<OptionAnalyticsPanel.InnerRenderers.Items.RealGroupRendererItem>());
                 Assert.Equal("P1", ((Position)position.DataObject).Id);
                 Button(OptionAnalyticsConstants.PLUGIN_TOOLBAR_CLOSE_ALL_POSITIONS).Click();
@@ -478,7 +478,7 @@ namespace Program.Tests
                 Button(OptionAnalyticsConstants.PLUGIN_TOOLBAR_PLACE_ALL).Click();
                 Assert.True(SpinWait.SpinUntil(() => { lock (vendor.Placed) return vendor.Placed.Count == 1; }, TimeSpan.FromSeconds(5)));
                 Assert.Equal((underlier, Side.Buy, 1.0, OrderType.Market), (vendor.Placed[0].Symbol, vendor.Placed[0].Side, vendor.Placed[0].Quantity, vendor.Placed[0].OrderTypeId));
-                Assert.True(SpinWait.SpinUntil(() => !positionsPanel.PositionsTable.RowsArray.Any(r => r.item is OptionAnalyticsPanel.InnerRenderers.Items.PaperGroupRendererItem), TimeSpan.FromSeconds(5)));
+                Assert.True(SpinWait.SpinUntil(() => { lock (positionsPanel.PositionsTable.RowsArray) return !positionsPanel.PositionsTable.RowsArray.Any(r => r.item is OptionAnalyticsPanel.InnerRenderers.Items.PaperGroupRendererItem); }, TimeSpan.FromSeconds(5)));
             }
             finally
             {
@@ -545,7 +545,7 @@ namespace Program.Tests
 
                 // A dropped option becomes a row: a buy of one lot, priced at the ask.
                 panel.OnDragDrop(new NativeDragEventArgs(new object[] { new DraggedSymbol { CurrentSymbol = call } }));
-                Assert.True(SpinWait.SpinUntil(() => panel.PositionsTable.RowsArray.Any(r => r.item is OptionAnalyticsPanelItem), TimeSpan.FromSeconds(5)));
+                Assert.True(SpinWait.SpinUntil(() => { lock (panel.PositionsTable.RowsArray) return panel.PositionsTable.RowsArray.Any(r => r.item is OptionAnalyticsPanelItem); }, TimeSpan.FromSeconds(5)));
                 var row = panel.PositionsTable.RowsArray.Select(r => r.item).OfType<OptionAnalyticsPanelItem>().Single();
                 Assert.Equal(("OA-C100", Side.Buy, 1.0, 5.1), ((string)Cell(row, OptionAnalyticsPanelColumnCodes.Symbol), row.Request.Side, row.Request.TradingQuantity, row.Request.Price));
 
