@@ -74,7 +74,7 @@ namespace HistoryExporterPlugin
 			taskItems = new List<ExportTaskViewController>();
 			removeCompletedButton = new ButtonViewController(Window.Browser, "pExportButtonRemoveCompletedTask");
 			removeCompletedButton.Initialize();
-			removeCompletedButton.Click += OnOpenNewTaskClick;
+			removeCompletedButton.Click += OnRemoveCompletedClick;
 			openFolderButton = new ButtonViewController(Window.Browser, "pExportButtonCheckFolder");
 			openFolderButton.Initialize();
 			openFolderButton.Click += OnOpenFolderClick;
@@ -132,7 +132,7 @@ namespace HistoryExporterPlugin
 		/// </summary>
 		public override void Dispose()
 		{
-			removeCompletedButton.Click -= OnOpenNewTaskClick;
+			removeCompletedButton.Click -= OnRemoveCompletedClick;
 			removeCompletedButton.Dispose();
 			openFolderButton.Click -= OnOpenFolderClick;
 			openFolderButton.Dispose();
@@ -181,6 +181,15 @@ namespace HistoryExporterPlugin
 		private void OnTaskStateChanged(HistoryTaskStateEnum state) => UpdateButtons();
 
 		private void OnOpenNewTaskClick(object? sender, EventArgs e) => OpenHistoryRequest();
+
+		private void OnRemoveCompletedClick(object? sender, EventArgs e)
+		{
+			foreach (var item in taskItems.Where(static item => item.HistoryTask.TaskState == HistoryTaskStateEnum.Ended).ToList())
+			{
+				Window.Browser.UpdateHtml(item.ElementId, HtmlAction.Delete, string.Empty);
+				OnTaskItemRemoveRequested(item);
+			}
+		}
 
 		private void OnOpenFolderClick(object? sender, EventArgs e)
 		{

@@ -175,7 +175,9 @@ namespace PlatformHost
             var metaData = (VendorMetaData)type.GetMethod("GetVendorMetaData", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static, Type.EmptyTypes).Invoke(null, null);
             Core.Instance.Connections.RegisterVendor(metaData, () => (Vendor)Activator.CreateInstance(type));
             var info = Core.Instance.Connections.ConnectionsInfo.First(i => i.VendorName == metaData.VendorName);
-            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = info.Name, VendorName = info.VendorName, IconPath = info.IconPath });
+            // The platform connects the connection that it lists; another of the vendor (a second server) is a copy of it.
+            var connection = Core.Instance.Connections.CreateConnection(Core.Instance.Connections.All.Any(c => c.Info == info)
+                ? new ConnectionInfo { Name = info.Name, VendorName = info.VendorName, IconPath = info.IconPath } : info);
             foreach (var (key, value) in settings)
             {
                 var item = Flatten(connection.Info.Settings).FirstOrDefault(i => i.Name == key) ?? throw new ArgumentException($"No setting named '{key}'");

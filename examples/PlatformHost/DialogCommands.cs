@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Settings.OTP;
+using TradingPlatform.PresentationLayer.Exporting;
 using TradingPlatform.PresentationLayer.Plugins;
 
 namespace PlatformHost
@@ -21,7 +22,7 @@ namespace PlatformHost
 
         /// <summary>
         /// dialog &lt;name&gt; then, in order: parameters (key=value, where the value is text, int:N, bool:B, list:a,b,
-        /// action, action&lt;Type&gt;, renamable:Name, items:key=value;..., otp, textsetting:Name=Value, settingsof:PLUGIN, tools:KEY, datepicker:Format, filtermenu:value,...; a message box's box.Property=value), general settings (setting=key:value), the file that the platform's file dialogs give (file=PATH),
+        /// action, action&lt;Type&gt;, renamable:Name, items:key=value;..., otp, textsetting:Name=Value, settingsof:PLUGIN, exportof:PLUGIN, tools:KEY, datepicker:Format, filtermenu:value,...; a message box's box.Property=value), general settings (setting=key:value), the file that the platform's file dialogs give (file=PATH),
         /// licences=connect, and user actions (click=id, input=id:text, event=id:event[:arg], key=NativeKey, wait=seconds of the UI loop, menu=text of an item of the context menu the platform shows).
         /// </summary>
         public static int Dialog(ModuleRegistry registry, string[] args)
@@ -44,7 +45,8 @@ namespace PlatformHost
             // A message box is opened with its MessageBoxParameters (box.Property=value).
             var parameters = args.Any(a => a.StartsWith("box.")) ? new MessageBoxParameters { Callback = result => Console.WriteLine($"callback({result})") } : new PluginParameters();
             var actions = new List<(string Name, string Value)>();
-            Application.Instance.CommandSent += command => Console.WriteLine($"command: {command.GetType().Name}{(command is ApplicationCommandPlaySound s ? " " + s.SoundName : command is ApplicationCommandOpenPlugin o ? " " + o.Name : string.Empty)}");
+            Application.Instance.CommandSent += command => Console.WriteLine($"command: {command.GetType().Name}{(command is ApplicationCommandPlaySound s ? " " + s.SoundName : command is ApplicationCommandOpenPlugin o ? " " + o.Name
+                : command is ApplicationCommandExport e ? $" {e.ExporterName} {e.exporterParams.FilePath}: {e.exporterParams.exporterData.Columns.Count} columns, {e.exporterParams.exporterData.Rows.Count} rows" : string.Empty)}");
             foreach (string arg in args.Skip(1))
             {
                 int i = arg.IndexOf('=');
@@ -119,11 +121,15 @@ namespace PlatformHost
                     window.Plugin.OnDragDrop(new NativeDragEventArgs(new object[] { new DraggedSymbol { CurrentSymbol = Core.Instance.Symbols.First(s => s.Name == value) } }));
                     break;
                 case "menu":
-                    // an item (by its text) of the context menu that the platform shows for the plug-in
-                    Application.Instance.ContextMenu?.Items.FirstOrDefault(i => i.Text == Resolve(pluginType, value))?.Click();
+                    // an item (by its text, also in a sub-menu) of the context menu that the platform shows for the plug-in
+                    // (or its window shows)
+                    MenuItems((Application.Instance.ContextMenu ?? window.ContextMenu)?.Items).FirstOrDefault(i => i.Text == Resolve(pluginType, value))?.Click();
                     break;
             }
         }
+
+        private static IEnumerable<NativeMenuItem> MenuItems(IEnumerable<NativeMenuItem> items) =>
+            (items ?? Enumerable.Empty<NativeMenuItem>()).SelectMany(i => MenuItems(i.Items).Prepend(i));
 
         /// <summary>"@Getter" gives what the plug-in module's string getter of that name returns ("@Getter+text" adds the
         /// text to it); other text stays.</summary>
@@ -182,6 +188,9 @@ namespace PlatformHost
                 case "settingsof":
                     // the settings of a plug-in opened by its name, as the platform hands them to its settings screen
                     return new PluginSettingsMerger(NativeWindow.Open(Application.Instance.FindPlugin(rest), null).Plugin);
+                case "exportof":
+                    // the data of a plug-in opened by its name, as the platform's export menu hands it to its export screen
+                    return typeof(Plugin).GetMethod("GetExportData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(NativeWindow.Open(Application.Instance.FindPlugin(rest), null).Plugin, null);
                 case "tools":
                     // the platform's plug-in list as the control center hands it to its side bar, each marked with the custom
                     // property named (the key that the side bar reads is its own; the modules' GetInfo keys are hidden strings)

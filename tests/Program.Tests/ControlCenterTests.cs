@@ -34,11 +34,7 @@ namespace Program.Tests
             return sent;
         }
 
-        private static NativeWindow OpenMainBar()
-        {
-            Application.Instance.ActiveWorkspace.Name ??= "Workspace1";
-            return Open<MainBar>();
-        }
+        private static NativeWindow OpenMainBar() => Open<MainBar>();
 
         [Fact]
         public void TheWorkspaceMenuListsTheWorkspacesAndSwitchesToOne()

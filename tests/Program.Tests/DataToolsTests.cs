@@ -75,9 +75,11 @@ namespace Program.Tests
         private static NativeWindow OpenRollover(Connection connection)
         {
             var window = Open<RolloverScreen>();
-            Assert.Equal(S("NoSelectedConnectionsError"), window.Browser.ViewControllers.OfType<TradingPlatform.PresentationLayer.Plugins.ViewControllers.LabelViewController>().First(c => c.ElementId == "error").Text);
+            var error = window.Browser.ViewControllers.OfType<TradingPlatform.PresentationLayer.Plugins.ViewControllers.LabelViewController>().First(c => c.ElementId == "error");
+            Assert.Equal(S("NoSelectedConnectionsError"), error.Text);
             Click(window, "selectedConnections");
             window.ContextMenu.Items.Single(i => i.Tag == connection).Click();
+            Assert.True(string.IsNullOrEmpty(error.Text));
             return window;
         }
 

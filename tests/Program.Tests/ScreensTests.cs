@@ -327,7 +327,6 @@ namespace Program.Tests
         [Fact]
         public void BackupManagerBacksTheSettingsUpIntoTheChosenFileAfterItsStepsAndComesBack()
         {
-            Application.Instance.Settings.SetSettingValue(SettingKeys.BackupSettings_BackupHistoricalSymbols, false);
             Application.Instance.OpenFileDialog = (name, filter, folder) => "/tmp/backups/chosen.zip";
             var window = Open<BackupManager>();
             string welcome = S<BackupManager>("쒽");
@@ -367,7 +366,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void HistoryExportWritesTheChosenHistoryIntoACsvFileAndCountsTheEndedTasks()
+        public void HistoryExportWritesTheChosenHistoryIntoACsvFileCountsTheEndedTasksAndRemovesThem()
         {
             FilesHelper.HistoryExportDefaultFolderPath = System.IO.Directory.CreateTempSubdirectory("export").FullName;
             var symbol = Symbols("ESZ6").Single();
@@ -395,6 +394,11 @@ namespace Program.Tests
             string[] lines = System.IO.File.ReadAllLines(file);
             Assert.Equal(S<HistoryExport>("BarHeader"), lines[0]);
             Assert.Equal(new[] { "100", "101", "102" }, lines.Skip(1).Select(l => l.Split(S<HistoryExport>("Separator"))[0]));
+
+            // "Remove completed" drops the ended task and its row.
+            Click(window, "pExportButtonRemoveCompletedTask");
+            Assert.Empty(window.Browser.ViewControllers.OfType<TemplateViewController>());
+            Assert.True(window.Browser["pExportListNoTasks"].Visible);
         }
 
         /// <summary>An object with settings in visual groups (and one outside them), a default and saved templates.</summary>

@@ -93,7 +93,8 @@ namespace Program.Tests
             var symbol = ScreensTests.Symbols(name + "Z6", "OTHER" + name)[0];
             var chart = Tool("Chart", PluginGroup.Trading, forSymbols: true);
             Application.Instance.RegisterPlugin(typeof(SymbolTool));
-            var tool = new PluginInfo { Name = SymbolTool.Name, Title = "Symbol tool", ShortName = "ST", CustomProperties = new Dictionary<string, object> { ["HiddenCreationButton"] = true, ["SupportSymbols"] = true } };
+            // A tool whose GetInfo gives no title (as many modules' do).
+            var tool = new PluginInfo { Name = SymbolTool.Name, ShortName = "ST", CustomProperties = new Dictionary<string, object> { ["HiddenCreationButton"] = true, ["SupportSymbols"] = true } };
 
             // Opened in search mode with the text: each connected connection is searched on a worker thread.
             var window = OpenSideBar(new List<IPluginInfoBase> { chart, tool }, name.ToLowerInvariant() + "z");

@@ -220,14 +220,15 @@ namespace FuturesRolloverScreen
             switch (menuItem.Checked)
             {
                 case true:
-                    // Adding or removing in place does not raise PropertyChanged for
-                    // SelectedConnections, so the error text is not refreshed by these changes.
+                    // Adding or removing in place raises no PropertyChanged for
+                    // SelectedConnections, so the error text is refreshed here.
                     SelectedConnections.Add(connection);
                     break;
                 case false:
                     SelectedConnections.Remove(connection);
                     break;
             }
+            UpdateErrorText();
         }
 
         private void Rollover(object parameter)

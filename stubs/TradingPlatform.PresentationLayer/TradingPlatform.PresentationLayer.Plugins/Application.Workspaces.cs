@@ -1,5 +1,5 @@
-// Stand-in for the trading platform's API: the platform's workspaces: the one that its windows open in (the active one)
-// and those that the run adds (their commands go to the host).
+// Stand-in for the trading platform's API: the platform's workspaces: the one that its windows open in (the active one,
+// named as the platform names a first workspace) and those that the run adds (their commands go to the host).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -16,7 +16,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
                 lock (this.workspaces)
                 {
                     if (this.workspaces.Count == 0)
-                        this.workspaces.Add(new Workspace(this) { IsActive = true });
+                        this.workspaces.Add(new Workspace(this) { Name = "Workspace1", IsActive = true });
                     return this.workspaces.ToArray();
                 }
             }

@@ -1,5 +1,6 @@
 // Stand-in for the trading platform's API: the general settings that the platform always holds, at their defaults
-// (volumes in full, also on the order flow surface, quantities in units, no data delay limit) until the user changes them.
+// (volumes in full, also on the order flow surface, quantities in units, no data delay limit, backups without the
+// historical symbols' cache) until the user changes them.
 using TradingPlatform.BusinessLayer.Configurations;
 
 namespace TradingPlatform.PresentationLayer.Plugins
@@ -12,6 +13,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
             this.SetSettingValue(AbbreviationsKeys.DisplayLots, false);
             this.SetSettingValue(AbbreviationsKeys.DataLatencyTimeOutId, 0);
             this.SetSettingValue("SurfaceAbbreviateVolumes", false);
+            this.SetSettingValue(SettingKeys.BackupSettings_BackupHistoricalSymbols, false);
         }
     }
 }

@@ -175,6 +175,16 @@ namespace TradingPlatform.PresentationLayer.Plugins
                     foreach (var row in ladder.Rows.Where(r => r.BidSize > 0 || r.AskSize > 0 || r.Volume > 0))
                         output.WriteLine($"  | bid {row.BidSize} | {ladder.Symbol.FormatPrice(row.Price)} | ask {row.AskSize} | volume {row.Volume}");
             }
+            if (this.ContextMenu != null)
+                DescribeMenu(output, this.ContextMenu.Items, "Context menu:", "  ");
+        }
+
+        /// <summary>A context menu's items (checked ones marked), each item's sub-items an indent deeper.</summary>
+        private static void DescribeMenu(TextWriter output, IEnumerable<NativeMenuItem> items, string title, string indent)
+        {
+            output.WriteLine(title);
+            foreach (var item in items.Where(i => i is not NativeMenuSeparator))
+                DescribeMenu(output, item.Items ?? new List<NativeMenuItem>(), $"{indent}{item.Text}{(item.Checked ? " (checked)" : string.Empty)}", indent + "  ");
         }
 
         /// <summary>A tree's shown nodes, a level deeper per indent (a collapsed node's children aren't shown).</summary>

@@ -1,5 +1,5 @@
-// Stand-in for the trading platform's API: a plug-in's info as the platform lists it: its localized title (its name when it
-// has no title), whether the user made it a favourite, its short name (its title when it has none), its order (sort
+// Stand-in for the trading platform's API: a plug-in's info as the platform lists it: its title and localized title (its name
+// when it has no title), whether the user made it a favourite, its short name (its title when it has none), its order (sort
 // index, then title).
 using System;
 using System.Collections.Generic;
@@ -9,6 +9,8 @@ namespace TradingPlatform.PresentationLayer.Plugins
     public partial class PluginInfo : IPluginInfoBase, IComparable
     {
         public bool IsFavorite { get; set; }
+
+        string IPluginInfoBase.Title => this.Title ?? this.Name;
 
         string IPluginInfoBase.LocalizedTitle => loc._(this.Title ?? this.Name);
 
