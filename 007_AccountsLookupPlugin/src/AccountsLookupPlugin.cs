@@ -417,9 +417,9 @@ public class AccountsLookupPlugin : Plugin
             }
             else
             {
-                // With no account selected, Enter picks the first leaf node that is not a pin
-                // group, so typing a search and pressing Enter chooses the top match.
-                var flattenedNodes = LookUpTree.AllNodes.Where(node => !node.HasChildNodes && node.Tag?.ToString() != StringTable.RecentPinTag() && node.Tag?.ToString() != StringTable.FavoritesPinTag());
+                // With no account selected, Enter picks the first account leaf, so typing a
+                // search and pressing Enter chooses the top match.
+                var flattenedNodes = LookUpTree.AllNodes.Where(node => !node.HasChildNodes && node.Tag is Account);
                 if (flattenedNodes.Count() >= 1)
                 {
                     ev.Handled = ProcessEnterKey(flattenedNodes.FirstOrDefault()?.Tag as Account);

@@ -111,6 +111,12 @@ namespace Program.Tests
 
             window.Browser.RaiseEvent(Id<DealTicketDetails>("CloseButtonId"), "click");
             Assert.True(window.IsClosed);
+
+            // a plain-text ticket: its text is what Copy puts on the clipboard
+            window = NativeWindow.Open(typeof(DealTicketDetails), new PluginParameters().Add(Id<DealTicketDetails>("ItemsParam"), "Filled 1.5 at 1.1"));
+            window.Browser.RaiseEvent(Id<DealTicketDetails>("CopyButtonId"), "click");
+            Assert.True(SpinWait.SpinUntil(() => window.ClipboardManager.Text != null, 5000));
+            Assert.Equal("Filled 1.5 at 1.1", window.ClipboardManager.Text);
         }
 
         [Fact]
@@ -219,7 +225,11 @@ namespace Program.Tests
                 .Add(Id<RenameTemplate>("ParamCallback"), new Action<IRenamable>(done.Add))
                 .Add(Id<RenameTemplate>("ParamLists"), new List<string> { "First", "Second" });
 
-            var window = NativeWindow.Open(typeof(RenameTemplate), Parameters());
+            // with no lists the dialog is short: the radio and list blocks hide; with lists they show
+            var window = NativeWindow.Open(typeof(RenameTemplate), Parameters().Add(Id<RenameTemplate>("ParamLists"), null));
+            Assert.False(window.Browser[Id<RenameTemplate>("ListsBlockId")].Visible);
+            window = NativeWindow.Open(typeof(RenameTemplate), Parameters());
+            Assert.True(window.Browser[Id<RenameTemplate>("ListsBlockId")].Visible);
             Type(window, Id<RenameTemplate>("NameControlId"), "Taken");
             window.Browser.RaiseEvent(Id<RenameTemplate>("OkButtonId"), "click");
             Assert.False(window.IsClosed);

@@ -77,6 +77,11 @@ namespace Program.Tests
                 var tree = TreeOf(window);
                 Assert.Equal(new[] { "A-1", "A-2" }, ConnectionNode(tree, first).Nodes.Select(n => n.Text));
 
+                // A search with no match leaves nothing to pick: Enter keeps the lookup open.
+                window.Browser.RaiseEvent(S<AccountsLookup>("SearchInputId"), S<AccountsLookup>("SearchEventType"), "zzz");
+                window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Enter));
+                Assert.False(window.IsClosed);
+
                 // The search narrows every connection's accounts; a connection with none left says so.
                 window.Browser.RaiseEvent(S<AccountsLookup>("SearchInputId"), S<AccountsLookup>("SearchEventType"), "b-1");
                 Assert.Null(Assert.Single(ConnectionNode(tree, first).Nodes).Tag);

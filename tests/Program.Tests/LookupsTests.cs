@@ -125,7 +125,8 @@ namespace Program.Tests
         {
             string vendorName = "favourite " + Guid.NewGuid().ToString("N");
             var info = new ConnectionInfo { Name = vendorName, VendorName = vendorName, IsFavourite = true };
-            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = vendorName, GetDefaultConnections = () => new List<ConnectionInfo> { info } }, () => new FavouriteVendor());
+            var other = new ConnectionInfo { Name = vendorName + " 2", VendorName = vendorName, IsFavourite = true };
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = vendorName, GetDefaultConnections = () => new List<ConnectionInfo> { info, other } }, () => new FavouriteVendor());
             int starChanges = 0;
             var window = Open<ConnectionsSelector>(new PluginParameters(S<ConnectionsSelector>("UpdateFavoriteStateKey"), new Action(() => starChanges++)));
             var row = window.Browser.ViewControllers.OfType<FavoriteConnectionViewController>().Single(c => c.ConnectionInfo == info);
@@ -146,6 +147,13 @@ namespace Program.Tests
             window.Browser.RaiseEvent(row.ElementId + "_star", "click");
             Assert.False(info.IsFavourite);
             Assert.Equal(1, starChanges);
+
+            // with two favourites, a click on a row opens its own connection alone
+            var opened = new List<ApplicationCommand>();
+            Application.Instance.CommandSent += opened.Add;
+            window.Browser.RaiseEvent(row.ElementId, "click");
+            Application.Instance.CommandSent -= opened.Add;
+            Assert.Same(info, ((ApplicationCommandOpenPlugin)Assert.Single(opened)).Parameters[S<ConnectionsSelector>("ConnectionDataKey")]);
         }
 
         private sealed class FavouriteVendor : Vendor

@@ -68,6 +68,9 @@ namespace Program.Tests
                 return (double)Get(values[0], "Value") == 101 && Math.Abs((double)Get(values[2], "Value") - 1) < 1e-9;
             });
             SyteNoFixture.WaitFor(() => ((ICollection)Get(cell, "Bars")).Count > 0);
+            // the page got the cell (the script that the board sends it names the cell) and the title counts it
+            Assert.Contains(Get(cell, "Id").ToString(), window.Browser[string.Empty].Values["Show"]);
+            Assert.Equal("Title (1)", window.Title);
 
             CellMenu(window, (Guid)Get(cell, "Id")).Items[1].Click();
             Assert.Empty(Cells(window));

@@ -107,8 +107,8 @@ public sealed class DealTicketDetailInfoPlugin : Plugin
                 this.Window.Browser.UpdateHtml(StringTable.RowIdPrefix() + i.ToString() + StringTable.ValueSuffix(), HtmlAction.SetInnerHtml, Items[i].FormattedValue);
                 sb.Append($"{Items[i].Key}{StringTable.Separator()}{Items[i].FormattedValue}{StringTable.LineEnd()}");
             }
-            // Copy text is only replaced when a list or an empty summary string arrives; otherwise
-            // the previous copy text stays.
+            // Copy text is only replaced when a list or a summary string arrives; otherwise the
+            // previous copy text stays.
             this.copySource = sb.ToString();
             this.Window.Browser.UpdateHtml(StringTable.PanelElementId(), HtmlAction.RemoveClass, StringTable.HiddenClass());
         }
@@ -117,12 +117,13 @@ public sealed class DealTicketDetailInfoPlugin : Plugin
             string Text = args?.GetParam(StringTable.ItemsParam()) as string;
             if (Text != null)
             {
-                // Only an empty string is replaced by the caption and copied; a non-empty summary
-                // is displayed but not stored as copy text.
+                // Only an empty string is replaced by the caption; the summary shown is the copy
+                // text.
                 if (string.IsNullOrEmpty(Text))
                 {
-                    this.copySource = Text = txt;
+                    Text = txt;
                 }
+                this.copySource = Text;
                 this.Window.Browser.UpdateHtml(StringTable.DetailsSummaryElementId(), HtmlAction.SetInnerHtml, Text);
                 // Hides the row panel so only the summary text shows.
                 this.Window.Browser.UpdateHtml(StringTable.PanelElementId(), HtmlAction.AddClass, StringTable.HiddenClass());

@@ -52,12 +52,17 @@ namespace TradingPlatform.PresentationLayer.Plugins
                 foreach (string cls in (text ?? string.Empty).Split(' ', StringSplitOptions.RemoveEmptyEntries))
                     state.Classes.Add(cls);
             }
-            else if (name == "Hide" && bool.TryParse(text, out bool hide))
-                state.Visible = !hide;
+            else if (name == "Hide" && bool.TryParse(text, out bool shown))
+                state.Visible = shown;
             else if (name.StartsWith("Hide") || name is "Invisible")
                 state.Visible = false;
             else if (name.StartsWith("Show") || name is "Visible" or "SetVisible" or "SetVisibility")
+            {
                 state.Visible = name.StartsWith("Show") || !string.Equals(text, "false", StringComparison.OrdinalIgnoreCase);
+                // what the page is given with it (a script, a display value) is kept as the last value of that action
+                if (name == "Show" && !string.IsNullOrEmpty(text))
+                    state.Values[name] = text;
+            }
             else if (name is "Clear" or "Empty" or "Erase" or "removeChildren")
                 state.Values.Clear();
             else

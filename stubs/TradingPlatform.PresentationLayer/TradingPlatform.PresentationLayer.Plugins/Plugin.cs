@@ -35,8 +35,11 @@ namespace TradingPlatform.PresentationLayer.Plugins
         {
         }
 
+        /// <summary>The platform's tick: it reads again a title part that asks to be kept up to date (Enabled).</summary>
         public virtual void OnAsyncTimer()
         {
+            if (this.CustomPluginTitle?.UpdateType == ICustomPluginTitleUpdateType.Enabled)
+                this.UpdateTitle();
         }
 
         public virtual void OnThemeChanged()
