@@ -59,6 +59,17 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ADailyTopicAloneSubscribesTheSymbolAndGetsItsDayBar()
+        {
+            this.Send(new RtdMessageDataConnect { TopicId = 6, SymbolName = "ESZ6", ConnectionName = this.connectionName, FieldName = "Open" });
+            Assert.True(double.IsNaN(this.Next<double>(6)));
+            Assert.True(this.vendor.Subscribed.Wait(10000));
+
+            this.vendor.Push(new DayBar("ESZ6", DateTime.UtcNow) { Open = 5001.5 });
+            Assert.Equal(5001.5, this.Next<double>(6));
+        }
+
+        [Fact]
         public void ALevelTopicShowsThatLevelOfTheAggregatedBook()
         {
             this.Send(new RtdMessageDataConnect { TopicId = 3, SymbolName = "ESZ6", ConnectionName = this.connectionName, FieldName = "AskLevelSize", Level = 1 });

@@ -55,8 +55,8 @@ namespace TradingPlatform.BusinessLayer
 
         public event SymbolQuoteHandler NewQuote
         {
-            add { if (this.AddHandler(ref this.newQuote, value)) this.Subscribe(SubscribeQuoteType.Quote, true); }
-            remove { if (this.RemoveHandler(ref this.newQuote, value)) this.Subscribe(SubscribeQuoteType.Quote, false); }
+            add { if (this.AddHandler(ref this.newQuote, value) && this.newDayBar == null) this.Subscribe(SubscribeQuoteType.Quote, true); }
+            remove { if (this.RemoveHandler(ref this.newQuote, value) && this.newDayBar == null) this.Subscribe(SubscribeQuoteType.Quote, false); }
         }
 
         public event SymbolLastHandler NewLast
@@ -165,7 +165,7 @@ namespace TradingPlatform.BusinessLayer
             this.Ticks = Keep(dayBar.Ticks, this.Ticks);
             this.Trades = Keep(dayBar.Trades, this.Trades);
             this.QuoteAssetVolume = Keep(dayBar.QuoteAssetVolume, this.QuoteAssetVolume);
-            this.NewDayBar?.Invoke(this, dayBar);
+            this.newDayBar?.Invoke(this, dayBar);
         }
 
         internal void OnLevel2(Level2Quote level2, DOMQuote dom)
