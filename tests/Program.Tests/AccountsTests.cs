@@ -37,7 +37,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void CurrencyExposureShowsTheAccountsPositionsPerCurrencyAndDropsAClosedOne()
+        public void CurrencyExposureShowsTheAccountsPositionsPerCurrencyWithTheirPnLAndDropsAClosedOne()
         {
             this.Buy(2);
             var window = NativeWindow.Open(typeof(CurrencyExposure));
@@ -50,6 +50,9 @@ namespace Program.Tests
             // Buying the symbol pays its quoting currency: the amount is the quantity at the open price, negative.
             var position = this.Positions().Single();
             Assert.Equal(-position.Quantity * position.OpenPrice, (double)row.Cells[1].Value);
+            // The platform keeps the open position's symbol quoted: its gross P/L is priced at the bid.
+            SyteNoFixture.WaitFor(() => { window.Plugin.OnAsyncTimer(); return !double.IsNaN((double)window.Plugin.Table().RowsArray.Single().Cells[2].Value); });
+            Assert.Equal((this.f.Symbol.Bid - position.OpenPrice) * 50 * position.Quantity, (double)window.Plugin.Table().RowsArray.Single().Cells[2].Value);
 
             position.Close();
             SyteNoFixture.WaitFor(() => window.Plugin.Table().RowsArray.Count == 0);

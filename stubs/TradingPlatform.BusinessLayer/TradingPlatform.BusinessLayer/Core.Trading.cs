@@ -191,8 +191,15 @@ namespace TradingPlatform.BusinessLayer
                 }
                 position.Update(message, symbol, account);
             }
+            if (added && symbol != null)
+                symbol.NewQuote += this.KeepPositionQuotes;
             if (added)
                 this.PositionAdded?.Invoke(position);
+        }
+
+        /// <summary>Keeps an open position's symbol subscribed to quotes, which price the position's P/L.</summary>
+        private void KeepPositionQuotes(Symbol symbol, Quote quote)
+        {
         }
 
         internal void RemovePosition(Connection connection, string positionId)
@@ -204,6 +211,8 @@ namespace TradingPlatform.BusinessLayer
                 if (position != null)
                     this.positions.Remove(position);
             }
+            if (position?.Symbol != null)
+                position.Symbol.NewQuote -= this.KeepPositionQuotes;
             if (position != null)
             {
                 this.PositionRemoved?.Invoke(position);
