@@ -36,7 +36,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TableListsTheSignalsFollowsAddedAndWithdrawnOnesAndItsOpenButtonAsksForTheOrderEntry()
+        public void TableListsTheSignalsFollowsAddedAndWithdrawnOnesAndItsOpenAndCloseButtonsAskForTheOrderEntryAndTheDetails()
         {
             var (connection, vendor) = Connect("SignalsDesk");
             var commands = new List<ApplicationCommand>();
@@ -63,6 +63,10 @@ namespace Program.Tests
                     var open = commands.OfType<ApplicationCommandOpenPlugin>().Single(c => c.Name == "BasicOrderEntryWindow");
                     Assert.Equal("NQZ6", open.Parameters.GetValue<TradingSignal>(nameof(TradingSignal)).Ticker);
                 }
+                // Its Close button (column 8) asks for the signal's details screen.
+                Assert.True(table.ClickCellButton(table.RowsArray.Single(r => r.Cells[0].FormattedValue == "NQZ6"), 8));
+                lock (commands)
+                    Assert.Equal("NQZ6", commands.OfType<ApplicationCommandOpenPlugin>().Single(c => c.Name == TradingSignalsPanel.TradingSignalDetailsScreen.GetInfo().Name).Parameters.GetValue<TradingSignal>("signal").Ticker);
             }
             finally
             {

@@ -136,10 +136,10 @@ namespace TradingSignalsPanel
 
             row.cells[8].ReadOnly = false; //Custom Column Cell Close
             row.cells[8].QuickTableEditingInfo = new TableEditingInfo() { ControlType = ControlType.Button };
-            // The Close button is bound to "CloseCommand" and the Open button to
+            // The Close button is bound to "OpenDetailsScreenCommand" and the Open button to
             // "OpenOrderEntryCommand". Each added row creates two bindings, and
             // RemoveRowWithBindings must release them.
-            BindingExtensions.ApplyValue(Bind(row.cells[8].QuickTableEditingInfo, nameof(TableEditingInfo.command), "CloseCommand"));
+            BindingExtensions.ApplyValue(Bind(row.cells[8].QuickTableEditingInfo, nameof(TableEditingInfo.command), "OpenDetailsScreenCommand"));
 
             row.cells[15].ReadOnly = false; //Custom Column Cell Open
             row.cells[15].QuickTableEditingInfo = new TableEditingInfo() { ControlType = ControlType.Button };
