@@ -21,7 +21,9 @@ namespace PlatformHost
 
         /// <summary>
         /// dialog &lt;name&gt; then, in order: parameters (key=value, where the value is text, int:N, bool:B, list:a,b,
-        /// action, action&lt;Type&gt;, renamable:Name, items:key=value;..., otp, textsetting:Name=Value, settingsof:PLUGIN, tools:KEY, datepicker:Format, filtermenu:value,...; a message box's box.Property=value), general settings (setting=key:value), the file that the platform's file dialogs give (file=PATH),
+        /// action, action&lt;Type[,Type...]&gt;, renamable:Name, items:key=value;..., otp, textsetting:Name=Value, intsetting:Name=N, selectorsetting:Name=item,...,
+        /// settingsof:PLUGIN, tools:KEY, datepicker:Format, filtermenu:value,..., numberfilter:Column, datefilter:Column, date:DATE, datetext:FORMAT:DATE,
+        /// page:field=value;... (an event's object), symbols:NAME,..., timezones:ID,..., workspaces:NAME,..., operands:Type=Title,...; a message box's box.Property=value), general settings (setting=key:value), the file that the platform's file dialogs give (file=PATH),
         /// licences=connect, and user actions (click=id, input=id:text, event=id:event[:arg], key=NativeKey, wait=seconds of the UI loop, menu=text of an item of the context menu the platform shows).
         /// </summary>
         public static int Dialog(ModuleRegistry registry, string[] args)
@@ -44,7 +46,7 @@ namespace PlatformHost
             // A message box is opened with its MessageBoxParameters (box.Property=value).
             var parameters = args.Any(a => a.StartsWith("box.")) ? new MessageBoxParameters { Callback = result => Console.WriteLine($"callback({result})") } : new PluginParameters();
             var actions = new List<(string Name, string Value)>();
-            Application.Instance.CommandSent += command => Console.WriteLine($"command: {command.GetType().Name}{(command is ApplicationCommandPlaySound s ? " " + s.SoundName : command is ApplicationCommandOpenPlugin o ? " " + o.Name : string.Empty)}");
+            Application.Instance.CommandSent += command => Console.WriteLine($"command: {command.GetType().Name}{(command is ApplicationCommandPlaySound s ? " " + s.SoundName : command is ApplicationCommandOpenPlugin o ? " " + o.Name : command is ApplicationCommandSetWorkspace w ? " " + w.WorkspaceId : string.Empty)}");
             foreach (string arg in args.Skip(1))
             {
                 int i = arg.IndexOf('=');
@@ -65,6 +67,7 @@ namespace PlatformHost
                     parameters[Resolve(type, key)] = Value(type, value, Console.Out);
             }
 
+            var timeZone = Core.Instance.TimeUtils.SelectedTimeZone;
             var window = NativeWindow.Open(type, parameters);
             // The platform exits by closing its windows in the application's context.
             Application.Instance.CommandSent += command => { if (command is ApplicationCommandExitApplication) window.Close(PluginClosingContext.Application); };
@@ -77,6 +80,8 @@ namespace PlatformHost
             window.Describe(Console.Out);
             foreach (var (message, title) in Application.Instance.Notifications.Errors)
                 Console.WriteLine($"error notification: {message}{(title != null ? " (" + title + ")" : string.Empty)}");
+            if (Core.Instance.TimeUtils.SelectedTimeZone != timeZone)
+                Console.WriteLine("terminal time zone: " + Core.Instance.TimeUtils.SelectedTimeZone);
             if (window.ClipboardManager.Text != null)
                 Console.WriteLine("clipboard: " + window.ClipboardManager.Text);
             return 0;
@@ -106,7 +111,7 @@ namespace PlatformHost
                     window.Browser.RaiseEvent(Resolve(pluginType, parts[0]) + "_value", "change", parts.Length > 1 ? value.Substring(parts[0].Length + 1) : string.Empty);
                     break;
                 case "event":
-                    window.Browser.RaiseEvent(Resolve(pluginType, parts[0]), Resolve(pluginType, parts[1]), parts.Length > 2 ? parts[2] : null);
+                    window.Browser.RaiseEvent(Resolve(pluginType, parts[0]), Resolve(pluginType, parts[1]), parts.Length > 2 ? Value(pluginType, parts[2], Console.Out) : null);
                     break;
                 case "wait":
                     window.Run(TimeSpan.FromSeconds(double.Parse(value, CultureInfo.InvariantCulture)));
@@ -179,6 +184,23 @@ namespace PlatformHost
                         ItemCheckedChanged = item => output.WriteLine($"callback({item.Key} {(item.IsChecked ? "checked" : "unchecked")})"),
                         ClearRequested = () => output.WriteLine("callback(clear)"),
                     };
+                case "numberfilter":
+                    var numbers = new TableNumberFilterMenu { ColumnName = rest };
+                    numbers.ValueChanged = () => output.WriteLine($"callback({numbers.MoreEqualThan} - {numbers.LessThan})");
+                    return numbers;
+                case "datefilter":
+                    var dates = new TableDateFilterMenu { ColumnName = rest };
+                    dates.ValueChanged = () => output.WriteLine($"callback({dates.StartDate:u} - {dates.EndDate:u})");
+                    return dates;
+                case "operands":
+                    // the platform's expression operands of those types, titled as given (Type=Title,...)
+                    return rest.Split(',').Select(o => o.Split('=', 2)).Select(o =>
+                    {
+                        var constructor = FindType(pluginType, o[0]).GetConstructors()[0];
+                        var operand = (TradingPlatform.PresentationLayer.Plugins.CustomActions.Expressions.Operands.CustomOperand)constructor.Invoke(constructor.GetParameters().Select(p => p.HasDefaultValue ? p.DefaultValue : null).ToArray());
+                        operand.Title = o[1];
+                        return operand;
+                    }).ToList();
                 case "settingsof":
                     // the settings of a plug-in opened by its name, as the platform hands them to its settings screen
                     return new PluginSettingsMerger(NativeWindow.Open(Application.Instance.FindPlugin(rest), null).Plugin);
@@ -188,10 +210,34 @@ namespace PlatformHost
                     return Application.Instance.PluginsAndTemplates.Select(info => { info.CustomProperties[rest] = true; return info; }).ToList();
                 case "textsetting":
                     return new SettingItemString(rest.Split('=', 2)[0], rest.Substring(rest.IndexOf('=') + 1));
+                case "intsetting":
+                    return new SettingItemInteger(rest.Split('=', 2)[0], int.Parse(rest.Substring(rest.IndexOf('=') + 1), CultureInfo.InvariantCulture));
+                case "selectorsetting":
+                    // a selector setting over the items given, the first one picked
+                    return new SettingItemSelectorLocalized(rest.Split('=', 2)[0], null, rest.Substring(rest.IndexOf('=') + 1).Split(',').Select(item => new SelectItem(item, item)).ToList());
                 case "alertmonitor":
                     // a new alert monitor's parameters, as the alerts manager's Add menu hands them to the monitor screen
                     return TradingPlatform.PresentationLayer.Plugins.CustomActions.Expressions.Misc.AlertMonitorFactory.Instance.CreateDefaultAlertMonitorParameters(
                         Enum.Parse<TradingPlatform.PresentationLayer.Plugins.Abstractions.CustomActions.AlertMonitorType>(rest));
+                case "date":
+                    return DateTime.Parse(rest, CultureInfo.InvariantCulture);
+                case "datetext":
+                    // a date as the page writes it, in the format given (e.g. the one that a module's getter gives)
+                    return DateTime.Parse(rest.Substring(rest.IndexOf(':') + 1), CultureInfo.InvariantCulture).ToString(Resolve(pluginType, rest.Split(':')[0]), CultureInfo.InvariantCulture);
+                case "page":
+                    // the object that the page hands with an event (its fields as text)
+                    IDictionary<string, object> fields = new System.Dynamic.ExpandoObject();
+                    foreach (var field in rest.Split(';', StringSplitOptions.RemoveEmptyEntries).Select(f => f.Split('=', 2)))
+                        fields[field[0]] = field[1];
+                    return fields;
+                case "symbols":
+                    // the connected connection's symbols of those names
+                    return rest.Split(',').Select(name => Core.Instance.Symbols.FirstOrDefault(s => s.Name == name) ?? throw new ArgumentException($"No symbol named '{name}'")).ToList();
+                case "timezones":
+                    return rest.Split(',').Select(id => id == "UTC" ? new TradingPlatform.BusinessLayer.TimeZone(TimeZoneType.UTC, TimeZoneInfo.Utc) : new TradingPlatform.BusinessLayer.TimeZone(TimeZoneType.TimeZoneInfo, TimeZoneInfo.FindSystemTimeZoneById(id))).ToList();
+                case "workspaces":
+                    // the workspaces by name (the first is the active one), as the control center lists them
+                    return rest.Split(',').Select((name, index) => new WorkspaceManagerItem(name, name, index == 0)).ToList();
                 case "otp":
                     var holder = new OTPHolder();
                     holder.Callback = () => output.WriteLine($"callback(OTPValue={holder.OTPValue ?? "null"})");
@@ -199,7 +245,7 @@ namespace PlatformHost
             }
             if (kind.StartsWith("action<") && kind.EndsWith(">"))
             {
-                var argTypes = kind.Substring(7, kind.Length - 8).Split(',').Select(FindType).ToArray();
+                var argTypes = kind.Substring(7, kind.Length - 8).Split(',').Select(name => FindType(pluginType, name)).ToArray();
                 var print = typeof(DialogCommands).GetMethods(BindingFlags.NonPublic | BindingFlags.Static)
                     .Single(m => m.Name == nameof(Printer) && m.GetGenericArguments().Length == argTypes.Length).MakeGenericMethod(argTypes);
                 return print.Invoke(null, new object[] { output });
@@ -210,17 +256,32 @@ namespace PlatformHost
         private static Action<T> Printer<T>(System.IO.TextWriter output) =>
             value => output.WriteLine($"callback({Describe(value)})");
 
+        private static Action<T1, T2> Printer<T1, T2>(System.IO.TextWriter output) =>
+            (first, second) => output.WriteLine($"callback({Describe(first)}, {Describe(second)})");
+
         private static Action<T1, T2, T3> Printer<T1, T2, T3>(System.IO.TextWriter output) =>
             (first, second, third) => output.WriteLine($"callback({Describe(first)}, {Describe(second)}, {Describe(third)})");
 
-        private static object Describe(object value) => value?.GetType().GetProperty("Name")?.GetValue(value) ?? value;
+        /// <summary>A value as a callback prints it: its name, its items, or the properties of an object that has no text of its own.</summary>
+        private static object Describe(object value, bool properties = true) => value switch
+        {
+            null or string => value,
+            System.Collections.IEnumerable items => string.Join(", ", items.Cast<object>().Select(item => Describe(item, false))),
+            _ when value.GetType().GetProperty("Name") is PropertyInfo name => name.GetValue(value),
+            _ when properties && value.ToString() == value.GetType().ToString() => "{" + string.Join(", ", value.GetType().GetProperties().Select(p => $"{p.Name}={Describe(p.GetValue(value), false)}")) + "}",
+            _ => value,
+        };
 
-        private static Type FindType(string name) => name switch
+        /// <summary>A type by its name: a platform's or the plug-in module's own, or a generic collection of one (IList&lt;Symbol&gt;).</summary>
+        private static Type FindType(Type pluginType, string name) => name switch
         {
             "int" => typeof(int),
             "string" => typeof(string),
             "object" => typeof(object),
-            _ => AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetName().Name.StartsWith("TradingPlatform"))
+            "DateTime" => typeof(DateTime),
+            _ when name.EndsWith('>') => typeof(List<>).Assembly.GetType($"System.Collections.Generic.{name.Substring(0, name.IndexOf('<'))}`1")
+                .MakeGenericType(FindType(pluginType, name.Substring(name.IndexOf('<') + 1).TrimEnd('>'))),
+            _ => AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetName().Name.StartsWith("TradingPlatform")).Prepend(pluginType.Assembly)
                 .SelectMany(a => a.GetTypes()).First(t => t.Name == name),
         };
 

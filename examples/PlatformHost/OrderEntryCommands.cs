@@ -37,7 +37,7 @@ namespace PlatformHost
             }
             var parameters = new PluginParameters();
             foreach (var (key, value) in options.Where(o => o.Key.StartsWith("open.")))
-                parameters[key.Substring(5)] = value switch
+                parameters[DialogCommands.Resolve(type, key.Substring(5))] = value switch
                 {
                     "position" => Core.Instance.Positions.FirstOrDefault(p => p.Symbol == symbol) ?? throw new ArgumentException("No position on the symbol"),
                     "symbol" => symbol,

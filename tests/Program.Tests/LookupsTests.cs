@@ -92,6 +92,29 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void SymbolListManagerHandsTheCallersSymbolsToTheDuplicateListScreen()
+        {
+            var symbols = ScreensTests.Symbols("ESZ6", "NQZ6");
+            Core.Instance.AddSymbolList("duplicate " + Guid.NewGuid().ToString("N"), new List<Symbol>());
+            var window = Open<SymbolListManager>(new PluginParameters(S<SymbolListManager>("SymbolsParameterKey"), symbols));
+            ApplicationCommandOpenPlugin opened = null;
+            Action<ApplicationCommand> record = c => opened = c as ApplicationCommandOpenPlugin ?? opened;
+            Application.Instance.CommandSent += record;
+            try
+            {
+                window.Browser.RaiseEvent(S<SymbolListManager>("DuplicateButtonId"), "click");
+            }
+            finally
+            {
+                Application.Instance.CommandSent -= record;
+            }
+
+            Assert.Equal(S<SymbolListManager>("DuplicateListPluginName"), opened.Name);
+            Assert.Same(symbols, opened.Parameters.GetParam(S<SymbolListManager>("SymbolsParameterKey")));
+            Assert.True(window.IsClosed);
+        }
+
+        [Fact]
         public void FavoriteTimeZonesSetTheClickedZoneAsTheTerminalsAndClose()
         {
             var zones = new List<TradingPlatform.BusinessLayer.TimeZone>
