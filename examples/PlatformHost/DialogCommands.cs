@@ -175,7 +175,7 @@ namespace PlatformHost
                 case "filtermenu":
                     return new TableStringFilterMenu
                     {
-                        Items = rest.Split(',', StringSplitOptions.RemoveEmptyEntries).Select(key => new TableStringFilterMenuItem { Key = key }).ToList(),
+                        Items = rest.Split(',', StringSplitOptions.RemoveEmptyEntries).Select(key => new TableStringFilterMenuItem { Key = key, IsChecked = true }).ToList(),
                         ItemCheckedChanged = item => output.WriteLine($"callback({item.Key} {(item.IsChecked ? "checked" : "unchecked")})"),
                         ClearRequested = () => output.WriteLine("callback(clear)"),
                     };

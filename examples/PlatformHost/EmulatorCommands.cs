@@ -132,8 +132,10 @@ namespace PlatformHost
             Directory.CreateDirectory(folder);
             if (!File.Exists(Path.Combine(folder, "Snapshot.xml")))
                 Serializer.SerializeXML(Path.Combine(folder, "Snapshot.xml"), new IXElementSerialization[] { snapshot });
-            UsersTradesStorage.Create(Path.Combine(folder, "UserTrades.bin")).Dispose();
-            OrdersHistoryStorage.Create(Path.Combine(folder, "OrdersHistory.bin")).Dispose();
+            if (!File.Exists(Path.Combine(folder, "UserTrades.bin")))
+                UsersTradesStorage.Create(Path.Combine(folder, "UserTrades.bin")).Dispose();
+            if (!File.Exists(Path.Combine(folder, "OrdersHistory.bin")))
+                OrdersHistoryStorage.Create(Path.Combine(folder, "OrdersHistory.bin")).Dispose();
 
             // The vendor offers no default connection: the platform makes one when it shows a result.
             var type = registry.Find("vendor", "BacktestResultVendor");

@@ -62,7 +62,7 @@ namespace PlatformHost
                     window.Plugin.Settings = settings;
                 }
                 if (symbolName != null)
-                    window.Plugin.CurrentSymbol = Core.Instance.Symbols.First(x => x.Connection == connection && x.Name == symbolName);
+                    window.Plugin.CurrentSymbol = Core.Instance.Symbols.FirstOrDefault(x => x.Connection == connection && x.Name == symbolName) ?? throw new ArgumentException($"No symbol named '{symbolName}'");
                 if (ranged)
                 {
                     var settings = window.Plugin.Settings;
@@ -94,7 +94,7 @@ namespace PlatformHost
             return taken;
         }
 
-        /// <summary>The value typed in the setting's editor: a selector's item by its value, a date, or the text.</summary>
+        /// <summary>The value typed in the setting's editor: a selector's item by its value, a date, or the text in the setting's own type.</summary>
         private static void SetByUser(SettingItem item, string text)
         {
             item.ValueChangingReason = SettingItemValueChangingReason.UserInput;
@@ -102,6 +102,7 @@ namespace PlatformHost
             {
                 SettingItemSelectorLocalized selector => selector.Items.First(i => Convert.ToString(i.Value, CultureInfo.InvariantCulture) == text),
                 SettingItemDateTime => DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal),
+                _ when item.Value is IConvertible current => Convert.ChangeType(text, current.GetType(), CultureInfo.InvariantCulture),
                 _ => text,
             };
         }

@@ -111,6 +111,23 @@ namespace PlatformHost
                 Core.Instance.Indicators.Register(type, module);
         }
 
+        /// <summary>
+        /// What the platform does with its loggers when it starts: each registered logger is configured on its own folder
+        /// under the platform's logs folder and added to Core's loggers, whose history the event log reads.
+        /// </summary>
+        public List<ILogger> SetUpLoggers()
+        {
+            var loggers = new List<ILogger>();
+            foreach (var offer in this.Offers.Where(o => o.Kind == "logger"))
+            {
+                var logger = (ILogger)Activator.CreateInstance(offer.Type);
+                logger.Configure(new LoggerConfig { LoggerName = offer.Name, OutputFolderPath = Path.Combine(FilesHelper.PathLogsFolder, offer.Name) + Path.DirectorySeparatorChar });
+                Core.Instance.Loggers.Add(logger);
+                loggers.Add(logger);
+            }
+            return loggers;
+        }
+
         private static bool Derives(Type type, string baseName)
         {
             for (var t = type.BaseType; t != null; t = t.BaseType)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 
 namespace PlatformHost
@@ -37,6 +38,13 @@ namespace PlatformHost
         public static int Main(string[] args)
         {
             var registry = ModuleRegistry.Load(AppContext.BaseDirectory);
+            registry.SetUpLoggers();
+            return Run(registry, args);
+        }
+
+        /// <summary>Runs the command asked for; a mistake in its arguments (a name that nothing holds, a missing file) gets the reason.</summary>
+        public static int Run(ModuleRegistry registry, string[] args)
+        {
             string name = args.Length == 0 ? "list" : args[0];
             var command = Commands.FirstOrDefault(c => c.Name == name);
             if (command.Run == null)
@@ -46,7 +54,15 @@ namespace PlatformHost
                     Console.Error.WriteLine("  " + c.Usage);
                 return 2;
             }
-            return command.Run(registry, args.Skip(1).ToArray());
+            try
+            {
+                return command.Run(registry, args.Skip(1).ToArray());
+            }
+            catch (Exception e) when (e is ArgumentException or FileNotFoundException or DirectoryNotFoundException)
+            {
+                Console.Error.WriteLine($"{name}: {e.Message}");
+                return 2;
+            }
         }
     }
 }

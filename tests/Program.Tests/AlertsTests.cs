@@ -158,80 +158,58 @@ namespace Program.Tests
     using TradingPlatform.BusinessLayer;
     using EventLog = global::EventLogPanel.EventLogPanel;
 
-    /// <summary>The event log panel (114) on the platform's log: the history that a logger keeps, and the live entries.</summary>
-    public class EventLogTests
+    /// <summary>The event log panel (114) on the platform's log: the loggers that the start sets up, the history they keep and the live entries.</summary>
+    public class EventLogTests : IClassFixture<SyteNoFixture>
     {
+        private readonly SyteNoFixture f;
+
+        public EventLogTests(SyteNoFixture f) => this.f = f;
+
         [Fact]
-        public void EventLogShowsTheLogsHistoryAndNewEntriesOfTheTypesItsFilterLets()
+        public void EventLogShowsTheConnectionsOrdersAndStrategiesThatThePlatformLogsAsItsFilterLets()
         {
-            var history = new MemoryLogger();
-            Core.Instance.Loggers.Add(history);
-            Core.Instance.Loggers.Log("quotes delayed", LoggingLevel.Error);
-            Core.Instance.Loggers.Log("heartbeat", LoggingLevel.System);
+            FilesHelper.PathLogsFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "event-log-tests-" + Guid.NewGuid().ToString("N"));
+            var registry = new ModuleRegistry();
+            registry.Register(typeof(Log4NetLogger.Application.ApplicationLog4NetLogger).Assembly);
+            registry.Register(typeof(StrategySimpleMovingAverageCross.BolingerBandStrategy).Assembly);
+            var loggers = registry.SetUpLoggers();
+            var refused = this.f.Connect("wrong");
+            refused.Connect();
+            var connection = this.f.Connect("key");
+            Assert.True(connection.Connect().Success);
+            var strategy = ConnectionCommands.CreateStrategy(registry, "BolingerBandStrategy", new Dictionary<string, string>(), connection);
+            var symbol = Core.Instance.Symbols.First(s => s.Connection == connection);
+            Core.Instance.PlaceOrder(new PlaceOrderRequestParameters { Symbol = symbol, Account = Core.Instance.Accounts.First(a => a.Connection == connection), Side = Side.Buy, OrderTypeId = OrderType.Market, Quantity = 1 });
+            strategy.Run();
+            strategy.Stop();
             var window = NativeWindow.Open(typeof(EventLog));
             try
             {
                 var table = window.Plugin.Table();
                 bool Shows(string message) { lock (table.RowsArray) return table.RowsArray.Any(r => r.ToString().Contains(message)); }
-                SyteNoFixture.WaitFor(() => Shows("quotes delayed") && Shows("heartbeat"));
-                Core.Instance.Loggers.Log("order rejected", LoggingLevel.Error);
-                Assert.True(Shows("order rejected"));
+                // Errors only, by default: the refused connection.
+                SyteNoFixture.WaitFor(() => Shows(refused.Name + ": Fail"));
+                Assert.False(Shows(": Connected"));
 
-                // The user unchecks System in the filter pop-up: the range is loaded again without it, and new
-                // system entries stay out.
+                // The user checks System and Trading in the filter: the range is loaded again with the connection's
+                // state, the order and the strategy's states, and new entries of those types come in.
                 var filter = window.RenderingControls.Select(c => c.Renderer).OfType<TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRenderer>()
                     .SelectMany(t => t.Items).Select(i => i.GetType().GetField("FilterMenu")?.GetValue(i)).OfType<TableStringFilterMenu>().Single();
-                var system = filter.Items.Single(i => (LoggingLevel)i.Tag == LoggingLevel.System);
-                system.IsChecked = false;
-                filter.ItemCheckedChanged(system);
-                SyteNoFixture.WaitFor(() => !Shows("heartbeat") && Shows("quotes delayed"));
-                Core.Instance.Loggers.Log("heartbeat again", LoggingLevel.System);
-                Core.Instance.Loggers.Log("disk full", LoggingLevel.Error);
-                Assert.False(Shows("heartbeat again"));
-                Assert.True(Shows("disk full"));
+                foreach (var item in filter.Items.Where(i => (LoggingLevel)i.Tag is LoggingLevel.System or LoggingLevel.Trading))
+                {
+                    item.IsChecked = true;
+                    filter.ItemCheckedChanged(item);
+                }
+                SyteNoFixture.WaitFor(() => Shows(connection.Name + ": Connected") && Shows("PlaceOrder") && Shows(strategy.Name + ": Stopped"));
+                connection.Disconnect();
+                SyteNoFixture.WaitFor(() => Shows(connection.Name + ": Disconnected"));
             }
             finally
             {
                 window.Close();
-                Core.Instance.Loggers.Remove(history);
-            }
-        }
-
-        /// <summary>A logger of the platform that keeps its entries in memory (the history that the panel reads).</summary>
-        private sealed class MemoryLogger : ILogger
-        {
-            private readonly List<LoggerEvent> entries = new List<LoggerEvent>();
-
-            public LoggerScope AllowedScopes => LoggerScope.Logger;
-
-            public void Configure(LoggerConfig loggerConfig)
-            {
-            }
-
-            public void Log(string message, DateTime date, LoggingLevel level = LoggingLevel.Debug, string connection = null)
-            {
-                lock (this.entries)
-                    this.entries.Add(new ApplicationLoggerEvent { Date = date, Type = level, Message = message, ConnectionName = connection });
-            }
-
-            public void Log(string message, Exception exception, DateTime date, LoggingLevel level = LoggingLevel.Error, string connection = null) => this.Log(message, date, level, connection);
-
-            public void Log(Exception exception, DateTime date, LoggingLevel level = LoggingLevel.Error, string connection = null) => this.Log(exception.Message, date, level, connection);
-
-            public void Log(ILoggable loggable, DateTime date, LoggingLevel level = LoggingLevel.Trading, string connection = null) => this.Log(loggable.Message, date, level, connection);
-
-            public List<LoggerEvent> GetHistory(DateTime from, DateTime to)
-            {
-                lock (this.entries)
-                    return this.entries.Where(e => e.Date >= from && e.Date <= to).ToList();
-            }
-
-            public void DeleteLogFilesExcept(DateTime from, DateTime to)
-            {
-            }
-
-            public void Dispose()
-            {
+                connection.Disconnect();
+                foreach (var logger in loggers)
+                    Core.Instance.Loggers.Remove(logger);
             }
         }
     }

@@ -204,7 +204,7 @@ namespace Program.Tests
             var menu = new TableStringFilterMenu
             {
                 ColumnName = "Side",
-                Items = { new TableStringFilterMenuItem { Key = "Buy" }, new TableStringFilterMenuItem { Key = "Sell" } },
+                Items = { new TableStringFilterMenuItem { Key = "Buy", IsChecked = true }, new TableStringFilterMenuItem { Key = "Sell", IsChecked = true } },
                 ItemCheckedChanged = item => changed.Add(item.Key),
                 ClearRequested = () => cleared++,
             };

@@ -231,6 +231,18 @@ namespace Program.Tests
             System.IO.Directory.Delete(folder, true);
             Assert.Equal(1, PlatformHost.PresentationCommands.Open(registry, new[] { "NoSuchPanel" }, output));
         }
+
+        [Fact]
+        public void AMistakeInTheStartsArgumentsGetsTheReason()
+        {
+            var registry = new PlatformHost.ModuleRegistry();
+            registry.Register(typeof(Log4NetLogger.Application.ApplicationLog4NetLogger).Assembly);
+            registry.Register(typeof(SQLiteVolumeAnalysisLocalStorage.SQLiteVolumeAnalysisLocalStorage).Assembly);
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "start-mistakes-" + System.Guid.NewGuid().ToString("N"));
+
+            Assert.Equal(2, PlatformHost.Program.Run(registry, new[] { "log", "NoSuchLogger", folder, "1", "hello" }));
+            Assert.Equal(2, PlatformHost.Program.Run(registry, new[] { "storage", "SQLiteVolumeAnalysisLocalStorage", folder + ".db", System.IO.Path.Combine(folder, "missing.json") }));
+        }
     
         /// <summary>A REST connection that serves a live symbol and a tick-replay symbol.</summary>
         private sealed class ReplaySymbolsVendor : Vendor

@@ -69,12 +69,15 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void WithoutSymbolOrAccountItLogsAnErrorAndTradesNothing()
+        public void WithoutItsAccountItLogsAnErrorAndWhatItsStopThrowsGoesToItsLog()
         {
-            var strategy = this.Create(new() { ["Period"] = nameof(Period.SECOND1) });
+            var strategy = this.Create(new() { ["Symbol"] = SyteNoFixture.Es, ["Period"] = nameof(Period.SECOND1) });
             strategy.Run();
             Assert.Contains(strategy.GetLogs(), l => l.Level == StrategyLoggingLevel.Error);
+            // Its stop reaches the bars that it never loaded: the platform logs what it throws and stops it.
             strategy.Stop();
+            Assert.Contains(strategy.GetLogs(), l => l.Level == StrategyLoggingLevel.Error && l.Message.Contains(nameof(System.NullReferenceException)));
+            Assert.Equal(StrategyState.Stopped, strategy.State);
         }
     }
 }

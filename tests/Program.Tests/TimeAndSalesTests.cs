@@ -92,6 +92,19 @@ namespace Program.Tests
             window.Close();
         }
 
+        [Fact]
+        public void MarketCommandGivesThePanelItsSettingsInTheirOwnTypes()
+        {
+            var registry = new PlatformHost.ModuleRegistry();
+            registry.Register(typeof(SyteNo.SyteNo).Assembly);
+            registry.Register(typeof(TimeAndSalesPanel.TimeAndSalesPanel).Assembly);
+            Assert.Equal(0, PlatformHost.MarketCommands.Run(registry, new[]
+            {
+                "TimeAndSalesPanel", "SyteNo", "Username=demo", "Password=key", "ServerAddress=" + StandInServer.Address(this.f.Server), "AuditAddress=" + this.f.Gateway.Urls.First(),
+                "symbol=" + SyteNoFixture.Es, "seconds=0.1", "panel.AggregateTrades=False", "panel.DataMode=1",
+            }));
+        }
+
         private static Connection ConnectTape(out Symbol symbol, DateTime t0)
         {
             string name = "Tape " + Guid.NewGuid().ToString("N");

@@ -18,6 +18,8 @@ namespace TradingPlatform.BusinessLayer
             this.NewRequest?.Invoke(this, request);
             Core.Instance.OnNewRequest(this, request);
             var result = send();
+            // The platform's log tells of each trading request and its outcome.
+            Core.Instance.Loggers.Log($"{parameters.Type} #{parameters.RequestId}: {result?.Status} {result?.OrderId ?? result?.Message}", result?.Status == TradingOperationResultStatus.Success ? LoggingLevel.Trading : LoggingLevel.Error, this.Name);
             var performed = new PerformedRequestEventArgs(parameters, result);
             this.NewPerformedRequest?.Invoke(this, performed);
             Core.Instance.OnNewPerformedRequest(this, performed);

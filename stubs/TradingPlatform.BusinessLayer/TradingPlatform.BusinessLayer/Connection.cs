@@ -148,7 +148,11 @@ namespace TradingPlatform.BusinessLayer
             if (state == ConnectionState.Connected && previous != state)
                 this.OnConnected();
             if (previous != state)
+            {
+                // The platform's log (its event log) tells of each connection's state, of a failure with its reason.
+                Core.Instance.Loggers.Log(state == ConnectionState.Fail ? $"{this.Name}: {state} {this.LastConnectionResult?.Message}" : $"{this.Name}: {state}", state == ConnectionState.Fail ? LoggingLevel.Error : LoggingLevel.System, this.Name);
                 this.StateChanged?.Invoke(this, new ConnectionStateChangedEventArgs(previous, state) { LastConnectionResult = this.LastConnectionResult });
+            }
         }
 
         public override string ToString() => this.Name;

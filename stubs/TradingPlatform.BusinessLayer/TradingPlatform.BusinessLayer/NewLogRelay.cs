@@ -1,5 +1,6 @@
 // Stand-in for the trading platform's API: a logger that hands each entry logged through the platform to NewLog's
-// listeners as an application log entry (a listener that fails doesn't fail the code that logs); it keeps no history.
+// listeners as an application log entry, as the platform's loggers keep it (the text as its event, an exception's as its
+// message; a listener that fails doesn't fail the code that logs); it keeps no history.
 using System;
 using System.Collections.Generic;
 
@@ -16,10 +17,10 @@ namespace TradingPlatform.BusinessLayer
         }
 
         public void Log(string message, DateTime date, LoggingLevel level = LoggingLevel.Debug, string connection = null) =>
-            this.Raise(new ApplicationLoggerEvent { Date = date, Type = level, Message = message, ConnectionName = connection });
+            this.Raise(new ApplicationLoggerEvent { Date = date, Type = level, Event = message, ConnectionName = connection });
 
         public void Log(string message, Exception exception, DateTime date, LoggingLevel level = LoggingLevel.Error, string connection = null) =>
-            this.Log(message + ": " + exception?.Message, date, level, connection);
+            this.Raise(new ApplicationLoggerEvent { Date = date, Type = level, Event = message, Message = exception?.Message, ConnectionName = connection });
 
         public void Log(Exception exception, DateTime date, LoggingLevel level = LoggingLevel.Error, string connection = null) =>
             this.Log(exception?.Message, date, level, connection);

@@ -1,4 +1,5 @@
-// Stand-in for the trading platform's API: a strategy: the platform creates it, runs and stops it, and reads its metrics and log.
+// Stand-in for the trading platform's API: a strategy: the platform creates it, runs and stops it (what its code throws
+// logged and the strategy stopped), and reads its metrics and log.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,6 +20,7 @@ namespace TradingPlatform.BusinessLayer
             internal set
             {
                 this.state = value;
+                Core.Instance.Loggers.Log($"{this.Name}: {value}", LoggingLevel.System);
                 Core.Instance.Strategies.OnStateChanged(this);
             }
         }
@@ -40,10 +42,10 @@ namespace TradingPlatform.BusinessLayer
             {
                 this.created = true;
                 Core.Instance.Strategies.Add(this);
-                this.OnCreated();
+                this.Call(this.OnCreated);
             }
             this.State = StrategyState.Working;
-            this.OnRun();
+            this.Call(this.OnRun);
         }
 
         public void Stop()
@@ -51,14 +53,14 @@ namespace TradingPlatform.BusinessLayer
             if (this.State != StrategyState.Working)
                 return;
             this.State = StrategyState.Stopping;
-            this.OnStop();
+            this.Call(this.OnStop);
             this.State = StrategyState.Stopped;
         }
 
         public void Remove()
         {
             this.Stop();
-            this.OnRemove();
+            this.Call(this.OnRemove);
             this.State = StrategyState.Removed;
             Core.Instance.Strategies.Remove(this);
         }
@@ -66,6 +68,20 @@ namespace TradingPlatform.BusinessLayer
         public List<StrategyMetric> GetMetrics() => this.OnGetMetrics();
 
         public StrategyLog[] GetLogs() { lock (this.logs) return this.logs.ToArray(); }
+
+        /// <summary>The platform runs a strategy's code so: what it throws goes to the strategy's log, and a working strategy is stopped.</summary>
+        private void Call(Action code)
+        {
+            try
+            {
+                code();
+            }
+            catch (Exception ex)
+            {
+                this.Log($"{ex.GetType().Name}: {ex.Message}", StrategyLoggingLevel.Error);
+                this.Stop();
+            }
+        }
 
         protected void Log(string message, StrategyLoggingLevel level = StrategyLoggingLevel.Info)
         {

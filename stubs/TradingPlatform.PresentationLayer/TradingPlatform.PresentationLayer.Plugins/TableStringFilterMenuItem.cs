@@ -12,7 +12,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
 
         public object Tag { get; set; }
 
-        public bool IsChecked { get; set; } = true;
+        public bool IsChecked { get; set; }
 
         public string ToolTipText { get; set; }
 
