@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Input;
 using LocalCopyTradingPanel;
@@ -106,8 +105,8 @@ namespace PlatformHost
 
         /// <summary>
         /// The bot's symbols mapped as the user maps them: the bot screen's view model, loaded with the bot, opens the symbols
-        /// mapping screen by its symbols command; there a map is added (its add command: the view binds none), its lead
-        /// symbol and the symbol to trade for it picked in the table's lookups, and saved; the bot screen saves the bot.
+        /// mapping screen by its symbols command; there a map is added (its copy exact symbol button), its lead symbol and the
+        /// symbol to trade for it picked in the table's lookups, and saved (its extend found button); the bot screen saves the bot.
         /// </summary>
         private static void MapSymbols(LocalCopyTradingBot bot, string[] symbols)
         {
@@ -117,8 +116,7 @@ namespace PlatformHost
             settings.Load(bot);
             Run(settings, "openSymbolsMappingScreenCommand");
             var screen = Application.Instance.OpenedWindows.Last(w => w.Plugin is LocalCopySymbolsMappingScreen && !w.IsClosed);
-            var mapping = typeof(LocalCopySymbolsMappingScreen).GetField("_viewModel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen.Plugin);
-            Run(mapping, "addCommand");
+            DialogCommands.Act(screen, screen.Plugin.GetType(), "click", "CopyExactSymbolButton");
             var table = screen.Browser.ViewControllers.OfType<TableViewController>().Single();
             var map = table.Columns.OfType<SymbolMapModel>().Single();
             bool Loaded() => !map.IsLoading && table.Rows.OfType<DependencySymbolMapsModel>().All(f => f.Maps.All(m => !m.IsLoading));
@@ -127,7 +125,7 @@ namespace PlatformHost
                 screen.Browser.RaiseEvent(((ViewController)table.GetCell(row, map)).ElementId + Components.SymbolLookup + "_value", "change", name);
             SpinWait.SpinUntil(Loaded, TimeSpan.FromSeconds(10));
             Console.WriteLine($"map: {map}");
-            Run(mapping, "saveCommand");
+            DialogCommands.Act(screen, screen.Plugin.GetType(), "click", "ExtendFoundItemsButton");
             Run(settings, "command");
         }
     }

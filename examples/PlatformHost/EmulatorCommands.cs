@@ -49,8 +49,17 @@ namespace PlatformHost
                 item.DomQuoteGenerationParameters.HistoryType = Enum.Parse<HistoryPlayerSourceType>(source);
                 item.DomQuoteGenerationParameters.ModellingSchema = Enum.Parse<ModellingSchema>(schema);
 
+                // the symbol picked shows its quote first, as it does on the platform's screens: the snapshot takes its day bar
+                using (var quoted = new ManualResetEventSlim())
+                {
+                    SymbolDayBarHandler onDayBar = (_, _) => quoted.Set();
+                    item.Symbol.NewDayBar += onDayBar;
+                    quoted.Wait(TimeSpan.FromSeconds(10));
+                    item.Symbol.NewDayBar -= onDayBar;
+                }
                 var snapshot = SnapshotUtils.PrepareSnapshot(new[] { item }, balance, 1);
-                Console.WriteLine($"snapshot: symbols={string.Join(",", snapshot.SymbolMessages.Select(x => x.Name))} accounts={string.Join(",", snapshot.AccountMessages.Select(a => $"{a.AccountId}={a.Balance}"))}");
+                Console.WriteLine($"snapshot: symbols={string.Join(",", snapshot.SymbolMessages.Select(x => x.Name))} accounts={string.Join(",", snapshot.AccountMessages.Select(a => $"{a.AccountId}={a.Balance}"))}"
+                    + string.Concat(snapshot.DayBars.Select(d => $" day bar {d.SymbolId}: open={d.Open} high={d.High} low={d.Low} change={d.Change}")));
 
                 MarketReplayUtils.CacheHistorySingleFile(new[] { item }, folder, from, to, CancellationToken.None, new Progress());
                 using var stream = File.OpenRead(Path.Combine(folder, "quotes_cache.bin"));

@@ -398,11 +398,10 @@ namespace Program.Tests
                 settings.Dependencies.Single().Account = Find("FOLLOW");
                 Run(settings, "openSymbolsMappingScreenCommand");
                 var screen = Application.Instance.OpenedWindows.Last(w => w.Plugin is LocalCopySymbolsMappingScreen && !w.IsClosed);
-                var mapping = ViewModel<LocalCopyTradingPanelSettingsViewModel>(screen);
 
-                // a map added shows as a column of the table: the user picks its lead symbol and the symbol to trade for it
+                // a map added (copy exact symbol) shows as a column of the table: the user picks its lead symbol and the symbol to trade for it
                 // (by their ids: other tests' connections have symbols of these names)
-                Run(mapping, "addCommand");
+                screen.Browser.RaiseEvent("CopyExactSymbolButton", "click");
                 var table = screen.Browser.ViewControllers.OfType<TableViewController>().Single();
                 var map = table.Columns.OfType<SymbolMapModel>().Single();
                 var follower = table.Rows.OfType<DependencySymbolMapsModel>().Single();
@@ -413,7 +412,7 @@ namespace Program.Tests
                 Pick(table.Rows.ElementAt(1), Symbol("NQZ6").Id);
                 Assert.Equal((Symbol("ESZ6"), Symbol("NQZ6")), (map.ParentSymbol, map.ChildSymbol));
                 Assert.True(SpinWait.SpinUntil(() => !follower.Maps.Single().IsLoading, TimeSpan.FromSeconds(10)));
-                Run(mapping, "saveCommand");
+                screen.Browser.RaiseEvent("ExtendFoundItemsButton", "click");
                 Assert.True(screen.IsClosed);
 
                 // the bot saved and started: the lead's buy of ESZ6 is copied to the follower as NQZ6

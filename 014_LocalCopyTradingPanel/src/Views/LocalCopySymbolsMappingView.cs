@@ -138,6 +138,13 @@ public class LocalCopySymbolsMappingView : BindableView, ILocalizable
 
         Bind(ResetSymbolMappingButtonViewController, ButtonProperties.IsEnabled, SymbolMapViewModelBindProperties.HasCustomizations).ApplyValue();
 
+        // The buttons run the view model's commands: copy exact symbol adds a map of the lead's next symbol to the same
+        // symbol, remove found clears the maps, extend found saves them to the bot, reset drops the changes.
+        Bind(CopyExactSymbolLabelViewController, nameof(ButtonViewController.Command), "addCommand").ApplyValue();
+        Bind(RemoveFoundItemsButtonViewController, nameof(ButtonViewController.Command), "clearAllCommand").ApplyValue();
+        Bind(ExtendFoundItemsButtonViewController, nameof(ButtonViewController.Command), "saveCommand").ApplyValue();
+        Bind(ResetSymbolMappingButtonViewController, nameof(ButtonViewController.Command), "cancelCommand").ApplyValue();
+
         Bind(BindProperties.IsLoading).ApplyValue();
 
         // Copies the model rows into a new collection typed as ITableDataObject. A null source

@@ -264,7 +264,7 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 	public override void Dispose()
 	{
 		// Algorithm and logger are released before Connection is set to null; that setter still
-		// runs ResetConflictingDependencies, which uses Logger.
+		// runs ResetConflictingDependencies, which logs only where the bot has a logger.
 		base.Dispose();
 		DisposeAlgorithm();
 		base.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(OnBotPropertyChanged);
@@ -318,7 +318,7 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 			// Clearing the account drops the dependency from ActiveDependencies, which requires a
 			// non-null account in Real state.
 			obj.Account = null;
-			Logger.LogError(obj.ToString(), a.bd.쒇쓆(), null, a.bd.쒇쓲());
+			Logger?.LogError(obj.ToString(), a.bd.쒇쓆(), null, a.bd.쒇쓲());
 		}
 	}
 
