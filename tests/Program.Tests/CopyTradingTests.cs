@@ -245,6 +245,22 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ADraftBotsFollowerOnTheLeadsAccountIsDroppedWhenTheDraftIsDisposed()
+        {
+            var (connection, _, bot) = Connect("CopySame");
+            try
+            {
+                bot.Dependencies[0].Account = bot.Account;
+                bot.Dispose();   // never started: the bot's check has no log to write to
+                Assert.Null(bot.Dependencies[0].Account);
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
+        }
+
+        [Fact]
         public void PortfolioCopyingKeepsTheFollowersPositionsInStepWithTheLeads()
         {
             var (connection, broker, bot) = Connect("CopyPortfolio");
