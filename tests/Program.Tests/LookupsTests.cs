@@ -92,6 +92,29 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void SymbolListManagerHandsTheCallersSymbolsToTheDuplicateListScreen()
+        {
+            var symbols = ScreensTests.Symbols("ESZ6", "NQZ6");
+            Core.Instance.AddSymbolList("duplicate " + Guid.NewGuid().ToString("N"), new List<Symbol>());
+            var window = Open<SymbolListManager>(new PluginParameters(S<SymbolListManager>("SymbolsParameterKey"), symbols));
+            ApplicationCommandOpenPlugin opened = null;
+            Action<ApplicationCommand> record = c => opened = c as ApplicationCommandOpenPlugin ?? opened;
+            Application.Instance.CommandSent += record;
+            try
+            {
+                window.Browser.RaiseEvent(S<SymbolListManager>("DuplicateButtonId"), "click");
+            }
+            finally
+            {
+                Application.Instance.CommandSent -= record;
+            }
+
+            Assert.Equal(S<SymbolListManager>("DuplicateListPluginName"), opened.Name);
+            Assert.Same(symbols, opened.Parameters.GetParam(S<SymbolListManager>("SymbolsParameterKey")));
+            Assert.True(window.IsClosed);
+        }
+
+        [Fact]
         public void FavoriteTimeZonesSetTheClickedZoneAsTheTerminalsAndClose()
         {
             var zones = new List<TradingPlatform.BusinessLayer.TimeZone>
@@ -125,7 +148,8 @@ namespace Program.Tests
         {
             string vendorName = "favourite " + Guid.NewGuid().ToString("N");
             var info = new ConnectionInfo { Name = vendorName, VendorName = vendorName, IsFavourite = true };
-            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = vendorName, GetDefaultConnections = () => new List<ConnectionInfo> { info } }, () => new FavouriteVendor());
+            var other = new ConnectionInfo { Name = vendorName + " 2", VendorName = vendorName, IsFavourite = true };
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = vendorName, GetDefaultConnections = () => new List<ConnectionInfo> { info, other } }, () => new FavouriteVendor());
             int starChanges = 0;
             var window = Open<ConnectionsSelector>(new PluginParameters(S<ConnectionsSelector>("UpdateFavoriteStateKey"), new Action(() => starChanges++)));
             var row = window.Browser.ViewControllers.OfType<FavoriteConnectionViewController>().Single(c => c.ConnectionInfo == info);
@@ -146,6 +170,13 @@ namespace Program.Tests
             window.Browser.RaiseEvent(row.ElementId + "_star", "click");
             Assert.False(info.IsFavourite);
             Assert.Equal(1, starChanges);
+
+            // with two favourites, a click on a row opens its own connection alone
+            var opened = new List<ApplicationCommand>();
+            Application.Instance.CommandSent += opened.Add;
+            window.Browser.RaiseEvent(row.ElementId, "click");
+            Application.Instance.CommandSent -= opened.Add;
+            Assert.Same(info, ((ApplicationCommandOpenPlugin)Assert.Single(opened)).Parameters[S<ConnectionsSelector>("ConnectionDataKey")]);
         }
 
         private sealed class FavouriteVendor : Vendor
