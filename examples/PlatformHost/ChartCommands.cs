@@ -26,11 +26,13 @@ namespace PlatformHost
             Console.WriteLine($"Saved {Path.GetFullPath(pngFile)}");
         }
 
-        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster png=FILE.png] [mouse=X,Y [info=top]] [alert=PRICE] [levels=DayHigh,PreviousDayHigh,PreviousCloseLine,... png=FILE.png] [highlow=DayHighLow,PreviousDayHighLow,PriceRange] [png=FILE.png] [seconds=N] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles, the DOM surface's snapshots of the book over seconds=N), export them, draw its volume analysis, show a price alert's line the price levels or the day high/low lines";
+        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster png=FILE.png] [mouse=X,Y [info=top]] [alert=PRICE] [levels=DayHigh,PreviousDayHigh,PreviousCloseLine,... png=FILE.png] [highlow=DayHighLow,PreviousDayHighLow,PriceRange] [png=FILE.png] [seconds=N] [key=KEYS press=X,Y move=X,Y release=X,Y ...] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles, the DOM surface's snapshots of the book over seconds=N), export them, draw its volume analysis, show a price alert's line the price levels or the day high/low lines";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
-            var options = PresentationCommands.ParseKeyValues(args.Skip(1));
+            var options = PresentationCommands.ParseKeyValues(args.Skip(1).Where(a => !PresentationCommands.IsUserAction(a)));
+            // the user's part, in order, once the chart shows the symbol (as the dialog command plays it)
+            var actions = args.Skip(1).Where(PresentationCommands.IsUserAction).ToList();
             if (args.Length < 1 || !options.Remove("symbol", out string symbolName))
             {
                 Console.Error.WriteLine("Usage: PlatformHost " + Usage);
@@ -75,6 +77,11 @@ namespace PlatformHost
                 Console.WriteLine($"{symbolName} {chart.Model.Aggregation.Name}: {bars.Count} bars");
                 for (int i = bars.Count - 1; i >= 0; i--)
                     Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0:u} O {1} H {2} L {3} C {4} V {5}", bars[i].TimeLeft, bars[i, PriceType.Open], bars[i, PriceType.High], bars[i, PriceType.Low], bars[i, PriceType.Close], bars[i, PriceType.Volume]));
+                foreach (string action in actions)
+                {
+                    window.Pump();
+                    DialogCommands.Act(window, window.Plugin.GetType(), action.Substring(0, action.IndexOf('=')), action.Substring(action.IndexOf('=') + 1));
+                }
                 foreach (var tool in chart.TerceraChartTradingToolsRenderer.Tools.OfType<TradingToolViewBase>())
                     Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  trading tool {0} at {1}", tool.ID, tool.Price));
                 if (chart is TradingPlatform.PresentationLayer.Renderers.Chart.TPO.TPOChart tpoChart)

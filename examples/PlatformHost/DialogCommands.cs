@@ -5,7 +5,10 @@ using System.Linq;
 using System.Reflection;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Settings.OTP;
+using TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.PresentationLayer.Plugins;
+using TradingPlatform.PresentationLayer.Plugins.Hotkeys;
+using TradingPlatform.PresentationLayer.Renderers.Toolbar;
 
 namespace PlatformHost
 {
@@ -17,12 +20,12 @@ namespace PlatformHost
     /// </summary>
     public static class DialogCommands
     {
-        public const string Usage = "dialog <plug-in> [@Key=value ...] [click=@Id] [input=@Id:text] [event=@Id:@Event[:arg]] [key=Enter] [wait=SECONDS] [menu=ITEM] ...   open a dialog as its caller does and act as the user";
+        public const string Usage = "dialog <plug-in> [@Key=value ...] [click=@Id] [input=@Id:text] [event=@Id:@Event[:arg]] [key=[Shift+|Alt+|Ctrl+]KEY] [wait=SECONDS] [select=|expand=|rightclick=TEXT|[CONTROL:]X,Y] [menu=ITEM] [choose=ITEM] [press=|move=|release=[CONTROL:]X,Y] ...   open a dialog as its caller does and act as the user (\\: is a ':' inside an id)";
 
         /// <summary>
         /// dialog &lt;name&gt; then, in order: parameters (key=value, where the value is text, int:N, bool:B, list:a,b,
         /// action, action&lt;Type&gt;, renamable:Name, items:key=value;..., otp, textsetting:Name=Value, settingsof:PLUGIN, tools:KEY, datepicker:Format, filtermenu:value,...; a message box's box.Property=value), general settings (setting=key:value), the file that the platform's file dialogs give (file=PATH),
-        /// licences=connect, and user actions (click=id, input=id:text, event=id:event[:arg], key=NativeKey, wait=seconds of the UI loop, menu=text of an item of the context menu the platform shows).
+        /// licences=connect, and user actions (click=id, input=id:text, event=id:event[:arg], key=NativeKey with modifiers, wait=seconds of the UI loop, select/expand/rightclick=a row's or node's text, menu=text of an item of the context menu shown, choose=a drop-down's item, press/move/release=X,Y of a control).
         /// </summary>
         public static int Dialog(ModuleRegistry registry, string[] args)
         {
@@ -89,40 +92,139 @@ namespace PlatformHost
             property.SetValue(box, type.IsEnum ? Enum.Parse(type, value, true) : type == typeof(bool) ? bool.Parse(value) : type == typeof(List<string>) ? value.Split(',').ToList() : value);
         }
 
-        /// <summary>One user action on the dialog's window.</summary>
+        /// <summary>One user action on the dialog's window. An id ends at its first ':' (a ':' written "\:" is part of it).</summary>
         public static void Act(NativeWindow window, Type pluginType, string action, string value)
         {
-            string[] parts = value.Split(':', 3);
+            int end = value.IndexOf(':');
+            while (end > 0 && value[end - 1] == '\\')
+                end = value.IndexOf(':', end + 1);
+            string id = (end < 0 ? value : value.Substring(0, end)).Replace("\\:", ":"), rest = end < 0 ? null : value.Substring(end + 1);
             switch (action)
             {
                 case "click":
                     // an element of the page, else an item of a native toolbar (or tab strip) with that text
-                    if (!window.Browser.RaiseEvent(Resolve(pluginType, parts[0]), "click"))
-                        window.RenderingControls.Select(c => c.Renderer).OfType<TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRenderer>()
-                            .SelectMany(t => t.Items).FirstOrDefault(i => i.Text == Resolve(pluginType, parts[0]))?.Click();
+                    if (!window.Browser.RaiseEvent(Resolve(pluginType, id), "click"))
+                        window.RenderingControls.Select(c => c.Renderer).OfType<ToolBarRenderer>()
+                            .SelectMany(t => t.Items).FirstOrDefault(i => i.Text == Resolve(pluginType, id))?.Click();
                     break;
                 case "input":
-                    window.Browser.RaiseEvent(Resolve(pluginType, parts[0]) + "_value", "input", parts.Length > 1 ? value.Substring(parts[0].Length + 1) : string.Empty);
-                    window.Browser.RaiseEvent(Resolve(pluginType, parts[0]) + "_value", "change", parts.Length > 1 ? value.Substring(parts[0].Length + 1) : string.Empty);
+                    window.Browser.RaiseEvent(Resolve(pluginType, id) + "_value", "input", rest ?? string.Empty);
+                    window.Browser.RaiseEvent(Resolve(pluginType, id) + "_value", "change", rest ?? string.Empty);
                     break;
                 case "event":
-                    window.Browser.RaiseEvent(Resolve(pluginType, parts[0]), Resolve(pluginType, parts[1]), parts.Length > 2 ? parts[2] : null);
+                    string[] parts = rest.Split(':', 2);
+                    window.Browser.RaiseEvent(Resolve(pluginType, id), Resolve(pluginType, parts[0]), parts.Length > 1 ? parts[1] : null);
                     break;
                 case "wait":
                     window.Run(TimeSpan.FromSeconds(double.Parse(value, CultureInfo.InvariantCulture)));
                     break;
                 case "key":
-                    window.Plugin.OnKeyDown(new NativeKeyEventArgs(Enum.Parse<NativeKey>(value, true)));
+                    PressKeys(window, pluginType, value);
                     break;
                 case "drop":
                     // a symbol dragged from another panel onto the window: what the platform hands is an object naming it
                     window.Plugin.OnDragDrop(new NativeDragEventArgs(new object[] { new DraggedSymbol { CurrentSymbol = Core.Instance.Symbols.First(s => s.Name == value) } }));
                     break;
+                case "select":
+                case "expand":
+                case "rightclick":
+                    // a table row (by a cell's text) or a tree node (by its text) shown in the window, or [CONTROL:]X,Y: clicked
+                    // (select), its collapser clicked (expand), or right-clicked (the code's context menu shows: menu= picks)
+                    PointAt(window, action, rest == null ? null : id, Resolve(pluginType, rest ?? id));
+                    break;
+                case "choose":
+                    // an item (by its text) of the window's drop-down that holds it, picked as the user picks it
+                    var text = Resolve(pluginType, value);
+                    var combo = window.RenderingControls.Select(c => c.Renderer).OfType<ToolBarRenderer>().SelectMany(t => t.Items).OfType<ToolbarRendererComboBoxItem>()
+                        .FirstOrDefault(c => c.Items.Any(i => i.Text == text)) ?? throw new ArgumentException($"No drop-down of the window has an item '{text}'");
+                    combo.SelectedItem = combo.Items.First(i => i.Text == text);
+                    break;
+                case "press":
+                case "move":
+                case "release":
+                    // the left mouse button at [CONTROL:]X,Y of the window's control of that id (else its first that is no toolbar)
+                    var (control, point) = (Control(window, rest == null ? null : id), ParsePoint(rest ?? id));
+                    var args = new NativeMouseEventArgs(action == "move" ? NativeMouseButtons.None : NativeMouseButtons.Left, action == "move" ? 0 : 1, point.X, point.Y, 0);
+                    (action == "press" ? control.RaiseMouseDown : action == "move" ? control.RaiseMouseMove : (Action<NativeMouseEventArgs>)control.RaiseMouseUp)(args);
+                    break;
                 case "menu":
-                    // an item (by its text) of the context menu that the platform shows for the plug-in
-                    Application.Instance.ContextMenu?.Items.FirstOrDefault(i => i.Text == Resolve(pluginType, value))?.Click();
+                    // an item (by its text) of the context menu that the window shows, else of the one the platform shows
+                    var item = new[] { window.ContextMenu, Application.Instance.ContextMenu }.Where(m => m != null).SelectMany(m => Items(m.Items))
+                        .FirstOrDefault(i => i.Text == Resolve(pluginType, value));
+                    if (item?.Enabled == false)
+                        Console.WriteLine($"menu: {item.Text} is disabled");
+                    else
+                        item?.Click();
                     break;
             }
+        }
+
+        /// <summary>The window's rendering control of that id, else its first one that draws no toolbar.</summary>
+        private static RenderingNativeControl Control(NativeWindow window, string id) =>
+            window.RenderingControls.FirstOrDefault(c => id == null ? c.Visible && c.Renderer is not ToolBarRenderer : c.Id == id) ?? throw new ArgumentException($"The window has no control '{id}'");
+
+        private static System.Drawing.Point ParsePoint(string text)
+        {
+            string[] xy = text.Split(',');
+            return new System.Drawing.Point(int.Parse(xy[0], CultureInfo.InvariantCulture), int.Parse(xy[1], CultureInfo.InvariantCulture));
+        }
+
+        /// <summary>The user points at a shown table row or tree node of that text, or at X,Y of a control, and clicks it
+        /// (select), clicks its collapser (expand) or right-clicks it. A tree is laid out on a control tall enough for all
+        /// its nodes while it is pointed at.</summary>
+        private static void PointAt(NativeWindow window, string action, string controlId, string target)
+        {
+            RenderingNativeControl control = null;
+            var point = System.Drawing.Point.Empty;
+            var size = System.Drawing.Size.Empty;
+            if (System.Text.RegularExpressions.Regex.IsMatch(target, @"^\d+,\d+$"))
+                (control, point) = (Control(window, controlId), ParsePoint(target));
+            foreach (var shown in control == null ? window.RenderingControls : Enumerable.Empty<RenderingNativeControl>())
+            {
+                if (shown.Renderer is TradingPlatform.PresentationLayer.Renderers.Table.Table table
+                    && table.RowsArray.ToArray().FirstOrDefault(r => r.Visible && r.Cells.Any(c => c.FormattedValue == target)) is { } row)
+                    (control, point) = (shown, table.PointOf(row));
+                else if (shown.Renderer is TradingPlatform.PresentationLayer.Renderers.GDI.Tree.Tree tree && Shown(tree.Nodes).FirstOrDefault(n => n.Text == target) is { } node)
+                {
+                    (control, size) = (shown, shown.Size);
+                    shown.Size = new System.Drawing.Size(size.Width, 5000);
+                    shown.GetImage();
+                    var rectangle = action == "expand" ? node.CollapserRectangle : node.TextRectangle;
+                    point = new System.Drawing.Point(rectangle.X + 2, rectangle.Y + rectangle.Height / 2);
+                }
+                else
+                    continue;
+                break;
+            }
+            if (control == null)
+                throw new ArgumentException($"The window shows no row or node '{target}'");
+            var button = action == "rightclick" ? NativeMouseButtons.Right : NativeMouseButtons.Left;
+            control.RaiseMouseMove(new NativeMouseEventArgs(NativeMouseButtons.None, 0, point.X, point.Y, 0));
+            control.RaiseMouseDown(new NativeMouseEventArgs(button, 1, point.X, point.Y, 0));
+            control.RaiseMouseUp(new NativeMouseEventArgs(button, 1, point.X, point.Y, 0));
+            if (!size.IsEmpty)
+                control.Size = size;
+        }
+
+        private static IEnumerable<TradingPlatform.PresentationLayer.Renderers.GDI.Tree.TreeNode> Shown(IEnumerable<TradingPlatform.PresentationLayer.Renderers.GDI.Tree.TreeNode> nodes) =>
+            nodes.Where(n => n.Visible).SelectMany(n => n.Collapsed ? new[] { n } : Shown(n.Nodes).Prepend(n));
+
+        /// <summary>A menu's items and their submenus' items.</summary>
+        private static IEnumerable<NativeMenuItem> Items(IEnumerable<NativeMenuItem> items) =>
+            items?.SelectMany(i => Items(i.Items).Prepend(i)) ?? Enumerable.Empty<NativeMenuItem>();
+
+        /// <summary>Keys pressed together (Shift+D2, Alt+D1, Ctrl+C, Enter): the platform runs the plug-in's hotkey of those
+        /// keys (its type's Hotkeys) unless an open window blocks hotkeys, and hands any other key to the plug-in.</summary>
+        private static void PressKeys(NativeWindow window, Type pluginType, string keys)
+        {
+            string[] names = keys.Split('+');
+            var key = Enum.Parse<NativeKey>(names[^1], true);
+            var modifiers = names[..^1].Aggregate(NativeModifierKeys.None, (all, name) => all | Enum.Parse<NativeModifierKeys>(name, true));
+            var hotkeys = pluginType.GetProperty("Hotkeys", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy)?.GetValue(null) as IEnumerable<Hotkey>;
+            if (hotkeys?.FirstOrDefault(h => h.Matches(key, modifiers)) is Hotkey hotkey && !Application.Instance.HotkeysBlocked)
+                hotkey.Action(window.Plugin);
+            else
+                window.Plugin.OnKeyDown(new NativeKeyEventArgs(key, modifiers));
         }
 
         /// <summary>"@Getter" gives what the plug-in module's string getter of that name returns ("@Getter+text" adds the

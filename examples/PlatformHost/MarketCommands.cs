@@ -15,7 +15,7 @@ namespace PlatformHost
     /// </summary>
     public static class MarketCommands
     {
-        public const string Usage = "market <plug-in> <vendor> [data=FILE] [Setting=value ...] [symbol=NAME] [param.KEY=NAME,NAME ...] [panel.SETTING=value ...] [from=UTC to=UTC] [seconds=N] [png=FOLDER]   open a market data panel on a connection";
+        public const string Usage = "market <plug-in> <vendor> [data=FILE] [Setting=value ...] [symbol=NAME] [param.KEY=NAME,NAME ...] [panel.SETTING=value ...] [from=UTC to=UTC] [click=ID key=KEYS rightclick=TEXT menu=ITEM ...] [seconds=N] [png=FOLDER]   open a market data panel on a connection";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -24,7 +24,9 @@ namespace PlatformHost
                 Console.Error.WriteLine("Usage: PlatformHost " + Usage);
                 return 2;
             }
-            var options = PresentationCommands.ParseKeyValues(args.Skip(2));
+            var options = PresentationCommands.ParseKeyValues(args.Skip(2).Where(a => !PresentationCommands.IsUserAction(a)));
+            // the user's part, in order, once the panel is open on its symbol and range (as the dialog command plays it)
+            var actions = args.Skip(2).Where(PresentationCommands.IsUserAction).ToList();
             using var standIns = options.Remove("data", out string data) ? new ConnectionCommands.StandIns(data, options) : null;
             double seconds = options.Remove("seconds", out string s) ? double.Parse(s, CultureInfo.InvariantCulture) : 3;
             options.Remove("png", out string pngFolder);
@@ -71,6 +73,11 @@ namespace PlatformHost
                         item.Value = range;
                     window.Plugin.Settings = settings;
                     window.Plugin.Populate(window.Plugin.Parameters);
+                }
+                foreach (string action in actions)
+                {
+                    window.Pump();
+                    DialogCommands.Act(window, type, action.Substring(0, action.IndexOf('=')), action.Substring(action.IndexOf('=') + 1));
                 }
                 window.Run(TimeSpan.FromSeconds(seconds));
                 window.Describe(Console.Out);

@@ -70,7 +70,8 @@ namespace PlatformHost
             return 0;
         }
 
-        public static bool IsUserAction(string arg) => arg.Split('=')[0] is "click" or "input" or "event" or "key" or "wait" or "menu";
+        public static bool IsUserAction(string arg) => arg.Split('=')[0] is "click" or "input" or "event" or "key" or "wait" or "menu"
+            or "select" or "expand" or "rightclick" or "choose" or "press" or "move" or "release";
 
         /// <summary>The panel or screen plug-in (a Plugin) whose GetInfo() gives this name (or whose type has it).</summary>
         public static Type FindPlugin(ModuleRegistry registry, string name)
@@ -84,7 +85,7 @@ namespace PlatformHost
             return null;
         }
 
-        /// <summary>Reads key=value arguments (a later key wins).</summary>
+        /// <summary>Reads key=value arguments (a later key wins, but act= actions add up, in order).</summary>
         public static Dictionary<string, string> ParseKeyValues(IEnumerable<string> args)
         {
             var values = new Dictionary<string, string>(StringComparer.Ordinal);
@@ -93,7 +94,8 @@ namespace PlatformHost
                 int i = arg.IndexOf('=');
                 if (i <= 0)
                     throw new ArgumentException($"'{arg}' is not key=value");
-                values[arg.Substring(0, i)] = arg.Substring(i + 1);
+                string key = arg.Substring(0, i);
+                values[key] = key == "act" && values.TryGetValue(key, out string earlier) ? earlier + ";" + arg.Substring(i + 1) : arg.Substring(i + 1);
             }
             return values;
         }

@@ -140,7 +140,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
             this.Plugin.Dispose();
         }
 
-        /// <summary>Prints what the window shows: its title, size, HTML elements and rendering controls.</summary>
+        /// <summary>Prints what the window shows: its title, size, HTML elements, the context menu shown last and rendering controls.</summary>
         public void Describe(TextWriter output)
         {
             output.WriteLine($"Window: {this.Title} ({this.Size.Width}x{this.Size.Height}){(this.IsClosed ? " closed" : string.Empty)}");
@@ -150,6 +150,8 @@ namespace TradingPlatform.PresentationLayer.Plugins
             output.WriteLine($"View controllers: {this.Browser.ViewControllers.Count}");
             foreach (var controller in this.Browser.ViewControllers)
                 output.WriteLine("  " + controller);
+            if (this.ContextMenu != null)
+                output.WriteLine("Context menu: " + string.Join(" | ", this.ContextMenu.Items.Where(i => i.Visible).Select(i => i.Items?.Count > 0 ? $"{i.Text} > {string.Join(", ", i.Items.Select(s => s.Text))}" : i.Text)));
             foreach (var control in this.HtmlControls)
                 output.WriteLine($"HTML control {control.Id}: {control.Url ?? "no page"}{(control.IsDisposed ? " (disposed)" : string.Empty)}");
             foreach (var control in this.RenderingControls)

@@ -1,6 +1,6 @@
 // Stand-in for the trading platform's API: the base of the panels whose main view is a table. It makes the table (its
 // columns from the panel's item type) under the panel's toolbar (Plugin.ToolBar.cs), keeps the table's column settings with the panel's,
-// puts the table's items in its context menu, shows its header's menu and names the row count in the title.
+// puts the table's items in its context menu (shown on a right click on its rows), shows its header's menu and names the row count in the title.
 using System.Collections.Generic;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Renderers.Table;
@@ -45,6 +45,9 @@ namespace TradingPlatform.PresentationLayer.Plugins
             this.table = new Table(this.Window.CreateRenderingControl("table"), this.Window.ClipboardManager);
             this.table.SetColumns(this.AssociatedTableItem);
             this.table.HeaderContextMenuReady += this.ShowHeaderContextMenu;
+            // A right click on the table's rows shows the panel's context menu.
+            this.table.MainContextMenu = new NativeContextMenu();
+            this.table.ContextMenuReady += _ => this.ShowContextMenu(new NativeContextMenu());
         }
 
         /// <summary>The platform's factory settings are the panel's own defaults (no defaults folder here): applies them.</summary>

@@ -325,6 +325,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
 
         private void ShowMainRendererMenu(Point position)
         {
+            // the rows that the right click selected are the selection that the menu is made for
+            this.ApplySelection();
             this.MainContextMenu.Position = position;
             this.MainContextMenuShown?.Invoke(this.MainContextMenu);
         }
@@ -337,6 +339,12 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
             native.MouseDownNative += e => { this.WithSelection(() => this.OnMouseDown(e)); this.RaiseMouseDown(e); };
             native.MouseMoveNative += this.OnMouseMove;
             native.MouseUpNative += e => this.WithSelection(() => this.OnMouseUp(e));
+        }
+
+        private void ApplySelection()
+        {
+            foreach (var row in this.rows)
+                row.Selected = row.item != null && this.itemIdsSelection.Contains(row.item.ItemId);
         }
 
         private void WithSelection(Action mouseAction)
@@ -353,8 +361,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
             {
                 this.inMouseSelection = false;
             }
-            foreach (var row in this.rows)
-                row.Selected = row.item != null && this.itemIdsSelection.Contains(row.item.ItemId);
+            this.ApplySelection();
             if (!before.SequenceEqual(this.itemIdsSelection))
                 this.SelectionChanged?.Invoke(this, EventArgs.Empty);
         }
