@@ -77,6 +77,12 @@ namespace PlatformHost
                 Console.WriteLine($"{symbolName} {chart.Model.Aggregation.Name}: {bars.Count} bars");
                 for (int i = bars.Count - 1; i >= 0; i--)
                     Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0:u} O {1} H {2} L {3} C {4} V {5}", bars[i].TimeLeft, bars[i, PriceType.Open], bars[i, PriceType.High], bars[i, PriceType.Low], bars[i, PriceType.Close], bars[i, PriceType.Volume]));
+                // the chart shown at its newest bars, laid out in its window, as the user sees it when acting
+                if (actions.Count > 0)
+                {
+                    chart.ToEnd();
+                    chart.windowsContainer.LayoutWindows();
+                }
                 foreach (string action in actions)
                 {
                     window.Pump();

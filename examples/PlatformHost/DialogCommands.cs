@@ -92,6 +92,8 @@ namespace PlatformHost
             property.SetValue(box, type.IsEnum ? Enum.Parse(type, value, true) : type == typeof(bool) ? bool.Parse(value) : type == typeof(List<string>) ? value.Split(',').ToList() : value);
         }
 
+        private static bool buttonHeld;
+
         /// <summary>One user action on the dialog's window. An id ends at its first ':' (a ':' written "\:" is part of it).</summary>
         public static void Act(NativeWindow window, Type pluginType, string action, string value)
         {
@@ -144,7 +146,9 @@ namespace PlatformHost
                 case "release":
                     // the left mouse button at [CONTROL:]X,Y of the window's control of that id (else its first that is no toolbar)
                     var (control, point) = (Control(window, rest == null ? null : id), ParsePoint(rest ?? id));
-                    var args = new NativeMouseEventArgs(action == "move" ? NativeMouseButtons.None : NativeMouseButtons.Left, action == "move" ? 0 : 1, point.X, point.Y, 0);
+                    // a move between a press and its release drags with the button held
+                    var args = new NativeMouseEventArgs(action == "move" && !buttonHeld ? NativeMouseButtons.None : NativeMouseButtons.Left, action == "move" ? 0 : 1, point.X, point.Y, 0);
+                    buttonHeld = action == "press" || action == "move" && buttonHeld;
                     (action == "press" ? control.RaiseMouseDown : action == "move" ? control.RaiseMouseMove : (Action<NativeMouseEventArgs>)control.RaiseMouseUp)(args);
                     break;
                 case "menu":

@@ -159,6 +159,8 @@ namespace TradingPlatform.PresentationLayer.Plugins
                 output.WriteLine($"Rendering control {control.Id}: {control.Renderer?.GetType().Name ?? "no renderer"} {control.Size.Width}x{control.Size.Height}");
                 if (control.Renderer is TradingPlatform.PresentationLayer.Renderers.Table.Table table)
                 {
+                    // the header: the shown columns in their order, with their widths
+                    output.WriteLine("  columns: " + string.Join(" | ", table.columns.Where(c => c.visible && !c.Hidden).OrderBy(c => c.DisplayIndex).Select(c => $"{c.HeaderText} {c.Width:0}")));
                     output.WriteLine($"  rows: {table.RowsArray.Count}");
                     foreach (var row in table.RowsArray)
                         output.WriteLine("  | " + row);

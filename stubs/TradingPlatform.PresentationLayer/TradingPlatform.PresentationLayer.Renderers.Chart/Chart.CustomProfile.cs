@@ -1,4 +1,4 @@
-// Stand-in for the trading platform's API: the chart's mouse: a press, a move and a release over it are told to its
+// Stand-in for the trading platform's API: the chart's mouse: a press, a move and a release over its control are told to its
 // listeners (a release is a click) and handed to the renderers of its main window, the top one first, until one takes
 // it (its drawings place a new drawing's points or select one, its trading tools drag an order's plate or line); a
 // renderer that asks for a redraw gets one.
@@ -14,6 +14,15 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         public event Action<object, ChartMouseNativeEventArgs> MouseMove;
 
         public event Action<object, ChartMouseNativeEventArgs> MouseClick;
+
+        /// <summary>The mouse over the chart's control is the chart's, at that place of its main window.</summary>
+        private void HookMouse(TradingPlatform.PresentationLayer.Plugins.IRenderingNativeControl control)
+        {
+            ChartMouseNativeEventArgs At(TradingPlatform.BusinessLayer.Native.NativeMouseEventArgs e) => new ChartMouseNativeEventArgs { Location = e.Location, Button = e.Button, Window = this.MainWindow };
+            control.MouseDownNative += e => this.ProcessMouseDown(At(e));
+            control.MouseMoveNative += e => this.ProcessMouseMove(At(e));
+            control.MouseUpNative += e => this.ProcessMouseUp(At(e));
+        }
 
         public void ProcessMouseDown(ChartMouseNativeEventArgs e)
         {

@@ -26,6 +26,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             this.Owner = owner;
             this.FormattedValueProvider = formattedValueProvider;
             this.JoinAlertLines();
+            if (control != null)
+                this.HookMouse(control);
         }
 
         public static bool DisplayQuantityInLots { get; set; }
