@@ -168,9 +168,9 @@ namespace PlatformHost
             }
         }
 
-        /// <summary>The window's rendering control of that id, else its first one that draws no toolbar.</summary>
+        /// <summary>The window's rendering control of that id, else its first shown one that draws no plain toolbar.</summary>
         private static RenderingNativeControl Control(NativeWindow window, string id) =>
-            window.RenderingControls.FirstOrDefault(c => id == null ? c.Visible && c.Renderer is not ToolBarRenderer : c.Id == id) ?? throw new ArgumentException($"The window has no control '{id}'");
+            window.RenderingControls.FirstOrDefault(c => id == null ? c.Visible && c.Renderer?.GetType() != typeof(ToolBarRenderer) : c.Id == id) ?? throw new ArgumentException($"The window has no control '{id}'");
 
         private static System.Drawing.Point ParsePoint(string text)
         {

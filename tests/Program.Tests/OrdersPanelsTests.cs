@@ -227,17 +227,21 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void OrdersPanelCancelsTheSelectedOrdersFromItsContextMenuAfterAskingAndFromItsHotkey()
+        public void OrdersPanelCancelsTheSelectedOrdersFromTheRowsContextMenuAfterAskingAndFromItsHotkey()
         {
             var window = OpenForAccount<Orders>();
             var placed = new[] { 91, 92, 93 }.Select(price => this.Place(OrderType.Limit, Side.Buy, 1, price).OrderId).ToList();
             SyteNoFixture.WaitFor(() => Shown<Order>(window).Count(o => placed.Contains(o.Id)) == 3);
             TableRow RowOf(string id) => Rows(window).Single(r => r.item.DataObject is Order o && o.Id == id);
 
-            // The context menu's first item cancels the selected orders once the user says yes.
+            // A right click on one of two selected rows shows the menu for both: its first item cancels them once the user
+            // says yes.
             TableOf(window).SelectRow(RowOf(placed[0]));
             TableOf(window).SelectRow(RowOf(placed[1]), true);
-            window.RightClickHeader();
+            var at = TableOf(window).PointOf(RowOf(placed[1]));
+            var control = window.RenderingControls.Single(c => c.Renderer == TableOf(window));
+            control.RaiseMouseDown(new NativeMouseEventArgs(NativeMouseButtons.Right, 1, at.X, at.Y, 0));
+            control.RaiseMouseUp(new NativeMouseEventArgs(NativeMouseButtons.Right, 1, at.X, at.Y, 0));
             var cancel = window.ContextMenu.Items[0];
             Assert.True(cancel.Enabled);
             cancel.Click();
