@@ -14,7 +14,7 @@ namespace PlatformHost
     /// </summary>
     public static class ContainerCommands
     {
-        public const string Usage = "container <inBind|Group Panel> panel=PLUG-IN ... [resize=WxH] [tab=N ...]   glue panels into a container window";
+        public const string Usage = "container <inBind|Group Panel> panel=PLUG-IN ... [resize=WxH] [tab=N ...] [click=ID ...]   glue panels into a container window";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -40,6 +40,8 @@ namespace PlatformHost
                 }
                 else if (arg.StartsWith("tab=") && container.RenderingControls.Select(c => c.Renderer).OfType<GroupPanelTabsRenderer>().FirstOrDefault() is GroupPanelTabsRenderer tabs)
                     ((ToolBarRendererGroupPanelItem)tabs.Items[int.Parse(arg.Substring(4))]).MouseDown();
+                else if (PresentationCommands.IsUserAction(arg))
+                    DialogCommands.Act(container, container.Plugin.GetType(), arg.Substring(0, arg.IndexOf('=')), arg.Substring(arg.IndexOf('=') + 1));
                 container.Pump();
             }
             container.Describe(Console.Out);

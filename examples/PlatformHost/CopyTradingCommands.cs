@@ -24,7 +24,7 @@ namespace PlatformHost
     /// </summary>
     public static class CopyTradingCommands
     {
-        public const string Usage = "copy <vendor> [data=FILE] [Setting=value ...] lead=ACCOUNT follower=ACCOUNT[,MULTIPLIER] ... [algorithm=RequestCopying|PortfolioCopying] symbol=NAME [map=LEAD-SYMBOL:SYMBOL] order=buy|sell,TYPE,QTY[,PRICE] ... [seconds=N] [open=PLUG-IN]   copy the lead account's trading to the followers (by their balances, or times the multiplier); map=: the follower trades that symbol for the lead's, set on the bot's symbols mapping screen; open=: then opens that plug-in (the copy trading panel) and prints it";
+        public const string Usage = "copy <vendor> [data=FILE] [Setting=value ...] lead=ACCOUNT follower=ACCOUNT[,MULTIPLIER] ... [algorithm=RequestCopying|PortfolioCopying] symbol=NAME [map=LEAD-SYMBOL:SYMBOL] order=buy|sell,TYPE,QTY[,PRICE] ... [seconds=N] [open=PLUG-IN [click=ID select=TEXT ...]]   copy the lead account's trading to the followers (by their balances, or times the multiplier); map=: the follower trades that symbol for the lead's, set on the bot's symbols mapping screen; open=: then opens that plug-in (the copy trading panel) and prints it";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -33,7 +33,7 @@ namespace PlatformHost
                 Console.Error.WriteLine("Usage: PlatformHost " + Usage);
                 return 2;
             }
-            var options = PresentationCommands.ParseKeyValues(args.Skip(1));
+            var options = PresentationCommands.ParseKeyValues(args.Skip(1).Where(a => !PresentationCommands.IsUserAction(a)));
             using var standIns = options.Remove("data", out string data) ? new ConnectionCommands.StandIns(data, options) : null;
             options.Remove("lead", out string leadName);
             options.Remove("symbol", out string symbolName);
@@ -86,7 +86,7 @@ namespace PlatformHost
                 }
                 Thread.Sleep(TimeSpan.FromSeconds(seconds));
                 if (open != null)
-                    PresentationCommands.Open(registry, new[] { open });
+                    PresentationCommands.Open(registry, args.Where(PresentationCommands.IsUserAction).Prepend(open).ToArray());
                 foreach (var account in bot.Dependencies.Select(d => d.Account).Prepend(lead))
                 {
                     foreach (var order in Core.Instance.Orders.Where(o => o.Account == account))

@@ -15,7 +15,7 @@ namespace PlatformHost
     /// </summary>
     public static class NotificationCommands
     {
-        public const string Usage = "notifications <vendor> window=X,Y,W,H [popup] [connect's options ...]   open the notification center beside the main window (or its pop-up window), connect as connect does, print the notifications";
+        public const string Usage = "notifications <vendor> window=X,Y,W,H [popup] [connect's options ...] [click=ID ...]   open the notification center beside the main window (or its pop-up window), connect as connect does, print the notifications";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -43,9 +43,14 @@ namespace PlatformHost
             }
             try
             {
-                int code = ConnectionCommands.Connect(registry, args.Where(a => a != window && a != "popup").ToArray());
+                int code = ConnectionCommands.Connect(registry, args.Where(a => a != window && a != "popup" && !PresentationCommands.IsUserAction(a)).ToArray());
                 var shown = popup ?? center;
                 shown.Pump();
+                foreach (string action in args.Where(PresentationCommands.IsUserAction))
+                {
+                    DialogCommands.Act(shown, shown.Plugin.GetType(), action.Substring(0, action.IndexOf('=')), action.Substring(action.IndexOf('=') + 1));
+                    shown.Pump();
+                }
                 shown.Plugin.OnAsyncTimer();
                 shown.Describe(Console.Out);
                 return code;
