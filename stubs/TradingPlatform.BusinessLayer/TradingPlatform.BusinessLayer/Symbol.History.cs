@@ -59,6 +59,9 @@ namespace TradingPlatform.BusinessLayer
             var source = processor == null ? request : new HistoryRequestParameters(request) { Aggregation = this.GetSourceAggregation(processorRequest.Aggregation) };
             var loaded = (this.Connection?.Vendor?.LoadHistory(source) ?? new List<IHistoryItem>())
                 .Where(i => i.TimeLeft >= request.FromTime && i.TimeLeft < request.ToTime).OrderBy(i => i.TicksLeft).ToList();
+            // A time bar that its vendor gives by its open time alone closes where its period ends.
+            if (source.Aggregation is HistoryAggregationTime time && time.Period.Duration > TimeSpan.Zero)
+                loaded.Where(i => i.TicksRight == 0).ToList().ForEach(i => i.TicksRight = i.TicksLeft + time.Period.Duration.Ticks - 1);
             if (processor == null)
                 return new HistoricalData(request, loaded);
 
