@@ -143,8 +143,15 @@ namespace Program.Tests
         {
             var t0 = DateTime.UtcNow.Date.AddDays(-3).AddHours(10);
             var connection = ConnectTape(out var symbol, t0);
-            var window = Open<TimeAndSalesPanel.TimeSalesEmbedded>(new PluginParameters());
+            // the chart panel opens its tape beside it (its child), which tells the chart whether its bars are selectable
+            Application.Instance.RegisterPlugin(typeof(TimeAndSalesPanel.TimeSalesEmbedded));
+            var chart = Open<global::ChartPanel.ChartPanel>();
+            var window = Application.Instance.OpenedWindows.Last(w => w.Plugin is TimeAndSalesPanel.TimeSalesEmbedded);
             var panel = (TimeAndSalesPanel.TimeSalesEmbedded)window.Plugin;
+            Assert.Same(chart.Plugin, panel.ParentPlugin);
+            var barSelector = ((TradingPlatform.PresentationLayer.Renderers.Chart.Chart)typeof(global::ChartPanel.ChartPanel)
+                .GetField("chart", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(chart.Plugin)).barSelectorRenderer;
+            Assert.True(barSelector.Visible);
             panel.CurrentSymbol = symbol;
             var selection = new List<object>();
             panel.EventRaised += (_, name, argument) => { if (name == ChartKeys.EVENT_ALLOW_BAR_SELECTION) selection.Add(argument); };
@@ -156,6 +163,7 @@ namespace Program.Tests
             window.RenderingControls.Select(c => c.Renderer).OfType<ToolBarRenderer>().SelectMany(t => t.Items).OfType<ToolBarRendererButtonItem>().Single(b => b.Text == "Selectable").Click();
             Assert.False(panel.IsBarSelectionAllowed);
             Assert.Equal(new object[] { false }, selection);
+            Assert.False(barSelector.Visible);
 
             // "Export..." writes the rows to the file picked in the save dialog.
             string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".csv");
@@ -171,6 +179,7 @@ namespace Program.Tests
                 System.IO.File.Delete(file);
             }
             window.Close();
+            chart.Close();
             connection.Disconnect();
         }
 

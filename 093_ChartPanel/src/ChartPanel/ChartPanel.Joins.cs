@@ -15,7 +15,8 @@ namespace ChartPanel
 {
     public partial class ChartPanel
     {
-        private const string timeSalesPluginName = nameof(timeSalesPluginName);
+        /// <summary>The time &amp; sales that the chart hosts beside it: the platform's embedded tape (064).</summary>
+        private const string timeSalesPluginName = TradingPlatform.PresentationLayer.TabStart.Model.PluginFullNames.TimeSalesEmbedded;
 
         private string _shouldCreateIndicator;
 

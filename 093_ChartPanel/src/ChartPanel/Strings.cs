@@ -16,7 +16,8 @@ namespace ChartPanel
         internal const string HotkeyLocalizationGroup = nameof(HotkeyLocalizationGroup);
         internal const string MouseClickTypeBuyMarket = nameof(MouseClickTypeBuyMarket);
         internal const string MouseClickTypeSellMarket = nameof(MouseClickTypeSellMarket);
-        internal const string OnSetAlignmentsTextscale = nameof(OnSetAlignmentsTextscale);
+        // The time & sales beside the chart tells whether its bars may be selected (TimeSalesEmbedded's "Selectable").
+        internal const string OnSetAlignmentsTextscale = TradingPlatform.PresentationLayer.Renderers.Constants.EVENT_ALLOW_BAR_SELECTION;
         internal const string OnSetHighlightPeriod = a.PowerTradesTablePanel_m.ć5;
         internal const string ScreenLocationKey = nameof(ScreenLocationKey);
         internal const string SetDisableTradingByKeyboard = nameof(SetDisableTradingByKeyboard);

@@ -7,8 +7,9 @@ namespace TradingPlatform.PresentationLayer.Renderers
         public const string IS_CHARTADABLE = nameof(IS_CHARTADABLE);
         public const string EVENT_ALLOW_BAR_SELECTION = nameof(EVENT_ALLOW_BAR_SELECTION);
         public const string EVENT_SET_TIME_SALES_LOAD_INTERVAL = nameof(EVENT_SET_TIME_SALES_LOAD_INTERVAL);
-        public const string FROM_TIME_PROPERTY = nameof(FROM_TIME_PROPERTY);
-        public const string TO_TIME_PROPERTY = nameof(TO_TIME_PROPERTY);
-        public const string FORMATTED_VALUE_PROVIDER_PROPERTY = nameof(FORMATTED_VALUE_PROVIDER_PROPERTY);
+        // the keys that the chart panel (093) hands its time & sales the bars' interval and its formatter under
+        public const string FROM_TIME_PROPERTY = "start";
+        public const string TO_TIME_PROPERTY = "end";
+        public const string FORMATTED_VALUE_PROVIDER_PROPERTY = "valueFormatter";
     }
 }
