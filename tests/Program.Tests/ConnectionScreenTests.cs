@@ -35,8 +35,11 @@ namespace Program.Tests
             return infos;
         }
 
-        private static List<ViewController> Controllers(NativeWindow window, string typeName) =>
-            window.Browser.ViewControllers.Where(c => c.GetType().Name == typeName).ToList();
+        private static List<ViewController> Controllers(NativeWindow window, string typeName)
+        {
+            lock (window.Browser.ViewControllers)
+                return window.Browser.ViewControllers.Where(c => c.GetType().Name == typeName).ToList();
+        }
 
         /// <summary>Serves one vendor notice (&lt;vendor&gt;_info.xml) on 127.0.0.1 to the first request; returns the site's address.</summary>
         private static string ServeNotice(string vendorDescription)
@@ -79,7 +82,7 @@ namespace Program.Tests
             Application.Instance.Notifications.Answer(notice, MessageBoxResult.OK);
             var connection = Core.Instance.Connections.All.Single(c => c.Info == info);
             SyteNoFixture.WaitFor(() => connection.State == ConnectionState.Connected);
-            SyteNoFixture.WaitFor(() => window.Browser.ViewControllers.OfType<LabelViewController>().Any(l => l.ElementId == "ping" && l.Text?.EndsWith("ms") == true));
+            SyteNoFixture.WaitFor(() => { lock (window.Browser.ViewControllers) return window.Browser.ViewControllers.OfType<LabelViewController>().Any(l => l.ElementId == "ping" && l.Text?.EndsWith("ms") == true); });
 
             // The group is remembered among the recent ones and listed first, as a cached group.
             SyteNoFixture.WaitFor(() => Controllers(window, "GroupConnectionMenu").Any(c => ((global::ConnectionScreenPlugin.ConnectionMenu)c).GetConnectionInfos().Contains(info)));

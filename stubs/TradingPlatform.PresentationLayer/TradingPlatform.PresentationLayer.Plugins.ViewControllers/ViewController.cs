@@ -18,7 +18,9 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
             this.BindedObject = bindedObject;
             this.ElementId = elementId;
             this.VisibilityElementId = elementId;
-            (bindedObject as NativeBrowser)?.ViewControllers.Add(this);
+            if (bindedObject is NativeBrowser browser)
+                lock (browser.ViewControllers)
+                    browser.ViewControllers.Add(this);
         }
 
         public IHtmlBindable BindedObject { get; }
@@ -133,7 +135,9 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 
         public virtual void Dispose()
         {
-            (this.BindedObject as NativeBrowser)?.ViewControllers.Remove(this);
+            if (this.BindedObject is NativeBrowser browser)
+                lock (browser.ViewControllers)
+                    browser.ViewControllers.Remove(this);
             if (!this.subscribed)
                 return;
             this.UnsubscribeEvents();
