@@ -38,6 +38,8 @@ namespace PlatformHost
 
             double seconds = options.Remove("seconds", out string s) ? double.Parse(s, CultureInfo.InvariantCulture) : 1;
             options.Remove("png", out string pngFolder);
+            // reopen=1: the workspace keeps the plug-in's settings as it closes, and brings them back to it opened again
+            bool reopen = options.Remove("reopen", out _);
             // link=NAME: the connected symbol of that name, handed to the plug-in as the platform's linking does
             options.Remove("link", out string linkedSymbol);
             // setting=KEY:VALUE: a general setting of the platform (as the dialog command sets it)
@@ -62,6 +64,16 @@ namespace PlatformHost
             foreach (string action in actions)
                 DialogCommands.Act(window, type, action.Substring(0, action.IndexOf('=')), action.Substring(action.IndexOf('=') + 1));
             window.Run(TimeSpan.FromSeconds(seconds));
+            if (reopen)
+            {
+                var kept = window.Plugin.Settings;
+                window.Close(PluginClosingContext.Application);
+                window = NativeWindow.Open(type, parameters);
+                window.Plugin.Settings = kept;
+                window.Plugin.Populate(parameters);
+                window.Run(TimeSpan.FromSeconds(seconds));
+                output.WriteLine("Reopened with the settings kept:");
+            }
             window.Describe(output);
             if (pngFolder != null)
                 foreach (string file in window.SaveImages(pngFolder))

@@ -15,7 +15,7 @@ namespace PlatformHost
         {
             ("list", "list                      print what the modules offer", (registry, _) => { registry.Print(Console.Out); return 0; }),
             ("storage", "storage <storage> <database file> <interval.json>   save the interval in a local storage, print what it reads back", StorageCommands.Run),
-            ("open", "open <plug-in> [seconds=N] [png=FOLDER] [link=SYMBOL] [setting=KEY:VALUE] [key=value ...] [click=ID input=ID:TEXT ...]   open a plug-in by its GetInfo name in a window", PresentationCommands.Open),
+            ("open", "open <plug-in> [seconds=N] [png=FOLDER] [link=SYMBOL] [setting=KEY:VALUE] [key=value ...] [click=ID input=ID:TEXT ...] [reopen=1]   open a plug-in by its GetInfo name in a window (reopen: again, with the settings it kept)", PresentationCommands.Open),
             ("rtd", RtdCommands.Usage, RtdCommands.Run),
             ("log", LoggerCommands.Usage, LoggerCommands.Log),
             ("dialog", DialogCommands.Usage, DialogCommands.Dialog),
