@@ -38,6 +38,8 @@ namespace PlatformHost
 
             double seconds = options.Remove("seconds", out string s) ? double.Parse(s, CultureInfo.InvariantCulture) : 1;
             options.Remove("png", out string pngFolder);
+            // reopen=1: the workspace keeps the plug-in's settings as it closes, and brings them back to it opened again
+            bool reopen = options.Remove("reopen", out _);
             // link=NAME: the connected symbol of that name, handed to the plug-in as the platform's linking does
             options.Remove("link", out string linkedSymbol);
             // setting=KEY:VALUE: a general setting of the platform (as the dialog command sets it)
@@ -62,6 +64,16 @@ namespace PlatformHost
             foreach (string action in actions)
                 DialogCommands.Act(window, type, action.Substring(0, action.IndexOf('=')), action.Substring(action.IndexOf('=') + 1));
             window.Run(TimeSpan.FromSeconds(seconds));
+            if (reopen)
+            {
+                var kept = window.Plugin.Settings;
+                window.Close(PluginClosingContext.Application);
+                window = NativeWindow.Open(type, parameters);
+                window.Plugin.Settings = kept;
+                window.Plugin.Populate(parameters);
+                window.Run(TimeSpan.FromSeconds(seconds));
+                output.WriteLine("Reopened with the settings kept:");
+            }
             window.Describe(output);
             if (pngFolder != null)
                 foreach (string file in window.SaveImages(pngFolder))
@@ -70,7 +82,8 @@ namespace PlatformHost
             return 0;
         }
 
-        public static bool IsUserAction(string arg) => arg.Split('=')[0] is "click" or "input" or "event" or "key" or "wait" or "menu";
+        public static bool IsUserAction(string arg) => arg.Split('=')[0] is "click" or "input" or "event" or "key" or "wait" or "menu"
+            or "select" or "expand" or "rightclick" or "choose" or "press" or "move" or "release";
 
         /// <summary>The panel or screen plug-in (a Plugin) whose GetInfo() gives this name (or whose type has it).</summary>
         public static Type FindPlugin(ModuleRegistry registry, string name)
@@ -84,7 +97,7 @@ namespace PlatformHost
             return null;
         }
 
-        /// <summary>Reads key=value arguments (a later key wins).</summary>
+        /// <summary>Reads key=value arguments (a later key wins, but act= actions add up, in order).</summary>
         public static Dictionary<string, string> ParseKeyValues(IEnumerable<string> args)
         {
             var values = new Dictionary<string, string>(StringComparer.Ordinal);
@@ -93,7 +106,8 @@ namespace PlatformHost
                 int i = arg.IndexOf('=');
                 if (i <= 0)
                     throw new ArgumentException($"'{arg}' is not key=value");
-                values[arg.Substring(0, i)] = arg.Substring(i + 1);
+                string key = arg.Substring(0, i);
+                values[key] = key == "act" && values.TryGetValue(key, out string earlier) ? earlier + ";" + arg.Substring(i + 1) : arg.Substring(i + 1);
             }
             return values;
         }
