@@ -175,11 +175,14 @@ namespace Program.Tests
             var viewModel = Member(window.Plugin, "_viewModel");
             Assert.False((bool)Member(viewModel, "IsEditing"));
 
-            // Add a session (every day, active), set its hours, Save: the caller gets the template with it; the window closes.
+            // Add a session (every day, active), set its name and hours, Save: the caller gets the template with it; the window closes.
             ((ICommand)Member(viewModel, "AddSessionCommand")).Execute(null);
             var session = ((ObservableCollection<global::CustomSessionsManagerScreen.CustomSessionsContainerScreen.CustomSessionModel>)Member(viewModel, "Sessions")).Single();
-            session.OpenTime = TimeSpan.FromHours(9);
-            session.CloseTime = TimeSpan.FromHours(17);
+            (session.Name, session.OpenTime, session.CloseTime) = ("Day", TimeSpan.FromHours(9), TimeSpan.FromHours(17));
+            // Its row shows its name and hours.
+            var pickers = window.Browser.ViewControllers.OfType<TradingPlatform.PresentationLayer.Plugins.ViewControllers.DateTimeViewController.DateTimeViewController>().ToList();
+            Assert.Equal(new TimeSpan?[] { TimeSpan.FromHours(9), TimeSpan.FromHours(17) }, pickers.Select(p => p.SelectedDate?.TimeOfDay));
+            Assert.Contains(window.Browser.ViewControllers.OfType<TradingPlatform.PresentationLayer.Plugins.ViewControllers.TextBoxViewController>(), t => t.Text == "Day");
             ((ICommand)Member(viewModel, "SaveCommand")).Execute(null);
             Assert.True(window.IsClosed);
             var result = Assert.Single(saved.Sessions);

@@ -110,21 +110,21 @@ public class CustomSessionView : BindableView, ILocalizable
     {
         base.BindContext();
 
-        Bind(_isActiveController, "IsActive", "IsActive")
+        Bind(_isActiveController, nameof(CheckBoxViewController.Checked), "IsActive")
             .ApplyValue();
 
-        Bind(_nameController, "Name", "Name")
+        Bind(_nameController, nameof(TextBoxViewController.Text), "Name")
             .ApplyValue();
 
-        Bind(_typeController, nameof(Type), nameof(Type))
+        Bind(_typeController, nameof(DropDownViewController.SelectedItem), nameof(Type))
             .WithConvertor(new EnumToComboItemConverter())
             .ApplyValue();
 
-        Bind(_startController, "Start", "Start")
+        Bind(_startController, nameof(DateTimeViewController.SelectedDate), "Start")
             .WithConvertor(new DateTimeTimeSpanConverter())
             .ApplyValue();
 
-        Bind(_endController, "Start", "End")
+        Bind(_endController, nameof(DateTimeViewController.SelectedDate), "End")
             .WithConvertor(new DateTimeTimeSpanConverter())
             .ApplyValue();
 
