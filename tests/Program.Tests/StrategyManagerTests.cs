@@ -5,17 +5,18 @@ using System.Linq;
 using System.Threading;
 using StrategyManagerPanel;
 using StrategyManagerPanel.Management;
-using StrategyManagerPanel.Service;
 using StrategyManagerPanel.AdditionalScreens;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using Xunit;
+using TradingPlatform.PresentationLayer.Renderers.Table;
+using Panel = StrategyManagerPanel.StrategyManagerPanel;
 using Settings = ß.StrategyManagerPanelSettings;
 
 namespace Program.Tests
 {
-    /// <summary>The strategy manager's pieces (issue 18): its mode popup, its saved parameter sets, and the manager of the
-    /// platform's strategies with its rows, logs and metrics.</summary>
+    /// <summary>The strategy manager panel (061), opened from its GetInfo() and used as the user does: its rows of the platform's
+    /// strategies and their context menu, logs and metrics tables, saved parameter sets and mode popup.</summary>
     public class StrategyManagerTests
     {
         /// <summary>A strategy script: it logs when it runs.</summary>
@@ -35,141 +36,192 @@ namespace Program.Tests
             }
         }
 
-        private static bool Wait(Func<bool> condition) => SpinWait.SpinUntil(condition, TimeSpan.FromSeconds(5));
-
-        [Fact]
-        public void ManagerFollowsThePlatformsStrategiesStartsThemAndUpdatesThemToTheScriptsNewVersion()
+        /// <summary>The panel, opened by its GetInfo() as the platform opens it, and the script that its Add menu offers.</summary>
+        private static (NativeWindow, StrategyInfo) Open()
         {
             var info = Core.Instance.Strategies.Register(typeof(Counting), nameof(StrategyManagerTests));
-            var manager = new StrategyManager();
-            var added = new List<StrategyManagerItem>();
-            var removed = new List<StrategyManagerItem>();
-            manager.StrategyAdded += added.Add;
-            manager.StrategyRemoved += removed.Add;
+            Application.Instance.RegisterPlugin(typeof(StrategyManagerModePopupScreen));
+            return (PluginWindows.Open<Panel>(), info);
+        }
+
+        /// <summary>Pumps the window (the manager's events reach the tables on its thread) until the condition holds.</summary>
+        private static bool Wait(NativeWindow window, Func<bool> condition) => SpinWait.SpinUntil(() => { window.Pump(); return condition(); }, TimeSpan.FromSeconds(5));
+
+        private static Table Table(NativeWindow window, string id) => (Table)window.RenderingControls.Single(c => c.Id == id).Renderer;
+
+        private static List<StrategyManagerItem> Rows(NativeWindow window) => Table(window, "table").RowsArray.Select(r => (StrategyManagerItem)r.item.DataObject).ToList();
+
+        /// <summary>The user selects the rows of these names, right-clicks and picks the item at that path of the context menu.</summary>
+        private static void Pick(NativeWindow window, string[] rows, params string[] path)
+        {
+            var table = Table(window, "table");
+            table.SelectRow((TableRow)null);
+            foreach (var row in table.RowsArray.Where(r => rows.Contains(((StrategyManagerItem)r.item.DataObject).CustomStrategyName)))
+                table.SelectRow(row, true);
+            window.RightClickHeader();
+            var items = window.ContextMenu.Items;
+            NativeMenuItem item = null;
+            foreach (string text in path)
+                items = (item = items.Single(i => i.Text == text)).Items;
+            Assert.True(item.Enabled, string.Join(" > ", path));
+            item.Click();
+            window.Pump();
+        }
+
+        private static void Add(NativeWindow window, int count)
+        {
+            for (int i = 0; i < count; i++)
+                Pick(window, new string[0], "Add strategy", nameof(Counting));
+            Assert.True(Wait(window, () => Rows(window).Count == count));
+        }
+
+        [Fact]
+        public void PanelAddsTheScriptsStrategiesStartsThemShowsTheirLogsAndUpdatesThemToTheScriptsNewVersion()
+        {
+            var (window, _) = Open();
             try
             {
-                var first = Core.Instance.Strategies.CreateStrategy(info);
-                var second = Core.Instance.Strategies.CreateStrategy(info);
+                Add(window, 2);
+                var added = Rows(window);
                 Assert.Equal(new[] { "Counting", "Counting-2" }, added.Select(i => i.CustomStrategyName));
-                Assert.Equal("Counting-2", new ß.StrategyRow(added[1]).GetCellValue(ß.StrategyRow.STRATEGY_NAME_COLUMN_INDEX).Item1);
+                Assert.Equal("Counting-2", Table(window, "table").RowsArray[1].Cells[ß.StrategyRow.STRATEGY_NAME_COLUMN_INDEX].Value);
 
-                // Start all: both run (on tasks) and log; the manager keeps each one's log.
-                manager.StartAll();
-                Assert.True(Wait(() => added.All(i => i.IsRunning && i.Logs.Count > 0)));
-                Assert.Equal("ran 5", new ß.StrategyLogItem(added[0].Logs[0]).GetCellValue(ß.StrategyLogItem.EVENT_COLUMN_INDEX).Item1);
-                Assert.False(manager.HasStoppedStrategies);
+                // Start all: both run (on tasks) and log; the selected one's log is shown under the table.
+                Pick(window, new string[0], "Start all");
+                Assert.True(Wait(window, () => added.All(i => i.IsRunning && i.Logs.Count > 0)));
+                Table(window, "table").SelectRow(Table(window, "table").RowsArray[0]);
+                Assert.True(Wait(window, () => Table(window, "logs").RowsArray.Count == 1));
+                Assert.Equal("ran 5", Table(window, "logs").RowsArray[0].Cells[ß.StrategyLogItem.EVENT_COLUMN_INDEX].Value);
 
-                // The script's new version: the strategies are marked updatable; updating replaces each by one of the new
-                // version with its settings, running again.
-                first.Settings = new List<SettingItem> { new SettingItemObject("Period", 7) };
+                // The script's new version: updating all replaces each strategy by one of the new version with its
+                // settings, running again.
+                added[0].Strategy.Settings = new List<SettingItem> { new SettingItemObject("Period", 7) };
                 Core.Instance.Strategies.Update(typeof(NextVersion.Counting), nameof(StrategyManagerTests));
-                Assert.True(manager.HasNewVersionAvailableStrategies);
-                manager.UpdateAllStrategies();
-                Assert.Equal(new[] { first, second }, removed.Select(i => i.Strategy));
-                var updated = added.Skip(2).ToList();
-                Assert.Equal(2, updated.Count);
-                Assert.All(updated, i => Assert.IsType<NextVersion.Counting>(i.Strategy));
-                Assert.True(Wait(() => updated.All(i => i.IsRunning)));
-                Assert.Equal(new[] { 7, 5 }, updated.Select(i => ((Counting)i.Strategy).Period));
-                Assert.False(manager.HasNewVersionAvailableStrategies);
+                Pick(window, new string[0], "Update all");
+                Assert.True(Wait(window, () => Rows(window).Count == 2 && Rows(window).All(i => i.Strategy is NextVersion.Counting && i.IsRunning)));
+                Assert.Equal(new[] { 7, 5 }, Rows(window).Select(i => ((Counting)i.Strategy).Period));
 
-                manager.StopAll();
-                Assert.True(Wait(() => manager.HasStoppedStrategies && !manager.HasWorkingStrategies));
+                Pick(window, new string[0], "Stop all");
+                Assert.True(Wait(window, () => Rows(window).All(i => !i.IsRunning)));
             }
             finally
             {
-                foreach (var item in added)
-                    StrategyManager.DeleteStrategy(item.Strategy);
-                ((IDisposable)manager).Dispose();
+                Rows(window).ForEach(i => StrategyManager.DeleteStrategy(i.Strategy));
+                window.Close();
             }
         }
 
         [Fact]
-        public void TheStartsJobsCopyOneStrategysSettingsOntoAnotherDeleteOneAndListTheRowsLeft()
+        public void ContextMenuCopiesOneStrategysSettingsOntoAnotherAndDeletesOne()
         {
-            var info = Core.Instance.Strategies.Register(typeof(Counting), nameof(StrategyManagerTests));
-            var manager = new StrategyManager();
-            var rows = new List<StrategyManagerItem>();
-            manager.StrategyAdded += rows.Add;
-            manager.StrategyRemoved += row => rows.Remove(row);
-            manager.CreateStrategy(info);
-            manager.CreateStrategy(info);
-            var second = rows[1].Strategy;
-            rows[0].Strategy.Settings = new List<SettingItem> { new SettingItemObject("Period", 9) };
-            var output = new System.IO.StringWriter();
+            var (window, _) = Open();
             try
             {
-                PlatformHost.StrategyManagerCommands.Jobs(manager, rows, new[] { "copy=Counting", "paste=Counting-2", "delete=Counting", "list" }, output);
+                Add(window, 2);
+                var second = Rows(window)[1].Strategy;
+                Rows(window)[0].Strategy.Settings = new List<SettingItem> { new SettingItemObject("Period", 9) };
+
+                Pick(window, new[] { "Counting" }, "Copy settings");
+                Pick(window, new[] { "Counting-2" }, "Paste settings");
+                Pick(window, new[] { "Counting" }, "Delete");
 
                 Assert.Equal(9, ((Counting)second).Period);
-                Assert.Equal(new[] { second }, rows.Select(r => r.Strategy));
-                Assert.Contains("row: Strategy Name=Counting-2 | ", output.ToString());
+                Wait(window, () => Rows(window).Count == 1);
+                Assert.Same(second, Rows(window).Single().Strategy);
             }
             finally
             {
-                StrategyManager.DeleteStrategy(second);
-                ((IDisposable)manager).Dispose();
+                Rows(window).ForEach(i => StrategyManager.DeleteStrategy(i.Strategy));
+                window.Close();
             }
         }
 
         [Fact]
-        public void MetricsOfAStrategysMeterAreCollectedForItsEntryAndShownAsTheirValue()
+        public void MetricsTableShowsTheSelectedStrategysMetricsAndThoseOfItsMeter()
         {
-            var info = Core.Instance.Strategies.Register(typeof(Counting), nameof(StrategyManagerTests));
-            using var item = new StrategyManagerItem(Core.Instance.Strategies.CreateStrategy(info), 1);
-            using var meter = new Meter($"StrategyManagerPanel::{item.Strategy.Key}::{item.Strategy.Id}");
-            meter.CreateCounter<long>("trades").Add(5);
-            meter.CreateObservableGauge("pnl", () => 1.5);
+            var (window, _) = Open();
+            try
+            {
+                Add(window, 1);
+                var item = Rows(window)[0];
+                using var meter = new Meter($"StrategyManagerPanel::{item.Strategy.Key}::{item.Strategy.Id}");
+                meter.CreateCounter<long>("trades").Add(5);
+                meter.CreateObservableGauge("pnl", () => 1.5);
 
-            item.ClearMetricsList();
+                Table(window, "table").SelectRow(Table(window, "table").RowsArray[0]);
+                window.Run(TimeSpan.FromSeconds(1.5));
 
-            Assert.Equal("5", item.MetricsList.Single(m => m.Name == "trades").FormatMetricValue());
-            Assert.Equal("1.5", item.MetricsList.Single(m => m.Name == "pnl").FormatMetricValue());
-            Assert.Equal("5", new ß.StrategyMetricItem(new StrategyMetric { Name = "trades", Value = 5 }).GetCellValue(ß.StrategyMetricItem.VALUE_COLUMN_INDEX).Item1);
-            StrategyManager.DeleteStrategy(item.Strategy);
+                var metrics = Table(window, "metrics").RowsArray.ToDictionary(r => (string)r.Cells[0].Value, r => r.Cells[ß.StrategyMetricItem.VALUE_COLUMN_INDEX].Value);
+                Assert.Equal("5", metrics["trades"]);
+                Assert.Equal("1.5", metrics["pnl"]);
+            }
+            finally
+            {
+                Rows(window).ForEach(i => StrategyManager.DeleteStrategy(i.Strategy));
+                window.Close();
+            }
         }
 
         [Fact]
-        public void ModePopupShowsWhichTablesThePanelShowsAndTheUsersClicksChangeThem()
+        public void ModeButtonOpensThePopupWhoseCheckBoxesShowAndHideThePanelsTables()
         {
-            var mode = new StrategyManagerModeControl { IsMetricsTableVisible = true, IsLogsTableVisible = false };
-
-            var window = NativeWindow.Open(typeof(StrategyManagerModePopupScreen), new PluginParameters().Add("쓷", mode));
-
-            Assert.Equal("true", window.Browser["metrics_value"].Values["SetChecked"]);
-            Assert.Equal("false", window.Browser["logs_value"].Values["SetChecked"]);
-            window.Browser.RaiseEvent("logs_value", "change", true);
-            window.Browser.RaiseEvent("metrics_value", "change", false);
-            Assert.True(mode.IsLogsTableVisible);
-            Assert.False(mode.IsMetricsTableVisible);
+            var (window, _) = Open();
+            window.RenderingControls.Select(c => c.Renderer).OfType<TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRenderer>().SelectMany(t => t.Items).Single(i => i.Text == "Mode").Click();
+            var popup = Application.Instance.OpenedWindows.Last();
+            try
+            {
+                Assert.IsType<StrategyManagerModePopupScreen>(popup.Plugin);
+                Assert.Equal("true", popup.Browser["metrics_value"].Values["SetChecked"]);
+                Assert.Equal("true", popup.Browser["logs_value"].Values["SetChecked"]);
+                popup.Browser.RaiseEvent("logs_value", "change", false);
+                Assert.False(window.RenderingControls.Single(c => c.Id == "logs").Visible);
+                Assert.True(window.RenderingControls.Single(c => c.Id == "metrics").Visible);
+            }
+            finally
+            {
+                popup.Close();
+                window.Close();
+            }
         }
 
         [Fact]
-        public void SavedCategoriesComeBackFromTheSettingsEachUnderItsOwnName()
+        public void SavedParameterSetsComeBackFromThePanelsSettingsAndLoadOntoAnotherStrategy()
         {
+            var (window, _) = Open();
             var settings = Settings.Instance;
-            var key = ScriptKey.CreateScriptKeyFromString("StrategyManagerTests.Script");
-            var period = new List<SettingItem> { new SettingItemString("Period", "10") };
-            Assert.True(settings.AddCategory(key, "Fast", period));
-            Assert.False(settings.AddCategory(key, "Fast", period));
-            Assert.True(settings.AddCategory(key, "Slow", new List<SettingItem> { new SettingItemString("Period", "50") }));
-            period[0].Value = "11";
+            try
+            {
+                Add(window, 2);
+                var (first, second) = (Rows(window)[0].Strategy, Rows(window)[1].Strategy);
+                var key = first.Key;
+                first.Settings = new List<SettingItem> { new SettingItemObject("Period", 10) };
+                Pick(window, new[] { "Counting" }, "Save parameters");
+                second.Settings = new List<SettingItem> { new SettingItemObject("Period", 50) };
+                Pick(window, new[] { "Counting-2" }, "Save parameters");
+                first.Settings = new List<SettingItem> { new SettingItemObject("Period", 11) };
 
-            var saved = settings.Settings;
-            Assert.True(settings.RemoveCategory(key, "Fast"));
-            Assert.True(settings.RemoveCategory(key, "Slow"));
-            Assert.False(settings.ContainsCategories(key));
-            settings.Settings = saved;
+                // The sets are kept with the panel's settings, each under its own name, and come back from them.
+                var saved = window.Plugin.Settings;
+                Assert.True(settings.RemoveCategory(key, "Counting"));
+                Assert.True(settings.RemoveCategory(key, "Counting-2"));
+                window.Plugin.Settings = saved;
+                Assert.Equal(new[] { "Counting", "Counting-2" }, settings.GetCategories(key).Select(c => c.Name));
+                var groups = ((SettingItemGroup)((SettingItemGroup)saved.Single(s => s.Name == "StrategyManagerPanelSettings")).Items.Single(s => s.Name == "StrategyCategories")).Items;
+                var items = groups.Select(g => (SettingItemGroup)((SettingItemGroup)g).Items.First(i => i.Name == "Category")).Single(g => g.Items.Count == 2).Items;
+                Assert.Equal(new[] { "CategoryList_item_0", "CategoryList_item_1" }, items.Select(i => i.Name));
 
-            var categories = settings.GetCategories(key);
-            Assert.Equal(new[] { "Fast", "Slow" }, categories.Select(c => c.Name));
-            Assert.Equal("10", categories[0].GetParameters()[0].Value);
-            var groups = ((SettingItemGroup)saved.First(s => s.Name == "StrategyCategories")).Items;
-            Assert.Equal(groups.Count, groups.Select(g => g.Name).Distinct().Count());
-            var items = groups.Select(g => (SettingItemGroup)((SettingItemGroup)g).Items.First(i => i.Name == "Category")).Single(g => g.Items.Count == 2).Items;
-            Assert.Equal(new[] { "CategoryList_item_0", "CategoryList_item_1" }, items.Select(i => i.Name));
-            settings.RemoveCategory(key, "Fast");
-            settings.RemoveCategory(key, "Slow");
+                Pick(window, new[] { "Counting-2" }, "Load parameters", "Counting");
+                Assert.Equal(10, ((Counting)second).Period);
+            }
+            finally
+            {
+                foreach (var row in Rows(window))
+                {
+                    settings.RemoveCategory(row.Strategy.Key, row.CustomStrategyName);
+                    StrategyManager.DeleteStrategy(row.Strategy);
+                }
+                window.Close();
+            }
         }
     }
 }

@@ -2,11 +2,15 @@ namespace StrategyManagerPanel
 {
     /// <summary>
     /// Which tables the strategy manager panel shows; the panel hands it to the mode popup (parameter "쓷"), whose
-    /// check boxes set it.
+    /// check boxes set it on the panel.
     /// </summary>
     internal sealed class StrategyManagerModeControl : IStrategyManagerPanel
     {
-        public bool IsMetricsTableVisible { get; set; }
-        public bool IsLogsTableVisible { get; set; }
+        private readonly IStrategyManagerPanel panel;
+
+        public StrategyManagerModeControl(IStrategyManagerPanel panel) => this.panel = panel;
+
+        public bool IsMetricsTableVisible { get => this.panel.IsMetricsTableVisible; set => this.panel.IsMetricsTableVisible = value; }
+        public bool IsLogsTableVisible { get => this.panel.IsLogsTableVisible; set => this.panel.IsLogsTableVisible = value; }
     }
 }

@@ -154,7 +154,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
                 output.WriteLine($"HTML control {control.Id}: {control.Url ?? "no page"}{(control.IsDisposed ? " (disposed)" : string.Empty)}");
             foreach (var control in this.RenderingControls)
             {
-                output.WriteLine($"Rendering control {control.Id}: {control.Renderer?.GetType().Name ?? "no renderer"} {control.Size.Width}x{control.Size.Height}");
+                output.WriteLine($"Rendering control {control.Id}: {control.Renderer?.GetType().Name ?? "no renderer"} {control.Size.Width}x{control.Size.Height}{(control.Visible ? string.Empty : " (hidden)")}");
                 if (control.Renderer is TradingPlatform.PresentationLayer.Renderers.Table.Table table)
                 {
                     output.WriteLine($"  rows: {table.RowsArray.Count}");

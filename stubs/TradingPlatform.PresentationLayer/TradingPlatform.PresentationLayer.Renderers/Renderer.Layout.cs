@@ -5,6 +5,9 @@ namespace TradingPlatform.PresentationLayer.Renderers
 {
     public abstract partial class Renderer
     {
-        public NativeLayout Layout { get; } = new NativeLayout();
+        private NativeLayout ownLayout;
+
+        /// <summary>Its control's layout (hiding it hides the control); a renderer without a control keeps its own.</summary>
+        public NativeLayout Layout => this.NativeControl?.Layout ?? (this.ownLayout ??= new NativeLayout());
     }
 }
