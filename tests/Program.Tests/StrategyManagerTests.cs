@@ -68,10 +68,16 @@ namespace Program.Tests
             window.Pump();
         }
 
+        private static TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRendererBaseItem Toolbar(NativeWindow window, string text) =>
+            window.RenderingControls.Select(c => c.Renderer).OfType<TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRenderer>().SelectMany(t => t.Items).Single(i => i.Text == text);
+
         private static void Add(NativeWindow window, int count)
         {
             for (int i = 0; i < count; i++)
-                Pick(window, new string[0], "Add strategy", nameof(Counting));
+            {
+                Toolbar(window, "Add strategy").Click();
+                window.ContextMenu.Items.Single(m => m.Text == nameof(Counting)).Click();
+            }
             Assert.True(Wait(window, () => Rows(window).Count == count));
         }
 
@@ -166,7 +172,7 @@ namespace Program.Tests
         public void ModeButtonOpensThePopupWhoseCheckBoxesShowAndHideThePanelsTables()
         {
             var (window, _) = Open();
-            window.RenderingControls.Select(c => c.Renderer).OfType<TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRenderer>().SelectMany(t => t.Items).Single(i => i.Text == "Mode").Click();
+            Toolbar(window, "Mode").Click();
             var popup = Application.Instance.OpenedWindows.Last();
             try
             {

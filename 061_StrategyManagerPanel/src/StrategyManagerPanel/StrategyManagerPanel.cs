@@ -13,8 +13,8 @@ namespace StrategyManagerPanel
     using TradingPlatform.PresentationLayer.Renderers.Toolbar;
 
     /// <summary>
-    /// The strategy manager: a row per strategy that the platform creates from its scripts (added from the context menu),
-    /// which the context menu starts, stops, updates to the script's new version, deletes, and whose settings it copies
+    /// The strategy manager: a row per strategy that the platform creates from its scripts (added from the toolbar), which
+    /// the context menu starts, stops, updates to the script's new version, deletes, and whose settings it copies
     /// and pastes or saves as a named set and loads; under it the selected strategy's logs and metrics, two tables that
     /// the mode popup shows or hides.
     /// </summary>
@@ -27,7 +27,7 @@ namespace StrategyManagerPanel
         private Table logs;
         private Table metrics;
         private ToolBarRenderer toolBar;
-        private NativeMenuItem addItem, startItem, stopItem, updateItem, deleteItem, copyItem, pasteItem, saveItem, loadItem, startAllItem, stopAllItem, updateAllItem;
+        private NativeMenuItem startItem, stopItem, updateItem, deleteItem, copyItem, pasteItem, saveItem, loadItem, startAllItem, stopAllItem, updateAllItem;
 
         public static PluginInfo GetInfo() => new PluginInfo
         {
@@ -67,6 +67,8 @@ namespace StrategyManagerPanel
         {
             base.Initialize();
             this.toolBar = new ToolBarRenderer(this.Window.CreateRenderingControl(nameof(this.toolBar)));
+            var addButton = this.toolBar.AddItem(new ToolBarRendererButtonItem { ContentType = ToolBarRendererButtonItemContentType.Text, Text = loc._("Add strategy") });
+            addButton.OnMouseClick += this.ShowScripts;
             var modeButton = this.toolBar.AddItem(new ToolBarRendererButtonItem { ContentType = ToolBarRendererButtonItemContentType.Text, Text = loc._("Mode") });
             modeButton.OnMouseClick += this.OpenModePopup;
             this.logs = new Table(this.Window.CreateRenderingControl(nameof(this.logs)), this.Window.ClipboardManager);
@@ -75,7 +77,6 @@ namespace StrategyManagerPanel
             this.metrics.SetColumns(new StrategyMetricItem());
             this.modeControl = new StrategyManagerModeControl(this);
 
-            this.addItem = new NativeMenuItem { Text = loc._("Add strategy"), Items = new List<NativeMenuItem>() };
             this.startItem = new NativeMenuItem { Text = loc._("Start"), Action = _ => this.ForSelected(s => s.Start()) };
             this.stopItem = new NativeMenuItem { Text = loc._("Stop"), Action = _ => this.ForSelected(s => s.Stop()) };
             this.updateItem = new NativeMenuItem { Text = loc._("Update"), Action = _ => this.ForSelected(s => this.manager.UpdateStrategy(s)) };
@@ -88,7 +89,7 @@ namespace StrategyManagerPanel
             this.startAllItem = new NativeMenuItem { Text = loc._("Start all"), Action = _ => this.manager.StartAll() };
             this.stopAllItem = new NativeMenuItem { Text = loc._("Stop all"), Action = _ => this.manager.StopAll() };
             this.updateAllItem = new NativeMenuItem { Text = loc._("Update all"), Action = _ => this.manager.UpdateAllStrategies() };
-            this.table.ContextMenuItems.AddRange(new[] { this.addItem, this.startItem, this.stopItem, this.updateItem, this.deleteItem, this.copyItem, this.pasteItem, this.saveItem, this.loadItem, this.startAllItem, this.stopAllItem, this.updateAllItem });
+            this.table.ContextMenuItems.AddRange(new[] { this.startItem, this.stopItem, this.updateItem, this.deleteItem, this.copyItem, this.pasteItem, this.saveItem, this.loadItem, this.startAllItem, this.stopAllItem, this.updateAllItem });
             this.table.SelectionChanged += this.Table_SelectionChanged;
 
             this.manager = new StrategyManager();
@@ -119,11 +120,10 @@ namespace StrategyManagerPanel
             base.Dispose();
         }
 
-        /// <summary>The menu's items are offered for what is selected: the scripts to add, the saved sets of its script.</summary>
+        /// <summary>The menu's items are offered for what is selected, with the saved sets of its script.</summary>
         protected override void ShowContextMenu(NativeContextMenu contextMenu)
         {
             var selected = this.Selected;
-            this.addItem.Items = Core.Instance.Strategies.All.Select(info => new NativeMenuItem { Text = info.Name, Action = _ => this.manager.CreateStrategy(info) }).ToList();
             this.startItem.Enabled = selected.Any(s => !s.IsRunning);
             this.stopItem.Enabled = selected.Any(s => s.IsRunning);
             this.updateItem.Enabled = selected.Any(s => s.NewVersionAvailable);
@@ -156,6 +156,10 @@ namespace StrategyManagerPanel
                 StrategyManagerPanelSettings.Instance.UpdateCategory(item.Strategy.Key, item.CustomStrategyName, item.Strategy.Settings);
         }
 
+        /// <summary>The platform's strategy scripts, to add a strategy of one.</summary>
+        private void ShowScripts(ToolBarRendererBaseItem item) =>
+            this.Window.ShowContextMenu(new NativeContextMenu(Core.Instance.Strategies.All.Select(info => new NativeMenuItem { Text = info.Name, Action = _ => this.manager.CreateStrategy(info) }).ToArray()));
+
         private void OpenModePopup(ToolBarRendererBaseItem item) => Application.Instance.SendCommand(new ApplicationCommandOpenPlugin
         {
             Name = StrategyManagerModePopupScreen.STRATEGY_MANAGER_SELECT_MODE_POPUP_SCREEN_NAME,
@@ -183,6 +187,7 @@ namespace StrategyManagerPanel
         {
             this.table.RemoveTableItems<StrategyRow>(r => r.StrategyWrapper == item);
             item.Dispose();
+            this.manager.SelectStrategy(this.Selected.FirstOrDefault()?.Strategy);
         });
 
         private void Manager_StrategyChanged(StrategyManagerItem item) => this.Window.InvokeAsync(() => this.table.UpdateAllItems());
