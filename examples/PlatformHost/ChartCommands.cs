@@ -88,7 +88,7 @@ namespace PlatformHost
                 if (dayHighLow != null)
                     ShowDayHighLow(chart, dayHighLow.Split(','));
                 if (volumeAnalysis != null)
-                    DrawVolumeAnalysis(chart, volumeAnalysis.Split(','), pngFile);
+                    DrawVolumeAnalysis(panel, chart, volumeAnalysis.Split(','), pngFile);
                 if (mouse != null)
                     DrawInfoWindow(chart, mouse, infoWindow, volumeAnalysis == null ? pngFile : null);
                 else if (pngFile != null && volumeAnalysis == null && priceLevels == null && chart is not TradingPlatform.PresentationLayer.Renderers.Chart.TPO.TPOChart and not TradingPlatform.PresentationLayer.Renderers.Chart.DomSurface.DomSurfaceChart)
@@ -131,29 +131,51 @@ namespace PlatformHost
         private static DateTime Utc(string text) => DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);
 
         /// <summary>
-        /// Shows the volume analysis renderers asked for, as the chart's volume analysis bar does, waits for their data
-        /// and draws them, as the chart draws them in its window, into a PNG (042's side and step profiles and time
-        /// statistics; 042's clusters, which the main series' renderer draws; the stand-in chart draws no bars of its own).
-        /// and draws them, as the chart draws them in its window, into a PNG (042's side and step profiles, time
-        /// statistics and VWAP line; the stand-in chart draws no bars of its own).
+        /// Shows the volume analysis renderers asked for as the user does through the chart's volume analysis bar (093): its
+        /// toolbar button shows the bar, a renderer's button on the bar opens its settings screen (093's volume analysis
+        /// screen), whose show box the user checks (the power trades' button is not put on the bar: they are shown by their
+        /// chart command). Waits for their data and draws them, as the chart draws them in its window, into a PNG, printing
+        /// how many pixels each drew (the stand-in chart draws no bars of its own).
         /// </summary>
-        private static void DrawVolumeAnalysis(Chart chart, string[] names, string pngFile)
+        private static void DrawVolumeAnalysis(ChartPanel.ChartPanel panel, Chart chart, string[] names, string pngFile)
         {
             var set = chart.VolumeAnalysisRenderersSet;
+            const BindingFlags fields = BindingFlags.Instance | BindingFlags.NonPublic;
+            ((TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRendererBaseItem)typeof(ChartPanel.ChartPanel).GetField("showVolAnalysisToolbarButton", fields).GetValue(panel)).Click();
+            var bar = typeof(ChartPanel.ChartPanel).GetField("VolumeAnalisisBar", fields).GetValue(panel);
             var renderers = new System.Collections.Generic.List<(string Name, ChartBaseRenderer Renderer)>();
             foreach (var name in names)
             {
-                switch (name)
+                var (button, renderer) = name switch
                 {
-                    case "left": set.AllowLeftProfile = true; renderers.Add((name, set.LeftProfileRenderer)); break;
-                    case "right": set.AllowRightProfile = true; renderers.Add((name, set.RightProfileRenderer)); break;
-                    case "step": new TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnalysis.SetStepProfileVisibilityChartCommand(chart, 1).Execute(); renderers.Add((name, set.StepProfileRenderer1)); break;
-                    case "statistics": set.AllowTimeStatistics = true; renderers.Add((name, set.TimeStatisticRenderer)); break;
-                    case "cluster": set.AllowCluster = true; renderers.Add((name, chart.mainPriceRenderer)); break;
-                    case "powertrades": chart.PowerTradesRenderer.OnNewAreaAdded += a => Console.WriteLine($"Power trade {a.Data.LeftTime:u} to {a.Data.RightTime:u}: {a.Data.MinPrice} to {a.Data.MaxPrice}, {a.Data.Cumulative} traded, delta {a.Data.Delta}"); set.AllowPowerTrades = true; renderers.Add((name, chart.PowerTradesRenderer)); break;
-                    case "vwap": set.AllowVWAP = true; renderers.Add((name, set.VwapRenderer1)); break;
-                    default: Console.WriteLine($"No volume analysis renderer {name}"); break;
+                    "left" => ("LeftProfileBtn", (ChartBaseRenderer)set.LeftProfileRenderer),
+                    "right" => ("RightProfileBtn", set.RightProfileRenderer),
+                    "step" => ("StepProfileBtn", set.StepProfileRenderer1),
+                    "statistics" => ("HistogramBtn", set.TimeStatisticRenderer),
+                    "cluster" => ("ClusterBtn", chart.mainPriceRenderer),
+                    "vwap" => ("POIBtn", set.VwapRenderer1),
+                    "powertrades" => (null, chart.PowerTradesRenderer),
+                    _ => (null, null),
+                };
+                if (renderer == null)
+                {
+                    Console.WriteLine($"No volume analysis renderer {name}");
+                    continue;
                 }
+                renderers.Add((name, renderer));
+                if (button == null)
+                {
+                    chart.PowerTradesRenderer.OnNewAreaAdded += a => Console.WriteLine($"Power trade {a.Data.LeftTime:u} to {a.Data.RightTime:u}: {a.Data.MinPrice} to {a.Data.MaxPrice}, {a.Data.Cumulative} traded, delta {a.Data.Delta}");
+                    chart.CommandProcessor.ExecuteCommand(new TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnalysis.SetPowerTradesVisibilityChartCommand(chart));
+                    continue;
+                }
+                ((TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRendererBaseItem)bar.GetType().GetField(button, fields).GetValue(bar)).Click();
+                var screen = Application.Instance.OpenedWindows.LastOrDefault(w => w.Plugin is VolumeAnalysisPlugin.VolumeAnalysisScreen && !w.IsClosed);
+                var show = screen?.Browser.ViewControllers.OfType<TradingPlatform.PresentationLayer.Plugins.ViewControllers.CheckBoxViewController>().FirstOrDefault();
+                if (show != null && !show.Checked)
+                    screen.Browser.RaiseEvent(show.ElementId + "_value", "change", true);
+                Console.WriteLine($"Volume analysis {name}: {(screen == null ? "no settings screen" : show == null ? "no show box on its screen" : "shown")}");
+                screen?.Close();
             }
             SpinWait.SpinUntil(() => !set.LeftProfileIsLoading && !set.RightProfileIsLoading && !set.StepProfileIsLoading && !set.PowerTradesIsLoading && !set.VwapIsLoading, TimeSpan.FromSeconds(30));
             chart.ToEnd();
@@ -166,13 +188,24 @@ namespace PlatformHost
                 set.TimeStatisticRenderer.Rectangle = new System.Drawing.Rectangle(0, window.Height * 3 / 4, window.Width, window.Height / 4);
                 foreach (var (name, renderer) in renderers)
                 {
+                    var before = Pixels(bitmap);
                     renderer.Draw(graphics, window, chart.windowsContainer, new ChartRendererDrawingAdvancedParams());
-                    Console.WriteLine($"Volume analysis {name}: drawn");
+                    graphics.Flush();
+                    Console.WriteLine($"Volume analysis {name}: {Pixels(bitmap).Where((p, i) => p != before[i]).Count()} pixels drawn");
                 }
             }
             if (pngFile == null)
                 return;
             SavePng(bitmap, pngFile);
+        }
+
+        private static int[] Pixels(System.Drawing.Bitmap bitmap)
+        {
+            var data = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height), System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+            var pixels = new int[bitmap.Width * bitmap.Height];
+            System.Runtime.InteropServices.Marshal.Copy(data.Scan0, pixels, 0, pixels.Length);
+            bitmap.UnlockBits(data);
+            return pixels;
         }
 
         private static void Export(Chart chart, string name, string file)

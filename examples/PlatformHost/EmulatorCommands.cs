@@ -17,7 +17,7 @@ namespace PlatformHost
     /// <summary>The simulation library's jobs (005): a symbol's market-replay quote cache and the emulator's snapshot.</summary>
     public static class EmulatorCommands
     {
-        public const string Usage = "replay <vendor> [data=FILE] [Setting=value ...] symbol=NAME from=TIME to=TIME [folder=DIR] [source=LAST|BidAsk|...] [schema=OHLC|Open|Close|EveryPriceInsideBar] [balance=N] [result=DIR] [backtest=console]   write the symbol's market-replay quote cache, print it and the emulator snapshot; result=DIR: connect the backtest result connection (038) on the folder (made from the snapshot where it holds none) and print what it shows; backtest=console: run the backtest of the cache through the console connection (049) and its console's stand-in";
+        public const string Usage = "replay <vendor> [data=FILE] [Setting=value ...] symbol=NAME[,NAME...] from=TIME to=TIME [folder=DIR] [source=LAST|BidAsk|...] [schema=OHLC|Open|Close|EveryPriceInsideBar] [balance=N] [result=DIR] [backtest=console]   write the symbol's market-replay quote cache, print it and the emulator snapshot; result=DIR: connect the backtest result connection (038) on the folder (made from the snapshot where it holds none) and print what it shows; backtest=console: run the backtest of the cache through the console connection (049) and its console's stand-in";
 
         public static int Replay(ModuleRegistry registry, string[] args)
         {
@@ -45,26 +45,31 @@ namespace PlatformHost
                 return 1;
             try
             {
-                var item = new SymboltemMarketReplay { Symbol = Core.Instance.Symbols.FirstOrDefault(x => x.Connection == connection && x.Name == symbolName) ?? throw new ArgumentException($"No symbol named '{symbolName}'") };
-                item.DomQuoteGenerationParameters.HistoryType = Enum.Parse<HistoryPlayerSourceType>(source);
-                item.DomQuoteGenerationParameters.ModellingSchema = Enum.Parse<ModellingSchema>(schema);
+                // symbol=NAME,NAME: an item of the library's list for each symbol
+                var items = (symbolName ?? string.Empty).Split(',').Select(n => new SymboltemMarketReplay { Symbol = Core.Instance.Symbols.FirstOrDefault(x => x.Connection == connection && x.Name == n) ?? throw new ArgumentException($"No symbol named '{n}'") }).ToArray();
+                foreach (var item in items)
+                {
+                    item.DomQuoteGenerationParameters.HistoryType = Enum.Parse<HistoryPlayerSourceType>(source);
+                    item.DomQuoteGenerationParameters.ModellingSchema = Enum.Parse<ModellingSchema>(schema);
+                }
 
-                var snapshot = SnapshotUtils.PrepareSnapshot(new[] { item }, balance, 1);
+                var snapshot = SnapshotUtils.PrepareSnapshot(items, balance, 1);
                 Console.WriteLine($"snapshot: symbols={string.Join(",", snapshot.SymbolMessages.Select(x => x.Name))} accounts={string.Join(",", snapshot.AccountMessages.Select(a => $"{a.AccountId}={a.Balance}"))}");
 
-                MarketReplayUtils.CacheHistorySingleFile(new[] { item }, folder, from, to, CancellationToken.None, new Progress());
+                MarketReplayUtils.CacheHistorySingleFile(items, folder, from, to, CancellationToken.None, new Progress());
                 using var stream = File.OpenRead(Path.Combine(folder, "quotes_cache.bin"));
                 QuotesHolder quote;
                 while ((quote = ProtoBuf.Serializer.DeserializeWithLengthPrefix<QuotesHolder>(stream, ProtoBuf.PrefixStyle.Base128)) != null)
                 {
+                    // a record carries the unique id of the item (its symbol) that it was made for
                     if (quote.Dom != null)
-                        Console.WriteLine($"{quote.QuoteTime:o} book bid={quote.Dom.Bids.FirstOrDefault()?.Price} ask={quote.Dom.Asks.FirstOrDefault()?.Price}");
+                        Console.WriteLine($"{quote.QuoteTime:o} {snapshot.SymbolMessageByUid[quote.Dom.SymbolId].Name} book bid={quote.Dom.Bids.FirstOrDefault()?.Price} ask={quote.Dom.Asks.FirstOrDefault()?.Price}");
                     if (quote.Last != null)
-                        Console.WriteLine($"{quote.QuoteTime:o} trade {quote.Last.Price} x {quote.Last.Size}");
+                        Console.WriteLine($"{quote.QuoteTime:o} {snapshot.SymbolMessageByUid[quote.Last.SymbolId].Name} trade {quote.Last.Price} x {quote.Last.Size}");
                 }
                 if (backtest == "console" && RunConsoleBacktest(registry, snapshot, Path.Combine(folder, "quotes_cache.bin"), from, to) != 0)
                     return 1;
-                return resultFolder == null ? 0 : ShowBacktestResult(registry, resultFolder, snapshot, item.Symbol, from, to);
+                return resultFolder == null ? 0 : ShowBacktestResult(registry, resultFolder, snapshot, items.Select(i => i.Symbol).ToArray(), from, to);
             }
             finally
             {
@@ -127,7 +132,7 @@ namespace PlatformHost
         /// files (a folder without them gets the emulator snapshot and empty storages), with the real symbol
         /// for its charts.
         /// </summary>
-        private static int ShowBacktestResult(ModuleRegistry registry, string folder, SnapshotData snapshot, Symbol real, DateTime from, DateTime to)
+        private static int ShowBacktestResult(ModuleRegistry registry, string folder, SnapshotData snapshot, Symbol[] reals, DateTime from, DateTime to)
         {
             Directory.CreateDirectory(folder);
             if (!File.Exists(Path.Combine(folder, "Snapshot.xml")))
@@ -143,7 +148,7 @@ namespace PlatformHost
             Core.Instance.Connections.RegisterVendor(metaData, () => (Vendor)Activator.CreateInstance(type));
             var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = metaData.VendorName, VendorName = metaData.VendorName });
             connection.Info.Settings.GetItemByName("ResultPath").Value = folder;
-            connection.Info.Settings.GetItemByName("Symbols").Value = new Dictionary<string, Symbol> { [real.Id] = real };
+            connection.Info.Settings.GetItemByName("Symbols").Value = reals.ToDictionary(r => r.Id);
             var result = connection.Connect();
             Console.WriteLine($"{connection.Name}: {connection.State} {result.Message}");
             if (!result.Success)
@@ -156,10 +161,12 @@ namespace PlatformHost
                     Console.WriteLine($"result position: {position.Symbol} {position.Side} {position.Quantity} @ {position.OpenPrice}");
                 foreach (var trade in connection.Vendor.GetTrades(new TradesHistoryRequestParameters { From = from, To = to }))
                     Console.WriteLine($"result trade: {trade.SymbolId} {trade.Side} {trade.Quantity} @ {trade.Price}");
-                var symbol = connection.GetSymbol(real.Id);
-                var bars = symbol.GetHistory(new HistoryAggregationTime(Period.MIN1, symbol.HistoryType), from, to);
-                for (int i = 0; i < bars.Count; i++)
-                    Console.WriteLine($"result bar: {symbol.Name} {bars[i, SeekOriginHistory.Begin].TimeLeft:o} close={((HistoryItemBar)bars[i, SeekOriginHistory.Begin]).Close}");
+                foreach (var symbol in reals.Select(r => connection.GetSymbol(r.Id)))
+                {
+                    var bars = symbol.GetHistory(new HistoryAggregationTime(Period.MIN1, symbol.HistoryType), from, to);
+                    for (int i = 0; i < bars.Count; i++)
+                        Console.WriteLine($"result bar: {symbol.Name} {bars[i, SeekOriginHistory.Begin].TimeLeft:o} close={((HistoryItemBar)bars[i, SeekOriginHistory.Begin]).Close}");
+                }
                 return 0;
             }
             finally

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using TradingPlatform.BusinessLayer;
+using TradingPlatform.PresentationLayer.Plugins;
 
 namespace PlatformHost
 {
@@ -56,13 +58,29 @@ namespace PlatformHost
             }
             try
             {
-                return command.Run(registry, args.Skip(1).ToArray());
+                int code = command.Run(registry, args.Skip(1).ToArray());
+                PrintWhatIsLeft(Console.Out);
+                return code;
             }
             catch (Exception e) when (e is ArgumentException or FileNotFoundException or DirectoryNotFoundException)
             {
                 Console.Error.WriteLine($"{name}: {e.Message}");
                 return 2;
             }
+        }
+
+        /// <summary>What a job leaves in the platform: the alerts manager's monitors, the user's symbol lists, symbol maps and historical symbols.</summary>
+        private static void PrintWhatIsLeft(TextWriter output)
+        {
+            foreach (var monitor in Application.Instance.Alerts)
+                output.WriteLine($"alert monitor: {monitor.Type} {monitor.Status} {monitor.Description}");
+            foreach (var list in Core.Instance.SymbolList)
+                output.WriteLine($"symbol list: {list.Name}: {string.Join(", ", list.Symbols.Select(x => x.Name))}");
+            foreach (var map in Core.Instance.SymbolsMapping.AllMaps)
+                output.WriteLine($"symbol map: {map.TradableSymbol?.Name} quotes={map.QuotesSymbol?.Name} ticks={map.TickHistorySymbol?.Name} minutes={map.MinuteHistorySymbol?.Name} days={map.DayHistorySymbol?.Name} volume analysis={map.VolumeAnalysisSymbol?.Name} active={map.IsActive}");
+            lock (Core.Instance.HistoricalSymbols)
+                foreach (var symbol in Core.Instance.HistoricalSymbols)
+                    output.WriteLine($"historical symbol: {symbol.Name} {symbol.Description}");
         }
     }
 }

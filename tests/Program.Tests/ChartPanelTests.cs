@@ -380,4 +380,39 @@ namespace Program.Tests
             Assert.True(chart.VolumeAnalysisRenderersSet.AllowTimeStatistics);
         }
     }
+
+    /// <summary>The start's chart command on the 103 connection: the volume analysis shown through the chart's volume analysis bar.</summary>
+    public class ChartVolumeAnalysisCommandTests : IClassFixture<SyteNoFixture>
+    {
+        private readonly SyteNoFixture f;
+
+        public ChartVolumeAnalysisCommandTests(SyteNoFixture f) => this.f = f;
+
+        [Fact]
+        public void ChartCommandShowsTheTimeStatisticsThroughTheBarAndPrintsThePixelsTheyDrew()
+        {
+            var registry = new PlatformHost.ModuleRegistry();
+            foreach (var type in new[] { typeof(SyteNo.SyteNo), typeof(ChartPanelPlugin), typeof(HistoryProcessorVwap.HistoryProcessorVwap) })
+                registry.Register(type.Assembly);
+            string png = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "chart-va-" + Guid.NewGuid().ToString("N") + ".png");
+            var output = new System.IO.StringWriter();
+            var console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                Assert.Equal(0, PlatformHost.ChartCommands.Run(registry, new[]
+                {
+                    "SyteNo", "symbol=" + SyteNoFixture.Es, "Username=demo", "Password=key", "ServerAddress=" + SyteNoServer.StandInServer.Address(this.f.Server),
+                    "AuditAddress=" + this.f.Gateway.Urls.First(), "va=statistics", "png=" + png,
+                }));
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            Assert.Contains("Volume analysis statistics: shown", output.ToString());
+            Assert.Matches("Volume analysis statistics: [1-9][0-9]* pixels drawn", output.ToString());
+            System.IO.File.Delete(png);
+        }
+    }
 }

@@ -85,6 +85,27 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheStartPrintsTheHistoricalSymbolThatTheScreensApplyAdded()
+        {
+            string name = "Silver " + Guid.NewGuid().ToString("N");
+            var registry = new PlatformHost.ModuleRegistry();
+            registry.Register(typeof(Manager).Assembly);
+            var output = new System.IO.StringWriter();
+            var console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                Assert.Equal(0, PlatformHost.Program.Run(registry, new[] { "dialog", "HistoricalSymbolSettinsScreenPlugin", "input=@쓣:" + name, "click=@ApplyButtonId" }));
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            Assert.Contains("historical symbol: " + name, output.ToString());
+            Core.Instance.RemoveHistoricalSymbol(Core.Instance.HistoricalSymbols.Single(s => s.Name == name));
+        }
+
+        [Fact]
         public void SettingsScreenAddsTheSymbolDescribedAndEditsItLater()
         {
             string name = "Gold " + Guid.NewGuid().ToString("N");

@@ -275,6 +275,46 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ReplayCachesSeveralSymbolsAndShowsTheTradesThatAResultKeeps()
+        {
+            var registry = new PlatformHost.ModuleRegistry();
+            foreach (var type in new[] { typeof(SyteNo.SyteNo), typeof(BacktestResultVendor.BacktestResultVendor), typeof(SQLiteUserTradesLocalStorage.SQLiteUserTradesLocalStorage), typeof(SQLiteOrdersHistoryLocalStorage.SQLiteOrdersHistoryLocalStorage) })
+                registry.Register(type.Assembly);
+            var data = new SyteNoServer.MarketData { QuoteIntervalMs = 0, BarSeconds = 60, Users = { new SyteNoServer.UserData { UserName = "demo", Password = "key" } }, Accounts = { new SyteNoServer.AccountData { Id = 7, Name = "DEMO-7", Balance = 10000 } } };
+            foreach (var (id, name) in new[] { ("CON.ES.Z26", "ESZ6"), ("CON.NQ.Z26", "NQZ6") })
+                data.Contracts.Add(new SyteNoServer.ContractData { Id = id, Name = name, TickSize = 0.25, TickValue = 5, Quotes = { new SyteNoServer.QuoteData { Bid = 100, Ask = 100.25 } }, Bars = Enumerable.Range(0, 3).Select(i => new SyteNoServer.BarData { T = Start.AddMinutes(i), O = 100, H = 101, L = 99, C = 100.5, V = 2 }).ToList() });
+            var server = SyteNoServer.StandInServer.Start(data);
+            var audit = UsersAuditGateway.AuditGateway.Start().App;
+            // The result folder of an earlier run keeps its trades.
+            var folder = Path.Combine(Path.GetTempPath(), "ReplayTests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(folder, "result"));
+            var trades = UsersTradesStorage.CreateLocalStorage();
+            trades.Connect(Path.Combine(folder, "result", "UserTrades.bin"));
+            trades.Save(new UserTradesInterval { Interval = new Interval<DateTime>(Start, Start.AddHours(1)), Trades = new List<MessageTrade> { new MessageTrade { TradeId = "T9", AccountId = "BT-1", SymbolId = "ES", OrderId = "O9", Side = Side.Sell, Price = 100.5, Quantity = 2, DateTime = Start.AddMinutes(1) } } });
+            trades.Disconnect();
+            var output = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                Assert.Equal(0, PlatformHost.EmulatorCommands.Replay(registry, new[]
+                {
+                    "SyteNo", "Username=demo", "Password=key", "ServerAddress=" + SyteNoServer.StandInServer.Address(server), "AuditAddress=" + audit.Urls.First(),
+                    "symbol=ESZ6,NQZ6", "from=" + Start.ToString("o"), "to=" + Start.AddMinutes(3).ToString("o"), "folder=" + folder, "result=" + Path.Combine(folder, "result"),
+                }));
+            }
+            finally
+            {
+                Console.SetOut(console);
+                server.StopAsync().Wait();
+                audit.StopAsync().Wait();
+            }
+            Assert.Contains(" ESZ6 trade ", output.ToString());
+            Assert.Contains(" NQZ6 trade ", output.ToString());
+            Assert.Contains("result trade: ES Sell 2 @ 100.5", output.ToString());
+        }
+
+        [Fact]
         public void BacktestResultConnectionFailsWithoutItsFilesOrItsSymbols()
         {
             var folder = Path.Combine(Path.GetTempPath(), "ReplayTests", Guid.NewGuid().ToString("N"));
