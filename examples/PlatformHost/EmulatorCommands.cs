@@ -53,8 +53,20 @@ namespace PlatformHost
                     item.DomQuoteGenerationParameters.ModellingSchema = Enum.Parse<ModellingSchema>(schema);
                 }
 
+                // the symbols picked show their quotes first, as they do on the platform's screens: the snapshot takes their day bars
+                var waiting = items.Select(i => i.Symbol).ToHashSet();
+                using (var quoted = new CountdownEvent(waiting.Count))
+                {
+                    SymbolDayBarHandler onDayBar = (symbol, _) => { lock (waiting) if (waiting.Remove(symbol)) quoted.Signal(); };
+                    foreach (var symbol in waiting.ToList())
+                        symbol.NewDayBar += onDayBar;
+                    quoted.Wait(TimeSpan.FromSeconds(10));
+                    foreach (var item in items)
+                        item.Symbol.NewDayBar -= onDayBar;
+                }
                 var snapshot = SnapshotUtils.PrepareSnapshot(items, balance, 1);
-                Console.WriteLine($"snapshot: symbols={string.Join(",", snapshot.SymbolMessages.Select(x => x.Name))} accounts={string.Join(",", snapshot.AccountMessages.Select(a => $"{a.AccountId}={a.Balance}"))}");
+                Console.WriteLine($"snapshot: symbols={string.Join(",", snapshot.SymbolMessages.Select(x => x.Name))} accounts={string.Join(",", snapshot.AccountMessages.Select(a => $"{a.AccountId}={a.Balance}"))}"
+                    + string.Concat(snapshot.DayBars.Select(d => $" day bar {d.SymbolId}: open={d.Open} high={d.High} low={d.Low} change={d.Change}")));
 
                 MarketReplayUtils.CacheHistorySingleFile(items, folder, from, to, CancellationToken.None, new Progress());
                 using var stream = File.OpenRead(Path.Combine(folder, "quotes_cache.bin"));
