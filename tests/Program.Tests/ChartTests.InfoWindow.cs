@@ -29,15 +29,22 @@ namespace Program.Tests
             data.OnTimerTick();
             vendor.Book((QuotePriceType.Bid, 99, 1), (QuotePriceType.Ask, 100, 4), (QuotePriceType.Ask, 102, 6));
             data.OnTimerTick();
-            chart.MainWindow.AutoFit();
             chart.MainWindow.Width = 800;
+            chart.windowsContainer.LayoutWindows();
+            chart.MainWindow.AutoFit();
 
             // The mouse over the newest snapshot at 100: its price (ask row) and the book's size there (bid row).
             var window = chart.MainWindow;
             chart.lastMouseMoveArgs = new ChartMouseNativeEventArgs { Location = new Point(795, (int)Math.Round(window.PointsConverter.GetScreenY(100))) };
-            using var bitmap = new Bitmap(800, 400);
+            var scale = chart.TimeScaleRenderer;
+            using var bitmap = new Bitmap(800, Math.Max(400, scale.Rectangle.Bottom));
             using (var graphics = Graphics.FromImage(bitmap))
+            {
                 chart.InfoWindowRenderer.Draw(graphics, window, chart.windowsContainer);
+                // The chart's time scale under it, of its snapshots' times.
+                scale.Draw(graphics, window, chart.windowsContainer);
+            }
+            Assert.Contains(Enumerable.Range(0, 800), x => Enumerable.Range(scale.Rectangle.Y + 2, 12).Any(y => bitmap.GetPixel(x, y).ToArgb() == chart.timeScaleRendererSettings.ScaleTextColor.ToArgb()));
             var shown = chart.InfoWindowRenderer.Shown.Select(r => r.Value).ToArray();
             Assert.Equal(symbol.FormatPrice(100), shown[1]);
             Assert.Equal(values.FormatQuantity(4, symbol, false), shown[2]);

@@ -1,7 +1,7 @@
-// Stand-in for the trading platform's API: the DOM surface's history: at each tick of its timer a snapshot of the
-// symbol's book (its levels as its settings ask: how many, grouped by a tick size) with the trades since the last one;
-// a tick without a book (no data) is a gap, which lasts until the book comes back. Snapshots older than the history's
-// start or beyond its largest count are cut.
+// Stand-in for the trading platform's API: the DOM surface's history (of the book by time, the aggregation that its time
+// scale reads): at each tick of its timer a snapshot of the symbol's book (its levels as its settings ask: how many,
+// grouped by a tick size) with the trades since the last one; a tick without a book (no data) is a gap, which lasts
+// until the book comes back. Snapshots older than the history's start or beyond its largest count are cut.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,7 +15,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.DomSurface
         private bool level2Initialized;
 
         public DomSurfaceHistoricalData(Symbol symbol)
-            : base(new HistoryRequestParameters { Symbol = symbol }, Array.Empty<IHistoryItem>())
+            : base(new HistoryRequestParameters { Symbol = symbol, Aggregation = new HistoryAggregationDomByTime(default) }, Array.Empty<IHistoryItem>())
         {
         }
 
