@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Input;
 using LocalCopyTradingPanel;
@@ -25,7 +24,7 @@ namespace PlatformHost
     /// </summary>
     public static class CopyTradingCommands
     {
-        public const string Usage = "copy <vendor> [data=FILE] [Setting=value ...] lead=ACCOUNT follower=ACCOUNT[,MULTIPLIER] ... [algorithm=RequestCopying|PortfolioCopying] symbol=NAME [map=LEAD-SYMBOL:SYMBOL] order=buy|sell,TYPE,QTY[,PRICE] ... [seconds=N] [open=PLUG-IN]   copy the lead account's trading to the followers (by their balances, or times the multiplier); map=: the follower trades that symbol for the lead's, set on the bot's symbols mapping screen; open=: then opens that plug-in (the copy trading panel) and prints it";
+        public const string Usage = "copy <vendor> [data=FILE] [Setting=value ...] lead=ACCOUNT follower=ACCOUNT[,MULTIPLIER] ... [algorithm=RequestCopying|PortfolioCopying] symbol=NAME [map=LEAD-SYMBOL:SYMBOL] order=buy|sell,TYPE,QTY[,PRICE] ... [seconds=N] [open=PLUG-IN [click=ID select=TEXT ...]]   copy the lead account's trading to the followers (by their balances, or times the multiplier); map=: the follower trades that symbol for the lead's, set on the bot's symbols mapping screen; open=: then opens that plug-in (the copy trading panel) and prints it";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -34,7 +33,7 @@ namespace PlatformHost
                 Console.Error.WriteLine("Usage: PlatformHost " + Usage);
                 return 2;
             }
-            var options = PresentationCommands.ParseKeyValues(args.Skip(1));
+            var options = PresentationCommands.ParseKeyValues(args.Skip(1).Where(a => !PresentationCommands.IsUserAction(a)));
             using var standIns = options.Remove("data", out string data) ? new ConnectionCommands.StandIns(data, options) : null;
             options.Remove("lead", out string leadName);
             options.Remove("symbol", out string symbolName);
@@ -87,7 +86,7 @@ namespace PlatformHost
                 }
                 Thread.Sleep(TimeSpan.FromSeconds(seconds));
                 if (open != null)
-                    PresentationCommands.Open(registry, new[] { open });
+                    PresentationCommands.Open(registry, args.Where(PresentationCommands.IsUserAction).Prepend(open).ToArray());
                 foreach (var account in bot.Dependencies.Select(d => d.Account).Prepend(lead))
                 {
                     foreach (var order in Core.Instance.Orders.Where(o => o.Account == account))
@@ -106,8 +105,8 @@ namespace PlatformHost
 
         /// <summary>
         /// The bot's symbols mapped as the user maps them: the bot screen's view model, loaded with the bot, opens the symbols
-        /// mapping screen by its symbols command; there a map is added (its add command: the view binds none), its lead
-        /// symbol and the symbol to trade for it picked in the table's lookups, and saved; the bot screen saves the bot.
+        /// mapping screen by its symbols command; there a map is added (its copy exact symbol button), its lead symbol and the
+        /// symbol to trade for it picked in the table's lookups, and saved (its extend found button); the bot screen saves the bot.
         /// </summary>
         private static void MapSymbols(LocalCopyTradingBot bot, string[] symbols)
         {
@@ -117,8 +116,7 @@ namespace PlatformHost
             settings.Load(bot);
             Run(settings, "openSymbolsMappingScreenCommand");
             var screen = Application.Instance.OpenedWindows.Last(w => w.Plugin is LocalCopySymbolsMappingScreen && !w.IsClosed);
-            var mapping = typeof(LocalCopySymbolsMappingScreen).GetField("_viewModel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(screen.Plugin);
-            Run(mapping, "addCommand");
+            DialogCommands.Act(screen, screen.Plugin.GetType(), "click", "CopyExactSymbolButton");
             var table = screen.Browser.ViewControllers.OfType<TableViewController>().Single();
             var map = table.Columns.OfType<SymbolMapModel>().Single();
             bool Loaded() => !map.IsLoading && table.Rows.OfType<DependencySymbolMapsModel>().All(f => f.Maps.All(m => !m.IsLoading));
@@ -127,7 +125,7 @@ namespace PlatformHost
                 screen.Browser.RaiseEvent(((ViewController)table.GetCell(row, map)).ElementId + Components.SymbolLookup + "_value", "change", name);
             SpinWait.SpinUntil(Loaded, TimeSpan.FromSeconds(10));
             Console.WriteLine($"map: {map}");
-            Run(mapping, "saveCommand");
+            DialogCommands.Act(screen, screen.Plugin.GetType(), "click", "ExtendFoundItemsButton");
             Run(settings, "command");
         }
     }

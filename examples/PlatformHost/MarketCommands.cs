@@ -15,7 +15,7 @@ namespace PlatformHost
     /// </summary>
     public static class MarketCommands
     {
-        public const string Usage = "market <plug-in> <vendor> [data=FILE] [Setting=value ...] [symbol=NAME] [param.KEY=NAME,NAME ...] [panel.SETTING=value ...] [from=UTC to=UTC] [seconds=N] [png=FOLDER]   open a market data panel on a connection";
+        public const string Usage = "market <plug-in> <vendor> [data=FILE] [Setting=value ...] [symbol=NAME] [param.KEY=NAME,NAME ...] [panel.SETTING=value ...] [from=UTC to=UTC] [click=ID key=KEYS rightclick=TEXT menu=ITEM ...] [seconds=N] [png=FOLDER]   open a market data panel on a connection";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -24,7 +24,9 @@ namespace PlatformHost
                 Console.Error.WriteLine("Usage: PlatformHost " + Usage);
                 return 2;
             }
-            var options = PresentationCommands.ParseKeyValues(args.Skip(2));
+            var options = PresentationCommands.ParseKeyValues(args.Skip(2).Where(a => !PresentationCommands.IsUserAction(a)));
+            // the user's part, in order, once the panel is open on its symbol and range (as the dialog command plays it)
+            var actions = args.Skip(2).Where(PresentationCommands.IsUserAction).ToList();
             using var standIns = options.Remove("data", out string data) ? new ConnectionCommands.StandIns(data, options) : null;
             double seconds = options.Remove("seconds", out string s) ? double.Parse(s, CultureInfo.InvariantCulture) : 3;
             options.Remove("png", out string pngFolder);
@@ -62,7 +64,7 @@ namespace PlatformHost
                     window.Plugin.Settings = settings;
                 }
                 if (symbolName != null)
-                    window.Plugin.CurrentSymbol = Core.Instance.Symbols.First(x => x.Connection == connection && x.Name == symbolName);
+                    window.Plugin.CurrentSymbol = Core.Instance.Symbols.FirstOrDefault(x => x.Connection == connection && x.Name == symbolName) ?? throw new ArgumentException($"No symbol named '{symbolName}'");
                 if (ranged)
                 {
                     var settings = window.Plugin.Settings;
@@ -71,6 +73,11 @@ namespace PlatformHost
                         item.Value = range;
                     window.Plugin.Settings = settings;
                     window.Plugin.Populate(window.Plugin.Parameters);
+                }
+                foreach (string action in actions)
+                {
+                    window.Pump();
+                    DialogCommands.Act(window, type, action.Substring(0, action.IndexOf('=')), action.Substring(action.IndexOf('=') + 1));
                 }
                 window.Run(TimeSpan.FromSeconds(seconds));
                 window.Describe(Console.Out);
@@ -94,7 +101,7 @@ namespace PlatformHost
             return taken;
         }
 
-        /// <summary>The value typed in the setting's editor: a selector's item by its value, a date, or the text.</summary>
+        /// <summary>The value typed in the setting's editor: a selector's item by its value, a date, or the text in the setting's own type.</summary>
         private static void SetByUser(SettingItem item, string text)
         {
             item.ValueChangingReason = SettingItemValueChangingReason.UserInput;
@@ -102,6 +109,7 @@ namespace PlatformHost
             {
                 SettingItemSelectorLocalized selector => selector.Items.First(i => Convert.ToString(i.Value, CultureInfo.InvariantCulture) == text),
                 SettingItemDateTime => DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal),
+                _ when item.Value is IConvertible current => Convert.ChangeType(text, current.GetType(), CultureInfo.InvariantCulture),
                 _ => text,
             };
         }

@@ -140,7 +140,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
             this.Plugin.Dispose();
         }
 
-        /// <summary>Prints what the window shows: its title, size, HTML elements and rendering controls.</summary>
+        /// <summary>Prints what the window shows: its title, size, HTML elements, the context menu shown last and rendering controls.</summary>
         public void Describe(TextWriter output)
         {
             output.WriteLine($"Window: {this.Title} ({this.Size.Width}x{this.Size.Height}){(this.IsClosed ? " closed" : string.Empty)}");
@@ -150,6 +150,8 @@ namespace TradingPlatform.PresentationLayer.Plugins
             output.WriteLine($"View controllers: {this.Browser.ViewControllers.Count}");
             foreach (var controller in this.Browser.ViewControllers)
                 output.WriteLine("  " + controller);
+            if (this.ContextMenu != null)
+                output.WriteLine("Context menu: " + string.Join(" | ", this.ContextMenu.Items.Where(i => i.Visible).Select(i => i.Items?.Count > 0 ? $"{i.Text} > {string.Join(", ", i.Items.Select(s => s.Text))}" : i.Text)));
             foreach (var control in this.HtmlControls)
                 output.WriteLine($"HTML control {control.Id}: {control.Url ?? "no page"}{(control.IsDisposed ? " (disposed)" : string.Empty)}");
             foreach (var control in this.RenderingControls)
@@ -157,6 +159,8 @@ namespace TradingPlatform.PresentationLayer.Plugins
                 output.WriteLine($"Rendering control {control.Id}: {control.Renderer?.GetType().Name ?? "no renderer"} {control.Size.Width}x{control.Size.Height}");
                 if (control.Renderer is TradingPlatform.PresentationLayer.Renderers.Table.Table table)
                 {
+                    // the header: the shown columns in their order, with their widths
+                    output.WriteLine("  columns: " + string.Join(" | ", table.columns.Where(c => c.visible && !c.Hidden).OrderBy(c => c.DisplayIndex).Select(c => $"{c.HeaderText} {c.Width:0}")));
                     output.WriteLine($"  rows: {table.RowsArray.Count}");
                     foreach (var row in table.RowsArray)
                         output.WriteLine("  | " + row);
