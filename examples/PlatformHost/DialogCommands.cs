@@ -309,7 +309,7 @@ namespace PlatformHost
                     }).ToList();
                 case "settingsof":
                     // the settings of a plug-in opened by its name, as the platform hands them to its settings screen
-                    return new PluginSettingsMerger(NativeWindow.Open(Application.Instance.FindPlugin(rest), null).Plugin);
+                    return new PluginSettingsMerger(NativeWindow.Open(Application.Instance.FindPlugin(rest) ?? throw new ArgumentException($"settingsof: no plug-in has the GetInfo name '{rest}'"), null).Plugin);
                 case "tools":
                     // the platform's plug-in list as the control center hands it to its side bar, each marked with the custom
                     // property named (the key that the side bar reads is its own; the modules' GetInfo keys are hidden strings)

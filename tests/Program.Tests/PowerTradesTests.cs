@@ -159,13 +159,12 @@ namespace Program.Tests
             chart.Model.Symbol.Connection.Disconnect();
         }
 
-        /// <summary>093's power trades table beside the chart panel: the chart's power trades are its rows, and a row selected
-        /// highlights its area on the chart.</summary>
-        [Fact]
-        public void PowerTradesTableListsTheChartsPowerTradesAndARowSelectedHighlightsItsArea()
+        /// <summary>093's chart panel and the power trades table that it opens beside itself. The chart opens its table as
+        /// "PowerTradesPanel" and tells it of each new area and of its visibility as "PowerTradesAreaChanged" and
+        /// "VisibilityChanged" (plain names), while the table's GetInfo name and events are hidden names: here the platform
+        /// maps the two.</summary>
+        private static (NativeWindow Window, ChartPanel.ChartPanel Panel, Chart Chart, ChartPanel.PowerTrades.PowerTradesTablePanel Table) OpenChartWithTable()
         {
-            // The chart opens its table as "PowerTradesPanel" and tells it of each new area as "PowerTradesAreaChanged" (plain
-            // names), while the table's GetInfo name and events are hidden names: here the platform maps the two.
             ChartPanel.PowerTrades.PowerTradesTablePanel table = null;
             void OpenTable(ApplicationCommand command)
             {
@@ -178,22 +177,31 @@ namespace Program.Tests
                         {
                             table = (ChartPanel.PowerTrades.PowerTradesTablePanel)plugin;
                             plugin.SubscribeEvent("PowerTradesAreaChanged", (_, args) => plugin.RizeEvent(global::a.PowerTradesTablePanel_m.ć2, args[0]));
+                            plugin.SubscribeEvent("VisibilityChanged", (_, args) => plugin.RizeEvent(global::a.PowerTradesTablePanel_m.ć6, args[0]));
                             open.CommandCallback(plugin);
                         },
                     });
             }
             Application.Instance.CommandSent += OpenTable;
-            NativeWindow window;
             try
             {
-                window = PluginWindows.Open<ChartPanel.ChartPanel>();
+                var window = PluginWindows.Open<ChartPanel.ChartPanel>();
+                var panel = (ChartPanel.ChartPanel)window.Plugin;
+                var chart = (Chart)typeof(ChartPanel.ChartPanel).GetField("chart", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(panel);
+                return (window, panel, chart, table);
             }
             finally
             {
                 Application.Instance.CommandSent -= OpenTable;
             }
-            var chartPanel = (ChartPanel.ChartPanel)window.Plugin;
-            var chart = (Chart)typeof(ChartPanel.ChartPanel).GetField("chart", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(chartPanel);
+        }
+
+        /// <summary>093's power trades table beside the chart panel: the chart's power trades are its rows, and a row selected
+        /// highlights its area on the chart.</summary>
+        [Fact]
+        public void PowerTradesTableListsTheChartsPowerTradesAndARowSelectedHighlightsItsArea()
+        {
+            var (window, chartPanel, chart, table) = OpenChartWithTable();
             string name = "power trades table " + Guid.NewGuid().ToString("N");
             Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => new PowerTradesVendor());
             var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
@@ -228,8 +236,9 @@ namespace Program.Tests
             connection.Disconnect();
         }
 
-        /// <summary>The power trades table's market depth table: the symbol's book, bids under asks, each size and imbalance
-        /// drawn as a bar in its side's colour on the scale of the largest size.</summary>
+        /// <summary>The power trades table's market depth table beside the chart: once the chart shows its power trades, the
+        /// symbol's book, bids under asks, each size and imbalance drawn as a bar in its side's colour on the scale of the
+        /// largest size; the table's times are in the chart's time zone.</summary>
         [Fact]
         public void PowerTradesTableShowsTheBookAsBarsInItsSidesColours()
         {
@@ -238,17 +247,15 @@ namespace Program.Tests
             Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => vendor);
             var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
             Assert.True(connection.Connect().Success);
+            var (window, chartPanel, chart, table) = OpenChartWithTable();
+            // (The chart's volume analysis set is made before the symbol: made on a chart without bars, its side profiles throw.)
+            var set = chart.VolumeAnalysisRenderersSet;
+            chartPanel.CurrentSymbol = Core.Instance.Symbols.First(s => s.Connection == connection);
+            Assert.Equal(chart.CurrentTimeZone, table.TimeZone);
 
-            // Handed the chart's settings and symbol as the chart hands them, then shown.
-            var window = PluginWindows.Open<ChartPanel.PowerTrades.PowerTradesTablePanel>();
-            var table = (ChartPanel.PowerTrades.PowerTradesTablePanel)window.Plugin;
-            var chart = new Chart();
-            table.PowerTradesSettings = chart.PowerTradesSettingsManager;
-            table.MarketDepthSettings = chart.PowerTradesSettingsManager;
-            table.FormattedValueProvider = chart.FormattedValueProvider;
-            table.CurrentSymbol = Core.Instance.Symbols.First(s => s.Connection == connection);
-            ((IPlugin)table).RizeEvent(global::a.PowerTradesTablePanel_m.ć6, true);
-            var book = (TradingPlatform.PresentationLayer.Renderers.Table.Table)window.RenderingControls.Single(c => c.Id == "marketDepthTable").Renderer;
+            // Shown on the chart as its volume analysis bar shows them: the table beside it is shown and follows the book.
+            set.AllowPowerTrades = true;
+            var book = (TradingPlatform.PresentationLayer.Renderers.Table.Table)((NativeWindow)table.Window).RenderingControls.Single(c => c.Id == "marketDepthTable").Renderer;
             Assert.True(SpinWait.SpinUntil(() =>
             {
                 vendor.Book((QuotePriceType.Bid, 99, 5), (QuotePriceType.Bid, 98, 2), (QuotePriceType.Ask, 101, 3), (QuotePriceType.Ask, 102, 8));

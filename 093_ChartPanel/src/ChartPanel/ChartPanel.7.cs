@@ -527,7 +527,7 @@ namespace ChartPanel
                 {
                     // Marshalled to the window because the setter may be called from a non-UI
                     // thread.
-                    this.Window.Invoke(() => this.PowerTradesPanel.Window.Layout.Visible = value);
+                    this.Window.Invoke(() => this.PowerTradesPanel_Changed(value));
                 }
             }
         }
@@ -655,6 +655,7 @@ namespace ChartPanel
                 _ = this.timeZone;
 
                 this.OnTimeZoneChanged();
+                this.TimeZonePowerTrades();
                 this.timeZone = this.chart.Model.CurrentTimeZone;
             }
         }

@@ -571,6 +571,7 @@ namespace ChartPanel
                 ((IChartRendererByPluginChartEnvironment)PowerTradesPanel).FormattedValueProvider = chart.FormattedValueProvider;
             }
             ((Plugin)PowerTradesPanel).CurrentSymbol = this.CurrentSymbol;
+            TimeZonePowerTrades();
             // Shared settings are assigned before RestorePowerTradesSettings so that the restore
             // writes into the list this panel keeps.
             PowerTradesPanel.Settings = powerTradesSettings;
