@@ -233,16 +233,20 @@ namespace Program.Tests
             var placed = new[] { 91, 92, 93 }.Select(price => this.Place(OrderType.Limit, Side.Buy, 1, price).OrderId).ToList();
             SyteNoFixture.WaitFor(() => Shown<Order>(window).Count(o => placed.Contains(o.Id)) == 3);
             TableRow RowOf(string id) => Rows(window).Single(r => r.item.DataObject is Order o && o.Id == id);
+            NativeMenuItem RightClickedMenuItemOf(string id)
+            {
+                var at = TableOf(window).PointOf(RowOf(id));
+                var control = window.RenderingControls.Single(c => c.Renderer == TableOf(window));
+                control.RaiseMouseDown(new NativeMouseEventArgs(NativeMouseButtons.Right, 1, at.X, at.Y, 0));
+                control.RaiseMouseUp(new NativeMouseEventArgs(NativeMouseButtons.Right, 1, at.X, at.Y, 0));
+                return window.ContextMenu.Items[0];
+            }
 
             // A right click on one of two selected rows shows the menu for both: its first item cancels them once the user
             // says yes.
             TableOf(window).SelectRow(RowOf(placed[0]));
             TableOf(window).SelectRow(RowOf(placed[1]), true);
-            var at = TableOf(window).PointOf(RowOf(placed[1]));
-            var control = window.RenderingControls.Single(c => c.Renderer == TableOf(window));
-            control.RaiseMouseDown(new NativeMouseEventArgs(NativeMouseButtons.Right, 1, at.X, at.Y, 0));
-            control.RaiseMouseUp(new NativeMouseEventArgs(NativeMouseButtons.Right, 1, at.X, at.Y, 0));
-            var cancel = window.ContextMenu.Items[0];
+            var cancel = RightClickedMenuItemOf(placed[1]);
             Assert.True(cancel.Enabled);
             cancel.Click();
             var question = Application.Instance.Notifications.MessageBoxes.Last();
@@ -250,8 +254,9 @@ namespace Program.Tests
             Application.Instance.Notifications.Answer(question, MessageBoxResult.Yes);
             SyteNoFixture.WaitFor(() => !Shown<Order>(window).Any(o => o.Id == placed[0] || o.Id == placed[1]));
 
-            // Shift+Delete cancels the selected orders at once.
-            TableOf(window).SelectRow(RowOf(placed[2]));
+            // On a row not selected, the right click selects it and the menu is made for it; Shift+Delete then cancels the
+            // selected order at once.
+            Assert.True(RightClickedMenuItemOf(placed[2]).Enabled);
             Orders.Hotkeys.Single(h => h.Matches(NativeKey.Delete, NativeModifierKeys.Shift)).Action(window.Plugin);
             SyteNoFixture.WaitFor(() => !Shown<Order>(window).Any(o => o.Id == placed[2]));
             window.Close();
