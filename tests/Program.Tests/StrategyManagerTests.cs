@@ -73,10 +73,12 @@ namespace Program.Tests
 
         private static void Add(NativeWindow window, int count)
         {
+            // Other tests' modules may offer scripts of the same name: the user picks this test's.
+            var info = Core.Instance.Strategies.Register(typeof(Counting), nameof(StrategyManagerTests));
             for (int i = 0; i < count; i++)
             {
                 Toolbar(window, "Add strategy").Click();
-                window.ContextMenu.Items.Single(m => m.Text == nameof(Counting)).Click();
+                window.ContextMenu.Items.Single(m => m.Tag == info).Click();
             }
             Assert.True(Wait(window, () => Rows(window).Count == count));
         }

@@ -158,7 +158,7 @@ namespace StrategyManagerPanel
 
         /// <summary>The platform's strategy scripts, to add a strategy of one.</summary>
         private void ShowScripts(ToolBarRendererBaseItem item) =>
-            this.Window.ShowContextMenu(new NativeContextMenu(Core.Instance.Strategies.All.Select(info => new NativeMenuItem { Text = info.Name, Action = _ => this.manager.CreateStrategy(info) }).ToArray()));
+            this.Window.ShowContextMenu(new NativeContextMenu(Core.Instance.Strategies.All.Select(info => new NativeMenuItem { Text = info.Name, Tag = info, Action = _ => this.manager.CreateStrategy(info) }).ToArray()));
 
         private void OpenModePopup(ToolBarRendererBaseItem item) => Application.Instance.SendCommand(new ApplicationCommandOpenPlugin
         {
