@@ -11,7 +11,8 @@ namespace Program.Tests
         [Fact]
         public void InfoWindowShowsTheHoveredBarsValuesInABoxBesideTheMouse()
         {
-            var chart = new Chart(null, null, new TradingPlatform.PresentationLayer.Plugins.ViewControllers.FormatProviders.FormattedValueProvider());
+            var format = new TradingPlatform.PresentationLayer.Plugins.ViewControllers.FormatProviders.FormattedValueProvider();
+            var chart = new Chart(null, null, format);
             var symbol = chart.Model.Symbol = Connect(new CycleVendor());
             chart.RefreshChart();
             chart.windowsContainer.LayoutWindows();
@@ -19,6 +20,8 @@ namespace Program.Tests
             window.Width = 800;
             window.Height = 400;
             chart.ToEnd();
+            // The time statistics shown: the bars get their volume analysis.
+            chart.VolumeAnalysisRenderersSet.AllowTimeStatistics = true;
 
             // The mouse over the bar before the last one.
             var series = chart.MainCashItemSeries;
@@ -34,6 +37,10 @@ namespace Program.Tests
             Assert.Equal("1", values[2]);
             Assert.Equal(new[] { PriceType.Open, PriceType.High, PriceType.Low, PriceType.Close }.Select(p => symbol.FormatPrice(bar[p])), values[3..7]);
             Assert.Equal(bar[PriceType.Volume].ToString(), values[8]);
+            // Its volume analysis: one print (the bar's volume at its close), bought or sold, its delta.
+            Assert.Equal("1", values[10]);
+            Assert.Equal(bar[PriceType.Volume], System.Math.Abs(bar.VolumeAnalysisData.Total.Delta));
+            Assert.Equal(format.FormatQuantity(bar.VolumeAnalysisData.Total.Delta, symbol, false), values[11]);
 
             // Near the right edge the box flips to the mouse's left, below it; nothing is drawn elsewhere.
             Assert.NotEqual(0, bitmap.GetPixel(x - 20, 130).A);

@@ -25,6 +25,10 @@ namespace Program.Tests
             var values = chart.InfoWindowRenderer.Shown.Select(r => r.Value).ToArray();
             Assert.Equal(Core.Instance.TimeUtils.GetFormatedDate(Core.Instance.TimeUtils.ConvertFromUTCToSelectedTimeZone(profile.StartTime)), values[0]);
             Assert.Equal(new[] { profile.TPO.ToString(), profile.POCLevel.ToString("F0"), profile.MidPointLevel.ToString("F0"), profile.ValueAreaHigh.ToString("F0"), profile.ValueAreaLow.ToString("F0"), profile.RF.ToString() }, values[2..8]);
+            // Its volume and trades: its bars' volume analysis (each bar one print of its volume, 5).
+            int bars = profile.RightIndex - profile.LeftIndex + 1;
+            Assert.Equal(chart.FormattedValueProvider.FormatQuantity(5 * bars, chart.Model.Symbol, VolumeAnalysisUtils.DisplayInLots), values[8]);
+            Assert.Equal(bars.ToString(), values[9]);
         }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the trading platform's API: a running volume analysis calculation of loaded history; the stand-in calculates at once from each item's own volume.
+// Stand-in for the trading platform's API: a running volume analysis calculation of loaded history; the stand-in calculates at once
+// from each item's own volume (one print at its close, as Core.VolumeAnalysis takes a bar).
 using System;
 using System.Threading;
 
@@ -10,15 +11,21 @@ namespace TradingPlatform.BusinessLayer
 
         internal VolumeAnalysisCalculationProgress(HistoricalData history, VolumeAnalysisCalculationParameters parameters)
         {
+            double previousClose = double.NaN;
+            var direction = TickDirection.None;
             foreach (var item in history)
             {
                 double volume = item[PriceType.Volume];
+                double close = item[PriceType.Close];
+                direction = Symbol.DetermineTickDirection(previousClose, close, direction);
+                previousClose = close;
                 if (double.IsNaN(volume))
                     continue;
+                // The bar is taken as one print of its volume at its close, its side by its tick direction.
                 var data = new VolumeAnalysisData { TimeLeft = item.TimeLeft };
-                data.Total.Volume = volume;
+                data.Total.AddTrade(volume, Symbol.ConvertTickDirection(direction), parameters.FilteredVolume);
                 if (parameters.CalculatePriceLevels)
-                    data.PriceLevels[item[PriceType.Close]] = new VolumeAnalysisItem { Volume = volume };
+                    data.PriceLevels[close] = new VolumeAnalysisItem { Volume = volume };
                 item.VolumeAnalysisData = data;
             }
             history.OnHistoryItemVolumeAnalysisUpdated();

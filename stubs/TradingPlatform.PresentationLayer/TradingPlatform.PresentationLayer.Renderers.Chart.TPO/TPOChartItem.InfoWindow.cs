@@ -1,6 +1,6 @@
 // Stand-in for the trading platform's API: a TPO profile as the chart's info window reads it: its start (its first bar's
-// time), its value area's top and bottom, and the volume analysis totals of its bars in the history (none until every
-// bar of it has its volume analysis calculated).
+// time), its value area's top and bottom, and the volume analysis totals of its bars in the history (calculated for the
+// history when its bars have none).
 using System;
 using TradingPlatform.BusinessLayer;
 
@@ -18,6 +18,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
         {
             if (history == null || this.RightIndex >= history.Count)
                 return null;
+            if (history[this.LeftIndex, SeekOriginHistory.Begin].VolumeAnalysisData == null)
+                history.CalculateVolumeProfile(new VolumeAnalysisCalculationParameters()).Dispose();
             var info = new TPOChartItemVolumeInfo();
             for (int index = this.LeftIndex; index <= this.RightIndex; index++)
             {

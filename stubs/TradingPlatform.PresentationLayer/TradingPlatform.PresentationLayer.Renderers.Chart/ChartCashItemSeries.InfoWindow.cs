@@ -1,6 +1,7 @@
 // Stand-in for the trading platform's API: a bar's values as the chart's series hands them out by index (from the oldest
-// bar) and slot (0-3 open, high, low, close in the scale the series is drawn in, 12 ticks, 13 volume; the slots of the
-// volume analysis that the stand-in's bars don't carry are NaN), and a bar's left and right time in ticks (UTC).
+// bar) and slot (0-3 open, high, low, close in the scale the series is drawn in, 12 ticks, 13 volume, 18 delta and 21
+// trades of its volume analysis, NaN until it has one; the other volume analysis slots are NaN), and a bar's left and
+// right time in ticks (UTC).
 using TradingPlatform.BusinessLayer;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart
@@ -25,6 +26,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                     return item[PriceType.Ticks];
                 case 13:
                     return item[PriceType.Volume];
+                case 18:
+                    return item.VolumeAnalysisData?.Total.Delta ?? double.NaN;
+                case 21:
+                    return item.VolumeAnalysisData?.Total.Trades ?? double.NaN;
                 default:
                     return double.NaN;
             }
