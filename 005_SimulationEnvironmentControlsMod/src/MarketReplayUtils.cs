@@ -60,9 +60,7 @@ namespace SimulationEnvironmentControls.Models
                 {
                     Directory.CreateDirectory(basePath);
                 }
-                // OpenOrCreate does not truncate, so a shorter run leaves stale bytes from an
-                // earlier, longer file after the new records.
-                var fileStream = new FileStream(Path.Combine(basePath, "quotes_cache.bin"), FileMode.OpenOrCreate, FileAccess.Write);
+                var fileStream = new FileStream(Path.Combine(basePath, "quotes_cache.bin"), FileMode.Create, FileAccess.Write);
 
                 var currentCount = 0;
                 var currentPercent = 0f;

@@ -285,9 +285,12 @@ namespace Program.Tests
                 data.Contracts.Add(new SyteNoServer.ContractData { Id = id, Name = name, TickSize = 0.25, TickValue = 5, Quotes = { new SyteNoServer.QuoteData { Bid = 100, Ask = 100.25 } }, Bars = Enumerable.Range(0, 3).Select(i => new SyteNoServer.BarData { T = Start.AddMinutes(i), O = 100, H = 101, L = 99, C = 100.5, V = 2 }).ToList() });
             var server = SyteNoServer.StandInServer.Start(data);
             var audit = UsersAuditGateway.AuditGateway.Start().App;
-            // The result folder of an earlier run keeps its trades.
+            // The folder of an earlier, longer run: its quote cache, and a result that keeps its trades.
             var folder = Path.Combine(Path.GetTempPath(), "ReplayTests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(folder, "result"));
+            using (var stale = File.Create(Path.Combine(folder, "quotes_cache.bin")))
+                for (int i = 0; i < 1000; i++)
+                    ProtoBuf.Serializer.SerializeWithLengthPrefix(stale, new QuotesHolder { Last = new Last("STALE", 1, 1, Start) }, ProtoBuf.PrefixStyle.Base128);
             var trades = UsersTradesStorage.CreateLocalStorage();
             trades.Connect(Path.Combine(folder, "result", "UserTrades.bin"));
             trades.Save(new UserTradesInterval { Interval = new Interval<DateTime>(Start, Start.AddHours(1)), Trades = new List<MessageTrade> { new MessageTrade { TradeId = "T9", AccountId = "BT-1", SymbolId = "ES", OrderId = "O9", Side = Side.Sell, Price = 100.5, Quantity = 2, DateTime = Start.AddMinutes(1) } } });
