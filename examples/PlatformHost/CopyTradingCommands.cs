@@ -86,7 +86,13 @@ namespace PlatformHost
                 }
                 Thread.Sleep(TimeSpan.FromSeconds(seconds));
                 if (open != null)
+                {
                     PresentationCommands.Open(registry, args.Where(PresentationCommands.IsUserAction).Prepend(open).ToArray());
+                    // what the user's actions on the panel left: the bot screens they opened (add, edit) and the bots kept
+                    foreach (var screen in Application.Instance.OpenedWindows.Where(w => w.Plugin is LocalCopyTradingBotScreen && !w.IsClosed))
+                        Console.WriteLine($"bot screen: {screen.Plugin.CustomTitle}");
+                    Console.WriteLine($"bots: {string.Join(", ", LocalCopyTradingBotRepository.Instance.Select(b => $"{b.Name} ({(b.IsActive ? "active" : "stopped")})"))}");
+                }
                 foreach (var account in bot.Dependencies.Select(d => d.Account).Prepend(lead))
                 {
                     foreach (var order in Core.Instance.Orders.Where(o => o.Account == account))

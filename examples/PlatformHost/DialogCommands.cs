@@ -20,7 +20,7 @@ namespace PlatformHost
     /// </summary>
     public static class DialogCommands
     {
-        public const string Usage = "dialog <plug-in> [@Key=value ...] [click=@Id] [input=@Id:text] [event=@Id:@Event[:arg]] [key=[Shift+|Alt+|Ctrl+]KEY] [wait=SECONDS] [select=|expand=|rightclick=TEXT|[CONTROL:]X,Y] [menu=ITEM] [choose=ITEM] [press=|move=|release=[CONTROL:]X,Y] ...   open a dialog as its caller does and act as the user (\\: is a ':' inside an id)";
+        public const string Usage = "dialog <plug-in> [@Key=value ...] [click=@Id] [input=@Id:text] [event=@Id:@Event[:arg]] [key=[Shift+|Alt+|Ctrl+]KEY] [wait=SECONDS] [select=|expand=|rightclick=TEXT|[CONTROL:]X,Y] [menu=ITEM] [choose=ITEM] [press=|move=|release=[CONTROL:]X,Y] [answer=Yes|No|...] ...   open a dialog as its caller does and act as the user (\\: is a ':' inside an id)";
 
         /// <summary>
         /// dialog &lt;name&gt; then, in order: parameters (key=value, where the value is text, int:N, bool:B, list:a,b,
@@ -151,10 +151,18 @@ namespace PlatformHost
                 case "release":
                     // the left mouse button at [CONTROL:]X,Y of the window's control of that id (else its first that is no toolbar)
                     var (control, point) = (Control(window, rest == null ? null : id), ParsePoint(rest ?? id));
+                    // a toolbar places its items where it draws them: it is drawn (as it shows) before the user points at it
+                    if (control.Renderer is ToolBarRenderer)
+                        control.GetImage();
                     // a move between a press and its release drags with the button held
                     var args = new NativeMouseEventArgs(action == "move" && !buttonHeld ? NativeMouseButtons.None : NativeMouseButtons.Left, action == "move" ? 0 : 1, point.X, point.Y, 0);
                     buttonHeld = action == "press" || action == "move" && buttonHeld;
                     (action == "press" ? control.RaiseMouseDown : action == "move" ? control.RaiseMouseMove : (Action<NativeMouseEventArgs>)control.RaiseMouseUp)(args);
+                    break;
+                case "answer":
+                    // the message boxes open (a confirmation, an agreement) answered so by the user: Yes, No, Cancel...
+                    foreach (var box in Application.Instance.Notifications.MessageBoxes)
+                        Application.Instance.Notifications.Answer(box, Enum.Parse<MessageBoxResult>(value, true));
                     break;
                 case "menu":
                     // an item (by its text) of the context menu that the window shows, else of the one the platform shows

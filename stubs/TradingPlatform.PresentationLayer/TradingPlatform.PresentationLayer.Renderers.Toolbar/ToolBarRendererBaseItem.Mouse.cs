@@ -24,13 +24,13 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
         /// <summary>The mouse button went down over the item.</summary>
         public virtual void ProcessMouseDown(NativeMouseEventArgs e) => this.State = ToolBarRendererBaseItemState.Clicked;
 
-        /// <summary>The mouse button went up over the item: a click, unless the item is hidden or disabled.</summary>
+        /// <summary>The mouse button went up over the item: a click (a button runs its command), unless the item is hidden or disabled.</summary>
         public virtual bool ProcessMouseClick(NativeMouseEventArgs e)
         {
             this.State = ToolBarRendererBaseItemState.Hover;
             if (!this.Visible || !this.Enabled)
                 return false;
-            this.OnMouseClick?.Invoke(this);
+            this.Click();
             return true;
         }
 
