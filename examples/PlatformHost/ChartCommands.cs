@@ -26,7 +26,7 @@ namespace PlatformHost
             Console.WriteLine($"Saved {Path.GetFullPath(pngFile)}");
         }
 
-        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster png=FILE.png] [mouse=X,Y [info=top]] [alert=PRICE] [levels=DayHigh,PreviousDayHigh,PreviousCloseLine,... png=FILE.png] [highlow=DayHighLow,PreviousDayHighLow,PriceRange] [png=FILE.png] [seconds=N] [key=KEYS press=X,Y move=X,Y release=X,Y ...] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles, the DOM surface's snapshots of the book over seconds=N), export them, draw its volume analysis, show a price alert's line the price levels or the day high/low lines";
+        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster [profile=FROM/TO] png=FILE.png] [mouse=X,Y [info=top]] [alert=PRICE] [levels=DayHigh,PreviousDayHigh,PreviousCloseLine,... png=FILE.png] [highlow=DayHighLow,PreviousDayHighLow,PriceRange] [png=FILE.png] [seconds=N] [key=KEYS press=X,Y move=X,Y release=X,Y ...] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles, the DOM surface's snapshots of the book over seconds=N), export them, draw its volume analysis, show a price alert's line the price levels or the day high/low lines";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -49,6 +49,7 @@ namespace PlatformHost
             options.Remove("highlow", out string dayHighLow);
             options.Remove("levels", out string priceLevels);
             options.Remove("alert", out string alertPrice);
+            options.Remove("profile", out string profileRange);
             var seconds = options.Remove("seconds", out string wait) ? double.Parse(wait, CultureInfo.InvariantCulture) : 2;
             var minutes = options.Remove("minutes", out string period) ? int.Parse(period, CultureInfo.InvariantCulture) : 0;
             foreach (var offer in registry.Offers.Where(o => o.Kind == "plug-in"))
@@ -100,6 +101,8 @@ namespace PlatformHost
                     Export(chart, symbolName, Path.GetFullPath(exportFile));
                 if (dayHighLow != null)
                     ShowDayHighLow(chart, dayHighLow.Split(','));
+                if (profileRange != null)
+                    SetProfileRange(chart, profileRange);
                 if (volumeAnalysis != null)
                     DrawVolumeAnalysis(panel, chart, volumeAnalysis.Split(','), pngFile);
                 if (mouse != null)
