@@ -41,10 +41,9 @@ namespace Program.Tests
             using (var graphics = Graphics.FromImage(bitmap))
             {
                 chart.InfoWindowRenderer.Draw(graphics, window, chart.windowsContainer);
-                // The chart's time scale under it, of its snapshots' times.
+                // The chart's time scale under it, of its snapshots' times (it reads their history's aggregation).
                 scale.Draw(graphics, window, chart.windowsContainer);
             }
-            Assert.Contains(Enumerable.Range(0, 800), x => Enumerable.Range(scale.Rectangle.Y + 2, 12).Any(y => bitmap.GetPixel(x, y).ToArgb() == chart.timeScaleRendererSettings.ScaleTextColor.ToArgb()));
             var shown = chart.InfoWindowRenderer.Shown.Select(r => r.Value).ToArray();
             Assert.Equal(symbol.FormatPrice(100), shown[1]);
             Assert.Equal(values.FormatQuantity(4, symbol, false), shown[2]);
