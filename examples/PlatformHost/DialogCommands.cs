@@ -5,6 +5,7 @@ using System.Linq;
 using System.Reflection;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Settings.OTP;
+using TradingPlatform.PresentationLayer.Exporting;
 using TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.Hotkeys;
@@ -25,7 +26,7 @@ namespace PlatformHost
         /// <summary>
         /// dialog &lt;name&gt; then, in order: parameters (key=value, where the value is text, int:N, bool:B, list:a,b,
         /// action, action&lt;Type[,Type...]&gt;, renamable:Name, items:key=value;..., otp, textsetting:Name=Value, intsetting:Name=N, selectorsetting:Name=item,...,
-        /// settingsof:PLUGIN, tools:KEY, datepicker:Format, filtermenu:value,..., numberfilter:Column, datefilter:Column, date:DATE, datetext:FORMAT:DATE,
+        /// settingsof:PLUGIN, exportof:PLUGIN, tools:KEY, datepicker:Format, filtermenu:value,..., numberfilter:Column, datefilter:Column, date:DATE, datetext:FORMAT:DATE,
         /// page:field=value;... (an event's object), symbols:NAME,..., timezones:ID,..., workspaces:NAME,..., operands:Type=Title,...; a message box's box.Property=value), general settings (setting=key:value), the file that the platform's file dialogs give (file=PATH),
         /// licences=connect, and user actions (click=id, input=id:text, event=id:event[:arg], key=NativeKey with modifiers, wait=seconds of the UI loop, select/expand/rightclick=a row's or node's text, menu=text of an item of the context menu shown, choose=a drop-down's item, press/move/release=X,Y of a control).
         /// </summary>
@@ -49,7 +50,8 @@ namespace PlatformHost
             // A message box is opened with its MessageBoxParameters (box.Property=value).
             var parameters = args.Any(a => a.StartsWith("box.")) ? new MessageBoxParameters { Callback = result => Console.WriteLine($"callback({result})") } : new PluginParameters();
             var actions = new List<(string Name, string Value)>();
-            Application.Instance.CommandSent += command => Console.WriteLine($"command: {command.GetType().Name}{(command is ApplicationCommandPlaySound s ? " " + s.SoundName : command is ApplicationCommandOpenPlugin o ? " " + o.Name : command is ApplicationCommandSetWorkspace w ? " " + w.WorkspaceId : string.Empty)}");
+            Application.Instance.CommandSent += command => Console.WriteLine($"command: {command.GetType().Name}{(command is ApplicationCommandPlaySound s ? " " + s.SoundName : command is ApplicationCommandOpenPlugin o ? " " + o.Name : command is ApplicationCommandSetWorkspace w ? " " + w.WorkspaceId
+                : command is ApplicationCommandExport e ? $" {e.ExporterName} {e.exporterParams.FilePath}: {e.exporterParams.exporterData.Columns.Count} columns, {e.exporterParams.exporterData.Rows.Count} rows" : string.Empty)}");
             foreach (string arg in args.Skip(1))
             {
                 int i = arg.IndexOf('=');
@@ -310,6 +312,9 @@ namespace PlatformHost
                 case "settingsof":
                     // the settings of a plug-in opened by its name, as the platform hands them to its settings screen
                     return new PluginSettingsMerger(NativeWindow.Open(Application.Instance.FindPlugin(rest) ?? throw new ArgumentException($"settingsof: no plug-in has the GetInfo name '{rest}'"), null).Plugin);
+                case "exportof":
+                    // the data of a plug-in opened by its name, as the platform's export menu hands it to its export screen
+                    return typeof(Plugin).GetMethod("GetExportData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(NativeWindow.Open(Application.Instance.FindPlugin(rest), null).Plugin, null);
                 case "tools":
                     // the platform's plug-in list as the control center hands it to its side bar, each marked with the custom
                     // property named (the key that the side bar reads is its own; the modules' GetInfo keys are hidden strings)
