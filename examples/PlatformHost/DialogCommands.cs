@@ -20,7 +20,7 @@ namespace PlatformHost
     /// </summary>
     public static class DialogCommands
     {
-        public const string Usage = "dialog <plug-in> [@Key=value ...] [click=@Id] [input=@Id:text] [event=@Id:@Event[:arg]] [key=[Shift+|Alt+|Ctrl+]KEY] [wait=SECONDS] [select=|expand=|rightclick=TEXT|[CONTROL:]X,Y] [menu=ITEM] [choose=ITEM] [press=|move=|release=[CONTROL:]X,Y] ...   open a dialog as its caller does and act as the user (\\: is a ':' inside an id)";
+        public const string Usage = "dialog <plug-in> [@Key=value ...] [click=@Id] [input=@Id:text] [event=@Id:@Event[:arg]] [key=[Shift+|Alt+|Ctrl+]KEY] [wait=SECONDS] [select=|expand=|rightclick=TEXT|[CONTROL:]X,Y] [menu=ITEM] [answer=Yes|No] [choose=ITEM] [press=|move=|release=[CONTROL:]X,Y] ...   open a dialog as its caller does and act as the user (\\: is a ':' inside an id)";
 
         /// <summary>
         /// dialog &lt;name&gt; then, in order: parameters (key=value, where the value is text, int:N, bool:B, list:a,b,
@@ -56,7 +56,7 @@ namespace PlatformHost
                 if (i <= 0)
                     throw new ArgumentException($"'{arg}' is not key=value");
                 string key = arg.Substring(0, i), value = arg.Substring(i + 1);
-                if (key is "click" or "input" or "key" or "event" or "wait" or "menu")
+                if (key is "click" or "input" or "key" or "event" or "wait" or "menu" or "answer")
                     actions.Add((key, value));
                 else if (key.StartsWith("box."))
                     SetBoxProperty((MessageBoxParameters)parameters, key.Substring(4), value);
@@ -156,6 +156,12 @@ namespace PlatformHost
                     buttonHeld = action == "press" || action == "move" && buttonHeld;
                     (action == "press" ? control.RaiseMouseDown : action == "move" ? control.RaiseMouseMove : (Action<NativeMouseEventArgs>)control.RaiseMouseUp)(args);
                     break;
+                case "answer":
+                    // the user's answer (Yes, No, OK...) to the message box shown last
+                    var box = Application.Instance.Notifications.MessageBoxes.LastOrDefault() ?? throw new ArgumentException("No message box is shown");
+                    Console.WriteLine($"message box: {box.Message} -> {value}");
+                    Application.Instance.Notifications.Answer(box, Enum.Parse<MessageBoxResult>(value, true));
+                    break;
                 case "menu":
                     // an item (by its text) of the context menu that the window shows, else of the one the platform shows
                     var item = new[] { window.ContextMenu, Application.Instance.ContextMenu }.Where(m => m != null).SelectMany(m => Items(m.Items))
@@ -230,6 +236,7 @@ namespace PlatformHost
             var key = Enum.Parse<NativeKey>(names[^1], true);
             var modifiers = names[..^1].Aggregate(NativeModifierKeys.None, (all, name) => all | Enum.Parse<NativeModifierKeys>(name, true));
             var hotkeys = pluginType.GetProperty("Hotkeys", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy)?.GetValue(null) as IEnumerable<Hotkey>;
+
             if (hotkeys?.FirstOrDefault(h => h.Matches(key, modifiers)) is Hotkey hotkey && !Application.Instance.HotkeysBlocked)
                 hotkey.Action(window.Plugin);
             else

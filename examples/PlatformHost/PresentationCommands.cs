@@ -61,8 +61,12 @@ namespace PlatformHost
             var window = NativeWindow.Open(type, parameters);
             if (linkedSymbol != null)
                 window.Plugin.CurrentSymbol = Core.Instance.Symbols.FirstOrDefault(s => s.Name == linkedSymbol) ?? throw new ArgumentException($"No symbol named '{linkedSymbol}'");
+            int opened = Application.Instance.OpenedWindows.Count;
             foreach (string action in actions)
+            {
+                window.Pump();
                 DialogCommands.Act(window, type, action.Substring(0, action.IndexOf('=')), action.Substring(action.IndexOf('=') + 1));
+            }
             window.Run(TimeSpan.FromSeconds(seconds));
             if (reopen)
             {
@@ -75,6 +79,9 @@ namespace PlatformHost
                 output.WriteLine("Reopened with the settings kept:");
             }
             window.Describe(output);
+            // the windows that the user's actions opened (a popup that a button opens), as they show
+            foreach (var popup in Application.Instance.OpenedWindows.Skip(opened).Where(w => !w.IsClosed).ToList())
+                popup.Describe(output);
             if (pngFolder != null)
                 foreach (string file in window.SaveImages(pngFolder))
                     output.WriteLine("Saved " + file);
@@ -82,7 +89,7 @@ namespace PlatformHost
             return 0;
         }
 
-        public static bool IsUserAction(string arg) => arg.Split('=')[0] is "click" or "input" or "event" or "key" or "wait" or "menu"
+        public static bool IsUserAction(string arg) => arg.Split('=')[0] is "click" or "input" or "event" or "key" or "wait" or "menu" or "answer"
             or "select" or "expand" or "rightclick" or "choose" or "press" or "move" or "release";
 
         /// <summary>The panel or screen plug-in (a Plugin) whose GetInfo() gives this name (or whose type has it).</summary>

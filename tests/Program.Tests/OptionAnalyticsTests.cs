@@ -272,11 +272,16 @@ namespace Program.Tests
         [Fact]
         public void ModePopupShowsWhichPartsThePanelShowsAndTheUsersClicksLayThemOut()
         {
-            var layout = new OptionAnalyticsPanel.Layout.PanelsLayoutSettings { IsOptionsDeskVisible = true };
+            Application.Instance.Settings.SetSettingValue("LOC_EnableToClipboardBuySell", false);
+            Application.Instance.RegisterPlugin(typeof(OptionAnalyticsPanel.AdditionalScreens.OptionAnalyticsPopupScreen.SelectModePopupScreen));
+            var panel = NativeWindow.Open(typeof(OptionAnalyticsPanel.OptionAnalyticsPanel));
+            var layout = ((OptionAnalyticsPanel.OptionAnalyticsPanel)panel.Plugin).ModeSelector;
             int changes = 0;
             layout.PositionChanged += () => changes++;
 
-            var window = NativeWindow.Open(typeof(OptionAnalyticsPanel.AdditionalScreens.OptionAnalyticsPopupScreen.SelectModePopupScreen), new PluginParameters().Add("", layout));
+            // The panel's mode button opens the popup on the panel's layout.
+            panel.RenderingControls.Select(c => c.Renderer).OfType<ToolBarRenderer>().SelectMany(t => t.Items).Single(i => i.Text == "CURRENTLY SELECTED:").Click();
+            var window = Application.Instance.OpenedWindows.Last(w => w.Plugin is OptionAnalyticsPanel.AdditionalScreens.OptionAnalyticsPopupScreen.SelectModePopupScreen);
             try
             {
                 Assert.Equal("true", window.Browser["optionDesk_value"].Values["SetChecked"]);
@@ -296,6 +301,9 @@ namespace Program.Tests
             finally
             {
                 window.Close();
+                panel.Close();
+                foreach (var child in Application.Instance.OpenedWindows.Where(w => w.ParentWindow == panel).ToList())
+                    child.Close();
             }
         }
     

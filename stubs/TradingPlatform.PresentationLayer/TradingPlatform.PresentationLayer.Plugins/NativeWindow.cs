@@ -156,7 +156,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
                 output.WriteLine($"HTML control {control.Id}: {control.Url ?? "no page"}{(control.IsDisposed ? " (disposed)" : string.Empty)}");
             foreach (var control in this.RenderingControls)
             {
-                output.WriteLine($"Rendering control {control.Id}: {control.Renderer?.GetType().Name ?? "no renderer"} {control.Size.Width}x{control.Size.Height}");
+                output.WriteLine($"Rendering control {control.Id}: {control.Renderer?.GetType().Name ?? "no renderer"} {control.Size.Width}x{control.Size.Height}{(control.Visible ? string.Empty : " (hidden)")}");
                 if (control.Renderer is TradingPlatform.PresentationLayer.Renderers.Table.Table table)
                 {
                     // the header: the shown columns in their order, with their widths
@@ -167,6 +167,8 @@ namespace TradingPlatform.PresentationLayer.Plugins
                 }
                 else if (control.Renderer is global::TradingPlatform.PresentationLayer.Renderers.GDI.Tree.Tree tree)
                     DescribeNodes(output, tree.Nodes, "  ");
+                else if (control.Renderer is global::TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRenderer toolbar && toolbar.Visible)
+                    output.WriteLine("  items: " + string.Join(" | ", toolbar.Items.ToArray().Where(i => i.Visible && !string.IsNullOrEmpty(i.Text)).Select(i => i.Text + (i.Enabled ? string.Empty : " (disabled)"))));
                 else if (control.Renderer is global::TradingPlatform.PresentationLayer.Renderers.Scalper.ScalperControlBase depth && depth.Renderers.OfType<global::TradingPlatform.PresentationLayer.Renderers.Scalper.Controls.ContainerControls.MarketDepthContainerControl.MarketDepthColumnBase>().Any())
                 {
                     // A depth made of columns: their titles, then a line per level of the book.

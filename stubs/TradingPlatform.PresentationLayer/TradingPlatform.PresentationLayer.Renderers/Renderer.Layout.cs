@@ -5,6 +5,9 @@ namespace TradingPlatform.PresentationLayer.Renderers
 {
     public abstract partial class Renderer
     {
-        public NativeLayout Layout { get; } = new NativeLayout();
+        private readonly NativeLayout ownLayout = new NativeLayout();
+
+        /// <summary>Its control's place in the window's grid (its own while it draws into no window's control).</summary>
+        public NativeLayout Layout => (this.NativeControl as RenderingNativeControl)?.Layout ?? this.ownLayout;
     }
 }

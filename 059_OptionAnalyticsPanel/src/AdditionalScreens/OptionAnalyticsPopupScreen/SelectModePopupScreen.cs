@@ -26,7 +26,7 @@ public class SelectModePopupScreen : Plugin
     /// <summary> Prepares information about plugin window </summary>
     public static PluginInfo GetInfo() => new()
     {
-        Name = "",
+        Name = "ODDockView",
         TemplateName = strings_debug.OptionAnalyticsPopupScreen,
         FolderName = $"{PluginFolders.RootFolder}",
         WindowParameters = new NativeWindowParameters(NativeWindowParameters.Screen)
@@ -80,7 +80,7 @@ public class SelectModePopupScreen : Plugin
 
         // The layout is replaced only when a new one is passed, so a repopulate without arguments
         // keeps the screen bound to the last layout.
-        if (args?.GetParam("") is PanelsLayoutSettings parameter)
+        if (args?.GetParam("modeSelector") is PanelsLayoutSettings parameter)
             analyticsLayout = parameter;
 
         // Without a layout the checkboxes keep their current state and nothing is written.
