@@ -56,7 +56,7 @@ namespace PlatformHost
                 if (i <= 0)
                     throw new ArgumentException($"'{arg}' is not key=value");
                 string key = arg.Substring(0, i), value = arg.Substring(i + 1);
-                if (key is "click" or "input" or "key" or "event" or "wait" or "menu" or "answer")
+                if (PresentationCommands.IsUserAction(arg))
                     actions.Add((key, value));
                 else if (key.StartsWith("box."))
                     SetBoxProperty((MessageBoxParameters)parameters, key.Substring(4), value);
@@ -236,7 +236,6 @@ namespace PlatformHost
             var key = Enum.Parse<NativeKey>(names[^1], true);
             var modifiers = names[..^1].Aggregate(NativeModifierKeys.None, (all, name) => all | Enum.Parse<NativeModifierKeys>(name, true));
             var hotkeys = pluginType.GetProperty("Hotkeys", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy)?.GetValue(null) as IEnumerable<Hotkey>;
-
             if (hotkeys?.FirstOrDefault(h => h.Matches(key, modifiers)) is Hotkey hotkey && !Application.Instance.HotkeysBlocked)
                 hotkey.Action(window.Plugin);
             else
@@ -316,7 +315,7 @@ namespace PlatformHost
                     }).ToList();
                 case "settingsof":
                     // the settings of a plug-in opened by its name, as the platform hands them to its settings screen
-                    return new PluginSettingsMerger(NativeWindow.Open(Application.Instance.FindPlugin(rest), null).Plugin);
+                    return new PluginSettingsMerger(NativeWindow.Open(Application.Instance.FindPlugin(rest) ?? throw new ArgumentException($"settingsof: no plug-in has the GetInfo name '{rest}'"), null).Plugin);
                 case "tools":
                     // the platform's plug-in list as the control center hands it to its side bar, each marked with the custom
                     // property named (the key that the side bar reads is its own; the modules' GetInfo keys are hidden strings)

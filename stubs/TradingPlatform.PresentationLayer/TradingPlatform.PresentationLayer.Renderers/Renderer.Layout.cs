@@ -5,9 +5,9 @@ namespace TradingPlatform.PresentationLayer.Renderers
 {
     public abstract partial class Renderer
     {
-        private readonly NativeLayout ownLayout = new NativeLayout();
+        private NativeLayout ownLayout;
 
-        /// <summary>Its control's place in the window's grid (its own while it draws into no window's control).</summary>
-        public NativeLayout Layout => (this.NativeControl as RenderingNativeControl)?.Layout ?? this.ownLayout;
+        /// <summary>Its control's layout (hiding it hides the control); a renderer without a control keeps its own.</summary>
+        public NativeLayout Layout => this.NativeControl?.Layout ?? (this.ownLayout ??= new NativeLayout());
     }
 }
