@@ -81,6 +81,9 @@ namespace PlatformHost
                 }
                 window.Run(TimeSpan.FromSeconds(seconds));
                 window.Describe(Console.Out);
+                // the connection's working orders (those that the user's clicks and keys placed)
+                foreach (var order in Core.Instance.Orders.Where(o => o.Connection == connection))
+                    Console.WriteLine($"order: {order.Side} {order.OrderTypeId} {order.TotalQuantity} at {order.Price} {order.Status}");
                 if (pngFolder != null)
                     foreach (string file in window.SaveImages(pngFolder))
                         Console.WriteLine("Saved " + file);

@@ -9,7 +9,7 @@ namespace PlatformHost
     /// <summary>
     /// The platform's part for the trading screens opened on a connection (e.g. the order entry's position screens):
     /// after connect, open=PLUG-IN opens the plug-in with its parameters (open.Key=value; "position" is the traded
-    /// symbol's position, "symbol" the traded symbol, other values as for dialog), with general settings
+    /// symbol's position, "symbol" the traded symbol, "trades:IDS" the trades of those orders, other values as for dialog), with general settings
     /// (setting=Key:value) set first, plays the user's actions (act=input:Id:text;click:Id as for dialog), answers the
     /// message boxes that they open (answer=Yes), and prints what its window (and the windows that they open) shows.
     /// </summary>
@@ -42,6 +42,8 @@ namespace PlatformHost
                     "position" => Core.Instance.Positions.FirstOrDefault(p => p.Symbol == symbol) ?? throw new ArgumentException("No position on the symbol"),
                     "symbol" => symbol,
                     "order" => Core.Instance.Orders.FirstOrDefault(o => o.Symbol == symbol) ?? throw new ArgumentException("No order on the symbol"),
+                    // trades:ORDER_ID,...: the connection's trades of those orders, as a caller hands its list of trades
+                    _ when value.StartsWith("trades:") => Core.Instance.Trades.Where(t => value.Substring(7).Split(',').Contains(t.OrderId)).ToList(),
                     _ => DialogCommands.Value(type, value, Console.Out),
                 };
             var window = NativeWindow.Open(type, parameters);

@@ -167,6 +167,8 @@ namespace TradingPlatform.PresentationLayer.Plugins
                 }
                 else if (control.Renderer is global::TradingPlatform.PresentationLayer.Renderers.GDI.Tree.Tree tree)
                     DescribeNodes(output, tree.Nodes, "  ");
+                else if (control.Renderer is global::TradingPlatform.PresentationLayer.Renderers.Level1Bar.Level1BarManager level1)
+                    output.WriteLine("  " + string.Join(" | ", level1.Texts.Select(t => $"{t.Key} {t.Value}")));
                 else if (control.Renderer is global::TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRenderer toolbar && toolbar.Visible)
                     output.WriteLine("  items: " + string.Join(" | ", toolbar.Items.ToArray().Where(i => i.Visible && !string.IsNullOrEmpty(i.Text)).Select(i => i.Text + (i.Enabled ? string.Empty : " (disabled)"))));
                 else if (control.Renderer is global::TradingPlatform.PresentationLayer.Renderers.Scalper.ScalperControlBase depth && depth.Renderers.OfType<global::TradingPlatform.PresentationLayer.Renderers.Scalper.Controls.ContainerControls.MarketDepthContainerControl.MarketDepthColumnBase>().Any())
@@ -178,8 +180,8 @@ namespace TradingPlatform.PresentationLayer.Plugins
                         output.WriteLine("  | " + string.Join(" | ", columns.Select(c => c.TextAt(i) ?? string.Empty)));
                 }
                 else if (control.Renderer is global::TradingPlatform.PresentationLayer.Renderers.Scalper.ScalperControlBase ladder)
-                    foreach (var row in ladder.Rows.Where(r => r.BidSize > 0 || r.AskSize > 0 || r.Volume > 0))
-                        output.WriteLine($"  | bid {row.BidSize} | {ladder.Symbol.FormatPrice(row.Price)} | ask {row.AskSize} | volume {row.Volume}");
+                    foreach (var (row, index) in ladder.Rows.ToList().Select((r, i) => (r, i)).Where(r => r.r.BidSize > 0 || r.r.AskSize > 0 || r.r.Volume > 0))
+                        output.WriteLine($"  | bid {row.BidSize} | {ladder.Symbol.FormatPrice(row.Price)} | ask {row.AskSize} | volume {row.Volume} | y {ladder.TopMargin + index * TradingPlatform.PresentationLayer.Renderers.Scalper.ScalperControlBase.RowHeight}");
             }
         }
 
