@@ -20,7 +20,7 @@ namespace PlatformHost
     /// </summary>
     public static class DialogCommands
     {
-        public const string Usage = "dialog <plug-in> [@Key=value ...] [click=@Id] [input=@Id:text] [event=@Id:@Event[:arg]] [key=[Shift+|Alt+|Ctrl+]KEY] [wait=SECONDS] [select=|expand=|rightclick=TEXT|[CONTROL:]X,Y] [menu=ITEM] [choose=ITEM] [press=|move=|release=[CONTROL:]X,Y] ...   open a dialog as its caller does and act as the user (\\: is a ':' inside an id)";
+        public const string Usage = "dialog <plug-in> [@Key=value ...] [click=@Id] [input=@Id:text] [event=@Id:@Event[:arg]] [key=[Shift+|Alt+|Ctrl+]KEY] [wait=SECONDS] [select=|expand=|rightclick=TEXT|[CONTROL:]X,Y] [menu=ITEM] [choose=ITEM] [answer=Yes|No...] [window=PLUG-IN] [press=|move=|release=[CONTROL:]X,Y] ...   open a dialog as its caller does and act as the user (\\: is a ':' inside an id)";
 
         /// <summary>
         /// dialog &lt;name&gt; then, in order: parameters (key=value, where the value is text, int:N, bool:B, list:a,b,
@@ -56,7 +56,7 @@ namespace PlatformHost
                 if (i <= 0)
                     throw new ArgumentException($"'{arg}' is not key=value");
                 string key = arg.Substring(0, i), value = arg.Substring(i + 1);
-                if (key is "click" or "input" or "key" or "event" or "wait" or "menu")
+                if (PresentationCommands.IsUserAction(arg) || key == "window")
                     actions.Add((key, value));
                 else if (key.StartsWith("box."))
                     SetBoxProperty((MessageBoxParameters)parameters, key.Substring(4), value);
@@ -74,10 +74,17 @@ namespace PlatformHost
             var window = NativeWindow.Open(type, parameters);
             // The platform exits by closing its windows in the application's context.
             Application.Instance.CommandSent += command => { if (command is ApplicationCommandExitApplication) window.Close(PluginClosingContext.Application); };
+            var acting = window;
             foreach (var (name, value) in actions)
             {
                 window.Pump();
-                Act(window, type, name, value);
+                // window=NAME: the user turns to a window that the platform opened for the dialog (by its plug-in's GetInfo
+                // name or type), or back to the dialog's own
+                if (name == "window")
+                    acting = value == args[0] ? window : Application.Instance.OpenedWindows.LastOrDefault(w => !w.IsClosed && (w.Plugin.Name == value || w.Plugin.GetType().Name == value))
+                        ?? throw new ArgumentException($"No window of '{value}' is open");
+                else
+                    Act(acting, acting.Plugin.GetType(), name, value);
             }
             window.Pump();
             window.Describe(Console.Out);
@@ -155,6 +162,12 @@ namespace PlatformHost
                     var args = new NativeMouseEventArgs(action == "move" && !buttonHeld ? NativeMouseButtons.None : NativeMouseButtons.Left, action == "move" ? 0 : 1, point.X, point.Y, 0);
                     buttonHeld = action == "press" || action == "move" && buttonHeld;
                     (action == "press" ? control.RaiseMouseDown : action == "move" ? control.RaiseMouseMove : (Action<NativeMouseEventArgs>)control.RaiseMouseUp)(args);
+                    break;
+                case "answer":
+                    // the user's answer (Yes, No, OK...) to the message box that the platform shows last
+                    var box = Application.Instance.Notifications.MessageBoxes.LastOrDefault() ?? throw new ArgumentException("No message box is shown");
+                    Console.WriteLine($"message box: {box.Message}: {value}");
+                    Application.Instance.Notifications.Answer(box, Enum.Parse<MessageBoxResult>(value, true));
                     break;
                 case "menu":
                     // an item (by its text) of the context menu that the window shows, else of the one the platform shows
@@ -310,6 +323,9 @@ namespace PlatformHost
                 case "settingsof":
                     // the settings of a plug-in opened by its name, as the platform hands them to its settings screen
                     return new PluginSettingsMerger(NativeWindow.Open(Application.Instance.FindPlugin(rest) ?? throw new ArgumentException($"settingsof: no plug-in has the GetInfo name '{rest}'"), null).Plugin);
+                case "generalsettingsof":
+                    // a plug-in's general settings (its type's GeneralSettings), as the platform hands them to its settings screen
+                    return new GeneralSettingsOf(Application.Instance.FindPlugin(rest) ?? throw new ArgumentException($"generalsettingsof: no plug-in has the GetInfo name '{rest}'"));
                 case "tools":
                     // the platform's plug-in list as the control center hands it to its side bar, each marked with the custom
                     // property named (the key that the side bar reads is its own; the modules' GetInfo keys are hidden strings)
@@ -390,6 +406,17 @@ namespace PlatformHost
             _ => AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetName().Name.StartsWith("TradingPlatform")).Prepend(pluginType.Assembly)
                 .SelectMany(a => a.GetTypes()).First(t => t.Name == name),
         };
+
+        /// <summary>The general settings that a plug-in's type keeps for all its windows.</summary>
+        private sealed class GeneralSettingsOf : ICustomizable
+        {
+            private readonly PropertyInfo property;
+
+            public GeneralSettingsOf(Type pluginType) => this.property = pluginType.GetProperty("GeneralSettings", BindingFlags.Public | BindingFlags.Static)
+                ?? throw new ArgumentException($"{pluginType.Name} has no general settings");
+
+            public IList<SettingItem> Settings { get => (IList<SettingItem>)this.property.GetValue(null); set => this.property.SetValue(null, value); }
+        }
 
         private sealed class DraggedSymbol : ICurrentSymbol
         {

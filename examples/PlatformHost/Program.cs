@@ -69,11 +69,13 @@ namespace PlatformHost
             }
         }
 
-        /// <summary>What a job leaves in the platform: the alerts manager's monitors, the user's symbol lists, symbol maps and historical symbols.</summary>
+        /// <summary>What a job leaves in the platform: the alerts manager's monitors (and its auto open setting), the user's symbol lists, symbol maps and historical symbols.</summary>
         private static void PrintWhatIsLeft(TextWriter output)
         {
             foreach (var monitor in Application.Instance.Alerts)
                 output.WriteLine($"alert monitor: {monitor.Type} {monitor.Status} {monitor.Description}");
+            if (Application.Instance.Alerts.AutoOpenAlertsLog)
+                output.WriteLine("alerts manager: auto open alerts log");
             foreach (var list in Core.Instance.SymbolList)
                 output.WriteLine($"symbol list: {list.Name}: {string.Join(", ", list.Symbols.Select(x => x.Name))}");
             foreach (var map in Core.Instance.SymbolsMapping.AllMaps)

@@ -122,25 +122,31 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void SimpleScreenSavesANewStartedMonitorWithItsMessage()
+        public void SimpleScreenThatTheAddMenuOpensSavesANewStartedMonitorWithItsMessageIntoTheTable()
         {
-            var parameters = AlertMonitorFactory.Instance.CreateDefaultAlertMonitorParameters(AlertMonitorType.Indicator);
-            var window = PluginWindows.Open<global::AlertsManagerPanel.SimpleAlertMonitorScreen>(new PluginParameters(LocalizationKeys.SHOW_ALERT_MONITOR, parameters));
+            Application.Instance.RegisterPlugin(typeof(global::AlertsManagerPanel.SimpleAlertMonitorScreen));
+            var manager = PluginWindows.Open<Manager>();
+            NativeWindow window = null;
             IAlertMonitor saved = null;
             try
             {
+                // the Add menu's Indicator item: the platform opens the simple screen with the new monitor's parameters
+                manager.RenderingControls.Select(c => c.Renderer).OfType<TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRenderer>().Single().Items.Single().ProcessMouseClick(null);
+                Application.Instance.ContextMenu.Items.Single(i => Equals(i.CommandParameter, AlertMonitorType.Indicator)).Click();
+                window = Application.Instance.OpenedWindows.ToArray().Last(w => w?.Plugin is global::AlertsManagerPanel.SimpleAlertMonitorScreen);
                 window.Browser.RaiseEvent(global::AlertsManagerPanel.m.DefaultAlertSaveButtonText, "click");
 
                 saved = Application.Instance.Alerts.Last();
                 Assert.Equal(AlertMonitorType.Indicator, saved.Type);
                 Assert.Equal(AlertMonitorStatus.Activated, saved.Status);
-                Assert.Same(parameters.ExpressionContainer, saved.ExpressionContainer);
                 Assert.Equal(new[] { (int)CustomActionType.Message, (int)CustomActionType.Sound }, saved.Actions.Select(a => (int)a.Settings.First(s => s.Name == Glossary.Type).Value));
                 Assert.True(window.IsClosed);
+                Assert.NotNull(RowOf(((TablePlugin)manager.Plugin).Table, saved));
             }
             finally
             {
-                window.Close();
+                window?.Close();
+                manager.Close();
                 if (saved != null)
                     Application.Instance.Alerts.Delete(saved.UniqueId);
             }

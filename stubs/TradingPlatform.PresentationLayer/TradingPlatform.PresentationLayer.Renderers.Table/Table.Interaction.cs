@@ -313,6 +313,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
             this.EditingCell = cell;
             this.EditingRow = row;
             this.bgCanvas.IsDirty = true;
+            // a button cell that the mouse presses runs its button
+            if (editingInfo?.ControlType == ControlType.Button && cell != null && row is not TableGroupRow)
+                this.ClickCellButton(row, row.Cells.IndexOf(cell));
         }
 
         private void BeginEditGroupRow(TableEditingInfo editingInfo, int columnIndex, TableGroupRow row)
