@@ -157,8 +157,10 @@ namespace PlatformHost
                     (action == "press" ? control.RaiseMouseDown : action == "move" ? control.RaiseMouseMove : (Action<NativeMouseEventArgs>)control.RaiseMouseUp)(args);
                     break;
                 case "menu":
-                    // an item (by its text) of the context menu that the window shows, else of the one the platform shows
-                    var item = new[] { window.ContextMenu, Application.Instance.ContextMenu }.Where(m => m != null).SelectMany(m => Items(m.Items))
+                    // an item (by its text) of the context menu that the window shows, else of the one the platform shows, else
+                    // the platform's export menu of the plug-in (ExportDataItem)
+                    var item = new[] { window.ContextMenu, Application.Instance.ContextMenu, new NativeContextMenu(new[] { window.Plugin?.ExportMenu }.Where(i => i != null).ToArray()) }
+                        .Where(m => m != null).SelectMany(m => Items(m.Items))
                         .FirstOrDefault(i => i.Text == Resolve(pluginType, value));
                     if (item?.Enabled == false)
                         Console.WriteLine($"menu: {item.Text} is disabled");

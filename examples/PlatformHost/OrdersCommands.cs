@@ -12,7 +12,7 @@ namespace PlatformHost
     /// </summary>
     public static class OrdersCommands
     {
-        public const string Usage = "panel <plug-in> <vendor> [data=FILE] [Setting=value ...] [symbol=NAME order=buy|sell,TYPE,QTY[,PRICE] ... [placing=STRATEGY placing.Setting=value ...]] [link=SYMBOL] [click=ID input=ID:TEXT ...] [seconds=N] [png=FOLDER]   open a panel on a connection's orders, trades and quotes";
+        public const string Usage = "panel <plug-in> <vendor> [data=FILE] [Setting=value ...] [symbol=NAME order=buy|sell,TYPE,QTY[,PRICE] ... [placing=STRATEGY placing.Setting=value ...]] [link=SYMBOL] [setting=KEY:VALUE] [file=PATH] [reopen=1] [click=ID input=ID:TEXT ...] [seconds=N] [png=FOLDER]   open a panel on a connection's orders, trades and quotes";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -24,7 +24,7 @@ namespace PlatformHost
             var options = PresentationCommands.ParseKeyValues(args.Skip(2).Where(a => !PresentationCommands.IsUserAction(a)));
             using var standIns = options.Remove("data", out string data) ? new ConnectionCommands.StandIns(data, options) : null;
             var panelOptions = args.Skip(2).Where(PresentationCommands.IsUserAction).ToList();
-            foreach (string key in new[] { "seconds", "png", "link" })
+            foreach (string key in new[] { "seconds", "png", "link", "setting", "file", "reopen" })
                 if (options.Remove(key, out string value))
                     panelOptions.Add(key + "=" + value);
             options.Remove("symbol", out string symbolName);

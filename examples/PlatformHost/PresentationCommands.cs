@@ -14,7 +14,7 @@ namespace PlatformHost
     /// </summary>
     public static class PresentationCommands
     {
-        /// <summary>open &lt;name&gt; [seconds=N] [png=FOLDER] [setting=KEY:VALUE] [key=value ...]</summary>
+        /// <summary>open &lt;name&gt; [seconds=N] [png=FOLDER] [setting=KEY:VALUE] [file=PATH] [key=value ...]</summary>
         public static int Open(ModuleRegistry registry, string[] args) => Open(registry, args, Console.Out);
 
         public static int Open(ModuleRegistry registry, string[] args, System.IO.TextWriter output)
@@ -45,6 +45,9 @@ namespace PlatformHost
             // setting=KEY:VALUE: a general setting of the platform (as the dialog command sets it)
             if (options.Remove("setting", out string setting))
                 Application.Instance.Settings.SetSettingValue(DialogCommands.Resolve(type, setting.Split(':')[0]), DialogCommands.Value(type, setting.Substring(setting.IndexOf(':') + 1), output));
+            // file=PATH: the file that the platform's file dialogs give (as the dialog command gives it)
+            if (options.Remove("file", out string dialogFile))
+                (Application.Instance.OpenFileDialog, Application.Instance.SaveFileDialog) = ((name, filter, folder) => dialogFile, (name, filter) => dialogFile);
             // parameters=TYPE: the platform's typed parameters (e.g. NotificationParameters), whose properties the
             // key=value pairs of the same names set
             var parameters = options.Remove("parameters", out string typeName)
@@ -75,6 +78,10 @@ namespace PlatformHost
                 output.WriteLine("Reopened with the settings kept:");
             }
             window.Describe(output);
+            if (window.ClipboardManager.Text != null)
+                output.WriteLine("clipboard: " + window.ClipboardManager.Text);
+            if (dialogFile != null && System.IO.File.Exists(dialogFile))
+                output.WriteLine($"file {dialogFile}:{Environment.NewLine}{System.IO.File.ReadAllText(dialogFile)}");
             if (pngFolder != null)
                 foreach (string file in window.SaveImages(pngFolder))
                     output.WriteLine("Saved " + file);
