@@ -20,7 +20,7 @@ namespace PlatformHost
     /// </summary>
     public static class DialogCommands
     {
-        public const string Usage = "dialog <plug-in> [@Key=value ...] [click=@Id] [input=@Id:text] [event=@Id:@Event[:arg]] [key=[Shift+|Alt+|Ctrl+]KEY] [wait=SECONDS] [select=|expand=|rightclick=TEXT|[CONTROL:]X,Y] [menu=ITEM] [choose=ITEM] [press=|move=|release=[CONTROL:]X,Y] ...   open a dialog as its caller does and act as the user (\\: is a ':' inside an id)";
+        public const string Usage = "dialog <plug-in> [@Key=value ...] [click=@Id] [input=@Id:text] [event=@Id:@Event[:arg]] [key=[Shift+|Alt+|Ctrl+]KEY] [wait=SECONDS] [select=|expand=|rightclick=TEXT|[CONTROL:]X,Y] [menu=ITEM] [choose=ITEM|SYMBOL] [press=|move=|release=[CONTROL:]X,Y] ...   open a dialog as its caller does and act as the user (\\: is a ':' inside an id)";
 
         /// <summary>
         /// dialog &lt;name&gt; then, in order: parameters (key=value, where the value is text, int:N, bool:B, list:a,b,
@@ -142,7 +142,14 @@ namespace PlatformHost
                 case "choose":
                     // an item (by its text) of the window's drop-down that holds it, picked as the user picks it
                     var text = Resolve(pluginType, value);
-                    var combo = window.RenderingControls.Select(c => c.Renderer).OfType<ToolBarRenderer>().SelectMany(t => t.Items).OfType<ToolbarRendererComboBoxItem>()
+                    var toolbarItems = window.RenderingControls.Select(c => c.Renderer).OfType<ToolBarRenderer>().SelectMany(t => t.Items).ToList();
+                    // the symbol lookup that a toolbar's symbol item shows: the symbol of that name picked in it
+                    if (toolbarItems.OfType<ToolBarRendererSymbolItem>().FirstOrDefault(i => i.LookupShown) is { } lookup)
+                    {
+                        lookup.CurrentSymbol = Core.Instance.Symbols.FirstOrDefault(s => s.Name == text) ?? throw new ArgumentException($"No symbol named '{text}'");
+                        break;
+                    }
+                    var combo = toolbarItems.OfType<ToolbarRendererComboBoxItem>()
                         .FirstOrDefault(c => c.Items.Any(i => i.Text == text)) ?? throw new ArgumentException($"No drop-down of the window has an item '{text}'");
                     combo.SelectedItem = combo.Items.First(i => i.Text == text);
                     break;
