@@ -21,7 +21,7 @@ namespace PlatformHost
     /// </summary>
     public static class DialogCommands
     {
-        public const string Usage = "dialog <plug-in> [@Key=value ...] [click=@Id] [input=@Id:text] [event=@Id:@Event[:arg]] [key=[Shift+|Alt+|Ctrl+]KEY] [wait=SECONDS] [select=|expand=|rightclick=TEXT|[CONTROL:]X,Y] [menu=ITEM] [choose=ITEM] [answer=Yes|No...] [window=PLUG-IN] [press=|move=|release=[CONTROL:]X,Y] ...   open a dialog as its caller does and act as the user (\\: is a ':' inside an id)";
+        public const string Usage = "dialog <plug-in> [@Key=value ...] [click=@Id] [input=@Id:text] [event=@Id:@Event[:arg]] [key=[Shift+|Alt+|Ctrl+]KEY] [wait=SECONDS] [select=|expand=|rightclick=TEXT|[CONTROL:]X,Y] [menu=ITEM] [choose=ITEM|SYMBOL] [answer=Yes|No...] [window=PLUG-IN] [press=|move=|release=[CONTROL:]X,Y] ...   open a dialog as its caller does and act as the user (\\: is a ':' inside an id)";
 
         /// <summary>
         /// dialog &lt;name&gt; then, in order: parameters (key=value, where the value is text, int:N, bool:B, list:a,b,
@@ -151,7 +151,14 @@ namespace PlatformHost
                 case "choose":
                     // an item (by its text) of the window's drop-down that holds it, picked as the user picks it
                     var text = Resolve(pluginType, value);
-                    var combo = window.RenderingControls.Select(c => c.Renderer).OfType<ToolBarRenderer>().SelectMany(t => t.Items).OfType<ToolbarRendererComboBoxItem>()
+                    var toolbarItems = window.RenderingControls.Select(c => c.Renderer).OfType<ToolBarRenderer>().SelectMany(t => t.Items).ToList();
+                    // the symbol lookup that a toolbar's symbol item shows: the symbol of that name picked in it
+                    if (toolbarItems.OfType<ToolBarRendererSymbolItem>().FirstOrDefault(i => i.LookupShown) is { } lookup)
+                    {
+                        lookup.CurrentSymbol = Core.Instance.Symbols.FirstOrDefault(s => s.Name == text) ?? throw new ArgumentException($"No symbol named '{text}'");
+                        break;
+                    }
+                    var combo = toolbarItems.OfType<ToolbarRendererComboBoxItem>()
                         .FirstOrDefault(c => c.Items.Any(i => i.Text == text)) ?? throw new ArgumentException($"No drop-down of the window has an item '{text}'");
                     combo.SelectedItem = combo.Items.First(i => i.Text == text);
                     break;
@@ -174,8 +181,10 @@ namespace PlatformHost
                         Application.Instance.Notifications.Answer(box, Enum.Parse<MessageBoxResult>(value, true));
                     break;
                 case "menu":
-                    // an item (by its text) of the context menu that the window shows, else of the one the platform shows
-                    var item = new[] { window.ContextMenu, Application.Instance.ContextMenu }.Where(m => m != null).SelectMany(m => Items(m.Items))
+                    // an item (by its text) of the context menu that the window shows, else of the one the platform shows, else
+                    // the platform's export menu of the plug-in (ExportDataItem)
+                    var item = new[] { window.ContextMenu, Application.Instance.ContextMenu, new NativeContextMenu(new[] { window.Plugin?.ExportMenu }.Where(i => i != null).ToArray()) }
+                        .Where(m => m != null).SelectMany(m => Items(m.Items))
                         .FirstOrDefault(i => i.Text == Resolve(pluginType, value));
                     if (item?.Enabled == false)
                         Console.WriteLine($"menu: {item.Text} is disabled");
