@@ -24,11 +24,7 @@ namespace PlatformHost
             var options = PresentationCommands.ParseKeyValues(args.Skip(2).Where(a => !PresentationCommands.IsUserAction(a)));
             using var standIns = options.Remove("data", out string data) ? new ConnectionCommands.StandIns(data, options) : null;
             var panelOptions = args.Skip(2).Where(PresentationCommands.IsUserAction).ToList();
-<<<<<<< HEAD
-            foreach (string key in new[] { "seconds", "png", "link", "setting" })
-=======
             foreach (string key in new[] { "seconds", "png", "link", "setting", "file", "reopen" })
->>>>>>> marketjobs
                 if (options.Remove(key, out string value))
                     panelOptions.Add(key + "=" + value);
             options.Remove("symbol", out string symbolName);
