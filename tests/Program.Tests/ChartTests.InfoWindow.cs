@@ -41,9 +41,10 @@ namespace Program.Tests
             using (var graphics = Graphics.FromImage(bitmap))
             {
                 chart.InfoWindowRenderer.Draw(graphics, window, chart.windowsContainer);
-                // The chart's time scale under it, of its snapshots' times (it reads their history's aggregation).
+                // The chart's time scale under it, of its snapshots' times (which of them get a label depends on the clock).
                 scale.Draw(graphics, window, chart.windowsContainer);
             }
+            Assert.Contains(Enumerable.Range(0, 800), x => bitmap.GetPixel(x, scale.Rectangle.Y + 8).ToArgb() == chart.timeScaleRendererSettings.ScaleBackColor.ToArgb());
             var shown = chart.InfoWindowRenderer.Shown.Select(r => r.Value).ToArray();
             Assert.Equal(symbol.FormatPrice(100), shown[1]);
             Assert.Equal(values.FormatQuantity(4, symbol, false), shown[2]);
