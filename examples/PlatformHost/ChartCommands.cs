@@ -26,13 +26,13 @@ namespace PlatformHost
             Console.WriteLine($"Saved {Path.GetFullPath(pngFile)}");
         }
 
-        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster [profile=FROM/TO] png=FILE.png] [mouse=X,Y [info=top]] [alert=PRICE] [levels=DayHigh,PreviousDayHigh,PreviousCloseLine,... png=FILE.png] [highlow=DayHighLow,PreviousDayHighLow,PriceRange] [png=FILE.png] [seconds=N] [key=KEYS press=X,Y move=X,Y release=X,Y ...] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles, the DOM surface's snapshots of the book over seconds=N), export them, draw its volume analysis, show a price alert's line the price levels or the day high/low lines";
+        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster [profile=FROM/TO] png=FILE.png] [mouse=X,Y [info=top]] [alert=PRICE] [levels=DayHigh,PreviousDayHigh,PreviousCloseLine,... png=FILE.png] [highlow=DayHighLow,PreviousDayHighLow,PriceRange] [png=FILE.png] [seconds=N] [key=KEYS click=TEXT press=X,Y move=X,Y release=X,Y window=PLUG-IN ...] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles, the DOM surface's snapshots of the book over seconds=N), export them, draw its volume analysis, show a price alert's line the price levels or the day high/low lines";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
-            var options = PresentationCommands.ParseKeyValues(args.Skip(1).Where(a => !PresentationCommands.IsUserAction(a)));
+            var options = PresentationCommands.ParseKeyValues(args.Skip(1).Where(a => !IsChartAction(a)));
             // the user's part, in order, once the chart shows the symbol (as the dialog command plays it)
-            var actions = args.Skip(1).Where(PresentationCommands.IsUserAction).ToList();
+            var actions = args.Skip(1).Where(IsChartAction).ToList();
             if (args.Length < 1 || !options.Remove("symbol", out string symbolName))
             {
                 Console.Error.WriteLine("Usage: PlatformHost " + Usage);
@@ -84,11 +84,13 @@ namespace PlatformHost
                     chart.ToEnd();
                     chart.windowsContainer.LayoutWindows();
                 }
+                var (acting, opened) = (window, Application.Instance.OpenedWindows.Count);
                 foreach (string action in actions)
-                {
-                    window.Pump();
-                    DialogCommands.Act(window, window.Plugin.GetType(), action.Substring(0, action.IndexOf('=')), action.Substring(action.IndexOf('=') + 1));
-                }
+                    acting = Act(chart, window, acting, action);
+                // the windows that the user's actions opened, as they show
+                foreach (var shown in Application.Instance.OpenedWindows.Skip(opened).Where(w => !w.IsClosed))
+                    shown.Describe(Console.Out);
+                PrintDrawings(chart);
                 foreach (var tool in chart.TerceraChartTradingToolsRenderer.Tools.OfType<TradingToolViewBase>())
                     Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  trading tool {0} at {1}", tool.ID, tool.Price));
                 if (chart is TradingPlatform.PresentationLayer.Renderers.Chart.TPO.TPOChart tpoChart)

@@ -118,10 +118,10 @@ namespace PlatformHost
             switch (action)
             {
                 case "click":
-                    // an element of the page, else an item of a native toolbar (or tab strip) with that text
+                    // an element of the page, else an item of a native toolbar (or tab strip) with that text (or tooltip)
                     if (!window.Browser.RaiseEvent(Resolve(pluginType, id), "click"))
                         window.RenderingControls.Select(c => c.Renderer).OfType<ToolBarRenderer>()
-                            .SelectMany(t => t.Items).FirstOrDefault(i => i.Text == Resolve(pluginType, id))?.Click();
+                            .SelectMany(t => t.Items).FirstOrDefault(i => i.Text == Resolve(pluginType, id) || i.Tooltip == Resolve(pluginType, id))?.Click();
                     break;
                 case "input":
                     window.Browser.RaiseEvent(Resolve(pluginType, id) + "_value", "input", rest ?? string.Empty);

@@ -230,7 +230,7 @@ namespace Program.Tests
             Assert.Equal(price, drawing.Points[0][1]);
         }
         [Fact]
-        public void ObjectManagerListsTheChartsDrawingsAndRemovesTheOneWhoseRemoveButtonIsClicked()
+        public void ObjectManagerThatTheChartAsksForListsItsDrawingsAndRemovesTheOneWhoseRemoveButtonIsClicked()
         {
             var panel = (ChartPanelPlugin)Open<ChartPanelPlugin>().Plugin;
             var chart = ChartOf(panel);
@@ -240,7 +240,10 @@ namespace Program.Tests
             chart.Drawings.Add(line);
             chart.Drawings.Add(level);
 
-            var window = Open<global::ObjectManagerPlugin.ObjectManagerPlugin>(new PluginParameters().Add("chart", chart));
+            // The chart's object-manager command (its hotkey's; the side bar's drawings button too) opens it on the chart.
+            Application.Instance.RegisterPlugin(typeof(global::ObjectManagerPlugin.ObjectManagerPlugin));
+            chart.CommandProcessor.ExecuteCommand(new TradingPlatform.PresentationLayer.Renderers.Chart.Commands.General.ShowObjectsManagerChartCommand(chart));
+            var window = Application.Instance.OpenedWindows.Last(w => w.Plugin is global::ObjectManagerPlugin.ObjectManagerPlugin);
             var rows = window.Browser.ViewControllers.OfType<global::쓺.쓺쓎>().Where(r => r.Tag is ToolView).ToList();
             Assert.Equal(new[] { line, level }, rows.Select(r => ((ToolView)r.Tag).dataCacheTool));
 

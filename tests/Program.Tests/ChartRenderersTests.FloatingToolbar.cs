@@ -34,6 +34,31 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void FloatingToolbarsCloneButtonThenAPressOnTheChartClonesTheSelectedDrawingThere()
+        {
+            // The chart panel's custom profile drawn over the last 10 bars, pressed on: selected, its toolbar shows.
+            var (chart, At, last) = ChartPanelWithCustomProfileDrawn();
+            var window = chart.MainWindow;
+            var profile = (CustomProfileDataCacheTool)chart.Drawings.GetAll(chart.Instrument).Single();
+            using var bitmap = new Bitmap(window.Width, window.Height);
+            using var graphics = Graphics.FromImage(bitmap);
+            chart.ToolsRenderer.Draw(graphics, window, chart.windowsContainer);
+            chart.ProcessMouseDown(At(last - 5, 102));
+            chart.ToolsRenderer.Draw(graphics, window, chart.windowsContainer);
+
+            // Its clone button, then a press 20 bars back: a copy of the profile starts there, as wide and tall.
+            var clone = chart.ToolsRenderer.ToolbarButtons.Single(b => b.GetType().Name == "CloneToolButton");
+            chart.ProcessMouseDown(new ChartMouseNativeEventArgs { Location = new Point(clone.Bounds.X + 2, clone.Bounds.Y + 2), Button = NativeMouseButtons.Left, Window = window });
+            chart.ProcessMouseDown(At(last - 20, 101));
+            var copy = Assert.IsType<CustomProfileDataCacheTool>(chart.Drawings.GetAll(chart.Instrument).Last());
+            Assert.NotSame(profile, copy);
+            Assert.True(copy.Points[0][0] < profile.Points[0][0]);
+            Assert.Equal(profile.Points[1][0] - profile.Points[0][0], copy.Points[1][0] - copy.Points[0][0]);
+            Assert.Equal(profile.Points[1][1] - profile.Points[0][1], copy.Points[1][1] - copy.Points[0][1], 6);
+            Assert.False(chart.ToolsRenderer.CloneMode);
+        }
+
+        [Fact]
         public void FloatingToolbarsTemplateButtonAppliesASavedTemplateToTheSelectedDrawing()
         {
             // An alert line drawn on the chart panel (its sidebar's command), then pressed on at the window's left edge: its

@@ -2,7 +2,9 @@ namespace ChartPanel
 {
     /// <summary>
     /// The side bar's resource ids (icons, rendering controls, the plug-ins it opens and their parameters), named by its
-    /// files and defined nowhere in the repo: each gives its own name.
+    /// files and defined nowhere in the repo: each gives its own name, but the plug-in that the chart's object-manager
+    /// request opens (the side bar's drawings window) with the chart as its window parameter, which is the folder's object
+    /// manager and the key it reads its chart by.
     /// </summary>
     internal static partial class Resources
     {
@@ -14,13 +16,13 @@ namespace ChartPanel
             internal const string DefaultPositionParameterNameUid = nameof(DefaultPositionParameterNameUid);
             internal const string IndicatorIconUid = nameof(IndicatorIconUid);
             internal const string OldDrawingIconUid = nameof(OldDrawingIconUid);
-            internal const string OldDrawingPluginIdUid = nameof(OldDrawingPluginIdUid);
+            internal const string OldDrawingPluginIdUid = global::ObjectManagerPlugin.PluginNames.ObjectManagerPlugin;
             internal const string OnOverlayChangedParameterNameUid = nameof(OnOverlayChangedParameterNameUid);
             internal const string OverlayIconUid = nameof(OverlayIconUid);
             internal const string RemoveAllObjectsIconUid = nameof(RemoveAllObjectsIconUid);
             internal const string ShowHideObjectsIconUid = nameof(ShowHideObjectsIconUid);
             internal const string SidebarToolbarRenderingControlUid = nameof(SidebarToolbarRenderingControlUid);
-            internal const string WindowParameterNameUid = nameof(WindowParameterNameUid);
+            internal const string WindowParameterNameUid = "chart";
         }
     }
 

@@ -1,5 +1,6 @@
 // Stand-in for the trading platform's API: the context menu that the platform shows for a plug-in that asks for it (an
-// open-plug-in command carrying the menu as its PluginParameter.NotificationContextMenu): the last one shown.
+// open-plug-in command carrying the menu, as its PluginParameter.NotificationContextMenu or under its own key): the last
+// one shown.
 namespace TradingPlatform.PresentationLayer.Plugins
 {
     public sealed partial class Application

@@ -36,7 +36,7 @@ namespace TradingPlatform.PresentationLayer.Plugins
             this.CarryOutExporting(command);
             switch (command)
             {
-                case ApplicationCommandOpenPlugin open when open.Parameters?.GetParam(PluginParameter.NotificationContextMenu) is NativeContextMenu menu:
+                case ApplicationCommandOpenPlugin open when open.Parameters?.Values.OfType<NativeContextMenu>().FirstOrDefault() is NativeContextMenu menu:
                     this.ContextMenu = menu;
                     break;
                 case ApplicationCommandOpenPlugin open:

@@ -107,6 +107,11 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
             if (profiles == null || !this.Visible)
                 return;
             var settings = this.chart.TPOChartSettings;
+            // A bar is a column of letters (042's time scale ticks a split profile's bars a bar's width apart): at least
+            // one letter wide, however narrow the panel's initial scale step.
+            int letterWidth = (int)Math.Ceiling(gr.MeasureString("W", settings.Font).Width);
+            if (window.XScale < letterWidth)
+                window.CheckAndSetXScale(letterWidth);
             var converter = window.PointsConverter;
             foreach (var profile in profiles)
             {

@@ -1,7 +1,8 @@
 // Stand-in for the trading platform's API: the chart's drawings as drawn: each drawing's view (made by its kind), drawn
 // in a window with the chart's drawing parameters; a press on the chart while a drawing tool is chosen places the new
 // drawing's next point (the time of the bar under the mouse, the price at its row) and, with its points all placed,
-// adds it to the chart's drawings (its placing finished); a press on a drawing selects it.
+// adds it to the chart's drawings (its placing finished); a press on a drawing selects it; a press in clone mode clones
+// the selected drawing there.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -25,16 +26,13 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         public override bool ProcessMouseDown(ChartMouseNativeEventArgs e)
         {
-            if (this.ProcessToolbarClick(e))
+            if (this.ProcessToolbarClick(e) || this.CloneMode && this.Clone(e))
                 return true;
             var strategy = this.chart.NewToolStrategy;
             if (strategy.DrawingType == DrawingType.None || e.Window == null || this.chart.MainCashItemSeries == null)
                 return this.Select(e);
             this.newDrawing ??= DataCacheTool.Create(strategy.DrawingType, this.chart.Instrument, strategy.Settings);
-            long left = 0, right = 0;
-            int barIndex = (int)Math.Floor(e.Window.PointsConverter.GetBarIndexByScreenX(e.X));
-            this.chart.MainCashItemSeries.GetTime(Math.Min(Math.Max(barIndex, 0), this.chart.MainCashItemSeries.Count - 1), ref left, ref right);
-            this.newPoints.Add(new double[] { left, e.Window.PointsConverter.GetDataY(e.Y) });
+            this.newPoints.Add(this.PointAt(e));
             if (this.newPoints.Count < Math.Max(1, this.newDrawing.MinPointsCount))
                 return true;
             var drawing = this.newDrawing;
@@ -44,6 +42,32 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             strategy.Finish();
             this.chart.Drawings.Add(drawing);
             this.AllTools.FirstOrDefault(v => v.dataCacheTool == drawing)?.OnFinishCreationTool();
+            e.NeedRedraw = true;
+            return true;
+        }
+
+        /// <summary>The drawing point under the mouse: the time of the bar under it, the price at its row.</summary>
+        private double[] PointAt(ChartMouseNativeEventArgs e)
+        {
+            long left = 0, right = 0;
+            int barIndex = (int)Math.Floor(e.Window.PointsConverter.GetBarIndexByScreenX(e.X));
+            this.chart.MainCashItemSeries.GetTime(Math.Min(Math.Max(barIndex, 0), this.chart.MainCashItemSeries.Count - 1), ref left, ref right);
+            return new double[] { left, e.Window.PointsConverter.GetDataY(e.Y) };
+        }
+
+        /// <summary>A press in clone mode: a copy of the selected drawing, moved so that its first point is at the press, is
+        /// added to the chart's drawings, and the clone mode ends.</summary>
+        private bool Clone(ChartMouseNativeEventArgs e)
+        {
+            var selected = this.GetSelectedToolsList().FirstOrDefault()?.dataCacheTool;
+            if (selected == null || selected.Points.Length == 0 || e.Window == null || this.chart.MainCashItemSeries == null)
+                return false;
+            var (at, first) = (this.PointAt(e), selected.Points[0]);
+            var copy = DataCacheTool.Create(selected.Type, selected.Symbol, selected.Settings);
+            copy.Points = selected.Points.Select(p => new[] { p[0] + at[0] - first[0], p[1] + at[1] - first[1] }).ToArray();
+            this.CloneMode = false;
+            this.chart.Drawings.Add(copy);
+            this.AllTools.FirstOrDefault(v => v.dataCacheTool == copy)?.OnFinishCreationTool();
             e.NeedRedraw = true;
             return true;
         }

@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: the floating toolbar over the selected drawing: its buttons, made from the
 // drawing's settings by their kind (colour, pair colours, line, selector, on/off, action) then its saved templates (for a
 // drawing that allows them), clone, settings and remove; drawn at the top of the drawing's window, a press on one runs
-// it; the chart's clone mode it toggles.
+// it; the chart's clone mode it toggles (a press in it clones the selected drawing).
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
