@@ -30,9 +30,10 @@ namespace PlatformHost
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
-            var options = PresentationCommands.ParseKeyValues(args.Skip(1).Where(a => !PresentationCommands.IsUserAction(a)));
-            // the user's part, in order, once the chart shows the symbol (as the dialog command plays it)
-            var actions = args.Skip(1).Where(PresentationCommands.IsUserAction).ToList();
+            // the user's part, in order, once the chart shows the symbol (as the dialog command plays it; window= turns to a
+            // window that the platform opened, or back to the chart's)
+            var actions = args.Skip(1).Where(a => PresentationCommands.IsUserAction(a) || a.StartsWith("window=")).ToList();
+            var options = PresentationCommands.ParseKeyValues(args.Skip(1).Where(a => !actions.Contains(a)));
             if (args.Length < 1 || !options.Remove("symbol", out string symbolName))
             {
                 Console.Error.WriteLine("Usage: PlatformHost " + Usage);
@@ -74,21 +75,28 @@ namespace PlatformHost
                 // The panel's chart (the host's, not public): what it shows is printed.
                 var chart = (Chart)typeof(ChartPanel.ChartPanel).GetField("chart", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
                 Console.WriteLine($"{window.Plugin.Title}");
-                var bars = chart.MainCashItemSeries.CashItem;
-                Console.WriteLine($"{symbolName} {chart.Model.Aggregation.Name}: {bars.Count} bars");
-                for (int i = bars.Count - 1; i >= 0; i--)
-                    Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0:u} O {1} H {2} L {3} C {4} V {5}", bars[i].TimeLeft, bars[i, PriceType.Open], bars[i, PriceType.High], bars[i, PriceType.Low], bars[i, PriceType.Close], bars[i, PriceType.Volume]));
+                PrintBars(chart);
                 // the chart shown at its newest bars, laid out in its window, as the user sees it when acting
                 if (actions.Count > 0)
                 {
                     chart.ToEnd();
                     chart.windowsContainer.LayoutWindows();
                 }
+                var bars = chart.MainCashItemSeries.CashItem;
+                var acting = window;
                 foreach (string action in actions)
                 {
-                    window.Pump();
-                    DialogCommands.Act(window, window.Plugin.GetType(), action.Substring(0, action.IndexOf('=')), action.Substring(action.IndexOf('=') + 1));
+                    acting.Pump();
+                    string name = action.Substring(0, action.IndexOf('=')), value = action.Substring(action.IndexOf('=') + 1);
+                    if (name == "window")
+                        acting = Application.Instance.OpenedWindows.LastOrDefault(w => !w.IsClosed && (w.Plugin.Name == value || w.Plugin.GetType().Name == value))
+                            ?? throw new ArgumentException($"No window of '{value}' is open");
+                    else
+                        DialogCommands.Act(acting, acting.Plugin.GetType(), name, value);
                 }
+                // the chart loaded again by the user's part (another period, range or symbol): what it shows now
+                if (!ReferenceEquals(bars, chart.MainCashItemSeries.CashItem))
+                    PrintBars(chart);
                 foreach (var tool in chart.TerceraChartTradingToolsRenderer.Tools.OfType<TradingToolViewBase>())
                     Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  trading tool {0} at {1}", tool.ID, tool.Price));
                 if (chart is TradingPlatform.PresentationLayer.Renderers.Chart.TPO.TPOChart tpoChart)
@@ -142,6 +150,15 @@ namespace PlatformHost
                 DrawTimeScale(graphics, chart);
             }
             SavePng(bitmap, pngFile);
+        }
+
+        /// <summary>The bars that the chart shows, newest first, with its symbol and aggregation.</summary>
+        private static void PrintBars(Chart chart)
+        {
+            var bars = chart.MainCashItemSeries.CashItem;
+            Console.WriteLine($"{chart.Model.Symbol?.Name} {chart.Model.Aggregation.Name} {chart.Model.Aggregation.GetPeriod}: {bars.Count} bars");
+            for (int i = bars.Count - 1; i >= 0; i--)
+                Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0:u} O {1} H {2} L {3} C {4} V {5}", bars[i].TimeLeft, bars[i, PriceType.Open], bars[i, PriceType.High], bars[i, PriceType.Low], bars[i, PriceType.Close], bars[i, PriceType.Volume]));
         }
 
         private static DateTime Utc(string text) => DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);

@@ -122,21 +122,22 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TimeFrameButtonOpensThePickerWhoseApplyButtonHandsTheChartThePeriodInItsLargestUnit()
+        public void TimeFrameButtonOpensThePickerWhosePeriodTheApplyButtonHandsTheChartInItsLargestUnit()
         {
             Application.Instance.RegisterPlugin(typeof(global::ChartPanel.AdditionalScreens.TimeFrameScreen));
             var panel = (ChartPanelPlugin)Open<ChartPanelPlugin>().Plugin;
             var chart = ChartOf(panel);
             panel.CurrentSymbol = BarsSymbol();
-            panel.CurrentHistoryAggregation = new HistoryAggregationTime(new Period(BasePeriod.Minute, 60), HistoryType.Last);
 
-            // The time-frame button opens the picker by name with the chart's aggregation; its apply button hands 60 minutes back as an hour.
+            // The time-frame button opens the picker by name with the chart's aggregation (its period as a setting); the
+            // user types 120 minutes, and the apply button hands them back as two hours: the chart loads those bars.
             Field<ToolBarRendererComboButtonItem>(panel, "tfController").Click();
             var picker = Application.Instance.OpenedWindows.Last(w => w.Plugin is global::ChartPanel.AdditionalScreens.TimeFrameScreen);
+            picker.Browser.RaiseEvent("Period_value", "change", "120 Minute");
             picker.Browser.RaiseEvent("Favorites_HistoryButton_Text", "click");
 
-            Assert.Equal(Period.HOUR1, ((HistoryAggregationTime)chart.Model.Aggregation).Period);
-            Assert.Equal(24, chart.MainCashItemSeries.CashItem.Count);
+            Assert.Equal(Period.HOUR2, ((HistoryAggregationTime)chart.Model.Aggregation).Period);
+            Assert.Equal(12, chart.MainCashItemSeries.CashItem.Count);
             Assert.True(picker.IsClosed);
         }
 

@@ -8,6 +8,6 @@ namespace TradingPlatform.BusinessLayer
     {
         public virtual string Title => this.Name;
 
-        public IList<SettingItem> Settings { get; set; } = new List<SettingItem>();
+        public virtual IList<SettingItem> Settings { get; set; } = new List<SettingItem>();
     }
 }

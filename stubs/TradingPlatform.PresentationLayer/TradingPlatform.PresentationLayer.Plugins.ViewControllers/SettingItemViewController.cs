@@ -1,7 +1,8 @@
 // Stand-in for the trading platform's API: the editor of one setting in a settings view (its element id is the
 // setting's name). Its label is the setting's text, its value element shows the setting's value; the user's change (or
 // each input, for a setting that applies on each input) is parsed to the value's type and set on the setting, or kept
-// pending until it is applied when the setting asks for confirmation. A symbol setting takes the symbol of the name typed.
+// pending until it is applied when the setting asks for confirmation. A symbol setting takes the symbol of the name typed,
+// a period setting a period as it is shown ("5 Minute").
 using System;
 using System.Globalization;
 using System.Linq;
@@ -107,6 +108,9 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
                 value = DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out var date) ? date : null;
             else if (current is Enum)
                 value = Enum.TryParse(current.GetType(), text, true, out object parsed) ? parsed : null;
+            else if (current is Period)
+                // a period as it is shown: its multiplier and its unit ("5 Minute")
+                value = text.Split(' ') is [var multiplier, var unit] && int.TryParse(multiplier, out int count) && Enum.TryParse(unit, true, out BasePeriod basePeriod) ? new Period(basePeriod, count) : null;
             else if (current is IConvertible and not string)
             {
                 try { value = Convert.ChangeType(text, current.GetType(), CultureInfo.InvariantCulture); }
