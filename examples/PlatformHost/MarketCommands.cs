@@ -46,6 +46,9 @@ namespace PlatformHost
             }
 
             var connection = ConnectionCommands.CreateConnection(registry, args[1], options);
+            // each order's last state in the connection's orders history (those that the user's clicks and keys placed)
+            var orders = new Dictionary<string, OrderHistory>();
+            Core.Instance.OrdersHistoryAdded += history => { lock (orders) if (history.Connection == connection) orders[history.Id] = history; };
             var result = connection.Connect();
             Console.WriteLine($"{connection.Name}: {connection.State} {result.Message}");
             if (!result.Success)
@@ -81,9 +84,9 @@ namespace PlatformHost
                 }
                 window.Run(TimeSpan.FromSeconds(seconds));
                 window.Describe(Console.Out);
-                // the connection's working orders (those that the user's clicks and keys placed)
-                foreach (var order in Core.Instance.Orders.Where(o => o.Connection == connection))
-                    Console.WriteLine($"order: {order.Side} {order.OrderTypeId} {order.TotalQuantity} at {order.Price} {order.Status}");
+                lock (orders)
+                    foreach (var order in orders.Values)
+                        Console.WriteLine($"order: {order.Side} {order.OrderTypeId} {order.TotalQuantity} at {order.Price} {order.Status}");
                 if (pngFolder != null)
                     foreach (string file in window.SaveImages(pngFolder))
                         Console.WriteLine("Saved " + file);

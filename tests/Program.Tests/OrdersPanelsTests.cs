@@ -116,6 +116,28 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void OrdersHistoryOffersThePlatformsExportMenuWhichWritesItsRows()
+        {
+            var market = this.Place(OrderType.Market, Side.Buy, 1);
+            var window = Open<OrdersHistory>();
+            SyteNoFixture.WaitFor(() => Shown<OrderHistory>(window).Any(h => h.Connection == this.f.Connection && h.Id == market.OrderId));
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".csv");
+            Application.Instance.SaveFileDialog = (name, filter) => file;
+            try
+            {
+                window.Plugin.ExportMenu.Click();
+                // The header, then the rows: the order's among them.
+                Assert.Contains(System.IO.File.ReadAllLines(file).Skip(1), l => l.Contains(SyteNoFixture.Es));
+            }
+            finally
+            {
+                Application.Instance.SaveFileDialog = null;
+                System.IO.File.Delete(file);
+                window.Close();
+            }
+        }
+
+        [Fact]
         public void OrdersHistoryRefusesACustomRangeThatEndsBeforeItStarts()
         {
             var window = Open<OrdersHistory>();

@@ -20,8 +20,6 @@ namespace TradingPlatform.PresentationLayer.Plugins
 
         public bool AlertsAllowed { get; set; }
 
-        public bool AllowDataExport { get; set; }
-
         public override IList<SettingItem> Settings
         {
             get
