@@ -10,9 +10,6 @@ namespace PlatformHost
 {
     public static partial class ChartCommands
     {
-        /// <summary>The chart command's user actions, and window=PLUG-IN (a window that the platform opened for the chart).</summary>
-        private static bool IsChartAction(string arg) => PresentationCommands.IsUserAction(arg) || arg.StartsWith("window=");
-
         /// <summary>
         /// One user action on the window the user acts on: the chart panel's, or, after window=PLUG-IN, a window that the
         /// platform opened for it (window=chart turns back to the chart's). The chart's drawings are drawn before (as the
