@@ -21,7 +21,7 @@ namespace PlatformHost
     /// </summary>
     public static class DialogCommands
     {
-        public const string Usage = "dialog <plug-in> [@Key=value ...] [click=@Id] [input=@Id:text] [event=@Id:@Event[:arg]] [key=[Shift+|Alt+|Ctrl+]KEY] [wait=SECONDS] [select=|expand=|rightclick=TEXT|[CONTROL:]X,Y] [menu=ITEM] [choose=ITEM|SYMBOL] [answer=Yes|No...] [window=PLUG-IN] [press=|move=|release=[CONTROL:]X,Y] ...   open a dialog as its caller does and act as the user (\\: is a ':' inside an id)";
+        public const string Usage = "dialog <plug-in> [@Key=value ...] [click=@Id] [input=@Id:text] [event=@Id:@Event[:arg]] [key=[Shift+|Alt+|Ctrl+]KEY] [wait=SECONDS] [select=|expand=|rightclick=TEXT|[CONTROL:]X,Y] [menu=ITEM] [choose=ITEM|SYMBOL] [answer=Yes|No...] [window=PLUG-IN] [press=|move=|release=[CONTROL:]X,Y] [edit=TEXT] ...   open a dialog as its caller does and act as the user (\\: is a ':' inside an id)";
 
         /// <summary>
         /// dialog &lt;name&gt; then, in order: parameters (key=value, where the value is text, int:N, bool:B, list:a,b,
@@ -174,6 +174,12 @@ namespace PlatformHost
                     var args = new NativeMouseEventArgs(action == "move" && !buttonHeld ? NativeMouseButtons.None : NativeMouseButtons.Left, action == "move" ? 0 : 1, point.X, point.Y, 0);
                     buttonHeld = action == "press" || action == "move" && buttonHeld;
                     (action == "press" ? control.RaiseMouseDown : action == "move" ? control.RaiseMouseMove : (Action<NativeMouseEventArgs>)control.RaiseMouseUp)(args);
+                    break;
+                case "edit":
+                    // the text that the user types into the table cell's editor that a click opened, and confirms
+                    var edited = window.RenderingControls.Select(c => c.Renderer).OfType<TradingPlatform.PresentationLayer.Renderers.Table.Table>()
+                        .FirstOrDefault(t => t.EditingCell != null) ?? throw new ArgumentException("No table cell's editor is open");
+                    edited.EditCell(edited.EditingRow, edited.EditingRow.Cells.IndexOf(edited.EditingCell), value);
                     break;
                 case "answer":
                     // the message boxes open (a confirmation, an agreement) answered so by the user: Yes, No, Cancel...

@@ -5,6 +5,7 @@ using System.Threading;
 using PlatformHost;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Integration;
+using TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.VerticalTable;
 using TradingPlatform.PresentationLayer.Renderers.Table;
@@ -67,15 +68,21 @@ namespace Program.Tests
 
         public AccountOverviewTests(SyteNoFixture fixture) => this.f = fixture;
 
-        [Fact]
-        public void OverviewShowsEachAccountOfThePlatformWithItsInfoAndKeepsAnEditedComment()
+        private NativeWindow Open()
         {
             var window = NativeWindow.Open(typeof(AccountOverview));
-            var table = window.Plugin.Table();
             // Other tests' connections may be connected too: the user picks this connection's platform.
             var platforms = window.RenderingControls.Select(c => c.Renderer).OfType<TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRenderer>().Single()
                 .Items.OfType<TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolbarRendererComboBoxItem>().First();
             platforms.SelectedItem = platforms.Items.Single(i => (string)i.Value == this.f.Connection.Info.VendorName);
+            return window;
+        }
+
+        [Fact]
+        public void OverviewShowsEachAccountOfThePlatformWithItsInfoAndKeepsAnEditedComment()
+        {
+            var window = this.Open();
+            var table = window.Plugin.Table();
             var row = table.RowsArray.Single(r => r.item.DataObject == this.f.Account);
             Assert.Equal(new object[] { this.f.Connection.Name, this.f.Account.Id, this.f.Account.Balance }, row.Cells.Take(4).Where((_, i) => i != 2).Select(c => c.Value));
             // The connection's account info (its "can trade" status) gets a column of its own after the fixed ones.
@@ -88,6 +95,39 @@ namespace Program.Tests
             Assert.Equal("watch margin", Core.Instance.CustomAccountPropertiesProvider.GetProperty(this.f.Account, "Comments"));
             Assert.Equal("watch margin", table.RowsArray.Single(r => r.item.DataObject == this.f.Account).Cells[5].Value);
             window.Close();
+        }
+
+        [Fact]
+        public void CopyItemsOfTheRowsMenuPutsTheChosenColumnOfTheAccountOnTheClipboardWhenConnectionsAreGrouped()
+        {
+            var window = this.Open();
+            var table = window.Plugin.Table();
+            var control = window.RenderingControls.Single(c => c.Renderer == table);
+            NativeContextMenu RightClick()
+            {
+                var at = table.PointOf(table.RowsArray.First(r => r.item.DataObject == this.f.Account));
+                control.RaiseMouseDown(new NativeMouseEventArgs(NativeMouseButtons.Right, 1, at.X, at.Y, 0));
+                control.RaiseMouseUp(new NativeMouseEventArgs(NativeMouseButtons.Right, 1, at.X, at.Y, 0));
+                return window.ContextMenu;
+            }
+            NativeMenuItem CopyItems(NativeContextMenu menu) => menu.Items.Single(i => i.Text == "Copy Items");
+
+            // The platform's connections are not grouped by default: the menu shows no Copy Items.
+            Assert.False(CopyItems(RightClick()).Visible);
+            Application.Instance.Settings.SetSettingValue("'UseConnectionsGroup'", true);
+            try
+            {
+                var comments = CopyItems(RightClick()).Items.SelectMany(group => group.Items ?? new()).First(i => (i.Tag as TableColumn)?.Index == 5);
+                comments.Click();
+                // The column's header, then the account's reference to that column: its id, the column's key and the connection.
+                Assert.Equal($"{table.columns[5].HeaderText}{System.Environment.NewLine}([Connection][Name]<InternalName>(<{this.f.Account.Id}><Comments><{this.f.Connection.Name}>)\t{System.Environment.NewLine}",
+                    window.ClipboardManager.Text);
+            }
+            finally
+            {
+                Application.Instance.Settings.SetSettingValue("'UseConnectionsGroup'", false);
+                window.Close();
+            }
         }
     }
 
