@@ -19,7 +19,8 @@ namespace PlatformHost
         private static void PrintSurface(DomSurfaceChart chart, double seconds, string pngFile)
         {
             Thread.Sleep(TimeSpan.FromSeconds(seconds));
-            var snapshots = chart.MainCashItemSeries.CashItem.historicalData.OfType<DomSurfaceHistoryItem>().ToArray();
+            // read as the history hands them out, under the lock that its timer takes to add a snapshot
+            var snapshots = ((DomSurfaceHistoricalData)chart.MainCashItemSeries.CashItem.historicalData).Compress().OfType<DomSurfaceHistoryItem>().ToArray();
             Console.WriteLine($"DOM surface: {snapshots.Length} snapshots, {snapshots.Count(s => s.Gap)} gaps");
             foreach (var snapshot in snapshots.Skip(snapshots.Length - 5))
                 Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0:HH:mm:ss.fff} bids {1} from {2} asks {3} from {4} last {5}", new DateTime(snapshot.TicksLeft), snapshot.Bids.Length, snapshot[TradingPlatform.BusinessLayer.PriceType.Bid], snapshot.Asks.Length, snapshot[TradingPlatform.BusinessLayer.PriceType.Ask], snapshot.Last));

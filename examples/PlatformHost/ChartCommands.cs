@@ -26,7 +26,7 @@ namespace PlatformHost
             Console.WriteLine($"Saved {Path.GetFullPath(pngFile)}");
         }
 
-        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster [profile=FROM/TO] png=FILE.png] [mouse=X,Y [info=top]] [alert=PRICE] [levels=DayHigh,PreviousDayHigh,PreviousCloseLine,... png=FILE.png] [highlow=DayHighLow,PreviousDayHighLow,PriceRange] [png=FILE.png] [seconds=N] [key=KEYS press=X,Y move=X,Y release=X,Y ...] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles, the DOM surface's snapshots of the book over seconds=N), export them, draw its volume analysis, show a price alert's line the price levels or the day high/low lines";
+        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster [profile=FROM/TO] png=FILE.png] [mouse=X,Y [info=top]] [alert=PRICE] [order=buy|sell,TYPE,QTY[,PRICE][,sl=TICKS][,tp=TICKS] ...] [levels=DayHigh,PreviousDayHigh,PreviousCloseLine,... png=FILE.png] [highlow=DayHighLow,PreviousDayHighLow,PriceRange] [png=FILE.png] [seconds=N] [key=KEYS press=X,Y move=X,Y release=X,Y ...] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles, the DOM surface's snapshots of the book over seconds=N), export them, draw its volume analysis, show a price alert's line the price levels or the day high/low lines";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -50,6 +50,9 @@ namespace PlatformHost
             options.Remove("levels", out string priceLevels);
             options.Remove("alert", out string alertPrice);
             options.Remove("profile", out string profileRange);
+            // order=...: orders placed on the connection before the chart opens (as the panel command places them)
+            var orders = args.Where(a => a.StartsWith("order=")).Select(a => a.Substring(6)).ToList();
+            options.Remove("order");
             var seconds = options.Remove("seconds", out string wait) ? double.Parse(wait, CultureInfo.InvariantCulture) : 2;
             var minutes = options.Remove("minutes", out string period) ? int.Parse(period, CultureInfo.InvariantCulture) : 0;
             foreach (var offer in registry.Offers.Where(o => o.Kind == "plug-in"))
@@ -64,13 +67,19 @@ namespace PlatformHost
                 return 1;
             try
             {
+                var symbol = Core.Instance.Symbols.First(s => s.Connection == connection && s.Name == symbolName);
+                foreach (string order in orders)
+                    Console.WriteLine("place: " + ConnectionCommands.Describe(Core.Instance.PlaceOrder(ConnectionCommands.ParseOrder(order, symbol))));
+                Thread.Sleep(orders.Count > 0 ? 500 : 0);
                 var window = NativeWindow.Open(panelName == null ? typeof(ChartPanel.ChartPanel) : PresentationCommands.FindPlugin(registry, panelName));
                 var panel = (ChartPanel.ChartPanel)window.Plugin;
                 if (ranged)
                     panel.HandleLinkingArgument(new ChartPanel.HistoryRangeLinkingScope(), new DateTimeRange(Utc(from), Utc(to)));
                 if (minutes > 0)
                     panel.HandleLinkingArgument(new ChartPanel.HistoryAggregationLinkingScope(), new HistoryAggregationTime(new Period(BasePeriod.Minute, minutes), HistoryType.Last));
-                panel.CurrentSymbol = Core.Instance.Symbols.First(s => s.Connection == connection && s.Name == symbolName);
+                // the platform hands the chart the account that trading panels take for its symbol, as it hands it the symbol
+                panel.CurrentAccount = Application.Instance.Settings.GetDefaultAccount(symbol);
+                panel.CurrentSymbol = symbol;
                 // The panel's chart (the host's, not public): what it shows is printed.
                 var chart = (Chart)typeof(ChartPanel.ChartPanel).GetField("chart", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
                 Console.WriteLine($"{window.Plugin.Title}");
@@ -78,8 +87,9 @@ namespace PlatformHost
                 Console.WriteLine($"{symbolName} {chart.Model.Aggregation.Name}: {bars.Count} bars");
                 for (int i = bars.Count - 1; i >= 0; i--)
                     Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0:u} O {1} H {2} L {3} C {4} V {5}", bars[i].TimeLeft, bars[i, PriceType.Open], bars[i, PriceType.High], bars[i, PriceType.Low], bars[i, PriceType.Close], bars[i, PriceType.Volume]));
-                // the chart shown at its newest bars, laid out in its window, as the user sees it when acting
-                if (actions.Count > 0)
+                // the chart shown at its newest bars, laid out and painted in its window, as the user sees it when acting
+                bool shown = actions.Count > 0 || orders.Count > 0;
+                if (shown)
                 {
                     chart.ToEnd();
                     chart.windowsContainer.LayoutWindows();
@@ -87,10 +97,18 @@ namespace PlatformHost
                 foreach (string action in actions)
                 {
                     window.Pump();
+                    Paint(chart);
                     DialogCommands.Act(window, window.Plugin.GetType(), action.Substring(0, action.IndexOf('=')), action.Substring(action.IndexOf('=') + 1));
+                    // the connection's answer to what the user did (an order cancelled) arrives before the chart is painted again
+                    Thread.Sleep(shown ? 300 : 0);
                 }
+                if (shown)
+                    Paint(chart);
+                // the account's orders, positions and their brackets on the chart, at the row of the window where they stand
                 foreach (var tool in chart.TerceraChartTradingToolsRenderer.Tools.OfType<TradingToolViewBase>())
-                    Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  trading tool {0} at {1}", tool.ID, tool.Price));
+                    Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  trading tool {0} at {1} (y {2}{3})", tool.ID, tool.Price, tool.OriginalYCoord, tool.Collapsed ? ", collapsed" : string.Empty));
+                foreach (var order in Core.Instance.Orders.Where(o => o.Connection == connection))
+                    Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  order {0}: {1} {2} at {3} {4}", order.Id, order.Side, order.TotalQuantity, order.Price, order.Status));
                 if (chart is TradingPlatform.PresentationLayer.Renderers.Chart.TPO.TPOChart tpoChart)
                     PrintProfiles(tpoChart, volumeAnalysis == null ? pngFile : null);
                 if (chart is TradingPlatform.PresentationLayer.Renderers.Chart.DomSurface.DomSurfaceChart surface)
@@ -142,6 +160,13 @@ namespace PlatformHost
                 DrawTimeScale(graphics, chart);
             }
             SavePng(bitmap, pngFile);
+        }
+
+        private static void Paint(Chart chart)
+        {
+            using var bitmap = ChartBitmap(chart);
+            using var graphics = System.Drawing.Graphics.FromImage(bitmap);
+            chart.Paint(graphics);
         }
 
         private static DateTime Utc(string text) => DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);

@@ -61,6 +61,12 @@ namespace Program.Tests
 
             public override IList<IHistoryItem> LoadHistory(HistoryRequestParameters request) => MinuteBars.Over(request, _ => (100, 100.5, 99.5, 100, 1));
 
+            public override TradingOperationResult CancelOrder(CancelOrderRequestParameters parameters)
+            {
+                this.PushMessage(new MessageCloseOrder { OrderId = parameters.Order.Id });
+                return TradingOperationResult.CreateSuccess(parameters.RequestId, parameters.Order.Id);
+            }
+
             public override TradingOperationResult ModifyOrder(ModifyOrderRequestParameters parameters)
             {
                 this.limit.Price = parameters.Price;
@@ -99,6 +105,43 @@ namespace Program.Tests
                 Draw();
                 test(renderer, (x, y) => new ChartMouseNativeEventArgs { Location = new Point(x, y), Button = NativeMouseButtons.Left, Window = window },
                     (int)window.PointsConverter.GetScreenY(98), Draw);
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void AChartPanelPaintsThePlatesOfTheAccountItIsHandedAndAPressOnAnOrdersCloseGlyphCancelsIt()
+        {
+            string name = "trading tools " + Guid.NewGuid().ToString("N");
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = name }, () => new TradingToolsBroker());
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
+            Assert.True(connection.Connect().Success);
+            try
+            {
+                // The platform hands the panel its account and symbol, as it hands them to linked panels.
+                var window = PluginWindows.Open<global::ChartPanel.ChartPanel>();
+                var panel = (global::ChartPanel.ChartPanel)window.Plugin;
+                panel.CurrentAccount = Core.Instance.Accounts.First(a => a.Connection == connection);
+                panel.CurrentSymbol = Core.Instance.Symbols.First(s => s.Connection == connection);
+                var chart = (Chart)typeof(global::ChartPanel.ChartPanel).GetField("chart", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
+                chart.windowsContainer.LayoutWindows();
+                chart.MainWindow.MaxPrice = 102;
+                chart.MainWindow.MinPrice = 96;
+                using (var bitmap = new Bitmap(chart.MainWindow.Width, chart.MainWindow.Height))
+                using (var graphics = Graphics.FromImage(bitmap))
+                    chart.Paint(graphics);
+
+                var tool = chart.TerceraChartTradingToolsRenderer.Tools.OfType<TradingToolViewBase>().Single(t => t.ID == "L1");
+                object plate = tool.GetType().GetField("plate", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tool);
+                var close = ((TradingTextRectangle)plate.GetType().GetField("closeGlyphController", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(plate)).Rectangle;
+                var control = window.RenderingControls.First(c => c.Id == "ChartMetaPackageResource");
+                control.RaiseMouseDown(new NativeMouseEventArgs(NativeMouseButtons.Left, 1, close.X + 3, close.Y + 3, 0));
+                control.RaiseMouseUp(new NativeMouseEventArgs(NativeMouseButtons.Left, 1, close.X + 3, close.Y + 3, 0));
+
+                Assert.True(SpinWait.SpinUntil(() => Core.Instance.GetOrderById("L1", connection.Id) == null, TimeSpan.FromSeconds(5)));
             }
             finally
             {

@@ -1,7 +1,7 @@
 // Stand-in for the trading platform's API: the chart's mouse: a press, a move and a release over its control are told to its
 // listeners (a release is a click) and handed to the renderers of its main window, the top one first, until one takes
-// it (its drawings place a new drawing's points or select one, its trading tools drag an order's plate or line); a
-// renderer that asks for a redraw gets one.
+// it (its drawings place a new drawing's points or select one, its trading tools drag an order's plate or line), and a
+// release is then handed to them as a click (its trading tools' quick order); a renderer that asks for a redraw gets one.
 using System;
 using System.Linq;
 
@@ -41,6 +41,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         {
             this.MouseClick?.Invoke(this, e);
             this.HandToRenderers(e, r => r.ProcessMouseUp(e));
+            this.HandToRenderers(e, r => r.ProcessMouseClick(e));
         }
 
         private void HandToRenderers(ChartMouseNativeEventArgs e, Func<ChartBaseRenderer, bool> process)

@@ -1,9 +1,9 @@
 // Stand-in for the trading platform's API: the chart's spread renderer (042's: the bid, ask and last price lines and
 // their markers on the price scale), drawn in its main window after its bars; the quotes of the chart's symbol, which
 // it takes (their bid and ask are what the renderer shows) and is redrawn at, with its trades and marks (each handed to
-// the chart's alert lines, Chart.AlertLines.cs); and the chart's paint of its main window:
-// its renderers bottom first, handed the chart's symbol and main series, then its price scale beside the window (as wide
-// as the prices it shows) with the price markers that they handed it.
+// the chart's alert lines, Chart.AlertLines.cs); and the chart's paint of its main window: its renderers bottom first
+// (its foreground pass), handed the chart's symbol and main series, then its price scale beside the window (as wide as
+// the prices it shows) with the price markers that they handed it.
 using System;
 using System.Drawing;
 using TradingPlatform.BusinessLayer;
@@ -58,6 +58,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             this.mainPriceRenderer.Series = this.MainCashItemSeries;
             var param = new ChartRendererDrawingAdvancedParams { Symbol = symbol, MainPriceRenderer = this.mainPriceRenderer, TerceraChart = this, EvnorixChart = this };
             param.LayoutInfo.PreferredWidthScales = scaleWidth;
+            param.Tag[ChartRendererDrawingAdvancedParamsEnum.CurrentDrawingType] = ChartToolRendererDrawingType.Foreground;
             foreach (var renderer in window.Renderers)
                 renderer.Draw(gr, window, container, param);
             window.PriceScaleRenderer.Draw(gr, window, container, param);
