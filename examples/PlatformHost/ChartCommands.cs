@@ -103,7 +103,11 @@ namespace PlatformHost
                     Thread.Sleep(shown ? 300 : 0);
                 }
                 if (shown)
+                {
                     Paint(chart);
+                    // the trading modes that the user's keys and clicks switched
+                    Console.WriteLine($"  mouse trading {chart.MouseTradingEnabled}, reduce only {chart.ReduceOnlyMode}, keyboard trading {panel.EnabledKeyBoardTrading}");
+                }
                 // the account's orders, positions and their brackets on the chart, at the row of the window where they stand
                 foreach (var tool in chart.TerceraChartTradingToolsRenderer.Tools.OfType<TradingToolViewBase>())
                     Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  trading tool {0} at {1} (y {2}{3})", tool.ID, tool.Price, tool.OriginalYCoord, tool.Collapsed ? ", collapsed" : string.Empty));
@@ -142,7 +146,7 @@ namespace PlatformHost
         {
             foreach (var profile in ((TradingPlatform.PresentationLayer.Renderers.Chart.TPO.TPOChartCasheItem)chart.CashItem).Profiles)
             {
-                Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "Profile {0:u}: bars {1}-{2} TPO {3} POC {4} VA {5}-{6}", profile.StartTime, profile.LeftIndex, profile.RightIndex, profile.TPO, profile.POCLevel, profile.ValueAreaLow, profile.ValueAreaHigh));
+                Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "Profile {0:u} ({7}): bars {1}-{2} TPO {3} POC {4} VA {5}-{6}", profile.StartTime, profile.LeftIndex, profile.RightIndex, profile.TPO, profile.POCLevel, profile.ValueAreaLow, profile.ValueAreaHigh, profile.State));
                 foreach (var level in profile.Letters.Reverse())
                     Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0,10} {1}", level.Key, level.Value));
             }

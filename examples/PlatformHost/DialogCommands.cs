@@ -21,7 +21,7 @@ namespace PlatformHost
     /// </summary>
     public static class DialogCommands
     {
-        public const string Usage = "dialog <plug-in> [@Key=value ...] [click=@Id] [input=@Id:text] [event=@Id:@Event[:arg]] [key=[Shift+|Alt+|Ctrl+]KEY] [wait=SECONDS] [select=|expand=|rightclick=TEXT|[CONTROL:]X,Y] [menu=ITEM] [choose=ITEM|SYMBOL] [answer=Yes|No...] [window=PLUG-IN] [press=|move=|release=[CONTROL:]X,Y] ...   open a dialog as its caller does and act as the user (\\: is a ':' inside an id)";
+        public const string Usage = "dialog <plug-in> [@Key=value ...] [click=@Id] [input=@Id:text] [event=@Id:@Event[:arg]] [key=[Shift+|Alt+|Ctrl+]KEY] [bind=HOTKEY:KEYS] [wait=SECONDS] [select=|expand=|rightclick=TEXT|[CONTROL:]X,Y] [menu=ITEM] [choose=ITEM|SYMBOL] [answer=Yes|No...] [window=PLUG-IN] [press=|move=|release=[CONTROL:]X,Y] ...   open a dialog as its caller does and act as the user (\\: is a ':' inside an id)";
 
         /// <summary>
         /// dialog &lt;name&gt; then, in order: parameters (key=value, where the value is text, int:N, bool:B, list:a,b,
@@ -136,6 +136,11 @@ namespace PlatformHost
                     break;
                 case "key":
                     PressKeys(window, pluginType, value);
+                    break;
+                case "bind":
+                    // HOTKEY:KEYS: the user binds the plug-in's hotkey (by its type's name) to keys in the platform's hotkey settings
+                    var bound = Hotkeys(pluginType)?.FirstOrDefault(h => h.GetType().Name == id) ?? throw new ArgumentException($"{pluginType.Name} has no hotkey {id}");
+                    (bound.Information.Key, bound.Information.Modifiers) = Keys(rest);
                     break;
                 case "drop":
                     // a symbol dragged from another panel onto the window: what the platform hands is an object naming it
@@ -252,15 +257,22 @@ namespace PlatformHost
         /// keys (its type's Hotkeys) unless an open window blocks hotkeys, and hands any other key to the plug-in.</summary>
         private static void PressKeys(NativeWindow window, Type pluginType, string keys)
         {
-            string[] names = keys.Split('+');
-            var key = Enum.Parse<NativeKey>(names[^1], true);
-            var modifiers = names[..^1].Aggregate(NativeModifierKeys.None, (all, name) => all | Enum.Parse<NativeModifierKeys>(name, true));
-            var hotkeys = pluginType.GetProperty("Hotkeys", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy)?.GetValue(null) as IEnumerable<Hotkey>;
-            if (hotkeys?.FirstOrDefault(h => h.Matches(key, modifiers)) is Hotkey hotkey && !Application.Instance.HotkeysBlocked)
+            var (key, modifiers) = Keys(keys);
+            if (Hotkeys(pluginType)?.FirstOrDefault(h => h.Matches(key, modifiers)) is Hotkey hotkey && !Application.Instance.HotkeysBlocked)
                 hotkey.Action(window.Plugin);
             else
                 window.Plugin.OnKeyDown(new NativeKeyEventArgs(key, modifiers));
         }
+
+        private static (NativeKey Key, NativeModifierKeys Modifiers) Keys(string keys)
+        {
+            string[] names = keys.Split('+');
+            return (Enum.Parse<NativeKey>(names[^1], true), names[..^1].Aggregate(NativeModifierKeys.None, (all, name) => all | Enum.Parse<NativeModifierKeys>(name, true)));
+        }
+
+        /// <summary>The hotkeys that the plug-in's type offers (its static Hotkeys).</summary>
+        private static IEnumerable<Hotkey> Hotkeys(Type pluginType) =>
+            pluginType.GetProperty("Hotkeys", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy)?.GetValue(null) as IEnumerable<Hotkey>;
 
         /// <summary>"@Getter" gives what the plug-in module's string getter of that name returns ("@Getter+text" adds the
         /// text to it); other text stays.</summary>

@@ -97,7 +97,7 @@ namespace PlatformHost
         }
 
         public static bool IsUserAction(string arg) => arg.Split('=')[0] is "click" or "input" or "event" or "key" or "wait" or "menu"
-            or "select" or "expand" or "rightclick" or "choose" or "press" or "move" or "release" or "answer";
+            or "select" or "expand" or "rightclick" or "choose" or "press" or "move" or "release" or "answer" or "bind";
 
         /// <summary>The panel or screen plug-in (a Plugin) whose GetInfo() gives this name (or whose type has it).</summary>
         public static Type FindPlugin(ModuleRegistry registry, string name)
