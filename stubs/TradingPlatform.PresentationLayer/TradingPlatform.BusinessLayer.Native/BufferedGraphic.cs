@@ -52,7 +52,7 @@ namespace TradingPlatform.BusinessLayer.Native
 
         /// <summary>One painting at a time in the process: renderers are marked dirty from the threads that bring their data,
         /// and the native drawing library must not draw (or free a bitmap) on two threads at once.</summary>
-        private static readonly object PaintSync = new object();
+        internal static readonly object PaintSync = new object();
 
         private void Paint()
         {

@@ -196,19 +196,23 @@ namespace TradingPlatform.PresentationLayer.Plugins
             }
         }
 
-        /// <summary>Saves what each renderer draws as PNG into the folder; returns the files written.</summary>
+        /// <summary>Saves what each renderer draws as PNG into the folder; returns the files written. No painting runs
+        /// meanwhile: a renderer marked dirty from a data thread would free the bitmap being saved.</summary>
         public List<string> SaveImages(string folder)
         {
             Directory.CreateDirectory(folder);
             var files = new List<string>();
             foreach (var control in this.RenderingControls)
             {
-                var image = control.GetImage();
-                if (image == null)
-                    continue;
-                string file = Path.Combine(folder, $"{Sanitize(this.Info?.Name ?? "window")}_{Sanitize(control.Id)}.png");
-                image.Save(file, System.Drawing.Imaging.ImageFormat.Png);
-                files.Add(file);
+                lock (BufferedGraphic.PaintSync)
+                {
+                    var image = control.GetImage();
+                    if (image == null)
+                        continue;
+                    string file = Path.Combine(folder, $"{Sanitize(this.Info?.Name ?? "window")}_{Sanitize(control.Id)}.png");
+                    image.Save(file, System.Drawing.Imaging.ImageFormat.Png);
+                    files.Add(file);
+                }
             }
             return files;
         }
