@@ -183,9 +183,10 @@ namespace PlatformHost
                 case "menu":
                     // an item (by its text) of the context menu that the window shows, else of the one the platform shows, else
                     // the platform's export menu of the plug-in (ExportDataItem)
-                    var item = new[] { window.ContextMenu, Application.Instance.ContextMenu, new NativeContextMenu(new[] { window.Plugin?.ExportMenu }.Where(i => i != null).ToArray()) }
-                        .Where(m => m != null).SelectMany(m => Items(m.Items))
-                        .FirstOrDefault(i => i.Text == Resolve(pluginType, value));
+                    // (or the first whose text starts so, where the rest of its text is hidden strings)
+                    var shownItems = new[] { window.ContextMenu, Application.Instance.ContextMenu, new NativeContextMenu(new[] { window.Plugin?.ExportMenu }.Where(i => i != null).ToArray()) }
+                        .Where(m => m != null).SelectMany(m => Items(m.Items)).ToList();
+                    var item = shownItems.FirstOrDefault(i => i.Text == Resolve(pluginType, value)) ?? shownItems.FirstOrDefault(i => i.Text?.StartsWith(Resolve(pluginType, value)) == true);
                     if (item?.Enabled == false)
                         Console.WriteLine($"menu: {item.Text} is disabled");
                     else

@@ -15,7 +15,7 @@ namespace PlatformHost
     /// </summary>
     public static class MarketCommands
     {
-        public const string Usage = "market <plug-in> <vendor> [data=FILE] [Setting=value ...] [symbol=NAME] [param.KEY=NAME,NAME ...] [panel.SETTING=value ...] [from=UTC to=UTC] [click=ID key=KEYS rightclick=TEXT menu=ITEM ...] [seconds=N] [png=FOLDER]   open a market data panel on a connection";
+        public const string Usage = "market <plug-in> <vendor> [data=FILE] [Setting=value ...] [symbol=NAME] [list=NAME:NAME,NAME] [param.KEY=NAME,NAME ...] [panel.SETTING=value ...] [from=UTC to=UTC] [click=ID key=KEYS rightclick=TEXT menu=ITEM ...] [seconds=N] [png=FOLDER]   open a market data panel on a connection";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -32,6 +32,7 @@ namespace PlatformHost
             options.Remove("png", out string pngFolder);
             bool ranged = options.Remove("from", out string from) & options.Remove("to", out string to);
             options.Remove("symbol", out string symbolName);
+            options.Remove("list", out string list);
             // param.KEY=NAME,NAME: the connection's symbols of those names, handed to the plug-in under KEY (as the panel
             // that opens it passes them); panel.SETTING=value: the plug-in's setting, changed as the user changes it
             var symbolParameters = Take(options, "param.");
@@ -52,6 +53,9 @@ namespace PlatformHost
                 return 1;
             try
             {
+                // list=NAME:NAME,NAME: a symbol list that the user keeps in the platform (of the connection's symbols)
+                if (list != null)
+                    Core.Instance.AddSymbolList(list.Split(':')[0], list.Split(':')[1].Split(',').Select(n => Core.Instance.Symbols.First(x => x.Connection == connection && x.Name == n)));
                 var parameters = new PluginParameters();
                 foreach (var (key, names) in symbolParameters)
                     parameters[key] = names.Split(',').Select(n => Core.Instance.Symbols.First(x => x.Connection == connection && x.Name == n)).ToList();
@@ -81,6 +85,9 @@ namespace PlatformHost
                 }
                 window.Run(TimeSpan.FromSeconds(seconds));
                 window.Describe(Console.Out);
+                // the platform's settings screen, where the panel showed it: its group and the settings' values
+                if (window.Plugin.ShownPanelSettings.Settings is ICustomizable shown)
+                    Console.WriteLine($"settings screen ({window.Plugin.ShownPanelSettings.Group}): {string.Join(", ", shown.Settings.Select(Describe))}");
                 // the connection's working orders (those that the user's clicks and keys placed)
                 foreach (var order in Core.Instance.Orders.Where(o => o.Connection == connection))
                     Console.WriteLine($"order: {order.Side} {order.OrderTypeId} {order.TotalQuantity} at {order.Price} {order.Status}");
@@ -95,6 +102,9 @@ namespace PlatformHost
                 connection.Disconnect();
             }
         }
+
+        private static string Describe(SettingItem item) =>
+            item is SettingItemGroup group ? $"{group.Name} [{string.Join(", ", group.Items.Select(Describe))}]" : $"{item.Name}={(item.Value is SelectItem selected ? selected.Value : item.Value)}";
 
         private static Dictionary<string, string> Take(Dictionary<string, string> options, string prefix)
         {

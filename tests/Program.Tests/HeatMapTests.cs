@@ -142,6 +142,18 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheAddButtonShowsTheUsersSymbolListsAndAppendsTheOnePicked()
+        {
+            var list = Core.Instance.AddSymbolList("Heat map list " + Guid.NewGuid().ToString("N"), new[] { this.f.Other });
+            var window = OpenWith(this.f.Symbol);
+            var shown = Sent(() => Toolbar(window).Items[1].Click());
+            var menu = (NativeContextMenu)shown.Parameters[PluginParameter.NotificationContextMenu];
+            menu.Items.Single(i => i.Text == list.Name).Items.Single(i => i.Text == "Append").Click();
+            WaitFor(() => window.Title.EndsWith(" (2)"));
+            window.Close();
+        }
+
+        [Fact]
         public void SettingsSwitchViewAndSourceAndTheCellMenuRemovesTheSymbol()
         {
             var window = OpenWith(this.f.Symbol, this.f.Other);

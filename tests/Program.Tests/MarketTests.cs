@@ -177,5 +177,30 @@ namespace Program.Tests
             SyteNoFixture.WaitFor(() => panel.Table.RealRowsCount == 0 && panel.Table.NoDataMessage == string.Format(S("NoDataMessageFormat"), S("NoDataText"), this.f.Symbol.Name));
             window.Close();
         }
+
+        [Fact]
+        public void TheMenusRolloverListsTheContractsOfTheRootAndRollsTheSymbolOver()
+        {
+            this.f.Data.Contracts.Add(new SyteNoServer.ContractData { Id = "CON.ES.H27", Name = "ESH7", TickSize = 0.25, TickValue = 12.5 });
+            var next = Core.Instance.GetSymbol(new GetSymbolRequestParameters { ConnectionId = this.f.Connection.Id, SymbolId = "CON.ES.H27" });
+            var window = Open<global::PriceStatisticPanel.PriceStatisticPanel>(new PluginParameters());
+            var panel = (TablePlugin)window.Plugin;
+            panel.CurrentSymbol = this.f.Symbol;
+
+            SyteNoFixture.WaitFor(() => panel.Table.RealRowsCount == 10 && string.IsNullOrEmpty(panel.Table.NoDataMessage));
+
+            // a right click on a level: the menu's rollover item lists the root's contracts, the current one disabled
+            var at = panel.Table.PointOf(panel.Table.RowsArray[0]);
+            var table = window.RenderingControls.Single(c => c.Renderer == panel.Table);
+            table.RaiseMouseDown(new TradingPlatform.BusinessLayer.Native.NativeMouseEventArgs(TradingPlatform.BusinessLayer.Native.NativeMouseButtons.Right, 1, at.X, at.Y, 0));
+            table.RaiseMouseUp(new TradingPlatform.BusinessLayer.Native.NativeMouseEventArgs(TradingPlatform.BusinessLayer.Native.NativeMouseButtons.Right, 1, at.X, at.Y, 0));
+            var rollover = window.ContextMenu.Items.Single(i => i.Text == S("SelectNextExpirationText"));
+            Assert.True(rollover.Visible);
+            Assert.Equal(new[] { false, true }, rollover.Items.Select(i => i.Enabled));
+            Assert.StartsWith(next.Name, rollover.Items[1].Text);
+            rollover.Items[1].Click();
+            Assert.Same(next, panel.CurrentSymbol);
+            window.Close();
+        }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the trading platform's API: the menu of the user's symbol lists that a panel shows at a point: for each
-// list, append its symbols to the panel or replace the panel's symbols by them (the stand-in keeps the menu it shows).
+// list, append its symbols to the panel or replace the panel's symbols by them (the menu that the platform shows).
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -33,6 +33,8 @@ namespace TradingPlatform.PresentationLayer.Plugins
                     },
                 }).ToList(),
             };
+            // the platform shows it
+            Application.Instance.SendCommand(new ApplicationCommandOpenPlugin { Parameters = new PluginParameters().Add(PluginParameter.NotificationContextMenu, this.ContextMenu) });
         }
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for the trading platform's API: a toolbar's symbol selector: it shows the current symbol, tells when the user
-// picks another (from its lookup, or by dropping one) and starts a drag of its symbol.
+// Stand-in for the trading platform's API: a toolbar's symbol selector: it shows the current symbol, opens its lookup on
+// a click, tells when the user picks another (from its lookup, or by dropping one) and starts a drag of its symbol.
 using System;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
@@ -36,6 +36,14 @@ namespace TradingPlatform.PresentationLayer.Renderers.Toolbar
         public event Action<object[]> OnDoDragDrop;
 
         public void ShowLookup() => this.LookupShown = true;
+
+        /// <summary>The user's click on the item opens its symbol lookup.</summary>
+        public override void Click()
+        {
+            base.Click();
+            if (this.Visible && this.Enabled)
+                this.ShowLookup();
+        }
 
         /// <summary>The user drags the symbol from the item.</summary>
         public void DoDragDrop()
