@@ -47,6 +47,9 @@ namespace PlatformHost
             }
 
             var connection = ConnectionCommands.CreateConnection(registry, args[1], options);
+            // each order's last state in the connection's orders history (those that the user's clicks and keys placed)
+            var orders = new Dictionary<string, OrderHistory>();
+            Core.Instance.OrdersHistoryAdded += history => { lock (orders) if (history.Connection == connection) orders[history.Id] = history; };
             var result = connection.Connect();
             Console.WriteLine($"{connection.Name}: {connection.State} {result.Message}");
             if (!result.Success)
@@ -88,9 +91,9 @@ namespace PlatformHost
                 // the platform's settings screen, where the panel showed it: its group and the settings' values
                 if (window.Plugin.ShownPanelSettings.Settings is ICustomizable shown)
                     Console.WriteLine($"settings screen ({window.Plugin.ShownPanelSettings.Group}): {string.Join(", ", shown.Settings.Select(Describe))}");
-                // the connection's working orders (those that the user's clicks and keys placed)
-                foreach (var order in Core.Instance.Orders.Where(o => o.Connection == connection))
-                    Console.WriteLine($"order: {order.Side} {order.OrderTypeId} {order.TotalQuantity} at {order.Price} {order.Status}");
+                lock (orders)
+                    foreach (var order in orders.Values)
+                        Console.WriteLine($"order: {order.Side} {order.OrderTypeId} {order.TotalQuantity} at {order.Price} {order.Status}");
                 if (pngFolder != null)
                     foreach (string file in window.SaveImages(pngFolder))
                         Console.WriteLine("Saved " + file);
