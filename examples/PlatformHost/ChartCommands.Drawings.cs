@@ -11,26 +11,6 @@ namespace PlatformHost
     public static partial class ChartCommands
     {
         /// <summary>
-        /// One user action on the window the user acts on: the chart panel's, or, after window=PLUG-IN, a window that the
-        /// platform opened for it (window=chart turns back to the chart's). The chart's drawings are drawn before (as the
-        /// platform repaints them after each change), so that they are where the user points. Returns the window acted on next.
-        /// </summary>
-        private static NativeWindow Act(Chart chart, NativeWindow chartWindow, NativeWindow acting, string action)
-        {
-            string name = action.Substring(0, action.IndexOf('=')), value = action.Substring(action.IndexOf('=') + 1);
-            chartWindow.Pump();
-            using (var bitmap = ChartBitmap(chart))
-            using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
-                chart.ToolsRenderer.Draw(graphics, chart.MainWindow, chart.windowsContainer);
-            if (name == "window")
-                return value == "chart" ? chartWindow : Application.Instance.OpenedWindows.LastOrDefault(w => !w.IsClosed && (w.Plugin.Name == value || w.Plugin.GetType().Name == value))
-                    ?? throw new ArgumentException($"No window of '{value}' is open");
-            acting.Pump();
-            DialogCommands.Act(acting, acting.Plugin.GetType(), name, value);
-            return acting;
-        }
-
-        /// <summary>
         /// What the user's drawing left on the chart: each drawing of its symbol (kind, points at their bar's time and price,
         /// selected, hidden while the chart hides its drawings), a custom profile's field (volume...) by price once its view (drawn)
         /// has calculated it, the floating toolbar's buttons over the selected drawing where they are drawn, the clone mode, the
