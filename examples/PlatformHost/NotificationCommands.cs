@@ -12,10 +12,12 @@ namespace PlatformHost
     /// the main window's bounds, which the platform hands it), then connects as connect does (its order= etc.), so that
     /// the connection's trading requests and order events come in as notifications, and prints what the center shows.
     /// With popup, the platform keeps the center hidden (as the control center does) and shows the pop-up window instead.
+    /// With settings, the user first edits the center's general settings (its categories and their rules) in the platform's
+    /// settings screen, as generalsettingsof: hands them: the user's actions act there, before the connection.
     /// </summary>
     public static class NotificationCommands
     {
-        public const string Usage = "notifications <vendor> window=X,Y,W,H [popup] [connect's options ...] [click=ID ...]   open the notification center beside the main window (or its pop-up window), connect as connect does, print the notifications";
+        public const string Usage = "notifications <vendor> window=X,Y,W,H [popup] [settings] [connect's options ...] [click=ID ...]   open the notification center beside the main window (or its pop-up window), connect as connect does, print the notifications";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -41,12 +43,25 @@ namespace PlatformHost
                 center.Hide();
                 popup = NativeWindow.Open(PresentationCommands.FindPlugin(registry, "NotificationCenterPlugin.NotificationPopupPlugin"));
             }
+            var actions = args.Where(PresentationCommands.IsUserAction).ToList();
+            if (args.Contains("settings"))
+            {
+                var screenType = PresentationCommands.FindPlugin(registry, "SettingsScreenPlugin");
+                var screen = NativeWindow.Open(screenType, new PluginParameters(DialogCommands.Resolve(screenType, "@CustomizableParam"), DialogCommands.Value(screenType, "generalsettingsof:NotificationCenter", Console.Out)));
+                foreach (string action in actions)
+                {
+                    screen.Pump();
+                    DialogCommands.Act(screen, screenType, action.Substring(0, action.IndexOf('=')), action.Substring(action.IndexOf('=') + 1));
+                }
+                screen.Pump();
+                actions.Clear();
+            }
             try
             {
-                int code = ConnectionCommands.Connect(registry, args.Where(a => a != window && a != "popup" && !PresentationCommands.IsUserAction(a)).ToArray());
+                int code = ConnectionCommands.Connect(registry, args.Where(a => a != window && a != "popup" && a != "settings" && !PresentationCommands.IsUserAction(a)).ToArray());
                 var shown = popup ?? center;
                 shown.Pump();
-                foreach (string action in args.Where(PresentationCommands.IsUserAction))
+                foreach (string action in actions)
                 {
                     DialogCommands.Act(shown, shown.Plugin.GetType(), action.Substring(0, action.IndexOf('=')), action.Substring(action.IndexOf('=') + 1));
                     shown.Pump();
