@@ -12,7 +12,7 @@ namespace PlatformHost
     {
         /// <summary>
         /// What the user's drawing left on the chart: each drawing of its symbol (kind, points at their bar's time and price,
-        /// selected, hidden while the chart hides its drawings), a custom profile's field (volume...) by price once its view (drawn)
+        /// selected, hidden while it or the chart's drawings are hidden), a custom profile's field (volume...) by price once its view (drawn)
         /// has calculated it, the floating toolbar's buttons over the selected drawing where they are drawn, the clone mode, the
         /// menu shown over the chart (a toolbar button's).
         /// </summary>
@@ -27,7 +27,7 @@ namespace PlatformHost
             foreach (var view in tools.AllTools)
             {
                 var drawing = view.dataCacheTool;
-                Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  drawing {0}{1}{2}: {3}", drawing.Name, view.Selected ? " selected" : string.Empty, tools.Visible ? string.Empty : " hidden",
+                Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  drawing {0}{1}{2}: {3}", drawing.Name, view.Selected ? " selected" : string.Empty, tools.Visible && view.Visible ? string.Empty : " hidden",
                     string.Join(", ", drawing.Points.Select(p => string.Format(CultureInfo.InvariantCulture, "{0:u} {1}", new DateTime((long)p[0], DateTimeKind.Utc), p[1])))));
                 if (drawing is not CustomProfileDataCacheTool profile || !SpinWait.SpinUntil(() => profile.TaskWasLoaded, TimeSpan.FromSeconds(10)))
                     continue;
