@@ -15,7 +15,7 @@ namespace PlatformHost
     /// </summary>
     public static class MarketCommands
     {
-        public const string Usage = "market <plug-in> <vendor> [data=FILE] [Setting=value ...] [symbol=NAME] [list=NAME:NAME,NAME] [param.KEY=NAME,NAME ...] [panel.SETTING=value ...] [from=UTC to=UTC] [click=ID key=KEYS rightclick=TEXT menu=ITEM ...] [seconds=N] [png=FOLDER]   open a market data panel on a connection";
+        public const string Usage = "market <plug-in> <vendor> [data=FILE] [Setting=value ...] [symbol=NAME] [list=NAME:NAME,NAME] [linked=PLUG-IN] [param.KEY=NAME,NAME ...] [panel.SETTING=value ...] [from=UTC to=UTC] [click=ID key=KEYS rightclick=TEXT menu=ITEM ...] [seconds=N] [png=FOLDER]   open a market data panel on a connection";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -33,6 +33,7 @@ namespace PlatformHost
             bool ranged = options.Remove("from", out string from) & options.Remove("to", out string to);
             options.Remove("symbol", out string symbolName);
             options.Remove("list", out string list);
+            options.Remove("linked", out string linkedName);
             // param.KEY=NAME,NAME: the connection's symbols of those names, handed to the plug-in under KEY (as the panel
             // that opens it passes them); panel.SETTING=value: the plug-in's setting, changed as the user changes it
             var symbolParameters = Take(options, "param.");
@@ -81,6 +82,15 @@ namespace PlatformHost
                     window.Plugin.Settings = settings;
                     window.Plugin.Populate(window.Plugin.Parameters);
                 }
+                // linked=PLUG-IN: another panel that the user links with this one in one colour (its symbol printed at the end)
+                NativeWindow linked = null;
+                if (linkedName != null)
+                {
+                    var color = Application.Instance.Linking.AllColors[0];
+                    window.Plugin.GetService<TradingPlatform.PresentationLayer.Plugins.Services.Linking.LinkingPluginService>().SelectedColor = color;
+                    linked = NativeWindow.Open(PresentationCommands.FindPlugin(registry, linkedName) ?? throw new ArgumentException($"No plug-in named '{linkedName}'"), new PluginParameters());
+                    (linked.Plugin.GetService<TradingPlatform.PresentationLayer.Plugins.Services.Linking.LinkingPluginService>() ?? throw new ArgumentException($"{linkedName} can't be linked")).SelectedColor = color;
+                }
                 foreach (string action in actions)
                 {
                     window.Pump();
@@ -91,6 +101,8 @@ namespace PlatformHost
                 // the platform's settings screen, where the panel showed it: its group and the settings' values
                 if (window.Plugin.ShownPanelSettings.Settings is ICustomizable shown)
                     Console.WriteLine($"settings screen ({window.Plugin.ShownPanelSettings.Group}): {string.Join(", ", shown.Settings.Select(Describe))}");
+                if (linked != null)
+                    Console.WriteLine($"linked {linked.Title}: {linked.Plugin.CurrentSymbol?.Name}");
                 lock (orders)
                     foreach (var order in orders.Values)
                         Console.WriteLine($"order: {order.Side} {order.OrderTypeId} {order.TotalQuantity} at {order.Price} {order.Status}");

@@ -154,6 +154,21 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ACellClickedOpensItsSymbolInThePanelsLinkedInTheMapsColour()
+        {
+            var window = OpenWith(this.f.Symbol, this.f.Other);
+            var linked = Open<global::PriceStatisticPanel.PriceStatisticPanel>(new PluginParameters());
+            var color = Application.Instance.Linking.AllColors[3];
+            foreach (var panel in new[] { window, linked })
+                panel.Plugin.GetService<TradingPlatform.PresentationLayer.Plugins.Services.Linking.LinkingPluginService>().SelectedColor = color;
+            WaitFor(() => Cell(window, "Grid", this.f.Other) != null);
+            ((ToolBarRendererBaseItem)Cell(window, "Grid", this.f.Other)).Click();
+            Assert.Same(this.f.Other, linked.Plugin.CurrentSymbol);
+            linked.Close();
+            window.Close();
+        }
+
+        [Fact]
         public void SettingsSwitchViewAndSourceAndTheCellMenuRemovesTheSymbol()
         {
             var window = OpenWith(this.f.Symbol, this.f.Other);
