@@ -21,7 +21,7 @@ namespace PlatformHost
     /// </summary>
     public static class DialogCommands
     {
-        public const string Usage = "dialog <plug-in> [@Key=value ...] [click=@Id] [input=@Id:text] [event=@Id:@Event[:arg]] [key=[Shift+|Alt+|Ctrl+]KEY] [wait=SECONDS] [select=|expand=|rightclick=TEXT|[CONTROL:]X,Y] [menu=ITEM] [choose=ITEM|SYMBOL] [answer=Yes|No...] [window=PLUG-IN] [press=|move=|release=[CONTROL:]X,Y] ...   open a dialog as its caller does and act as the user (\\: is a ':' inside an id)";
+        public const string Usage = "dialog <plug-in> [@Key=value ...] [click=@Id] [input=@Id:text] [event=@Id:@Event[:arg]] [key=[Shift+|Alt+|Ctrl+]KEY] [wait=SECONDS] [select=|expand=|rightclick=TEXT|[CONTROL:]X,Y] [menu=ITEM] [choose=ITEM|SYMBOL] [answer=Yes|No...] [window=PLUG-IN] [reopen=1] [press=|move=|release=[CONTROL:]X,Y] ...   open a dialog as its caller does and act as the user (\\: is a ':' inside an id)";
 
         /// <summary>
         /// dialog &lt;name&gt; then, in order: parameters (key=value, where the value is text, int:N, bool:B, list:a,b,
@@ -58,7 +58,7 @@ namespace PlatformHost
                 if (i <= 0)
                     throw new ArgumentException($"'{arg}' is not key=value");
                 string key = arg.Substring(0, i), value = arg.Substring(i + 1);
-                if (PresentationCommands.IsUserAction(arg) || key == "window")
+                if (PresentationCommands.IsUserAction(arg) || key is "window" or "reopen")
                     actions.Add((key, value));
                 else if (key.StartsWith("box."))
                     SetBoxProperty((MessageBoxParameters)parameters, key.Substring(4), value);
@@ -80,9 +80,12 @@ namespace PlatformHost
             foreach (var (name, value) in actions)
             {
                 window.Pump();
+                // reopen=1: the caller opens the dialog again with the same parameters (what the module keeps shows)
+                if (name == "reopen")
+                    acting = window = NativeWindow.Open(type, parameters);
                 // window=NAME: the user turns to a window that the platform opened for the dialog (by its plug-in's GetInfo
                 // name or type), or back to the dialog's own
-                if (name == "window")
+                else if (name == "window")
                     acting = value == args[0] ? window : Application.Instance.OpenedWindows.LastOrDefault(w => !w.IsClosed && (w.Plugin.Name == value || w.Plugin.GetType().Name == value))
                         ?? throw new ArgumentException($"No window of '{value}' is open");
                 else

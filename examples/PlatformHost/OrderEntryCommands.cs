@@ -10,7 +10,7 @@ namespace PlatformHost
     /// The platform's part for the trading screens opened on a connection (e.g. the order entry's position screens):
     /// after connect, open=PLUG-IN opens the plug-in with its parameters (open.Key=value; "position" is the traded
     /// symbol's position, "symbol" the traded symbol, "trades:IDS" the trades of those orders, other values as for dialog), with general settings
-    /// (setting=Key:value) set first, plays the user's actions (act=input:Id:text;click:Id as for dialog), answers the
+    /// (setting=Key:value) set first, plays the user's actions (act=input:Id:text;click:Id as for dialog; reopen:1, open:PLUG-IN), answers the
     /// message boxes that they open (answer=Yes), and prints what its window (and the windows that they open) shows.
     /// </summary>
     public static class OrderEntryCommands
@@ -47,24 +47,35 @@ namespace PlatformHost
                     _ => DialogCommands.Value(type, value, Console.Out),
                 };
             var window = NativeWindow.Open(type, parameters);
+            var first = window;
             window.Pump();
             if (options.TryGetValue("act", out string actions))
             {
                 foreach (string action in actions.Split(';'))
-                    DialogCommands.Act(window, type, action.Substring(0, action.IndexOf(':')), action.Substring(action.IndexOf(':') + 1));
+                {
+                    string step = action.Substring(0, action.IndexOf(':')), value = action.Substring(action.IndexOf(':') + 1);
+                    // reopen:1: the plug-in opened again with its parameters (what it keeps shows); open:PLUG-IN: the user opens
+                    // another from the platform's menu; the steps after either act on it
+                    if (step is "reopen" or "open")
+                        Application.Instance.OpenedWindows.Add(window = NativeWindow.Open(type = step == "reopen" ? type
+                            : PresentationCommands.FindPlugin(registry, value) ?? throw new ArgumentException($"No plug-in named '{value}'"), step == "reopen" ? parameters : new PluginParameters()));
+                    else
+                        DialogCommands.Act(window, type, step, value);
+                }
                 foreach (var box in Application.Instance.Notifications.MessageBoxes.ToList())
                 {
                     Console.WriteLine($"message box: {box.Message}");
                     if (options.TryGetValue("answer", out string answer))
                         Application.Instance.Notifications.Answer(box, Enum.Parse<MessageBoxResult>(answer, true));
                 }
-                window.Run(TimeSpan.FromSeconds(1));
+                // the UI loop of the plug-in opened first (of its reopened window once the user's pick closed it)
+                (first.IsClosed ? window : first).Run(TimeSpan.FromSeconds(1));
             }
-            window.Describe(Console.Out);
+            first.Describe(Console.Out);
             // the windows that the user's actions opened (e.g. a screen that a button opens), as they show
-            foreach (var opened in Application.Instance.OpenedWindows.Where(w => w != window && !w.IsClosed).ToList())
+            foreach (var opened in Application.Instance.OpenedWindows.Where(w => w != first && !w.IsClosed).ToList())
                 opened.Describe(Console.Out);
-            window.Close(PluginClosingContext.Application);
+            first.Close(PluginClosingContext.Application);
         }
     }
 }

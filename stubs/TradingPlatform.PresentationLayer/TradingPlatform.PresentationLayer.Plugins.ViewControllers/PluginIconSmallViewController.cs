@@ -1,6 +1,6 @@
 // Stand-in for the trading platform's API: a plug-in's icon. A click opens the plug-in (for the icon's symbol, handed to it
-// as linking does) and tells the owner; a right click shows its menu: add to / remove from favourites, then the owner's
-// own items. Removing it takes it off the page.
+// as linking does) and tells the owner; a right click shows its menu (the platform shows it): add to / remove from
+// favourites, then the owner's own items. Removing it takes it off the page.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -73,6 +73,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
                 },
             };
             this.ContextMenu = new NativeContextMenu(new[] { favorite }.Concat(this.GetExternalMenuItems?.Invoke(this) ?? new List<NativeMenuItem>()).ToArray());
+            Application.Instance.ContextMenu = this.ContextMenu;
         }
 
         public virtual void Remove()

@@ -144,9 +144,12 @@ namespace TradingPlatform.PresentationLayer.Plugins
         public void Describe(TextWriter output)
         {
             output.WriteLine($"Window: {this.Title} ({this.Size.Width}x{this.Size.Height}){(this.IsClosed ? " closed" : string.Empty)}");
-            output.WriteLine($"HTML elements: {this.Browser.Elements.Count}");
-            foreach (var element in this.Browser.Elements)
-                output.WriteLine($"  #{element.Key}: {element.Value}");
+            // read under the lock that the plug-ins' updates take (they update from worker threads too)
+            List<string> elements;
+            lock (this.Browser.Elements)
+                elements = this.Browser.Elements.Select(element => $"  #{element.Key}: {element.Value}").ToList();
+            output.WriteLine($"HTML elements: {elements.Count}");
+            elements.ForEach(output.WriteLine);
             output.WriteLine($"View controllers: {this.Browser.ViewControllers.Count}");
             foreach (var controller in this.Browser.ViewControllers)
                 output.WriteLine("  " + controller);
