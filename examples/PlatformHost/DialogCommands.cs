@@ -26,8 +26,8 @@ namespace PlatformHost
         /// <summary>
         /// dialog &lt;name&gt; then, in order: parameters (key=value, where the value is text, int:N, bool:B, list:a,b,
         /// action, action&lt;Type[,Type...]&gt;, renamable:Name, items:key=value;..., otp, textsetting:Name=Value, intsetting:Name=N, selectorsetting:Name=item,...,
-        /// settingsof:PLUGIN, exportof:PLUGIN, tools:KEY, datepicker:Format, filtermenu:value,..., numberfilter:Column, datefilter:Column, date:DATE, datetext:FORMAT:DATE,
-        /// page:field=value;... (an event's object), symbols:NAME,..., timezones:ID,..., workspaces:NAME,..., operands:Type=Title,...; a message box's box.Property=value), general settings (setting=key:value), the file that the platform's file dialogs give (file=PATH),
+        /// settingsof:PLUGIN, exportof:PLUGIN, tools:KEY, datepicker:Format[:Name=Period,...], filtermenu:value,..., numberfilter:Column, datefilter:Column, date:DATE, datetext:FORMAT:DATE,
+        /// page:field=value|today;... (an event's object), symbols:NAME,..., timezones:ID,..., workspaces:NAME,..., operands:Type=Title,...; a message box's box.Property=value), general settings (setting=key:value), the file that the platform's file dialogs give (file=PATH),
         /// licences=connect, and user actions (click=id, input=id:text, event=id:event[:arg], key=NativeKey with modifiers, wait=seconds of the UI loop, select/expand/rightclick=a row's or node's text, menu=text of an item of the context menu shown, choose=a drop-down's item, press/move/release=X,Y of a control).
         /// </summary>
         public static int Dialog(ModuleRegistry registry, string[] args)
@@ -306,11 +306,15 @@ namespace PlatformHost
                 case "items":
                     return rest.Split(';', StringSplitOptions.RemoveEmptyEntries).Select(row => row.Split('=', 2)).Select(kv => new DealTicketItem { Key = kv[0], FormattedValue = kv.Length > 1 ? kv[1] : string.Empty }).ToList();
                 case "datepicker":
+                    // FORMAT[:NAME=PERIOD,...]: the presets of the current period that a caller hands (DAY1: today's)
+                    string[] picker = rest.Split(':', 2);
                     return new TradingPlatform.PresentationLayer.Plugins.Plugins.PluginParameters.DatePickerParams
                     {
-                        Format = Enum.Parse<TradingPlatform.PresentationLayer.Plugins.Plugins.PluginParameters.DatePickerPluginFormat>(rest, true),
+                        Format = Enum.Parse<TradingPlatform.PresentationLayer.Plugins.Plugins.PluginParameters.DatePickerPluginFormat>(picker[0], true),
+                        Ranges = (picker.Length > 1 ? picker[1].Split(',') : Array.Empty<string>()).Select(p => p.Split('='))
+                            .ToDictionary(p => p[0], p => new TradingPlatform.BusinessLayer.Utils.DateTimeRange((Period)typeof(Period).GetField(p[1]).GetValue(null), TradingPlatform.BusinessLayer.Utils.DateTimeRangeType.Current)),
                         RangeSelector = new TradingPlatform.BusinessLayer.Utils.DateTimeRange(DateTime.UtcNow.AddDays(-7), DateTime.UtcNow),
-                        Callback = picked => output.WriteLine($"callback({picked.RangeSelector.From:u} - {picked.RangeSelector.To:u})"),
+                        Callback = picked => output.WriteLine($"callback({picked.RangeSelector})"),
                     };
                 case "filtermenu":
                     return new TableStringFilterMenu
@@ -368,8 +372,10 @@ namespace PlatformHost
                 case "page":
                     // the object that the page hands with an event (its fields as text)
                     IDictionary<string, object> fields = new System.Dynamic.ExpandoObject();
+                    // (today: the terminal's date as the page writes it, in its short date format)
                     foreach (var field in rest.Split(';', StringSplitOptions.RemoveEmptyEntries).Select(f => f.Split('=', 2)))
-                        fields[field[0]] = field[1];
+                        fields[field[0]] = field[1] != "today" ? field[1] : Core.Instance.TimeUtils.ConvertFromUTCToSelectedTimeZone(Core.Instance.TimeUtils.DateTimeUtcNow)
+                            .ToString(Core.Instance.TimeUtils.CultureInfo.DateTimeFormat.ShortDatePattern, Core.Instance.TimeUtils.CultureInfo);
                     return fields;
                 case "symbols":
                     // the connected connection's symbols of those names
