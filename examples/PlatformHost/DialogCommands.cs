@@ -21,7 +21,7 @@ namespace PlatformHost
     /// </summary>
     public static class DialogCommands
     {
-        public const string Usage = "dialog <plug-in> [@Key=value ...] [click=@Id] [input=@Id:text] [event=@Id:@Event[:arg]] [key=[Shift+|Alt+|Ctrl+]KEY] [wait=SECONDS] [select=|expand=|rightclick=TEXT|[CONTROL:]X,Y] [menu=ITEM] [choose=ITEM|SYMBOL] [answer=Yes|No...] [window=PLUG-IN] [press=|move=|release=[CONTROL:]X,Y] ...   open a dialog as its caller does and act as the user (\\: is a ':' inside an id)";
+        public const string Usage = "dialog <plug-in> [@Key=value ...] [click=@Id] [input=@Id:text] [event=@Id:@Event[:arg]] [key=[Shift+|Alt+|Ctrl+]KEY] [wait=SECONDS] [select=|expand=|rightclick=TEXT|[CONTROL:]X,Y|header] [menu=ITEM] [choose=ITEM|SYMBOL] [answer=Yes|No...] [window=PLUG-IN] [press=|move=|release=[CONTROL:]X,Y] ...   open a dialog as its caller does and act as the user (\\: is a ':' inside an id)";
 
         /// <summary>
         /// dialog &lt;name&gt; then, in order: parameters (key=value, where the value is text, int:N, bool:B, list:a,b,
@@ -140,6 +140,10 @@ namespace PlatformHost
                 case "drop":
                     // a symbol dragged from another panel onto the window: what the platform hands is an object naming it
                     window.Plugin.OnDragDrop(new NativeDragEventArgs(new object[] { new DraggedSymbol { CurrentSymbol = Core.Instance.Symbols.First(s => s.Name == value) } }));
+                    break;
+                case "rightclick" when value == "header":
+                    // the window's header right-clicked: its plug-in's menu, begun by its services' (the link colours)
+                    window.RightClickHeader();
                     break;
                 case "select":
                 case "expand":

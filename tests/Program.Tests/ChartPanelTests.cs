@@ -122,6 +122,27 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ChartPanelsLinkedByAColourInTheirHeadersMenuShareTheSymbolPickedInEither()
+        {
+            var first = Open<ChartPanelPlugin>();
+            var second = Open<ChartPanelPlugin>();
+            first.Plugin.CurrentSymbol = BarsSymbol();
+
+            // Each header's menu begins with its link colours: both on one colour, the second takes the first's symbol.
+            foreach (var window in new[] { first, second })
+            {
+                window.RightClickHeader();
+                window.ContextMenu.Items[0].Items.Single(i => i.Text == "Yellow").Click();
+            }
+            Assert.Same(first.Plugin.CurrentSymbol, second.Plugin.CurrentSymbol);
+
+            // Another symbol picked in the second's symbol box: the first chart loads it.
+            var other = BarsSymbol();
+            Field<ToolBarRendererSymbolItem>((ChartPanelPlugin)second.Plugin, "symbolController").CurrentSymbol = other;
+            Assert.Same(other, ChartOf((ChartPanelPlugin)first.Plugin).MainCashItemSeries.CashItem.historicalData.Symbol);
+        }
+
+        [Fact]
         public void TimeFrameButtonOpensThePickerWhosePeriodTheApplyButtonHandsTheChartInItsLargestUnit()
         {
             Application.Instance.RegisterPlugin(typeof(global::ChartPanel.AdditionalScreens.TimeFrameScreen));

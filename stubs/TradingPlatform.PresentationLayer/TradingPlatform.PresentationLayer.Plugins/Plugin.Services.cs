@@ -46,6 +46,13 @@ namespace TradingPlatform.PresentationLayer.Plugins
         public T GetService<T>()
             where T : IPluginService => this.services.OfType<T>().FirstOrDefault();
 
+        /// <summary>The items that the plug-in's services put into its header's menu (the link menu).</summary>
+        internal void BuildHeaderContextMenu(List<NativeMenuItem> items)
+        {
+            foreach (var builder in this.services.OfType<Abstractions.ContextMenu.IHeaderContextMenuBuilder>())
+                builder.BuildContextMenu(items);
+        }
+
         protected void DisposeServices()
         {
             foreach (var service in this.services.OfType<IDisposable>())
