@@ -26,7 +26,7 @@ namespace PlatformHost
             Console.WriteLine($"Saved {Path.GetFullPath(pngFile)}");
         }
 
-        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster [profile=FROM/TO] png=FILE.png] [mouse=X,Y [info=top]] [alert=PRICE] [order=buy|sell,TYPE,QTY[,PRICE][,sl=TICKS][,tp=TICKS] ...] [levels=DayHigh,PreviousDayHigh,PreviousCloseLine,... png=FILE.png] [highlow=DayHighLow,PreviousDayHighLow,PriceRange] [png=FILE.png] [seconds=N] [key=KEYS press=X,Y move=X,Y release=X,Y ...] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles, the DOM surface's snapshots of the book over seconds=N), export them, draw its volume analysis, show a price alert's line the price levels or the day high/low lines";
+        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster [profile=FROM/TO] png=FILE.png] [mouse=X,Y [info=top]] [alert=PRICE] [order=buy|sell,TYPE,QTY[,PRICE][,sl=TICKS][,tp=TICKS] ...] [levels=DayHigh,PreviousDayHigh,PreviousCloseLine,... png=FILE.png] [highlow=DayHighLow,PreviousDayHighLow,PriceRange] [png=FILE.png] [seconds=N] [key=KEYS click=TEXT press=X,Y move=X,Y release=X,Y window=PLUG-IN ...] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles, the DOM surface's snapshots of the book over seconds=N), export them, draw its volume analysis, show a price alert's line the price levels or the day high/low lines";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -93,7 +93,7 @@ namespace PlatformHost
                     chart.windowsContainer.LayoutWindows();
                 }
                 var bars = chart.MainCashItemSeries.CashItem;
-                var acting = window;
+                var (acting, opened) = (window, Application.Instance.OpenedWindows.Count);
                 foreach (string action in actions)
                 {
                     acting.Pump();
@@ -107,6 +107,10 @@ namespace PlatformHost
                     // the connection's answer to what the user did (an order cancelled) arrives before the chart is painted again
                     Thread.Sleep(300);
                 }
+                // the windows that the user's actions opened, as they show
+                foreach (var openedWindow in Application.Instance.OpenedWindows.Skip(opened).Where(w => !w.IsClosed))
+                    openedWindow.Describe(Console.Out);
+                PrintDrawings(chart);
                 // the chart loaded again by the user's part (another period, range or symbol): what it shows now
                 if (!ReferenceEquals(bars, chart.MainCashItemSeries.CashItem))
                     PrintBars(chart);
