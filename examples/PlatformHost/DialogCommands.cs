@@ -149,6 +149,10 @@ namespace PlatformHost
                     // a symbol dragged from another panel onto the window: what the platform hands is an object naming it
                     window.Plugin.OnDragDrop(new NativeDragEventArgs(new object[] { new DraggedSymbol { CurrentSymbol = Core.Instance.Symbols.First(s => s.Name == value) } }));
                     break;
+                case "rightclick" when value == "header":
+                    // the window's header right-clicked: its plug-in's menu, begun by its services' (the link colours)
+                    window.RightClickHeader();
+                    break;
                 case "select":
                 case "expand":
                 case "rightclick":
