@@ -26,7 +26,7 @@ namespace PlatformHost
             Console.WriteLine($"Saved {Path.GetFullPath(pngFile)}");
         }
 
-        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster [profile=FROM/TO] png=FILE.png] [mouse=X,Y [info=top]] [alert=PRICE] [order=buy|sell,TYPE,QTY[,PRICE][,sl=TICKS][,tp=TICKS] ...] [levels=DayHigh,PreviousDayHigh,PreviousCloseLine,... png=FILE.png] [highlow=DayHighLow,PreviousDayHighLow,PriceRange] [png=FILE.png] [seconds=N] [key=KEYS click=TEXT press=X,Y move=X,Y release=X,Y window=PLUG-IN ...] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles, the DOM surface's snapshots of the book over seconds=N), export them, draw its volume analysis, show a price alert's line the price levels or the day high/low lines";
+        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster [profile=FROM/TO] [vaedit=ID:VALUE;...] png=FILE.png] [mouse=X,Y [info=top]] [alert=PRICE] [order=buy|sell,TYPE,QTY[,PRICE][,sl=TICKS][,tp=TICKS] ...] [levels=DayHigh,PreviousDayHigh,PreviousCloseLine,... png=FILE.png] [highlow=DayHighLow,PreviousDayHighLow,PriceRange] [png=FILE.png] [seconds=N] [key=KEYS click=TEXT press=X,Y move=X,Y release=X,Y window=PLUG-IN ...] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles, the DOM surface's snapshots of the book over seconds=N), export them, draw its volume analysis, show a price alert's line the price levels or the day high/low lines";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
@@ -43,6 +43,8 @@ namespace PlatformHost
             bool ranged = options.Remove("from", out string from) & options.Remove("to", out string to);
             options.Remove("export", out string exportFile);
             options.Remove("va", out string volumeAnalysis);
+            // vaedit=ID:VALUE;...: what the user changes on the volume analysis renderers' settings screens (their element ids)
+            options.Remove("vaedit", out string volumeAnalysisEdits);
             options.Remove("png", out string pngFile);
             options.Remove("panel", out string panelName);
             options.Remove("mouse", out string mouse);
@@ -138,7 +140,7 @@ namespace PlatformHost
                 if (profileRange != null)
                     SetProfileRange(chart, profileRange);
                 if (volumeAnalysis != null)
-                    DrawVolumeAnalysis(panel, chart, volumeAnalysis.Split(','), pngFile);
+                    DrawVolumeAnalysis(panel, chart, volumeAnalysis.Split(','), pngFile, volumeAnalysisEdits?.Split(';') ?? Array.Empty<string>());
                 if (mouse != null)
                     DrawInfoWindow(chart, mouse, infoWindow, volumeAnalysis == null ? pngFile : null);
                 else if (pngFile != null && volumeAnalysis == null && priceLevels == null && chart is not TradingPlatform.PresentationLayer.Renderers.Chart.TPO.TPOChart and not TradingPlatform.PresentationLayer.Renderers.Chart.DomSurface.DomSurfaceChart)
@@ -203,7 +205,7 @@ namespace PlatformHost
         /// chart command). Waits for their data and draws them, as the chart draws them in its window, into a PNG, printing
         /// how many pixels each drew (the stand-in chart draws no bars of its own).
         /// </summary>
-        private static void DrawVolumeAnalysis(ChartPanel.ChartPanel panel, Chart chart, string[] names, string pngFile)
+        private static void DrawVolumeAnalysis(ChartPanel.ChartPanel panel, Chart chart, string[] names, string pngFile, string[] edits)
         {
             var set = chart.VolumeAnalysisRenderersSet;
             const BindingFlags fields = BindingFlags.Instance | BindingFlags.NonPublic;
@@ -241,6 +243,10 @@ namespace PlatformHost
                 if (show != null && !show.Checked)
                     screen.Browser.RaiseEvent(show.ElementId + "_value", "change", true);
                 Console.WriteLine($"Volume analysis {name}: {(screen == null ? "no settings screen" : show == null ? "no show box on its screen" : "shown")}");
+                foreach (var edit in edits.Where(e => screen?.Browser.ViewControllers.Any(c => c.ElementId == e.Split(':')[0]) == true))
+                    screen.Browser.RaiseEvent(edit.Split(':')[0] + "_value", "change", edit.Substring(edit.IndexOf(':') + 1));
+                if (name == "cluster")
+                    Console.WriteLine($"Volume analysis cluster: columns {set.ClusterChartRenderer.DataSourceMode}, background {set.ClusterChartRenderer.BackGround}");
                 screen?.Close();
             }
             SpinWait.SpinUntil(() => !set.LeftProfileIsLoading && !set.RightProfileIsLoading && !set.StepProfileIsLoading && !set.PowerTradesIsLoading && !set.VwapIsLoading, TimeSpan.FromSeconds(30));
