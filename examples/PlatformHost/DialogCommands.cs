@@ -21,13 +21,13 @@ namespace PlatformHost
     /// </summary>
     public static class DialogCommands
     {
-        public const string Usage = "dialog <plug-in> [@Key=value ...] [click=@Id] [input=@Id:text] [event=@Id:@Event[:arg]] [key=[Shift+|Alt+|Ctrl+]KEY] [bind=HOTKEY:KEYS] [wait=SECONDS] [select=|expand=|rightclick=TEXT|[CONTROL:]X,Y] [menu=ITEM] [choose=ITEM|SYMBOL] [answer=Yes|No...] [window=PLUG-IN] [press=|move=|release=[CONTROL:]X,Y] [edit=TEXT] ...   open a dialog as its caller does and act as the user (\\: is a ':' inside an id)";
+        public const string Usage = "dialog <plug-in> [@Key=value ...] [click=@Id] [input=@Id:text] [event=@Id:@Event[:arg]] [key=[Shift+|Alt+|Ctrl+]KEY] [bind=HOTKEY:KEYS] [wait=SECONDS] [select=|expand=|rightclick=TEXT|[CONTROL:]X,Y] [menu=ITEM] [choose=ITEM|SYMBOL] [answer=Yes|No...] [window=PLUG-IN] [reopen=1] [press=|move=|release=[CONTROL:]X,Y] [edit=TEXT] ...   open a dialog as its caller does and act as the user (\\: is a ':' inside an id)";
 
         /// <summary>
         /// dialog &lt;name&gt; then, in order: parameters (key=value, where the value is text, int:N, bool:B, list:a,b,
         /// action, action&lt;Type[,Type...]&gt;, renamable:Name, items:key=value;..., otp, textsetting:Name=Value, intsetting:Name=N, selectorsetting:Name=item,...,
-        /// settingsof:PLUGIN, exportof:PLUGIN, tools:KEY, datepicker:Format, filtermenu:value,..., numberfilter:Column, datefilter:Column, date:DATE, datetext:FORMAT:DATE,
-        /// page:field=value;... (an event's object), symbols:NAME,..., timezones:ID,..., workspaces:NAME,..., operands:Type=Title,...; a message box's box.Property=value), general settings (setting=key:value), the file that the platform's file dialogs give (file=PATH),
+        /// settingsof:PLUGIN, exportof:PLUGIN, tools:KEY, datepicker:Format[:Name=Period,...], filtermenu:value,..., numberfilter:Column, datefilter:Column, date:DATE, datetext:FORMAT:DATE,
+        /// page:field=value|today;... (an event's object), symbols:NAME,..., timezones:ID,..., workspaces:NAME,..., operands:Type=Title,...; a message box's box.Property=value), general settings (setting=key:value), the file that the platform's file dialogs give (file=PATH),
         /// licences=connect, and user actions (click=id, input=id:text, event=id:event[:arg], key=NativeKey with modifiers, wait=seconds of the UI loop, select/expand/rightclick=a row's or node's text, menu=text of an item of the context menu shown, choose=a drop-down's item, press/move/release=X,Y of a control).
         /// </summary>
         public static int Dialog(ModuleRegistry registry, string[] args)
@@ -58,7 +58,7 @@ namespace PlatformHost
                 if (i <= 0)
                     throw new ArgumentException($"'{arg}' is not key=value");
                 string key = arg.Substring(0, i), value = arg.Substring(i + 1);
-                if (PresentationCommands.IsUserAction(arg) || key == "window")
+                if (PresentationCommands.IsUserAction(arg) || key is "window" or "reopen")
                     actions.Add((key, value));
                 else if (key.StartsWith("box."))
                     SetBoxProperty((MessageBoxParameters)parameters, key.Substring(4), value);
@@ -80,9 +80,12 @@ namespace PlatformHost
             foreach (var (name, value) in actions)
             {
                 window.Pump();
+                // reopen=1: the caller opens the dialog again with the same parameters (what the module keeps shows)
+                if (name == "reopen")
+                    acting = window = NativeWindow.Open(type, parameters);
                 // window=NAME: the user turns to a window that the platform opened for the dialog (by its plug-in's GetInfo
                 // name or type), or back to the dialog's own
-                if (name == "window")
+                else if (name == "window")
                     acting = value == args[0] ? window : Application.Instance.OpenedWindows.LastOrDefault(w => !w.IsClosed && (w.Plugin.Name == value || w.Plugin.GetType().Name == value))
                         ?? throw new ArgumentException($"No window of '{value}' is open");
                 else
@@ -326,11 +329,15 @@ namespace PlatformHost
                 case "items":
                     return rest.Split(';', StringSplitOptions.RemoveEmptyEntries).Select(row => row.Split('=', 2)).Select(kv => new DealTicketItem { Key = kv[0], FormattedValue = kv.Length > 1 ? kv[1] : string.Empty }).ToList();
                 case "datepicker":
+                    // FORMAT[:NAME=PERIOD,...]: the presets of the current period that a caller hands (DAY1: today's)
+                    string[] picker = rest.Split(':', 2);
                     return new TradingPlatform.PresentationLayer.Plugins.Plugins.PluginParameters.DatePickerParams
                     {
-                        Format = Enum.Parse<TradingPlatform.PresentationLayer.Plugins.Plugins.PluginParameters.DatePickerPluginFormat>(rest, true),
+                        Format = Enum.Parse<TradingPlatform.PresentationLayer.Plugins.Plugins.PluginParameters.DatePickerPluginFormat>(picker[0], true),
+                        Ranges = (picker.Length > 1 ? picker[1].Split(',') : Array.Empty<string>()).Select(p => p.Split('='))
+                            .ToDictionary(p => p[0], p => new TradingPlatform.BusinessLayer.Utils.DateTimeRange((Period)typeof(Period).GetField(p[1]).GetValue(null), TradingPlatform.BusinessLayer.Utils.DateTimeRangeType.Current)),
                         RangeSelector = new TradingPlatform.BusinessLayer.Utils.DateTimeRange(DateTime.UtcNow.AddDays(-7), DateTime.UtcNow),
-                        Callback = picked => output.WriteLine($"callback({picked.RangeSelector.From:u} - {picked.RangeSelector.To:u})"),
+                        Callback = picked => output.WriteLine($"callback({picked.RangeSelector})"),
                     };
                 case "filtermenu":
                     return new TableStringFilterMenu
@@ -388,8 +395,10 @@ namespace PlatformHost
                 case "page":
                     // the object that the page hands with an event (its fields as text)
                     IDictionary<string, object> fields = new System.Dynamic.ExpandoObject();
+                    // (today: the terminal's date as the page writes it, in its short date format)
                     foreach (var field in rest.Split(';', StringSplitOptions.RemoveEmptyEntries).Select(f => f.Split('=', 2)))
-                        fields[field[0]] = field[1];
+                        fields[field[0]] = field[1] != "today" ? field[1] : Core.Instance.TimeUtils.ConvertFromUTCToSelectedTimeZone(Core.Instance.TimeUtils.DateTimeUtcNow)
+                            .ToString(Core.Instance.TimeUtils.CultureInfo.DateTimeFormat.ShortDatePattern, Core.Instance.TimeUtils.CultureInfo);
                     return fields;
                 case "symbols":
                     // the connected connection's symbols of those names
