@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Linq;
 using TradingPlatform.BusinessLayer;
@@ -12,10 +13,9 @@ namespace Program.Tests
 {
     public partial class ChartRenderersTests
     {
-        [Fact]
-        public void FloatingToolbarOfTheSelectedDrawingSwitchesItsOnOffSetting()
+        // The chart panel's custom profile drawn over the last 10 bars, then pressed on: selected, its toolbar shows.
+        private static (Chart, Func<int, double, ChartMouseNativeEventArgs>, int, ChartWindow, CustomProfileDataCacheTool) CustomProfileSelected()
         {
-            // The chart panel's custom profile drawn over the last 10 bars, then pressed on: selected, its toolbar shows.
             var (chart, At, last) = ChartPanelWithCustomProfileDrawn();
             var window = chart.MainWindow;
             var profile = (CustomProfileDataCacheTool)chart.Drawings.GetAll(chart.Instrument).Single();
@@ -24,6 +24,12 @@ namespace Program.Tests
             chart.ToolsRenderer.Draw(graphics, window, chart.windowsContainer);
             chart.ProcessMouseDown(At(last - 5, 102));
             chart.ToolsRenderer.Draw(graphics, window, chart.windowsContainer);
+            return (chart, At, last, window, profile);
+        }
+        [Fact]
+        public void FloatingToolbarOfTheSelectedDrawingSwitchesItsOnOffSetting()
+        {
+            var (chart, At, last, window, profile) = CustomProfileSelected();
 
             // A click on its on/off button of the profile's total switches the drawing's total off.
             var showTotal = chart.ToolsRenderer.ToolbarButtons.Single(b => b.GetType().Name == "StateToolButton"
@@ -36,15 +42,7 @@ namespace Program.Tests
         [Fact]
         public void FloatingToolbarsCloneButtonThenAPressOnTheChartClonesTheSelectedDrawingThere()
         {
-            // The chart panel's custom profile drawn over the last 10 bars, pressed on: selected, its toolbar shows.
-            var (chart, At, last) = ChartPanelWithCustomProfileDrawn();
-            var window = chart.MainWindow;
-            var profile = (CustomProfileDataCacheTool)chart.Drawings.GetAll(chart.Instrument).Single();
-            using var bitmap = new Bitmap(window.Width, window.Height);
-            using var graphics = Graphics.FromImage(bitmap);
-            chart.ToolsRenderer.Draw(graphics, window, chart.windowsContainer);
-            chart.ProcessMouseDown(At(last - 5, 102));
-            chart.ToolsRenderer.Draw(graphics, window, chart.windowsContainer);
+            var (chart, At, last, window, profile) = CustomProfileSelected();
 
             // Its clone button, then a press 20 bars back: a copy of the profile starts there, as wide and tall.
             var clone = chart.ToolsRenderer.ToolbarButtons.Single(b => b.GetType().Name == "CloneToolButton");
