@@ -94,6 +94,19 @@ namespace PlatformHost
                     chart.ToEnd();
                     chart.windowsContainer.LayoutWindows();
                 }
+                // the platform's answer to the chart's request for its overlay screen (the side bar's add-overlay button): 093's
+                // add-overlay screen, by its name and keys (its own getters), on a new overlay of the chart, which its Add puts on the chart
+                var overlayScreen = typeof(ChartPanel.AdditionalScreens.OverlayScreen.AddOverlayScreen);
+                chart.OverlayScreenRequested += () =>
+                {
+                    var overlay = new ChartOverlay { Chart = chart };
+                    Application.Instance.SendCommand(new ApplicationCommandOpenPlugin
+                    {
+                        Name = DialogCommands.Resolve(overlayScreen, "@쓕"),
+                        Parameters = new PluginParameters().Add(DialogCommands.Resolve(overlayScreen, "@쓛"), overlay).Add(DialogCommands.Resolve(overlayScreen, "@쒒"), true)
+                            .Add(DialogCommands.Resolve(overlayScreen, "@쒇쒎"), new Action(() => { chart.Overlays.Add(overlay); overlay.Populate(); })),
+                    });
+                };
                 var bars = chart.MainCashItemSeries.CashItem;
                 var (acting, opened) = (window, Application.Instance.OpenedWindows.Count);
                 foreach (string action in actions)
@@ -113,6 +126,8 @@ namespace PlatformHost
                 foreach (var openedWindow in Application.Instance.OpenedWindows.Skip(opened).Where(w => !w.IsClosed))
                     openedWindow.Describe(Console.Out);
                 PrintDrawings(chart);
+                foreach (var overlay in chart.Overlays)
+                    Console.WriteLine($"overlay {overlay.Symbol?.Name}: {overlay.HistoricalData?.Count ?? 0} bars");
                 // the chart loaded again by the user's part (another period, range or symbol): what it shows now
                 if (!ReferenceEquals(bars, chart.MainCashItemSeries.CashItem))
                     PrintBars(chart);
