@@ -197,10 +197,12 @@ namespace Program.Tests
                 }
             }
 
+            // The last check's answer is the one asserted: a tree checked again could be caught in the next change.
             var watch = System.Diagnostics.Stopwatch.StartNew();
-            while (!Holds() && watch.Elapsed < TimeSpan.FromSeconds(10))
+            bool held;
+            while (!(held = Holds()) && watch.Elapsed < TimeSpan.FromSeconds(10))
                 Thread.Sleep(10);
-            Assert.True(Holds());
+            Assert.True(held);
         }
 
         /// <summary>Waits until the tree's background loads are done (nothing changes for a while) and it holds what is asked.</summary>
