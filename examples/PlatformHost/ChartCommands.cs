@@ -31,7 +31,7 @@ namespace PlatformHost
         public static int Run(ModuleRegistry registry, string[] args)
         {
             // the user's part, in order, once the chart shows the symbol (as the dialog command plays it; window= turns to a
-            // window that the platform opened, or back to the chart's)
+            // window that the platform opened)
             var actions = args.Skip(1).Where(a => PresentationCommands.IsUserAction(a) || a.StartsWith("window=")).ToList();
             var options = PresentationCommands.ParseKeyValues(args.Skip(1).Where(a => !actions.Contains(a)));
             if (args.Length < 1 || !options.Remove("symbol", out string symbolName))
@@ -115,8 +115,7 @@ namespace PlatformHost
                     Paint(chart);
                     string name = action.Substring(0, action.IndexOf('=')), value = action.Substring(action.IndexOf('=') + 1);
                     if (name == "window")
-                        acting = Application.Instance.OpenedWindows.LastOrDefault(w => !w.IsClosed && (w.Plugin.Name == value || w.Plugin.GetType().Name == value))
-                            ?? throw new ArgumentException($"No window of '{value}' is open");
+                        acting = DialogCommands.OpenedWindow(value);
                     else
                         DialogCommands.Act(acting, acting.Plugin.GetType(), name, value);
                     // the connection's answer to what the user did (an order cancelled) arrives before the chart is painted again

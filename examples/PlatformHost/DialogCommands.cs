@@ -86,8 +86,7 @@ namespace PlatformHost
                 // window=NAME: the user turns to a window that the platform opened for the dialog (by its plug-in's GetInfo
                 // name or type), or back to the dialog's own
                 else if (name == "window")
-                    acting = value == args[0] ? window : Application.Instance.OpenedWindows.LastOrDefault(w => !w.IsClosed && (w.Plugin.Name == value || w.Plugin.GetType().Name == value))
-                        ?? throw new ArgumentException($"No window of '{value}' is open");
+                    acting = value == args[0] ? window : OpenedWindow(value);
                 else
                     Act(acting, acting.Plugin.GetType(), name, value);
             }
@@ -277,6 +276,11 @@ namespace PlatformHost
             else
                 window.Plugin.OnKeyDown(new NativeKeyEventArgs(key, modifiers));
         }
+
+        /// <summary>The open window, last opened, that the platform opened for a plug-in of that GetInfo name or type.</summary>
+        public static NativeWindow OpenedWindow(string name) =>
+            Application.Instance.OpenedWindows.LastOrDefault(w => !w.IsClosed && (w.Plugin.Name == name || w.Plugin.GetType().Name == name))
+                ?? throw new ArgumentException($"No window of '{name}' is open");
 
         private static (NativeKey Key, NativeModifierKeys Modifiers) Keys(string keys)
         {
