@@ -224,7 +224,8 @@ namespace PlatformHost
 
         /// <summary>The user points at a shown table row or tree node of that text, or at X,Y of a control, and clicks it
         /// (select), clicks its collapser (expand) or right-clicks it. A tree is laid out on a control tall enough for all
-        /// its nodes while it is pointed at.</summary>
+        /// its nodes while it is pointed at. A row or node that the window is still filling (a tree that its posted work
+        /// rebuilds) is waited for.</summary>
         private static void PointAt(NativeWindow window, string action, string controlId, string target)
         {
             RenderingNativeControl control = null;
@@ -232,23 +233,28 @@ namespace PlatformHost
             var size = System.Drawing.Size.Empty;
             if (System.Text.RegularExpressions.Regex.IsMatch(target, @"^\d+,\d+$"))
                 (control, point) = (Control(window, controlId), ParsePoint(target));
-            foreach (var shown in control == null ? window.RenderingControls : Enumerable.Empty<RenderingNativeControl>())
+            System.Threading.SpinWait.SpinUntil(() =>
             {
-                if (shown.Renderer is TradingPlatform.PresentationLayer.Renderers.Table.Table table
-                    && table.RowsArray.ToArray().FirstOrDefault(r => r.Visible && r.Cells.Any(c => c.FormattedValue == target)) is { } row)
-                    (control, point) = (shown, table.PointOf(row));
-                else if (shown.Renderer is TradingPlatform.PresentationLayer.Renderers.GDI.Tree.Tree tree && Shown(tree.Nodes).FirstOrDefault(n => n.Text == target) is { } node)
+                window.Pump();
+                foreach (var shown in control == null ? window.RenderingControls : Enumerable.Empty<RenderingNativeControl>())
                 {
-                    (control, size) = (shown, shown.Size);
-                    shown.Size = new System.Drawing.Size(size.Width, 5000);
-                    shown.GetImage();
-                    var rectangle = action == "expand" ? node.CollapserRectangle : node.TextRectangle;
-                    point = new System.Drawing.Point(rectangle.X + 2, rectangle.Y + rectangle.Height / 2);
+                    if (shown.Renderer is TradingPlatform.PresentationLayer.Renderers.Table.Table table
+                        && table.RowsArray.ToArray().FirstOrDefault(r => r.Visible && r.Cells.Any(c => c.FormattedValue == target)) is { } row)
+                        (control, point) = (shown, table.PointOf(row));
+                    else if (shown.Renderer is TradingPlatform.PresentationLayer.Renderers.GDI.Tree.Tree tree && !tree.SuspendDrawing && Shown(tree.Nodes).FirstOrDefault(n => n.Text == target) is { } node)
+                    {
+                        (control, size) = (shown, shown.Size);
+                        shown.Size = new System.Drawing.Size(size.Width, 5000);
+                        shown.GetImage();
+                        var rectangle = action == "expand" ? node.CollapserRectangle : node.TextRectangle;
+                        point = new System.Drawing.Point(rectangle.X + 2, rectangle.Y + rectangle.Height / 2);
+                    }
+                    else
+                        continue;
+                    break;
                 }
-                else
-                    continue;
-                break;
-            }
+                return control != null;
+            }, TimeSpan.FromSeconds(10));
             if (control == null)
                 throw new ArgumentException($"The window shows no row or node '{target}'");
             var button = action == "rightclick" ? NativeMouseButtons.Right : NativeMouseButtons.Left;

@@ -68,9 +68,10 @@ namespace PlatformHost
                     if (options.TryGetValue("answer", out string answer))
                         Application.Instance.Notifications.Answer(box, Enum.Parse<MessageBoxResult>(answer, true));
                 }
-                // the UI loop of the plug-in opened first (of its reopened window once the user's pick closed it)
-                (first.IsClosed ? window : first).Run(TimeSpan.FromSeconds(1));
             }
+            // the UI loop of the plug-in opened first (of its reopened window once the user's pick closed it): what it
+            // loads in the background comes in
+            (first.IsClosed ? window : first).Run(TimeSpan.FromSeconds(1));
             first.Describe(Console.Out);
             // the windows that the user's actions opened (e.g. a screen that a button opens), as they show
             foreach (var opened in Application.Instance.OpenedWindows.Where(w => w != first && !w.IsClosed).ToList())

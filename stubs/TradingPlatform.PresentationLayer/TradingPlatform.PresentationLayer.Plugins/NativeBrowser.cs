@@ -69,8 +69,12 @@ namespace TradingPlatform.PresentationLayer.Plugins
                 state.Values[name] = text;
         }
 
-        public void InsertTemplate(string templateName, string elementId, object data, HtmlInsertPosition position) =>
-            this.GetOrAdd(elementId ?? string.Empty).Template = templateName;
+        public void InsertTemplate(string templateName, string elementId, object data, HtmlInsertPosition position)
+        {
+            // under the lock that UpdateHtml takes: plug-ins insert rows from worker threads too
+            lock (this.Elements)
+                this.GetOrAdd(elementId ?? string.Empty).Template = templateName;
+        }
 
         public void AddEventHandler(string elementId, string eventName, JavaScriptHandler handler, bool throwOnError = false, string target = null, bool stopPropagation = false)
         {
