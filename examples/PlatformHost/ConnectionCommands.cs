@@ -101,7 +101,7 @@ namespace PlatformHost
                 Symbol = symbol ?? throw new ArgumentException("order= needs symbol="),
                 Account = Core.Instance.Accounts.First(a => a.Connection == symbol.Connection),
                 Side = Enum.Parse<Side>(parts[0], true),
-                OrderTypeId = symbol.Connection.OrderTypes.First(t => string.Equals(t.Id.Replace(" ", ""), parts[1], StringComparison.OrdinalIgnoreCase)).Id,
+                OrderTypeId = symbol.Connection.OrderTypes.FirstOrDefault(t => string.Equals(t.Id.Replace(" ", ""), parts[1], StringComparison.OrdinalIgnoreCase))?.Id ?? throw new ArgumentException($"No order type '{parts[1]}'"),
                 Quantity = double.Parse(parts[2], CultureInfo.InvariantCulture),
             };
             foreach (string part in parts.Skip(3))
@@ -136,9 +136,9 @@ namespace PlatformHost
                 var member = members.FirstOrDefault(m => m.GetCustomAttribute<InputParameterAttribute>().Name == key || m.Name == key) ?? throw new ArgumentException($"No input parameter named '{key}'");
                 var memberType = member is FieldInfo f ? f.FieldType : ((PropertyInfo)member).PropertyType;
                 object converted =
-                    memberType == typeof(Symbol) ? Core.Instance.Symbols.First(x => x.Connection == connection && x.Name == value) :
-                    memberType == typeof(Account) ? Core.Instance.Accounts.First(a => a.Connection == connection && (a.Name == value || a.Id == value)) :
-                    memberType == typeof(Period) ? typeof(Period).GetField(value).GetValue(null) :
+                    memberType == typeof(Symbol) ? Core.Instance.Symbols.FirstOrDefault(x => x.Connection == connection && x.Name == value) ?? throw new ArgumentException($"No symbol named '{value}'") :
+                    memberType == typeof(Account) ? Core.Instance.Accounts.FirstOrDefault(a => a.Connection == connection && (a.Name == value || a.Id == value)) ?? throw new ArgumentException($"No account named '{value}'") :
+                    memberType == typeof(Period) ? typeof(Period).GetField(value)?.GetValue(null) ?? throw new ArgumentException($"No period '{value}'") :
                     memberType == typeof(DateTime) ? DateTime.Parse(value, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal) :
                     memberType.IsEnum ? Enum.Parse(memberType, value) :
                     Convert.ChangeType(value, memberType, CultureInfo.InvariantCulture);

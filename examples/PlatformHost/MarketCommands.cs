@@ -59,10 +59,10 @@ namespace PlatformHost
             {
                 // list=NAME:NAME,NAME: a symbol list that the user keeps in the platform (of the connection's symbols)
                 if (list != null)
-                    Core.Instance.AddSymbolList(list.Split(':')[0], list.Split(':')[1].Split(',').Select(n => Core.Instance.Symbols.First(x => x.Connection == connection && x.Name == n)));
+                    Core.Instance.AddSymbolList(list.Split(':')[0], list.Split(':')[1].Split(',').Select(n => FindSymbol(connection, n)));
                 var parameters = new PluginParameters();
                 foreach (var (key, names) in symbolParameters)
-                    parameters[key] = names.Split(',').Select(n => Core.Instance.Symbols.First(x => x.Connection == connection && x.Name == n)).ToList();
+                    parameters[key] = names.Split(',').Select(n => FindSymbol(connection, n)).ToList();
                 var window = NativeWindow.Open(type, parameters);
                 if (panelSettings.Count > 0)
                 {
@@ -72,7 +72,7 @@ namespace PlatformHost
                     window.Plugin.Settings = settings;
                 }
                 if (symbolName != null)
-                    window.Plugin.CurrentSymbol = Core.Instance.Symbols.FirstOrDefault(x => x.Connection == connection && x.Name == symbolName) ?? throw new ArgumentException($"No symbol named '{symbolName}'");
+                    window.Plugin.CurrentSymbol = FindSymbol(connection, symbolName);
                 if (ranged)
                 {
                     var settings = window.Plugin.Settings;
@@ -117,6 +117,9 @@ namespace PlatformHost
                 connection.Disconnect();
             }
         }
+
+        private static Symbol FindSymbol(Connection connection, string name) =>
+            Core.Instance.Symbols.FirstOrDefault(x => x.Connection == connection && x.Name == name) ?? throw new ArgumentException($"No symbol named '{name}'");
 
         private static string Describe(SettingItem item) =>
             item is SettingItemGroup group ? $"{group.Name} [{string.Join(", ", group.Items.Select(Describe))}]" : $"{item.Name}={(item.Value is SelectItem selected ? selected.Value : item.Value)}";

@@ -44,7 +44,8 @@ namespace PlatformHost
             return Run(registry, args);
         }
 
-        /// <summary>Runs the command asked for; a mistake in its arguments (a name that nothing holds, a missing file) gets the reason.</summary>
+        /// <summary>Runs the command asked for; a mistake in its arguments (a name that nothing holds, a missing file, a value that
+        /// is no number, time or value of its setting's type) gets the reason.</summary>
         public static int Run(ModuleRegistry registry, string[] args)
         {
             string name = args.Length == 0 ? "list" : args[0];
@@ -62,7 +63,7 @@ namespace PlatformHost
                 PrintWhatIsLeft(Console.Out);
                 return code;
             }
-            catch (Exception e) when (e is ArgumentException or FileNotFoundException or DirectoryNotFoundException)
+            catch (Exception e) when (e is ArgumentException or FileNotFoundException or DirectoryNotFoundException or FormatException or OverflowException or InvalidCastException)
             {
                 Console.Error.WriteLine($"{name}: {e.Message}");
                 return 2;
