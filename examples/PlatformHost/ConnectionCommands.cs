@@ -25,7 +25,9 @@ namespace PlatformHost
             using var standIns = options.Remove("data", out string data) ? new StandIns(data, options) : null;
             double seconds = options.Remove("seconds", out string s) ? double.Parse(s, CultureInfo.InvariantCulture) : 3;
             options.Remove("symbol", out string symbolName);
-            options.Remove("order", out string order);
+            // order=...: each order placed in turn (several add up)
+            var orders = args.Where(a => a.StartsWith("order=")).Select(a => a.Substring(6)).ToList();
+            options.Remove("order");
             options.Remove("placing", out string placing);
             var placingSettings = options.Where(o => o.Key.StartsWith("placing.")).ToDictionary(o => o.Key.Substring(8), o => o.Value);
             foreach (string key in placingSettings.Keys)
@@ -56,9 +58,9 @@ namespace PlatformHost
                 var traded = symbolName == null ? null : Core.Instance.Symbols.FirstOrDefault(x => x.Connection == connection && x.Name == symbolName) ?? throw new ArgumentException($"No symbol named '{symbolName}'");
                 if (traded != null)
                     traded.NewQuote += (x, q) => Console.WriteLine($"quote: {x.Name} bid={q.Bid} ask={q.Ask}");
-                if (order != null && placing == null)
+                foreach (string order in orders.Where(_ => placing == null))
                     Console.WriteLine("place: " + Describe(Core.Instance.PlaceOrder(ParseOrder(order, traded))));
-                if (order != null && placing != null)
+                foreach (string order in orders.Where(_ => placing != null))
                 {
                     var placingStrategy = CreatePlacingStrategy(registry, placing, placingSettings);
                     placingStrategy.NewLog += l => Console.WriteLine($"{placingStrategy.Name}: {l.Level} {l.Message}");
