@@ -163,10 +163,14 @@ namespace TradingPlatform.PresentationLayer.Plugins
                 if (control.Renderer is TradingPlatform.PresentationLayer.Renderers.Table.Table table)
                 {
                     // the header: the shown columns in their order, with their widths
-                    output.WriteLine("  columns: " + string.Join(" | ", table.columns.Where(c => c.visible && !c.Hidden).OrderBy(c => c.DisplayIndex).Select(c => $"{c.HeaderText} {c.Width:0}")));
+                    var columns = table.columns.Where(c => c.visible && !c.Hidden).OrderBy(c => c.DisplayIndex).ToList();
+                    output.WriteLine("  columns: " + string.Join(" | ", columns.Select(c => $"{c.HeaderText} {c.Width:0}")));
                     output.WriteLine($"  rows: {table.RowsArray.Count}");
                     foreach (var row in table.RowsArray)
                         output.WriteLine("  | " + row);
+                    // the totals row, under the shown columns (blank where a column shows no total)
+                    if (table.ShowTotal)
+                        output.WriteLine("  total: " + string.Join(" | ", columns.Select(c => table.GetTotalText(c.Index))));
                 }
                 else if (control.Renderer is global::TradingPlatform.PresentationLayer.Renderers.GDI.Tree.Tree tree)
                     DescribeNodes(output, tree.Nodes, "  ");
