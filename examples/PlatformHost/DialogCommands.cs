@@ -140,9 +140,10 @@ namespace PlatformHost
                     PressKeys(window, pluginType, value);
                     break;
                 case "bind":
-                    // HOTKEY:KEYS: the user binds the plug-in's hotkey (by its type's name) to keys in the platform's hotkey settings
-                    var bound = Hotkeys(pluginType)?.FirstOrDefault(h => h.GetType().Name == id) ?? throw new ArgumentException($"{pluginType.Name} has no hotkey {id}");
-                    (bound.Information.Key, bound.Information.Modifiers) = Keys(rest);
+                    // HOTKEY:KEYS: the user binds the plug-in's hotkey (by its type's name or its id) to keys in the platform's hotkey settings
+                    var bound = Hotkeys(pluginType)?.FirstOrDefault(h => h.GetType().Name == id || h.Information?.Id == Resolve(pluginType, id)) ?? throw new ArgumentException($"{pluginType.Name} has no hotkey {id}");
+                    var information = bound.Information ?? throw new ArgumentException($"{pluginType.Name}'s hotkey {id} is made without information (its id and keys): no key can be bound to it");
+                    (information.Key, information.Modifiers) = Keys(rest);
                     break;
                 case "drop":
                     // a symbol dragged from another panel onto the window: what the platform hands is an object naming it

@@ -274,6 +274,22 @@ namespace Program.Tests
             Assert.Equal(new[] { level }, chart.Drawings.GetAll(panel.CurrentSymbol));
         }
 
+        [Fact]
+        public void ChartPanelsShowHideAndRemoveDrawingsHotkeysActOnItsDrawings()
+        {
+            var panel = (ChartPanelPlugin)Open<ChartPanelPlugin>().Plugin;
+            var chart = ChartOf(panel);
+            panel.CurrentSymbol = BarsSymbol();
+            chart.Drawings.Add(new DataCacheTool { Symbol = panel.CurrentSymbol, Type = DrawingType.TrendLine, Points = new[] { new[] { 0, 100.0 }, new[] { 1, 101.0 } } });
+
+            // The panel type's hotkeys of one class, told apart by their ids, run on the panel as the platform runs them.
+            void Press(string id) => ChartPanelPlugin.Hotkeys.Single(h => h.Information?.Id == id).Action(panel);
+            Press(global::a.bj.쓺쓜());
+            Assert.False(chart.ToolsRenderer.Visible);
+            Press(global::a.bj.쓢쓛());
+            Assert.Empty(chart.Drawings.GetAll(panel.CurrentSymbol));
+        }
+
         /// <summary>The volume analysis screen's time statistics editor (093), made as the screen makes it for the chart's renderer.</summary>
         [Fact]
         public void TimeStatisticsEditorShowsTheStatisticsAndItsColumnBoxTogglesThatColumn()
