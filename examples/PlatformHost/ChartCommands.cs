@@ -109,6 +109,8 @@ namespace PlatformHost
                 };
                 var bars = chart.MainCashItemSeries.CashItem;
                 var (acting, opened) = (window, Application.Instance.OpenedWindows.Count);
+                // the time and sales beside the chart, printed when the user's action changed what it lists
+                string timeSales = TimeSales(chart);
                 foreach (string action in actions)
                 {
                     acting.Pump();
@@ -120,6 +122,8 @@ namespace PlatformHost
                         DialogCommands.Act(acting, acting.Plugin.GetType(), name, value);
                     // the connection's answer to what the user did (an order cancelled) arrives before the chart is painted again
                     Thread.Sleep(300);
+                    if (TimeSales(chart) is string listed && listed != timeSales)
+                        Console.WriteLine(timeSales = listed);
                 }
                 // the windows that the user's actions opened, as they show
                 foreach (var openedWindow in Application.Instance.OpenedWindows.Skip(opened).Where(w => !w.IsClosed))

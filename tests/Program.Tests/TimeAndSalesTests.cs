@@ -152,7 +152,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void ChartEmbeddedTapeShowsThePrintsOfTheIntervalTheChartHandsIt()
+        public void ChartEmbeddedTapeListsThePrintsOfTheBarClickedOnTheChart()
         {
             var t0 = DateTime.UtcNow.Date.AddDays(-3).AddHours(10);
             var connection = ConnectTape(out var symbol, t0);
@@ -162,21 +162,30 @@ namespace Program.Tests
             var window = Application.Instance.OpenedWindows.Last(w => w.Plugin is TimeAndSalesPanel.TimeSalesEmbedded);
             var panel = (TimeAndSalesPanel.TimeSalesEmbedded)window.Plugin;
             Assert.Same(chart.Plugin, panel.ParentPlugin);
-            var barSelector = ((TradingPlatform.PresentationLayer.Renderers.Chart.Chart)typeof(global::ChartPanel.ChartPanel)
-                .GetField("chart", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(chart.Plugin)).barSelectorRenderer;
+            var host = (TradingPlatform.PresentationLayer.Renderers.Chart.Chart)typeof(global::ChartPanel.ChartPanel)
+                .GetField("chart", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(chart.Plugin);
+            var barSelector = host.barSelectorRenderer;
             Assert.True(barSelector.Visible);
-            panel.CurrentSymbol = symbol;
             var selection = new List<object>();
             panel.EventRaised += (_, name, argument) => { if (name == ChartKeys.EVENT_ALLOW_BAR_SELECTION) selection.Add(argument); };
 
-            panel.Populate(new PluginParameters().Add(ChartKeys.FROM_TIME_PROPERTY, t0.AddSeconds(2)).Add(ChartKeys.TO_TIME_PROPERTY, t0.AddSeconds(3)));
-            SyteNoFixture.WaitFor(() => panel.State == TimeAndSalesPanel.TimeSalesEmbeddedState.Loaded);
-            Assert.Equal(new[] { 3d, 2d }, Sizes(panel));
-
-            window.RenderingControls.Select(c => c.Renderer).OfType<ToolBarRenderer>().SelectMany(t => t.Items).OfType<ToolBarRendererButtonItem>().Single(b => b.Text == "Selectable").Click();
-            Assert.False(panel.IsBarSelectionAllowed);
-            Assert.Equal(new object[] { false }, selection);
-            Assert.False(barSelector.Visible);
+            // the chart shows the tape's one-second bars; a click on a bar lists its prints, a click on another bar that one's
+            var chartPanel = (global::ChartPanel.ChartPanel)chart.Plugin;
+            chartPanel.HandleLinkingArgument(new global::ChartPanel.HistoryRangeLinkingScope(), new DateTimeRange(t0, t0.AddSeconds(4)));
+            chartPanel.HandleLinkingArgument(new global::ChartPanel.HistoryAggregationLinkingScope(), new HistoryAggregationTime(Period.SECOND1, HistoryType.Last));
+            chartPanel.CurrentSymbol = symbol;
+            host.ToEnd();
+            host.windowsContainer.LayoutWindows();
+            void Click(int bar)
+            {
+                var at = new TradingPlatform.BusinessLayer.Native.NativeMouseEventArgs(TradingPlatform.BusinessLayer.Native.NativeMouseButtons.Left, 1, (int)host.MainWindow.PointsConverter.GetScreenX(bar + 0.5), 100, 0);
+                ((RenderingNativeControl)host.Control).RaiseMouseDown(at);
+                ((RenderingNativeControl)host.Control).RaiseMouseUp(at);
+            }
+            Click(1);
+            SyteNoFixture.WaitFor(() => Sizes(panel).SequenceEqual(new[] { 2d }));
+            Click(2);
+            SyteNoFixture.WaitFor(() => Sizes(panel).SequenceEqual(new[] { 3d }));
 
             // "Export..." writes the rows to the file picked in the save dialog.
             string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".csv");
@@ -184,13 +193,23 @@ namespace Program.Tests
             try
             {
                 panel.Table.ContextMenuItems.Single(i => i.Text == "Export...").Click();
-                Assert.Equal(3, System.IO.File.ReadAllLines(file).Length);
+                Assert.Equal(2, System.IO.File.ReadAllLines(file).Length);
             }
             finally
             {
                 Application.Instance.SaveFileDialog = null;
                 System.IO.File.Delete(file);
             }
+
+            // the picked bar clicked again: none is picked, and the tape is cleared
+            Click(2);
+            Assert.Equal(TimeAndSalesPanel.TimeSalesEmbeddedState.Initial, panel.State);
+            Assert.Empty(Sizes(panel));
+
+            window.RenderingControls.Select(c => c.Renderer).OfType<ToolBarRenderer>().SelectMany(t => t.Items).OfType<ToolBarRendererButtonItem>().Single(b => b.Text == "Selectable").Click();
+            Assert.False(panel.IsBarSelectionAllowed);
+            Assert.Equal(new object[] { false }, selection);
+            Assert.False(barSelector.Visible);
             window.Close();
             chart.Close();
             connection.Disconnect();
@@ -232,8 +251,11 @@ namespace Program.Tests
             public override HistoryMetadata GetHistoryMetadata(CancellationToken cancelationToken) =>
                 new HistoryMetadata { AllowedHistoryTypesHistoryAggregationTick = new[] { HistoryType.Last } };
 
+            /// <summary>Its prints, or as one-second bars (a print each) where time bars are asked for.</summary>
             public override IList<IHistoryItem> LoadHistory(HistoryRequestParameters requestParameters) =>
-                Enumerable.Range(1, 3).Select(i => (IHistoryItem)new HistoryItemLast { TicksLeft = this.t0.AddSeconds(i).Ticks, Price = 10 + i, Volume = i, AggressorFlag = AggressorFlag.Buy })
+                Enumerable.Range(1, 3).Select(i => requestParameters.Aggregation is HistoryAggregationTime
+                        ? new HistoryItemBar { TicksLeft = this.t0.AddSeconds(i).Ticks, Open = 10 + i, High = 10 + i, Low = 10 + i, Close = 10 + i, Volume = i }
+                        : (IHistoryItem)new HistoryItemLast { TicksLeft = this.t0.AddSeconds(i).Ticks, Price = 10 + i, Volume = i, AggressorFlag = AggressorFlag.Buy })
                     .Where(i => i.TimeLeft >= requestParameters.FromTime && i.TimeLeft < requestParameters.ToTime).ToList();
         }
     }

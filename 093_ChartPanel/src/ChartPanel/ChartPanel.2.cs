@@ -40,7 +40,7 @@ public partial class ChartPanel : Plugin, IGetOrderParameters, IIndicatorSupport
         chart.ClipboardTextReady += Chart_CopyClusterProfileToClipboard;
         chart.Model.ModelItemChanged += Model_ModelItemChanged;
         chart.MouseTradingEnabledChanged += UpdateMouseTradingButton;
-        chart.barSelectorRenderer.SelectedBarChanged += RefreshBarSelector;
+        chart.barSelectorRenderer.SelectedBarChanged += BarSelectorRenderer_SelectedBarChanged;
         chart.PowerTradesRenderer.OnNewAreaAdded += TemplateSendPowerTradesAreaChanged;
         chart.PowerTradesRenderer.OnAreaSelected += ChartPowerTradesRenderer_OnAreaSelected;
         chart.PowerTradesRenderer.OnClearAll += ChartPowerTradesRendererOnOnClearAll;

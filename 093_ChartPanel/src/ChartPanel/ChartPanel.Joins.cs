@@ -148,6 +148,21 @@ namespace ChartPanel
             timeSales.CurrentAccount = this.CurrentAccount;
         }
 
+        /// <summary>The bar picked on the chart: the time &amp; sales beside it is handed that bar's interval (it lists its
+        /// trades); none picked: it is cleared.</summary>
+        private void BarSelectorRenderer_SelectedBarChanged()
+        {
+            long left = 0, right = 0;
+            int index = this.chart.barSelectorRenderer.SelectedBarIdx;
+            if (index < 0)
+            {
+                this.TemplateSendCandlesReset();
+                return;
+            }
+            this.chart.MainCashItemSeries.GetTime(index, ref left, ref right);
+            this.TemplateSendCandlesVisibleRangeAdded(new DateTime(left, DateTimeKind.Utc), new DateTime(right, DateTimeKind.Utc));
+        }
+
         /// <summary>The order entry beside the chart is set up: embedded, told of, shown as the toolbar button says.</summary>
         private void OeCreated()
         {

@@ -30,6 +30,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             this.Chart.DayHighLowRenderer,
             this.Chart.VolumeAnalysisRenderersSet.LeftProfileRenderer,
             this.Chart.VolumeAnalysisRenderersSet.RightProfileRenderer,
+            this.Chart.barSelectorRenderer,
             this.Chart.ToolsRenderer,
             this.Chart.TerceraChartTradingToolsRenderer,
         };
