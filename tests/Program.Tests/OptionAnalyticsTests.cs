@@ -94,9 +94,6 @@ namespace Program.Tests
         public void OptionDeskShowsTheSerieChainWithGreeksAndTurnsAnEditedQuantityIntoAPaperOrder()
         {
             var (connection, vendor) = Connect("OptionDeskBroker");
-            // The desk's table reads the platform's general setting that shows its copy-to-clipboard menu (its key is a
-            // hidden string of the table: its own name here).
-            Application.Instance.Settings.SetSettingValue("LOC_EnableToClipboardBuySell", false);
             var window = new NativeWindow(new PluginInfo { Name = "OptionDesk" }) { Size = new Size(1200, 400) };
             var processor = new OptionAnalyticsProcessor(new PaperRequestManager());
             var desk = new VerticalOptionDesk(window, processor);
@@ -272,7 +269,6 @@ namespace Program.Tests
         [Fact]
         public void ModePopupShowsWhichPartsThePanelShowsAndTheUsersClicksLayThemOut()
         {
-            Application.Instance.Settings.SetSettingValue("LOC_EnableToClipboardBuySell", false);
             Application.Instance.RegisterPlugin(typeof(OptionAnalyticsPanel.AdditionalScreens.OptionAnalyticsPopupScreen.SelectModePopupScreen));
             var panel = NativeWindow.Open(typeof(OptionAnalyticsPanel.OptionAnalyticsPanel));
             var layout = ((OptionAnalyticsPanel.OptionAnalyticsPanel)panel.Plugin).ModeSelector;
@@ -371,7 +367,6 @@ namespace Program.Tests
         public void PanelLoadsTheLinkedUnderliersChainIntoItsDeskAndEmbedsItsPositionsPanel()
         {
             var (connection, vendor) = Connect("OptionPanelBroker");
-            Application.Instance.Settings.SetSettingValue("LOC_EnableToClipboardBuySell", false);
             Application.Instance.RegisterPlugin(typeof(OptionAnalyticsPanel.AdditionalScreens.OptionAnalyticsPositionsPanel));
             Application.Instance.RegisterPlugin(typeof(OptionAnalyticsPanel.AdditionalScreens.Strategies.OptionAnalyticsStrategyScreen));
             vendor.Push(new Quote("OA", 100, 1, 100.2, 1, DateTime.UtcNow));
@@ -425,7 +420,6 @@ namespace Program.Tests
         [Fact]
         public void PanelsHotkeysShowAndHideTheDeskTheAnalyzerAndTheSmile()
         {
-            Application.Instance.Settings.SetSettingValue("LOC_EnableToClipboardBuySell", false);
             var window = NativeWindow.Open(typeof(OptionAnalyticsPanel.OptionAnalyticsPanel));
             try
             {
@@ -454,7 +448,6 @@ namespace Program.Tests
         {
             var vendor = new TradingOptionsVendor();
             var (connection, _) = Connect("OptionPositionsBroker", vendor);
-            Application.Instance.Settings.SetSettingValue("LOC_EnableToClipboardBuySell", false);
             Application.Instance.RegisterPlugin(typeof(OptionAnalyticsPanel.AdditionalScreens.OptionAnalyticsPositionsPanel));
             vendor.Push(new Quote("OA", 100, 1, 100.2, 1, DateTime.UtcNow));
             var window = NativeWindow.Open(typeof(OptionAnalyticsPanel.OptionAnalyticsPanel));
@@ -557,10 +550,16 @@ namespace Program.Tests
                 var row = panel.PositionsTable.RowsArray.Select(r => r.item).OfType<OptionAnalyticsPanelItem>().Single();
                 Assert.Equal(("OA-C100", Side.Buy, 1.0, 5.1), ((string)Cell(row, OptionAnalyticsPanelColumnCodes.Symbol), row.Request.Side, row.Request.TradingQuantity, row.Request.Price));
 
-                // The row follows the option's quotes.
-                Assert.Equal(4.9, Cell(row, OptionAnalyticsPanelColumnCodes.Bid));
-                vendor.Push(new Quote("OA-C100", 5.2, 3, 5.4, 4, DateTime.UtcNow));
-                Assert.True(SpinWait.SpinUntil(() => Equals(Cell(row, OptionAnalyticsPanelColumnCodes.Bid), 5.2), TimeSpan.FromSeconds(5)));
+                // The row follows the option's quotes: the table shows the new bid.
+                var shown = panel.PositionsTable.RowsArray.Single(r => r.item == row);
+                Assert.Equal(4.9, shown.Cells[(int)OptionAnalyticsPanelColumnCodes.Bid].Value);
+                Assert.True(SpinWait.SpinUntil(() =>
+                {
+                    // the broker quotes on (the drop's row may still be being set up when a first quote comes)
+                    vendor.Push(new Quote("OA-C100", 5.2, 3, 5.4, 4, DateTime.UtcNow));
+                    Thread.Sleep(50);
+                    return Equals(shown.Cells[(int)OptionAnalyticsPanelColumnCodes.Bid].Value, 5.2);
+                }, TimeSpan.FromSeconds(5)));
 
                 // The group's subscribe button (the table groups its rows by strategy on its tick) places the leg's order, of
                 // its trading size, with the leg's id as comment.

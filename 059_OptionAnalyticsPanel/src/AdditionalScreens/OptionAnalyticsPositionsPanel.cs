@@ -1019,6 +1019,8 @@ namespace OptionAnalyticsPanel.AdditionalScreens
 
             // The item is initialized only after its editing info is in place.
             item.Initialize();
+            // The row follows its symbol's quotes from the start, as after ReplaceSymbol; Dispose detaches it.
+            item.Subscribe();
             UpdateAddStrategyButtonState();
         }
 
