@@ -12,7 +12,7 @@ namespace PlatformHost
     /// <summary>The platform's part for connections: register a module's vendor, connect it, trade on it.</summary>
     public static class ConnectionCommands
     {
-        public const string Usage = "connect <vendor> [data=FILE] [Setting=value ...] [symbol=NAME] [order=buy|sell,TYPE,QTY[,PRICE][,sl=TICKS][,tp=TICKS] [placing=STRATEGY placing.Setting=value ...]] [strategy=STRATEGY strategy.Input parameter=value ...] [seconds=N] [open=PLUG-IN open.Key=position|value ... setting=Key:value]   connect a vendor (data=FILE: its stand-in servers on that file), print what it loads and pushes";
+        public const string Usage = "connect <vendor> [data=FILE] [Setting=value ...] [symbol=NAME] [list=NAME:NAME,NAME] [order=buy|sell,TYPE,QTY[,PRICE][,sl=TICKS][,tp=TICKS] [placing=STRATEGY placing.Setting=value ...]] [strategy=STRATEGY strategy.Input parameter=value ...] [seconds=N] [open=PLUG-IN open.Key=position|value ... setting=Key:value]   connect a vendor (data=FILE: its stand-in servers on that file), print what it loads and pushes";
 
         public static int Connect(ModuleRegistry registry, string[] args)
         {
@@ -25,6 +25,7 @@ namespace PlatformHost
             using var standIns = options.Remove("data", out string data) ? new StandIns(data, options) : null;
             double seconds = options.Remove("seconds", out string s) ? double.Parse(s, CultureInfo.InvariantCulture) : 3;
             options.Remove("symbol", out string symbolName);
+            options.Remove("list", out string list);
             options.Remove("order", out string order);
             options.Remove("placing", out string placing);
             var placingSettings = options.Where(o => o.Key.StartsWith("placing.")).ToDictionary(o => o.Key.Substring(8), o => o.Value);
@@ -49,6 +50,7 @@ namespace PlatformHost
                 return 1;
             try
             {
+                MarketCommands.AddList(list, connection);
                 foreach (var account in Core.Instance.Accounts)
                     Console.WriteLine($"account: {account.Id} {account.Name} balance={account.Balance}");
                 foreach (var symbol in Core.Instance.Symbols)

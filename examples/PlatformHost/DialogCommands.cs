@@ -120,8 +120,10 @@ namespace PlatformHost
             switch (action)
             {
                 case "click":
-                    // an element of the page, else an item of a native toolbar (or tab strip) with that text (or tooltip)
-                    if (!window.Browser.RaiseEvent(Resolve(pluginType, id), "click"))
+                    // an element of the page (or its button with that text or tooltip), else an item of a native toolbar (or tab
+                    // strip) with that text (or tooltip)
+                    if (!window.Browser.RaiseEvent(Resolve(pluginType, id), "click") && !window.Browser.RaiseEvent(window.Browser.ViewControllers
+                        .OfType<TradingPlatform.PresentationLayer.Plugins.ViewControllers.ButtonViewController>().FirstOrDefault(b => b.Text == Resolve(pluginType, id) || b.Tooltip == Resolve(pluginType, id))?.ElementId ?? string.Empty, "click"))
                         window.RenderingControls.Select(c => c.Renderer).OfType<ToolBarRenderer>()
                             .SelectMany(t => t.Items).FirstOrDefault(i => i.Text == Resolve(pluginType, id) || i.Tooltip == Resolve(pluginType, id))?.Click();
                     break;

@@ -57,9 +57,7 @@ namespace PlatformHost
                 return 1;
             try
             {
-                // list=NAME:NAME,NAME: a symbol list that the user keeps in the platform (of the connection's symbols)
-                if (list != null)
-                    Core.Instance.AddSymbolList(list.Split(':')[0], list.Split(':')[1].Split(',').Select(n => Core.Instance.Symbols.First(x => x.Connection == connection && x.Name == n)));
+                AddList(list, connection);
                 var parameters = new PluginParameters();
                 foreach (var (key, names) in symbolParameters)
                     parameters[key] = names.Split(',').Select(n => Core.Instance.Symbols.First(x => x.Connection == connection && x.Name == n)).ToList();
@@ -140,6 +138,13 @@ namespace PlatformHost
                 _ when item.Value is IConvertible current => Convert.ChangeType(text, current.GetType(), CultureInfo.InvariantCulture),
                 _ => text,
             };
+        }
+
+        /// <summary>list=NAME:NAME,NAME: a symbol list that the user keeps in the platform (of the connection's symbols).</summary>
+        public static void AddList(string list, Connection connection)
+        {
+            if (list != null)
+                Core.Instance.AddSymbolList(list.Split(':')[0], list.Split(':')[1].Split(',').Select(n => Core.Instance.Symbols.First(x => x.Connection == connection && x.Name == n)));
         }
     }
 }

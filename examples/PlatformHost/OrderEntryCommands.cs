@@ -10,7 +10,7 @@ namespace PlatformHost
     /// The platform's part for the trading screens opened on a connection (e.g. the order entry's position screens):
     /// after connect, open=PLUG-IN opens the plug-in with its parameters (open.Key=value; "position" is the traded
     /// symbol's position, "symbol" the traded symbol, "trades:IDS" the trades of those orders, other values as for dialog), with general settings
-    /// (setting=Key:value) set first, plays the user's actions (act=input:Id:text;click:Id as for dialog; reopen:1, open:PLUG-IN), answers the
+    /// (setting=Key:value) set first, plays the user's actions (act=input:Id:text;click:Id as for dialog; reopen:1, open:PLUG-IN, window:PLUG-IN), answers the
     /// message boxes that they open (answer=Yes), and prints what its window (and the windows that they open) shows.
     /// </summary>
     public static class OrderEntryCommands
@@ -59,6 +59,9 @@ namespace PlatformHost
                     if (step is "reopen" or "open")
                         Application.Instance.OpenedWindows.Add(window = NativeWindow.Open(type = step == "reopen" ? type
                             : PresentationCommands.FindPlugin(registry, value) ?? throw new ArgumentException($"No plug-in named '{value}'"), step == "reopen" ? parameters : new PluginParameters()));
+                    // window:PLUG-IN: the user turns to a window that the platform opened (as the dialog command's window=)
+                    else if (step == "window")
+                        type = (window = DialogCommands.OpenedWindow(value)).Plugin.GetType();
                     else
                         DialogCommands.Act(window, type, step, value);
                 }

@@ -13,6 +13,8 @@ using Xunit;
 using DatePickerPopup = global::DatePickerPopupPlugin.DatePickerPopupPlugin;
 using SymbolListCreator = global::SymbolListCreatorPlugin.SymbolListCreatorPlugin;
 using SymbolListManager = global::InstrumentListManagerPlugin.SymbolListManagerPlugin;
+using ConfirmationPopup = global::ConfirmationPopupPlugin.ConfirmationPopupPlugin;
+using RenameScreen = global::SymbolListRenamePlugin.RenamePlugin;
 using TimeZoneFavorite = global::TimeZoneFavoritePlugin.TimeZoneFavoritePlugin;
 using ConnectionsSelector = global::ConnectionsSelectorPlugin.ConnectionsSelectorPlugin;
 using RangePicker = global::DateRangePicker.DateRangePickerPlugin;
@@ -112,6 +114,46 @@ namespace Program.Tests
             Assert.Equal(S<SymbolListManager>("DuplicateListPluginName"), opened.Name);
             Assert.Same(symbols, opened.Parameters.GetParam(S<SymbolListManager>("SymbolsParameterKey")));
             Assert.True(window.IsClosed);
+        }
+
+        /// <summary>The manager (on a list of that name) and the id of that list's row, whose buttons' ids end in their suffixes.</summary>
+        private static (NativeWindow, string) ManagerOn(string name)
+        {
+            var window = Open<SymbolListManager>(new PluginParameters());
+            string id = window.Browser.ViewControllers.OfType<ButtonViewController>().Single(b => b.Text == name).ElementId;
+            return (window, id.Substring(0, id.Length - S<SymbolListManager>("NameButtonSuffix").Length));
+        }
+
+        [Fact]
+        public void SymbolListManagerDeletesAListOnceItsConfirmationPopupIsAnswered()
+        {
+            string name = "delete " + Guid.NewGuid().ToString("N");
+            Core.Instance.AddSymbolList(name, new List<Symbol>());
+            Application.Instance.RegisterPlugin(typeof(ConfirmationPopup));
+            var (window, row) = ManagerOn(name);
+
+            window.Browser.RaiseEvent(row + S<SymbolListManager>("DeleteButtonSuffix"), "click");
+            var popup = Application.Instance.OpenedWindows.Last(w => w.Plugin is ConfirmationPopup && !w.IsClosed);
+            Assert.Contains(Core.Instance.SymbolList, l => l.Name == name);
+
+            popup.Browser.RaiseEvent(S<ConfirmationPopup>("SendConfirmationPopup"), S<ConfirmationPopup>("MessageToPlugin"));
+            Assert.DoesNotContain(Core.Instance.SymbolList, l => l.Name == name);
+        }
+
+        [Fact]
+        public void SymbolListManagerRenamesAListOnTheRenameScreenItOpens()
+        {
+            string name = "rename " + Guid.NewGuid().ToString("N");
+            var list = Core.Instance.AddSymbolList(name, new List<Symbol>());
+            Application.Instance.RegisterPlugin(typeof(RenameScreen));
+            var (window, row) = ManagerOn(name);
+
+            window.Browser.RaiseEvent(row + S<SymbolListManager>("EditButtonSuffix"), "click");
+            var screen = Application.Instance.OpenedWindows.Last(w => w.Plugin is RenameScreen && !w.IsClosed);
+            screen.Browser.RaiseEvent(S<RenameScreen>("NewNameTextBoxId") + "_value", "input", name + " renamed");
+            screen.Browser.RaiseEvent(S<RenameScreen>("StartButtonId"), "click");
+
+            Assert.Equal(name + " renamed", list.Name);
         }
 
         [Fact]
