@@ -77,6 +77,9 @@ namespace PlatformHost
                         Console.WriteLine($"log: {e.LoggerEvent.Type} {e.LoggerEvent.ConnectionName}: {e.LoggerEvent.Event}");
                 };
                 LocalCopyTradingBotRepository.Instance.Add(bot);
+                // the platform restores its bots before it connects, and the connection coming up makes a bot reset the followers
+                // that it can't copy to (on the lead's own account); here it connected first
+                bot.ResetConflictingDependencies();
                 var symbol = symbolName == null ? null : Core.Instance.Symbols.FirstOrDefault(s => s.Connection == connection && s.Name == symbolName) ?? throw new ArgumentException($"No symbol named '{symbolName}'");
                 foreach (string order in orders)
                 {
