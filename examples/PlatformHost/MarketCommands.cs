@@ -98,6 +98,9 @@ namespace PlatformHost
                 }
                 window.Run(TimeSpan.FromSeconds(seconds));
                 window.Describe(Console.Out);
+                // the panels that it set into its window and shows (the ladder's order table and time and sales column)
+                foreach (var embedded in Application.Instance.OpenedWindows.Where(w => w.ParentWindow == window && w.Layout.Visible && !w.IsClosed))
+                    embedded.Describe(Console.Out);
                 // the platform's settings screen, where the panel showed it: its group and the settings' values
                 if (window.Plugin.ShownPanelSettings.Settings is ICustomizable shown)
                     Console.WriteLine($"settings screen ({window.Plugin.ShownPanelSettings.Group}): {string.Join(", ", shown.Settings.Select(Describe))}");

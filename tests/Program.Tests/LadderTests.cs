@@ -103,6 +103,24 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TheToolbarsTimeAndSalesButtonShowsTheColumnWith064sPrintsOfTheSymbol()
+        {
+            Application.Instance.RegisterPlugin(typeof(TimeAndSalesPanel.ScalperTimeSalesEmbedded));
+            var (window, panel, dom) = this.OpenOnSymbol();
+            var tape = Application.Instance.OpenedWindows.Last(w => w.Plugin is TimeAndSalesPanel.ScalperTimeSalesEmbedded && !w.IsClosed);
+            Assert.Same(window, tape.ParentWindow);
+            Assert.False(tape.Layout.Visible);
+            var toolbar = window.RenderingControls.Select(c => c.Renderer).OfType<TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRenderer>().Single();
+            toolbar.Items.OfType<TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRendererButtonItem>().First(i => i.Glyph == "iconfont_Connected").Click();
+            Assert.True(tape.Layout.Visible);
+
+            this.f.Exchange.SetQuote("CON.ES.Z26", new QuoteData { Bid = 99.5, Ask = 99.75, Last = 99.25, LastSize = 7 });
+            var rows = ((TablePlugin)tape.Plugin).Table.RowsArray;
+            SyteNoFixture.WaitFor(() => { lock (rows) return rows.Any(r => (double)r.Cells[2].Value == 99.25 && (double)r.Cells[3].Value == 7); });
+            window.Close();
+        }
+
+        [Fact]
         public void AnAltClickOnAPriceMarksItAndThePriceColumnDrawsItsRowInTheMarkedColour()
         {
             var (window, panel, dom) = this.OpenOnSymbol();

@@ -1240,7 +1240,7 @@ namespace LadderViewPanelPlugins
 
 			Application.Instance.SendCommand(new ApplicationCommandOpenPlugin
 			{
-				Name = "TS_TraderPlugin",
+				Name = "ScalperTimeSalesEmbedded",
 				CreatePluginInitialInfo = initialInfo,
 				CommandCallback = OnTsPluginResolved
 			});
