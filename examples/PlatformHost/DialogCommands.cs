@@ -120,8 +120,10 @@ namespace PlatformHost
             switch (action)
             {
                 case "click":
-                    // an element of the page, else an item of a native toolbar (or tab strip) with that text (or tooltip)
-                    if (!window.Browser.RaiseEvent(Resolve(pluginType, id), "click"))
+                    // an element of the page (or its button with that text or tooltip), else an item of a native toolbar (or tab
+                    // strip) with that text (or tooltip)
+                    if (!window.Browser.RaiseEvent(Resolve(pluginType, id), "click") && !window.Browser.RaiseEvent(window.Browser.ViewControllers
+                        .OfType<TradingPlatform.PresentationLayer.Plugins.ViewControllers.ButtonViewController>().FirstOrDefault(b => b.Text == Resolve(pluginType, id) || b.Tooltip == Resolve(pluginType, id))?.ElementId ?? string.Empty, "click"))
                         window.RenderingControls.Select(c => c.Renderer).OfType<ToolBarRenderer>()
                             .SelectMany(t => t.Items).FirstOrDefault(i => i.Text == Resolve(pluginType, id) || i.Tooltip == Resolve(pluginType, id))?.Click();
                     break;
@@ -140,9 +142,10 @@ namespace PlatformHost
                     PressKeys(window, pluginType, value);
                     break;
                 case "bind":
-                    // HOTKEY:KEYS: the user binds the plug-in's hotkey (by its type's name) to keys in the platform's hotkey settings
-                    var bound = Hotkeys(pluginType)?.FirstOrDefault(h => h.GetType().Name == id) ?? throw new ArgumentException($"{pluginType.Name} has no hotkey {id}");
-                    (bound.Information.Key, bound.Information.Modifiers) = Keys(rest);
+                    // HOTKEY:KEYS: the user binds the plug-in's hotkey (by its type's name or its id) to keys in the platform's hotkey settings
+                    var bound = Hotkeys(pluginType)?.FirstOrDefault(h => h.GetType().Name == id || h.Information?.Id == Resolve(pluginType, id)) ?? throw new ArgumentException($"{pluginType.Name} has no hotkey {id}");
+                    var information = bound.Information ?? throw new ArgumentException($"{pluginType.Name}'s hotkey {id} is made without information (its id and keys): no key can be bound to it");
+                    (information.Key, information.Modifiers) = Keys(rest);
                     break;
                 case "drop":
                     // a symbol dragged from another panel onto the window: what the platform hands is an object naming it

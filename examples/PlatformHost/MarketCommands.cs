@@ -57,9 +57,7 @@ namespace PlatformHost
                 return 1;
             try
             {
-                // list=NAME:NAME,NAME: a symbol list that the user keeps in the platform (of the connection's symbols)
-                if (list != null)
-                    Core.Instance.AddSymbolList(list.Split(':')[0], list.Split(':')[1].Split(',').Select(n => FindSymbol(connection, n)));
+                AddList(list, connection);
                 var parameters = new PluginParameters();
                 foreach (var (key, names) in symbolParameters)
                     parameters[key] = names.Split(',').Select(n => FindSymbol(connection, n)).ToList();
@@ -98,6 +96,9 @@ namespace PlatformHost
                 }
                 window.Run(TimeSpan.FromSeconds(seconds));
                 window.Describe(Console.Out);
+                // the panels that it set into its window and shows (the ladder's order table and time and sales column)
+                foreach (var embedded in Application.Instance.OpenedWindows.Where(w => w.ParentWindow == window && w.Layout.Visible && !w.IsClosed))
+                    embedded.Describe(Console.Out);
                 // the platform's settings screen, where the panel showed it: its group and the settings' values
                 if (window.Plugin.ShownPanelSettings.Settings is ICustomizable shown)
                     Console.WriteLine($"settings screen ({window.Plugin.ShownPanelSettings.Group}): {string.Join(", ", shown.Settings.Select(Describe))}");
@@ -143,6 +144,13 @@ namespace PlatformHost
                 _ when item.Value is IConvertible current => Convert.ChangeType(text, current.GetType(), CultureInfo.InvariantCulture),
                 _ => text,
             };
+        }
+
+        /// <summary>list=NAME:NAME,NAME: a symbol list that the user keeps in the platform (of the connection's symbols).</summary>
+        public static void AddList(string list, Connection connection)
+        {
+            if (list != null)
+                Core.Instance.AddSymbolList(list.Split(':')[0], list.Split(':')[1].Split(',').Select(n => FindSymbol(connection, n)));
         }
     }
 }
