@@ -150,8 +150,12 @@ namespace TradingPlatform.PresentationLayer.Plugins
                 elements = this.Browser.Elements.Select(element => $"  #{element.Key}: {element.Value}").ToList();
             output.WriteLine($"HTML elements: {elements.Count}");
             elements.ForEach(output.WriteLine);
-            output.WriteLine($"View controllers: {this.Browser.ViewControllers.Count}");
-            foreach (var controller in this.Browser.ViewControllers)
+            // the view controllers too: they join and leave under their list's lock, from worker threads as well
+            List<ViewControllers.ViewController> controllers;
+            lock (this.Browser.ViewControllers)
+                controllers = this.Browser.ViewControllers.ToList();
+            output.WriteLine($"View controllers: {controllers.Count}");
+            foreach (var controller in controllers)
                 output.WriteLine("  " + controller);
             if (this.ContextMenu != null)
                 output.WriteLine("Context menu: " + string.Join(" | ", this.ContextMenu.Items.Where(i => i.Visible).Select(i => i.Items?.Count > 0 ? $"{i.Text} > {string.Join(", ", i.Items.Select(s => s.Text))}" : i.Text)));
