@@ -163,7 +163,7 @@ namespace PlatformHost
                 var item = Flatten(items).FirstOrDefault(i => i.Name == key) ?? throw new ArgumentException($"No setting named '{key}'");
                 item.Value = item switch
                 {
-                    SettingItemSelectorLocalized selector => selector.Items.First(i => i.Text == value || Equals(i.Value?.ToString(), value)),
+                    SettingItemSelectorLocalized selector => selector.Items.FirstOrDefault(i => i.Text == value || Equals(i.Value?.ToString(), value)) ?? throw new ArgumentException($"{key} has no item '{value}'"),
                     _ when item.Value is IConvertible current => Convert.ChangeType(value, current.GetType(), CultureInfo.InvariantCulture),
                     _ => value,
                 };
@@ -188,7 +188,7 @@ namespace PlatformHost
                 item.Value = item switch
                 {
                     SettingItemPassword => new PasswordHolder(value, false, key),
-                    SettingItemSelectorLocalized selector => selector.Items.First(i => i.Text == value || Equals(i.Value?.ToString(), value)),
+                    SettingItemSelectorLocalized selector => selector.Items.FirstOrDefault(i => i.Text == value || Equals(i.Value?.ToString(), value)) ?? throw new ArgumentException($"{key} has no item '{value}'"),
                     _ => value,
                 };
             }

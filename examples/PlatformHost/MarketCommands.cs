@@ -139,7 +139,7 @@ namespace PlatformHost
             item.ValueChangingReason = SettingItemValueChangingReason.UserInput;
             item.Value = item switch
             {
-                SettingItemSelectorLocalized selector => selector.Items.First(i => Convert.ToString(i.Value, CultureInfo.InvariantCulture) == text),
+                SettingItemSelectorLocalized selector => selector.Items.FirstOrDefault(i => Convert.ToString(i.Value, CultureInfo.InvariantCulture) == text) ?? throw new ArgumentException($"{item.Name} has no item '{text}'"),
                 SettingItemDateTime => DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal),
                 _ when item.Value is IConvertible current => Convert.ChangeType(text, current.GetType(), CultureInfo.InvariantCulture),
                 _ => text,
