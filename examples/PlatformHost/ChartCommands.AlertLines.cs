@@ -30,5 +30,15 @@ namespace PlatformHost
             foreach (var line in chart.Drawings.GetAll(chart.Instrument).OfType<AlertHorizontalLineDataCacheTool>())
                 Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  alert line at {0} ({1})", line.Price, line.Message));
         }
+
+        /// <summary>The rows of the plug-in that the user opened beside the chart (e.g. 032's alerts log), none: null.</summary>
+        private static string Rows(NativeWindow beside)
+        {
+            var table = beside?.RenderingControls.Select(c => c.Renderer).OfType<TradingPlatform.PresentationLayer.Renderers.Table.Table>().FirstOrDefault();
+            if (table == null)
+                return null;
+            lock (table.RowsArray)
+                return $"{beside.Title}: {table.RowsArray.Count} rows" + string.Concat(table.RowsArray.Select(r => Environment.NewLine + "  | " + r));
+        }
     }
 }

@@ -26,13 +26,13 @@ namespace PlatformHost
             Console.WriteLine($"Saved {Path.GetFullPath(pngFile)}");
         }
 
-        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster [profile=FROM/TO] [vaedit=ID:VALUE;...] png=FILE.png] [mouse=X,Y [info=top]] [alert=PRICE] [order=buy|sell,TYPE,QTY[,PRICE][,sl=TICKS][,tp=TICKS] ...] [levels=DayHigh,PreviousDayHigh,PreviousCloseLine,... png=FILE.png] [highlow=DayHighLow,PreviousDayHighLow,PriceRange] [png=FILE.png] [seconds=N] [key=KEYS click=TEXT press=X,Y move=X,Y release=X,Y window=PLUG-IN ...] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles, the DOM surface's snapshots of the book over seconds=N), export them, draw its volume analysis, show a price alert's line the price levels or the day high/low lines";
+        public const string Usage = "chart <vendor> symbol=NAME [panel=GETINFO-NAME] [data=FILE] [from=UTC to=UTC] [minutes=N] [export=FILE.csv] [va=left,right,step,statistics,powertrades,vwap,cluster [profile=FROM/TO] [vaedit=ID:VALUE;...] png=FILE.png] [mouse=X,Y [info=top]] [alert=PRICE] [order=buy|sell,TYPE,QTY[,PRICE][,sl=TICKS][,tp=TICKS] ...] [levels=DayHigh,PreviousDayHigh,PreviousCloseLine,... png=FILE.png] [highlow=DayHighLow,PreviousDayHighLow,PriceRange] [png=FILE.png] [seconds=N] [key=KEYS click=TEXT press=X,Y move=X,Y release=X,Y window=PLUG-IN open=PLUG-IN ...] [Setting=value ...]   show a symbol's bars in the chart panel (or another chart panel, e.g. the TPO chart's profiles, the DOM surface's snapshots of the book over seconds=N), export them, draw its volume analysis, show a price alert's line the price levels or the day high/low lines";
 
         public static int Run(ModuleRegistry registry, string[] args)
         {
             // the user's part, in order, once the chart shows the symbol (as the dialog command plays it; window= turns to a
-            // window that the platform opened)
-            var actions = args.Skip(1).Where(a => PresentationCommands.IsUserAction(a) || a.StartsWith("window=")).ToList();
+            // window that the platform opened, open= opens a plug-in from the platform's menu beside the chart)
+            var actions = args.Skip(1).Where(a => PresentationCommands.IsUserAction(a) || a.StartsWith("window=") || a.StartsWith("open=")).ToList();
             var options = PresentationCommands.ParseKeyValues(args.Skip(1).Where(a => !actions.Contains(a)));
             if (args.Length < 1 || !options.Remove("symbol", out string symbolName))
             {
@@ -109,8 +109,9 @@ namespace PlatformHost
                 };
                 var bars = chart.MainCashItemSeries.CashItem;
                 var (acting, opened) = (window, Application.Instance.OpenedWindows.Count);
-                // the time and sales beside the chart, printed when the user's action changed what it lists
-                string timeSales = TimeSales(chart);
+                // the time and sales beside the chart, and the rows of a plug-in opened beside it, printed when they changed
+                string timeSales = TimeSales(chart), besideRows = null;
+                NativeWindow beside = null;
                 foreach (string action in actions)
                 {
                     acting.Pump();
@@ -118,12 +119,16 @@ namespace PlatformHost
                     string name = action.Substring(0, action.IndexOf('=')), value = action.Substring(action.IndexOf('=') + 1);
                     if (name == "window")
                         acting = DialogCommands.OpenedWindow(value);
+                    else if (name == "open")
+                        Application.Instance.OpenedWindows.Add(acting = beside = NativeWindow.Open(PresentationCommands.FindPlugin(registry, value) ?? throw new ArgumentException($"No plug-in named '{value}'")));
                     else
                         DialogCommands.Act(acting, acting.Plugin.GetType(), name, value);
                     // the connection's answer to what the user did (an order cancelled) arrives before the chart is painted again
                     Thread.Sleep(300);
                     if (TimeSales(chart) is string listed && listed != timeSales)
                         Console.WriteLine(timeSales = listed);
+                    if (Rows(beside) is string rows && rows != besideRows)
+                        Console.WriteLine(besideRows = rows);
                 }
                 // the windows that the user's actions opened, as they show
                 foreach (var openedWindow in Application.Instance.OpenedWindows.Skip(opened).Where(w => !w.IsClosed))

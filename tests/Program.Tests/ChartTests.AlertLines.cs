@@ -98,11 +98,11 @@ namespace Program.Tests
         [Fact]
         public void ChartsAlertLineFiresWhenItsChartsPriceKindReachesItAndGoesAwayAsItSays()
         {
-            // A line the user drew in a chart window (not a monitor's): the chart hands its cache its symbol's prices.
+            // A line the user drew in the chart's main window (not a monitor's): the chart hands its cache its symbol's prices.
             var symbol = BarsSymbol();
             using var chart = ChartOn(symbol);
             var line = (AlertHorizontalLineDataCacheTool)DataCacheTool.Create(DrawingType.HorizontalLineAlert, symbol, null);
-            (line.WinNum, line.Points, line.AfterExecutionAction) = (1, new[] { new[] { 0d, 101d } }, AlertMonitorAfterExecutionAction.Remove);
+            (line.Points, line.AfterExecutionAction) = (new[] { new[] { 0d, 101d } }, AlertMonitorAfterExecutionAction.Remove);
             chart.Drawings.Add(line);
             var alerts = new List<Alert>();
             Action<Alert> raised = alerts.Add;

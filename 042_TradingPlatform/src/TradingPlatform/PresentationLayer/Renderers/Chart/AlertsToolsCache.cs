@@ -103,8 +103,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             try
             {
                 List<AlertHorizontalLineDataCacheTool> alertsToRemove = new List<AlertHorizontalLineDataCacheTool>();
-                // Lines with WinNum 0 are skipped.
-                foreach (AlertHorizontalLineDataCacheTool alert in this.alertsHorizontalLines.Where(o => o.WinNum != 0))
+                // Only lines in the main window (WinNum 0) are on the symbol's price scale.
+                foreach (AlertHorizontalLineDataCacheTool alert in this.alertsHorizontalLines.Where(o => o.WinNum == 0))
                 {
                     // Each line is guarded on its own so one failing alert does not stop the
                     // others.
