@@ -27,7 +27,7 @@ namespace PlatformHost
         /// dialog &lt;name&gt; then, in order: parameters (key=value, where the value is text, int:N, bool:B, list:a,b,
         /// action, action&lt;Type[,Type...]&gt;, renamable:Name, items:key=value;..., otp, textsetting:Name=Value, intsetting:Name=N, selectorsetting:Name=item,...,
         /// settingsof:PLUGIN, exportof:PLUGIN, tools:KEY, datepicker:Format[:Name=Period,...], filtermenu:value,..., numberfilter:Column, datefilter:Column, date:DATE, datetext:FORMAT:DATE,
-        /// page:field=value|today;... (an event's object), symbols:NAME,..., timezones:ID,..., workspaces:NAME,..., operands:Type=Title,...; a message box's box.Property=value), general settings (setting=key:value), the file that the platform's file dialogs give (file=PATH),
+        /// page:field=value|today;... (an event's object), symbols:NAME,..., timezones:ID,..., workspaces:NAME,..., operands:Type=Title,...; a message box's box.Property=value), general settings (setting=key:value), the file that the platform's file dialogs give (file=PATH), the name that its name dialog gives (name=TEXT), the versions that its update server offers (versions=V,...),
         /// licences=connect, and user actions (click=id, input=id:text, event=id:event[:arg], key=NativeKey with modifiers, wait=seconds of the UI loop, select/expand/rightclick=a row's or node's text, menu=text of an item of the context menu shown, choose=a drop-down's item, press/move/release=X,Y of a control).
         /// </summary>
         public static int Dialog(ModuleRegistry registry, string[] args)
@@ -50,6 +50,7 @@ namespace PlatformHost
             // A message box is opened with its MessageBoxParameters (box.Property=value).
             var parameters = args.Any(a => a.StartsWith("box.")) ? new MessageBoxParameters { Callback = result => Console.WriteLine($"callback({result})") } : new PluginParameters();
             var actions = new List<(string Name, string Value)>();
+            var given = new List<(string Key, string Value)>();
             Application.Instance.CommandSent += command => Console.WriteLine($"command: {command.GetType().Name}{(command is ApplicationCommandPlaySound s ? " " + s.SoundName : command is ApplicationCommandOpenPlugin o ? " " + o.Name : command is ApplicationCommandSetWorkspace w ? " " + w.WorkspaceId
                 : command is ApplicationCommandExport e ? $" {e.ExporterName} {e.exporterParams.FilePath}: {e.exporterParams.exporterData.Columns.Count} columns, {e.exporterParams.exporterData.Rows.Count} rows" : string.Empty)}");
             foreach (string arg in args.Skip(1))
@@ -66,11 +67,18 @@ namespace PlatformHost
                     Application.Instance.Settings.SetSettingValue(Resolve(type, value.Split(':')[0]), Value(type, value.Substring(value.IndexOf(':') + 1), Console.Out));
                 else if (key == "file")
                     (Application.Instance.OpenFileDialog, Application.Instance.SaveFileDialog) = ((name, filter, folder) => value, (name, filter) => value);
+                else if (key == "versions")
+                    // the versions that the update server offers for an update to a chosen one
+                    Application.Instance.UpdatesManager.AvailableVersionsForSpecificUpdate.AddRange(value.Split(',').Select(Version.Parse));
+                else if (key == "name")
+                    Application.Instance.NameDialog = proposed => value;
                 else if (key == "licences" && value == "connect")
                     Core.Instance.Licences.ConnectToAuthServer();
                 else
-                    parameters[Resolve(type, key)] = Value(type, value, Console.Out);
+                    given.Add((key, value));
             }
+            foreach (var (key, value) in given)
+                parameters[Resolve(type, key)] = Value(type, value, Console.Out);
 
             var timeZone = Core.Instance.TimeUtils.SelectedTimeZone;
             var window = NativeWindow.Open(type, parameters);
@@ -80,9 +88,14 @@ namespace PlatformHost
             foreach (var (name, value) in actions)
             {
                 window.Pump();
-                // reopen=1: the caller opens the dialog again with the same parameters (what the module keeps shows)
+                // reopen=1: the caller opens the dialog again, its parameters made again (what the module keeps shows; a
+                // settingsof: plug-in is a new one, with its type's defaults)
                 if (name == "reopen")
+                {
+                    foreach (var (key, text) in given)
+                        parameters[Resolve(type, key)] = Value(type, text, Console.Out);
                     acting = window = NativeWindow.Open(type, parameters);
+                }
                 // window=NAME: the user turns to a window that the platform opened for the dialog (by its plug-in's GetInfo
                 // name or type), or back to the dialog's own
                 else if (name == "window")
@@ -98,6 +111,9 @@ namespace PlatformHost
                 Console.WriteLine("terminal time zone: " + Core.Instance.TimeUtils.SelectedTimeZone);
             if (window.ClipboardManager.Text != null)
                 Console.WriteLine("clipboard: " + window.ClipboardManager.Text);
+            // the update that the update server was asked for (the module asks it from a worker thread)
+            if (args.Any(a => a.StartsWith("versions=")) && System.Threading.SpinWait.SpinUntil(() => Application.Instance.UpdatesManager.CurrentUpdateProcessVersion != null, 1000))
+                Console.WriteLine("update asked: " + Application.Instance.UpdatesManager.CurrentUpdateProcessVersion);
             return 0;
         }
 

@@ -21,6 +21,7 @@ using TickerTapeSettings = global::TickersTapeSettingsScreenPlugin.TickerTapeSet
 using BackupManager = global::BackupManagerPlugin.BackupManagerPlugin;
 using HistoryExport = global::HistoryExporterPlugin.HistoryExporterPlugin;
 using SettingsEditor = global::SettingsScreenPlugin.SettingsScreenPlugin;
+using AlertsLog = global::AlertsLogPanel.AlertsLogPanel;
 using HistoryImport = global::HistoryImportFromFileScreenPlugin.HistoryImportFromFileScreenPlugin;
 using TaskSetup = global::HistoryExporterPlugin.TaskSetupPlugin.TaskSetupPlugin;
 using static Program.Tests.PluginWindows;
@@ -194,20 +195,18 @@ namespace Program.Tests
             var updates = Application.Instance.UpdatesManager;
             updates.AvailableVersionsForSpecificUpdate.Clear();
             updates.AvailableVersionsForSpecificUpdate.AddRange(new[] { Core.Instance.CurrentVersion, new Version(9, 9) });
+            updates.CurrentUpdateProcessVersion = null;
             var window = Open<VersionsManager>();
             string dropDown = S<VersionsManager>("DropDownId");
 
             Click(window, S<VersionsManager>("UpdateButtonId"));
             Assert.False(window.IsClosed);
 
-            int downloads = 0;
-            Action<float> progress = _ => Interlocked.Increment(ref downloads);
-            updates.DownloadProgressChanged += progress;
+            // The second version picked: the update server is asked for it, and the window closes.
             window.Browser.RaiseEvent(dropDown + "_value", "change", "1");
             Click(window, S<VersionsManager>("UpdateButtonId"));
             Assert.True(window.IsClosed);
-            Assert.True(SpinWait.SpinUntil(() => Volatile.Read(ref downloads) == 1, 5000));
-            updates.DownloadProgressChanged -= progress;
+            Assert.True(SpinWait.SpinUntil(() => updates.CurrentUpdateProcessVersion == new Version(9, 9), 5000));
             updates.AvailableVersionsForSpecificUpdate.Clear();
         }
 
@@ -401,8 +400,8 @@ namespace Program.Tests
             Assert.True(window.Browser["pExportListNoTasks"].Visible);
         }
 
-        /// <summary>An object with settings in visual groups (and one outside them), a default and saved templates.</summary>
-        private sealed class Customizable : ICustomizable, ISetAsDefault, ISaveAsTemplate
+        /// <summary>An object with settings in visual groups (and one outside them).</summary>
+        private sealed class Customizable : ICustomizable
         {
             private readonly IList<SettingItem> settings;
 
@@ -425,23 +424,6 @@ namespace Program.Tests
             {
                 get => this.settings;
                 set => this.Calls.AddRange(value.Select(item => $"{item.Name}={item.Value}"));
-            }
-
-            public TradingPlatform.BusinessLayer.Chart.IChartObjectTemplate[] AvailableTemplates { get; } = { new Template() };
-
-            public void SetAsDefault() => this.Calls.Add("default");
-
-            public void SaveAsTemplate() => this.Calls.Add("save");
-
-            public void ApplyTemplate(TradingPlatform.BusinessLayer.Chart.IChartObjectTemplate template) => this.Calls.Add("apply " + template.Name);
-
-            public void RenameTemplate(TradingPlatform.BusinessLayer.Chart.IChartObjectTemplate template) => this.Calls.Add("rename " + template.Name);
-
-            public void RemoveTemplate(TradingPlatform.BusinessLayer.Chart.IChartObjectTemplate template) => this.Calls.Add("remove " + template.Name);
-
-            private sealed class Template : TradingPlatform.BusinessLayer.Chart.IChartObjectTemplate
-            {
-                public string Name => "Dark lines";
             }
         }
 
@@ -482,19 +464,31 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void SettingsScreenFooterMenuSetsTheDefaultsAndAppliesASavedTemplate()
+        public void SettingsScreenFooterSetsAPanelsDefaultsAndSavesATemplateThatANewPanelsScreenLists()
         {
-            var customizable = new Customizable();
-            var window = Open<SettingsEditor>(new PluginParameters().Add(S<SettingsEditor>("CustomizableParam"), customizable));
+            // The platform hands the screen a panel's settings; a column's width is edited, set as default, saved as "Wide".
+            var window = Open<SettingsEditor>(new PluginParameters().Add(S<SettingsEditor>("CustomizableParam"), new PluginSettingsMerger(Open<AlertsLog>().Plugin)));
+            string column = Shown(window)[0] + "_value";
+            window.Browser.RaiseEvent(column, "change", "55;True;0");
+            Application.Instance.NameDialog = proposed => "Wide";
+            try
+            {
+                Click(window, S<SettingsEditor>("FooterMenuButtonId"));
+                window.ContextMenu.Items[0].Click();
+                window.ContextMenu.Items[1].Click();
 
-            Click(window, S<SettingsEditor>("FooterMenuButtonId"));
-            var menu = window.ContextMenu.Items.Take(4).ToList();
-            Assert.Equal(new[] { S<SettingsEditor>("SetAsDefaultText"), S<SettingsEditor>("SaveAsTemplateText"), null, "Dark lines" }, menu.Select(i => i.Text));
-            menu[0].Click();
-            menu[1].Click();
-            menu[3].Items[0].Click();
-            window.Pump();
-            Assert.Equal(new[] { "default", "save", "apply Dark lines" }, customizable.Calls);
+                // A new panel of that type opens with those settings; its screen's footer menu lists the template.
+                var next = Open<SettingsEditor>(new PluginParameters().Add(S<SettingsEditor>("CustomizableParam"), new PluginSettingsMerger(Open<AlertsLog>().Plugin)));
+                Assert.Equal("55;True;0", next.Browser[column].Values["SetValueString"]);
+                Click(next, S<SettingsEditor>("FooterMenuButtonId"));
+                Assert.Equal("Wide", next.ContextMenu.Items[3].Text);
+            }
+            finally
+            {
+                Application.Instance.NameDialog = null;
+                Application.Instance.PluginDefaults.Clear();
+                Application.Instance.PluginTemplates.Clear();
+            }
         }
 
         [Fact]

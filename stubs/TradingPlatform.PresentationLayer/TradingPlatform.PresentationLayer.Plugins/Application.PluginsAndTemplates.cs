@@ -1,5 +1,5 @@
 // Stand-in for the trading platform's API: the infos of the plug-ins that the platform knows, as its menus list them (the
-// stand-in has no saved templates).
+// templates saved from a settings screen are listed in that screen's footer menu, not here).
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;

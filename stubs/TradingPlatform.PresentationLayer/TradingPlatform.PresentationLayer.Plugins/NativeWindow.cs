@@ -52,6 +52,9 @@ namespace TradingPlatform.PresentationLayer.Plugins
             plugin.Initialize();
             plugin.PluginState = PluginState.Initialized;
             plugin.PluginState = PluginState.PostInitialized;
+            // A plug-in of a type whose settings were set as its defaults starts with them.
+            if (Application.Instance.PluginDefaults.TryGetValue(plugin.GetType(), out var defaults))
+                plugin.Settings = defaults;
             window.InvokeAsync(window.Browser.RaiseLoaded);
             window.ArrangeControls();
             // The plug-in loads what it is opened with.

@@ -13,6 +13,6 @@ namespace TradingPlatform.PresentationLayer.Plugins
 
         protected virtual IList<SettingItem> FilterSettingsBeforeApplyTemplate(IList<SettingItem> settings) => settings;
 
-        protected virtual void ApplyTemplate(IList<SettingItem> settings) => this.Settings = this.FilterSettingsBeforeApplyTemplate(settings);
+        protected internal virtual void ApplyTemplate(IList<SettingItem> settings) => this.Settings = this.FilterSettingsBeforeApplyTemplate(settings);
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the trading platform's API: the versions the update server offers for an update to a chosen version
-// (none here: there is no update server; a run that plays one fills the list).
+// (there is no update server here: the run that plays it fills the list).
 using System;
 using System.Collections.Generic;
 

@@ -1,5 +1,6 @@
 // Stand-in for the trading platform's API: the application's updates. There is no update server here: a requested
-// update starts downloading, finds nothing to download and goes back to the state it was in, so nothing is installed.
+// update (its version kept as the one in process; none asked: the latest) starts downloading, finds nothing to download
+// and goes back to the state it was in, so nothing is installed.
 using System;
 
 namespace TradingPlatform.PresentationLayer
@@ -18,6 +19,7 @@ namespace TradingPlatform.PresentationLayer
         public void UpdateToSpecificVersion(Version version)
         {
             var previous = this.State;
+            this.CurrentUpdateProcessVersion = version ?? this.LatestAvailableVersion;
             this.SetState(VersionManagerState.DownloadingUpdates);
             this.DownloadProgressChanged?.Invoke(0);
             this.SetState(previous);
