@@ -136,8 +136,10 @@ namespace PlatformHost
             switch (action)
             {
                 case "click":
-                    // an element of the page, else an item of a native toolbar (or tab strip) with that text (or tooltip)
-                    if (!window.Browser.RaiseEvent(Resolve(pluginType, id), "click"))
+                    // an element of the page (or its button with that text or tooltip), else an item of a native toolbar (or tab
+                    // strip) with that text (or tooltip)
+                    if (!window.Browser.RaiseEvent(Resolve(pluginType, id), "click") && !window.Browser.RaiseEvent(window.Browser.ViewControllers
+                        .OfType<TradingPlatform.PresentationLayer.Plugins.ViewControllers.ButtonViewController>().FirstOrDefault(b => b.Text == Resolve(pluginType, id) || b.Tooltip == Resolve(pluginType, id))?.ElementId ?? string.Empty, "click"))
                         window.RenderingControls.Select(c => c.Renderer).OfType<ToolBarRenderer>()
                             .SelectMany(t => t.Items).FirstOrDefault(i => i.Text == Resolve(pluginType, id) || i.Tooltip == Resolve(pluginType, id))?.Click();
                     break;
@@ -241,7 +243,8 @@ namespace PlatformHost
 
         /// <summary>The user points at a shown table row or tree node of that text, or at X,Y of a control, and clicks it
         /// (select), clicks its collapser (expand) or right-clicks it. A tree is laid out on a control tall enough for all
-        /// its nodes while it is pointed at.</summary>
+        /// its nodes while it is pointed at. A row or node that the window is still filling (a tree that its posted work
+        /// rebuilds) is waited for.</summary>
         private static void PointAt(NativeWindow window, string action, string controlId, string target)
         {
             RenderingNativeControl control = null;
@@ -249,23 +252,28 @@ namespace PlatformHost
             var size = System.Drawing.Size.Empty;
             if (System.Text.RegularExpressions.Regex.IsMatch(target, @"^\d+,\d+$"))
                 (control, point) = (Control(window, controlId), ParsePoint(target));
-            foreach (var shown in control == null ? window.RenderingControls : Enumerable.Empty<RenderingNativeControl>())
+            System.Threading.SpinWait.SpinUntil(() =>
             {
-                if (shown.Renderer is TradingPlatform.PresentationLayer.Renderers.Table.Table table
-                    && table.RowsArray.ToArray().FirstOrDefault(r => r.Visible && r.Cells.Any(c => c.FormattedValue == target)) is { } row)
-                    (control, point) = (shown, table.PointOf(row));
-                else if (shown.Renderer is TradingPlatform.PresentationLayer.Renderers.GDI.Tree.Tree tree && Shown(tree.Nodes).FirstOrDefault(n => n.Text == target) is { } node)
+                window.Pump();
+                foreach (var shown in control == null ? window.RenderingControls : Enumerable.Empty<RenderingNativeControl>())
                 {
-                    (control, size) = (shown, shown.Size);
-                    shown.Size = new System.Drawing.Size(size.Width, 5000);
-                    shown.GetImage();
-                    var rectangle = action == "expand" ? node.CollapserRectangle : node.TextRectangle;
-                    point = new System.Drawing.Point(rectangle.X + 2, rectangle.Y + rectangle.Height / 2);
+                    if (shown.Renderer is TradingPlatform.PresentationLayer.Renderers.Table.Table table
+                        && table.RowsArray.ToArray().FirstOrDefault(r => r.Visible && r.Cells.Any(c => c.FormattedValue == target)) is { } row)
+                        (control, point) = (shown, table.PointOf(row));
+                    else if (shown.Renderer is TradingPlatform.PresentationLayer.Renderers.GDI.Tree.Tree tree && !tree.SuspendDrawing && Shown(tree.Nodes).FirstOrDefault(n => n.Text == target) is { } node)
+                    {
+                        (control, size) = (shown, shown.Size);
+                        shown.Size = new System.Drawing.Size(size.Width, 5000);
+                        shown.GetImage();
+                        var rectangle = action == "expand" ? node.CollapserRectangle : node.TextRectangle;
+                        point = new System.Drawing.Point(rectangle.X + 2, rectangle.Y + rectangle.Height / 2);
+                    }
+                    else
+                        continue;
+                    break;
                 }
-                else
-                    continue;
-                break;
-            }
+                return control != null;
+            }, TimeSpan.FromSeconds(10));
             if (control == null)
                 throw new ArgumentException($"The window shows no row or node '{target}'");
             var button = action == "rightclick" ? NativeMouseButtons.Right : NativeMouseButtons.Left;
