@@ -26,7 +26,9 @@ namespace PlatformHost
             double seconds = options.Remove("seconds", out string s) ? double.Parse(s, CultureInfo.InvariantCulture) : 3;
             options.Remove("symbol", out string symbolName);
             options.Remove("list", out string list);
-            options.Remove("order", out string order);
+            // order=...: each order placed in turn (several add up)
+            var orders = args.Where(a => a.StartsWith("order=")).Select(a => a.Substring(6)).ToList();
+            options.Remove("order");
             options.Remove("placing", out string placing);
             var placingSettings = options.Where(o => o.Key.StartsWith("placing.")).ToDictionary(o => o.Key.Substring(8), o => o.Value);
             foreach (string key in placingSettings.Keys)
@@ -58,9 +60,9 @@ namespace PlatformHost
                 var traded = symbolName == null ? null : Core.Instance.Symbols.FirstOrDefault(x => x.Connection == connection && x.Name == symbolName) ?? throw new ArgumentException($"No symbol named '{symbolName}'");
                 if (traded != null)
                     traded.NewQuote += (x, q) => Console.WriteLine($"quote: {x.Name} bid={q.Bid} ask={q.Ask}");
-                if (order != null && placing == null)
+                foreach (string order in orders.Where(_ => placing == null))
                     Console.WriteLine("place: " + Describe(Core.Instance.PlaceOrder(ParseOrder(order, traded))));
-                if (order != null && placing != null)
+                foreach (string order in orders.Where(_ => placing != null))
                 {
                     var placingStrategy = CreatePlacingStrategy(registry, placing, placingSettings);
                     placingStrategy.NewLog += l => Console.WriteLine($"{placingStrategy.Name}: {l.Level} {l.Message}");
@@ -103,7 +105,7 @@ namespace PlatformHost
                 Symbol = symbol ?? throw new ArgumentException("order= needs symbol="),
                 Account = Core.Instance.Accounts.First(a => a.Connection == symbol.Connection),
                 Side = Enum.Parse<Side>(parts[0], true),
-                OrderTypeId = symbol.Connection.OrderTypes.First(t => string.Equals(t.Id.Replace(" ", ""), parts[1], StringComparison.OrdinalIgnoreCase)).Id,
+                OrderTypeId = symbol.Connection.OrderTypes.FirstOrDefault(t => string.Equals(t.Id.Replace(" ", ""), parts[1], StringComparison.OrdinalIgnoreCase))?.Id ?? throw new ArgumentException($"No order type '{parts[1]}'"),
                 Quantity = double.Parse(parts[2], CultureInfo.InvariantCulture),
             };
             foreach (string part in parts.Skip(3))
@@ -138,9 +140,9 @@ namespace PlatformHost
                 var member = members.FirstOrDefault(m => m.GetCustomAttribute<InputParameterAttribute>().Name == key || m.Name == key) ?? throw new ArgumentException($"No input parameter named '{key}'");
                 var memberType = member is FieldInfo f ? f.FieldType : ((PropertyInfo)member).PropertyType;
                 object converted =
-                    memberType == typeof(Symbol) ? Core.Instance.Symbols.First(x => x.Connection == connection && x.Name == value) :
-                    memberType == typeof(Account) ? Core.Instance.Accounts.First(a => a.Connection == connection && (a.Name == value || a.Id == value)) :
-                    memberType == typeof(Period) ? typeof(Period).GetField(value).GetValue(null) :
+                    memberType == typeof(Symbol) ? Core.Instance.Symbols.FirstOrDefault(x => x.Connection == connection && x.Name == value) ?? throw new ArgumentException($"No symbol named '{value}'") :
+                    memberType == typeof(Account) ? Core.Instance.Accounts.FirstOrDefault(a => a.Connection == connection && (a.Name == value || a.Id == value)) ?? throw new ArgumentException($"No account named '{value}'") :
+                    memberType == typeof(Period) ? typeof(Period).GetField(value)?.GetValue(null) ?? throw new ArgumentException($"No period '{value}'") :
                     memberType == typeof(DateTime) ? DateTime.Parse(value, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal) :
                     memberType.IsEnum ? Enum.Parse(memberType, value) :
                     Convert.ChangeType(value, memberType, CultureInfo.InvariantCulture);

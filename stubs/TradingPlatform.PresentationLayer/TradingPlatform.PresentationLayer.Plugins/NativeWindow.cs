@@ -153,8 +153,12 @@ namespace TradingPlatform.PresentationLayer.Plugins
                 elements = this.Browser.Elements.Select(element => $"  #{element.Key}: {element.Value}").ToList();
             output.WriteLine($"HTML elements: {elements.Count}");
             elements.ForEach(output.WriteLine);
-            output.WriteLine($"View controllers: {this.Browser.ViewControllers.Count}");
-            foreach (var controller in this.Browser.ViewControllers)
+            // the view controllers too: they join and leave under their list's lock, from worker threads as well
+            List<ViewControllers.ViewController> controllers;
+            lock (this.Browser.ViewControllers)
+                controllers = this.Browser.ViewControllers.ToList();
+            output.WriteLine($"View controllers: {controllers.Count}");
+            foreach (var controller in controllers)
                 output.WriteLine("  " + controller);
             if (this.ContextMenu != null)
                 output.WriteLine("Context menu: " + string.Join(" | ", this.ContextMenu.Items.Where(i => i.Visible).Select(i => i.Items?.Count > 0 ? $"{i.Text} > {string.Join(", ", i.Items.Select(s => s.Text))}" : i.Text)));
@@ -166,10 +170,14 @@ namespace TradingPlatform.PresentationLayer.Plugins
                 if (control.Renderer is TradingPlatform.PresentationLayer.Renderers.Table.Table table)
                 {
                     // the header: the shown columns in their order, with their widths
-                    output.WriteLine("  columns: " + string.Join(" | ", table.columns.Where(c => c.visible && !c.Hidden).OrderBy(c => c.DisplayIndex).Select(c => $"{c.HeaderText} {c.Width:0}")));
+                    var columns = table.columns.Where(c => c.visible && !c.Hidden).OrderBy(c => c.DisplayIndex).ToList();
+                    output.WriteLine("  columns: " + string.Join(" | ", columns.Select(c => $"{c.HeaderText} {c.Width:0}")));
                     output.WriteLine($"  rows: {table.RowsArray.Count}");
                     foreach (var row in table.RowsArray)
                         output.WriteLine("  | " + row);
+                    // the totals row, under the shown columns (blank where a column shows no total)
+                    if (table.ShowTotal)
+                        output.WriteLine("  total: " + string.Join(" | ", columns.Select(c => table.GetTotalText(c.Index))));
                 }
                 else if (control.Renderer is global::TradingPlatform.PresentationLayer.Renderers.GDI.Tree.Tree tree)
                     DescribeNodes(output, tree.Nodes, "  ");
