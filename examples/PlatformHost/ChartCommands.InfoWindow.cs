@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
@@ -16,11 +15,11 @@ namespace PlatformHost
         /// </summary>
         private static void DrawInfoWindow(Chart chart, string mouse, string variant, string pngFile)
         {
-            var xy = mouse.Split(',').Select(v => int.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+            var point = DialogCommands.ParsePoint(mouse);
             chart.ToEnd();
             chart.windowsContainer.LayoutWindows();
             var window = chart.MainWindow;
-            chart.lastMouseMoveArgs = new ChartMouseNativeEventArgs { Location = new System.Drawing.Point(xy[0], xy[1]) };
+            chart.lastMouseMoveArgs = new ChartMouseNativeEventArgs { Location = point };
             var infoWindow = chart.InfoWindowRenderer;
             if (variant == "top")
                 infoWindow.DisplayVariants = DisplayVariants.Top;

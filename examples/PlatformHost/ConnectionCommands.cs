@@ -100,6 +100,8 @@ namespace PlatformHost
         public static PlaceOrderRequestParameters ParseOrder(string order, Symbol symbol)
         {
             string[] parts = order.Split(',');
+            if (parts.Length < 3)
+                throw new ArgumentException($"order={order}: buy|sell,TYPE,QTY[,PRICE]");
             var parameters = new PlaceOrderRequestParameters
             {
                 Symbol = symbol ?? throw new ArgumentException("order= needs symbol="),

@@ -235,9 +235,11 @@ namespace PlatformHost
         private static RenderingNativeControl Control(NativeWindow window, string id) =>
             window.RenderingControls.FirstOrDefault(c => id == null ? c.Visible && c.Renderer?.GetType() != typeof(ToolBarRenderer) : c.Id == id) ?? throw new ArgumentException($"The window has no control '{id}'");
 
-        private static System.Drawing.Point ParsePoint(string text)
+        internal static System.Drawing.Point ParsePoint(string text)
         {
             string[] xy = text.Split(',');
+            if (xy.Length != 2)
+                throw new ArgumentException($"'{text}' is no point X,Y");
             return new System.Drawing.Point(int.Parse(xy[0], CultureInfo.InvariantCulture), int.Parse(xy[1], CultureInfo.InvariantCulture));
         }
 

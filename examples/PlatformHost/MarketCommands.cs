@@ -149,8 +149,10 @@ namespace PlatformHost
         /// <summary>list=NAME:NAME,NAME: a symbol list that the user keeps in the platform (of the connection's symbols).</summary>
         public static void AddList(string list, Connection connection)
         {
-            if (list != null)
-                Core.Instance.AddSymbolList(list.Split(':')[0], list.Split(':')[1].Split(',').Select(n => FindSymbol(connection, n)));
+            if (list != null && list.Split(':') is [string name, string symbols])
+                Core.Instance.AddSymbolList(name, symbols.Split(',').Select(n => FindSymbol(connection, n)));
+            else if (list != null)
+                throw new ArgumentException($"list={list}: NAME:SYMBOLS");
         }
     }
 }
