@@ -120,7 +120,7 @@ namespace PlatformHost
                     if (name == "window")
                         acting = DialogCommands.OpenedWindow(value);
                     else if (name == "open")
-                        Application.Instance.OpenedWindows.Add(acting = beside = NativeWindow.Open(PresentationCommands.FindPlugin(registry, value) ?? throw new ArgumentException($"No plug-in named '{value}'")));
+                        acting = beside = PresentationCommands.OpenFromMenu(registry, value);
                     else
                         DialogCommands.Act(acting, acting.Plugin.GetType(), name, value);
                     // the connection's answer to what the user did (an order cancelled) arrives before the chart is painted again

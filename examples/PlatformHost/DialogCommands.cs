@@ -77,8 +77,13 @@ namespace PlatformHost
                 else
                     given.Add((key, value));
             }
-            foreach (var (key, value) in given)
-                parameters[Resolve(type, key)] = Value(type, value, Console.Out);
+            // the parameters that the caller hands the dialog, made each time it opens it
+            void Give()
+            {
+                foreach (var (key, value) in given)
+                    parameters[Resolve(type, key)] = Value(type, value, Console.Out);
+            }
+            Give();
 
             var timeZone = Core.Instance.TimeUtils.SelectedTimeZone;
             var window = NativeWindow.Open(type, parameters);
@@ -92,8 +97,7 @@ namespace PlatformHost
                 // settingsof: plug-in is a new one, with its type's defaults)
                 if (name == "reopen")
                 {
-                    foreach (var (key, text) in given)
-                        parameters[Resolve(type, key)] = Value(type, text, Console.Out);
+                    Give();
                     acting = window = NativeWindow.Open(type, parameters);
                 }
                 // window=NAME: the user turns to a window that the platform opened for the dialog (by its plug-in's GetInfo
@@ -138,10 +142,11 @@ namespace PlatformHost
                 case "click":
                     // an element of the page (or its button with that text or tooltip), else an item of a native toolbar (or tab
                     // strip) with that text (or tooltip)
-                    if (!window.Browser.RaiseEvent(Resolve(pluginType, id), "click") && !window.Browser.RaiseEvent(window.Browser.ViewControllers
-                        .OfType<TradingPlatform.PresentationLayer.Plugins.ViewControllers.ButtonViewController>().FirstOrDefault(b => b.Text == Resolve(pluginType, id) || b.Tooltip == Resolve(pluginType, id))?.ElementId ?? string.Empty, "click"))
+                    string clicked = Resolve(pluginType, id);
+                    if (!window.Browser.RaiseEvent(clicked, "click") && !window.Browser.RaiseEvent(window.Browser.ViewControllers
+                        .OfType<TradingPlatform.PresentationLayer.Plugins.ViewControllers.ButtonViewController>().FirstOrDefault(b => b.Text == clicked || b.Tooltip == clicked)?.ElementId ?? string.Empty, "click"))
                         window.RenderingControls.Select(c => c.Renderer).OfType<ToolBarRenderer>()
-                            .SelectMany(t => t.Items).FirstOrDefault(i => i.Text == Resolve(pluginType, id) || i.Tooltip == Resolve(pluginType, id))?.Click();
+                            .SelectMany(t => t.Items).FirstOrDefault(i => i.Text == clicked || i.Tooltip == clicked)?.Click();
                     break;
                 case "input":
                     window.Browser.RaiseEvent(Resolve(pluginType, id) + "_value", "input", rest ?? string.Empty);

@@ -56,9 +56,10 @@ namespace PlatformHost
                     string step = action.Substring(0, action.IndexOf(':')), value = action.Substring(action.IndexOf(':') + 1);
                     // reopen:1: the plug-in opened again with its parameters (what it keeps shows); open:PLUG-IN: the user opens
                     // another from the platform's menu; the steps after either act on it
-                    if (step is "reopen" or "open")
-                        Application.Instance.OpenedWindows.Add(window = NativeWindow.Open(type = step == "reopen" ? type
-                            : PresentationCommands.FindPlugin(registry, value) ?? throw new ArgumentException($"No plug-in named '{value}'"), step == "reopen" ? parameters : new PluginParameters()));
+                    if (step == "reopen")
+                        Application.Instance.OpenedWindows.Add(window = NativeWindow.Open(type, parameters));
+                    else if (step == "open")
+                        type = (window = PresentationCommands.OpenFromMenu(registry, value)).Plugin.GetType();
                     // window:PLUG-IN: the user turns to a window that the platform opened (as the dialog command's window=)
                     else if (step == "window")
                         type = (window = DialogCommands.OpenedWindow(value)).Plugin.GetType();

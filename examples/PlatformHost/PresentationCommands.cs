@@ -99,6 +99,15 @@ namespace PlatformHost
         public static bool IsUserAction(string arg) => arg.Split('=')[0] is "click" or "input" or "event" or "key" or "wait" or "menu"
             or "select" or "expand" or "rightclick" or "choose" or "press" or "move" or "release" or "answer" or "edit" or "bind";
 
+        /// <summary>The plug-in (by its GetInfo name or type) that the user opens from the platform's menu: its window, which
+        /// the platform keeps among its opened ones.</summary>
+        public static NativeWindow OpenFromMenu(ModuleRegistry registry, string name)
+        {
+            var window = NativeWindow.Open(FindPlugin(registry, name) ?? throw new ArgumentException($"No plug-in named '{name}'"));
+            Application.Instance.OpenedWindows.Add(window);
+            return window;
+        }
+
         /// <summary>The panel or screen plug-in (a Plugin) whose GetInfo() gives this name (or whose type has it).</summary>
         public static Type FindPlugin(ModuleRegistry registry, string name)
         {
