@@ -170,7 +170,7 @@ namespace PlatformHost
                     break;
                 case "drop":
                     // a symbol dragged from another panel onto the window: what the platform hands is an object naming it
-                    window.Plugin.OnDragDrop(new NativeDragEventArgs(new object[] { new DraggedSymbol { CurrentSymbol = Core.Instance.Symbols.First(s => s.Name == value) } }));
+                    window.Plugin.OnDragDrop(new NativeDragEventArgs(new object[] { new DraggedSymbol { CurrentSymbol = Core.Instance.Symbols.FirstOrDefault(s => s.Name == value) ?? throw new ArgumentException($"No symbol named '{value}'") } }));
                     break;
                 case "rightclick" when value == "header":
                     // the window's header right-clicked: its plug-in's menu, begun by its services' (the link colours)
