@@ -27,8 +27,8 @@ namespace PlatformHost
         /// dialog &lt;name&gt; then, in order: parameters (key=value, where the value is text, int:N, bool:B, list:a,b,
         /// action, action&lt;Type[,Type...]&gt;, renamable:Name, items:key=value;..., otp, textsetting:Name=Value, intsetting:Name=N, selectorsetting:Name=item,...,
         /// settingsof:PLUGIN, exportof:PLUGIN, tools:KEY, datepicker:Format[:Name=Period,...], filtermenu:value,..., numberfilter:Column, datefilter:Column, date:DATE, datetext:FORMAT:DATE,
-        /// page:field=value|today;... (an event's object), symbols:NAME,..., timezones:ID,..., workspaces:NAME,..., operands:Type=Title,...; a message box's box.Property=value), general settings (setting=key:value), the file that the platform's file dialogs give (file=PATH), the name that its name dialog gives (name=TEXT), the versions that its update server offers (versions=V,...),
-        /// licences=connect, and user actions (click=id, input=id:text, event=id:event[:arg], key=NativeKey with modifiers, wait=seconds of the UI loop, select/expand/rightclick=a row's or node's text, menu=text of an item of the context menu shown, choose=a drop-down's item, press/move/release=X,Y of a control).
+        /// page:field=value|today;... (an event's object), symbols:NAME,..., timezones:ID,..., workspaces:NAME,..., operands:Type=Title,...; a message box's box.Property=value), general settings (setting=key:value), the file that the platform's file dialogs give (file=PATH), the versions that its update server offers (versions=V,...),
+        /// licences=connect, and user actions (click=id, input=id:text, event=id:event[:arg], key=NativeKey with modifiers, wait=seconds of the UI loop, select/expand/rightclick=a row's or node's text, menu=text of an item of the context menu shown, choose=a drop-down's item, press/move/release=X,Y of a control, name=the name dialog's answer from there on).
         /// </summary>
         public static int Dialog(ModuleRegistry registry, string[] args)
         {
@@ -59,7 +59,7 @@ namespace PlatformHost
                 if (i <= 0)
                     throw new ArgumentException($"'{arg}' is not key=value");
                 string key = arg.Substring(0, i), value = arg.Substring(i + 1);
-                if (PresentationCommands.IsUserAction(arg) || key is "window" or "reopen")
+                if (PresentationCommands.IsUserAction(arg) || key is "window" or "reopen" or "name")
                     actions.Add((key, value));
                 else if (key.StartsWith("box."))
                     SetBoxProperty((MessageBoxParameters)parameters, key.Substring(4), value);
@@ -70,8 +70,6 @@ namespace PlatformHost
                 else if (key == "versions")
                     // the versions that the update server offers for an update to a chosen one
                     Application.Instance.UpdatesManager.AvailableVersionsForSpecificUpdate.AddRange(value.Split(',').Select(Version.Parse));
-                else if (key == "name")
-                    Application.Instance.NameDialog = proposed => value;
                 else if (key == "licences" && value == "connect")
                     Core.Instance.Licences.ConnectToAuthServer();
                 else
@@ -104,6 +102,9 @@ namespace PlatformHost
                 // name or type), or back to the dialog's own
                 else if (name == "window")
                     acting = value == args[0] ? window : OpenedWindow(value);
+                // name=TEXT: what the user answers the platform's name dialog from here on
+                else if (name == "name")
+                    Application.Instance.NameDialog = proposed => value;
                 else
                     Act(acting, acting.Plugin.GetType(), name, value);
             }
