@@ -74,7 +74,7 @@ namespace PlatformHost
                 foreach (string order in orders)
                     Console.WriteLine("place: " + ConnectionCommands.Describe(Core.Instance.PlaceOrder(ConnectionCommands.ParseOrder(order, symbol))));
                 Thread.Sleep(orders.Count > 0 ? 500 : 0);
-                var window = NativeWindow.Open(panelName == null ? typeof(ChartPanel.ChartPanel) : PresentationCommands.FindPlugin(registry, panelName));
+                var window = PresentationCommands.OpenFromMenu(registry, panelName ?? typeof(ChartPanel.ChartPanel).FullName);
                 var panel = (ChartPanel.ChartPanel)window.Plugin;
                 if (ranged)
                     panel.HandleLinkingArgument(new ChartPanel.HistoryRangeLinkingScope(), new DateTimeRange(Utc(from), Utc(to)));
