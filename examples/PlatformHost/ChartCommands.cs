@@ -70,7 +70,7 @@ namespace PlatformHost
                 return 1;
             try
             {
-                var symbol = Core.Instance.Symbols.FirstOrDefault(s => s.Connection == connection && s.Name == symbolName) ?? throw new ArgumentException($"No symbol named '{symbolName}'");
+                var symbol = PresentationCommands.FindSymbol(symbolName, connection);
                 foreach (string order in orders)
                     Console.WriteLine("place: " + ConnectionCommands.Describe(Core.Instance.PlaceOrder(ConnectionCommands.ParseOrder(order, symbol))));
                 Thread.Sleep(orders.Count > 0 ? 500 : 0);

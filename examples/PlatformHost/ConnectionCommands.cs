@@ -57,7 +57,7 @@ namespace PlatformHost
                     Console.WriteLine($"account: {account.Id} {account.Name} balance={account.Balance}");
                 foreach (var symbol in Core.Instance.Symbols)
                     Console.WriteLine($"symbol: {symbol.Id} {symbol.Name} tick={symbol.TickSize} expires={symbol.ExpirationDate:yyyy-MM-dd}");
-                var traded = symbolName == null ? null : Core.Instance.Symbols.FirstOrDefault(x => x.Connection == connection && x.Name == symbolName) ?? throw new ArgumentException($"No symbol named '{symbolName}'");
+                var traded = symbolName == null ? null : PresentationCommands.FindSymbol(symbolName, connection);
                 if (traded != null)
                     traded.NewQuote += (x, q) => Console.WriteLine($"quote: {x.Name} bid={q.Bid} ask={q.Ask}");
                 foreach (string order in orders.Where(_ => placing == null))
@@ -142,7 +142,7 @@ namespace PlatformHost
                 var member = members.FirstOrDefault(m => m.GetCustomAttribute<InputParameterAttribute>().Name == key || m.Name == key) ?? throw new ArgumentException($"No input parameter named '{key}'");
                 var memberType = member is FieldInfo f ? f.FieldType : ((PropertyInfo)member).PropertyType;
                 object converted =
-                    memberType == typeof(Symbol) ? Core.Instance.Symbols.FirstOrDefault(x => x.Connection == connection && x.Name == value) ?? throw new ArgumentException($"No symbol named '{value}'") :
+                    memberType == typeof(Symbol) ? PresentationCommands.FindSymbol(value, connection) :
                     memberType == typeof(Account) ? Core.Instance.Accounts.FirstOrDefault(a => a.Connection == connection && (a.Name == value || a.Id == value)) ?? throw new ArgumentException($"No account named '{value}'") :
                     memberType == typeof(Period) ? typeof(Period).GetField(value)?.GetValue(null) ?? throw new ArgumentException($"No period '{value}'") :
                     memberType == typeof(DateTime) ? DateTime.Parse(value, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal) :

@@ -80,7 +80,7 @@ namespace PlatformHost
                 // the platform restores its bots before it connects, and the connection coming up makes a bot reset the followers
                 // that it can't copy to (on the lead's own account); here it connected first
                 bot.ResetConflictingDependencies();
-                var symbol = symbolName == null ? null : Core.Instance.Symbols.FirstOrDefault(s => s.Connection == connection && s.Name == symbolName) ?? throw new ArgumentException($"No symbol named '{symbolName}'");
+                var symbol = symbolName == null ? null : PresentationCommands.FindSymbol(symbolName, connection);
                 foreach (string order in orders)
                 {
                     var request = ConnectionCommands.ParseOrder(order, symbol);

@@ -171,7 +171,7 @@ namespace PlatformHost
                     break;
                 case "drop":
                     // a symbol dragged from another panel onto the window: what the platform hands is an object naming it
-                    window.Plugin.OnDragDrop(new NativeDragEventArgs(new object[] { new DraggedSymbol { CurrentSymbol = Core.Instance.Symbols.FirstOrDefault(s => s.Name == value) ?? throw new ArgumentException($"No symbol named '{value}'") } }));
+                    window.Plugin.OnDragDrop(new NativeDragEventArgs(new object[] { new DraggedSymbol { CurrentSymbol = PresentationCommands.FindSymbol(value) } }));
                     break;
                 case "rightclick" when value == "header":
                     // the window's header right-clicked: its plug-in's menu, begun by its services' (the link colours)
@@ -191,7 +191,7 @@ namespace PlatformHost
                     // the symbol lookup that a toolbar's symbol item shows: the symbol of that name picked in it
                     if (toolbarItems.OfType<ToolBarRendererSymbolItem>().FirstOrDefault(i => i.LookupShown) is { } lookup)
                     {
-                        lookup.CurrentSymbol = Core.Instance.Symbols.FirstOrDefault(s => s.Name == text) ?? throw new ArgumentException($"No symbol named '{text}'");
+                        lookup.CurrentSymbol = PresentationCommands.FindSymbol(text);
                         break;
                     }
                     var combo = toolbarItems.OfType<ToolbarRendererComboBoxItem>()
@@ -439,7 +439,7 @@ namespace PlatformHost
                     return fields;
                 case "symbols":
                     // the connected connection's symbols of those names
-                    return rest.Split(',').Select(name => Core.Instance.Symbols.FirstOrDefault(s => s.Name == name) ?? throw new ArgumentException($"No symbol named '{name}'")).ToList();
+                    return rest.Split(',').Select(name => PresentationCommands.FindSymbol(name)).ToList();
                 case "timezones":
                     return rest.Split(',').Select(id => id == "UTC" ? new TradingPlatform.BusinessLayer.TimeZone(TimeZoneType.UTC, TimeZoneInfo.Utc) : new TradingPlatform.BusinessLayer.TimeZone(TimeZoneType.TimeZoneInfo, TimeZoneInfo.FindSystemTimeZoneById(id))).ToList();
                 case "workspaces":

@@ -46,7 +46,7 @@ namespace PlatformHost
             try
             {
                 // symbol=NAME,NAME: an item of the library's list for each symbol
-                var items = (symbolName ?? string.Empty).Split(',').Select(n => new SymboltemMarketReplay { Symbol = Core.Instance.Symbols.FirstOrDefault(x => x.Connection == connection && x.Name == n) ?? throw new ArgumentException($"No symbol named '{n}'") }).ToArray();
+                var items = (symbolName ?? string.Empty).Split(',').Select(n => new SymboltemMarketReplay { Symbol = PresentationCommands.FindSymbol(n, connection) }).ToArray();
                 foreach (var item in items)
                 {
                     item.DomQuoteGenerationParameters.HistoryType = Enum.Parse<HistoryPlayerSourceType>(source);

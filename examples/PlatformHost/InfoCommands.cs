@@ -29,7 +29,7 @@ namespace PlatformHost
             {
                 if (command is ApplicationCommandOpenPlugin open && open.Name == "Symbols" && open.Parameters?["Callback"] is Action<IList<Symbol>> callback)
                 {
-                    var picked = names.Split(',').Select(n => Core.Instance.Symbols.FirstOrDefault(s => s.Name == n) ?? throw new ArgumentException($"No symbol named '{n}'")).ToList();
+                    var picked = names.Split(',').Select(n => PresentationCommands.FindSymbol(n)).ToList();
                     Console.WriteLine("lookup picks: " + string.Join(", ", picked.Select(s => s.Name)));
                     callback(picked);
                 }

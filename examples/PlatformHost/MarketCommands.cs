@@ -60,7 +60,7 @@ namespace PlatformHost
                 AddList(list, connection);
                 var parameters = new PluginParameters();
                 foreach (var (key, names) in symbolParameters)
-                    parameters[key] = names.Split(',').Select(n => FindSymbol(connection, n)).ToList();
+                    parameters[key] = names.Split(',').Select(n => PresentationCommands.FindSymbol(n, connection)).ToList();
                 var window = NativeWindow.Open(type, parameters);
                 if (panelSettings.Count > 0)
                 {
@@ -70,7 +70,7 @@ namespace PlatformHost
                     window.Plugin.Settings = settings;
                 }
                 if (symbolName != null)
-                    window.Plugin.CurrentSymbol = FindSymbol(connection, symbolName);
+                    window.Plugin.CurrentSymbol = PresentationCommands.FindSymbol(symbolName, connection);
                 if (ranged)
                 {
                     var settings = window.Plugin.Settings;
@@ -119,9 +119,6 @@ namespace PlatformHost
             }
         }
 
-        private static Symbol FindSymbol(Connection connection, string name) =>
-            Core.Instance.Symbols.FirstOrDefault(x => x.Connection == connection && x.Name == name) ?? throw new ArgumentException($"No symbol named '{name}'");
-
         private static string Describe(SettingItem item) =>
             item is SettingItemGroup group ? $"{group.Name} [{string.Join(", ", group.Items.Select(Describe))}]" : $"{item.Name}={(item.Value is SelectItem selected ? selected.Value : item.Value)}";
 
@@ -150,7 +147,7 @@ namespace PlatformHost
         public static void AddList(string list, Connection connection)
         {
             if (list != null && list.Split(':') is [string name, string symbols])
-                Core.Instance.AddSymbolList(name, symbols.Split(',').Select(n => FindSymbol(connection, n)));
+                Core.Instance.AddSymbolList(name, symbols.Split(',').Select(n => PresentationCommands.FindSymbol(n, connection)));
             else if (list != null)
                 throw new ArgumentException($"list={list}: NAME:SYMBOLS");
         }

@@ -42,7 +42,7 @@ namespace PlatformHost
                 return 1;
             try
             {
-                var symbol = symbolName == null ? null : Core.Instance.Symbols.FirstOrDefault(s => s.Connection == connection && s.Name == symbolName) ?? throw new ArgumentException($"No symbol named '{symbolName}'");
+                var symbol = symbolName == null ? null : PresentationCommands.FindSymbol(symbolName, connection);
                 foreach (string order in orders)
                 {
                     var request = ConnectionCommands.ParseOrder(order, symbol);

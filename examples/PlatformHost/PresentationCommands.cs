@@ -63,7 +63,7 @@ namespace PlatformHost
 
             var window = NativeWindow.Open(type, parameters);
             if (linkedSymbol != null)
-                window.Plugin.CurrentSymbol = Core.Instance.Symbols.FirstOrDefault(s => s.Name == linkedSymbol) ?? throw new ArgumentException($"No symbol named '{linkedSymbol}'");
+                window.Plugin.CurrentSymbol = FindSymbol(linkedSymbol);
             int opened = Application.Instance.OpenedWindows.Count;
             foreach (string action in actions)
             {
@@ -107,6 +107,10 @@ namespace PlatformHost
             Application.Instance.OpenedWindows.Add(window);
             return window;
         }
+
+        /// <summary>The symbol of that name (of the connection given, else of any), none: the reason.</summary>
+        public static Symbol FindSymbol(string name, Connection connection = null) =>
+            Core.Instance.Symbols.FirstOrDefault(x => (connection == null || x.Connection == connection) && x.Name == name) ?? throw new ArgumentException($"No symbol named '{name}'");
 
         /// <summary>The panel or screen plug-in (a Plugin) whose GetInfo() gives this name (or whose type has it).</summary>
         public static Type FindPlugin(ModuleRegistry registry, string name)

@@ -37,7 +37,7 @@ namespace PlatformHost
                     Application.Instance.RegisterPlugin(offer.Type);
                 var opened = panels.Select(p => (Plugin: Open(p[0]), Symbol: p[1])).ToList();
                 foreach (var (plugin, symbol) in opened)
-                    plugin.CurrentSymbol = Core.Instance.Symbols.FirstOrDefault(s => s.Connection == connection && s.Name == symbol) ?? throw new ArgumentException($"No symbol named '{symbol}'");
+                    plugin.CurrentSymbol = PresentationCommands.FindSymbol(symbol, connection);
                 var screen = Open("FuturesRolloverScreen");
                 var window = (NativeWindow)screen.Window;
                 window.Browser.RaiseEvent("selectedConnections", "click");
