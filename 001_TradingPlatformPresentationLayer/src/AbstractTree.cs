@@ -2051,7 +2051,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.GDI.Tree
                 this.UpdateCollapsedNodes(node.Nodes[i]);
             }
 
-            if (this.NodeCollapsedState.ContainsKey(node.NodeId) && this.NodeCollapsedState[node.NodeId] == true)
+            if (node.NodeId != null && this.NodeCollapsedState.ContainsKey(node.NodeId) && this.NodeCollapsedState[node.NodeId] == true)
             {
                 this.ProcessNodeCollapse(node as TNode, this.NodeCollapsedState[node.NodeId], true);
             }
