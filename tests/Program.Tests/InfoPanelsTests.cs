@@ -74,6 +74,9 @@ namespace Program.Tests
             var menu = Opened(S<GlobalTimes>("쒭"), () => window.Browser.RaiseEvent(S<GlobalTimes>("쒖"), S<GlobalTimes>("쓶")));
             MenuItem(menu, 2).Action(MenuItem(menu, 2));
             Assert.False(window.Browser[S<GlobalTimes>("쓅")].Visible);
+            // the panel's own settings (a hidden toolbar) applied again leave it hidden
+            window.Plugin.Settings = window.Plugin.Settings;
+            Assert.Equal(false, window.Plugin.Settings.Single(i => i.Name == S<GlobalTimes>("쒴")).Value);
             window.Close();
         }
 

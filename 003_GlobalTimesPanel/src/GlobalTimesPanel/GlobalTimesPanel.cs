@@ -148,9 +148,9 @@ public sealed class GlobalTimesPanel : Plugin
 
             if (settingsDictionary.TryGetValue(a.k.쒴(), out var toolbarVisibility))
             {
-                // ToggleToolbar flips the current state, and the toolbar starts visible. A saved
-                // false value therefore hides it, and a saved true value leaves it as it is.
-                if (!(bool)toolbarVisibility.Value)
+                // ToggleToolbar flips the current state, so it is called only when the saved
+                // value differs from what is currently shown.
+                if ((bool)toolbarVisibility.Value != isToolbarVisible)
                 {
                     ToggleToolbar();
                 }
