@@ -75,6 +75,8 @@ namespace AlertsManagerPanel
 
         public override void Dispose()
         {
+            _timer.Dispose();
+            Window.VisibleChangedNative -= OnVisibleChanged;
             // The view is disposed before the plugin base so its controllers release while the
             // window still exists.
             View.Dispose();
