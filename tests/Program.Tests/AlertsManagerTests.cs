@@ -153,6 +153,30 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void SimpleScreenThatTheEditButtonOpensShowsTheMonitorsOwnDescription()
+        {
+            Application.Instance.RegisterPlugin(typeof(global::AlertsManagerPanel.SimpleAlertMonitorScreen));
+            var monitor = NewMonitor(AlertMonitorType.Indicator, "ESZ6 above 6000");
+            var manager = PluginWindows.Open<Manager>();
+            try
+            {
+                var table = ((TablePlugin)manager.Plugin).Table;
+                table.ClickCellButton(RowOf(table, monitor), 7);
+                var window = Application.Instance.OpenedWindows.ToArray().Last(w => w?.Plugin is global::AlertsManagerPanel.SimpleAlertMonitorScreen);
+                // the editor opens on the monitor with its own description
+                var viewModel = typeof(global::AlertsManagerPanel.AlertMonitorScreen).GetField("ViewModel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(window.Plugin);
+                Assert.Equal("ESZ6 above 6000", Binding.Find(viewModel, "description").GetValue(viewModel));
+            }
+            finally
+            {
+                foreach (var screen in Application.Instance.OpenedWindows.ToArray().Where(w => w?.Plugin is global::AlertsManagerPanel.AlertMonitorScreen))
+                    screen.Close();
+                manager.Close();
+                Application.Instance.Alerts.Delete(monitor.UniqueId);
+            }
+        }
+
+        [Fact]
         public void AdvancedMonitorKeepsTheActionsAddedAndRemovedWhenSaved()
         {
             var viewModel = new AdvancedAlertMonitorViewModel(_ => { });

@@ -208,7 +208,8 @@ namespace AlertsManagerPanel.ViewModel.AlertMonitorViewModels
         public override void UpdateDescription()
         {
             // Settings are converted back first so the description reflects unsaved edits.
-            ExpressionContainer = converter.GetExpressionContainer(Settings);
+            if (converter != null)
+                ExpressionContainer = converter.GetExpressionContainer(Settings);
             base.UpdateDescription();
         }
 
