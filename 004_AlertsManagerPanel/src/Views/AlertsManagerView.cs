@@ -37,13 +37,13 @@ public class AlertsManagerView : BindableView, ILocalizable
         set
         {
             var oldValue = _alertMonitors;
-            // The incoming collection is copied, so later changes to the caller's collection do
-            // not reach this view; a null value clears the table. When SetValue reports no change,
+            // The incoming collection is kept as is, so later changes to it reach this view; a
+            // null value clears the table. When SetValue reports no change,
             // handlers and rows stay as they are.
-            if (!SetValue(ref _alertMonitors, (value is not null) ? new ObservableCollection<IAlertMonitor>(value) : null))
+            if (!SetValue(ref _alertMonitors, value))
                 return;
 
-            // The handler is moved from the old copy to the new one, so that only the current
+            // The handler is moved from the old collection to the new one, so that only the current
             // collection drives row changes.
             if (oldValue is not null)
                 oldValue.CollectionChanged -= OnAlertsCollectionChanged;
@@ -51,8 +51,8 @@ public class AlertsManagerView : BindableView, ILocalizable
             if (_alertMonitors is not null)
                 _alertMonitors.CollectionChanged += OnAlertsCollectionChanged;
 
-            // The table is rebuilt in full because the copy raises no per-item events for the
-            // items it starts with.
+            // The table is rebuilt in full because the collection raises no per-item events for the
+            // items it already holds.
             UpdateAlertsCollection();
         }
     }
