@@ -33,6 +33,6 @@ internal abstract class QuotesHolderCreatorDomBase : QuotesHolderCreatorBase
 
 		// Rounds down to a whole number of lot steps. Example: size 2.7 with LotStep 0.5 gives 5 *
 		// 0.5 = 2.5.
-		return (int)(size / messageSymbol.LotStep) * messageSymbol.LotStep;
+		return (double)(decimal.Truncate((decimal)size / (decimal)messageSymbol.LotStep) * (decimal)messageSymbol.LotStep);
 	}
 }
