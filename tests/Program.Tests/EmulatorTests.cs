@@ -33,6 +33,9 @@ namespace Program.Tests
         {
             public static SourceVendor Last;
 
+            public static bool HistoryFails;
+            public static double PriceDivisor = 1;
+
             public SourceVendor() => Last = this;
 
             public void Push(Message message) => this.PushMessage(message);
@@ -53,7 +56,7 @@ namespace Program.Tests
                     ExchangeId = "X",
                     QuotingCurrencyAssetID = "USD",
                     ProductAssetId = "BTC",
-                    VariableTickList = new List<VariableTick> { new VariableTick(0.5, 0.5) },
+                    VariableTickList = new List<VariableTick> { new VariableTick(0.5 / PriceDivisor, 0.5) },
                     MinLot = 0.01,
                     MaxLot = 100,
                     LotStep = 0.01,
@@ -66,10 +69,10 @@ namespace Program.Tests
                 {
                     TicksLeft = Start.AddMinutes(i).Ticks,
                     TicksRight = Start.AddMinutes(i + 1).Ticks - 1,
-                    Open = 100 + i,
-                    High = 102 + i,
-                    Low = 99 + i,
-                    Close = 101 + i,
+                    Open = (100 + i) / PriceDivisor,
+                    High = (102 + i) / PriceDivisor,
+                    Low = (99 + i) / PriceDivisor,
+                    Close = (101 + i) / PriceDivisor,
                     Volume = 4,
                 }).Where(b => b.TimeLeft >= requestParameters.FromTime && b.TimeLeft < requestParameters.ToTime).ToList();
         }
@@ -144,6 +147,57 @@ namespace Program.Tests
             Assert.All(records, r => Assert.Equal(item.UniqueId, r.Dom?.SymbolId ?? r.Last.SymbolId));
             Assert.Equal(new[] { 100.0, 102, 99, 101 }, records.Where(r => r.Last != null).Take(4).Select(r => r.Last.Price));
             Assert.Contains(reports, r => r.Contains("24 items created"));
+        }
+
+        [Fact]
+        public void MarketReplayCacheWalksEveryPriceInsideABarUpToItsHigh()
+        {
+            // A bar from 19.8 to 20.4 with a tick of 0.1: seven prices inside.
+            SourceVendor.PriceDivisor = 5;
+            var records = new List<QuotesHolder>();
+            try
+            {
+                var item = new SymboltemMarketReplay { Symbol = SourceSymbol() };
+                item.DomQuoteGenerationParameters.HistoryType = HistoryPlayerSourceType.LAST;
+                item.DomQuoteGenerationParameters.ModellingSchema = ModellingSchema.EveryPriceInsideBar;
+                var folder = Path.Combine(Path.GetTempPath(), "EmulatorTests", Guid.NewGuid().ToString("N"));
+                MarketReplayUtils.CacheHistorySingleFile(new[] { item }, folder, Start, Start.AddMinutes(1), CancellationToken.None, null);
+                using var stream = File.OpenRead(Path.Combine(folder, "quotes_cache.bin"));
+                QuotesHolder record;
+                while ((record = ProtoBuf.Serializer.DeserializeWithLengthPrefix<QuotesHolder>(stream, ProtoBuf.PrefixStyle.Base128)) != null)
+                    records.Add(record);
+            }
+            finally
+            {
+                SourceVendor.PriceDivisor = 1;
+            }
+
+            // The rising bar's trades: its open, every price from low to high, its close; as many order books.
+            Assert.Equal(new[] { 20, 19.8, 19.9, 20, 20.1, 20.2, 20.3, 20.4, 20.2 }, records.Where(r => r.Last != null).Select(r => Math.Round(r.Last.Price, 6)));
+            Assert.Equal(9, records.Count(r => r.Dom != null));
+        }
+
+        [Fact]
+        public void MarketReplayCacheEndsWhenTheHistoryCannotBeLoaded()
+        {
+            var item = new SymboltemMarketReplay { Symbol = SourceSymbol() };
+            var folder = Path.Combine(Path.GetTempPath(), "EmulatorTests", Guid.NewGuid().ToString("N"));
+            var reports = new List<string>();
+            using var timeout = new CancellationTokenSource(TimeSpan.FromSeconds(10));
+
+            SourceVendor.HistoryFails = true;
+            try
+            {
+                MarketReplayUtils.CacheHistorySingleFile(new[] { item }, folder, Start, Start.AddMinutes(3), timeout.Token, new SyncProgress(reports));
+            }
+            finally
+            {
+                SourceVendor.HistoryFails = false;
+            }
+
+            // The failed loads end their generators instead of leaving the cache waiting for quotes.
+            Assert.False(timeout.IsCancellationRequested);
+            Assert.Contains(reports, r => r.EndsWith(", 0 items created"));
         }
 
         private sealed class SyncProgress(List<string> reports) : IProgress<string>
