@@ -226,7 +226,7 @@ namespace SimulationEnvironmentControls.Models
                             Relation = new SettingItemRelationVisibility(new Dictionary<string, IEnumerable<object>>
                             {
                                 { SettingGroup + nameof(EnableGeneration), new object[] { items[2] } },
-                                { nameof(Period), new object[] { Period.TICK1 } },
+                                { SettingGroup + nameof(Period), new object[] { Period.TICK1 } },
                             }) { MultipleRelationCondition = MultipleRelationCondition.And }
                         }
                     );
@@ -244,7 +244,7 @@ namespace SimulationEnvironmentControls.Models
                             Relation = new SettingItemRelationVisibility(new Dictionary<string, IEnumerable<object>>
                             {
                                 { SettingGroup + nameof(EnableGeneration), new object[] { items[2] } },
-                                { nameof(Period), new object[] { Period.TICK1 } },
+                                { SettingGroup + nameof(Period), new object[] { Period.TICK1 } },
                                 { SettingGroup + nameof(AggregateTrades), new object[] { true } },
                             }) { MultipleRelationCondition = MultipleRelationCondition.And }
                         }
