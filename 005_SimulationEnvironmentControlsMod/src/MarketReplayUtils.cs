@@ -131,6 +131,13 @@ namespace SimulationEnvironmentControls.Models
                             }
                         }
 
+                        // A wait can end with no quote at all, when the last history of the
+                        // generators waited for gave none; the next pass sees them finished.
+                        if (quoteGenerator == null)
+                        {
+                            continue;
+                        }
+
                         if (token.IsCancellationRequested)
                         {
                             return;

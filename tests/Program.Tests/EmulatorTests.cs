@@ -64,8 +64,9 @@ namespace Program.Tests
                 },
             };
 
-            public override IList<IHistoryItem> LoadHistory(HistoryRequestParameters requestParameters) =>
-                Enumerable.Range(0, 3).Select(i => (IHistoryItem)new HistoryItemBar
+            public override IList<IHistoryItem> LoadHistory(HistoryRequestParameters requestParameters) => HistoryFails
+                ? throw new InvalidOperationException("history server unavailable")
+                : Enumerable.Range(0, 3).Select(i => (IHistoryItem)new HistoryItemBar
                 {
                     TicksLeft = Start.AddMinutes(i).Ticks,
                     TicksRight = Start.AddMinutes(i + 1).Ticks - 1,

@@ -37,7 +37,7 @@ namespace SimulationEnvironmentControls.Models.QuoteGenerators
 
         protected readonly CancellationTokenSource cts;
 
-        private bool allHistoryProcessed;
+        private volatile bool allHistoryProcessed;
 
         protected QuotesHolderCreatorBase domCreator;
 
@@ -183,19 +183,21 @@ namespace SimulationEnvironmentControls.Models.QuoteGenerators
                         }
                     }
 
+                    // Set before the final Signal, so a waiter woken then sees the history as
+                    // finished.
+                    this.allHistoryProcessed = true;
+
                     // Releases anyone still waiting, because no more quotes will follow after the
                     // last chunk.
                     this.Signal();
-
-                    // Set after the final Signal, so a waiter woken then may still see the history
-                    // as unfinished.
-                    this.allHistoryProcessed = true;
                 }
                 catch (Exception e)
                 {
-                    // Any failure, cancellation included, is logged and stops loading without
-                    // setting allHistoryProcessed.
+                    // Any failure, cancellation included, is logged and stops loading; waiters
+                    // are released and the history is marked as processed.
                     Core.Instance.Loggers.Log(e);
+                    this.allHistoryProcessed = true;
+                    this.Signal();
                 }
             }, token, TaskCreationOptions.LongRunning, TaskScheduler.Default);
         }
