@@ -127,13 +127,12 @@ internal sealed class QuotesHolderCreatorDomFromBarBidAskEveryPriceInside : Quot
                 }
             });
             // Once the shorter bar has used its own levels, its price stops being advanced, so it
-            // is not pushed past its range; the final step still adds one increment past the last
-            // visited level.
-            if (ii < barSpace1)
+            // is not pushed past its range; it stays on its last visited level.
+            if (ii < barSpace1 - 1)
             {
                 price1 += priceStep1;
             }
-            if (ii < barSpace2)
+            if (ii < barSpace2 - 1)
             {
                 price2 += priceStep2;
             }
