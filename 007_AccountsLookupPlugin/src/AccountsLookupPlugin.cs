@@ -269,7 +269,7 @@ public class AccountsLookupPlugin : Plugin
                 {
                     // A panel with no account to show stays hidden even when details are switched
                     // on.
-                    AccountDetailsPlugin.Window.Layout.Visible = value && m_CurrentAccount != null;
+                    AccountDetailsPlugin.Window.Layout.Visible = value && (m_CurrentAccount != null || LookUpTree?.SelectedNode?.Tag is Account);
                 }
                 UpdateAccountDetailsShowedStatus();
 
@@ -851,7 +851,7 @@ public class AccountsLookupPlugin : Plugin
 
     private Account GetAccountFromNode(TreeNode node)
     {
-        return node.Tag as Account;
+        return node?.Tag as Account;
     }
 
     private void OnLookUpTreeSelectionChanged(object sender, EventArgs e)
