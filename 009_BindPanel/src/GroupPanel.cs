@@ -241,7 +241,7 @@ namespace BindPanel
 				plugin2.HeaderVisible = (locked!=true || plugin2.FullScreenMode);
 				plugin2.BorderVisible = (locked!=true || plugin2.FullScreenMode);
 				(plugin2.Window.Browser as IHtmlBindable)?.UpdateHtml("panelTitleBar", 
-					locked && !plugin2.FullScreenMode ? HtmlAction.Exclude : HtmlAction.Include, "pointer-events: none;");
+					locked && !plugin2.FullScreenMode ? HtmlAction.Include : HtmlAction.Exclude, "pointer-events: none;");
 			}
 		}
 		private void UpdateTabItem(IPlugin p, bool locked) 
