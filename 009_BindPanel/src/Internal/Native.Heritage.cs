@@ -146,7 +146,10 @@ namespace BindPanel
 			else
 			{
 				if (topMostMenuItem != null)
+				{
+					topMostMenuItem.Visible = true;
 					topMostMenuItem.Checked = Window.TopMostNative;
+				}
 			}
 			base.ShowContextMenu(contextMenu);
 		}
