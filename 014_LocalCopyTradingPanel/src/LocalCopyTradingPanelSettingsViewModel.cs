@@ -180,8 +180,14 @@ namespace LocalCopyTradingPanel {
         private void Save(object _) {
             if (_settings is null) return;
             
-            // Each master row is stored under its master symbol's ComplexId.
-            _settings.SymbolsMap.SetSymbolsMap(Maps.ToDictionary(x => x.ParentSymbol.ComplexId, x => new LocalCopySymbolMap() {
+            // Each master row that has a master symbol is stored under that symbol's ComplexId;
+            // when rows share a master symbol, one row is kept, preferring an enabled one.
+            var savedMaps = Maps
+                .Where(x => x.ParentSymbol is not null)
+                .GroupBy(x => x.ParentSymbol.ComplexId)
+                .Select(g => g.FirstOrDefault(y => y.Enabled) ?? g.First())
+                .ToList();
+            _settings.SymbolsMap.SetSymbolsMap(savedMaps.ToDictionary(x => x.ParentSymbol.ComplexId, x => new LocalCopySymbolMap() {
                 Enabled = x.Enabled,
                 ParentSymbol = x.ParentSymbol,
                 ChildSymbol = x.ChildSymbol
@@ -192,7 +198,7 @@ namespace LocalCopyTradingPanel {
                 var dependency = _settings.Dependencies.FirstOrDefault(x => Equals(x, depMap.DependencyModel));
                 if (dependency is null) continue;
                 
-                dependency.SymbolsMapper.SetSymbolsMap(depMap.Maps.ToDictionary(x => x.ParentSymbolMap.ParentSymbol.ComplexId, x => new LocalCopySymbolMap() {
+                dependency.SymbolsMapper.SetSymbolsMap(depMap.Maps.Where(x => savedMaps.Contains(x.ParentSymbolMap)).ToDictionary(x => x.ParentSymbolMap.ParentSymbol.ComplexId, x => new LocalCopySymbolMap() {
                     Enabled = x.Enabled,
                     ParentSymbol = x.ParentSymbolMap.ParentSymbol,
                     ChildSymbol = x.Symbol

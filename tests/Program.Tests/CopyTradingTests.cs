@@ -428,6 +428,10 @@ namespace Program.Tests
                 Pick(table.Rows.ElementAt(1), Symbol("NQZ6").Id);
                 Assert.Equal((Symbol("ESZ6"), Symbol("NQZ6")), (map.ParentSymbol, map.ChildSymbol));
                 Assert.True(SpinWait.SpinUntil(() => !follower.Maps.Single().IsLoading, TimeSpan.FromSeconds(10)));
+                // two more maps: the second finds no lead symbol left to take and is left out when the maps are saved
+                screen.Browser.RaiseEvent("CopyExactSymbolButton", "click");
+                screen.Browser.RaiseEvent("CopyExactSymbolButton", "click");
+                Assert.Null(table.Columns.OfType<SymbolMapModel>().Last().ParentSymbol);
                 screen.Browser.RaiseEvent("ExtendFoundItemsButton", "click");
                 Assert.True(screen.IsClosed);
 
