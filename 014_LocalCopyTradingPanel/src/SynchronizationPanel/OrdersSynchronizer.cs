@@ -844,15 +844,18 @@ namespace LocalCopyTradingPanel.SynchronizationPanel
 
             // Returning when the sum equals the parent sum keeps the parent sizes when no scaling
             // was needed, even if it differs from currentTotal.
-            if (sum == currentTotal || sum == parentQuantities.Sum())
+            var targetTotal = Math.Min(currentTotal,
+                CoreMath.RoundToIncrement(parentQuantities.Sum() / parentTotal * currentTotal, symbol.LotStep));
+
+            if (sum == targetTotal || sum == parentQuantities.Sum())
                 return result;
 
             // GetMax returns a ref, so the adjustments below write into result itself.
             ref var max = ref result.GetMax();
 
-            if (sum > currentTotal)
+            if (sum > targetTotal)
             {
-                var excess = sum - currentTotal;
+                var excess = sum - targetTotal;
 
                 // Only the largest slice is shrunk; if that would drop it to MinLot or below, the
                 // split is rejected and callers skip the group.
@@ -870,7 +873,7 @@ namespace LocalCopyTradingPanel.SynchronizationPanel
             else
             {
                 // A shortfall is added entirely to the largest slice.
-                max += currentTotal - sum;
+                max += targetTotal - sum;
             }
 
             return result;
@@ -1122,6 +1125,9 @@ namespace LocalCopyTradingPanel.SynchronizationPanel
                 // The modify keeps the copy's own remaining size; only prices and extra parameters
                 // come from the parent.
                 modStr.Quantity = targetStr.RemainingQuantity;
+                modStr.Price = srcStr.Price;
+                modStr.TriggerPrice = srcStr.TriggerPrice;
+                modStr.TrailOffset = srcStr.TrailOffset;
                 Log($"Modify order {modStr}");
                 targetStr.Symbol.Connection.Limitation?.Wait(modStr.Type, modStr.CancellationToken);
                 var res = TradingPlatform.BusinessLayer.Core.Instance.ModifyOrder(modStr);
