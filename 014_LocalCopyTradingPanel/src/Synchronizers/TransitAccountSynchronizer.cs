@@ -4,6 +4,7 @@ using LocalCopyTradingPanel.BusinessLayer.Synchronization;
 using LocalCopyTradingPanel.Misc;
 using LocalCopyTradingPanel.Misc.Extensions;
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -97,7 +98,7 @@ namespace LocalCopyTradingPanel.Synchronizers
             // Keyed by RequestId. OnNewRequest fills it with the execution price before the
             // transit order changes, and HandleRequestResult reads it once the request has been
             // performed.
-            _executionPrices = new Dictionary<long, double>();
+            _executionPrices = new ConcurrentDictionary<long, double>();
             _postSynchronizationLock = new object();
             _synchronizers = new Dictionary<SynchronizationDependency, DependencySynchronizer>();
             _synchronizersLock = new object();
@@ -166,13 +167,13 @@ namespace LocalCopyTradingPanel.Synchronizers
         /// <returns><c>false</c>, если синхронизацию не удалось начать.</returns>
         bool Synchronize(bool force = false)
         {
+            // Only one full pass may run at a time, and it must not overlap buffered
+            // operations. A false return lets the caller reschedule.
+            if (_operationsBuffer.TryBeginSynchronization() is false)
+                return false;
+
             try
             {
-                // Only one full pass may run at a time, and it must not overlap buffered
-                // operations. A false return lets the caller reschedule.
-                if (_operationsBuffer.TryBeginSynchronization() is false)
-                    return false;
-
                 Logger.LogTrading(ParenorviFenion?.Name, LocalCopyTradingLanguage.LOG_SYNCHRONIZATION_ENABLED, LocalCopyTradingLanguage.ME);
 
                 // Dependencies are synchronized in parallel within ParallelismOptions. The
@@ -691,9 +692,12 @@ namespace LocalCopyTradingPanel.Synchronizers
 
             ctPosition.Symbol.Connection.Limitation?.Wait(params0.Type, params0.CancellationToken);
 
-            // The close result is not checked, so a rejected close still gets logged as
-            // synchronized.
-            Core.Instance.ClosePosition(params0);
+            // The close result is checked, so a rejected close is reported as an error rather
+            // than logged as synchronized.
+            TradingOperationResult syncOperationResult = Core.Instance.ClosePosition(params0);
+
+            if (syncOperationResult.Status != TradingOperationResultStatus.Success)
+                throw new InvalidOperationException(syncOperationResult.Message);
 
             Logger.LogTrading(dependency.Connection?.Name, SynchronizationDependency.FormatRequest(parameters), LocalCopyTradingLanguage.ME);
         }
@@ -792,6 +796,7 @@ namespace LocalCopyTradingPanel.Synchronizers
                 }
                 finally
                 {
+                    _executionPrices.Remove(e.RequestParameters.RequestId);
                     _operationsBuffer.Release(e.RequestParameters);
                 }
             });
