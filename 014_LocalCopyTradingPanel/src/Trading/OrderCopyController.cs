@@ -23,7 +23,7 @@ namespace LocalCopyTradingPanel.Trading
         private int _orderHistoryCleanerCount;
         private int _transactionCleanerCount;
         private Task _stateManageTask;
-        private readonly HashSet<long> _handledCancelAllRequests;
+        private readonly HashSet<(long RequestId, DependencyContext Dependency)> _handledCancelAllRequests;
         private readonly ActionBufferedProcessor _orderProcessor;
 
         public OrderCopyController(ParentTradingContext context) : base(context)
@@ -33,7 +33,7 @@ namespace LocalCopyTradingPanel.Trading
             this._transactionController = new TransactionController();
             this._dependencyStates = new Dictionary<DependencyContext, DependencyState>();
             this._dependencyStatesLock = new object();
-            this._handledCancelAllRequests = new HashSet<long>();
+            this._handledCancelAllRequests = new HashSet<(long RequestId, DependencyContext Dependency)>();
             this._orderProcessor = new ActionBufferedProcessor();
         }
 
@@ -232,12 +232,12 @@ namespace LocalCopyTradingPanel.Trading
                     }
                     if (dependency.QuantityMode == LocalCopyTradingQuantityMode.Multiplier && closePositionRequestParameters.Position != null)
                     {
-                        // When the close quantity equals the master position's remaining quantity,
-                        // the whole position is being closed, so the ratio is 1. Otherwise
+                        // When nothing of the master position remains, the whole position is
+                        // being closed, so the ratio is 1. Otherwise
                         // Position.Quantity is read as what remains after the close, so the closed
                         // share is close / (close + remaining). Example: closing 2 of an original
                         // 8 leaves 6, giving 2 / (2 + 6) = 0.25 of the follower position.
-                        double closeRatio = Math.Abs(closePositionRequestParameters.CloseQuantity - closePositionRequestParameters.Position.Quantity) < double.Epsilon ? 1.0 : closePositionRequestParameters.CloseQuantity / (closePositionRequestParameters.CloseQuantity + closePositionRequestParameters.Position.Quantity);
+                        double closeRatio = Math.Abs(closePositionRequestParameters.Position.Quantity) < double.Epsilon ? 1.0 : closePositionRequestParameters.CloseQuantity / (closePositionRequestParameters.CloseQuantity + closePositionRequestParameters.Position.Quantity);
                         // The ratio is applied to the follower's own position, not to the master
                         // quantity, so partial closes stay proportional even when the two
                         // positions differ in size. The result is rounded to the symbol's lot
@@ -255,7 +255,11 @@ namespace LocalCopyTradingPanel.Trading
                     // copies do not exceed broker limits.
                     position.Symbol.Connection.Limitation?.Wait(closeRequest.Type, closeRequest.CancellationToken);
                     this.Logger.DebugLog(dependency.ToString(), $"{bd.쒇쒵()}{closeRequest}{bd.쒨()}{orderHistory}{bd.쓱()}", bd.쓴쒘());
-                    Core.Instance.TryClosePositionSynchronously(closeRequest, TimeSpan.FromSeconds(5.0));
+                    TradingOperationResult closeResult = Core.Instance.TryClosePositionSynchronously(closeRequest, TimeSpan.FromSeconds(5.0));
+                    if (closeResult.Status != TradingOperationResultStatus.Success)
+                    {
+                        throw new InvalidOperationException(closeResult.Message);
+                    }
                     return;
                 }
             }
@@ -373,9 +377,14 @@ namespace LocalCopyTradingPanel.Trading
             {
                 this.Logger.DebugLog(dependency.ToString(), $"{bd.쒇쓯()}{requestParameters}{bd.쒨()}{orderHistory.Id}{bd.쓱()}", bd.쒇쓖());
                 // One cancel-all request on the master produces one cancelled history per order.
-                // The request id is recorded so the follower-wide cancel runs only once for that
-                // request.
-                if (this._handledCancelAllRequests.Contains(requestParameters.RequestId))
+                // The request id is recorded per follower so each follower-wide cancel runs only
+                // once for that request.
+                bool isHandled;
+                lock (this._handledCancelAllRequests)
+                {
+                    isHandled = this._handledCancelAllRequests.Contains((requestParameters.RequestId, dependency));
+                }
+                if (isHandled)
                 {
                     this.Logger.DebugLog(dependency.ToString(), $"{bd.쒇쒉()}{requestParameters}{bd.쒨()}{orderHistory.Id}{bd.쓱()}", bd.쒇쓖());
                     return;
@@ -385,7 +394,10 @@ namespace LocalCopyTradingPanel.Trading
                 // cancel is sent.
                 if (TryCancelKnownOrders())
                 {
-                    this._handledCancelAllRequests.Add(requestParameters.RequestId);
+                    lock (this._handledCancelAllRequests)
+                    {
+                        this._handledCancelAllRequests.Add((requestParameters.RequestId, dependency));
+                    }
                     return;
                 }
             }
