@@ -93,13 +93,13 @@ public class LocalCopyTradingDependencyView : BindableView
         Bind(_dropDownQuantityMode, Properties.SelectedItem, Keys.SelectedQuantityMode)
             .WithConvertor(new EnumToComboItemConverter())
             .ApplyValue();
-        // Visible is bound to the inverse of Multiplier mode, so the numeric control shows only
-        // for Percentage and hides for Multiplier, whatever its name suggests.
+        // Visible is bound to Multiplier mode, so the numeric control shows only for Multiplier
+        // and hides for Percentage.
         Bind(_numericMultiplier, Properties.Visible, Keys.SelectedQuantityMode)
             .WithConvertor(
                 new DataBinding.Converters.ValueConverter<LocalCopyTradingQuantityMode>(e =>
                 {
-                    return e is not LocalCopyTradingQuantityMode.Multiplier;
+                    return e is LocalCopyTradingQuantityMode.Multiplier;
                 }))
             .ApplyValue();
         // The controller holds the multiplier as double while the numeric control works in
