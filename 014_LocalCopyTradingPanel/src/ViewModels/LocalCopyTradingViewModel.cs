@@ -321,6 +321,8 @@ namespace LocalCopyTradingPanel.ViewModels
             // The repository outlives the panel, so the handler must be detached here. Otherwise
             // the disposed view model would still receive repository changes.
             localInstancesRepo.CollectionChanged -= OnBotsRepositoryChanged;
+
+            _selectedBot?.Unsubscribe(UiUutUpdated);
         }
 
         /// <summary>
