@@ -133,7 +133,7 @@ public class LocalCopySymbolsMappingView : BindableView, ILocalizable
         Bind(PercentSpecifiedLabelViewController, BindProperties.IsVisible, SymbolMapViewModelBindProperties.SymbolMapperMismatch).WithConvertor(new ValueConverter<string>(x => !string.IsNullOrEmpty(x))).ApplyValue();
         Bind(PercentSpecifiedLabelViewController, LabelProperties.Text, SymbolMapViewModelBindProperties.SymbolMapperMismatch).ApplyValue();
 
-        Bind(CopyExactSymbolLabelViewController, ButtonProperties.Text, SymbolMapViewModelBindProperties.SymbolMapperMismatch).WithConvertor(new ValueConverter<string>(x => string.IsNullOrEmpty(x))).ApplyValue();
+        Bind(CopyExactSymbolLabelViewController, BindProperties.IsVisible, SymbolMapViewModelBindProperties.SymbolMapperMismatch).WithConvertor(new ValueConverter<string>(x => string.IsNullOrEmpty(x))).ApplyValue();
         Bind(CopyExactSymbolLabelViewController, ButtonProperties.IsEnabled, SymbolMapViewModelBindProperties.CanCopyExactSymbol).ApplyValue();
 
         Bind(ResetSymbolMappingButtonViewController, ButtonProperties.IsEnabled, SymbolMapViewModelBindProperties.HasCustomizations).ApplyValue();
