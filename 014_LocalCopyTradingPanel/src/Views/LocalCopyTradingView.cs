@@ -68,10 +68,9 @@ public class LocalCopyTradingView : BindableView, ILocalizable, IThemeChanged
         set
         {
             ObservableCollection<XabstractCopyTradingModel>? oldBots = _bots;
-            // The incoming value is copied into a new collection, so the handler is attached to
-            // this view's copy, never the caller's instance; a null value throws here rather than
-            // clearing the table.
-            if (!SetValue(ref _bots, new ObservableCollection<XabstractCopyTradingModel>(value!), (IEqualityComparer<ObservableCollection<XabstractCopyTradingModel>?>?)null, "items"))
+            // The incoming collection is kept as is, so the handler is attached to the caller's
+            // instance and later edits to it reach the table.
+            if (!SetValue(ref _bots, value, (IEqualityComparer<ObservableCollection<XabstractCopyTradingModel>?>?)null, "items"))
             {
                 return;
             }
@@ -410,8 +409,8 @@ public class LocalCopyTradingView : BindableView, ILocalizable, IThemeChanged
         }
         _botsTable.SuspendDrawing = true;
         _botsTable.ClearAll();
-        // Bots was just assigned by the setter, which never leaves it null.
-        foreach (XabstractCopyTradingModel bot in Bots)
+        // Bots was just assigned by the setter; a null value throws here.
+        foreach (XabstractCopyTradingModel bot in Bots!)
         {
             AddBotItem(bot);
         }
