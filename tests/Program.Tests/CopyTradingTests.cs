@@ -502,6 +502,9 @@ namespace Program.Tests
                 settings.Name = "copy 2";
                 Assert.Equal(Text(a.bd.쓢쓍()), settings.Warning);   // then the lead's connection
                 Assert.False(settings.IsSaveAllowed);
+                // a follower added before the lead's connection is picked has no connection or account yet
+                ((ICommand)Binding.Find(settings, "addCommand").GetValue(settings)).Execute(null);
+                Assert.Null(Assert.Single(settings.Dependencies).Account);
             }
             finally
             {

@@ -351,9 +351,9 @@ namespace 쓠
 			dependency.IsActive = true;
 			dependency.ConnectionId = ((connection != null) ? connection.Id : null);
 			// Picks the first account by name that is neither the source account nor used by
-			// another follower. With no matching connection the source is null, so Except receives
-			// null.
-			dependency.Account = ((connection == null) ? null : ((connection.BusinessObjects != null) ? connection.BusinessObjects.Accounts : null)).Except(this.Dependencies.Select((쓠쒓 e) => e.Account).Concat(new Account[]
+			// another follower. With no matching connection the source is empty, so no account is
+			// picked.
+			dependency.Account = (((connection == null) ? null : ((connection.BusinessObjects != null) ? connection.BusinessObjects.Accounts : null)) ?? Enumerable.Empty<Account>()).Except(this.Dependencies.Select((쓠쒓 e) => e.Account).Concat(new Account[]
 			{
 				this.SelectedAccount
 			})).OrderBy((Account e) => e.Name).FirstOrDefault<Account>();
@@ -615,7 +615,11 @@ namespace 쓠
 
 		private bool IsSameVendorAndGroup(Connection connection)
 		{
-			// Assumes SelectedConnection is set; with no source connection this throws.
+			// With no source connection no connection matches.
+			if (this.SelectedConnection == null)
+			{
+				return false;
+			}
 			return connection.VendorName == this.SelectedConnection.VendorName && connection.Info.Group == this.SelectedConnection.Group;
 		}
 
