@@ -366,7 +366,7 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 		}
 		// The logger moves to the new folder first; a failed copy or delete is logged and the new
 		// path is still kept.
-		Logger.ChangeFolderPath(text);
+		Logger.ChangeFolderPath(System.IO.Path.Combine(text, a.bd.쓙()));
 		try
 		{
 			TradingPlatform.BusinessLayer.FilesHelper.CopyFolder(_logsFolderPath, text);
