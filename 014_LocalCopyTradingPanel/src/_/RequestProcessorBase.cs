@@ -84,11 +84,12 @@ abstract partial class RequestProcessorBase
         }
     }
     /// <summary>
-    /// Dispose stops the action processor but leaves the timer as it is.
+    /// Dispose stops the action processor and disposes the timer.
     /// </summary>
     public virtual void Dispose()
     {
         this.actionProcessor.Stop();
+        this.timer.Dispose();
     }
     protected virtual void OnTimer(object e)
     {
