@@ -105,6 +105,9 @@ namespace Program.Tests
                 var group = table.RowsArray.OfType<TableGroupRow>().Single(g => g.GroupValue == "XBT");
                 double all = Core.Instance.Accounts.OfType<CryptoAccount>().SelectMany(a => a.Balances).Sum(b => b.TotalInUSD);
                 Assert.Equal((300 / all).ToString("P2"), group.Cells[9].FormattedValue);
+                // The order history menu offers the selected balance's symbols here too, where no account is chosen.
+                table.SelectRow(table.RowsArray.Single(r => r is not TableGroupRow && (r.item.DataObject as CryptoAssetBalances)?.Connection == connection && (string)r.Cells[0].Value == "XBT"));
+                Assert.Equal(new[] { "XBT/XUS" }, table.ContextMenuItems.Single(i => i.Text == "OpenOrdersHistory").Items.Select(i => i.Text));
             }
             finally
             {

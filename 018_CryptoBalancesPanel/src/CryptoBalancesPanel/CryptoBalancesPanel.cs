@@ -714,7 +714,7 @@ namespace CryptoBalancesPanel
             {
                 // Create a list of symbols filtered by the current account and the asset of the selected balance
                 var symbols = Core.Instance.Symbols
-                    .Where(j => j.ConnectionId == this.CurrentAccount?.ConnectionId
+                    .Where(j => j.ConnectionId == balance.Connection?.Id
                                 && ((j.QuotingCurrency != null && balance.Asset == j.QuotingCurrency)
                                 || (j.Product != null && balance.Asset == j.Product)))
                     .ToList();
