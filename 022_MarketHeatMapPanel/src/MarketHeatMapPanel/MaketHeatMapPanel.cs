@@ -462,6 +462,10 @@ namespace MarketHeatMapPanel
 				symbolListContextMenuManager.OnAppendToWatchlistClick -= OnSymbolAppendToWatchlistClick;
 			}
 
+			// The source is cancelled, not disposed: loads still queued read its token when they run.
+			cancelUpdate?.Cancel();
+			actionProcessor?.Stop();
+
 			base.Dispose();
         }
 
