@@ -169,7 +169,7 @@ namespace 쓠
                     CurrentDayIndex = 0;
                     HistoricalData = historicalData;
                 }
-                else if (historicalData.Count > 1 && IsSameDay(date, historicalData[1, SeekOriginHistory.End]))
+                else if (historicalData.Count > 2 && IsSameDay(date, historicalData[1, SeekOriginHistory.End]))
                 {
                     CurrentDayIndex = 1;
                     HistoricalData = historicalData;
