@@ -279,9 +279,9 @@ public sealed class TradingSimulatorVendor : TradeServerEmulatorVendorExternalQu
 	
 	public override TradingOperationResult PlaceOrder(PlaceOrderRequestParameters orderRequest)
 	{
-		// Refused only on a non-crypto account whose currency compares below the symbol's quoting
-		// currency (CompareTo returns exactly 1); crypto accounts are never refused here.
-		if (orderRequest.Account is not CryptoAccount && orderRequest.Symbol.QuotingCurrency.CompareTo(orderRequest.Account.AccountCurrency) == 1)
+		// Refused only on a non-crypto account whose currency differs from the symbol's quoting
+		// currency; crypto accounts are never refused here.
+		if (orderRequest.Account is not CryptoAccount && orderRequest.Symbol.QuotingCurrency.CompareTo(orderRequest.Account.AccountCurrency) != 0)
 		{
 			var refuseResult = TradingOperationResult.CreateError(orderRequest.RequestId, TextResources.NoCryptoAccountMessage());
 			// The refusal is also pushed as a deal ticket, so it shows up to the user as well as
