@@ -68,6 +68,11 @@ namespace ForwardCurvePanel.AdditionalScreens
 		{
 			// Writes into the same CurveSettings object the caller passed, so the caller sees the
 			// changes even without a callback.
+			if (this.settings == null)
+			{
+				base.Window.Close(PluginClosingContext.FormCloseButton);
+				return;
+			}
 			this.settings.SpotSymbol = this.spotSymbolLookup.SelectedSymbol;
 			this.settings.ShowFairPrice = this.showFairPriceCheckBox.Checked;
 			Action<CurveSettings> action = this.applyCallback;
