@@ -120,7 +120,7 @@ namespace ForwardCurvePanel
                                     if (ForwardCurveSettings.HistoryDate1Enabled)
                                     {
                                         double index = history.GetIndexByTime(ForwardCurveSettings.HistoryDate1.Ticks, SeekOriginHistory.Begin);
-                                        if (index >= 0 && index < history.Count)
+                                        if (index >= 0 && Math.Round(index) < history.Count)
                                         {
                                             // GetIndexByTime returns a fractional position, which
                                             // is rounded to the nearest daily bar. Indexes outside
@@ -131,7 +131,7 @@ namespace ForwardCurvePanel
                                     if (ForwardCurveSettings.HistoryDate2Enabled)
                                     {
                                         double index = history.GetIndexByTime(ForwardCurveSettings.HistoryDate2.Ticks, SeekOriginHistory.Begin);
-                                        if (index >= 0 && index < history.Count)
+                                        if (index >= 0 && Math.Round(index) < history.Count)
                                         {
                                             expDate.HistoryValue2 = history[(int)Math.Round(index), SeekOriginHistory.Begin][PriceType.Close];
                                         }
@@ -139,7 +139,7 @@ namespace ForwardCurvePanel
                                     if (ForwardCurveSettings.HistoryDate3Enabled)
                                     {
                                         double index = history.GetIndexByTime(ForwardCurveSettings.HistoryDate3.Ticks, SeekOriginHistory.Begin);
-                                        if (index >= 0 && index < history.Count)
+                                        if (index >= 0 && Math.Round(index) < history.Count)
                                         {
                                             expDate.HistoryValue3 = history[(int)Math.Round(index), SeekOriginHistory.Begin][PriceType.Close];
                                         }
@@ -164,7 +164,7 @@ namespace ForwardCurvePanel
                                             if (ForwardCurveSettings.HistoryDate1Enabled)
                                             {
                                                 double index = spotHistory.GetIndexByTime(ForwardCurveSettings.HistoryDate1.Ticks, SeekOriginHistory.Begin);
-                                                if (index >= 0 && index < spotHistory.Count)
+                                                if (index >= 0 && Math.Round(index) < spotHistory.Count)
                                                 {
                                                     expDate.HistoryLastValue1 = spotHistory[(int)Math.Round(index), SeekOriginHistory.Begin][PriceType.Close];
                                                 }
@@ -172,7 +172,7 @@ namespace ForwardCurvePanel
                                             if (ForwardCurveSettings.HistoryDate2Enabled)
                                             {
                                                 double index = spotHistory.GetIndexByTime(ForwardCurveSettings.HistoryDate2.Ticks, SeekOriginHistory.Begin);
-                                                if (index >= 0 && index < spotHistory.Count)
+                                                if (index >= 0 && Math.Round(index) < spotHistory.Count)
                                                 {
                                                     expDate.HistoryLastValue2 = spotHistory[(int)Math.Round(index), SeekOriginHistory.Begin][PriceType.Close];
                                                 }
@@ -180,7 +180,7 @@ namespace ForwardCurvePanel
                                             if (ForwardCurveSettings.HistoryDate3Enabled)
                                             {
                                                 double index = spotHistory.GetIndexByTime(ForwardCurveSettings.HistoryDate3.Ticks, SeekOriginHistory.Begin);
-                                                if (index >= 0 && index < spotHistory.Count)
+                                                if (index >= 0 && Math.Round(index) < spotHistory.Count)
                                                 {
                                                     expDate.HistoryLastValue3 = spotHistory[(int)Math.Round(index), SeekOriginHistory.Begin][PriceType.Close];
                                                 }
