@@ -5,6 +5,7 @@ using System.Threading;
 using ForwardCurvePanel.Presentation;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Integration;
+using TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.ForwardCurve;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
@@ -68,6 +69,13 @@ namespace Program.Tests
                 var chart = window.RenderingControls.Select(c => c.Renderer).OfType<ForwardCurveChart>().Single();
                 for (int i = 1; i <= 3; i++)
                     vendor.Push(new Last("CL" + i, 70 + i / 2.0, 1, DateTime.UtcNow));
+
+                // A right click on a data column while no root is open: the menu shows, its custom point item off.
+                var control = window.RenderingControls.Single(c => c.Renderer == table);
+                table.lastMoveTestInfo = new TableHitTestInfo { ColumnIndex = 3 };
+                control.RaiseMouseDown(new NativeMouseEventArgs(NativeMouseButtons.Right, 1, 100, 40, 0));
+                control.RaiseMouseUp(new NativeMouseEventArgs(NativeMouseButtons.Right, 1, 100, 40, 0));
+                Assert.False(window.ContextMenu.Items.Single(i => i.Text == global::ForwardCurvePanel.LocKeys.Indicator_mnuContactSettings).Enabled);
 
                 // "+" on the tabs: the platform's symbol lookup (by the panel's name for it) picks the root CL.
                 ApplicationCommandOpenPlugin lookup = null;

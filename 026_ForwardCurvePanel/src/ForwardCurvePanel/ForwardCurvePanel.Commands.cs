@@ -109,7 +109,7 @@ namespace ForwardCurvePanel
         #region table plugin context menu
         protected override void ShowContextMenu(NativeContextMenu contextMenu)
         {
-            var item = GetSelectedExpDateItem();
+            var item = SelectedRootItem != null ? GetSelectedExpDateItem() : null;
 
             mnuAddColumn.Enabled = SelectedRootItem != null && item != null;
             mnuDeleteColumn.Enabled = SelectedRootItem != null && item != null && item.ItemType == ForwardCurveExpDateItemType.Custom;
