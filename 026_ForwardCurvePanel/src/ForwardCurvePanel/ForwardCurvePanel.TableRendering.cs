@@ -200,10 +200,10 @@ namespace ForwardCurvePanel
                 else
                 {
                     var root = rootParent.ExpDates[expDateIndex + deltaExpDateIndex];
-                    // In term-structure spread mode, this uses the later contract's plain
-                    // BasisPercent while y holds BasisPercentPA. Keep the fields as they are.
-                    y = (curveType ? root.Price : root.BasisPercent) - y;
-                    yFairPrice = (curveType ? root.FairPrice : root.BasisPercent) - yFairPrice;
+                    // In term-structure spread mode, this uses the later contract's annualised
+                    // basis values, matching the units already held in y and yFairPrice.
+                    y = (curveType ? root.Price : root.BasisPercentPA) - y;
+                    yFairPrice = (curveType ? root.FairPrice : root.BasisPercentPAFair) - yFairPrice;
                 }
             }
             return (valid, y, yFairPrice, y3, y4, y5);
