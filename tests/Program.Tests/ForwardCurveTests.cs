@@ -115,6 +115,12 @@ namespace Program.Tests
                 Assert.True(chart.ModifyValue(chart.PricesSeries.Single(), custom, 71.3));
                 panel.OnAsyncTimer();
                 Assert.Contains(symbols[0].FormatPrice(71.3), new[] { 3, 4, 5, 6 }.Select(c => Cell(table, 6, c)));
+
+                // The view type "chart" picked on the toolbar (its second box): the table goes, the chart stays.
+                var viewType = window.RenderingControls.Select(c => c.Renderer).OfType<ToolBarRenderer>().SelectMany(t => t.Items).OfType<ToolbarRendererComboBoxItem>().ElementAt(1);
+                viewType.SelectedItem = viewType.Items[1];
+                Assert.False(table.Layout.Visible);
+                Assert.True(chart.Layout.Visible);
             }
             finally
             {

@@ -300,10 +300,9 @@ namespace ForwardCurvePanel
                 }
                 else
                 {
-                    // The in-place path indexes data[j] by the expiry's position within the root.
-                    // This matches the full build only while every expiry produced a point there,
-                    // meaning all were valid. Structural changes must therefore go through a full
-                    // rebuild via NeedUpdate_ChartData.
+                    // The in-place path finds each expiry's point by its Tag; an expiry without a
+                    // point from the full build requests one. Structural changes must therefore go
+                    // through a full rebuild via NeedUpdate_ChartData.
                     for (int i = 0; i < settings_roots.Roots.Count; i++)
                     {
                         var root = settings_roots.Roots[i];
@@ -323,20 +322,34 @@ namespace ForwardCurvePanel
                                         // A point the user is dragging keeps its in-progress y, so
                                         // a live tick does not snap it back. Fair price and
                                         // history still update.
-                                        if (!((TerceraXYSeriesModifyableData)ChartXYSeriesPrices[i].data[j]).IsModifyingNow)
+                                        int k = -1;
+                                        for (int p = 0; p < ChartXYSeriesPrices[i].data.Count; p++)
                                         {
-                                            ChartXYSeriesPrices[i].data[j].y = y1;
-                                            ChartXYSeriesPrices[i].data[j].yStr = expDate.Symbol.FormatPrice(y1);
+                                            if (ChartXYSeriesPrices[i].data[p] is TerceraXYSeriesModifyableData point && point.Tag == (object)expDate)
+                                            {
+                                                k = p;
+                                                break;
+                                            }
                                         }
-                                        ChartXYSeriesFairPrice[i].data[j].y = y2;
-                                        ChartXYSeriesFairPrice[i].data[j].yStr = expDate.Symbol.FormatPrice(y2);
+                                        if (k < 0)
+                                        {
+                                            NeedUpdate_ChartData = true;
+                                            continue;
+                                        }
+                                        if (!((TerceraXYSeriesModifyableData)ChartXYSeriesPrices[i].data[k]).IsModifyingNow)
+                                        {
+                                            ChartXYSeriesPrices[i].data[k].y = y1;
+                                            ChartXYSeriesPrices[i].data[k].yStr = expDate.Symbol.FormatPrice(y1);
+                                        }
+                                        ChartXYSeriesFairPrice[i].data[k].y = y2;
+                                        ChartXYSeriesFairPrice[i].data[k].yStr = expDate.Symbol.FormatPrice(y2);
 
-                                        ChartXYSeriesIndicators[i][0].data[j].y = y3;
-                                        ChartXYSeriesIndicators[i][0].data[j].yStr = expDate.Symbol.FormatPrice(y3);
-                                        ChartXYSeriesIndicators[i][1].data[j].y = y4;
-                                        ChartXYSeriesIndicators[i][1].data[j].yStr = expDate.Symbol.FormatPrice(y4);
-                                        ChartXYSeriesIndicators[i][2].data[j].y = y5;
-                                        ChartXYSeriesIndicators[i][2].data[j].yStr = expDate.Symbol.FormatPrice(y5);
+                                        ChartXYSeriesIndicators[i][0].data[k].y = y3;
+                                        ChartXYSeriesIndicators[i][0].data[k].yStr = expDate.Symbol.FormatPrice(y3);
+                                        ChartXYSeriesIndicators[i][1].data[k].y = y4;
+                                        ChartXYSeriesIndicators[i][1].data[k].yStr = expDate.Symbol.FormatPrice(y4);
+                                        ChartXYSeriesIndicators[i][2].data[k].y = y5;
+                                        ChartXYSeriesIndicators[i][2].data[k].yStr = expDate.Symbol.FormatPrice(y5);
                                     }
                                 }
                             }
@@ -624,6 +637,7 @@ namespace ForwardCurvePanel
         {
             // Unlike the other menus, this does not flag a chart rebuild.
             PanelViewType = (ForwardCurvePanelViewType)(int)mnuPanelViewType.SelectedItem.Value;
+            UpdateLayout();
         }
         private void MnuInputData_ItemSelected()
         {
