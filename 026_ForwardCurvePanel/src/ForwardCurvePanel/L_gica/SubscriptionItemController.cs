@@ -153,10 +153,13 @@ namespace ForwardCurvePanel.BusinessObjects
 
         /// <summary>
         /// Price implied by an annual rate given in percent; decimal arithmetic keeps the product
-        /// free of binary rounding noise. Returns 0, not NaN, when there is no spot.
+        /// free of binary rounding noise. Returns 0, not NaN, when there is no spot, and NaN when t or
+        /// the spot's last price is NaN, which decimal cannot hold.
         /// </summary>
         public double GetHipoPrice(double Tasa)
         {
+            if (SpotSymbol != null && (double.IsNaN(t * Tasa) || double.IsNaN(SpotSymbol.Last)))
+                return double.NaN;
             if (SpotSymbol != null)
                 return (double)(((decimal)(t * Tasa) / 100m + 1m) * (decimal)SpotSymbol.Last);
             else
