@@ -219,9 +219,15 @@ private void OnExportClick(object k, EventArgs l)
     if (!string.IsNullOrEmpty(filePath))
     {
         var fileExtension = System.IO.Path.GetExtension(filePath);
-        // First throws if no exporter's Extension equals the chosen file's extension, including
-        // the case where it has none.
-        var exporterName = exporters.First((k) => k.Extension == fileExtension).Name;
+        // Extensions are matched without regard to letter case; when no exporter matches,
+        // including when the file has no extension, nothing is exported.
+        var matchedExporter = exporters.FirstOrDefault((k) => string.Equals(k.Extension, fileExtension, StringComparison.OrdinalIgnoreCase));
+        if (matchedExporter == null)
+        {
+            base.Window.Close(PluginClosingContext.Host);
+            return;
+        }
+        var exporterName = matchedExporter.Name;
 
         Application.Instance.SendCommand(new ApplicationCommandExport()
         {
