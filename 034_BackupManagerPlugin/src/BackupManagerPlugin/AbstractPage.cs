@@ -121,12 +121,13 @@ namespace BackupManagerPlugin
 		public abstract void Localize();
 	
 		/// <summary>
-		/// Calls Dispose on BackButton, which is null after UnloadPage, so this expects the page to
-		/// be loaded when it is disposed.
+		/// Calls Dispose on BackButton, which is null after UnloadPage, so it is skipped when the
+		/// page is already unloaded.
 		/// </summary>
 		public virtual void Dispose()
 		{
-			this.BackButton.Dispose();
+			if (this.BackButton != null)
+				this.BackButton.Dispose();
 		}
 		/// <summary>
 		/// Invoke the event OnPrevoiusPageRequested to request the previous page
