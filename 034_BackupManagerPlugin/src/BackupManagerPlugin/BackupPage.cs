@@ -137,12 +137,18 @@ namespace BackupManagerPlugin
 		/// </summary>
 		private void Unhook()
 		{
-			// Expects LoadPage to have run, since the controllers are created only there.
-			this.finishButton.Click -= finishButton_Click;
-			this.finishButton.Dispose();
-			this.finishButton = null;
-			this.DescriptionLabel.Dispose();
-			this.DescriptionLabel = null;
+			// The controllers are created only in LoadPage, so they may not exist here.
+			if (this.finishButton != null)
+			{
+				this.finishButton.Click -= finishButton_Click;
+				this.finishButton.Dispose();
+				this.finishButton = null;
+			}
+			if (this.DescriptionLabel != null)
+			{
+				this.DescriptionLabel.Dispose();
+				this.DescriptionLabel = null;
+			}
 		}
 		/// <summary>
 		/// Request the next page after the backup dialog disappear
