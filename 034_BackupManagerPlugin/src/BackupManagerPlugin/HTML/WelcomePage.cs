@@ -88,8 +88,8 @@ namespace BackupManagerPlugin.HTML
 			ReleaseControllers();
 		}
 		/// <summary>
-		/// ReleaseControllers dereferences the buttons without null checks, so it expects them to
-		/// exist, as after LoadPage.
+		/// ReleaseControllers skips buttons that are null, so it can run whether or not the page
+		/// is loaded.
 		/// </summary>
 		public override void Dispose()
 		{
@@ -114,19 +114,28 @@ namespace BackupManagerPlugin.HTML
 		/// </summary>
 		private void ReleaseControllers()
 		{
-			backupButton.MouseEnter -= OnBackupMouseEnter;
-			backupButton.MouseLeave -= OnBackupMouseLeave;
-			backupButton.Click -= OnBackupClick;
-			backupButton.Dispose();
-			backupButton = null;
+			if (backupButton is not null)
+			{
+				backupButton.MouseEnter -= OnBackupMouseEnter;
+				backupButton.MouseLeave -= OnBackupMouseLeave;
+				backupButton.Click -= OnBackupClick;
+				backupButton.Dispose();
+				backupButton = null;
+			}
 
-			recoverButton.Click -= OnRecoverClick;
-			recoverButton.Dispose();
-			recoverButton = null;
+			if (recoverButton is not null)
+			{
+				recoverButton.Click -= OnRecoverClick;
+				recoverButton.Dispose();
+				recoverButton = null;
+			}
 
-			rollbackButton.Click -= OnRollbackClick;
-			rollbackButton.Dispose();
-			rollbackButton = null;
+			if (rollbackButton is not null)
+			{
+				rollbackButton.Click -= OnRollbackClick;
+				rollbackButton.Dispose();
+				rollbackButton = null;
+			}
 		}
 
 		public override void Localize()
