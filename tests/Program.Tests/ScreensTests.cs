@@ -352,6 +352,26 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void BackupManagerShowsTheStoredHistoricalSymbolsChoiceEachTimeItsSettingsOpen()
+        {
+            Application.Instance.Settings.SetSettingValue(SettingKeys.BackupSettings_BackupHistoricalSymbols, true);
+            try
+            {
+                var window = Open<BackupManager>();
+                for (int visit = 0; visit < 2; visit++)
+                {
+                    Click(window, S<BackupManager>("쒽") + S<BackupManager>("쓨"));
+                    Assert.True(window.Browser.ViewControllers.OfType<CheckBoxViewController>().Single().Checked);
+                    Click(window, "back");
+                }
+            }
+            finally
+            {
+                Application.Instance.Settings.SetSettingValue(SettingKeys.BackupSettings_BackupHistoricalSymbols, false);
+            }
+        }
+
+        [Fact]
         public void BackupManagerRecoverAsksThePlatformToRestoreTheChosenBackup()
         {
             string asked = null;

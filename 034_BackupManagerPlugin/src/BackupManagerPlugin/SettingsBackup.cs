@@ -81,6 +81,7 @@ namespace BackupManagerPlugin
 			// The initial value comes from the application setting, which is cast to bool and
 			// expected to hold a boolean.
 			this.IsBackupHistoricalSymbolsCache = (bool)Application.Instance.Settings.GetSettingValue(SettingKeys.BackupSettings_BackupHistoricalSymbols);
+			this.backupHistoricalSymbolsCheckBoxViewController.Checked = this._isBackupHistoricalSymbolsCache;
 			this.selectFolderButton = new ButtonViewController(bindedObject, Template + Constants.SELECT_FOLDER);
 			this.selectFolderButton.Initialize();
 			this.selectFolderButton.Populate();
@@ -142,6 +143,8 @@ namespace BackupManagerPlugin
 		/// </summary>
 		private void Unhook()
 		{
+			if (this.nextButton == null)
+				return;
 			this.nextButton.Click -= NextButton_Click;
 			this.nextButton.Dispose();
 			this.nextButton = null;
