@@ -204,6 +204,36 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void TemplateRenamedToTheNameOfAnotherKeepsItsOwn()
+        {
+            var (connection, _, window) = OpenOnBroker("OrderEntryPanelRename");
+            ApplicationCommandOpenPlugin dialog = null;
+            System.Action<ApplicationCommand> sent = c => dialog = c as ApplicationCommandOpenPlugin ?? dialog;
+            Application.Instance.CommandSent += sent;
+            NativeMenuItem[] Menu() { window.Browser.RaiseEvent("DIALOG_TRIGGERS_SETTINGS", "CONTEXT_MENU"); return window.ContextMenu.Items.ToArray(); }
+            // The first template is named in a plain dialog, the others in the templates dialog.
+            void Name(string name) => (dialog.Parameters.GetParam("RENAME_COMMAND_ID") as System.Action<string> ?? (n => ((System.Action<IRenamable>)dialog.Parameters.GetParam("RENAME_COMMAND_ID"))(new Renamable { Name = n })))(name);
+            try
+            {
+                foreach (var name in new[] { "Kept", "Renamed" })
+                {
+                    Menu().Single(i => i.Text == "SaveTemplate").Click();
+                    Name(name);
+                }
+                Menu().Single(i => i.Text == "Renamed").Items.Single(i => i.Text == "Rename").Click();
+                Name("Kept");
+                Assert.Contains(Menu(), i => i.Text == "Renamed");
+            }
+            finally
+            {
+                foreach (var item in Menu().Where(i => i.Text is "Kept" or "Renamed"))
+                    item.Items.Single(i => i.Text == "Remove").Click();
+                Application.Instance.CommandSent -= sent;
+                connection.Disconnect();
+            }
+        }
+
+        [Fact]
         public void SingleOrderEntryPanelSendsLotsAndRefusesNoQuantity()
         {
             var (connection, vendor, window) = OpenOnBroker("OrderEntryPanelLots");

@@ -107,8 +107,8 @@ namespace OrderEntryPanel.Integration
 		}
 
 		/// <summary>
-		/// If newName is already taken, the template has been removed and renamed but is not
-		/// re-added, so it is lost and false is returned.
+		/// If newName is already taken, the template is put back under its old name and
+		/// false is returned.
 		/// </summary>
 		public bool Rename(string oldName, string newName)
 		{
@@ -117,7 +117,13 @@ namespace OrderEntryPanel.Integration
 				return false;
 			}
 			template.Name = newName;
-			return templates.TryAdd(template.Name, template);
+			if (!templates.TryAdd(template.Name, template))
+			{
+				template.Name = oldName;
+				templates.TryAdd(oldName, template);
+				return false;
+			}
+			return true;
 		}
 
 		public bool Remove(string name)
