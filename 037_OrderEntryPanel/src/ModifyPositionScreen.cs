@@ -67,9 +67,9 @@ public class ModifyPositionScreen : PositionScreen<ModifyPositionViewModel, Modi
             }
             else
             {
-                // A stop-limit stop-loss is shown by its trigger price; any other stop-loss type
+                // A stop or stop-limit stop-loss is shown by its trigger price; any other stop-loss type
                 // uses its order price.
-                data.OrderParameters.StopLoss = SlTpHolder.CreateSL(sl.OrderType?.Behavior == OrderTypeBehavior.StopLimit ? sl.TriggerPrice : sl.Price);
+                data.OrderParameters.StopLoss = SlTpHolder.CreateSL(sl.OrderType?.Behavior is OrderTypeBehavior.StopLimit or OrderTypeBehavior.Stop ? sl.TriggerPrice : sl.Price);
             }
         }
 
