@@ -165,14 +165,14 @@ namespace OrderEntryPanel.ViewControllers.Brackets.Multiple
                     // The measurement is taken before the holders are created, because
                     // CreateStopLossSlTpHolder reads it to decide which field gets the bracket
                     // quantity.
-                    mSlMeasurement = slBrackets.QuantityMeasurement;
+                    mSlMeasurement = slBrackets?.QuantityMeasurement ?? mSlMeasurement;
                     // A disabled container yields an empty list even if it still holds items.
                     StopLossItems = slBrackets?.Enabled == true
                         ? slBrackets.ItemsList.Select(CreateStopLossSlTpHolder).ToList()
                         : [];
 
                     mTpContainer = tpBrackets;
-                    mTpMeasurement = tpBrackets.QuantityMeasurement;
+                    mTpMeasurement = tpBrackets?.QuantityMeasurement ?? mTpMeasurement;
                     TakeProfitItems = tpBrackets?.Enabled == true
                         ? tpBrackets.ItemsList.Select(CreateTakeProfitSlTpHolder).ToList()
                         : [];
