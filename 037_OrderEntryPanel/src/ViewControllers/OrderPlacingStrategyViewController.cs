@@ -100,6 +100,8 @@ internal sealed partial class OrderPlacingStrategyViewController : ViewControlle
         {
             // last value could be not presented in source if Deprecated (removed from the dlls)
             this.strategyDropDown.SelectedItem = strategySource.First();
+            this.ApplySelectedStrategy();
+            this.UpdateSettingsButtonEnability();
         }
         this.strategiesLink.Populate();
     }
@@ -186,9 +188,9 @@ internal sealed partial class OrderPlacingStrategyViewController : ViewControlle
         => input.State == OrderPlacingStrategyState.Started;
 
     /// <summary>
-    /// Every item value here is compared by CompareTo on it, so an item whose value is null cannot
-    /// be tested this way.
+    /// Every item value here is compared by CompareTo on it, so an item whose value is null never
+    /// matches.
     /// </summary>
     private bool IsSelectedItem(ComboItem input)
-        => input.Value.CompareTo(this.strategyDropDown.SelectedItem?.Value) == 0;
+        => input.Value?.CompareTo(this.strategyDropDown.SelectedItem?.Value) == 0;
 }
