@@ -940,6 +940,7 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 					// down.
 					obj = buttonPressedEventArgs.Operation switch
 					{
+						QuickButtonOperation.SetValue => buttonPressedEventArgs.Value < 0 ? 0uL : (ulong)((SettingItemSlider)settingItem).StepsCount,
 						QuickButtonOperation.Add or QuickButtonOperation.Multiply => (ulong)((SettingItemSlider)settingItem).StepsCount,
 						QuickButtonOperation.Deduct or QuickButtonOperation.Divide => 0uL,
 					};
