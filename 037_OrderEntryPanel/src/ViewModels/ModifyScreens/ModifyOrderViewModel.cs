@@ -145,12 +145,12 @@ namespace OrderEntryPanel.ViewModels.ModifyScreens
 
             if (this.AdditionalParameters.TryGetItemByName(PluginStrings.Expiration, out var expiration))
             {
-                expiration.Enabled = allowModifyTimeInForce;
+                expiration.Enabled = allowModifyExpirationDate;
             }
 
             if (this.AdditionalParameters.TryGetItemByName(PluginStrings.ExpirationDate, out var expirationDate))
             {
-                expirationDate.Visible = allowModifyTimeInForce;
+                expirationDate.Visible = allowModifyExpirationDate;
             }
 
             if (this.AdditionalParameters.TryGetItemByName(PluginStrings.Tag, out var tag))
