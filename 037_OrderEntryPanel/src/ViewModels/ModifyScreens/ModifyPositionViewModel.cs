@@ -106,6 +106,12 @@ namespace OrderEntryPanel.ViewModels.ModifyScreens
             }
             else
             {
+                if (newOrderType == null)
+                {
+                    Application.Instance.Notifications.ShowError(OrderEntryDefines.ErrorMessages.NO_RELEVANT_SL_TP, null);
+                    return;
+                }
+
                 double price = newHolder.Price;
                 if (!newHolder.IsTrailing && newHolder.PriceMeasurement == PriceMeasurement.Relative)
                     price = Symbol.CalculatePrice(Position.OpenPrice, newHolder.Price * (newHolder.Type == CloseOrderType.SL ? (side == Side.Buy ? -1 : 1) : (side == Side.Buy ? 1 : -1)));
@@ -200,7 +206,7 @@ namespace OrderEntryPanel.ViewModels.ModifyScreens
 
         private void ApplyChanges(MessageBoxResult result)
         {
-            if (result != MessageBoxResult.Yes)
+            if (result != MessageBoxResult.Yes || Position == null)
                 return;
 
             // Stop-loss is applied before take-profit; each is compared to its own value captured
