@@ -222,7 +222,7 @@ namespace OrderEntryPanel.ViewModels
 				settingItem = ((additionalParameters2 != null) ? additionalParameters2.GetItemByName(a.bm.쒢()) : null);
 			}
 			SettingItem settingItem2 = settingItem;
-			if (settingItem2 == null)
+			if (settingItem2 == null || this.Symbol == null)
 			{
 				return;
 			}
