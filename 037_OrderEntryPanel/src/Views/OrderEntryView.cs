@@ -79,7 +79,7 @@ namespace OrderEntryPanel.Views
             // Item values are the BracketsMode integers, which the SelectedValue binding converts
             // back to BracketsMode; keep both in step.
             this.BracketsModeSwitcher.Items = [new SelectItem(MultilanguageField.BracketsModeTPSL, (int)BracketsMode.TakeProfitStopLoss), new SelectItem(MultilanguageField.BracketsModeSLTP, (int)BracketsMode.StopLossTakeProfit)];
-            this.BracketsModeSwitcher.SetLabel((int)BracketsMode.TakeProfitStopLoss, MultilanguageField.BracketsMode);
+            this.BracketsModeSwitcher.SetLabel((int)BracketsMode.TakeProfitStopLoss, MultilanguageField.BracketsModeTPSL);
             this.BracketsModeSwitcher.SetLabel((int)BracketsMode.StopLossTakeProfit, MultilanguageField.BracketsModeSLTP);
             this.BracketsModeSwitcher.Populate();
             this.BracketsModeSwitcher.PropertyChanged += this.Container_OnPropertyChanged;
