@@ -119,13 +119,13 @@ public class BacktestResultVendor : Vendor
     /// </summary>
     public override IList<MessageAccount> GetAccounts(CancellationToken token) => _snapshotData.AccountMessages?.Union(_snapshotData.CryptoAccounts).ToList() ?? [];
 
-    public override IList<MessageAsset> GetAssets(CancellationToken token) => _snapshotData.AssetsMessages.ToList() ?? [];
+    public override IList<MessageAsset> GetAssets(CancellationToken token) => _snapshotData.AssetsMessages?.ToList() ?? [];
 
-    public override IList<MessageCryptoAssetBalances> GetCryptoAssetBalances(CancellationToken token) => _snapshotData.AssetBalances.ToList() ?? [];
+    public override IList<MessageCryptoAssetBalances> GetCryptoAssetBalances(CancellationToken token) => _snapshotData.AssetBalances?.ToList() ?? [];
 
-    public override IList<MessageOpenPosition> GetPositions(CancellationToken token) => _snapshotData.PositionMessages.ToList() ?? [];
+    public override IList<MessageOpenPosition> GetPositions(CancellationToken token) => _snapshotData.PositionMessages?.ToList() ?? [];
 
-    public override IList<MessageOpenOrder> GetPendingOrders(CancellationToken token) => _snapshotData.OpenOrdersMessages.ToList() ?? [];
+    public override IList<MessageOpenOrder> GetPendingOrders(CancellationToken token) => _snapshotData.OpenOrdersMessages?.ToList() ?? [];
 
     public override HistoryMetadata GetHistoryMetadata(CancellationToken cancelationToken)
     {
