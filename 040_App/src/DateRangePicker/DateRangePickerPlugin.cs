@@ -96,14 +96,17 @@ namespace DateRangePicker
                 case DatePickerPluginFormat.Date:
                     foreach (DateTimeRange predefinedRange in datePickerParams.Ranges.Values)
                     {
-                        // In Date mode only the calendar day counts, so any time of day on the
-                        // same From and To days selects the preset.
-                        if (predefinedRange.From.Date == from.Date && predefinedRange.To.Date == to.Date)
+                        // In Date mode only the calendar day in the selected time zone counts, so
+                        // any time of day on the same From and To days selects the preset.
+                        if (Core.Instance.TimeUtils.ConvertFromUTCToSelectedTimeZone(predefinedRange.From).Date == from.Date && Core.Instance.TimeUtils.ConvertFromUTCToSelectedTimeZone(predefinedRange.To).Date == to.Date)
                         {
                             range = predefinedRange;
                             break;
                         }
                     }
+                    // A custom range is stored in UTC, as the presets are.
+                    from = Core.Instance.TimeUtils.ConvertTime(from);
+                    to = Core.Instance.TimeUtils.ConvertTime(to);
                     break;
             }
             // A matched preset is copied into a new range rather than shared, while a custom
