@@ -103,7 +103,7 @@ namespace ImbalanceZoneUtils
                 currentBuyZone.TopPrice = rightValue;
                 Zones.Add(currentBuyZone);
             }
-            else if (sellZoneLength == indicator.ImbalanceZonesCount)
+            if (sellZoneLength == indicator.ImbalanceZonesCount)
             {
                 currentSellZone.TopPrice = rightValue;
                 Zones.Add(currentSellZone);
