@@ -296,6 +296,7 @@ namespace ImbalancesClusterChart
             ImbalanceZonesCount = 3;
             // Default ratio levels 3, 6 and 9, with only the lowest enabled. Colours come from the
             // current theme.
+            ImbalanceLevels.Clear();
             ImbalanceLevels.Add(CreateClusterCustomColoringLevel(true, 3));
             ImbalanceLevels.Add(CreateClusterCustomColoringLevel(false, 6));
             ImbalanceLevels.Add(CreateClusterCustomColoringLevel(false, 9));
