@@ -154,9 +154,9 @@ namespace Indicators
                     this.HighlightColor = (Color)highlightColorSeting.Value;
                 }
 
-                // These names differ from the file names the getter writes, so sounds are restored
-                // only from lists that use the alert-sound names.
-                if (value.GetItemByName(Strings.DeltaUpAlertSound) is SettingItemFile fileSetting)
+                // The file names the getter writes are read first; the alert-sound names are still
+                // accepted when those are absent.
+                if ((value.GetItemByName(Strings.DeltaUpSoundFilePath) ?? value.GetItemByName(Strings.DeltaUpAlertSound)) is SettingItemFile fileSetting)
                 {
                     this.AllowPlayAlertSound = fileSetting.Checked;
                     this.DeltaUpSound = (string)fileSetting.Value;
@@ -164,7 +164,7 @@ namespace Indicators
 
                 // Applied last, so when both sound items are present the down checkbox decides the
                 // shared flag.
-                if (value.GetItemByName(Strings.DeltaDownAlertSound) is SettingItemFile fileSettingDown)
+                if ((value.GetItemByName(Strings.DeltaDownSoundFilePath) ?? value.GetItemByName(Strings.DeltaDownAlertSound)) is SettingItemFile fileSettingDown)
                 {
                     this.AllowPlayAlertSound = fileSettingDown.Checked;
                     this.DeltaDownSound = (string)fileSettingDown.Value;
