@@ -1172,12 +1172,13 @@ namespace TradingPlatform.PresentationLayer.Plugins.Renderers.Chart.Chart.Utils
                 }
 
                 // The color item is read after VALUE_AREA_LINE_OPTIONS, so it overrides the color
-                // from the line options. It sets the color directly on the LineOptions object and
-                // does not go through the ValueAreaLineOptions setter, so valueAreaPen,
-                // valueAreaBordersPen and valueAreaSolidBrush keep the old color.
+                // from the line options. It sets the color on the LineOptions object and then
+                // assigns it through the ValueAreaLineOptions setter, so valueAreaPen,
+                // valueAreaBordersPen and valueAreaSolidBrush use the new color.
                 if (value.GetItemByName(SettingNames.VALUE_AREA_COLOR) is SettingItemColor valueAreaCSI)
                 {
                     ValueAreaLineOptions.Color = (Color)valueAreaCSI.Value;
+                    ValueAreaLineOptions = ValueAreaLineOptions;
                 }
 
                 // GridColor, GridStyle and GridWidth each rebuild gridPen in their setters, so one
