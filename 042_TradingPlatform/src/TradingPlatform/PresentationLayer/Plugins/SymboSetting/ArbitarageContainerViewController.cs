@@ -255,7 +255,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.SymboSetting
             IEnumerable<ArbitrageSettings> validArbitrageSetting = this.arbitrageSettingList.Where(newSetting => newSetting.IsValid().State == ValidateState.Done);
 
             // 如果第一套利物件，則判斷要改變到下一物件值
-            if ((validArbitrageSetting.Count() > 0 ? validArbitrageSetting.FirstOrDefault() : null) == arbitrageSetting)
+            if ((validArbitrageSetting.Count() > 0 ? validArbitrageSetting.FirstOrDefault() : null) == arbitrageSetting || arbitrageSetting.ArbitrageSymbol == this.firstArbitrageSymbol)
             {
                 this.updateFirstArbitrageSymbol();
             }
@@ -263,11 +263,15 @@ namespace TradingPlatform.PresentationLayer.Plugins.SymboSetting
             List<ArbitrageSymbol> prevValueList = this.arbitrageSettingItem.Value as List<ArbitrageSymbol>;
             int count = prevValueList != null ? prevValueList.Count : 0;
             this.arbitrageSettingItem.Value = validArbitrageSetting.Select(arbitrageSetting => arbitrageSetting.ArbitrageSymbol).ToList();
-            // A change in the count of valid rows means this edit made a row valid (for example 2
-            // stored, now 3), so it is reported as an addition, otherwise as a modification.
-            if (count != validArbitrageSetting.Count())
+            // A rise in the count of valid rows means this edit made a row valid (for example 2
+            // stored, now 3), so it is reported as an addition, a fall as a removal, otherwise as a modification.
+            if (count < validArbitrageSetting.Count())
             {
                 this.arbitrageSettingItem.AddedSymbol = arbitrageSetting.ArbitrageSymbol;
+            }
+            else if (count > validArbitrageSetting.Count())
+            {
+                this.arbitrageSettingItem.RemovedSymbol = arbitrageSetting.ArbitrageSymbol;
             }
             else
             {
