@@ -94,10 +94,20 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers.Condition
 
             this.addButton.Populate();
 
+            foreach (var oldItem in this.conditionItems)
+            {
+                oldItem.RemoveRequested -= this.ConditionItemRemoveRequested;
+                oldItem.ValueChanged -= this.OnValueChanged;
+                oldItem.Dispose();
+            }
+            this.conditionItems.Clear();
+
             foreach (var conditionItem in this.ConditionGroup.ConditionItems)
             {
                 this.AddConditionItem(conditionItem);
             }
+
+            this.UpdateConditionItems();
         }
 
         public override void Dispose()
