@@ -243,6 +243,8 @@ public sealed class ConditionSetViewController : TemplateViewController
     /// with one item using the first operand.
     /// </summary>
     private void AddSet_Clicked() {
+        if (groupControllers.Count >= MAX_CHILDREN_LIMIT)
+            return;
         // Expands the list so the new group is visible.
         IsCollapsed = false;
         ConditionSet newConditionSet = new ConditionSet();
