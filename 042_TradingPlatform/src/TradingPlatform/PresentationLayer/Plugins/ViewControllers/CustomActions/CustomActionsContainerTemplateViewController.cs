@@ -135,7 +135,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers.CustomAction
             : base(bindedObject, WEB_UI_THEME.CUSTOM_ACTIONS_CONTAINER_TEMPLATE, parentId)
         {
             // The list is kept by reference, so removing an action clears and refills the caller's
-            // list in place; changing an action's type replaces it with a new list.
+            // list in place; changing an action's type also refills it in place.
             this.actions = actions;
             this.columns = columns;
 
@@ -313,7 +313,8 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers.CustomAction
             foreach (CustomActionTemplateViewController actionViewController in actionViewControllers)
                 actionWrappers.Add(actionViewController.ActionWrapper);
 
-            actions = actionWrappers;
+            actions.Clear();
+            actions.AddRange(actionWrappers);
 
             OnValueChanged();
 
