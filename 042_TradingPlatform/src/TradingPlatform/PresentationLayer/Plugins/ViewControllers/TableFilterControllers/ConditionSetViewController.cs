@@ -153,6 +153,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers.TableFilterC
       // The items container is cleared before groups are re-added, so populating twice does not
       // duplicate the group markup.
       this.BindedObject.UpdateHtml(this.ElementId + "items", HtmlAction.SetInnerHtml, string.Empty);
+      this.groupControllers.Clear();
       this.collapserButton.Populate();
       foreach (ConditionGroup group in this.conditionSet.Groups)
         this.AddGroupController(group);
@@ -218,9 +219,8 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers.TableFilterC
       // the first.
       this.UpdateControllerTypes();
       this.UpdateAddButtonEnability();
-      // Called without a null check, unlike onAdd, so this path expects at least one OnRemove
-      // subscriber.
-      this.onRemove();
+      // Raised only when at least one OnRemove subscriber is attached.
+      this.onRemove?.Invoke();
     }
 
     private void OnAddConditionRequested(string id, object data) => this.AddNewGroup();
@@ -253,6 +253,8 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers.TableFilterC
     /// </summary>
     private void AddNewGroup()
     {
+      if (this.groupControllers.Count >= MaxGroupsCount)
+        return;
       this.IsCollapsed = false;
       ConditionGroup conditionGroup = new ConditionGroup();
       // A new group starts with one condition on the first column; Columns must not be empty or
@@ -262,7 +264,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers.TableFilterC
         Column = this.conditionSet.Columns.First<ColumnBaseInformation>()
       });
       // The controller is created before the group is added to the model; at the cap
-      // AddGroupController returns early but the group is still added to conditionSet.Groups.
+      // this method has already returned, so no group is added to conditionSet.Groups.
       this.AddGroupController(conditionGroup);
       this.conditionSet.Groups.Add(conditionGroup);
       this.OnValueChanged((EventArgs) null);
