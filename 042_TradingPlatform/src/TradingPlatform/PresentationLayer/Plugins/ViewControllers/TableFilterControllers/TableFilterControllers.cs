@@ -109,7 +109,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers.TableFilterC
 				Parameters = new PluginParameters(
 				    nameof(WebhookActionSettingsHandler),
 					this.settings)
-					.Add(nameof(ApplicationOptions.Settings), nameof(CryptocurrencyAccountSettingsHandler.AccountSettings)),
+					.Add(nameof(ApplicationOptions.Settings), nameof(WebhookActionSettingsHandler.Settings)),
 			});
 		}
 	}
