@@ -204,7 +204,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             lock (this.lockObject)
             {
                 monitorCollections = this.monitorInfos
-                    .Where(info => info.Chart.Instrument.IsSameAs(symbol))
+                    .Where(info => info.Chart.Instrument != null && info.Chart.Instrument.IsSameAs(symbol))
                     .Select(info => info.Chart.Drawings)
                     .ToArray();
             }
