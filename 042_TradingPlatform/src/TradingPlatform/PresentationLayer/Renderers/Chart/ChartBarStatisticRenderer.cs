@@ -202,6 +202,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                                 if (style.backgroundBrush != null)
                                 {
                                     gr.FillRectangle(style.backgroundBrush, cashItemRectangle.X, cashItemRectangle.Y, cashItemRectangle.Width, cashItemRectangle.Height);
+                                    style.backgroundBrush.Dispose();
                                 }
 
                                 // Text is drawn only when a bar is wider than 25 pixels and grid
