@@ -299,14 +299,14 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
                     if (_prevDaySymbol != null)
                     {
-                        // The guard reads the symbol's own Low and High, while the value drawn is
-                        // the one taken from the previous day's bar.
-                        if (!double.IsNaN(_prevDaySymbol.Low))
+                        // The guard reads the values taken from the previous day's bar, which are
+                        // NaN when no bar was returned for this symbol.
+                        if (!double.IsNaN(_prevDayLow))
                         {
                             DrawPriceLine(HighLowType.PrevLow, gr, window, _params, _prevDayLow);
                         }
 
-                        if (!double.IsNaN(_prevDaySymbol.High))
+                        if (!double.IsNaN(_prevDayHigh))
                         {
                             DrawPriceLine(HighLowType.PrevHigh, gr, window, _params, _prevDayHigh);
                         }
@@ -802,6 +802,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             }
 
             _prevDaySymbol = symbol;
+            _prevDayLow = double.NaN;
+            _prevDayHigh = double.NaN;
 
             // The request runs from five days back up to yesterday, and the last bar returned is
             // taken as the previous day. The extra days still find a bar when the day before was
@@ -818,8 +820,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             if (historyItems != null)
             {
                 // The "as" cast gives null when the last item is not a bar, or when the list is
-                // empty through LastOrDefault. In that case the stored previous-day values are
-                // left as they were.
+                // empty through LastOrDefault. In that case the stored previous-day values stay
+                // NaN.
                 var lastHistoryItem = historyItems.LastOrDefault() as HistoryItemBar;
                 if (lastHistoryItem != null)
                 {
