@@ -350,7 +350,10 @@ public class ChartPowerTradesRenderer : ChartBaseRenderer, ICurrentSymbol
             }
         }
 
-        _areas.Add(newArea);
+        lock (_areas)
+        {
+            _areas.Add(newArea);
+        }
         _onNewAreaAdded?.Invoke(newArea);
     }
 
@@ -379,7 +382,10 @@ public class ChartPowerTradesRenderer : ChartBaseRenderer, ICurrentSymbol
     /// </summary>
     private void ClearRenderer()
     {
-        _areas.Clear();
+        lock (_areas)
+        {
+            _areas.Clear();
+        }
         _isLoadedSuccessfully = false;
         _onClearAllEvent?.Invoke();
     }
@@ -394,7 +400,13 @@ public class ChartPowerTradesRenderer : ChartBaseRenderer, ICurrentSymbol
         var lastScreenCashItem = _chart.MainCashItemSeries.ChartScreenData.Last();
 
         _hoveredArea = null;
-        foreach (var currentArea in _areas)
+        PowerTradesArea[] areasSnapshot;
+        lock (_areas)
+        {
+            areasSnapshot = _areas.ToArray();
+        }
+
+        foreach (var currentArea in areasSnapshot)
         {
             if (currentArea == null)
             {
@@ -571,7 +583,13 @@ public class ChartPowerTradesRenderer : ChartBaseRenderer, ICurrentSymbol
             return;
         }
 
-        foreach (var area in _areas)
+        PowerTradesArea[] areasSnapshot;
+        lock (_areas)
+        {
+            areasSnapshot = _areas.ToArray();
+        }
+
+        foreach (var area in areasSnapshot)
         {
             if (area is null)
             {
