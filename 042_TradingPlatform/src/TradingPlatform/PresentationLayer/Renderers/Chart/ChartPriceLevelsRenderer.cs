@@ -421,9 +421,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                 // By default, three days back, which is enough for the day and previous-day
                 // levels.
                 DateTime minValue = date.AddDays(-3);
-                // These checks run in ascending depth, so each later block overrides the earlier
-                // one and the deepest visible period sets minValue. Reordering them would make the
-                // load too short.
+                // These checks run in ascending depth, and the month block keeps an earlier,
+                // deeper value, so the deepest visible period sets minValue. Reordering them would
+                // make the load too short.
                 if (WeekOpenVisible || WeekHighVisible || WeekLowVisible || WeekMiddleVisible)
                 {
                     // The day before this week's Monday. Example: for a Wednesday, GetDayOfWeek is
@@ -440,7 +440,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                 {
                     // The last day of the previous month. Example: for the 17th, subtracting 17
                     // days gives the previous month's last day.
-                    minValue = date.AddDays(-date.Day);
+                    minValue = date.AddDays(-date.Day) < minValue ? date.AddDays(-date.Day) : minValue;
                 }
 
                 if (PrevMonthOpenVisible || PrevMonthHighVisible || PrevMonthMiddleVisible || PrevMonthLowVisible)
