@@ -499,8 +499,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                         Color color = (Color)volumeColorItem.Value;
                         var volumeProfileColorItem = (SettingItemColor)volumeColorItem;
                         // If both the volume colour item and the delta colour item are present,
-                        // Enabled ends with the delta item's checkbox, because that one is applied
-                        // last.
+                        // Enabled ends with the delta item's checkbox only when the chosen field
+                        // is in the delta group, because that is the checkbox the user sees.
                         if (volumeProfileColorItem.WithCheckBox)
                             item.Enabled = volumeProfileColorItem.Checked;
                         // One colour drives both the volume and the trade display for this item.
@@ -515,7 +515,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                         item.HistogramSettings.PositiveColor = deltaColor.Color1;
                         item.HistogramSettings.NegativeColor = deltaColor.Color2;
 
-                        if (deltaProfileItem.WithCheckBox)
+                        if (deltaProfileItem.WithCheckBox && VolumeAnalysisUtils.DeltaGroup.Contains(Field))
                             item.Enabled = deltaProfileItem.Checked;
                     }
 
