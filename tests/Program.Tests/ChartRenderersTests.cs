@@ -84,6 +84,21 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void LeftProfileReloadsAgainAndAgainOnceItsCustomRangeIsSwitchedOff()
+        {
+            var chart = ChartAtEnd(new CycleVendor());
+            chart.VolumeAnalysisRenderersSet.AllowLeftProfile = true;
+            var renderer = chart.VolumeAnalysisRenderersSet.LeftProfileRenderer;
+            var custom = renderer.Items.OfType<ChartSideProfileRendererChartCustomRangeItem>().Single();
+            custom.SetEnabled(true);
+            custom.SetEnabled(false);
+
+            // Each reload of the profile (a new field, symbol or setting) reaches the switched-off range too.
+            Assert.Null(Record.Exception(() => renderer.Reload(false)));
+            Assert.Null(Record.Exception(() => renderer.Reload(false)));
+        }
+
+        [Fact]
         public void StepProfileShownByItsCommandDrawsOneProfilePerHourWithItsPoc()
         {
             var chart = ChartAtEnd(new CycleVendor());

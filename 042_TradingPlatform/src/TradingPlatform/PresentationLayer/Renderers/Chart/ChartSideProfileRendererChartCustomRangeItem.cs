@@ -27,6 +27,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 			{
 				reloadDelayTokenSource.Cancel();
 				reloadDelayTokenSource.Dispose();
+				reloadDelayTokenSource = null;
 			}
 			if (!IsLoadingAllowed)
 			{
