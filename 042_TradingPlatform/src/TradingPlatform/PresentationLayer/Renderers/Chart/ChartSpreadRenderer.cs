@@ -324,6 +324,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             // exist.
             if (lastPrice && double.IsNaN(lastPricePoints))
             {
+                gr.ResetClip();
                 return;
             }
 
@@ -333,10 +334,12 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             {
                 if (isTick && (double.IsNaN(firstBoundPoints) || double.IsNaN(secondBoundPoints)))
                 {
+                    gr.ResetClip();
                     return;
                 }
                 if (!isTick && double.IsNaN(firstBoundPoints))
                 {
+                    gr.ResetClip();
                     return;
                 }
             }
@@ -490,9 +493,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                         // so its price is also printed as text on the opposite side.
                         if (lastPrice)
                         {
-                            // Only Absolute gets price formatting here. Both Relative and Log are
-                            // printed as a percentage of the converted value.
-                            s = ((ChartCashItemSeriesDataType)this.chart.cashItemSeriesSettings.DataType == ChartCashItemSeriesDataType.Absolute ? data.Symbol.FormatPrice(bidAsAask ? bid1 : ask1, this.chart.Model) : $"{(bidAsAask ? bid1 : ask1).ToString(Const.doubleToStringWithTwoSigDigits)}{Const.charPercent}");
+                            // Absolute gets price formatting here, and Log is reverted to a price
+                            // first. Relative is printed as a percentage of the converted value.
+                            s = ((ChartCashItemSeriesDataType)this.chart.cashItemSeriesSettings.DataType == ChartCashItemSeriesDataType.Absolute ? data.Symbol.FormatPrice(bidAsAask ? bid1 : ask1, this.chart.Model) : (ChartCashItemSeriesDataType)this.chart.cashItemSeriesSettings.DataType == ChartCashItemSeriesDataType.Log ? data.Symbol.FormatPrice(data.CashItemSeries.settings.logDataConverter.Revert(bidAsAask ? bid1 : ask1), this.chart.Model) : $"{(bidAsAask ? bid1 : ask1).ToString(Const.doubleToStringWithTwoSigDigits)}{Const.charPercent}");
                             gr.DrawString(s, this.smallFont, bidAsAask ? this.fillBrush2 : this.fillBrush, windowRect.Right - gr.MeasureString(s, this.smallFont).Width, (float)((int)(bidAsAask ? bidScreen : askScreen) + (bidAsAask ? 2 : -(this.smallFont.Height + 2))));
                         }
                     }
