@@ -381,11 +381,11 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
             try
             {
-                var seg = this.segments[this.segments.Count - 1];
+                var seg = this.lastSegment;
 
                 // The pending step is committed only once the newest bar's close time reaches the
-                // end of the current last segment; until then that segment is still forming.
-                if (this.chart.MainCashItemSeries.CashItem.historicalData[0, SeekOriginHistory.End].TicksRight < seg.Interval.To.Ticks)
+                // end of the pending segment; until then that segment is still forming.
+                if (seg == null || this.chart.MainCashItemSeries.CashItem.historicalData[0, SeekOriginHistory.End].TicksRight < seg.Interval.To.Ticks)
                     return;
 
                 if (this.lastSegment != null)
@@ -412,18 +412,26 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             Interval<DateTime> interval;
             interval = this.intervalGenerator.MoveNext();
 
-            this.lastSegment = new ProfileData
+            var segment = new ProfileData
             {
                 Interval = interval,
             };
+            this.lastSegment = segment;
+            var token = this._loadingCancellationTokenSource?.Token ?? new CancellationToken(true);
 
             Task.Factory.StartNew(() =>
             {
-                // The task is assigned to lastSegment from a pool thread. Until the assignment
+                // The task is assigned to this pending segment from a pool thread. Until the assignment
                 // happens, Draw skips this segment because its VolumeInfoTask is null.
-                return lastSegment.VolumeInfoTask =
-                Core.Instance.VolumeAnalysis.CalculateProfile(this.CreateCalculationRequest(this.lastSegment.Interval.From,
-                    this.lastSegment.Interval.To, false));
+                var task = segment.VolumeInfoTask =
+                Core.Instance.VolumeAnalysis.CalculateProfile(this.CreateCalculationRequest(segment.Interval.From,
+                    segment.Interval.To, false));
+                if (token.IsCancellationRequested)
+                {
+                    task.Progress?.AbortLoading();
+                    task.Dispose();
+                }
+                return task;
             });
         }
 
