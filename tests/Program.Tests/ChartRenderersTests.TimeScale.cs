@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.BusinessLayer.Utils;
@@ -86,6 +87,29 @@ namespace Program.Tests
             chart.ProcessMouseUp(new ChartMouseNativeEventArgs { Location = new Point(400, y) });
             chart.ProcessMouseMove(new ChartMouseNativeEventArgs { Location = new Point(300, y) });
             Assert.Equal(shown, window.im, 6);
+        }
+
+        [Fact]
+        public void TimeScaleOfADailyChartZoomedOutMarksEveryTenthDay()
+        {
+            var chart = new Chart { Model = { Aggregation = new HistoryAggregationTime(Period.DAY1, HistoryType.Last) } };
+            var to = new DateTime(2026, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+            chart.Model.Range = new DateTimeRange(to.AddDays(-150), to);
+            ChartAtEnd(new DailyVendor(), chart);
+            var container = chart.windowsContainer;
+            var window = chart.MainWindow;
+            var scale = chart.TimeScaleRenderer;
+            using var bitmap = new Bitmap(window.Width, scale.Rectangle.Bottom);
+            using (var graphics = Graphics.FromImage(bitmap))
+                scale.Draw(graphics, window, container);
+
+            // At 8 pixels a bar the label step is ten days: each bar of the 10th, 20th or 30th that opens no week or month
+            // has its tick below the axis, at the bar's centre (the newest bar's at the window's right edge less 4).
+            var bars = chart.MainCashItemSeries.ChartScreenData;
+            var tenths = Enumerable.Range(0, bars.Count).Where(i => bars[i].DateTime.Day % 10 == 0 && bars[i].DateSeparatorType == DateSeparatorType.None).ToList();
+            Assert.NotEmpty(tenths);
+            Assert.All(tenths, i => Assert.Equal(scale.settings.ScaleAxisColor.ToArgb(),
+                bitmap.GetPixel(window.ClientRectangle.Right - (bars.Count - 1 - i) * (int)window.XScale - (int)window.XScale / 2, scale.Rectangle.Y + 2).ToArgb()));
         }
     }
 }

@@ -173,15 +173,15 @@ public class ChartTimeScaleRenderer : ChartBaseScaleRenderer
             }
             else if (currentPeriod >= Period.MONTH1)
             {
-                renderMark = time.Month % (stepMinutesOfTimeScale * 60 / MonthMinutes) == 0;
+                renderMark = time.Month % (stepMinutesOfTimeScale / 60 / MonthMinutes) == 0;
             }
             else if (currentPeriod >= Period.DAY1)
             {
-                renderMark = time.Day % (stepMinutesOfTimeScale * 60 / 1440) == 0;
+                renderMark = time.Day % (stepMinutesOfTimeScale / 60 / 1440) == 0;
             }
             else
             {
-                renderMark = time.Day % (stepMinutesOfTimeScale * 60 / 1440) == 0 && screenData.DateSeparatorType == DateSeparatorType.Day;
+                renderMark = time.Day % (stepMinutesOfTimeScale / 60 / 1440) == 0 && screenData.DateSeparatorType == DateSeparatorType.Day;
             }
 
             if (renderMark)
