@@ -690,7 +690,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     }
 
     // The hover tool is processed again on release only when it is not in the 쑽쓰 state.
-    if (HoverTool != null && !HoverTool.쓐쒻.쑽쓰)
+    if (HoverTool != null && (HoverTool.쓐쒻 == null || !HoverTool.쓐쒻.쑽쓰))
     {
       ProcessHoverTool(e, e.Location.X, e.Location.Y);
     }
