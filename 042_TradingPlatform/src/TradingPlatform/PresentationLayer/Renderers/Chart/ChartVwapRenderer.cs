@@ -456,10 +456,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                     resultStrPrice = CurrentSymbol.FormatPrice(price);
                     break;
                 // Relative mode positions the pointer by the converted value. The label shows the
-                // unconverted price with four decimals and a percent sign.
+                // converted value with four decimals and a percent sign.
                 case ChartCashItemSeriesDataType.Relative:
                     resultPrice = chart.mainPriceRenderer.cashSettings.relativeDataConverter.Calculate(price);
-                    resultStrPrice = price.ToString("N4") + " %";
+                    resultStrPrice = resultPrice.ToString("N4") + " %";
                     break;
                 // Log mode labels the real price but positions the pointer by the log-converted
                 // value.
