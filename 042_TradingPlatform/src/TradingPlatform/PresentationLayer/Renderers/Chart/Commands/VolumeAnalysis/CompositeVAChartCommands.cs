@@ -7,7 +7,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.Commands.VolumeAnaly
         private Chart _chart;
 
         /// <inheritdoc/>
-        public bool IsActive => !_chart.IsClusterMaxView();
+        public bool IsActive => _chart.IsClusterMaxView();
 
         public ClusterMaxViewChartCommand(Chart chart)
         {
