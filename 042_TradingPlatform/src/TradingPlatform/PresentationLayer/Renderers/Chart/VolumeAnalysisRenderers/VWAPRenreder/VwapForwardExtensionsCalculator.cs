@@ -138,6 +138,14 @@ internal class VwapForwardExtensionsCalculator : IDisposable
 						value.CreateMpdLines(1, settings.MPDDeviationsValue);
 					}
 				}
+				if (token.IsCancellationRequested)
+				{
+					foreach (VwapForwardArea staleArea in concurrentDictionary.Values)
+					{
+						staleArea.Dispose();
+					}
+					return;
+				}
 				historicalData = history;
 				sessionsContainer = sessions;
 				// Replays every bar from the start of history so each open line is closed at the
@@ -155,6 +163,14 @@ internal class VwapForwardExtensionsCalculator : IDisposable
 				}
 				// The new dictionary and index list are built off to the side and swapped in
 				// before the old ones are disposed, so readers never see a half-built set.
+				if (token.IsCancellationRequested)
+				{
+					foreach (VwapForwardArea staleArea in concurrentDictionary.Values)
+					{
+						staleArea.Dispose();
+					}
+					return;
+				}
 				IDictionary<int, VwapForwardArea> previousAreas = Areas;
 				IList<int> previousRangeIndexes = rangeIndexes;
 				Areas = concurrentDictionary;
