@@ -253,8 +253,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.LadderView.Renderers.Posit
             get
             {
                 // Takes the first visible profit and loss item in column order; with none visible
-                // First throws, so the null fallback is never reached.
-                return this.contentItems.First(this.IsPnlItem)?.Type ?? PositionInfoTypeEnum.None;
+                // the result is None.
+                return this.contentItems.FirstOrDefault(this.IsPnlItem)?.Type ?? PositionInfoTypeEnum.None;
             }
         }
 
@@ -304,7 +304,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.LadderView.Renderers.Posit
             if (e.Button != NativeMouseButtons.Right) return;
             foreach (var item in contentItems)
             {
-                if (!this.pnlDisplayTypes.Contains(item.Type)) continue;
+                if (!this.IsPnlItem(item)) continue;
                 // The hit test uses rectangles from the last draw, so a cell not drawn yet has an
                 // empty rectangle.
                 if (!item.DrawingRect.Contains(e.Location)) continue;
@@ -317,6 +317,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.LadderView.Renderers.Posit
                                                          Parameters = new PluginParameters("menu", menu)
                                                                       .Add("pos", menu.Position)
                                                      });
+                    return;
                 }
             }
         }
