@@ -454,9 +454,12 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Controls
 
             // The proportional split counts only visible columns in totalVisibleWidth, but the
             // loop also adjusts hidden columns. Their shares change without taking space.
-            for (int i = columnIndex; i < this.columnsRenderers.Count; i++)
+            if (totalVisibleWidth > 0)
             {
-                this.columnsRenderers[i].RelativeWidth += newLeftRelativeWidth * (this.columnsRenderers[i].RelativeWidth / totalVisibleWidth);
+                for (int i = columnIndex; i < this.columnsRenderers.Count; i++)
+                {
+                    this.columnsRenderers[i].RelativeWidth += newLeftRelativeWidth * (this.columnsRenderers[i].RelativeWidth / totalVisibleWidth);
+                }
             }
 
             this.LayoutRenderers();
