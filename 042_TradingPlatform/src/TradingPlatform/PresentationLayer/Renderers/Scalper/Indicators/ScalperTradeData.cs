@@ -348,15 +348,16 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Indicators
 				// exactly.
 				if(ShowLastTradeSize && Level2Model.CorrectLastPrice == item.Price)
 				{
-					double val;
+					double val = 0;
+					bool hasVal = true;
 					// Cumulative mode reads the newest cached level at this price. Otherwise the
 					// model's current size is used.
 					if(LastTradeVisualType == RecentLastTradeSizeType.Cumulative)
 					{
 						if(!Level2Model.RecentCumulativeLevelsCache.TryGetLevels(item.Price, out var infoDepthLevels))
-							continue;
-
-						val = infoDepthLevels.Last.Cumulative;
+							hasVal = false;
+						else
+							val = infoDepthLevels.Last.Cumulative;
 					}
 					else
 						val = Level2Model.CurrentSize;
@@ -364,6 +365,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Indicators
 					// The alignment decides whether the size comes before or after the price in
 					// the same string. The whole string is measured below as one text.
 					string strVolume = $"{lp.Text_VolumePrefix}{val}{lp.Text_VolumeSuffix}";
+
+					if(!hasVal)
+						strVolume = string.Empty;
 
 					if(LastTradeAlignment == ScalperTypes.ValueSide.Left)
 						txt = strVolume + txt;
