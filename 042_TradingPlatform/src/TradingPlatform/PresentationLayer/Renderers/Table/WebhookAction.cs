@@ -44,7 +44,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
         /// </summary>
         /// <param name="alert"></param>
         /// <returns>Copy of current WebhookAction object</returns>
-        public override object Clone(AlertBase alert) => new WebhookAction(alert) { Enabled = this.Enabled, message = this.message };
+        public override object Clone(AlertBase alert) => new WebhookAction(alert) { Enabled = this.Enabled, url = this.url, dataType = this.dataType, message = this.message };
 
         /// <summary>
         /// Uses for running action
@@ -235,8 +235,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Table
                 var key = match.Groups[1].Value.ToLower();
 
                 // Unknown placeholders are left in the text as written; a known key whose value is
-                // null throws on ToString.
-                return replacements.ContainsKey(key) ? replacements[key].ToString() : match.Value;
+                // null is replaced with an empty string.
+                return replacements.ContainsKey(key) ? replacements[key]?.ToString() ?? string.Empty : match.Value;
             });
         }
     }
