@@ -66,6 +66,12 @@ namespace Program.Tests
                 vendor.Push(new Quote("LEGA", 10, 1, 10.5, 1, DateTime.UtcNow));
                 Assert.Equal((100.0, 110.25), (synthetic.Bid, synthetic.Ask));
                 Assert.Equal("110.25", window.Browser[card.ElementId + "_ask"].Values.Values.First());
+
+                // A new group name alone is a change: accept shows and applies it.
+                Assert.True(window.Browser.RaiseEvent(card.ElementId + "_infoMessageNewState_value", "input", "Spreads"));
+                Assert.True(window.Browser.ViewControllers.OfType<TradingPlatform.PresentationLayer.Plugins.ViewControllers.ButtonViewController>().Single(b => b.ElementId == card.ElementId + "_accept").Visible);
+                Assert.True(window.Browser.RaiseEvent(card.ElementId + "_accept", "click"));
+                Assert.Equal("Spreads", synthetic.Group?.GroupName);
             }
             finally
             {

@@ -152,11 +152,11 @@ internal class SyntheticController : TemplateViewController
 
 #region Properties
 
-    private readonly string noSymbolsMessage = loc.key("maxLegsErrorMessage");
-    private readonly string zeroCoefficientMessage = loc.key("duplicateLegsMessage");
-    private readonly string zeroTradeRatioMessage = loc.key("zeroCoefficientMessage");
-    private readonly string duplicateSymbolMessage = loc.key("zeroLegWeightMessage");
-    private readonly string noChangesMessage = loc.key("noLegsMessage");
+    private readonly string noSymbolsMessage = loc.key("noLegsMessage");
+    private readonly string zeroCoefficientMessage = loc.key("zeroCoefficientMessage");
+    private readonly string zeroTradeRatioMessage = loc.key("zeroLegWeightMessage");
+    private readonly string duplicateSymbolMessage = loc.key("duplicateLegsMessage");
+    private readonly string noChangesMessage = loc.key("maxLegsErrorMessage");
 
 #endregion
 
@@ -520,7 +520,7 @@ internal class SyntheticController : TemplateViewController
             errorMessage = loc._(zeroTradeRatioMessage);
             acceptButton.Enabled = false;
         }
-        else if (itemControllers.Any() && HasDuplicateSymbol(itemControllers.Last().Value.SyntheticItem))
+        else if (itemControllers.Any(x => HasDuplicateSymbol(x.Value.SyntheticItem)))
         {
             errorMessage = loc._(duplicateSymbolMessage);
             acceptButton.Enabled = false;
@@ -724,6 +724,11 @@ internal class SyntheticController : TemplateViewController
         }
 
         if (draft.Name != Synthetic.Name)
+        {
+            return true;
+        }
+
+        if ((draft.GroupName ?? string.Empty) != (Synthetic.Group?.GroupName ?? string.Empty))
         {
             return true;
         }
