@@ -222,7 +222,6 @@ namespace SideBarPlugin
 
 			CloseButton = new ButtonViewController(Window.Browser, ButtonExitId);
 			CloseButton.Initialize();
-			CloseButton.Click += OnCloseButtonClick;
 		}
 
 		public override void Localize()
@@ -306,6 +305,7 @@ namespace SideBarPlugin
 			// Disposes the old group controllers first, since they would otherwise be added again
 			// to PanelGroupsViewControllers alongside the new ones.
 			ClearSearchSymbols();
+			Clear();
 
 			var groupViewControllers = new Dictionary<PluginGroup, IconsGroupControler>();
 
@@ -571,12 +571,6 @@ namespace SideBarPlugin
 		private void OnCloseEvent()
 		{
 			this.Window.Close(PluginClosingContext.PluginClosing);
-		}
-
-		private void OnCloseButtonClick(object sender, EventArgs e)
-		{
-			this.Window.Close(PluginClosingContext.PluginClosing);
-			Application.Instance.Environment.OpenInExternalBrowser(Application.Instance.BrandingInformation.OfficialWebSite);
 		}
 
 		/// <summary>

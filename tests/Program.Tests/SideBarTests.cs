@@ -115,7 +115,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void ExitClosesTheControlCenterAndOpensTheWebSite()
+        public void ExitClosesTheControlCenterAndOpensNoWebSite()
         {
             Application.Instance.BrandingInformation.OfficialWebSite = "http://127.0.0.1:9/site";
             var window = OpenSideBar(new List<IPluginInfoBase>());
@@ -132,7 +132,7 @@ namespace Program.Tests
             }
             Assert.True(window.IsClosed);
             Assert.Contains(sent, c => c is ApplicationCommandCloseControlCenter);
-            Assert.Contains("http://127.0.0.1:9/site", Application.Instance.Environment.OpenedUrls);
+            Assert.DoesNotContain("http://127.0.0.1:9/site", Application.Instance.Environment.OpenedUrls);
         }
 
         private sealed class SymbolTool : Plugin
