@@ -69,7 +69,9 @@ namespace SideBarPlugin.ViewControllers
             this.BindedObject.UpdateHtml(this.ElementId + a.h.쓌(), HtmlAction.SetInnerHtml, loc._(a.h.쓑(), null, a.h.쒐()));
             // The search runs on a worker thread, so everything it does to the controllers and
             // HTML happens off the calling thread.
-            Task.Factory.StartNew(new Action(this.SearchInstruments));
+            Task.Factory.StartNew(new Action(this.SearchInstruments)).ContinueWith(
+                t => this.BindedObject.UpdateHtml(this.ElementId + a.h.쓌(), HtmlAction.SetInnerHtml, t.Exception.GetBaseException().Message),
+                TaskContinuationOptions.OnlyOnFaulted);
         }
 
         private void OnInstrumentCollapsedChanged(CollapsableViewController sender)
@@ -94,14 +96,17 @@ namespace SideBarPlugin.ViewControllers
 
         private void SearchInstruments()
         {
-            foreach (쓖.쓖쓢 instrumentController in this.InstrumentControllers)
+            // The list is replaced rather than changed in place, so loops on the UI thread never
+            // see it change while they enumerate it.
+            List<쓖.쓖쓢> oldControllers = this.InstrumentControllers;
+            foreach (쓖.쓖쓢 instrumentController in oldControllers)
             {
                 // Unsubscribing before disposal keeps old controllers from triggering the
                 // single-expanded rule on the new list.
                 instrumentController.CollapsedChanged -= this.OnInstrumentCollapsedChanged;
                 instrumentController.Dispose();
             }
-            this.InstrumentControllers.Clear();
+            this.InstrumentControllers = new List<쓖.쓖쓢>();
             this.BindedObject.UpdateHtml(this.ElementId + a.h.쓷(), HtmlAction.SetInnerHtml, string.Empty);
             // A null list from SearchSymbols throws in the List constructor, so the null check
             // below never sees null.
@@ -122,7 +127,7 @@ namespace SideBarPlugin.ViewControllers
                     // Subscribed after Populate, so any collapse change during populating is not
                     // reported.
                     scontroler.CollapsedChanged += this.OnInstrumentCollapsedChanged;
-                    this.InstrumentControllers.Add(scontroler);
+                    this.InstrumentControllers = new List<쓖.쓖쓢>(this.InstrumentControllers) { scontroler };
                 }
                 // The status text is cleared and the list shown only when there are results; an
                 // empty search leaves a not-found message and the list hidden.
