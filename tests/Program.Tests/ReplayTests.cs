@@ -474,6 +474,12 @@ namespace Program.Tests
                 browser.RaiseEvent("SpeedSliderId_value", "change", "9");
                 var settings = MarketReplayPanel.MarketReplayPanel.GeneralSettings;
                 Assert.Equal((10, 1000), (settings.GetValue<int>("StepDelay"), settings.GetValue<int>("DelayFrequency")));
+
+                // A replay working at that speed (not Max): the Stop button stops it.
+                var api = (SimulationEnvironmentControls.SimulationEnvironmentControlsAPI)typeof(MarketReplayPanel.MarketReplayPanel).GetField("simulationControlsApi", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+                api.Session.State = MarketReplayPanel.MarketReplayGroupList.StateStartedAndAvailable;
+                browser.RaiseEvent("StopButtonId", "click");
+                Assert.Equal(MarketReplayPanel.MarketReplayGroupList.StateIdle, api.Session.State);
             }
             finally
             {

@@ -410,7 +410,7 @@ namespace MarketReplayPanel
         {
             var state = simulationControlsApi.State;
 
-            // This value is overwritten by UpdateSpeedButtons on the next line.
+            // UpdateSpeedButtons on the next line sets the same value again.
             this.stopButton.Enabled = state == State.Working;
 
             this.UpdateSpeedButtons();
@@ -441,8 +441,7 @@ namespace MarketReplayPanel
 
         /// <summary>
         /// At Max speed, the normal-speed button is shown in place of the max-speed one. Stop is
-        /// enabled only while working, and only at Max speed. At any other speed, Stop is disabled
-        /// even while working. This overrides the value UpdateState set just before calling it.
+        /// enabled only while working, at any speed, as UpdateState sets it just before calling it.
         /// </summary>
         private void UpdateSpeedButtons()
         {
@@ -458,7 +457,7 @@ namespace MarketReplayPanel
                 this.maxSpeedButton.Visible = true;
                 this.normalSpeedButton.Visible = false;
                 this.maxSpeedButton.Enabled = simulationControlsApi.State == State.Working;
-                this.stopButton.Enabled = false;
+                this.stopButton.Enabled = simulationControlsApi.State == State.Working;
             }
         }
 
