@@ -212,11 +212,14 @@ namespace BrowserPanel
             try
             {
                 string url = ((TextBoxViewController)sender).Text;                
-                // GetNavigationAddress can block on up to two HEAD requests, and this call is made
-                // directly in the event handler.
-                string addr = GetNavigationAddress(url);
-                StartUrl = addr;
-                Task.Run(() => contentBrowser.LoadHTML(addr));
+                // GetNavigationAddress can block on up to two HEAD requests, so it runs on a
+                // background task together with the load.
+                Task.Run(() =>
+                {
+                    string addr = GetNavigationAddress(url);
+                    StartUrl = addr;
+                    contentBrowser.LoadHTML(addr);
+                });
 
             }
             finally
