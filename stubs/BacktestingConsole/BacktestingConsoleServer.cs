@@ -91,7 +91,9 @@ namespace BacktestingConsole
                     this.Send(new TransportMessage { BacktestingCustormMessage = new BacktestingResponseCalculatePnL { RequestId = pnl.RequestId, Result = this.PnL(pnl) } });
                     break;
                 case BacktestingRequestStopBacktesting:
+                    // As the console does, it closes its socket once asked to stop.
                     this.playing?.Cancel();
+                    this.stream?.Disconnect();
                     this.Stopped.Set();
                     break;
             }

@@ -384,7 +384,7 @@ namespace ConsoleConnectVendor
 						Core.Instance.Loggers.Log(ex);
 					}
 
-					while (this.socketStream.State != StreamState.Connected)
+					while (this.socketStream.State == StreamState.Connected)
 					{
 						Thread.Sleep(500);
 					}
