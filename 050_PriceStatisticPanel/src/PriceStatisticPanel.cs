@@ -215,7 +215,7 @@ namespace PriceStatisticPanel
                 Filtration = new SymbolLookupViewControllerFiltration
                 {
                     FiltrationType = SymbolLookupViewControllerFiltrationType.Fast,
-                    SymbolTypelist = new List<SymbolType> { SymbolType.FX }
+                    SymbolTypelist = Enum.GetValues(typeof(SymbolType)).Cast<SymbolType>().ToList()
                 }
             });
 
