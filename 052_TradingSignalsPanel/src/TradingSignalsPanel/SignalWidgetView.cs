@@ -31,10 +31,10 @@ namespace TradingSignalsPanel
             set
             {
                 var oldValue = _tradingSignals;
-                // The setter stores a copy of the incoming collection, so later changes to the
-                // caller's collection are not seen here. If the comparer reports no change, it
+                // The setter keeps the incoming collection itself, so later changes to the
+                // caller's collection are seen here. If the comparer reports no change, it
                 // returns before touching handlers or the grid.
-                if (!SetValue(ref _tradingSignals, new ObservableCollection<TradingSignal>(value), TradingSignalsPanel.SignalsComparer))
+                if (!SetValue(ref _tradingSignals, value, TradingSignalsPanel.SignalsComparer))
                     return;
                 // The handler moves from the old collection to the new one, so edits to the
                 // replaced collection no longer reach this table.
