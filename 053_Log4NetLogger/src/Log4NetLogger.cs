@@ -110,10 +110,11 @@ namespace Log4NetLogger
         public void Log(string message, Exception exception, DateTime date, LoggingLevel level = LoggingLevel.Error, string connection = null)
         {
             this.GatherAdditionalData(date, level, connection, message);
-            // System has no case here, so an exception logged at System level writes nothing.
+            // Trading and System entries are written at Info level.
             switch (level)
             {
                 case LoggingLevel.Trading:
+                case LoggingLevel.System:
                     this.m_logger.Info(message, exception);
                     break;
                 case LoggingLevel.Error:
@@ -141,6 +142,7 @@ namespace Log4NetLogger
             switch (level)
             {
                 case LoggingLevel.Trading:
+                case LoggingLevel.System:
                     this.m_logger.Info(string.Empty, exception);
                     break;
                 case LoggingLevel.Error:
@@ -211,9 +213,9 @@ namespace Log4NetLogger
                     // and to 05-04 keep the files for 05-03 and 05-04.
                     if (to.Date < logDate.Date || from.Date >= logDate.AddDays(1).Date) continue;
 
-                    // The file is opened with default sharing, so a file that is locked for
-                    // writing fails here and is logged by the outer catch.
-                    using (FileStream fs = new FileStream(logFile, FileMode.Open))
+                    // The file is opened read-only and shared for writing, so the appender can
+                    // keep writing; a file that cannot be opened is logged by the outer catch.
+                    using (FileStream fs = new FileStream(logFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     {
                         using (StreamReader reader = new StreamReader(fs))
                         {

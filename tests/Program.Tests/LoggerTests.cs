@@ -73,6 +73,8 @@ namespace Program.Tests
             var strategyRead = strategy.GetHistory(now.AddHours(-1), now.AddHours(1)).Single();
             Assert.Equal(typeof(LoggerEvent), strategyRead.GetType());
             Assert.Equal(("strategy started", LoggingLevel.System), (strategyRead.Event, strategyRead.Type));
+            strategy.Log(new Exception("strategy failed"), now, LoggingLevel.System);
+            Assert.Equal("strategy failed", strategy.GetHistory(now.AddHours(-1), now.AddHours(1)).Last().Event);
             File.Delete(this.TodayFile);
 
             var copy = this.Configure(new LocalCopyTradingLog4NetLogger());
