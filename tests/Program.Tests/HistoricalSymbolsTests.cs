@@ -180,6 +180,45 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AFileImportAndARangeDeletionGoToTheSymbolSelectedWhenTheirDialogOpened()
+        {
+            var (connection, _, source) = Connect();
+            var window = Open<Manager>(new PluginParameters());
+            var asked = new List<ApplicationCommandOpenPlugin>();
+            Action<ApplicationCommand> listen = c => { if (c is ApplicationCommandOpenPlugin o) asked.Add(o); };
+            Application.Instance.CommandSent += listen;
+            Application.Instance.OpenFileDialog = (name, filter, folder) => "bars.csv";
+            try
+            {
+                // The file is picked and the range to delete asked for on one symbol; then another one is added (and selected).
+                var symbol = AddedBySettingsScreen("Picked " + Guid.NewGuid().ToString("N"));
+                window.Browser.RaiseEvent(S("ActionsButtonId"), "click");
+                window.ContextMenu.Items.Single(i => i.Text == S("ImportFromFileKey")).Click();
+                TableOf(window).ContextMenuItems.Single(i => i.Text == S("DeleteItemText")).Click();
+                var other = AddedBySettingsScreen("Other " + Guid.NewGuid().ToString("N"));
+
+                var request = new HistoryRequestParameters { Symbol = source, Aggregation = new HistoryAggregationTime(Period.MIN1, HistoryType.Last), FromTime = T0, ToTime = T0.AddMinutes(5) };
+                var import = (Action<IHistoryDataProvider, Period, HistoryType>)asked.Single(c => c.Name == S("ImportFilePluginName")).Parameters.GetParam(S("CallbackKey"));
+                import(new HistoryDataSymbolProvider(source, request), Period.MIN1, HistoryType.Last);
+                ((Action<HistoryRequestParameters>)asked.Single(c => c.Name == S("HistoryDownloadPluginName")).Parameters.GetParam(S("CallbackKey")))(request);
+                Application.Instance.Notifications.Answer(Application.Instance.Notifications.MessageBoxes.Last(b => b.Message == S("DeleteConfirmKey")), MessageBoxResult.Yes);
+                var tasks = global::SymbolViews.HistoricalSymbolViewController.HistoryTasks[symbol.Id];
+                Assert.Equal(2, tasks.Count);
+                Assert.False(global::SymbolViews.HistoricalSymbolViewController.HistoryTasks.ContainsKey(other.Id));
+                WaitFor(() => tasks.All(t => t.TaskState == HistoryTaskStateEnum.Completed));
+                Core.Instance.RemoveHistoricalSymbol(symbol);
+                Core.Instance.RemoveHistoricalSymbol(other);
+            }
+            finally
+            {
+                Application.Instance.CommandSent -= listen;
+                Application.Instance.OpenFileDialog = null;
+                window.Close();
+                connection.Disconnect();
+            }
+        }
+
+        [Fact]
         public void RealtimeRecordingChecksItsRangeAndImportsTheTradesMadeInIt()
         {
             var (connection, vendor, source) = Connect();

@@ -545,15 +545,18 @@ namespace HistoricalSymbolsManagerScreenPlugin
             PopulateSymbols();
             UpdatePanels();
 
-            // SelectedHistoricalSymbol is dereferenced without a null check, so this line needs a
-            // selection to exist when a symbol is removed. After the removal, the last item in the
-            // name-ordered list is marked active in place of the removed one.
-            if (SelectedHistoricalSymbol.Id == obj.Id)
+            // When the selected symbol is removed, the last item in the name-ordered list is marked
+            // active, which makes its symbol the selection; with no item left, nothing is selected.
+            if (SelectedHistoricalSymbol != null && SelectedHistoricalSymbol.Id == obj.Id)
             {
                 var last = symbolViews.LastOrDefault();
                 if (last != null)
                 {
                     last.Active = true;
+                }
+                else
+                {
+                    SelectedHistoricalSymbol = null;
                 }
             }
         }
@@ -724,7 +727,8 @@ namespace HistoricalSymbolsManagerScreenPlugin
                                 Parameters = new PluginParameters(StringTable.MainParameterKey(), path)
                                     .Add(StringTable.HistoricalSymbolKey(), symbol)
                                     .Add(StringTable.CallbackKey(),
-                                        new Action<IHistoryDataProvider, Period, HistoryType>(ImportFromProvider))
+                                        new Action<IHistoryDataProvider, Period, HistoryType>(
+                                            (dataProvider, period, direction) => ImportFromProvider(symbol, dataProvider, period, direction)))
                             });
                     },
                     extensions = new List<string>()
@@ -819,14 +823,13 @@ namespace HistoricalSymbolsManagerScreenPlugin
             $"{parameters.ToTime.ToSelectedTimeZone().ToString(CultureInfo.CurrentUICulture)}";
 
         private void ImportFromProvider(
+            HistoricalSymbol symbol,
             IHistoryDataProvider dataProvider,
             Period period,
             HistoryType direction)
         {
-            // The provider callback reads the selection at the moment the import starts, not the
-            // selection at the moment the file was picked.
-            var symbol = SelectedHistoricalSymbol;
-
+            // The symbol is the one selected when the file was picked, not the selection at the
+            // moment the import starts.
             var task
                 = new ImportHistoryTask(dataProvider, symbol)
                 {
