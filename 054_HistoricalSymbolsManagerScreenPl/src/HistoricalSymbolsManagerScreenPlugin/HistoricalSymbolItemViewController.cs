@@ -40,6 +40,7 @@ namespace SymbolViews
             // The button exists only after OnInitialize, so disposing before initialization would
             // fail here.
             removeButton.Dispose();
+            historicalSymbol.Updated -= OnSymbolUpdated;
             base.Dispose();
         }
 
@@ -56,7 +57,7 @@ namespace SymbolViews
             removeButton = new ButtonViewController(BindedObject, ElementId);
             removeButton.Initialize();
             removeButton.Click += OnRemoveButtonClick;
-            // This subscription to the symbol's Updated event is never removed in Dispose.
+            // This subscription to the symbol's Updated event is removed in Dispose.
             historicalSymbol.Updated += OnSymbolUpdated;
         }
 
