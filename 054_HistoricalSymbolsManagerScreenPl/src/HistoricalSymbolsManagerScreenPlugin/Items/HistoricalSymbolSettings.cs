@@ -378,7 +378,7 @@ namespace HistoricalSymbolsManagerScreenPlugin.Items
         {
             return new MessageAsset()
             {
-                Id = StringTable.쓢쒇(),
+                Id = StringTable.쓢쑻(),
                 Name = StringTable.쓢쓺(),
                 MinimumChange = 0.01,
             };
