@@ -81,6 +81,9 @@ namespace InstrumentListManagerPlugin
             // and symbol lookups in the handlers are never reached from this popup.
             if (_currentPluginParams == null)
             {
+                ClearListListItems();
+                _createDuplicateButton?.Dispose();
+                _createDuplicateButton = null;
                 return;                
             }
          
