@@ -49,7 +49,7 @@ internal sealed class OrderHistoryDealTicket : DealTicket, IConnectionBindedObje
             _ => DealTicketType.Information
         };
 
-        string orderTypeName = orderHistory.OrderType.Name;
+        string orderTypeName = orderHistory.OrderType?.Name;
 
         base.Header = orderHistory.Status switch
         {
