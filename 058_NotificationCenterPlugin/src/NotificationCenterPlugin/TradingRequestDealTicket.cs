@@ -87,13 +87,14 @@ internal sealed class TradingRequestDealTicket : DealTicket, IConnectionBindedOb
 		else if (request is OrderRequestParameters order)
 		{
 			string separator = a.j.쒺();
+			Symbol? symbol = ((ICurrentSymbol)this).CurrentSymbol;
 			// Price and trigger price are appended only when not NaN, each with its own leading
 			// separator.
-			string price = double.IsNaN(order.Price) ? string.Empty : string.Concat(separator, order.Symbol.FormatPrice(order.Price));
-			string triggerPrice = double.IsNaN(order.TriggerPrice) ? string.Empty : string.Concat(separator, order.Symbol.FormatPrice(order.TriggerPrice));
+			string price = double.IsNaN(order.Price) ? string.Empty : string.Concat(separator, symbol?.FormatPrice(order.Price));
+			string triggerPrice = double.IsNaN(order.TriggerPrice) ? string.Empty : string.Concat(separator, symbol?.FormatPrice(order.TriggerPrice));
 
 			Header = a.j.쒠();
-			Description = $"{order.Side}{separator}{order.Symbol.FormatQuantity(order.Quantity, true, false)}{separator}{order.OrderType.Name}{separator}{order.Symbol}{price}{triggerPrice}";
+			Description = $"{order.Side}{separator}{symbol?.FormatQuantity(order.Quantity, true, false)}{separator}{order.OrderType?.Name}{separator}{symbol}{price}{triggerPrice}";
 			items = order.OrderType?.GetDealTicketItems(order)?.OrderBy(item => item.SortIndex).ToList() ?? new List<DealTicketItem>();
 			items.Insert(0, new DealTicketItem(a.j.쒼(), order.RequestId, 0));
 		}
