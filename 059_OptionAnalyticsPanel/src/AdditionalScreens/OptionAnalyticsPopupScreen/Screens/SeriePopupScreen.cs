@@ -44,9 +44,9 @@ public class SeriePopupScreen : IOptionAnalyticsPopupScreen
     public void Populate()
     {
         this.browser.UpdateHtml(ChainSettingsId, HtmlAction.SetVisibility, strings_debug.VisibilityTrue);
-        // Templates are inserted with no parent id, unlike the overlay screen which nests them
-        // under its settings container.
-        this.browser.InsertTemplate(StrikeSelectId, StrikeSelectId, null, HtmlInsertPosition.BeforeEnd);
+        // Templates are nested under the settings container, like the overlay screen does with
+        // its own.
+        this.browser.InsertTemplate(StrikeSelectId, StrikeSelectId, ChainSettingsId, HtmlInsertPosition.BeforeEnd);
         this.strikesCountDropDown = new DropDownViewController(this.browser, StrikeSelectId);
         this.strikesCountDropDown.Initialize();
         this.strikesCountDropDown.Populate();
@@ -57,8 +57,8 @@ public class SeriePopupScreen : IOptionAnalyticsPopupScreen
         // Subscribed after SetValue so restoring the current count does not write it back.
         this.strikesCountDropDown.ValueChanged += OnStrikesCountChanged;
 
-        this.browser.InsertTemplate(SeparatorId, SeparatorId, null, HtmlInsertPosition.BeforeEnd);
-        this.browser.InsertTemplate(ScrollableListId, ScrollableListId, null, HtmlInsertPosition.BeforeEnd);
+        this.browser.InsertTemplate(SeparatorId, SeparatorId, ChainSettingsId, HtmlInsertPosition.BeforeEnd);
+        this.browser.InsertTemplate(ScrollableListId, ScrollableListId, ChainSettingsId, HtmlInsertPosition.BeforeEnd);
 
         // With no series only the strike selector and separator are shown.
         if (this.data.Series is not null)
