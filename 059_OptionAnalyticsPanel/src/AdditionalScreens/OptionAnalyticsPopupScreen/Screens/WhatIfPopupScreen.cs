@@ -71,11 +71,14 @@ namespace OptionAnalyticsPanel.AdditionalScreens.OptionAnalyticsPopupScreen.Scre
             this.renderer = renderer;
             this.browser = browser;
 
-            // When the renderer has no parameters, this field stays null and Populate throws on
-            // its first read of it.
+            // When the renderer has no parameters, the screen starts from default parameters.
             if (this.renderer.WhatIfParameters != null)
             {
                 this.parameters = this.renderer.WhatIfParameters;
+            }
+            else
+            {
+                this.parameters = new WhatIfParameters();
             }
 
             this.lines = new List<WhatIfLine>();
@@ -197,6 +200,8 @@ namespace OptionAnalyticsPanel.AdditionalScreens.OptionAnalyticsPopupScreen.Scre
                 line.ValueChanged -= this.ParametersHasChanged;
                 line.Dispose();
             }
+
+            this.lines.Clear();
 
             this.browser.UpdateHtml(WhatIfScrollableListSC, HtmlAction.SetClass, a.ax.쓀쒕());
         }
