@@ -417,10 +417,9 @@ namespace OptionAnalyticsPanel.AdditionalScreens
                             // and this leg is set to zero rather than re-pointed, so two rows
                             // never share one strike.
                             request.Quantity += paperItem.Request.Quantity;
-                            // The side is taken from this leg's quantity, not from the merged
-                            // total; for example 2 merged into -3 gives -1 while the side follows
-                            // the +2.
-                            request.Side = OptionsHelper.GetSideByQuantity(paperItem.Request.Quantity);
+                            // The side is taken from the merged total; for example 2 merged into
+                            // -3 gives -1 and the side follows the -1.
+                            request.Side = OptionsHelper.GetSideByQuantity(request.Quantity);
 
                             processor.ProcessRequestManageProcess(request);
 
