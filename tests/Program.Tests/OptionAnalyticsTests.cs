@@ -181,6 +181,16 @@ namespace Program.Tests
                 var atStrike = pnl.First(p => p.x >= 100);
                 Assert.InRange(atStrike.y, -0.5, 0.5);
                 Assert.True(pnl.Zip(atExpiration).All(p => p.First.y >= p.Second.y - 1e-6));
+
+                // Bought at the market instead (from a broker that takes market orders), it pays the ask: 5.1 lost below the strike.
+                var (market, marketVendor) = Connect("OptionAnalyzerMarketBroker", new TradingOptionsVendor());
+                bought.Symbol = Get(market, "OA-C100");
+                bought.OrderTypeId = OrderType.Market;
+                marketVendor.Push(new Quote("OA-C100", 4.9, 3, 5.1, 4, DateTime.UtcNow));
+                Assert.True(SpinWait.SpinUntil(() => bought.Symbol.Ask == 5.1, TimeSpan.FromSeconds(5)));
+                analyzer.UpdateChartData();
+                market.Disconnect();
+                Assert.Equal(-5.1, ((TerceraChartXYSeries)chart.Series[2]).data.First(p => p.x >= 97).y, 6);
             }
             finally
             {

@@ -80,9 +80,9 @@ namespace OptionAnalyticsPanel.Business
                     switch(paperRequest.OrderType.Behavior)
                     {
                         case OrderTypeBehavior.Market:
-                            // A market order is priced from the live quote: a buy uses the bid and
-                            // a sell uses the ask, or NaN when there is no symbol.
-                            return (paperRequest.Side == Side.Buy ? paperRequest.Symbol?.Bid : paperRequest.Symbol?.Ask) ?? double.NaN;
+                            // A market order is priced from the live quote: a buy uses the ask and
+                            // a sell uses the bid, or NaN when there is no symbol.
+                            return (paperRequest.Side == Side.Buy ? paperRequest.Symbol?.Ask : paperRequest.Symbol?.Bid) ?? double.NaN;
                         case OrderTypeBehavior.Stop:
                             return paperRequest.TriggerPrice;
                         case OrderTypeBehavior.Limit:
