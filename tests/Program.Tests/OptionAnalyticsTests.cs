@@ -268,6 +268,8 @@ namespace Program.Tests
                 Assert.Equal(new[] { 95.0, 100, 105 }, points.Select(p => p.x));
                 Assert.All(points, p => Assert.InRange(p.y, 10, 100));
                 Assert.True(points[0].y > points[1].y && points[2].y > points[1].y);
+                // Each point's label shows that percent once (23.5 as "23.50 %").
+                Assert.All(points, p => Assert.Contains(p.y.ToString("N2"), p.yStr));
             }
             finally
             {

@@ -285,7 +285,7 @@ public class VolatilitySmileRenderer : GroupRenderer, IOptionAnalyticsData
                         new TerceraXYSeriesModifyableData(option.Symbol.StrikePrice, iv)
                         {
                             xStr = option.Symbol.FormatPrice(option.Symbol.StrikePrice),
-                            yStr = double.IsNaN(iv) ? "No data" : (iv.ToString("P2") + "IV"),
+                            yStr = double.IsNaN(iv) ? "No data" : ((iv / 100).ToString("P2") + "IV"),
                         }
                     );
                 }
