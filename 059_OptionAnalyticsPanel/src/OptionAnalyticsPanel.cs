@@ -159,7 +159,7 @@ public sealed class OptionAnalyticsPanel : Plugin, ILinkable, ICurrentSymbol
                 if (_smileRenderer != null && _currentSymbol != null)
                     _smileRenderer.ValidateStrikesCount(strikesCnt);
 
-                if (SettingsForSymbolCache.TryGetValue(_currentSymbol, out var settings))
+                if (SettingsForSymbolCache.TryGetValue(_currentSymbol, out var settings) && settings != null)
                     Settings = settings;
             }
 
