@@ -344,13 +344,13 @@ namespace OptionAnalyticsPanel
         protected override void HeaderContextMenu_ItemClicked(NativeMenuItem item)
         {
             // The click is applied once to the chosen item and once to its mirror. The mirror sits
-            // at Count - 1 - index; with 64 items, item 3 pairs with item 60.
+            // at Count - 2 - index; with 64 items, item 3 pairs with item 59.
             base.HeaderContextMenu_ItemClicked(item);
 
             try
             {
                 int itemIndex = this.HeaderContextMenu.Items.IndexOf(item);
-                int itemAnalogIndex = (this.HeaderContextMenu.Items.Count - 1) - itemIndex;
+                int itemAnalogIndex = (this.HeaderContextMenu.Items.Count - 2) - itemIndex;
                 base.HeaderContextMenu_ItemClicked(this.HeaderContextMenu.Items[itemAnalogIndex]);
             }
             catch (Exception ex)
