@@ -226,9 +226,10 @@ internal sealed class ExchangeTimesViewModel
     {
         var now = timeProvider.쓢();
 
-        // A begin later than the end means the session wraps past midnight. It is closed only in
-        // the gap between them, so 22:00 to 05:00 is open at 03:00.
-        if (begin > end)
+        // A begin at or after the end means the session wraps past midnight. It is closed only in
+        // the gap between them, so 22:00 to 05:00 is open at 03:00, and an equal begin and end
+        // (24 hours) is closed only at that instant.
+        if (begin >= end)
         {
             return now.TimeOfDay <= begin && now.TimeOfDay >= end;
         }
