@@ -180,8 +180,8 @@ namespace GarmevioVendor
                 Relation = new SettingItemRelationVisibility(CancelAfterSecondsType, cancelTimeTypes[1])
             });
 
-            // Shown only for the custom-time choice. The default DateTime is passed through
-            // unchanged if the user never picks a time.
+            // Shown only for the custom-time choice. If the user never picks a time, the default
+            // DateTime is left and no cancel time is sent.
             items.Add(new SettingItemDateTime(CancelAtSsboe, default(DateTime))
             {
                 Text = loc._(CancelAtSsboe, null, LocalizationGroup),
@@ -221,7 +221,7 @@ namespace GarmevioVendor
             }
             if (orderParams.CancelSsboeFlag)
             {
-                if ((parameters.AdditionalParameters.GetItemByPath(CancelAtSsboe) as SettingItemDateTime) is { } CancelSsboeSel)
+                if ((parameters.AdditionalParameters.GetItemByPath(CancelAtSsboe) as SettingItemDateTime) is { } CancelSsboeSel && (DateTime)CancelSsboeSel.Value != default(DateTime))
                 {
                     // A DateTime of Unspecified kind is taken as local time by DateTimeOffset, so
                     // the user's local clock time is converted to UTC seconds. The cast to int
@@ -230,6 +230,11 @@ namespace GarmevioVendor
                     // Carries the sub-second part that ToUnixTimeSeconds drops, for example
                     // 12:00:00.250 gives 250000 microseconds.
                     orderParams.CancelUsecs = (int)((DateTime)CancelSsboeSel.Value).Microseconds();
+                }
+                else
+                {
+                    orderParams.CancelSsboeFlag = false;
+                    orderParams.CancelUsecsFlag = false;
                 }
             }
         }

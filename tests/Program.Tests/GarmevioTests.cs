@@ -41,6 +41,12 @@ namespace Program.Tests
 
             Assert.Equal((true, 30, false), (order.CancelAfterFlag, order.CancelAfter, order.CancelSsboeFlag));
             Assert.Equal(("CME", "ESZ6", CmpOperator.CMP_OP_GTE, Constants.PRICE_ID_BEST_BID), (order.TriggerExchange, order.TriggerSymbol, order.TriggerCmpOperator, order.TriggerPriceId));
+
+            // Cancel at a custom time that the user never picked: no cancel time is sent.
+            parameters.AdditionalParameters.GetItemByPath(GarmevioVendor.CancellingSettings.CancelAfterSecondsType).Value = 2;
+            order = new OrderParams();
+            GarmevioVendor.CancellingSettings.DelayAndCancellingSettings(parameters, order);
+            Assert.Equal((false, false), (order.CancelSsboeFlag, order.CancelUsecsFlag));
         }
     }
 }
