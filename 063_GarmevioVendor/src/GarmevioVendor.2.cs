@@ -131,12 +131,12 @@ namespace GarmevioVendor
                     // increment on a 50.0 point value gives 12.5 per tick.
                     convertedRanges.Add(new VariableTick(startPrice, endPrice, leftInclude, rangeTick: range.PriceIncr,rangeTickValue: referenceData.SinglePointValue * range.PriceIncr, passThroughCommission:null));
                 }
-                // Only one range is kept per distinct tick size, namely the first row seen with
-                // that size, and the survivors are then sorted by start price. Example: rows with
-                // ticks 0.01, 0.05 and 0.01 collapse to two entries. Two bands that share a tick
-                // but are separated by a band with another tick therefore lose the later band.
+                // Only one range is kept per distinct tick size and start price, namely the first
+                // row seen with that pair, and the survivors are then sorted by start price.
+                // Example: two identical rows with tick 0.01 collapse to one entry, while bands
+                // that share a tick but start at different prices are all kept.
                 symbol.VariableTickList = convertedRanges
-                    .GroupBy(r => r.RangeTick.ToString())
+                    .GroupBy(r => new { Tick = r.RangeTick.ToString(), r.RangeStart })
                     .Select(g => g.First())
                     .OrderBy(t => t.RangeStart)
                     .ToList();
