@@ -523,7 +523,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓀쓤()),
 				ToolTipKey = loc.key(n.쓀쒮()),
 				DataType = ComparingType.Double,
-				Value = !double.IsNaN(accountInfo.RmsInfo.DefaultCommission) ? accountInfo.AutoLiquidateInfo.AutoLiquidateThresholdCurrentValue.Use ? accountInfo.AutoLiquidateInfo.AutoLiquidateThresholdCurrentValue.Value : 0 : 0,
+				Value = !double.IsNaN(accountInfo.RmsInfo.DefaultCommission) ? accountInfo.RmsInfo.DefaultCommission : 0,
 				FormatingType = AdditionalInfoItemFormatingType.Currency,
 				SortIndex = 1086
 			}
