@@ -430,9 +430,9 @@ namespace GarmevioVendor
                     break;
                 case TradingPlatform.BusinessLayer.OrderStatus.Refused:
                     {
-                        // A failed modify, or the other status excluded here, leaves the original
-                        // order alive, so it must not be closed on the platform side.
-                        if (lineInfo.Status != Constants.LINE_STATUS_MODIFY_FAILED && lineInfo.Status != a.n.쓀쓱())
+                        // A failed modify or cancel, or the other status excluded here, leaves the
+                        // original order alive, so it must not be closed on the platform side.
+                        if (lineInfo.Status != Constants.LINE_STATUS_MODIFY_FAILED && lineInfo.Status != Constants.LINE_STATUS_CANCEL_FAILED && lineInfo.Status != a.n.쓀쓱())
                         {
                             this.PushMessageCloseOrder(lineInfo);
                         }
