@@ -85,10 +85,10 @@ namespace GarmevioVendor
 
         private IEnumerable<LineInfo> GetOrders(AccountInfo account, DateTime from, DateTime to, CancellationToken token)
         {
-            // Builds one entry per calendar day from 'from' to 'to' inclusive, each keeping the
-            // time of day of 'from'. For example, 10:00 on the 1st through the 3rd gives three
-            // entries, all at 10:00.
-            var period = Enumerable.Range(0, ((int)(to.Date - from.Date).TotalDays) + 1).Select(x => from.AddDays(x));
+            // Builds one entry per calendar day from 'from' to 'to' inclusive, each at midnight.
+            // For example, 10:00 on the 1st through the 3rd gives three entries, all at
+            // midnight.
+            var period = Enumerable.Range(0, ((int)(to.Date - from.Date).TotalDays) + 1).Select(x => from.Date.AddDays(x));
             var today = Core.Instance.TimeUtils.DateTimeUtcNow.Date;
             // The sequence is lazy, so the per-day requests run only when the caller enumerates
             // the result.
