@@ -462,7 +462,8 @@ namespace TimeAndSalesPanel
                     // ShowHistory clears the table and starts loading in the background before the
                     // row limit is set to 0 below.
                     this.ShowHistory(false);
-                    this.savedRowsLimit = this.table.RowsLimit;
+                    if (this.table.RowsLimit != 0)
+                        this.savedRowsLimit = this.table.RowsLimit;
                     this.table.RowsLimit = 0;
                     this.table.AllowSorting = true;
                     this.table.RowAddingBehavior = TableRowAddingBehavior.Default;
@@ -919,10 +920,10 @@ namespace TimeAndSalesPanel
             if (lastBid == 0 || lastBid >= lastAsk)
             {
                 if (aggressorFlag == AggressorFlag.Sell)
-                    return TradeItemColoringType.AtAsk;
+                    return TradeItemColoringType.AtBid;
 
                 if (aggressorFlag == AggressorFlag.Buy)
-                    return TradeItemColoringType.AtBid;
+                    return TradeItemColoringType.AtAsk;
 
                 // quotes was disconnected
                 return TradeItemColoringType.BetweenSpread;
@@ -1371,6 +1372,7 @@ namespace TimeAndSalesPanel
             {
                 // Progress is reset even on cancel or error, so that the loading label and message
                 // never stay shown.
+                this.table.SuspendDrawing = false;
                 this.updateHistoryProgress = -1;
                 this.ShowNoDataMessage();
                 this.ShowDataDeliveryStatus();

@@ -147,6 +147,8 @@ namespace Program.Tests
 
             SyteNoFixture.WaitFor(() => Sizes(panel).SequenceEqual(new[] { 1d, 2d, 3d }));
             Assert.Equal(symbol.FormatQuantity(6), panel.Table.GetTotalText(3));
+            // With no quote known, buys take the at-ask colour, as between bid and ask.
+            Assert.All(ForeColors(panel), c => Assert.Equal(System.Drawing.Color.FromArgb(190, 70, 70), c));
             window.Close();
             connection.Disconnect();
         }
