@@ -35,6 +35,8 @@ namespace TimeAndSalesPanel
         private ToolBarRenderer toolBarRenderer;
         private ToolBarRendererButtonItem buttonItem;
         private System.Threading.CancellationTokenSource cancellationTokenSource;
+        private readonly object showLock = new object();
+        private int showRequest;
         private bool isBarSelectionAllowed;
         private TimeSalesEmbeddedState state;
 
@@ -273,9 +275,14 @@ namespace TimeAndSalesPanel
 
         private void ClearData()
         {
-            this.table?.ClearAll();
             this.CancelLoading();
-            this.unsubscribeOnTime();
+            lock (this.showLock)
+            {
+                this.table?.ClearAll();
+                this.unsubscribeOnTime();
+                this.prevLastBusinessObject = null;
+                this.prevAggregatedRow = null;
+            }
         }
 
         private void Show(DateTime fromTime, DateTime toTime)
@@ -371,8 +378,8 @@ namespace TimeAndSalesPanel
 
                         // A merged trade adds its size to the previous business object and only
                         // refreshes that object's row, so it adds no new row.
-                        // prevLastBusinessObject and prevAggregatedRow are left over from earlier
-                        // loads or ticks, because ClearData does not reset them.
+                        // prevLastBusinessObject and prevAggregatedRow are reset by ClearData,
+                        // so they only refer to items of the current load or its ticks.
                         if (item.Last != null && this.NeedAggregate(this.prevLastBusinessObject, item))
                         {
                             // item.Size.Value throws if Size is null on a Last item. The live path
@@ -538,6 +545,9 @@ namespace TimeAndSalesPanel
                 var to = args?.GetParam(Constants.TO_TIME_PROPERTY);
                 if (to is DateTime to2)
                 {
+                    // Each request replaces the earlier ones: a load still queued for an older
+                    // range is skipped, so it can never replace a newer range.
+                    var request = ++this.showRequest;
 
                     // When both bounds equal DateTime.MaxValue, it is a request to clear the panel
                     // rather than to load a range.
@@ -549,8 +559,10 @@ namespace TimeAndSalesPanel
                     }
 
                     // Loading runs on a thread-pool task so the UI does not block while history is
-                    // fetched.
-                    System.Threading.Tasks.Task.Factory.StartNew(() => this.Show(from, to2));
+                    // fetched. The running load is cancelled here, so the new one need not wait
+                    // for it to finish.
+                    this.CancelLoading();
+                    System.Threading.Tasks.Task.Factory.StartNew(() => { lock (this.showLock) if (request == this.showRequest) this.Show(from, to2); });
                     this.table.ShowTotal = true;
                     return;
                 }
