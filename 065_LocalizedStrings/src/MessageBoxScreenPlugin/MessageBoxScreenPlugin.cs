@@ -114,8 +114,9 @@ namespace MessageBoxScreenPlugin
             Window.Browser.InsertTemplate(StringTable.MESSAGE_BOX_TEMPLATE_ID(), StringTable.MESSAGE_BOX_TEMPLATE_TEXT());
             Window.Browser.UpdateHtml(StringTable.MESSAGE_BOX_MESSAGE_ID(), HtmlAction.SetHtml, message);
 
-            // This adds a new subscription on every Populate call, so repeated calls fire
-            // Window_ClosedNative more than once.
+            // Any earlier subscription is removed first, so repeated calls fire
+            // Window_ClosedNative only once.
+            Window.ClosedNative -= this.Window_ClosedNative;
             Window.ClosedNative += this.Window_ClosedNative;
             if (MessageBoxData.AdditionalErrorStrings != null)
             {
@@ -143,11 +144,10 @@ namespace MessageBoxScreenPlugin
             switch (MessageBoxData.Buttons)
             {
                 default:
-                    // Localize runs before buildDialog refills localeMapping, so on the first
-                    // Populate it only labels the checkbox; on later calls it replays the previous
-                    // mapping.
-                    this.Localize();
+                    // Localize runs after buildDialog refills localeMapping, so it labels the
+                    // checkbox and the current buttons.
                     buildDialog(messageBox);
+                    this.Localize();
 
                     if (messageBox.IconType != MessageBoxIconType.None)
                     {
