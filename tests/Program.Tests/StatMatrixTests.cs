@@ -156,6 +156,15 @@ namespace Program.Tests
                 window.Browser.RaiseEvent("matrixTable", "removeSymbol", (object)click);
                 cells = RenderedAgain(window, () => Answer("Do you want to remove B?", MessageBoxResult.Yes));
                 Assert.Equal("-1", Assert.Single(cells).Value);
+                // Added again, B is back in the matrix.
+                cells = RenderedAgain(window, () => AddThroughLookup(window, new[] { symbols[1] }));
+                Assert.Equal(3, cells.Count);
+                // Replaced by a symbol list (once confirmed): only its symbols A and C.
+                var other = Core.Instance.AddSymbolList("Matrix list " + Guid.NewGuid().ToString("N"), new[] { symbols[0], symbols[2] });
+                window.Browser.RaiseEvent("symbolListButton", "click");
+                menu.ContextMenu.Items.Single(i => i.Text == other.Name).Items.Single(i => i.Text == "Replace").Click();
+                cells = RenderedAgain(window, () => Answer("Do you want to remove all symbols?", MessageBoxResult.Yes));
+                Assert.Equal("-1", Assert.Single(cells).Value);
 
                 // Clear all, once confirmed: the start screen again.
                 window.Browser.RaiseEvent("clearButton", "click");

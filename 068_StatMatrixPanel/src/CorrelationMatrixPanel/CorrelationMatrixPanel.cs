@@ -623,9 +623,15 @@ namespace CorrelationMatrixPanel
 		{
 			SuspendRefresh();
 			MainWindow.Matrix.Stop();
-			// This cast assumes a value is selected. Unlike the other drop-down handlers, it has
-			// no check for null.
-			AlgorithmType type = (AlgorithmType)(viewController as DropDownViewController).SelectedItem.Value;
+			// When the items are replaced, the handler may be called with no item selected.
+			// Nothing is recalculated then.
+			var dropDown = viewController as DropDownViewController;
+			if (dropDown.SelectedItem == null)
+			{
+				return;
+			}
+
+			AlgorithmType type = (AlgorithmType)dropDown.SelectedItem.Value;
 			MainWindow.SetCorrelationType(type);
 			if (MainWindow.Matrix.Columns.Any())
 			{
@@ -723,9 +729,11 @@ namespace CorrelationMatrixPanel
 		/// </summary>
 		private async void OnReplaceToWatchlistClick(SymbolList symbolList)
 		{
-			// The confirmation dialog does not block, so the new list is loaded before the user
-			// answers. A later "Yes" then clears the symbols that were just added.
-			ClearButtonClick(null, EventArgs.Empty);
+			// The confirmation dialog does not block, so its answer is awaited before the new
+			// list is loaded.
+			var answer = new TaskCompletionSource<MessageBoxResult>();
+			Application.Instance.Notifications.ShowConfirmation(loc._("Do you want to remove all symbols?", null, "CorrelationMatrix"), new MessageBoxCallback(answer.SetResult), null);
+			Confirmation(await answer.Task);
 			await LoadSymbols(symbolList.Symbols.ToArray<Symbol>());
 		}
 
