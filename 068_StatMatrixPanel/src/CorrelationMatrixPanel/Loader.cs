@@ -109,13 +109,12 @@ namespace CorrelationMatrixPanel
         }
 
         /// <summary>
-        /// With nothing pending, every loaded symbol is queued again, forcing a full reload.
+        /// Every loaded symbol is queued again ahead of the pending ones, forcing a full reload.
         /// </summary>
         public async Task Start()
         {
             Cancel();
-            if (NonLoadedSymbols.Count == 0)
-                NonLoadedSymbols = LoadedSymbols.ToList();
+            NonLoadedSymbols = LoadedSymbols.Concat(NonLoadedSymbols).ToList();
             LoadedSymbols.Clear();
             await LoadRemaining();
         }
