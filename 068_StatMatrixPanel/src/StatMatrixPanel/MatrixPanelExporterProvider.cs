@@ -133,7 +133,7 @@ namespace StatMatrixPanel
                     excelRow.Cells.Add(new ExportCell()
                     {
                         RowIndex = cellIndex,
-                        ColumnIndex = i,
+                        ColumnIndex = j,
                         Type = cell.State,
                     });
                 }
