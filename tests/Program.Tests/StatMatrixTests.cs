@@ -65,7 +65,13 @@ namespace Program.Tests
             var window = Open<Panel>();
             window.Browser.RaiseEvent("timeFrameDropDown_value", "change", "4");
             window.Browser.RaiseEvent("rangeDropDown_value", "change", "5");
+            AddThroughLookup(window, symbols);
+            return window;
+        }
 
+        /// <summary>Adds the symbols through the platform's lookup, which the panel's Add button opens.</summary>
+        private static void AddThroughLookup(NativeWindow window, IList<Symbol> symbols)
+        {
             ApplicationCommandOpenPlugin lookup = null;
             Action<ApplicationCommand> capture = c => lookup = c as ApplicationCommandOpenPlugin ?? lookup;
             Application.Instance.CommandSent += capture;
@@ -80,7 +86,6 @@ namespace Program.Tests
             }
             Assert.Equal("Symbols", lookup.Name);
             ((Action<IList<Symbol>>)lookup.Parameters["Callback"])(symbols);
-            return window;
         }
 
         [Fact]

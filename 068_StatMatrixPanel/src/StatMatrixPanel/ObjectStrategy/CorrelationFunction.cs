@@ -207,6 +207,7 @@ namespace StatMatrixPanel.ObjectStrategy
             // Removes the symbol's column first and then every cell that refers to it, so the
             // remaining columns stay square.
             Columns.RemoveAll(n => n.Symbol.Name == symbolName);
+            this.historicalDatas.RemoveAll(n => n.Symbol.Name == symbolName);
             for (int i = 0; i < Columns.Count; i++)
                 Columns[i].Cells.RemoveAll(n => n.PrimaryHistoricalData.Symbol.Name == symbolName || n.SlaveHistoricalData.Symbol.Name == symbolName);
         }
