@@ -276,7 +276,7 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void EachTimeFrameOffersItsRangesAndValuesBetweenLevelsTakeTheFirstLevel()
+        public void EachTimeFrameOffersItsRangesAndValuesBetweenLevelsTakeTheLevelBelow()
         {
             var items = new 쓖.CorrelationParamsViewModel();
             var minute = items.GetAvailableRanges(items.GetAvailableTFByPeriod(new Period(BasePeriod.Minute, 1))).ToList();
@@ -286,7 +286,7 @@ namespace Program.Tests
 
             var theme = new global::StatMatrixPanel.ThemeManager();
             Assert.Equal(theme.GetCellStyle(-0.6).BackColor, theme.GetCellStyle(-1).BackColor);
-            Assert.Equal(theme.GetCellStyle(0.1995).BackColor, theme.GetCellStyle(-1).BackColor);
+            Assert.Equal(theme.GetCellStyle(0.1995).BackColor, theme.GetCellStyle(0).BackColor);
             Assert.NotEqual(theme.GetCellStyle(0.1).BackColor, theme.GetCellStyle(-1).BackColor);
         }
     }

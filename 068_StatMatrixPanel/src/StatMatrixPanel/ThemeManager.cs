@@ -38,9 +38,9 @@ namespace StatMatrixPanel
             set
             {
                 headerCellColor = value;
-                // Unlike the font and level setters, this invokes ThemeChanged without a null
-                // check, so it throws when no handler is subscribed.
-                ThemeChanged.Invoke(this, new ThemeChangedEventArgs { IsHeaderChanged = true });
+                // Like the font and level setters, this raises ThemeChanged only when a handler
+                // is subscribed.
+                ThemeChanged?.Invoke(this, new ThemeChangedEventArgs { IsHeaderChanged = true });
             }
         }
         public ColorPair ActiveCellColor
@@ -49,7 +49,7 @@ namespace StatMatrixPanel
             set
             {
                 activeCellColor = value;
-                ThemeChanged.Invoke(this, new ThemeChangedEventArgs { IsActiveCellColor = true });
+                ThemeChanged?.Invoke(this, new ThemeChangedEventArgs { IsActiveCellColor = true });
             }
         }
         public ColorPair DeleteCellColor
@@ -58,7 +58,7 @@ namespace StatMatrixPanel
             set
             {
                 deleteCellColor = value;
-                ThemeChanged.Invoke(this, new ThemeChangedEventArgs { IsDeleteCellColor = true });
+                ThemeChanged?.Invoke(this, new ThemeChangedEventArgs { IsDeleteCellColor = true });
             }
         }
         /// <summary>
@@ -180,8 +180,9 @@ namespace StatMatrixPanel
                     value >= x.Relation.MinRange
                     && value <= x.Relation.MaxRange);
 
-                // Anything unmatched is shown in the level 1 colour rather than left unstyled.
-                cellRelationValue ??= heatmapLevels[0];
+                // Anything unmatched takes the highest level whose lower bound it reaches, or
+                // level 1 when it lies below all of them, rather than being left unstyled.
+                cellRelationValue ??= heatmapLevels.LastOrDefault(x => value >= x.Relation.MinRange) ?? heatmapLevels[0];
 
                 style.TextColor = ToCssColor(cellRelationValue.CellColor.TextColor);
                 style.BackColor = ToCssColor(cellRelationValue.CellColor.BackColor);
