@@ -140,7 +140,7 @@ namespace SettingsScreen.ViewControllers
             base.SubscribeEvents();
             BindedObject.AddEventHandler(ElementId, "drag_drop_order", OnCollapsingEvent, true, StringTable.EventHandlerScope());
             BindedObject.AddEventHandler(ElementId, "drag_drop", OnDroppingEvent, true, StringTable.EventHandlerScope());
-            BindedObject.AddEventHandler(collapseElementId, "drag_drop", OnCollapseButtonEvent, true, StringTable.EventHandlerScope());
+            BindedObject.AddEventHandler(collapseElementId, "click", OnCollapseButtonEvent, true, StringTable.EventHandlerScope());
             // Action button handlers are only attached for actions that exist, while unsubscribe
             // removes all of them regardless.
             if (SettingsGroup.FirstActionInfo != null)
@@ -154,7 +154,7 @@ namespace SettingsScreen.ViewControllers
             base.UnsubscribeEvents();
             BindedObject.RemoveEventHandler(ElementId, "drag_drop_order", OnCollapsingEvent);
             BindedObject.RemoveEventHandler(ElementId, "drag_drop", OnDroppingEvent);
-            BindedObject.RemoveEventHandler(collapseElementId, "drag_drop", OnCollapseButtonEvent);
+            BindedObject.RemoveEventHandler(collapseElementId, "click", OnCollapseButtonEvent);
             BindedObject.RemoveEventHandler(firstActionButtonId, "drag_drop", OnFirstActionButtonEvent);
             BindedObject.RemoveEventHandler(secondActionButtonId, "drag_drop", OnSecondActionButtonEvent);
         }
