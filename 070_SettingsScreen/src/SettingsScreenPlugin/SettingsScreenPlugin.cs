@@ -156,6 +156,8 @@ namespace SettingsScreenPlugin
             {
                 if (this.customizable is PluginSettingsMerger merger)
                 {
+                    if (this.customizablePlugin != null)
+                        this.customizablePlugin.BeforeDispose -= this.PluginSettingsMerger_BeforeDispose;
                     this.customizablePlugin = merger.Plugin;
                     // If the source plugin is disposed, this screen closes itself instead of
                     // editing settings that no longer exist. Dispose detaches the handler again.
@@ -325,6 +327,7 @@ namespace SettingsScreenPlugin
             foreach (var controller in this.groupViewControllers)
                 controller.Dispose();
             this.groupViewControllers.Clear();
+            this.selectedGroup = null;
             this.singleItems.Clear();
 
             // Hidden on every clear; Populate shows the footer again only if the new customizable
