@@ -498,7 +498,7 @@ namespace OrdersHistoryPanel
             {
                 [loc._("Drp.Today")] = new DateTimeRange(BusinessLayer.Period.DAY1, DateTimeRangeType.Current),
                 [loc._("Drp.Yesterday")] = new DateTimeRange(BusinessLayer.Period.DAY1, BusinessLayer.Period.DAY1, DateTimeRangeType.Current),
-                [loc._("Drp.ThisWeek")] = new DateTimeRange(BusinessLayer.Period.WEEK1, DateTimeRangeType.Previous),
+                [loc._("Drp.ThisWeek")] = new DateTimeRange(BusinessLayer.Period.WEEK1, DateTimeRangeType.Current),
                 [loc._("Drp.ThisMonth")] = new DateTimeRange(BusinessLayer.Period.MONTH1, DateTimeRangeType.Current),
                 [loc._("Drp.LastMonth")] = new DateTimeRange(BusinessLayer.Period.MONTH1, DateTimeRangeType.Previous),
                 [loc._("Drp.Last7Days")] = new DateTimeRange(DateTime.UtcNow.AddDays(-7), DateTime.UtcNow),
