@@ -120,8 +120,8 @@ namespace SymbolsLookupPlugin
                 {
                     if (itemFavoritesSymbols.Value is System.Collections.Generic.IList<SettingItem> boundSymbolsFavorites)
                     {
-                        // Items whose value is not a Symbol become null entries.
-                        favoriteSymbols = boundSymbolsFavorites.Select(e => e.Value as Symbol).ToList();
+                        // Items whose value is not a Symbol are skipped.
+                        favoriteSymbols = boundSymbolsFavorites.Select(e => e.Value as Symbol).Where(s => s is not null).ToList();
                     }
                 }
                 
@@ -131,7 +131,7 @@ namespace SymbolsLookupPlugin
                 {
                     if (itemRecentSymbols.Value is System.Collections.Generic.IList<SettingItem> boundSymbolsRecent)
                     {
-                        recentSymbols = boundSymbolsRecent.Select(e => e.Value as Symbol).ToList();
+                        recentSymbols = boundSymbolsRecent.Select(e => e.Value as Symbol).Where(s => s is not null).ToList();
                     }
                 }
             }
@@ -913,7 +913,7 @@ namespace SymbolsLookupPlugin
                                 futureNode.Nodes.Add(option);
                                 var rootOptionNode = (UnderlierNode) option;
 
-                                foreach (var sym in symbols.Where(e => e.ConnectionId == symbol.ConnectionId && e.Underlier is not null && e.Underlier.Id == symbol.Id && e.SymbolType == SymbolType.Futures))
+                                foreach (var sym in symbols.Where(e => e.ConnectionId == symbol.ConnectionId && e.Underlier is not null && e.Underlier.Id == symbol.Id && e.SymbolType is SymbolType.Futures or SymbolType.Forward))
                                 {
                                     rootOptionNode.AddSymbol(sym);
                                 }
@@ -990,7 +990,7 @@ namespace SymbolsLookupPlugin
 
                                 // Compares underliers with ==, so only the same underlier
                                 // reference, or an overloaded equality, matches.
-                                var optionGroup = groups.FirstOrDefault(e => e.Key == symbol.Underlier);
+                                var optionGroup = groups.FirstOrDefault(e => e.Key == symbol);
                                 if (optionGroup is not null)
                                 {
                                     foreach (var groupSymbol in optionGroup)
