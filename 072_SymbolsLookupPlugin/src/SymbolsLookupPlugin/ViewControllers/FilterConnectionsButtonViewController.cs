@@ -132,7 +132,7 @@ namespace SymbolsLookupPlugin.ViewControllers
             }
             else
             {
-                foreach (var key in _itemsCheckedStates.Keys)
+                foreach (var key in _itemsCheckedStates.Keys.ToList())
                 {
                     _itemsCheckedStates[key] = menuItem.IsChecked;
                 }
