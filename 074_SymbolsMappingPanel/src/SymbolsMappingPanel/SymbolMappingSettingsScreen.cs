@@ -150,11 +150,11 @@ namespace SymbolsMappingPanel
                 volumeAnalysisSymbolSearch.SelectedSymbol = settings.VolumeAnalysisSymbol;
 
                 // Single mode is chosen only when every other kind equals the quotes symbol. A
-                // null quotes symbol also counts as single, even if other kinds are set.
-                MappingType = ((settings.QuotesSymbol?.Equals(settings.TickHistorySymbol) ?? true) &&
-                                (settings.QuotesSymbol?.Equals(settings.MinuteHistorySymbol) ?? true) &&
-                                (settings.QuotesSymbol?.Equals(settings.DayHistorySymbol) ?? true) &&
-                                (settings.QuotesSymbol?.Equals(settings.VolumeAnalysisSymbol) ?? true)
+                // null quotes symbol counts as single only when every other kind is null too.
+                MappingType = (object.Equals(settings.QuotesSymbol, settings.TickHistorySymbol) &&
+                                object.Equals(settings.QuotesSymbol, settings.MinuteHistorySymbol) &&
+                                object.Equals(settings.QuotesSymbol, settings.DayHistorySymbol) &&
+                                object.Equals(settings.QuotesSymbol, settings.VolumeAnalysisSymbol)
                                 )
                               ? MappingType.SingleInstrument : MappingType.DifferentInstruments;
                 symbolMap = settings;
