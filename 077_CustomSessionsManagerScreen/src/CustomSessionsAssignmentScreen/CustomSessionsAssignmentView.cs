@@ -165,7 +165,10 @@ namespace CustomSessionsManagerScreen.CustomSessionsAssignmentScreen
 
             //Bind ok button
 
-            Bind(_okButton, CustomSessionsAssignmentViewModel.Id.Command, CustomSessionsAssignmentViewModel.Id.Enable).
+            Bind(_okButton, CustomSessionsAssignmentViewModel.Id.Command).
+                ApplyValue();
+
+            Bind(_okButton, CustomSessionsAssignmentViewModel.Id.Enabled, CustomSessionsAssignmentViewModel.Id.IsValid).
                 ApplyValue();
 
             //Bind cancel button
