@@ -110,9 +110,9 @@ namespace CustomSessionsManagerScreen.CustomSessionsContainerScreen
                 return true;
             }
 
-            // Strict comparisons: sessions that only touch, such as one closing at 10:00 and
+            // Equal start times overlap, but sessions that only touch, such as one closing at 10:00 and
             // another opening at 10:00, do not overlap.
-            if (isDayIntersect && thisInterval.From < otherInterval.From && otherInterval.From < thisInterval.To)
+            if (isDayIntersect && thisInterval.From <= otherInterval.From && otherInterval.From < thisInterval.To)
             {
                 return true;
             }
