@@ -207,14 +207,14 @@ namespace CustomSessionsManagerScreen.CustomSessionsContainerScreen
             _btnLoad.Dispose();
             _btnClear.Dispose();
 
-            // These loops assume both controller lists were assigned during binding. If Dispose
-            // runs before that, the foreach throws on a null list.
-            foreach (CustomSessionViewController sessionViewController in CustomSessionControllers)
+            // These loops dispose the controller lists assigned during binding. A list that was
+            // never assigned is treated as empty.
+            foreach (CustomSessionViewController sessionViewController in CustomSessionControllers ?? Enumerable.Empty<CustomSessionViewController>())
             {
                 ((TradingPlatform.BusinessLayer.DataBinding.Mvvm.BindableView)sessionViewController).Dispose();
             }
 
-            foreach (CustomHolidayViewController holidayController in CustomHolidayControllers)
+            foreach (CustomHolidayViewController holidayController in CustomHolidayControllers ?? Enumerable.Empty<CustomHolidayViewController>())
             {
                 ((TradingPlatform.BusinessLayer.DataBinding.Mvvm.BindableView)holidayController).Dispose();
             }
