@@ -216,6 +216,11 @@ namespace Program.Tests
             sessions[1].OpenTime = TimeSpan.FromHours(12);
             Rename();
             Assert.Null(Error());
+            // A third one that overlaps the first but not the second.
+            ((ICommand)Member(viewModel, "AddSessionCommand")).Execute(null);
+            (sessions[2].OpenTime, sessions[2].CloseTime) = (TimeSpan.FromHours(10), TimeSpan.FromHours(11));
+            Rename();
+            Assert.Equal(Resource("CustomSessionsContainerViewSessionsIntersectionError"), Error());
             sessions[1].Days = Array.Empty<DayOfWeek>();
             Rename();
             Assert.Equal(Resource("CustomSessionsContainerViewSessionsDaysRequiredError"), Error());

@@ -176,6 +176,10 @@ namespace CustomSessionsManagerScreen.CustomSessionsContainerScreen
                                                                                  CloseTime = session.CloseOffset,
                                                                              });
                 this.Holidays = new ObservableCollection<CustomHolidayModel>(container.Holidays?.Select(holiday => new CustomHolidayModel(holiday)) ?? Enumerable.Empty<CustomHolidayModel>());
+                foreach (var session in this.Sessions)
+                    session.PropertyChanged += this.SessionPropertyChangedAction;
+                foreach (var holiday in this.Holidays)
+                    holiday.PropertyChanged += this.HolidayPropertyChangedAction;
             }
             finally
             {
@@ -208,13 +212,10 @@ namespace CustomSessionsManagerScreen.CustomSessionsContainerScreen
             if (activeSessions.Any())
             {
                 var mismatches = 0;
-                activeSessions.Aggregate((previous, next) =>
-                        {
-                            if (previous.IsIntersectWith(next))
-                                mismatches++;
-
-                            return next;
-                        });
+                for (var i = 0; i < activeSessions.Count; i++)
+                    for (var j = i + 1; j < activeSessions.Count; j++)
+                        if (activeSessions[i].IsIntersectWith(activeSessions[j]))
+                            mismatches++;
 
                 if (mismatches > 0)
                     return Resources.CustomSessionsContainerViewSessionsIntersectionError;
