@@ -57,7 +57,7 @@ public class CustomHolidayView : BindableView
         Bind(_dateController, "Date", "Date")
             .ApplyValue();
 
-        Bind(_actionsController, "IsActive", "DeleteCommand")
+        Bind(_actionsController, "Command", "DeleteCommand")
             .ApplyValue();
         // The delete button shares the row's binding context so that its command resolves against
         // the holiday controller.
