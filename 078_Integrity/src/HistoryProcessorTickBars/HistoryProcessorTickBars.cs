@@ -183,11 +183,11 @@ namespace HistoryProcessorTickBars
         /// <param name="messageQuote"></param>
         public override void ProcessQuote(MessageQuote messageQuote)
         {
-            // Quotes no later than the open bar's right edge are already counted in history and
+            // Quotes earlier than the open bar's right edge are already counted in history and
             // are dropped so they are not counted twice.
             if (this._historyItemBar is not null)
             {
-                if (this._historyItemBar.TicksRight >= messageQuote.Time.Ticks)
+                if (this._historyItemBar.TicksRight > messageQuote.Time.Ticks)
                 {
                     return;
                 }
@@ -412,9 +412,9 @@ namespace HistoryProcessorTickBars
                     }
                 }
 
-                // A bar closes only on an exact match. If the summed ticks jump past the range,
-                // for example 60 + 60 against 100, the bar stays open and keeps growing.
-                if (this._historyItemBar.Ticks == this._ticksRange)
+                // A bar closes once the summed ticks reach or pass the range, for example
+                // 60 + 60 against 100 closes at 120.
+                if (this._historyItemBar.Ticks >= this._ticksRange)
                 {
                     history.Add(this._historyItemBar as IHistoryItem);
                     this._historyItemBar = null;
