@@ -27,45 +27,51 @@ internal sealed class InteractorPool<TInteractor> where TInteractor : StrategyIn
     {
         var infoKey = info.Key.ToString();
 
-        if (interactors.TryGetValue(infoKey, out var interactor))
+        lock (interactors)
         {
-            // The count is changed with a read, add and write rather than one atomic step, even
-            // though the dictionaries are concurrent.
-            referenceCounts[infoKey]++;
+            if (interactors.TryGetValue(infoKey, out var interactor))
+            {
+                // The count is read, added to and written under the pool's lock, so a concurrent
+                // Acquire or Release cannot lose the change.
+                referenceCounts[infoKey]++;
+                return interactor;
+            }
+
+            interactor = Activator.CreateInstance<TInteractor>();
+
+            // The interactor is initialized before it is published, so a later Acquire for the same
+            // key never gets an uninitialized one.
+            interactor.Initialize(info);
+            interactors[infoKey] = interactor;
+            referenceCounts[infoKey] = 1;
             return interactor;
         }
-
-        interactor = Activator.CreateInstance<TInteractor>();
-
-        // The interactor is initialized before it is published, so a later Acquire for the same
-        // key never gets an uninitialized one.
-        interactor.Initialize(info);
-        interactors[infoKey] = interactor;
-        referenceCounts[infoKey] = 1;
-        return interactor;
     }
 
     public void Release(StrategyInfo info)
     {
         var infoKey = info.Key.ToString();
 
-        if (referenceCounts.TryGetValue(infoKey, out var refCount))
+        lock (interactors)
         {
-            refCount--;
-            referenceCounts[infoKey] = refCount;
-
-            // At zero the entry is removed, so the next Acquire for this strategy creates and
-            // initializes a new interactor. A Release for a key that is not held does nothing.
-            if (refCount <= 0)
+            if (referenceCounts.TryGetValue(infoKey, out var refCount))
             {
-                referenceCounts.TryRemove(infoKey, out var temp);
+                refCount--;
+                referenceCounts[infoKey] = refCount;
 
-                if(interactors.TryRemove(infoKey, out var interactor))
+                // At zero the entry is removed, so the next Acquire for this strategy creates and
+                // initializes a new interactor. A Release for a key that is not held does nothing.
+                if (refCount <= 0)
                 {
-                    // Shutdown runs before Dispose, and only when this call was the one that
-                    // removed the entry.
-                    interactor.Shutdown();
-                    interactor.Dispose();
+                    referenceCounts.TryRemove(infoKey, out var temp);
+
+                    if(interactors.TryRemove(infoKey, out var interactor))
+                    {
+                        // Shutdown runs before Dispose, and only when this call was the one that
+                        // removed the entry.
+                        interactor.Shutdown();
+                        interactor.Dispose();
+                    }
                 }
             }
         }
