@@ -54,6 +54,11 @@ namespace BacktestOptimizePanel.Controllers
 
 		public override void Dispose()
 		{
+			if (this.currentBacktestResult != null)
+			{
+				this.currentBacktestResult.Updated -= new Action(this.UpdateProgress);
+				this.currentBacktestResult.StateChanged -= new Action<BacktestResult, BacktestingState>(this.CurrentBacktestResult_StateChanged);
+			}
 			this.progressBar.Dispose();
 			this.fromLabel.Dispose();
 			this.toLabel.Dispose();
@@ -162,9 +167,11 @@ namespace BacktestOptimizePanel.Controllers
 				else
 				{
 					this.speedSlider.Enabled = this.currentBacktestResult.interaction.bactestingIteractionOptions.IsInteractive;
-					// Syncs the slider to the run's current speed. If this assignment raises
-					// ValueChanged, the same speed is sent back to the run.
+					// Syncs the slider to the run's current speed. The ValueChanged handler is
+					// detached around this assignment so no speed is sent back to the run.
+					((ViewController)this.speedSlider).ValueChanged -= this.SpeedSlider_ValueChanged;
 					this.speedSlider.CurrentStep = BacktestProgressViewController.GetSliderStep(this.currentBacktestResult.interaction.bactestingIteractionOptions.Speed);
+					((ViewController)this.speedSlider).ValueChanged += this.SpeedSlider_ValueChanged;
 					// Next step is useful only while processing and paused, that is, when the
 					// speed is DoNot.
 					this.nextStepButton.Enabled = (this.currentBacktestResult.interaction.bactestingIteractionOptions.IsInteractive && this.currentBacktestResult.State == BacktestingState.Processing && this.currentBacktestResult.interaction.bactestingIteractionOptions.Speed.HistoryPlayerSpeed == HistoryPlayerSpeed.DoNot);
@@ -198,9 +205,9 @@ namespace BacktestOptimizePanel.Controllers
 			}
 			else
 			{
-				// Options are dereferenced without a null check; the caller from UpdateState
-				// reaches here only when interaction is non-null.
-				bool flag = this.currentBacktestResult.interaction.bactestingIteractionOptions.Speed.HistoryPlayerSpeed != HistoryPlayerSpeed.DoNot;
+				// Options may be null, in which case a Processing run shows neither class; the
+				// caller from UpdateState reaches here only when interaction is non-null.
+				bool flag = this.currentBacktestResult.interaction.bactestingIteractionOptions?.Speed.HistoryPlayerSpeed != HistoryPlayerSpeed.DoNot;
 				if (flag)
 				{
 					this.progressBar.RemoveClass(UiStrings.PausedClass());
@@ -276,7 +283,7 @@ namespace BacktestOptimizePanel.Controllers
 
 		/// <summary>
 		/// Maps a speed request to a slider position: DoNot→0, Custom 500/300/150/50/10 ms→1..5,
-		/// any other Custom delay→6, Directly→7, unknown→0.
+		/// any other Custom delay→6, Directly→6, unknown→0.
 		/// </summary>
 		internal static ulong GetSliderStep(SetHistoryPlayerSpeedRequest request)
 		{
@@ -337,9 +344,8 @@ namespace BacktestOptimizePanel.Controllers
 				break;
 			}
 			case HistoryPlayerSpeed.Directly:
-				// Step 7 lies beyond StepsCount 6, and CreateSpeedRequest turns 7 back into DoNot,
-				// so Directly cannot round-trip through the slider.
-				result = 7UL;
+				// Directly is shown at the fastest slider position, the last within StepsCount 6.
+				result = 6UL;
 				break;
 			default:
 				result = 0UL;
