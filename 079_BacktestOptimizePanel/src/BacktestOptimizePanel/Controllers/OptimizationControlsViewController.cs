@@ -152,9 +152,12 @@ namespace BacktestOptimizePanel.Controllers
 
 		private void OptimizationManager_StateChanged(OptimizationState state)
 		{
-			// State events are applied even while the panel is hidden. They can show buttons until
-			// the next UpdateVisibility hides them again.
-			this.UpdateButtons(state);
+			// State events are applied only while visible; UpdateVisibility refreshes the buttons
+			// from the manager's state when the panel is shown again.
+			if (base.Visible)
+			{
+				this.UpdateButtons(state);
+			}
 		}
 
 		private void StartButton_Click(object sender, EventArgs e)
