@@ -20,7 +20,7 @@ namespace BacktestOptimizePanel
             }
         }
 
-        public int IterationsCount { get; private set; }
+        public int IterationsCount { get; private set; } = 1;
 
         public override IList<SettingItem> Settings
         {
