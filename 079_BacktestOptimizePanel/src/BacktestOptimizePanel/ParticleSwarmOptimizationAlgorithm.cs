@@ -123,52 +123,58 @@ public sealed class ParticleSwarmOptimizationAlgorithm : OptimizationAlgorithmBa
 
     public override (string Key, IEnumerable<OptimizationParametrValue> ParameterSet) GetParamtersForTargetCalucation(CancellationToken token)
     {
-        Partical particle = m_Particals[m_ParticalIndexCurrent];
-        List<OptimizationParametrValue> parameters = new List<OptimizationParametrValue>();
-        for (int i = 0; i < m_OptimizationValues.Length; i++)
+        lock (m_KeyOfCoordinates)
         {
-            parameters.Add(new OptimizationParametrValue { Key = m_OptimizationValues[i].Key, Value = particle.CurrentCoordinates[i] });
-        }
+            Partical particle = m_Particals[m_ParticalIndexCurrent];
+            List<OptimizationParametrValue> parameters = new List<OptimizationParametrValue>();
+            for (int i = 0; i < m_OptimizationValues.Length; i++)
+            {
+                parameters.Add(new OptimizationParametrValue { Key = m_OptimizationValues[i].Key, Value = particle.CurrentCoordinates[i] });
+            }
 
-        Log();
+            Log();
 
-        var guid = Guid.NewGuid().ToString();
-        // The key maps back to the particle so the score can update it; the same particle may be
-        // mapped under several keys.
-        m_KeyOfCoordinates[guid] = particle;
-        m_ParticalIndexCurrent++;
-        if (m_ParticalIndexCurrent >= m_Particals.Length)
-        {
-            // After the last particle, IsFinished blocks until a score arrives, so no index past
-            // the array is requested.
-            m_Lock.Reset();
+            var guid = Guid.NewGuid().ToString();
+            // The key maps back to the particle so the score can update it; the same particle may be
+            // mapped under several keys.
+            m_KeyOfCoordinates[guid] = particle;
+            m_ParticalIndexCurrent++;
+            if (m_ParticalIndexCurrent >= m_Particals.Length)
+            {
+                // After the last particle, IsFinished blocks until a score arrives, so no index past
+                // the array is requested.
+                m_Lock.Reset();
+            }
+            return (guid, parameters);
         }
-        return (guid, parameters);
     }
 
     public override void SetTargetValue(string key, double trgetFunctionValue)
     {
-        if (!m_KeyOfCoordinates.TryGetValue(key, out var particle))
+        lock (m_KeyOfCoordinates)
         {
-            // Unknown or already scored keys are ignored, so duplicate replies count once.
-            return;
+            if (!m_KeyOfCoordinates.TryGetValue(key, out var particle))
+            {
+                // Unknown or already scored keys are ignored, so duplicate replies count once.
+                return;
+            }
+
+            m_KeyOfCoordinates.Remove(key);
+
+            // The first score received after all particles are issued starts the next iteration and
+            // reopens the gate, even if other scores of this iteration are still pending.
+            if (m_ParticalIndexCurrent >= m_Particals.Length)
+            {
+                m_ParticalIndexCurrent = 0;
+                m_IterationsCountCurent++;
+                m_Lock.Set();
+            }
+
+            CheckCoordinates(particle, trgetFunctionValue);
+            CalculeteNewCoordinates(particle);
+
+            Log();
         }
-
-        m_KeyOfCoordinates.Remove(key);
-
-        // The first score received after all particles are issued starts the next iteration and
-        // reopens the gate, even if other scores of this iteration are still pending.
-        if (m_ParticalIndexCurrent >= m_Particals.Length)
-        {
-            m_ParticalIndexCurrent = 0;
-            m_IterationsCountCurent++;
-            m_Lock.Set();
-        }
-
-        CheckCoordinates(particle, trgetFunctionValue);
-        CalculeteNewCoordinates(particle);
-
-        Log();
     }
 
     public override bool IsFinished(CancellationToken token)
@@ -202,10 +208,10 @@ public sealed class ParticleSwarmOptimizationAlgorithm : OptimizationAlgorithmBa
     {
         for (int i = 0; i < partical.CurrentCoordinates.Length; i++)
         {
-            // Random factors are snapped to the parameter increment too; with Increment 1 they are
-            // just 0 or 1, turning the pull terms on or off.
-            double rand_p = CoreMath.RoundToIncrement(m_Randoms.NextDouble(), m_OptimizationValues[i].Increment);
-            double rand_g = CoreMath.RoundToIncrement(m_Randoms.NextDouble(), m_OptimizationValues[i].Increment);
+            // Random factors are uniform in [0, 1); only the resulting speed is snapped to the
+            // parameter increment.
+            double rand_p = m_Randoms.NextDouble();
+            double rand_g = m_Randoms.NextDouble();
 
             // Standard update: inertia times old speed plus random pulls toward the particle best
             // and the global best.
