@@ -178,10 +178,16 @@ namespace BacktestOptimizePanel
 			// Runs outside the lock and after the switch to the new entry, so an entry that was
 			// current until this call and has no users left is removed here. Release skips the
 			// current entry; without this step it would stay on disk until Dispose.
-			if (obj2 != null && !obj2.Usages.Any())
+			if (obj2 != null)
 			{
-				cachedHistories.TryRemove(obj2.Hash, out var _);
-				obj2.Delete();
+				lock (obj2)
+				{
+					if (!obj2.Usages.Any() && obj2.Hash != currentHistory.Hash)
+					{
+						cachedHistories.TryRemove(obj2.Hash, out var _);
+						obj2.Delete();
+					}
+				}
 			}
 			return value.Path;
 		}
