@@ -50,6 +50,9 @@ namespace 쒁
         static 쒁쓦()
         {
             environmentManager = new 쒁쒰();
+            // The manager is shared by every instance, so it is disposed at process exit rather
+            // than when an instance is finalized.
+            AppDomain.CurrentDomain.ProcessExit += (sender, args) => environmentManager.Dispose();
         }
 
         /// <summary>
@@ -468,15 +471,6 @@ namespace 쒁
         {
             var data = SnapshotData.Create(visualizationConnection);
             쓙쒇?.Invoke(data);
-        }
-
-        /// <summary>
-        /// The manager is static and shared by every instance, yet the first instance to be
-        /// finalized disposes it for all of them.
-        /// </summary>
-        ~쒁쓦()
-        {
-            environmentManager.Dispose();
         }
 
         private void OnPreparationProgress(string progress)
