@@ -83,6 +83,10 @@ namespace Program.Tests
                 Assert.Equal(new[] { "PA1", "PA2" }, table.RowsArray.Select(r => ((PatternResult)r.item.DataObject).Instrument.Name).OrderBy(n => n));
                 Assert.Equal("2", window.Browser["Patterns"].Values["SetInnerHtml"]);
                 Assert.Equal("True", window.Browser["Stop"].Values["SetDisabled"]);
+
+                // The row menu's trading item does nothing while no row is selected.
+                table.ContextMenuItems.Single(i => i.Text.Contains(global::PriceActionPlugin.loc.CancelOrder)).Click();
+                Assert.DoesNotContain(opened, c => c.Name == global::PriceActionPlugin.loc.PromtTradingPanel);
             }
             finally
             {

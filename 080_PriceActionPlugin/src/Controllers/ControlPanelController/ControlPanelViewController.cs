@@ -519,13 +519,14 @@ namespace PriceActionPlugin.Controllers.ControlPanelController
 
         private void OpenOrderMenu_Callback(NativeMenuItem arg)
         {
-            OpenOrderDocument();
+            if (this.table.SelectedItems.Any())
+                OpenOrderDocument();
         }
 
         private void OpenOrderDocument()
         {
-            // Only the first selected row is used when several are selected. The context menu path
-            // calls this without checking the selection, so First throws when no row is selected.
+            // Only the first selected row is used when several are selected. Callers check that a
+            // row is selected before calling this.
             PatternResult pattern = this.table.GetSelectedItems<PatternResult>(null).First();
             Application.Instance.SendCommand(new ApplicationCommandOpenPlugin()
             {
