@@ -46,7 +46,7 @@ namespace PriceActionPlugin.Controllers
             private set
             {
                 currentPercent=value;
-                BindedObject.UpdateHtml(ElementId + "_active_line", HtmlAction.setStyle, $"{ValueStyle}:{value}{PercentSign}");
+                BindedObject.UpdateHtml(ElementId + "_active_line", HtmlAction.setStyle, $"{WidthStyle}:{value}{PercentSign}");
                 BindedObject.UpdateHtml(ElementId + "_percent", HtmlAction.innerHTML,$"{value}{PercentSign}");
                 // Only a rise above 50 switches the style; falling back to 50 or below does not
                 // return to Normal, which happens only through Reset.
