@@ -79,16 +79,15 @@ namespace PriceActionPlugin
                         var result = await pattern.CalculateProbability(symbol, cancellationTokenSource.Token);
                         OnStep(this, result);
                         cancellationTokenSource.Token.ThrowIfCancellationRequested();
+                        // Adds the 100 that the maximum allots to this pattern on this instrument.
+                        _completedProgress += 100;
                     }
-                    // Adds 100 for the instrument as a whole, even though the maximum allots 100
-                    // to every pattern on it.
-                    _completedProgress += 100;
                 }
             } catch (OperationCanceledException) 
             {
-                // Disposed here as well as on the next Start, which disposes it again before
-                // replacing it.
+                // Disposed and replaced here; the next Start disposes and replaces it again.
                 cancellationTokenSource.Dispose();
+                cancellationTokenSource = new CancellationTokenSource();
                 Reset();
             }
             catch (Exception e)
