@@ -100,6 +100,8 @@ namespace PriceActionPlugin.PivotZones
             // never reports the previous run's values.
             breakoutTime = default;
             patternAge = 0;
+            pendingBreaks.Clear();
+            pendingIntersections.Clear();
 
             var allBreakouts = new List<Pivot>();
             DateTime currentTime = Core.Instance.TimeUtils.DateTimeUtcNow;
@@ -230,8 +232,8 @@ namespace PriceActionPlugin.PivotZones
             indicator.Settings = this.atrIndicator.Settings;
             historicalData.AddIndicator(indicator);
 
-            // Reads the ATR at the first bar counted from the start of the loaded history.
-            return indicator.GetValue(0, 0, SeekOriginHistory.Begin);
+            // Reads the ATR at the newest bar of the loaded history.
+            return indicator.GetValue(0, 0, SeekOriginHistory.End);
         }
 
         private TradingPlatform.BusinessLayer.Period CalculatePeriodByTargetProbability(TradingPlatform.BusinessLayer.Period target)
