@@ -141,8 +141,8 @@ namespace HistoryProcessorTick
                         AskTickDirection = askTickDirection,
                     };
 
-                    // lastItem is not updated here, so every quote compares against the item found
-                    // by AggregateHistory.
+                    // lastItem is updated here, so the next quote compares against this one.
+                    lastItem = newQuote;
                     OnNewHistoryItem(new HistoryEventArgs
                     {
                         HistoryItem = newQuote
@@ -170,6 +170,8 @@ namespace HistoryProcessorTick
                         TickDirection = tickDirection,
                         AggressorFlag = last.AggressorFlag
                     };
+
+                    lastItem = newLast;
 
                     OnNewHistoryItem(new HistoryEventArgs
                     {
