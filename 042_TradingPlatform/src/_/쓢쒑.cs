@@ -57,7 +57,7 @@ namespace 쓢
 
             if (this.buyZoneLength == this.settings.ImbalanceZonesCount)
                 this.Zones.Add(this.currentBuyZone);
-            else if (this.sellZoneLength == this.settings.ImbalanceZonesCount)
+            if (this.sellZoneLength == this.settings.ImbalanceZonesCount)
                 this.Zones.Add(this.currentSellZone);
         }
 
