@@ -147,6 +147,7 @@ public sealed class ConditionSetViewController : TemplateViewController
         // Clears the items container before groups are re-inserted, so repeated populates do not
         // stack duplicate markup.
         BindedObject.UpdateHtml(ElementId + ITEMS_ID, HtmlAction.SetInnerHtml, string.Empty);
+        groupControllers.Clear();
         
         collapseButton.Populate();
 
