@@ -1169,7 +1169,10 @@ namespace LocalCopyTradingPanel.SynchronizationPanel
             };
 
             o.Symbol.Connection.Limitation?.Wait(close.Type, close.CancellationToken);
-            TradingPlatform.BusinessLayer.Core.Instance.ClosePosition(close);
+            var res = TradingPlatform.BusinessLayer.Core.Instance.ClosePosition(close);
+
+            if (res.Status != TradingOperationResultStatus.Success)
+                Log($"Error while close {res}");
         }
 
         private void Log(string str, [System.Runtime.CompilerServices.CallerMemberName] string callerName = null)
