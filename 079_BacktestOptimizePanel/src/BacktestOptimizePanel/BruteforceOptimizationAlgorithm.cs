@@ -162,7 +162,7 @@ namespace BacktestOptimizePanel
         {
             // The key and the target value are ignored; only the count of completed variants
             // matters for exhaustive search.
-            parametrsCalculatedInSession++;
+            Interlocked.Increment(ref parametrsCalculatedInSession);
             NotifyProgress();
         }
 
