@@ -102,7 +102,7 @@ public sealed class MonteCarloOptimizationAlgorithm : OptimizationAlgorithmBase
     public override void SetTargetValue(string key, double trgetFunctionValue)
     {
         // Counts returned scores for the saved setting; the score value itself is discarded.
-        m_IterationsCountCurent++;
+        Interlocked.Increment(ref m_IterationsCountCurent);
         Log();
     }
 
