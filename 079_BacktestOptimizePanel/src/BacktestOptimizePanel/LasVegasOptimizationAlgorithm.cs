@@ -97,7 +97,11 @@ public sealed class LasVegasOptimizationAlgorithm : OptimizationAlgorithmBase
 
     public override void SetTargetValue(string key, double trgetFunctionValue)
     {
-        m_TargetFunctionResultMax = Math.Max(m_TargetFunctionResultMax, trgetFunctionValue);
+        // Scores arrive on the backtests' threads, so the running maximum is updated under a lock.
+        lock (m_Randoms)
+        {
+            m_TargetFunctionResultMax = Math.Max(m_TargetFunctionResultMax, trgetFunctionValue);
+        }
         Log();
     }
 
