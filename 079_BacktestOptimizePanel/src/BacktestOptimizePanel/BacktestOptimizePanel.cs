@@ -489,6 +489,7 @@ namespace BacktestOptimizePanel
             if (resultsManager != null)
             {
                 resultsManager.OnResultAdded -= OnResultAdded;
+                resultsManager.OnResultRemoved -= OnResultRemoved;
                 ResultsManagers.Release(currentStrategyInfo);
             }
             resultsTable.HeaderContextMenuReady -= ShowHeaderContextMenu;
@@ -955,6 +956,7 @@ namespace BacktestOptimizePanel
             if (resultsManager != null)
             {
                 resultsManager.OnResultAdded -= OnResultAdded;
+                resultsManager.OnResultRemoved -= OnResultRemoved;
                 ResultsManagers.Release(currentStrategyInfo);
             }
             if (optimizer != null)
