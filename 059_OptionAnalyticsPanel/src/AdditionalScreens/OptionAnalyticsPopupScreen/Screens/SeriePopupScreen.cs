@@ -102,13 +102,15 @@ public class SeriePopupScreen : IOptionAnalyticsPopupScreen
             this.strikesCountDropDown.Dispose();
         }
 
-        // As with the overlay screen, the list keeps disposed views, and each Populate adds a full
-        // new set of series items to both lists.
+        // Both lists are emptied, so a later Populate starts them afresh.
         foreach (var menu in this.seriesMenuItems)
         {
             menu.StateChanged -= OnSerieItemToggled;
             menu.Dispose();
         }
+
+        this.seriesMenuItems.Clear();
+        this.seriesFilterMenu.Items.Clear();
 
         this.browser.UpdateHtml(ChainSettingsId, HtmlAction.SetVisibility, strings_debug.VisibilityFalse);
     }
