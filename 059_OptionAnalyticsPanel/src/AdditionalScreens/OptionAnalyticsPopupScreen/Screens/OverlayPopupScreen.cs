@@ -106,13 +106,13 @@ public class OverlayPopupScreen : IOptionAnalyticsPopupScreen
             this.overlayEnableCheckBox.Dispose();
         }
 
-        // The list is not cleared after disposal, so a later PrepareAndClear unsubscribes and
-        // disposes the same controllers again, and a repeated Populate appends to it.
         foreach (var view in this.overlayRadioButtons)
         {
             view.ValueChanged -= OnOverlayTypeChanged;
             view.Dispose();
         }
+
+        this.overlayRadioButtons.Clear();
         this.browser.UpdateHtml(OverlaySettingsId, HtmlAction.SetVisibility, strings_debug.VisibilityFalse);
     }
 
