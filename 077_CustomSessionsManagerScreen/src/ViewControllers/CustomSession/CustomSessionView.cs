@@ -128,7 +128,7 @@ public class CustomSessionView : BindableView, ILocalizable
             .WithConvertor(new DateTimeTimeSpanConverter())
             .ApplyValue();
 
-        Bind(_actionsController, "IsActive", "DeleteCommand")
+        Bind(_actionsController, "Command", "DeleteCommand")
             .ApplyValue();
         // The button gets the row's own binding context so that its command binding resolves
         // against the row controller.
