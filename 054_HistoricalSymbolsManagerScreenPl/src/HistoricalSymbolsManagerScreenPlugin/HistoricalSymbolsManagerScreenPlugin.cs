@@ -696,7 +696,7 @@ namespace HistoricalSymbolsManagerScreenPlugin
                         .Add(StringTable.DialogTitleKey(), TradingPlatform.BusinessLayer.loc._(
                             StringTable.DeleteTitleKey(), null, StringTable.LocalizationGroup()))
                         .Add(StringTable.CallbackKey(), new Action
-                            <HistoryRequestParameters>(HistoryRequestParameters_DownloadingStarted))
+                            <HistoryRequestParameters>(parameters => HistoryRequestParameters_DownloadingStarted(symbol, parameters)))
                 });
         }
 
@@ -883,7 +883,7 @@ namespace HistoricalSymbolsManagerScreenPlugin
                                     = new HistoryRangeTask(
                                         symbol, item.Aggregation, item.Interval);
 
-                                AddHistoryProcessingTask(SelectedHistoricalSymbol, task);
+                                AddHistoryProcessingTask(symbol, task);
 
                                 task.TaskStateChanged
                                     += Provider_TaskStateChanged;
@@ -961,17 +961,11 @@ namespace HistoricalSymbolsManagerScreenPlugin
         }
 
         private void HistoryRequestParameters_DownloadingStarted(
+             HistoricalSymbol symbol,
              HistoryRequestParameters parameters)
         {
-            // This runs after the range dialog is confirmed. The range is deleted only after a
-            // second confirmation from the user.
-            var symbol = SelectedHistoricalSymbol;
-
-            if (symbol == null)
-            {
-                return;
-            }
-
+            // This runs after the range dialog is confirmed, for the symbol selected when it was
+            // opened. The range is deleted only after a second confirmation from the user.
             var messageBox = new MessageBoxParameters()
             {
                 Message = TradingPlatform.BusinessLayer.loc._(
@@ -989,7 +983,7 @@ namespace HistoricalSymbolsManagerScreenPlugin
                         var task = new HistoryRangeTask(symbol, parameters.Aggregation,
                             new Interval<DateTime>(parameters.FromTime, parameters.ToTime));
 
-                        AddHistoryProcessingTask(SelectedHistoricalSymbol, task);
+                        AddHistoryProcessingTask(symbol, task);
 
                         task.TaskStateChanged += Provider_TaskStateChanged;
                         task.Start();
