@@ -322,15 +322,7 @@ namespace ForwardCurvePanel
                                         // A point the user is dragging keeps its in-progress y, so
                                         // a live tick does not snap it back. Fair price and
                                         // history still update.
-                                        int k = -1;
-                                        for (int p = 0; p < ChartXYSeriesPrices[i].data.Count; p++)
-                                        {
-                                            if (ChartXYSeriesPrices[i].data[p] is TerceraXYSeriesModifyableData point && point.Tag == (object)expDate)
-                                            {
-                                                k = p;
-                                                break;
-                                            }
-                                        }
+                                        int k = ChartXYSeriesPrices[i].data.FindIndex(point => point is TerceraXYSeriesModifyableData && point.Tag == (object)expDate);
                                         if (k < 0)
                                         {
                                             NeedUpdate_ChartData = true;
