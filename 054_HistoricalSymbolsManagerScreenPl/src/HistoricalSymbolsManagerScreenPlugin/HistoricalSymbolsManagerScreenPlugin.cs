@@ -410,8 +410,9 @@ namespace HistoricalSymbolsManagerScreenPlugin
             var symbol = SelectedHistoricalSymbol;
 
             // Cancels any statistics load still running for the previous selection, so only the
-            // newest request fills the table. An older task stops at its next token check, but it
-            // may already have cleared the table or set the loading comment.
+            // newest request fills the table. An older task stops at its next token check; it
+            // clears and fills the table only under the table's lock with its token unchanged, so it
+            // cannot wipe or double the rows of a newer load.
             statisticsCancellation?.Cancel();
             statisticsCancellation = new CancellationTokenSource();
 
@@ -428,11 +429,14 @@ namespace HistoricalSymbolsManagerScreenPlugin
                     // before adding anything.
                     table.NoDataComment = StringTable.StatisticsLoading();
 
-                    table.ClearAll();
-
-                    if (token.IsCancellationRequested)
+                    lock (table)
                     {
-                        return;
+                        if (token.IsCancellationRequested)
+                        {
+                            return;
+                        }
+
+                        table.ClearAll();
                     }
 
                     // Each stored aggregation becomes at most one row. Its range runs from the
@@ -500,11 +504,19 @@ namespace HistoricalSymbolsManagerScreenPlugin
                 }
 
                 // Rows are added only after the whole scan, so the table never shows part of a
-                // symbol's statistics. A cancelled load returns above and adds nothing. A load
-                // that threw still adds the rows gathered before the exception.
-                foreach (var symbolsDescription in symbolsDescriptions)
+                // symbol's statistics. A cancelled load adds nothing. A load that threw still adds
+                // the rows gathered before the exception.
+                lock (table)
                 {
-                    table.AddItem(symbolsDescription);
+                    if (token.IsCancellationRequested)
+                    {
+                        return;
+                    }
+
+                    foreach (var symbolsDescription in symbolsDescriptions)
+                    {
+                        table.AddItem(symbolsDescription);
+                    }
                 }
             }
 
