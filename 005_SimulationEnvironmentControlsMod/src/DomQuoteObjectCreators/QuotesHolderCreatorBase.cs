@@ -16,4 +16,11 @@ internal abstract class QuotesHolderCreatorBase(MessageSymbol messageSymbol)
 	/// Returns an empty sequence when the first item is not the kind the creator expects.
 	/// </summary>
 	public abstract IEnumerable<QuotesHolder> GenerateQuotesMsgs(IHistoryItem[] quoteGeneratorCacheItem);
+
+	/// <summary>
+	/// The price levels of a bar from its low to its high, both included, every step ticks. They are
+	/// counted in decimal, so a range of whole steps is not cut one level short by binary rounding.
+	/// </summary>
+	protected static int PriceLevelsCount(HistoryItemBar bar, double tickSize, int step)
+		=> (int)(((decimal)bar.High - (decimal)bar.Low) / (decimal)tickSize / step) + 1;
 }

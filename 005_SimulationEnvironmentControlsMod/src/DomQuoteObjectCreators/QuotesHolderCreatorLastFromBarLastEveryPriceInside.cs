@@ -37,7 +37,7 @@ internal sealed class QuotesHolderCreatorLastFromBarLastEveryPriceInside : Quote
 		// Number of inner prices. Example: high 10.5, low 10.0, tick 0.1, step 1 gives 5 + 1 = 6
 		// prices. The result is truncated, so a range that is not a whole number of steps never
 		// reaches the far end.
-		int lenght = (int)(((decimal)historyItemBar.High - (decimal)historyItemBar.Low) / (decimal)divider / (decimal)tickSizeStep) + 1;
+		int lenght = PriceLevelsCount(historyItemBar, divider, tickSizeStep);
 		// Volume is split evenly over the inner prices plus the open and close trades. Example:
 		// volume 80 over 6 + 2 = 8 trades gives 10 each.
 		double splitedVolume = historyItemBar.Volume / (double)(lenght + 2);

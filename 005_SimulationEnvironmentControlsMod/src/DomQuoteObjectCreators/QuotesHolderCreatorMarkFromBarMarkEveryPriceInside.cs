@@ -32,7 +32,7 @@ internal sealed class QuotesHolderCreatorMarkFromBarMarkEveryPriceInside(
 		// time. Example: High 101.0, Low 100.0, tick 0.25, step 2 gives (1.0 / 0.25 / 2) + 1 = 3
 		// points (100.0, 100.5, 101.0). The cast truncates, so a range that is not a whole
 		// multiple of the step never reaches the far extreme.
-		var pricePoints = (int)(((decimal)bar1m.High - (decimal)bar1m.Low) / (decimal)tickSize / this.tickSizeStep) + 1;
+		var pricePoints = PriceLevelsCount(bar1m, tickSize, this.tickSizeStep);
 		// Volume is split over the inside points plus the open and close quotes, so the parts add
 		// back up to the bar volume. With 3 points and volume 50 each quote carries 10.
 		var volumePart = bar1m.Volume / (pricePoints + 2);

@@ -35,7 +35,7 @@ internal sealed class QuotesHolderCreatorDomFromBarAskEveryPriceInside(
 		var tickSize = messageSymbol.VariableTickList.First().TickSize;
 		// This is the same point count as the mark version: Low to High inclusive in steps of
 		// tickSizeStep ticks.
-		var pricePoints = (int)(((decimal)bar1m.High - (decimal)bar1m.Low) / (decimal)tickSize / this.tickSizeStep) + 1;
+		var pricePoints = PriceLevelsCount(bar1m, tickSize, this.tickSizeStep);
 		// The volume share is fitted to lot rules once and then reused for every level. A NaN
 		// volume gives MaxLot here, because there is no fallback to the tick count.
 		var size = CorrectSize(bar1m.Volume / (pricePoints + 2));

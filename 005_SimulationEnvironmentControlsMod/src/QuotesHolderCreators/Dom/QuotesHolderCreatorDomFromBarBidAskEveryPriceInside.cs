@@ -52,8 +52,8 @@ internal sealed class QuotesHolderCreatorDomFromBarBidAskEveryPriceInside : Quot
         // Price levels visited, inclusive of both ends. Example: High 101.0, Low 100.0, tick 0.25,
         // step 2 gives (int)(4 / 2) + 1 = 3 levels. A range that is not a whole number of steps is
         // truncated.
-        var barSpace1 = (int)(((decimal)item1.High - (decimal)item1.Low) / (decimal)tickSizeForSymbol / tickSizeStep) + 1;
-        var barSpace2 = (int)(((decimal)item2.High - (decimal)item2.Low) / (decimal)tickSizeForSymbol / tickSizeStep) + 1;
+        var barSpace1 = PriceLevelsCount(item1, tickSizeForSymbol, tickSizeStep);
+        var barSpace2 = PriceLevelsCount(item2, tickSizeForSymbol, tickSizeStep);
         // The longer bar sets the step count so both sides stay aligned on the same timestamps.
         var insideBarCount = Math.Max(barSpace1, barSpace2);
         // Volume is shared across start, inside and end quotes; the Ticks count stands in when

@@ -43,7 +43,7 @@ internal sealed class QuotesHolderCreatorDomFromBarBidEveryPriceInside : QuotesH
         var tickSizeForSymbol = messageSymbol.VariableTickList.First().TickSize;
         // Inclusive count of levels. Example: High 10.5, Low 10.0, tick 0.1, step 1 gives 5 + 1 =
         // 6 levels.
-        var barSpace = (int)(((decimal)item.High - (decimal)item.Low) / (decimal)tickSizeForSymbol / tickSizeStep) + 1;
+        var barSpace = PriceLevelsCount(item, tickSizeForSymbol, tickSizeStep);
         // Volume is divided over the inside levels plus the start and end quotes.
         var size = CorrectSize((double.IsNaN(item.Volume) ? item.Ticks : item.Volume) / (barSpace + 2));
 

@@ -56,7 +56,7 @@ namespace SimulationEnvironmentControls.Models.QuotesHolderCreators.Dom
 			var tickSize = messageSymbol.VariableTickList.First().TickSize;
 			// Number of levels walked including both ends, truncated. High 101, low 100, tick
 			// 0.25, step 2: 1/0.25/2 = 2, plus 1 gives 3 levels (101, 100.5, 100).
-			var steps = (int)(((decimal)bar.High - (decimal)bar.Low) / (decimal)tickSize / this.tickSizeStep) + 1;
+			var steps = PriceLevelsCount(bar, tickSize, this.tickSizeStep);
 			// Volume is split across the walked levels plus the open and close quotes, e.g. volume
 			// 50 with 3 steps gives 10 per quote.
 			var size = CorrectSize(bar.Volume / (steps + 2));

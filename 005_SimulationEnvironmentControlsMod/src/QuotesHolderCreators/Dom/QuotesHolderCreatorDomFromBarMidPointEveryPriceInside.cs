@@ -56,7 +56,7 @@ internal sealed class QuotesHolderCreatorDomFromBarMidPointEveryPriceInside : Qu
         // The level count includes both ends of the range, and the cast truncates any remainder.
         // For example, high 101, low 100, tick 0.25 and step 2 give 1/0.25/2 = 2, so 3 levels at
         // 100, 100.5 and 101. A zero-range bar gives 1 level.
-        var domItemsCount = (int)(((decimal)bar.High - (decimal)bar.Low) / (decimal)tickSize / tickSizeStep) + 1;
+        var domItemsCount = PriceLevelsCount(bar, tickSize, tickSizeStep);
         // Volume is shared among the levels plus the open and close snapshots. With 3 levels and a
         // volume of 500, each gets 100 before CorrectSize is applied.
         var customDomSize = CorrectSize(bar.Volume / (domItemsCount + 2));
