@@ -112,6 +112,19 @@ internal class VwapForwardExtensionsCalculator : IDisposable
 				IsRecalculated = false;
 				ConcurrentDictionary<int, VwapForwardArea> concurrentDictionary = new ConcurrentDictionary<int, VwapForwardArea>();
 				List<int> list = new List<int>();
+				// A cancelled pass disposes the areas it built and leaves the current ones in place.
+				bool Abandoned()
+				{
+					if (!token.IsCancellationRequested)
+					{
+						return false;
+					}
+					foreach (VwapForwardArea staleArea in concurrentDictionary.Values)
+					{
+						staleArea.Dispose();
+					}
+					return true;
+				}
 				// Starts ForwardExtensions + 1 entries from the end, clamped at zero. With 10
 				// entries and ForwardExtensions 3, indexes 6 to 9 are built.
 				for (int num = Math.Max(0, vwapSource.LastVwapByRangeIndex.Count - settings.ForwardExtensions - 1); num < vwapSource.LastVwapByRangeIndex.Count; num++)
@@ -138,12 +151,8 @@ internal class VwapForwardExtensionsCalculator : IDisposable
 						value.CreateMpdLines(1, settings.MPDDeviationsValue);
 					}
 				}
-				if (token.IsCancellationRequested)
+				if (Abandoned())
 				{
-					foreach (VwapForwardArea staleArea in concurrentDictionary.Values)
-					{
-						staleArea.Dispose();
-					}
 					return;
 				}
 				historicalData = history;
@@ -163,12 +172,8 @@ internal class VwapForwardExtensionsCalculator : IDisposable
 				}
 				// The new dictionary and index list are built off to the side and swapped in
 				// before the old ones are disposed, so readers never see a half-built set.
-				if (token.IsCancellationRequested)
+				if (Abandoned())
 				{
-					foreach (VwapForwardArea staleArea in concurrentDictionary.Values)
-					{
-						staleArea.Dispose();
-					}
 					return;
 				}
 				IDictionary<int, VwapForwardArea> previousAreas = Areas;
