@@ -391,6 +391,18 @@ public class ChartPowerTradesRenderer : ChartBaseRenderer, ICurrentSymbol
     }
 
     /// <summary>
+    /// A copy of the areas taken under their lock, so a loop over it is not broken by an area added
+    /// or cleared meanwhile.
+    /// </summary>
+    private PowerTradesArea[] AreasSnapshot()
+    {
+        lock (_areas)
+        {
+            return _areas.ToArray();
+        }
+    }
+
+    /// <summary>
     /// Each area's bounds are reset every frame, so areas off screen keep empty bounds and cannot
     /// be hit by hover tests or clicks.
     /// </summary>
@@ -400,13 +412,7 @@ public class ChartPowerTradesRenderer : ChartBaseRenderer, ICurrentSymbol
         var lastScreenCashItem = _chart.MainCashItemSeries.ChartScreenData.Last();
 
         _hoveredArea = null;
-        PowerTradesArea[] areasSnapshot;
-        lock (_areas)
-        {
-            areasSnapshot = _areas.ToArray();
-        }
-
-        foreach (var currentArea in areasSnapshot)
+        foreach (var currentArea in AreasSnapshot())
         {
             if (currentArea == null)
             {
@@ -583,13 +589,7 @@ public class ChartPowerTradesRenderer : ChartBaseRenderer, ICurrentSymbol
             return;
         }
 
-        PowerTradesArea[] areasSnapshot;
-        lock (_areas)
-        {
-            areasSnapshot = _areas.ToArray();
-        }
-
-        foreach (var area in areasSnapshot)
+        foreach (var area in AreasSnapshot())
         {
             if (area is null)
             {
