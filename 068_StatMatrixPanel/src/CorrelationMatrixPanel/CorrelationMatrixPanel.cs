@@ -463,7 +463,15 @@ namespace CorrelationMatrixPanel
 		/// </summary>
 		private void ClearButtonClick(object sender, EventArgs e)
 		{
-			Application.Instance.Notifications.ShowConfirmation(loc._("Do you want to remove all symbols?", null, "CorrelationMatrix"), new MessageBoxCallback(Confirmation), null);
+			AskToRemoveAllSymbols(Confirmation);
+		}
+
+		/// <summary>
+		/// Asks whether all symbols must be removed; the answer goes to the callback.
+		/// </summary>
+		private void AskToRemoveAllSymbols(MessageBoxCallback callback)
+		{
+			Application.Instance.Notifications.ShowConfirmation(loc._("Do you want to remove all symbols?", null, "CorrelationMatrix"), callback, null);
 		}
 
 		/// <summary>
@@ -732,7 +740,7 @@ namespace CorrelationMatrixPanel
 			// The confirmation dialog does not block, so its answer is awaited before the new
 			// list is loaded.
 			var answer = new TaskCompletionSource<MessageBoxResult>();
-			Application.Instance.Notifications.ShowConfirmation(loc._("Do you want to remove all symbols?", null, "CorrelationMatrix"), new MessageBoxCallback(answer.SetResult), null);
+			AskToRemoveAllSymbols(answer.SetResult);
 			Confirmation(await answer.Task);
 			await LoadSymbols(symbolList.Symbols.ToArray<Symbol>());
 		}
