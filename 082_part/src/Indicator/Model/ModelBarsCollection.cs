@@ -120,7 +120,7 @@ namespace Indicator.Model
 			// Reuses the old history only when symbol and range are unchanged, so the new bar
 			// shows values without a reload; otherwise the new bar has no history until new data
 			// arrives.
-			if (bar.State.Symbol.Equals(configuration.Symbol) && bar.State.Range.CompareTo(configuration.Range) == 0)
+			if (bar.HistoricalData != null && bar.State.Symbol.Equals(configuration.Symbol) && bar.State.Range.CompareTo(configuration.Range) == 0)
 			{
 				newBar.UpdateHistoricalData(bar.HistoricalData);
 				UpdateBar(newBar);
