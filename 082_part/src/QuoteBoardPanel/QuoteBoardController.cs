@@ -160,6 +160,7 @@ namespace QuoteBoardPanel
         public void Dispose()
         {
             QManager.RemoveEntryAddedHandler(OnEntryAdded);
+            QManager.RemoveEntryChangedHandler(OnEntryChanged);
             QManager.RemoveEntryRemovedHandler(OnEntryRemoved);
             QManager.RemoveValuesUpdatedHandler(OnValuesUpdated);
             Loader.RemoveLoadedHandler(OnHistoricalDataLoaded);
