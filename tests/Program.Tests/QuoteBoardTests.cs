@@ -173,5 +173,15 @@ namespace Program.Tests
             Assert.Equal(Period.WEEK1, ((List<SettingItem>)SavedCells(window).Single().Value).GetItemByName("InstrumentDayRange").Value);
             window.Close();
         }
+
+        [Fact]
+        public void SettingsAppliedAgainKeepOneSavedCellPerCell()
+        {
+            var window = Open<global::QuoteBoardPanel.QuoteBoardPanel>(new PluginParameters { ["SettingsKey"] = new List<Symbol> { this.f.Symbol } });
+            window.Plugin.Settings = window.Plugin.Settings;
+            window.Plugin.Settings = window.Plugin.Settings;
+            Assert.Single(SavedCells(window));
+            window.Close();
+        }
     }
 }

@@ -455,8 +455,8 @@ namespace QuoteBoardPanel
                 {
                     _viewModel.QManager.QuantityOfBars = (int)value2.Value;
                 }
-                // Each restored cell gets a fresh Guid, and every call appends to _settings
-                // without clearing it first.
+                // Each restored cell gets a fresh Guid, and a cell already in _settings with the
+                // same symbol, range and connection is not appended again.
                 if (settingsHolder.TryGetValue(RuntimeInfo.CellSettings, out var value3) && value3.Value is List<SettingItem> list)
                 {
                     foreach (SettingItem item in list)
@@ -484,7 +484,12 @@ namespace QuoteBoardPanel
                             {
                                 qBoardCellSetting.Style = QBoardCellStyle.Create(value7.Value.ToString()) ?? qBoardCellSetting.Style;
                             }
-                            _settings.Add(qBoardCellSetting);
+                            if (!_settings.Any((QBoardCellSetting x) => x.Symbol.CompareTo(qBoardCellSetting.Symbol) == 0
+                                                                        && x.Range.CompareTo(qBoardCellSetting.Range) == 0
+                                                                        && x.Symbol.ConnectionId == qBoardCellSetting.Symbol?.ConnectionId))
+                            {
+                                _settings.Add(qBoardCellSetting);
+                            }
                         }
                     }
                 }
