@@ -158,7 +158,7 @@ namespace 쒤
                         { a.t.쓥(), topOffset },
                         { a.t.쒺(), barHeight },
                         { a.t.쓣(), bodyTop },
-                        { a.t.쒭(), (historyItemBar.Open == historyItemBar.Close) ? Math.Round(160.0 / barHeight, 1) : bodyHeight }
+                        { a.t.쒭(), (historyItemBar.Open == historyItemBar.Close && barHeight != 0.0) ? Math.Round(160.0 / barHeight, 1) : bodyHeight }
                     };
                 }
             }
