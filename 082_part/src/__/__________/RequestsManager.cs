@@ -73,7 +73,10 @@ namespace 쀀쁀.Сащищенный
 		{
 			CancellationToken token = request.CancellationToken.Token;
 
-			Task task = Task.Factory.StartNew(() =>
+			Task task;
+			lock (Requests)
+			{
+			task = Task.Factory.StartNew(() =>
 			{
 				if (token.IsCancellationRequested)
 				{
@@ -118,12 +121,15 @@ namespace 쀀쁀.Сащищенный
 
 				// Raised on the background task's thread, so handlers run off the caller's thread.
 				HistoryRequestFinished?.Invoke(request, hd);
-				Requests.Remove(request);
+				lock (Requests)
+				{
+					Requests.Remove(request);
+				}
 			}, token);
 
-			// Added after the task starts, so a fast task can call Remove before this Add runs;
-			// the dictionary is shared across threads without a lock.
+			// Added under the same lock the task takes for Remove, so Remove never runs before this Add.
 			Requests.Add(request, task);
+			}
 		}
 
 		/// <summary>
@@ -131,8 +137,14 @@ namespace 쀀쁀.Сащищенный
 		/// </summary>
 		/// <param name="id">Идентификатор</param>
 		/// <returns>Найденный запрос или <c>null</c></returns>
-		internal RequestUpdatingGroupsOfQuotes FindByID(Guid id) => Requests.Keys.Where(request => request.Id == id)
-			.FirstOrDefault();
+		internal RequestUpdatingGroupsOfQuotes FindByID(Guid id)
+		{
+			lock (Requests)
+			{
+				return Requests.Keys.Where(request => request.Id == id)
+					.FirstOrDefault();
+			}
+		}
 
 		/// <summary>
 		/// Отменяет запрос.
@@ -143,7 +155,10 @@ namespace 쀀쁀.Сащищенный
 			// Cancels the token before removal so a running loop stops at its next check even
 			// though the request is no longer tracked.
 			request.CancellationToken.Cancel();
-			Requests.Remove(request);
+			lock (Requests)
+			{
+				Requests.Remove(request);
+			}
 		}
 
 		/// <summary>
@@ -153,7 +168,13 @@ namespace 쀀쁀.Сащищенный
 		{
 			// Copies the keys first because CancelRequest removes entries from the dictionary
 			// being enumerated.
-			foreach (RequestUpdatingGroupsOfQuotes request in Requests.Keys.ToArray())
+			RequestUpdatingGroupsOfQuotes[] requests;
+			lock (Requests)
+			{
+				requests = Requests.Keys.ToArray();
+			}
+
+			foreach (RequestUpdatingGroupsOfQuotes request in requests)
 			{
 				CancelRequest(request);
 			}
