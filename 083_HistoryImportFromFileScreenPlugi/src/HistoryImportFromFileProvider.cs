@@ -870,8 +870,8 @@ internal sealed class ImportHistoryCSVFileParser : IHistoryDataProvider, ICustom
     public static List<string> AllDateTimeFormants => new List<string>
     {
         "yyyy.MM.dd HH:mm",
-        "yyyy.MM.dd hh:mm:ss",
-        "yyyy.d.M hh:mm:ss",
+        "yyyy.MM.dd HH:mm:ss",
+        "yyyy.d.M HH:mm:ss",
         "yyyy.d.M HH:mm:ss.fff",
         "yyyy.MM.dd",
         "yyyy.MM.dd H:mm:ss.fff",
