@@ -587,5 +587,16 @@ namespace Program.Tests
                 window.Browser.RaiseEvent(rows[i].ElementId + S<HistoryImport>("쓋") + "_value", "change", i.ToString());
             Assert.True(import.Enabled);
         }
+
+        [Fact]
+        public void HistoryImportSeparateDateAndTimeFieldsSwapTheFormatBoxesInTheShownSettings()
+        {
+            var window = Open<HistoryImport>(new PluginParameters());
+            Click(window, S<HistoryImport>("쑻"));
+            window.Browser.RaiseEvent(S<HistoryImport>("쓢쓖") + "_value", "change", "true");
+            Assert.NotEqual(false, window.Browser[S<HistoryImport>("쓢쓴")]?.Visible);
+            Assert.True(window.Browser[S<HistoryImport>("쓢쒁")].Visible);
+            Assert.False(window.Browser[S<HistoryImport>("쓢쓺")].Visible);
+        }
 }
 }

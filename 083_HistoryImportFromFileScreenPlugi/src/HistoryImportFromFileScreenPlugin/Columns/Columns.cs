@@ -391,15 +391,15 @@ namespace HistoryImportFromFileScreenPlugin.Columns
 			dateTimeFormatTextBox.Visible = !parser.DateTimeInSepareteFields;
 			if (dateFormatTextBox.Visible)
 			{
-				BindedObject.UpdateHtml(ElementId, HtmlAction.Show, StringPool.쓢쓏());
-				BindedObject.UpdateHtml(ElementId, HtmlAction.Show, StringPool.쓢쓏());
-				BindedObject.UpdateHtml(ElementId, HtmlAction.Hide, StringPool.쓢쓏());
+				BindedObject.UpdateHtml(StringPool.쓢쑻(), HtmlAction.Show, StringPool.쓢쓏());
+				BindedObject.UpdateHtml(StringPool.쓢쒁(), HtmlAction.Show, StringPool.쓢쓏());
+				BindedObject.UpdateHtml(StringPool.쓢쓺(), HtmlAction.Hide, StringPool.쓢쓏());
 			}
 			else
 			{
-				BindedObject.UpdateHtml(ElementId, HtmlAction.Hide, StringPool.쓢쓏());
-				BindedObject.UpdateHtml(ElementId, HtmlAction.Hide, StringPool.쓢쓏());
-				BindedObject.UpdateHtml(ElementId, HtmlAction.Show, StringPool.쓢쓏());
+				BindedObject.UpdateHtml(StringPool.쓢쑻(), HtmlAction.Hide, StringPool.쓢쓏());
+				BindedObject.UpdateHtml(StringPool.쓢쒁(), HtmlAction.Hide, StringPool.쓢쓏());
+				BindedObject.UpdateHtml(StringPool.쓢쓺(), HtmlAction.Show, StringPool.쓢쓏());
 			}
 		}
 
