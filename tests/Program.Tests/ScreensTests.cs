@@ -589,6 +589,16 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void HistoryImportOpenedWithoutACallbackClosesOnImport()
+        {
+            string file = System.IO.Path.Combine(System.IO.Directory.CreateTempSubdirectory("import").FullName, "bars.csv");
+            System.IO.File.WriteAllLines(file, new[] { "Date;Open;High;Low;Close;Volume;Ticks", "2026.12.10 14:30;100;101;99;100.5;10;3" });
+            var window = Open<HistoryImport>(new PluginParameters().Add(S<HistoryImport>("쒜"), file));
+            Click(window, S<HistoryImport>("쓯"));
+            Assert.True(window.IsClosed);
+        }
+
+        [Fact]
         public void HistoryImportSeparateDateAndTimeFieldsSwapTheFormatBoxesInTheShownSettings()
         {
             var window = Open<HistoryImport>(new PluginParameters());

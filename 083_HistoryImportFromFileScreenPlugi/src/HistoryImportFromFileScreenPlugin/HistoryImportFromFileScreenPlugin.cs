@@ -184,8 +184,7 @@ namespace HistoryImportFromFileScreenPlugin
         {
             base.Populate(args);
 
-            // The callback is optional, but OnImportClick calls it without a null check, so
-            // pressing Import without one would throw.
+            // The callback is optional; without one, pressing Import only closes the window.
             if (args.GetParam(Text2.StringPool.쒊()) is Action<IHistoryDataProvider, Period, HistoryType> callback)
             {
                 importCallback = callback;
@@ -301,7 +300,7 @@ namespace HistoryImportFromFileScreenPlugin
         {
             // The parser itself is passed as the data provider, along with the chosen period and
             // history type. The window is closed only after the callback returns.
-            importCallback(ImportHistoryCSVFileParser, ImportHistoryCSVFileParser.ResultPeriod, ImportHistoryCSVFileParser.ResultHistoryType);
+            importCallback?.Invoke(ImportHistoryCSVFileParser, ImportHistoryCSVFileParser.ResultPeriod, ImportHistoryCSVFileParser.ResultHistoryType);
             Window.Close();
         }
 
