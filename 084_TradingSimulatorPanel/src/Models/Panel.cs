@@ -218,9 +218,9 @@ namespace TradingSimulatorPanel.Models
 		}
 
 		/// <summary>
-		/// <see langword="true"/> if any not loaded symbol item has no connected connection. Otherwise, <see langword="false"/>.
+		/// <see langword="true"/> if any symbol item has no symbol or any not loaded symbol item has no connected connection. Otherwise, <see langword="false"/>.
 		/// </summary>
-		private bool NotAllConnectionsIsConnected => symbols.Any(n => n.Symbol!.State == BusinessObjectState.Fake && (n.Symbol.Connection is null || n.Symbol.Connection.State != ConnectionState.Connected));
+		private bool NotAllConnectionsIsConnected => symbols.Any(n => n.Symbol is null || (n.Symbol.State == BusinessObjectState.Fake && (n.Symbol.Connection is null || n.Symbol.Connection.State != ConnectionState.Connected)));
 		#endregion Properties
 
 		#region Private methods
