@@ -138,7 +138,7 @@ namespace TradingSimulatorPanel
             errorReasonLabel = new LabelViewController(Window.Browser, HtmPage.ErrorReasonId);
             errorReasonLabel.Initialize();
 
-            addAccountButton = new ButtonViewController(Window.Browser, HtmPage.SessionStartButtonId);
+            addAccountButton = new ButtonViewController(Window.Browser, HtmPage.AccountAddButtonId);
             addAccountButton.Initialize();
             addAccountButton.Click += OnAddAccountButtonClick;
 
@@ -146,7 +146,7 @@ namespace TradingSimulatorPanel
             settingsButton.Initialize();
             settingsButton.Click += OnSettingsButtonClick;
 
-            startButton = new ButtonViewController(Window.Browser, HtmPage.AccountAddButtonId);
+            startButton = new ButtonViewController(Window.Browser, HtmPage.SessionStartButtonId);
             startButton.Initialize();
             startButton.Click += OnStartButtonClick;
 

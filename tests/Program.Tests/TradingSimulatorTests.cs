@@ -101,15 +101,15 @@ namespace Program.Tests
             try
             {
                 var browser = window.Browser;
-                browser.RaiseEvent("SessionStartButtonId", "click");
+                browser.RaiseEvent("AccountAddButtonId", "click");
                 var row = Assert.Single(browser.ViewControllers.OfType<SymbolRowViewController>());
                 // A row without its symbol can't be started.
-                Assert.Equal("True", browser["AccountAddButtonId"].Values["SetDisabled"]);
+                Assert.Equal("True", browser["SessionStartButtonId"].Values["SetDisabled"]);
                 Assert.Equal("InvalidSymbol", browser["SessionStateId"].Values["SetInnerHtml"]);
 
                 browser.RaiseEvent(row.ElementId + "SymbolLookupSuffix_value", "change", "CLF7-CLG7");
-                Assert.Equal("False", browser["AccountAddButtonId"].Values["SetDisabled"]);
-                browser.RaiseEvent("AccountAddButtonId", "click");
+                Assert.Equal("False", browser["SessionStartButtonId"].Values["SetDisabled"]);
+                browser.RaiseEvent("SessionStartButtonId", "click");
 
                 WaitFor(() => Core.Instance.Connections.All.Any(c => c.Name == Simulator && c.Connected) && browser["StopButtonId"].Visible);
                 var simulation = Core.Instance.Connections.All.Single(c => c.Name == Simulator);
