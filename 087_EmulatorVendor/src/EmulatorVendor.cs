@@ -115,6 +115,8 @@ namespace EmulatorVendor
                 randomPointsGenerator.Dispose();
             }
 
+            this.symbolPointsGenerators.Clear();
+
             base.Disconnect();
         }
 
@@ -824,7 +826,7 @@ namespace EmulatorVendor
 
                         // Once the volume list has passed this bar's time, no later entry can
                         // match. The bar is left unchanged.
-                        if (itemBar.TicksLeft > itemBarVolume.TicksLeft)
+                        if (itemBar.TicksLeft < itemBarVolume.TicksLeft)
                         {
                             break;
                         }
