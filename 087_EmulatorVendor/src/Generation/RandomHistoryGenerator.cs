@@ -184,9 +184,9 @@ internal class RandomHistoryGenerator
         double accumulatedCorrection = 0;
         int correctionCounter = 0;
 
-        // Below 100 second-half steps this is 0, so the accumulated correction is applied and
-        // reset on every other step.
-        int correctionPeriod = half / CorrectionPeriodDivisor;
+        // Below 100 second-half steps this is raised to 1, so the accumulated correction is
+        // applied and reset on every other step.
+        int correctionPeriod = Math.Max(1, half / CorrectionPeriodDivisor);
 
         for (int index = half; index < xValues.Count; index++)
         {
@@ -212,7 +212,7 @@ internal class RandomHistoryGenerator
                 }
                 else
                 {
-                    price -= accumulatedCorrection;
+                    price += accumulatedCorrection;
                     accumulatedCorrection = 0;
                     correctionCounter = 0;
                 }
