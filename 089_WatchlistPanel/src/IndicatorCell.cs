@@ -86,6 +86,7 @@ namespace WatchlistPanel
             if (HistoricalData != null)
             {
                 HistoricalData.RemoveIndicator(Indicator);
+                HistoricalData.Dispose();
                 HistoricalData = null;
             }
 
