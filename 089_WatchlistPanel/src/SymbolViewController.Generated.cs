@@ -36,7 +36,6 @@ namespace WatchlistPanel
         {
             base.OnInitialize();
             SymbolButton.Initialize();
-            SymbolButton.Click += OnButtonClick;
         }
         protected override void OnPopulate()
         {
