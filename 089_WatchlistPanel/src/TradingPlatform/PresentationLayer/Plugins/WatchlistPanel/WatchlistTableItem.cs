@@ -216,6 +216,12 @@ namespace TradingPlatform.PresentationLayer.Plugins.WatchlistPanel
                 HeaderToolTip = loc.key("WatchlistPanel.Column.OpenInterest"),
                 MenuIndex = 2400
             },
+            new TableColumnDefinition(loc.key("WatchlistPanel.Column.Trades"), TableComparingType.INTEGER, 70, visible: true, allowGrouping: false)
+            {
+                Visible = false,
+                HeaderToolTip = loc.key("WatchlistPanel.Column.TradesTooltip"),
+                MenuIndex = 2450
+            },
             new TableColumnDefinition(loc.key("WatchlistPanel.Column.Ticks"), TableComparingType.INTEGER, 70, visible: true, allowGrouping: false)
             {
                 Visible = false,
@@ -904,7 +910,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.WatchlistPanel
                     break;
                 // This case is indexed by COLUMN_ConnectionName (52), but it returns how many
                 // subscribed alerts reference this symbol, and 0 when none do. Index 52 is the
-                // FundingTime entry in the column list.
+                // VariableTickCost entry in the column list.
                 case COLUMN_ConnectionName:
                     nativeValue = symbolUsageCounter.GetValueOrDefault(symbol);
                     break;
@@ -1088,7 +1094,9 @@ namespace TradingPlatform.PresentationLayer.Plugins.WatchlistPanel
         private static void UpdateSymbolUsageCounter(Symbol symbol, ref Dictionary<Symbol, int> symbolUsageCounter)
         {
             // TryAdd seeds 0 for a new key, so the increment below works for both first and repeat
-            // occurrences. A null symbol would throw here as a dictionary key.
+            // occurrences. A null symbol is skipped, as it cannot be a dictionary key.
+            if (symbol is null)
+                return;
             symbolUsageCounter.TryAdd(symbol, 0);
             symbolUsageCounter[symbol]++;
         }
