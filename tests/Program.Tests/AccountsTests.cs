@@ -253,6 +253,11 @@ namespace Program.Tests
                 Assert.Single(vendor.Transfer.Executed);
                 Application.Instance.Notifications.Answer(question, MessageBoxResult.Accepted);
                 Assert.Equal(new[] { 250.0, 5000.0 }, vendor.Transfer.Executed);
+
+                // An operation whose confirmation fails to build is not run.
+                window.Browser.RaiseEvent("Amount_value", "change", "-5");
+                window.Browser.RaiseEvent(Id("ExecuteButtonId"), "click");
+                Assert.Equal(new[] { 250.0, 5000.0 }, vendor.Transfer.Executed);
             }
             finally
             {
@@ -278,7 +283,7 @@ namespace Program.Tests
                 this.Settings = new List<SettingItem> { new SettingItemDouble("Amount", 0) };
             }
 
-            public override string BuildConfirmation(IList<SettingItem> settings) => (double)settings[0].Value > 1000 ? $"Send {settings[0].Value}?" : null;
+            public override string BuildConfirmation(IList<SettingItem> settings) => (double)settings[0].Value < 0 ? throw new ArgumentOutOfRangeException(nameof(settings)) : (double)settings[0].Value > 1000 ? $"Send {settings[0].Value}?" : null;
 
             public override void Execute(IList<SettingItem> settings) => this.Executed.Add((double)settings[0].Value);
         }

@@ -219,8 +219,8 @@ namespace AccountOperationsPanel
         {
             string confirmationMessage = null;
 
-            // If BuildConfirmation throws, the error is logged and the message stays null. The
-            // operation then executes below without a confirmation prompt.
+            // If BuildConfirmation throws, the error is logged and the operation is not
+            // executed.
             try
             {
                 confirmationMessage = this.SelectedOperation?.BuildConfirmation(_settingsControl.Settings);
@@ -228,6 +228,7 @@ namespace AccountOperationsPanel
             catch (Exception exception)
             {
                 Core.Instance.Loggers.Log(exception);
+                return;
             }
 
             // A null message, including one from a null selection, means no prompt is shown.
