@@ -114,9 +114,10 @@ namespace ChartPanel.AdditionalScreens.FavoriteDrawingsScreen
         {
             base.Localize();
 
-            // Before any Populate with parameters, groups is null and this loop throws.
-            foreach (var group in groups)
-                group.Localize();
+            // Before any Populate with parameters, groups is null and there is nothing to localize.
+            if (groups != null)
+                foreach (var group in groups)
+                    group.Localize();
         }
         #endregion Plugin
 
