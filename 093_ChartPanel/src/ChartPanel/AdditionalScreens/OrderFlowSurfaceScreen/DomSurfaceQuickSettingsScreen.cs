@@ -364,7 +364,10 @@ namespace ChartPanel.AdditionalScreens.OrderFlowSurfaceScreen
             base.Window.Browser.UpdateHtml(a.bj.쑻쒴(), HtmlAction.InnerText, TradingPlatform.BusinessLayer.loc._(a.bj.쑻쒸(), null, a.bj.쑻쒻()));
             base.Window.Browser.UpdateHtml(a.bj.쑻쒋(), HtmlAction.InnerText, TradingPlatform.BusinessLayer.loc._(a.bj.쑻쒆(), null, a.bj.쑻쒻()));
             base.Window.Browser.UpdateHtml(a.bj.쑻쒱(), HtmlAction.InnerText, TradingPlatform.BusinessLayer.loc._(a.bj.쑻쓩(), null, a.bj.쑻쒻()));
-            _customStepViewController.Label = TradingPlatform.BusinessLayer.loc._(a.bj.쑻쒅(), null, a.bj.쑻쒻());
+            if (_customStepViewController != null)
+            {
+                _customStepViewController.Label = TradingPlatform.BusinessLayer.loc._(a.bj.쑻쒅(), null, a.bj.쑻쒻());
+            }
         }
 
         /// <summary>
@@ -468,7 +471,7 @@ namespace ChartPanel.AdditionalScreens.OrderFlowSurfaceScreen
         {
             if (_settings != null)
             {
-                if (!_settings.TradeMarkerSize.Equals((int)_tradesMarkerSizeViewController.CurrentStep))
+                if (!_settings.TradeMarkerSize.Equals((int)_tradesMarkerSizeViewController.CurrentValue))
                 {
                     _settings.TradeMarkerSize = (int)_tradesMarkerSizeViewController.CurrentValue;
                 }
@@ -508,7 +511,7 @@ namespace ChartPanel.AdditionalScreens.OrderFlowSurfaceScreen
             {
                 if (!_settings.CustomTradeSize.Equals(_tradesSizeViewController.Value))
                 {
-                    _settings.CustomTradeSize = (int)_tradesSizeViewController.Value;
+                    _settings.CustomTradeSize = (double)_tradesSizeViewController.Value;
                 }
             }
         }
@@ -519,7 +522,7 @@ namespace ChartPanel.AdditionalScreens.OrderFlowSurfaceScreen
             {
                 if (!_settings.MinimalTradeSize.Equals(_minimalTradesSizeViewController.Value))
                 {
-                    _settings.MinimalTradeSize = (int)_minimalTradesSizeViewController.Value;
+                    _settings.MinimalTradeSize = (double)_minimalTradesSizeViewController.Value;
                 }
             }
         }
