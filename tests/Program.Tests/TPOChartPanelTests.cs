@@ -131,6 +131,14 @@ namespace Program.Tests
             Assert.Equal(new HistoryAggregationTime(new Period(BasePeriod.Minute, 60)).ToString(), chart.Model.Aggregation.ToString());
             Assert.Contains(((TPOChartCasheItem)chart.CashItem).Profiles, p => p.RightIndex - p.LeftIndex == 23);
 
+            // The apply button writes a pending period as well, unless it doesn't divide a day.
+            window.Browser.RaiseEvent("buildFromKoef_value", "change", "7");
+            window.Browser.RaiseEvent("applySettings", "click");
+            Assert.Equal(60, chart.TPOChartSettings.BuildFromKoeficient);
+            window.Browser.RaiseEvent("buildFromKoef_value", "change", "30");
+            window.Browser.RaiseEvent("applySettings", "click");
+            Assert.Equal(30, chart.TPOChartSettings.BuildFromKoeficient);
+
             // A style check box writes its setting straight away.
             bool initialBalance = chart.TPOChartSettings.ShowInitialBalance;
             window.Browser.RaiseEvent("initialbalance_value", "change", (!initialBalance).ToString());

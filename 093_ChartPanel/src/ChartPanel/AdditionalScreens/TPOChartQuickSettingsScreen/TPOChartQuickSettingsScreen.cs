@@ -385,9 +385,9 @@ namespace ChartPanel.AdditionalScreens.TPOChartQuickSettingsScreen
                     this.Window.Browser.UpdateHtml(HTML_ID_APPLY_SETTINGS, HtmlAction.Disable, HTML_CSS_CLASS_ACTIVE_MODE);
                 }
 
-                // The button is shown while there is nothing pending and hidden once changes are
+                // The button is shown while changes are pending and hidden once there is nothing
                 // pending.
-                this._button_applySettings.Visible = !this.HaveSettingsToApply;
+                this._button_applySettings.Visible = this.HaveSettingsToApply;
             }
         }
 
@@ -436,8 +436,9 @@ namespace ChartPanel.AdditionalScreens.TPOChartQuickSettingsScreen
 
             this._button_applySettings = new ButtonViewController(this.Window.Browser, HTML_ID_APPLY_SETTINGS);
             this._button_applySettings.Initialize();
-            // The apply, aggregation and style buttons all run applySettings, which only invokes
-            // the chart callback and copies no control values into the settings.
+            // The apply button writes the aggregation values and then runs applySettings; the
+            // aggregation and style buttons only run applySettings, which invokes the chart callback.
+            this._button_applySettings.Click += this.applyAggregationSettings;
             this._button_applySettings.Click += this.applySettings;
 
             this._button_aggregationSettings = new ButtonViewController(this.Window.Browser, HTML_ID_AGGREGATION_SETTINGS);
@@ -450,8 +451,8 @@ namespace ChartPanel.AdditionalScreens.TPOChartQuickSettingsScreen
 
             this._button_volumeAnalysisSettings = new ButtonViewController(this.Window.Browser, HTML_ID_VOLUME_ANALYSIS_LIST);
             this._button_volumeAnalysisSettings.Initialize();
-            // Only this button writes the aggregation values into the settings; the other three
-            // buttons only fire the chart callback.
+            // This button and the apply button write the aggregation values into the settings; the
+            // aggregation and style buttons only fire the chart callback.
             this._button_volumeAnalysisSettings.Click += this.applyAggregationSettings;
 
             this._numeric_buildFromKoef = new NumericViewController(this.Window.Browser, HTML_ID_BUILD_FROM_KOEF);
@@ -863,8 +864,8 @@ namespace ChartPanel.AdditionalScreens.TPOChartQuickSettingsScreen
                 warningMessage = loc._(MSG_HTML_TPO_SETTINGS_NOT_DIVISIBLE_PERIOD, context: HTML_CONTEXT);
             }
 
-            // A null message hides the panel and re-enables the button that applies aggregation;
-            // any warning disables it, so mismatched periods cannot be applied from this screen.
+            // A null message hides the panel and re-enables the buttons that apply aggregation;
+            // any warning disables them, so mismatched periods cannot be applied from this screen.
             this.showNotification(warningMessage);
         }
 
@@ -1026,9 +1027,9 @@ namespace ChartPanel.AdditionalScreens.TPOChartQuickSettingsScreen
             // A null or empty text clears the label and hides the panel.
             this.Window.Browser.UpdateHtml(HTML_ID_NOTIFICATION_LABEL, HtmlAction.SetText, text);
             this.Window.Browser.UpdateHtml(HTML_ID_NOTIFICATION_PANEL, HtmlAction.SetCssClass, string.IsNullOrEmpty(text) ? HTML_CSS_CLASS_INACTIVE_MODE : HTML_CSS_CLASS_ACTIVE_MODE);
-            // The apply-aggregation action is bound to this button in Initialize, so disabling it
-            // here is what blocks applying periods that failed the checks.
-            this._button_volumeAnalysisSettings.Enabled = string.IsNullOrEmpty(text);
+            // The apply-aggregation action is bound to these buttons in Initialize, so disabling
+            // them here is what blocks applying periods that failed the checks.
+            this._button_applySettings.Enabled = this._button_volumeAnalysisSettings.Enabled = string.IsNullOrEmpty(text);
         }
 
         #endregion Style Settings Changed
