@@ -360,6 +360,7 @@ namespace ChartPanel.AdditionalScreens
 
         public override void Dispose()
         {
+            _onShowSettings -= OnShowSettings;
             _settingsPanel?.Dispose();
             _delBtn.Dispose();
             _settingsBtn?.Dispose();
