@@ -420,6 +420,22 @@ namespace Program.Tests
             screen.Browser.RaiseEvent(VolumeAnalysisPlugin.PluginTypes.TimeStatisticsPluginType.ID.VISIBLE + "_value", "change", true);
             Assert.True(chart.VolumeAnalysisRenderersSet.AllowTimeStatistics);
         }
+
+        [Fact]
+        public void CopySelectedToolsHotkeyCopiesOnlyTheSelectedDrawingForThePaste()
+        {
+            var panel = (ChartPanelPlugin)Open<ChartPanelPlugin>().Plugin;
+            var chart = ChartOf(panel);
+            panel.CurrentSymbol = BarsSymbol();
+            foreach (var price in new[] { 100.0, 101.0 })
+                chart.Drawings.Add(new DataCacheTool { Symbol = panel.CurrentSymbol, Type = DrawingType.TrendLine, Points = new[] { new[] { 0, price } } });
+            chart.ToolsRenderer.RepopulateTools();
+            chart.ToolsRenderer.AllTools.First().SelectTool();
+
+            ChartPanelPlugin.Hotkeys.OfType<ChartPanelPlugin.CopySelectedToolsHotkey>().Single().Action(panel);
+            ChartPanelPlugin.Hotkeys.OfType<ChartPanelPlugin.PasteAllToolsHotkey>().Single().Action(panel);
+            Assert.Equal(new[] { 100.0, 101.0, 100.0 }, chart.Drawings.GetAll(panel.CurrentSymbol).Select(d => d.Points[0][1]));
+        }
     }
 
     /// <summary>The start's chart command on the 103 connection: the volume analysis shown through the chart's volume analysis bar.</summary>

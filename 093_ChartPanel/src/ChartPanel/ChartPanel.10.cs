@@ -55,9 +55,9 @@ namespace ChartPanel
                 if (sender is not ChartPanel plugin)
                     return;
 
-                // Only unlocked drawings are copied; locked ones stay out of the clipboard.
+                // Only selected drawings are copied; unselected ones stay out of the clipboard.
                 var copyDrawingsCommand =
-                    new CopyDrawingsChartCommand(plugin.chart, CopyDrawingsScope.Unlocked);
+                    new CopyDrawingsChartCommand(plugin.chart, CopyDrawingsScope.Selected);
                 plugin.chart.CommandProcessor.ExecuteCommand(copyDrawingsCommand);
             }
         }

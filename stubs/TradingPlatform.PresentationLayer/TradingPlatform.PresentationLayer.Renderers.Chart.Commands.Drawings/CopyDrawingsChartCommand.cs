@@ -1,4 +1,5 @@
-// Stand-in for the trading platform's API: the chart command that copies the chart's drawings (those of a scope) to be pasted on another chart.
+// Stand-in for the trading platform's API: the chart command that copies the chart's drawings (all of them, or the selected ones) to be pasted on another chart.
+using System.Linq;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Drawings
 {
@@ -21,7 +22,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Drawings
 
         public void Execute()
         {
-            ChartDrawings.Copy(this.chart.Drawings.GetAll(this.chart.Instrument), this.scope);
+            var drawings = this.scope == CopyDrawingsScope.Selected
+                ? this.chart.ToolsRenderer.GetSelectedToolsList().Select(v => v.dataCacheTool)
+                : this.chart.Drawings.GetAll(this.chart.Instrument);
+            ChartDrawings.Copy(drawings);
         }
     }
 }

@@ -12,8 +12,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         public bool Locked { get; set; }
 
-        public static void Copy(IEnumerable<DataCacheTool> drawings, CopyDrawingsScope scope) =>
-            copied = drawings.Where(d => scope == CopyDrawingsScope.All || !d.Locked).ToList();
+        public static void Copy(IEnumerable<DataCacheTool> drawings) => copied = drawings.ToList();
 
         public void Paste(Symbol symbol)
         {

@@ -4,6 +4,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
     public enum CopyDrawingsScope
     {
         All,
-        Unlocked,
+        Selected,
     }
 }
