@@ -96,8 +96,7 @@ namespace ChartPanel
                 this.chart.CommandProcessor.IsUndoRedoAllowed = false;
                 // Refresh is held while aggregation, range and overlays are applied, so the chart
                 // redraws once instead of after each step. If an exception is thrown before it is
-                // cleared below, it stays suspended, because only undo/redo is restored in
-                // finally.
+                // cleared below, the finally block clears it together with restoring undo/redo.
                 this.chart.Controller.SuspendRefreshChart = true;
                 this.symbolController?.Populate();
                 base.Populate(args);
@@ -195,6 +194,7 @@ namespace ChartPanel
             }
             finally
             {
+                this.chart.Controller.SuspendRefreshChart = false;
                 this.chart.CommandProcessor.IsUndoRedoAllowed = true;
             }
         }
@@ -387,9 +387,8 @@ namespace ChartPanel
                 return;
             }
 
-            // CurrentChartType is applied through the model's Symbol property, and a refresh
-            // follows so the chart shows it.
-            this.chart.Model.Symbol = this.CurrentChartType;
+            // CurrentChartType is the model's own drawing type (the style command sets it); a
+            // refresh follows so the chart shows it.
             this.chart.RefreshChart(false);
         }
         protected virtual void SelectHistoryRange()

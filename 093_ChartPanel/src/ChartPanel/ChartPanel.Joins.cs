@@ -28,8 +28,8 @@ namespace ChartPanel
         /// <summary>The localisation context of the panel's texts (its folder, as its combos are localised).</summary>
         private string ApplicationId => this.PluginInfo?.FolderName;
 
-        /// <summary>The symbol whose bars the chart draws.</summary>
-        private Symbol CurrentChartType => this.CurrentSymbol;
+        /// <summary>The style the chart draws its bars in (none without a chart).</summary>
+        private ChartDrawingType? CurrentChartType => this.chart?.Model?.ChartDrawingType;
 
         /// <summary>The chart's own symbols (the overlays' come after them in GetAllCurrentSymbols).</summary>
         private IEnumerable<Symbol> CurrentSymbols()
