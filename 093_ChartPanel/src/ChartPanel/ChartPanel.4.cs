@@ -304,7 +304,7 @@ namespace ChartPanel
             // Mouse trading is forced off whenever the core is no longer connected. This line
             // reads Core.Instance.TradingStatus rather than the status argument, so callers that
             // pass a fixed value still get the live state checked.
-            if (Core.Instance.TradingStatus != TradingStatus.Connected && this.chart.MouseTradingEnabled)
+            if (Core.Instance.TradingStatus != TradingStatus.Connected && this.chart != null && this.chart.MouseTradingEnabled)
                 this.chart.CommandProcessor.ExecuteCommand(new MouseTradingChartCommand(this.chart, false));
 
             this.UpdateMouseTradingButton();
