@@ -618,7 +618,7 @@ namespace ChartPanel
         #region Implement method
 
         /// <summary>
-        /// Returns the close of the bar at index 1 from the start of a two-bar daily history
+        /// Returns the close of the bar at index 0 from the start of a two-bar daily history
         /// request. Returns NaN when history is null or has fewer than two bars, and callers test
         /// for NaN rather than null.
         /// </summary>
@@ -629,7 +629,7 @@ namespace ChartPanel
             {
                 return double.NaN;
             }
-            return historyData[1, SeekOriginHistory.Begin][PriceType.Close];
+            return historyData[0, SeekOriginHistory.Begin][PriceType.Close];
         }
         #endregion
 
