@@ -249,7 +249,7 @@ namespace ChartPanel
                 {
                     // Setting the same symbol again is skipped, except for FUNDAMENTAL symbols,
                     // which are always pushed through so the chart reloads.
-                    if (symbolController.CurrentSymbol == value && symbolController.CurrentSymbol.SymbolType != SymbolType.FUNDAMENTAL)
+                    if (symbolController.CurrentSymbol == value && symbolController.CurrentSymbol?.SymbolType != SymbolType.FUNDAMENTAL)
                     {
                         return;
                     }
@@ -284,9 +284,8 @@ namespace ChartPanel
                 CurrentSymbol);
             if (_AnalysisTab is ICurrentSymbol cs)
             {
-                // This reads symbolController.CurrentSymbol, not value, and throws if the
-                // controller is null while the analysis tab implements ICurrentSymbol.
-                cs.CurrentSymbol = symbolController.CurrentSymbol;
+                // The analysis tab receives the new symbol value directly.
+                cs.CurrentSymbol = value;
             }
 
             if (_AnalysisTab is ICurrentAccount ca)
