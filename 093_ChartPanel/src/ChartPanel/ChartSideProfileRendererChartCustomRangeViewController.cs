@@ -113,7 +113,7 @@ internal sealed class ChartSideProfileRendererChartCustomRangeViewController
     if (this._customRangeItem.Range.From == from)
       return;
     // Keeps the "to" picker's lower bound in step with the new start.
-    this._toDateController.MinDate = from;
+    this._toDateController.MinDate = (viewController as DateTimeViewController).SelectedDate ?? DateTime.MinValue;
     this._customRangeItem.Range.SetRange(from, to);
     this._customRangeItem.Reload(false);
   }
@@ -125,7 +125,7 @@ internal sealed class ChartSideProfileRendererChartCustomRangeViewController
     DateTime from = this._customRangeItem.Range.From;
     if (this._customRangeItem.Range.To == to)
       return;
-    this._fromDateController.MaxDate = to;
+    this._fromDateController.MaxDate = (viewController as DateTimeViewController).SelectedDate ?? DateTime.MaxValue;
     this._customRangeItem.Range.SetRange(from, to);
     this._customRangeItem.Reload(false);
   }
