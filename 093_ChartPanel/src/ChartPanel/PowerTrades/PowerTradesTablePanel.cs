@@ -162,9 +162,9 @@ public partial class PowerTradesTablePanel : TablePlugin, IEmbeddedChartPlugin, 
     
     public override void Populate(PluginParameters args = null)
     {
-        // Only a delay-loaded panel is populated; any other state returns without touching the
-        // table or the depth data.
-        if (PluginState != PluginState.DelayLoad && PluginState != PluginState.DelayLoadPaused) {
+        // A delay-loaded panel returns without touching the table or the depth data; any other
+        // state is populated.
+        if (PluginState == PluginState.DelayLoad || PluginState == PluginState.DelayLoadPaused) {
             return;
         }
         base.Populate(args);
