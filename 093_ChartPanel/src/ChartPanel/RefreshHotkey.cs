@@ -13,9 +13,9 @@ namespace ChartPanel
             // The cache is cleared before the panel method runs so the reload starts from empty
             // data.
             DomSurfaceCashItem cashItem = Panel.chart.MainCashItemSeries.CashItem as DomSurfaceCashItem;
-            // Throws a NullReferenceException if the main series cash item is not a
-            // DomSurfaceCashItem, as the cast yields null.
-            cashItem.ClearCache();
+            // The cast yields null if the main series cash item is not a
+            // DomSurfaceCashItem; then there is no cache to clear.
+            cashItem?.ClearCache();
             Panel.CallMethod(a.bj.쓀쒙());
             return true;
         }
