@@ -436,6 +436,25 @@ namespace Program.Tests
             ChartPanelPlugin.Hotkeys.OfType<ChartPanelPlugin.PasteAllToolsHotkey>().Single().Action(panel);
             Assert.Equal(new[] { 100.0, 101.0, 100.0 }, chart.Drawings.GetAll(panel.CurrentSymbol).Select(d => d.Points[0][1]));
         }
+
+        /// <summary>The volume analysis bar's power trades button, as the chart panel's window shows it, opens the screen whose
+        /// editor shows the chart's power trades.</summary>
+        [Fact]
+        public void VolumeAnalysisBarsPowerTradesButtonOpensTheScreenWhoseEditorShowsThePowerTrades()
+        {
+            Application.Instance.RegisterPlugin(typeof(VolumeAnalysisPlugin.VolumeAnalysisScreen));
+            var window = Open<ChartPanelPlugin>();
+            var panel = (ChartPanelPlugin)window.Plugin;
+            panel.CurrentSymbol = BarsSymbol();
+
+            var bar = Field<global::ChartPanel.VolumeAnalisisBar>(panel, "VolumeAnalisisBar");
+            var button = typeof(global::ChartPanel.VolumeAnalisisBar).GetField("PowerTradesBtn", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(bar);
+            window.RenderingControls.Select(c => c.Renderer).OfType<ToolBarRenderer>().SelectMany(t => t.Items).Single(i => i == button).Click();
+            var screen = Application.Instance.OpenedWindows.Last(w => w.Plugin is VolumeAnalysisPlugin.VolumeAnalysisScreen);
+
+            screen.Browser.RaiseEvent(VolumeAnalysisPlugin.PluginTypes.PowerTradesPluginType.ID.VISIBLE + "_value", "change", true);
+            Assert.True(ChartOf(panel).VolumeAnalysisRenderersSet.AllowPowerTrades);
+        }
     }
 
     /// <summary>The start's chart command on the 103 connection: the volume analysis shown through the chart's volume analysis bar.</summary>

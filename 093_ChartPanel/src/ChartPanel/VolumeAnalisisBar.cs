@@ -309,7 +309,7 @@ namespace ChartPanel
             }
             //PowerTrades
             {
-                PowerTradesBtn = CreateButton(new SetPowerTradesVisibilityChartCommand(chart), item => PowerTradesBtn_Click(item), ToolBarRendererButtonItemContentType.Icon);
+                panel.AddItem(PowerTradesBtn = CreateButton(new SetPowerTradesVisibilityChartCommand(chart), item => PowerTradesBtn_Click(item), ToolBarRendererButtonItemContentType.Icon));
             }
 
             #endregion
