@@ -492,7 +492,7 @@ namespace ObjectManagerPlugin
         /// </summary>
         private void RemoveFilteredDrawings()
         {
-            foreach (var model in histories_drawings)
+            foreach (var model in histories_drawings ?? new List<BindableProperties>())
             {
                 if (model.Tag is ToolView tool)
                 {
