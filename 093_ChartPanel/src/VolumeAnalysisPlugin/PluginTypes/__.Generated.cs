@@ -175,9 +175,26 @@ namespace VolumeAnalysisPlugin.PluginTypes
         /// </summary>
         public void Dispose()
         {
-            // Only the visibility checkbox is unsubscribed and disposed here.
+            // The settings button's click handler is anonymous; disposing the button unbinds it.
+            _settingsButton.Dispose();
             _checkboxView.ValueChanged -= CheckboxView_ValueChanged;
             _checkboxView.Dispose();
+            foreach (LeftProfileChartItemViewController leftProfileChartItemViewController in _valueProfileChartItemViewControllers)
+            {
+                leftProfileChartItemViewController.Dispose();
+            }
+            _ddlView.ValueChanged -= SelectorValueChanged;
+            _ddlView.Dispose();
+            if (_vaViewDdlView != null)
+            {
+                _vaViewDdlView.ValueChanged -= VAViewDdlViewOnValueChanged;
+                _vaViewDdlView.Dispose();
+            }
+            if (cbxView != null)
+            {
+                cbxView.ValueChanged -= cbx_VAWith_Checked;
+                cbxView.Dispose();
+            }
         }
 
         private void cbx_VAWith_Checked(ViewController вид)

@@ -77,6 +77,9 @@ namespace VolumeAnalysisPlugin.PluginTypes
 
             _dropDownDataSource.ValueChanged -= DataSource_ValueChanged;
             _dropDownDataSource.Dispose();
+
+            _buttonSettings.Click -= SettingsButton_Click;
+            _buttonSettings.Dispose();
         }
 
         public void Populate()

@@ -100,11 +100,14 @@ namespace VolumeAnalysisPlugin.PluginTypes.ClusterPluginType
 
         /// <summary>
         /// Handlers are detached before each control is disposed, so a late event cannot reach a
-        /// released control. The mode dropdown and settings button are never detached or disposed
-        /// here.
+        /// released control.
         /// </summary>
         public void Dispose()
         {
+            dataSourceModeDropDown.ValueChanged -= OnDataSourceModeChanged;
+            dataSourceModeDropDown.Dispose();
+            settingsButton.Click -= OnSettingsClick;
+            settingsButton.Dispose();
             dataSource2DropDown.ValueChanged -= OnDataSource2Changed;
             dataSource2DropDown.Dispose();
             dataSource1DropDown.ValueChanged -= OnDataSource1Changed;

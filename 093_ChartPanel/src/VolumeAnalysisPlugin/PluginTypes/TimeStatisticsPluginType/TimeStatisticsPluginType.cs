@@ -107,6 +107,14 @@ namespace VolumeAnalysisPlugin.PluginTypes.TimeStatisticsPluginType
         {
             visibleCheckBox.ValueChanged -= OnVisibleChanged;
             visibleCheckBox.Dispose();
+            settingsButton.Click -= OnSettingsClick;
+            settingsButton.Dispose();
+            priorityButton.Click -= OnPriorityClick;
+            priorityButton.Dispose();
+            foreach (var element in BarsStatisticSettingsElements)
+            {
+                element.Dispose();
+            }
         }
 
         private void OnVisibleChanged(ViewController sender)

@@ -138,6 +138,15 @@ namespace VolumeAnalysisPlugin.PluginTypes.VIPAnalysisIPluginType
         {
             checkBoxViewController.ValueChanged -= ViewController_CheckedChanged;
             checkBoxViewController?.Dispose();
+            btnSettings.Click -= BtnOpenSettings_Click;
+            btnSettings.Dispose();
+            foreach (var vipViewController in vipAnalysisRangeViewControllers)
+            {
+                vipViewController.OnValueChanged -= RangeViewController_VipAnalysisSettingChangedEvent;
+                vipViewController.Dispose();
+            }
+            dataSourceFieldDropDown.ValueChanged -= ViewController_DropDownValueChanged;
+            dataSourceFieldDropDown.Dispose();
         }
 
         private List<ComboItem> GetComboBoxItems()
