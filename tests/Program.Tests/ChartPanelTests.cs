@@ -354,7 +354,7 @@ namespace Program.Tests
             // One row per range (the custom range's row is the chart panel's custom range controller).
             Assert.Equal(renderer.Items.Count(), browser.ViewControllers.OfType<VolumeAnalysisPlugin.PluginTypes.LeftProfileChartItemViewController>().Count());
             var source = browser.ViewControllers.OfType<TradingPlatform.PresentationLayer.Plugins.ViewControllers.DropDownViewController>()
-                .Single(d => d.ElementId == VolumeAnalysisPlugin.PluginTypes.Languages.VolumeDataSource + VolumeAnalysisPlugin.PluginTypes.LeftProfilePluginType.ID.DATASOURCE);
+                .Single(d => d.ElementId == VolumeAnalysisPlugin.PluginTypes.LeftProfilePluginType.ID.DATASOURCE);
             var other = source.Items.FindIndex(i => !Equals(i.Value, renderer.Field));
             browser.RaiseEvent(source.ElementId + "_value", "change", other.ToString());
             Assert.Equal(source.Items[other].Value, renderer.Field);

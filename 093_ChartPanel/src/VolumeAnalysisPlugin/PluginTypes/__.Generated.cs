@@ -130,7 +130,7 @@ namespace VolumeAnalysisPlugin.PluginTypes
                 // standard labels.
                 _valueProfileChartItemViewControllers.Add(leftProfileChartItemViewController);
             }
-            _ddlView = new DropDownViewController(_htmlView, Languages.VolumeDataSource + LeftProfilePluginType.ID.DATASOURCE);
+            _ddlView = new DropDownViewController(_htmlView, LeftProfilePluginType.ID.DATASOURCE);
             _ddlView.Initialize();
             _ddlView.Populate();
             // The handler is attached before the items and the value are set, so filling the list
