@@ -50,7 +50,7 @@ namespace VolumeAnalysisPlugin.SettingsElements
             if (mTradingSession)
             {
                 // Отображь панель кеша
-                BindedObject.UpdateHtml(ElementId ?? OrderFlowResources.CssCommon.CachePanel, HtmlAction.ShowContent, OrderFlowResources.CssCommon.Display);
+                BindedObject.UpdateHtml(ElementId + OrderFlowResources.CssCommon.CachePanel, HtmlAction.ShowContent, OrderFlowResources.CssCommon.Display);
             }
         }
         protected override void SubscribeEvents()
