@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.Text;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
@@ -121,7 +122,7 @@ internal partial class 쓺쓎 : ViewController
             isActive = value;
 
             // The attribute value is "true" when active and an empty string otherwise.
-            BindedObject.UpdateHtml($"{ElementId}.{ChildsClass}.{ActiveButtonId}", HtmlAction.SetAttribute,
+            BindedObject.UpdateHtml($"{ElementId}{ActiveButtonId}", HtmlAction.SetAttribute,
                 value ? "true" : string.Empty);
             // The "hidden" class is added when the entry is active and removed when it is not.
             BindedObject.UpdateHtml(ElementId, value ? HtmlAction.AddClass : HtmlAction.RemoveClass, HiddenClass);
@@ -262,7 +263,7 @@ internal partial class 쓺쓎 : ViewController
     /// <summary>
     /// Builds a CSS colour such as "rgba(255,0,0,0.5)" for the swatch; alpha is scaled from 0–255
     /// to 0–1 with decimal division, so A=128 gives 128/255 ≈ 0.50196…, and the digits follow the
-    /// current culture's decimal format.
+    /// invariant culture's decimal format.
     /// </summary>
     static string ToRgba(Color color)
     {
@@ -271,7 +272,7 @@ internal partial class 쓺쓎 : ViewController
             .Append(color.R).Append(',')
             .Append(color.G).Append(',')
             .Append(color.B).Append(',')
-            .Append(color.A / 255m)
+            .Append((color.A / 255m).ToString(CultureInfo.InvariantCulture))
             .Append(')');
 
         return result.ToString();
