@@ -147,5 +147,29 @@ namespace Program.Tests
                 connection.Disconnect();
             }
         }
+
+        [Fact]
+        public void BuysOnTheSelectedAccountAndIgnoresTheMissingSideOfAStrike()
+        {
+            var (connection, vendor, window, table) = OpenOnBroker("EventTradingAccounts");
+            try
+            {
+                // Strike 105 has no put: its put button does nothing.
+                Assert.True(table.ClickCellButton(table.RowsArray[0], 7));
+                vendor.Push(new MessageAccount { AccountId = "E2", AccountName = "E2", AssetId = "USD", Balance = 1000 });
+                window.Plugin.CurrentAccount = Core.Instance.Accounts.Single(a => a.Connection == connection && a.Id == "E2");
+                vendor.Push(new Quote("EV-C100", 2.40, 5, 2.50, 5, DateTime.UtcNow));
+                Assert.True(table.ClickCellButton(table.RowsArray[1], 1));
+                Application.Instance.Notifications.Answer(Application.Instance.Notifications.MessageBoxes.Last(), MessageBoxResult.Yes);
+                SpinWait.SpinUntil(() => { lock (vendor.Placed) return vendor.Placed.Count > 0; }, TimeSpan.FromSeconds(5));
+                lock (vendor.Placed)
+                    Assert.Equal("E2", Assert.Single(vendor.Placed).Account.Id);
+            }
+            finally
+            {
+                window.Close();
+                connection.Disconnect();
+            }
+        }
     }
 }

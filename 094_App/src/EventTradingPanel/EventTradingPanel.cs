@@ -552,6 +552,10 @@ namespace EventTradingPanel
         /// <param name="clickedSymbol">Clicked Option</param>
         private void OpenOrder(Symbol clickedSymbol)
         {
+            if (clickedSymbol == null)
+            {
+                return;
+            }
             // Only a limit-type order is placed. If the symbol allows no limit order type, the
             // click does nothing and shows no message.
             OrderType orderType = clickedSymbol.GetAlowedOrderTypes(OrderTypeUsage.Order).FirstOrDefault((OrderType l) => l.Behavior == OrderTypeBehavior.Limit);
@@ -580,7 +584,7 @@ namespace EventTradingPanel
             }
             PlaceOrderRequestParameters requestParams = new PlaceOrderRequestParameters
             {
-                Account = clickedSymbol.GetDefaultAccount(),
+                Account = CurrentAccount ?? clickedSymbol.GetDefaultAccount(),
                 Symbol = clickedSymbol,
                 OrderTypeId = orderType.Id,
                 // The limit price is the ask that the clicked cell shows.
