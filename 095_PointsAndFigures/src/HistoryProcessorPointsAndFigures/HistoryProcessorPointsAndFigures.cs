@@ -229,7 +229,7 @@ namespace HistoryProcessorPointsAndFigures
       if (this.aggregation.Style == PointsAndFiguresStyle.Classic)
       {
         if (!HistoryItemExtensions.TryGetBar(historyItem, this.symbol, this.historyType, out PriceBar bar))
-          return null;
+          return valueTupleList;
 
         (IHistoryItem? Item1, IHistoryItem? Item2) valueTuple = this.ProcessBar((PricePoint)bar);
         valueTupleList.Add(valueTuple);
@@ -237,7 +237,7 @@ namespace HistoryProcessorPointsAndFigures
       else
       {
         if (!HistoryItemExtensions.TryGetBar(historyItem, this.symbol, this.historyType, out PriceBar bar))
-          return null;
+          return valueTupleList;
 
         // A bar with equal high and low is processed once, as a single price.
         if (bar.High == bar.Low)
@@ -393,7 +393,8 @@ namespace HistoryProcessorPointsAndFigures
           {
             this.currentBar.TicksRight = Math.Max(((HistoryItem)this.currentBar).TicksLeft + 1L, sideEffectBar.TicksRight);
             this.currentBar.Close = this.symbol.CalculatePrice(this.currentBar.Open, (double)(num2 * (int)ticks / this.aggregation.BoxSize * this.aggregation.BoxSize));
-            this.currentBar.High = this.currentBar.Close;
+            this.currentBar.Low = Math.Min(this.currentBar.Open, this.currentBar.Close);
+            this.currentBar.High = Math.Max(this.currentBar.Open, this.currentBar.Close);
             ((HistoryItem)this.currentBar).SetData(TextTable.AnnulledKey(), (object)true);
             HistoryItemBar historyItemBar = this.currentBar;
             string name = TextTable.DirectionKey();
