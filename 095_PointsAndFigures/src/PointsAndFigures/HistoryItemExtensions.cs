@@ -32,9 +32,9 @@ namespace PointsAndFigures
 
       if (diggerItem is HistoryItemTick historyItemTick)
       {
-        // Tick items use the bid only for Bid history. Every other history type uses the ask and
+        // Tick items use the ask only for Ask history. Every other history type uses the bid and
         // its size.
-        if (historyType == HistoryType.Bid)
+        if (historyType != HistoryType.Ask)
         {
           bar.Price = bar.High = bar.Low = (double) historyItemTick.Bid;
           bar.Volume = historyItemTick.BidSize;
