@@ -199,13 +199,14 @@ namespace OrdersPanel.Common
                 action();
 
                 table.Regroup();
-                // Drawing is resumed only on success; if action throws, the exception is swallowed
-                // and SuspendDrawing stays true.
+                // Drawing is resumed here on success; if action throws, the exception is swallowed
+                // and drawing is resumed in the catch block.
                 table.SuspendDrawing = false;
                 table.Resort();
             }
             catch (Exception e)
             {
+                table.SuspendDrawing = false;
             }
         }
 
