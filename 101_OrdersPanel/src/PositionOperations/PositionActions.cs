@@ -291,8 +291,8 @@ namespace PositionOperations
                 if (tpsl.PriceMeasurement == PriceMeasurement.Offset)
                     num = symbol.CalculatePrice(position.CurrentPrice, tpsl.Price * (tpsl.Type == CloseOrderType.CloseOwnOrder ? side == Side.Buy ? -1.0 : 1.0 : side == Side.Buy ? 1.0 : -1.0));
                 // Own-order closes become a stop or trailing stop, while counter-orders become an
-                // immediate (limit) order; the value in num is then sent as trail offset, trigger
-                // price or price to match.
+                // immediate (limit) order; the holder price is sent as trail offset, and the value
+                // in num as trigger price or price to match.
                 OrderTypeBehavior behavior = tpsl.Type == CloseOrderType.CloseOwnOrder ? (tpsl.IsTrailing ? OrderTypeBehavior.TrailingStop : OrderTypeBehavior.StopLimitOrStopMarket) : OrderTypeBehavior.Immediate;
                 OrderType[] orderTypes = Core.Instance.Connections[position.ConnectionId]?.BusinessObjects?.OrderTypes;
                 // Only order types whose usage has bit 2 set qualify; if the connection or a match
@@ -312,7 +312,7 @@ namespace PositionOperations
                     SendingSource = al.쓧()
                 };
                 if (behavior == OrderTypeBehavior.TrailingStop)
-                    ((OrderRequestParameters)requestParameters).TrailOffset = num;
+                    ((OrderRequestParameters)requestParameters).TrailOffset = tpsl.Price;
                 else if (behavior == OrderTypeBehavior.StopLimitOrStopMarket)
                     ((OrderRequestParameters)requestParameters).TriggerPrice = num;
                 else
