@@ -392,5 +392,25 @@ namespace Program.Tests
             Assert.DoesNotContain(failed, Shown<OrderPlacingStrategy>(window));
             window.Close();
         }
+
+        [Fact]
+        public void PositionsPanelCancelsTheOrdersOfTheAccountItAskedAboutWhenTheSelectionIsClearedMeanwhile()
+        {
+            var window = OpenForAccount<Positions>();
+            this.Place(OrderType.Market, Side.Buy, 1);
+            var limit = this.Place(OrderType.Limit, Side.Buy, 1, 90).OrderId;
+            Position Open() => Shown<Position>(window).FirstOrDefault(p => p is not ClosedPosition && p.Connection == this.f.Connection);
+            SyteNoFixture.WaitFor(() => Open() != null);
+            var row = Rows(window).Single(r => r.item.DataObject == Open());
+            TableOf(window).SelectRow(row);
+
+            // Cancel > orders for account, then the row is unselected while the question is open.
+            TableOf(window).ContextMenuItems.Last().Items[3].Click();
+            row.Selected = false;
+            Application.Instance.Notifications.Answer(Application.Instance.Notifications.MessageBoxes.Last(), MessageBoxResult.Yes);
+            SyteNoFixture.WaitFor(() => Core.Instance.GetOrderById(limit, this.f.Connection.Id) == null);
+            Assert.Null(Core.Instance.GetOrderById(limit, this.f.Connection.Id));
+            window.Close();
+        }
     }
 }

@@ -329,10 +329,15 @@ public class ContextMenuManager : IContextMenuManager
         {
             text = ConfirmationMessages.GetCancelOrdersMessage(_posTable);
         }
-        // The named handler reads the selection again when the user answers, unlike the captured
-        // lists used elsewhere, so orders are cancelled for whatever is selected at confirmation
-        // time.
-        MessageBoxCallback callback = cancelSelectedConfirmed;
+        // The callback captures the list taken when the item was clicked, so a selection change
+        // while the dialog is open does not change whose orders get cancelled.
+        MessageBoxCallback callback = delegate(MessageBoxResult result)
+        {
+            if (result == MessageBoxResult.Yes)
+            {
+                PositionActions.CancelOrders(selectedPositions);
+            }
+        };
         Application.Instance.Notifications.ShowConfirmation(text, callback, OrdersPanelStrings.CANCEL_CONFIRMATION);
     }
 
@@ -352,7 +357,13 @@ public class ContextMenuManager : IContextMenuManager
     private void cancelAllForAccount_OnAction(NativeMenuItem item)
     {
         Account account = _posTable.GetSelectedPositions().First().Account;
-        MessageBoxCallback callback = cancelAccountConfirmed;
+        MessageBoxCallback callback = delegate(MessageBoxResult result)
+        {
+            if (result == MessageBoxResult.Yes)
+            {
+                PositionActions.CancelOrders(account);
+            }
+        };
         INotificator notifications = Application.Instance.Notifications;
         notifications.ShowConfirmation(loc._($"{OrdersPanelStrings.CANCEL_ALL_PREFIX}{account}{OrdersPanelStrings.QUESTION_SUFFIX}", null, OrdersPanelStrings.POSITIONS), callback, OrdersPanelStrings.CANCEL_CONFIRMATION);
     }
