@@ -153,9 +153,8 @@ class SpecialOrderTableItem : OrdersPanel.Orders.OrderTableItem
                 break;
 
             case 34:
-                // Column 34 reads LimitOrderType, although the matching header in SpecialColumns
-                // is the order-status column.
-                if (order.AdditionalInfo != null && order.AdditionalInfo.TryGetItem(LimitOrderType, out var itemKey34))
+                // Column 34 reads the order-status item, matching its header in SpecialColumns.
+                if (order.AdditionalInfo != null && order.AdditionalInfo.TryGetItem(OrderStatus, out var itemKey34))
                     formatted = (value = itemKey34.Value) + string.Empty;
                 else
                     formatted = (value = 0) + string.Empty;
