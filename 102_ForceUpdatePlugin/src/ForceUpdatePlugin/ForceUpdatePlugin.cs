@@ -157,7 +157,7 @@ namespace ForceUpdatePlugin
                         break;
                     case VersionManagerState.UpdatesDownloaded:
                         label1.Text = loc._(LocalizedStrings.DownloadedTitle(), caption: LocalizedStrings.LocalizationCaption());
-                        break;
+                        goto case VersionManagerState.FailedToInstallUpdates;
                     case VersionManagerState.FailedToInstallUpdates:
                         // On this state the window stops listening to the manager before applying
                         // updates, so its own state changes no longer reach this window. This runs
