@@ -153,7 +153,14 @@ namespace SyteNo.API.Clients
                     .AddNewtonsoftJsonProtocol()
                     .Build();
 
-                this.hubMarketDataConnection.StartAsync();
+                try
+                {
+                    this.hubMarketDataConnection.StartAsync(token).GetAwaiter().GetResult();
+                }
+                catch (Exception ex)
+                {
+                    error = ex.Message;
+                }
                 this.SetupRTDEvents(MARKET_DATA_RTD_CONNECTION_NAME);
 
                 this.hubMarketDataConnection.Closed += (s) =>
@@ -172,7 +179,14 @@ namespace SyteNo.API.Clients
                     .AddNewtonsoftJsonProtocol()
                     .Build();
 
-                this.hubUserDataConnection.StartAsync();
+                try
+                {
+                    this.hubUserDataConnection.StartAsync(token).GetAwaiter().GetResult();
+                }
+                catch (Exception ex)
+                {
+                    error = ex.Message;
+                }
 
                 this.SetupRTDEvents(USER_DATA_RTD_CONNECTION_NAME);
             }
