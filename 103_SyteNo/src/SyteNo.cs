@@ -611,6 +611,7 @@ namespace SyteNo
         {
             var orders = new List<MessageOpenOrder>();
 
+            lock (ordersCache)
             foreach (var _order in ordersCache.Values)
             {
                 orders.Add(CreateOpenOrderMessage(_order));
@@ -1150,6 +1151,7 @@ namespace SyteNo
 
             // Statuses other than Open, Cancelled and Filled push nothing and leave the cache
             // untouched.
+            lock (ordersCache)
             switch (order.Status)
             {
                 case IxtaRoOrderStatus.Open:
