@@ -209,6 +209,13 @@ namespace AdjustSlTpPlacingStrategy
 			if (checkResult == AdjustingState.Skip)
 				return;
 
+			if (checkResult == AdjustingState.LinkOcoRequired)
+			{
+				if (this.isOcoAllowed)
+					Task.Run(this.TryLinkOCO);
+				return;
+			}
+
 			lock (this.taskLocker)
 			{
 				// If a pass is already running, only a flag is raised here. The continuation below
@@ -454,20 +461,20 @@ namespace AdjustSlTpPlacingStrategy
 			{
 				switch (orderHistory.Status)
 				{
-					case OrderStatus.Filled:
+					case OrderStatus.Opened:
 						{
-							// remainingBracketsQuantity is null when no bracket fills are being
-							// counted. Each fill is counted only once, by its history id.
+							// remainingBracketsQuantity is null when no placed brackets are being
+							// counted. Each bracket is counted only once, by its history id.
 							if (this.remainingBracketsQuantity == null || this.processedBrackets.Contains(orderHistory.Id) || !this.IsOurBracket(orderHistory))
 								return;
 
 							processedBrackets.Add(orderHistory.Id);
-							this.remainingBracketsQuantity -= orderHistory.RemainingQuantity;
-							this.Log($"Process new bracket ({orderHistory}). Quantity = {orderHistory.RemainingQuantity}; Remaining brackets quantity = {this.remainingBracketsQuantity}");
+							this.remainingBracketsQuantity -= orderHistory.TotalQuantity;
+							this.Log($"Process new bracket ({orderHistory}). Quantity = {orderHistory.TotalQuantity}; Remaining brackets quantity = {this.remainingBracketsQuantity}");
 
-							// Adjusting runs once the filled bracket quantity exactly cancels out
+							// Adjusting runs once the placed bracket quantity exactly cancels out
 							// what the requests announced. For example, announced SL 2 plus TP 2
-							// makes 4; two fills of 2 bring it to 0.
+							// makes 4; two placed brackets of 2 bring it to 0.
 							if (this.remainingBracketsQuantity == 0)
 							{
 								this.remainingBracketsQuantity = null;
@@ -551,7 +558,7 @@ namespace AdjustSlTpPlacingStrategy
 			}
 
 			// Orders this strategy places itself announce their quantity as brackets still to be
-			// filled.
+			// placed.
 			if(e.RequestParameters is PlaceOrderRequestParameters placeOrderRequest && placeOrderRequest.SendingSource == SENDING_SOURCE)
 			{
 				this.IncreaseRemainingBracketQuantity(placeOrderRequest.Quantity);
@@ -564,7 +571,7 @@ namespace AdjustSlTpPlacingStrategy
 
 			if (orderRequestParameters.Type == RequestType.ModifyOrder)
 			{
-				// A modify request stops bracket-fill counting.
+				// A modify request stops placed-bracket counting.
 				this.remainingBracketsQuantity = null;
 			}
 
