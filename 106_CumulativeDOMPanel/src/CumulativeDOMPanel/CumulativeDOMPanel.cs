@@ -251,6 +251,11 @@ public sealed class CumulativeDOMPanel : Plugin
 			symbolLookup.ValueChanged -= SymbolController_ValueChanged;
 			symbolLookup.Dispose();
 		}
+		if (subscribedSymbol != null)
+		{
+			subscribedSymbol.NewLevel2 -= Symbol_NewLevel2;
+			subscribedSymbol = null;
+		}
 		if (displayButton != null)
 		{
 			displayButton.Click -= DisplayButton_Click;
