@@ -416,7 +416,7 @@ namespace Program.Tests
 
             window.Browser.RaiseEvent("Name_value", "input", "New");
             Assert.Empty(applied);
-            window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Escape));
+            window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Enter));
 
             Assert.Equal(new object[] { "New" }, applied);
             Assert.True(window.IsClosed);
@@ -436,13 +436,13 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void IntegerEditorReportsEachChangeAndEnterDropsTheEdit()
+        public void IntegerEditorReportsEachChangeAndEscapeDropsTheEdit()
         {
             var applied = new List<object>();
             var window = OpenEditor(new SettingItemInteger("Offset", 5), applied, applyOnEachInput: true);
 
             window.Browser.RaiseEvent("Offset_value", "change", "7");
-            window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Enter));
+            window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Escape));
 
             Assert.Equal(new object[] { 7 }, applied);
             Assert.True(window.IsClosed);

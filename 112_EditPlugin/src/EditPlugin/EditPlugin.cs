@@ -58,8 +58,8 @@ public sealed class EditPlugin : Plugin
 
     private void OnVisibleChangedNative(INativeWindow nativeWindow)
     {
-        // Applies only on hide and only while success is set; Enter clears it, so closing with
-        // Enter drops the edit.
+        // Applies only on hide and only while success is set; Escape clears it, so closing with
+        // Escape drops the edit.
         if (!nativeWindow.IsVisibleNative && this.success)
             this.valueChanged?.Invoke(this.item.Value);
     }
@@ -70,16 +70,17 @@ public sealed class EditPlugin : Plugin
 		{
 			if (ev.Key == NativeKey.Enter)
 			{
-				// Cleared before Close so the hide handler, which may run during Close, already
-				// sees it off.
-				this.success = false;
+				// Set before Close so the hide handler, which may run during Close, already
+				// sees it on.
+				this.success = true;
 				ev.Handled = true;
 				this.Window.Close();
 			}
 			
-			// Escape leaves success untouched, so it closes and applies like any other close.
+			// Escape clears success, so it closes without applying the edit.
 			if (ev.Key == NativeKey.Escape)
 			{
+				this.success = false;
 				ev.Handled = true;
 				this.Window.Close();
 			}
@@ -119,14 +120,14 @@ public sealed class EditPlugin : Plugin
         if (this.item is SettingItemString str)
             str.ApplyOnEachInput = true;
 
-        // Set only once a real item is present; Enter may clear it again later.
+        // Set only once a real item is present; Escape may clear it again later.
         this.success = true;
         this.viewControllers.Settings = new List<SettingItem> { this.item };
 
         var applyOnEachInput = pluginParams?.GetParam(StringTable.EditPluginApplyOnEachInput());
         // Only an int number editor gets the per-input handler; for other item types the flag has
         // no effect.
-        if (applyOnEachInput is bool b)
+        if (applyOnEachInput is bool b && b)
         {
 			if(this.viewControllers.TryGetViewController(this.item.Name, out SettingItemNumberViewController<int> vc))
 				vc.ValueChanged += this.OnValueChangedShort;
