@@ -158,8 +158,8 @@ public class HistoryProcessorSpyMoneyBars : HistoryProcessor
 			trendSize = barsPeriod * tickSize - openOffset;
 			// direction starts at 0, so after the first reset both thresholds equal price and the
 			// first move in either direction closes the bar.
-			upperThreshold = price + trendSize * direction;
-			lowerThreshold = price - trendSize * direction;
+			upperThreshold = price + trendSize * Math.Abs(direction);
+			lowerThreshold = price - trendSize * Math.Abs(direction);
 			StartBar(time, price, price, price, price, size, quoteAssetVolume, openInterest, fundingRate);
 			newItem = currentBar;
 			return;
@@ -177,7 +177,7 @@ public class HistoryProcessorSpyMoneyBars : HistoryProcessor
 			// The next bar opens openOffset back from the close, against the new direction.
 			double openPrice = num - openOffset * direction;
 			// The closing update passes a null time, so TicksRight keeps its last value.
-			UpdateBar(null, flag ? num : high, flag2 ? num : low, num, size, quoteAssetVolume, openInterest, fundingRate);
+			UpdateBar(null, flag ? num : high, flag2 ? num : low, num, 0.0, 0.0, openInterest, fundingRate);
 			updatedItem = currentBar;
 			// Continuing in the same direction needs trendSize more, while a reversal needs
 			// reversalSize, which is the larger amount.
@@ -188,9 +188,8 @@ public class HistoryProcessorSpyMoneyBars : HistoryProcessor
 		}
 		else
 		{
-			// High and low are widened with the previous close rather than the new price. The new
-			// price is only stored as Close here.
-			UpdateBar(time, Math.Max(high, currentBar.Close), Math.Min(low, currentBar.Close), price, size, quoteAssetVolume, openInterest, fundingRate);
+			// High and low are widened with the new price, which is also stored as Close here.
+			UpdateBar(time, Math.Max(high, price), Math.Min(low, price), price, size, quoteAssetVolume, openInterest, fundingRate);
 			updatedItem = currentBar;
 		}
 	}
