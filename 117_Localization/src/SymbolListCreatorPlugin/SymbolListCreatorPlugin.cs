@@ -199,14 +199,13 @@ namespace SymbolListCreatorPlugin
         }
 
         /// <summary>
-        /// Enter always creates a new list, whichever mode is selected and even when create is
-        /// disabled.
+        /// Enter acts like the Create button, following the selected mode.
         /// </summary>
         public override void OnKeyDown(NativeKeyEventArgs ev)
         {
             if (ev.Key == NativeKey.Enter)
             {
-                CreateSymbolList();
+                CreateButton_Click(createButton, EventArgs.Empty);
                 ev.Handled = true;
             }
 
