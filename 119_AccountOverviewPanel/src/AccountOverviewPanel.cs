@@ -349,11 +349,6 @@ namespace AccountOverviewPanel
                 .Where(account => ConnectionHelper.GetConnectionId(account.Connection) == this.connectionId)
                 .ToList();
 
-            // With no accounts for the platform, the columns come from the column descriptions
-            // restored from settings.
-            if (!accounts.Any())
-                AddDefaultColumns();
-
             List<AdditionalInfoItem> infoItems = new();
             accounts.ForEach(account => infoItems.AddRange(account.AdditionalInfo));
             // Entries are de-duplicated by Id across accounts, so two accounts exposing the same
@@ -367,7 +362,9 @@ namespace AccountOverviewPanel
 
             columnToHiddenColumnsMap.Clear();
             columnIds.Clear();
-            columnDescriptions.Clear();
+            // With no accounts, the descriptions restored from settings are kept for AddDefaultColumns.
+            if (accounts.Any())
+                columnDescriptions.Clear();
 
             // All dynamic columns are hidden first, so columns left over from a previous platform
             // stay hidden unless they are reassigned below.
@@ -478,6 +475,14 @@ namespace AccountOverviewPanel
             columnToHiddenColumnsMap[infoGroup].Add(table.columns[6].HeaderKey);
             columnToHiddenColumnsMap[infoGroup].Add(table.columns[4].HeaderKey);
             columnToHiddenColumnsMap[infoGroup].Add(table.columns[7].HeaderKey);
+
+            // With no accounts for the platform, the columns come from the column descriptions
+            // restored from settings.
+            if (!accounts.Any())
+            {
+                AddDefaultColumns();
+                return;
+            }
 
             // This refresh sequence makes the table pick up the new headers, types, sorting and
             // header menu.
@@ -925,8 +930,8 @@ namespace AccountOverviewPanel
                     {
                         var ii = columnIndex[i];
 
-                        // A column with no value and no info id is skipped. Value rows therefore
-                        // may have fewer cells than the header, and each cell ends with a tab.
+                        // A column with no value and no info id is left empty, so value rows keep
+                        // the header's cell count, and each cell ends with a tab.
                         if (item.TryGetAdditionalValue(ii, out string value) || columnIds.TryGetValue(ii, out value))
                         {
                             var platformNameComponents = new[] { $"[{Strings.Connection}]", $"[{Strings.Name}]", $"<InternalName>("
@@ -939,8 +944,9 @@ namespace AccountOverviewPanel
                             // name>).
                             var platformName = $"{columnNormalizationRule}({string.Join(columnNormalizationRuleSeparator, platformNameComponents)})";
                             sb.Append(platformName);
-                            sb.Append('\t');
                         }
+
+                        sb.Append('\t');
                     }
 
                     sb.Append(Environment.NewLine);

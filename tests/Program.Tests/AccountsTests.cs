@@ -129,6 +129,21 @@ namespace Program.Tests
                 window.Close();
             }
         }
+
+        [Fact]
+        public void APlatformWithoutAccountsShowsTheSavedColumnLayout()
+        {
+            var window = this.Open();
+            string header = window.Plugin.Table().columns.Single(c => c.Index >= 8 && c.Visible && !c.Hidden).HeaderKey;
+            var saved = window.Plugin.Settings;
+            window.Close();
+            // Restored for a platform that has no accounts now (as while it is disconnected).
+            saved.OfType<SettingItemString>().Single(s => s.Name == "connectionId").Value = "no accounts";
+            var restored = NativeWindow.Open(typeof(AccountOverview));
+            restored.Plugin.Settings = saved;
+            Assert.Contains(header, restored.Plugin.Table().columns.Where(c => c.Index >= 8 && c.Visible && !c.Hidden).Select(c => c.HeaderKey));
+            restored.Close();
+        }
     }
 
     /// <summary>The account details panel (031) on the 103 connection.</summary>
