@@ -67,8 +67,8 @@ internal class AccountOverviewItem : TableItem
             }
         };
         // Appends 500 hidden placeholder columns after the eight fixed ones, so the list holds
-        // indexes 0..507. These slots are not the 500+ indexes that m_atch_cust_pos uses, so those
-        // indexes fall inside the list only while they stay below 508.
+        // indexes 0..507. These slots are not the 500+ indexes that m_atch_cust_pos uses, so
+        // GetColumnDefinition extends the list when a mapped index lies beyond it.
         for (int i = 0; i < 500; i++)
         {
             columnsDefinition.Add(new TableColumnDefinition(loc.key(1214u), TableComparingType.String, 70)
@@ -89,6 +89,14 @@ internal class AccountOverviewItem : TableItem
             // The key from m_atch_cust_pos is assumed to exist in this account's AdditionalInfo;
             // the indexer is used with no presence check.
             AdditionalInfoItem additionalInfoItem = CurrentAccount.AdditionalInfo[value];
+            while (columnsDefinition.Count <= columnIndex)
+            {
+                columnsDefinition.Add(new TableColumnDefinition(loc.key(1214u), TableComparingType.String, 70)
+                {
+                    Visible = false,
+                    Hidden = true
+                });
+            }
             TableColumnDefinition tableColumnDefinition = ColumnsDefinition[columnIndex];
             tableColumnDefinition.HeaderKey = loc.key(additionalInfoItem.Id);
             tableColumnDefinition.Visible = true;
@@ -262,7 +270,7 @@ internal class AccountOverviewItem : TableItem
         QuickTableRow.cells[6].ReadOnly = false;
         QuickTableRow.cells[6].QuickTableEditingInfo = new TableEditingInfo
         {
-            ControlType = ControlType.TextBox,
+            ControlType = ControlType.ComboBox,
             Settings = settingItemSelectorLocalized
         };
     }
