@@ -274,6 +274,19 @@ namespace Program.Tests
             Assert.Equal((20 + 30 + 40) / 3.0, vwap.CurrentRange.GetLastVwap().Value, 6);
         }
 
+        [Fact]
+        public void DomByUpdatesCountKeepsASnapshotOfALiveBookAsItWas()
+        {
+            var processor = Create(new HistoryAggregationDomByUpdatesCount(1), out var events);
+            var dom = new DOMQuote("S", T0);
+            dom.Bids.Add(new Level2Quote(QuotePriceType.Bid, "S", "b", 99, 2, T0));
+            processor.ProcessQuote(dom);
+            processor.ProcessQuote(new Level2Quote(QuotePriceType.Bid, "S", "c", 98, 1, T0.AddSeconds(1)));
+
+            Assert.Equal(new[] { 99.0 }, ((HistoryItemDom)events[0].Item).Bids.Select(l => l.Price));
+            Assert.Equal(new[] { 99.0, 98 }, ((HistoryItemDom)events[1].Item).Bids.Select(l => l.Price));
+        }
+
         private sealed class Point : IVWAPSourceItem
         {
             public Point(DateTime time, double price, double size)

@@ -211,9 +211,9 @@ namespace HistoryProcessorDomByUpdatesCount
             if (this.countUpdates >= this.ticksCount)
             {
                 this.countUpdates = 0;
-                // Here the returned object is also the working book, unlike in IncorporateQuote,
-                // which returns the old book and keeps working on a copy.
-                return this.lastHistoryItemDom;
+                // Here a copy of the working book is returned, so later changes to the working
+                // book do not alter an emitted snapshot.
+                return new HistoryItemDom(this.lastHistoryItemDom);
             }
 
             return null;
