@@ -112,8 +112,7 @@ namespace TickersTapeSettingsScreenPlugin
 			}
 			if (args?.GetParam(StringTable.SelectType()) is string selectType)
 			{
-				// If no item matches, SelectedItem becomes null, and OK would then fail reading
-				// its Value.
+				// If no item matches, SelectedItem becomes null, and OK then passes a null type.
 				typesDropDown.SelectedItem = typesDropDown.Items.FirstOrDefault(item => item.Value.Equals(selectType));
 			}
 			var callback = args?.GetParam(StringTable.Callback()) as Action<IEnumerable<Symbol>, string>;
@@ -210,7 +209,7 @@ namespace TickersTapeSettingsScreenPlugin
 			{
 				// Order of the list follows each row's position in the page, not the order of
 				// insertion.
-				boundOnOk?.Invoke(selectedSymbols, typesDropDown.SelectedItem.Value.ToString());
+				boundOnOk?.Invoke(selectedSymbols, typesDropDown.SelectedItem?.Value?.ToString());
 			}
 			// Closing is marshalled through the window so it runs on the window's thread.
 			Window.Invoke(Ok);
