@@ -98,8 +98,7 @@ namespace ControlCenter
             releaseNotesButton.Initialize();
             releaseNotesButton.Click += openControlCenterButtonClick;
 
-            // These subscriptions outlive the window contents; Dispose removes StateChanged but
-            // not DownloadProgressChanged or VisibleChangedNative.
+            // These subscriptions outlive the window contents; Dispose removes them.
             Application.Instance.UpdatesManager.StateChanged += UpdateStatusView;
             Application.Instance.UpdatesManager.DownloadProgressChanged += DownloadProgressChanged;
 
@@ -280,6 +279,8 @@ namespace ControlCenter
             // Handlers are detached before the controllers are disposed; each button is
             // null-checked because Dispose may run when Initialize did not finish.
             Application.Instance.UpdatesManager.StateChanged -= UpdateStatusView;
+            Application.Instance.UpdatesManager.DownloadProgressChanged -= DownloadProgressChanged;
+            Window.VisibleChangedNative -= OnVisibilityChanged;
 
             if (downloadButton is not null)
             {
