@@ -137,5 +137,29 @@ namespace Program.Tests
             Assert.Contains("HiddenClass", window.Browser.Elements["LicencesPanelId"].Classes);
             window.Close();
         }
+
+        [Fact]
+        public void ClosingTheBarWithLocalOrdersExitsOnceTheUserConfirms()
+        {
+            var local = new TradingPlatform.BusinessLayer.LocalOrders.LocalOrder("local " + Guid.NewGuid().ToString("N"));
+            Core.Instance.LocalOrders.Add(local);
+            var window = OpenMainBar();
+            Application.Instance.AllowCloseApplicationWithoutConfirmation = false;
+            try
+            {
+                var sent = Sent(() =>
+                {
+                    ((INativeWindow)window).Close(PluginClosingContext.ClosedByUser);
+                    for (int i = 0; i < 3 && !window.IsClosed; i++)
+                        Application.Instance.Notifications.Answer(Application.Instance.Notifications.MessageBoxes.Last(b => b.Buttons == MessageBoxButton.OKCancel), MessageBoxResult.OK);
+                });
+                Assert.True(window.IsClosed);
+                Assert.Contains(sent, c => c is ApplicationCommandExitApplication);
+            }
+            finally
+            {
+                Core.Instance.LocalOrders.Remove(local);
+            }
+        }
     }
 }

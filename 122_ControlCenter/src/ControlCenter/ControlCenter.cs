@@ -474,7 +474,7 @@ namespace ControlCenter
           return;
         }
       }
-      else if (hasLocalOrders)
+      else if (hasLocalOrders && !Application.Instance.AllowCloseApplicationWithoutConfirmation)
       {
         Application.Instance.Notifications.ShowMessageBox(new MessageBoxParameters()
         {
@@ -488,7 +488,7 @@ namespace ControlCenter
       }
       // Reached only when no confirmation box has already been shown and the close was not
       // cancelled: no open orders or positions (or closing with them is allowed already), and no
-      // local orders.
+      // local orders (or closing with them is allowed already).
       if (Application.Instance.SettingsManager.ConfirmApplicationClose && !Application.Instance.AllowCloseApplicationWithoutConfirmation)
       {
         MessageBoxParameters parameters = new MessageBoxParameters()
@@ -962,6 +962,7 @@ namespace ControlCenter
     {
       if (result != MessageBoxResult.OK)
         return;
+      Application.Instance.AllowCloseApplicationWithoutConfirmation = true;
       this.Window.Close(PluginClosingContext.PluginCommand);
     }
 
