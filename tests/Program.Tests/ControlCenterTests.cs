@@ -161,5 +161,16 @@ namespace Program.Tests
                 Core.Instance.LocalOrders.Remove(local);
             }
         }
+
+        [Fact]
+        public void ClosingTheBarDisposesTheTickerTapesItems()
+        {
+            var window = OpenMainBar();
+            var open = Sent(() => window.Browser.RaiseEvent("쓢쓱", "쓂")).OfType<ApplicationCommandOpenPlugin>().Single();
+            open.Parameters.Values.OfType<Action<IEnumerable<Symbol>, string>>().Single()(ScreensTests.Symbols("TV" + Guid.NewGuid().ToString("N").Substring(0, 6)), "Change");
+            Assert.NotEmpty(window.Browser.ViewControllers.OfType<TickerItem>());
+            window.Close();
+            Assert.Empty(window.Browser.ViewControllers.OfType<TickerItem>());
+        }
     }
 }

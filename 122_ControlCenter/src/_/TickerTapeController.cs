@@ -267,7 +267,8 @@ namespace 쓖
         {
             // The token is captured here because StopUpdates replaces updatesCancellation. A
             // running loop therefore keeps watching its own token and ends only when that source
-            // is cancelled.
+            // is cancelled. Any loop already running is cancelled first, so only one loop is active.
+            StopUpdates();
             CancellationToken token = updatesCancellation.Token;
 
             Task.Factory.StartNew(() =>
@@ -448,8 +449,9 @@ namespace 쓖
 
         public override void Dispose()
         {
-            // The update loop is cancelled before the base disposes the binding it writes to.
-            StopUpdates();
+            // The update loop is cancelled, and the items disposed, before the base disposes the
+            // binding it writes to.
+            ClearSymbols();
             base.Dispose();
         }
 
