@@ -532,7 +532,7 @@ namespace AccountPerformancePanel
                 if (value.GetItemByName(LocalizationKeys.MAX_TRADES_COUNTS) is SettingItemInteger maxAccountTradesCount)
                     MaxTradesCount = (int)maxAccountTradesCount.Value;
                 if (value.GetItemByName(LocalizationKeys.ACCOUNT_PERFORMANCE) is SettingItemGroup details)
-                    if (details.Value is IList<SettingItem> items)
+                    if (details.Value is IList<SettingItem> items && TradesPanel is not null)
                         TradesPanel.Settings = items;
                 if (value.GetItemByName(LocalizationKeys.DETAILS) is SettingItemGroup accoutnPerformance)
                     if (accoutnPerformance.Value is IList<SettingItem> items)
