@@ -54,6 +54,7 @@ internal class AccountPerformanceCalculator
         _iterator = 0;
         
         XSerie.StrData.Clear();
+        XSerie.DateTimeData.Clear();
         XSerie.Data.Clear();
         TradeResultSerie.Data.Clear();
         ReturnsSerie.Data.Clear();
