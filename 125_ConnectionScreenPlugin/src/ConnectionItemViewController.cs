@@ -91,9 +91,10 @@ namespace ConnectionScreenPlugin
             // appears.
             if (ConnectionInfo != null)
                 connection = Core.Instance.Connections[ConnectionInfo.ConnectionId];
-            // Only the first favourite button is populated here, although both are initialized and
+            // Both favourite buttons are populated here; they are initialized together and
             // share the same click handler.
             favouriteButton.Populate();
+            secondFavouriteButton.Populate();
             UpdateState();
             UpdateName();
             UpdateFavourite();
