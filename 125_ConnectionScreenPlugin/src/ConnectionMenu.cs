@@ -293,6 +293,11 @@ namespace ConnectionScreenPlugin
 
             // Selects the item that preceded the removed one, or the first item when the removed
             // one was first or was not found (index -1 gives Max(-2, 0) = 0).
+            if (items.Count == 0)
+            {
+                return;
+            }
+
             items[Math.Max(index - 1, 0)].Select();
         }
 
