@@ -24,8 +24,8 @@ namespace ConnectionScreenPlugin
         private int connectionLimit;
         private bool allowUpdateTimePosition;
         private static RecenorviFenionsCache instance;
-        public string[] Cache => recentGroups.Values.ToArray();
-        public bool HasItems => recentGroups.Count > 0;
+        public string[] Cache { get { lock (syncRoot) return recentGroups.Values.ToArray(); } }
+        public bool HasItems { get { lock (syncRoot) return recentGroups.Count > 0; } }
         public int ConnectionLimit { get => connectionLimit; private set => connectionLimit = value; }
         public bool AllowUpdateTimePosition { get => allowUpdateTimePosition; set => allowUpdateTimePosition = value; }
         public event Action<string> GroupAdded;
@@ -54,34 +54,40 @@ namespace ConnectionScreenPlugin
         }
         internal void AddGroup(string group)
         {
-            // A group that is already present is moved to the newest position rather than
-            // duplicated.
-            var groupFound = recentGroups.ContainsValue(group);
-            if (groupFound)
-                RemoveGroupEntries(group);
-            lastTime = GetNextTime();
+            lock (syncRoot)
+            {
+                // A group that is already present is moved to the newest position rather than
+                // duplicated.
+                var groupFound = recentGroups.ContainsValue(group);
+                if (groupFound)
+                    RemoveGroupEntries(group);
+                lastTime = GetNextTime();
 
 
-            recentGroups[lastTime] = group;
-            // Trimming happens only on a new group, since a move keeps the count unchanged; with
-            // the limit of 10, adding an eleventh removes the oldest.
-            if (!groupFound)
-                if (recentGroups.Count > ConnectionLimit)
-                {
-                    var item = recentGroups.First();
-                    recentGroups.Remove(item.Key);
-                    GroupRemoved?.InvokeSafely(item.Value);
-                }
+                recentGroups[lastTime] = group;
+                // Trimming happens only on a new group, since a move keeps the count unchanged; with
+                // the limit of 10, adding an eleventh removes the oldest.
+                if (!groupFound)
+                    if (recentGroups.Count > ConnectionLimit)
+                    {
+                        var item = recentGroups.First();
+                        recentGroups.Remove(item.Key);
+                        GroupRemoved?.InvokeSafely(item.Value);
+                    }
 
-            if (groupFound)
-                GroupUpdated?.InvokeSafely(group);
-            else
-                GroupAdded?.InvokeSafely(group);
+                if (groupFound)
+                    GroupUpdated?.InvokeSafely(group);
+                else
+                    GroupAdded?.InvokeSafely(group);
+            }
         }
         internal void RemoveGroup(string group)
         {
-            if (RemoveGroupEntries(group))
-                GroupRemoved?.InvokeSafely(group);
+            lock (syncRoot)
+            {
+                if (RemoveGroupEntries(group))
+                    GroupRemoved?.InvokeSafely(group);
+            }
         }
         internal void Reset()
         {
@@ -90,7 +96,8 @@ namespace ConnectionScreenPlugin
                 Core.Instance.Connections.ConnectionStateChanged -= OnConnectionStateChanged;
                 isSubscribed = false;
             }
-            recentGroups?.Clear();
+            lock (syncRoot)
+                recentGroups?.Clear();
         }
         private void OnConnectionStateChanged(object sender, ConnectionStateChangedEventArgs e)
         {
@@ -103,10 +110,13 @@ namespace ConnectionScreenPlugin
             if (connectionInfo != null)
             {
                 // Unless reordering is allowed, a group already in the list keeps its place.
-                if (AllowUpdateTimePosition || !recentGroups.ContainsValue(connectionInfo.Group))
+                bool groupKnown;
+                lock (syncRoot)
+                    groupKnown = recentGroups.ContainsValue(connectionInfo.Group);
+                if (AllowUpdateTimePosition || !groupKnown)
                 {
-                    // AddGroup runs on a worker thread under the lock; other callers of AddGroup
-                    // and the Settings accessors do not take it.
+                    // AddGroup runs on a worker thread under the lock; other accesses to the
+                    // cache take it as well.
                     Task.Factory.StartNew(() =>
                     {
                         lock (syncRoot)
@@ -147,21 +157,23 @@ namespace ConnectionScreenPlugin
                 var settings = new List<SettingItem>();
                 int counter = 0;
                 // Values are enumerated oldest first, so the numbered names keep the saved order.
-                foreach (var group in recentGroups.Values)
-                    settings.Add(new SettingItemString($"{StringTable.쒊()}{counter++}", group, 0));
+                lock (syncRoot)
+                    foreach (var group in recentGroups.Values)
+                        settings.Add(new SettingItemString($"{StringTable.쒊()}{counter++}", group, 0));
                 return settings;
             }
             set
             {
                 // Restored entries get increasing keys in setting order, so the saved order is
                 // kept; groups that no longer match any connection are skipped.
-                foreach (var setting in value)
-                    if (setting.Name.Contains(StringTable.쒊()))
-                    {
-                        lastTime = GetNextTime();
-                        if (Core.Instance.Connections.ConnectionsInfo.FirstOrDefault(connectionInfo => connectionInfo.Group.Equals(setting.Value.ToString())) != null)
-                            recentGroups.Add(lastTime, setting.Value.ToString());
-                    }
+                lock (syncRoot)
+                    foreach (var setting in value)
+                        if (setting.Name.Contains(StringTable.쒊()))
+                        {
+                            lastTime = GetNextTime();
+                            if (Core.Instance.Connections.ConnectionsInfo.FirstOrDefault(connectionInfo => connectionInfo.Group.Equals(setting.Value.ToString())) != null)
+                                recentGroups.Add(lastTime, setting.Value.ToString());
+                        }
             }
         }
     }
