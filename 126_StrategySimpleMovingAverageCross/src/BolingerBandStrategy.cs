@@ -552,7 +552,8 @@ namespace StrategySimpleMovingAverageCross
             this.startstrategy = false;
             symbol.NewQuote -= onSymbolQuote;
             symbol.NewLast -= onSymbolLast;
-            historicalData.NewHistoryItem -= this.onHistoryNewBar;
+            if (historicalData != null)
+                historicalData.NewHistoryItem -= this.onHistoryNewBar;
         }
 
         protected override void OnRemove()

@@ -69,14 +69,14 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void WithoutItsAccountItLogsAnErrorAndWhatItsStopThrowsGoesToItsLog()
+        public void WithoutItsAccountItLogsAnErrorAndItsStopThrowsNothing()
         {
             var strategy = this.Create(new() { ["Symbol"] = SyteNoFixture.Es, ["Period"] = nameof(Period.SECOND1) });
             strategy.Run();
             Assert.Contains(strategy.GetLogs(), l => l.Level == StrategyLoggingLevel.Error);
-            // Its stop reaches the bars that it never loaded: the platform logs what it throws and stops it.
+            // Its stop skips the bars that it never loaded.
             strategy.Stop();
-            Assert.Contains(strategy.GetLogs(), l => l.Level == StrategyLoggingLevel.Error && l.Message.Contains(nameof(System.NullReferenceException)));
+            Assert.DoesNotContain(strategy.GetLogs(), l => l.Message.Contains(nameof(System.NullReferenceException)));
             Assert.Equal(StrategyState.Stopped, strategy.State);
         }
     }
