@@ -22,9 +22,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         /// <summary>The chart window the drawing is on (0 is the main window).</summary>
         public int WinNum { get; set; }
 
-        /// <summary>Locked against editing.</summary>
-        public bool Locked { get; set; }
-
         /// <summary>Kept above all charts (in the global cache) rather than with one.</summary>
         public bool IsMovableOnTop { get; set; }
 
