@@ -15,7 +15,7 @@ using Panel = AccountPerformancePanel.AccountPerformancePanel;
 
 namespace Program.Tests
 {
-    /// <summary>The account performance panel (124, issue 16), on a broker's trades history and its new trades.</summary>
+    /// <summary>The account performance panel (124), on a broker's trades history and its new trades.</summary>
     public class AccountPerformanceTests
     {
         /// <summary>A broker with one account whose trades history it serves for the range asked (and pushes new trades).</summary>

@@ -19,7 +19,7 @@ using AccountDetails = global::AccountDetailsPanel.AccountDetailsPanel;
 namespace Program.Tests
 {
     /// <summary>
-    /// The account panels (issue 16), each opened from its GetInfo() in a stand-in window, on the 103 connection against
+    /// The account panels, each opened from its GetInfo() in a stand-in window, on the 103 connection against
     /// its stand-in server.
     /// </summary>
     public class AccountsTests : IClassFixture<SyteNoFixture>

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Program.Tests
 {
-    /// <summary>The "Adjust SL/TP" order placing strategy (104, issue 4) on a broker that places a stop loss for each fill.</summary>
+    /// <summary>The "Adjust SL/TP" order placing strategy (104) on a broker that places a stop loss for each fill.</summary>
     public class AdjustSlTpTests
     {
         /// <summary>Fills market orders at 100 in two fills, placing a stop (and a take profit) for each at the request's

@@ -16,7 +16,7 @@ using static Program.Tests.PluginWindows;
 namespace Program.Tests
 {
     /// <summary>
-    /// 042's alert editor and condition builder (issue 3), shown by the settings screen (070) for a setting whose value is
+    /// 042's alert editor and condition builder, shown by the settings screen (070) for a setting whose value is
     /// an alert's data or a condition, as the platform's setting editors give them.
     /// </summary>
     public class AlertEditorTests

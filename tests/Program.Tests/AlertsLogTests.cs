@@ -10,7 +10,7 @@ using AlertsLog = global::AlertsLogPanel.AlertsLogPanel;
 
 namespace Program.Tests
 {
-    /// <summary>The alerts log panel (032, issue 19) opened from its GetInfo() in a stand-in window.</summary>
+    /// <summary>The alerts log panel (032) opened from its GetInfo() in a stand-in window.</summary>
     public class AlertsLogTests
     {
         [Fact]

@@ -12,7 +12,7 @@ using Notification = global::NotificationPlugin.NotificationPlugin;
 namespace Program.Tests
 {
     /// <summary>
-    /// Alerts and notifications (issue 19): each screen or panel opened from its GetInfo() in a stand-in window as the
+    /// Alerts and notifications: each screen or panel opened from its GetInfo() in a stand-in window as the
     /// platform opens it; element ids are what the module's own string getters give.
     /// </summary>
     public class AlertsTests

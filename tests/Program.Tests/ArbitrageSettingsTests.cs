@@ -11,7 +11,7 @@ using SettingsEditor = global::SettingsScreenPlugin.SettingsScreenPlugin;
 namespace Program.Tests
 {
     /// <summary>
-    /// 042's arbitrage symbol list (Plugins/SymboSetting, issue 3), shown by the settings screen (070) for an arbitrage
+    /// 042's arbitrage symbol list (Plugins/SymboSetting), shown by the settings screen (070) for an arbitrage
     /// setting, as the platform's setting editors give it.
     /// </summary>
     public class ArbitrageSettingsTests

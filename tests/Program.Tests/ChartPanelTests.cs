@@ -17,7 +17,7 @@ using static Program.Tests.PluginWindows;
 
 namespace Program.Tests
 {
-    /// <summary>The chart panel (093, issue 12) opened from its GetInfo() in a stand-in window, fed by a connection.</summary>
+    /// <summary>The chart panel (093) opened from its GetInfo() in a stand-in window, fed by a connection.</summary>
     public class ChartPanelTests
     {
         /// <summary>A connection whose symbol has bars of the period asked for (open 100 + the bar's index) over the range asked for.</summary>

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Program.Tests
 {
-    /// <summary>042's chart renderers (issue 3), drawn into a bitmap as the chart draws them.</summary>
+    /// <summary>042's chart renderers, drawn into a bitmap as the chart draws them.</summary>
     public partial class ChartRenderersTests
     {
         /// <summary>A connection whose symbol (tick 1) trades one-minute bars at 100 + the minute's place in a five-minute

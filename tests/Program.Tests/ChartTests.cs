@@ -26,7 +26,7 @@ using static Program.Tests.PluginWindows;
 namespace Program.Tests
 {
     /// <summary>
-    /// The chart panel's screens (093, issue 12) and 042's chart pieces (issue 3), opened from their GetInfo() in a
+    /// The chart panel's screens (093) and 042's chart pieces, opened from their GetInfo() in a
     /// stand-in window as the chart opens them.
     /// </summary>
     public partial class ChartTests

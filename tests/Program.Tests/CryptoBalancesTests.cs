@@ -13,7 +13,7 @@ using Panel = CryptoBalancesPanel.CryptoBalancesPanel;
 
 namespace Program.Tests
 {
-    /// <summary>The crypto balances panel (018, issue 16), on a crypto exchange's account (the 103 connection has none).</summary>
+    /// <summary>The crypto balances panel (018), on a crypto exchange's account (the 103 connection has none).</summary>
     public class CryptoBalancesTests
     {
         /// <summary>A crypto exchange: one account holding asset balances, and symbols quoted in its assets.</summary>

@@ -23,7 +23,7 @@ using static Program.Tests.PluginWindows;
 namespace Program.Tests
 {
     /// <summary>
-    /// The data tools and containers (issue 23): the futures rollover screen (011), opened from its GetInfo() as the
+    /// The data tools and containers: the futures rollover screen (011), opened from its GetInfo() as the
     /// platform opens it, over panels that the platform opened in its workspace; the custom sessions screens (077) on the
     /// platform's custom sessions templates and assignments; the container panels (009) over panels that the platform opened.
     /// </summary>

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Program.Tests
 {
-    /// <summary>042's day high/low lines (issue 3) on a chart of the 103 connection, drawn as the chart draws them.</summary>
+    /// <summary>042's day high/low lines on a chart of the 103 connection, drawn as the chart draws them.</summary>
     public class DayHighLowTests : IClassFixture<SyteNoFixture>
     {
         private readonly SyteNoFixture f;

@@ -29,7 +29,7 @@ using TradingPlatform.PresentationLayer;
 namespace Program.Tests
 {
     /// <summary>
-    /// The dialog screens (issue 21), each opened from its GetInfo() in a stand-in window as its caller opens it, with
+    /// The dialog screens, each opened from its GetInfo() in a stand-in window as its caller opens it, with
     /// the parameter keys and element ids that the module's own string getters give.
     /// </summary>
     public class DialogTests

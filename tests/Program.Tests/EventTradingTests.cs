@@ -11,7 +11,7 @@ using Panel = EventTradingPanel.EventTradingPanel;
 
 namespace Program.Tests
 {
-    /// <summary>The event trading panel (094, issue 18): the option chain of the underlier and its click-to-trade cells.</summary>
+    /// <summary>The event trading panel (094): the option chain of the underlier and its click-to-trade cells.</summary>
     public class EventTradingTests
     {
         /// <summary>A broker with an underlier and two option series of it; it keeps the orders placed with it.</summary>

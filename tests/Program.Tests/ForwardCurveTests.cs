@@ -17,7 +17,7 @@ using static Program.Tests.PluginWindows;
 
 namespace Program.Tests
 {
-    /// <summary>The forward curve panel (026, issue 14), opened from its GetInfo() in a stand-in window.</summary>
+    /// <summary>The forward curve panel (026), opened from its GetInfo() in a stand-in window.</summary>
     public class ForwardCurveTests
     {
         /// <summary>A broker with three forward contracts of the root CL, expiring one, two and three months ahead.</summary>

@@ -17,7 +17,7 @@ using static Program.Tests.PluginWindows;
 namespace Program.Tests
 {
     /// <summary>
-    /// The historical symbols manager and its symbol settings screen (issue 20: 054), opened as the platform opens them:
+    /// The historical symbols manager and its symbol settings screen (054), opened as the platform opens them:
     /// the user's own symbols, described in the settings screen, filled with history imported from another symbol.
     /// </summary>
     public class HistoricalSymbolsTests

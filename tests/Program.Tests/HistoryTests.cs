@@ -15,7 +15,7 @@ namespace Program.Tests
     /// The history processors as the platform runs them: it creates the processor registered for the
     /// request's aggregation, hands it the source history and live quotes, and passes on its events.
     /// Processors whose static constructor checks their signature (and ends the process here) are not
-    /// touched; see the issue note.
+    /// touched.
     /// </summary>
     public class HistoryTests
     {

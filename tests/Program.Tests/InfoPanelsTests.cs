@@ -16,7 +16,7 @@ using static Program.Tests.PluginWindows;
 namespace Program.Tests
 {
     /// <summary>
-    /// The information panels (issue 14), each opened from its GetInfo() in a stand-in window as the platform opens it,
+    /// The information panels, each opened from its GetInfo() in a stand-in window as the platform opens it,
     /// with the element ids and parameter keys that the module's own string getters give.
     /// </summary>
     public class InfoPanelsTests

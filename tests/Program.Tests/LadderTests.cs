@@ -14,7 +14,7 @@ using static Program.Tests.PluginWindows;
 namespace Program.Tests
 {
     /// <summary>
-    /// The DOM ladder panel (086, issue 11), opened from its GetInfo() in a stand-in window with the order table that it
+    /// The DOM ladder panel (086), opened from its GetInfo() in a stand-in window with the order table that it
     /// hosts, on the 103 connection against its stand-in server.
     /// </summary>
     public class LadderTests : IClassFixture<SyteNoFixture>

@@ -25,7 +25,7 @@ using static Program.Tests.PluginWindows;
 namespace Program.Tests
 {
     /// <summary>
-    /// The lookups that pick from a tree (issue 20: 007, 072, 074), opened as their callers open them, on small vendors
+    /// The lookups that pick from a tree (007, 072, 074), opened as their callers open them, on small vendors
     /// that offer the accounts and symbols.
     /// </summary>
     public class LookupTreesTests

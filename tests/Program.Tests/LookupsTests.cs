@@ -26,7 +26,7 @@ using static Program.Tests.PluginWindows;
 namespace Program.Tests
 {
     /// <summary>
-    /// The lookups and pickers (issue 20), each opened from its GetInfo() in a stand-in window as its caller opens it, with
+    /// The lookups and pickers, each opened from its GetInfo() in a stand-in window as its caller opens it, with
     /// the parameter keys and element ids that the module's own string getters give.
     /// </summary>
     public class LookupsTests

@@ -14,7 +14,7 @@ using static Program.Tests.PluginWindows;
 namespace Program.Tests
 {
     /// <summary>
-    /// The market depth panel (086, issue 11) on 042's market depth control, opened from its GetInfo() in a stand-in
+    /// The market depth panel (086) on 042's market depth control, opened from its GetInfo() in a stand-in
     /// window, on the 103 connection against its stand-in server.
     /// </summary>
     public class MarketDepthTests : IClassFixture<SyteNoFixture>

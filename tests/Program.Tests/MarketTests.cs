@@ -9,7 +9,7 @@ using static Program.Tests.PluginWindows;
 
 namespace Program.Tests
 {
-    /// <summary>The market data panels (issue 13), opened from their GetInfo() in a stand-in window or run behind it.</summary>
+    /// <summary>The market data panels, opened from their GetInfo() in a stand-in window or run behind it.</summary>
     public class MarketTests
     {
         /// <summary>

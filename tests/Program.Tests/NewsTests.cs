@@ -12,7 +12,7 @@ using News = global::NewsPanel;
 namespace Program.Tests
 {
     /// <summary>
-    /// The news panel (099, issue 14). Its class's static constructor checks the platform's and its own signature and
+    /// The news panel (099). Its class's static constructor checks the platform's and its own signature and
     /// licence and ends the process on this unsigned build, so nothing here touches it: its jobs are tested behind the
     /// check, through the classes it calls as it calls them (the feeds manager, a feed, a table row, the feeds pane).
     /// </summary>

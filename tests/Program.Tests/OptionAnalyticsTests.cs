@@ -20,7 +20,7 @@ using Xunit;
 
 namespace Program.Tests
 {
-    /// <summary>The option analytics panel (059, issue 17): its option desk on a broker with an option serie.</summary>
+    /// <summary>The option analytics panel (059): its option desk on a broker with an option serie.</summary>
     public class OptionAnalyticsTests
     {
         /// <summary>A broker with an underlier and one option serie of it (calls and puts at three strikes).</summary>

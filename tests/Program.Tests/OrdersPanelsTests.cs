@@ -24,7 +24,7 @@ using static Program.Tests.PluginWindows;
 namespace Program.Tests
 {
     /// <summary>
-    /// The orders, trades and DOM panels (issue 11), each opened from its GetInfo() in a stand-in window, fed by the 103
+    /// The orders, trades and DOM panels, each opened from its GetInfo() in a stand-in window, fed by the 103
     /// connection against its stand-in server.
     /// </summary>
     public class OrdersPanelsTests : IClassFixture<SyteNoFixture>

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Program.Tests
 {
-    /// <summary>042's power trades renderer and its colourings (issue 3), on the chart that holds them.</summary>
+    /// <summary>042's power trades renderer and its colourings, on the chart that holds them.</summary>
     public class PowerTradesTests
     {
         /// <summary>A power trade as the platform's power trades history gives it.</summary>

@@ -15,7 +15,7 @@ using Screen = PriceActionPlugin.PriceActionPlugin;
 
 namespace Program.Tests
 {
-    /// <summary>The price-action scanner (080, issue 18): instruments and patterns given through the plug-ins it opens, the
+    /// <summary>The price-action scanner (080): instruments and patterns given through the plug-ins it opens, the
     /// scan on a background task, its results table and its stop.</summary>
     public class PriceActionTests
     {

@@ -29,7 +29,7 @@ using static Program.Tests.PluginWindows;
 namespace Program.Tests
 {
     /// <summary>
-    /// The platform screens and data tools (issues 22 and 23), each opened from its GetInfo() in a stand-in window as the
+    /// The platform screens and data tools, each opened from its GetInfo() in a stand-in window as the
     /// platform or its caller opens it, with the parameter keys and element ids that the module's own string getters give.
     /// </summary>
     public class ScreensTests

@@ -17,7 +17,7 @@ using static Program.Tests.PluginWindows;
 namespace Program.Tests
 {
     /// <summary>
-    /// The scripts pickers (issue 20: 002): indicators and strategies that the platform loaded, and a screener's operands,
+    /// The scripts pickers (002): indicators and strategies that the platform loaded, and a screener's operands,
     /// picked from a tree, as a chart or a screener opens them.
     /// </summary>
     public class ScriptsLookupTests

@@ -12,7 +12,7 @@ using static Program.Tests.PluginWindows;
 
 namespace Program.Tests
 {
-    /// <summary>The correlation matrix panel (068, issue 14), opened from its GetInfo() in a stand-in window.</summary>
+    /// <summary>The correlation matrix panel (068), opened from its GetInfo() in a stand-in window.</summary>
     public class StatMatrixTests
     {
         /// <summary>

@@ -11,7 +11,7 @@ using Screen = SyntheticsScreenPlugin.SyntheticsScreenPlugin;
 
 namespace Program.Tests
 {
-    /// <summary>The synthetics screen (043, issue 18): its cards, the legs they are made of and the synthetics in Core.</summary>
+    /// <summary>The synthetics screen (043): its cards, the legs they are made of and the synthetics in Core.</summary>
     public class SyntheticsTests
     {
         /// <summary>A broker with two symbols that it quotes.</summary>

@@ -16,7 +16,7 @@ using static Program.Tests.PluginWindows;
 
 namespace Program.Tests
 {
-    /// <summary>The TPO chart panel (093, issue 12) with 042's TPO chart settings, opened from its GetInfo() and fed by a connection.</summary>
+    /// <summary>The TPO chart panel (093) with 042's TPO chart settings, opened from its GetInfo() and fed by a connection.</summary>
     public partial class TPOChartPanelTests
     {
         /// <summary>A connection whose symbol (tick 1) has bars of the period asked for: bar i trades from 100 + i % 3 to 102 + i % 3.</summary>

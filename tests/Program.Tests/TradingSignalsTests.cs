@@ -10,7 +10,7 @@ using Panel = TradingSignalsPanel.TradingSignalsPanel;
 
 namespace Program.Tests
 {
-    /// <summary>The trading signals panel and its details screen (052, issue 18), on signals that a connection publishes.</summary>
+    /// <summary>The trading signals panel and its details screen (052), on signals that a connection publishes.</summary>
     public class TradingSignalsTests
     {
         /// <summary>A connection whose vendor publishes trading signals.</summary>

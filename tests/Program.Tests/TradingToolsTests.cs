@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Program.Tests
 {
-    /// <summary>042's chart trading tools (issue 3).</summary>
+    /// <summary>042's chart trading tools.</summary>
     public class TradingToolsTests
     {
         [Fact]

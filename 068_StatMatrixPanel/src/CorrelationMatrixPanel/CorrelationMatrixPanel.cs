@@ -15,7 +15,7 @@ namespace CorrelationMatrixPanel
 	using TradingPlatform.PresentationLayer.Renderers.Toolbar;
 	using 쓖;
 
-	// The panel's names for the folder's classes of the same design (README, issue 14).
+	// The panel's names for the folder's classes of the same design (README).
 	using Colors = global::StatMatrixPanel.ThemeManager;
 	using CellColor = global::StatMatrixPanel.ColorPair;
 	using NotificatorMessageEvent = global::StatMatrixPanel.ThemeChangedEventArgs;
