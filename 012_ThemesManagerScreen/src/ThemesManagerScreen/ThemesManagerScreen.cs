@@ -12,7 +12,7 @@ public class ThemesManagerScreen : Plugin
 {
 	private ThemesManagerViewModel viewModel;
 
-	private 쓖.ThemesManagerView view;
+	private ThemesManagerView view;
 
 	public static PluginInfo GetInfo()
 	{
@@ -53,7 +53,7 @@ public class ThemesManagerScreen : Plugin
 		base.Initialize();
 		// The view model receives OnCloseRequested so it can ask the plugin window to close.
 		viewModel = new ThemesManagerViewModel(OnCloseRequested);
-		view = new 쓖.ThemesManagerView(base.Window.Browser)
+		view = new ThemesManagerView(base.Window.Browser)
 		{
 			BindingContext = (IBindableEntity)viewModel
 		};
@@ -73,14 +73,14 @@ public class ThemesManagerScreen : Plugin
 		view.Localize();
 	}
 
-	private void OnCloseRequested(object l)
+	private void OnCloseRequested(object parameter)
 	{
 		base.Window.Close((PluginClosingContext)1);
 	}
 
-	private void OnHidingNative(NativeCancelEventArgs l)
+	private void OnHidingNative(NativeCancelEventArgs args)
 	{
-		// With no pending changes the view model's 쒉 runs and the hide proceeds immediately;
+		// With no pending changes the view model's Deactivate runs and the hide proceeds immediately;
 		// otherwise the close waits for the confirmation result.
 		if (!viewModel.IsAnyChanges)
 		{
@@ -90,16 +90,16 @@ public class ThemesManagerScreen : Plugin
 		{
 			// Cancels the hide so pending edits survive; the window is hidden only after the user
 			// confirms below.
-			l.Cancel = true;
+			args.Cancel = true;
 			Application.Instance.Notifications.ShowConfirmation(loc._(LazyTextTable.쑻(), (string)null, LazyTextTable.쒁()), OnConfirmationResult, null);
 		}
 	}
 
-	private void OnConfirmationResult(MessageBoxResult l)
+	private void OnConfirmationResult(MessageBoxResult result)
 	{
 		// Only result 6 discards changes; any other answer leaves the window open with edits
 		// intact.
-		if (l == (MessageBoxResult)6)
+		if (result == MessageBoxResult.Yes)
 		{
 			viewModel.Deactivate();
 			((INativeDispatcher)base.Window).Invoke((Action)delegate

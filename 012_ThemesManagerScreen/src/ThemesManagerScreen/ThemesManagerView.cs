@@ -6,7 +6,7 @@ using TradingPlatform.BusinessLayer.DataBinding.Mvvm;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 
-namespace 쓖;
+namespace ThemesManagerScreen;
 
 internal class ThemesManagerView : BindableView, ILocalizable
 {
@@ -97,8 +97,8 @@ internal class ThemesManagerView : BindableView, ILocalizable
 		Bind(secondaryButton, LazyTextTable.쓮(), LazyTextTable.쓎()).ApplyValue();
 		// The dropdown's items and its selection use separate converters, while its third binding
 		// inverts a boolean through Negate.
-		Bind(themesDropDown, LazyTextTable.쓤()).WithConvertor(new ThemesManagerScreen.ThemesToComboItemsConverter());
-		Bind(themesDropDown, LazyTextTable.쒮()).WithConvertor(new ThemesManagerScreen.ThemeToComboItemConverter());
+		Bind(themesDropDown, LazyTextTable.쓤()).WithConvertor(new ThemesToComboItemsConverter());
+		Bind(themesDropDown, LazyTextTable.쒮()).WithConvertor(new ThemeToComboItemConverter());
 		Bind(themesDropDown, LazyTextTable.쒏(), LazyTextTable.쒥()).WithConvertor(new ValueConverter<bool>(Negate)).ApplyValue();
 		Bind(nameTextBox, LazyTextTable.쒀(), LazyTextTable.쒍());
 		// The text box property is bound to the selected theme and receives true only for a
@@ -147,26 +147,26 @@ internal class ThemesManagerView : BindableView, ILocalizable
 		base.Dispose();
 	}
 
-	private void SetHeaderText(string l)
+	private void SetHeaderText(string text)
 	{
-		htmlBindable.UpdateHtml(LazyTextTable.쓳(), (HtmlAction)4, l);
+		htmlBindable.UpdateHtml(LazyTextTable.쓳(), (HtmlAction)4, text);
 	}
 
-	private void SetDescriptionText(string l)
+	private void SetDescriptionText(string text)
 	{
-		htmlBindable.UpdateHtml(LazyTextTable.쒑(), (HtmlAction)4, l);
+		htmlBindable.UpdateHtml(LazyTextTable.쒑(), (HtmlAction)4, text);
 	}
 
 	/// <summary>
 	/// Returns a boxed bool so it fits the ValueConverter delegate's object result.
 	/// </summary>
-	private static object Negate(bool l)
+	private static object Negate(bool value)
 	{
-		return !l;
+		return !value;
 	}
 
-	private static object IsDarkTheme(ITheme l)
+	private static object IsDarkTheme(ITheme theme)
 	{
-		return l != null && l.Type == (ThemeType)1;
+		return theme != null && theme.Type == (ThemeType)1;
 	}
 }
