@@ -4,7 +4,6 @@ using System.Linq;
 using a;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
-using 쓠;
 
 namespace MarketHeatMapPanel
 {

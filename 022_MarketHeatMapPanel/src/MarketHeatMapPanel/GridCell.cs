@@ -4,7 +4,6 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.Resources;
 using TradingPlatform.PresentationLayer.Renderers.Toolbar;
-using 쓠;
 
 namespace MarketHeatMapPanel
 {

@@ -3,7 +3,6 @@ using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.Services.Linking;
 using TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models.Scopes;
 using TradingPlatform.PresentationLayer.Renderers.Toolbar;
-using 쓠;
 
 namespace MarketHeatMapPanel
 {

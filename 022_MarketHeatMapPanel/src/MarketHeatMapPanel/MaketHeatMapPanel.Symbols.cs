@@ -1,6 +1,5 @@
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Utils;
-using 쓠;
 
 namespace MarketHeatMapPanel
 {

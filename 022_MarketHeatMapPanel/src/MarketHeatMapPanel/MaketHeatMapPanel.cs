@@ -11,7 +11,6 @@ using TradingPlatform.PresentationLayer.Plugins.Services.Linking;
 using TradingPlatform.PresentationLayer.Plugins.Services.Linking.Models.Scopes;
 using TradingPlatform.PresentationLayer.Renderers.Toolbar;
 using TradingPlatform.PresentationLayer.Renderers;
-using 쓠;
 
 namespace MarketHeatMapPanel
 {

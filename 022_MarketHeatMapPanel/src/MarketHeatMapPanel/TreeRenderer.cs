@@ -4,7 +4,6 @@ using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers.Toolbar;
 using System;
 using System.Collections.Generic;
-using 쓠;
 
 namespace MarketHeatMapPanel
 {

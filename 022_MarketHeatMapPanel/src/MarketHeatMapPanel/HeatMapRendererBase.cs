@@ -3,14 +3,13 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Linq;
-using MarketHeatMapPanel;
 using TradingPlatform.BusinessLayer.Native;
 using Native = TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers.Toolbar;
 
-namespace 쓠
+namespace MarketHeatMapPanel
 {
     /// <summary>
     /// Base for heat map renderers: keeps one cell per data container, colours cells on a

@@ -2,11 +2,10 @@ using System.Drawing.Drawing2D;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using a;
-using MarketHeatMapPanel;
 
 using System.Drawing;
 
-namespace 쓠
+namespace MarketHeatMapPanel
 {
     /// <summary>
     /// A cell that draws the symbol name, a second name line and then label/value rows chosen by

@@ -7,7 +7,7 @@ using TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers.Toolbar;
 
-namespace 쓠
+namespace MarketHeatMapPanel
 {
     /// <summary>
     /// Adds vertical scrolling for the horizontal layout, with a thin scrollbar that shows on hover

@@ -1,7 +1,7 @@
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers.Toolbar;
 
-namespace 쓠
+namespace MarketHeatMapPanel
 {
     class CellsRendererBase : ScrollableRenderer
     {

@@ -3,9 +3,8 @@ using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers.Toolbar;
 using System.Linq;
 using System;
-using MarketHeatMapPanel;
 
-namespace 쓠
+namespace MarketHeatMapPanel
 {
     /// <summary>
     /// Lays out cells in a grid inside the padded area, optionally sorted by their value, and

@@ -9,7 +9,7 @@ using TradingPlatform.PresentationLayer.Renderers.Toolbar;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using a;
 
-namespace 쓠
+namespace MarketHeatMapPanel
 {
     /// <summary>
     /// Opens the symbol picker and streams each picked symbol back through ProcessSymbol on a

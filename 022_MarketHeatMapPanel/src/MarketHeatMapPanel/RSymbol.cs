@@ -2,9 +2,8 @@ using System;
 using System.Threading;
 using TradingPlatform.BusinessLayer;
 using a;
-using MarketHeatMapPanel;
 
-namespace 쓠
+namespace MarketHeatMapPanel
 {
     /// <summary>
     /// Holds one instrument's live symbol and, for the historical mode, a short window of daily

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using TradingPlatform.BusinessLayer;
 
-namespace 쓠
+namespace MarketHeatMapPanel
 {
     /// <summary>
     /// Carries one resolved symbol, together with the whole requested list and its position in that
