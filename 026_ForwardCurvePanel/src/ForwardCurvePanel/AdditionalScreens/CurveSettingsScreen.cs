@@ -3,7 +3,6 @@ using System.Drawing;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
-using 쓺;
 
 namespace ForwardCurvePanel.AdditionalScreens
 {

@@ -1,4 +1,3 @@
-using 쓺쒠 = ForwardCurvePanel.BusinessObjects.ForwardCurveExpDateItem;
 using System;
 using System.Collections.Generic;
 using System.Drawing.Drawing2D;
@@ -75,14 +74,14 @@ namespace ForwardCurvePanel.BusinessObjects
 				customSpotSymbol = value;
 				// Pushes the new spot symbol into every existing point, including null when it is
 				// cleared.
-				foreach (쓺쒠 item in ExpDates)
+				foreach (ForwardCurveExpDateItem item in ExpDates)
 				{
 					item.SetLoadedSpot(value);
 				}
 			}
 		}
 
-		public List<쓺쒠> ExpDates
+		public List<ForwardCurveExpDateItem> ExpDates
 		{
 			get
 			{
@@ -145,7 +144,7 @@ namespace ForwardCurvePanel.BusinessObjects
 			Root = root;
 			ExchangeID = exchangeId;
 			ConnectionID = connectionId;
-			ExpDates = new List<쓺쒠>();
+			ExpDates = new List<ForwardCurveExpDateItem>();
 			isInvalid = true;
 			ShowFairPrice = true;
 			Connection connection = Core.Instance.Connections[connectionId];
@@ -165,26 +164,26 @@ namespace ForwardCurvePanel.BusinessObjects
 			{
 				cancellationSource.Cancel();
 			}
-			foreach (쓺쒠 item in ExpDates)
+			foreach (ForwardCurveExpDateItem item in ExpDates)
 			{
 				item.Dispose();
 			}
 		}
 
-		public 쓺쒠 AddCustomItem(쓺쒠 source)
+		public ForwardCurveExpDateItem AddCustomItem(ForwardCurveExpDateItem source)
 		{
-			쓺쒠 item;
+			ForwardCurveExpDateItem item;
 			if (source != null)
 			{
 				// A copy placed one day after the source item, so sorting puts it right after that
 				// item; it keeps the source symbol and price.
-				item = new 쓺쒠(ForwardCurveExpDateItemType.Custom, source.Symbol, source.ExpDate.AddDays(1.0), source.Price);
+				item = new ForwardCurveExpDateItem(ForwardCurveExpDateItemType.Custom, source.Symbol, source.ExpDate.AddDays(1.0), source.Price);
 			}
 			else
 			{
 				// With no source the point starts at the current UTC time with a zero price and no
 				// symbol.
-				item = new 쓺쒠(ForwardCurveExpDateItemType.Custom, null, Core.Instance.TimeUtils.DateTimeUtcNow, 0.0);
+				item = new ForwardCurveExpDateItem(ForwardCurveExpDateItemType.Custom, null, Core.Instance.TimeUtils.DateTimeUtcNow, 0.0);
 			}
 			if (CustomSpotSymbol != null)
 			{
@@ -195,7 +194,7 @@ namespace ForwardCurvePanel.BusinessObjects
 			return item;
 		}
 
-		public void RemoveItem(쓺쒠 item)
+		public void RemoveItem(ForwardCurveExpDateItem item)
 		{
 			if (item == null)
 			{
@@ -209,7 +208,7 @@ namespace ForwardCurvePanel.BusinessObjects
 			// Builds a new sorted list and replaces the old one instead of sorting in place.
 			ExpDates = (from item in ExpDates
 						orderby item.ExpDate
-						select item).ToList<쓺쒠>();
+						select item).ToList<ForwardCurveExpDateItem>();
 		}
 
 		public void Reload(int count)
@@ -255,13 +254,13 @@ namespace ForwardCurvePanel.BusinessObjects
 				IsReloading = true;
 				ReloadingPercent = 0;
 				// Custom points survive a reload; real points are rebuilt from the contract list.
-				List<쓺쒠> lst = (from item in ExpDates
+				List<ForwardCurveExpDateItem> newExpDates = (from item in ExpDates
 								 where item.ItemType == ForwardCurveExpDateItemType.Custom
-								 select item).ToList<쓺쒠>();
-				IList<Symbol> list = Core.Instance.GetFutureContracts(Root, ExchangeID, ConnectionID);
-				if (list == null)
+								 select item).ToList<ForwardCurveExpDateItem>();
+				IList<Symbol> contracts = Core.Instance.GetFutureContracts(Root, ExchangeID, ConnectionID);
+				if (contracts == null)
 				{
-					list = new List<Symbol>();
+					contracts = new List<Symbol>();
 				}
 				if (token.IsCancellationRequested)
 				{
@@ -269,14 +268,14 @@ namespace ForwardCurvePanel.BusinessObjects
 				}
 				// Keeps only forward contracts with a known expiration, nearest first, at most
 				// count of them; count of zero or less gives an empty curve.
-				list = (from contract in list
+				contracts = (from contract in contracts
 						where contract.FutureContractType == FutureContractType.FuturesForwards
 						where contract.ExpirationDate != DateTime.MinValue
 						orderby contract.ExpirationDate
 						select contract).Take(count).ToList<Symbol>();
-				for (int i = 0; i < list.Count; i++)
+				for (int i = 0; i < contracts.Count; i++)
 				{
-					list[i] = Core.Instance.GetSymbol(list[i].CreateInfo());
+					contracts[i] = Core.Instance.GetSymbol(contracts[i].CreateInfo());
 					if (token.IsCancellationRequested)
 					{
 						return;
@@ -284,41 +283,41 @@ namespace ForwardCurvePanel.BusinessObjects
 					IsReloading = true;
 					// Percent of contracts resolved before this one, so it reaches at most 90 for
 					// ten contracts and never 100.
-					ReloadingPercent = (int)((double)i / (double)list.Count * 100.0);
+					ReloadingPercent = (int)((double)i / (double)contracts.Count * 100.0);
 				}
 				if (CustomSpotSymbol != null)
 				{
 					CustomSpotSymbol = Core.Instance.GetSymbol(CustomSpotSymbol.CreateInfo());
 				}
-				List<쓺쒠> list2 = new List<쓺쒠>();
-				foreach (Symbol symbol in list)
+				List<ForwardCurveExpDateItem> realItems = new List<ForwardCurveExpDateItem>();
+				foreach (Symbol symbol in contracts)
 				{
-					쓺쒠 item = new 쓺쒠(ForwardCurveExpDateItemType.Real, symbol);
+					ForwardCurveExpDateItem item = new ForwardCurveExpDateItem(ForwardCurveExpDateItemType.Real, symbol);
 					if (CustomSpotSymbol != null)
 					{
 						item.SetLoadedSpot(CustomSpotSymbol);
 					}
-					list2.Add(item);
+					realItems.Add(item);
 				}
-				Symbol symbol2 = null;
+				Symbol firstContractSymbol = null;
 				// Custom points are bound to the first real contract's symbol, or to null when no
 				// contracts were loaded.
-				쓺쒠 firstWithSymbol = list2.FirstOrDefault((쓺쒠 item) => item.Symbol != null);
+				ForwardCurveExpDateItem firstWithSymbol = realItems.FirstOrDefault((ForwardCurveExpDateItem item) => item.Symbol != null);
 				if (firstWithSymbol != null)
 				{
-					symbol2 = firstWithSymbol.Symbol;
+					firstContractSymbol = firstWithSymbol.Symbol;
 				}
-				foreach (쓺쒠 customItem in lst)
+				foreach (ForwardCurveExpDateItem customItem in newExpDates)
 				{
-					customItem.SetSymbol(symbol2);
+					customItem.SetSymbol(firstContractSymbol);
 				}
-				lst.AddRange(list2);
+				newExpDates.AddRange(realItems);
 				// A cancelled load leaves ExpDates untouched and raises no event.
 				if (token.IsCancellationRequested)
 				{
 					return;
 				}
-				ExpDates = lst;
+				ExpDates = newExpDates;
 				SortExpDates();
 				// Raised on the background task thread, not the UI thread.
 				Action onRootChanged = this.OnRootChanged;
@@ -350,7 +349,7 @@ namespace ForwardCurvePanel.BusinessObjects
 
 		private Symbol customSpotSymbol;
 
-		private List<쓺쒠> expDates;
+		private List<ForwardCurveExpDateItem> expDates;
 
 		private bool isInvalid;
 

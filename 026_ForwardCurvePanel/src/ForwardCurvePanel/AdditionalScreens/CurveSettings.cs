@@ -3,7 +3,7 @@ using TradingPlatform.PresentationLayer.Plugins;
 
 using ForwardCurveRoot = ForwardCurvePanel.BusinessObjects.ForwardCurveRootItem;
 
-namespace 쓺
+namespace ForwardCurvePanel.AdditionalScreens
 {
 	/// <summary>
 	/// Settings passed between the panel and the settings window; the window writes back only
