@@ -16,7 +16,7 @@ namespace BackupWizard
 		private const string PanelBodyId = "panelBody";
 
 		private BackupManagerPlugin.BackupWizard backupPage;
-		private 쓺.쓺쑻 recoverPage;
+		private BackupManagerPlugin.RecoverWizard recoverPage;
 
 		public void Initialize()
 		{
@@ -27,7 +27,7 @@ namespace BackupWizard
 			backupPage = new BackupManagerPlugin.BackupWizard(htmlBindable, _.쒮());
 			backupPage.OnClosing += OnPageClosed;
 
-			recoverPage = new 쓺.쓺쑻(htmlBindable, _.쒮());
+			recoverPage = new BackupManagerPlugin.RecoverWizard(htmlBindable, _.쒮());
 			recoverPage.OnClosing += OnPageClosed;
 
 			welcomePage = new BackupManagerPlugin.HTML.WelcomePage(htmlBindable, _.쒮());

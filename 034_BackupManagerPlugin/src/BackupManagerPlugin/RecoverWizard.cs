@@ -1,16 +1,15 @@
 using System.Collections.Generic;
-using BackupManagerPlugin;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 
-namespace 쓺
+namespace BackupManagerPlugin
 {
 	/// <summary>
 	/// The recover page, which the repository lacks: asks the platform's open-file dialog for a backup file (in the
 	/// backup folder) and hands the chosen file to the platform to restore the settings from it; either way the flow
 	/// then ends and the start screen comes back.
 	/// </summary>
-	internal sealed class 쓺쑻(IHtmlBindable bindedObject, string parentID) : Wizard(bindedObject, parentID)
+	internal sealed class RecoverWizard(IHtmlBindable bindedObject, string parentID) : Wizard(bindedObject, parentID)
 	{
 		public override void Start()
 		{
