@@ -88,13 +88,13 @@ namespace AlertsManagerPanel
             Window.Close();
         }
 
-        private void OnTimer(object t)
+        private void OnTimer(object state)
         {
             // Runs on a thread-pool thread once per second, not on the UI thread.
             ViewModel.UpdateDescription();
         }
 
-        private void OnVisibleChanged(INativeWindow t)
+        private void OnVisibleChanged(INativeWindow window)
         {
             if (Window.IsVisibleNative)
                 StartTimer();
@@ -114,9 +114,9 @@ namespace AlertsManagerPanel
             _timer.Change(Timeout.Infinite, Timeout.Infinite);
         }
 
-        internal static string ToCaption(AlertMonitorType t)
+        internal static string ToCaption(AlertMonitorType type)
         {
-            var name = t.GetDescription();
+            var name = type.GetDescription();
             // Appends the alert word only when the description lacks it followed by a space, so
             // the word is never doubled.
             return name.Contains(LocalizationKeys.ALERT + ' ')

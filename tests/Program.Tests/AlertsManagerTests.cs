@@ -134,7 +134,7 @@ namespace Program.Tests
                 manager.RenderingControls.Select(c => c.Renderer).OfType<TradingPlatform.PresentationLayer.Renderers.Toolbar.ToolBarRenderer>().Single().Items.Single().ProcessMouseClick(null);
                 Application.Instance.ContextMenu.Items.Single(i => Equals(i.CommandParameter, AlertMonitorType.Indicator)).Click();
                 window = Application.Instance.OpenedWindows.ToArray().Last(w => w?.Plugin is global::AlertsManagerPanel.SimpleAlertMonitorScreen);
-                window.Browser.RaiseEvent(global::AlertsManagerPanel.m.DefaultAlertSaveButtonText, "click");
+                window.Browser.RaiseEvent(global::AlertsManagerPanel.AlertScreenNames.DefaultAlertSaveButtonText, "click");
 
                 saved = Application.Instance.Alerts.Last();
                 Assert.Equal(AlertMonitorType.Indicator, saved.Type);

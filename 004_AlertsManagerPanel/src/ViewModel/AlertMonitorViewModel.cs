@@ -126,7 +126,7 @@ namespace AlertsManagerPanel.ViewModel
             if (currentAlertMonitor is null)
                 return;
 
-            Application.Instance.Notifications.ShowConfirmation(loc._(m.TheAlertWillBeRemoved, prefix: m.DeleteConfirmationPrefix), OnMessageBoxCompleted, null);
+            Application.Instance.Notifications.ShowConfirmation(loc._(AlertScreenNames.TheAlertWillBeRemoved, prefix: AlertScreenNames.DeleteConfirmationPrefix), OnMessageBoxCompleted, null);
         }
 
         private void OnSaveCommandExecuted(object obj)

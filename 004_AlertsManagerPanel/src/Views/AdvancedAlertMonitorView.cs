@@ -119,9 +119,9 @@ namespace AlertsManagerPanel.Views
                 DestroyController(actionsViewController);
         }
 
-        private CustomActionTemplateViewController ControllerFactory(object t)
+        private CustomActionTemplateViewController ControllerFactory(object item)
         {
-            var wrapper = t as ActionWrapper;
+            var wrapper = item as ActionWrapper;
             if (wrapper is null)
                 return null;
 
@@ -142,13 +142,13 @@ namespace AlertsManagerPanel.Views
             return viewController;
         }
 
-        private void DestroyController(CustomActionTemplateViewController t)
+        private void DestroyController(CustomActionTemplateViewController controller)
         {
-            t.ActionTypeChanged -= OnActionTypeChanged;
-            t.Dispose();
+            controller.ActionTypeChanged -= OnActionTypeChanged;
+            controller.Dispose();
         }
 
-        private object Convert(global::System.Collections.ObjectModel.ObservableCollection<ActionWrapper> t)
+        private object Convert(global::System.Collections.ObjectModel.ObservableCollection<ActionWrapper> wrappers)
         {
             foreach (var actionsViewController in ActionsViewControllers)
                 DestroyController(actionsViewController);
@@ -156,23 +156,23 @@ namespace AlertsManagerPanel.Views
 
             // A null collection yields the now-empty existing list, so the binding always receives
             // a list.
-            return t?.Select(ControllerFactory).ToList() ?? ActionsViewControllers;
+            return wrappers?.Select(ControllerFactory).ToList() ?? ActionsViewControllers;
         }
 
-        private void DestroyController(object t)
+        private void DestroyController(object item)
         {
-            if (t is not CustomActionTemplateViewController tvc)
+            if (item is not CustomActionTemplateViewController controller)
                 return;
-            DestroyController(tvc);
+            DestroyController(controller);
         }
 
-        private void OnActionTypeChanged(CustomActionTemplateViewController t)
+        private void OnActionTypeChanged(CustomActionTemplateViewController controller)
         {
-            if (t.Tag is ActionWrapper wrapper)
+            if (controller.Tag is ActionWrapper wrapper)
             {
                 // Copies the new settings back to the wrapper before rebuilding; otherwise the
                 // rebuilt controller would show the old action.
-                wrapper.Settings = t.ActionWrapper.Settings;
+                wrapper.Settings = controller.ActionWrapper.Settings;
             }
 
             // Wrappers are taken before the controllers are destroyed because destruction clears

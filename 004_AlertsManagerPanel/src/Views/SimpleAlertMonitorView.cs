@@ -21,19 +21,19 @@ namespace AlertsManagerPanel.Views
         {
             // Each child controller is created, initialized and populated before BindContext runs,
             // because BindContext binds to these fields and would fail on a null controller.
-            triggerDelayViewController = new SettingItemContainerViewController(browser, m.TriggerDelay);
+            triggerDelayViewController = new SettingItemContainerViewController(browser, AlertScreenNames.TriggerDelay);
             triggerDelayViewController.Initialize();
             triggerDelayViewController.Populate();
-            recurringViewController = new CheckBoxViewController(browser, m.Recurring);
+            recurringViewController = new CheckBoxViewController(browser, AlertScreenNames.Recurring);
             recurringViewController.Initialize();
             recurringViewController.Populate();
-            nameViewController = new TextBoxViewController(browser, m.Name, false);
+            nameViewController = new TextBoxViewController(browser, AlertScreenNames.Name, false);
             nameViewController.Initialize();
             nameViewController.Populate();
-            silentMessageViewController = new CheckBoxViewController(browser, m.SilentMessage);
+            silentMessageViewController = new CheckBoxViewController(browser, AlertScreenNames.SilentMessage);
             silentMessageViewController.Initialize();
             silentMessageViewController.Populate();
-            submitViewController = new ButtonViewController(browser, m.DefaultAlertSaveButtonText);
+            submitViewController = new ButtonViewController(browser, AlertScreenNames.DefaultAlertSaveButtonText);
             submitViewController.Initialize();
             submitViewController.Populate();
             // The handler is detached in Dispose.
@@ -45,17 +45,17 @@ namespace AlertsManagerPanel.Views
             base.BindContext();
             // With no view-model member named, the setting's selected value is bound straight to
             // the trigger delay.
-            Bind(triggerDelayViewController, m.SelectedValue).ApplyValue();
+            Bind(triggerDelayViewController, AlertScreenNames.SelectedValue).ApplyValue();
             // The trigger delay setting is shown only while its setting is enabled.
-            Bind(triggerDelayViewController, m.EnableSetting, m.Visibility).ApplyValue();
-            Bind(recurringViewController, m.IsEnabled, m.Checked).ApplyValue();
-            Bind(nameViewController, m.Text, m.Name).ApplyValue();
+            Bind(triggerDelayViewController, AlertScreenNames.EnableSetting, AlertScreenNames.Visibility).ApplyValue();
+            Bind(recurringViewController, AlertScreenNames.IsEnabled, AlertScreenNames.Checked).ApplyValue();
+            Bind(nameViewController, AlertScreenNames.Text, AlertScreenNames.Name).ApplyValue();
             // The name box is shown only while the recurring box is checked.
-            Bind(nameViewController, m.IsVisible, m.Checked).ApplyValue();
-            Bind(silentMessageViewController, m.IsEnabled, m.IsSilent).ApplyValue();
-            Bind(submitViewController, m.Text, m.DefaultAlertSaveButtonText).ApplyValue();
+            Bind(nameViewController, AlertScreenNames.IsVisible, AlertScreenNames.Checked).ApplyValue();
+            Bind(silentMessageViewController, AlertScreenNames.IsEnabled, AlertScreenNames.IsSilent).ApplyValue();
+            Bind(submitViewController, AlertScreenNames.Text, AlertScreenNames.DefaultAlertSaveButtonText).ApplyValue();
             // The submit button is shown only while the silent message option is on.
-            Bind(submitViewController, m.IsVisible, m.IsSilent).ApplyValue();
+            Bind(submitViewController, AlertScreenNames.IsVisible, AlertScreenNames.IsSilent).ApplyValue();
         }
 
         public override void Localize()
@@ -63,8 +63,8 @@ namespace AlertsManagerPanel.Views
             base.Localize();
             // Labels are set here so they follow a language change; the shared prefix groups them
             // with the other labels.
-            recurringViewController.Label = loc._(m.Recurrin, prefix: m.LabelPrefix);
-            silentMessageViewController.Label = loc._(m.SilentMessag, prefix: m.LabelPrefix);
+            recurringViewController.Label = loc._(AlertScreenNames.Recurrin, prefix: AlertScreenNames.LabelPrefix);
+            silentMessageViewController.Label = loc._(AlertScreenNames.SilentMessag, prefix: AlertScreenNames.LabelPrefix);
         }
 
         public override void Dispose()

@@ -4,7 +4,7 @@ namespace AlertsManagerPanel
     /// The names (element ids, binding paths, texts) that the alert screens call and the folder does not hold: each gives
     /// its own name.
     /// </summary>
-    internal static class m
+    internal static class AlertScreenNames
     {
         internal const string Checked = nameof(Checked);
         internal const string DefaultAlertSaveButtonText = nameof(DefaultAlertSaveButtonText);
