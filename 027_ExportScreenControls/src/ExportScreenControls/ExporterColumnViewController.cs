@@ -66,7 +66,7 @@ base.Localize();
 checkBox.Label = exporterColumn.Header;
 }
 
-private void OnCheckBoxValueChanged(ViewController k)
+private void OnCheckBoxValueChanged(ViewController controller)
 {
 // Writes straight into the shared ExporterColumn, so the plugin's export filter sees the change
 // without further copying.

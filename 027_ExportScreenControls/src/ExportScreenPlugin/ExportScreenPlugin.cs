@@ -70,7 +70,7 @@ public override void Initialize()
 
     separatorDropDown = new DropDownViewController(base.Window.Browser, LocalizedStrings.SeparatorId());
     separatorDropDown.Initialize();
-    separatorDropDown.Items = GetSeparatorItems().Select((k) => new ComboItem(k.FormattedName, k.Separator)).ToList();
+    separatorDropDown.Items = GetSeparatorItems().Select((separator) => new ComboItem(separator.FormattedName, separator.Separator)).ToList();
     // Selects the default comma entry so the dropdown agrees with separatorItem before the user
     // changes anything.
     separatorDropDown.SelectedItem = new ComboItem(separatorItem.FormattedName, separatorItem.Separator);
@@ -86,7 +86,7 @@ public override void Initialize()
     {
         // Matches by serialized string; the current-zone entry comes first, so FirstOrDefault
         // picks it over the equal system entry.
-        timeZoneDropDown.SelectedItem = timeZoneDropDown.Items.FirstOrDefault((k) => k.Value.Equals(TradingPlatform.BusinessLayer.Core.Instance.TimeUtils.SelectedTimeZone.TimeZoneInfo.ToSerializedString()));
+        timeZoneDropDown.SelectedItem = timeZoneDropDown.Items.FirstOrDefault((item) => item.Value.Equals(TradingPlatform.BusinessLayer.Core.Instance.TimeUtils.SelectedTimeZone.TimeZoneInfo.ToSerializedString()));
     }
     timeZoneDropDown.ValueChanged += OnTimeZoneChanged;
 }
@@ -159,7 +159,7 @@ public override void Dispose()
 /// Setting each Checked fires the column's own change handler, which updates both the column's
 /// Visible flag and the export button state.
 /// </summary>
-private void OnCheckAllChanged(ViewController k)
+private void OnCheckAllChanged(ViewController controller)
 {
     foreach (var viewController in columnViewControllers)
     {
@@ -171,7 +171,7 @@ private void OnCheckAllChanged(ViewController k)
 /// Builds a copy with only visible columns; rows are filtered by the same column index, so each
 /// row's cells must line up with exporterData.Columns.
 /// </summary>
-private void OnExportClick(object k, EventArgs l)
+private void OnExportClick(object sender, EventArgs e)
 {
     var exportData = new ExporterData();
 
@@ -221,7 +221,7 @@ private void OnExportClick(object k, EventArgs l)
         var fileExtension = System.IO.Path.GetExtension(filePath);
         // Extensions are matched without regard to letter case; when no exporter matches,
         // including when the file has no extension, nothing is exported.
-        var matchedExporter = exporters.FirstOrDefault((k) => string.Equals(k.Extension, fileExtension, StringComparison.OrdinalIgnoreCase));
+        var matchedExporter = exporters.FirstOrDefault((exporter) => string.Equals(exporter.Extension, fileExtension, StringComparison.OrdinalIgnoreCase));
         if (matchedExporter == null)
         {
             base.Window.Close(PluginClosingContext.Host);
@@ -249,18 +249,18 @@ private void OnExportClick(object k, EventArgs l)
     base.Window.Close(PluginClosingContext.Host);
 }
 
-private void OnCloseClick(object k, EventArgs l)
+private void OnCloseClick(object sender, EventArgs e)
 {
     base.Window.Close(PluginClosingContext.Host);
 }
 
-private void OnColumnValueChanged(ViewController k)
+private void OnColumnValueChanged(ViewController controller)
 {
     // Export stays disabled while no column is ticked.
     exportButton.Enabled = columnViewControllers.Any((x) => x.Checked);
 }
 
-private void OnSeparatorChanged(ViewController k)
+private void OnSeparatorChanged(ViewController controller)
 {
     // An unmatched value leaves the previous separator in place.
     var item = GetSeparatorItems().FirstOrDefault((e) => e.Separator.Equals(separatorDropDown.SelectedItem.Value));
@@ -270,7 +270,7 @@ private void OnSeparatorChanged(ViewController k)
     }
 }
 
-private void OnTimeZoneChanged(ViewController k)
+private void OnTimeZoneChanged(ViewController controller)
 {
     destinationTimeZone = new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.TimeZoneInfo, System.TimeZoneInfo.FromSerializedString(timeZoneDropDown.SelectedItem.Value.ToString()));
 }
@@ -328,8 +328,8 @@ private List<ComboItem> GetTimeZoneItems()
     };
 
     values.AddRange(System.TimeZoneInfo.GetSystemTimeZones()
-        .Select((k) => new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.TimeZoneInfo, k))
-        .Select((k) => new ComboItem(TradingPlatform.BusinessLayer.TimeZone.ShortName(k) + TradingPlatform.BusinessLayer.TimeZone.Cities(k), k.TimeZoneInfo.ToSerializedString()))
+        .Select((timeZoneInfo) => new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.TimeZoneInfo, timeZoneInfo))
+        .Select((timeZone) => new ComboItem(TradingPlatform.BusinessLayer.TimeZone.ShortName(timeZone) + TradingPlatform.BusinessLayer.TimeZone.Cities(timeZone), timeZone.TimeZoneInfo.ToSerializedString()))
         .ToList());
 
     return values;
