@@ -70,11 +70,11 @@ namespace AccountDetailsData
       /// dropped. The old handler is removed first so a switched-away account no longer drives
       /// updates.
       /// </summary>
-      public void SetAccount(Account n)
+      public void SetAccount(Account newAccount)
       {
          if (account != null)
             account.Updated -= OnAccountUpdated;
-         account = n;
+         account = newAccount;
          account.Updated += OnAccountUpdated;
 
          // Rows are rebuilt from scratch so extra fields of the previous account do not linger.
@@ -105,7 +105,7 @@ namespace AccountDetailsData
             const ComparingType type = ComparingType.String;
             AdditionalInfoItem additionalInfoItem;
             VerticalTableInfoItem verticalTableInfo;
-            var accountCategory = Core.Instance.CustomAccountPropertiesProvider.GetProperty(n, StringResources.쓞()) as string;
+            var accountCategory = Core.Instance.CustomAccountPropertiesProvider.GetProperty(newAccount, StringResources.쓞()) as string;
             {
                // Places the row just after the name row (500 + 1 = 501); the fallback only applies
                // if the name row is ever dropped from the defaults.
@@ -123,7 +123,7 @@ namespace AccountDetailsData
                   EditingInfo = new EditingInfo
                   {
                      SettingItem = new SettingItemString(StringResources.쓞(), accountCategory) { Text = loc._(StringResources.쓐(), comment: StringResources.쓄()) },
-                     ValueChanged = item => Core.Instance.CustomAccountPropertiesProvider.SetProperty(n, StringResources.쓞(), item.Value as string)
+                     ValueChanged = item => Core.Instance.CustomAccountPropertiesProvider.SetProperty(newAccount, StringResources.쓞(), item.Value as string)
                   },
                };
 
@@ -137,7 +137,7 @@ namespace AccountDetailsData
             {
                // Kept as text ("True"/"False") because the selector and the string comparing type
                // both work on strings.
-               var isLocked = n.IsLocked().ToString();
+               var isLocked = newAccount.IsLocked().ToString();
                {
                   // Same slot as the category row (501 when the name row sits at 500); ties are
                   // left to the table's own ordering.
@@ -159,7 +159,7 @@ namespace AccountDetailsData
                            // bool.Parse throws on anything but a true/false string, so the
                            // selector options must stay in that form.
                            var val = bool.Parse(item.Value as string);
-                           Core.Instance.CustomAccountPropertiesProvider.SetProperty(n, StringResources.쒲(), val);
+                           Core.Instance.CustomAccountPropertiesProvider.SetProperty(newAccount, StringResources.쒲(), val);
                         },
                      },
                   };
@@ -182,11 +182,11 @@ namespace AccountDetailsData
       /// GetValue. A field not seen before means the row set grew, so the table is told to rebuild
       /// rather than just repaint.
       /// </summary>
-      void OnAccountUpdated(Account n)
+      void OnAccountUpdated(Account updatedAccount)
       {
          var isNew = false;
-         if (n.AdditionalInfo != null)
-            foreach (var item in n.AdditionalInfo)
+         if (updatedAccount.AdditionalInfo != null)
+            foreach (var item in updatedAccount.AdditionalInfo)
             {
                if (!items.TryGetValue(item.Id, out var accountInfo))
                {
@@ -283,7 +283,7 @@ namespace AccountDetailsData
                            if (!string.IsNullOrEmpty(item.CustomAssetID))
                            {
                               var connection = Core.Instance.Connections[account.ConnectionId];
-                              var customAsset = connection?.BusinessObjects.Assets.FirstOrDefault(n => n.Id == item.CustomAssetID);
+                              var customAsset = connection?.BusinessObjects.Assets.FirstOrDefault(asset => asset.Id == item.CustomAssetID);
                               if (customAsset != null)
                               {
                                  text = customAsset.FormatPriceWithCurrency(doubleValue);
@@ -315,8 +315,8 @@ namespace AccountDetailsData
       /// Keys with no row fall back to the general group and sort index 1000, which puts them after
       /// the built-in rows (0 to 600).
       /// </summary>
-      public string GetGroupName(string n) => items.ContainsKey(n) ? items[n].GroupName : StringResources.쒿();
-      public int GetSortIndex(string n) => items.ContainsKey(n) ? items[n].SortIndex : 1000;
+      public string GetGroupName(string key) => items.ContainsKey(key) ? items[key].GroupName : StringResources.쒿();
+      public int GetSortIndex(string key) => items.ContainsKey(key) ? items[key].SortIndex : 1000;
       void OnParametersChanged()
       {
          ValuesUpdated?.Invoke();
