@@ -305,25 +305,25 @@ public class BindPanel : ContainerPlugin, IContainerPlugin
 		}
 	}
 
-	private void ChildPluginOnFullScreenModeChanged(IPlugin q)
+	private void ChildPluginOnFullScreenModeChanged(IPlugin childPlugin)
 	{
 		try
 		{
-			if (q.FullScreenMode)
+			if (childPlugin.FullScreenMode)
 			{
 				// The margins in use before going full screen are kept per child, so leaving full
 				// screen can put the child back. A child with no saved entry keeps its full-screen
 				// margins.
-				originRelativeMarginTypes[q] = new BindMargins { Margin = q.Window.Layout.MarginRelative, FixedMargin = q.Window.Layout.MarginNonClient };
-				q.Window.Layout.SetRelativeMarginType(new NativeThickness(0), Window, new NativeThickness(0));
+				originRelativeMarginTypes[childPlugin] = new BindMargins { Margin = childPlugin.Window.Layout.MarginRelative, FixedMargin = childPlugin.Window.Layout.MarginNonClient };
+				childPlugin.Window.Layout.SetRelativeMarginType(new NativeThickness(0), Window, new NativeThickness(0));
 			}
-			else if (originRelativeMarginTypes.TryGetValue(q, out var item))
+			else if (originRelativeMarginTypes.TryGetValue(childPlugin, out var item))
 			{
-				q.Window.Layout.SetRelativeMarginType(item.Margin, Window, item.FixedMargin);
+				childPlugin.Window.Layout.SetRelativeMarginType(item.Margin, Window, item.FixedMargin);
 			}
 			// This is called again so the html "inBind" marker is hidden while the child is full
 			// screen and shown again afterwards.
-			childPluginSetBind(q, true);
+			childPluginSetBind(childPlugin, true);
 		}
 		catch (Exception ex)
 		{
