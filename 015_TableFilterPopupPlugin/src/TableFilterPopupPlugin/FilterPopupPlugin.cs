@@ -105,7 +105,7 @@ public sealed class FilterPopupPlugin : Plugin
     /// <summary>
     /// Losing focus raises the single event declared in SupportedEvents.
     /// </summary>
-    private void OnWindowDeactivated(INativeWindow w) => RizeEvent(StringTable.쓢());
+    private void OnWindowDeactivated(INativeWindow window) => RizeEvent(StringTable.쓢());
 
     private void AddEventHandlers()
     {
@@ -126,14 +126,14 @@ public sealed class FilterPopupPlugin : Plugin
     /// Clears the filter through the menu callback, then refreshes the button before the window
     /// closes.
     /// </summary>
-    private void OnCancelFilteringClick(string s, object p)
+    private void OnCancelFilteringClick(string id, object data)
     {
         filterMenu?.ClearRequested?.Invoke();
         UpdateCancelFilteringVisibility();
         Window.Close();
     }
 
-    private void OnFilterManagerClick(string s, object p)
+    private void OnFilterManagerClick(string id, object data)
     {
     }
 
@@ -161,9 +161,9 @@ public sealed class FilterPopupPlugin : Plugin
         AddPredefinedDateRange(loc._(StringTable.쒿(), null, StringTable.쓺()), DateTime.Now.AddMonths(-1));
     }
 
-    private void AddPredefinedDateRange(string t, DateTime d)
+    private void AddPredefinedDateRange(string text, DateTime startDate)
     {
-        var item = new PredefinedDateRangeViewController(Window.Browser, new SelectItem(t, d),
+        var item = new PredefinedDateRangeViewController(Window.Browser, new SelectItem(text, startDate),
             StringTable.쓮());
         item.Initialize();
         item.Populate();
@@ -177,7 +177,7 @@ public sealed class FilterPopupPlugin : Plugin
     /// </summary>
     private void OnPredefinedDateRangeSelected(SelectItem item)
     {
-        if (filterMenu is not TableDateFilterMenu d)
+        if (filterMenu is not TableDateFilterMenu dateMenu)
         {
             return;
         }
@@ -185,76 +185,76 @@ public sealed class FilterPopupPlugin : Plugin
         // still raised and the window still closes.
         if (item.Value is DateTime date)
         {
-            d.StartDate = date;
-            d.EndDate = DateTime.Now.AddDays(1);
+            dateMenu.StartDate = date;
+            dateMenu.EndDate = DateTime.Now.AddDays(1);
         }
-        d.ValueChanged?.Invoke();
+        dateMenu.ValueChanged?.Invoke();
         UpdateCancelFilteringVisibility();
         Window.Close();
     }
 
-    private void PopulateNumberFilter(TableNumberFilterMenu m)
+    private void PopulateNumberFilter(TableNumberFilterMenu menu)
     {
-        var c = new NumberRangeViewController(Window.Browser, m.MoreEqualThan, m.LessThan);
-        c.MinValueChanged += OnMinValueChanged;
-        c.MaxValueChanged += OnMaxValueChanged;
-        c.Initialize();
-        c.Populate();
+        var controller = new NumberRangeViewController(Window.Browser, menu.MoreEqualThan, menu.LessThan);
+        controller.MinValueChanged += OnMinValueChanged;
+        controller.MaxValueChanged += OnMaxValueChanged;
+        controller.Initialize();
+        controller.Populate();
     }
 
     /// <summary>
     /// The min and max handlers each change one bound and leave the other as it was; null means
     /// that side has no limit.
     /// </summary>
-    private void OnMinValueChanged(decimal? d)
+    private void OnMinValueChanged(decimal? value)
     {
-        if (filterMenu is not TableNumberFilterMenu n)
+        if (filterMenu is not TableNumberFilterMenu numberMenu)
         {
             return;
         }
-        n.MoreEqualThan = d;
-        n.ValueChanged?.Invoke();
+        numberMenu.MoreEqualThan = value;
+        numberMenu.ValueChanged?.Invoke();
         UpdateCancelFilteringVisibility();
     }
 
-    private void OnMaxValueChanged(decimal? d)
+    private void OnMaxValueChanged(decimal? value)
     {
-        if (filterMenu is not TableNumberFilterMenu n)
+        if (filterMenu is not TableNumberFilterMenu numberMenu)
         {
             return;
         }
-        n.LessThan = d;
-        n.ValueChanged?.Invoke();
+        numberMenu.LessThan = value;
+        numberMenu.ValueChanged?.Invoke();
         UpdateCancelFilteringVisibility();
     }
 
-    private void OnStartDateChanged(ViewController v)
+    private void OnStartDateChanged(ViewController controller)
     {
-        if (filterMenu is not TableDateFilterMenu e)
+        if (filterMenu is not TableDateFilterMenu dateMenu)
         {
             return;
         }
-        if (v is not DateTimeViewController vm)
+        if (controller is not DateTimeViewController dateController)
         {
             return;
         }
-        e.StartDate = vm.SelectedDate;
-        e.ValueChanged?.Invoke();
+        dateMenu.StartDate = dateController.SelectedDate;
+        dateMenu.ValueChanged?.Invoke();
         UpdateCancelFilteringVisibility();
     }
 
-    private void OnEndDateChanged(ViewController v)
+    private void OnEndDateChanged(ViewController controller)
     {
-        if (filterMenu is not TableDateFilterMenu e)
+        if (filterMenu is not TableDateFilterMenu dateMenu)
         {
             return;
         }
-        if (v is not DateTimeViewController vm)
+        if (controller is not DateTimeViewController dateController)
         {
             return;
         }
-        e.EndDate = vm.SelectedDate;
-        e.ValueChanged?.Invoke();
+        dateMenu.EndDate = dateController.SelectedDate;
+        dateMenu.ValueChanged?.Invoke();
         UpdateCancelFilteringVisibility();
     }
 
@@ -264,25 +264,25 @@ public sealed class FilterPopupPlugin : Plugin
         // no search box.
         if (menu.Items.Count > SelectionCountToShowSearchFilter)
         {
-            var svc = new SearchFieldTemplateViewController(Window.Browser, StringTable.쑾());
-            svc.Initialize();
-            svc.Populate();
+            var searchController = new SearchFieldTemplateViewController(Window.Browser, StringTable.쑾());
+            searchController.Initialize();
+            searchController.Populate();
             // Restores the earlier search text only if it is not empty.
             if (!string.IsNullOrEmpty(menu.FilterString))
             {
-                svc.viewController.Text = menu.FilterString;
+                searchController.viewController.Text = menu.FilterString;
             }
-            svc.ValueChanged += OnSearchTextChanged;
+            searchController.ValueChanged += OnSearchTextChanged;
             Window.Browser.InsertTemplate(StringTable.쓎(), StringTable.쓎());
         }
         Window.Browser.InsertTemplate(StringTable.쓤(), StringTable.쓤());
         foreach (var item in menu.Items)
         {
-            var c = new global::FilterPopupPlugin.FilterMenuItemViewController(Window.Browser, item, StringTable.쓤());
-            c.Changed += OnItemCheckedChanged;
-            c.Initialize();
-            c.Populate();
-            c.Tooltip = item.ToolTipText;
+            var itemController = new global::FilterPopupPlugin.FilterMenuItemViewController(Window.Browser, item, StringTable.쓤());
+            itemController.Changed += OnItemCheckedChanged;
+            itemController.Initialize();
+            itemController.Populate();
+            itemController.Tooltip = item.ToolTipText;
         }
     }
 
@@ -290,28 +290,28 @@ public sealed class FilterPopupPlugin : Plugin
     /// The search hides items by key, without case, by substring; checked state is not changed, and
     /// an empty search shows all items.
     /// </summary>
-    private void OnSearchTextChanged(ViewController v)
+    private void OnSearchTextChanged(ViewController controller)
     {
-        if (v is not SearchFieldTemplateViewController svc)
+        if (controller is not SearchFieldTemplateViewController searchController)
         {
             return;
         }
-        if (filterMenu is not TableStringFilterMenu m)
+        if (filterMenu is not TableStringFilterMenu stringMenu)
         {
             return;
         }
-        var t = svc.viewController.Text.ToLower();
-        foreach (var i in m.Items)
+        var searchText = searchController.viewController.Text.ToLower();
+        foreach (var item in stringMenu.Items)
         {
-            i.Visible = i.Key.ToLower().Contains(t);
+            item.Visible = item.Key.ToLower().Contains(searchText);
         }
     }
 
     private void OnItemCheckedChanged(TableStringFilterMenuItem item)
     {
-        if (filterMenu is TableStringFilterMenu m)
+        if (filterMenu is TableStringFilterMenu stringMenu)
         {
-            m.ItemCheckedChanged?.Invoke(item);
+            stringMenu.ItemCheckedChanged?.Invoke(item);
         }
         UpdateCancelFilteringVisibility();
     }

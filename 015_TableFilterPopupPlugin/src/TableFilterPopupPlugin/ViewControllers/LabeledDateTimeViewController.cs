@@ -69,9 +69,9 @@ internal sealed class LabeledDateTimeViewController : TemplateViewController
         base.Dispose();
     }
 
-    private void OnDateTimeValueChanged(ViewController v)
+    private void OnDateTimeValueChanged(ViewController controller)
     {
-        OnValueChanged(v);
+        OnValueChanged(controller);
     }
 
     protected override void UpdateVisibility()

@@ -46,9 +46,9 @@ internal class NumberRangeViewController : TemplateViewController
     /// Empty input clears the bound by sending null. Text that does not parse as a decimal is
     /// ignored, so the last valid bound stays in force until the field is cleared or fixed.
     /// </summary>
-    private void OnMinValueInput(string s, object p)
+    private void OnMinValueInput(string id, object data)
     {
-        var value = p as string;
+        var value = data as string;
         if (string.IsNullOrEmpty(value))
         {
             MinValueChanged?.Invoke(null);
@@ -56,23 +56,23 @@ internal class NumberRangeViewController : TemplateViewController
         }
         // TryParse uses the current culture, so the decimal separator the user types must match
         // that culture.
-        if (decimal.TryParse(value, out decimal d))
+        if (decimal.TryParse(value, out decimal bound))
         {
-            MinValueChanged?.Invoke(d);
+            MinValueChanged?.Invoke(bound);
         }
     }
 
-    private void OnMaxValueInput(string s, object p)
+    private void OnMaxValueInput(string id, object data)
     {
-        var value = p as string;
+        var value = data as string;
         if (string.IsNullOrEmpty(value))
         {
             MaxValueChanged?.Invoke(null);
             return;
         }
-        if (decimal.TryParse(value, out decimal d))
+        if (decimal.TryParse(value, out decimal bound))
         {
-            MaxValueChanged?.Invoke(d);
+            MaxValueChanged?.Invoke(bound);
         }
     }
 

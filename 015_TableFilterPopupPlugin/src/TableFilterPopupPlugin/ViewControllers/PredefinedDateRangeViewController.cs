@@ -50,7 +50,7 @@ public class PredefinedDateRangeViewController : TemplateViewController
         BindedObject.RemoveEventHandler(ElementId ?? StringTable.쒀(), StringTable.쓯(), OnItemClick);
     }
 
-    private void OnItemClick(string e, object o)
+    private void OnItemClick(string id, object data)
     {
         ValueSelected?.Invoke(Item);
     }
