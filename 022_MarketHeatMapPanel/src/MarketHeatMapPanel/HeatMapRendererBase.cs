@@ -221,24 +221,24 @@ namespace MarketHeatMapPanel
         }
         /// <summary>
         /// Duplicate containers are ignored, so a cell is never subscribed to OnMouseClick twice.
-        /// The font colour is set after e.OnThemeChanged so the theme call does not override it.
+        /// The font colour is set after item.OnThemeChanged so the theme call does not override it.
         /// </summary>
-        protected void AddHeatMapItem(GridItem e)
+        protected void AddHeatMapItem(GridItem item)
         {
-            if (!itemsByContainer.ContainsKey(e.DataContainer))
+            if (!itemsByContainer.ContainsKey(item.DataContainer))
             {
-                itemsByContainer[e.DataContainer] = e;
-                e.OnMouseClick += OnItemMouseClick;
-                e.OnThemeChanged();
-                e.EnableFontColor = EnableFontItemsColor;
+                itemsByContainer[item.DataContainer] = item;
+                item.OnMouseClick += OnItemMouseClick;
+                item.OnThemeChanged();
+                item.EnableFontColor = EnableFontItemsColor;
                 // Added last: the renderer may draw the cell at once, and it needs its fonts and colours by then.
-                AddItem(e);
+                AddItem(item);
             }
         }
 
-        private void OnItemMouseClick(ToolBarRendererBaseItem e)
+        private void OnItemMouseClick(ToolBarRendererBaseItem clickedItem)
         {
-            if (!(e is GridItem item))
+            if (!(clickedItem is GridItem item))
                 return;
 
             ItemClicked?.Invoke(this, item.DataContainer);

@@ -668,15 +668,15 @@ namespace MarketHeatMapPanel
 			btnAddSymbols.Enabled = aSymbols.Count != 0 || Core.Instance.SymbolListManager.Count != 0;
 		}
 
-		private void OnSymbolReplaceToWatchlistClick(SymbolList e)
+		private void OnSymbolReplaceToWatchlistClick(SymbolList symbolList)
 		{
 			ClearSymbols();
-			AddSymbol(e);
+			AddSymbol(symbolList);
 		}
 
-		private void OnSymbolAppendToWatchlistClick(SymbolList e)
+		private void OnSymbolAppendToWatchlistClick(SymbolList symbolList)
 		{
-			AddSymbol(e);
+			AddSymbol(symbolList);
 		}
 
 		private void AddSymbol(SymbolList symbols)
@@ -741,16 +741,16 @@ namespace MarketHeatMapPanel
 				DataMode = (EData)dataControl.SelectedItem.Value;
 		}
 
-		private void OnSymbolAdded(ProcessedSymbolInfo e)
+		private void OnSymbolAdded(ProcessedSymbolInfo info)
 		{
 			// Progress is started once, at the first symbol of a batch, and sized to the whole
 			// request.
-			if ((DataMode == EData.History) && (e.SymbolIndex == 0))
+			if ((DataMode == EData.History) && (info.SymbolIndex == 0))
 			{
-				iterationProcessReport.Begin(e.RequestedSymbols.Count, LoadDataDescription);
+				iterationProcessReport.Begin(info.RequestedSymbols.Count, LoadDataDescription);
 			}
 
-			AddSymbol(e.LiveSymbol, true);
+			AddSymbol(info.LiveSymbol, true);
 
 			cellStorage.Update();
 			UpdateTitle();
