@@ -247,9 +247,9 @@ namespace AlertsLogPanel
         /// HeaderText blanks set in Localize. The row is removed in both cases, but only column 5
         /// runs the confirm action.
         /// </summary>
-        private void OnButtonItemClicked(TableItem i, int columnIndex)
+        private void OnButtonItemClicked(TableItem tableItem, int columnIndex)
         {
-            if (!(i is AlertTableItem item))
+            if (!(tableItem is AlertTableItem item))
             {
                 return;
             }
@@ -320,9 +320,9 @@ namespace AlertsLogPanel
             UpdateClearButtons();
         }
 
-        private void UpdateAlerts(Alert a)
+        private void UpdateAlerts(Alert alert)
         {
-            AddAlertItem(a);
+            AddAlertItem(alert);
         }
 
         /// <summary>
