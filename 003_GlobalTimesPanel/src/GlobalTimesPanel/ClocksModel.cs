@@ -3,7 +3,7 @@ using System;
 namespace GlobalTimesPanel
 {
     /// <summary>
-    /// The panel's clock store under the names the panel calls (the older form is the part in ClocksManager.cs).
+    /// The panel's clock store under the names the panel calls (the older form is the part in ClocksModel.Clocks.cs).
     /// </summary>
     internal partial class ClocksModel
     {

@@ -4,7 +4,7 @@ using GlobalTimesPanel;
 namespace Controllers
 {
     /// <summary>
-    /// The subscriptions that the panel makes to the clock views (the views themselves are made in ClockViewCollection.cs).
+    /// The subscriptions that the panel makes to the clock views (the views themselves are made in ClocksPresenter.ClockViews.cs).
     /// </summary>
     internal partial class ClocksPresenter
     {
