@@ -1,7 +1,7 @@
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 
-using ForwardCurveRoot = ForwardCurvePanel.BusinessObjects.ForwardCurveRootItem;
+using ForwardCurvePanel.BusinessObjects;
 
 namespace ForwardCurvePanel.AdditionalScreens
 {
@@ -99,7 +99,7 @@ namespace ForwardCurvePanel.AdditionalScreens
 		/// Curve the settings belong to; the settings window reads its first point to prefill an
 		/// empty spot symbol.
 		/// </summary>
-		public ForwardCurveRoot RootItem
+		public ForwardCurveRootItem RootItem
 		{
 			get
 			{
@@ -125,6 +125,6 @@ namespace ForwardCurvePanel.AdditionalScreens
 
 		private bool showFairPrice;
 
-		private ForwardCurveRoot rootItem;
+		private ForwardCurveRootItem rootItem;
 	}
 }
