@@ -34,24 +34,24 @@ namespace ForwardCurvePanel
         /// </summary>
         private ForwardCurveRootItem OpenRoot(string Root, string ExchangeID, string ConnectionID)
         {
-            var item = settings_roots.RootOpen(Root, ExchangeID, ConnectionID);
-            if (item != null)
+            var openRoot = settings_roots.RootOpen(Root, ExchangeID, ConnectionID);
+            if (openRoot != null)
             {
-                SelectedRootItem = item;
-                return item;
+                SelectedRootItem = openRoot;
+                return openRoot;
             }
 
-            var item2 = settings_roots.AddRoot(Root, ExchangeID, ConnectionID);
-            if (item2 != null)
+            var addedRoot = settings_roots.AddRoot(Root, ExchangeID, ConnectionID);
+            if (addedRoot != null)
             {
-                var tab = GetToolbarRendererGroupPanelItem(item2.FullName, item2, true);
+                var tab = GetToolbarRendererGroupPanelItem(addedRoot.FullName, addedRoot, true);
                 groupPanelTabsRenderer.AddItem(tab);
                 groupPanelTabsRenderer.BGisDirty();
 
-                SelectedRootItem = item2;
-                ReloadHistoricalData(item2);
+                SelectedRootItem = addedRoot;
+                ReloadHistoricalData(addedRoot);
             }
-            return item2;
+            return addedRoot;
         }
 
         private ToolBarRendererGroupPanelItem GetToolbarRendererGroupPanelItem(string name, object tag, bool selected)

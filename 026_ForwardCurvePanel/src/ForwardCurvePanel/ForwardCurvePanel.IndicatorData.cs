@@ -239,15 +239,15 @@ namespace ForwardCurvePanel
                                                 {
                                                     List<SettingItem> dateSettings = (List<SettingItem>)dateGroup.Value;
                                                     double price = (double)(dateSettings.GetItemByPath(LocKeys.Indicator_thPrice).Value);
-                                                    DateTime date1 = (DateTime)(dateSettings.GetItemByPath(LocKeys.ForwardCurveSettings_String_ExpDate).Value);
+                                                    DateTime expDate = (DateTime)(dateSettings.GetItemByPath(LocKeys.ForwardCurveSettings_String_ExpDate).Value);
                                                     // A custom expiry is added with no template and then
                                                     // given the stored price and date. ApplyExpDates
                                                     // runs once after all of them are added.
-                                                    var date2 = rootItem.AddExpDate(null);
-                                                    if (date2 != null)
+                                                    var customItem = rootItem.AddExpDate(null);
+                                                    if (customItem != null)
                                                     {
-                                                        date2.SetPrice(price);
-                                                        date2.SetExpDate(date1);
+                                                        customItem.SetPrice(price);
+                                                        customItem.SetExpDate(expDate);
                                                     }
                                                 }
                                             }
