@@ -376,15 +376,15 @@ namespace Zalvimex.PNL_Alert_FREE
         {
             lock (syncRoot)
             {
-                System.Collections.Generic.Dictionary<string, PnLAlerts.PnLAlertInstance> dictionary = new System.Collections.Generic.Dictionary<string, PnLAlerts.PnLAlertInstance>();
-                System.Collections.Generic.Dictionary<string, System.Collections.Generic.IList<TradingPlatform.BusinessLayer.Utils.ITriggerItem>> dictionary2 = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.IList<TradingPlatform.BusinessLayer.Utils.ITriggerItem>>();
+                System.Collections.Generic.Dictionary<string, PnLAlerts.PnLAlertInstance> newPnlCache = new System.Collections.Generic.Dictionary<string, PnLAlerts.PnLAlertInstance>();
+                System.Collections.Generic.Dictionary<string, System.Collections.Generic.IList<TradingPlatform.BusinessLayer.Utils.ITriggerItem>> newTriggerItems = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.IList<TradingPlatform.BusinessLayer.Utils.ITriggerItem>>();
                 foreach (TradingPlatform.BusinessLayer.Position position in TradingPlatform.BusinessLayer.Core.Instance.Positions)
                 {
-                    if (!dictionary.ContainsKey(position.Id))
+                    if (!newPnlCache.ContainsKey(position.Id))
                     {
-                        dictionary[position.Id] = new PnLAlerts.PnLAlertInstance();
+                        newPnlCache[position.Id] = new PnLAlerts.PnLAlertInstance();
                     }
-                    PnLAlerts.PnLAlertInstance pnlItem = dictionary[position.Id];
+                    PnLAlerts.PnLAlertInstance pnlItem = newPnlCache[position.Id];
                     pnlItem.Position = position;
                     pnlItem.UniquieId = GetPositionUniqueId(position);
                     // Uses net P/L when present and a number, otherwise gross P/L, rounded to the
@@ -429,7 +429,7 @@ namespace Zalvimex.PNL_Alert_FREE
                     {
                         continue;
                     }
-                    dictionary2[pnlItem.UniquieId] = new System.Collections.Generic.List<TradingPlatform.BusinessLayer.Utils.ITriggerItem>();
+                    newTriggerItems[pnlItem.UniquieId] = new System.Collections.Generic.List<TradingPlatform.BusinessLayer.Utils.ITriggerItem>();
                     if (TimeInTradeContainer == null)
                     {
                         continue;
@@ -438,12 +438,12 @@ namespace Zalvimex.PNL_Alert_FREE
                     {
                         if (TimeInTradeContainer.TimeInTradeItems.Contains(item))
                         {
-                            dictionary2[pnlItem.UniquieId].Add(item);
+                            newTriggerItems[pnlItem.UniquieId].Add(item);
                         }
                     }
                 }
-                PnlCache = dictionary;
-                TriggedTimeTradeAlertsForPosition = dictionary2;
+                PnlCache = newPnlCache;
+                TriggedTimeTradeAlertsForPosition = newTriggerItems;
             }
         }
 
