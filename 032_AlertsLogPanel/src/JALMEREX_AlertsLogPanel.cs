@@ -107,28 +107,28 @@ namespace AlertsLogPanel
 
             // Indices assume AlertTableItem's column layout: 5 and 6 are the action button
             // columns, so filtering and sorting are turned off for them.
-            table.columns[5].AllowFiltering = false;
-            table.columns[5].UseSorting = false;
-            table.columns[5].ContentAlignment = DataGridViewContentAlignment.MiddleCenter;
-            table.columns[6].AllowFiltering = false;
-            table.columns[6].UseSorting = false;
-            table.columns[6].ContentAlignment = DataGridViewContentAlignment.MiddleCenter;
-            table.columns[0].AdditionalSettings = customizeTimeFormat;
+            table.columns[AlertTableItem.ConfirmColumn].AllowFiltering = false;
+            table.columns[AlertTableItem.ConfirmColumn].UseSorting = false;
+            table.columns[AlertTableItem.ConfirmColumn].ContentAlignment = DataGridViewContentAlignment.MiddleCenter;
+            table.columns[AlertTableItem.CancelColumn].AllowFiltering = false;
+            table.columns[AlertTableItem.CancelColumn].UseSorting = false;
+            table.columns[AlertTableItem.CancelColumn].ContentAlignment = DataGridViewContentAlignment.MiddleCenter;
+            table.columns[AlertTableItem.ReceivedAtColumn].AdditionalSettings = customizeTimeFormat;
             table.ShowCreatePanelContextMenu = true;
             // Display order is 0, 4, 1, 2, 7, 8, 9, 10, 11, 3, 5, 6. This keeps the button columns
             // last. UpdateSortedColumns must follow so the new order takes effect.
-            table.columns[0].DisplayIndex = 0;
-            table.columns[4].DisplayIndex = 1;
-            table.columns[1].DisplayIndex = 2;
-            table.columns[2].DisplayIndex = 3;
-            table.columns[7].DisplayIndex = 4;
-            table.columns[8].DisplayIndex = 5;
-            table.columns[9].DisplayIndex = 6;
-            table.columns[10].DisplayIndex = 7;
-            table.columns[11].DisplayIndex = 8;
-            table.columns[3].DisplayIndex = 9;
-            table.columns[5].DisplayIndex = 10;
-            table.columns[6].DisplayIndex = 11;
+            table.columns[AlertTableItem.ReceivedAtColumn].DisplayIndex = 0;
+            table.columns[AlertTableItem.NameColumn].DisplayIndex = 1;
+            table.columns[AlertTableItem.TextColumn].DisplayIndex = 2;
+            table.columns[AlertTableItem.SymbolColumn].DisplayIndex = 3;
+            table.columns[AlertTableItem.LastColumn].DisplayIndex = 4;
+            table.columns[AlertTableItem.VolumeColumn].DisplayIndex = 5;
+            table.columns[AlertTableItem.OpenInterestColumn].DisplayIndex = 6;
+            table.columns[AlertTableItem.ChangeColumn].DisplayIndex = 7;
+            table.columns[AlertTableItem.ChangePercentageColumn].DisplayIndex = 8;
+            table.columns[AlertTableItem.ConnectionColumn].DisplayIndex = 9;
+            table.columns[AlertTableItem.ConfirmColumn].DisplayIndex = 10;
+            table.columns[AlertTableItem.CancelColumn].DisplayIndex = 11;
             table.UpdateSortedColumns();
             table.AfterButtonItem += OnButtonItemClicked;
             // Initial enabled state copies the toolbar button. UpdateClearButtons keeps them in
@@ -192,14 +192,14 @@ namespace AlertsLogPanel
                 nativeMenuAckAll.Text = ackText;
             }
             
-            table.columns[5].HeaderText = " ";
-            table.columns[6].HeaderText = " ";
+            table.columns[AlertTableItem.ConfirmColumn].HeaderText = " ";
+            table.columns[AlertTableItem.CancelColumn].HeaderText = " ";
         }
 
         public override void OnThemeChanged()
         {
             base.OnThemeChanged();
-            table.columns[3].ForeColor = Application.Instance.Themes.SelectedTheme.SecondaryTextColor;
+            table.columns[AlertTableItem.ConnectionColumn].ForeColor = Application.Instance.Themes.SelectedTheme.SecondaryTextColor;
         }
 
         protected override void OnLayoutUpdated()
@@ -256,7 +256,7 @@ namespace AlertsLogPanel
 
             switch (columnIndex)
             {
-                case 5:
+                case AlertTableItem.ConfirmColumn:
                     if (item.WaitToConfirm)
                     {
                         if (item.DataObject is Alert alert && alert.ActionOnConfirm != null)
@@ -271,7 +271,7 @@ namespace AlertsLogPanel
                     // later replays it again.
                     item.Delete();
                     break;
-                case 6:
+                case AlertTableItem.CancelColumn:
                     item.Delete();
                     break;
             }
