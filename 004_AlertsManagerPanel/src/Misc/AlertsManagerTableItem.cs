@@ -85,7 +85,7 @@ public class AlertsManagerTableItem : TableItem
         object? value;
         switch (columnIndex)
         {
-            case 0:
+            case ColumnIndex.CreatedAt:
                 // The raw UTC time is kept as the sort value, while the display text is converted
                 // to the selected time zone.
                 value = m_alertMonitor?.CreatedAt;
@@ -97,20 +97,20 @@ public class AlertsManagerTableItem : TableItem
                         formattedValue = Core.Instance.TimeUtils.GetFormatedDateTime(Core.Instance.TimeUtils.ConvertFromUTCToSelectedTimeZone(m_alertMonitor.CreatedAt));
                 }
                 break;
-            case 1:
+            case ColumnIndex.Status:
                 value = m_alertMonitor?.Status.GetDescription();
                 // When there is no monitor, the text falls back to the shared placeholder string.
                 formattedValue = value?.ToString() ?? a.m.쒻();
                 break;
-            case 2:
+            case ColumnIndex.Type:
                 value = m_alertMonitor?.Type.GetDescription();
                 formattedValue = value?.ToString() ?? a.m.쒻();
                 break;
-            case 3:
+            case ColumnIndex.Description:
                 value = m_alertMonitor?.Description;
                 formattedValue = value?.ToString() ?? a.m.쒻();
                 break;
-            case 4:
+            case ColumnIndex.LastFiredAt:
                 value = m_alertMonitor?.LastFiredAt;
                 if (m_alertMonitor != null)
                 {
