@@ -378,35 +378,35 @@ namespace CryptoBalancesPanel
                 });
 
             //// Set the content alignment for the editable columns
-            this.table.columns[11].ContentAlignment
+            this.table.columns[CryptoBalanceTableItem.ColumnHidden2].ContentAlignment
                         = DataGridViewContentAlignment.MiddleCenter;
             // Columns 10 and 11 are the columns that AddBalance makes editable.
-            this.table.columns[10].ContentAlignment
+            this.table.columns[CryptoBalanceTableItem.ColumnHidden1].ContentAlignment
                         = DataGridViewContentAlignment.MiddleCenter;
 
             // Columns 13 and 14 are the ones used for grouping below.
-            this.table.NecessaryColumn1 = 13;
-            this.table.NecessaryColumn2 = 14;
+            this.table.NecessaryColumn1 = CryptoBalanceTableItem.ColumnConnection;
+            this.table.NecessaryColumn2 = CryptoBalanceTableItem.ColumnCode;
             this.table.OnSettingsContextMenuClick += this.ShowSettings;
 
             //// Set the display index of the columns
-            this.table.columns[0].DisplayIndex = 0;
+            this.table.columns[CryptoBalanceTableItem.ColumnName].DisplayIndex = 0;
             // The display order puts column 14 first and column 13 second, followed by the rest in
             // index order.
-            this.table.columns[1].DisplayIndex = 3;
-            this.table.columns[2].DisplayIndex = 4;
-            this.table.columns[3].DisplayIndex = 5;
-            this.table.columns[4].DisplayIndex = 6;
-            this.table.columns[5].DisplayIndex = 7;
-            this.table.columns[6].DisplayIndex = 8;
-            this.table.columns[7].DisplayIndex = 9;
-            this.table.columns[8].DisplayIndex = 10;
-            this.table.columns[9].DisplayIndex = 11;
-            this.table.columns[10].DisplayIndex = 12;
-            this.table.columns[11].DisplayIndex = 13;
-            this.table.columns[12].DisplayIndex = 14;
-            this.table.columns[13].DisplayIndex = 2;
-            this.table.columns[14].DisplayIndex = 1;
+            this.table.columns[CryptoBalanceTableItem.ColumnTotal].DisplayIndex = 3;
+            this.table.columns[CryptoBalanceTableItem.ColumnAvailable].DisplayIndex = 4;
+            this.table.columns[CryptoBalanceTableItem.ColumnReserved].DisplayIndex = 5;
+            this.table.columns[CryptoBalanceTableItem.ColumnDebt].DisplayIndex = 6;
+            this.table.columns[CryptoBalanceTableItem.ColumnEquity].DisplayIndex = 7;
+            this.table.columns[CryptoBalanceTableItem.ColumnEquityBtc].DisplayIndex = 8;
+            this.table.columns[CryptoBalanceTableItem.ColumnTotalBtc].DisplayIndex = 9;
+            this.table.columns[CryptoBalanceTableItem.ColumnTotalUsd].DisplayIndex = 10;
+            this.table.columns[CryptoBalanceTableItem.ColumnShare].DisplayIndex = 11;
+            this.table.columns[CryptoBalanceTableItem.ColumnHidden1].DisplayIndex = 12;
+            this.table.columns[CryptoBalanceTableItem.ColumnHidden2].DisplayIndex = 13;
+            this.table.columns[CryptoBalanceTableItem.ColumnHidden3].DisplayIndex = 14;
+            this.table.columns[CryptoBalanceTableItem.ColumnConnection].DisplayIndex = 2;
+            this.table.columns[CryptoBalanceTableItem.ColumnCode].DisplayIndex = 1;
 
             // Update the sorted columns
             this.table.UpdateSortedColumns();
@@ -650,22 +650,22 @@ namespace CryptoBalancesPanel
 
             switch (column)
             {
-                case 1:
-                case 2:
-                case 3:
-                case 4:
-                case 5:
+                case CryptoBalanceTableItem.ColumnTotal:
+                case CryptoBalanceTableItem.ColumnAvailable:
+                case CryptoBalanceTableItem.ColumnReserved:
+                case CryptoBalanceTableItem.ColumnDebt:
+                case CryptoBalanceTableItem.ColumnEquity:
                     // Columns 1 to 5 show a total only on group rows. The grand total row stays
                     // blank for them.
                     return group == null ? string.Empty : total.FormatPriceWithMaxPrecision();
-                case 6:
-                case 7:
+                case CryptoBalanceTableItem.ColumnEquityBtc:
+                case CryptoBalanceTableItem.ColumnTotalBtc:
                     // Columns 6 and 7 are formatted as dollar amounts with five decimals, and
                     // column 8 with two. For example, 12.3 in column 8 gives "12.30 $".
                     return FormatValue(5);
-                case 8:
+                case CryptoBalanceTableItem.ColumnTotalUsd:
                     return FormatValue(2);
-                case 9:
+                case CryptoBalanceTableItem.ColumnShare:
                     if (group == null)
                     {
                         return string.Empty;
@@ -782,32 +782,32 @@ namespace CryptoBalancesPanel
                     // In ByAccounts mode there is no grouping (-1), and only the value columns 6
                     // to 8 are summed.
                     this.table.GroupIndex = -1;
-                    this.UpdateColumn(1, false);
-                    this.UpdateColumn(2, false);
-                    this.UpdateColumn(3, false);
-                    this.UpdateColumn(4, false);
-                    this.UpdateColumn(5, false);
-                    this.UpdateColumn(6, true);
-                    this.UpdateColumn(7, true);
-                    this.UpdateColumn(8, true);
-                    this.UpdateColumn(9, false);
+                    this.UpdateColumn(CryptoBalanceTableItem.ColumnTotal, false);
+                    this.UpdateColumn(CryptoBalanceTableItem.ColumnAvailable, false);
+                    this.UpdateColumn(CryptoBalanceTableItem.ColumnReserved, false);
+                    this.UpdateColumn(CryptoBalanceTableItem.ColumnDebt, false);
+                    this.UpdateColumn(CryptoBalanceTableItem.ColumnEquity, false);
+                    this.UpdateColumn(CryptoBalanceTableItem.ColumnEquityBtc, true);
+                    this.UpdateColumn(CryptoBalanceTableItem.ColumnTotalBtc, true);
+                    this.UpdateColumn(CryptoBalanceTableItem.ColumnTotalUsd, true);
+                    this.UpdateColumn(CryptoBalanceTableItem.ColumnShare, false);
                     return;
                 }
 
                 if (this.GroupingMode == CryptoBalanceGroupingMode.ByCurrency)
                 {
                     // ByCurrency groups on column 14 and sorts on column 13 in ascending order.
-                    this.table.GroupIndex = 14;
-                    this.UpdateColumn(1, true);
-                    this.UpdateColumn(2, true);
-                    this.UpdateColumn(3, true);
-                    this.UpdateColumn(4, true);
-                    this.UpdateColumn(5, true);
-                    this.UpdateColumn(6, true);
-                    this.UpdateColumn(7, true);
-                    this.UpdateColumn(8, true);
-                    this.UpdateColumn(9, true);
-                    this.table.SortIndex = 13;
+                    this.table.GroupIndex = CryptoBalanceTableItem.ColumnCode;
+                    this.UpdateColumn(CryptoBalanceTableItem.ColumnTotal, true);
+                    this.UpdateColumn(CryptoBalanceTableItem.ColumnAvailable, true);
+                    this.UpdateColumn(CryptoBalanceTableItem.ColumnReserved, true);
+                    this.UpdateColumn(CryptoBalanceTableItem.ColumnDebt, true);
+                    this.UpdateColumn(CryptoBalanceTableItem.ColumnEquity, true);
+                    this.UpdateColumn(CryptoBalanceTableItem.ColumnEquityBtc, true);
+                    this.UpdateColumn(CryptoBalanceTableItem.ColumnTotalBtc, true);
+                    this.UpdateColumn(CryptoBalanceTableItem.ColumnTotalUsd, true);
+                    this.UpdateColumn(CryptoBalanceTableItem.ColumnShare, true);
+                    this.table.SortIndex = CryptoBalanceTableItem.ColumnConnection;
                     this.table.Asc = true;
                     this.table.needResort = true;
                 }
@@ -815,17 +815,17 @@ namespace CryptoBalancesPanel
                 {
                     // The connection mode groups on column 13 and sorts on column 0. Columns 1 to
                     // 5 are not summed, because they hold different currencies within a group.
-                    this.table.GroupIndex = 13;
-                    this.UpdateColumn(1, false);
-                    this.UpdateColumn(2, false);
-                    this.UpdateColumn(3, false);
-                    this.UpdateColumn(4, false);
-                    this.UpdateColumn(5, false);
-                    this.UpdateColumn(6, true);
-                    this.UpdateColumn(7, true);
-                    this.UpdateColumn(8, true);
-                    this.UpdateColumn(9, true);
-                    this.table.SortIndex = 0;
+                    this.table.GroupIndex = CryptoBalanceTableItem.ColumnConnection;
+                    this.UpdateColumn(CryptoBalanceTableItem.ColumnTotal, false);
+                    this.UpdateColumn(CryptoBalanceTableItem.ColumnAvailable, false);
+                    this.UpdateColumn(CryptoBalanceTableItem.ColumnReserved, false);
+                    this.UpdateColumn(CryptoBalanceTableItem.ColumnDebt, false);
+                    this.UpdateColumn(CryptoBalanceTableItem.ColumnEquity, false);
+                    this.UpdateColumn(CryptoBalanceTableItem.ColumnEquityBtc, true);
+                    this.UpdateColumn(CryptoBalanceTableItem.ColumnTotalBtc, true);
+                    this.UpdateColumn(CryptoBalanceTableItem.ColumnTotalUsd, true);
+                    this.UpdateColumn(CryptoBalanceTableItem.ColumnShare, true);
+                    this.table.SortIndex = CryptoBalanceTableItem.ColumnName;
                     this.table.Asc = true;
                     this.table.needResort = true;
                 }
