@@ -196,8 +196,8 @@ namespace Zalvimex.PNL_Alert_FREE
             }
             if (TimeInTradeContainer == null || reload)
             {
-                object settingValue2 = TradingPlatform.PresentationLayer.Plugins.Application.Instance.Settings.GetSettingValue(Resources.StringTable.쓢());
-                if (settingValue2 is TradingPlatform.BusinessLayer.Utils.TimeInTradeContainer timeInTradeContainer)
+                object timeInTradeSettingValue = TradingPlatform.PresentationLayer.Plugins.Application.Instance.Settings.GetSettingValue(Resources.StringTable.쓢());
+                if (timeInTradeSettingValue is TradingPlatform.BusinessLayer.Utils.TimeInTradeContainer timeInTradeContainer)
                 {
                     TimeInTradeContainer = timeInTradeContainer;
                 }
@@ -318,7 +318,7 @@ namespace Zalvimex.PNL_Alert_FREE
                     {
                         TriggeredAlertsCache.Add(item);
                         TradingPlatform.PresentationLayer.Plugins.Application.Instance.Settings.SetSettingValue(Resources.StringTable.쓢(), TimeInTradeContainer);
-                        AlertMessageItem messageItem2 = new AlertMessageItem
+                        AlertMessageItem timeInTradeMessageItem = new AlertMessageItem
                         {
                             Text = Resources.StringTable.쒇() + item.Symbol.Name + Resources.StringTable.쑻(),
                             OnCancelHandler = () =>
@@ -335,7 +335,7 @@ namespace Zalvimex.PNL_Alert_FREE
                             OnFlattenHandler = () => FlattenPosition(item, pnlItem.Position.Account),
                             CustomCancelButtonText = TradingPlatform.BusinessLayer.loc.key(Resources.StringTable.쒁())
                         };
-                        ShowMessages(new AlertMessageItem[1] { messageItem2 });
+                        ShowMessages(new AlertMessageItem[1] { timeInTradeMessageItem });
                     }
                 }
             }
