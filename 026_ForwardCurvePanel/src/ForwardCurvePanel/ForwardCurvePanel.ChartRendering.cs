@@ -149,8 +149,7 @@ namespace ForwardCurvePanel
                                     {
                                         if (spotHistory == null || spotHistory.Symbol != expDate.SpotSymbol)
                                         {
-                                            var s2 = expDate.SpotSymbol;
-                                            spotHistory = s2.GetHistory(new HistoryRequestParameters()
+                                            spotHistory = expDate.SpotSymbol.GetHistory(new HistoryRequestParameters()
                                             {
                                                 Symbol = expDate.SpotSymbol,
                                                 Aggregation = new HistoryAggregationTime(Period.DAY1, expDate.SpotSymbol.HistoryType),

@@ -351,7 +351,7 @@ namespace ForwardCurvePanel
 
                 // The y-axis precision is the largest tick precision among the expiries' current
                 // last prices, with a minimum of 1.
-                int q = 1;
+                int precision = 1;
 
                 foreach (var root in settings_roots.Roots)
                 {
@@ -362,7 +362,7 @@ namespace ForwardCurvePanel
                             var tick = expdate.Symbol.FindVariableTick(expdate.Symbol.Last);
                             if (tick != null)
                             {
-                                q = Math.Max(q, tick.Precision);
+                                precision = Math.Max(precision, tick.Precision);
                             }
                         }
                     }
@@ -375,7 +375,7 @@ namespace ForwardCurvePanel
                 }
                 else
                 {
-                    ChartRenderer.YCustomFormat = TradingPlatform.PresentationLayer.Renderers.Chart.FormatStringGenerator.GetFormatWithPrecision(q, "0.#");
+                    ChartRenderer.YCustomFormat = TradingPlatform.PresentationLayer.Renderers.Chart.FormatStringGenerator.GetFormatWithPrecision(precision, "0.#");
                 }
 
                 // Chart editing only makes sense on raw prices. In spread modes the plotted y is a
