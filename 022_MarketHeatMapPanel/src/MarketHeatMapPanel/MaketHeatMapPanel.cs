@@ -302,10 +302,10 @@ namespace MarketHeatMapPanel
 			{
 				// Copied to an array before removing, because RemoveSymbol changes the selection
 				// that is being iterated.
-				var cnts = cellStorage.SelectedItems.ToArray();
-				if (cnts.Length > 0)
+				var selectedItems = cellStorage.SelectedItems.ToArray();
+				if (selectedItems.Length > 0)
 				{
-					RemoveSymbol(cnts);
+					RemoveSymbol(selectedItems);
 
 					ev.Handled = true;
 					return;
@@ -692,8 +692,8 @@ namespace MarketHeatMapPanel
 			{
 				// Try to update symbol
 
-				var tmp = Core.Instance.GetSymbol(symbol.CreateInfo());
-				AddSymbol(tmp);
+				var updatedSymbol = Core.Instance.GetSymbol(symbol.CreateInfo());
+				AddSymbol(updatedSymbol);
 
 				cellStorage.Update();
 				UpdateTitle();
