@@ -132,9 +132,9 @@ public class AlertMonitorExpressionBuilder : ExpressionBuilder
         {
             settingItems.Add(new SettingItemIconedAction($"{title}{a.m.쓦()}", e =>
             {
-                IApplication pm = Application.Instance;
+                IApplication application = Application.Instance;
 
-                pm.SendCommand(new ApplicationCommandOpenPlugin()
+                application.SendCommand(new ApplicationCommandOpenPlugin()
                 {
                     Marker = $"{GetHashCode()}:{title}",
                     Name = a.m.쒩(),
