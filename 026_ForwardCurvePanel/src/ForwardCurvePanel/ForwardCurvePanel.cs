@@ -694,9 +694,9 @@ namespace ForwardCurvePanel
         /// <summary>
         /// Maps a known error key to a tab title string, and any other key to an empty string.
         /// </summary>
-        private string GetErrorText(string s)
+        private string GetErrorText(string errorKey)
         {
-            switch (s)
+            switch (errorKey)
             {
                 case PluginKeys.ErrorMixedPrimCurrency:
                     return stringGeneral;
