@@ -525,11 +525,11 @@ namespace ThemesManagerScreen
             /// Rejects any name already used by an available theme, compared with exact,
             /// case-sensitive string equality.
             /// </summary>
-            public bool IsNameAllowed(string s, ref string error)
+            public bool IsNameAllowed(string name, ref string error)
             {
-                if (Application.Instance.Themes.AvailableThemes.Any(theme => theme.Name == s))
+                if (Application.Instance.Themes.AvailableThemes.Any(theme => theme.Name == name))
                 {
-                    error = $"{loc._("Name", default, LocalizationGroup)} {s}{NameExistsSeparator}{loc._("It already exists in another theme.", default, LocalizationGroup)}";
+                    error = $"{loc._("Name", default, LocalizationGroup)} {name}{NameExistsSeparator}{loc._("It already exists in another theme.", default, LocalizationGroup)}";
                     return false;
                 }
 
