@@ -273,8 +273,8 @@ public class AccountsLookupPlugin : Plugin
                 }
                 UpdateAccountDetailsShowedStatus();
 
-                var b = Window.Bounds;
-                Window.Bounds = new Rectangle(b.X, b.Y, m_IsAccountDetailsVisible ? DefaultWidth : DefaultWidthWithoutAccountInformation, b.Height);
+                var bounds = Window.Bounds;
+                Window.Bounds = new Rectangle(bounds.X, bounds.Y, m_IsAccountDetailsVisible ? DefaultWidth : DefaultWidthWithoutAccountInformation, bounds.Height);
 
                 OnLayoutUpdated();
             });
