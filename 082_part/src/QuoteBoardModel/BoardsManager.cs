@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Linq;
 using TradingPlatform.BusinessLayer;
 
-namespace 쒤
+namespace QuoteBoardModel
 {
     internal sealed class 쒤쒛
     {

@@ -5,7 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using TradingPlatform.BusinessLayer;
 
-namespace 쀀쁀.Сащищенный
+namespace QuoteBoardPanel.Requests
 {
 	/// <summary>
 	/// Менеджер запросов.

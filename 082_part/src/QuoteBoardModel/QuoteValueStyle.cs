@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using TradingPlatform.BusinessLayer;
 
-namespace 쒤
+namespace QuoteBoardModel
 {
     internal class 쒤쓙 : 쒤쒾<쒤쒔>, IComparable
     {

@@ -1,6 +1,6 @@
 using System;
 
-namespace 쒤
+namespace QuoteBoardModel
 {
     internal sealed class 쒤쒕
     {

@@ -1,4 +1,4 @@
-namespace 쒤
+namespace QuoteBoardModel
 {
     using Strings = a.t;
 
