@@ -27,13 +27,13 @@ namespace ControlCenter
     private const string MidBlockId = "midBlock";
     private static IList<SettingItem> generalSettings;
     private IList<PluginIconSmallViewController> favoritePluginControllers;
-    private 쓖.TickerTapeController tickerTapeController;
-    private 쓖.SearchViewController searchController;
+    private Views.TickerTapeController tickerTapeController;
+    private Views.SearchViewController searchController;
     private ButtonViewController tradingStatusButton;
     private ButtonViewController auxiliaryButton;
     private ButtonViewController workspaceButton;
-    private 쓖.ConnectionsViewController connectionController;
-    private 쓖.NotificationCenterViewController infoController;
+    private Views.ConnectionsViewController connectionController;
+    private Views.NotificationCenterViewController infoController;
     private LicenceButtonController notificationController;
     private StatusBarController statusBarController;
     private TimeSyncWarningController panelController;
@@ -191,15 +191,15 @@ namespace ControlCenter
       this.Window.Browser.AddEventHandler(a.n.쓍(), a.n.쒟(), new JavaScriptHandler(this.OnGeneralSettingsClick), true, a.n.쒫());
       this.Window.Browser.AddEventHandler(a.n.쓐(), a.n.쒟(), new JavaScriptHandler(this.OnHelpCenterClick), true, a.n.쒫());
       this.Window.Browser.AddEventHandler(a.n.쓳(), a.n.쒑(), new JavaScriptHandler(this.OnContextMenuRequested), true, a.n.쒫());
-      this.connectionController = new 쓖.ConnectionsViewController(this.Window.Browser);
+      this.connectionController = new Views.ConnectionsViewController(this.Window.Browser);
       this.connectionController.Initialize();
       // The ticker tape must be created before the visibility items are registered. Its setter
       // uses tickerTapeController directly.
-      this.tickerTapeController = new 쓖.TickerTapeController(this.Window.Browser);
+      this.tickerTapeController = new Views.TickerTapeController(this.Window.Browser);
       this.tickerTapeController.Initialize();
       this.panelController = new TimeSyncWarningController(this.Window.Browser, a.n.쓌());
       this.panelController.Initialize();
-      this.infoController = new 쓖.NotificationCenterViewController(this.Window.Browser);
+      this.infoController = new Views.NotificationCenterViewController(this.Window.Browser);
       this.infoController.Initialize();
       Application.Instance.UpdatesManager.StateChanged += new Action(this.OnUpdatesStateChanged);
       this.CreateTradingStatusButton();
@@ -322,7 +322,7 @@ namespace ControlCenter
       this.Window.Browser.AddEventHandler(a.n.쒅(), a.n.쒟(), new JavaScriptHandler(this.OnCloseClick), true, a.n.쒫());
       this.Window.Browser.AddEventHandler(a.n.쓭(), a.n.쒟(), new JavaScriptHandler(this.OnMinimizeClick), true, a.n.쒫());
       this.Window.Browser.AddEventHandler(a.n.쒆(), a.n.쒟(), new JavaScriptHandler(this.OnMainMenuClick), true, a.n.쒫());
-      this.searchController = new 쓖.SearchViewController(this.Window.Browser, a.n.쒖(), new Action(this.RefreshFavoritePlugins));
+      this.searchController = new Views.SearchViewController(this.Window.Browser, a.n.쒖(), new Action(this.RefreshFavoritePlugins));
       this.searchController.Initialize();
       this.searchController.Populate();
       this.searchController.KeyPress += new JavaScriptHandler(this.OnSearchKeyEvent);

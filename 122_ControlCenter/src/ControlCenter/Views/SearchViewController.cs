@@ -10,7 +10,7 @@ using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 #pragma warning disable 1591
 
-namespace 쓖
+namespace ControlCenter.Views
 {
 	
 	/// <summary>

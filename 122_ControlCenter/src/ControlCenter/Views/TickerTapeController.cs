@@ -8,7 +8,7 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 
-namespace 쓖
+namespace ControlCenter.Views
 {
     internal class TickerTapeController : ViewController, ICustomizable
     {
@@ -22,15 +22,15 @@ namespace 쓖
         private const string TickersListId = "tickersList";
         private const string EmptyId = "empty";
         private const int UpdateIntervalMs = 500;
-        private ControlCenter.TickerValueType changeType;
+        private TickerValueType changeType;
         private bool isAnimated;
         private bool isEmpty;
-        private readonly List<ControlCenter.TickerItemController> tickerItems;
-        private readonly List<ControlCenter.TickerItemController> animatedTickerItems;
-        private readonly List<ControlCenter.SymbolDataProvider> symbolItems;
+        private readonly List<TickerItemController> tickerItems;
+        private readonly List<TickerItemController> animatedTickerItems;
+        private readonly List<SymbolDataProvider> symbolItems;
         private CancellationTokenSource updatesCancellation;
 
-        public ControlCenter.TickerValueType ChangeType
+        public TickerValueType ChangeType
         {
             get
             {
@@ -100,10 +100,10 @@ namespace 쓖
         public TickerTapeController(IHtmlBindable bindedObject)
             : base(bindedObject, a.n.쓢쓱())
         {
-            ChangeType = ControlCenter.TickerValueType.ChangePercentage;
-            tickerItems = new List<ControlCenter.TickerItemController>();
-            animatedTickerItems = new List<ControlCenter.TickerItemController>();
-            symbolItems = new List<ControlCenter.SymbolDataProvider>();
+            ChangeType = TickerValueType.ChangePercentage;
+            tickerItems = new List<TickerItemController>();
+            animatedTickerItems = new List<TickerItemController>();
+            symbolItems = new List<SymbolDataProvider>();
             updatesCancellation = new CancellationTokenSource();
         }
 
@@ -170,7 +170,7 @@ namespace 쓖
                 // AddSymbols use the saved mode.
                 if (value.GetItemByName(a.n.쓢쓣())?.Value is int savedChangeType)
                 {
-                    ChangeType = (ControlCenter.TickerValueType)savedChangeType;
+                    ChangeType = (TickerValueType)savedChangeType;
                 }
 
                 if (value.GetItemByName(a.n.쓢쓚())?.Value is IList<SettingItem> symbolSettings)
@@ -209,7 +209,7 @@ namespace 쓖
         {
             foreach (Symbol symbol in symbols)
             {
-                ControlCenter.SymbolDataProvider symbolItem = new ControlCenter.SymbolDataProvider(symbol);
+                SymbolDataProvider symbolItem = new SymbolDataProvider(symbol);
                 symbolItems.Add(symbolItem);
                 tickerItems.Add(CreateTickerItem(symbolItem, a.n.쓢쓟()));
 
@@ -246,14 +246,14 @@ namespace 쓖
             // items that are being torn down.
             StopUpdates();
 
-            foreach (ControlCenter.TickerItemController tickerItem in tickerItems)
+            foreach (TickerItemController tickerItem in tickerItems)
             {
                 DisposeTickerItem(tickerItem);
             }
 
             RemoveAnimatedItems();
 
-            foreach (ControlCenter.SymbolDataProvider symbolItem in symbolItems)
+            foreach (SymbolDataProvider symbolItem in symbolItems)
             {
                 ((IDisposable)symbolItem).Dispose();
             }
@@ -283,7 +283,7 @@ namespace 쓖
                             continue;
                         }
 
-                        foreach (ControlCenter.TickerItemController tickerItem in tickerItems)
+                        foreach (TickerItemController tickerItem in tickerItems)
                         {
                             tickerItem.UpdateData();
                         }
@@ -297,7 +297,7 @@ namespace 쓖
                                 break;
                             }
 
-                            foreach (ControlCenter.TickerItemController animatedItem in animatedTickerItems)
+                            foreach (TickerItemController animatedItem in animatedTickerItems)
                             {
                                 animatedItem.UpdateData();
                             }
@@ -375,7 +375,7 @@ namespace 쓖
 
         private void CreateAnimatedItems()
         {
-            foreach (ControlCenter.SymbolDataProvider symbolItem in symbolItems)
+            foreach (SymbolDataProvider symbolItem in symbolItems)
             {
                 animatedTickerItems.Add(CreateTickerItem(symbolItem, a.n.쓢쒨()));
             }
@@ -383,7 +383,7 @@ namespace 쓖
 
         private void RemoveAnimatedItems()
         {
-            foreach (ControlCenter.TickerItemController animatedItem in animatedTickerItems)
+            foreach (TickerItemController animatedItem in animatedTickerItems)
             {
                 DisposeTickerItem(animatedItem);
             }
@@ -391,15 +391,15 @@ namespace 쓖
             animatedTickerItems.Clear();
         }
 
-        private ControlCenter.TickerItemController CreateTickerItem(ControlCenter.SymbolDataProvider symbolItem, string containerId)
+        private TickerItemController CreateTickerItem(SymbolDataProvider symbolItem, string containerId)
         {
-            ControlCenter.TickerItemController tickerItem = new ControlCenter.TickerItemController(BindedObject, symbolItem, ChangeType, a.n.쓢쒔(), containerId);
+            TickerItemController tickerItem = new TickerItemController(BindedObject, symbolItem, ChangeType, a.n.쓢쒔(), containerId);
             tickerItem.Initialize();
             tickerItem.Populate();
             return tickerItem;
         }
 
-        private void DisposeTickerItem(ControlCenter.TickerItemController tickerItem)
+        private void DisposeTickerItem(TickerItemController tickerItem)
         {
             tickerItem.Dispose();
         }
@@ -408,14 +408,14 @@ namespace 쓖
         {
             // The enum member names sent to the picker must match what ParseChangeType compares
             // against.
-            return Enum.GetValues(typeof(ControlCenter.TickerValueType)).Cast<ControlCenter.TickerValueType>().Select(type => type.GetEnumMember()).ToArray();
+            return Enum.GetValues(typeof(TickerValueType)).Cast<TickerValueType>().Select(type => type.GetEnumMember()).ToArray();
         }
 
-        private ControlCenter.TickerValueType ParseChangeType(string name)
+        private TickerValueType ParseChangeType(string name)
         {
             try
             {
-                foreach (var item in Enum.GetValues(typeof(ControlCenter.TickerValueType)).Cast<ControlCenter.TickerValueType>().ToList())
+                foreach (var item in Enum.GetValues(typeof(TickerValueType)).Cast<TickerValueType>().ToList())
                 {
                     if (item.GetEnumMember().Equals(name))
                     {
@@ -430,7 +430,7 @@ namespace 쓖
 
             // Unknown names, and names that raise an error during lookup, fall back to this
             // default.
-            return ControlCenter.TickerValueType.ChangePercentage;
+            return TickerValueType.ChangePercentage;
         }
 
         private void ApplySymbols(IEnumerable<Symbol> symbols, string changeTypeName)

@@ -10,7 +10,7 @@ using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 #pragma warning disable 1591
 
-namespace 쓖
+namespace ControlCenter.Views
 {
 	
 	/// <summary>
@@ -60,7 +60,7 @@ namespace 쓖
 			FavoriteConnectionControllers = new List<FavoriteConnectionViewController>();
 			// RefreshView is handed to the manager so that changes made there rebuild this whole
 			// view.
-			connectionManager = new ControlCenter.Views.ConnectionStatusButtonViewController(base.BindedObject, n.쓢쒲(), new Action(RefreshView));
+			connectionManager = new ConnectionStatusButtonViewController(base.BindedObject, n.쓢쒲(), new Action(RefreshView));
 			connectionManager.Initialize();
 			Core.Instance.Connections.ConnectionAdded += new Action<Connection>(OnConnectionAdded);
 			Core.Instance.Connections.ConnectionRemoved += new Action<Connection>(OnConnectionRemoved);
@@ -247,6 +247,6 @@ namespace 쓖
 		}
 
 		
-		private ControlCenter.Views.ConnectionStatusButtonViewController connectionManager;
+		private ConnectionStatusButtonViewController connectionManager;
 	}
 }

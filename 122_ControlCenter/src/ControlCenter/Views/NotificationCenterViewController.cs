@@ -6,7 +6,7 @@ using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 #pragma warning disable 1591
 
-namespace 쓖
+namespace ControlCenter.Views
 {
 	/// <summary>
 	/// Top-bar badge showing the notification count and opening the notification centre on click.
