@@ -1,7 +1,7 @@
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Native;
 using TradingPlatform.PresentationLayer.Plugins.Hotkeys;
-using 쓠;
+using LadderViewPanelPlugins;
 
 namespace LadderViewPanel;
 /// <summary>
@@ -47,12 +47,12 @@ internal class ScalperHotkey : Hotkey
     }
 
     /// <summary>
-    /// The sender must be a 쓠쒏 panel. For any other sender, or for null, nothing is logged and
+    /// The sender must be a IScalperTradingCommands panel. For any other sender, or for null, nothing is logged and
     /// nothing runs.
     /// </summary>
     public override void Action(object sender)
     {
-        쓠쒏? panel = sender as 쓠쒏;
+        IScalperTradingCommands? panel = sender as IScalperTradingCommands;
         if (panel == null)
         {
             return;
@@ -73,87 +73,87 @@ internal class ScalperHotkey : Hotkey
         // Otherwise the shortcut does nothing when pressed.
         if (id == a.k.쓀())
         {
-            panel.쓢();
+            panel.SellAtBid();
         }
         else if (id == a.k.쓴())
         {
-            panel.쓀();
+            panel.SellAtAsk();
         }
         else if (id == a.k.쑻())
         {
-            panel.쒇();
+            panel.BuyAtBid();
         }
         else if (id == a.k.쒁())
         {
-            panel.쑻();
+            panel.BuyAtAsk();
         }
         else if (id == a.k.쓺())
         {
-            panel.쓠();
+            panel.Flatten();
         }
         else if (id == a.k.쓠())
         {
-            panel.쒁();
+            panel.CancelAllOrders();
         }
         else if (id == a.k.쒤())
         {
-            panel.쓏();
+            panel.CancelBuyOrders();
         }
         else if (id == a.k.쓯())
         {
-            panel.쒜();
+            panel.CancelFurthestBuyOrder();
         }
         else if (id == a.k.쒉())
         {
-            panel.쒿();
+            panel.CancelClosestSellOrder();
         }
         else if (id == a.k.쒊())
         {
-            panel.쒌();
+            panel.CancelSellOrders();
         }
         else if (id == a.k.쓏())
         {
-            panel.쑾();
+            panel.ReverseAndCancelOrders();
         }
         else if (id == a.k.쒹())
         {
-            panel.쒊();
+            panel.CancelStopOrders();
         }
         else if (id == a.k.쒌())
         {
-            panel.쓺();
+            panel.CloseAllPositions();
         }
         else if (id == a.k.쒿())
         {
-            panel.쒉();
+            panel.CancelLimitOrders();
         }
         else if (id == a.k.쓢())
         {
-            panel.쒵();
+            panel.SellMarket();
         }
         else if (id == a.k.쒇())
         {
-            panel.쓴();
+            panel.BuyMarket();
         }
         else if (id == a.k.쓖())
         {
-            panel.쒹();
+            panel.CancelClosestBuyOrder();
         }
         else if (id == a.k.쒜())
         {
-            panel.쓮();
+            panel.CancelFurthestSellOrder();
         }
         else if (id == a.k.쓮())
         {
-            panel.쒤();
+            panel.ReversePosition();
         }
         else if (id == a.k.쑾())
         {
-            panel.쓖();
+            panel.Breakeven();
         }
         else if (id == a.k.쓎())
         {
-            panel.쓯();
+            panel.AdjustSlTp();
         }
         else if (id == a.k.쓤())
         {
@@ -167,7 +167,7 @@ internal class ScalperHotkey : Hotkey
         }
         else if (id == a.k.쒏())
         {
-            panel.쓎();
+            panel.MatchOrderSizeToPosition();
         }
     }
 

@@ -1,4 +1,4 @@
-// The ladder's trading commands that its trading hotkeys (ScalperHotkey through 쓠쒏) call, each on the ladder's
+// The ladder's trading commands that its trading hotkeys (ScalperHotkey through IScalperTradingCommands) call, each on the ladder's
 // symbol and account: orders go through the order entry's parameters as the ladder's clicks do.
 using TradingPlatform.BusinessLayer;
 using k = a.k;
@@ -7,44 +7,44 @@ namespace LadderViewPanelPlugins
 {
     public sealed partial class LadderViewPanel
     {
-        void 쓠.쓠쒏.쒵() => domControl.PlaceOrder(Side.Sell, OrderTypeBehavior.Market);
-        void 쓠.쓠쒏.쓢() => domControl.PlaceOrder(Side.Sell, OrderTypeBehavior.Limit, CurrentSymbol?.Bid ?? double.NaN);
-        void 쓠.쓠쒏.쓀() => domControl.PlaceOrder(Side.Sell, OrderTypeBehavior.Limit, CurrentSymbol?.Ask ?? double.NaN);
-        void 쓠.쓠쒏.쓴() => domControl.PlaceOrder(Side.Buy, OrderTypeBehavior.Market);
-        void 쓠.쓠쒏.쒇() => domControl.PlaceOrder(Side.Buy, OrderTypeBehavior.Limit, CurrentSymbol?.Bid ?? double.NaN);
-        void 쓠.쓠쒏.쑻() => domControl.PlaceOrder(Side.Buy, OrderTypeBehavior.Limit, CurrentSymbol?.Ask ?? double.NaN);
-        void 쓠.쓠쒏.쒁() => domControl.CancelOrders(o => true);
-        void 쓠.쓠쒏.쓏() => domControl.CancelOrders(o => o.Side == Side.Buy);
-        void 쓠.쓠쒏.쒹() => domControl.CancelOrder(Side.Buy, true);
-        void 쓠.쓠쒏.쒜() => domControl.CancelOrder(Side.Buy, false);
-        void 쓠.쓠쒏.쒌() => domControl.CancelOrders(o => o.Side == Side.Sell);
-        void 쓠.쓠쒏.쒿() => domControl.CancelOrder(Side.Sell, true);
-        void 쓠.쓠쒏.쓮() => domControl.CancelOrder(Side.Sell, false);
-        void 쓠.쓠쒏.쓺() => domControl.ClosePositions();
+        void IScalperTradingCommands.SellMarket() => domControl.PlaceOrder(Side.Sell, OrderTypeBehavior.Market);
+        void IScalperTradingCommands.SellAtBid() => domControl.PlaceOrder(Side.Sell, OrderTypeBehavior.Limit, CurrentSymbol?.Bid ?? double.NaN);
+        void IScalperTradingCommands.SellAtAsk() => domControl.PlaceOrder(Side.Sell, OrderTypeBehavior.Limit, CurrentSymbol?.Ask ?? double.NaN);
+        void IScalperTradingCommands.BuyMarket() => domControl.PlaceOrder(Side.Buy, OrderTypeBehavior.Market);
+        void IScalperTradingCommands.BuyAtBid() => domControl.PlaceOrder(Side.Buy, OrderTypeBehavior.Limit, CurrentSymbol?.Bid ?? double.NaN);
+        void IScalperTradingCommands.BuyAtAsk() => domControl.PlaceOrder(Side.Buy, OrderTypeBehavior.Limit, CurrentSymbol?.Ask ?? double.NaN);
+        void IScalperTradingCommands.CancelAllOrders() => domControl.CancelOrders(o => true);
+        void IScalperTradingCommands.CancelBuyOrders() => domControl.CancelOrders(o => o.Side == Side.Buy);
+        void IScalperTradingCommands.CancelClosestBuyOrder() => domControl.CancelOrder(Side.Buy, true);
+        void IScalperTradingCommands.CancelFurthestBuyOrder() => domControl.CancelOrder(Side.Buy, false);
+        void IScalperTradingCommands.CancelSellOrders() => domControl.CancelOrders(o => o.Side == Side.Sell);
+        void IScalperTradingCommands.CancelClosestSellOrder() => domControl.CancelOrder(Side.Sell, true);
+        void IScalperTradingCommands.CancelFurthestSellOrder() => domControl.CancelOrder(Side.Sell, false);
+        void IScalperTradingCommands.CloseAllPositions() => domControl.ClosePositions();
 
-        void 쓠.쓠쒏.쓠()
+        void IScalperTradingCommands.Flatten()
         {
             domControl.CancelOrders(o => true);
             domControl.ClosePositions();
         }
 
-        void 쓠.쓠쒏.쒤() => domControl.ReversePositions();
-        void 쓠.쓠쒏.쓖() => domControl.PlaceBreakevenStops();
+        void IScalperTradingCommands.ReversePosition() => domControl.ReversePositions();
+        void IScalperTradingCommands.Breakeven() => domControl.PlaceBreakevenStops();
 
         /// <summary>The order entry adjusts the SL/TP of the position: the command goes to it under the hotkey's id.</summary>
-        void 쓠.쓠쒏.쓯() => InvokeOeTradingOperation(k.쓎());
+        void IScalperTradingCommands.AdjustSlTp() => InvokeOeTradingOperation(k.쓎());
 
-        void 쓠.쓠쒏.쑾()
+        void IScalperTradingCommands.ReverseAndCancelOrders()
         {
             domControl.CancelOrders(o => true);
             domControl.ReversePositions();
         }
 
-        void 쓠.쓠쒏.쒉() => domControl.CancelOrders(o => o.OrderType?.Behavior == OrderTypeBehavior.Limit);
-        void 쓠.쓠쒏.쒊() => domControl.CancelOrders(o => o.OrderType?.Behavior == OrderTypeBehavior.Stop);
+        void IScalperTradingCommands.CancelLimitOrders() => domControl.CancelOrders(o => o.OrderType?.Behavior == OrderTypeBehavior.Limit);
+        void IScalperTradingCommands.CancelStopOrders() => domControl.CancelOrders(o => o.OrderType?.Behavior == OrderTypeBehavior.Stop);
 
         /// <summary>The order entry's quantity becomes the position's.</summary>
-        void 쓠.쓠쒏.쓎()
+        void IScalperTradingCommands.MatchOrderSizeToPosition()
         {
             var positions = domControl.OpenPositions;
             if (positions.Length > 0)

@@ -21,8 +21,8 @@ namespace LadderViewPanelPlugins
 
     public sealed partial class LadderViewPanel : ScalperLikePanelBase,
         ISupportAutocentering,
-        쓠.쓠쒍,
-        쓠.쓠쒏,
+        ILadderViewHotkeyCommands,
+        IScalperTradingCommands,
         ISupportDomReset,
         ISupportGlobalRefreshAndReloadHistory
     {
@@ -1532,17 +1532,17 @@ namespace LadderViewPanelPlugins
 
         #region hotkey actions
 
-        void 쓠.쓠쒍.쒵() => domControl?.ResetScale();
+        void ILadderViewHotkeyCommands.CenterDom() => domControl?.ResetScale();
 
-        void 쓠.쓠쒍.쓢() => Window?.Invoke(ConfigureMultiLevelPanel);
+        void ILadderViewHotkeyCommands.OpenQuantityEditor() => Window?.Invoke(ConfigureMultiLevelPanel);
 
-        void 쓠.쓠쒍.쒵(int q)
+        void ILadderViewHotkeyCommands.PressOrderEntryQuantityButton(int index)
         {
             try
             {
                 // Exceptions from predefined-quantity buttons are logged rather than rethrown, so
                 // a failing hotkey does not propagate out of the hotkey dispatch.
-                this.InvokePredefinedQtyButton(q);
+                this.InvokePredefinedQtyButton(index);
             }
             catch (Exception ex)
             {
@@ -1565,21 +1565,21 @@ namespace LadderViewPanelPlugins
             domControl?.ResetLiquidityNumberOfChanges(ScalperLiquidityChangesDataType.BidAsk);
         }
 
-        void 쓠.쓠쒍.쓀() => ShowOe = !ShowOe;
+        void ILadderViewHotkeyCommands.ToggleOrderEntry() => ShowOe = !ShowOe;
 
-        void 쓠.쓠쒍.쒵(TradingPlatform.PresentationLayer.Plugins.Hotkeys.HotkeyInformation q)
+        void ILadderViewHotkeyCommands.ToggleReduceOnly(TradingPlatform.PresentationLayer.Plugins.Hotkeys.HotkeyInformation hotkey)
         {
             // The hotkey is remembered so that OnKeyUp can detect the release of its key or
             // modifiers. Each press flips the mode, so a second press turns it off even before the
             // key is released.
-            activeReduceOnlyHotkey = q;
+            activeReduceOnlyHotkey = hotkey;
             domControl.ReduceOnlyMode = !domControl.ReduceOnlyMode;
         }
 
-        void 쓠.쓠쒍.쓴()
+        void ILadderViewHotkeyCommands.ToggleTableOnlyView()
         {
             // This handler toggles between two states. When a saved state exists, each element
-            // whose saved flag is true is shown again and the cache is then cleared through 쒇.
+            // whose saved flag is true is shown again and the cache is then cleared through Reset.
             // Otherwise the current flags are stored and every element is hidden.
             if (stateCache.HasSavedState)
             {
@@ -1639,12 +1639,12 @@ namespace LadderViewPanelPlugins
             }
         }
 
-        void 쓠.쓠쒍.쒇()
+        void ILadderViewHotkeyCommands.ResetVolumeAnalysis()
         {
             domControl.ResetVolumeAnalysis();
         }
 
-        void 쓠.쓠쒍.쑻()
+        void ILadderViewHotkeyCommands.RestoreVolumeAnalysis()
         {
             domControl.RestoreVolumeAnalysis();
         }

@@ -44,7 +44,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin
         {
             // Any sender that is not a LadderViewPanel is ignored without error, so a hotkey fired
             // elsewhere does nothing.
-            var panel = sender as 쓠.쓠쒍;
+            var panel = sender as LadderViewPanelPlugins.ILadderViewHotkeyCommands;
             if (panel == null)
             {
                 return;
@@ -55,11 +55,11 @@ namespace TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin
             var id = base.Information.Id;
             if (id == LadderViewStrings.CenterDomHotkeyId())
             {
-                panel.쒵();
+                panel.CenterDom();
             }
             else if (id == LadderViewStrings.AlternateActionHotkeyId())
             {
-                panel.쓢();
+                panel.OpenQuantityEditor();
             }
             else if (id == LadderViewStrings.ExtraCommandHotkeyId())
             {
@@ -71,7 +71,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin
             }
             else if (id == LadderViewStrings.OrderEntryShowHideHotkeyId())
             {
-                panel.쓀();
+                panel.ToggleOrderEntry();
             }
             else if (id == LadderViewStrings.ToggleReduceOnlyHotkeyId())
             {
@@ -79,7 +79,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin
                 // toggle, so reduce-only switches leave a trace.
                 Core.Instance.Loggers.Log(panel.PluginShortName + LadderViewStrings.LogSeparator() + base.Information.Id, (LoggingLevel)1, null);
                 // Unlike the other actions, this passes the hotkey information to the panel.
-                panel.쒵(base.Information);
+                panel.ToggleReduceOnly(base.Information);
             }
             else if (id == LadderViewStrings.FitAllColumnsWidthHotkeyId())
             {
@@ -87,15 +87,15 @@ namespace TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin
             }
             else if (id == LadderViewStrings.ToggleTableOnlyViewHotkeyId())
             {
-                panel.쓴();
+                panel.ToggleTableOnlyView();
             }
             else if (id == LadderViewStrings.ResetVolumeAnalysisHotkeyId())
             {
-                panel.쒇();
+                panel.ResetVolumeAnalysis();
             }
             else if (id == LadderViewStrings.RestoreVolumeAnalysisHotkeyId())
             {
-                panel.쑻();
+                panel.RestoreVolumeAnalysis();
             }
             else if (id == LadderViewStrings.ResetLiquidityChangesHotkeyId())
             {
@@ -112,7 +112,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.LadderViewPlugin
                 // setting Tag does nothing.
                 if (tagValue is System.Int32 index)
                 {
-                    panel.쒵(index);
+                    panel.PressOrderEntryQuantityButton(index);
                 }
             }
         }

@@ -2,35 +2,35 @@
 // LadderViewPanel implements, with the readable members that it implements by name.
 using TradingPlatform.PresentationLayer.Plugins.Hotkeys;
 
-namespace 쓠
+namespace LadderViewPanelPlugins
 {
-    internal interface 쓠쒍
+    internal interface ILadderViewHotkeyCommands
     {
         string PluginShortName { get; }
 
         /// <summary>Centres the ladder.</summary>
-        void 쒵();
+        void CenterDom();
 
         /// <summary>Opens the quantity editor over the ladder.</summary>
-        void 쓢();
+        void OpenQuantityEditor();
 
         /// <summary>Presses the order entry's quantity button of that index.</summary>
-        void 쒵(int q);
+        void PressOrderEntryQuantityButton(int index);
 
         /// <summary>Shows or hides the order entry.</summary>
-        void 쓀();
+        void ToggleOrderEntry();
 
         /// <summary>Turns reduce-only on or off while the hotkey is held.</summary>
-        void 쒵(HotkeyInformation q);
+        void ToggleReduceOnly(HotkeyInformation hotkey);
 
         /// <summary>Hides every bar but the ladder, or shows again what was shown.</summary>
-        void 쓴();
+        void ToggleTableOnlyView();
 
         /// <summary>Resets the volume analysis.</summary>
-        void 쒇();
+        void ResetVolumeAnalysis();
 
         /// <summary>Restores the volume analysis.</summary>
-        void 쑻();
+        void RestoreVolumeAnalysis();
 
         void Autocenter();
 

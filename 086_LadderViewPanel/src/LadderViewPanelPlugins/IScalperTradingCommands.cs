@@ -1,9 +1,9 @@
 // The panel commands that the ladder's trading hotkeys (ScalperHotkey) call: the obfuscated interface that
 // LadderViewPanel implements (its trading commands in LadderViewPanel.Trading.cs), with the readable members that the
 // panel implements by name.
-namespace 쓠
+namespace LadderViewPanelPlugins
 {
-    internal interface 쓠쒏
+    internal interface IScalperTradingCommands
     {
         string PluginShortName { get; }
 
@@ -12,48 +12,48 @@ namespace 쓠
         void ToggleTradingToolbar();
 
         /// <summary>Sell market.</summary>
-        void 쒵();
+        void SellMarket();
         /// <summary>Sell at the bid.</summary>
-        void 쓢();
+        void SellAtBid();
         /// <summary>Sell at the ask.</summary>
-        void 쓀();
+        void SellAtAsk();
         /// <summary>Buy market.</summary>
-        void 쓴();
+        void BuyMarket();
         /// <summary>Buy at the bid.</summary>
-        void 쒇();
+        void BuyAtBid();
         /// <summary>Buy at the ask.</summary>
-        void 쑻();
+        void BuyAtAsk();
         /// <summary>Cancel all orders.</summary>
-        void 쒁();
+        void CancelAllOrders();
         /// <summary>Cancel the buy orders.</summary>
-        void 쓏();
+        void CancelBuyOrders();
         /// <summary>Cancel the closest buy order.</summary>
-        void 쒹();
+        void CancelClosestBuyOrder();
         /// <summary>Cancel the furthest buy order.</summary>
-        void 쒜();
+        void CancelFurthestBuyOrder();
         /// <summary>Cancel the sell orders.</summary>
-        void 쒌();
+        void CancelSellOrders();
         /// <summary>Cancel the closest sell order.</summary>
-        void 쒿();
+        void CancelClosestSellOrder();
         /// <summary>Cancel the furthest sell order.</summary>
-        void 쓮();
+        void CancelFurthestSellOrder();
         /// <summary>Close all positions.</summary>
-        void 쓺();
+        void CloseAllPositions();
         /// <summary>Flatten: cancel the orders and close the positions.</summary>
-        void 쓠();
+        void Flatten();
         /// <summary>Reverse the position.</summary>
-        void 쒤();
+        void ReversePosition();
         /// <summary>Break-even.</summary>
-        void 쓖();
+        void Breakeven();
         /// <summary>Adjust SL/TP.</summary>
-        void 쓯();
+        void AdjustSlTp();
         /// <summary>Reverse the position and cancel the orders.</summary>
-        void 쑾();
+        void ReverseAndCancelOrders();
         /// <summary>Cancel the limit orders.</summary>
-        void 쒉();
+        void CancelLimitOrders();
         /// <summary>Cancel the stop orders.</summary>
-        void 쒊();
+        void CancelStopOrders();
         /// <summary>Order size to match the position size.</summary>
-        void 쓎();
+        void MatchOrderSizeToPosition();
     }
 }
