@@ -82,7 +82,7 @@ namespace PositionOperations
                   ClosePositionRequestParameters requestParameters = new ClosePositionRequestParameters();
                   requestParameters.Position = position;
                   requestParameters.CloseQuantity = position.Quantity;
-                  ((RequestParameters)requestParameters).SendingSource = al.쓧();
+                  requestParameters.SendingSource = al.쓧();
                   core.ClosePosition(requestParameters);
               }));
            }));
@@ -124,7 +124,7 @@ namespace PositionOperations
                Core core = Core.Instance;
                CancelOrderRequestParameters requestParameters = new CancelOrderRequestParameters();
                requestParameters.Order = (IOrder)position.StopLoss;
-               ((RequestParameters)requestParameters).SendingSource = al.쓧();
+               requestParameters.SendingSource = al.쓧();
                return core.CancelOrder(requestParameters);
            }));
         }
@@ -141,7 +141,7 @@ namespace PositionOperations
                Core core = Core.Instance;
                CancelOrderRequestParameters requestParameters = new CancelOrderRequestParameters();
                requestParameters.Order = (IOrder)position.TakeProfit;
-               ((RequestParameters)requestParameters).SendingSource = al.쓧();
+               requestParameters.SendingSource = al.쓧();
                return core.CancelOrder(requestParameters);
            }));
         }
@@ -246,7 +246,7 @@ namespace PositionOperations
                     {
                         Order = (IOrder)order
                     };
-                    ((RequestParameters)requestParameters).SendingSource = al.쓧();
+                    requestParameters.SendingSource = al.쓧();
                     core.CancelOrder(requestParameters);
                 }
                 else
@@ -256,8 +256,8 @@ namespace PositionOperations
                     ModifyOrderRequestParameters requestParameters = new ModifyOrderRequestParameters((IOrder)order);
                     if (tpsl.IsTrailing)
                     {
-                        ((OrderRequestParameters)requestParameters).OrderTypeId = al.쓗();
-                        ((OrderRequestParameters)requestParameters).TrailOffset = tpsl.Price;
+                        requestParameters.OrderTypeId = al.쓗();
+                        requestParameters.TrailOffset = tpsl.Price;
                     }
                     else
                     {
@@ -268,15 +268,15 @@ namespace PositionOperations
                         double price = tpsl.PriceMeasurement == PriceMeasurement.Absolute ? tpsl.Price : symbol.CalculatePrice(position.CurrentPrice, tpsl.Price * (tpsl.Type == CloseOrderType.CloseOwnOrder ? side == Side.Buy ? -1.0 : 1.0 : side == Side.Buy ? 1.0 : -1.0));
                         if (tpsl.Type == CloseOrderType.CloseOnCounterorder)
                         {
-                            ((OrderRequestParameters)requestParameters).OrderTypeId = Core.Instance.Connections[order.ConnectionId]?.BusinessObjects?.OrderTypes?.FirstOrDefault<OrderType>((Func<OrderType, bool>)(_ => _.Behavior == OrderTypeBehavior.Immediate))?.Id;
-                            ((OrderRequestParameters)requestParameters).Price = price;
+                            requestParameters.OrderTypeId = Core.Instance.Connections[order.ConnectionId]?.BusinessObjects?.OrderTypes?.FirstOrDefault<OrderType>((Func<OrderType, bool>)(_ => _.Behavior == OrderTypeBehavior.Immediate))?.Id;
+                            requestParameters.Price = price;
                         }
                         else
                         {
-                            ((OrderRequestParameters)requestParameters).OrderTypeId = Core.Instance.Connections[order.ConnectionId]?.BusinessObjects?.OrderTypes?.FirstOrDefault<OrderType>((Func<OrderType, bool>)(_ => _.Behavior == OrderTypeBehavior.StopLimitOrStopMarket))?.Id;
-                            ((OrderRequestParameters)requestParameters).TriggerPrice = price;
+                            requestParameters.OrderTypeId = Core.Instance.Connections[order.ConnectionId]?.BusinessObjects?.OrderTypes?.FirstOrDefault<OrderType>((Func<OrderType, bool>)(_ => _.Behavior == OrderTypeBehavior.StopLimitOrStopMarket))?.Id;
+                            requestParameters.TriggerPrice = price;
                         }
-                        ((RequestParameters)requestParameters).SendingSource = al.쓧();
+                        requestParameters.SendingSource = al.쓧();
                     }
                     Core.Instance.ModifyOrder(requestParameters);
                 }
@@ -285,14 +285,14 @@ namespace PositionOperations
             {
                 if (tpsl == null)
                     return;
-                double num = tpsl.Price;
+                double price = tpsl.Price;
                 // Same sign rule as the modify path, so a new order and a modified one land on the
                 // same side of the market for the same settings.
                 if (tpsl.PriceMeasurement == PriceMeasurement.Offset)
-                    num = symbol.CalculatePrice(position.CurrentPrice, tpsl.Price * (tpsl.Type == CloseOrderType.CloseOwnOrder ? side == Side.Buy ? -1.0 : 1.0 : side == Side.Buy ? 1.0 : -1.0));
+                    price = symbol.CalculatePrice(position.CurrentPrice, tpsl.Price * (tpsl.Type == CloseOrderType.CloseOwnOrder ? side == Side.Buy ? -1.0 : 1.0 : side == Side.Buy ? 1.0 : -1.0));
                 // Own-order closes become a stop or trailing stop, while counter-orders become an
                 // immediate (limit) order; the holder price is sent as trail offset, and the value
-                // in num as trigger price or price to match.
+                // computed here as trigger price or price to match.
                 OrderTypeBehavior behavior = tpsl.Type == CloseOrderType.CloseOwnOrder ? (tpsl.IsTrailing ? OrderTypeBehavior.TrailingStop : OrderTypeBehavior.StopLimitOrStopMarket) : OrderTypeBehavior.Immediate;
                 OrderType[] orderTypes = Core.Instance.Connections[position.ConnectionId]?.BusinessObjects?.OrderTypes;
                 // Only order types whose usage has bit 2 set qualify; if the connection or a match
@@ -312,11 +312,11 @@ namespace PositionOperations
                     SendingSource = al.쓧()
                 };
                 if (behavior == OrderTypeBehavior.TrailingStop)
-                    ((OrderRequestParameters)requestParameters).TrailOffset = tpsl.Price;
+                    requestParameters.TrailOffset = tpsl.Price;
                 else if (behavior == OrderTypeBehavior.StopLimitOrStopMarket)
-                    ((OrderRequestParameters)requestParameters).TriggerPrice = num;
+                    requestParameters.TriggerPrice = price;
                 else
-                    ((OrderRequestParameters)requestParameters).Price = num;
+                    requestParameters.Price = price;
                 Core.Instance.PlaceOrder(requestParameters);
             }
         }

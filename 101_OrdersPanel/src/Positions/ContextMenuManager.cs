@@ -385,11 +385,11 @@ public class ContextMenuManager : IContextMenuManager
     /// menu item's Tag carries the new level; any other tag exits quietly. Exceptions are logged
     /// instead of thrown, since they would otherwise escape a menu callback.
     /// </summary>
-    private void modifySlTp_OnAction(NativeMenuItem a)
+    private void modifySlTp_OnAction(NativeMenuItem item)
     {
         try
         {
-            if (!(a?.Tag is SlTpHolder slTpHolder))
+            if (!(item?.Tag is SlTpHolder slTpHolder))
             {
                 return;
             }
@@ -460,26 +460,25 @@ public class ContextMenuManager : IContextMenuManager
     /// Builds a confirmation for removing both the stop-loss and the take-profit of the first
     /// selected position.
     /// </summary>
-    private void removeSlTp_OnAction(NativeMenuItem a)
+    private void removeSlTp_OnAction(NativeMenuItem item)
     {
         Position position = _posTable.GetSelectedPositions().First();
-        string text;
+        string takeProfitText;
         if (position.TakeProfit != null)
         {
-            text = $"{OrdersPanelStrings.FOR_TP}{position.TakeProfit.Price}";
+            takeProfitText = $"{OrdersPanelStrings.FOR_TP}{position.TakeProfit.Price}";
         }
         else
         {
-            text = OrdersPanelStrings.NO_TP;
+            takeProfitText = OrdersPanelStrings.NO_TP;
         }
-        string text2 = text;
-        string text3 = OrdersPanelStrings.FOR_SL;
+        string stopLossText = OrdersPanelStrings.FOR_SL;
         // Reads position.StopLoss without a null check, so this throws when the position has only
         // a take-profit; the menu builder is what decides when this item is offered.
         OrderType orderType = Core.Instance.GetOrderType(position.StopLoss.OrderTypeId, position.ConnectionId);
         if (orderType != null && orderType.Behavior == OrderTypeBehavior.TrailingStop)
         {
-            text3 = OrdersPanelStrings.FOR_TRS;
+            stopLossText = OrdersPanelStrings.FOR_TRS;
         }
         MessageBoxCallback callback = delegate(MessageBoxResult result)
         {
@@ -489,14 +488,14 @@ public class ContextMenuManager : IContextMenuManager
             }
         };
         INotificator notifications = Application.Instance.Notifications;
-        notifications.ShowConfirmation($"{OrdersPanelStrings.POSITION_NUMBER}{position.Id}{OrdersPanelStrings.REMOVE}{text3}{text2}{OrdersPanelStrings.QUESTION_SUFFIX}", callback, OrdersPanelStrings.ORDER_POSITION_MODIFICATION);
+        notifications.ShowConfirmation($"{OrdersPanelStrings.POSITION_NUMBER}{position.Id}{OrdersPanelStrings.REMOVE}{stopLossText}{takeProfitText}{OrdersPanelStrings.QUESTION_SUFFIX}", callback, OrdersPanelStrings.ORDER_POSITION_MODIFICATION);
     }
 
     /// <summary>
     /// Removes only the stop-loss. With no stop-loss set, the text stays empty and the message
     /// carries just the position number and suffix.
     /// </summary>
-    private void removeStopLoss_OnAction(NativeMenuItem a)
+    private void removeStopLoss_OnAction(NativeMenuItem item)
     {
         Position position = _posTable.GetSelectedPositions().First();
         string text = string.Empty;
@@ -615,37 +614,37 @@ public class ContextMenuManager : IContextMenuManager
         }
     }
 
-    private void closeBySelected_OnAction(NativeMenuItem a)
+    private void closeBySelected_OnAction(NativeMenuItem item)
     {
         CloseByOrderType(NativeClosePartiallyOrder, 0);
     }
 
-    private void closeBySameInstrument_OnAction(NativeMenuItem a)
+    private void closeBySameInstrument_OnAction(NativeMenuItem item)
     {
         CloseByOrderType(NativeClosePartiallyOrder, 1);
     }
 
-    private void closeByLong_OnAction(NativeMenuItem a)
+    private void closeByLong_OnAction(NativeMenuItem item)
     {
         CloseByOrderType(NativeClosePartiallyOrder, 2);
     }
 
-    private void closeByShort_OnAction(NativeMenuItem a)
+    private void closeByShort_OnAction(NativeMenuItem item)
     {
         CloseByOrderType(NativeClosePartiallyOrder, 3);
     }
 
-    private void closeByBroker_OnAction(NativeMenuItem a)
+    private void closeByBroker_OnAction(NativeMenuItem item)
     {
         CloseByOrderType(NativeClosePartiallyOrder, 4);
     }
 
-    private void closeByAccount_OnAction(NativeMenuItem a)
+    private void closeByAccount_OnAction(NativeMenuItem item)
     {
         CloseByOrderType(NativeClosePartiallyOrder, 5);
     }
 
-    private void closeByPrompt_OnAction(NativeMenuItem a)
+    private void closeByPrompt_OnAction(NativeMenuItem item)
     {
         // Prompt reuses type 0 with the multiple flag set, the same code as the Selected entry.
         CloseByOrderType(NativeClosePartiallyOrder, 0, multiple: true);

@@ -97,31 +97,31 @@ class SpecialOrderTableItem : OrdersPanel.Orders.OrderTableItem
             case 28:
                 // When the item is missing, or there is no AdditionalInfo, the cell shows value 0
                 // and text "0" instead of being left blank.
-                if (order.AdditionalInfo != null && order.AdditionalInfo.TryGetItem(ProductCode, out var itemKey28))
-                    formatted = (value = itemKey28.Value) + string.Empty;
+                if (order.AdditionalInfo != null && order.AdditionalInfo.TryGetItem(ProductCode, out var productCodeItem))
+                    formatted = (value = productCodeItem.Value) + string.Empty;
                 else
                     formatted = (value = 0) + string.Empty;
                 break;
 
             case 29:
-                if (order.AdditionalInfo != null && order.AdditionalInfo.TryGetItem(DisclosedQty, out var itemKey29))
+                if (order.AdditionalInfo != null && order.AdditionalInfo.TryGetItem(DisclosedQty, out var disclosedQtyItem))
                 {
                     // A direct cast, so the item value must be a boxed double; any other type
                     // throws here.
-                    var q = (double) itemKey29.Value;
-                    value = q;
+                    var quantity = (double) disclosedQtyItem.Value;
+                    value = quantity;
                     // Shows the quantity in lots or units according to the static flag that
                     // BaseClass.UpdateSettings sets.
-                    formatted = order.Symbol.FormatQuantity(q, DisplayQuantityInLots);
+                    formatted = order.Symbol.FormatQuantity(quantity, DisplayQuantityInLots);
                 }
                 else
                     formatted = (value = 0) + string.Empty;
                 break;
 
             case 30:
-                if (order.AdditionalInfo != null && order.AdditionalInfo.TryGetItem(Trailing, out var itemKey30))
+                if (order.AdditionalInfo != null && order.AdditionalInfo.TryGetItem(Trailing, out var trailingItem))
                 {
-                    var offset = (double) itemKey30.Value;
+                    var offset = (double) trailingItem.Value;
                     // NaN or a default offset is shown as empty text, but the raw value is kept
                     // for sorting.
                     formatted = offset.IsNanOrDefault() ? string.Empty : order.Symbol.FormatPrice(offset);
@@ -132,30 +132,30 @@ class SpecialOrderTableItem : OrdersPanel.Orders.OrderTableItem
                 break;
 
             case 31:
-                if (order.AdditionalInfo != null && order.AdditionalInfo.TryGetItem(ExchOrderId, out var itemKey31))
-                    formatted = (value = itemKey31.Value) + string.Empty;
+                if (order.AdditionalInfo != null && order.AdditionalInfo.TryGetItem(ExchOrderId, out var exchOrderIdItem))
+                    formatted = (value = exchOrderIdItem.Value) + string.Empty;
                 else
                     formatted = (value = 0) + string.Empty;
                 break;
 
             case 32:
-                if (order.AdditionalInfo != null && order.AdditionalInfo.TryGetItem(AtMarket, out var itemKey32))
-                    formatted = (value = itemKey32.Value) + string.Empty;
+                if (order.AdditionalInfo != null && order.AdditionalInfo.TryGetItem(AtMarket, out var atMarketItem))
+                    formatted = (value = atMarketItem.Value) + string.Empty;
                 else
                     formatted = (value = 0) + string.Empty;
                 break;
 
             case 33:
-                if (order.AdditionalInfo != null && order.AdditionalInfo.TryGetItem(IsTriggered, out var itemKey33))
-                    formatted = (value = itemKey33.Value) + string.Empty;
+                if (order.AdditionalInfo != null && order.AdditionalInfo.TryGetItem(IsTriggered, out var isTriggeredItem))
+                    formatted = (value = isTriggeredItem.Value) + string.Empty;
                 else
                     formatted = (value = 0) + string.Empty;
                 break;
 
             case 34:
                 // Column 34 reads the order-status item, matching its header in SpecialColumns.
-                if (order.AdditionalInfo != null && order.AdditionalInfo.TryGetItem(OrderStatus, out var itemKey34))
-                    formatted = (value = itemKey34.Value) + string.Empty;
+                if (order.AdditionalInfo != null && order.AdditionalInfo.TryGetItem(OrderStatus, out var orderStatusItem))
+                    formatted = (value = orderStatusItem.Value) + string.Empty;
                 else
                     formatted = (value = 0) + string.Empty;
                 break;
