@@ -38,13 +38,13 @@ namespace NewsPanel
 
                 foreach (KeyValuePair<string, NewsFeed> pair in feeds)
                 {
-                    var catStore = pair.Value;
-                    var group = new SettingItemGroup(pair.Key, catStore.Settings);
-                    group.Text = catStore.Name;
+                    var feed = pair.Value;
+                    var group = new SettingItemGroup(pair.Key, feed.Settings);
+                    group.Text = feed.Name;
 
                     // Feeds for disconnected or forbidden connections keep their saved group but
                     // are hidden.
-                    group.VisibilityMode = catStore.Allowed ? VisibilityMode.Always : VisibilityMode.Never;
+                    group.VisibilityMode = feed.Allowed ? VisibilityMode.Always : VisibilityMode.Never;
 
                     settings.Add(group);
                 }
@@ -70,11 +70,11 @@ namespace NewsPanel
                                 RequestsRange = range;
                             }
                         }
-                        else if (item is SettingItemGroup group && feeds.TryGetValue(item.Name, out var catStore))
+                        else if (item is SettingItemGroup group && feeds.TryGetValue(item.Name, out var feed))
                         {
                             // A group whose value is not a settings list sets the feed's Settings
                             // to null.
-                            catStore.Settings = group.Value as IList<SettingItem>;
+                            feed.Settings = group.Value as IList<SettingItem>;
                         }
                     }
                     catch (Exception e)
