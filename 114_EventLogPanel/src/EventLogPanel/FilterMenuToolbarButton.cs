@@ -55,9 +55,8 @@ namespace EventLogPanel
         public void UpdateFilterStatus()
         {
             int itemsCount = this.FilterMenu.Items.Count;
-            int num1 = this.FilterMenu.Items.Where(item => item.IsChecked).Count();
-            int num2 = num1;
-            string text = num2 != itemsCount && num2 != 0 ? string.Format(loc._(StringResources.CheckedCountFormatKey(), null, StringResources.ToolbarButtonLocalizationContext()), num2.ToString(), itemsCount.ToString()) : loc._(StringResources.AllItemsKey(), null, StringResources.ToolbarButtonLocalizationContext());
+            int checkedCount = this.FilterMenu.Items.Where(item => item.IsChecked).Count();
+            string text = checkedCount != itemsCount && checkedCount != 0 ? string.Format(loc._(StringResources.CheckedCountFormatKey(), null, StringResources.ToolbarButtonLocalizationContext()), checkedCount.ToString(), itemsCount.ToString()) : loc._(StringResources.AllItemsKey(), null, StringResources.ToolbarButtonLocalizationContext());
             this.Text = text;
             this.parentToolbar.BGisDirty();
         }
