@@ -519,12 +519,12 @@ namespace AccountPerformancePanel
                 base.Settings = value;
 
                 // A bad height value is logged and the current grid is kept.
-                try { if (value.GetItemByName(LocalizationKeys.CHART_HEIGHT_COEFF) is SettingItemDouble chartHeekt) ApplyChartHeightCoeff((double)chartHeekt.Value); } catch (Exception ex) { Core.Instance.Loggers.Log(ex); }
+                try { if (value.GetItemByName(LocalizationKeys.CHART_HEIGHT_COEFF) is SettingItemDouble chartHeightItem) ApplyChartHeightCoeff((double)chartHeightItem.Value); } catch (Exception ex) { Core.Instance.Loggers.Log(ex); }
                 var settings = new SettingsHolder(value);
                 // A restored range is stored only. It takes effect at the next reload.
-                if (settings.TryGetValue(LocalizationKeys.DATE_AND_TIME_RANGE, out var item1))
-                    if (item1.Value is DateTimeRange val1)
-                        this.dateTimeRange = val1;
+                if (settings.TryGetValue(LocalizationKeys.DATE_AND_TIME_RANGE, out var rangeItem))
+                    if (rangeItem.Value is DateTimeRange range)
+                        this.dateTimeRange = range;
                 if (value.GetItemByName(LocalizationKeys.SHOW_RETURNS_GRAPH) is SettingItemBoolean isShowReturns)
                     ShowReturns = (bool)isShowReturns.Value;
                 if (value.GetItemByName(LocalizationKeys.SHOW_DRAWDOWNS_GRAPH) is SettingItemBoolean isShowDrawdowns)

@@ -275,16 +275,16 @@ namespace ConnectionScreenPlugin
                 case ConnectionState.Fail:
                     {
                         ConnectionResult lastConnectionResult = e?.LastConnectionResult ?? this.connection?.LastConnectionResult;
-                        string text2;
+                        string message;
                         if (lastConnectionResult == null)
                         {
-                            text2 = null;
+                            message = null;
                         }
                         else
                         {
-                            text2 = lastConnectionResult.Message;
+                            message = lastConnectionResult.Message;
                         }
-                        this.ShowError(text2);
+                        this.ShowError(message);
                         return;
                     }
             }

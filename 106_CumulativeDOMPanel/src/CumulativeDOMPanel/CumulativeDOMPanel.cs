@@ -119,12 +119,12 @@ public sealed class CumulativeDOMPanel : Plugin
 			SettingsHolder settingsHolder = new SettingsHolder(value);
 			// Restoring is skipped when the button is missing or the saved settings lack the
 			// toggle, so the button keeps its current state.
-			if (displayButton == null || !settingsHolder.TryGetValue(StringResources.ToggleSettingName(), out var value2))
+			if (displayButton == null || !settingsHolder.TryGetValue(StringResources.ToggleSettingName(), out var toggleItem))
 			{
 				return;
 			}
 			// The saved value is assumed to be a bool; any other type throws here.
-			displayButton.Checked = (bool)value2.Value;
+			displayButton.Checked = (bool)toggleItem.Value;
 		}
 	}
 
