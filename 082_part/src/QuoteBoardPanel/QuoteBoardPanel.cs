@@ -379,14 +379,14 @@ namespace QuoteBoardPanel
                 List<SettingItem> list = new List<SettingItem>();
                 foreach (QBoardCellSetting qBoardCellSetting in _settings)
                 {
-                    List<SettingItem> list2 = new List<SettingItem>
+                    List<SettingItem> cellItems = new List<SettingItem>
                     {
                         new SettingItemSymbol(RuntimeInfo.Symbol, qBoardCellSetting.Symbol),
                         new SettingItemColor(RuntimeInfo.TextColor, qBoardCellSetting.TextColor),
                         new SettingItemPeriod(RuntimeInfo.InstrumentDayRange, qBoardCellSetting.Range.ValueType),
                         new SettingItemString(RuntimeInfo.PanelSettings, qBoardCellSetting.Style.Name)
                     };
-                    list.Add(new SettingItemGroup(RuntimeInfo.PriceLadder, list2));
+                    list.Add(new SettingItemGroup(RuntimeInfo.PriceLadder, cellItems));
                 }
                 settings.Add(new SettingItemGroup(RuntimeInfo.CellSettings, list)
                 {
@@ -435,29 +435,29 @@ namespace QuoteBoardPanel
                 QBoardCellSettingBuilder.Apply(settingsHolder);
                 // The close-confirmation flag changes only on direct user input. Values loaded
                 // from a layout leave the shared static flag as it is.
-                if (settingsHolder.TryGetValue(RuntimeInfo.UseCloseConfirmation, out var value2) && value2.ValueChangingReason == SettingItemValueChangingReason.UserInput)
+                if (settingsHolder.TryGetValue(RuntimeInfo.UseCloseConfirmation, out var settingItem) && settingItem.ValueChangingReason == SettingItemValueChangingReason.UserInput)
                 {
-                    UseCloseConfirmation = (bool)value2.Value;
+                    UseCloseConfirmation = (bool)settingItem.Value;
                 }
-                if (settingsHolder.TryGetValue(RuntimeInfo.IsArrowVisible, out value2))
+                if (settingsHolder.TryGetValue(RuntimeInfo.IsArrowVisible, out settingItem))
                 {
-                    IsToolbarShown = (bool)value2.Value;
+                    IsToolbarShown = (bool)settingItem.Value;
                 }
-                if (settingsHolder.TryGetValue(RuntimeInfo.Font, out value2))
+                if (settingsHolder.TryGetValue(RuntimeInfo.Font, out settingItem))
                 {
-                    _viewModel.QViewer.Font = value2.Value as Font;
+                    _viewModel.QViewer.Font = settingItem.Value as Font;
                 }
-                if (settingsHolder.TryGetValue(RuntimeInfo.WindowPalette, out value2))
+                if (settingsHolder.TryGetValue(RuntimeInfo.WindowPalette, out settingItem))
                 {
-                    _viewModel.QViewer.HeaderFont = value2.Value as Font;
+                    _viewModel.QViewer.HeaderFont = settingItem.Value as Font;
                 }
-                if (settingsHolder.TryGetValue(RuntimeInfo.MaxUpdatesPerCell, out value2))
+                if (settingsHolder.TryGetValue(RuntimeInfo.MaxUpdatesPerCell, out settingItem))
                 {
-                    _viewModel.QManager.QuantityOfBars = (int)value2.Value;
+                    _viewModel.QManager.QuantityOfBars = (int)settingItem.Value;
                 }
                 // Each restored cell gets a fresh Guid, and a cell already in _settings with the
                 // same symbol, range and connection is not appended again.
-                if (settingsHolder.TryGetValue(RuntimeInfo.CellSettings, out var value3) && value3.Value is List<SettingItem> list)
+                if (settingsHolder.TryGetValue(RuntimeInfo.CellSettings, out var cellsItem) && cellsItem.Value is List<SettingItem> list)
                 {
                     foreach (SettingItem item in list)
                     {
@@ -465,24 +465,24 @@ namespace QuoteBoardPanel
                         if (item.Value is List<SettingItem> settings)
                         {
                             Dictionary<string, SettingItem> dictionary = new SettingsHolder(settings);
-                            if (dictionary.TryGetValue(RuntimeInfo.Symbol, out var value4))
+                            if (dictionary.TryGetValue(RuntimeInfo.Symbol, out var symbolItem))
                             {
-                                qBoardCellSetting.Symbol = value4.Value as Symbol;
+                                qBoardCellSetting.Symbol = symbolItem.Value as Symbol;
                             }
-                            if (dictionary.TryGetValue(RuntimeInfo.TextColor, out var value5))
+                            if (dictionary.TryGetValue(RuntimeInfo.TextColor, out var textColorItem))
                             {
-                                qBoardCellSetting.TextColor = (Color)value5.Value;
+                                qBoardCellSetting.TextColor = (Color)textColorItem.Value;
                             }
-                            if (dictionary.TryGetValue(RuntimeInfo.InstrumentDayRange, out var value6))
+                            if (dictionary.TryGetValue(RuntimeInfo.InstrumentDayRange, out var rangeItem))
                             {
                                 // A period that does not map to a QBoardPeriod keeps the setting's
                                 // default range, and an unknown style name keeps its default
                                 // style, so one bad value does not drop the cell.
-                                qBoardCellSetting.Range = QBoardPeriod.FromPeriod((Period)value6.Value) ?? qBoardCellSetting.Range;
+                                qBoardCellSetting.Range = QBoardPeriod.FromPeriod((Period)rangeItem.Value) ?? qBoardCellSetting.Range;
                             }
-                            if (dictionary.TryGetValue(RuntimeInfo.PanelSettings, out var value7))
+                            if (dictionary.TryGetValue(RuntimeInfo.PanelSettings, out var styleItem))
                             {
-                                qBoardCellSetting.Style = QBoardCellStyle.Create(value7.Value.ToString()) ?? qBoardCellSetting.Style;
+                                qBoardCellSetting.Style = QBoardCellStyle.Create(styleItem.Value.ToString()) ?? qBoardCellSetting.Style;
                             }
                             if (!_settings.Any((QBoardCellSetting x) => x.Symbol.CompareTo(qBoardCellSetting.Symbol) == 0
                                                                         && x.Range.CompareTo(qBoardCellSetting.Range) == 0
@@ -493,11 +493,11 @@ namespace QuoteBoardPanel
                         }
                     }
                 }
-                if (settingsHolder.TryGetValue(RuntimeInfo.PanelPeriod, out value2))
+                if (settingsHolder.TryGetValue(RuntimeInfo.PanelPeriod, out settingItem))
                 {
                     // A missing or unmapped period falls back to Day. The drop-down is updated to
                     // match.
-                    _panelPeriod = QBoardPeriod.FromPeriod((Period)value2.Value) ?? QBoardPeriod.Day;
+                    _panelPeriod = QBoardPeriod.FromPeriod((Period)settingItem.Value) ?? QBoardPeriod.Day;
                     _instrumentDayRangeCtrl.SelectedItem = new ComboItem(_panelPeriod.Name, _panelPeriod);
                 }
                 base.Settings = value;
