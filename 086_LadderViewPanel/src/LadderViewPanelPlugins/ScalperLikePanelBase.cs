@@ -269,49 +269,49 @@ namespace LadderViewPanelPlugins
 
 				// The saved plugin ids are only stored here. The panels themselves are reattached
 				// later by the timer-driven restore.
-				var sc_setting = new SettingsHolder(value);
+				var settingsHolder = new SettingsHolder(value);
 
-				if (sc_setting.TryGetValue("OETablGuid", out SettingItem value2))
+				if (settingsHolder.TryGetValue("OETablGuid", out SettingItem idItem))
 				{
-					RestoreOeId = (string)value2.Value;
+					RestoreOeId = (string)idItem.Value;
 				}
 
-				if (sc_setting.TryGetValue("TSTraderPanelGuid", out value2))
+				if (settingsHolder.TryGetValue("TSTraderPanelGuid", out idItem))
 				{
-					TSPluginRestoreId = (string)value2.Value;
+					TSPluginRestoreId = (string)idItem.Value;
 				}
 
-				if (sc_setting.TryGetValue("Format", out SettingItem value1))
+				if (settingsHolder.TryGetValue("Format", out SettingItem item))
 				{
-					if (value1?.Value is IList<SettingItem> fmt)
+					if (item?.Value is IList<SettingItem> fmt)
 					{
 						FormattedValueProvider.Settings = fmt;
 					}
 				}
 
-				if (sc_setting.TryGetValue("Toolbar.OESwitch", out value1))
+				if (settingsHolder.TryGetValue("Toolbar.OESwitch", out item))
 				{
-					ShowOe = (bool)value1.Value;
+					ShowOe = (bool)item.Value;
 				}
 
-				if (sc_setting.TryGetValue("Toolbar.TSSwitch", out value1))
+				if (settingsHolder.TryGetValue("Toolbar.TSSwitch", out item))
 				{
-					ShowTS = (bool)value1.Value;
+					ShowTS = (bool)item.Value;
 				}
 
-				if (sc_setting.TryGetValue("Toolbar.Switch", out value1))
+				if (settingsHolder.TryGetValue("Toolbar.Switch", out item))
 				{
-					ShowToolbar = (bool)value1.Value;
+					ShowToolbar = (bool)item.Value;
 				}
 
-				if (sc_setting.TryGetValue("Toolbar.OeQuantity", out value1))
+				if (settingsHolder.TryGetValue("Toolbar.OeQuantity", out item))
 				{
-					OeQuantity = (double)value1.Value;
+					OeQuantity = (double)item.Value;
 				}
 
-				if (sc_setting.TryGetValue("Order Table Settings", out value1))
+				if (settingsHolder.TryGetValue("Order Table Settings", out item))
 				{
-					if (value1.Value is IList<SettingItem> otSettings)
+					if (item.Value is IList<SettingItem> otSettings)
 					{
 						// The order table is not attached yet, so its settings are kept and
 						// applied in OnOePluginResolved.
@@ -331,9 +331,9 @@ namespace LadderViewPanelPlugins
 					}
 				}
 
-				if (sc_setting.TryGetValue("TSTrader Panel", out value1))
+				if (settingsHolder.TryGetValue("TSTrader Panel", out item))
 				{
-					if (value1.Value is IList<SettingItem> tsSettings)
+					if (item.Value is IList<SettingItem> tsSettings)
 					{
 						if (tsPlugin == null)
 						{
@@ -348,9 +348,9 @@ namespace LadderViewPanelPlugins
 					}
 				}
 
-				if (sc_setting.TryGetValue("Level1Bar", out value1))
+				if (settingsHolder.TryGetValue("Level1Bar", out item))
 				{
-					if (value1.Value is IList<SettingItem> settings)
+					if (item.Value is IList<SettingItem> settings)
 					{
 						level1BarManager.Settings = settings;
 						Window.Invoke(OnLayoutUpdated);
@@ -379,11 +379,11 @@ namespace LadderViewPanelPlugins
 			{
 				// The child panel ids are dropped from layout settings, so applying a layout does
 				// not rebind to specific child instances.
-				var sc_setting = new Dictionary<string, SettingItem>(new SettingsHolder(base.SettingsToLayout));
-				sc_setting.Remove("OETablGuid");
-				sc_setting.Remove("TSTraderPanelGuid");
+				var settingsByName = new Dictionary<string, SettingItem>(new SettingsHolder(base.SettingsToLayout));
+				settingsByName.Remove("OETablGuid");
+				settingsByName.Remove("TSTraderPanelGuid");
 
-				return sc_setting.Values.ToList();
+				return settingsByName.Values.ToList();
 			}
 		}
 
@@ -393,11 +393,11 @@ namespace LadderViewPanelPlugins
 
 			// A duplicated panel must create its own child panels rather than share the original's
 			// ids.
-			var sc_setting = new Dictionary<string, SettingItem>(new SettingsHolder(settings));
-			sc_setting.Remove("OETablGuid");
-			sc_setting.Remove("TSTraderPanelGuid");
+			var settingsByName = new Dictionary<string, SettingItem>(new SettingsHolder(settings));
+			settingsByName.Remove("OETablGuid");
+			settingsByName.Remove("TSTraderPanelGuid");
 
-			return sc_setting.Values.ToList();
+			return settingsByName.Values.ToList();
 		}
 
 
