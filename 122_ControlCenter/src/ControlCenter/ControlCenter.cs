@@ -93,7 +93,7 @@ namespace ControlCenter
           return new Size(this.Window.Screen.PrimaryScreen.WorkingArea.Width, DefaultHeight);
         // SingleOrDefault throws if two screen bounds both contain the point. Screen bounds
         // normally don't overlap, so this returns at most one screen.
-        return new Size((this.Window.Screen.AllScreens.SingleOrDefault<NativeScreen>((Func<NativeScreen, bool>) (screen => screen.Bounds.Contains(Application.Instance.SettingsManager.ActiveWindowBound.Location))) ?? this.Window.Screen.PrimaryScreen).WorkingArea.Width, DefaultHeight);
+        return new Size((this.Window.Screen.AllScreens.SingleOrDefault<NativeScreen>(screen => screen.Bounds.Contains(Application.Instance.SettingsManager.ActiveWindowBound.Location)) ?? this.Window.Screen.PrimaryScreen).WorkingArea.Width, DefaultHeight);
       }
     }
 
@@ -184,7 +184,7 @@ namespace ControlCenter
     public override void Initialize()
     {
       base.Initialize();
-      this.FavoritePluginControllers = (IList<PluginIconSmallViewController>) new List<PluginIconSmallViewController>();
+      this.FavoritePluginControllers = new List<PluginIconSmallViewController>();
       this.Window.Position = Application.Instance.SettingsManager.ActiveWindowBound.Location;
       this.Window.ClosingNative += new Action<NativeCancelEventArgs>(this.OnWindowClosing);
       this.Window.LocationChangedNative += new Action<INativeWindow>(this.OnWindowLocationChanged);
@@ -351,11 +351,11 @@ namespace ControlCenter
         // Builds a new list on every read and also writes it to the static GeneralSettings, so
         // reading Settings replaces the shared copy that Populate uses.
         List<SettingItem> source = new List<SettingItem>();
-        source.AddRange((IEnumerable<SettingItem>) this.visibilityItems.Settings);
+        source.AddRange(this.visibilityItems.Settings);
         // tickerTapeController is null until Initialize runs; visibilityItems has no such check
         // and is used straight away.
         if (this.tickerTapeController != null)
-          source.AddRange((IEnumerable<SettingItem>) this.tickerTapeController.Settings);
+          source.AddRange(this.tickerTapeController.Settings);
         ControlCenter.GeneralSettings = (IList<SettingItem>) source;
         return (IList<SettingItem>) source;
       }
@@ -375,7 +375,7 @@ namespace ControlCenter
       // Unsubscribes and disposes the old icon controllers before the container HTML is replaced.
       // Otherwise stale controllers would stay subscribed and RefreshFavoritePlugins could run
       // again through them.
-      foreach (PluginIconSmallViewController smallViewController in (IEnumerable<PluginIconSmallViewController>) this.FavoritePluginControllers)
+      foreach (PluginIconSmallViewController smallViewController in this.FavoritePluginControllers)
       {
         smallViewController.UpdateFavoritePlugins -= new Action(this.OnFavoritePluginsUpdated);
         smallViewController.Dispose();
@@ -384,7 +384,7 @@ namespace ControlCenter
       this.Window.Browser.UpdateHtml(a.n.쓄(), HtmlAction.InnerHtml, a.n.쒽());
       // A plugin appears in the favourites bar only if it has the marker custom property, is
       // marked as favourite, and is not hidden by branding.
-      List<IPluginInfoBase> list = ((IEnumerable<IPluginInfoBase>) Application.Instance.PluginsAndTemplates).Where<IPluginInfoBase>((Func<IPluginInfoBase, bool>) (info => info.CustomProperties.ContainsKey(a.n.쓢쒃()))).Where<IPluginInfoBase>((Func<IPluginInfoBase, bool>) (info => info.IsFavorite)).Where<IPluginInfoBase>((Func<IPluginInfoBase, bool>) (info => !Application.Instance.BrandingInformation.IsItemHidden(a.n.쓢쓅(), info.Name))).ToList<IPluginInfoBase>();
+      List<IPluginInfoBase> list = Application.Instance.PluginsAndTemplates.Where<IPluginInfoBase>(info => info.CustomProperties.ContainsKey(a.n.쓢쒃())).Where<IPluginInfoBase>(info => info.IsFavorite).Where<IPluginInfoBase>(info => !Application.Instance.BrandingInformation.IsItemHidden(a.n.쓢쓅(), info.Name)).ToList<IPluginInfoBase>();
       list.Sort();
       foreach (IPluginInfoBase pluginInfo in list)
       {
@@ -503,7 +503,7 @@ namespace ControlCenter
         // skips every prompt and sends the exit command.
         parameters.Callback = new MessageBoxCallback(result =>
         {
-          Application.Instance.SettingsManager.SetSettingValue(a.n.쓢쒰(), (object) !parameters.NotShowNextTime);
+          Application.Instance.SettingsManager.SetSettingValue(a.n.쓢쒰(), !parameters.NotShowNextTime);
           if (result != MessageBoxResult.OK)
             return;
           Application.Instance.AllowCloseApplicationWithoutConfirmation = true;
@@ -523,7 +523,7 @@ namespace ControlCenter
     {
       base.Localize();
       this.searchController.RefreshPlaceholder();
-      foreach (PluginIconSmallViewController smallViewController in (IEnumerable<PluginIconSmallViewController>) this.FavoritePluginControllers)
+      foreach (PluginIconSmallViewController smallViewController in this.FavoritePluginControllers)
         smallViewController.Localize();
       if (this.tradingStatusButton != null)
         this.UpdateTradingStatusButton();
@@ -547,14 +547,14 @@ namespace ControlCenter
 
     private void OnLogoClick(string eventName, object data)
     {
-      Application.Instance.Dispatcher.InvokeAsync<bool>((Func<bool>) (() =>
+      Application.Instance.Dispatcher.InvokeAsync<bool>(() =>
       {
         Application.Instance.SendCommand((ApplicationCommand) new ApplicationCommandOpenPlugin()
         {
           Name = a.n.쓢쓬()
         });
         return true;
-      }));
+      });
     }
 
     private void OnContextMenuRequested(string eventName, object data = null)
@@ -562,17 +562,17 @@ namespace ControlCenter
       NativeMenuItemHandler handler = new NativeMenuItemHandler(this.OnNewWorkspaceMenuItem);
       // Workspaces are sorted by name length, then by name. This keeps numbered names in numeric
       // order up to equal lengths, so the one ending in 2 comes before the one ending in 10.
-      List<NativeMenuItem> list = ((IEnumerable<Workspace>) Application.Instance.Workspaces).OrderBy<Workspace, int>((Func<Workspace, int>) (workspace => workspace.Name.Length)).ThenBy<Workspace, string>((Func<Workspace, string>) (workspace => workspace.Name)).Select<Workspace, NativeMenuItem>((Func<Workspace, NativeMenuItem>) (workspace => new NativeMenuItem()
+      List<NativeMenuItem> list = Application.Instance.Workspaces.OrderBy<Workspace, int>(workspace => workspace.Name.Length).ThenBy<Workspace, string>(workspace => workspace.Name).Select<Workspace, NativeMenuItem>(workspace => new NativeMenuItem()
       {
         Text = workspace.Name,
-        Tag = (object) workspace,
+        Tag = workspace,
         IsCheckable = true,
         Checked = workspace.IsActive,
         Action = (NativeMenuItemHandler) (item => Application.Instance.SendCommand((ApplicationCommand) new ApplicationCommandSetWorkspace()
         {
           WorkspaceId = workspace.Id
         }))
-      })).ToList<NativeMenuItem>();
+      }).ToList<NativeMenuItem>();
       list.Add((NativeMenuItem) new NativeMenuSeparator());
       list.Add(new NativeMenuItem()
       {
@@ -623,7 +623,7 @@ namespace ControlCenter
         Action = (NativeMenuItemHandler) (item => Application.Instance.SendCommand((ApplicationCommand) new ApplicationCommandOpenPlugin()
         {
           Name = a.n.쓢쒐(),
-          Parameters = new PluginParameters(a.n.쒈(), (object) Application.Instance.SettingsManager.ActiveWindowBound)
+          Parameters = new PluginParameters(a.n.쒈(), Application.Instance.SettingsManager.ActiveWindowBound)
         }))
       });
       nativeContextMenu.Items.Add(new NativeMenuItem()
@@ -650,7 +650,7 @@ namespace ControlCenter
       {
         Name = a.n.쒭(),
         Marker = a.n.쒗(),
-        Parameters = new PluginParameters(a.n.쓇(), (object) Application.Instance.SettingsManager).Add(a.n.쒚(), (object) a.n.쒗())
+        Parameters = new PluginParameters(a.n.쓇(), Application.Instance.SettingsManager).Add(a.n.쒚(), a.n.쒗())
       });
     }
 
@@ -678,7 +678,7 @@ namespace ControlCenter
       Application.Instance.SendCommand((ApplicationCommand) new ApplicationCommandOpenPlugin()
       {
         Name = a.n.쓊(),
-        Parameters = new PluginParameters(a.n.쒈(), (object) nativeContextMenu).Add(a.n.쒼(), (object) nativeContextMenu.Position)
+        Parameters = new PluginParameters(a.n.쒈(), nativeContextMenu).Add(a.n.쒼(), nativeContextMenu.Position)
       });
     }
 
@@ -728,7 +728,7 @@ namespace ControlCenter
         // Anchors the popup at the button's horizontal centre, 4 px above its bottom edge. For
         // bounds (100, 0, 80, 40) the anchor is (140, 36).
         Name = a.n.쒶(),
-        Parameters = new PluginParameters().Add(a.n.쒼(), (object) new Point(bounds.X + bounds.Width / 2, bounds.Bottom - 4)).Add(a.n.쒛(), (object) source).Add(a.n.쒚(), (object) a.n.쓹()).Add(a.n.쒕(), (object) Application.Instance.ActiveWorkspace.Locked).Add(a.n.쓙(), (object) (Application.Instance.Workspaces.Length < MaxWorkspaces))
+        Parameters = new PluginParameters().Add(a.n.쒼(), new Point(bounds.X + bounds.Width / 2, bounds.Bottom - 4)).Add(a.n.쒛(), source).Add(a.n.쒚(), a.n.쓹()).Add(a.n.쒕(), Application.Instance.ActiveWorkspace.Locked).Add(a.n.쓙(), (Application.Instance.Workspaces.Length < MaxWorkspaces))
       });
     }
 
@@ -769,7 +769,7 @@ namespace ControlCenter
         // Centres the popup, assumed 210 px wide, under the time-zone button, 3 px below it. For
         // bounds (500, 10, 60, 30) the anchor is (425, 43).
         Name = a.n.쓁(),
-        Parameters = new PluginParameters().Add(a.n.쒼(), (object) new Point(empty.X + empty.Width / 2 - 105, empty.Bottom + 3)).Add(a.n.쒈(), (object) Application.Instance.FavoriteTimeZones).Add(a.n.쓬(), (object) new Action(this.UpdateSelectedTimeZone)).Add(a.n.쒰(), (object) new Action(this.OpenTimeZoneSettings))
+        Parameters = new PluginParameters().Add(a.n.쒼(), new Point(empty.X + empty.Width / 2 - 105, empty.Bottom + 3)).Add(a.n.쒈(), Application.Instance.FavoriteTimeZones).Add(a.n.쓬(), new Action(this.UpdateSelectedTimeZone)).Add(a.n.쒰(), new Action(this.OpenTimeZoneSettings))
       });
     }
 
@@ -787,7 +787,7 @@ namespace ControlCenter
       {
         Name = a.n.쒭(),
         Marker = a.n.쒗(),
-        Parameters = new PluginParameters(a.n.쓇(), (object) Application.Instance.SettingsManager).Add(a.n.쒚(), (object) loc._(a.n.쒗(), (string) null, a.n.쑼())).Add(a.n.쒈(), (object) loc._(a.n.쓦(), (string) null, a.n.쑼()))
+        Parameters = new PluginParameters(a.n.쓇(), Application.Instance.SettingsManager).Add(a.n.쒚(), loc._(a.n.쒗(), (string) null, a.n.쑼())).Add(a.n.쒈(), loc._(a.n.쓦(), (string) null, a.n.쑼()))
       });
     }
 
@@ -904,7 +904,7 @@ namespace ControlCenter
       {
         Name = a.n.쒭(),
         Marker = a.n.쒗(),
-        Parameters = new PluginParameters(a.n.쓇(), (object) Application.Instance.SettingsManager).Add(a.n.쒚(), (object) a.n.쒗()).Add(a.n.쒈(), (object) a.n.쒪())
+        Parameters = new PluginParameters(a.n.쓇(), Application.Instance.SettingsManager).Add(a.n.쒚(), a.n.쒗()).Add(a.n.쒈(), a.n.쒪())
       });
     }
 
@@ -971,7 +971,7 @@ namespace ControlCenter
       Application.Instance.SendCommand((ApplicationCommand) new ApplicationCommandOpenPlugin()
       {
         Name = a.n.쓢쓀(),
-        Parameters = new PluginParameters().Add(a.n.쒈(), (object) this.GetNewWorkspaceName())
+        Parameters = new PluginParameters().Add(a.n.쒈(), this.GetNewWorkspaceName())
       });
     }
 
@@ -984,7 +984,7 @@ namespace ControlCenter
         // Counts up from 1 while the candidate name is taken; one pass per workspace is enough,
         // since n workspaces can block at most n candidates. With names ending 1, 2 and 4 the
         // result ends in 3.
-        if (((IEnumerable<Workspace>) Application.Instance.Workspaces).Any<Workspace>((Func<Workspace, bool>) (existing => existing.Name == $"{a.n.쒞()}{num}")))
+        if (Application.Instance.Workspaces.Any<Workspace>(existing => existing.Name == $"{a.n.쒞()}{num}"))
           ++num;
       }
       return $"{a.n.쒞()}{num}";
@@ -997,19 +997,19 @@ namespace ControlCenter
 
     private void OnToggleTradingMenuItem(NativeMenuItem item)
     {
-      this.OnTradingStatusButtonClick((object) null, (EventArgs) null);
+      this.OnTradingStatusButtonClick(null, null);
     }
 
     private void OnConnectionMenuItem(NativeMenuItem item)
     {
       // Opens the connection view for the first known connection; with no connections it passes
       // null.
-      this.connectionController.OpenConnectionSettings(Enumerable.FirstOrDefault<ConnectionInfo>((IEnumerable<ConnectionInfo>) Core.Instance.Connections.ConnectionsInfo));
+      this.connectionController.OpenConnectionSettings(Enumerable.FirstOrDefault<ConnectionInfo>(Core.Instance.Connections.ConnectionsInfo));
     }
 
     private void OnGeneralSettingsMenuItem(NativeMenuItem item)
     {
-      this.OnGeneralSettingsClick((string) null, (object) null);
+      this.OnGeneralSettingsClick(null, null);
     }
 
     private bool OpenMainMenu()
@@ -1020,7 +1020,7 @@ namespace ControlCenter
       location.Y += this.DefaultSize.Height;
       // The flag is true in the settled update states (latest, error, download error, ready to
       // install) and false while a check or download is still running.
-      Application.Instance.CreatePlugin(a.n.쓢쓴(), new PluginParameters(a.n.쒼(), (object) location).Add(a.n.쒛(), (object) new List<IPluginInfoBase>((IEnumerable<IPluginInfoBase>) Application.Instance.PluginsAndTemplates)).Add(a.n.쓢쒇(), (object) (Application.Instance.UpdatesManager.State == VersionManagerState.LatestApplicationVersion || Application.Instance.UpdatesManager.State == VersionManagerState.Error || Application.Instance.UpdatesManager.State == VersionManagerState.DownloadError || Application.Instance.UpdatesManager.State == VersionManagerState.ReadyToInstall)).Add(a.n.쓬(), (object) new Action(this.RefreshFavoritePlugins)), (Action<IPlugin>) null, (CreatePluginInitialInfo) null, (Workspace) null, (IPlugin) null);
+      Application.Instance.CreatePlugin(a.n.쓢쓴(), new PluginParameters(a.n.쒼(), location).Add(a.n.쒛(), new List<IPluginInfoBase>(Application.Instance.PluginsAndTemplates)).Add(a.n.쓢쒇(), (Application.Instance.UpdatesManager.State == VersionManagerState.LatestApplicationVersion || Application.Instance.UpdatesManager.State == VersionManagerState.Error || Application.Instance.UpdatesManager.State == VersionManagerState.DownloadError || Application.Instance.UpdatesManager.State == VersionManagerState.ReadyToInstall)).Add(a.n.쓬(), new Action(this.RefreshFavoritePlugins)), (Action<IPlugin>) null, (CreatePluginInitialInfo) null, (Workspace) null, (IPlugin) null);
       return true;
     }
 
