@@ -26,17 +26,17 @@ namespace PositionOperations
                     {
                         Name = al.쒍(),
                         Marker = position?.Id,
-                        Parameters = new PluginParameters(al.쑽(), (object)new Action<int>(selectedOffset =>
-                            System.Threading.Tasks.Task.Run<AdvancedTradingOperationResult>((System.Func<AdvancedTradingOperationResult>)(() =>
-                            Core.Instance.AdvancedTradingOperations.BreakEven(position, selectedOffset, al.쓧())))))
+                        Parameters = new PluginParameters(al.쑽(), new Action<int>(selectedOffset =>
+                            System.Threading.Tasks.Task.Run<AdvancedTradingOperationResult>(() =>
+                            Core.Instance.AdvancedTradingOperations.BreakEven(position, selectedOffset, al.쓧()))))
                     });
             }
             else
             {
                 // The result is not checked here, so a failure is not reported the way the other
                 // helpers report it.
-                System.Threading.Tasks.Task.Run<AdvancedTradingOperationResult>((System.Func<AdvancedTradingOperationResult>)(() => 
-                Core.Instance.AdvancedTradingOperations.BreakEven(position, offset, al.쓧())));
+                System.Threading.Tasks.Task.Run<AdvancedTradingOperationResult>(() => 
+                Core.Instance.AdvancedTradingOperations.BreakEven(position, offset, al.쓧()));
             }
         }
 
@@ -51,8 +51,8 @@ namespace PositionOperations
         }
 
         public static void Flatten() =>
-            System.Threading.Tasks.Task.Run<AdvancedTradingOperationResult>((System.Func<AdvancedTradingOperationResult>)(() => 
-            Core.Instance.AdvancedTradingOperations.Flatten(al.쓧())));
+            System.Threading.Tasks.Task.Run<AdvancedTradingOperationResult>(() => 
+            Core.Instance.AdvancedTradingOperations.Flatten(al.쓧()));
 
         public static void CloseAllPositions() =>
             System.Threading.Tasks.Task.Run((System.Action)(() => Core.Instance.AdvancedTradingOperations.ClosePositions(al.쓧()).NotifyFailure()));
@@ -76,7 +76,7 @@ namespace PositionOperations
            {
                // The list is read on a worker thread, so callers should not change it after the
                // call.
-               positions.ForEach((System.Action<Position>)(position =>
+               positions.ForEach(position =>
               {
                   Core core = Core.Instance;
                   ClosePositionRequestParameters requestParameters = new ClosePositionRequestParameters();
@@ -84,7 +84,7 @@ namespace PositionOperations
                   requestParameters.CloseQuantity = position.Quantity;
                   requestParameters.SendingSource = al.쓧();
                   core.ClosePosition(requestParameters);
-              }));
+              });
            }));
         }
 
@@ -119,14 +119,14 @@ namespace PositionOperations
             // written first.
             if (position == null || position.StopLoss == null)
                 return;
-            System.Threading.Tasks.Task.Factory.StartNew<TradingOperationResult>((System.Func<TradingOperationResult>)(() =>
+            System.Threading.Tasks.Task.Factory.StartNew<TradingOperationResult>(() =>
            {
                Core core = Core.Instance;
                CancelOrderRequestParameters requestParameters = new CancelOrderRequestParameters();
                requestParameters.Order = (IOrder)position.StopLoss;
                requestParameters.SendingSource = al.쓧();
                return core.CancelOrder(requestParameters);
-           }));
+           });
         }
 
         public static void CancelTakeProfit(Position position)
@@ -136,14 +136,14 @@ namespace PositionOperations
             // still written first.
             if (position == null || position.TakeProfit == null)
                 return;
-            System.Threading.Tasks.Task.Factory.StartNew<TradingOperationResult>((System.Func<TradingOperationResult>)(() =>
+            System.Threading.Tasks.Task.Factory.StartNew<TradingOperationResult>(() =>
            {
                Core core = Core.Instance;
                CancelOrderRequestParameters requestParameters = new CancelOrderRequestParameters();
                requestParameters.Order = (IOrder)position.TakeProfit;
                requestParameters.SendingSource = al.쓧();
                return core.CancelOrder(requestParameters);
-           }));
+           });
         }
 
         public static void CloseNegativePositions() =>
@@ -268,12 +268,12 @@ namespace PositionOperations
                         double price = tpsl.PriceMeasurement == PriceMeasurement.Absolute ? tpsl.Price : symbol.CalculatePrice(position.CurrentPrice, tpsl.Price * (tpsl.Type == CloseOrderType.CloseOwnOrder ? side == Side.Buy ? -1.0 : 1.0 : side == Side.Buy ? 1.0 : -1.0));
                         if (tpsl.Type == CloseOrderType.CloseOnCounterorder)
                         {
-                            requestParameters.OrderTypeId = Core.Instance.Connections[order.ConnectionId]?.BusinessObjects?.OrderTypes?.FirstOrDefault<OrderType>((Func<OrderType, bool>)(_ => _.Behavior == OrderTypeBehavior.Immediate))?.Id;
+                            requestParameters.OrderTypeId = Core.Instance.Connections[order.ConnectionId]?.BusinessObjects?.OrderTypes?.FirstOrDefault<OrderType>(_ => _.Behavior == OrderTypeBehavior.Immediate)?.Id;
                             requestParameters.Price = price;
                         }
                         else
                         {
-                            requestParameters.OrderTypeId = Core.Instance.Connections[order.ConnectionId]?.BusinessObjects?.OrderTypes?.FirstOrDefault<OrderType>((Func<OrderType, bool>)(_ => _.Behavior == OrderTypeBehavior.StopLimitOrStopMarket))?.Id;
+                            requestParameters.OrderTypeId = Core.Instance.Connections[order.ConnectionId]?.BusinessObjects?.OrderTypes?.FirstOrDefault<OrderType>(_ => _.Behavior == OrderTypeBehavior.StopLimitOrStopMarket)?.Id;
                             requestParameters.TriggerPrice = price;
                         }
                         requestParameters.SendingSource = al.쓧();
@@ -298,7 +298,7 @@ namespace PositionOperations
                 // Only order types whose usage has bit 2 set qualify; if the connection or a match
                 // is missing, the order is sent with no type id.
                 OrderType orderType = orderTypes != null ? 
-                    Enumerable.FirstOrDefault<OrderType>((IEnumerable<OrderType>)orderTypes, 
+                    Enumerable.FirstOrDefault<OrderType>(orderTypes, 
                     (Func<OrderType, bool>)(
                     _ => _.Behavior == behavior && ((int)_.Usage & 2) == 2)) : null;
                 PlaceOrderRequestParameters requestParameters = new PlaceOrderRequestParameters()

@@ -78,7 +78,7 @@ namespace OrdersPanel.Positions
       Application.Instance.SendCommand((ApplicationCommand) new ApplicationCommandOpenPlugin()
       {
         Name = Localization.Strings.ModifyPositionPluginName(),
-        Parameters = new PluginParameters(Localization.Strings.PositionParameterKey(), (object) position),
+        Parameters = new PluginParameters(Localization.Strings.PositionParameterKey(), position),
         Marker = Localization.Strings.ModifyPositionMarkerPrefix() + position.Id
       });
     }

@@ -157,17 +157,17 @@ namespace OrdersPanel.Positions
                 // Each alert is looked up by its exact name; if it is missing, not a TableAlert,
                 // or its first action is not a row fill, the step is skipped and nothing else
                 // changes.
-                if ((this.table.alerts.alerts.FirstOrDefault<AlertBase>((Func<AlertBase, bool>)(x => x.Name == "[TOW] Long Trailing Stop Active")) is TableAlert tableAlert4 && tableAlert4.actions.Count > 0 ? tableAlert4.actions[0] as FillRowCustomAction : (FillRowCustomAction)null) is FillRowCustomAction rowCustomAction1)
+                if ((this.table.alerts.alerts.FirstOrDefault<AlertBase>(x => x.Name == "[TOW] Long Trailing Stop Active") is TableAlert tableAlert4 && tableAlert4.actions.Count > 0 ? tableAlert4.actions[0] as FillRowCustomAction : (FillRowCustomAction)null) is FillRowCustomAction rowCustomAction1)
                     rowCustomAction1.ForeColor = TradingPlatform.PresentationLayer.Plugins.Application.Instance.Themes.SelectedTheme.BuyColor;
-                if ((this.table.alerts.alerts.FirstOrDefault<AlertBase>((Func<AlertBase, bool>)(x => x.Name == "[TOW] Short Trailing Stop Active")) is TableAlert tableAlert3 && tableAlert3.actions.Count > 0 ? tableAlert3.actions[0] as FillRowCustomAction : (FillRowCustomAction)null) is FillRowCustomAction rowCustomAction2)
+                if ((this.table.alerts.alerts.FirstOrDefault<AlertBase>(x => x.Name == "[TOW] Short Trailing Stop Active") is TableAlert tableAlert3 && tableAlert3.actions.Count > 0 ? tableAlert3.actions[0] as FillRowCustomAction : (FillRowCustomAction)null) is FillRowCustomAction rowCustomAction2)
                     rowCustomAction2.ForeColor = TradingPlatform.PresentationLayer.Plugins.Application.Instance.Themes.SelectedTheme.SellColor;
-                if ((this.table.alerts.alerts.FirstOrDefault<AlertBase>((Func<AlertBase, bool>)(x => x.Name == "[TOW] Long Reverse Active")) is TableAlert tableAlert2 && tableAlert2.actions.Count > 0 ? tableAlert2.actions[0] as FillRowCustomAction : (FillRowCustomAction)null) is FillRowCustomAction rowCustomAction3)
+                if ((this.table.alerts.alerts.FirstOrDefault<AlertBase>(x => x.Name == "[TOW] Long Reverse Active") is TableAlert tableAlert2 && tableAlert2.actions.Count > 0 ? tableAlert2.actions[0] as FillRowCustomAction : (FillRowCustomAction)null) is FillRowCustomAction rowCustomAction3)
                     rowCustomAction3.ForeColor = TradingPlatform.PresentationLayer.Plugins.Application.Instance.Themes.SelectedTheme.BuyColor;
-                if ((this.table.alerts.alerts.FirstOrDefault<AlertBase>((Func<AlertBase, bool>)(x => x.Name == "[TOW] Short Reverse Active")) is TableAlert tableAlert1 && tableAlert1.actions.Count > 0 ? tableAlert1.actions[0] as FillRowCustomAction : (FillRowCustomAction)null) is FillRowCustomAction rowCustomAction4)
+                if ((this.table.alerts.alerts.FirstOrDefault<AlertBase>(x => x.Name == "[TOW] Short Reverse Active") is TableAlert tableAlert1 && tableAlert1.actions.Count > 0 ? tableAlert1.actions[0] as FillRowCustomAction : (FillRowCustomAction)null) is FillRowCustomAction rowCustomAction4)
                     rowCustomAction4.ForeColor = TradingPlatform.PresentationLayer.Plugins.Application.Instance.Themes.SelectedTheme.SellColor;
                 // Break-even rows use the theme's primary text colour at alpha 130 of 255, about
                 // half opacity, so they stay readable but muted.
-                if ((this.table.alerts.alerts.FirstOrDefault<AlertBase>((Func<AlertBase, bool>)(x => x.Name == "[TOW] Breaking-Even")) is TableAlert tableAlert && tableAlert.actions.Count > 0 ? tableAlert.actions[0] as FillRowCustomAction : (FillRowCustomAction)null) is FillRowCustomAction rowCustomAction5)
+                if ((this.table.alerts.alerts.FirstOrDefault<AlertBase>(x => x.Name == "[TOW] Breaking-Even") is TableAlert tableAlert && tableAlert.actions.Count > 0 ? tableAlert.actions[0] as FillRowCustomAction : (FillRowCustomAction)null) is FillRowCustomAction rowCustomAction5)
                     rowCustomAction5.ForeColor = Color.FromArgb(130, TradingPlatform.PresentationLayer.Plugins.Application.Instance.Themes.SelectedTheme.PrimaryTextColor);
                 // Runs after all colours are set, so alert rows are redrawn with the new colours
                 // in one pass.

@@ -18,7 +18,7 @@ namespace PositionsTrading
     /// </summary>
     public static bool IsAllowed()
     {
-      return !System.Linq.Enumerable.Any<Position>((System.Collections.Generic.IEnumerable<Position>) Core.Instance.Positions, (System.Func<Position, bool>) (position => Core.Instance.RulesManager.IsAllowed(Strings.ClosePositionRuleName(), position.ConnectionId).Status != TradingOperationStatus.Allowed));
+      return !System.Linq.Enumerable.Any<Position>(Core.Instance.Positions, position => Core.Instance.RulesManager.IsAllowed(Strings.ClosePositionRuleName(), position.ConnectionId).Status != TradingOperationStatus.Allowed);
     }
 
     /// <summary>
@@ -34,14 +34,14 @@ namespace PositionsTrading
     /// </summary>
     public static bool IsAllowed(System.Collections.Generic.List<Position> positions)
     {
-      return !System.Linq.Enumerable.Any<Position>((System.Collections.Generic.IEnumerable<Position>) positions, (System.Func<Position, bool>) (position => Core.Instance.RulesManager.IsAllowed(Strings.ClosePositionRuleName(), position.ConnectionId).Status != TradingOperationStatus.Allowed));
+      return !System.Linq.Enumerable.Any<Position>(positions, position => Core.Instance.RulesManager.IsAllowed(Strings.ClosePositionRuleName(), position.ConnectionId).Status != TradingOperationStatus.Allowed);
     }
 
     public static bool IsAllowed(Account account)
     {
       // Accounts are compared by reference; positions of other accounts never affect the result,
       // and an account with no positions gives true.
-      return !System.Linq.Enumerable.Any<Position>(System.Linq.Enumerable.Where<Position>((System.Collections.Generic.IEnumerable<Position>) Core.Instance.Positions, (System.Func<Position, bool>) (position => (object) position.Account == (object) account)), (System.Func<Position, bool>) (position => Core.Instance.RulesManager.IsAllowed(Strings.ClosePositionRuleName(), position.ConnectionId).Status != TradingOperationStatus.Allowed));
+      return !System.Linq.Enumerable.Any<Position>(System.Linq.Enumerable.Where<Position>(Core.Instance.Positions, position => (object) position.Account == (object) account), position => Core.Instance.RulesManager.IsAllowed(Strings.ClosePositionRuleName(), position.ConnectionId).Status != TradingOperationStatus.Allowed);
     }
   }
 }
