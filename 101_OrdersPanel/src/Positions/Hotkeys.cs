@@ -70,7 +70,7 @@ namespace OrdersPanel.Positions
         return;
       // Only the first selected position is used; with nothing selected FirstOrDefault gives null
       // and nothing opens.
-      Position position = System.Linq.Enumerable.FirstOrDefault<Position>((System.Collections.Generic.IEnumerable<Position>) positionsPanel.SelectedPositions);
+      Position position = System.Linq.Enumerable.FirstOrDefault<Position>(positionsPanel.SelectedPositions);
       if (position == null)
         return;
       // The marker combines a prefix with the position Id, so each position gets its own marker

@@ -76,17 +76,9 @@ namespace EventLogPanel
             this.FilterMenu.Position = new Point(screen.X, screen.Y + this.ClientRectangle.Height);
             ApplicationCommandOpenPlugin command = new ApplicationCommandOpenPlugin();
             command.Name = StringResources.FilterMenuPluginName();
-            string _ = StringResources.FilterMenuParameterKey();
-            object _1 = this.FilterMenu;
-            PluginParameters pluginParameters1 = new PluginParameters(_, _1);
-            string _2 = StringResources.PositionParameterKey();
-            Point position = this.FilterMenu.Position;
-            object _3 = (object) position;
-            PluginParameters pluginParameters2 = pluginParameters1.Add(_2, _3);
-            string _4 = StringResources.OwnerPluginParameterKey();
-            IPlugin ownerPlugin = this.OwnerPlugin;
-            object _5 = (object) ownerPlugin;
-            command.Parameters = pluginParameters2.Add(_4, _5);
+            command.Parameters = new PluginParameters(StringResources.FilterMenuParameterKey(), this.FilterMenu)
+                .Add(StringResources.PositionParameterKey(), this.FilterMenu.Position)
+                .Add(StringResources.OwnerPluginParameterKey(), this.OwnerPlugin);
             // The subscription to the menu's event can only happen after the plugin exists, so it
             // is done in the callback.
             command.CommandCallback = this.OnFilterMenuOpened;
