@@ -6,7 +6,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace QuoteBoardModel
 {
-    internal sealed class 쒤쒛
+    internal sealed class BoardsManager
     {
         private readonly Dictionary<Guid, 쒤쓣> _boards;
         private readonly 쒤쒰 _symbolInfoProvider;
@@ -27,7 +27,7 @@ namespace QuoteBoardModel
         internal event Action<Guid> 쓢쓎쒠;
         internal event Action<쒤쓣, 쒤쒚> 쓢쓎쒯;
 
-        public 쒤쒛(쒤쒰 symbolInfoProvider, Font headerFont, Font font)
+        public BoardsManager(쒤쒰 symbolInfoProvider, Font headerFont, Font font)
         {
             _symbolInfoProvider = symbolInfoProvider;
             Font = font;
@@ -141,7 +141,7 @@ namespace QuoteBoardModel
                 double topOffset = Math.Abs(highest - historyItemBar.High) * 100 / range;
                 double barHeight = Math.Abs(historyItemBar.High - historyItemBar.Low) * 100 / range;
                 CalculateBodyPosition(historyItemBar.Open, historyItemBar.High, historyItemBar.Low, historyItemBar.Close, out var bodyTop, out var bodyHeight);
-                if (board.Bars[i].TypeName == 쒤쓙.쓢쓤쓢.Name)
+                if (board.Bars[i].TypeName == QuoteItemStyle.쓢쓤쓢.Name)
                 {
                     board.Bars[i].Parameters = new Dictionary<string, double>
                     {
@@ -151,7 +151,7 @@ namespace QuoteBoardModel
                         { a.t.쓚(), (historyItemBar.Open < historyItemBar.Close) ? bodyTop : (bodyTop + bodyHeight) }
                     };
                 }
-                else if (board.Bars[i].TypeName == 쒤쓙.쓢쓤쒵.Name)
+                else if (board.Bars[i].TypeName == QuoteItemStyle.쓢쓤쒵.Name)
                 {
                     board.Bars[i].Parameters = new Dictionary<string, double>
                     {

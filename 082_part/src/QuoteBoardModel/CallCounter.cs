@@ -2,7 +2,7 @@ using System;
 
 namespace QuoteBoardModel
 {
-    internal sealed class 쒤쒕
+    internal sealed class CallCounter
     {
         internal event Action 쓢쓎쒒;
 
@@ -13,7 +13,7 @@ namespace QuoteBoardModel
         /// <summary>
         /// The limit must be positive. A counter starts disabled and does nothing until enabled.
         /// </summary>
-        public 쒤쒕(int limit)
+        public CallCounter(int limit)
         {
             if (limit <= 0)
             {

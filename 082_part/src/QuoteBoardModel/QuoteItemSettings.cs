@@ -14,7 +14,7 @@ namespace QuoteBoardModel
 
         public 쒤쒩 Type { get; private set; }
 
-        public 쒤쓙 Style { get; set; }
+        public QuoteItemStyle Style { get; set; }
 
         public QuoteRange Range { get; set; }
 
@@ -32,7 +32,7 @@ namespace QuoteBoardModel
         {
             ID = id;
             Type = type;
-            Style = 쒤쓙.쓢쓤쒵;
+            Style = QuoteItemStyle.쓢쓤쒵;
             Range = QuoteRange.Hour1;
             TextColor = Application.Instance.Themes.SelectedTheme.InfoColor;
             Values = new Dictionary<쒤쓅, bool>();

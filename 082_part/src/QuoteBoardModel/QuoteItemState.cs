@@ -9,7 +9,7 @@ namespace QuoteBoardModel
     {
         public int QuantityOfBars { get; set; }
 
-        public 쒤쓙 Style { get; set; }
+        public QuoteItemStyle Style { get; set; }
 
         public QuoteRange Range { get; set; }
 

@@ -5,7 +5,7 @@ using TradingPlatform.BusinessLayer;
 
 namespace QuoteBoardModel
 {
-    internal class 쒤쓙 : 쒤쒾<쒤쒔>, IComparable
+    internal class QuoteItemStyle : 쒤쒾<쒤쒔>, IComparable
     {
         private string _name;
         private 쒤쒔 _valueType;
@@ -20,17 +20,17 @@ namespace QuoteBoardModel
             private set => _valueType = value;
         }
 
-        public static readonly 쒤쓙 쓢쓤쒵 = new 쒤쓙(loc.key(a.t.쓰()), 쒤쒔.쓢쓤쒇);
-        public static readonly 쒤쓙 쓢쓤쓢 = new 쒤쓙(loc.key(a.t.쒶()), 쒤쒔.쓢쓤쑻);
-        private 쒤쓙(string name, 쒤쒔 valueType)
+        public static readonly QuoteItemStyle 쓢쓤쒵 = new QuoteItemStyle(loc.key(a.t.쓰()), 쒤쒔.쓢쓤쒇);
+        public static readonly QuoteItemStyle 쓢쓤쓢 = new QuoteItemStyle(loc.key(a.t.쒶()), 쒤쒔.쓢쓤쑻);
+        private QuoteItemStyle(string name, 쒤쒔 valueType)
         {
             Name = name;
             ValueType = valueType;
         }
 
-        internal static IList<쒤쓙> 쒵()
+        internal static IList<QuoteItemStyle> 쒵()
         {
-            return new List<쒤쓙>
+            return new List<QuoteItemStyle>
             {
                 쓢쓤쓢,
                 쓢쓤쒵
@@ -43,7 +43,7 @@ namespace QuoteBoardModel
         /// </summary>
         public int CompareTo(object obj)
         {
-            쒤쓙 other = obj as 쒤쓙;
+            QuoteItemStyle other = obj as QuoteItemStyle;
             if (other == null)
             {
                 return 1;
@@ -55,7 +55,7 @@ namespace QuoteBoardModel
             return other.ValueType.CompareTo(ValueType);
         }
 
-        internal static 쒤쓙 쒵(string name)
+        internal static QuoteItemStyle 쒵(string name)
         {
             // First throws when no style has this name, so only names from the two static
             // instances are accepted.
