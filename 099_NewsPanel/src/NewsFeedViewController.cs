@@ -12,10 +12,10 @@ namespace NewsPanel
 
         public event Action<string> ButtonClicked;
 
-        public NewsFeedViewController(IHtmlBindable htmlControl, NewsFeed itemStore, string elementId)
+        public NewsFeedViewController(IHtmlBindable htmlControl, NewsFeed feed, string elementId)
             : base(htmlControl, StringTable.FeedTemplateName(), elementId)
         {
-            feed = itemStore;
+            this.feed = feed;
 
             // The checkbox shares the template's element id; the button id adds a suffix to keep
             // it distinct.
