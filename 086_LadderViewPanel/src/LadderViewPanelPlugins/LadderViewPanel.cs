@@ -1469,7 +1469,7 @@ namespace LadderViewPanelPlugins
 
             // The editor is centred on the control, and the 20 pixels added to the vertical centre
             // push it slightly below the middle.
-            var loc = domControl.PointToScreen((int)(domControl.Bounds.Width / 2d - width / 2d), (int)(domControl.Bounds.Height / 2d - height / 2d + 20d));
+            var location = domControl.PointToScreen((int)(domControl.Bounds.Width / 2d - width / 2d), (int)(domControl.Bounds.Height / 2d - height / 2d + 20d));
 
             // The editor works in quantity or notional units, not lots. Its value is lots
             // multiplied by the lot size, unless quantities are displayed in lots, where the
@@ -1493,7 +1493,7 @@ namespace LadderViewPanelPlugins
 
             PluginParameters parameters = new PluginParameters();
             parameters.Add(k.쓀쓉(), settings);
-            parameters.Add(k.쓀쒘(), loc);
+            parameters.Add(k.쓀쒘(), location);
             parameters.Add(k.쓀쑿(), new Size(width, height));
             parameters.Add(k.쓀쒠(), false);
             parameters.Add(k.쓀쒯(), new Action<object>((val) =>
