@@ -751,7 +751,7 @@ namespace LadderViewPanelPlugins
         private void AdjustWindowSizeByColumnsSizes()
         {
             var size = Window.Size;
-            var loc = Window.Position;
+            var location = Window.Position;
 
             // Width follows the column total only when auto-sizing is off, the panel is not in
             // child mode and the window is in the normal state. The same three conditions enable
@@ -772,7 +772,7 @@ namespace LadderViewPanelPlugins
                 {
                     if (!needChangeWidthFlag)
                     {
-                        loc = new Point(Window.Position.X - OeWidth, Window.Position.Y);
+                        location = new Point(Window.Position.X - OeWidth, Window.Position.Y);
                         needChangeWidthFlag = true;
                     }
                 }
@@ -783,11 +783,11 @@ namespace LadderViewPanelPlugins
                     // a reload without being applied twice.
                     if (needChangeWidthFlag)
                     {
-                        loc = new Point(Window.Position.X + OeWidth, Window.Position.Y);
+                        location = new Point(Window.Position.X + OeWidth, Window.Position.Y);
                         needChangeWidthFlag = false;
                     }
                 }
-                Window.Bounds = new Rectangle(loc, size);
+                Window.Bounds = new Rectangle(location, size);
 
                 // The splitter is disabled while the width is being driven automatically, because
                 // dragging it would fight the computed width. It is re-enabled in the else branch.
