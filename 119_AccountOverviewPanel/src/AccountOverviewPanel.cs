@@ -910,12 +910,12 @@ namespace AccountOverviewPanel
                 bool headerAdded = true;
                 for (int i = 0; i < columnIndex.Count; i++)
                 {
-                    var ii = columnIndex[i];
+                    var column = columnIndex[i];
 
                     if (!headerAdded)
                         sb.Append('\t');
 
-                    sb.Append(table.columns[ii].HeaderText);
+                    sb.Append(table.columns[column].HeaderText);
                     headerAdded = false;
                 }
 
@@ -928,11 +928,11 @@ namespace AccountOverviewPanel
 
                     for (int i = 0; i < columnIndex.Count; i++)
                     {
-                        var ii = columnIndex[i];
+                        var column = columnIndex[i];
 
                         // A column with no value and no info id is left empty, so value rows keep
                         // the header's cell count, and each cell ends with a tab.
-                        if (item.TryGetAdditionalValue(ii, out string value) || columnIds.TryGetValue(ii, out value))
+                        if (item.TryGetAdditionalValue(column, out string value) || columnIds.TryGetValue(column, out value))
                         {
                             var platformNameComponents = new[] { $"[{Strings.Connection}]", $"[{Strings.Name}]", $"<InternalName>("
                                         , $"<{item.CurrentAccount.Id}>"
