@@ -47,7 +47,7 @@ internal class ScalperHotkey : Hotkey
     }
 
     /// <summary>
-    /// The sender must be a IScalperTradingCommands panel. For any other sender, or for null, nothing is logged and
+    /// The sender must be an IScalperTradingCommands panel. For any other sender, or for null, nothing is logged and
     /// nothing runs.
     /// </summary>
     public override void Action(object sender)
