@@ -13,7 +13,6 @@ using TradingPlatform.BusinessLayer.DataBinding;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers.Table;
-using 쓠;
 
 namespace PlatformHost
 {

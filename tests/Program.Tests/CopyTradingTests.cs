@@ -188,19 +188,19 @@ namespace Program.Tests
 
         /// <summary>Waits until the started bot's algorithm has seen it active (it looks at its activity once a second, README)
         /// and has taken the lead's baseline (both under its lock).</summary>
-        private static void WaitUntilCopying(쓠.LocalCopyTradingBot bot)
+        private static void WaitUntilCopying(LocalCopyTradingBot bot)
         {
             const System.Reflection.BindingFlags Own = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-            var algorithm = typeof(쓠.LocalCopyTradingBot).GetField("_algorithm", Own).GetValue(bot);
-            Assert.True(SpinWait.SpinUntil(() => (bool)typeof(쓠.RequestProcessorBase).GetField("running", Own).GetValue(algorithm), TimeSpan.FromSeconds(10)));
-            var lookLock = typeof(쓠.RequestProcessorBase).GetField("usedPositionIds", Own).GetValue(algorithm);
+            var algorithm = typeof(LocalCopyTradingBot).GetField("_algorithm", Own).GetValue(bot);
+            Assert.True(SpinWait.SpinUntil(() => (bool)typeof(RequestProcessorBase).GetField("running", Own).GetValue(algorithm), TimeSpan.FromSeconds(10)));
+            var lookLock = typeof(RequestProcessorBase).GetField("usedPositionIds", Own).GetValue(algorithm);
             Monitor.Enter(lookLock); // free again once the look that saw it active has taken the baseline
             Monitor.Exit(lookLock);
         }
 
         /// <summary>Connects a copy broker under the name; a bot for its lead account with the two followers: F1 copies by
         /// the accounts' balances (5000 to 10000: half), F2 with a multiplier of 1.5.</summary>
-        private static (Connection, CopyBroker, 쓠.LocalCopyTradingBot) Connect(string name)
+        private static (Connection, CopyBroker, LocalCopyTradingBot) Connect(string name)
         {
             FilesHelper.PathLogsFolder = Path.Combine(Path.GetTempPath(), "copy-trading-tests");
             var broker = new CopyBroker();
@@ -208,7 +208,7 @@ namespace Program.Tests
             var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = name, VendorName = name });
             Assert.True(connection.Connect().Success);
             var accounts = Core.Instance.Accounts.Where(a => a.Connection == connection).ToDictionary(a => a.Id);
-            var bot = new 쓠.LocalCopyTradingBot { Name = "copy", ConnectionId = connection.Id, Account = accounts["LEAD"] };
+            var bot = new LocalCopyTradingBot { Name = "copy", ConnectionId = connection.Id, Account = accounts["LEAD"] };
             bot.Dependencies = new[]
             {
                 new CopyTradersReversePosition(bot) { ConnectionId = connection.Id, Account = accounts["F1"], IsActive = true },
@@ -225,7 +225,7 @@ namespace Program.Tests
             var settings = bot.Settings;
             settings.OfType<SettingItemSelectorLocalized>().Single().Value = (int)CopyTradingAlgorithmType.RequestCopying;
             bot.Dispose();
-            var restored = new 쓠.LocalCopyTradingBot { Settings = settings, IsActive = true };
+            var restored = new LocalCopyTradingBot { Settings = settings, IsActive = true };
             LocalCopyTradingBotRepository.Instance.Add(restored);
             try
             {
@@ -332,7 +332,7 @@ namespace Program.Tests
             Account Find(string name) => Core.Instance.Accounts.Single(a => a.Connection == connection && a.Name == name);
             Application.Instance.RegisterPlugin(typeof(LocalCopyTradingBotScreen));
             var window = PluginWindows.Open<global::LocalCopyTradingPanel.LocalCopyTradingPanel>();
-            쓠.LocalCopyTradingBot bot = null;
+            LocalCopyTradingBot bot = null;
             try
             {
                 // the user adds a bot with the toolbar's button (agreeing to the first-use terms): its screen opens
@@ -340,7 +340,7 @@ namespace Program.Tests
                 foreach (var box in Application.Instance.Notifications.MessageBoxes)
                     Application.Instance.Notifications.Answer(box, MessageBoxResult.Yes);
                 var screen = Application.Instance.OpenedWindows.Last(w => w.Plugin is LocalCopyTradingBotScreen && !w.IsClosed);
-                var settings = (쓠.BotSettingsViewModel)typeof(LocalCopyTradingBotScreen).GetField("_viewModel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(screen.Plugin);
+                var settings = (BotSettingsViewModel)typeof(LocalCopyTradingBotScreen).GetField("_viewModel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(screen.Plugin);
                 void Run(string command) => ((ICommand)Binding.Find(settings, command).GetValue(settings)).Execute(null);
 
                 // it names the bot, picks the lead account, adds a follower (multiplier 1) and saves: the panel lists the bot
@@ -400,13 +400,13 @@ namespace Program.Tests
             T ViewModel<T>(NativeWindow w) => (T)w.Plugin.GetType().GetField("_viewModel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(w.Plugin);
             void Run(object viewModel, string command) => ((ICommand)Binding.Find(viewModel, command).GetValue(viewModel)).Execute(null);
             Application.Instance.RegisterPlugin(typeof(LocalCopySymbolsMappingScreen));
-            var bot = new 쓠.LocalCopyTradingBot();
+            var bot = new LocalCopyTradingBot();
             var botScreen = PluginWindows.Open<LocalCopyTradingBotScreen>(new PluginParameters(Constants.ModeParam, bot)
-                .Add(Constants.OnSaveCallback, new Action<쓠.LocalCopyTradingBot>(LocalCopyTradingBotRepository.Instance.Add)));
+                .Add(Constants.OnSaveCallback, new Action<LocalCopyTradingBot>(LocalCopyTradingBotRepository.Instance.Add)));
             try
             {
                 // the bot screen: lead and follower, then its symbols command opens the mapping screen with the bot
-                var settings = ViewModel<쓠.BotSettingsViewModel>(botScreen);
+                var settings = ViewModel<BotSettingsViewModel>(botScreen);
                 settings.Name = "mapped";
                 settings.SelectedConnection = connection.Info;
                 settings.SelectedAccount = Find("LEAD");
@@ -486,11 +486,11 @@ namespace Program.Tests
         {
             var (connection, broker, other) = Connect("CopyRules");
             LocalCopyTradingBotRepository.Instance.Add(other);
-            var settings = new 쓠.BotSettingsViewModel(_ => { });
+            var settings = new BotSettingsViewModel(_ => { });
             string Text(string key) => loc._(key, null, a.bd.쓢쓧());
             try
             {
-                settings.Load(new 쓠.LocalCopyTradingBot());
+                settings.Load(new LocalCopyTradingBot());
                 settings.SelectedConnection = null;
                 settings.Name = "";
                 Assert.Equal(Text(a.bd.쓢쒦()), settings.Warning);   // a name first

@@ -5,7 +5,7 @@ using global::LocalCopyTradingPanel.BusinessLayer;
 using global::LocalCopyTradingPanel.BusinessLayer.SymbolsMapping;
 using TradingPlatform.BusinessLayer.DataBinding;
 using TradingPlatform.BusinessLayer;
-using 쓠;
+using global::LocalCopyTradingPanel.CopyTrading;
 
 /// <summary>
 /// Follower account entry: connection, account, active flag and quantity scaling, with its own

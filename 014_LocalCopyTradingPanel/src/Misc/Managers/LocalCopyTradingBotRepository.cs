@@ -1,6 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Linq;
-using 쓠;
+using LocalCopyTradingPanel.CopyTrading;
 
 namespace LocalCopyTradingPanel;
 

@@ -18,7 +18,7 @@ using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using BindableAttribute = TradingPlatform.BusinessLayer.DataBinding.BindableAttribute;
 
-namespace 쓠
+namespace LocalCopyTradingPanel.CopyTrading
 {
 	internal class BotSettingsViewModel : BindableEntity, ICustomizable, IDisposable
 	{

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using LocalCopyTradingPanel.Misc;
 
-namespace 쓠;
+namespace LocalCopyTradingPanel.CopyTrading;
 
 /// <summary>
 /// The bot as the panel's view model names it: its log events, subscribed and read by a time range.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using TradingPlatform.BusinessLayer;
 
-namespace 쓠 ;
+namespace LocalCopyTradingPanel.CopyTrading ;
 
 /// <summary>
 /// Collects order groups seen on the parent account and, once every parent order has a loaded copy,

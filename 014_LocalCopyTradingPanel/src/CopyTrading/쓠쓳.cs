@@ -1,7 +1,7 @@
 using System;
 using TradingPlatform.BusinessLayer;
 
-namespace 쓠;
+namespace LocalCopyTradingPanel.CopyTrading;
 
 /// <summary>
 /// A bot's copy algorithm: started once, refreshed whenever the bot's activity changes, and stopping on its own (with an

@@ -7,7 +7,7 @@ using LocalCopyTradingPanel.Misc;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Utils;
 
-namespace 쓠;
+namespace LocalCopyTradingPanel.CopyTrading;
 
 /// <summary>
 /// Portfolio copying: once a second the lead account's net position in each symbol is compared with the one seen

@@ -6,17 +6,17 @@ global using 쓠쓞 = LocalCopyTradingPanel.CopyTrading.ICopyTrader;
 global using LocalCopyTradingContext = LocalCopyTradingPanel.BusinessLayer.ILocalCopyParentContext;
 global using LocalCopyTradingDependency = LocalCopyTradingPanel.CopyTrading.CopyTradersReversePosition;
 global using 쓠쓐 = LocalCopyTradingPanel.LocalCopyTradingBotRepository;
-global using 쓠쓷 = 쓠.LocalCopyTradingBot;
+global using 쓠쓷 = LocalCopyTradingPanel.CopyTrading.LocalCopyTradingBot;
 // The panel's files name the bot (the screens' parameter, the table's row object) by the names of other versions.
-global using LocalCopyTradingBot = 쓠.LocalCopyTradingBot;
-global using LocalCopyTradingBotServiceParam = 쓠.LocalCopyTradingBot;
-global using LocalCopyTrading = 쓠.LocalCopyTradingBot;
-global using XabstractCopyTradingModel = 쓠.LocalCopyTradingBot;
+global using LocalCopyTradingBot = LocalCopyTradingPanel.CopyTrading.LocalCopyTradingBot;
+global using LocalCopyTradingBotServiceParam = LocalCopyTradingPanel.CopyTrading.LocalCopyTradingBot;
+global using LocalCopyTrading = LocalCopyTradingPanel.CopyTrading.LocalCopyTradingBot;
+global using XabstractCopyTradingModel = LocalCopyTradingPanel.CopyTrading.LocalCopyTradingBot;
 global using XabstractCopyTradingTableItem = LocalCopyTradingPanel.Misc.LocalCopyTradingTableItem;
 global using TraderGroup = LocalCopyTradingPanel.Misc.LocalCopyTradingTableItem;
 global using 쓠쒓 = LocalCopyTradingPanel.Models.DependencyAccountModel;
 // The bot screen's view model (its settings of one bot) under the name that the screens call it by.
-global using LocalCopyTradingBotViewModel = 쓠.BotSettingsViewModel;
+global using LocalCopyTradingBotViewModel = LocalCopyTradingPanel.CopyTrading.BotSettingsViewModel;
 // The symbols mapping screen's view model is the settings view model of the symbol maps (of another version: the settings
 // it edits are the bot screen's); a follower's maps stand under the names that the view, the table and that view model use.
 global using LocalCopySymbolsMappingViewModel = LocalCopyTradingPanel.LocalCopyTradingPanelSettingsViewModel;

@@ -8,7 +8,7 @@ using LocalCopyTradingPanel.Misc.Managers;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Utils;
 
-namespace 쓠;
+namespace LocalCopyTradingPanel.CopyTrading;
 
 /// <summary>
 /// Request copying: each change of an order on the bot's account (one that was not there when copying began) is repeated
@@ -177,7 +177,7 @@ internal sealed class 쓠쒐 : RequestProcessorBase
     /// follower's account (OrderRequestImpl.CalculateAccountFill). Both on the follower symbol's lot step.
     /// </summary>
     static double Quantity(OrderHistory order, 쓠쓵 dependency, Symbol symbol) =>
-        dependency.QuantityMode == LocalCopyTradingPanel.BusinessLayer.LocalCopyTradingQuantityMode.Multiplier
+        dependency.QuantityMode == global::LocalCopyTradingPanel.BusinessLayer.LocalCopyTradingQuantityMode.Multiplier
             ? CoreMath.RoundToIncrement(order.TotalQuantity * dependency.QuantityMultiplier, symbol.LotStep)
             : new PlaceOrderRequestParameters(order).CalculateAccountFill(symbol, dependency.Account);
 }

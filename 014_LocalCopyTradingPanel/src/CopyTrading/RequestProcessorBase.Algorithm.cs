@@ -2,7 +2,7 @@ using System;
 using System.Threading;
 using TradingPlatform.BusinessLayer;
 
-namespace 쓠;
+namespace LocalCopyTradingPanel.CopyTrading;
 
 /// <summary>
 /// The processors as the bot drives its algorithm: 쒵 starts, 쓢 follows the bot's activity, and losing the lead

@@ -10,7 +10,7 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Utils.Extensions;
 using TradingPlatform.PresentationLayer.Plugins;
 
-namespace 쓠;
+namespace LocalCopyTradingPanel.CopyTrading;
 
 /// <summary>
 /// Bot that mirrors its own account's trading to the linked dependency accounts through one of two
@@ -153,7 +153,7 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 			OutputFolderPath = path,
 			Scope = TradingPlatform.BusinessLayer.LoggerScope.File
 		}, _botSettings);
-		Logger.NewLog += new System.EventHandler<LocalCopyTradingPanel.Misc.LocalCopyTradingEventArgs>(OnLoggerNewLog);
+		Logger.NewLog += new System.EventHandler<global::LocalCopyTradingPanel.Misc.LocalCopyTradingEventArgs>(OnLoggerNewLog);
 		base.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(OnBotPropertyChanged);
 		CreateAlgorithm();
 		// Set after CreateAlgorithm so that later AlgorithmType changes rebuild the algorithm
@@ -270,7 +270,7 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 		base.PropertyChanged -= new System.ComponentModel.PropertyChangedEventHandler(OnBotPropertyChanged);
 		if (Logger != null)
 		{
-			Logger.NewLog -= new System.EventHandler<LocalCopyTradingPanel.Misc.LocalCopyTradingEventArgs>(OnLoggerNewLog);
+			Logger.NewLog -= new System.EventHandler<global::LocalCopyTradingPanel.Misc.LocalCopyTradingEventArgs>(OnLoggerNewLog);
 			Logger.Dispose();
 		}
 		Connection = null;

@@ -9,7 +9,7 @@ using LocalCopyTradingPanel.Misc.Extensions;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Utils;
 
-namespace 쓠;
+namespace LocalCopyTradingPanel.CopyTrading;
 
 abstract partial class RequestProcessorBase
 	: IDisposable
@@ -267,13 +267,13 @@ abstract partial class RequestProcessorBase
             case ModifyOrderRequestParameters mr:
                 sb.Append(
                     a.bd.쒨() +
-                    LocalCopyTradingPanel.OrderRequestImpl.Dump(mr) +
+                    global::LocalCopyTradingPanel.OrderRequestImpl.Dump(mr) +
                     a.bd.쓱());
                 break;
             case OrderRequestParameters or:
                 sb.Append(
                     a.bd.쒨() +
-                    LocalCopyTradingPanel.OrderRequestImpl.Dump(or) +
+                    global::LocalCopyTradingPanel.OrderRequestImpl.Dump(or) +
                     a.bd.쓱());
                 break;
             case CancelOrderRequestParameters cr:

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using TradingPlatform.BusinessLayer;
 
-namespace 쓠 ;
+namespace LocalCopyTradingPanel.CopyTrading ;
 
 /// <summary>
 /// Presents an open position as an already filled order, so code that takes IOrder can treat it
