@@ -55,7 +55,7 @@ namespace LocalCopyTradingPanel {
 
         private readonly Action<object> _completeSymbolMap;
         private LocalCopyTradingBotViewModel _settings;
-        private Connection _parenorviFenion;
+        private Connection _parentConnection;
         private Connection _childConnection;
 
         public LocalCopyTradingPanelSettingsViewModel(Action<object> completeSymbolMap) {
@@ -73,7 +73,7 @@ namespace LocalCopyTradingPanel {
             _settings.Dependencies.CollectionChanged += Dependencies_CollectionChanged;
             
             if (_settings.SelectedConnection != null) {
-                _parenorviFenion = Core.Instance.Connections[_settings.SelectedConnection.ConnectionId];
+                _parentConnection = Core.Instance.Connections[_settings.SelectedConnection.ConnectionId];
             }
 
             // The child connection is the connection of the first dependency that has one. It is
@@ -368,11 +368,11 @@ namespace LocalCopyTradingPanel {
         private Symbol GetFirstNewSymbol() {
             // Without a master connection there is no symbol to offer, so the new row starts with
             // no master symbol.
-            if (_parenorviFenion is null) return null;
+            if (_parentConnection is null) return null;
             
             // Picks the first master-connection symbol that no row uses yet, or null when all of
             // them are taken.
-            return _parenorviFenion.BusinessObjects.Symbols
+            return _parentConnection.BusinessObjects.Symbols
                                     .Except(Maps.Select(x => x.ParentSymbol)).FirstOrDefault();
         }
         

@@ -106,7 +106,7 @@ namespace LocalCopyTradingPanel.CopyTrading
 		}
 
 		[Bindable("items")]
-		public ObservableCollection<쓠쒓> Dependencies
+		public ObservableCollection<DependencyAccountModel> Dependencies
 		{
 			get
 			{
@@ -114,7 +114,7 @@ namespace LocalCopyTradingPanel.CopyTrading
 			}
 			set
 			{
-				this.SetValue<ObservableCollection<쓠쒓>>(ref this.dependencies, value, null, bd.쓢쒤());
+				this.SetValue<ObservableCollection<DependencyAccountModel>>(ref this.dependencies, value, null, bd.쓢쒤());
 			}
 		}
 
@@ -252,16 +252,16 @@ namespace LocalCopyTradingPanel.CopyTrading
 		/// filled, so loading alone never marks the editor changed; Validate runs once at the end
 		/// instead.
 		/// </summary>
-		public void Load(쓠쓷 bot)
+		public void Load(LocalCopyTradingBot bot)
 		{
 			this.isLoading = true;
-			// True when the bot is already in 쓠쓐.Instance. An unregistered bot starts as changed
+			// True when the bot is already in LocalCopyTradingBotRepository.Instance. An unregistered bot starts as changed
 			// (WasChanged = !flag), so Save is allowed as soon as the input is valid.
-			bool flag = 쓠쓐.Instance.Any((쓠쓷 e) => e.UniqueId == bot.UniqueId);
+			bool flag = LocalCopyTradingBotRepository.Instance.Any((LocalCopyTradingBot e) => e.UniqueId == bot.UniqueId);
 			this.editedBot = bot;
 			this.Name = bot?.Name;
 			this.Description = bot?.Description;
-			쓠쓷 source = bot;
+			LocalCopyTradingBot source = bot;
 			List<SettingItem> list;
 			if (source == null)
 			{
@@ -293,15 +293,15 @@ namespace LocalCopyTradingPanel.CopyTrading
 			// Setting SelectedConnection already filled Accounts and picked its first entry; this
 			// line overrides that with the bot's own account when it has one.
 			this.SelectedAccount = bot?.Account ?? this.Accounts?.FirstOrDefault<Account>();
-			this.Dependencies = new ObservableCollection<쓠쒓>((bot?.Dependencies ?? Array.Empty<쓠쓵>()).Select((쓠쓵 e) => new 쓠쒓(e)));
+			this.Dependencies = new ObservableCollection<DependencyAccountModel>((bot?.Dependencies ?? Array.Empty<CopyTradersReversePosition>()).Select((CopyTradersReversePosition e) => new DependencyAccountModel(e)));
 			// The mapper is cloned so symbol-map edits reach the bot only through Save, which
 			// clones it again.
 			this.SymbolsMap = ((bot?.SymbolsMapper?.Clone() as ICopyTradingSymbolsMapper) ?? new CopyTradingSymbolsMapper(null));
-			using (IEnumerator<쓠쒓> enumerator = this.Dependencies.GetEnumerator())
+			using (IEnumerator<DependencyAccountModel> enumerator = this.Dependencies.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
-					쓠쒓 dependency = enumerator.Current;
+					DependencyAccountModel dependency = enumerator.Current;
 					dependency.PropertyChanged += this.OnDependencyPropertyChanged;
 				}
 			}
@@ -311,7 +311,7 @@ namespace LocalCopyTradingPanel.CopyTrading
 			// Set after Validate, because Validate runs with WasChanged still holding its previous
 			// value; assigning it here recomputes IsSaveAllowed.
 			this.WasChanged = !flag;
-			쓠쓷 currentBot = this.editedBot;
+			LocalCopyTradingBot currentBot = this.editedBot;
 			if (currentBot != null)
 			{
 				currentBot.PropertyChanged += this.OnBotPropertyChanged;
@@ -347,13 +347,13 @@ namespace LocalCopyTradingPanel.CopyTrading
 			select c).FirstOrDefault<Connection>();
 			// New follower: active, multiplier 1.0, and on the first connection by name with the
 			// same vendor and group as the source.
-			쓠쒓 dependency = new 쓠쒓(this.SymbolsMap);
+			DependencyAccountModel dependency = new DependencyAccountModel(this.SymbolsMap);
 			dependency.IsActive = true;
 			dependency.ConnectionId = ((connection != null) ? connection.Id : null);
 			// Picks the first account by name that is neither the source account nor used by
 			// another follower. With no matching connection the source is empty, so no account is
 			// picked.
-			dependency.Account = (((connection == null) ? null : ((connection.BusinessObjects != null) ? connection.BusinessObjects.Accounts : null)) ?? Enumerable.Empty<Account>()).Except(this.Dependencies.Select((쓠쒓 e) => e.Account).Concat(new Account[]
+			dependency.Account = (((connection == null) ? null : ((connection.BusinessObjects != null) ? connection.BusinessObjects.Accounts : null)) ?? Enumerable.Empty<Account>()).Except(this.Dependencies.Select((DependencyAccountModel e) => e.Account).Concat(new Account[]
 			{
 				this.SelectedAccount
 			})).OrderBy((Account e) => e.Name).FirstOrDefault<Account>();
@@ -378,7 +378,7 @@ namespace LocalCopyTradingPanel.CopyTrading
 			// The command parameter is the row's view controller; the follower is reached through
 			// two binding contexts. Anything else is ignored.
 			ViewController viewController = e as ViewController;
-			쓠쒓 dependency;
+			DependencyAccountModel dependency;
 			if (viewController == null)
 			{
 				dependency = null;
@@ -386,7 +386,7 @@ namespace LocalCopyTradingPanel.CopyTrading
 			else
 			{
 				LocalCopyTradingDependencyViewController dependencyViewController = viewController.BindingContext as LocalCopyTradingDependencyViewController;
-				dependency = ((dependencyViewController != null) ? dependencyViewController.BindingContext : null) as 쓠쒓;
+				dependency = ((dependencyViewController != null) ? dependencyViewController.BindingContext : null) as DependencyAccountModel;
 			}
 			if (dependency == null)
 			{
@@ -419,7 +419,7 @@ namespace LocalCopyTradingPanel.CopyTrading
 			this.editedBot.ConnectionId = this.SelectedConnection?.ConnectionId;
 			this.editedBot.Account = this.SelectedAccount;
 			this.editedBot.SymbolsMapper = ((ICloneable)this.SymbolsMap)?.Clone() as ICopyTradingSymbolsMapper;
-			this.editedBot.Dependencies = this.Dependencies.Select(new Func<쓠쒓, 쓠쓵>(this.ToDependency)).ToArray<쓠쓵>();
+			this.editedBot.Dependencies = this.Dependencies.Select(new Func<DependencyAccountModel, CopyTradersReversePosition>(this.ToDependency)).ToArray<CopyTradersReversePosition>();
 			this.OnSaveCallback?.Invoke(this.editedBot);
 		}
 
@@ -463,7 +463,7 @@ namespace LocalCopyTradingPanel.CopyTrading
 				return loc._(bd.쓢쓝(), null, bd.쓢쓧());
 			}
 			// Names must be unique among registered bots, not counting the bot being edited.
-			if (쓠쓐.Instance.Any((쓠쓷 e) => e.Name == this.Name && e != this.editedBot))
+			if (LocalCopyTradingBotRepository.Instance.Any((LocalCopyTradingBot e) => e.Name == this.Name && e != this.editedBot))
 			{
 				return loc._(bd.쓢쒙(), null, bd.쓢쓧());
 			}
@@ -481,7 +481,7 @@ namespace LocalCopyTradingPanel.CopyTrading
 			}
 			// Two or more followers without a connection give a count; exactly one gives its
 			// 1-based position. For example, the third row gives index 3.
-			쓠쒓[] withoutConnection = this.Dependencies.Where((쓠쒓 e) => e.Connection == null).ToArray<쓠쒓>();
+			DependencyAccountModel[] withoutConnection = this.Dependencies.Where((DependencyAccountModel e) => e.Connection == null).ToArray<DependencyAccountModel>();
 			if (withoutConnection.Length > 1)
 			{
 				return $"{withoutConnection.Length}{bd.쒁()}{loc._(bd.쓢쓄(), null, bd.쓢쓧())}";
@@ -492,11 +492,11 @@ namespace LocalCopyTradingPanel.CopyTrading
 				return $"{bd.쓢쒲()}{index}{bd.쒁()}{loc._(bd.쓢쒟(), null, bd.쓢쓧())}";
 			}
 			// A follower may not trade the same connection and account as the source.
-			if (this.Dependencies.Any((쓠쒓 e) => e.Connection?.Info == this.SelectedConnection && e.Account == this.SelectedAccount))
+			if (this.Dependencies.Any((DependencyAccountModel e) => e.Connection?.Info == this.SelectedConnection && e.Account == this.SelectedAccount))
 			{
 				return bd.쓢쒫();
 			}
-			if (this.Dependencies.Any((쓠쒓 e) => e.Account == null))
+			if (this.Dependencies.Any((DependencyAccountModel e) => e.Account == null))
 			{
 				return bd.쓢쓳();
 			}
@@ -505,7 +505,7 @@ namespace LocalCopyTradingPanel.CopyTrading
 			if (this.Dependencies.Count > 1)
 			{
 				Account account = (from e in this.Dependencies
-				group e by e.Account).FirstOrDefault((IGrouping<Account, 쓠쒓> e) => e.Count<쓠쒓>() > 1)?.Key;
+				group e by e.Account).FirstOrDefault((IGrouping<Account, DependencyAccountModel> e) => e.Count<DependencyAccountModel>() > 1)?.Key;
 				if (account != null)
 				{
 					return bd.쓢쒑() + account + bd.쓱();
@@ -589,7 +589,7 @@ namespace LocalCopyTradingPanel.CopyTrading
 		public void Detach()
 		{
 			this.WasChanged = false;
-			쓠쓷 currentBot = this.editedBot;
+			LocalCopyTradingBot currentBot = this.editedBot;
 			if (currentBot == null)
 			{
 				return;
@@ -601,11 +601,11 @@ namespace LocalCopyTradingPanel.CopyTrading
 		{
 			if (this.Dependencies != null)
 			{
-				using (IEnumerator<쓠쒓> enumerator = this.Dependencies.GetEnumerator())
+				using (IEnumerator<DependencyAccountModel> enumerator = this.Dependencies.GetEnumerator())
 				{
 					while (enumerator.MoveNext())
 					{
-						쓠쒓 dependency = enumerator.Current;
+						DependencyAccountModel dependency = enumerator.Current;
 						dependency.PropertyChanged -= this.OnDependencyPropertyChanged;
 					}
 					return;
@@ -623,11 +623,11 @@ namespace LocalCopyTradingPanel.CopyTrading
 			return connection.VendorName == this.SelectedConnection.VendorName && connection.Info.Group == this.SelectedConnection.Group;
 		}
 
-		private 쓠쓵 ToDependency(쓠쒓 source)
+		private CopyTradersReversePosition ToDependency(DependencyAccountModel source)
 		{
 			// Builds the stored follower from a row, copying each map entry so the saved bot
 			// shares no map objects with the editor.
-			쓠쓵 dependency = new 쓠쓵(this.editedBot);
+			CopyTradersReversePosition dependency = new CopyTradersReversePosition(this.editedBot);
 			dependency.IsActive = source.IsActive;
 			dependency.ConnectionId = source.ConnectionId;
 			dependency.Account = source.Account;
@@ -670,7 +670,7 @@ namespace LocalCopyTradingPanel.CopyTrading
 		private ConnectionInfo selectedConnection;
 		private Account[] accounts;
 		private Account selectedAccount;
-		private ObservableCollection<쓠쒓> dependencies;
+		private ObservableCollection<DependencyAccountModel> dependencies;
 		private string warning;
 		private string botNameError;
 		private bool isSaveAllowed;
@@ -696,8 +696,8 @@ namespace LocalCopyTradingPanel.CopyTrading
 			}
 		}
 
-		public Action<쓠쓷> OnSaveCallback { get; set; }
-		private 쓠쓷 editedBot;
+		public Action<LocalCopyTradingBot> OnSaveCallback { get; set; }
+		private LocalCopyTradingBot editedBot;
 
 		public IList<SettingItem> Settings
 		{

@@ -16,17 +16,17 @@ namespace LocalCopyTradingPanel.CopyTrading;
 /// Bot that mirrors its own account's trading to the linked dependency accounts through one of two
 /// algorithms, chosen by AlgorithmType and rebuilt when that type changes after Initialize.
 /// </summary>
-internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlatform.BusinessLayer.IUniqueID, 쓠쒑, 쓠쓞
+internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlatform.BusinessLayer.IUniqueID, ILocalCopyParentContext, ICopyTrader
 {
 	private string _name;
 
 	private string _description;
 
-	private 쓠쓵[] _dependencies;
+	private CopyTradersReversePosition[] _dependencies;
 
 	private CopyTradingAlgorithmType _algorithmType;
 
-	private 쓠쓳 _algorithm;
+	private ICopyAlgorithm _algorithm;
 
 	private string _logsFolderPath;
 
@@ -49,7 +49,7 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 		}
 	}
 
-	string 쓠쒑.BotName => Name;
+	string ILocalCopyParentContext.BotName => Name;
 
 	[TradingPlatform.BusinessLayer.DataBinding.Bindable("description")]
 	public string Description
@@ -65,7 +65,7 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 	}
 
 	[TradingPlatform.BusinessLayer.DataBinding.Bindable("items")]
-	public 쓠쓵[] Dependencies
+	public CopyTradersReversePosition[] Dependencies
 	{
 		get
 		{
@@ -80,7 +80,7 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 	/// <summary>
 	/// Dependencies that are active, have an account, and whose account is in Real state.
 	/// </summary>
-	public IEnumerable<쓠쓵> ActiveDependencies => Dependencies.Where((e) => e.IsActive && e.Account != null && e.Account.State == TradingPlatform.BusinessLayer.BusinessObjectState.Real);
+	public IEnumerable<CopyTradersReversePosition> ActiveDependencies => Dependencies.Where((e) => e.IsActive && e.Account != null && e.Account.State == TradingPlatform.BusinessLayer.BusinessObjectState.Real);
 
 	public override TradingPlatform.BusinessLayer.Connection Connection
 	{
@@ -93,7 +93,7 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 			base.Connection = value;
 			if (_algorithm != null)
 			{
-				_algorithm.ParenorviFenion = value;
+				_algorithm.ParentConnection = value;
 			}
 			// Changing the connection can make a dependency point at this bot's own account, so
 			// such dependencies are cleared right away.
@@ -130,14 +130,14 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 		}
 	}
 
-	LocalCopyTradingBotSettings 쓠쒑.Settings => _botSettings;
+	LocalCopyTradingBotSettings ILocalCopyParentContext.Settings => _botSettings;
 
 	public event EventHandler<LocalCopyTradingEventArgs> Event;
 
 	public LocalCopyTradingBot()
 	{
 		UniqueId = Guid.NewGuid().ToShortString();
-		Dependencies = Array.Empty<쓠쓵>();
+		Dependencies = Array.Empty<CopyTradersReversePosition>();
 		SymbolsMapper = new CopyTradingSymbolsMapper(null);
 		_botSettings = new LocalCopyTradingBotSettings();
 		AlgorithmType = CopyTradingAlgorithmType.PortfolioCopying;
@@ -167,19 +167,19 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 		// The old algorithm is unsubscribed and disposed before its replacement is assigned, so
 		// only one instance raises the stopped event.
 		DisposeAlgorithm();
-		쓠쓳 algorithm;
+		ICopyAlgorithm algorithm;
 		if (AlgorithmType == CopyTradingAlgorithmType.RequestCopying)
 		{
-			algorithm = new 쓠쒐(this);
+			algorithm = new RequestCopyingProcessor(this);
 		}
 		else
 		{
-			algorithm = new 쓠쓑(this);
+			algorithm = new PortfolioCopyingProcessor(this);
 		}
 		_algorithm = algorithm;
-		_algorithm.ParenorviFenion = Connection;
-		_algorithm.쒵();
-		_algorithm.쒵(new EventHandler(OnAlgorithmStopped));
+		_algorithm.ParentConnection = Connection;
+		_algorithm.Start();
+		_algorithm.AddStoppedHandler(new EventHandler(OnAlgorithmStopped));
 	}
 
 	private void DisposeAlgorithm()
@@ -188,14 +188,14 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 		{
 			return;
 		}
-		_algorithm.쓢(new EventHandler(OnAlgorithmStopped));
+		_algorithm.RemoveStoppedHandler(new EventHandler(OnAlgorithmStopped));
 		_algorithm.Dispose();
 	}
 
 	protected internal override void ReinitializeCache()
 	{
-		쓠쓵[] array = Dependencies;
-		foreach (쓠쓵 obj in array)
+		CopyTradersReversePosition[] array = Dependencies;
+		foreach (CopyTradersReversePosition obj in array)
 		{
 			obj.ReinitializeCache();
 		}
@@ -216,8 +216,8 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 		}
 		// Symbol maps on other connections are refreshed on any state change while the bot is
 		// active.
-		IEnumerable<쓠쓵> enumerable = Dependencies.Where((d) => d.ConnectionId != ConnectionId);
-		foreach (쓠쓵 item in enumerable)
+		IEnumerable<CopyTradersReversePosition> enumerable = Dependencies.Where((d) => d.ConnectionId != ConnectionId);
+		foreach (CopyTradersReversePosition item in enumerable)
 		{
 			item.SymbolsMapper.UpdateMaps();
 		}
@@ -274,8 +274,8 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 			Logger.Dispose();
 		}
 		Connection = null;
-		쓠쓵[] array = Dependencies;
-		foreach (쓠쓵 obj in array)
+		CopyTradersReversePosition[] array = Dependencies;
+		foreach (CopyTradersReversePosition obj in array)
 		{
 			obj.Dispose();
 		}
@@ -302,18 +302,18 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 	private void OnAlgorithmStopped(object e, EventArgs x)
 	{
 		IsActive = false;
-		쓠쓐.Instance.Set(this);
+		LocalCopyTradingBotRepository.Instance.Set(this);
 	}
 
 	public void ResetConflictingDependencies()
 	{
-		쓠쓵[] array = Dependencies.Where(IsSameAccount).ToArray();
+		CopyTradersReversePosition[] array = Dependencies.Where(IsSameAccount).ToArray();
 		if (!array.Any())
 		{
 			return;
 		}
-		쓠쓵[] array2 = array;
-		foreach (쓠쓵 obj in array2)
+		CopyTradersReversePosition[] array2 = array;
+		foreach (CopyTradersReversePosition obj in array2)
 		{
 			// Clearing the account drops the dependency from ActiveDependencies, which requires a
 			// non-null account in Real state.
@@ -327,7 +327,7 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 		return Logger.GetHistory(e, x);
 	}
 
-	private bool IsSameAccount(쓠쓵 e)
+	private bool IsSameAccount(CopyTradersReversePosition e)
 	{
 		// A dependency conflicts only when it is on the same connection and its account id equals
 		// this bot's; two null accounts also count as equal.
@@ -347,14 +347,14 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 		else
 		{
 			Logger.LogSystem(ToString(), TradingPlatform.BusinessLayer.loc._(a.bd.쒇쒧()), a.bd.쒇쒺());
-			쓠쓵[] array = Dependencies;
-			foreach (쓠쓵 obj in array)
+			CopyTradersReversePosition[] array = Dependencies;
+			foreach (CopyTradersReversePosition obj in array)
 			{
 				obj.ClearLinkedOrders();
 			}
 		}
 		// Runs on every activity change, after inactive dependencies have been handled.
-		_algorithm.쓢();
+		_algorithm.FollowActivity();
 	}
 
 	private void UpdateLogsFolder()
@@ -416,7 +416,7 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 			});
 			// Each dependency is saved as its own nested group so the setter can rebuild it from
 			// that group.
-			settings.Add(new TradingPlatform.BusinessLayer.SettingItemGroup(a.bd.쒇쓇(), Dependencies.Select<쓠쓵, TradingPlatform.BusinessLayer.SettingItem>((e) => new TradingPlatform.BusinessLayer.SettingItemGroup(a.bd.쒇쓦(), e.Settings)).ToList())
+			settings.Add(new TradingPlatform.BusinessLayer.SettingItemGroup(a.bd.쒇쓇(), Dependencies.Select<CopyTradersReversePosition, TradingPlatform.BusinessLayer.SettingItem>((e) => new TradingPlatform.BusinessLayer.SettingItemGroup(a.bd.쒇쓦(), e.Settings)).ToList())
 			{
 				VisibilityMode = TradingPlatform.BusinessLayer.VisibilityMode.Hidden
 			});
@@ -457,7 +457,7 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 				IList<TradingPlatform.BusinessLayer.SettingItem> list = value4.Value as IList<TradingPlatform.BusinessLayer.SettingItem>;
 				if (list != null)
 				{
-					List<쓠쓵> list2 = new List<쓠쓵>();
+					List<CopyTradersReversePosition> list2 = new List<CopyTradersReversePosition>();
 					foreach (TradingPlatform.BusinessLayer.SettingItem item in list)
 					{
 						// Entries that do not hold a nested settings list are skipped rather than
@@ -466,7 +466,7 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 						{
 							continue;
 						}
-						쓠쓵 e = new 쓠쓵(this)
+						CopyTradersReversePosition e = new CopyTradersReversePosition(this)
 						{
 							Settings = value5
 						};

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using LocalCopyTradingPanel.BusinessLayer;
 using TradingPlatform.BusinessLayer;
 
 namespace LocalCopyTradingPanel.CopyTrading ;
@@ -11,7 +12,7 @@ namespace LocalCopyTradingPanel.CopyTrading ;
 /// </summary>
 internal class OcoGroupLinker : IDisposable
 {
-    private readonly 쓠쓌 owner;
+    private readonly ILocalCopyDependencyContext owner;
     private readonly List<OcoGroupLinker.PendingGroup> pendingGroups;
     private readonly HashSet<string> pendingGroupIds;
     private readonly object syncRoot;
@@ -19,7 +20,7 @@ internal class OcoGroupLinker : IDisposable
 
     private static readonly TimeSpan GroupTimeout = TimeSpan.FromSeconds(15);
 
-    public OcoGroupLinker(쓠쓌 e)
+    public OcoGroupLinker(ILocalCopyDependencyContext e)
     {
         this.owner = e;
         this.pendingGroups = new List<OcoGroupLinker.PendingGroup>();

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using LocalCopyTradingPanel.BusinessLayer;
 using LocalCopyTradingPanel.BusinessLayer.Logging;
 using LocalCopyTradingPanel.Misc.Extensions;
 using TradingPlatform.BusinessLayer;
@@ -29,24 +30,24 @@ abstract partial class RequestProcessorBase
         a.bd.쓀쒑(),
     ];
 
-    Connection parenorviFenion;
+    Connection parentConnection;
     internal event EventHandler Changed;
     public virtual
-        Connection ParenorviFenion
+        Connection ParentConnection
     {
-        get => parenorviFenion;
-        set => parenorviFenion = value;
+        get => parentConnection;
+        set => parentConnection = value;
     }
 
-    protected readonly 쓠쒑 bot = default;
+    protected readonly ILocalCopyParentContext bot = default;
     protected readonly ILocalCopyLogger logger = default;
     protected readonly ActionBufferedProcessor actionProcessor = default;
     protected readonly ParallelOptions parallelOptions = default;
     readonly Timer timer;
-    readonly Dictionary<쓠쓵, HashSet<string>> usedPositionIds = [];
+    readonly Dictionary<CopyTradersReversePosition, HashSet<string>> usedPositionIds = [];
 
 
-    protected RequestProcessorBase(쓠쒑 e)
+    protected RequestProcessorBase(ILocalCopyParentContext e)
     {
         this.bot = e;
         this.logger = e.Logger;
@@ -96,7 +97,7 @@ abstract partial class RequestProcessorBase
     }
 
     protected void CancelAllOrders(
-        쓠쓵 e,
+        CopyTradersReversePosition e,
         CancelAllOpenOrdersRequests.CancelAllOpenOrdersOnSymbolRequest x)
     {
         // The symbol is looked up on the key first; the core lookup by id is only a fallback, and
@@ -126,11 +127,11 @@ abstract partial class RequestProcessorBase
         this.logger
             .LogTrading(
             e.Connection?.Name,
-            쓠쓵.GetRequestName(x),
+            CopyTradersReversePosition.GetRequestName(x),
             a.bd.쓴쒴());
     }
     protected void CancelAllOrders(
-        쓠쓵 e,
+        CopyTradersReversePosition e,
         CancelAllOpenOrdersRequests.CancelAllOpenOrdersOnAccountRequest x)
     {
         Core.Instance.AdvancedTradingOperations
@@ -141,11 +142,11 @@ abstract partial class RequestProcessorBase
         this.logger
             .LogTrading(
             e.Connection?.Name,
-            쓠쓵.GetRequestName(x),
+            CopyTradersReversePosition.GetRequestName(x),
             a.bd.쓴쒸());
     }
     protected void CancelAllOrders(
-        쓠쓵 e,
+        CopyTradersReversePosition e,
         CancelAllOpenOrdersRequests.CancelAllOpenOrdersOnSymbolAndAccountRequest x)
     {
         // Unlike the symbol-only overload, this fallback lookup is bound to the key's connection,
@@ -177,7 +178,7 @@ abstract partial class RequestProcessorBase
         this.logger
             .LogTrading(
             e.Connection?.Name,
-            쓠쓵.GetRequestName(x),
+            CopyTradersReversePosition.GetRequestName(x),
             a.bd.쓴쒆());
     }
 
@@ -289,7 +290,7 @@ abstract partial class RequestProcessorBase
     }
 
     protected bool TryFindPosition(
-        쓠쓵 e,
+        CopyTradersReversePosition e,
         Symbol symbol,
         Side side,
         out Position target)
@@ -308,7 +309,7 @@ abstract partial class RequestProcessorBase
         return target != null;
     }
     bool IsPositionUsed(
-        쓠쓵 e,
+        CopyTradersReversePosition e,
         Position position)
     {
         return this.usedPositionIds
@@ -322,7 +323,7 @@ abstract partial class RequestProcessorBase
     /// A set is created the first time a key is seen; adding an id twice has no further effect.
     /// </summary>
     protected void MarkPositionUsed(
-        쓠쓵 e,
+        CopyTradersReversePosition e,
         Position position)
     {
         if (!this.usedPositionIds.TryGetValue(

@@ -1,12 +1,6 @@
-// The obfuscated type names that the copy engine's files use, joined to their readable twins in this folder.
-global using 쓠쒑 = LocalCopyTradingPanel.BusinessLayer.ILocalCopyParentContext;
-global using 쓠쓌 = LocalCopyTradingPanel.BusinessLayer.ILocalCopyDependencyContext;
-global using 쓠쓵 = LocalCopyTradingPanel.CopyTrading.CopyTradersReversePosition;
-global using 쓠쓞 = LocalCopyTradingPanel.CopyTrading.ICopyTrader;
+// The copy engine's files name the parent context and the dependency by the names of other versions.
 global using LocalCopyTradingContext = LocalCopyTradingPanel.BusinessLayer.ILocalCopyParentContext;
 global using LocalCopyTradingDependency = LocalCopyTradingPanel.CopyTrading.CopyTradersReversePosition;
-global using 쓠쓐 = LocalCopyTradingPanel.LocalCopyTradingBotRepository;
-global using 쓠쓷 = LocalCopyTradingPanel.CopyTrading.LocalCopyTradingBot;
 // The panel's files name the bot (the screens' parameter, the table's row object) by the names of other versions.
 global using LocalCopyTradingBot = LocalCopyTradingPanel.CopyTrading.LocalCopyTradingBot;
 global using LocalCopyTradingBotServiceParam = LocalCopyTradingPanel.CopyTrading.LocalCopyTradingBot;
@@ -14,7 +8,6 @@ global using LocalCopyTrading = LocalCopyTradingPanel.CopyTrading.LocalCopyTradi
 global using XabstractCopyTradingModel = LocalCopyTradingPanel.CopyTrading.LocalCopyTradingBot;
 global using XabstractCopyTradingTableItem = LocalCopyTradingPanel.Misc.LocalCopyTradingTableItem;
 global using TraderGroup = LocalCopyTradingPanel.Misc.LocalCopyTradingTableItem;
-global using 쓠쒓 = LocalCopyTradingPanel.Models.DependencyAccountModel;
 // The bot screen's view model (its settings of one bot) under the name that the screens call it by.
 global using LocalCopyTradingBotViewModel = LocalCopyTradingPanel.CopyTrading.BotSettingsViewModel;
 // The symbols mapping screen's view model is the settings view model of the symbol maps (of another version: the settings

@@ -129,7 +129,7 @@ internal class DependencyAccountModel : BindableEntity
 	/// ConnectionId is assigned before Account, so the connection lookup sees no account yet; the
 	/// account is then set directly.
 	/// </summary>
-	public DependencyAccountModel(쓠쓵 accountData)
+	public DependencyAccountModel(CopyTradersReversePosition accountData)
 	{
 		ConnectionId = accountData.ConnectionId;
 		Account = accountData.Account;

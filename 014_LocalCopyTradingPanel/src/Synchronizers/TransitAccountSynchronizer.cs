@@ -54,33 +54,33 @@ namespace LocalCopyTradingPanel.Synchronizers
         /// <summary>
         /// Соединение.
         /// </summary>
-        public override Connection? ParenorviFenion 
+        public override Connection? ParentConnection 
         {
-            get => base.ParenorviFenion;
+            get => base.ParentConnection;
             set
             {
                 // Assigning the same connection again returns early, so handlers are never
                 // attached twice to one connection.
-                if (ParenorviFenion == value)
+                if (ParentConnection == value)
                     return;
 
                 // Handlers are detached from the old connection before the base value changes,
                 // because after the assignment the old connection can no longer be reached through
                 // this property.
-                if (ParenorviFenion != null)
+                if (ParentConnection != null)
                 {
-                    ParenorviFenion.NewRequest -= OnNewRequest;
-                    ParenorviFenion.NewPerformedRequest -= OnNewPerformedRequest;
+                    ParentConnection.NewRequest -= OnNewRequest;
+                    ParentConnection.NewPerformedRequest -= OnNewPerformedRequest;
                 }
 
-                base.ParenorviFenion = value;
+                base.ParentConnection = value;
 
                 // Subscription goes through the property after the base assignment, so it always
                 // targets the connection the base class actually stored.
-                if (ParenorviFenion != null)
+                if (ParentConnection != null)
                 {
-                    ParenorviFenion.NewRequest += OnNewRequest;
-                    ParenorviFenion.NewPerformedRequest += OnNewPerformedRequest;
+                    ParentConnection.NewRequest += OnNewRequest;
+                    ParentConnection.NewPerformedRequest += OnNewPerformedRequest;
                 }
             }
         }
@@ -174,7 +174,7 @@ namespace LocalCopyTradingPanel.Synchronizers
 
             try
             {
-                Logger.LogTrading(ParenorviFenion?.Name, LocalCopyTradingLanguage.LOG_SYNCHRONIZATION_ENABLED, LocalCopyTradingLanguage.ME);
+                Logger.LogTrading(ParentConnection?.Name, LocalCopyTradingLanguage.LOG_SYNCHRONIZATION_ENABLED, LocalCopyTradingLanguage.ME);
 
                 // Dependencies are synchronized in parallel within ParallelismOptions. The
                 // blocking wait keeps the buffer closed until every dependency has finished.
@@ -191,14 +191,14 @@ namespace LocalCopyTradingPanel.Synchronizers
                     )
                     .GetResultWithoutContextCapturing();
 
-                Logger.LogTrading(ParenorviFenion?.Name, LocalCopyTradingLanguage.LOG_SYNCHRONIZATION_COMPLETE, LocalCopyTradingLanguage.ME);
+                Logger.LogTrading(ParentConnection?.Name, LocalCopyTradingLanguage.LOG_SYNCHRONIZATION_COMPLETE, LocalCopyTradingLanguage.ME);
             }
             catch (Exception err)
             {
                 // Any failure is logged rather than thrown. The method still returns true because
                 // the pass did start, so the post-synchronization loop does not retry a failing
                 // pass forever.
-                Logger.LogError(ParenorviFenion?.Name, err.GetMessageRecursive(), default, LocalCopyTradingLanguage.ME);
+                Logger.LogError(ParentConnection?.Name, err.GetMessageRecursive(), default, LocalCopyTradingLanguage.ME);
             }
             finally
             {
@@ -765,7 +765,7 @@ namespace LocalCopyTradingPanel.Synchronizers
             // needed to match follower orders.
             if (e.RequestParameters is ModifyOrderRequestParameters mParams)
             {
-                Order? ctOrder = Core.Instance.GetOrderById(mParams.OrderId, ParenorviFenion?.Id);
+                Order? ctOrder = Core.Instance.GetOrderById(mParams.OrderId, ParentConnection?.Id);
 
                 if (ctOrder != null)
                     _executionPrices[e.RequestParameters.RequestId] = ctOrder.GetExecutionPrice();
@@ -819,7 +819,7 @@ namespace LocalCopyTradingPanel.Synchronizers
                 }
                 else
                 {
-                    Logger.LogError(this.ParenorviFenion?.Name, tradingOperationResult.Message, default, LocalCopyTradingLanguage.EN_OPERATION);
+                    Logger.LogError(this.ParentConnection?.Name, tradingOperationResult.Message, default, LocalCopyTradingLanguage.EN_OPERATION);
                     return;
                 }
             }
@@ -849,7 +849,7 @@ namespace LocalCopyTradingPanel.Synchronizers
             if (dependencies.Any() is false)
                 return;
 
-            Logger.LogTrading(ParenorviFenion?.Name, SynchronizerBase.DescribeRequest(parameters), LocalCopyTradingLanguage.EN_OPERATION);
+            Logger.LogTrading(ParentConnection?.Name, SynchronizerBase.DescribeRequest(parameters), LocalCopyTradingLanguage.EN_OPERATION);
 
             double executionPrice = double.NaN;
 

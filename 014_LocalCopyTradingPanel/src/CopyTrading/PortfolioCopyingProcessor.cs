@@ -15,11 +15,11 @@ namespace LocalCopyTradingPanel.CopyTrading;
 /// quantity rule. Positions that stood when copying began are left as they are, unless the bot's settings include
 /// them (then they are copied first).
 /// </summary>
-internal sealed class 쓠쓑 : RequestProcessorBase
+internal sealed class PortfolioCopyingProcessor : RequestProcessorBase
 {
     readonly Dictionary<Symbol, double> copied = new();
 
-    public 쓠쓑(쓠쒑 e) : base(e)
+    public PortfolioCopyingProcessor(ILocalCopyParentContext e) : base(e)
     {
     }
 
@@ -70,7 +70,7 @@ internal sealed class 쓠쓑 : RequestProcessorBase
         foreach (var (symbol, change) in changes)
             this.actionProcessor.Push(() =>
             {
-                foreach (쓠쓵 dependency in this.bot.ActiveDependencies)
+                foreach (CopyTradersReversePosition dependency in this.bot.ActiveDependencies)
                     this.Copy(symbol, change, dependency);
             });
     }
@@ -82,7 +82,7 @@ internal sealed class 쓠쓑 : RequestProcessorBase
             .GroupBy(p => p.Symbol)
             .ToDictionary(g => g.Key, g => g.Sum(p => p.Side == Side.Buy ? p.Quantity : -p.Quantity));
 
-    void Copy(Symbol leadSymbol, double change, 쓠쓵 dependency)
+    void Copy(Symbol leadSymbol, double change, CopyTradersReversePosition dependency)
     {
         try
         {

@@ -7,19 +7,19 @@ namespace LocalCopyTradingPanel.CopyTrading;
 /// A bot's copy algorithm: started once, refreshed whenever the bot's activity changes, and stopping on its own (with an
 /// event) when the lead account's connection goes away while it runs.
 /// </summary>
-internal interface 쓠쓳 : IDisposable
+internal interface ICopyAlgorithm : IDisposable
 {
-    Connection ParenorviFenion { get; set; }
+    Connection ParentConnection { get; set; }
 
     /// <summary>Starts copying (when the bot is active).</summary>
-    void 쒵();
+    void Start();
 
     /// <summary>Follows the bot's activity: runs while it is active, stops otherwise.</summary>
-    void 쓢();
+    void FollowActivity();
 
     /// <summary>Adds a handler of the algorithm stopping on its own.</summary>
-    void 쒵(EventHandler stopped);
+    void AddStoppedHandler(EventHandler stopped);
 
     /// <summary>Removes a handler of the algorithm stopping on its own.</summary>
-    void 쓢(EventHandler stopped);
+    void RemoveStoppedHandler(EventHandler stopped);
 }

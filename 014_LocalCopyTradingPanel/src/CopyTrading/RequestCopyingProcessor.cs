@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Linq;
 using System.Threading.Tasks;
 using LocalCopyTradingPanel;
+using LocalCopyTradingPanel.BusinessLayer;
 using LocalCopyTradingPanel.Misc;
 using LocalCopyTradingPanel.Misc.Managers;
 using TradingPlatform.BusinessLayer;
@@ -15,12 +16,12 @@ namespace LocalCopyTradingPanel.CopyTrading;
 /// on every active follower as LocalCopyTradingRequestManager tells from the order's history: place, modify, cancel,
 /// link. The follower's quantity is the lead's times its multiplier, or scaled by the two accounts' balances.
 /// </summary>
-internal sealed class 쓠쒐 : RequestProcessorBase
+internal sealed class RequestCopyingProcessor : RequestProcessorBase
 {
     readonly LocalCopyTradingRequestManager requests = new();
-    readonly ConcurrentDictionary<쓠쓵, OcoGroupLinker> linkers = new();
+    readonly ConcurrentDictionary<CopyTradersReversePosition, OcoGroupLinker> linkers = new();
 
-    public 쓠쒐(쓠쒑 e) : base(e)
+    public RequestCopyingProcessor(ILocalCopyParentContext e) : base(e)
     {
         Core.Instance.OrdersHistoryAdded += this.OnOrderHistoryAdded;
     }
@@ -55,7 +56,7 @@ internal sealed class 쓠쒐 : RequestProcessorBase
         this.actionProcessor.Push(() => Parallel.ForEach(this.bot.ActiveDependencies, this.parallelOptions, d => this.Copy(operation, order, d)));
     }
 
-    void Copy(RequiredOperation operation, OrderHistory order, 쓠쓵 dependency)
+    void Copy(RequiredOperation operation, OrderHistory order, CopyTradersReversePosition dependency)
     {
         try
         {
@@ -88,7 +89,7 @@ internal sealed class 쓠쒐 : RequestProcessorBase
         }
     }
 
-    void Place(OrderHistory order, 쓠쓵 dependency, bool aggressive)
+    void Place(OrderHistory order, CopyTradersReversePosition dependency, bool aggressive)
     {
         if (dependency.LinkedOrders.ContainsDirect(order.Id))
             return;
@@ -124,7 +125,7 @@ internal sealed class 쓠쒐 : RequestProcessorBase
             this.linkers.GetOrAdd(dependency, d => new OcoGroupLinker(d)).Register(order.GroupId);
     }
 
-    void Modify(OrderHistory order, 쓠쓵 dependency, bool aggressive)
+    void Modify(OrderHistory order, CopyTradersReversePosition dependency, bool aggressive)
     {
         Order copy = FindCopy(order, dependency);
         if (copy == null)
@@ -156,7 +157,7 @@ internal sealed class 쓠쒐 : RequestProcessorBase
         this.logger.LogTrading(dependency.Connection?.Name, FormatRequest(request));
     }
 
-    void Cancel(OrderHistory order, 쓠쓵 dependency)
+    void Cancel(OrderHistory order, CopyTradersReversePosition dependency)
     {
         Order copy = FindCopy(order, dependency);
         if (copy == null)
@@ -169,14 +170,14 @@ internal sealed class 쓠쒐 : RequestProcessorBase
         this.logger.LogTrading(dependency.Connection?.Name, FormatRequest(request));
     }
 
-    static Order FindCopy(OrderHistory order, 쓠쓵 dependency) =>
+    static Order FindCopy(OrderHistory order, CopyTradersReversePosition dependency) =>
         dependency.LinkedOrders.TryGetDirect(order.Id, out string copyId) ? Core.Instance.GetOrderById(copyId, dependency.ConnectionId) : null;
 
     /// <summary>
     /// Multiplier: the lead's quantity times the follower's multiplier; Percentage: the lead's quantity scaled to the
     /// follower's account (OrderRequestImpl.CalculateAccountFill). Both on the follower symbol's lot step.
     /// </summary>
-    static double Quantity(OrderHistory order, 쓠쓵 dependency, Symbol symbol) =>
+    static double Quantity(OrderHistory order, CopyTradersReversePosition dependency, Symbol symbol) =>
         dependency.QuantityMode == global::LocalCopyTradingPanel.BusinessLayer.LocalCopyTradingQuantityMode.Multiplier
             ? CoreMath.RoundToIncrement(order.TotalQuantity * dependency.QuantityMultiplier, symbol.LotStep)
             : new PlaceOrderRequestParameters(order).CalculateAccountFill(symbol, dependency.Account);
