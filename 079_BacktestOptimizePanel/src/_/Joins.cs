@@ -25,8 +25,8 @@ global using InteractionSettings = BacktestOptimizePanel.BacktestingIterationOpt
 global using 쒁쒰 = BacktestOptimizePanel.CachedMarketReplayGetter;
 
 // The runs of a strategy (the results table) and the holder that shares them between panels.
-global using 쒁쒩 = Кораблик.MultithreadedProcessingResults;
-global using BacktestingResultsStore = Кораблик.MultithreadedProcessingResults;
+global using 쒁쒩 = BacktestOptimizePanel.Backtests.MultithreadedProcessingResults;
+global using BacktestingResultsStore = BacktestOptimizePanel.Backtests.MultithreadedProcessingResults;
 
 // The optimizer, its state, its settings, its parameters and its target.
 global using 쒁쓉 = BacktestOptimizePanel.EnvironmentRunner;

@@ -1,8 +1,7 @@
-namespace Кораблик
+namespace BacktestOptimizePanel.Backtests
 {
     using System;
     using System.Collections.Generic;
-    using BacktestOptimizePanel.Backtests;
 
     /// <summary>
     /// The runs of one strategy, shared by the panels that show it.

@@ -10,7 +10,7 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Serialization;
 using TradingPlatform.BusinessLayer.Utils;
 
-namespace Кораблик
+namespace BacktestOptimizePanel.Backtests
 {
     /// <summary>
     /// Результат обработки заданий процессором значений на разных потоках

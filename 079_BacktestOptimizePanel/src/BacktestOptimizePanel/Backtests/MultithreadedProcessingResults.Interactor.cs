@@ -1,4 +1,4 @@
-namespace Кораблик
+namespace BacktestOptimizePanel.Backtests
 {
     using TradingPlatform.BusinessLayer;
 
