@@ -60,7 +60,7 @@ namespace BacktestOptimizePanel
         private NativeMenuItem removeResultMenuItem;
         private INativeControl bottomSplitter;
         private INativeControl resultsSplitter;
-        private 쒁.쒁쒪 currentMode;
+        private BacktestOptimizeMode currentMode;
         private 쒁쒩 resultsManager;
         private BacktestingEnvironment backtestingEnvironment;
         private 쒁쒼 strategySettings;
@@ -228,8 +228,8 @@ namespace BacktestOptimizePanel
             modeSwitcher.Initialize();
             modeSwitcher.Items = new List<SelectItem>
             {
-                new SelectItem(a.ai.쓠(), 쒁.쒁쒪.쒛쒔),
-                new SelectItem(a.ai.쒤(), 쒁.쒁쒪.쒛쒾)
+                new SelectItem(a.ai.쓠(), BacktestOptimizeMode.쒛쒔),
+                new SelectItem(a.ai.쒤(), BacktestOptimizeMode.쒛쒾)
             };
             modeSwitcher.ValueChanged += OnModeChanged;
 
@@ -259,9 +259,9 @@ namespace BacktestOptimizePanel
             processingModeDropDown.Initialize();
             processingModeDropDown.Items = new List<ComboItem>
             {
-                new ComboItem(a.ai.쓏(), 쒁.쒁쓟.쒛쒃),
-                new ComboItem(a.ai.쒹(), 쒁.쒁쓟.쒛쓅),
-                new ComboItem(a.ai.쒜(), 쒁.쒁쓟.쒛쓬)
+                new ComboItem(a.ai.쓏(), BacktestPlaybackMode.쒛쒃),
+                new ComboItem(a.ai.쒹(), BacktestPlaybackMode.쒛쓅),
+                new ComboItem(a.ai.쒜(), BacktestPlaybackMode.쒛쓬)
             };
 
             startBacktestButton = new ButtonViewController(Window.Browser, a.ai.쒌());
@@ -405,7 +405,7 @@ namespace BacktestOptimizePanel
             modeSwitcher.Populate();
             // The mode is taken from the restored settings, falling back to the first mode if it
             // matches nothing.
-            modeSwitcher.SelectedItem = modeSwitcher.Items.FirstOrDefault(x => (쒁.쒁쒪)x.Value == currentMode) ?? modeSwitcher.Items.FirstOrDefault();
+            modeSwitcher.SelectedItem = modeSwitcher.Items.FirstOrDefault(x => (BacktestOptimizeMode)x.Value == currentMode) ?? modeSwitcher.Items.FirstOrDefault();
             statusLabel.Populate();
             statusLabel.Text = string.Empty;
             backtestControls.Populate();
@@ -701,7 +701,7 @@ namespace BacktestOptimizePanel
                 var id = value.GetItemByName(a.ai.쒷()) as SettingItemInteger;
                 if (id != null)
                 {
-                    currentMode = (쒁.쒁쒪)(int)id.Value;
+                    currentMode = (BacktestOptimizeMode)(int)id.Value;
                 }
                 var rowsLimit = value.GetItemByName(a.ai.쒲()) as SettingItemInteger;
                 if (rowsLimit != null)
@@ -794,7 +794,7 @@ namespace BacktestOptimizePanel
                 {
                     // If the saved mode matches no item, SelectedItem becomes null. The Settings
                     // getter later reads SelectedItem.Value.
-                    processingModeDropDown.SelectedItem = processingModeDropDown.Items.FirstOrDefault(x => x.Value.CompareTo((쒁.쒁쓟)(int)m.Value) == 0);
+                    processingModeDropDown.SelectedItem = processingModeDropDown.Items.FirstOrDefault(x => x.Value.CompareTo((BacktestPlaybackMode)(int)m.Value) == 0);
                 }
                 try
                 {
@@ -1060,12 +1060,12 @@ namespace BacktestOptimizePanel
 
         private void OnModeChanged(ViewController viewController)
         {
-            if (modeSwitcher.SelectedItem?.Value is 쒁.쒁쒪 mode)
+            if (modeSwitcher.SelectedItem?.Value is BacktestOptimizeMode mode)
             {
                 currentMode = mode;
                 switch (currentMode)
                 {
-                    case 쒁.쒁쒪.쒛쒔:
+                    case BacktestOptimizeMode.쒛쒔:
                         Window.Browser.UpdateHtml(a.ai.쒗(), HtmlAction.RemoveClassFromElement, a.ai.쒳());
                         startBacktestButton.Visible = true;
                         UpdateConsoleStartupState();
@@ -1076,7 +1076,7 @@ namespace BacktestOptimizePanel
                         optimizationValuesView.Visible = false;
                         Window.Browser.UpdateHtml(a.ai.쓡(), HtmlAction.RemoveClassFromElement, a.ai.쒸());
                         break;
-                    case 쒁.쒁쒪.쒛쒾:
+                    case BacktestOptimizeMode.쒛쒾:
                         Window.Browser.UpdateHtml(a.ai.쒗(), HtmlAction.AddClassToElement, a.ai.쒳());
                         startBacktestButton.Visible = false;
                         startConsoleBacktestButton.Visible = false;
@@ -1316,9 +1316,9 @@ namespace BacktestOptimizePanel
             // A dropdown value outside the three known modes throws. The two Maximum and Unlimited
             // cases ask the player for those speeds, and the remaining interactive case asks the
             // backtest controls for a speed from the argument 3.
-            switch ((쒁.쒁쓟)processingModeDropDown.SelectedItem.Value)
+            switch ((BacktestPlaybackMode)processingModeDropDown.SelectedItem.Value)
             {
-                case 쒁.쒁쓟.쒛쓅:
+                case BacktestPlaybackMode.쒛쓅:
                     return new 쒁쒺
                     {
                         IsInteractive = true,
@@ -1327,13 +1327,13 @@ namespace BacktestOptimizePanel
                             HistoryPlayerSpeed = HistoryPlayerSpeed.Maximum
                         }
                     };
-                case 쒁.쒁쓟.쒛쒃:
+                case BacktestPlaybackMode.쒛쒃:
                     return new 쒁쒺
                     {
                         IsInteractive = true,
                         Speed = 쒁쓰.CreateSpeedRequest(3)
                     };
-                case 쒁.쒁쓟.쒛쓬:
+                case BacktestPlaybackMode.쒛쓬:
                     return new 쒁쒺
                     {
                         IsInteractive = false,

@@ -158,12 +158,12 @@ internal sealed partial class BacktestRecord : IDisposable
 
         interaction = new RunningResultInteraction(this, interactionClass, startupOptions, snapshot)
         {
-            쓙쓢 = RaiseUpdated,
-            쓙쓀 = HandleLog,
-            쓙쓴 = HandleMetrics,
-            쓙쒇 = HandleSnapshot,
-            쓙쑻 = HandleState,
-            쓙쒁 = HandleFinished,
+            OnUpdated = RaiseUpdated,
+            OnLog = HandleLog,
+            OnMetrics = HandleMetrics,
+            OnSnapshot = HandleSnapshot,
+            OnStateChanged = HandleState,
+            OnFinished = HandleFinished,
         };
 
         // Ready is set last so StateChanged fires only once the record is fully built. Subscribers

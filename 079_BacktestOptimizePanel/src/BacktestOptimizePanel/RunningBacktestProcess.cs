@@ -1,11 +1,10 @@
-namespace 쒁
+namespace BacktestOptimizePanel
 {
     using System;
     using System.Collections.Generic;
     using System.IO;
     using System.Linq;
     using System.Threading;
-    using BacktestOptimizePanel;
     using SimulationEnvironmentControls.Models;
     using TradingPlatform.BusinessLayer;
     using TradingPlatform.BusinessLayer.Serialization;
@@ -13,7 +12,7 @@ namespace 쒁
     using ConsoleStartup;
     using TradingPlatform.PresentationLayer.Plugins;
 
-    internal sealed class 쒁쓦 : 쒁쒣
+    internal sealed class RunningBacktestProcess : 쒁쒣
     {
         private bool is_optimization;
         private float progressValue;
@@ -24,13 +23,13 @@ namespace 쒁
         private DateTime lastQuoteTime;
         private static readonly 쒁쒰 environmentManager;
 
-        public Action 쓙쓢 = null;
+        public Action OnUpdated = null;
 
-        public Action<LoggerEvent> 쓙쓀 = null;
-        public Action<List<StrategyMetric>> 쓙쓴 = null;
-        public Action<SnapshotData> 쓙쒇 = null;
-        public Action<BacktestingState> 쓙쑻 = null;
-        public Action 쓙쒁 = null;
+        public Action<LoggerEvent> OnLog = null;
+        public Action<List<StrategyMetric>> OnMetrics = null;
+        public Action<SnapshotData> OnSnapshot = null;
+        public Action<BacktestingState> OnStateChanged = null;
+        public Action OnFinished = null;
 
         public override float CurrentProgressValuePercent
         {
@@ -47,7 +46,7 @@ namespace 쒁
             get => visualizationConnection != null;
         }
 
-        static 쒁쓦()
+        static RunningBacktestProcess()
         {
             environmentManager = new 쒁쒰();
             // The manager is shared by every instance, so it is disposed at process exit rather
@@ -56,12 +55,12 @@ namespace 쒁
         }
 
         /// <summary>
-        /// Creates an instance of the 쒁쓦 class, which is responsible for managing 
+        /// Creates an instance of the RunningBacktestProcess class, which is responsible for managing 
         /// the backtesting control and visualization processes within the trading 
         /// platform. It sets up communication with the core platform and configures 
         /// components required for running a simulation and visualizing backtest results.
         /// </summary>
-        public 쒁쓦(쒁쓆 architecture, 쒁쒺 backtestingIteractionOptions, ConsoleStartupOptions startupOptions, SnapshotData snapshotData) : base(architecture)
+        public RunningBacktestProcess(쒁쓆 architecture, 쒁쒺 backtestingIteractionOptions, ConsoleStartupOptions startupOptions, SnapshotData snapshotData) : base(architecture)
         {
             // The subscription is made once per instance and is never removed in the code shown.
             // OnCustomMessage filters on the visualizationConnection id instead.
@@ -88,7 +87,7 @@ namespace 쒁
                 return;
             }
 
-            쓙쑻?.Invoke(BacktestingState.Processing);
+            OnStateChanged?.Invoke(BacktestingState.Processing);
 
             // A non-empty OptimizationId switches off snapshots on completion and on stop, and is
             // also passed to the emulator.
@@ -249,7 +248,7 @@ namespace 쒁
 
             if (architecture.State == BacktestingState.Processing)
             {
-                쓙쑻?.Invoke(BacktestingState.Cancelling);
+                OnStateChanged?.Invoke(BacktestingState.Cancelling);
             }
 
             if (cancellationTokenSource != null)
@@ -285,10 +284,10 @@ namespace 쒁
             // its Finished state.
             if (architecture.State == BacktestingState.Cancelling)
             {
-                쓙쑻?.Invoke(BacktestingState.Cancelled);
+                OnStateChanged?.Invoke(BacktestingState.Cancelled);
             }
 
-            쓙쒁?.Invoke();
+            OnFinished?.Invoke();
         }
 
         /// <summary>
@@ -369,7 +368,7 @@ namespace 쒁
 
         private void OnConnectingProgressChanged(object sender, ConnectionConnectingProgressChangedEventArgs e)
         {
-            쓙쓀?.Invoke(new LoggerEvent { Date = Core.Instance.TimeUtils.DateTimeUtcNow, Event = e.Progress, Type = LoggingLevel.Trading });
+            OnLog?.Invoke(new LoggerEvent { Date = Core.Instance.TimeUtils.DateTimeUtcNow, Event = e.Progress, Type = LoggingLevel.Trading });
         }
 
         /// <summary>
@@ -413,7 +412,7 @@ namespace 쒁
                 // before this message.
                 if (CurrentProgressValuePercent - curValue < 0.01 || lastQuoteTime - oldDate > TimeSpan.FromSeconds(1))
                 {
-                    쓙쓢?.Invoke();
+                    OnUpdated?.Invoke();
                 }
 
                 return;
@@ -426,7 +425,7 @@ namespace 쒁
                 progressValue = 1;
                 lastQuoteTime = architecture.backtestingEnvironment.To;
 
-                쓙쓢?.Invoke();
+                OnUpdated?.Invoke();
 
                 // Optimization runs stop here without a snapshot, a Finished state or the
                 // environment call. Their end is left to the result message or to Stop.
@@ -437,7 +436,7 @@ namespace 쒁
 
                 this.TakeSnapshot();
 
-                쓙쑻?.Invoke(BacktestingState.Finished);
+                OnStateChanged?.Invoke(BacktestingState.Finished);
 
                 // Runs after the snapshot, which still reads from the live visualizationConnection.
                 environmentManager.Release(architecture.Metadata.Id, architecture.backtestingEnvironment);
@@ -448,17 +447,17 @@ namespace 쒁
             if (message is ConsoleTransportProtocol.StrategyLogCustomMessage)
             {
                 var logData = message as ConsoleTransportProtocol.StrategyLogCustomMessage;
-                쓙쓀?.Invoke(new LoggerEvent { Date = logData.Time, Event = logData.Event, Type = logData.EventType });
+                OnLog?.Invoke(new LoggerEvent { Date = logData.Time, Event = logData.Event, Type = logData.EventType });
             }
             else if (message is ConsoleTransportProtocol.StrategyMetricsCustomMessage)
             {
                 var logData = message as ConsoleTransportProtocol.StrategyMetricsCustomMessage;
-                쓙쓴?.Invoke(logData.Metrics);
+                OnMetrics?.Invoke(logData.Metrics);
             }
             else if (message is ConsoleTransportProtocol.BacktestingResultCustormMessage BactestingCustormMessage)
             {
-                쓙쒇?.Invoke(BactestingCustormMessage.Result);
-                쓙쑻?.Invoke(BacktestingState.Finished);
+                OnSnapshot?.Invoke(BactestingCustormMessage.Result);
+                OnStateChanged?.Invoke(BacktestingState.Finished);
                 architecture.SaveMetadata();
             }
         }
@@ -470,12 +469,12 @@ namespace 쒁
         private void TakeSnapshot()
         {
             var data = SnapshotData.Create(visualizationConnection);
-            쓙쒇?.Invoke(data);
+            OnSnapshot?.Invoke(data);
         }
 
         private void OnPreparationProgress(string progress)
         {
-            쓙쓀?.Invoke(new LoggerEvent { Date = Core.Instance.TimeUtils.DateTimeUtcNow, Event = progress, Type = LoggingLevel.Trading });
+            OnLog?.Invoke(new LoggerEvent { Date = Core.Instance.TimeUtils.DateTimeUtcNow, Event = progress, Type = LoggingLevel.Trading });
         }
     }
 }

@@ -14,7 +14,7 @@ global using OptimizationIteration = BacktestOptimizePanel.Backtests.BacktestRec
 global using 쒁쒣 = BacktestOptimizePanel.BacktestProcessBase;
 global using ResultInteraction = BacktestOptimizePanel.BacktestProcessBase;
 global using StoredResultInteraction = BacktestOptimizePanel.CompletedBacktestProcess;
-global using RunningResultInteraction = 쒁.쒁쓦;
+global using RunningResultInteraction = BacktestOptimizePanel.RunningBacktestProcess;
 
 // The options of a run (interactive or not, and its speed).
 global using 쒁쒺 = BacktestOptimizePanel.BacktestingIterationOptions;

@@ -1,9 +1,9 @@
-namespace 쒁
+namespace BacktestOptimizePanel
 {
     /// <summary>
     /// What the panel does: run one backtest (쒛쒔) or optimize (쒛쒾).
     /// </summary>
-    internal enum 쒁쒪
+    internal enum BacktestOptimizeMode
     {
         쒛쒔,
         쒛쒾,
@@ -13,7 +13,7 @@ namespace 쒁
     /// How a backtest is played: interactively at a chosen speed (쒛쒃), interactively at the highest speed (쒛쓅), or
     /// not interactively at once (쒛쓬).
     /// </summary>
-    internal enum 쒁쓟
+    internal enum BacktestPlaybackMode
     {
         쒛쒃,
         쒛쓅,
