@@ -12,6 +12,11 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using TradingPlatform.PresentationLayer.Renderers.Table;
+using BacktestOptimizePanel.Backtests;
+using BacktestOptimizePanel.Controllers;
+using BacktestOptimizePanel.Optimization;
+using dranotra;
+using QUAREVIA.VolumetricCostStrategy;
 
 namespace BacktestOptimizePanel
 {
@@ -40,12 +45,12 @@ namespace BacktestOptimizePanel
         private StrategyLookupViewController strategyLookup;
         private RadioButtonSwitcherViewController modeSwitcher;
         private LabelViewController statusLabel;
-        private 쒁쓰 backtestControls;
-        private 쒁쒶 optimizationControls;
-        private 쒁쑿 environmentSettingsView;
-        private 쒁쒯 strategySettingsView;
-        private 쒁쒒 optimizationManagerSettingsView;
-        private 쒁쒠 optimizationValuesView;
+        private BacktestProgressViewController backtestControls;
+        private OptimizationControlsViewController optimizationControls;
+        private BacktestOptimizePanelViewController environmentSettingsView;
+        private RunOptimizeViewController strategySettingsView;
+        private OptimizerPluginViewController optimizationManagerSettingsView;
+        private OptimizationSettingsViewController optimizationValuesView;
         private DropDownViewController processingModeDropDown;
         private ButtonViewController startBacktestButton;
         private ButtonViewController startConsoleBacktestButton;
@@ -61,14 +66,14 @@ namespace BacktestOptimizePanel
         private INativeControl bottomSplitter;
         private INativeControl resultsSplitter;
         private BacktestOptimizeMode currentMode;
-        private 쒁쒩 resultsManager;
+        private MultithreadedProcessingResults resultsManager;
         private BacktestingEnvironment backtestingEnvironment;
-        private 쒁쒼 strategySettings;
-        private 쒁쒭 optimizationManagerSettings;
-        private 쒁쓊 optimizationValuesSettings;
-        private 쒁쓇 optimizationTargetSettings;
-        private 쒁쓉 optimizer;
-        private 쒁쓆 currentBacktestResult;
+        private StrategyOptimizationSettings strategySettings;
+        private OptimizationManager optimizationManagerSettings;
+        private OptimizationSetupManager optimizationValuesSettings;
+        private AimSetupManager optimizationTargetSettings;
+        private EnvironmentRunner optimizer;
+        private BacktestRecord currentBacktestResult;
         private Color logsSystemForeColor;
         private Color logsTradingForeColor;
         private Color logsErrorForeColor;
@@ -83,8 +88,8 @@ namespace BacktestOptimizePanel
         /// shares one results manager and one optimizer. Each panel removes its own key on switch
         /// or dispose.
         /// </summary>
-        private static readonly Backtests.InteractorPool<쒁쒩> ResultsManagers = new Backtests.InteractorPool<쒁쒩>();
-        private static readonly Backtests.InteractorPool<쒁쓉> Optimizers = new Backtests.InteractorPool<쒁쓉>();
+        private static readonly Backtests.InteractorPool<MultithreadedProcessingResults> ResultsManagers = new Backtests.InteractorPool<MultithreadedProcessingResults>();
+        private static readonly Backtests.InteractorPool<EnvironmentRunner> Optimizers = new Backtests.InteractorPool<EnvironmentRunner>();
 
         public static PluginInfo GetInfo() => new PluginInfo
         {
@@ -119,7 +124,7 @@ namespace BacktestOptimizePanel
         /// pending log load, moves the live log subscription to the new result, and hands the
         /// result to the backtest controls. Setting it to null only clears the tables.
         /// </summary>
-        private 쒁쓆 CurrentBacktestResult
+        private BacktestRecord CurrentBacktestResult
         {
             get => currentBacktestResult;
             set
@@ -165,7 +170,7 @@ namespace BacktestOptimizePanel
                         // being enumerated.
                         foreach (var item in currentBacktestResult.Logs.TakeLast(logsTable.RowsLimit).ToArray())
                         {
-                            ApplyLogStyle(item, logsTable.AddItem(new 쒁쓬(item)));
+                            ApplyLogStyle(item, logsTable.AddItem(new LogTableItem(item)));
                             // The cancellation check runs after each row is added. A load that is
                             // replaced by a newer selection therefore stops within one row,
                             // instead of mixing logs from two results in the table.
@@ -203,10 +208,10 @@ namespace BacktestOptimizePanel
                 UseMultiAccounts = false
             };
             backtestingEnvironment.SymbolItemsChanged += OnSymbolItemsChanged;
-            strategySettings = new 쒁쒼();
-            optimizationManagerSettings = new 쒁쒭();
-            optimizationValuesSettings = new 쒁쓊();
-            optimizationTargetSettings = new 쒁쓇();
+            strategySettings = new StrategyOptimizationSettings();
+            optimizationManagerSettings = new OptimizationManager();
+            optimizationValuesSettings = new OptimizationSetupManager();
+            optimizationTargetSettings = new AimSetupManager();
 
             selectStrategyButton = new ButtonViewController(Window.Browser, a.ai.쒇());
             selectStrategyButton.Initialize();
@@ -236,23 +241,23 @@ namespace BacktestOptimizePanel
             statusLabel = new LabelViewController(Window.Browser, a.ai.쓖());
             statusLabel.Initialize();
 
-            backtestControls = new 쒁쓰(Window.Browser);
+            backtestControls = new BacktestProgressViewController(Window.Browser);
             backtestControls.Initialize();
 
-            optimizationControls = new 쒁쒶(Window.Browser);
+            optimizationControls = new OptimizationControlsViewController(Window.Browser);
             optimizationControls.Initialize();
             optimizationControls.StartRequested += StartOptimization;
 
-            environmentSettingsView = new 쒁쑿(Window.Browser, backtestingEnvironment);
+            environmentSettingsView = new BacktestOptimizePanelViewController(Window.Browser, backtestingEnvironment);
             environmentSettingsView.Initialize();
 
-            strategySettingsView = new 쒁쒯(Window.Browser, a.ai.쓯(), strategySettings);
+            strategySettingsView = new RunOptimizeViewController(Window.Browser, a.ai.쓯(), strategySettings);
             strategySettingsView.Initialize();
 
-            optimizationManagerSettingsView = new 쒁쒒(Window.Browser, a.ai.쒉(), optimizationManagerSettings);
+            optimizationManagerSettingsView = new OptimizerPluginViewController(Window.Browser, a.ai.쒉(), optimizationManagerSettings);
             optimizationManagerSettingsView.Initialize();
 
-            optimizationValuesView = new 쒁쒠(Window.Browser, strategySettings, optimizationValuesSettings, optimizationTargetSettings);
+            optimizationValuesView = new OptimizationSettingsViewController(Window.Browser, strategySettings, optimizationValuesSettings, optimizationTargetSettings);
             optimizationValuesView.Initialize();
 
             processingModeDropDown = new DropDownViewController(Window.Browser, a.ai.쒊());
@@ -295,7 +300,7 @@ namespace BacktestOptimizePanel
             Window.Browser.Layout.ColumnSpan = 3;
 
             metricsTable = new Table(Window.CreateRenderingControl(a.ai.쓮()), Window.ClipboardManager);
-            metricsTable.Initialize(new 쒁쓅(), null);
+            metricsTable.Initialize(new Metric(), null);
             metricsTable.AddToEnd = true;
             metricsTable.Layout.Visible = false;
             metricsTable.Layout.Row = 3;
@@ -314,7 +319,7 @@ namespace BacktestOptimizePanel
             bottomSplitter.Layout.Margin = new NativeThickness(0, 30, 0, 0);
 
             logsTable = new Table(Window.CreateRenderingControl(a.ai.쑾()), Window.ClipboardManager);
-            logsTable.Initialize(new 쒁쓬(), null);
+            logsTable.Initialize(new LogTableItem(), null);
             logsTable.RowsLimit = 1000;
             logsTable.Layout.Visible = false;
             logsTable.Layout.Row = 3;
@@ -335,7 +340,7 @@ namespace BacktestOptimizePanel
             resultsSplitter.Layout.Margin = new NativeThickness(338, 0, 3, 0);
 
             resultsTable = new Table(Window.CreateRenderingControl(a.ai.쓎()), Window.ClipboardManager);
-            resultsTable.Initialize(new 쒁쒃(), null);
+            resultsTable.Initialize(new OptimizationIterationItem(), null);
             resultsTable.Layout.Visible = false;
             resultsTable.Layout.Row = 1;
             resultsTable.Layout.ColumnSpan = 3;
@@ -538,7 +543,7 @@ namespace BacktestOptimizePanel
                 {
                     foreach (var tableRow in resultsTable.RowsArray)
                     {
-                        if (tableRow.item.DataObject is 쒁쓆 backtestResult && backtestResult.interaction != null)
+                        if (tableRow.item.DataObject is BacktestRecord backtestResult && backtestResult.interaction != null)
                         {
                             var style = inactiveVisualizationStyle;
                             if (backtestResult.interaction.IsVisualizationActive)
@@ -890,7 +895,7 @@ namespace BacktestOptimizePanel
             // flag lets the second close pass.
             if (optimizer != null)
             {
-                if (optimizer.State == 쒁쓣.쒕쓛 || optimizer.State == 쒁쓣.쒕쓸)
+                if (optimizer.State == EnvironmentState.쒕쓛 || optimizer.State == EnvironmentState.쒕쓸)
                 {
                     Application.Instance.Notifications.ShowMessageBox(new MessageBoxParameters
                     {
@@ -1026,11 +1031,11 @@ namespace BacktestOptimizePanel
             }
         }
 
-        private void OnResultAdded(쒁쓆 result) => AddResultRow(result);
+        private void OnResultAdded(BacktestRecord result) => AddResultRow(result);
 
-        private void OnResultRemoved(쒁쓆 result)
+        private void OnResultRemoved(BacktestRecord result)
         {
-            resultsTable.RemoveTableItems<쒁쒃>(x => x.DataObject == result);
+            resultsTable.RemoveTableItems<OptimizationIterationItem>(x => x.DataObject == result);
         }
 
         private void OnOptimizerStatus(string message)
@@ -1038,9 +1043,9 @@ namespace BacktestOptimizePanel
             statusLabel.Text = message;
         }
 
-        private void OnOptimizerStateChanged(쒁쓣 state)
+        private void OnOptimizerStateChanged(EnvironmentState state)
         {
-            if (state == 쒁쓣.쒕쓛 || state == 쒁쓣.쒕쓸)
+            if (state == EnvironmentState.쒕쓛 || state == EnvironmentState.쒕쓸)
             {
                 optimizationManagerSettingsView.Enabled = false;
                 optimizationValuesView.Enabled = false;
@@ -1095,7 +1100,7 @@ namespace BacktestOptimizePanel
         /// <summary>
         /// Live logs are styled as they arrive, using the same rules as replayed logs.
         /// </summary>
-        private void OnNewLog(LoggerEvent logEvent) => ApplyLogStyle(logEvent, logsTable.AddItem(new 쒁쓬(logEvent)));
+        private void OnNewLog(LoggerEvent logEvent) => ApplyLogStyle(logEvent, logsTable.AddItem(new LogTableItem(logEvent)));
 
         private void OnSymbolItemsChanged()
         {
@@ -1107,7 +1112,7 @@ namespace BacktestOptimizePanel
         {
             if (backtestingEnvironment.IsValidParameters(out string message))
             {
-                var result = new 쒁쓆(
+                var result = new BacktestRecord(
                     strategyLookup.SelectedScriptInfo,
                     strategySettings.Settings,
                     new BacktestingEnvironment(backtestingEnvironment),
@@ -1134,7 +1139,7 @@ namespace BacktestOptimizePanel
         {
             if (backtestingEnvironment.IsValidParameters(out string message))
             {
-                var result = new 쒁쓆(
+                var result = new BacktestRecord(
                     strategyLookup.SelectedScriptInfo,
                     strategySettings.Settings,
                     new BacktestingEnvironment(backtestingEnvironment),
@@ -1184,7 +1189,7 @@ namespace BacktestOptimizePanel
 
         private void OnResultsSelectionChanged(object sender, EventArgs e)
         {
-            CurrentBacktestResult = resultsTable.SelectedItems.FirstOrDefault()?.DataObject as 쒁쓆;
+            CurrentBacktestResult = resultsTable.SelectedItems.FirstOrDefault()?.DataObject as BacktestRecord;
         }
 
         private void OnResultEdited(object o, TableItem i, int j, object p2, int k)
@@ -1193,7 +1198,7 @@ namespace BacktestOptimizePanel
             // refreshed.
             if (j == 5)
             {
-                var backtestResult = i.DataObject as 쒁쓆;
+                var backtestResult = i.DataObject as BacktestRecord;
                 if (backtestResult == null)
                 {
                     return;
@@ -1206,7 +1211,7 @@ namespace BacktestOptimizePanel
 
         private void OnResultButtonClicked(TableItem i, int j)
         {
-            var backtestResult = i?.DataObject as 쒁쓆;
+            var backtestResult = i?.DataObject as BacktestRecord;
             if (backtestResult == null)
             {
                 return;
@@ -1238,7 +1243,7 @@ namespace BacktestOptimizePanel
             {
                 // An edited script replaces the running strategy. An optimization that is not in
                 // the listed state is stopped in the background, and the user is told why.
-                if (optimizer.State != 쒁쓣.쒕쓚)
+                if (optimizer.State != EnvironmentState.쒕쓚)
                 {
                     Task.Factory.StartNew(StopOptimization);
                     Application.Instance.Notifications.ShowMessageBox(new MessageBoxParameters
@@ -1253,9 +1258,9 @@ namespace BacktestOptimizePanel
             }
         }
 
-        private void AddResultRow(쒁쓆 result)
+        private void AddResultRow(BacktestRecord result)
         {
-            var row = resultsTable.AddItem(new 쒁쒃(result));
+            var row = resultsTable.AddItem(new OptimizationIterationItem(result));
             // The column indexes here (5 for the comment, 7 for visualization, 8 for removal) are
             // the ones the edit and button handlers switch on.
             row.cells[5].ReadOnly = false;
@@ -1290,12 +1295,12 @@ namespace BacktestOptimizePanel
             {
                 foreach (var metric in CurrentBacktestResult.Metrics)
                 {
-                    metricsTable.AddItem(new 쒁쓅(metric));
+                    metricsTable.AddItem(new Metric(metric));
                 }
             }
         }
 
-        private void ConfirmRemoveResult(쒁쓆 result)
+        private void ConfirmRemoveResult(BacktestRecord result)
         {
             Application.Instance.Notifications.ShowMessageBox(new MessageBoxParameters
             {
@@ -1311,7 +1316,7 @@ namespace BacktestOptimizePanel
             }, ID);
         }
 
-        private 쒁쒺 CreateProcessingMode()
+        private BacktestingIterationOptions CreateProcessingMode()
         {
             // A dropdown value outside the three known modes throws. The two Maximum and Unlimited
             // cases ask the player for those speeds, and the remaining interactive case asks the
@@ -1319,7 +1324,7 @@ namespace BacktestOptimizePanel
             switch ((BacktestPlaybackMode)processingModeDropDown.SelectedItem.Value)
             {
                 case BacktestPlaybackMode.쒛쓅:
-                    return new 쒁쒺
+                    return new BacktestingIterationOptions
                     {
                         IsInteractive = true,
                         Speed = new SetHistoryPlayerSpeedRequest
@@ -1328,13 +1333,13 @@ namespace BacktestOptimizePanel
                         }
                     };
                 case BacktestPlaybackMode.쒛쒃:
-                    return new 쒁쒺
+                    return new BacktestingIterationOptions
                     {
                         IsInteractive = true,
-                        Speed = 쒁쓰.CreateSpeedRequest(3)
+                        Speed = BacktestProgressViewController.CreateSpeedRequest(3)
                     };
                 case BacktestPlaybackMode.쒛쓬:
-                    return new 쒁쒺
+                    return new BacktestingIterationOptions
                     {
                         IsInteractive = false,
                         Speed = new SetHistoryPlayerSpeedRequest
@@ -1487,7 +1492,7 @@ namespace BacktestOptimizePanel
             resultsManager.Results.ToList().ForEach(RemoveResult);
         }
 
-        private void RemoveResult(쒁쓆 r) => resultsManager.Remove(r);
+        private void RemoveResult(BacktestRecord r) => resultsManager.Remove(r);
 
         private void OnStopOptimizationAndCloseConfirmed(MessageBoxResult result)
         {

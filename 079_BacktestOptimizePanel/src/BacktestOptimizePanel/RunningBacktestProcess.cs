@@ -12,7 +12,7 @@ namespace BacktestOptimizePanel
     using ConsoleStartup;
     using TradingPlatform.PresentationLayer.Plugins;
 
-    internal sealed class RunningBacktestProcess : 쒁쒣
+    internal sealed class RunningBacktestProcess : BacktestProcessBase
     {
         private bool is_optimization;
         private float progressValue;
@@ -21,7 +21,7 @@ namespace BacktestOptimizePanel
         private readonly SnapshotData snapshotData;
 
         private DateTime lastQuoteTime;
-        private static readonly 쒁쒰 environmentManager;
+        private static readonly CachedMarketReplayGetter environmentManager;
 
         public Action OnUpdated = null;
 
@@ -48,7 +48,7 @@ namespace BacktestOptimizePanel
 
         static RunningBacktestProcess()
         {
-            environmentManager = new 쒁쒰();
+            environmentManager = new CachedMarketReplayGetter();
             // The manager is shared by every instance, so it is disposed at process exit rather
             // than when an instance is finalized.
             AppDomain.CurrentDomain.ProcessExit += (sender, args) => environmentManager.Dispose();
@@ -60,7 +60,7 @@ namespace BacktestOptimizePanel
         /// platform. It sets up communication with the core platform and configures 
         /// components required for running a simulation and visualizing backtest results.
         /// </summary>
-        public RunningBacktestProcess(쒁쓆 architecture, 쒁쒺 backtestingIteractionOptions, ConsoleStartupOptions startupOptions, SnapshotData snapshotData) : base(architecture)
+        public RunningBacktestProcess(Backtests.BacktestRecord architecture, BacktestingIterationOptions backtestingIteractionOptions, ConsoleStartupOptions startupOptions, SnapshotData snapshotData) : base(architecture)
         {
             // The subscription is made once per instance and is never removed in the code shown.
             // OnCustomMessage filters on the visualizationConnection id instead.
