@@ -170,11 +170,11 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 		ICopyAlgorithm algorithm;
 		if (AlgorithmType == CopyTradingAlgorithmType.RequestCopying)
 		{
-			algorithm = new RequestCopyingProcessor(this);
+			algorithm = new 쓠쒐(this);
 		}
 		else
 		{
-			algorithm = new PortfolioCopyingProcessor(this);
+			algorithm = new 쓠쓑(this);
 		}
 		_algorithm = algorithm;
 		_algorithm.ParentConnection = Connection;
@@ -281,9 +281,9 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 		}
 	}
 
-	private void OnBotPropertyChanged(object e, PropertyChangedEventArgs x)
+	private void OnBotPropertyChanged(object sender, PropertyChangedEventArgs args)
 	{
-		string propertyName = x.PropertyName;
+		string propertyName = args.PropertyName;
 		if (propertyName == a.bd.쓢쓑())
 		{
 			OnActivityChanged();
@@ -299,7 +299,7 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 	/// <summary>
 	/// The algorithm stopping on its own deactivates the bot as well.
 	/// </summary>
-	private void OnAlgorithmStopped(object e, EventArgs x)
+	private void OnAlgorithmStopped(object sender, EventArgs args)
 	{
 		IsActive = false;
 		LocalCopyTradingBotRepository.Instance.Set(this);
@@ -322,18 +322,18 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 		}
 	}
 
-	public List<TradingPlatform.BusinessLayer.LocalCopyTradingLoggerEvent> GetHistory(DateTime e, DateTime x)
+	public List<TradingPlatform.BusinessLayer.LocalCopyTradingLoggerEvent> GetHistory(DateTime from, DateTime to)
 	{
-		return Logger.GetHistory(e, x);
+		return Logger.GetHistory(from, to);
 	}
 
-	private bool IsSameAccount(CopyTradersReversePosition e)
+	private bool IsSameAccount(CopyTradersReversePosition dependency)
 	{
 		// A dependency conflicts only when it is on the same connection and its account id equals
 		// this bot's; two null accounts also count as equal.
-		if (e.ConnectionId == ConnectionId)
+		if (dependency.ConnectionId == ConnectionId)
 		{
-			return e.Account?.Id == Account?.Id;
+			return dependency.Account?.Id == Account?.Id;
 		}
 		return false;
 	}
@@ -386,9 +386,9 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 		return System.IO.Path.Combine(TradingPlatform.BusinessLayer.FilesHelper.PathLogsFolder, a.bd.쒇쓚(), Name + a.bd.쒇쓱() + UniqueId + a.bd.쓱());
 	}
 
-	private void OnLoggerNewLog(object e, LocalCopyTradingEventArgs x)
+	private void OnLoggerNewLog(object sender, LocalCopyTradingEventArgs args)
 	{
-		Event?.Invoke(this, x);
+		Event?.Invoke(this, args);
 	}
 
 	public override IList<TradingPlatform.BusinessLayer.SettingItem> Settings

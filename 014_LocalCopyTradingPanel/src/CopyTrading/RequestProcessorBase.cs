@@ -47,10 +47,10 @@ abstract partial class RequestProcessorBase
     readonly Dictionary<CopyTradersReversePosition, HashSet<string>> usedPositionIds = [];
 
 
-    protected RequestProcessorBase(ILocalCopyParentContext e)
+    protected RequestProcessorBase(ILocalCopyParentContext bot)
     {
-        this.bot = e;
-        this.logger = e.Logger;
+        this.bot = bot;
+        this.logger = bot.Logger;
         this.actionProcessor = new ActionBufferedProcessor();
         this.parallelOptions = new() { MaxDegreeOfParallelism = Environment.ProcessorCount };
         this.timer = new(this.OnTimer);
@@ -97,107 +97,105 @@ abstract partial class RequestProcessorBase
     }
 
     protected void CancelAllOrders(
-        CopyTradersReversePosition e,
-        CancelAllOpenOrdersRequests.CancelAllOpenOrdersOnSymbolRequest x)
+        CopyTradersReversePosition dependency,
+        CancelAllOpenOrdersRequests.CancelAllOpenOrdersOnSymbolRequest request)
     {
         // The symbol is looked up on the key first; the core lookup by id is only a fallback, and
         // a symbol found by neither throws.
-        if (!e.TryGetMappedSymbol(
-            x.SymbolComplexIdentifier, out var by))
+        if (!dependency.TryGetMappedSymbol(
+            request.SymbolComplexIdentifier, out var symbol))
         {
-            by = Core.Instance
+            symbol = Core.Instance
                 .GetSymbol(
                 new()
                 {
-                    SymbolId = x.SymbolComplexIdentifier.SymbolId
+                    SymbolId = request.SymbolComplexIdentifier.SymbolId
                 });
         }
-        if (by == null)
+        if (symbol == null)
         {
             throw new InvalidOperationException(
                 a.bd.쓴쒳()
-                + x.SymbolComplexIdentifier.SymbolId);
+                + request.SymbolComplexIdentifier.SymbolId);
         }
 
         Core.Instance.AdvancedTradingOperations
             .CancelOrders(
-            by,
+            symbol,
             GetSendingSource());
 
         this.logger
             .LogTrading(
-            e.Connection?.Name,
-            CopyTradersReversePosition.GetRequestName(x),
+            dependency.Connection?.Name,
+            CopyTradersReversePosition.GetRequestName(request),
             a.bd.쓴쒴());
     }
     protected void CancelAllOrders(
-        CopyTradersReversePosition e,
-        CancelAllOpenOrdersRequests.CancelAllOpenOrdersOnAccountRequest x)
+        CopyTradersReversePosition dependency,
+        CancelAllOpenOrdersRequests.CancelAllOpenOrdersOnAccountRequest request)
     {
         Core.Instance.AdvancedTradingOperations
             .CancelOrders(
-            e.Account,
+            dependency.Account,
             GetSendingSource());
 
         this.logger
             .LogTrading(
-            e.Connection?.Name,
-            CopyTradersReversePosition.GetRequestName(x),
+            dependency.Connection?.Name,
+            CopyTradersReversePosition.GetRequestName(request),
             a.bd.쓴쒸());
     }
     protected void CancelAllOrders(
-        CopyTradersReversePosition e,
-        CancelAllOpenOrdersRequests.CancelAllOpenOrdersOnSymbolAndAccountRequest x)
+        CopyTradersReversePosition dependency,
+        CancelAllOpenOrdersRequests.CancelAllOpenOrdersOnSymbolAndAccountRequest request)
     {
         // Unlike the symbol-only overload, this fallback lookup is bound to the key's connection,
         // and the cancel is limited to that account.
-        if (!e.TryGetMappedSymbol(
-            x.SymbolComplexIdentifier, out var by))
+        if (!dependency.TryGetMappedSymbol(
+            request.SymbolComplexIdentifier, out var symbol))
         {
-            by = Core.Instance
+            symbol = Core.Instance
                 .GetSymbol(
                 new()
                 {
-                    SymbolId = x.SymbolComplexIdentifier.SymbolId,
+                    SymbolId = request.SymbolComplexIdentifier.SymbolId,
                     SendingSource = GetSendingSource(),
                 },
-                e.ConnectionId);
+                dependency.ConnectionId);
         }
-        if (by == null)
+        if (symbol == null)
         {
             throw new InvalidOperationException(
-                $"{a.bd.쓴쒋()}{x.SymbolComplexIdentifier}");
+                $"{a.bd.쓴쒋()}{request.SymbolComplexIdentifier}");
         }
 
         Core.Instance.AdvancedTradingOperations
             .CancelOrders(
-            by,
-            e.Account,
+            symbol,
+            dependency.Account,
             GetSendingSource());
 
         this.logger
             .LogTrading(
-            e.Connection?.Name,
-            CopyTradersReversePosition.GetRequestName(x),
+            dependency.Connection?.Name,
+            CopyTradersReversePosition.GetRequestName(request),
             a.bd.쓴쒆());
     }
 
     protected static
-        void RoundPrices(OrderRequestParameters e)
+        void RoundPrices(OrderRequestParameters request)
     {
-        var orp = e;
-
-        if (!orp.Price.IsNanOrDefault())
+        if (!request.Price.IsNanOrDefault())
         {
-            orp.Price = orp.Symbol.RoundPriceToTickSize(orp.Price);
+            request.Price = request.Symbol.RoundPriceToTickSize(request.Price);
         }
-        if (!orp.TriggerPrice.IsNanOrDefault())
+        if (!request.TriggerPrice.IsNanOrDefault())
         {
-            orp.TriggerPrice = orp.Symbol.RoundPriceToTickSize(orp.TriggerPrice);
+            request.TriggerPrice = request.Symbol.RoundPriceToTickSize(request.TriggerPrice);
         }
 
-        RoundHolders(orp.StopLossItems);
-        RoundHolders(orp.TakeProfitItems);
+        RoundHolders(request.StopLossItems);
+        RoundHolders(request.TakeProfitItems);
 
 
         void RoundHolders(
@@ -214,7 +212,7 @@ abstract partial class RequestProcessorBase
                 var holder = holders[i];
                 if (holder.PriceMeasurement == PriceMeasurement.Absolute)
                 {
-                    var price = orp.Symbol.RoundPriceToTickSize(holder.Price);
+                    var price = request.Symbol.RoundPriceToTickSize(holder.Price);
                     holders[i] = holder.Type == CloseOrderType.StopLoss
                         ? SlTpHolder.CreateSL(price, holder.PriceMeasurement, holder.IsTrailing, holder.Quantity, holder.QuantityPercentage)
                         : SlTpHolder.CreateTP(price, holder.PriceMeasurement, holder.Quantity, holder.QuantityPercentage);
@@ -223,45 +221,45 @@ abstract partial class RequestProcessorBase
         }
     }
     protected void CopyAdditionalParameters(
-        OrderRequestParameters e,
-        OrderRequestParameters x)
+        OrderRequestParameters source,
+        OrderRequestParameters target)
     {
         // Without an order type there are no settings to fetch, so the target's additional
         // parameters are left untouched.
-        if (x.OrderType == null) return;
-        var lis
-            = x.OrderType.GetOrderSettings(
-            x,
+        if (target.OrderType == null) return;
+        var settings
+            = target.OrderType.GetOrderSettings(
+            target,
             new() { DisplayQuantityInLots = true });
         // Settings whose names appear in ExcludedSettingNames are left out, so the target order
         // keeps its own values for them instead of taking the source's.
-        var li_slot_as_is
-            = lis.Where(
+        var keptSettings
+            = settings.Where(
                 v => !ExcludedSettingNames.Contains(v.Name))
             .ToList();
 
         // The source order's additional parameters are written over the target's own settings, and
         // the filtered list then replaces the target's AdditionalParameters wholesale.
-        li_slot_as_is.UpdateValues(
-            e.AdditionalParameters,
+        keptSettings.UpdateValues(
+            source.AdditionalParameters,
             false);
 
-        x.AdditionalParameters
-            = li_slot_as_is;
+        target.AdditionalParameters
+            = keptSettings;
     }
-    protected static string FormatRequest(RequestParameters e)
+    protected static string FormatRequest(RequestParameters request)
     {
         // Request types 10 and 9 have no named member here, so they are matched by their numeric
         // values; any other type prints its enum name.
-        var sb = new StringBuilder(e.Type switch
+        var sb = new StringBuilder(request.Type switch
         {
             RequestType.PlaceOrder => a.bd.쓴쒱(),
             RequestType.ModifyOrder => a.bd.쓴쓩(),
             (RequestType)10 => a.bd.쓴쒅(),
             (RequestType)9 => a.bd.쓴쓭(),
-            _ => e.Type.ToString(),
+            _ => request.Type.ToString(),
         });
-        switch (e)
+        switch (request)
         {
             // ModifyOrderRequestParameters is matched before OrderRequestParameters, which keeps
             // the modify-specific formatting from being shadowed by the base-class case.
@@ -290,7 +288,7 @@ abstract partial class RequestProcessorBase
     }
 
     protected bool TryFindPosition(
-        CopyTradersReversePosition e,
+        CopyTradersReversePosition dependency,
         Symbol symbol,
         Side side,
         out Position target)
@@ -298,23 +296,23 @@ abstract partial class RequestProcessorBase
         // The first open position on the same symbol, account and side that has not already been
         // claimed for this key wins, so two copies never attach to the same position.
         target =
-            e.Connection
+            dependency.Connection
             .BusinessObjects.Positions
             .FirstOrDefault(
             v
                 => v.Symbol.IsSameAs(symbol)
-                    && v.Account.Equals(e.Account)
+                    && v.Account.Equals(dependency.Account)
                     && v.Side == side
-                    && !this.IsPositionUsed(e, v));
+                    && !this.IsPositionUsed(dependency, v));
         return target != null;
     }
     bool IsPositionUsed(
-        CopyTradersReversePosition e,
+        CopyTradersReversePosition dependency,
         Position position)
     {
         return this.usedPositionIds
             .TryGetValue(
-            e,
+            dependency,
             out var hs)
         && hs.Contains(
             position.UniqueId);
@@ -323,13 +321,13 @@ abstract partial class RequestProcessorBase
     /// A set is created the first time a key is seen; adding an id twice has no further effect.
     /// </summary>
     protected void MarkPositionUsed(
-        CopyTradersReversePosition e,
+        CopyTradersReversePosition dependency,
         Position position)
     {
         if (!this.usedPositionIds.TryGetValue(
-            e, out var hs))
+            dependency, out var hs))
         {
-            this.usedPositionIds.Add(e, hs = []);
+            this.usedPositionIds.Add(dependency, hs = []);
         }
         hs.Add(position.UniqueId);
     }

@@ -16,12 +16,12 @@ namespace LocalCopyTradingPanel.CopyTrading;
 /// on every active follower as LocalCopyTradingRequestManager tells from the order's history: place, modify, cancel,
 /// link. The follower's quantity is the lead's times its multiplier, or scaled by the two accounts' balances.
 /// </summary>
-internal sealed class RequestCopyingProcessor : RequestProcessorBase
+internal sealed class 쓠쒐 : RequestProcessorBase
 {
     readonly LocalCopyTradingRequestManager requests = new();
     readonly ConcurrentDictionary<CopyTradersReversePosition, OcoGroupLinker> linkers = new();
 
-    public RequestCopyingProcessor(ILocalCopyParentContext e) : base(e)
+    public 쓠쒐(ILocalCopyParentContext bot) : base(bot)
     {
         Core.Instance.OrdersHistoryAdded += this.OnOrderHistoryAdded;
     }

@@ -15,11 +15,11 @@ namespace LocalCopyTradingPanel.CopyTrading;
 /// quantity rule. Positions that stood when copying began are left as they are, unless the bot's settings include
 /// them (then they are copied first).
 /// </summary>
-internal sealed class PortfolioCopyingProcessor : RequestProcessorBase
+internal sealed class 쓠쓑 : RequestProcessorBase
 {
     readonly Dictionary<Symbol, double> copied = new();
 
-    public PortfolioCopyingProcessor(ILocalCopyParentContext e) : base(e)
+    public 쓠쓑(ILocalCopyParentContext bot) : base(bot)
     {
     }
 
