@@ -120,17 +120,17 @@ namespace PriceActionPlugin
         {
             // Placeholder result so that a value can still be returned if the first ranged request
             // throws before it is assigned.
-            var hd = instrument.GetHistory(aggregation, DateTime.MinValue, DateTime.MinValue);
+            var history = instrument.GetHistory(aggregation, DateTime.MinValue, DateTime.MinValue);
             try
             {
-                var d = depth;
+                var requestDepth = depth;
                 do
                 {
                     token.ThrowIfCancellationRequested();
                     var toDate = from;
                     // The span is computed from the pattern's own period field, not the period
                     // parameter.
-                    var fromDate = CalculateToDateByPeriod(toDate, this.period, d, PeriodCalculationVarints.Substruct);
+                    var fromDate = CalculateToDateByPeriod(toDate, this.period, requestDepth, PeriodCalculationVarints.Substruct);
 
                     var parameters = new HistoryRequestParameters()
                     {
@@ -139,22 +139,22 @@ namespace PriceActionPlugin
                         FromTime = fromDate,
                         ToTime = toDate
                     };
-                    hd = instrument.GetHistory(parameters);
+                    history = instrument.GetHistory(parameters);
                     // Doubles the span on each pass (depth, 2x, 4x...), so a shortfall takes few
                     // requests.
-                    d += d;
+                    requestDepth += requestDepth;
                     // A cancelled request can return a short result that would otherwise keep the
                     // loop running.
                     if (token.IsCancellationRequested)
-                        return hd;
+                        return history;
                 }
-                while (hd.Count < depth);
+                while (history.Count < depth);
             }
             catch (ArgumentOutOfRangeException e)
             {
                 Core.Instance.Loggers.Log(e);
             }
-            return hd;
+            return history;
         }
 
         /// <summary>

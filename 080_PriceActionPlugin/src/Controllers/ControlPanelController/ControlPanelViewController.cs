@@ -622,14 +622,14 @@ namespace PriceActionPlugin.Controllers.ControlPanelController
         /// </summary>
         /// <param name="sender">The sender.</param>
         /// <param name="tableItem">The table item.</param>
-        /// <param name="c">The column index.</param>
+        /// <param name="column">The column index.</param>
         /// <param name="value">The value.</param>
         /// <param name="count">The count.</param>
-        private void SetCheckbox(object sender, TableItem tableItem, int c, object value, int count)
+        private void SetCheckbox(object sender, TableItem tableItem, int column, object value, int count)
         {
             // Only edits in column 0, the checkbox, update Keep. Every edit redraws the row from
             // the item afterwards.
-            if (c == 0)
+            if (column == 0)
             {
                 ((QuaryTableRow)tableItem).Keep = (bool)value;
             }
