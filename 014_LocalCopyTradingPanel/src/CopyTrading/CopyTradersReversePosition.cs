@@ -43,13 +43,13 @@ namespace LocalCopyTradingPanel.CopyTrading
         /// New followers start in Percentage mode with a multiplier of 1.0, and get their own
         /// symbol mapper built over the parent context's mapper.
         /// </summary>
-        public CopyTradersReversePosition(LocalCopyTradingContext e)
+        public CopyTradersReversePosition(LocalCopyTradingContext context)
         {
-            this._context = e;
+            this._context = context;
             this.QuantityMode = LocalCopyTradingQuantityMode.Percentage;
             this.QuantityMultiplier = 1.0;
             this._linkedOrders = new LinkedOrdersCollection();
-            this.SymbolsMapper = new CopyTradingSymbolsMapper(e.SymbolsMapper);
+            this.SymbolsMapper = new CopyTradingSymbolsMapper(context.SymbolsMapper);
         }
 
         /// <summary>
@@ -165,9 +165,9 @@ namespace LocalCopyTradingPanel.CopyTrading
             return $"{Connection?.Name}({Account?.Name})";
         }
 
-        public static string GetRequestName(RequestParameters e)
+        public static string GetRequestName(RequestParameters request)
         {
-            switch (e.Type)
+            switch (request.Type)
             {
                 case RequestType.CancelOrder:
                     return "Отмена ордера";
@@ -178,7 +178,7 @@ namespace LocalCopyTradingPanel.CopyTrading
                 case RequestType.ModifyPosition:
                     return "Изменение позиции";
                 default:
-                    return $"Неизвестный тип операции ({e.Type})";
+                    return $"Неизвестный тип операции ({request.Type})";
             }
         }
 

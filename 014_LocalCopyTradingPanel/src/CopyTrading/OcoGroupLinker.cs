@@ -20,9 +20,9 @@ internal class OcoGroupLinker : IDisposable
 
     private static readonly TimeSpan GroupTimeout = TimeSpan.FromSeconds(15);
 
-    public OcoGroupLinker(ILocalCopyDependencyContext e)
+    public OcoGroupLinker(ILocalCopyDependencyContext owner)
     {
-        this.owner = e;
+        this.owner = owner;
         this.pendingGroups = new List<OcoGroupLinker.PendingGroup>();
         this.pendingGroupIds = new HashSet<string>();
         this.syncRoot = new object();

@@ -12,9 +12,9 @@ internal class PositionOrder : IOrder
 {
     private readonly Position position;
 
-    public PositionOrder(Position e)
+    public PositionOrder(Position position)
     {
-        this.position = e;
+        this.position = position;
     }
 
     public string Id => ((TradingObject)this.position).Id;
