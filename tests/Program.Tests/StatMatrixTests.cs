@@ -278,11 +278,11 @@ namespace Program.Tests
         [Fact]
         public void EachTimeFrameOffersItsRangesAndValuesBetweenLevelsTakeTheLevelBelow()
         {
-            var items = new 쓖.CorrelationParamsViewModel();
+            var items = new CorrelationMatrixPanel.CorrelationParamsViewModel();
             var minute = items.GetAvailableRanges(items.GetAvailableTFByPeriod(new Period(BasePeriod.Minute, 1))).ToList();
-            Assert.Equal((13, 쓖.RangeItem.FourMinutes, 쓖.RangeItem.ThreeMonths), (minute.Count, minute.First(), minute.Last()));
-            var hour = items.GetAvailableRanges(쓖.TimeFrameItem.OneHour).ToList();
-            Assert.Equal((쓖.RangeItem.FiveHours, 쓖.RangeItem.FiveMonths), (hour.First(), hour.Last()));
+            Assert.Equal((13, CorrelationMatrixPanel.RangeItem.FourMinutes, CorrelationMatrixPanel.RangeItem.ThreeMonths), (minute.Count, minute.First(), minute.Last()));
+            var hour = items.GetAvailableRanges(CorrelationMatrixPanel.TimeFrameItem.OneHour).ToList();
+            Assert.Equal((CorrelationMatrixPanel.RangeItem.FiveHours, CorrelationMatrixPanel.RangeItem.FiveMonths), (hour.First(), hour.Last()));
 
             var theme = new global::StatMatrixPanel.ThemeManager();
             Assert.Equal(theme.GetCellStyle(-0.6).BackColor, theme.GetCellStyle(-1).BackColor);

@@ -13,15 +13,14 @@ namespace CorrelationMatrixPanel
 	using TradingPlatform.PresentationLayer.Plugins;
 	using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 	using TradingPlatform.PresentationLayer.Renderers.Toolbar;
-	using 쓖;
 
 	// The panel's names for the folder's classes of the same design (README).
 	using Colors = global::StatMatrixPanel.ThemeManager;
 	using CellColor = global::StatMatrixPanel.ColorPair;
 	using NotificatorMessageEvent = global::StatMatrixPanel.ThemeChangedEventArgs;
-	using HeaderStyle = global::쓖.CellStyleData;
-	using MainWindow = global::쓖.CorrelationManager;
-	using ListAvailableItems = global::쓖.CorrelationParamsViewModel;
+	using HeaderStyle = global::CorrelationMatrixPanel.CellStyleData;
+	using MainWindow = global::CorrelationMatrixPanel.CorrelationManager;
+	using ListAvailableItems = global::CorrelationMatrixPanel.CorrelationParamsViewModel;
 	using MatrixColumn = global::CorrelationMatrixPanel.CorrelationMatrixPanelItem;
 	using MatrixTableView = global::StatMatrixPanel.MatrixPanelExporterProvider;
 	using MatrixData = global::StatMatrixPanel.ExportColumn;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using CorrelationMatrixPanel;
-using Style = 쓖.CellStyleData;
+using Style = CorrelationMatrixPanel.CellStyleData;
 
 namespace StatMatrixPanel
 {

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using CorrelationMatrixPanel;
 using MatrixModel = StatMatrixPanel.ObjectStrategy.CorrelationFunction;
-using Style = 쓖.CellStyleData;
+using Style = CorrelationMatrixPanel.CellStyleData;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Exporting;

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Globalization;
 using System.Collections.Generic;
 using TradingPlatform.PresentationLayer.Plugins;
-using Style = 쓖.CellStyleData;
+using Style = CorrelationMatrixPanel.CellStyleData;
 
 namespace StatMatrixPanel
 {

@@ -7,9 +7,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using TradingPlatform.BusinessLayer;
 using CorrelationMatrixPanel;
-using 쓖;
 using CorrelationColumn = CorrelationMatrixPanel.CorrelationMatrixPanelItem;
-using PearsonAlgorithm = 쓖.CorrelationAlgorithm;
+using PearsonAlgorithm = CorrelationMatrixPanel.CorrelationAlgorithm;
 using static CorrelationMatrixPanel.Cell;
 
 namespace StatMatrixPanel.ObjectStrategy

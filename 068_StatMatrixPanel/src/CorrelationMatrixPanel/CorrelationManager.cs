@@ -1,12 +1,10 @@
-namespace 쓖
+namespace CorrelationMatrixPanel
 {
-    using CorrelationMatrixPanel;
     using StatMatrixPanel.Core.Algorithm;
     using TradingPlatform.BusinessLayer;
-    using 쓖쓠 = global::StatMatrixPanel.ThemeManager;
-    using 쓖쓴 = global::CorrelationMatrixPanel.Loader;
-    using 쓖쒇 = global::StatMatrixPanel.ObjectStrategy.CorrelationFunction;
-    using 쓖쒉 = global::StatMatrixPanel.MatrixPanelExporterProvider;
+    using ThemeManager = global::StatMatrixPanel.ThemeManager;
+    using CorrelationFunction = global::StatMatrixPanel.ObjectStrategy.CorrelationFunction;
+    using MatrixPanelExporterProvider = global::StatMatrixPanel.MatrixPanelExporterProvider;
 
     /// <summary>
     /// Builds one shared CorrelationParams and hands it to the loader, matrix and table view, so
@@ -14,17 +12,17 @@ namespace 쓖
     /// </summary>
     internal partial class CorrelationManager
     {
-        public 쓖쓠 CellStyleHelper { get; set; }
+        public ThemeManager CellStyleHelper { get; set; }
 
-        public 쓖쓴 Loader { get; private set; }
+        public Loader Loader { get; private set; }
 
-        public 쓖쒇 Matrix { get; private set; }
+        public CorrelationFunction Matrix { get; private set; }
 
         public CorrelationParams CorrelationParams { get; private set; }
 
-        internal 쓖쒉 TableView { get; private set; }
+        internal MatrixPanelExporterProvider TableView { get; private set; }
 
-        internal CorrelationManager(쓖쓠 cellStyleHelper)
+        internal CorrelationManager(ThemeManager cellStyleHelper)
         {
             this.CellStyleHelper = cellStyleHelper;
         }
@@ -36,10 +34,10 @@ namespace 쓖
         internal void Initialize()
         {
             this.CorrelationParams = new CorrelationParams();
-            this.Loader = new 쓖쓴(this.CorrelationParams);
-            this.Matrix = new 쓖쒇(this.CorrelationParams);
+            this.Loader = new Loader(this.CorrelationParams);
+            this.Matrix = new CorrelationFunction(this.CorrelationParams);
             // Runs after Matrix is assigned, because the table view is built from it.
-            this.TableView = new 쓖쒉(this.Matrix, this.CellStyleHelper);
+            this.TableView = new MatrixPanelExporterProvider(this.Matrix, this.CellStyleHelper);
         }
 
         internal void SetTimeFrame(Period timeFrame)

@@ -1,4 +1,4 @@
-namespace 쓖
+namespace CorrelationMatrixPanel
 {
     /// <summary>
     /// Correlation Range Class
