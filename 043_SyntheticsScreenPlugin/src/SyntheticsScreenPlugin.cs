@@ -40,7 +40,7 @@ namespace SyntheticsScreenPlugin
         private const string NoFoundTagId = "noFoundBlock";
         private const string CreateNoFoundBtnTagId = "CreateFromNoFoundBlock";
 
-        private Dictionary<string, 쓖.쓖쒦> viewControllers;
+        private Dictionary<string, Controllers.SyntheticCardController> viewControllers;
         private Dictionary<string, bool> collapsedStates;
         private ButtonViewController createButton;
         private ButtonViewController openAllButton;
@@ -55,7 +55,7 @@ namespace SyntheticsScreenPlugin
         {
             base.Initialize();
 
-            this.viewControllers = new Dictionary<string, 쓖.쓖쒦>();
+            this.viewControllers = new Dictionary<string, Controllers.SyntheticCardController>();
             this.collapsedStates = new Dictionary<string, bool>();
 
             this.createButton = new(Window.Browser, StringTable.쑻());
@@ -185,7 +185,7 @@ namespace SyntheticsScreenPlugin
             this.Window.Invoke(() => this.CreateViewController(newSyntheticContainer));
         }
 
-        private void OnRemoveRequested(bool t, 쓖.쓖쒦 u)
+        private void OnRemoveRequested(bool t, Controllers.SyntheticCardController u)
         {
             // When no confirmation is asked for, the panel is removed at once and the empty-list
             // block is refreshed. The confirmed path at 194 removes the panel but does not call
@@ -232,9 +232,9 @@ namespace SyntheticsScreenPlugin
             }
         }
 
-        private 쓖.쓖쒦 CreateViewController(Synthetic t)
+        private Controllers.SyntheticCardController CreateViewController(Synthetic t)
         {
-            var viewController = new 쓖.쓖쒦(this.Window.Browser, t, StringTable.쑾());
+            var viewController = new Controllers.SyntheticCardController(this.Window.Browser, t, StringTable.쑾());
             viewController.Initialize();
             viewController.Populate();
 
@@ -264,7 +264,7 @@ namespace SyntheticsScreenPlugin
             return viewController;
         }
 
-        private void OnCollapsedChanged(쓖.쓖쒦 t)
+        private void OnCollapsedChanged(Controllers.SyntheticCardController t)
         {
             if (this.collapsedStates.ContainsKey(t.Synthetic.Id))
             {
@@ -272,7 +272,7 @@ namespace SyntheticsScreenPlugin
             }
         }
 
-        private void OnNameChanged(string t, 쓖.쓖쒦 u)
+        private void OnNameChanged(string t, Controllers.SyntheticCardController u)
         {
             // This is a duplicate-name check. It skips the panel being edited and stops at the
             // first other panel whose Text matches. On a clash, the warning is shown only on the
@@ -299,7 +299,7 @@ namespace SyntheticsScreenPlugin
             }
         }
 
-        private void OnContextMenuRequested(쓖.쓖쒦 t)
+        private void OnContextMenuRequested(Controllers.SyntheticCardController t)
         {
             this.ShowContextMenu(new(Array.Empty<NativeMenuItem>())
             {
@@ -338,7 +338,7 @@ namespace SyntheticsScreenPlugin
             });
         }
 
-        private void OnCloneRequested(쓖.쓖쒦 t)
+        private void OnCloneRequested(Controllers.SyntheticCardController t)
         {
             // The clone keeps the group's name, but it gets a fresh unique base name rather than
             // the source's name.
@@ -413,7 +413,7 @@ namespace SyntheticsScreenPlugin
         /// If Core then raises SyntheticRemoved, OnSyntheticRemoved no longer finds the Id and does
         /// nothing more.
         /// </summary>
-        private void RemoveViewController(쓖.쓖쒦 t)
+        private void RemoveViewController(Controllers.SyntheticCardController t)
         {
             this.viewControllers.Remove(t.Synthetic.Id);
             this.collapsedStates.Remove(t.Synthetic.Id);
@@ -441,7 +441,7 @@ namespace SyntheticsScreenPlugin
         /// This must mirror the subscriptions made in CreateViewController. A missed one keeps the
         /// panel calling back into this screen.
         /// </summary>
-        private void Unsubscribe(쓖.쓖쒦 t)
+        private void Unsubscribe(Controllers.SyntheticCardController t)
         {
             t.쓢(this.OnRemoveRequested);
             t.쓢(this.OnNameChanged);

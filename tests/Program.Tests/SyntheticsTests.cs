@@ -6,7 +6,7 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Integration;
 using TradingPlatform.PresentationLayer.Plugins;
 using Xunit;
-using Card = 쓖.쓖쒦;
+using Card = SyntheticsScreenPlugin.Controllers.SyntheticCardController;
 using Screen = SyntheticsScreenPlugin.SyntheticsScreenPlugin;
 
 namespace Program.Tests

@@ -1,7 +1,6 @@
-namespace 쓖;
+namespace SyntheticsScreenPlugin.Controllers;
 
 using System;
-using SyntheticsScreenPlugin.Controllers;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
@@ -10,17 +9,17 @@ using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 /// The screen's card of one synthetic: the card controller (SyntheticController) under the name the screen calls, with
 /// the screen's subscriptions (remove, rename, collapse, context menu on the card's right click, clone button).
 /// </summary>
-internal sealed class 쓖쒦 : SyntheticController
+internal sealed class SyntheticCardController : SyntheticController
 {
     private const string ContextMenuEvent = "contextmenu";
     private readonly ButtonViewController cloneButton;
-    private Action<bool, 쓖쒦> removeRequested;
-    private Action<string, 쓖쒦> nameChanged;
-    private Action<쓖쒦> contextMenuRequested;
-    private Action<쓖쒦> collapsedChanged;
-    private Action<쓖쒦> cloneRequested;
+    private Action<bool, SyntheticCardController> removeRequested;
+    private Action<string, SyntheticCardController> nameChanged;
+    private Action<SyntheticCardController> contextMenuRequested;
+    private Action<SyntheticCardController> collapsedChanged;
+    private Action<SyntheticCardController> cloneRequested;
 
-    public 쓖쒦(IHtmlBindable bindedObject, Synthetic synthetic, string containerId)
+    public SyntheticCardController(IHtmlBindable bindedObject, Synthetic synthetic, string containerId)
         : base(bindedObject, synthetic, containerId)
     {
         this.cloneButton = new ButtonViewController(bindedObject, this.ElementId + "_clone");
@@ -60,16 +59,16 @@ internal sealed class 쓖쒦 : SyntheticController
     /// <summary>Shows the card's state and message again.</summary>
     public void 쒓() => this.OnUpdate();
 
-    public void 쒵(Action<bool, 쓖쒦> handler) => this.removeRequested += handler;
-    public void 쓢(Action<bool, 쓖쒦> handler) => this.removeRequested -= handler;
-    public void 쒵(Action<string, 쓖쒦> handler) => this.nameChanged += handler;
-    public void 쓢(Action<string, 쓖쒦> handler) => this.nameChanged -= handler;
-    public void 쒵(Action<쓖쒦> handler) => this.contextMenuRequested += handler;
-    public void 쓢(Action<쓖쒦> handler) => this.contextMenuRequested -= handler;
-    public void 쒇(Action<쓖쒦> handler) => this.collapsedChanged += handler;
-    public void 쑻(Action<쓖쒦> handler) => this.collapsedChanged -= handler;
-    public void 쓀(Action<쓖쒦> handler) => this.cloneRequested += handler;
-    public void 쓴(Action<쓖쒦> handler) => this.cloneRequested -= handler;
+    public void 쒵(Action<bool, SyntheticCardController> handler) => this.removeRequested += handler;
+    public void 쓢(Action<bool, SyntheticCardController> handler) => this.removeRequested -= handler;
+    public void 쒵(Action<string, SyntheticCardController> handler) => this.nameChanged += handler;
+    public void 쓢(Action<string, SyntheticCardController> handler) => this.nameChanged -= handler;
+    public void 쒵(Action<SyntheticCardController> handler) => this.contextMenuRequested += handler;
+    public void 쓢(Action<SyntheticCardController> handler) => this.contextMenuRequested -= handler;
+    public void 쒇(Action<SyntheticCardController> handler) => this.collapsedChanged += handler;
+    public void 쑻(Action<SyntheticCardController> handler) => this.collapsedChanged -= handler;
+    public void 쓀(Action<SyntheticCardController> handler) => this.cloneRequested += handler;
+    public void 쓴(Action<SyntheticCardController> handler) => this.cloneRequested -= handler;
 
     private void OnCloneClick(object sender, EventArgs e) => this.cloneRequested?.Invoke(this);
 
