@@ -99,7 +99,7 @@ namespace Program.Tests
             // Opened in search mode with the text: each connected connection is searched on a worker thread.
             var window = OpenSideBar(new List<IPluginInfoBase> { chart, tool }, name.ToLowerInvariant() + "z");
             // The rows are added on the search's worker thread: a copy of the list is read (ToArray doesn't refuse a list that changes).
-            IList<object> Rows() => window.Browser.ViewControllers.ToArray().Where(c => c?.GetType().Name == "쓖쓢").Cast<object>().ToList();
+            IList<object> Rows() => window.Browser.ViewControllers.ToArray().Where(c => c?.GetType().Name == "SymbolRowController").Cast<object>().ToList();
             // The row comes before its name is written: both are waited for.
             SyteNoFixture.WaitFor(() => Rows().Count == 1 && window.Browser.Elements.ContainsKey(((ViewController)Rows()[0]).ElementId + "_name"));
             var row = (ViewController)Rows().Single();

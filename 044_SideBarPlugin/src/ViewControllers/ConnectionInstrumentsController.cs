@@ -23,7 +23,7 @@ namespace SideBarPlugin.ViewControllers
         private const string NoneClass = "none";
         private ConnectionItem connection;
         private string filterName;
-        private List<쓖.쓖쓢> instrumentControllers;
+        private List<SymbolRowController> instrumentControllers;
         public event Action<ConnectionInstrumentsController> InstrumentToggled;
 
         private readonly IList<IPluginInfoBase> plugins;
@@ -40,7 +40,7 @@ namespace SideBarPlugin.ViewControllers
             set => this.filterName = value;
         }
 
-        public List<쓖.쓖쓢> InstrumentControllers
+        public List<SymbolRowController> InstrumentControllers
         {
             get => this.instrumentControllers;
             set => this.instrumentControllers = value;
@@ -55,7 +55,7 @@ namespace SideBarPlugin.ViewControllers
         {
             this.Connection = connection;
             this.FilterName = filterName;
-            this.InstrumentControllers = new List<쓖.쓖쓢>();
+            this.InstrumentControllers = new List<SymbolRowController>();
             this.plugins = plugins;
         }
 
@@ -76,7 +76,7 @@ namespace SideBarPlugin.ViewControllers
 
         private void OnInstrumentCollapsedChanged(CollapsableViewController sender)
         {
-            foreach (쓖.쓖쓢 instrumentController in this.InstrumentControllers)
+            foreach (SymbolRowController instrumentController in this.InstrumentControllers)
             {
                 // Collapses every other instrument so only the clicked one can stay expanded.
                 if (instrumentController != sender)
@@ -90,7 +90,7 @@ namespace SideBarPlugin.ViewControllers
 
         internal void CollapseAll()
         {
-            foreach (쓖.쓖쓢 instrumentController in this.InstrumentControllers)
+            foreach (SymbolRowController instrumentController in this.InstrumentControllers)
                 instrumentController.Collapsed = true;
         }
 
@@ -98,15 +98,15 @@ namespace SideBarPlugin.ViewControllers
         {
             // The list is replaced rather than changed in place, so loops on the UI thread never
             // see it change while they enumerate it.
-            List<쓖.쓖쓢> oldControllers = this.InstrumentControllers;
-            foreach (쓖.쓖쓢 instrumentController in oldControllers)
+            List<SymbolRowController> oldControllers = this.InstrumentControllers;
+            foreach (SymbolRowController instrumentController in oldControllers)
             {
                 // Unsubscribing before disposal keeps old controllers from triggering the
                 // single-expanded rule on the new list.
                 instrumentController.CollapsedChanged -= this.OnInstrumentCollapsedChanged;
                 instrumentController.Dispose();
             }
-            this.InstrumentControllers = new List<쓖.쓖쓢>();
+            this.InstrumentControllers = new List<SymbolRowController>();
             this.BindedObject.UpdateHtml(this.ElementId + a.h.쓷(), HtmlAction.SetInnerHtml, string.Empty);
             // A null list from SearchSymbols throws in the List constructor, so the null check
             // below never sees null.
@@ -121,13 +121,13 @@ namespace SideBarPlugin.ViewControllers
                 list.Sort();
                 foreach (Symbol symbol in list)
                 {
-                    쓖.쓖쓢 scontroler = new 쓖.쓖쓢(this.BindedObject, symbol, this.ElementId + a.h.쓷(), this.FilterName, this.plugins);
+                    SymbolRowController scontroler = new SymbolRowController(this.BindedObject, symbol, this.ElementId + a.h.쓷(), this.FilterName, this.plugins);
                     scontroler.Initialize();
                     scontroler.Populate();
                     // Subscribed after Populate, so any collapse change during populating is not
                     // reported.
                     scontroler.CollapsedChanged += this.OnInstrumentCollapsedChanged;
-                    this.InstrumentControllers = new List<쓖.쓖쓢>(this.InstrumentControllers) { scontroler };
+                    this.InstrumentControllers = new List<SymbolRowController>(this.InstrumentControllers) { scontroler };
                 }
                 // The status text is cleared and the list shown only when there are results; an
                 // empty search leaves a not-found message and the list hidden.

@@ -1,8 +1,7 @@
-namespace 쓖
+namespace SideBarPlugin.ViewControllers
 {
     using System.Collections.Generic;
     using System.Net;
-    using global::SideBarPlugin.ViewControllers;
     using TradingPlatform.BusinessLayer;
     using TradingPlatform.PresentationLayer.Plugins;
     using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
@@ -11,7 +10,7 @@ namespace 쓖
     /// One symbol found by a search, under its connection: its name with the searched text highlighted; expanded, it shows
     /// the icons of the tools that open for a symbol, each opening its tool for this one.
     /// </summary>
-    internal class 쓖쓢 : CollapsableViewController
+    internal class SymbolRowController : CollapsableViewController
     {
         private const string NameSuffix = "_name";
         private const string ToolsSuffix = "_tools";
@@ -20,8 +19,8 @@ namespace 쓖
         private readonly IList<IPluginInfoBase> plugins;
         private readonly List<PluginIconSmallViewController> tools = new List<PluginIconSmallViewController>();
 
-        public 쓖쓢(IHtmlBindable bindedObject, Symbol symbol, string parentId, string filterName, IList<IPluginInfoBase> plugins)
-            : base(bindedObject, nameof(쓖쓢), parentId)
+        public SymbolRowController(IHtmlBindable bindedObject, Symbol symbol, string parentId, string filterName, IList<IPluginInfoBase> plugins)
+            : base(bindedObject, "쓖쓢", parentId)
         {
             this.symbol = symbol;
             this.filterName = filterName ?? string.Empty;
