@@ -1,6 +1,6 @@
 using SimulationEnvironmentControls;
 using TradingPlatform.PresentationLayer.Plugins;
-using 쓠;
+using MarketReplayPanel;
 
 namespace TradingPlatform.PresentationLayer.Plugins.Gui.Panels.ConnectingPanel
 {

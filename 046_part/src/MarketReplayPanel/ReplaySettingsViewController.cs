@@ -1,4 +1,4 @@
-namespace 쓠 {
+namespace MarketReplayPanel {
 
     using System;
     using System.Collections.Generic;
@@ -14,7 +14,7 @@ namespace 쓠 {
     /// Settings screen for a replay: edits the period, the optional separate quote start time and
     /// the symbol list of the shared replay model, and keeps its controls in step with that model.
     /// </summary>
-    internal sealed class ReplaySettingsViewController(IHtmlBindable htmlBindable, 쓠쓫 replayModel) : ViewController(htmlBindable, StringTable.쒲()),
+    internal sealed class ReplaySettingsViewController(IHtmlBindable htmlBindable, MarketReplayGroupState replayModel) : ViewController(htmlBindable, StringTable.쒲()),
                                                                 ILocalizable {
         #region Constants
 
@@ -30,7 +30,7 @@ namespace 쓠 {
         private readonly IList<SymbolItemViewController> symbolItemControllers = [];
         private ButtonViewController actionButton;
 
-        private readonly 쓠쓫 model = replayModel;
+        private readonly MarketReplayGroupState model = replayModel;
         /// <summary>
         /// Set while a date control writes into the model, so the model's change callback does not
         /// push the value back into the control that is being edited.

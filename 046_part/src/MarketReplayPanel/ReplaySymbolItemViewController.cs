@@ -1,4 +1,4 @@
-namespace 쓠 {
+namespace MarketReplayPanel {
 
     using System;
     using System.Collections.Generic;
@@ -15,11 +15,11 @@ namespace 쓠 {
     /// One symbol row in the progress view: it shows the symbol with its connection name and offers
     /// a menu of trading windows for that symbol.
     /// </summary>
-    internal sealed class ReplaySymbolItemViewController(IHtmlBindable htmlBindable, SymboltemMarketReplay replaySymbolItem, 쓠쓫 replayModel) : TemplateViewController(htmlBindable, StringTable.쒱(), null) {
+    internal sealed class ReplaySymbolItemViewController(IHtmlBindable htmlBindable, SymboltemMarketReplay replaySymbolItem, MarketReplayGroupState replayModel) : TemplateViewController(htmlBindable, StringTable.쒱(), null) {
 
         #region Fields
         private readonly SymboltemMarketReplay symbolItem = replaySymbolItem;
-        private readonly 쓠쓫 model = replayModel;
+        private readonly MarketReplayGroupState model = replayModel;
         private ButtonViewController menuButton;
         #endregion
 

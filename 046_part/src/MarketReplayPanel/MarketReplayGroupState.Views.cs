@@ -1,5 +1,3 @@
-global using 쓠쓫 = MarketReplayPanel.MarketReplayGroupState;
-
 using System;
 using SimulationEnvironmentControls.Models;
 using TradingPlatform.BusinessLayer;
@@ -7,7 +5,7 @@ using TradingPlatform.BusinessLayer;
 namespace MarketReplayPanel
 {
     /// <summary>
-    /// The replay session as the views (namespace 쓠) call it: its symbol and settings change callbacks, removing
+    /// The replay session as the replay view controllers call it: its symbol and settings change callbacks, removing
     /// a symbol, adding one and the replayed symbol of an item.
     /// </summary>
     internal sealed partial class MarketReplayGroupState

@@ -1,4 +1,4 @@
-namespace 쓠 {
+namespace MarketReplayPanel {
 
     using System;
     using System.Collections.Generic;
@@ -13,11 +13,11 @@ namespace 쓠 {
     /// Progress screen: shows the replay period, the time of the last replayed quote, a progress
     /// bar and a row for each symbol.
     /// </summary>
-    internal sealed class ReplayProgressViewController(IHtmlBindable htmlBindable, 쓠쓫 replayModel) : ViewController(htmlBindable, StringTable.쒗()) {
+    internal sealed class ReplayProgressViewController(IHtmlBindable htmlBindable, MarketReplayGroupState replayModel) : ViewController(htmlBindable, StringTable.쒗()) {
 
         #region Fields
         private ProgressBarViewController progressBar;
-        private readonly 쓠쓫 model = replayModel;
+        private readonly MarketReplayGroupState model = replayModel;
         private readonly IList<ViewController> symbolControllers = [];
         #endregion
 
