@@ -11,7 +11,7 @@ using TradingPlatform.PresentationLayer.Plugins;
 using Xunit;
 using TradingPlatform.PresentationLayer.Renderers.Table;
 using Panel = StrategyManagerPanel.StrategyManagerPanel;
-using Settings = ß.StrategyManagerPanelSettings;
+using Settings = StrategyManagerPanel.StrategyManagerPanelSettings;
 
 namespace Program.Tests
 {
@@ -92,14 +92,14 @@ namespace Program.Tests
                 Add(window, 2);
                 var added = Rows(window);
                 Assert.Equal(new[] { "Counting", "Counting-2" }, added.Select(i => i.CustomStrategyName));
-                Assert.Equal("Counting-2", Table(window, "table").RowsArray[1].Cells[ß.StrategyRow.STRATEGY_NAME_COLUMN_INDEX].Value);
+                Assert.Equal("Counting-2", Table(window, "table").RowsArray[1].Cells[StrategyRow.STRATEGY_NAME_COLUMN_INDEX].Value);
 
                 // Start all: both run (on tasks) and log; the selected one's log is shown under the table.
                 Pick(window, new string[0], "Start all");
                 Assert.True(Wait(window, () => added.All(i => i.IsRunning && i.Logs.Count > 0)));
                 Table(window, "table").SelectRow(Table(window, "table").RowsArray[0]);
                 Assert.True(Wait(window, () => Table(window, "logs").RowsArray.Count == 1));
-                Assert.Equal("ran 5", Table(window, "logs").RowsArray[0].Cells[ß.StrategyLogItem.EVENT_COLUMN_INDEX].Value);
+                Assert.Equal("ran 5", Table(window, "logs").RowsArray[0].Cells[StrategyLogItem.EVENT_COLUMN_INDEX].Value);
 
                 // The script's new version: updating all replaces each strategy by one of the new version with its
                 // settings, running again.
@@ -159,7 +159,7 @@ namespace Program.Tests
                 Table(window, "table").SelectRow(Table(window, "table").RowsArray[0]);
                 window.Run(TimeSpan.FromSeconds(1.5));
 
-                var metrics = Table(window, "metrics").RowsArray.ToDictionary(r => (string)r.Cells[0].Value, r => r.Cells[ß.StrategyMetricItem.VALUE_COLUMN_INDEX].Value);
+                var metrics = Table(window, "metrics").RowsArray.ToDictionary(r => (string)r.Cells[0].Value, r => r.Cells[StrategyMetricItem.VALUE_COLUMN_INDEX].Value);
                 Assert.Equal("5", metrics["trades"]);
                 Assert.Equal("1.5", metrics["pnl"]);
             }

@@ -3,7 +3,6 @@ namespace StrategyManagerPanel
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using ß;
     using AdditionalScreens;
     using Management;
     using Service;

@@ -1,7 +1,6 @@
-namespace ß
+namespace StrategyManagerPanel
 {
     using System.Collections.Generic;
-    using StrategyManagerPanel;
     using TradingPlatform.BusinessLayer;
     using TradingPlatform.PresentationLayer.Renderers.Table;
 

@@ -1,4 +1,4 @@
-namespace ß
+namespace StrategyManagerPanel
 {
     using System;
     using System.Collections.Generic;

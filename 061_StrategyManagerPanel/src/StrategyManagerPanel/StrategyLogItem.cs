@@ -1,4 +1,4 @@
-namespace ß
+namespace StrategyManagerPanel
 {
     using System.Collections.Generic;
     using TradingPlatform.BusinessLayer;
