@@ -32,11 +32,11 @@ namespace Program.Tests
                 var open = new ExchangeTimesPanel.ExchangeTimeInfo("Group", "Open", now.AddHours(-1).TimeOfDay, now.AddHours(1).TimeOfDay, utc);
                 var closed = new ExchangeTimesPanel.ExchangeTimeInfo("Group", "Closed", now.AddHours(2).TimeOfDay, now.AddHours(3).TimeOfDay, utc);
 
-                var clock = new 쓺.PluginControllerService();
-                var manager = new 쓺.ExchangeTimesViewModel(clock.TerminalTimeZone);
-                var viewer = new 쓺.ExchangeViewer();
+                var clock = new ExchangeTimesCore.PluginControllerService();
+                var manager = new ExchangeTimesCore.ExchangeTimesViewModel(clock.TerminalTimeZone);
+                var viewer = new ExchangeTimesCore.ExchangeViewer();
                 var menu = new ExchangeTimesPanel.ExchangeTimesMenuHelper(manager.AvailableExchanges);
-                var rows = new List<쓺.ExchangeViewModel>();
+                var rows = new List<ExchangeTimesCore.ExchangeViewModel>();
                 manager.Added += viewer.Add;
                 manager.Removed += viewer.Remove;
                 manager.Moved += viewer.Notify;

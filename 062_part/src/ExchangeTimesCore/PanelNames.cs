@@ -1,12 +1,11 @@
 using System;
 using TradingPlatform.PresentationLayer.Plugins;
-using 쓺;
 
 namespace ExchangeTimesCore
 {
     /// <summary>
     /// The names that the panel calls its exchange service, clock, viewer, manager and menu service by, joined to the
-    /// engine's members that do that work (src/_).
+    /// engine's members that do that work (this folder).
     /// </summary>
     internal static class PanelNames
     {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace 쓺;
+namespace ExchangeTimesCore;
 
 // Repository with exchanges
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using TradingPlatform.BusinessLayer;
 
-namespace 쓺
+namespace ExchangeTimesCore
 {
     /// <summary>
     /// Menage collection of 'ExchangeViewModel' for display state

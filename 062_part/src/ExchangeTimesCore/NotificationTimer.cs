@@ -1,7 +1,7 @@
 using System;
 using TradingPlatform.BusinessLayer;
 
-namespace 쓺
+namespace ExchangeTimesCore
 {
     /// <summary>
     /// Provides timer notification events to the application

@@ -1,11 +1,11 @@
 using System;
 
-namespace 쓺
+namespace ExchangeTimesCore
 {
     /// <summary>
     /// Provides time format data depending on current culture
     /// </summary>
-    internal class TimeFormatTracker : 쓺쒃
+    internal class TimeFormatTracker : ITerminalSettingTracker
     {
         private const string HourFormatSymbol = "h";
         private 쓺쓅 _format;
@@ -23,7 +23,7 @@ namespace 쓺
             return 쓺쓅.쒘쓚;
         }
 
-        bool 쓺쒃.쒵()
+        bool ITerminalSettingTracker.HasChanged()
         {
             var now = GetTimeFormat();
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 
-namespace 쓺
+namespace ExchangeTimesCore
 {
     /// <summary>
     /// High-level plugin service, provides the interaction between service ViewModels and data

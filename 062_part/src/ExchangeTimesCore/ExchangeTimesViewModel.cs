@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-namespace 쓺;
+namespace ExchangeTimesCore;
 
 // ViewModel for managing exchange times
 

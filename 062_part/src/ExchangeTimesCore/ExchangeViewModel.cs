@@ -1,4 +1,4 @@
-namespace 쓺
+namespace ExchangeTimesCore
 {
     /// <summary>
     /// Description of historical exchange (working hours) for day

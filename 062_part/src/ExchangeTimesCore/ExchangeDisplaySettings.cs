@@ -1,4 +1,4 @@
-namespace 쓺
+namespace ExchangeTimesCore
 {
     /// <summary>
     /// Display settings for exchanges to always visible on stock status panel

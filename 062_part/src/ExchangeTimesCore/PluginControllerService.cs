@@ -1,6 +1,6 @@
 using System;
 
-namespace 쓺
+namespace ExchangeTimesCore
 {
     /// <summary>
     /// Describes the high-level behavior of a service of standard plugin controller
@@ -26,7 +26,7 @@ namespace 쓺
         {
             // The check runs on every one-second tick, and the tracker records the new zone before
             // the event fires.
-            if (((쓺쒃)TerminalTimeZone).쒵())
+            if (((ITerminalSettingTracker)TerminalTimeZone).HasChanged())
                 TimeZoneChanged?.Invoke();
         }
 

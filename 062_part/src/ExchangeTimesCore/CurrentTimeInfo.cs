@@ -1,4 +1,4 @@
-namespace 쓺
+namespace ExchangeTimesCore
 {
     /// <summary>
     /// Current time description

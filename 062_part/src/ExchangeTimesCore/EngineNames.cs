@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 
-namespace 쓺
+namespace ExchangeTimesCore
 {
     /// <summary>
     /// The obfuscated member names that the engine (ExchangesService, ExchangeTimesViewModel) calls, joined to the

@@ -1,11 +1,11 @@
 using TradingPlatform.BusinessLayer;
 
-namespace 쓺
+namespace ExchangeTimesCore
 {
     /// <summary>
     /// Provides solutions for tracking time changes based on different time zones
     /// </summary>
-    internal class TerminalTimeZoneTracker : 쓺쒃
+    internal class TerminalTimeZoneTracker : ITerminalSettingTracker
     {
         /// <summary>
         /// This holds the zone seen at the last check, and a change is reported once per switch.
@@ -25,7 +25,7 @@ namespace 쓺
         /// This returns true only on the first check after the selected zone changes, then stores
         /// the new zone.
         /// </summary>
-        bool 쓺쒃.쒵()
+        bool ITerminalSettingTracker.HasChanged()
         {
             var now = GetSelectedTimeZone();
 
