@@ -145,39 +145,39 @@ namespace SyntheticsScreenPlugin
         /// <summary>
         /// This follows removals from Core, including those made outside this screen.
         /// </summary>
-        private void OnSyntheticRemoved(Synthetic t)
+        private void OnSyntheticRemoved(Synthetic synthetic)
         {
             // If this screen already removed the panel itself, the lookup misses and only the map
             // cleanup and empty-state refresh run.
-            if (this.viewControllers.TryGetValue(t.Id, out var value))
+            if (this.viewControllers.TryGetValue(synthetic.Id, out var value))
             {
-                value.쓧();
+                value.Remove();
             }
 
-            this.viewControllers.Remove(t.Id);
+            this.viewControllers.Remove(synthetic.Id);
             this.UpdateNoFoundState();
         }
 
-        private void OnSyntheticAdded(Synthetic t)
+        private void OnSyntheticAdded(Synthetic synthetic)
         {
             // Panels made by the create or clone actions are already in the map. The guard stops a
             // second panel from being made when Core reports the same instrument.
-            if (!this.viewControllers.ContainsKey(t.Id))
+            if (!this.viewControllers.ContainsKey(synthetic.Id))
             {
-                this.CreateViewController(t);
+                this.CreateViewController(synthetic);
                 this.UpdateNoFoundState();
             }
         }
 
-        private void OnSyntheticUpdated(Synthetic t)
+        private void OnSyntheticUpdated(Synthetic synthetic)
         {
-            if (this.viewControllers.TryGetValue(t.Id, out var value))
+            if (this.viewControllers.TryGetValue(synthetic.Id, out var value))
             {
-                value.쓐();
+                value.Reload();
             }
         }
 
-        private void CreateButtonOnClick(object? t, EventArgs u)
+        private void CreateButtonOnClick(object? sender, EventArgs e)
         {
             // The new instrument is not added to Core here. Only a panel is built, on the window's
             // thread through Invoke.
@@ -185,27 +185,27 @@ namespace SyntheticsScreenPlugin
             this.Window.Invoke(() => this.CreateViewController(newSyntheticContainer));
         }
 
-        private void OnRemoveRequested(bool t, Controllers.SyntheticCardController u)
+        private void OnRemoveRequested(bool isExisting, Controllers.SyntheticCardController card)
         {
             // When no confirmation is asked for, the panel is removed at once and the empty-list
             // block is refreshed. The confirmed path at 194 removes the panel but does not call
             // UpdateNoFoundState here.
-            if (!t)
+            if (!isExisting)
             {
-                this.RemoveViewController(u);
+                this.RemoveViewController(card);
                 this.UpdateNoFoundState();
                 return;
             }
 
             var parameters = new MessageBoxParameters
             {
-                Message = string.Format(loc.@_(StringTable.쓮(), prefix: StringTable.쒉()), u.Synthetic.Name),
+                Message = string.Format(loc.@_(StringTable.쓮(), prefix: StringTable.쒉()), card.Synthetic.Name),
                 Buttons = MessageBoxButton.YesNo,
                 Callback = result =>
                 {
                     if (result == MessageBoxResult.Yes)
                     {
-                        this.RemoveViewController(u);
+                        this.RemoveViewController(card);
                     }
                 },
             };
@@ -213,13 +213,13 @@ namespace SyntheticsScreenPlugin
             Application.Instance.Notifications.ShowMessageBox(parameters, this.ID);
         }
 
-        private void PopulateViewControllers(List<Synthetic> t)
+        private void PopulateViewControllers(List<Synthetic> synthetics)
         {
             // The list is rebuilt from scratch each time it is populated. Old panels are cleared
             // so they are not tracked twice.
             this.ClearViewControllers();
             this.Window.Browser.UpdateHtml(StringTable.쑾(), HtmlAction.ChangeClassToHidden, string.Empty);
-            foreach (var synthetic in t)
+            foreach (var synthetic in synthetics)
             {
                 this.CreateViewController(synthetic);
             }
@@ -232,17 +232,17 @@ namespace SyntheticsScreenPlugin
             }
         }
 
-        private Controllers.SyntheticCardController CreateViewController(Synthetic t)
+        private Controllers.SyntheticCardController CreateViewController(Synthetic synthetic)
         {
-            var viewController = new Controllers.SyntheticCardController(this.Window.Browser, t, StringTable.쑾());
+            var viewController = new Controllers.SyntheticCardController(this.Window.Browser, synthetic, StringTable.쑾());
             viewController.Initialize();
             viewController.Populate();
 
-            viewController.쒵(this.OnRemoveRequested);
-            viewController.쒵(this.OnNameChanged);
-            viewController.쒇(this.OnCollapsedChanged);
-            viewController.쒵(this.OnContextMenuRequested);
-            viewController.쓀(this.OnCloneRequested);
+            viewController.SubscribeRemoveRequested(this.OnRemoveRequested);
+            viewController.SubscribeNameChanged(this.OnNameChanged);
+            viewController.SubscribeCollapsedChanged(this.OnCollapsedChanged);
+            viewController.SubscribeContextMenuRequested(this.OnContextMenuRequested);
+            viewController.SubscribeCloneRequested(this.OnCloneRequested);
             // A remembered state is applied before the panel is added to the map, so rebuilding
             // the list keeps each panel open or closed. The state is only remembered after the
             // first add at 236.
@@ -254,38 +254,38 @@ namespace SyntheticsScreenPlugin
             // The map only keeps the first panel for a given Id. A second call for the same Id
             // still builds, wires and returns a panel, but that panel is not tracked here and is
             // never removed or cleared by this screen.
-            if (!this.viewControllers.ContainsKey(t.Id))
+            if (!this.viewControllers.ContainsKey(synthetic.Id))
             {
-                this.viewControllers.Add(t.Id, viewController);
-                this.collapsedStates[t.Id] = viewController.IsCollapsed;
+                this.viewControllers.Add(synthetic.Id, viewController);
+                this.collapsedStates[synthetic.Id] = viewController.IsCollapsed;
             }
 
             this.UpdateNoFoundState();
             return viewController;
         }
 
-        private void OnCollapsedChanged(Controllers.SyntheticCardController t)
+        private void OnCollapsedChanged(Controllers.SyntheticCardController card)
         {
-            if (this.collapsedStates.ContainsKey(t.Synthetic.Id))
+            if (this.collapsedStates.ContainsKey(card.Synthetic.Id))
             {
-                this.collapsedStates[t.Synthetic.Id] = t.IsCollapsed;
+                this.collapsedStates[card.Synthetic.Id] = card.IsCollapsed;
             }
         }
 
-        private void OnNameChanged(string t, Controllers.SyntheticCardController u)
+        private void OnNameChanged(string name, Controllers.SyntheticCardController card)
         {
             // This is a duplicate-name check. It skips the panel being edited and stops at the
             // first other panel whose Text matches. On a clash, the warning is shown only on the
             // edited panel.
             foreach (var item in this.viewControllers)
             {
-                if (ReferenceEquals(item.Value, u) || item.Value.Text != u.Text)
+                if (ReferenceEquals(item.Value, card) || item.Value.Text != card.Text)
                 {
                     continue;
                 }
 
-                u.쓢쑽쒈 = loc.@_(StringTable.쓎(), prefix: StringTable.쒉());
-                u.쒓();
+                card.ErrorMessage = loc.@_(StringTable.쓎(), prefix: StringTable.쒉());
+                card.OnUpdate();
                 return;
             }
 
@@ -294,30 +294,30 @@ namespace SyntheticsScreenPlugin
             // also goes away.
             foreach (var item in this.viewControllers)
             {
-                item.Value.쓢쑽쒈 = string.Empty;
-                item.Value.쒓();
+                item.Value.ErrorMessage = string.Empty;
+                item.Value.OnUpdate();
             }
         }
 
-        private void OnContextMenuRequested(Controllers.SyntheticCardController t)
+        private void OnContextMenuRequested(Controllers.SyntheticCardController card)
         {
             this.ShowContextMenu(new(Array.Empty<NativeMenuItem>())
             {
                 Items = new List<NativeMenuItem>
                 {
-                    this.CreateOpenPluginForSymbolItem(StringTable.쓤(), loc.@_(StringTable.쒮(), prefix: StringTable.쒉()), t.Synthetic),
-                    this.CreateOpenPluginForSymbolItem(StringTable.쒏(), loc.@_(StringTable.쒥(), prefix: StringTable.쒉()), t.Synthetic),
-                    this.CreateOpenPluginForSymbolItem(StringTable.쒀(), loc.@_(StringTable.쒍(), prefix: StringTable.쒉()), t.Synthetic),
-                    this.CreateOpenPluginForSymbolItem(StringTable.쑽(), loc.@_(StringTable.쓈(), prefix: StringTable.쒉()), t.Synthetic),
-                    this.CreateOpenPluginForSymbolItem(StringTable.쓛(), loc.@_(StringTable.쓸(), prefix: StringTable.쒉()), t.Synthetic),
-                    this.CreateOpenPluginForSymbolItem(StringTable.쒄(), loc.@_(StringTable.쒓(), prefix: StringTable.쒉()), t.Synthetic),
-                    this.CreateOpenPluginForSymbolItem(StringTable.쒦(), loc.@_(StringTable.쓧(), prefix: StringTable.쒉()), t.Synthetic),
-                    this.CreateOpenPluginForSymbolItem(StringTable.쓗(), loc.@_(StringTable.쒷(), prefix: StringTable.쒉()), t.Synthetic),
+                    this.CreateOpenPluginForSymbolItem(StringTable.쓤(), loc.@_(StringTable.쒮(), prefix: StringTable.쒉()), card.Synthetic),
+                    this.CreateOpenPluginForSymbolItem(StringTable.쒏(), loc.@_(StringTable.쒥(), prefix: StringTable.쒉()), card.Synthetic),
+                    this.CreateOpenPluginForSymbolItem(StringTable.쒀(), loc.@_(StringTable.쒍(), prefix: StringTable.쒉()), card.Synthetic),
+                    this.CreateOpenPluginForSymbolItem(StringTable.쑽(), loc.@_(StringTable.쓈(), prefix: StringTable.쒉()), card.Synthetic),
+                    this.CreateOpenPluginForSymbolItem(StringTable.쓛(), loc.@_(StringTable.쓸(), prefix: StringTable.쒉()), card.Synthetic),
+                    this.CreateOpenPluginForSymbolItem(StringTable.쒄(), loc.@_(StringTable.쒓(), prefix: StringTable.쒉()), card.Synthetic),
+                    this.CreateOpenPluginForSymbolItem(StringTable.쒦(), loc.@_(StringTable.쓧(), prefix: StringTable.쒉()), card.Synthetic),
+                    this.CreateOpenPluginForSymbolItem(StringTable.쓗(), loc.@_(StringTable.쒷(), prefix: StringTable.쒉()), card.Synthetic),
                 },
             });
         }
 
-        private void OpenAllButtonOnClick(object? t, EventArgs u)
+        private void OpenAllButtonOnClick(object? sender, EventArgs e)
         {
             // With no panels there is nothing to open, so no menu is shown.
             if (this.viewControllers.Count == 0)
@@ -338,57 +338,57 @@ namespace SyntheticsScreenPlugin
             });
         }
 
-        private void OnCloneRequested(Controllers.SyntheticCardController t)
+        private void OnCloneRequested(Controllers.SyntheticCardController card)
         {
             // The clone keeps the group's name, but it gets a fresh unique base name rather than
             // the source's name.
-            var newSyntheticContainer = new Synthetic(this.GetUniqueName(StringTable.쒿()), t.Synthetic);
-            if (t.Synthetic.Group is not null)
+            var newSyntheticContainer = new Synthetic(this.GetUniqueName(StringTable.쒿()), card.Synthetic);
+            if (card.Synthetic.Group is not null)
             {
-                newSyntheticContainer.RenameGroup(t.Synthetic.Group.GroupName);
+                newSyntheticContainer.RenameGroup(card.Synthetic.Group.GroupName);
             }
 
             this.Window.Invoke(() => this.CreateViewController(newSyntheticContainer));
         }
 
-        private NativeMenuItem CreateOpenPluginForSymbolsItem(string t, string u, Symbol[] v) => new()
+        private NativeMenuItem CreateOpenPluginForSymbolsItem(string pluginName, string text, Symbol[] symbols) => new()
         {
-            Text = u,
+            Text = text,
             Action = _ =>
             {
                 Application.Instance.SendCommand(new ApplicationCommandOpenPlugin()
                 {
-                    Name = t,
-                    Parameters = new PluginParameters().Add(StringTable.쒶(), v),
+                    Name = pluginName,
+                    Parameters = new PluginParameters().Add(StringTable.쒶(), symbols),
                 });
             },
         };
 
-        private NativeMenuItem CreateOpenPluginForSymbolItem(string t, string u, Symbol v) => new()
+        private NativeMenuItem CreateOpenPluginForSymbolItem(string pluginName, string text, Symbol symbol) => new()
         {
-            Text = u,
+            Text = text,
             Action = _ =>
             {
                 Application.Instance.SendCommand(new ApplicationCommandOpenPlugin()
                 {
-                    Name = t,
-                    Parameters = new PluginParameters().Add(StringTable.쒛(), v),
+                    Name = pluginName,
+                    Parameters = new PluginParameters().Add(StringTable.쒛(), symbol),
                 });
             },
         };
 
-        private string GetUniqueName(string t = DefaultSyntheticName)
+        private string GetUniqueName(string baseName = DefaultSyntheticName)
         {
             var num = 1;
             // The probe starts at 1, so the first name tried is the base plus "1". Only names held
             // by panels on this screen are checked; each taken suffix moves the probe up by one.
             // For example, if "X1" and "X2" are taken, the loop runs twice and returns "X3".
-            while (this.viewControllers.FirstOrDefault(x => x.Value.Synthetic.Name == t + num).Value is not null)
+            while (this.viewControllers.FirstOrDefault(x => x.Value.Synthetic.Name == baseName + num).Value is not null)
             {
                 num++;
             }
 
-            return t + num;
+            return baseName + num;
         }
 
         /// <summary>
@@ -413,13 +413,13 @@ namespace SyntheticsScreenPlugin
         /// If Core then raises SyntheticRemoved, OnSyntheticRemoved no longer finds the Id and does
         /// nothing more.
         /// </summary>
-        private void RemoveViewController(Controllers.SyntheticCardController t)
+        private void RemoveViewController(Controllers.SyntheticCardController card)
         {
-            this.viewControllers.Remove(t.Synthetic.Id);
-            this.collapsedStates.Remove(t.Synthetic.Id);
-            this.Unsubscribe(t);
-            t.쓧();
-            Core.Instance.RemoveSynthetic(t.Synthetic);
+            this.viewControllers.Remove(card.Synthetic.Id);
+            this.collapsedStates.Remove(card.Synthetic.Id);
+            this.Unsubscribe(card);
+            card.Remove();
+            Core.Instance.RemoveSynthetic(card.Synthetic);
         }
 
         /// <summary>
@@ -441,13 +441,13 @@ namespace SyntheticsScreenPlugin
         /// This must mirror the subscriptions made in CreateViewController. A missed one keeps the
         /// panel calling back into this screen.
         /// </summary>
-        private void Unsubscribe(Controllers.SyntheticCardController t)
+        private void Unsubscribe(Controllers.SyntheticCardController card)
         {
-            t.쓢(this.OnRemoveRequested);
-            t.쓢(this.OnNameChanged);
-            t.쑻(this.OnCollapsedChanged);
-            t.쓢(this.OnContextMenuRequested);
-            t.쓴(this.OnCloneRequested);
+            card.UnsubscribeRemoveRequested(this.OnRemoveRequested);
+            card.UnsubscribeNameChanged(this.OnNameChanged);
+            card.UnsubscribeCollapsedChanged(this.OnCollapsedChanged);
+            card.UnsubscribeContextMenuRequested(this.OnContextMenuRequested);
+            card.UnsubscribeCloneRequested(this.OnCloneRequested);
         }
     }
 }

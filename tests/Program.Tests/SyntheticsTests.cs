@@ -129,8 +129,8 @@ namespace Program.Tests
                 // Renaming the second card to the first one's name warns on it.
                 Assert.True(window.Browser.RaiseEvent(cards[1].ElementId + "_legsContainer_value", "input", cards[0].Text));
                 Assert.Equal(cards[0].Text, cards[1].Text);
-                Assert.False(string.IsNullOrEmpty(cards[1].쓢쑽쒈));
-                Assert.True(string.IsNullOrEmpty(cards[0].쓢쑽쒈));
+                Assert.False(string.IsNullOrEmpty(cards[1].ErrorMessage));
+                Assert.True(string.IsNullOrEmpty(cards[0].ErrorMessage));
 
                 var legs = Core.Instance.Symbols.Where(s => s.Connection == connection).OrderBy(s => s.Id).ToList();
                 var spread = new Synthetic("Spread", SyntheticPriceModifierType.Chain, new List<SyntheticItem>

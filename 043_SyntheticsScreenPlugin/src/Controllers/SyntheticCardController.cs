@@ -28,9 +28,6 @@ internal sealed class SyntheticCardController : SyntheticController
         this.CollapsedChanged += _ => this.collapsedChanged?.Invoke(this);
     }
 
-    /// <summary>The error shown on the card (a duplicate name).</summary>
-    public string 쓢쑽쒈 { get => this.ErrorMessage; set => this.ErrorMessage = value; }
-
     protected override void OnInitialize()
     {
         base.OnInitialize();
@@ -46,29 +43,23 @@ internal sealed class SyntheticCardController : SyntheticController
         base.Dispose();
     }
 
-    /// <summary>Takes the card off the page.</summary>
-    public void 쓧() => this.Remove();
-
     /// <summary>Shows the synthetic again after Core changed it.</summary>
-    public void 쓐()
+    public void Reload()
     {
         this.RevertChanges();
         this.OnUpdate();
     }
 
-    /// <summary>Shows the card's state and message again.</summary>
-    public void 쒓() => this.OnUpdate();
-
-    public void 쒵(Action<bool, SyntheticCardController> handler) => this.removeRequested += handler;
-    public void 쓢(Action<bool, SyntheticCardController> handler) => this.removeRequested -= handler;
-    public void 쒵(Action<string, SyntheticCardController> handler) => this.nameChanged += handler;
-    public void 쓢(Action<string, SyntheticCardController> handler) => this.nameChanged -= handler;
-    public void 쒵(Action<SyntheticCardController> handler) => this.contextMenuRequested += handler;
-    public void 쓢(Action<SyntheticCardController> handler) => this.contextMenuRequested -= handler;
-    public void 쒇(Action<SyntheticCardController> handler) => this.collapsedChanged += handler;
-    public void 쑻(Action<SyntheticCardController> handler) => this.collapsedChanged -= handler;
-    public void 쓀(Action<SyntheticCardController> handler) => this.cloneRequested += handler;
-    public void 쓴(Action<SyntheticCardController> handler) => this.cloneRequested -= handler;
+    public void SubscribeRemoveRequested(Action<bool, SyntheticCardController> handler) => this.removeRequested += handler;
+    public void UnsubscribeRemoveRequested(Action<bool, SyntheticCardController> handler) => this.removeRequested -= handler;
+    public void SubscribeNameChanged(Action<string, SyntheticCardController> handler) => this.nameChanged += handler;
+    public void UnsubscribeNameChanged(Action<string, SyntheticCardController> handler) => this.nameChanged -= handler;
+    public void SubscribeContextMenuRequested(Action<SyntheticCardController> handler) => this.contextMenuRequested += handler;
+    public void UnsubscribeContextMenuRequested(Action<SyntheticCardController> handler) => this.contextMenuRequested -= handler;
+    public void SubscribeCollapsedChanged(Action<SyntheticCardController> handler) => this.collapsedChanged += handler;
+    public void UnsubscribeCollapsedChanged(Action<SyntheticCardController> handler) => this.collapsedChanged -= handler;
+    public void SubscribeCloneRequested(Action<SyntheticCardController> handler) => this.cloneRequested += handler;
+    public void UnsubscribeCloneRequested(Action<SyntheticCardController> handler) => this.cloneRequested -= handler;
 
     private void OnCloneClick(object sender, EventArgs e) => this.cloneRequested?.Invoke(this);
 
