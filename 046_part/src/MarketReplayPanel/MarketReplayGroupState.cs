@@ -368,9 +368,9 @@ namespace MarketReplayPanel
             SymbolItemsChanged?.Invoke();
             return item;
         }
-        public void RemoveSymbol(SymbolItem m)
+        public void RemoveSymbol(SymbolItem symbolItem)
         {
-            _state.RemoveSymbol(m);
+            _state.RemoveSymbol(symbolItem);
             SymbolItemsChanged?.Invoke();
         }
 

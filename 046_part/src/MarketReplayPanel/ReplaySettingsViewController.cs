@@ -49,8 +49,8 @@ namespace MarketReplayPanel {
 
             // Both model callbacks are subscribed here, but only the symbol callback is released
             // in Dispose.
-            model.쒵(OnSymbolItemsChanged);
-            model.쓀(OnModelChanged);
+            model.SymbolItemsChanged += OnSymbolItemsChanged;
+            model.SettingsChanged += OnModelChanged;
 
             fromDateTime = new DateTimeViewController(BindedObject, StringTable.쓳());
             fromDateTime.Initialize();
@@ -88,7 +88,7 @@ namespace MarketReplayPanel {
         }
 
         public override void Dispose() {
-            model.쓢(OnSymbolItemsChanged);
+            model.SymbolItemsChanged -= OnSymbolItemsChanged;
 
             base.Dispose();
         }
@@ -215,7 +215,7 @@ namespace MarketReplayPanel {
         }
 
         private void OnRemoveSymbolItem(SymbolItem symbol) {
-            model.쓢(symbol);
+            model.RemoveSymbol(symbol);
         }
 
         private void OnRequestSettingsForSymbolItem(SymbolItem symbol) {
@@ -226,7 +226,7 @@ namespace MarketReplayPanel {
         }
 
         private void OnActionButtonClick(object sender, EventArgs e) {
-            model.쒇();
+            model.AddSymbol();
         }
         #endregion
     }

@@ -56,7 +56,7 @@ namespace MarketReplayPanel {
 
         private void OnMenuButtonClick(object sender, EventArgs e) {
             // The model resolves the stored item to a live Symbol; when it cannot, no menu opens.
-            Symbol symbol = model.쒵(symbolItem);
+            Symbol symbol = model.GetBacktestingSymbol(symbolItem);
 
             if (symbol is null) {
                 return;
