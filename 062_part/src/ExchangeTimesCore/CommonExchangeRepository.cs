@@ -1,4 +1,5 @@
 using System;
+using ExchangeTimesPanel;
 using System.Collections.Generic;
 
 namespace ExchangeTimesCore;
@@ -11,15 +12,15 @@ internal class CommonExchangeRepository : IDisposable
     /// Each session begins and ends in the exchange's own zone. Every end here is later than its
     /// begin, so none is treated as overnight.
     /// </summary>
-    public List<쓺쒚> Repository { get; set; }
+    public List<ExchangeTimeInfo> Repository { get; set; }
 
     public CommonExchangeRepository()
     {
         // Within each group, only the first entry wraps the group value in loc.key. The rest pass
         // the raw value. Group comparisons in the view model use these strings exactly as stored.
-        Repository = new List<쓺쒚>
+        Repository = new List<ExchangeTimeInfo>
         {
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 TradingPlatform.BusinessLayer.loc.key(a.k.쓝()),
                 a.k.쒙(),
                 new System.TimeSpan(hours: 9, minutes: 30, seconds: 0),
@@ -27,7 +28,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쓍()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쓝(),
                 a.k.쓞(),
                 new System.TimeSpan(hours: 9, minutes: 30, seconds: 0),
@@ -35,7 +36,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쓍()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쓝(),
                 a.k.쓐(),
                 new System.TimeSpan(hours: 9, minutes: 30, seconds: 0),
@@ -43,7 +44,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쓍()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쓝(),
                 a.k.쓄(),
                 new System.TimeSpan(hours: 8, minutes: 30, seconds: 0),
@@ -51,7 +52,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쒲()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쓝(),
                 a.k.쒟(),
                 new System.TimeSpan(hours: 10, minutes: 0, seconds: 0),
@@ -59,7 +60,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쒫()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쓝(),
                 a.k.쓳(),
                 new System.TimeSpan(hours: 11, minutes: 0, seconds: 0),
@@ -67,7 +68,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쒑()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 TradingPlatform.BusinessLayer.loc.key(a.k.쓌()),
                 a.k.쓑(),
                 new System.TimeSpan(hours: 8, minutes: 0, seconds: 0),
@@ -75,7 +76,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쒐()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쓌(),
                 a.k.쓷(),
                 new System.TimeSpan(hours: 9, minutes: 0, seconds: 0),
@@ -83,7 +84,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쓵()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쓌(),
                 a.k.쒢(),
                 new System.TimeSpan(hours: 8, minutes: 55, seconds: 0),
@@ -91,7 +92,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쓵()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쓌(),
                 a.k.쓡(),
                 new System.TimeSpan(hours: 10, minutes: 0, seconds: 0),
@@ -99,7 +100,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쓒()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쓌(),
                 a.k.쓹(),
                 new System.TimeSpan(hours: 9, minutes: 0, seconds: 0),
@@ -107,7 +108,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쓪()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쓌(),
                 a.k.쓘(),
                 new System.TimeSpan(hours: 9, minutes: 0, seconds: 0),
@@ -115,7 +116,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쓜()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쓌(),
                 a.k.쒻(),
                 new System.TimeSpan(hours: 9, minutes: 0, seconds: 0),
@@ -123,7 +124,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쓵()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쓌(),
                 a.k.쒗(),
                 new System.TimeSpan(hours: 9, minutes: 0, seconds: 0),
@@ -131,7 +132,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쓵()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쓌(),
                 a.k.쒳(),
                 new System.TimeSpan(hours: 9, minutes: 0, seconds: 0),
@@ -139,7 +140,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쓵()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쓌(),
                 a.k.쒴(),
                 new System.TimeSpan(hours: 8, minutes: 0, seconds: 0),
@@ -147,7 +148,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쒐()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쓌(),
                 a.k.쒸(),
                 new System.TimeSpan(hours: 9, minutes: 0, seconds: 0),
@@ -155,7 +156,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쓵()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쓌(),
                 a.k.쒋(),
                 new System.TimeSpan(hours: 9, minutes: 0, seconds: 0),
@@ -163,7 +164,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쓵()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쓌(),
                 a.k.쒆(),
                 new System.TimeSpan(hours: 10, minutes: 0, seconds: 0),
@@ -171,7 +172,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쒱()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쓌(),
                 a.k.쓩(),
                 new System.TimeSpan(hours: 9, minutes: 0, seconds: 0),
@@ -179,7 +180,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쓪()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쓌(),
                 a.k.쒅(),
                 new System.TimeSpan(hours: 9, minutes: 0, seconds: 0),
@@ -187,7 +188,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쓵()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쓌(),
                 a.k.쓭(),
                 new System.TimeSpan(hours: 9, minutes: 0, seconds: 0),
@@ -195,7 +196,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쒖()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쓌(),
                 a.k.쓶(),
                 new System.TimeSpan(hours: 8, minutes: 0, seconds: 0),
@@ -203,7 +204,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쓵()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쓌(),
                 a.k.쓂(),
                 new System.TimeSpan(hours: 10, minutes: 0, seconds: 0),
@@ -211,7 +212,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쓒()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쓌(),
                 a.k.쒽(),
                 new System.TimeSpan(hours: 9, minutes: 30, seconds: 0),
@@ -219,7 +220,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쓨()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 TradingPlatform.BusinessLayer.loc.key(a.k.쒎()),
                 a.k.쓔(),
                 new System.TimeSpan(hours: 9, minutes: 0, seconds: 0),
@@ -227,7 +228,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쓓()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쒎(),
                 a.k.쓫(),
                 new System.TimeSpan(hours: 9, minutes: 30, seconds: 0),
@@ -235,7 +236,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쑼()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쒎(),
                 a.k.쒬(),
                 new System.TimeSpan(hours: 9, minutes: 15, seconds: 0),
@@ -243,7 +244,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쒨()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쒎(),
                 a.k.쓱(),
                 new System.TimeSpan(hours: 9, minutes: 15, seconds: 0),
@@ -251,7 +252,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쒨()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쒎(),
                 a.k.쓃(),
                 new System.TimeSpan(hours: 9, minutes: 30, seconds: 0),
@@ -259,7 +260,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쑼()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쒎(),
                 a.k.쒡(),
                 new System.TimeSpan(hours: 9, minutes: 30, seconds: 0),
@@ -267,7 +268,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쑼()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쒎(),
                 a.k.쒪(),
                 new System.TimeSpan(hours: 9, minutes: 0, seconds: 0),
@@ -275,7 +276,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쓟()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쒎(),
                 a.k.쒣(),
                 new System.TimeSpan(hours: 10, minutes: 0, seconds: 0),
@@ -283,7 +284,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쓆()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쒎(),
                 a.k.쓲(),
                 new System.TimeSpan(hours: 9, minutes: 0, seconds: 0),
@@ -291,7 +292,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쑼()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쒎(),
                 a.k.쓥(),
                 new System.TimeSpan(hours: 9, minutes: 0, seconds: 0),
@@ -299,7 +300,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쒺()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쒎(),
                 a.k.쒧(),
                 new System.TimeSpan(hours: 9, minutes: 0, seconds: 0),
@@ -307,7 +308,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쓚()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쒎(),
                 a.k.쓣(),
                 new System.TimeSpan(hours: 10, minutes: 0, seconds: 0),
@@ -315,7 +316,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쓚()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쒎(),
                 a.k.쒭(),
                 new System.TimeSpan(hours: 9, minutes: 0, seconds: 0),
@@ -323,7 +324,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쒺()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쒎(),
                 a.k.쓇(),
                 new System.TimeSpan(hours: 9, minutes: 45, seconds: 0),
@@ -331,7 +332,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쒚()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 TradingPlatform.BusinessLayer.loc.key(a.k.쓊()),
                 a.k.쒈(),
                 new System.TimeSpan(hours: 10, minutes: 0, seconds: 0),
@@ -339,7 +340,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쒼()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쓊(),
                 a.k.쓰(),
                 new System.TimeSpan(hours: 9, minutes: 0, seconds: 0),
@@ -347,7 +348,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쒶()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쓊(),
                 a.k.쒛(),
                 new System.TimeSpan(hours: 10, minutes: 0, seconds: 0),
@@ -355,7 +356,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쒕()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쓊(),
                 a.k.쓙(),
                 new System.TimeSpan(hours: 9, minutes: 30, seconds: 0),
@@ -363,7 +364,7 @@ internal class CommonExchangeRepository : IDisposable
                 new TradingPlatform.BusinessLayer.TimeZone(TradingPlatform.BusinessLayer.TimeZoneType.Offset,
                     TimeZoneInfo.FindSystemTimeZoneById(a.k.쒺()))),
 
-            new 쓺쒚(
+            new ExchangeTimeInfo(
                 a.k.쓊(),
                 a.k.쒔(),
                 new System.TimeSpan(hours: 9, minutes: 0, seconds: 0),

@@ -1,4 +1,5 @@
 using System;
+using ExchangeTimesPanel;
 using System.Collections.Generic;
 using System.Linq;
 namespace ExchangeTimesCore;
@@ -7,24 +8,24 @@ namespace ExchangeTimesCore;
 
 internal sealed class ExchangeTimesViewModel
 {
-    private readonly  쓺쒰 timeProvider;
+    private readonly  TerminalTimeZoneTracker timeProvider;
     
     // Events
-    internal event Action<쓺쓣> Added;
-    internal event Action<쓺쓣> Removed;
-    internal event Action<쓺쓣> UpdatedState;
-    internal event Action<쓺쓣, int> Moved;
+    internal event Action<ExchangeTime> Added;
+    internal event Action<ExchangeTime> Removed;
+    internal event Action<ExchangeTime> UpdatedState;
+    internal event Action<ExchangeTime, int> Moved;
 
     // Properties
-    private List<쓺쓣> availableExchanges;
-    public List<쓺쓣> AvailableExchanges
+    private List<ExchangeTime> availableExchanges;
+    public List<ExchangeTime> AvailableExchanges
     {
         get => availableExchanges;
         private set => availableExchanges = value;
     }
 
-    private List<쓺쓣> selectedExchanges;
-    public List<쓺쓣> SelectedExchanges
+    private List<ExchangeTime> selectedExchanges;
+    public List<ExchangeTime> SelectedExchanges
     {
         get => selectedExchanges;
         set => selectedExchanges = value;
@@ -32,15 +33,15 @@ internal sealed class ExchangeTimesViewModel
 
     // Constructor
 
-    public ExchangeTimesViewModel(쓺쒰 provider)
+    public ExchangeTimesViewModel(TerminalTimeZoneTracker provider)
     {
         timeProvider = provider;
-        AvailableExchanges = new List<쓺쓣>();
-        SelectedExchanges = new List<쓺쓣>();
+        AvailableExchanges = new List<ExchangeTime>();
+        SelectedExchanges = new List<ExchangeTime>();
     }
 
     // Methods
-    public void Initialize(IList<쓺쒚> selected, IList<쓺쒚> available)
+    public void Initialize(IList<ExchangeTimeInfo> selected, IList<ExchangeTimeInfo> available)
     {
         // Only the selection is reset. AddAvailable skips entries whose Info already exists, so
         // calling this again does not duplicate available items.
@@ -48,7 +49,7 @@ internal sealed class ExchangeTimesViewModel
 
         foreach (var info in available)
         {
-            AddAvailable(info, 쓺쓇.쒘쒫);
+            AddAvailable(info, ExchangeTimeCreationType.쒘쒫);
         }
 
         // binding selected 
@@ -69,9 +70,9 @@ internal sealed class ExchangeTimesViewModel
         }
     }
 
-    internal bool AddAvailable(쓺쒚 info, 쓺쓇 creationType)
+    internal bool AddAvailable(ExchangeTimeInfo info, ExchangeTimeCreationType creationType)
     {
-        var item = new 쓺쓣
+        var item = new ExchangeTime
         {
             Info = info,
             CreationType = creationType
@@ -111,7 +112,7 @@ internal sealed class ExchangeTimesViewModel
         foreach (var item in AvailableExchanges.Where(exchange => exchange.IsChecked))
         {
             var previousStatus = item.Status;
-            item.Status = IsClosed(item.ConvertedBeginTime, item.ConvertedEndTime) ? 쓺쒭.쒘쒩 : 쓺쒭.쒘쒪;
+            item.Status = IsClosed(item.ConvertedBeginTime, item.ConvertedEndTime) ? ExchangeTimeStatus.쒘쒩 : ExchangeTimeStatus.쒘쒪;
             
             if (previousStatus != item.Status)
             {
@@ -201,17 +202,17 @@ internal sealed class ExchangeTimesViewModel
     /// Refreshes converted times, length and status together. Call it after IsChecked is set and
     /// before Added fires, so handlers see current values.
     /// </summary>
-    private void Recalculate(쓺쓣 item)
+    private void Recalculate(ExchangeTime item)
     {
         ConvertSession(item.Info.BeginTime, item.Info.EndTime, item.Info.TimeZone.TimeZoneInfo, out var beginTime, out var endTime, out var workingTime);
 
         item.ConvertedBeginTime = beginTime;
         item.ConvertedEndTime = endTime;
         item.WorkingTime = workingTime;
-        item.Status = IsClosed(beginTime, endTime) ? 쓺쒭.쒘쒩 : 쓺쒭.쒘쒪;
+        item.Status = IsClosed(beginTime, endTime) ? ExchangeTimeStatus.쒘쒩 : ExchangeTimeStatus.쒘쒪;
     }
 
-    private void Unselect(쓺쓣 item)
+    private void Unselect(ExchangeTime item)
     {
         SelectedExchanges.Remove(item);
         item.IsChecked = false;
@@ -224,7 +225,7 @@ internal sealed class ExchangeTimesViewModel
     /// </summary>
     private bool IsClosed(System.TimeSpan begin, System.TimeSpan end)
     {
-        var now = timeProvider.쓢();
+        var now = timeProvider.GetCurrentTime();
 
         // A begin at or after the end means the session wraps past midnight. It is closed only in
         // the gap between them, so 22:00 to 05:00 is open at 03:00, and an equal begin and end
@@ -237,7 +238,7 @@ internal sealed class ExchangeTimesViewModel
         return now.TimeOfDay <= begin || now.TimeOfDay >= end;
     }
 
-    private 쓺쓣 Find(string group, string name)
+    private ExchangeTime Find(string group, string name)
     {
         // Both name and group must match. If several match, the first in list order wins.
         return AvailableExchanges.FirstOrDefault(exchange => exchange.Info.Name == name && exchange.Info.Group == group);
@@ -249,7 +250,7 @@ internal sealed class ExchangeTimesViewModel
     /// </summary>
     private void GetSessionDates(System.TimeSpan begin, System.TimeSpan end, out System.DateTime beginDate, out System.DateTime endDate)
     {
-        var today = timeProvider.쓢();
+        var today = timeProvider.GetCurrentTime();
         var tomorrow = today.AddDays(1);
         
         beginDate = new DateTime(today.Year, today.Month, today.Day, begin.Hours, begin.Minutes, begin.Seconds);
@@ -275,7 +276,7 @@ internal sealed class ExchangeTimesViewModel
         // in force on that day.
         GetSessionDates(begin, end, out var beginDate, out var endDate);
 
-        var targetTimeZone = timeProvider.쒵().TimeZoneInfo;
+        var targetTimeZone = timeProvider.GetSelectedTimeZone().TimeZoneInfo;
         convertedBegin = System.TimeZoneInfo.ConvertTime(beginDate, sourceTimeZone, targetTimeZone).TimeOfDay;
         convertedEnd = System.TimeZoneInfo.ConvertTime(endDate, sourceTimeZone, targetTimeZone).TimeOfDay;
         // Length is measured on the unconverted dates, so the zone change never alters it. For

@@ -1,4 +1,5 @@
 using System;
+using ExchangeTimesPanel;
 using System.Collections.Generic;
 using TradingPlatform.BusinessLayer;
 
@@ -15,7 +16,7 @@ namespace ExchangeTimesCore
         /// </summary>
         private const double PercentPerMinute = 0.03472;
         private readonly TimeSpan _pivotTime;
-        private readonly Dictionary<쓺쓣, ExchangeViewModel> _viewModels;
+        private readonly Dictionary<ExchangeTime, ExchangeViewModel> _viewModels;
 
         internal event Action<ExchangeViewModel> ExchangeAdded;
         internal event Action<ExchangeViewModel> ExchangeRemoved;
@@ -24,45 +25,45 @@ namespace ExchangeTimesCore
 
         public ExchangeViewer()
         {
-            _viewModels = new Dictionary<쓺쓣, ExchangeViewModel>();
+            _viewModels = new Dictionary<ExchangeTime, ExchangeViewModel>();
             // Times after 12:30 are measured from 12:30, and earlier times are shifted forward by
             // 11:30.
             _pivotTime = new TimeSpan(12, 30, 0);
         }
 
-        internal void Add(쓺쓣 q)
+        internal void Add(ExchangeTime exchange)
         {
-            if (_viewModels.ContainsKey(q))
+            if (_viewModels.ContainsKey(exchange))
                 return;
 
-            ExchangeViewModel view_model = CreateViewModel(q);
-            _viewModels.Add(q, view_model);
+            ExchangeViewModel view_model = CreateViewModel(exchange);
+            _viewModels.Add(exchange, view_model);
 
             // ExchangeAdded has no null check, so a subscriber must be attached before the first
             // Add.
             ExchangeAdded.Invoke(view_model);
         }
 
-        internal void Remove(쓺쓣 q)
+        internal void Remove(ExchangeTime exchange)
         {
-            if (!_viewModels.ContainsKey(q))
+            if (!_viewModels.ContainsKey(exchange))
                 return;
 
-            ExchangeViewModel view_model = _viewModels[q];
-            if (_viewModels.Remove(q))
+            ExchangeViewModel view_model = _viewModels[exchange];
+            if (_viewModels.Remove(exchange))
                 ExchangeRemoved?.Invoke(view_model);
         }
 
-        internal CurrentTimeInfo GetCurrentTime(TimeSpan q)
+        internal CurrentTimeInfo GetCurrentTime(TimeSpan currentTime)
         {
             double percent = 0;
             TimeSpan time;
 
             // A time exactly equal to 12:30 takes the else branch and gives 24:00, which is 1440 *
             // 0.03472 ≈ 50.0 percent.
-            if (q.CompareTo(_pivotTime) == 1)
+            if (currentTime.CompareTo(_pivotTime) == 1)
             {
-                time = q.Subtract(new TimeSpan(12, 30, 0));
+                time = currentTime.Subtract(new TimeSpan(12, 30, 0));
                 // Minutes are truncated to whole minutes, so for 13:00 the result is 30 * 0.03472
                 // ≈ 1.04 percent.
                 percent = (int)time.TotalMinutes * PercentPerMinute;
@@ -71,50 +72,50 @@ namespace ExchangeTimesCore
             {
                 // For 08:00 the shifted time is 19:30, which is 1170 minutes and gives ≈ 40.6
                 // percent.
-                time = q.Add(new TimeSpan(11, 30, 0));
+                time = currentTime.Add(new TimeSpan(11, 30, 0));
                 percent = (int)time.TotalMinutes * PercentPerMinute;
             }
 
             return new CurrentTimeInfo
             {
-                CurrentHours = q.Hours,
-                CurrentMinutes = q.Minutes,
+                CurrentHours = currentTime.Hours,
+                CurrentMinutes = currentTime.Minutes,
                 PositionPercent = percent
             };
         }
 
-        internal void Update(쓺쓣 q)
+        internal void Update(ExchangeTime exchange)
         {
-            if (!_viewModels.ContainsKey(q))
+            if (!_viewModels.ContainsKey(exchange))
                 return;
 
-            ExchangeViewModel new_view_model = CreateViewModel(q);
+            ExchangeViewModel new_view_model = CreateViewModel(exchange);
             // A new view model replaces the stored one, so any references kept by subscribers
             // become stale.
-            _viewModels[q] = new_view_model;
+            _viewModels[exchange] = new_view_model;
 
             ExchangeUpdated?.Invoke(new_view_model);
         }
 
-        internal void Notify(쓺쓣 q, int r)
+        internal void Notify(ExchangeTime exchange, int index)
         {
-            if (!_viewModels.ContainsKey(q))
+            if (!_viewModels.ContainsKey(exchange))
                 return;
 
-            ExchangeViewModel view_model = _viewModels[q];
-            ExchangeValueChanged?.Invoke(view_model, r);
+            ExchangeViewModel view_model = _viewModels[exchange];
+            ExchangeValueChanged?.Invoke(view_model, index);
         }
 
         /// <summary>
         /// Get exists view model by the 'exchange'
         /// </summary>
         /// <returns>Return null if not found</returns>
-        internal ExchangeViewModel Find(쓺쓣 q)
+        internal ExchangeViewModel Find(ExchangeTime exchange)
         {
-            if (!_viewModels.ContainsKey(q))
+            if (!_viewModels.ContainsKey(exchange))
                 return null;
 
-            return _viewModels[q];
+            return _viewModels[exchange];
         }
 
         /// <summary>
@@ -123,34 +124,34 @@ namespace ExchangeTimesCore
         internal void Clear()
           => _viewModels.Clear();
 
-        private ExchangeViewModel CreateViewModel(쓺쓣 q)
+        private ExchangeViewModel CreateViewModel(ExchangeTime exchange)
         {
             // The 30-minute shift puts 00:30 at position 0; for a 09:00 begin time this is 510 *
             // 0.03472 ≈ 17.7 percent.
-            double time_offset_percent = ((int)q.ConvertedBeginTime.TotalMinutes - 30) * PercentPerMinute;
-            double work_time_percent = (int)q.WorkingTime.TotalMinutes * PercentPerMinute;
+            double time_offset_percent = ((int)exchange.ConvertedBeginTime.TotalMinutes - 30) * PercentPerMinute;
+            double work_time_percent = (int)exchange.WorkingTime.TotalMinutes * PercentPerMinute;
 
             return new ExchangeViewModel
             {
-                GroupName = q.Info.Group,
-                FromTime = FormatTime(q.ConvertedBeginTime),
-                ToTime = FormatTime(q.ConvertedEndTime),
-                Name = q.Info.Name,
-                WorkingTime = q.WorkingTime.ToString(),
-                IsClosed = q.Status == 쓺쒭.쒘쓄,
+                GroupName = exchange.Info.Group,
+                FromTime = FormatTime(exchange.ConvertedBeginTime),
+                ToTime = FormatTime(exchange.ConvertedEndTime),
+                Name = exchange.Info.Name,
+                WorkingTime = exchange.WorkingTime.ToString(),
+                IsClosed = exchange.Status == ExchangeTimeStatus.쒘쓄,
                 BeginTimePosition = time_offset_percent,
                 WorkingTimeWidth = work_time_percent
             };
         }
 
-        private string FormatTime(TimeSpan q)
+        private string FormatTime(TimeSpan time)
         {
             string prefix = a.k.쒹();
             // Minutes below 10 get an extra prefix, so 9:05 is not shown as 9:5.
-            if (q.Minutes < 10)
+            if (time.Minutes < 10)
                 prefix += a.k.쒃();
 
-            return $"{q.Hours}{a.k.쓅()}{prefix + q.Minutes}";
+            return $"{time.Hours}{a.k.쓅()}{prefix + time.Minutes}";
         }
     }
 }

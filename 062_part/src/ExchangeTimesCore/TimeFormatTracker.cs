@@ -1,4 +1,5 @@
 using System;
+using ExchangeTimesPanel;
 
 namespace ExchangeTimesCore
 {
@@ -8,19 +9,19 @@ namespace ExchangeTimesCore
     internal class TimeFormatTracker : ITerminalSettingTracker
     {
         private const string HourFormatSymbol = "h";
-        private 쓺쓅 _format;
+        private TimeFormat _format;
 
         public TimeFormatTracker()
             => _format = GetTimeFormat();
 
-        internal 쓺쓅 GetTimeFormat()
+        internal TimeFormat GetTimeFormat()
         {
             // The format is chosen by whether the culture's short time pattern contains the marker
             // string.
             if (System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern.Contains(a.k.쒰()))
-                return 쓺쓅.쒘쒧;
+                return TimeFormat.쒘쒧;
 
-            return 쓺쓅.쒘쓚;
+            return TimeFormat.쒘쓚;
         }
 
         bool ITerminalSettingTracker.HasChanged()
