@@ -388,19 +388,19 @@ namespace EventTradingPanel
 			QuickTableRow.cells[PutCloseColumn].QuickTableEditingInfo.IsDisabled = !hasPutPosition;
 			QuickTableRow.cells[PutCloseColumn].QuickTableEditingInfo.IsDrawControl = hasPutPosition;
 		}
-		private void OnPositionAdded(Position l)
+		private void OnPositionAdded(Position position)
 		{
 			// Skips positions for other contracts so unrelated fills do not redraw this row.
-			if (putSymbol != l.Symbol && callSymbol != l.Symbol) return;
+			if (putSymbol != position.Symbol && callSymbol != position.Symbol) return;
 			// Positions from other accounts do not affect any cell here.
-			if (panel.CurrentAccount != l.Account) return; 
+			if (panel.CurrentAccount != position.Account) return; 
 			RefreshCloseButtons();
 			OnUpdate();
 		}
-		private void OnPositionRemoved(Position l)
+		private void OnPositionRemoved(Position position)
 		{
-			if (putSymbol != l.Symbol && callSymbol != l.Symbol) return;
-			if (panel.CurrentAccount != l.Account) return;
+			if (putSymbol != position.Symbol && callSymbol != position.Symbol) return;
+			if (panel.CurrentAccount != position.Account) return;
 			RefreshCloseButtons();
 			OnUpdate();
 		}
@@ -415,19 +415,19 @@ namespace EventTradingPanel
 		/// <summary>
 		/// Quotes change the ask columns and PnL, so the whole row is redrawn.
 		/// </summary>
-		private void OnPutQuote(Symbol l, Quote m)
+		private void OnPutQuote(Symbol symbol, Quote quote)
 		{
 			OnUpdate();
 		}
-		private void OnCallQuote(Symbol l, Quote m)
+		private void OnCallQuote(Symbol symbol, Quote quote)
 		{
 			OnUpdate();
 		}
-		private void OnPutDayBar(Symbol l, DayBar m)
+		private void OnPutDayBar(Symbol symbol, DayBar dayBar)
 		{
 			OnUpdate();
 		}
-		private void OnCallDayBar(Symbol l, DayBar m)
+		private void OnCallDayBar(Symbol symbol, DayBar dayBar)
 		{
 			OnUpdate();
 		}
