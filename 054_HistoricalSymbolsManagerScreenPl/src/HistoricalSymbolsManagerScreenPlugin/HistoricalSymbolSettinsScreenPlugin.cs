@@ -107,13 +107,13 @@ namespace HistoricalSymbolsManagerScreenPlugin
       this.cancelButton.Text = loc._(StringTable.CancelText(), null, StringTable.LocalizationGroup());
     }
 
-    private void OnSelectSymbolClick(object s, EventArgs t) => ((INativeDispatcher) this.Window).InvokeAsync<bool>(new Func<bool>(this.OpenSymbolLookup));
+    private void OnSelectSymbolClick(object sender, EventArgs e) => ((INativeDispatcher) this.Window).InvokeAsync<bool>(new Func<bool>(this.OpenSymbolLookup));
 
     private void OnPendingItemsChanged() => ((ViewController) this.applyButton).Enabled = this.settingsContainer.PendingForApplyingItems.Count > 0;
 
-    private void OnSettingValueChanged(ViewController s)
+    private void OnSettingValueChanged(ViewController changed)
     {
-      if (!(s is SettingItemViewController viewController))
+      if (!(changed is SettingItemViewController viewController))
         return;
       // Replaces the whole list with only the changed item, so each change keeps just the last
       // edited setting.
@@ -123,7 +123,7 @@ namespace HistoricalSymbolsManagerScreenPlugin
       };
     }
 
-    private void OnApplyClick(object s, EventArgs t)
+    private void OnApplyClick(object sender, EventArgs e)
     {
       
       // Pushes manually entered values into the settings before they are serialized below.
@@ -148,7 +148,7 @@ namespace HistoricalSymbolsManagerScreenPlugin
       this.Window.Close((PluginClosingContext) 0);
     }
 
-    private void OnCancelClick(object s, EventArgs t) => this.Window.Close((PluginClosingContext) 0);
+    private void OnCancelClick(object sender, EventArgs e) => this.Window.Close((PluginClosingContext) 0);
 
     private bool OpenSymbolLookup()
     {
@@ -174,18 +174,18 @@ namespace HistoricalSymbolsManagerScreenPlugin
       });
       return true;
     } 
-    private void OnSymbolsSelected(IList<Symbol> s)
+    private void OnSymbolsSelected(IList<Symbol> symbols)
     {
       // Only the first selected symbol is used. A null or empty selection leaves the settings
       // untouched.
-      Symbol t = s != null ? s.FirstOrDefault<Symbol>() : (Symbol) null;
-      if (t == null)
+      Symbol selected = symbols != null ? symbols.FirstOrDefault<Symbol>() : (Symbol) null;
+      if (selected == null)
         return;
       Task.Factory.StartNew((Action) (() =>
       {
         // Looks the symbol up again by id on its own connection, so the settings are built from
         // that connection's full symbol and not the lookup result itself.
-        Symbol symbol = Core.Instance.GetSymbol(new GetSymbolRequestParameters(){SymbolId = t.Id}, ((BusinessObject) t).ConnectionId, (NonFixedListDownload) 0);
+        Symbol symbol = Core.Instance.GetSymbol(new GetSymbolRequestParameters(){SymbolId = selected.Id}, ((BusinessObject) selected).ConnectionId, (NonFixedListDownload) 0);
         this.settings = new Items.HistoricalSymbolSettings(symbol);
         // Runs on a pool thread and replaces the settings the user has already edited. Nothing
         // here calls Populate on the container again.

@@ -40,11 +40,11 @@ namespace HistoricalSymbolsManagerScreenPlugin
         {
         }
 
-        public HistoryDescriptionItem(HistoricalSymbol s, HistoryAggregation t, Interval<DateTime> u)
+        public HistoryDescriptionItem(HistoricalSymbol historicalSymbol, HistoryAggregation aggregation, Interval<DateTime> interval)
         {
-            this.historicalSymbol = s;
-            this.Aggregation = t;
-            this.Interval = u;
+            this.historicalSymbol = historicalSymbol;
+            this.Aggregation = aggregation;
+            this.Interval = interval;
             this.cancellationTokenSource = new CancellationTokenSource();
             // Starts as soon as the row is built, so the row is already reporting updates while it
             // is being added to the table.
