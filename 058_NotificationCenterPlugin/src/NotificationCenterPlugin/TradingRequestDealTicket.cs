@@ -42,14 +42,14 @@ internal sealed class TradingRequestDealTicket : DealTicket, IConnectionBindedOb
 	private readonly TradingRequestParameters request;
 	private readonly List<DealTicketItem> items;
 
-	public TradingRequestDealTicket(TradingRequestParameters r)
+	public TradingRequestDealTicket(TradingRequestParameters parameters)
 	{
-		request = r;
+		request = parameters;
 		Type = TradingRequestTicketType;
 
 		// Type checks run from most to least specific, so the generic order branch only catches
 		// requests that are none of the three subtypes.
-		if (r is ClosePositionRequestParameters close)
+		if (parameters is ClosePositionRequestParameters close)
 		{
 			string quantity = close.Position.Symbol.FormatQuantity(close.CloseQuantity, true, false);
 
@@ -62,7 +62,7 @@ internal sealed class TradingRequestDealTicket : DealTicket, IConnectionBindedOb
 				new DealTicketItem(a.j.쒶(), quantity, 0)
 			};
 		}
-		else if (r is CancelOrderRequestParameters cancel)
+		else if (parameters is CancelOrderRequestParameters cancel)
 		{
 			Header = a.j.쒘();
 			Description = string.Concat(a.j.쓙(), cancel.OrderId);
@@ -72,7 +72,7 @@ internal sealed class TradingRequestDealTicket : DealTicket, IConnectionBindedOb
 				new DealTicketItem(a.j.쒼(), cancel.RequestId, 0)
 			};
 		}
-		else if (r is ModifyOrderRequestParameters modify)
+		else if (parameters is ModifyOrderRequestParameters modify)
 		{
 			Header = a.j.쑿();
 			Description = string.Concat(a.j.쓙(), modify.OrderId);
@@ -100,7 +100,7 @@ internal sealed class TradingRequestDealTicket : DealTicket, IConnectionBindedOb
 		}
 		else
 		{
-			Header = r.Type.ToString();
+			Header = parameters.Type.ToString();
 			Description = request != null ? request.Message : string.Empty;
 			items = new List<DealTicketItem>();
 		}

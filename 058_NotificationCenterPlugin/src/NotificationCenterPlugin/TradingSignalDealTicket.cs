@@ -21,11 +21,11 @@ internal sealed class TradingSignalDealTicket : DealTicket, IConnectionBindedObj
 
 	private readonly TradingSignal signal;
 
-	public TradingSignalDealTicket(TradingSignal r)
+	public TradingSignalDealTicket(TradingSignal tradingSignal)
 	{
-		signal = r;
-		Header = r.ToString();
-		Description = r.Format();
+		signal = tradingSignal;
+		Header = tradingSignal.ToString();
+		Description = tradingSignal.Format();
 		Type = TradingSignalTicketType;
 		CustomAction = OpenSignal;
 	}
