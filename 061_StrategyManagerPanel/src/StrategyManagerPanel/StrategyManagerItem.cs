@@ -35,16 +35,16 @@ namespace StrategyManagerPanel
         public bool NewVersionAvailable => Strategy.NewVersionAvailable;
 
         // Constructs a new strategy manager entry.
-        public StrategyManagerItem(Strategy s, int t)
+        public StrategyManagerItem(Strategy strategy, int index)
         {
             Logs = new List<LoggerEvent>();
-            Strategy = s;
-            Index = t;
+            Strategy = strategy;
+            Index = index;
             CustomStrategyName = Strategy.Name;
             // Only indexes above 1 get a suffix, so the first entry keeps the bare strategy name,
             // and index 3 of "Alpha" shows as "Alpha-3".
-            if (t > 1)
-                CustomStrategyName += $"-{t}";
+            if (index > 1)
+                CustomStrategyName += $"-{index}";
             
             MetricsList = new List<Metric>();
             // The meter name joins the panel name, strategy key and id, so each entry gathers only

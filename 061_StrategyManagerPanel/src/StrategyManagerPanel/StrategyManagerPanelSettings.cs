@@ -63,20 +63,20 @@ namespace StrategyManagerPanel
         /// Stores the caller's list as given, without copying. Later changes the caller makes to it
         /// show up in what is saved.
         /// </summary>
-        internal void SetStrategyParameters(ScriptKey key, IList<SettingItem> v)
+        internal void SetStrategyParameters(ScriptKey key, IList<SettingItem> parameters)
         {
-            strategiesParameters[key] = v;
+            strategiesParameters[key] = parameters;
         }
         /// <summary>
         /// Returns false and a null list when nothing is saved for the key. Otherwise it returns a
         /// copy, so the stored set cannot be edited through the result.
         /// </summary>
-        internal bool GetStrategyParameters(ScriptKey key, out IList<SettingItem>? v)
+        internal bool GetStrategyParameters(ScriptKey key, out IList<SettingItem>? parameters)
         {
-            v = null;
+            parameters = null;
             if (!strategiesParameters.TryGetValue(key, out var value))
                 return false;
-            v = Category.GetParameters(value);
+            parameters = Category.GetParameters(value);
             return true;
         }
         internal bool ContainsCategories(ScriptKey key)

@@ -77,64 +77,64 @@ internal sealed class StrategyManager : IDisposable
 		Core.Instance.Strategies.ScriptUpdated += OnScriptUpdated;
 	}
 
-	internal void AddStrategy(Strategy s)
+	internal void AddStrategy(Strategy strategy)
 	{
-		s.NewLog += OnStrategyNewLog;
-		s.SettingsChanged += OnStrategySettingsChanged;
-		var num = GetNextIndex(s);
-		var value = new StrategyManagerItem(s, num);
-		strategies[s] = value;
+		strategy.NewLog += OnStrategyNewLog;
+		strategy.SettingsChanged += OnStrategySettingsChanged;
+		var num = GetNextIndex(strategy);
+		var value = new StrategyManagerItem(strategy, num);
+		strategies[strategy] = value;
 		// Written after the item is stored and before StrategyAdded fires, so handlers already
 		// find the item in the dictionary.
-		Core.Instance.Loggers.Log(a.m.쒓(), a.m.쒦() + s.Name + a.m.쓧(), LoggingLevel.Trace, null);
+		Core.Instance.Loggers.Log(a.m.쒓(), a.m.쒦() + strategy.Name + a.m.쓧(), LoggingLevel.Trace, null);
 		StrategyAdded?.Invoke(value);
 	}
 
-	internal void CreateStrategy(StrategyInfo s)
+	internal void CreateStrategy(StrategyInfo strategyInfo)
 	{
-		var obj = Core.Instance.Strategies.CreateStrategy(s);
+		var obj = Core.Instance.Strategies.CreateStrategy(strategyInfo);
 		StrategyCreated?.Invoke(obj);
 	}
 
-	internal static void DeleteStrategy(Strategy s)
+	internal static void DeleteStrategy(Strategy strategy)
 	{
-		Core.Instance.Strategies.DeleteStrategy(s);
-		Core.Instance.Loggers.Log(a.m.쒓(), a.m.쒦() + s.Name + a.m.쓗(), LoggingLevel.Trace, null);
+		Core.Instance.Strategies.DeleteStrategy(strategy);
+		Core.Instance.Loggers.Log(a.m.쒓(), a.m.쒦() + strategy.Name + a.m.쓗(), LoggingLevel.Trace, null);
 	}
 
-	internal void SelectStrategy(Strategy s)
+	internal void SelectStrategy(Strategy strategy)
 	{
-		if (s == null)
+		if (strategy == null)
 		{
 			SelectedStrategy = null;
 			SelectedStrategyChanged?.Invoke(null);
 		}
-		else if (strategies.TryGetValue(s, out var value) && SelectedStrategy != value)
+		else if (strategies.TryGetValue(strategy, out var value) && SelectedStrategy != value)
 		{
 			SelectedStrategy = value;
 			SelectedStrategyChanged?.Invoke(value);
 		}
 	}
 
-	internal void UpdateStrategy(StrategyManagerItem s)
+	internal void UpdateStrategy(StrategyManagerItem item)
 	{
 		// The running state must be read before the strategy is stopped and deleted, because it
 		// decides whether the replacement gets started.
-		var wasRunning = s.IsRunning;
+		var wasRunning = item.IsRunning;
 		if (wasRunning)
 		{
-			s.Stop();
+			item.Stop();
 		}
 
 		// Settings are taken before deletion so they can be put on the new instance built from the
 		// current script version.
-		var settings = s.Strategy.Settings;
-		DeleteStrategy(s.Strategy);
+		var settings = item.Strategy.Settings;
+		DeleteStrategy(item.Strategy);
 
 		var strategyInfo = Core.Instance.Strategies.All.FirstOrDefault(delegate(StrategyInfo info)
 		{
 			var key = info.Key;
-			ExecutionEntity strategy = s.Strategy;
+			ExecutionEntity strategy = item.Strategy;
 			return key == strategy.Key;
 		});
 		// If no script with the same key exists any more, the old strategy stays deleted and
@@ -153,7 +153,7 @@ internal sealed class StrategyManager : IDisposable
 			value.Start();
 		}
 
-		Core.Instance.Loggers.Log(a.m.쒓(), a.m.쒦() + s.Strategy.Name + a.m.쒷(), LoggingLevel.Trace, null);
+		Core.Instance.Loggers.Log(a.m.쒓(), a.m.쒦() + item.Strategy.Name + a.m.쒷(), LoggingLevel.Trace, null);
 	}
 
 	internal void StopAll()
@@ -184,24 +184,24 @@ internal sealed class StrategyManager : IDisposable
 		}
 	}
 
-	internal bool HasCopiedSettings(ScriptKey s)
+	internal bool HasCopiedSettings(ScriptKey key)
 	{
-		return copiedSettings.ContainsKey(s);
+		return copiedSettings.ContainsKey(key);
 	}
 
-	internal void CopySettings(StrategyManagerItem s)
+	internal void CopySettings(StrategyManagerItem item)
 	{
 		// Only one set of copied settings is kept, so copying from one strategy drops the settings
 		// copied from any other script.
 		copiedSettings.Clear();
 		// The list is stored by reference, so later edits to the source strategy's settings may
 		// show up in the copy.
-		copiedSettings[s.Strategy.Key] = s.Strategy.Settings;
+		copiedSettings[item.Strategy.Key] = item.Strategy.Settings;
 	}
 
-	internal bool TryGetCopiedSettings(ScriptKey s, out IList<SettingItem> t)
+	internal bool TryGetCopiedSettings(ScriptKey key, out IList<SettingItem> settings)
 	{
-		return copiedSettings.TryGetValue(s, out t);
+		return copiedSettings.TryGetValue(key, out settings);
 	}
 
 	void IDisposable.Dispose()
@@ -213,55 +213,55 @@ internal sealed class StrategyManager : IDisposable
 		strategies.Clear();
 	}
 
-	private void OnStrategyNewLog(Strategy s, StrategyEventArgs t)
+	private void OnStrategyNewLog(Strategy strategy, StrategyEventArgs e)
 	{
-		if (strategies.TryGetValue(s, out var value))
+		if (strategies.TryGetValue(strategy, out var value))
 		{
-			value.Logs.Add(t.LoggerEvent);
+			value.Logs.Add(e.LoggerEvent);
 			if (SelectedStrategy != null && value.Equals(SelectedStrategy))
 			{
-				StrategyLogAdded?.Invoke(value, t.LoggerEvent);
+				StrategyLogAdded?.Invoke(value, e.LoggerEvent);
 			}
 		}
 	}
 
-	private void OnStrategySettingsChanged(Strategy s)
+	private void OnStrategySettingsChanged(Strategy strategy)
 	{
-		if (strategies.TryGetValue(s, out var value))
+		if (strategies.TryGetValue(strategy, out var value))
 		{
 			StrategySettingsChanged?.Invoke(value);
 		}
 	}
 
-	private void OnStrategyRemoved(Strategy s)
+	private void OnStrategyRemoved(Strategy strategy)
 	{
 		// Handlers are detached even for strategies this manager never tracked, which does no harm
 		// because removing a handler that was never added has no effect.
-		s.NewLog -= OnStrategyNewLog;
-		s.SettingsChanged -= OnStrategySettingsChanged;
-		if (strategies.TryGetValue(s, out var value))
+		strategy.NewLog -= OnStrategyNewLog;
+		strategy.SettingsChanged -= OnStrategySettingsChanged;
+		if (strategies.TryGetValue(strategy, out var value))
 		{
-			strategies.Remove(s);
+			strategies.Remove(strategy);
 			StrategyRemoved?.Invoke(value);
 		}
 	}
 
-	private void OnStrategyCreated(Strategy s)
+	private void OnStrategyCreated(Strategy strategy)
 	{
-		if (!strategies.ContainsKey(s))
+		if (!strategies.ContainsKey(strategy))
 		{
-			AddStrategy(s);
+			AddStrategy(strategy);
 		}
 	}
 
-	private void OnStrategyStateChanged(Strategy s, StrategyEventArgs t)
+	private void OnStrategyStateChanged(Strategy strategy, StrategyEventArgs e)
 	{
-		if (strategies.TryGetValue(s, out var value))
+		if (strategies.TryGetValue(strategy, out var value))
 		{
 			StrategyStateChanged?.Invoke(value);
 			var text = a.m.쓝();
 			var text2 = a.m.쓝();
-			foreach (var settingItem in s.Settings)
+			foreach (var settingItem in strategy.Settings)
 			{
 				if (settingItem is SettingItemSymbol settingItemSymbol && settingItemSymbol.Value is Symbol symbol)
 				{
@@ -279,9 +279,9 @@ internal sealed class StrategyManager : IDisposable
 			var tag = a.m.쒓();
 			var defaultInterpolatedStringHandler = new DefaultInterpolatedStringHandler(44, 4);
 			defaultInterpolatedStringHandler.AppendLiteral(a.m.쒦());
-			defaultInterpolatedStringHandler.AppendFormatted(s.Name);
+			defaultInterpolatedStringHandler.AppendFormatted(strategy.Name);
 			defaultInterpolatedStringHandler.AppendLiteral(a.m.쒙());
-			defaultInterpolatedStringHandler.AppendFormatted(t.StrategyState);
+			defaultInterpolatedStringHandler.AppendFormatted(e.StrategyState);
 			defaultInterpolatedStringHandler.AppendLiteral(a.m.쓍());
 			defaultInterpolatedStringHandler.AppendFormatted(text);
 			defaultInterpolatedStringHandler.AppendLiteral(a.m.쓞());
@@ -291,13 +291,13 @@ internal sealed class StrategyManager : IDisposable
 		}
 	}
 
-	private void OnScriptUpdated(ScriptInfo s, ScriptInfoEventArgs t)
+	private void OnScriptUpdated(ScriptInfo scriptInfo, ScriptInfoEventArgs e)
 	{
 		// The values are copied to a list so that handlers can add or remove strategies without
 		// breaking the loop.
 		foreach (var item in strategies.Values.ToList())
 		{
-			if (item.Strategy.Key.Equals(s.Key))
+			if (item.Strategy.Key.Equals(scriptInfo.Key))
 			{
 				StrategyScriptUpdated?.Invoke(item);
 			}
@@ -308,10 +308,10 @@ internal sealed class StrategyManager : IDisposable
 	/// Returns the lowest free index among strategies with the same script key, so gaps are reused.
 	/// With indexes 1, 2 and 4 taken, the result is 3; with none taken, it is 1.
 	/// </summary>
-	private int GetNextIndex(Strategy s)
+	private int GetNextIndex(Strategy strategy)
 	{
 		var list = (from p in strategies.Values
-			where p.Strategy.Key.Equals(s.Key)
+			where p.Strategy.Key.Equals(strategy.Key)
 			select p.Index).ToList();
 		list.Sort();
 		int num = 1;
