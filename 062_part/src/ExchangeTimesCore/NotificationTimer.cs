@@ -22,7 +22,7 @@ namespace ExchangeTimesCore
             _timer.Elapsed += OnTimerElapsed;
         }
 
-        private void OnTimerElapsed(object q, System.Timers.ElapsedEventArgs r)
+        private void OnTimerElapsed(object sender, System.Timers.ElapsedEventArgs args)
         {
             // Any handler exception is logged here, so one failing subscriber does not escape into
             // the timer thread.
