@@ -85,12 +85,12 @@ namespace VersionsManagerPlugin
             return new ComboItem(version.ToString(), version);
         }
 
-        void OnCloseClick(object d, EventArgs e)
+        void OnCloseClick(object sender, EventArgs e)
         {
             base.Window.Close();
         }
 
-        void OnUpdateClick(object d, EventArgs e)
+        void OnUpdateClick(object sender, EventArgs e)
         {
             var version = versionsDropDown.SelectedItem.Value as Version;
             // Version is a reference type, so == compares by value through its operator overload;
