@@ -674,9 +674,9 @@ internal sealed class ImportHistoryCSVFileParser : IHistoryDataProvider, ICustom
         return historyItem;
     }
 
-    private bool isHeaderLine(string l)
+    private bool isHeaderLine(string line)
     {
-        var rawElements = l.Split(new[] { CurrentSeparator }, StringSplitOptions.RemoveEmptyEntries);
+        var rawElements = line.Split(new[] { CurrentSeparator }, StringSplitOptions.RemoveEmptyEntries);
         // A line counts as a header when no field starts with a digit. The same test is applied to
         // every data line in GetHistory, so a data row whose fields all start with a non-digit
         // (for example a leading sign) is skipped silently.
