@@ -183,12 +183,12 @@ namespace PriceStatisticPanel
         {
             // The cast throws if DataObject is null or holds some other type. The null-forgiving
             // operator only silences the warning.
-            PriceLevelStatistic obj = (PriceLevelStatistic)this.DataObject!;
+            PriceLevelStatistic statistic = (PriceLevelStatistic)this.DataObject!;
             // All values except price come from this item, so it must be non-null for every index
             // other than 0.
-            VolumeAnalysisItem volumeAnalysisItem = obj.VolumeAnalysisItem;
+            VolumeAnalysisItem volumeAnalysisItem = statistic.VolumeAnalysisItem;
             string? text = null;
-            object? obj2 = null;
+            object? value = null;
 
             // Trade counts and every value built from counts or filtered volume are blanked when
             // the symbol's volume type is anything other than Normal. When symbol is null, nothing
@@ -199,68 +199,68 @@ namespace PriceStatisticPanel
             switch (columnIndex)
             {
                 case 0:
-                    obj2 = obj.Price;
+                    value = statistic.Price;
                     // With a null symbol, text stays null and the fallback later formats the price
                     // with ToString instead.
-                    text = this.symbol?.FormatPrice(obj.Price);
+                    text = this.symbol?.FormatPrice(statistic.Price);
                     break;
                 case 1:
-                    obj2 = volumeAnalysisItem.Trades;
+                    value = volumeAnalysisItem.Trades;
                     if (hideTradeValues)
                     {
-                        // Only the display text is emptied; obj2 still carries the count, so
+                        // Only the display text is emptied; value still carries the count, so
                         // sorting and the column total still see it.
                         text = string.Empty;
                     }
                     break;
                 case 2:
-                    obj2 = volumeAnalysisItem.BuyTrades;
+                    value = volumeAnalysisItem.BuyTrades;
                     if (hideTradeValues)
                     {
                         text = string.Empty;
                     }
                     break;
                 case 3:
-                    obj2 = volumeAnalysisItem.SellTrades;
+                    value = volumeAnalysisItem.SellTrades;
                     if (hideTradeValues)
                     {
                         text = string.Empty;
                     }
                     break;
                 case 4:
-                    obj2 = volumeAnalysisItem.Volume;
+                    value = volumeAnalysisItem.Volume;
                     // The two flag arguments are passed the same way for every quantity column, so
                     // all of them format alike.
                     text = this.symbol?.FormatQuantity(volumeAnalysisItem.Volume, true, false);
                     break;
                 case 5:
-                    obj2 = volumeAnalysisItem.BuyVolume;
+                    value = volumeAnalysisItem.BuyVolume;
                     text = this.symbol?.FormatQuantity(volumeAnalysisItem.BuyVolume, true, false);
                     break;
                 case 6:
-                    obj2 = volumeAnalysisItem.BuyVolumePercent;
-                    // Percent cells are rounded only for display; obj2 keeps the full-precision
+                    value = volumeAnalysisItem.BuyVolumePercent;
+                    // Percent cells are rounded only for display; value keeps the full-precision
                     // value for sorting.
                     text = this.FormatPercent(volumeAnalysisItem.BuyVolumePercent);
                     break;
                 case 7:
-                    obj2 = volumeAnalysisItem.SellVolume;
+                    value = volumeAnalysisItem.SellVolume;
                     text = this.symbol?.FormatQuantity(volumeAnalysisItem.SellVolume, true, false);
                     break;
                 case 8:
-                    obj2 = volumeAnalysisItem.SellVolumePercent;
+                    value = volumeAnalysisItem.SellVolumePercent;
                     text = this.FormatPercent(volumeAnalysisItem.SellVolumePercent);
                     break;
                 case 9:
-                    obj2 = volumeAnalysisItem.Delta;
+                    value = volumeAnalysisItem.Delta;
                     text = this.symbol?.FormatQuantity(volumeAnalysisItem.Delta, true, false);
                     break;
                 case 10:
-                    obj2 = volumeAnalysisItem.DeltaPercent;
+                    value = volumeAnalysisItem.DeltaPercent;
                     text = this.FormatPercent(volumeAnalysisItem.DeltaPercent);
                     break;
                 case 11:
-                    obj2 = volumeAnalysisItem.AverageSize;
+                    value = volumeAnalysisItem.AverageSize;
                     text = this.symbol?.FormatQuantity(volumeAnalysisItem.AverageSize, true, false);
                     // Averages divide volume by trade count, so they are hidden under the same
                     // rule as the trade counts.
@@ -270,7 +270,7 @@ namespace PriceStatisticPanel
                     }
                     break;
                 case 12:
-                    obj2 = volumeAnalysisItem.AverageBuySize;
+                    value = volumeAnalysisItem.AverageBuySize;
                     text = this.symbol?.FormatQuantity(volumeAnalysisItem.AverageBuySize, true, false);
                     if (hideTradeValues)
                     {
@@ -278,7 +278,7 @@ namespace PriceStatisticPanel
                     }
                     break;
                 case 13:
-                    obj2 = volumeAnalysisItem.AverageSellSize;
+                    value = volumeAnalysisItem.AverageSellSize;
                     text = this.symbol?.FormatQuantity(volumeAnalysisItem.AverageSellSize, true, false);
                     if (hideTradeValues)
                     {
@@ -286,7 +286,7 @@ namespace PriceStatisticPanel
                     }
                     break;
                 case 14:
-                    obj2 = volumeAnalysisItem.MaxOneTradeVolume;
+                    value = volumeAnalysisItem.MaxOneTradeVolume;
                     text = this.symbol?.FormatQuantity(volumeAnalysisItem.MaxOneTradeVolume, true, false);
                     // The maximum single trade depends on per-trade data, so it is hidden along
                     // with the counts.
@@ -296,7 +296,7 @@ namespace PriceStatisticPanel
                     }
                     break;
                 case 15:
-                    obj2 = volumeAnalysisItem.MaxOneTradeVolumePercent;
+                    value = volumeAnalysisItem.MaxOneTradeVolumePercent;
                     text = this.FormatPercent(volumeAnalysisItem.MaxOneTradeVolumePercent);
                     if (hideTradeValues)
                     {
@@ -304,7 +304,7 @@ namespace PriceStatisticPanel
                     }
                     break;
                 case 16:
-                    obj2 = volumeAnalysisItem.FilteredTotalVolume;
+                    value = volumeAnalysisItem.FilteredTotalVolume;
                     text = this.symbol?.FormatQuantity(volumeAnalysisItem.FilteredTotalVolume, true, false);
                     // Filtered volumes are hidden under the same condition as the trade counts.
                     if (hideTradeValues)
@@ -313,7 +313,7 @@ namespace PriceStatisticPanel
                     }
                     break;
                 case 17:
-                    obj2 = volumeAnalysisItem.FilteredTotalVolumePercent;
+                    value = volumeAnalysisItem.FilteredTotalVolumePercent;
                     text = this.FormatPercent(volumeAnalysisItem.FilteredTotalVolumePercent);
                     if (hideTradeValues)
                     {
@@ -321,7 +321,7 @@ namespace PriceStatisticPanel
                     }
                     break;
                 case 18:
-                    obj2 = volumeAnalysisItem.FilteredBuyVolume;
+                    value = volumeAnalysisItem.FilteredBuyVolume;
                     text = this.symbol?.FormatQuantity(volumeAnalysisItem.FilteredBuyVolume, true, false);
                     if (hideTradeValues)
                     {
@@ -329,7 +329,7 @@ namespace PriceStatisticPanel
                     }
                     break;
                 case 19:
-                    obj2 = volumeAnalysisItem.FilteredBuyVolumePercent;
+                    value = volumeAnalysisItem.FilteredBuyVolumePercent;
                     text = this.FormatPercent(volumeAnalysisItem.FilteredBuyVolumePercent);
                     if (hideTradeValues)
                     {
@@ -337,7 +337,7 @@ namespace PriceStatisticPanel
                     }
                     break;
                 case 20:
-                    obj2 = volumeAnalysisItem.FilteredSellVolume;
+                    value = volumeAnalysisItem.FilteredSellVolume;
                     text = this.symbol?.FormatQuantity(volumeAnalysisItem.FilteredSellVolume, true, false);
                     if (hideTradeValues)
                     {
@@ -345,7 +345,7 @@ namespace PriceStatisticPanel
                     }
                     break;
                 case 21:
-                    obj2 = volumeAnalysisItem.FilteredSellVolumePercent;
+                    value = volumeAnalysisItem.FilteredSellVolumePercent;
                     text = this.FormatPercent(volumeAnalysisItem.FilteredSellVolumePercent);
                     if (hideTradeValues)
                     {
@@ -357,15 +357,15 @@ namespace PriceStatisticPanel
             // The fallback to ToString runs only while text is still null. A blanked column has
             // text set to string.Empty, so it stays blank rather than falling back to the raw
             // number.
-            if (RequireFormattedValue && text == null && obj2 != null)
+            if (RequireFormattedValue && text == null && value != null)
             {
                 // This reached only when a case gave no text. That happens for the count columns
                 // when nothing is hidden, or for any column when symbol is null.
-                text = obj2.ToString();
+                text = value.ToString();
             }
 
             // An index outside 0 to 21 matches no case and returns (null, null).
-            return (obj2, text);
+            return (value, text);
         }
 
         /// <summary>
