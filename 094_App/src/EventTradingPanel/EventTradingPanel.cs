@@ -311,11 +311,11 @@ namespace EventTradingPanel
             // The toolbar takes 30 px when shown and the Level1 bar takes its own height when
             // visible. The table is pushed down by both. For example, 30 + 40 gives a 70 px top
             // offset.
-            int num = (ShowToolBar ? 30 : 0);
+            int toolBarHeight = (ShowToolBar ? 30 : 0);
             // _level1BarManager is dereferenced here before the null-conditional call on the next
             // line.
-            int num2 = (_level1BarManager.Visible ? _level1BarManager.PanelHeight : 0);
-            _level1BarManager?.OnLayoutUpdated(new NativeThickness(3, NonClientMargin.AddTop(num).Top, 3.0, 0.0), 5, num2);
+            int level1BarHeight = (_level1BarManager.Visible ? _level1BarManager.PanelHeight : 0);
+            _level1BarManager?.OnLayoutUpdated(new NativeThickness(3, NonClientMargin.AddTop(toolBarHeight).Top, 3.0, 0.0), 5, level1BarHeight);
             if (_topToolBar != null)
             {
                 _topToolBar.Layout.Margin = NonClientMargin;
@@ -325,7 +325,7 @@ namespace EventTradingPanel
 
             if (_table != null)
             {
-                _table.Layout.Margin = NonClientMargin.AddTop(num + num2);
+                _table.Layout.Margin = NonClientMargin.AddTop(toolBarHeight + level1BarHeight);
             }
         }
 
@@ -446,8 +446,8 @@ namespace EventTradingPanel
                 Label1("Filtering strikes and matching CALL and PUT for serie - " + optionSerie.VisualName + "...");
                 // Calls are keyed by strike price; two calls with the same strike in one serie
                 // make ToDictionary throw, which the catch below logs and the chain stays empty.
-                Dictionary<double, Symbol> dictionary = strikes.Where((Symbol l) => l.OptionType == OptionType.Call).ToDictionary((Symbol l) => l.StrikePrice, (Symbol l) => l);
-                Dictionary<double, Symbol> dictionary2 = strikes.Where((Symbol l) => l.OptionType == OptionType.Put).ToDictionary((Symbol l) => l.StrikePrice, (Symbol l) => l);
+                Dictionary<double, Symbol> calls = strikes.Where((Symbol l) => l.OptionType == OptionType.Call).ToDictionary((Symbol l) => l.StrikePrice, (Symbol l) => l);
+                Dictionary<double, Symbol> puts = strikes.Where((Symbol l) => l.OptionType == OptionType.Put).ToDictionary((Symbol l) => l.StrikePrice, (Symbol l) => l);
                 // Drawing stays suspended while rows are added. If an exception is thrown inside
                 // the loop, the catch and finally below do not turn drawing back on.
                 _table.SuspendDrawing = true;
@@ -455,12 +455,12 @@ namespace EventTradingPanel
                 // gets a row; the missing side's TryGetValue leaves that symbol null. Rows run
                 // from highest strike to lowest, e.g. strikes {100, 105} for calls and {95, 100}
                 // for puts give rows 105, 100, 95.
-                double[] array = Enumerable.OrderByDescending(Enumerable.Union(dictionary.Keys, dictionary2.Keys), (double l) => l).ToArray();
-                foreach (double num in array)
+                double[] strikePrices = Enumerable.OrderByDescending(Enumerable.Union(calls.Keys, puts.Keys), (double l) => l).ToArray();
+                foreach (double strike in strikePrices)
                 {
-                    dictionary.TryGetValue(num, out Symbol value);
-                    dictionary2.TryGetValue(num, out Symbol value2);
-                    EventContractRow item = new EventContractRow(value2, value, this);
+                    calls.TryGetValue(strike, out Symbol call);
+                    puts.TryGetValue(strike, out Symbol put);
+                    EventContractRow item = new EventContractRow(put, call, this);
                     TableRow tableRow = _table.AddItem(item);
                     // Columns 1, 6, 7 and 12 become button cells. OnTableButtonClick maps the same
                     // indices to actions, so these numbers and that switch must change together.
@@ -647,8 +647,7 @@ namespace EventTradingPanel
                 {
                     if (result == MessageBoxResult.Yes)
                     {
-                        Position[] array = items;
-                        foreach (Position position in array)
+                        foreach (Position position in items)
                         {
                             Core.Instance.ClosePosition(new ClosePositionRequestParameters
                             {
