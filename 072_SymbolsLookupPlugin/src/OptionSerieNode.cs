@@ -71,16 +71,16 @@ internal class OptionSerieNode : TreeNode, SymbolSearchTreeNode
         // on expiration.
         if (optionSerie.Exchange != null)
         {
-            int num = optionSerie.Exchange.CompareTo(other.optionSerie.Exchange);
-            if (num != 0)
+            int exchangeOrder = optionSerie.Exchange.CompareTo(other.optionSerie.Exchange);
+            if (exchangeOrder != 0)
             {
-                return num;
+                return exchangeOrder;
             }
         }
-        int num2 = optionSerie.ExpirationDate.CompareTo(other.optionSerie.ExpirationDate);
-        if (num2 != 0)
+        int expirationOrder = optionSerie.ExpirationDate.CompareTo(other.optionSerie.ExpirationDate);
+        if (expirationOrder != 0)
         {
-            return num2;
+            return expirationOrder;
         }
         return base.CompareTo(obj);
     }

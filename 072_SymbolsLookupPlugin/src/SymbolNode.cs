@@ -23,12 +23,12 @@ internal class SymbolNode : TreeNode
     public override int CompareTo(object obj)
     {
         Symbol symbol = Tag as Symbol;
-        Symbol symbol2 = (obj as SymbolNode)?.Tag as Symbol;
+        Symbol otherSymbol = (obj as SymbolNode)?.Tag as Symbol;
         if (symbol == null)
             return base.CompareTo(obj);
-        if (symbol2 == null)
+        if (otherSymbol == null)
             return base.CompareTo(obj);
-        return CompareSymbols(symbol, symbol2);
+        return CompareSymbols(symbol, otherSymbol);
     }
 
     /// <summary>
@@ -37,44 +37,44 @@ internal class SymbolNode : TreeNode
     /// </summary>
     internal static int CompareSymbols(Symbol left, Symbol right)
     {
-        int num = left.SymbolType.CompareTo(right.SymbolType);
-        if (num == 0)
+        int result = left.SymbolType.CompareTo(right.SymbolType);
+        if (result == 0)
             switch (left.SymbolType)
             {
                 // Futures sort by underlier, then root, then continuous contracts ahead of dated
                 // ones, then by expiration.
                 case SymbolType.Futures:
-                    if (num == 0 && left.Underlier != null && right.Underlier != null)
-                        num = left.Underlier.CompareTo(right.Underlier);
-                    if (num == 0 && !string.IsNullOrEmpty(left.Root) && !string.IsNullOrEmpty(right.Root))
-                        num = left.Root.CompareTo(right.Root);
+                    if (result == 0 && left.Underlier != null && right.Underlier != null)
+                        result = left.Underlier.CompareTo(right.Underlier);
+                    if (result == 0 && !string.IsNullOrEmpty(left.Root) && !string.IsNullOrEmpty(right.Root))
+                        result = left.Root.CompareTo(right.Root);
                     // Only a continuous contract is pushed up; two different non-continuous types
                     // stay equal here and fall through to expiration.
-                    if (num == 0)
+                    if (result == 0)
                         if (left.FutureContractType == right.FutureContractType)
-                            num = 0;
+                            result = 0;
                         else if (left.FutureContractType == FutureContractType.Continuous)
-                            num = -1;
+                            result = -1;
                         else if (right.FutureContractType == FutureContractType.Continuous)
-                            num = 1;
-                    if (num == 0)
-                        num = left.ExpirationDate.CompareTo(right.ExpirationDate);
+                            result = 1;
+                    if (result == 0)
+                        result = left.ExpirationDate.CompareTo(right.ExpirationDate);
                     break;
                 // Options sort by underlier name, expiration, strike, then option type, so each
                 // strike's calls and puts sit together.
                 case SymbolType.Options:
-                    if (num == 0 && left.Underlier != null && right.Underlier != null)
-                        num = left.Underlier.Name.CompareTo(right.Underlier.Name);
-                    if (num == 0)
-                        num = left.ExpirationDate.CompareTo(right.ExpirationDate);
-                    if (num == 0)
-                        num = left.StrikePrice.CompareTo(right.StrikePrice);
-                    if (num == 0)
-                        num = left.OptionType.CompareTo(right.OptionType);
+                    if (result == 0 && left.Underlier != null && right.Underlier != null)
+                        result = left.Underlier.Name.CompareTo(right.Underlier.Name);
+                    if (result == 0)
+                        result = left.ExpirationDate.CompareTo(right.ExpirationDate);
+                    if (result == 0)
+                        result = left.StrikePrice.CompareTo(right.StrikePrice);
+                    if (result == 0)
+                        result = left.OptionType.CompareTo(right.OptionType);
                     break;
             }
-        if (num == 0)
-            num = left.Name.CompareTo(right.Name);
-        return num;
+        if (result == 0)
+            result = left.Name.CompareTo(right.Name);
+        return result;
     }
 }
