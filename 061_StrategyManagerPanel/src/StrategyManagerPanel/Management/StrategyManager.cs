@@ -259,19 +259,19 @@ internal sealed class StrategyManager : IDisposable
 		if (strategies.TryGetValue(strategy, out var value))
 		{
 			StrategyStateChanged?.Invoke(value);
-			var text = a.m.쓝();
-			var text2 = a.m.쓝();
+			var symbolName = a.m.쓝();
+			var accountName = a.m.쓝();
 			foreach (var settingItem in strategy.Settings)
 			{
 				if (settingItem is SettingItemSymbol settingItemSymbol && settingItemSymbol.Value is Symbol symbol)
 				{
-					text = symbol.Name;
+					symbolName = symbol.Name;
 					continue;
 				}
 
 				if (settingItem is SettingItemAccount settingItemAccount && settingItemAccount.Value is Account account)
 				{
-					text2 = account.Name;
+					accountName = account.Name;
 				}
 			}
 
@@ -283,9 +283,9 @@ internal sealed class StrategyManager : IDisposable
 			defaultInterpolatedStringHandler.AppendLiteral(a.m.쒙());
 			defaultInterpolatedStringHandler.AppendFormatted(e.StrategyState);
 			defaultInterpolatedStringHandler.AppendLiteral(a.m.쓍());
-			defaultInterpolatedStringHandler.AppendFormatted(text);
+			defaultInterpolatedStringHandler.AppendFormatted(symbolName);
 			defaultInterpolatedStringHandler.AppendLiteral(a.m.쓞());
-			defaultInterpolatedStringHandler.AppendFormatted(text2);
+			defaultInterpolatedStringHandler.AppendFormatted(accountName);
 			defaultInterpolatedStringHandler.AppendLiteral(a.m.쓐());
 			loggers.Log(tag, defaultInterpolatedStringHandler.ToStringAndClear(), LoggingLevel.Trace, null);
 		}
