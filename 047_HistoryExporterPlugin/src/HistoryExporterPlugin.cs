@@ -275,12 +275,12 @@ namespace HistoryExporterPlugin
 			removeCompletedButton.Enabled = Tasks.Count(static task => task.TaskState == HistoryTaskStateEnum.Pauses) < TaskLimit;
 			// The label reads ended:total, e.g. 3 ended out of 5 tasks shows "3:5"; it is hidden
 			// when there are no tasks.
-			int num = Tasks.Count;
-			if (num > 0)
+			int taskCount = Tasks.Count;
+			if (taskCount > 0)
 			{
 				countTasksLabel.Visible = true;
-				int num2 = Tasks.Count(static task => task.TaskState == HistoryTaskStateEnum.Ended);
-				countTasksLabel.Text = $"{num2}:{num}";
+				int endedCount = Tasks.Count(static task => task.TaskState == HistoryTaskStateEnum.Ended);
+				countTasksLabel.Text = $"{endedCount}:{taskCount}";
 			}
 			else
 			{
