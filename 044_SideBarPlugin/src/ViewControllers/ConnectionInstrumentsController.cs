@@ -121,13 +121,13 @@ namespace SideBarPlugin.ViewControllers
                 list.Sort();
                 foreach (Symbol symbol in list)
                 {
-                    SymbolRowController scontroler = new SymbolRowController(this.BindedObject, symbol, this.ElementId + a.h.쓷(), this.FilterName, this.plugins);
-                    scontroler.Initialize();
-                    scontroler.Populate();
+                    SymbolRowController rowController = new SymbolRowController(this.BindedObject, symbol, this.ElementId + a.h.쓷(), this.FilterName, this.plugins);
+                    rowController.Initialize();
+                    rowController.Populate();
                     // Subscribed after Populate, so any collapse change during populating is not
                     // reported.
-                    scontroler.CollapsedChanged += this.OnInstrumentCollapsedChanged;
-                    this.InstrumentControllers = new List<SymbolRowController>(this.InstrumentControllers) { scontroler };
+                    rowController.CollapsedChanged += this.OnInstrumentCollapsedChanged;
+                    this.InstrumentControllers = new List<SymbolRowController>(this.InstrumentControllers) { rowController };
                 }
                 // The status text is cleared and the list shown only when there are results; an
                 // empty search leaves a not-found message and the list hidden.
