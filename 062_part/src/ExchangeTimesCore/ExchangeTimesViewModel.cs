@@ -49,7 +49,7 @@ internal sealed class ExchangeTimesViewModel
 
         foreach (var info in available)
         {
-            AddAvailable(info, ExchangeTimeCreationType.쒘쒫);
+            AddAvailable(info, ExchangeTimeCreationType.Saved);
         }
 
         // binding selected 
@@ -112,7 +112,7 @@ internal sealed class ExchangeTimesViewModel
         foreach (var item in AvailableExchanges.Where(exchange => exchange.IsChecked))
         {
             var previousStatus = item.Status;
-            item.Status = IsClosed(item.ConvertedBeginTime, item.ConvertedEndTime) ? ExchangeTimeStatus.쒘쒩 : ExchangeTimeStatus.쒘쒪;
+            item.Status = IsClosed(item.ConvertedBeginTime, item.ConvertedEndTime) ? ExchangeTimeStatus.Closed : ExchangeTimeStatus.Open;
             
             if (previousStatus != item.Status)
             {
@@ -209,7 +209,7 @@ internal sealed class ExchangeTimesViewModel
         item.ConvertedBeginTime = beginTime;
         item.ConvertedEndTime = endTime;
         item.WorkingTime = workingTime;
-        item.Status = IsClosed(beginTime, endTime) ? ExchangeTimeStatus.쒘쒩 : ExchangeTimeStatus.쒘쒪;
+        item.Status = IsClosed(beginTime, endTime) ? ExchangeTimeStatus.Closed : ExchangeTimeStatus.Open;
     }
 
     private void Unselect(ExchangeTime item)

@@ -138,7 +138,7 @@ namespace ExchangeTimesCore
                 ToTime = FormatTime(exchange.ConvertedEndTime),
                 Name = exchange.Info.Name,
                 WorkingTime = exchange.WorkingTime.ToString(),
-                IsClosed = exchange.Status == ExchangeTimeStatus.쒘쓄,
+                IsClosed = exchange.Status == ExchangeTimeStatus.Closed,
                 BeginTimePosition = time_offset_percent,
                 WorkingTimeWidth = work_time_percent
             };

@@ -12,7 +12,7 @@ namespace ExchangeTimesCore
     internal sealed class
       ExchangesService : IDisposable
     {
-        private const PanelMode DefaultOption = PanelMode.쒘쒸;
+        private const PanelMode DefaultOption = PanelMode.Default;
 
         internal CommonExchangeRepository DefaultExchanges { get; private set; }
         internal ExchangeTimesViewModel ExchangeManager { get; private set; }
@@ -32,7 +32,7 @@ namespace ExchangeTimesCore
             // Default exchanges are registered before the handlers are attached, so they raise no
             // view events here.
             foreach (ExchangeTimeInfo exchange in DefaultExchanges.Repository)
-                ExchangeManager.AddAvailable(exchange, ExchangeTimeCreationType.쒘쒟);
+                ExchangeManager.AddAvailable(exchange, ExchangeTimeCreationType.Default);
 
             ContextMenuService.GroupCheckedChanged += OnGroupMenuItemClick;
             ContextMenuService.ItemCheckedChanged += OnExchangeMenuItemClick;

@@ -19,9 +19,9 @@ namespace ExchangeTimesCore
             // The format is chosen by whether the culture's short time pattern contains the marker
             // string.
             if (System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern.Contains(a.k.쒰()))
-                return TimeFormat.쒘쒧;
+                return TimeFormat.Hours12;
 
-            return TimeFormat.쒘쓚;
+            return TimeFormat.Hours24;
         }
 
         bool ITerminalSettingTracker.HasChanged()

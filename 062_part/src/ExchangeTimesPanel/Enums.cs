@@ -22,10 +22,6 @@ namespace ExchangeTimesPanel
         Hours12 = 12,
 
         Hours24 = 24,
-
-        쒘쒧 = Hours12,
-
-        쒘쓚 = Hours24,
     } // enum
 
     internal enum SortOrder
@@ -38,7 +34,5 @@ namespace ExchangeTimesPanel
     internal enum PanelMode
     {
         Default = 0,
-
-        쒘쒸 = Default,
     } // enum
 } // namespace

@@ -1,10 +1,10 @@
 namespace ExchangeTimesPanel
 {
-    /// <summary>Where an exchange came from: the default repository (쒘쒟) or the panel's saved repository (쒘쒫).</summary>
+    /// <summary>Where an exchange came from: the default repository or the panel's saved repository.</summary>
     internal enum ExchangeTimeCreationType
     {
-        쒘쒟 = 0,
+        Default = 0,
 
-        쒘쒫 = 1,
+        Saved = 1,
     }
 }
