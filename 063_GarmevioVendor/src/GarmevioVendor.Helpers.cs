@@ -59,7 +59,7 @@ namespace GarmevioVendor
         public static IList<MessageRule> GetRules(this IGarmevioMessageRulesProvider provider, CancellationToken token) => provider.GetMessageRules(token);
     }
 
-    /// <summary>An order's settings from its order type (.13) carried into the engine's order parameters.</summary>
+    /// <summary>An order's settings from its order type (OrderTypesAndSettings) carried into the engine's order parameters.</summary>
     internal static class OrderRequestParametersExtensions
     {
         /// <summary>Cancel after seconds / at a time.</summary>

@@ -8,8 +8,8 @@ using TradingPlatform.BusinessLayer.Utils.Storage.InMemory;
 namespace GarmevioVendor
 {
     /// <summary>
-    /// The vendor's state, which its pieces name in three dialects (obfuscated, m_/_r, and .14's names): each other
-    /// name is joined here to the field that .14 declares, and what .14 lacks is declared once.
+    /// The vendor's state, which its pieces name in three dialects (obfuscated, m_/_r, and ConstructionAndFields' names): each other
+    /// name is joined here to the field that ConstructionAndFields declares, and what it lacks is declared once.
     /// </summary>
     public sealed partial class GarmevioVendor
     {

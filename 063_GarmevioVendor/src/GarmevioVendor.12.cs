@@ -1,8 +1,0 @@
-using TradingPlatform.BusinessLayer.Integration;
-
-namespace GarmevioVendor
-{
-    public sealed partial class GarmevioVendor : Vendor
-    {
-    }
-}
