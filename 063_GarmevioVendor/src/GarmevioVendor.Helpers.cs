@@ -85,11 +85,11 @@ namespace GarmevioVendor
     internal class MboTradingMode : GarmevioConnectorPlugin { }
 }
 
-namespace 쑻
+namespace GarmevioVendor
 {
     /// <summary>A line's whole order quantity (TotalOrderQty).</summary>
-    internal static class 쑻쓞
+    internal static class LineInfoQuantity
     {
-        internal static double 쓢(LineInfo lineInfo) => GarmevioVendor.OrderInterpolatedStringHandlers.TotalOrderQty(lineInfo);
+        internal static double Total(LineInfo lineInfo) => OrderInterpolatedStringHandlers.TotalOrderQty(lineInfo);
     }
 }

@@ -24,7 +24,7 @@ namespace GarmevioVendor
         {
             string marketData = 쓥쓠 ? null : 쓥쓯.AggregatedLevel2 ? serverParams.sMdCnnctPtAggregated : serverParams.sMdCnnctPt;
             lock (쓥쒤)
-                쓲쒚.login(쓲쓊.Callbacks, 쓲쒞, password, marketData, serverParams.sTsCnnctPt, serverParams.sPnLCnnctPt, connectHistory ? serverParams.sIhCnnctPt : null);
+                쓲쒚.login(callbacksRegistrar.Callbacks, 쓲쒞, password, marketData, serverParams.sTsCnnctPt, serverParams.sPnLCnnctPt, connectHistory ? serverParams.sIhCnnctPt : null);
         }
     }
 

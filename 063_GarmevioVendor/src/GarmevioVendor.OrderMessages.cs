@@ -203,7 +203,7 @@ namespace GarmevioVendor
             msg.Side = GarmevioVendor.ConvertBuySellTypeToSide(lineInfo.BuySellType);
             msg.TimeInForce = GarmevioVendor.ConvertDurationTypeToTimeInForce(lineInfo.OrderDuration);
             msg.FilledQuantity = lineInfo.Filled;
-            msg.TotalQuantity = global::쑻.쑻쓞.쓢(lineInfo);
+            msg.TotalQuantity = LineInfoQuantity.Total(lineInfo);
             msg.Status = GarmevioVendor.ConvertOrderStatus(lineInfo.Status, lineInfo.CompletionReason);
             msg.OriginalStatus = lineInfo.Status;
             msg.Comment = lineInfo.UserMsg;

@@ -32,7 +32,7 @@ namespace GarmevioVendor
         private ref long m_RequestId => ref 쓲쓰;
 
         // The callbacks that the engine logs in with, and the alerts that they queue for Connect.
-        private 쑻.쑻쓛 쓲쓊;
+        private GarmevioCallbacksRegistrar callbacksRegistrar;
         private ConcurrentQueue<AlertInfo> 쓲쒼 => alertMessages;
         private ConcurrentQueue<AlertInfo> m_AlertsQueue => alertMessages;
 

@@ -1,7 +1,7 @@
-namespace 쑻
+namespace GarmevioVendor
 {
     // The engine's admin callbacks: GarmevioAdmCallbacks under the name that Connect uses.
-    internal sealed class 쑻쒍 : GarmevioVendor.GarmevioAdmCallbacks
+    internal sealed class EngineAdmCallbacks : GarmevioAdmCallbacks
     {
     }
 }
