@@ -14,7 +14,7 @@ namespace TradingPlatform.RTD;
 
 public sealed class RTDConnectionManager : IDisposable
 {
-    readonly List<RtdClienorviFenion> connections = new();
+    readonly List<RtdClientConnection> connections = new();
     CancellationTokenSource? cancellationTokenSource;
     Socket? listenSocket;
     readonly IPEndPoint? endPoint;
@@ -47,7 +47,7 @@ public sealed class RTDConnectionManager : IDisposable
                     {
                         var clientSocket = listenSocket.Accept();
                         SyncSocketStream<ProtobufPacketSeparator> socketStream = new() { Socket = clientSocket };
-                        var connection = new RtdClienorviFenion(socketStream);
+                        var connection = new RtdClientConnection(socketStream);
                         connection.RecvDataFailed += OnRecvDataFailed;
                         connections.Add(connection);
                     }
@@ -64,7 +64,7 @@ public sealed class RTDConnectionManager : IDisposable
         }, token);
     }
 
-    void OnRecvDataFailed(RtdClienorviFenion connection)
+    void OnRecvDataFailed(RtdClientConnection connection)
     {
         connections.Remove(connection);
         connection.RecvDataFailed -= OnRecvDataFailed;

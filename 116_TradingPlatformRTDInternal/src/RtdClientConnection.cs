@@ -10,9 +10,9 @@ using TradingPlatform.RTD.Protocol;
 
 namespace TradingPlatform.RTD.Internal;
 
-internal sealed class RtdClienorviFenion : IDisposable
+internal sealed class RtdClientConnection : IDisposable
 {
-    public event Action<RtdClienorviFenion>? RecvDataFailed;
+    public event Action<RtdClientConnection>? RecvDataFailed;
 
     DateTime lastMsgFromExcelTime;
     public DateTime LastMsgFromExcelTime
@@ -27,7 +27,7 @@ internal sealed class RtdClienorviFenion : IDisposable
     readonly RtdMessageProcessor outgoingProcessor;
     readonly Timer heartBeatTimer;
 
-    public RtdClienorviFenion(IStream stream)
+    public RtdClientConnection(IStream stream)
     {
         incomingProcessor = new RtdMessageProcessor(ProcessMessage); incomingProcessor.Start();
         outgoingProcessor = new RtdMessageProcessor(SendMessage); outgoingProcessor.Start();
