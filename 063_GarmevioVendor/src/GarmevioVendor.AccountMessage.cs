@@ -20,7 +20,7 @@ public sealed partial class GarmevioVendor : Vendor
 	/// first. Values from 쓥쓀 are shared across accounts, so every account built here shows the same
 	/// profile and session rows.
 	/// </summary>
-	private MessageAccount 쒵(AccountInfo accountInfo)
+	private MessageAccount BuildMessageAccount(AccountInfo accountInfo)
 	{
 		// The asset is pushed before the account so that the account's AssetId already names a
 		// known asset. MinimumChange 1e-2 makes the currency step one hundredth, as with cents.
@@ -42,7 +42,7 @@ public sealed partial class GarmevioVendor : Vendor
 		var account = new MessageAccount()
 		{
 			AccountId = accountInfo.AccountId,
-			AccountName = 쑻(accountInfo.AccountName, accountInfo.AccountId),
+			AccountName = AccountNameOrId(accountInfo.AccountName, accountInfo.AccountId),
 			AssetId = accountInfo.RmsInfo.Currency,
 			Balance = balance
 		};

@@ -31,7 +31,6 @@ namespace GarmevioVendor
         private static string ConvertPriceTypeToString(string orderType, bool stopReference) => ToOrderType(orderType, stopReference);
         private static string GetOrderType(string orderType, bool stopReference) => ToOrderType(orderType, stopReference);
         private static AggressorFlag ConvertAggressorFlag(string side) => GetAggressorFlag(side);
-        private static AggressorFlag 쓀(string side) => GetAggressorFlag(side);
 
         /// <summary>The platform's order type as the engine names it (ToOrderType the other way round).</summary>
         private static string ToVendorOrderType(string orderTypeId) => orderTypeId switch
@@ -46,14 +45,14 @@ namespace GarmevioVendor
         };
 
         // Accounts.
-        private MessageAccount ConvertAccountToAccountMessage(AccountInfo account) => this.쒵(account);
-        private MessageAccount CreateMessageAccount(AccountInfo account) => this.쒵(account);
-        private MessageAccount VendorAccountToPlatform(AccountInfo account) => this.쒵(account);
-        private MessageAccount GetMessage(AccountInfo account) => this.쒵(account);
-        private string GetAccountDisplayName(string accountName, string accountId) => this.쑻(accountName, accountId);
+        private MessageAccount ConvertAccountToAccountMessage(AccountInfo account) => this.BuildMessageAccount(account);
+        private MessageAccount CreateMessageAccount(AccountInfo account) => this.BuildMessageAccount(account);
+        private MessageAccount VendorAccountToPlatform(AccountInfo account) => this.BuildMessageAccount(account);
+        private MessageAccount GetMessage(AccountInfo account) => this.BuildMessageAccount(account);
+        private string GetAccountDisplayName(string accountName, string accountId) => this.AccountNameOrId(accountName, accountId);
 
         /// <summary>The account's name, or its id where the broker gives none.</summary>
-        private string 쑻(string accountName, string accountId) => string.IsNullOrEmpty(accountName) ? accountId : accountName;
+        private string AccountNameOrId(string accountName, string accountId) => string.IsNullOrEmpty(accountName) ? accountId : accountName;
 
         /// <summary>The first sighting of an account subscribes to its orders, PnL, brackets and auto-liquidation.</summary>
         private void SendRequestMarketDataUpdateByOrder(AccountInfo account) => this.subscribeToAccountUpdates(account);
@@ -77,7 +76,6 @@ namespace GarmevioVendor
         private static DOMQuote CreateDomQuote(OrderBookInfo book, string symbolId) => GetDOMQuote(book, symbolId);
         private static Level2Quote CreateBidLevel2Quote(BidInfo bid, string symbolId, DateTime time) => PlatformLevel2Quote(bid, symbolId, time);
         private static Level2Quote CreateAskLevel2Quote(AskInfo ask, string symbolId, DateTime time) => PlatformLevel2Quote(ask, symbolId, time);
-        private string 쒵(SubscribeQuotesParameters parameters, ref RefDataInfo refDataInfo) => this.GetId(parameters, ref refDataInfo);
 
         /// <summary>The instrument that an aggregated book is kept for: the one the symbol trades as, where known.</summary>
         private RefDataInfo GetPrimaryAggregatedLevel2Info(RefDataInfo refDataInfo)
@@ -87,18 +85,16 @@ namespace GarmevioVendor
         }
 
         // History.
-        private static ReplayBarParams 쒁(HistoryRequestParameters parameters, RefDataInfo refData) => CreateReplayBarParams(parameters, refData);
-        private IList<IHistoryItem> 쑻(HistoryRequestParameters parameters, RefDataInfo refData) => this.GetTickHistory(parameters, refData);
-        private IList<IHistoryItem> ProcessTickAggregation(HistoryRequestParameters parameters, RefDataInfo refData) => this.쒵(parameters, refData);
-        private IList<IHistoryItem> ProcessTickBarAggregation(HistoryRequestParameters parameters, RefDataInfo refData) => this.쓢(parameters, refData);
+        private IList<IHistoryItem> ProcessTickAggregation(HistoryRequestParameters parameters, RefDataInfo refData) => this.LoadTicks(parameters, refData);
+        private IList<IHistoryItem> ProcessTickBarAggregation(HistoryRequestParameters parameters, RefDataInfo refData) => this.LoadPagedBars(parameters, refData);
         private IList<IHistoryItem> ProcessTimeStatisticsAggregation(HistoryRequestParameters parameters, RefDataInfo refData) => this.GetTimeStatisticsHistory(parameters, refData);
         private IList<IHistoryItem> ProcessVolumeProfileAggregation(HistoryRequestParameters parameters, RefDataInfo refData) => this.GetVolumeProfileHistory(parameters, refData);
 
-        /// <summary>Daily and weekly bars come in one request (쓀), intraday bars in pages (쓢).</summary>
+        /// <summary>Daily and weekly bars come in one request (LoadDailyBars), intraday bars in pages (LoadPagedBars).</summary>
         private IList<IHistoryItem> ProcessTimeAggregation(HistoryRequestParameters parameters, RefDataInfo refData) =>
             parameters.Aggregation is HistoryAggregationTime { Period.BasePeriod: BasePeriod.Day or BasePeriod.Week }
-                ? this.쓀(parameters, refData)
-                : this.쓢(parameters, refData);
+                ? this.LoadDailyBars(parameters, refData)
+                : this.LoadPagedBars(parameters, refData);
 
         /// <summary>One day's orders, replayed from the order history.</summary>
         private IEnumerable<LineInfo> GetOrders(AccountInfo account, DateTime day, CancellationToken token)
@@ -148,7 +144,6 @@ namespace GarmevioVendor
         private void WriteLog(string text, string label) => this.Log(text, label);
         private void DebugPrint(string text, string label) => this.Log(text, label);
         private void log(string text, string label) => this.Log(text, label);
-        private void 쓺(string text, string label) => this.Log(text, label);
         private void Logger(AccountInfo accountInfo) => this.Log(ReflectionHelper.ToStringAllProperties(accountInfo), nameof(Logger));
     }
 }

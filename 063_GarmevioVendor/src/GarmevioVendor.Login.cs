@@ -10,7 +10,7 @@ namespace GarmevioVendor
     public sealed partial class GarmevioVendor
     {
         /// <summary>The key of the connection with this id: its technical name; false when there is none.</summary>
-        private static bool 쒵(string connectionId, out string connectionKey)
+        private static bool TryGetConnectionKey(string connectionId, out string connectionKey)
         {
             connectionKey = Core.Instance.Connections[connectionId]?.Info?.TechnicalName;
             return !string.IsNullOrEmpty(connectionKey);
@@ -20,17 +20,11 @@ namespace GarmevioVendor
         /// Logs in with the user and password that Connect read, on the server's connection points: trading and PnL
         /// always, market data (aggregated or by order, as the rules provider says) and history when enabled.
         /// </summary>
-        private void 쒵()
+        private void LoginEngine()
         {
             string marketData = 쓥쓠 ? null : 쓥쓯.AggregatedLevel2 ? serverParams.sMdCnnctPtAggregated : serverParams.sMdCnnctPt;
             lock (쓥쒤)
                 쓲쒚.login(callbacksRegistrar.Callbacks, 쓲쒞, password, marketData, serverParams.sTsCnnctPt, serverParams.sPnLCnnctPt, connectHistory ? serverParams.sIhCnnctPt : null);
         }
-    }
-
-    sealed partial class ServerConfigurationProvider
-    {
-        /// <summary>The configuration of the server chosen by its key (Get).</summary>
-        public ServerConfiguration 쒵(string key) => this.Get(key);
     }
 }

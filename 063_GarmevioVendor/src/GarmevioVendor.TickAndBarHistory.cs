@@ -14,11 +14,11 @@ namespace GarmevioVendor
 	public sealed partial class GarmevioVendor : Vendor
 	{
 		/// <summary>
-		/// Loads tick history: cached ticks for the symbol are appended last, ticks from 쑻 fill the
+		/// Loads tick history: cached ticks for the symbol are appended last, ticks from GetTickHistory fill the
 		/// last 25 hours, and paged replay requests cover the range before them. Output is kept
 		/// strictly increasing by TicksLeft.
 		/// </summary>
-		private IList<IHistoryItem> 쒵(HistoryRequestParameters parameters, RefDataInfo refData)
+		private IList<IHistoryItem> LoadTicks(HistoryRequestParameters parameters, RefDataInfo refData)
 		{
 			var obj = new
 			{
@@ -52,7 +52,7 @@ namespace GarmevioVendor
 			// Recent ticks are fetched only when the request ends less than 25 hours before now.
 			if ((Core.Instance.TimeUtils.DateTimeUtcNow - obj.Parameters.ToTime).TotalHours < 25)
 			{
-				recentItems = 쑻(recentParameters, refData);
+				recentItems = GetTickHistory(recentParameters, refData);
 			}
 
 			var rangeParameters = obj.Parameters.Copy;
@@ -71,7 +71,7 @@ namespace GarmevioVendor
 				if (rangeParameters.ToTime.Ticks - rangeParameters.FromTime.Ticks < 10)
 					break;
 
-				var replayParams = 쒁(rangeParameters, refData);
+				var replayParams = CreateReplayBarParams(rangeParameters, refData);
 				if (replayParams == null)
 					break;
 
@@ -85,7 +85,7 @@ namespace GarmevioVendor
 				replayParams.Context = waiter.RequestId;
 
 				bool received = false;
-				쓺($"{a.n.쓢쓮()}{rangeParameters.FromTime}{a.n.쓢쑾()}{rangeParameters.ToTime}", a.n.쓢쓎());
+				Log($"{a.n.쓢쓮()}{rangeParameters.FromTime}{a.n.쓢쑾()}{rangeParameters.ToTime}", a.n.쓢쓎());
 
 				try
 				{
@@ -101,7 +101,7 @@ namespace GarmevioVendor
 				// Removed on every path, including timeout and exception, so late responses have
 				// no waiter to fill.
 				쓲쒶.TryRemove(waiter.RequestId, out _);
-				쓺($"{a.n.쓢쒍()}{(received ? a.n.쓢쓈() : a.n.쓢쑽())}{a.n.쓢쓛()}{waiter.Response?.Count ?? 0}{a.n.쓢쓸()}{waiter.Elapsed.TotalSeconds.ToString(a.n.쓢쒄())}{a.n.쓢쒓()}{rangeParameters.FromTime}{a.n.쓢쑾()}{rangeParameters.ToTime}", a.n.쓢쓎());
+				Log($"{a.n.쓢쒍()}{(received ? a.n.쓢쓈() : a.n.쓢쑽())}{a.n.쓢쓛()}{waiter.Response?.Count ?? 0}{a.n.쓢쓸()}{waiter.Elapsed.TotalSeconds.ToString(a.n.쓢쒄())}{a.n.쓢쒓()}{rangeParameters.FromTime}{a.n.쓢쑾()}{rangeParameters.ToTime}", a.n.쓢쓎());
 
 				if (!received || waiter.Response == null || waiter.Response.Count == 0)
 					break;
@@ -171,7 +171,7 @@ namespace GarmevioVendor
 		/// Loads intraday bars in pages with a 180 second wait per page. Bars that start before
 		/// FromTime or end after ToTime are dropped.
 		/// </summary>
-		private IList<IHistoryItem> 쓢(HistoryRequestParameters parameters, RefDataInfo refData)
+		private IList<IHistoryItem> LoadPagedBars(HistoryRequestParameters parameters, RefDataInfo refData)
 		{
 			List<IHistoryItem> result = new List<IHistoryItem>();
 
@@ -182,7 +182,7 @@ namespace GarmevioVendor
 				if (rangeParameters.CancellationToken.IsCancellationRequested)
 					break;
 
-				var replayParams = 쒁(rangeParameters, refData);
+				var replayParams = CreateReplayBarParams(rangeParameters, refData);
 				if (replayParams == null)
 				{
 					return result;
@@ -195,7 +195,7 @@ namespace GarmevioVendor
 				replayParams.Context = waiter.RequestId;
 
 				bool received = false;
-				쓺($"{a.n.쓢쒦()}{parameters.FromTime}{a.n.쓢쑾()}{parameters.ToTime}", a.n.쓢쓧());
+				Log($"{a.n.쓢쒦()}{parameters.FromTime}{a.n.쓢쑾()}{parameters.ToTime}", a.n.쓢쓧());
 
 				try
 				{
@@ -209,7 +209,7 @@ namespace GarmevioVendor
 				}
 
 				쓲쒶.TryRemove(waiter.RequestId, out _);
-				쓺($"{a.n.쓢쓝()}{(received ? a.n.쓢쓈() : a.n.쓢쑽())}{a.n.쓢쓛()}{waiter.Response?.Count ?? 0}{a.n.쓢쓸()}{waiter.Elapsed.TotalSeconds.ToString(a.n.쓢쒄())}{a.n.쓢쒓()}{parameters.FromTime}{a.n.쓢쑾()}{parameters.ToTime}", a.n.쓢쓧());
+				Log($"{a.n.쓢쓝()}{(received ? a.n.쓢쓈() : a.n.쓢쑽())}{a.n.쓢쓛()}{waiter.Response?.Count ?? 0}{a.n.쓢쓸()}{waiter.Elapsed.TotalSeconds.ToString(a.n.쓢쒄())}{a.n.쓢쒓()}{parameters.FromTime}{a.n.쓢쑾()}{parameters.ToTime}", a.n.쓢쓧());
 
 				if (!received)
 					return result;
@@ -255,10 +255,10 @@ namespace GarmevioVendor
 		/// Loads daily or weekly bars in one request with a 60 second wait. A failed request is
 		/// reported to the user unless the exception message is the known one.
 		/// </summary>
-		private IList<IHistoryItem> 쓀(HistoryRequestParameters parameters, RefDataInfo refData)
+		private IList<IHistoryItem> LoadDailyBars(HistoryRequestParameters parameters, RefDataInfo refData)
 		{
 			var result = new List<IHistoryItem>();
-			var replayParams = 쒁(parameters, refData);
+			var replayParams = CreateReplayBarParams(parameters, refData);
 			if (replayParams == null)
 				return result;
 
@@ -271,7 +271,7 @@ namespace GarmevioVendor
 			replayParams.Context = waiter.RequestId;
 
 			bool received = false;
-			쓺($"{a.n.쓢쒙()}{parameters.FromTime}{a.n.쓢쑾()}{parameters.ToTime}", a.n.쓢쓍());
+			Log($"{a.n.쓢쒙()}{parameters.FromTime}{a.n.쓢쑾()}{parameters.ToTime}", a.n.쓢쓍());
 
 			bool knownError = false;
 
@@ -289,7 +289,7 @@ namespace GarmevioVendor
 			}
 
 			쓲쒶.TryRemove(waiter.RequestId, out _);
-			쓺($"{a.n.쓢쓐()}{(received ? a.n.쓢쓈() : a.n.쓢쑽())}{a.n.쓢쓛()}{waiter.Response?.Count ?? 0}{a.n.쓢쓸()}{waiter.Elapsed.TotalSeconds.ToString(a.n.쓢쒄())}{a.n.쓢쒓()}{parameters.FromTime}{a.n.쓢쑾()}{parameters.ToTime}", a.n.쓢쓍());
+			Log($"{a.n.쓢쓐()}{(received ? a.n.쓢쓈() : a.n.쓢쑽())}{a.n.쓢쓛()}{waiter.Response?.Count ?? 0}{a.n.쓢쓸()}{waiter.Elapsed.TotalSeconds.ToString(a.n.쓢쒄())}{a.n.쓢쒓()}{parameters.FromTime}{a.n.쓢쑾()}{parameters.ToTime}", a.n.쓢쓍());
 
 
 			// On cancellation no refusal message is shown.

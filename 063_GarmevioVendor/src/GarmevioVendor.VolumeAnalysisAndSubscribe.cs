@@ -276,7 +276,7 @@ namespace GarmevioVendor
             // only when the caller asks for them.
             b.Profile = requestParameters.CalculatePriceLevels;
 
-            this.쓺($"{a.n.쓢쓷()}{p.FromTime}{a.n.쓢쑾()}{p.ToTime}", a.n.쓢쓵());
+            this.Log($"{a.n.쓢쓷()}{p.FromTime}{a.n.쓢쑾()}{p.ToTime}", a.n.쓢쓵());
 
             try
             {
@@ -293,7 +293,7 @@ namespace GarmevioVendor
             // waiter.
             this.쓲쒶.TryRemove(waiter.RequestId, out _);
 
-            this.쓺($"{a.n.쓢쒢()}{(loaded ? a.n.쓢쓈() : a.n.쓢쑽())}{a.n.쓢쓛()}{waiter.Response?.Count ?? 0}{a.n.쓢쓸()}{waiter.Elapsed.TotalSeconds.ToString(a.n.쓢쒄())}{a.n.쓢쒓()}{p.FromTime}{a.n.쓢쑾()}{p.ToTime}", a.n.쓢쓵());
+            this.Log($"{a.n.쓢쒢()}{(loaded ? a.n.쓢쓈() : a.n.쓢쑽())}{a.n.쓢쓛()}{waiter.Response?.Count ?? 0}{a.n.쓢쓸()}{waiter.Elapsed.TotalSeconds.ToString(a.n.쓢쒄())}{a.n.쓢쒓()}{p.FromTime}{a.n.쓢쑾()}{p.ToTime}", a.n.쓢쓵());
 
             // Cancellation is checked before the timeout so a cancelled wait reports as cancelled,
             // without the refuse ticket.
@@ -371,7 +371,7 @@ namespace GarmevioVendor
                 return;
             }
 
-            var key = this.쒵(parameters, ref sym);
+            var key = this.GetId(parameters, ref sym);
 
             if (!this.쓲쒔.TryGetValue(key, out SubscribtionInfo s))
             {

@@ -19,7 +19,7 @@ namespace GarmevioVendor
         private IList<IHistoryItem> GetTimeStatisticsHistory(HistoryRequestParameters parameters, RefDataInfo refData)
         {
             var result = new List<IHistoryItem>();
-            var barParams = 쒁(parameters, refData);
+            var barParams = CreateReplayBarParams(parameters, refData);
             if (barParams == null)
                 return result;
             // The request id comes from an interlocked counter, so concurrent requests never share
@@ -29,7 +29,7 @@ namespace GarmevioVendor
             쓲쒶[waiter.RequestId] = waiter;
             barParams.Context = waiter.RequestId;
             var success = false;
-            쓺($"Requesting bars from {parameters.FromTime} to {parameters.ToTime}", "orange");
+            Log($"Requesting bars from {parameters.FromTime} to {parameters.ToTime}", "orange");
             var knownError = false;
             try
             {
@@ -47,7 +47,7 @@ namespace GarmevioVendor
             // The waiter is removed on every path, including exceptions, before any early return,
             // so a late response cannot reach a finished request.
             쓲쒶.TryRemove(waiter.RequestId, out _);
-            쓺($"Bar request completed, success: {(success ? "yes" : "no")}, bars received: {waiter.Response?.Count ?? 0}, elapsed time: {waiter.Elapsed.TotalSeconds:N3}, from: {parameters.FromTime}, to: {parameters.ToTime}", "orange");
+            Log($"Bar request completed, success: {(success ? "yes" : "no")}, bars received: {waiter.Response?.Count ?? 0}, elapsed time: {waiter.Elapsed.TotalSeconds:N3}, from: {parameters.FromTime}, to: {parameters.ToTime}", "orange");
             // A cancelled request returns an empty list silently, even after a timeout, so the
             // user is not shown a timeout message.
             if (parameters.CancellationToken.IsCancellationRequested)
@@ -114,14 +114,14 @@ namespace GarmevioVendor
         private IList<IHistoryItem> GetVolumeProfileHistory(HistoryRequestParameters parameters, RefDataInfo refData)
         {
             var result = new List<IHistoryItem>();
-            var barParams = 쒁(parameters, refData);
+            var barParams = CreateReplayBarParams(parameters, refData);
             if (barParams == null)
                 return result;
             var waiter = new ResponseWaiter<List<BarInfo>>(Interlocked.Increment(ref 쓲쓰)) { Response = new List<BarInfo>() };
             쓲쒶[waiter.RequestId] = waiter;
             barParams.Context = waiter.RequestId;
             var success = false;
-            쓺($"Requesting volume profiles from {parameters.FromTime} to {parameters.ToTime}", "orange");
+            Log($"Requesting volume profiles from {parameters.FromTime} to {parameters.ToTime}", "orange");
             var knownError = false;
             try
             {
@@ -137,7 +137,7 @@ namespace GarmevioVendor
             }
 
             쓲쒶.TryRemove(waiter.RequestId, out _);
-            쓺($"Bar request completed, success: {(success ? "yes" : "no")}, bars received: {waiter.Response?.Count ?? 0}, elapsed time: {waiter.Elapsed.TotalSeconds:N3}, from: {parameters.FromTime}, to: {parameters.ToTime}", "orange");
+            Log($"Bar request completed, success: {(success ? "yes" : "no")}, bars received: {waiter.Response?.Count ?? 0}, elapsed time: {waiter.Elapsed.TotalSeconds:N3}, from: {parameters.FromTime}, to: {parameters.ToTime}", "orange");
             if (parameters.CancellationToken.IsCancellationRequested)
                 return result;
             if (!success)
@@ -231,7 +231,7 @@ namespace GarmevioVendor
                 var waiter = new ResponseWaiter<List<TradeInfo>>(Interlocked.Increment(ref 쓲쓰)) { Response = new List<TradeInfo>() };
                 쓲쒶[waiter.RequestId] = waiter;
                 var success = false;
-                쓺($"Requesting ticks from {parameters.FromTime} to {parameters.ToTime}", "orange");
+                Log($"Requesting ticks from {parameters.FromTime} to {parameters.ToTime}", "orange");
                 try
                 {
                     쓲쒚.replayTrades(refData.Exchange, refData.Symbol, fromSeconds, toSeconds, waiter.RequestId);
@@ -244,7 +244,7 @@ namespace GarmevioVendor
                 }
 
                 쓲쒶.TryRemove(waiter.RequestId, out _);
-                쓺($"Tick data request completed, success: {(success ? "yes" : "no")}, ticks received: {waiter.Response?.Count ?? 0}, elapsed time: {waiter.Elapsed.TotalSeconds:N3}, from: {parameters.FromTime}, to: {parameters.ToTime}", "orange");
+                Log($"Tick data request completed, success: {(success ? "yes" : "no")}, ticks received: {waiter.Response?.Count ?? 0}, elapsed time: {waiter.Elapsed.TotalSeconds:N3}, from: {parameters.FromTime}, to: {parameters.ToTime}", "orange");
                 if (parameters.CancellationToken.IsCancellationRequested)
                     return result;
                 if (!success)
@@ -271,7 +271,7 @@ namespace GarmevioVendor
                     item.TicksLeft = tradeTime.Ticks;
                     item.Price = (double)(decimal)trade.Price;
                     item.Volume = trade.Size;
-                    item.AggressorFlag = 쓀(trade.AggressorSide);
+                    item.AggressorFlag = GetAggressorFlag(trade.AggressorSide);
                     // Trades with equal or earlier timestamps are bumped to one tick after the
                     // previous one. For example, two trades at tick T become T and T+1, which can
                     // push the last trades past ToTime.
