@@ -17,7 +17,7 @@ public sealed partial class GarmevioVendor : Vendor
 {
 	/// <summary>
 	/// Builds the platform account for one account report and registers its currency as an asset
-	/// first. Values from 쓥쓀 are shared across accounts, so every account built here shows the same
+	/// first. Values from userProfileInfo are shared across accounts, so every account built here shows the same
 	/// profile and session rows.
 	/// </summary>
 	private MessageAccount BuildMessageAccount(AccountInfo accountInfo)
@@ -37,7 +37,7 @@ public sealed partial class GarmevioVendor : Vendor
 		var sortIndex = 1010;
 		// When no balance is stored for this account id, TryGetValue leaves balance at 0. The
 		// account is still built, with a zero balance rather than none.
-		쓲쒘.TryGetValue(accountInfo.AccountId, out double balance);
+		accountBalances.TryGetValue(accountInfo.AccountId, out double balance);
 		// AccountName comes from 쑻, which receives the id as well as the name.
 		var account = new MessageAccount()
 		{
@@ -53,7 +53,7 @@ public sealed partial class GarmevioVendor : Vendor
 		{
 			new()
 			{
-				// When 쓥쓀 is null, the profile string rows below get null values and the session
+				// When userProfileInfo is null, the profile string rows below get null values and the session
 				// count rows get 0. Null and 0 therefore cannot tell apart "not loaded" from "zero
 				// sessions".
 				Id = n.쓢쒽(),
@@ -163,7 +163,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓢쒶()),
 				ToolTipKey = loc.key(n.쓢쒶()),
 				DataType = ComparingType.String,
-				Value = 쓥쓀?.User,
+				Value = userProfileInfo?.User,
 				SortIndex = sortIndex++
 			},
 			new()
@@ -173,7 +173,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓢쒕()),
 				ToolTipKey = loc.key(n.쓢쒕()),
 				DataType = ComparingType.String,
-				Value = 쓥쓀?.UserType,
+				Value = userProfileInfo?.UserType,
 				SortIndex = sortIndex++
 			},
 			new()
@@ -183,7 +183,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓢쓙()),
 				ToolTipKey = loc.key(n.쓢쓙()),
 				DataType = ComparingType.String,
-				Value = 쓥쓀?.FirstName,
+				Value = userProfileInfo?.FirstName,
 				SortIndex = sortIndex++
 			},
 			new()
@@ -193,7 +193,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓢쒔()),
 				ToolTipKey = loc.key(n.쓢쒔()),
 				DataType = ComparingType.String,
-				Value = 쓥쓀?.LastName,
+				Value = userProfileInfo?.LastName,
 				SortIndex = sortIndex++
 			},
 			new()
@@ -203,7 +203,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓢쒾()),
 				ToolTipKey = loc.key(n.쓢쒾()),
 				DataType = ComparingType.String,
-				Value = 쓥쓀?.Address1,
+				Value = userProfileInfo?.Address1,
 				SortIndex = sortIndex++
 			},
 			new()
@@ -213,7 +213,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓢쒃()),
 				ToolTipKey = loc.key(n.쓢쒃()),
 				DataType = ComparingType.String,
-				Value = 쓥쓀?.Address2,
+				Value = userProfileInfo?.Address2,
 				SortIndex = sortIndex++
 			},
 			new()
@@ -223,7 +223,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓢쓅()),
 				ToolTipKey = loc.key(n.쓢쓅()),
 				DataType = ComparingType.String,
-				Value = 쓥쓀?.City,
+				Value = userProfileInfo?.City,
 				SortIndex = sortIndex++
 			},
 			new()
@@ -233,7 +233,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓢쓬()),
 				ToolTipKey = loc.key(n.쓢쓬()),
 				DataType = ComparingType.String,
-				Value = 쓥쓀?.StateProvinceRegion,
+				Value = userProfileInfo?.StateProvinceRegion,
 				SortIndex = sortIndex++
 			},
 			new()
@@ -243,7 +243,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓢쒰()),
 				ToolTipKey = loc.key(n.쓢쒰()),
 				DataType = ComparingType.String,
-				Value = 쓥쓀?.PostalCode,
+				Value = userProfileInfo?.PostalCode,
 				SortIndex = sortIndex++
 			},
 			new()
@@ -253,7 +253,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓢쓁()),
 				ToolTipKey = loc.key(n.쓢쓁()),
 				DataType = ComparingType.String,
-				Value = 쓥쓀?.Country,
+				Value = userProfileInfo?.Country,
 				SortIndex = sortIndex++
 			},
 			new()
@@ -263,7 +263,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓢쒝()),
 				ToolTipKey = loc.key(n.쓢쒝()),
 				DataType = ComparingType.String,
-				Value = 쓥쓀?.ResidencePhone,
+				Value = userProfileInfo?.ResidencePhone,
 				SortIndex = sortIndex++
 			},
 			new()
@@ -273,7 +273,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓢쓦()),
 				ToolTipKey = loc.key(n.쓢쓦()),
 				DataType = ComparingType.String,
-				Value = 쓥쓀?.WorkPhone,
+				Value = userProfileInfo?.WorkPhone,
 				SortIndex = sortIndex++
 			},
 			new()
@@ -283,7 +283,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓢쒂()),
 				ToolTipKey = loc.key(n.쓢쒂()),
 				DataType = ComparingType.String,
-				Value = 쓥쓀?.MobilePhone,
+				Value = userProfileInfo?.MobilePhone,
 				SortIndex = sortIndex++
 			},
 			new()
@@ -293,7 +293,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓢쒩()),
 				ToolTipKey = loc.key(n.쓢쒩()),
 				DataType = ComparingType.String,
-				Value = 쓥쓀?.FaxPhone,
+				Value = userProfileInfo?.FaxPhone,
 				SortIndex = sortIndex++
 			},
 			new()
@@ -303,7 +303,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓢쓉()),
 				ToolTipKey = loc.key(n.쓢쓉()),
 				DataType = ComparingType.String,
-				Value = 쓥쓀?.Email,
+				Value = userProfileInfo?.Email,
 				SortIndex = sortIndex++
 			},
 			new ()
@@ -313,7 +313,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓢쒘()),
 				ToolTipKey = loc.key(n.쓢쒘()),
 				DataType = ComparingType.Integer,
-				Value = 쓥쓀?.CurrentHistorySessionCount ?? 0,
+				Value = userProfileInfo?.CurrentHistorySessionCount ?? 0,
 				SortIndex = sortIndex++
 			},
 			new ()
@@ -323,7 +323,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓢쒠()),
 				ToolTipKey = loc.key(n.쓢쒠()),
 				DataType = ComparingType.Integer,
-				Value = 쓥쓀?.CurrentMarketDataSessionCount ?? 0,
+				Value = userProfileInfo?.CurrentMarketDataSessionCount ?? 0,
 				SortIndex = sortIndex++
 			},
 			new ()
@@ -333,7 +333,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓢쒯()),
 				ToolTipKey = loc.key(n.쓢쒯()),
 				DataType = ComparingType.Integer,
-				Value = 쓥쓀?.CurrentOrdersSessionCount ?? 0,
+				Value = userProfileInfo?.CurrentOrdersSessionCount ?? 0,
 				SortIndex = sortIndex++
 			},
 			new ()
@@ -343,7 +343,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓢쒒()),
 				ToolTipKey = loc.key(n.쓢쒒()),
 				DataType = ComparingType.Integer,
-				Value = 쓥쓀?.CurrentPnlSessionCount ?? 0,
+				Value = userProfileInfo?.CurrentPnlSessionCount ?? 0,
 				SortIndex = sortIndex++
 			},
 			new ()
@@ -353,7 +353,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓢쓕()),
 				ToolTipKey = loc.key(n.쓢쓕()),
 				DataType = ComparingType.Integer,
-				Value = 쓥쓀?.CurrentRepositorySessionCount ?? 0,
+				Value = userProfileInfo?.CurrentRepositorySessionCount ?? 0,
 				SortIndex = sortIndex++
 			},
 			new ()
@@ -363,7 +363,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓢쒞()),
 				ToolTipKey = loc.key(n.쓢쒞()),
 				DataType = ComparingType.Integer,
-				Value = 쓥쓀?.PeakHistorySessionCount ?? 0,
+				Value = userProfileInfo?.PeakHistorySessionCount ?? 0,
 				SortIndex = sortIndex++
 			},
 			new ()
@@ -373,7 +373,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓢쓋()),
 				ToolTipKey = loc.key(n.쓢쓋()),
 				DataType = ComparingType.Integer,
-				Value = 쓥쓀?.PeakMarketDataSessionCount ?? 0,
+				Value = userProfileInfo?.PeakMarketDataSessionCount ?? 0,
 				SortIndex = sortIndex++
 			},
 			new ()
@@ -383,7 +383,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓀쒵()),
 				ToolTipKey = loc.key(n.쓀쒵()),
 				DataType = ComparingType.Integer,
-				Value = 쓥쓀?.PeakOrdersSessionCount ?? 0,
+				Value = userProfileInfo?.PeakOrdersSessionCount ?? 0,
 				SortIndex = sortIndex++
 			},
 			new ()
@@ -393,7 +393,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓀쓢()),
 				ToolTipKey = loc.key(n.쓀쓢()),
 				DataType = ComparingType.Integer,
-				Value = 쓥쓀?.PeakPnlSessionCount ?? 0,
+				Value = userProfileInfo?.PeakPnlSessionCount ?? 0,
 				SortIndex = sortIndex++
 			},
 			new ()
@@ -403,7 +403,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓀쓀()),
 				ToolTipKey = loc.key(n.쓀쓀()),
 				DataType = ComparingType.Integer,
-				Value = 쓥쓀?.PeakRepositorySessionCount ?? 0,
+				Value = userProfileInfo?.PeakRepositorySessionCount ?? 0,
 				SortIndex = sortIndex++
 			},
 			new ()
@@ -413,7 +413,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓀쓴()),
 				ToolTipKey = loc.key(n.쓀쓴()),
 				DataType = ComparingType.Integer,
-				Value = 쓥쓀?.MaxHistorySessionCount ?? 0,
+				Value = userProfileInfo?.MaxHistorySessionCount ?? 0,
 				SortIndex = sortIndex++
 			},
 			new ()
@@ -423,7 +423,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓀쒇()),
 				ToolTipKey = loc.key(n.쓀쒇()),
 				DataType = ComparingType.Integer,
-				Value = 쓥쓀?.MaxMarketDataSessionCount ?? 0,
+				Value = userProfileInfo?.MaxMarketDataSessionCount ?? 0,
 				SortIndex = sortIndex++
 			},
 			new ()
@@ -433,7 +433,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓀쑻()),
 				ToolTipKey = loc.key(n.쓀쑻()),
 				DataType = ComparingType.Integer,
-				Value = 쓥쓀?.MaxOrdersSessionCount ?? 0,
+				Value = userProfileInfo?.MaxOrdersSessionCount ?? 0,
 				SortIndex = sortIndex++
 			},
 			new ()
@@ -443,7 +443,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓀쒁()),
 				ToolTipKey = loc.key(n.쓀쒁()),
 				DataType = ComparingType.Integer,
-				Value = 쓥쓀?.MaxPnlSessionCount ?? 0,
+				Value = userProfileInfo?.MaxPnlSessionCount ?? 0,
 				SortIndex = sortIndex++
 			},
 			new ()
@@ -453,7 +453,7 @@ public sealed partial class GarmevioVendor : Vendor
 				NameKey = loc.key(n.쓀쓺()),
 				ToolTipKey = loc.key(n.쓀쓺()),
 				DataType = ComparingType.Integer,
-				Value = 쓥쓀?.MaxRepositorySessionCount ?? 0,
+				Value = userProfileInfo?.MaxRepositorySessionCount ?? 0,
 				SortIndex = sortIndex++
 			},
 			new ()

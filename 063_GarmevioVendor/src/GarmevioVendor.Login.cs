@@ -22,9 +22,9 @@ namespace GarmevioVendor
         /// </summary>
         private void LoginEngine()
         {
-            string marketData = 쓥쓠 ? null : 쓥쓯.AggregatedLevel2 ? serverParams.sMdCnnctPtAggregated : serverParams.sMdCnnctPt;
-            lock (쓥쒤)
-                쓲쒚.login(callbacksRegistrar.Callbacks, 쓲쒞, password, marketData, serverParams.sTsCnnctPt, serverParams.sPnLCnnctPt, connectHistory ? serverParams.sIhCnnctPt : null);
+            string marketData = skipMarketData ? null : 쓥쓯.AggregatedLevel2 ? serverParams.sMdCnnctPtAggregated : serverParams.sMdCnnctPt;
+            lock (callbackLock)
+                garmevioEngine.login(callbacksRegistrar.Callbacks, loginUserName, password, marketData, serverParams.sTsCnnctPt, serverParams.sPnLCnnctPt, connectHistory ? serverParams.sIhCnnctPt : null);
         }
     }
 }

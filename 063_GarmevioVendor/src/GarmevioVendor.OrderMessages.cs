@@ -255,9 +255,9 @@ namespace GarmevioVendor
             // is cached per order and reused when an update maps to Default.
             if (msg.TimeInForce != TradingPlatform.BusinessLayer.TimeInForce.Default)
             {
-                this.쓲쓬[msg.OrderId] = msg.TimeInForce;
+                this._timeInForceDomainMap[msg.OrderId] = msg.TimeInForce;
             }
-            else if (this.쓲쓬.TryGetValue(msg.OrderId, out var tif))
+            else if (this._timeInForceDomainMap.TryGetValue(msg.OrderId, out var tif))
             {
                 msg.TimeInForce = tif;
             }
@@ -265,14 +265,14 @@ namespace GarmevioVendor
             // known group is remembered per order and reapplied.
             if (string.IsNullOrEmpty(lineInfo.LinkedOrderNums))
             {
-                if (this.쓲쒂.TryGetValue(msg.OrderId, out var s))
+                if (this._orderIdToRpBasketId.TryGetValue(msg.OrderId, out var s))
                 {
                     msg.GroupId = s;
                 }
             }
             else
             {
-                this.쓲쒂[msg.OrderId] = lineInfo.LinkedOrderNums;
+                this._orderIdToRpBasketId[msg.OrderId] = lineInfo.LinkedOrderNums;
                 msg.GroupId = lineInfo.LinkedOrderNums;
             }
             if (lineInfo.AvgFillPrice != 0.0)
@@ -393,7 +393,7 @@ namespace GarmevioVendor
             // When the update answers a pending placement request (matched by context), the
             // waiting caller receives the order number and is released before the order message is
             // built.
-            if (lineInfo.Context != null && this.쓲쒶.TryGetValue(lineInfo.Context, out var o))
+            if (lineInfo.Context != null && this._responseWaiters.TryGetValue(lineInfo.Context, out var o))
             {
                 if (o is TradingPlatform.BusinessLayer.Integration.ResponseWaiter<string> responseWaiter)
                 {
@@ -458,21 +458,21 @@ namespace GarmevioVendor
         {
             base.PushMessage(new TradingPlatform.BusinessLayer.Integration.MessageCloseOrder { OrderId = lineInfo.OrderNum });
             TradingPlatform.BusinessLayer.TimeInForce timeInForce;
-            this.쓲쓬.TryRemove(lineInfo.OrderNum, out timeInForce);
+            this._timeInForceDomainMap.TryRemove(lineInfo.OrderNum, out timeInForce);
         }
 
         private BracketInfo GetBracket(string t, AccountInfo u)
         {
             // Each request gets a fresh id from an atomic counter so concurrent bracket requests
             // do not overwrite each other's waiter.
-            TradingPlatform.BusinessLayer.Integration.ResponseWaiter<Collection<BracketInfo>> responseWaiter = new TradingPlatform.BusinessLayer.Integration.ResponseWaiter<Collection<BracketInfo>>(Interlocked.Increment(ref this.쓲쓰));
-            this.쓲쒶[responseWaiter.RequestId] = responseWaiter;
-            this.쓲쒚.replayBrackets(u, responseWaiter.RequestId);
+            TradingPlatform.BusinessLayer.Integration.ResponseWaiter<Collection<BracketInfo>> responseWaiter = new TradingPlatform.BusinessLayer.Integration.ResponseWaiter<Collection<BracketInfo>>(Interlocked.Increment(ref this.lastRequestId));
+            this._responseWaiters[responseWaiter.RequestId] = responseWaiter;
+            this.garmevioEngine.replayBrackets(u, responseWaiter.RequestId);
             // Waits up to 15 seconds; the waiter is removed afterwards whether or not a response
             // arrived, so late replies find no entry.
             bool flag = responseWaiter.WaitForResponse(TimeSpan.FromSeconds(15.0), CancellationToken.None);
             TradingPlatform.BusinessLayer.Integration.ResponseWaiterBase responseWaiterBase;
-            this.쓲쒶.TryRemove(responseWaiter.RequestId, out responseWaiterBase);
+            this._responseWaiters.TryRemove(responseWaiter.RequestId, out responseWaiterBase);
             if (!flag)
             {
                 return null;
@@ -486,7 +486,7 @@ namespace GarmevioVendor
             BracketInfo result = responseWaiter.Response.FirstOrDefault(x => x.OrderNum == t);
             if (result != null)
             {
-                this.쓲쒝[t] = result;
+                this._bracketsMap[t] = result;
             }
             return result;
         }
@@ -495,9 +495,9 @@ namespace GarmevioVendor
         {
             // The lock keeps pairing atomic so two callers cannot dequeue a trade from one queue
             // and a PnL item meant for another trade.
-            lock (this.쓥쒹)
+            lock (this.queueLock)
             {
-                if (this.쓲쓉.TryGetValue(accountId, out var queue) && this.쓲쒩.TryGetValue(accountId, out var queue2))
+                if (this._tradeUpdateQueue.TryGetValue(accountId, out var queue) && this._openPnlUpdateQueue.TryGetValue(accountId, out var queue2))
                 {
                     while (queue.Count > 0 && queue2.Count > 0)
                     {
@@ -537,9 +537,9 @@ namespace GarmevioVendor
                 // reaches the trade flow.
                 if (TradingPlatform.BusinessLayer.Core.Instance.Licences.CurrentUser != null)
                 {
-                    쓥쓢.SendTradeInfo(
+                    usersAuditManager.SendTradeInfo(
                         TradingPlatform.BusinessLayer.Core.Instance.Licences.CurrentUser.Email, 
-                        쓲쓋, 
+                        isLive, 
                         tradeMsg.Quantity, 
                         CancellationToken.None);
                 }

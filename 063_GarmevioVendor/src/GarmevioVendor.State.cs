@@ -14,89 +14,70 @@ namespace GarmevioVendor
     public sealed partial class GarmevioVendor
     {
         // The engine.
-        private REngine 쓲쒚 { get => garmevioEngine; set => garmevioEngine = value; }
         private REngine engine => garmevioEngine;
         private REngine _rEngine => garmevioEngine;
         private REngine m_MyREngine => garmevioEngine;
         private REngine re => garmevioEngine;
 
         // Requests waiting for their answer, by request id (the context the engine hands back).
-        private ConcurrentDictionary<object, ResponseWaiterBase> 쓲쒶 => _responseWaiters;
         private ConcurrentDictionary<object, ResponseWaiterBase> waiters => _responseWaiters;
         private ConcurrentDictionary<object, ResponseWaiterBase> m_Waiters => _responseWaiters;
         private ConcurrentDictionary<object, ResponseWaiterBase> _waiters => _responseWaiters;
 
         // The last request id.
-        private long 쓲쓰;
-        private ref long _requestId => ref 쓲쓰;
-        private ref long m_RequestId => ref 쓲쓰;
+        private long lastRequestId;
+        private ref long _requestId => ref lastRequestId;
+        private ref long m_RequestId => ref lastRequestId;
 
         // The callbacks that the engine logs in with, and the alerts that they queue for Connect.
         private GarmevioCallbacksRegistrar callbacksRegistrar;
-        private ConcurrentQueue<AlertInfo> 쓲쒼 => alertMessages;
         private ConcurrentQueue<AlertInfo> m_AlertsQueue => alertMessages;
 
         // The connection: user, server configurations, options read by Connect.
-        private string 쓲쒞;
+        private string loginUserName;
         private string password;
-        private bool 쓲쓋;
-        private readonly ServerConfigurationProvider 쓲쓇 = new ServerConfigurationProvider();
+        private bool isLive;
+        private readonly ServerConfigurationProvider serverConfigurationProvider = new ServerConfigurationProvider();
         private IGarmevioMessageRulesProvider 쓥쓯;
-        private bool 쓥쓠, 쓥쑻, 쓥쒁, 쓥쓺, 쓥쓖;
-        private ConnectionLogger 쓥쓏 { get => connectionLogger; set => connectionLogger = value; }
-        private UsersAudit.UsersAuditManager 쓥쓢 { get => usersAuditManager; set => usersAuditManager = value; }
-        private UserProfileInfo 쓥쓀 { get => userProfileInfo; set => userProfileInfo = value; }
-        private TradeRouteListInfo 쓲쒾 { get => tradeRoutes; set => tradeRoutes = value; }
+        private bool skipMarketData, alwaysWriteEngineLog, 쓥쒁, 쓥쓺, includeInactiveAccounts;
 
         // Calls into the engine are serialized on one lock.
-        private object 쓥쒤 => callbackLock;
         private object thisLock => callbackLock;
 
         // Accounts by id.
-        private ConcurrentDictionary<string, AccountInfo> 쓲쓙 => _accountsMap;
         private ConcurrentDictionary<string, AccountInfo> accounts => _accountsMap;
         private ConcurrentDictionary<string, AccountInfo> m_Accounts => _accountsMap;
         private ConcurrentDictionary<string, AccountInfo> _accountInfos => _accountsMap;
 
         // Instruments by symbol id.
-        private ConcurrentDictionary<string, RefDataInfo> 쓲쒕 => _instrumentMap;
         private ConcurrentDictionary<string, RefDataInfo> _symbols => _instrumentMap;
         private ConcurrentDictionary<string, RefDataInfo> symbols => _instrumentMap;
         private ConcurrentDictionary<string, RefDataInfo> _refDataInfos => _instrumentMap;
 
         // Subscriptions by symbol id.
-        private ConcurrentDictionary<string, SubscribtionInfo> 쓲쒔 => _subscriptionMap;
         private ConcurrentDictionary<string, SubscribtionInfo> subscribtions => _subscriptionMap;
         private ConcurrentDictionary<string, SubscribtionInfo> _subscriptions => _subscriptionMap;
-        private SubscriptionFlags 쓲쒈 => subscriptionFlags;
         private SubscriptionFlags _defaultSubscriptionFlags => subscriptionFlags;
 
         // Positions (PnL lines) by position id.
-        private ConcurrentDictionary<string, PnlInfo> 쓲쒃 => _pnlMap;
         private ConcurrentDictionary<string, PnlInfo> positions => _pnlMap;
 
         // Last quotes, the fields that admin quotes carried, and recent trades by symbol.
-        private ConcurrentDictionary<string, Quote> 쓲쒰 => _quoteMap;
         private ConcurrentDictionary<string, Quote> lastQuotes => _quoteMap;
-        private ConcurrentDictionary<string, HashSet<string>> 쓲쓁 => _admQuotesFields;
-        private ConcurrentDictionary<string, QuotesInMemoryStorage<Last>> 쓲쑿 => _lastQuotesMap;
         private ConcurrentDictionary<string, QuotesInMemoryStorage<Last>> lastsInMemory => _lastQuotesMap;
 
         // Brackets and order lines by order number; the order's linked orders and time in force by order id.
-        private ConcurrentDictionary<string, BracketInfo> 쓲쒝 => _bracketsMap;
         private ConcurrentDictionary<string, BracketInfo> brackets => _bracketsMap;
         private ConcurrentDictionary<string, LineInfo> lineInfos => _linesMap;
         private ConcurrentDictionary<string, LineInfo> lines => _linesMap;
-        private ConcurrentDictionary<string, string> 쓲쒂 => _orderIdToRpBasketId;
-        private ConcurrentDictionary<string, TimeInForce> 쓲쓬 => _timeInForceDomainMap;
 
         // Realized PnL and trades waiting for their position's update, by position id.
         private ConcurrentDictionary<string, Queue<PnLItem>> pnLsRealized => _openPnlUpdateQueue;
         private ConcurrentDictionary<string, Queue<MessageTrade>> tradesParticularRealized => _tradeUpdateQueue;
         private readonly object queueLock = new object();
         private readonly ConcurrentDictionary<string, long> volumesInOrders = new ConcurrentDictionary<string, long>();
-        private readonly ConcurrentDictionary<string, long> 쓲쓅 = new ConcurrentDictionary<string, long>();
-        private readonly ConcurrentDictionary<string, double> 쓲쒘 = new ConcurrentDictionary<string, double>();
+        private readonly ConcurrentDictionary<string, long> signedPositionQuantities = new ConcurrentDictionary<string, long>();
+        private readonly ConcurrentDictionary<string, double> accountBalances = new ConcurrentDictionary<string, double>();
 
         // Market data bookkeeping.
         private readonly HashSet<string> SnapshotReceived = new HashSet<string>();
@@ -112,25 +93,19 @@ namespace GarmevioVendor
         private bool _EnableAllAccounts;
         private bool _userStateAccountRemoved;
         private string _hitIb;
-        private string 쓲쒭;
-        private int 쓲쒽;
+        private string requestTimeoutText;
+        private int fullPageSize;
 
         // Level-2 subscribers (platform symbol ids) by subscription id, and the by-order books by symbol id.
         private ConcurrentDictionary<string, HashSet<string>> level2Subs => _admQuotesFields;
         private ConcurrentDictionary<string, HashSet<string>> _aggregatedLevel2Subscribers => _admQuotesFields;
         private readonly ConcurrentDictionary<string, DboData> dboSymbol = new ConcurrentDictionary<string, DboData>();
-        private ConcurrentDictionary<string, DboData> 쓥쒜 => dboSymbol;
 
         // Per-account product risk settings (commission rates) by product code.
-        private Dictionary<string, Dictionary<string, ProductRmsInfo>> 쓥쒊 => openPositions;
         private Dictionary<string, Dictionary<string, ProductRmsInfo>> m_ProductRms => openPositions;
         private Dictionary<string, Dictionary<string, ProductRmsInfo>> prices => openPositions;
 
         // Fills and realized PnL waiting to be paired, by account; tick history already loaded, by range.
-        private ConcurrentDictionary<string, Queue<MessageTrade>> 쓲쓉 => _tradeUpdateQueue;
-        private ConcurrentDictionary<string, Queue<PnLItem>> 쓲쒩 => _openPnlUpdateQueue;
-        private object 쓥쒹 => queueLock;
-        private Dictionary<string, IList<IHistoryItem>> 쓲쒯 => _estimatedTickSizeHistoryMap;
 
         // The rules provider that Connect picks for the connection (its trading mode); the accounts' fixed request id.
         private GarmevioConnectorPlugin _mode => (GarmevioConnectorPlugin)쓥쓯;

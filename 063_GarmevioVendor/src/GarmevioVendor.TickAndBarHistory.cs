@@ -27,7 +27,7 @@ namespace GarmevioVendor
 
 			var result = new List<IHistoryItem>();
 
-			if (쓲쑿.TryGetValue(obj.Parameters.SymbolId, out QuotesInMemoryStorage<Last> storage) &&
+			if (_lastQuotesMap.TryGetValue(obj.Parameters.SymbolId, out QuotesInMemoryStorage<Last> storage) &&
 				storage.TryGet(obj.Parameters.Interval, out Last[] lastArray, out Interval<DateTime> interval))
 			{
 				// A default interval from the cache means the cache covers the whole request, so
@@ -75,13 +75,13 @@ namespace GarmevioVendor
 				if (replayParams == null)
 					break;
 
-				waiter = new ResponseWaiter<List<BarInfo>>(Interlocked.Increment(ref 쓲쓰))
+				waiter = new ResponseWaiter<List<BarInfo>>(Interlocked.Increment(ref lastRequestId))
 				{
 					Response = new List<BarInfo>()
 				};
 				// The waiter is registered under its id before replayBars runs, and the id is
 				// passed as Context, so the response callback can find it.
-				쓲쒶[waiter.RequestId] = waiter;
+				_responseWaiters[waiter.RequestId] = waiter;
 				replayParams.Context = waiter.RequestId;
 
 				bool received = false;
@@ -89,7 +89,7 @@ namespace GarmevioVendor
 
 				try
 				{
-					쓲쒚.replayBars(replayParams);
+					garmevioEngine.replayBars(replayParams);
 					received = waiter.WaitForResponse(TimeSpan.FromSeconds(30), obj.Parameters.CancellationToken);
 					Core.Instance.Loggers.Log($"{a.n.쓢쓤()}{waiter.Elapsed}{a.n.쓢쒮()}{received}{a.n.쓢쒮()}{waiter.Response.Count}{a.n.쓢쒏()}{rangeParameters.FromTime.ToString(a.n.쓢쒥())}{a.n.쓢쒀()}{rangeParameters.ToTime.ToString(a.n.쓢쒥())}", LoggingLevel.Trading);
 				}
@@ -100,7 +100,7 @@ namespace GarmevioVendor
 
 				// Removed on every path, including timeout and exception, so late responses have
 				// no waiter to fill.
-				쓲쒶.TryRemove(waiter.RequestId, out _);
+				_responseWaiters.TryRemove(waiter.RequestId, out _);
 				Log($"{a.n.쓢쒍()}{(received ? a.n.쓢쓈() : a.n.쓢쑽())}{a.n.쓢쓛()}{waiter.Response?.Count ?? 0}{a.n.쓢쓸()}{waiter.Elapsed.TotalSeconds.ToString(a.n.쓢쒄())}{a.n.쓢쒓()}{rangeParameters.FromTime}{a.n.쓢쑾()}{rangeParameters.ToTime}", a.n.쓢쓎());
 
 				if (!received || waiter.Response == null || waiter.Response.Count == 0)
@@ -148,7 +148,7 @@ namespace GarmevioVendor
 
 				rangeParameters.FromTime = nextFrom;
 			}
-			while (waiter.Response.Count >= 쓲쒽);
+			while (waiter.Response.Count >= fullPageSize);
 
 			result.AddRange(recentItems.Where(r => true).ToList());
 
@@ -187,11 +187,11 @@ namespace GarmevioVendor
 				{
 					return result;
 				}
-				waiter = new ResponseWaiter<List<BarInfo>>(Interlocked.Increment(ref 쓲쓰))
+				waiter = new ResponseWaiter<List<BarInfo>>(Interlocked.Increment(ref lastRequestId))
 				{
 					Response = new List<BarInfo>()
 				};
-				쓲쒶[waiter.RequestId] = waiter;
+				_responseWaiters[waiter.RequestId] = waiter;
 				replayParams.Context = waiter.RequestId;
 
 				bool received = false;
@@ -199,7 +199,7 @@ namespace GarmevioVendor
 
 				try
 				{
-					쓲쒚.replayBars(replayParams);
+					garmevioEngine.replayBars(replayParams);
 					received = waiter.WaitForResponse(TimeSpan.FromSeconds(180), rangeParameters.CancellationToken);
 					Core.Instance.Loggers.Log($"{a.n.쓢쓗()}{waiter.Elapsed}{a.n.쓢쒮()}{received}{a.n.쓢쒮()}{waiter.Response.Count}{a.n.쓢쒷()}{rangeParameters.Aggregation}{a.n.쓢쒮()}{rangeParameters.FromTime.ToString(a.n.쓢쒥())}{a.n.쓢쒀()}{rangeParameters.ToTime.ToString(a.n.쓢쒥())}", LoggingLevel.Trading);
 				}
@@ -208,7 +208,7 @@ namespace GarmevioVendor
 					Core.Instance.Loggers.Log(ex, null, LoggingLevel.Error);
 				}
 
-				쓲쒶.TryRemove(waiter.RequestId, out _);
+				_responseWaiters.TryRemove(waiter.RequestId, out _);
 				Log($"{a.n.쓢쓝()}{(received ? a.n.쓢쓈() : a.n.쓢쑽())}{a.n.쓢쓛()}{waiter.Response?.Count ?? 0}{a.n.쓢쓸()}{waiter.Elapsed.TotalSeconds.ToString(a.n.쓢쒄())}{a.n.쓢쒓()}{parameters.FromTime}{a.n.쓢쑾()}{parameters.ToTime}", a.n.쓢쓧());
 
 				if (!received)
@@ -246,7 +246,7 @@ namespace GarmevioVendor
 
 				rangeParameters.FromTime = nextFrom;
 			}
-			while (waiter.Response.Count >= 쓲쒽);
+			while (waiter.Response.Count >= fullPageSize);
 
 			return result;
 		}
@@ -262,12 +262,12 @@ namespace GarmevioVendor
 			if (replayParams == null)
 				return result;
 
-			var waiter = new ResponseWaiter<List<BarInfo>>(Interlocked.Increment(ref 쓲쓰))
+			var waiter = new ResponseWaiter<List<BarInfo>>(Interlocked.Increment(ref lastRequestId))
 			{
 				Response = new List<BarInfo>()
 			};
 
-			쓲쒶[waiter.RequestId] = waiter;
+			_responseWaiters[waiter.RequestId] = waiter;
 			replayParams.Context = waiter.RequestId;
 
 			bool received = false;
@@ -277,7 +277,7 @@ namespace GarmevioVendor
 
 			try
 			{
-				쓲쒚.replayBars(replayParams);
+				garmevioEngine.replayBars(replayParams);
 				received = waiter.WaitForResponse(TimeSpan.FromSeconds(60), parameters.CancellationToken);
 				Core.Instance.Loggers.Log($"{a.n.쓢쓗()}{waiter.Elapsed}{a.n.쓢쒮()}{received}{a.n.쓢쒮()}{waiter.Response.Count}{a.n.쓢쒷()}{parameters.Aggregation}{a.n.쓢쒮()}{parameters.FromTime.ToString(a.n.쓢쒥())}{a.n.쓢쒀()}{parameters.ToTime.ToString(a.n.쓢쒥())}", LoggingLevel.Trading);
 			}
@@ -288,7 +288,7 @@ namespace GarmevioVendor
 					knownError = true;
 			}
 
-			쓲쒶.TryRemove(waiter.RequestId, out _);
+			_responseWaiters.TryRemove(waiter.RequestId, out _);
 			Log($"{a.n.쓢쓐()}{(received ? a.n.쓢쓈() : a.n.쓢쑽())}{a.n.쓢쓛()}{waiter.Response?.Count ?? 0}{a.n.쓢쓸()}{waiter.Elapsed.TotalSeconds.ToString(a.n.쓢쒄())}{a.n.쓢쒓()}{parameters.FromTime}{a.n.쓢쑾()}{parameters.ToTime}", a.n.쓢쓍());
 
 
@@ -299,7 +299,7 @@ namespace GarmevioVendor
 			if (!received)
 			{
 				if (!knownError)
-					base.PushMessage(MessageDealTicket.CreateRefuseDealTicket(loc._(쓲쒭, null, a.n.쑻())));
+					base.PushMessage(MessageDealTicket.CreateRefuseDealTicket(loc._(requestTimeoutText, null, a.n.쑻())));
 				return result;
 			}
 

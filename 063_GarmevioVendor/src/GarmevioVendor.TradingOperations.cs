@@ -23,14 +23,14 @@ namespace GarmevioVendor
 		{
 			// Every order in the group must belong to this connection, because the vendor sends
 			// the whole list in one call.
-			if (parameters.OrderParameters.Any(x => Account.FromId(x.Account?.Id)?.GetConnectionId() != this.쓥쓏?.ConnectionId))
+			if (parameters.OrderParameters.Any(x => Account.FromId(x.Account?.Id)?.GetConnectionId() != this.connectionLogger?.ConnectionId))
 			{
 				return TradingOperationResult.CreateError(parameters.RequestId, StrResources.쓀쓘());
 			}
 
 			// The request id is passed to the vendor as the order Context and is used to match the
 			// asynchronous reply to this waiter.
-			var responseWaiter = new ResponseWaiter<string>(Interlocked.Increment(ref 쓲쓰));
+			var responseWaiter = new ResponseWaiter<string>(Interlocked.Increment(ref lastRequestId));
 			switch (parameters.GroupOrderType)
 			{
 				case GroupOrderType.ChainedOrder:
@@ -41,11 +41,11 @@ namespace GarmevioVendor
 						var orderParamsList = parameters.OrderParameters.Select(x => GetOrderParams(x, responseWaiter.RequestId)).ToList().AsReadOnly();
 						// The waiter is registered before sending so a fast reply cannot arrive
 						// ahead of registration.
-						쓲쒶[responseWaiter.RequestId] = responseWaiter;
+						_responseWaiters[responseWaiter.RequestId] = responseWaiter;
 						// Every call into the vendor engine is serialized on this lock.
-						lock (쓥쒤)
+						lock (callbackLock)
 						{
-							쓲쒚.sendOrderList(orderParamsList);
+							garmevioEngine.sendOrderList(orderParamsList);
 						}
 					}
 					catch (Exception ex)
@@ -58,10 +58,10 @@ namespace GarmevioVendor
 					try
 					{
 						var orderParamsList = parameters.OrderParameters.Select(x => GetOcoOrderParams(x, responseWaiter.RequestId)).ToList().AsReadOnly();
-						쓲쒶[responseWaiter.RequestId] = responseWaiter;
-						lock (쓥쒤)
+						_responseWaiters[responseWaiter.RequestId] = responseWaiter;
+						lock (callbackLock)
 						{
-							쓲쒚.sendOcaList(Constants.ORDER_OPERATION_TYPE_FOCCA, orderParamsList);
+							garmevioEngine.sendOcaList(Constants.ORDER_OPERATION_TYPE_FOCCA, orderParamsList);
 						}
 					}
 					catch (Exception ex)
@@ -78,7 +78,7 @@ namespace GarmevioVendor
 			var result = responseWaiter.WaitForResponse(TimeSpan.FromSeconds(30), parameters.CancellationToken);
 
 			// The waiter is removed whether the wait succeeded, timed out or was cancelled.
-			쓲쒶.TryRemove(responseWaiter.RequestId, out _);
+			_responseWaiters.TryRemove(responseWaiter.RequestId, out _);
 
 			// A wait that ends without a response payload counts as failure even if it signalled.
 			if (!result || responseWaiter.Response == null)
@@ -96,16 +96,16 @@ namespace GarmevioVendor
 		public override TradingOperationResult ModifyOrder(ModifyOrderRequestParameters parameters)
 		{
 			var symbolId = parameters.Symbol.Id;
-			if (!쓲쒕.TryGetValue(symbolId, out var refDataInfo))
+			if (!_instrumentMap.TryGetValue(symbolId, out var refDataInfo))
 			{
 				return TradingOperationResult.CreateError(parameters.RequestId, StrResources.쓢쓑());
 			}
-			if (!쓲쓙.TryGetValue(parameters.Account.Id, out var accountInfo))
+			if (!_accountsMap.TryGetValue(parameters.Account.Id, out var accountInfo))
 			{
 				return TradingOperationResult.CreateError(parameters.RequestId, StrResources.쓀쒻());
 			}
 
-			쓲쒝.TryGetValue(parameters.OrderId, out var bracketInfo);
+			_bracketsMap.TryGetValue(parameters.OrderId, out var bracketInfo);
 			// A bracket must be rebuilt when one is recorded for the order but the request carries
 			// none, or none is recorded but the request adds take-profit or stop-loss items.
 			// Operator precedence makes this two separate AND clauses joined by OR.
@@ -128,18 +128,18 @@ namespace GarmevioVendor
 			// checked before the new order goes out.
 			if (stopAndProfit)
 			{
-				lock (쓥쒤)
+				lock (callbackLock)
 				{
-					쓲쒚.cancelOrder(accountInfo, parameters.OrderId, Constants.ORDER_ENTRY_TYPE_AUTO, null, string.Empty, null);
+					garmevioEngine.cancelOrder(accountInfo, parameters.OrderId, Constants.ORDER_ENTRY_TYPE_AUTO, null, string.Empty, null);
 				}
 
 				return PlaceOrder(new PlaceOrderRequestParameters(parameters));
 			}
 
-			var responseWaiter = new ResponseWaiter<string>(Interlocked.Increment(ref 쓲쓰));
+			var responseWaiter = new ResponseWaiter<string>(Interlocked.Increment(ref lastRequestId));
 			// The waiter is registered before modifyOrder so that the reply carrying this Context
 			// is captured.
-			쓲쒶[responseWaiter.RequestId] = responseWaiter;
+			_responseWaiters[responseWaiter.RequestId] = responseWaiter;
 			var modifyOrderParams = new ModifyOrderParams
 			{
 				Context = responseWaiter.RequestId,
@@ -197,7 +197,7 @@ namespace GarmevioVendor
 				case OrderType.TrailingStop:
 					modifyOrderParams.TrailByTicksFlag = true;
 					modifyOrderParams.TrailByTicks = (int)parameters.TrailOffset;
-					if (쓲쒰.TryGetValue(symbolId, out var quote))
+					if (_quoteMap.TryGetValue(symbolId, out var quote))
 					{
 						modifyOrderParams.TriggerPrice = parameters.Side == Side.Buy ? parameters.Symbol.CalculatePrice(quote.Ask, parameters.TrailOffset) : parameters.Symbol.CalculatePrice(quote.Bid, -parameters.TrailOffset);
 					}
@@ -209,14 +209,14 @@ namespace GarmevioVendor
 			}
 
 			DebugPrint(StrResources.쓀쒅() + ReflectionHelper.ToStringAllProperties(modifyOrderParams), StrResources.쓀쓭());
-			lock (쓥쒤)
+			lock (callbackLock)
 			{
-				쓲쒚.modifyOrder(modifyOrderParams);
+				garmevioEngine.modifyOrder(modifyOrderParams);
 			}
 
 			var result = responseWaiter.WaitForResponse(TimeSpan.FromSeconds(30), parameters.CancellationToken);
 
-			쓲쒶.TryRemove(responseWaiter.RequestId, out _);
+			_responseWaiters.TryRemove(responseWaiter.RequestId, out _);
 
 			if (!result || responseWaiter.Response == null)
 			{
@@ -233,7 +233,7 @@ namespace GarmevioVendor
 		/// </summary>
 		public override TradingOperationResult CancelOrder(CancelOrderRequestParameters parameters)
 		{
-			if (!쓲쓙.TryGetValue(parameters.Order.Account.Id, out var accountInfo))
+			if (!_accountsMap.TryGetValue(parameters.Order.Account.Id, out var accountInfo))
 			{
 				return TradingOperationResult.CreateError(parameters.RequestId, StrResources.쓀쒻());
 			}
@@ -246,9 +246,9 @@ namespace GarmevioVendor
 			// Cancel is fire-and-forget: success means only that the request was handed to the
 			// vendor, not that the order is gone.
 			DebugPrint(StrResources.쓀쓨() + parameters.OrderId + StrResources.쓀쒎() + accountInfo.AccountId, StrResources.쓀쓔());
-			lock (쓥쒤)
+			lock (callbackLock)
 			{
-				쓲쒚.cancelOrder(accountInfo, parameters.OrderId, Constants.ORDER_ENTRY_TYPE_AUTO, null, string.Empty, null);
+				garmevioEngine.cancelOrder(accountInfo, parameters.OrderId, Constants.ORDER_ENTRY_TYPE_AUTO, null, string.Empty, null);
 			}
 
 			return TradingOperationResult.CreateSuccess(parameters.RequestId, null);
@@ -259,21 +259,21 @@ namespace GarmevioVendor
 		/// </summary>
 		public override TradingOperationResult ClosePosition(ClosePositionRequestParameters parameters)
 		{
-			if (!쓲쒕.TryGetValue(parameters.Position.Symbol.Id, out var refDataInfo))
+			if (!_instrumentMap.TryGetValue(parameters.Position.Symbol.Id, out var refDataInfo))
 			{
 				return TradingOperationResult.CreateError(parameters.RequestId, StrResources.쓢쓑());
 			}
-			if (!쓲쓙.TryGetValue(parameters.Position.Account.Id, out var accountInfo))
+			if (!_accountsMap.TryGetValue(parameters.Position.Account.Id, out var accountInfo))
 			{
 				return TradingOperationResult.CreateError(parameters.RequestId, StrResources.쓀쒻());
 			}
 
 			DebugPrint(StrResources.쓀쓓() + (refDataInfo.TradingSymbol ?? refDataInfo.Symbol) + StrResources.쓀쒎() + accountInfo.AccountId, StrResources.쓀쓫());
-			lock (쓥쒤)
+			lock (callbackLock)
 			{
 				// This exits the whole position for the symbol and account through the vendor.
 				// Success is reported without waiting for confirmation.
-				쓲쒚.exitPosition(accountInfo, refDataInfo.Exchange, refDataInfo.TradingSymbol ?? refDataInfo.Symbol, Constants.ORDER_ENTRY_TYPE_AUTO, null, null);
+				garmevioEngine.exitPosition(accountInfo, refDataInfo.Exchange, refDataInfo.TradingSymbol ?? refDataInfo.Symbol, Constants.ORDER_ENTRY_TYPE_AUTO, null, null);
 			}
 
 			return TradingOperationResult.CreateSuccess(parameters.RequestId, null);
@@ -288,12 +288,12 @@ namespace GarmevioVendor
 
 			// Null means no PnL can be produced, whether the position is unknown, the vendor's
 			// open PnL is absent, or the symbol or account is not loaded.
-			if (!쓲쒃.TryGetValue(parameters.PositionId, out var pnlInfo)) return null;
+			if (!_pnlMap.TryGetValue(parameters.PositionId, out var pnlInfo)) return null;
 
 			if (!pnlInfo.OpenPnl.Use) return null;
 
-			if (!쓲쒕.TryGetValue(parameters.Symbol.Id, out var refDataInfo)) return null;
-			if (!쓲쓙.TryGetValue(parameters.Account.Id, out var accountInfo)) return null;
+			if (!_instrumentMap.TryGetValue(parameters.Symbol.Id, out var refDataInfo)) return null;
+			if (!_accountsMap.TryGetValue(parameters.Account.Id, out var accountInfo)) return null;
 
 			// Gross is recomputed locally only when instrument and account currencies match and an
 			// average open fill price is known. Example: a buy of 2 at an average of 100, closed
@@ -316,7 +316,7 @@ namespace GarmevioVendor
 			// The per-product commission rate takes precedence over the account default. NaN marks
 			// a rate that is not set. The fee counts both entry and exit fills, so a rate of 2.5
 			// at quantity 3 gives 2.5 × 2 × 3 = 15.
-			if (쓥쒊.TryGetValue(parameters.Account.Id, out var productRms) &&
+			if (openPositions.TryGetValue(parameters.Account.Id, out var productRms) &&
 				productRms.TryGetValue(refDataInfo.ProductCode, out var productRmsInfo) &&
 				!double.IsNaN(productRmsInfo.CommissionFillRate))
 			{
@@ -361,17 +361,17 @@ namespace GarmevioVendor
 		private OrderParams GetOrderParams(PlaceOrderRequestParameters parameters, long requestId)
 		{
 			var symbolId = parameters.Symbol.Id;
-			if (!쓲쒕.TryGetValue(symbolId, out var refDataInfo))
+			if (!_instrumentMap.TryGetValue(symbolId, out var refDataInfo))
 			{
 				throw new Exception(StrResources.쓢쓑());
 			}
-			if (!쓲쓙.TryGetValue(parameters.Account.Id, out var accountInfo))
+			if (!_accountsMap.TryGetValue(parameters.Account.Id, out var accountInfo))
 			{
 				throw new Exception(StrResources.쓀쒻());
 			}
 			// The first trade route whose exchange matches is used. Without one the order cannot
 			// be routed, and the exception aborts the whole group.
-			var tradeRoute = 쓲쒾.TradeRoutes.FirstOrDefault(x => x.Exchange == refDataInfo.Exchange);
+			var tradeRoute = tradeRoutes.TradeRoutes.FirstOrDefault(x => x.Exchange == refDataInfo.Exchange);
 			if (tradeRoute == null)
 			{
 				throw new Exception(StrResources.쓀쑼());
@@ -430,7 +430,7 @@ namespace GarmevioVendor
 					// A buy trails the best ask and a sell trails the best bid.
 					orderParams.TrailByPriceId = parameters.Side == Side.Buy ? Constants.PRICE_ID_BEST_ASK : Constants.PRICE_ID_BEST_BID;
 					orderParams.TrailByTicks = (int)parameters.TrailOffset;
-					if (쓲쒰.TryGetValue(symbolId, out var quote))
+					if (_quoteMap.TryGetValue(symbolId, out var quote))
 					{
 						orderParams.TriggerPrice = parameters.Side == Side.Buy ? parameters.Symbol.CalculatePrice(quote.Ask, parameters.TrailOffset) : parameters.Symbol.CalculatePrice(quote.Bid, -parameters.TrailOffset);
 					}

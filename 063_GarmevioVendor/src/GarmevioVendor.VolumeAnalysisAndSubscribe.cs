@@ -226,7 +226,7 @@ namespace GarmevioVendor
         /// </summary>
         public override VendorVolumeAnalysisByPeriodResponse LoadVolumeAnalysis(VolumeAnalysisByPeriodRequestParameters requestParameters)
         {
-            if (!쓲쒕.TryGetValue(requestParameters.SymbolId, out RefDataInfo sym))
+            if (!_instrumentMap.TryGetValue(requestParameters.SymbolId, out RefDataInfo sym))
             {
                 return VendorVolumeAnalysisByPeriodResponse.CreateError(a.n.쓢쓑());
             }
@@ -263,14 +263,14 @@ namespace GarmevioVendor
                 return VendorVolumeAnalysisByPeriodResponse.CreateError(a.n.쓢쒐());
             }
 
-            var waiter = new ResponseWaiter<List<BarInfo>>(Interlocked.Increment(ref 쓲쓰))
+            var waiter = new ResponseWaiter<List<BarInfo>>(Interlocked.Increment(ref lastRequestId))
             {
                 Response = new List<BarInfo>(),
             };
 
             // The waiter is registered before replayBars is called so that bars arriving
             // immediately can find it by Context.
-            this.쓲쒶[waiter.RequestId] = waiter;
+            this._responseWaiters[waiter.RequestId] = waiter;
             b.Context = waiter.RequestId;
             // Overrides the profile flag set by CreateReplayBarParams, so price levels come back
             // only when the caller asks for them.
@@ -281,7 +281,7 @@ namespace GarmevioVendor
             try
             {
                 // If this throws, the waiter stays registered under its id.
-                this.쓲쒚.replayBars(b);
+                this.garmevioEngine.replayBars(b);
             }
             catch (Exception e)
             {
@@ -291,7 +291,7 @@ namespace GarmevioVendor
             bool loaded = waiter.WaitForResponse(TimeSpan.FromSeconds(60), p.CancellationToken);
             // Removed whether or not the response completed, so late bars for this id find no
             // waiter.
-            this.쓲쒶.TryRemove(waiter.RequestId, out _);
+            this._responseWaiters.TryRemove(waiter.RequestId, out _);
 
             this.Log($"{a.n.쓢쒢()}{(loaded ? a.n.쓢쓈() : a.n.쓢쑽())}{a.n.쓢쓛()}{waiter.Response?.Count ?? 0}{a.n.쓢쓸()}{waiter.Elapsed.TotalSeconds.ToString(a.n.쓢쒄())}{a.n.쓢쒓()}{p.FromTime}{a.n.쓢쑾()}{p.ToTime}", a.n.쓢쓵());
 
@@ -304,7 +304,7 @@ namespace GarmevioVendor
 
             if (!loaded)
             {
-                this.PushMessage(MessageDealTicket.CreateRefuseDealTicket(loc._(쓲쒭, null, a.n.쑻())));
+                this.PushMessage(MessageDealTicket.CreateRefuseDealTicket(loc._(requestTimeoutText, null, a.n.쑻())));
                 return VendorVolumeAnalysisByPeriodResponse.CreateError(a.n.쓢쓡());
             }
 
@@ -366,20 +366,20 @@ namespace GarmevioVendor
         /// </summary>
         public override void SubscribeSymbol(SubscribeQuotesParameters parameters)
         {
-            if (!쓲쒕.TryGetValue(parameters.SymbolId, out RefDataInfo sym))
+            if (!_instrumentMap.TryGetValue(parameters.SymbolId, out RefDataInfo sym))
             {
                 return;
             }
 
             var key = this.GetId(parameters, ref sym);
 
-            if (!this.쓲쒔.TryGetValue(key, out SubscribtionInfo s))
+            if (!this._subscriptionMap.TryGetValue(key, out SubscribtionInfo s))
             {
                 // The context comes from the same counter as history request ids, so replies for
                 // either cannot share an id.
-                this.쓲쒔[key] = s = new SubscribtionInfo
+                this._subscriptionMap[key] = s = new SubscribtionInfo
                 {
-                    Context = Interlocked.Increment(ref this.쓲쓰),
+                    Context = Interlocked.Increment(ref this.lastRequestId),
                 };
             }
 
@@ -400,11 +400,11 @@ namespace GarmevioVendor
                     {
                         s.SubscriptionFlags |= SubscriptionFlags.Prints;
 
-                        if (!this.쓲쑿.ContainsKey(key))
+                        if (!this._lastQuotesMap.ContainsKey(key))
                         {
                             // One print store per key, keeping one minute of prints. Later
                             // subscribers reuse it.
-                            this.쓲쑿.TryAdd(key, new QuotesInMemoryStorage<Last>(TimeSpan.FromMinutes(1)));
+                            this._lastQuotesMap.TryAdd(key, new QuotesInMemoryStorage<Last>(TimeSpan.FromMinutes(1)));
                         }
 
                         break;
@@ -414,10 +414,10 @@ namespace GarmevioVendor
                     {
                         // Tracks which symbol ids want depth on this key; a change in the set's
                         // count means this id is new.
-                        if (!this.쓲쓁.TryGetValue(key, out var hs))
+                        if (!this._admQuotesFields.TryGetValue(key, out var hs))
                         {
                             hs = new HashSet<string>();
-                            this.쓲쓁[key] = hs;
+                            this._admQuotesFields[key] = hs;
                         }
 
                         int i = hs.Count;
@@ -429,7 +429,7 @@ namespace GarmevioVendor
                             // receives a full snapshot.
                             if (hs.Count != i)
                             {
-                                this.쓲쒚.rebuildBook(sym.Exchange, sym.Symbol, s.Context);
+                                this.garmevioEngine.rebuildBook(sym.Exchange, sym.Symbol, s.Context);
                             }
 
                             s.SubscriptionFlags |= SubscriptionFlags.Quotes;
@@ -440,12 +440,12 @@ namespace GarmevioVendor
                             // ids only retarget the existing book's symbol id when 쓥쒦 is set.
                             if (i == 0)
                             {
-                                this.쓲쒚.subscribeDbo(sym.Exchange, sym.Symbol, double.NaN, s.Context);
-                                this.쓲쒚.rebuildDboBook(sym.Exchange, sym.Symbol, double.NaN, s.Context);
+                                this.garmevioEngine.subscribeDbo(sym.Exchange, sym.Symbol, double.NaN, s.Context);
+                                this.garmevioEngine.rebuildDboBook(sym.Exchange, sym.Symbol, double.NaN, s.Context);
                             }
                             else
                             {
-                                if (this.쓥쒜.TryGetValue(key, out var mbo) && mbo.쓥쒦)
+                                if (this.dboSymbol.TryGetValue(key, out var mbo) && mbo.쓥쒦)
                                 {
                                     mbo.쓥쒷 = parameters.SymbolId;
                                 }
@@ -469,18 +469,18 @@ namespace GarmevioVendor
                 // combined flag set.
                 if (f != 0)
                 {
-                    this.쓲쒚.unsubscribe(sym.Exchange, sym.Symbol);
+                    this.garmevioEngine.unsubscribe(sym.Exchange, sym.Symbol);
                 }
 
-                // 쓲쒈 is always added on top of the requested flags.
-                var flags = s.SubscriptionFlags | this.쓲쒈;
+                // subscriptionFlags is always added on top of the requested flags.
+                var flags = s.SubscriptionFlags | this.subscriptionFlags;
 
-                this.쓲쒚.subscribe(sym.Exchange, sym.Symbol, flags, s.Context);
+                this.garmevioEngine.subscribe(sym.Exchange, sym.Symbol, flags, s.Context);
             }
             else
             {
                 // Reached only if the flags changed to zero.
-                this.쓲쒚.unsubscribe(sym.Exchange, sym.Symbol);
+                this.garmevioEngine.unsubscribe(sym.Exchange, sym.Symbol);
             }
         }
     }

@@ -25,15 +25,15 @@ namespace GarmevioVendor
             // The request id comes from an interlocked counter, so concurrent requests never share
             // an id. The waiter must be registered before replayBars is called, so that responses
             // arriving early can find it.
-            var waiter = new ResponseWaiter<List<BarInfo>>(Interlocked.Increment(ref 쓲쓰)) { Response = new List<BarInfo>() };
-            쓲쒶[waiter.RequestId] = waiter;
+            var waiter = new ResponseWaiter<List<BarInfo>>(Interlocked.Increment(ref lastRequestId)) { Response = new List<BarInfo>() };
+            _responseWaiters[waiter.RequestId] = waiter;
             barParams.Context = waiter.RequestId;
             var success = false;
             Log($"Requesting bars from {parameters.FromTime} to {parameters.ToTime}", "orange");
             var knownError = false;
             try
             {
-                쓲쒚.replayBars(barParams);
+                garmevioEngine.replayBars(barParams);
                 success = waiter.WaitForResponse(TimeSpan.FromSeconds(60), parameters.CancellationToken);
                 Core.Instance.Loggers.Log($"Bar request completed in {waiter.Elapsed}, success: {success}, bars received: {waiter.Response.Count}, aggregation: {parameters.Aggregation}, from: {parameters.FromTime.ToString(a.n.쓢쒥())}, to: {parameters.ToTime.ToString(a.n.쓢쒥())}", LoggingLevel.Verbose);
             }
@@ -46,7 +46,7 @@ namespace GarmevioVendor
 
             // The waiter is removed on every path, including exceptions, before any early return,
             // so a late response cannot reach a finished request.
-            쓲쒶.TryRemove(waiter.RequestId, out _);
+            _responseWaiters.TryRemove(waiter.RequestId, out _);
             Log($"Bar request completed, success: {(success ? "yes" : "no")}, bars received: {waiter.Response?.Count ?? 0}, elapsed time: {waiter.Elapsed.TotalSeconds:N3}, from: {parameters.FromTime}, to: {parameters.ToTime}", "orange");
             // A cancelled request returns an empty list silently, even after a timeout, so the
             // user is not shown a timeout message.
@@ -57,7 +57,7 @@ namespace GarmevioVendor
                 // A recognised error message is logged but not shown to the user. Any other
                 // failure or timeout raises a refuse ticket.
                 if (!knownError)
-                    PushMessage(MessageDealTicket.CreateRefuseDealTicket(loc._(쓲쒭, default, "timeout")));
+                    PushMessage(MessageDealTicket.CreateRefuseDealTicket(loc._(requestTimeoutText, default, "timeout")));
                 return result;
             }
             if (waiter.Response == null)
@@ -117,15 +117,15 @@ namespace GarmevioVendor
             var barParams = CreateReplayBarParams(parameters, refData);
             if (barParams == null)
                 return result;
-            var waiter = new ResponseWaiter<List<BarInfo>>(Interlocked.Increment(ref 쓲쓰)) { Response = new List<BarInfo>() };
-            쓲쒶[waiter.RequestId] = waiter;
+            var waiter = new ResponseWaiter<List<BarInfo>>(Interlocked.Increment(ref lastRequestId)) { Response = new List<BarInfo>() };
+            _responseWaiters[waiter.RequestId] = waiter;
             barParams.Context = waiter.RequestId;
             var success = false;
             Log($"Requesting volume profiles from {parameters.FromTime} to {parameters.ToTime}", "orange");
             var knownError = false;
             try
             {
-                쓲쒚.replayBars(barParams);
+                garmevioEngine.replayBars(barParams);
                 success = waiter.WaitForResponse(TimeSpan.FromSeconds(60), parameters.CancellationToken);
                 Core.Instance.Loggers.Log($"Bar request completed in {waiter.Elapsed}, success: {success}, bars received: {waiter.Response.Count}, aggregation: {parameters.Aggregation}, from: {parameters.FromTime.ToString(a.n.쓢쒥())}, to: {parameters.ToTime.ToString(a.n.쓢쒥())}", LoggingLevel.Verbose);
             }
@@ -136,14 +136,14 @@ namespace GarmevioVendor
                     knownError = true;
             }
 
-            쓲쒶.TryRemove(waiter.RequestId, out _);
+            _responseWaiters.TryRemove(waiter.RequestId, out _);
             Log($"Bar request completed, success: {(success ? "yes" : "no")}, bars received: {waiter.Response?.Count ?? 0}, elapsed time: {waiter.Elapsed.TotalSeconds:N3}, from: {parameters.FromTime}, to: {parameters.ToTime}", "orange");
             if (parameters.CancellationToken.IsCancellationRequested)
                 return result;
             if (!success)
             {
                 if (!knownError)
-                    PushMessage(MessageDealTicket.CreateRefuseDealTicket(loc._(쓲쒭, default, "timeout")));
+                    PushMessage(MessageDealTicket.CreateRefuseDealTicket(loc._(requestTimeoutText, default, "timeout")));
                 return result;
             }
 
@@ -224,17 +224,17 @@ namespace GarmevioVendor
             var cacheKey = $"{fromSeconds}{toSeconds}{refData.Symbol}{refData.Exchange}";
             // The lock on the registry serialises tick requests. A second caller for the same
             // range waits here and then reads the cached result rather than requesting again.
-            lock (쓲쒶)
+            lock (_responseWaiters)
             {
-                if (쓲쒯.TryGetValue(cacheKey, out var cached))
+                if (_estimatedTickSizeHistoryMap.TryGetValue(cacheKey, out var cached))
                     return cached;
-                var waiter = new ResponseWaiter<List<TradeInfo>>(Interlocked.Increment(ref 쓲쓰)) { Response = new List<TradeInfo>() };
-                쓲쒶[waiter.RequestId] = waiter;
+                var waiter = new ResponseWaiter<List<TradeInfo>>(Interlocked.Increment(ref lastRequestId)) { Response = new List<TradeInfo>() };
+                _responseWaiters[waiter.RequestId] = waiter;
                 var success = false;
                 Log($"Requesting ticks from {parameters.FromTime} to {parameters.ToTime}", "orange");
                 try
                 {
-                    쓲쒚.replayTrades(refData.Exchange, refData.Symbol, fromSeconds, toSeconds, waiter.RequestId);
+                    garmevioEngine.replayTrades(refData.Exchange, refData.Symbol, fromSeconds, toSeconds, waiter.RequestId);
                     success = waiter.WaitForResponse(TimeSpan.FromSeconds(60), parameters.CancellationToken);
                     Core.Instance.Loggers.Log($"Tick data request completed in {waiter.Elapsed}, success: {success}, ticks received: {waiter.Response.Count}, from: {parameters.FromTime.ToString(a.n.쓢쒥())}, to: {parameters.ToTime.ToString(a.n.쓢쒥())}", LoggingLevel.Verbose);
                 }
@@ -243,7 +243,7 @@ namespace GarmevioVendor
                     Core.Instance.Loggers.Log(e);
                 }
 
-                쓲쒶.TryRemove(waiter.RequestId, out _);
+                _responseWaiters.TryRemove(waiter.RequestId, out _);
                 Log($"Tick data request completed, success: {(success ? "yes" : "no")}, ticks received: {waiter.Response?.Count ?? 0}, elapsed time: {waiter.Elapsed.TotalSeconds:N3}, from: {parameters.FromTime}, to: {parameters.ToTime}", "orange");
                 if (parameters.CancellationToken.IsCancellationRequested)
                     return result;
@@ -251,7 +251,7 @@ namespace GarmevioVendor
                 {
                     // Unlike the bar requests, every failure here shows the timeout message.
                     // Failed and cancelled results are never cached.
-                    PushMessage(MessageDealTicket.CreateRefuseDealTicket(loc._(쓲쒭, default, "timeout")));
+                    PushMessage(MessageDealTicket.CreateRefuseDealTicket(loc._(requestTimeoutText, default, "timeout")));
                     return result;
                 }
 
@@ -286,7 +286,7 @@ namespace GarmevioVendor
 
                 // Only successful results are stored. The cached list is returned later as the
                 // same instance, so callers share it.
-                쓲쒯[cacheKey] = result;
+                _estimatedTickSizeHistoryMap[cacheKey] = result;
             }
 
             return result;

@@ -23,7 +23,7 @@ namespace GarmevioVendor
 
         private void pnlCallbak(PnlInfo pnl) {
             // Updates for accounts not yet loaded into the account table are dropped.
-            if (!this.쓲쓙.TryGetValue(pnl.Account.AccountId,out AccountInfo account))
+            if (!this._accountsMap.TryGetValue(pnl.Account.AccountId,out AccountInfo account))
             {
                 return;
             }
@@ -54,7 +54,7 @@ namespace GarmevioVendor
             double newBalance = pnl.AccountBalance.Use ? pnl.AccountBalance.Value : 0;
 
             // The balance is cached per account before the message is built.
-            this.쓲쒘[pnl.Account.AccountId] = newBalance;
+            this.accountBalances[pnl.Account.AccountId] = newBalance;
            
 
             MessageAccount messageAccount = new MessageAccount
@@ -207,25 +207,25 @@ namespace GarmevioVendor
                 // Each request takes a fresh id from the shared counter. The waiter is registered
                 // before the request is sent, so the reply can't arrive before anything is
                 // listening for it.
-                var profileWaiter = new ResponseWaiter<UserProfileInfo>(Interlocked.Increment(ref this.쓲쓰));
-                this.쓲쒶[profileWaiter.RequestId] = profileWaiter;
-                this.쓲쒚.getUserProfile(ConnectionId.TradingSystem, profileWaiter.RequestId);
+                var profileWaiter = new ResponseWaiter<UserProfileInfo>(Interlocked.Increment(ref this.lastRequestId));
+                this._responseWaiters[profileWaiter.RequestId] = profileWaiter;
+                this.garmevioEngine.getUserProfile(ConnectionId.TradingSystem, profileWaiter.RequestId);
 
                 var accountReceived = profileWaiter.WaitForResponse(TimeSpan.FromSeconds(15), cancellation);
                 // The waiter is removed whether or not a response came, so entries that timed out
                 // don't pile up in the table.
-                this.쓲쒶.TryRemove(profileWaiter.RequestId, out _);
+                this._responseWaiters.TryRemove(profileWaiter.RequestId, out _);
                 if (!accountReceived)
                 {
                      return;
                 }
-                this.쓥쓀 = profileWaiter.Response;
+                this.userProfileInfo = profileWaiter.Response;
 
-                foreach (AccountInfo account in this.쓲쓙.Values)
+                foreach (AccountInfo account in this._accountsMap.Values)
                 {
                     // Unless this flag is set, only accounts whose risk status matches the
                     // expected value are pushed.
-                    if (!this.쓥쓖)
+                    if (!this.includeInactiveAccounts)
                     {
                         if ( account.RmsInfo?.Status != n.쓢쓘()) {
                             continue;
@@ -249,25 +249,25 @@ namespace GarmevioVendor
         {
             // This subscribes to the bracket, order, PnL and auto-liquidate streams for the
             // account.
-            this.쓲쒚.subscribeBracket(account);
-            this.쓲쒚.subscribeOrder(account);
-            this.쓲쒚.subscribePnl(account);
-            this.쓲쒚.subscribeAutoLiquidate(account);
+            this.garmevioEngine.subscribeBracket(account);
+            this.garmevioEngine.subscribeOrder(account);
+            this.garmevioEngine.subscribePnl(account);
+            this.garmevioEngine.subscribeAutoLiquidate(account);
 
         }
         public override IList<MessageOpenOrder> GetPendingOrders(CancellationToken token)
         {
             var messages = new List<MessageOpenOrder>();
 
-            foreach (var account in this.쓲쓙.Values)
+            foreach (var account in this._accountsMap.Values)
             {
-                var waiter = new ResponseWaiter<OrderReplayInfo>(Interlocked.Increment(ref this.쓲쓰));
-                this.쓲쒶[waiter.RequestId] = waiter;
+                var waiter = new ResponseWaiter<OrderReplayInfo>(Interlocked.Increment(ref this.lastRequestId));
+                this._responseWaiters[waiter.RequestId] = waiter;
 
-                this.쓲쒚.replayOpenOrders(account, waiter.RequestId);
+                this.garmevioEngine.replayOpenOrders(account, waiter.RequestId);
 
                 var receivedOrderReplayData = waiter.WaitForResponse(TimeSpan.FromSeconds(15), token);
-                this.쓲쒶.TryRemove(waiter.RequestId, out _);
+                this._responseWaiters.TryRemove(waiter.RequestId, out _);
                 // A timeout or empty reply for one account stops the whole replay, and returns
                 // only the accounts already processed.
                 if (!receivedOrderReplayData)
@@ -287,7 +287,7 @@ namespace GarmevioVendor
                     {
                         // The bracket is cached by order number so later updates can match it to
                         // the order.
-                        this.쓲쒝[bracket.OrderNum] = bracket;
+                        this._bracketsMap[bracket.OrderNum] = bracket;
                     }
                     this.FillOrder(message, orderInfo, bracket);
                     messages.Add(message);
@@ -300,15 +300,15 @@ namespace GarmevioVendor
         public override IList<MessageOpenPosition> GetPositions(CancellationToken token)
         {
             var messages = new List<MessageOpenPosition>();
-            foreach (var account in this.쓲쓙.Values)
+            foreach (var account in this._accountsMap.Values)
             {
-                var waiter = new ResponseWaiter<PnlReplayInfo>(Interlocked.Increment(ref this.쓲쓰));
-                this.쓲쒶[waiter.RequestId] = waiter;
+                var waiter = new ResponseWaiter<PnlReplayInfo>(Interlocked.Increment(ref this.lastRequestId));
+                this._responseWaiters[waiter.RequestId] = waiter;
 
-                this.쓲쒚.replayPnl(account, waiter.RequestId);
+                this.garmevioEngine.replayPnl(account, waiter.RequestId);
 
                 bool receivedOrderReplayData = waiter.WaitForResponse(TimeSpan.FromSeconds(15), token);
-                this.쓲쒶.TryRemove(waiter.RequestId, out _);
+                this._responseWaiters.TryRemove(waiter.RequestId, out _);
                 if (!receivedOrderReplayData)
                 {
                     return messages;
@@ -333,11 +333,11 @@ namespace GarmevioVendor
                     }
                     var fullSymbol = this.GetHistorySymbol(pnlInfo.Symbol, pnlInfo.Exchange);
                     var positionId = this.GetPositionId(fullSymbol, pnlInfo.Account.AccountId);
-                    this.쓲쒃[positionId] = pnlInfo;
+                    this._pnlMap[positionId] = pnlInfo;
 
                     // The signed quantity is stored (positive for long, negative for short). The
                     // message carries the absolute size together with a side.
-                    this.쓲쓅[positionId] = pnlInfo.Position.Value;
+                    this.signedPositionQuantities[positionId] = pnlInfo.Position.Value;
                     var message = new MessageOpenPosition(fullSymbol)
                     {
                         AccountId = pnlInfo.Account.AccountId,
@@ -355,7 +355,7 @@ namespace GarmevioVendor
         #endregion
         public override TradingOperationResult PlaceOrder(PlaceOrderRequestParameters parameters)
         {
-            var submitWaiter = new ResponseWaiter<string>(Interlocked.Increment(ref this.쓲쓰));
+            var submitWaiter = new ResponseWaiter<string>(Interlocked.Increment(ref this.lastRequestId));
             OrderParams orderParams;
             try
             {
@@ -368,7 +368,7 @@ namespace GarmevioVendor
                 return TradingOperationResult.CreateError(parameters.RequestId, exception.Message);
             }
 
-            this.쓲쒶[submitWaiter.RequestId] = submitWaiter;
+            this._responseWaiters[submitWaiter.RequestId] = submitWaiter;
             // An order becomes a bracket when it has any profit target or stop loss item;
             // otherwise it is sent as a one-element order list.
             if (parameters.TakeProfitItems.Any() || parameters.StopLossItems.Any())
@@ -408,13 +408,13 @@ namespace GarmevioVendor
                 // returning so it doesn't stay in the table.
                 if (targetQuantity > 0 && parameters.Quantity != targetQuantity)
                 {
-                    this.쓲쒶.TryRemove(submitWaiter.RequestId, out _);
+                    this._responseWaiters.TryRemove(submitWaiter.RequestId, out _);
                     var errorMessage = n.쓀쓷();
                     return TradingOperationResult.CreateError(parameters.RequestId, errorMessage);
                 }
                 if (stopQuantity > 0 && parameters.Quantity != stopQuantity)
                 {
-                    this.쓲쒶.TryRemove(submitWaiter.RequestId, out _);
+                    this._responseWaiters.TryRemove(submitWaiter.RequestId, out _);
                     var errorMessage = n.쓀쓷();
                     return TradingOperationResult.CreateError(parameters.RequestId, errorMessage);
 
@@ -450,9 +450,9 @@ namespace GarmevioVendor
                 var bracketParametersString = n.쓀쓵() + orderParams.toString();
                 this.log(bracketParametersString, n.쓀쒐());
                 // Sends are serialized on this lock, the same one the plain order path uses.
-                lock (this.쓥쒤)
+                lock (this.callbackLock)
                 {
-                    this.쓲쒚.sendBracketOrder(orderParams, bracketParams);
+                    this.garmevioEngine.sendBracketOrder(orderParams, bracketParams);
                 }
             }
             else
@@ -460,8 +460,8 @@ namespace GarmevioVendor
                 var orderParametersString = n.쓀쓑() + orderParams.toString();
                 this.log(orderParametersString, n.쓀쒐());
                 var orderParamterAsList = new List<OrderParams>(1) { orderParams }.AsReadOnly();
-                lock (this.쓥쒤) {
-                    this.쓲쒚.sendOrderList(orderParamterAsList);
+                lock (this.callbackLock) {
+                    this.garmevioEngine.sendOrderList(orderParamterAsList);
                 }
             }
             // The submit waiter is keyed by the request id that MakeOrderParams placed in the
@@ -469,7 +469,7 @@ namespace GarmevioVendor
             // the 15 seconds used for replays. If the wait times out or is cancelled, an error is
             // returned even though the order may already have reached the broker.
             var submitBracketReceived = submitWaiter.WaitForResponse(TimeSpan.FromSeconds(30), parameters.CancellationToken);
-            this.쓲쒶.TryRemove(submitWaiter.RequestId, out _);
+            this._responseWaiters.TryRemove(submitWaiter.RequestId, out _);
 
             // A null response counts as a failure even when the wait finished, because the
             // response is used as the broker's order number on success.
