@@ -15,34 +15,34 @@ namespace GarmevioVendor
         /// Returns null for any type not listed, so callers must handle a missing gateway price
         /// type.
         /// </summary>
-        private static string ConvertOrderTypeToPriceType(string t)
+        private static string ConvertOrderTypeToPriceType(string orderType)
         {
-            if (t == a.n.쓀쒗())
+            if (orderType == a.n.쓀쒗())
             {
                 return Constants.ORDER_TYPE_MARKET;
             }
-            if (t == a.n.쓀쒳())
+            if (orderType == a.n.쓀쒳())
             {
                 return Constants.ORDER_TYPE_LIMIT;
             }
-            if (t == a.n.쓀쒴())
+            if (orderType == a.n.쓀쒴())
             {
                 return Constants.ORDER_TYPE_STOP_MARKET;
             }
-            if (t == a.n.쓀쒸())
+            if (orderType == a.n.쓀쒸())
             {
                 return Constants.ORDER_TYPE_STOP_LIMIT;
             }
-            if (t == a.n.쓀쒋())
+            if (orderType == a.n.쓀쒋())
             {
                 return Constants.ORDER_TYPE_MKT_IF_TOUCHED;
             }
-            if (t == a.n.쓀쒆())
+            if (orderType == a.n.쓀쒆())
             {
                 return Constants.ORDER_TYPE_LMT_IF_TOUCHED;
             }
             // This platform type also maps to stop market, the same as the plain stop type above.
-            if (t == a.n.쓀쒱())
+            if (orderType == a.n.쓀쒱())
             {
                 return Constants.ORDER_TYPE_STOP_MARKET;
             }
@@ -53,21 +53,21 @@ namespace GarmevioVendor
         /// Unrecognised or null durations fall back to Default, which FillMessageTPSL replaces with
         /// a cached value when one exists.
         /// </summary>
-        private static TradingPlatform.BusinessLayer.TimeInForce ConvertDurationTypeToTimeInForce(string t)
+        private static TradingPlatform.BusinessLayer.TimeInForce ConvertDurationTypeToTimeInForce(string duration)
         {
-            if (t == Constants.ORDER_DURATION_DAY)
+            if (duration == Constants.ORDER_DURATION_DAY)
             {
                 return TradingPlatform.BusinessLayer.TimeInForce.Day;
             }
-            if (t == Constants.ORDER_DURATION_FOK)
+            if (duration == Constants.ORDER_DURATION_FOK)
             {
                 return TradingPlatform.BusinessLayer.TimeInForce.FOK;
             }
-            if (t == Constants.ORDER_DURATION_GTC)
+            if (duration == Constants.ORDER_DURATION_GTC)
             {
                 return TradingPlatform.BusinessLayer.TimeInForce.GTC;
             }
-            if (t == Constants.ORDER_DURATION_IOC)
+            if (duration == Constants.ORDER_DURATION_IOC)
             {
                 return TradingPlatform.BusinessLayer.TimeInForce.IOC;
             }
@@ -78,53 +78,53 @@ namespace GarmevioVendor
         /// Pending, received and sent states are all shown as Opened; only terminal or failed
         /// states change the status.
         /// </summary>
-        private static TradingPlatform.BusinessLayer.OrderStatus ConvertOrderStatus(string t, string u)
+        private static TradingPlatform.BusinessLayer.OrderStatus ConvertOrderStatus(string status, string completionReason)
         {
-            if (t == Constants.LINE_STATUS_OPEN_PENDING)
+            if (status == Constants.LINE_STATUS_OPEN_PENDING)
             {
                 return TradingPlatform.BusinessLayer.OrderStatus.Opened;
             }
-            if (t == Constants.LINE_STATUS_OPEN)
+            if (status == Constants.LINE_STATUS_OPEN)
             {
                 return TradingPlatform.BusinessLayer.OrderStatus.Opened;
             }
-            if (t == Constants.LINE_STATUS_MOD_TRIGGER_PENDING)
+            if (status == Constants.LINE_STATUS_MOD_TRIGGER_PENDING)
             {
                 return TradingPlatform.BusinessLayer.OrderStatus.Opened;
             }
-            if (t == Constants.LINE_STATUS_TRIGGER_PENDING)
+            if (status == Constants.LINE_STATUS_TRIGGER_PENDING)
             {
                 return TradingPlatform.BusinessLayer.OrderStatus.Opened;
             }
-            if (t == Constants.LINE_STATUS_PARTIAL)
+            if (status == Constants.LINE_STATUS_PARTIAL)
             {
                 return TradingPlatform.BusinessLayer.OrderStatus.PartiallyFilled;
             }
-            if (t == Constants.LINE_STATUS_CANCEL_PENDING)
+            if (status == Constants.LINE_STATUS_CANCEL_PENDING)
             {
                 return TradingPlatform.BusinessLayer.OrderStatus.Opened;
             }
             // For completed lines the outcome comes from the completion reason; an unrecognised
             // reason yields Unknown, which the caller treats as a close.
-            if (t == Constants.LINE_STATUS_COMPLETE)
+            if (status == Constants.LINE_STATUS_COMPLETE)
             {
-                if (u == Constants.COMPLETION_REASON_CANCEL)
+                if (completionReason == Constants.COMPLETION_REASON_CANCEL)
                 {
                     return TradingPlatform.BusinessLayer.OrderStatus.Cancelled;
                 }
-                if (u == Constants.COMPLETION_REASON_FAILURE)
+                if (completionReason == Constants.COMPLETION_REASON_FAILURE)
                 {
                     return TradingPlatform.BusinessLayer.OrderStatus.Refused;
                 }
-                if (u == Constants.COMPLETION_REASON_FILL)
+                if (completionReason == Constants.COMPLETION_REASON_FILL)
                 {
                     return TradingPlatform.BusinessLayer.OrderStatus.Filled;
                 }
-                if (u == Constants.COMPLETION_REASON_PFBC)
+                if (completionReason == Constants.COMPLETION_REASON_PFBC)
                 {
                     return TradingPlatform.BusinessLayer.OrderStatus.Filled;
                 }
-                if (u == Constants.COMPLETION_REASON_REJECT)
+                if (completionReason == Constants.COMPLETION_REASON_REJECT)
                 {
                     return TradingPlatform.BusinessLayer.OrderStatus.Refused;
                 }
@@ -132,61 +132,61 @@ namespace GarmevioVendor
             }
             else
             {
-                if (t == Constants.LINE_STATUS_MODIFY_PENDING)
+                if (status == Constants.LINE_STATUS_MODIFY_PENDING)
                 {
                     return TradingPlatform.BusinessLayer.OrderStatus.Opened;
                 }
-                if (t == Constants.LINE_STATUS_ORDER_SENT_TO_EXCH)
+                if (status == Constants.LINE_STATUS_ORDER_SENT_TO_EXCH)
                 {
                     return TradingPlatform.BusinessLayer.OrderStatus.Opened;
                 }
                 // Cancels already sent to or received by the exchange gateway are reported as
                 // Cancelled before the final completion arrives.
-                if (t == Constants.LINE_STATUS_CANCEL_SENT_TO_EXCH)
+                if (status == Constants.LINE_STATUS_CANCEL_SENT_TO_EXCH)
                 {
                     return TradingPlatform.BusinessLayer.OrderStatus.Cancelled;
                 }
-                if (t == Constants.LINE_STATUS_MODIFY_SENT_TO_EXCH)
+                if (status == Constants.LINE_STATUS_MODIFY_SENT_TO_EXCH)
                 {
                     return TradingPlatform.BusinessLayer.OrderStatus.Opened;
                 }
-                if (t == Constants.LINE_STATUS_ORDER_RCVD_BY_EXCH_GWAY)
+                if (status == Constants.LINE_STATUS_ORDER_RCVD_BY_EXCH_GWAY)
                 {
                     return TradingPlatform.BusinessLayer.OrderStatus.Opened;
                 }
-                if (t == Constants.LINE_STATUS_CANCEL_RCVD_BY_EXCH_GWAY)
+                if (status == Constants.LINE_STATUS_CANCEL_RCVD_BY_EXCH_GWAY)
                 {
                     return TradingPlatform.BusinessLayer.OrderStatus.Cancelled;
                 }
-                if (t == Constants.LINE_STATUS_MODIFY_RCVD_BY_EXCH_GWAY)
+                if (status == Constants.LINE_STATUS_MODIFY_RCVD_BY_EXCH_GWAY)
                 {
                     return TradingPlatform.BusinessLayer.OrderStatus.Opened;
                 }
-                if (t == Constants.LINE_STATUS_ORDER_RECEIVED)
+                if (status == Constants.LINE_STATUS_ORDER_RECEIVED)
                 {
                     return TradingPlatform.BusinessLayer.OrderStatus.Opened;
                 }
-                if (t == Constants.LINE_STATUS_MODIFY_RECEIVED)
+                if (status == Constants.LINE_STATUS_MODIFY_RECEIVED)
                 {
                     return TradingPlatform.BusinessLayer.OrderStatus.Opened;
                 }
-                if (t == Constants.LINE_STATUS_CANCEL_RECEIVED)
+                if (status == Constants.LINE_STATUS_CANCEL_RECEIVED)
                 {
                     return TradingPlatform.BusinessLayer.OrderStatus.Opened;
                 }
-                if (t == Constants.LINE_STATUS_MODIFY_FAILED)
+                if (status == Constants.LINE_STATUS_MODIFY_FAILED)
                 {
                     return TradingPlatform.BusinessLayer.OrderStatus.Refused;
                 }
-                if (t == Constants.LINE_STATUS_CANCEL_FAILED)
+                if (status == Constants.LINE_STATUS_CANCEL_FAILED)
                 {
                     return TradingPlatform.BusinessLayer.OrderStatus.Refused;
                 }
-                if (t == Constants.LINE_STATUS_MODIFIED)
+                if (status == Constants.LINE_STATUS_MODIFIED)
                 {
                     return TradingPlatform.BusinessLayer.OrderStatus.Opened;
                 }
-                if (t == a.n.쓀쓱())
+                if (status == a.n.쓀쓱())
                 {
                     return TradingPlatform.BusinessLayer.OrderStatus.Refused;
                 }
@@ -461,13 +461,13 @@ namespace GarmevioVendor
             this._timeInForceDomainMap.TryRemove(lineInfo.OrderNum, out timeInForce);
         }
 
-        private BracketInfo GetBracket(string t, AccountInfo u)
+        private BracketInfo GetBracket(string orderNum, AccountInfo account)
         {
             // Each request gets a fresh id from an atomic counter so concurrent bracket requests
             // do not overwrite each other's waiter.
             TradingPlatform.BusinessLayer.Integration.ResponseWaiter<Collection<BracketInfo>> responseWaiter = new TradingPlatform.BusinessLayer.Integration.ResponseWaiter<Collection<BracketInfo>>(Interlocked.Increment(ref this.lastRequestId));
             this._responseWaiters[responseWaiter.RequestId] = responseWaiter;
-            this.garmevioEngine.replayBrackets(u, responseWaiter.RequestId);
+            this.garmevioEngine.replayBrackets(account, responseWaiter.RequestId);
             // Waits up to 15 seconds; the waiter is removed afterwards whether or not a response
             // arrived, so late replies find no entry.
             bool flag = responseWaiter.WaitForResponse(TimeSpan.FromSeconds(15.0), CancellationToken.None);
@@ -483,10 +483,10 @@ namespace GarmevioVendor
             }
             // Only the first bracket whose order number matches exactly is used and cached; a miss
             // returns null and leaves the cache unchanged.
-            BracketInfo result = responseWaiter.Response.FirstOrDefault(x => x.OrderNum == t);
+            BracketInfo result = responseWaiter.Response.FirstOrDefault(x => x.OrderNum == orderNum);
             if (result != null)
             {
-                this._bracketsMap[t] = result;
+                this._bracketsMap[orderNum] = result;
             }
             return result;
         }
