@@ -7,12 +7,6 @@ namespace 쑻
     {
         IList<MessageRule> 쒵(CancellationToken token);
     }
-
-    /// <summary>Gives the display text of a numeric code.</summary>
-    interface 쑻쒿
-    {
-        string 쒵(int number);
-    }
 }
 
 namespace SyteNo

@@ -1,18 +1,24 @@
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Utils;
 
-namespace 쑻;
+namespace SyteNo;
+
+/// <summary>Gives the display text of a numeric code.</summary>
+interface IInfoTextProvider
+{
+    string GetText(int number);
+}
 
 /// <summary>
 /// Maps numeric codes to display texts.
 /// </summary>
-class IxtaRoInfoProvider : 쑻쒿
+class IxtaRoInfoProvider : IInfoTextProvider
 {
     /// <summary>
     /// Codes 1 to 7 each get their own text; any other code, including 0 and negatives, gets the
     /// default text.
     /// </summary>
-    public string 쒵(int number)
+    public string GetText(int number)
         => number switch
         {
             1 => b.l.쓢쓅(),
