@@ -141,20 +141,20 @@ namespace EmulatorVendor
             if (string.IsNullOrEmpty(symbolId))
                 return historyList;
 
-            object o;
+            object symbolLock;
             // The outer lock only guards the dictionary of per-symbol locks. Loading happens under
             // the per-symbol lock, so different symbols still load in parallel.
             lock (this.histloadLocks)
             {
-                if (!this.histloadLocks.TryGetValue(symbolId, out o))
+                if (!this.histloadLocks.TryGetValue(symbolId, out symbolLock))
                 {
-                    o = new object();
-                    this.histloadLocks[symbolId] = o;
+                    symbolLock = new object();
+                    this.histloadLocks[symbolId] = symbolLock;
                 }
             }
 
             // do not allow multiple threads to load history of the same symbol simultaneously
-            lock (o)
+            lock (symbolLock)
             {
                 var cancellationToken = requestParameters.CancellationToken;
 
