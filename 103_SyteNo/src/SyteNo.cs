@@ -515,12 +515,12 @@ namespace SyteNo
                     {
                         historyItems.Add(new HistoryItemBar()
                         {
-                            Close = (double)candle.Close,
-                            Open = (double)candle.Open,
-                            High = (double)candle.High,
-                            Low = (double)candle.Low,
+                            Close = candle.Close,
+                            Open = candle.Open,
+                            High = candle.High,
+                            Low = candle.Low,
                             TicksLeft = candle.Time.Ticks,
-                            Volume = (double)candle.Volume,
+                            Volume = candle.Volume,
                         });
 
                         // Candles are read newest first, so 'to' moves back to the oldest candle
