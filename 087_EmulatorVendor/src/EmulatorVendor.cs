@@ -270,29 +270,29 @@ namespace EmulatorVendor
         [SuppressMessage("Design", "CA1031:Do not catch general exception types",
             Justification = "Don't brake emulator vendor. " +
                             "Yes, this can fail, but we are ok with that.")]
-        protected override void SaveQuote1ToDb(Quote q1)
+        protected override void SaveQuote1ToDb(Quote quote)
         {
             try
             {
                 //we can measure time only between ticks
-                if (!this.intervalFrom2ForTicks.TryGetValue(q1.SymbolId, out var intervalFrom))
-                    intervalFrom = q1.Time.AddTicks(-1);
+                if (!this.intervalFrom2ForTicks.TryGetValue(quote.SymbolId, out var intervalFrom))
+                    intervalFrom = quote.Time.AddTicks(-1);
 
-                DateTime intervalTo = q1.Time.AddTicks(1);
+                DateTime intervalTo = quote.Time.AddTicks(1);
 
                 this.historyStorage?.Save(new HistoryInterval()
                 {
-                    Description = new HistoryDescription(q1.SymbolId, new HistoryAggregationTick(HistoryType.BidAsk)),
+                    Description = new HistoryDescription(quote.SymbolId, new HistoryAggregationTick(HistoryType.BidAsk)),
                     History = new HistoryItemTick[]
                     {
                         new()
                         {
-                            Bid = q1.Bid,
-                            Ask = q1.Ask,
-                            BidSize = q1.BidSize,
-                            AskSize = q1.AskSize,
+                            Bid = quote.Bid,
+                            Ask = quote.Ask,
+                            BidSize = quote.BidSize,
+                            AskSize = quote.AskSize,
 
-                            TicksLeft = q1.Time.Ticks
+                            TicksLeft = quote.Time.Ticks
                         }
                     },
                     Interval = new Interval<DateTime>(intervalFrom, intervalTo)
@@ -300,7 +300,7 @@ namespace EmulatorVendor
 
                 // The next save starts where this one ended, giving contiguous coverage per
                 // symbol.
-                this.intervalFrom2ForTicks[q1.SymbolId] = intervalTo;
+                this.intervalFrom2ForTicks[quote.SymbolId] = intervalTo;
             }
             catch (Exception ex)
             {
@@ -311,34 +311,34 @@ namespace EmulatorVendor
         [SuppressMessage("Design", "CA1031:Do not catch general exception types",
             Justification = "Don't brake emulator vendor. " +
                             "Yes, this can fail, but we are ok with that.")]
-        protected override void SaveQuote3ToDb(Last q3)
+        protected override void SaveQuote3ToDb(Last last)
         {
             try
             {
                 //we can measure time only between ticks
-                if (!this.intervalFrom1ForBars.TryGetValue(q3.SymbolId, out var intervalFrom))
-                    intervalFrom = q3.Time.AddTicks(-1);
+                if (!this.intervalFrom1ForBars.TryGetValue(last.SymbolId, out var intervalFrom))
+                    intervalFrom = last.Time.AddTicks(-1);
 
-                DateTime intervalTo = q3.Time.AddTicks(1);
+                DateTime intervalTo = last.Time.AddTicks(1);
 
                 this.historyStorage?.Save(new HistoryInterval()
                 {
-                    Description = new HistoryDescription(q3.SymbolId, new HistoryAggregationTick(HistoryType.Last)),
+                    Description = new HistoryDescription(last.SymbolId, new HistoryAggregationTick(HistoryType.Last)),
                     History = new HistoryItemLast[]
                     {
                         new()
                         {
-                            Price = q3.Price,
-                            Volume = q3.Size,
+                            Price = last.Price,
+                            Volume = last.Size,
 
-                            TicksLeft = q3.Time.Ticks,
-                            AggressorFlag = q3.AggressorFlag,
+                            TicksLeft = last.Time.Ticks,
+                            AggressorFlag = last.AggressorFlag,
                         }
                     },
                     Interval = new Interval<DateTime>(intervalFrom, intervalTo)
                 }, false);
 
-                this.intervalFrom1ForBars[q3.SymbolId] = intervalTo;
+                this.intervalFrom1ForBars[last.SymbolId] = intervalTo;
             }
             catch (Exception ex)
             {
@@ -351,13 +351,13 @@ namespace EmulatorVendor
             //actually the method does nothing
         }
 
-        private IList<IHistoryItem> LoadTicksTrades(HistoryRequestParameters k)
+        private IList<IHistoryItem> LoadTicksTrades(HistoryRequestParameters parameters)
         {
             List<IHistoryItem> list = new List<IHistoryItem>();
 
             // Works on a copy so the caller's request is not changed. The end time is clamped to
             // now because nothing is stored in the future.
-            HistoryRequestParameters x = k.Copy;
+            HistoryRequestParameters x = parameters.Copy;
             x.ForceReload = false;
 
             if (x.ToTime > Core.Instance.TimeUtils.DateTimeUtcNow)
@@ -368,11 +368,11 @@ namespace EmulatorVendor
             return list;
         }
 
-        private IList<IHistoryItem> LoadTicksL1(HistoryRequestParameters k)
+        private IList<IHistoryItem> LoadTicksL1(HistoryRequestParameters parameters)
         {
             List<IHistoryItem> list = new List<IHistoryItem>();
 
-            HistoryRequestParameters x = k.Copy;
+            HistoryRequestParameters x = parameters.Copy;
             x.ForceReload = false;
 
             DateTime now = Core.Instance.TimeUtils.DateTimeUtcNow;
@@ -574,17 +574,17 @@ namespace EmulatorVendor
         [SuppressMessage("Design", "CA1031:Do not catch general exception types",
             Justification = "Don't brake emulator vendor. " +
                             "Yes, this can fail, but we are ok with that.")]
-        private void InitStorage(HistoryRequestParameters k)
+        private void InitStorage(HistoryRequestParameters parameters)
         {
-            if (!this.dataSource.MessageSymbolDictionary.TryGetValue(k.SymbolId, out var messageSymbolInfo))
+            if (!this.dataSource.MessageSymbolDictionary.TryGetValue(parameters.SymbolId, out var messageSymbolInfo))
                 return;
 
-            if (!this.dataSource.DayBarsDictionary.TryGetValue(k.SymbolId, out DayBar lastDayBar))
+            if (!this.dataSource.DayBarsDictionary.TryGetValue(parameters.SymbolId, out DayBar lastDayBar))
                 return;
 
             // Seeds five days of history ending now. It uses the vendor's own token, so Disconnect
             // stops the seeding rather than the caller's request.
-            HistoryRequestParameters itemRequest = new HistoryRequestParameters(k)
+            HistoryRequestParameters itemRequest = new HistoryRequestParameters(parameters)
             {
                 FromTime = Core.Instance.TimeUtils.DateTimeUtcNow.AddDays(-5),
                 ToTime = Core.Instance.TimeUtils.DateTimeUtcNow,

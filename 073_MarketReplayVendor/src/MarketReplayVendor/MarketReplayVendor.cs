@@ -435,19 +435,19 @@ public sealed partial class MarketReplayVendor : TradeServerEmulatorVendorSelfQu
 		}
 	}
 
-	protected override void SaveQuote1ToDb(Quote q1)
+	protected override void SaveQuote1ToDb(Quote quote)
 	{
-		if (쒼쒦.TryGetValue(q1.SymbolId, out var value))
+		if (쒼쒦.TryGetValue(quote.SymbolId, out var value))
 		{
-			value.AddQuote(q1);
+			value.AddQuote(quote);
 		}
 	}
 
-	protected override void SaveQuote3ToDb(Last q3)
+	protected override void SaveQuote3ToDb(Last last)
 	{
-		if (쒼쓧.TryGetValue(q3.SymbolId, out var value))
+		if (쒼쓧.TryGetValue(last.SymbolId, out var value))
 		{
-			value.AddQuote(q3);
+			value.AddQuote(last);
 		}
 	}
 
