@@ -9,9 +9,9 @@ namespace MarketReplayVendor;
 /// </summary>
 public sealed partial class MarketReplayVendor
 {
-	private readonly ConcurrentDictionary<string, TickQuotesSaver> 쒼쒦;
+	private readonly ConcurrentDictionary<string, TickQuotesSaver> tickQuotesSavers;
 
-	private readonly ConcurrentDictionary<string, LastQuotesSaver> 쒼쓧;
+	private readonly ConcurrentDictionary<string, LastQuotesSaver> lastQuotesSavers;
 
-	private readonly ConcurrentDictionary<string, MarkQuotesSaver> 쒼쓗;
+	private readonly ConcurrentDictionary<string, MarkQuotesSaver> markQuotesSavers;
 }

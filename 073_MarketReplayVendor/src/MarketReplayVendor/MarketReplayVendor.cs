@@ -96,9 +96,9 @@ public sealed partial class MarketReplayVendor : TradeServerEmulatorVendorSelfQu
 		_accurateStopwatch = new Stopwatch();
 		_quotesFromThread = new ConcurrentQueue<QuotesHolder>();
 		_quotesFromThreadManualResetEventSlim = new ManualResetEventSlim();
-		쒼쒦 = new ConcurrentDictionary<string, TickQuotesSaver>();
-		쒼쓧 = new ConcurrentDictionary<string, LastQuotesSaver>();
-		쒼쓗 = new ConcurrentDictionary<string, MarkQuotesSaver>();
+		tickQuotesSavers = new ConcurrentDictionary<string, TickQuotesSaver>();
+		lastQuotesSavers = new ConcurrentDictionary<string, LastQuotesSaver>();
+		markQuotesSavers = new ConcurrentDictionary<string, MarkQuotesSaver>();
 	}
 
 	public static VendorMetaData GetVendorMetaData()
@@ -180,13 +180,13 @@ public sealed partial class MarketReplayVendor : TradeServerEmulatorVendorSelfQu
 			// this connection's token so Disconnect cancels them.
 			TickQuotesSaver value = new TickQuotesSaver(symbolMessage.Id, historyStorage);
 			value.StartSaveTask(cancellationToken);
-			쒼쒦[symbolMessage.Id] = value;
+			tickQuotesSavers[symbolMessage.Id] = value;
 			LastQuotesSaver value2 = new LastQuotesSaver(symbolMessage.Id, historyStorage);
 			value2.StartSaveTask(cancellationToken);
-			쒼쓧[symbolMessage.Id] = value2;
+			lastQuotesSavers[symbolMessage.Id] = value2;
 			MarkQuotesSaver value3 = new MarkQuotesSaver(symbolMessage.Id, historyStorage);
 			value3.StartSaveTask(cancellationToken);
-			쒼쓗[symbolMessage.Id] = value3;
+			markQuotesSavers[symbolMessage.Id] = value3;
 		}
 		// The file stays open after the preload so the background reader continues from the first
 		// record at or after the start time; the preload leaves that record at the head of the
@@ -273,7 +273,7 @@ public sealed partial class MarketReplayVendor : TradeServerEmulatorVendorSelfQu
 			return null;
 		case HistoryType.Mark:
 		{
-			if (!쒼쓗.TryGetValue(requestParameters.SymbolId, out var value3))
+			if (!markQuotesSavers.TryGetValue(requestParameters.SymbolId, out var value3))
 			{
 				return null;
 			}
@@ -290,7 +290,7 @@ public sealed partial class MarketReplayVendor : TradeServerEmulatorVendorSelfQu
 		}
 		case HistoryType.Last:
 		{
-			if (!쒼쓧.TryGetValue(requestParameters.SymbolId, out var value2))
+			if (!lastQuotesSavers.TryGetValue(requestParameters.SymbolId, out var value2))
 			{
 				return null;
 			}
@@ -304,7 +304,7 @@ public sealed partial class MarketReplayVendor : TradeServerEmulatorVendorSelfQu
 		}
 		case HistoryType.BidAsk:
 		{
-			if (!쒼쒦.TryGetValue(requestParameters.SymbolId, out var value))
+			if (!tickQuotesSavers.TryGetValue(requestParameters.SymbolId, out var value))
 			{
 				return null;
 			}
@@ -437,7 +437,7 @@ public sealed partial class MarketReplayVendor : TradeServerEmulatorVendorSelfQu
 
 	protected override void SaveQuote1ToDb(Quote quote)
 	{
-		if (쒼쒦.TryGetValue(quote.SymbolId, out var value))
+		if (tickQuotesSavers.TryGetValue(quote.SymbolId, out var value))
 		{
 			value.AddQuote(quote);
 		}
@@ -445,7 +445,7 @@ public sealed partial class MarketReplayVendor : TradeServerEmulatorVendorSelfQu
 
 	protected override void SaveQuote3ToDb(Last last)
 	{
-		if (쒼쓧.TryGetValue(last.SymbolId, out var value))
+		if (lastQuotesSavers.TryGetValue(last.SymbolId, out var value))
 		{
 			value.AddQuote(last);
 		}
@@ -453,7 +453,7 @@ public sealed partial class MarketReplayVendor : TradeServerEmulatorVendorSelfQu
 
 	protected override void SaveMarkToDb(Mark mark)
 	{
-		if (쒼쓗.TryGetValue(mark.SymbolId, out var value))
+		if (markQuotesSavers.TryGetValue(mark.SymbolId, out var value))
 		{
 			value.AddQuote(mark);
 		}
@@ -487,16 +487,16 @@ public sealed partial class MarketReplayVendor : TradeServerEmulatorVendorSelfQu
 					_quotesFromThread.Enqueue(quotesHolder);
 					break;
 				}
-				if (quotesHolder.Dom != null && 쒼쒦.TryGetValue(quotesHolder.Dom.SymbolId, out var value))
+				if (quotesHolder.Dom != null && tickQuotesSavers.TryGetValue(quotesHolder.Dom.SymbolId, out var value))
 				{
 					// Only level-1 quotes generated from the DOM are stored as bid/ask history.
 					value.AddQuote(quotesHolder.Dom.GetGeneratedQuotesLevel1());
 				}
-				if (quotesHolder.Last != null && 쒼쓧.TryGetValue(quotesHolder.Last.SymbolId, out var value2))
+				if (quotesHolder.Last != null && lastQuotesSavers.TryGetValue(quotesHolder.Last.SymbolId, out var value2))
 				{
 					value2.AddQuote(quotesHolder.Last);
 				}
-				if (quotesHolder.Mark != null && 쒼쓗.TryGetValue(quotesHolder.Mark.SymbolId, out var value3))
+				if (quotesHolder.Mark != null && markQuotesSavers.TryGetValue(quotesHolder.Mark.SymbolId, out var value3))
 				{
 					value3.AddQuote(quotesHolder.Mark);
 				}
