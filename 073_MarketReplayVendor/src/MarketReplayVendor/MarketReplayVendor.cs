@@ -157,9 +157,9 @@ public sealed partial class MarketReplayVendor : TradeServerEmulatorVendorSelfQu
 			// Start time for playback; records before it are only preloaded into history.
 			_currentDateTimeUtc = (DateTime)settingItemDateTime.Value;
 		}
-		if (connectionSettings.GetItemByName(StringTable.쓺()) is SettingItemObject { Value: SetHistoryPlayerSpeedRequest value3 })
+		if (connectionSettings.GetItemByName(StringTable.쓺()) is SettingItemObject { Value: SetHistoryPlayerSpeedRequest speedRequest })
 		{
-			_setHistoryPlayerSpeedRequest = value3;
+			_setHistoryPlayerSpeedRequest = speedRequest;
 		}
 		return base.Connect(connectRequestParameters);
 	}
@@ -178,15 +178,15 @@ public sealed partial class MarketReplayVendor : TradeServerEmulatorVendorSelfQu
 		{
 			// One save manager per symbol and per history type (bid/ask, last, mark), all tied to
 			// this connection's token so Disconnect cancels them.
-			TickQuotesSaver value = new TickQuotesSaver(symbolMessage.Id, historyStorage);
-			value.StartSaveTask(cancellationToken);
-			tickQuotesSavers[symbolMessage.Id] = value;
-			LastQuotesSaver value2 = new LastQuotesSaver(symbolMessage.Id, historyStorage);
-			value2.StartSaveTask(cancellationToken);
-			lastQuotesSavers[symbolMessage.Id] = value2;
-			MarkQuotesSaver value3 = new MarkQuotesSaver(symbolMessage.Id, historyStorage);
-			value3.StartSaveTask(cancellationToken);
-			markQuotesSavers[symbolMessage.Id] = value3;
+			TickQuotesSaver tickSaver = new TickQuotesSaver(symbolMessage.Id, historyStorage);
+			tickSaver.StartSaveTask(cancellationToken);
+			tickQuotesSavers[symbolMessage.Id] = tickSaver;
+			LastQuotesSaver lastSaver = new LastQuotesSaver(symbolMessage.Id, historyStorage);
+			lastSaver.StartSaveTask(cancellationToken);
+			lastQuotesSavers[symbolMessage.Id] = lastSaver;
+			MarkQuotesSaver markSaver = new MarkQuotesSaver(symbolMessage.Id, historyStorage);
+			markSaver.StartSaveTask(cancellationToken);
+			markQuotesSavers[symbolMessage.Id] = markSaver;
 		}
 		// The file stays open after the preload so the background reader continues from the first
 		// record at or after the start time; the preload leaves that record at the head of the
@@ -273,14 +273,14 @@ public sealed partial class MarketReplayVendor : TradeServerEmulatorVendorSelfQu
 			return null;
 		case HistoryType.Mark:
 		{
-			if (!markQuotesSavers.TryGetValue(requestParameters.SymbolId, out var value3))
+			if (!markQuotesSavers.TryGetValue(requestParameters.SymbolId, out var markSaver))
 			{
 				return null;
 			}
 			// Result is the stored intervals plus the quotes still held by the save manager for
 			// the same range, so history includes the latest unsaved ticks. ForceReload is cleared
 			// on a copy so the caller's request is not changed.
-			IQuotesSaveManagerGetHistory saveManagerGetHistory = value3;
+			IQuotesSaveManagerGetHistory saveManagerGetHistory = markSaver;
 			HistoryRequestParameters copy3 = requestParameters.Copy;
 			copy3.ForceReload = false;
 			List<HistoryRequestParameters> missingRequests3;
@@ -290,11 +290,11 @@ public sealed partial class MarketReplayVendor : TradeServerEmulatorVendorSelfQu
 		}
 		case HistoryType.Last:
 		{
-			if (!lastQuotesSavers.TryGetValue(requestParameters.SymbolId, out var value2))
+			if (!lastQuotesSavers.TryGetValue(requestParameters.SymbolId, out var lastSaver))
 			{
 				return null;
 			}
-			IQuotesSaveManagerGetHistory saveManagerGetHistory = value2;
+			IQuotesSaveManagerGetHistory saveManagerGetHistory = lastSaver;
 			HistoryRequestParameters copy2 = requestParameters.Copy;
 			copy2.ForceReload = false;
 			List<HistoryRequestParameters> missingRequests2;
@@ -304,11 +304,11 @@ public sealed partial class MarketReplayVendor : TradeServerEmulatorVendorSelfQu
 		}
 		case HistoryType.BidAsk:
 		{
-			if (!tickQuotesSavers.TryGetValue(requestParameters.SymbolId, out var value))
+			if (!tickQuotesSavers.TryGetValue(requestParameters.SymbolId, out var tickSaver))
 			{
 				return null;
 			}
-			IQuotesSaveManagerGetHistory saveManagerGetHistory = value;
+			IQuotesSaveManagerGetHistory saveManagerGetHistory = tickSaver;
 			HistoryRequestParameters copy = requestParameters.Copy;
 			copy.ForceReload = false;
 			List<HistoryRequestParameters> missingRequests;
@@ -437,25 +437,25 @@ public sealed partial class MarketReplayVendor : TradeServerEmulatorVendorSelfQu
 
 	protected override void SaveQuote1ToDb(Quote quote)
 	{
-		if (tickQuotesSavers.TryGetValue(quote.SymbolId, out var value))
+		if (tickQuotesSavers.TryGetValue(quote.SymbolId, out var tickSaver))
 		{
-			value.AddQuote(quote);
+			tickSaver.AddQuote(quote);
 		}
 	}
 
 	protected override void SaveQuote3ToDb(Last last)
 	{
-		if (lastQuotesSavers.TryGetValue(last.SymbolId, out var value))
+		if (lastQuotesSavers.TryGetValue(last.SymbolId, out var lastSaver))
 		{
-			value.AddQuote(last);
+			lastSaver.AddQuote(last);
 		}
 	}
 
 	protected override void SaveMarkToDb(Mark mark)
 	{
-		if (markQuotesSavers.TryGetValue(mark.SymbolId, out var value))
+		if (markQuotesSavers.TryGetValue(mark.SymbolId, out var markSaver))
 		{
-			value.AddQuote(mark);
+			markSaver.AddQuote(mark);
 		}
 	}
 
@@ -487,18 +487,18 @@ public sealed partial class MarketReplayVendor : TradeServerEmulatorVendorSelfQu
 					_quotesFromThread.Enqueue(quotesHolder);
 					break;
 				}
-				if (quotesHolder.Dom != null && tickQuotesSavers.TryGetValue(quotesHolder.Dom.SymbolId, out var value))
+				if (quotesHolder.Dom != null && tickQuotesSavers.TryGetValue(quotesHolder.Dom.SymbolId, out var tickSaver))
 				{
 					// Only level-1 quotes generated from the DOM are stored as bid/ask history.
-					value.AddQuote(quotesHolder.Dom.GetGeneratedQuotesLevel1());
+					tickSaver.AddQuote(quotesHolder.Dom.GetGeneratedQuotesLevel1());
 				}
-				if (quotesHolder.Last != null && lastQuotesSavers.TryGetValue(quotesHolder.Last.SymbolId, out var value2))
+				if (quotesHolder.Last != null && lastQuotesSavers.TryGetValue(quotesHolder.Last.SymbolId, out var lastSaver))
 				{
-					value2.AddQuote(quotesHolder.Last);
+					lastSaver.AddQuote(quotesHolder.Last);
 				}
-				if (quotesHolder.Mark != null && markQuotesSavers.TryGetValue(quotesHolder.Mark.SymbolId, out var value3))
+				if (quotesHolder.Mark != null && markQuotesSavers.TryGetValue(quotesHolder.Mark.SymbolId, out var markSaver))
 				{
-					value3.AddQuote(quotesHolder.Mark);
+					markSaver.AddQuote(quotesHolder.Mark);
 				}
 			}
 			while (sequentialFileStream.Position < sequentialFileStream.Length);
