@@ -357,13 +357,13 @@ namespace EmulatorVendor
 
             // Works on a copy so the caller's request is not changed. The end time is clamped to
             // now because nothing is stored in the future.
-            HistoryRequestParameters x = parameters.Copy;
-            x.ForceReload = false;
+            HistoryRequestParameters copy = parameters.Copy;
+            copy.ForceReload = false;
 
-            if (x.ToTime > Core.Instance.TimeUtils.DateTimeUtcNow)
-                x.ToTime = Core.Instance.TimeUtils.DateTimeUtcNow;
+            if (copy.ToTime > Core.Instance.TimeUtils.DateTimeUtcNow)
+                copy.ToTime = Core.Instance.TimeUtils.DateTimeUtcNow;
 
-            list.AddRange(this.historyStorage?.Load(x, out _)?.SelectMany(x => x.History) ?? new List<IHistoryItem>(0));
+            list.AddRange(this.historyStorage?.Load(copy, out _)?.SelectMany(x => x.History) ?? new List<IHistoryItem>(0));
 
             return list;
         }
@@ -372,14 +372,14 @@ namespace EmulatorVendor
         {
             List<IHistoryItem> list = new List<IHistoryItem>();
 
-            HistoryRequestParameters x = parameters.Copy;
-            x.ForceReload = false;
+            HistoryRequestParameters copy = parameters.Copy;
+            copy.ForceReload = false;
 
             DateTime now = Core.Instance.TimeUtils.DateTimeUtcNow;
-            if (x.ToTime > now)
-                x.ToTime = now;
+            if (copy.ToTime > now)
+                copy.ToTime = now;
 
-            list.AddRange(this.historyStorage?.Load(x, out _)?.SelectMany(x => x.History) ?? new List<IHistoryItem>(0));
+            list.AddRange(this.historyStorage?.Load(copy, out _)?.SelectMany(x => x.History) ?? new List<IHistoryItem>(0));
 
             return list;
         }
@@ -427,19 +427,19 @@ namespace EmulatorVendor
             List<HistoryRequestParameters> useLastToCreateBidAsk = new List<HistoryRequestParameters>();
             // For each missing range, bars are first built from stored ticks. Only ranges with no
             // ticks at all fall through to pure random generation below.
-            foreach (HistoryRequestParameters l in toGenerate)
+            foreach (HistoryRequestParameters missingRange in toGenerate)
             {
                 // Bid and Ask bars are aggregated from BidAsk ticks, and Last bars from trade
                 // ticks.
-                HistoryType ht = aggregation.HistoryType == HistoryType.Last ? HistoryType.Last : HistoryType.BidAsk;
+                HistoryType tickType = aggregation.HistoryType == HistoryType.Last ? HistoryType.Last : HistoryType.BidAsk;
 
-                HistoryRequestParameters x = new HistoryRequestParameters(l)
+                HistoryRequestParameters tickRequest = new HistoryRequestParameters(missingRange)
                 {
                     //we anyway load ticks, time-aggregation is not important and would affect performance
-                    Aggregation = new HistoryAggregationTick(ht),
+                    Aggregation = new HistoryAggregationTick(tickType),
                 };
 
-                var histTicks = this.historyStorage?.Load(x, out _)?.SelectMany(l1 => l1.History)?.ToList();
+                var histTicks = this.historyStorage?.Load(tickRequest, out _)?.SelectMany(l1 => l1.History)?.ToList();
 
                 HistoryHolder histTicksNew = null;
 
@@ -450,25 +450,25 @@ namespace EmulatorVendor
                     if (messageSymbolInfo.VolumeType == SymbolVolumeType.DEFAULT)
                     {
                         //  use T Time volume
-                        HistoryRequestParameters xx = new HistoryRequestParameters(l)
+                        HistoryRequestParameters tradeRequest = new HistoryRequestParameters(missingRange)
                         {
                             Aggregation = new HistoryAggregationTick(HistoryType.Last),
                         };
 
-                        var histTicks1 = this.historyStorage?.Load(xx, out _)?.SelectMany(l1 => l1.History)?.ToList();
+                        var histTicks1 = this.historyStorage?.Load(tradeRequest, out _)?.SelectMany(l1 => l1.History)?.ToList();
 
                         if (histTicks1 is { Count: > 0 })
                         {
-                            histTicksNew = this.GenerateAndSave(xx, new HistoryHolder(histTicks1, xx, 100), aggregation.Period, HistoryType.Last);
+                            histTicksNew = this.GenerateAndSave(tradeRequest, new HistoryHolder(histTicks1, tradeRequest, 100), aggregation.Period, HistoryType.Last);
                         }
                     }
                 }
 
                 if (histTicks is not null && histTicks.Count > 0)
                 {
-                    HistoryHolder histTicksNew2 = this.GenerateAndSave(x, new HistoryHolder(histTicks, x, 100), aggregation.Period, aggregation.HistoryType, histTicksNew?.History);
+                    HistoryHolder histTicksNew2 = this.GenerateAndSave(tickRequest, new HistoryHolder(histTicks, tickRequest, 100), aggregation.Period, aggregation.HistoryType, histTicksNew?.History);
                     history.AddRange(histTicksNew2.History);
-                    useLastToCreateBidAsk.Add(l);
+                    useLastToCreateBidAsk.Add(missingRange);
                 }
             }
 
@@ -482,7 +482,7 @@ namespace EmulatorVendor
             double minPriceChange = Pips(lastDayBar, aggregation.HistoryType);
             double minChange = messageSymbolInfo.VariableTickList?[0].TickSize ?? 0.00001;
 
-            foreach (HistoryRequestParameters l in toGenerate)
+            foreach (HistoryRequestParameters missingRange in toGenerate)
             {
                 try
                 {
@@ -491,9 +491,9 @@ namespace EmulatorVendor
 
                     // Looks up to three minutes before the gap for the last stored item. Its close
                     // becomes the generated series' far end, so new bars join existing history.
-                    var iA = l.Copy;
+                    var iA = missingRange.Copy;
                     iA.FromTime -= new TimeSpan(0, 3, 0);
-                    iA.ToTime = l.FromTime.AddTicks(-1);
+                    iA.ToTime = missingRange.FromTime.AddTicks(-1);
                     var nodeA = this.historyStorage?.Load(iA, out _)?.SelectMany(l1 => l1.History)?.LastOrDefault();
 
                     if (cancellationToken.IsCancellationRequested)
@@ -501,8 +501,8 @@ namespace EmulatorVendor
 
                     // Looks up to three minutes past the gap for the next stored item. Its open
                     // becomes the starting price, because generation runs backwards from ToTime.
-                    var iB = l.Copy;
-                    iB.FromTime = l.ToTime.AddTicks(1);
+                    var iB = missingRange.Copy;
+                    iB.FromTime = missingRange.ToTime.AddTicks(1);
                     iB.ToTime += new TimeSpan(0, 3, 0);
                     var nodeB = this.historyStorage?.Load(iB, out _)?.SelectMany(l1 => l1.History)?.FirstOrDefault();
 
@@ -510,7 +510,7 @@ namespace EmulatorVendor
                         break;
 
                     //У нас и так есть информация по этому диапазону
-                    if ((l.ToTime - l.FromTime).Ticks / aggregation.Period.Ticks < 1)
+                    if ((missingRange.ToTime - missingRange.FromTime).Ticks / aggregation.Period.Ticks < 1)
                         continue;
 
                     // stepCount is how many live-feed ticks fit into one bar. For example, MIN1
@@ -533,8 +533,8 @@ namespace EmulatorVendor
                         MaxTicks = messageSymbolInfo.VolumeType != SymbolVolumeType.TICKS ? stepCount * 1.2 : 0,
                     })
                     {
-                        StartPoint = new PricePoint(l.ToTime.Ticks, nodeB != null ? nodeB[PriceType.Open] : minPriceChange),
-                        EndPoint = new PricePoint(l.FromTime.Ticks, nodeA != null ? nodeA[PriceType.Close] : double.NaN),
+                        StartPoint = new PricePoint(missingRange.ToTime.Ticks, nodeB != null ? nodeB[PriceType.Open] : minPriceChange),
+                        EndPoint = new PricePoint(missingRange.FromTime.Ticks, nodeA != null ? nodeA[PriceType.Close] : double.NaN),
 
                         MinXStep = timeStep,
                         MaxXStep = timeStep,
@@ -552,7 +552,7 @@ namespace EmulatorVendor
 
                     history.AddRange(result);
 
-                    var migInt = new HistoryHolder(result, l, 100);
+                    var migInt = new HistoryHolder(result, missingRange, 100);
 
                     // Only daily bars update the day bar message pushed to subscribers.
                     if (aggregation.Period == Period.DAY1)
