@@ -38,7 +38,7 @@ public sealed partial class GarmevioVendor : Vendor
 		// When no balance is stored for this account id, TryGetValue leaves balance at 0. The
 		// account is still built, with a zero balance rather than none.
 		accountBalances.TryGetValue(accountInfo.AccountId, out double balance);
-		// AccountName comes from 쑻, which receives the id as well as the name.
+		// AccountName comes from AccountNameOrId, which receives the id as well as the name.
 		var account = new MessageAccount()
 		{
 			AccountId = accountInfo.AccountId,

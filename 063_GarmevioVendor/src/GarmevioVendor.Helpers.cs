@@ -28,10 +28,6 @@ namespace GarmevioVendor
         public readonly Queue<DboInfo> bufferDbo = new Queue<DboInfo>();
         public string snapshotTradingSymbol;
         public bool startedReceivingSnapshot;
-
-        // The same fields as another piece names them.
-        public ref bool 쓥쒦 => ref this.startedReceivingSnapshot;
-        public ref string 쓥쒷 => ref this.snapshotTradingSymbol;
     }
 
     /// <summary>A line update as the connection's log writes it.</summary>

@@ -437,7 +437,7 @@ namespace GarmevioVendor
                         else if (hs.Count != i)
                         {
                             // Only the first id starts the by-order feed and its rebuild. Later
-                            // ids only retarget the existing book's symbol id when 쓥쒦 is set.
+                            // ids only retarget the existing book's symbol id when startedReceivingSnapshot is set.
                             if (i == 0)
                             {
                                 this.garmevioEngine.subscribeDbo(sym.Exchange, sym.Symbol, double.NaN, s.Context);
@@ -445,9 +445,9 @@ namespace GarmevioVendor
                             }
                             else
                             {
-                                if (this.dboSymbol.TryGetValue(key, out var mbo) && mbo.쓥쒦)
+                                if (this.dboSymbol.TryGetValue(key, out var mbo) && mbo.startedReceivingSnapshot)
                                 {
-                                    mbo.쓥쒷 = parameters.SymbolId;
+                                    mbo.snapshotTradingSymbol = parameters.SymbolId;
                                 }
                             }
                         }
