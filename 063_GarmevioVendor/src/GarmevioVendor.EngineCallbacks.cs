@@ -25,7 +25,7 @@ namespace GarmevioVendor
         {
             // Bars are added to the pending history list; the request stays open until
             // BarReplayInfo marks it finished.
-            if (waiters.TryGetValue(t.Context, out var waiter))
+            if (_responseWaiters.TryGetValue(t.Context, out var waiter))
             {
                 if (waiter is ResponseWaiter<List<BarInfo>> resp)
                 {
@@ -37,7 +37,7 @@ namespace GarmevioVendor
 
         private void Handle(BarReplayInfo t)
         {
-            if (waiters.TryGetValue(t.Context, out var waiter))
+            if (_responseWaiters.TryGetValue(t.Context, out var waiter))
             {
                 if (waiter is ResponseWaiter<List<BarInfo>> resp)
                 {
@@ -67,7 +67,7 @@ namespace GarmevioVendor
 
                         // Callbacks from an older subscription of the same symbol carry a
                         // different context and are dropped.
-                        if (!subscribtions.TryGetValue(symbol, out var subInfo) || subInfo.Context != t.Context)
+                        if (!_subscriptionMap.TryGetValue(symbol, out var subInfo) || subInfo.Context != t.Context)
                         {
                             return;
                         }
@@ -86,7 +86,7 @@ namespace GarmevioVendor
                     {
                         var symbol = ToTerminalSymbol(t.Symbol, t.Exchange);
 
-                        if (!subscribtions.TryGetValue(symbol, out var subInfo) || subInfo.Context != t.Context)
+                        if (!_subscriptionMap.TryGetValue(symbol, out var subInfo) || subInfo.Context != t.Context)
                         {
                             return;
                         }
@@ -118,7 +118,7 @@ namespace GarmevioVendor
 
                         // Only symbols that have an in-memory storage keep a copy; the message is
                         // pushed either way.
-                        if (lastsInMemory.TryGetValue(symbol, out var storage))
+                        if (_lastQuotesMap.TryGetValue(symbol, out var storage))
                         {
                             storage.Put(last);
                         }
@@ -129,7 +129,7 @@ namespace GarmevioVendor
                 // Replayed trades are gathered into the waiting history request. They complete
                 // only when the TradeReplayInfo callback for that context arrives.
                 case CallbackType.Replay:
-                    if (waiters.TryGetValue(t.Context, out var waiter))
+                    if (_responseWaiters.TryGetValue(t.Context, out var waiter))
                     {
                         if (waiter is ResponseWaiter<List<TradeInfo>> resp)
                         {
@@ -151,7 +151,7 @@ namespace GarmevioVendor
 
         private void Handle(TradeReplayInfo t)
         {
-            if (waiters.TryGetValue(t.Context, out var waiter))
+            if (_responseWaiters.TryGetValue(t.Context, out var waiter))
             {
                 if (waiter is ResponseWaiter<List<TradeInfo>> resp)
                 {
@@ -177,9 +177,9 @@ namespace GarmevioVendor
 
             // Each side keeps the other side from the last quote. Before the opposite side has
             // been seen, its price and size are NaN.
-            lastQuotes.TryGetValue(symbol, out var quote);
+            _quoteMap.TryGetValue(symbol, out var quote);
             var newQuote = new TradingPlatform.BusinessLayer.Quote(symbol, t.Price, t.Size, quote?.Ask ?? double.NaN, quote?.AskSize ?? double.NaN, DateTimeOffset.FromUnixTimeSeconds(t.Ssboe).UtcDateTime.AddMicroseconds(t.Usecs));
-            lastQuotes[symbol] = newQuote;
+            _quoteMap[symbol] = newQuote;
             PushMessage(newQuote);
 
             // Until a book snapshot is received for the symbol, the best bid or ask is shown as a
@@ -198,9 +198,9 @@ namespace GarmevioVendor
         {
             string symbol = ToTerminalSymbol(t.Symbol, t.Exchange);
 
-            lastQuotes.TryGetValue(symbol, out var quote);
+            _quoteMap.TryGetValue(symbol, out var quote);
             var newQuote = new TradingPlatform.BusinessLayer.Quote(symbol, quote?.Bid ?? double.NaN, quote?.BidSize ?? double.NaN, t.Price, t.Size, DateTimeOffset.FromUnixTimeSeconds(t.Ssboe).UtcDateTime.AddMicroseconds(t.Usecs));
-            lastQuotes[symbol] = newQuote;
+            _quoteMap[symbol] = newQuote;
             PushMessage(newQuote);
 
             if (!SnapshotReceived.Contains(symbol))
@@ -224,7 +224,7 @@ namespace GarmevioVendor
             // The combined quote uses the later of the two second-resolution times and ignores the
             // microseconds.
             var newQuote = new TradingPlatform.BusinessLayer.Quote(symbol, t.Price, t.Size, a.Price, a.Size, DateTimeOffset.FromUnixTimeSeconds(Math.Max(t.Ssboe, a.Ssboe)).UtcDateTime);
-            lastQuotes[symbol] = newQuote;
+            _quoteMap[symbol] = newQuote;
             PushMessage(newQuote);
 
             if (!SnapshotReceived.Contains(symbol))
@@ -303,7 +303,7 @@ namespace GarmevioVendor
 
             // One broker symbol can feed several platform symbols, and each of them gets its own
             // snapshot.
-            if (level2Subs.TryGetValue(symbol, out var symbols))
+            if (_admQuotesFields.TryGetValue(symbol, out var symbols))
             {
                 foreach (var s in symbols)
                 {
@@ -323,7 +323,7 @@ namespace GarmevioVendor
 
             DateTime lastTimeUtc = DateTimeOffset.FromUnixTimeSeconds(t.Ssboe).UtcDateTime.AddMicroseconds(t.Usecs);
 
-            if (level2Subs.TryGetValue(symbol, out var symbols))
+            if (_admQuotesFields.TryGetValue(symbol, out var symbols))
             {
                 foreach (var s in symbols)
                 {
@@ -339,7 +339,7 @@ namespace GarmevioVendor
 
             DateTime lastTimeUtc = DateTimeOffset.FromUnixTimeSeconds(t.Ssboe).UtcDateTime.AddMicroseconds(t.Usecs);
 
-            if (level2Subs.TryGetValue(symbol, out var symbols))
+            if (_admQuotesFields.TryGetValue(symbol, out var symbols))
             {
                 foreach (var s in symbols)
                 {
@@ -355,7 +355,7 @@ namespace GarmevioVendor
 
             // With no level 2 subscribers, the symbol list is empty. The per-order book state
             // below is still kept, but nothing is pushed.
-            if (level2Subs.TryGetValue(symbol, out var symbols) == false)
+            if (_admQuotesFields.TryGetValue(symbol, out var symbols) == false)
             {
                 symbols = [];
             }
@@ -517,7 +517,7 @@ namespace GarmevioVendor
             }
 
             string symbol = ToTerminalSymbol(t.Symbol, t.Exchange);
-            if (level2Subs.TryGetValue(symbol, out var symbols))
+            if (_admQuotesFields.TryGetValue(symbol, out var symbols))
             {
                 foreach (var s in symbols)
                 {
@@ -558,7 +558,7 @@ namespace GarmevioVendor
         private void Handle(AccountListInfo t)
         {
             // The account list uses a fixed request context instead of the callback's context.
-            if (waiters.TryGetValue(Resources.AccountsRequestContext(), out var waiter))
+            if (_responseWaiters.TryGetValue(Resources.AccountsRequestContext(), out var waiter))
             {
                 if (waiter is ResponseWaiter<AccountListInfo> resp)
                 {
@@ -612,7 +612,7 @@ namespace GarmevioVendor
 
         private void Handle(TradeRouteListInfo t)
         {
-            if (waiters.TryGetValue(t.Context, out var waiter))
+            if (_responseWaiters.TryGetValue(t.Context, out var waiter))
             {
                 if (waiter is ResponseWaiter<TradeRouteListInfo> resp)
                 {
@@ -628,7 +628,7 @@ namespace GarmevioVendor
         private void Handle(OrderReplayInfo t)
         {
             WriteLog($"Callback OrderReplayInfo. Context:{t.Context}; AccountID:{t.Account?.AccountId}; OrdersCount:{t.Orders?.Count}", Resources.OrdersMomentCallback());
-            if (waiters.TryGetValue(t.Context, out var waiter))
+            if (_responseWaiters.TryGetValue(t.Context, out var waiter))
             {
                 if (waiter is ResponseWaiter<OrderReplayInfo> resp)
                 {
@@ -641,7 +641,7 @@ namespace GarmevioVendor
         private void OnOrderFillCallback(OrderReplayInfo t)
         {
             WriteLog($"Callback OrderFillReplayInfo. Context:{t.Context}; AccountID:{t.Account?.AccountId}; OrdersCount:{t.Orders?.Count}", Resources.OrdersFillCallback());
-            if (waiters.TryGetValue(t.Context, out var waiter))
+            if (_responseWaiters.TryGetValue(t.Context, out var waiter))
             {
                 if (waiter is ResponseWaiter<OrderReplayInfo> resp)
                 {
@@ -665,8 +665,8 @@ namespace GarmevioVendor
 
             // The latest line is stored before handling. A missing bracket leaves bracket null,
             // which is passed on as is.
-            lines[t.OrderNum] = t;
-            brackets.TryGetValue(t.OrderNum, out var bracket);
+            _linesMap[t.OrderNum] = t;
+            _bracketsMap.TryGetValue(t.OrderNum, out var bracket);
             HandleLineInfo(t, bracket);
         }
 

@@ -48,7 +48,7 @@ public sealed partial class GarmevioVendor : Vendor
         // The fee comes from the per-product commission rate for this account if that rate is
         // known, otherwise from the account's default commission, otherwise it is zero. For
         // example, a rate of 2.5 and a quantity of 4 gives a fee of 10.
-        if (prices.TryGetValue(msg.AccountId, out var accPrices) && accPrices.TryGetValue(refDataInfo.ProductCode, out var priceInfo) && !double.IsNaN(priceInfo.CommissionFillRate))
+        if (openPositions.TryGetValue(msg.AccountId, out var accPrices) && accPrices.TryGetValue(refDataInfo.ProductCode, out var priceInfo) && !double.IsNaN(priceInfo.CommissionFillRate))
         {
             msg.Fee = new PnLItem { AssetID = refDataInfo.Currency, Value = priceInfo.CommissionFillRate * msg.Quantity };
         }
@@ -78,9 +78,9 @@ public sealed partial class GarmevioVendor : Vendor
             // realized profit comes from a later position update and SendUpdatedPnl can pair them.
             lock (queueLock)
             {
-                if (!tradesParticularRealized.TryGetValue(msg.PositionId, out Queue<MessageTrade> tradeQueue))
+                if (!_tradeUpdateQueue.TryGetValue(msg.PositionId, out Queue<MessageTrade> tradeQueue))
                 {
-                    tradesParticularRealized[msg.PositionId] = tradeQueue = [];
+                    _tradeUpdateQueue[msg.PositionId] = tradeQueue = [];
                 }
 
                 tradeQueue.Enqueue(msg);
@@ -128,7 +128,7 @@ public sealed partial class GarmevioVendor : Vendor
         // Context can be null on a reject, so it is checked before the waiter lookup. Because the
         // reject is given as the waiter's response, the waiting caller finishes instead of waiting
         // on.
-        if (t.Context is not null && waiters.TryGetValue(t.Context, out var waiterObj))
+        if (t.Context is not null && _responseWaiters.TryGetValue(t.Context, out var waiterObj))
         {
             if (waiterObj is ResponseWaiter<string> waiter)
             {
@@ -143,7 +143,7 @@ public sealed partial class GarmevioVendor : Vendor
     private void BracketReplay(BracketReplayInfo t)
     {
         Log($"{Constants.Context}: {t.Context}, {Constants.Account}: {t.Account?.AccountId}, {Constants.Count}: {t.Brackets?.Count}", nameof(BracketReplay));
-        if (waiters.TryGetValue(t.Context, out var waiterObj))
+        if (_responseWaiters.TryGetValue(t.Context, out var waiterObj))
         {
             if (waiterObj is ResponseWaiter<Collection<BracketInfo>> waiter)
             {
@@ -159,17 +159,17 @@ public sealed partial class GarmevioVendor : Vendor
         // Repeated reports for one order merge into the first stored bracket, and zero-quantity
         // stops and targets are dropped. The first report itself is stored as it came in, without
         // that filter.
-        if (brackets.TryGetValue(t.OrderNum, out var previousTicker))
+        if (_bracketsMap.TryGetValue(t.OrderNum, out var previousTicker))
         {
             previousTicker.Stops.AddRange(t.Stops.Where(x => x.Qty != 0));
             previousTicker.Targets.AddRange(t.Targets.Where(x => x.Qty != 0));
         }
         else
         {
-            brackets[t.OrderNum] = t;
+            _bracketsMap[t.OrderNum] = t;
         }
         
-        if (lineInfos.TryGetValue(t.OrderNum, out var lineInfo))
+        if (_linesMap.TryGetValue(t.OrderNum, out var lineInfo))
         {
             SendUpdated(lineInfo, t);
         }
@@ -223,9 +223,9 @@ public sealed partial class GarmevioVendor : Vendor
                     var prevPnl = prevPosition.ClosedPnl.Use ? prevPosition.ClosedPnl.Value : 0;
                     lock (queueLock)
                     {
-                        if (!pnLsRealized.TryGetValue(positionId, out Queue<PnLItem> rPnL))
+                        if (!_openPnlUpdateQueue.TryGetValue(positionId, out Queue<PnLItem> rPnL))
                         {
-                            pnLsRealized[positionId] = rPnL = [];
+                            _openPnlUpdateQueue[positionId] = rPnL = [];
                         }
 
                         rPnL.Enqueue(new PnLItem {AssetID = symbol.Currency, Value = currPnl - prevPnl});
@@ -269,7 +269,7 @@ public sealed partial class GarmevioVendor : Vendor
     }
     private void PortfolioPosition(PnlReplayInfo t)
     {
-        if (waiters.TryGetValue(t.Context, out var waiterObj))
+        if (_responseWaiters.TryGetValue(t.Context, out var waiterObj))
         {
             if (waiterObj is ResponseWaiter<PnlReplayInfo> waiter)
             {
@@ -282,7 +282,7 @@ public sealed partial class GarmevioVendor : Vendor
     private void ExecutionReplay(ExecutionReplayInfo t)
     {
         Log($"{Constants.Context}: {t.Context}, {Constants.Account}: {t.Account?.AccountId}, {Constants.Count}: {t.Executions?.Count}", nameof(ExecutionReplay));
-        if (waiters.TryGetValue(t.Context, out var waiterObj))
+        if (_responseWaiters.TryGetValue(t.Context, out var waiterObj))
         {
             if (waiterObj is ResponseWaiter<ExecutionReplayInfo> waiter)
             {
@@ -309,7 +309,7 @@ public sealed partial class GarmevioVendor : Vendor
     
     private void ProductRmsList(ProductRmsListInfo t)
     {
-        if (!waiters.TryGetValue(t.Context, out var waiterObj))
+        if (!_responseWaiters.TryGetValue(t.Context, out var waiterObj))
         {
             return;
         }
@@ -329,9 +329,9 @@ public sealed partial class GarmevioVendor : Vendor
         {
             var accounts = linkOCORequestParameters.OrdersToLink.Select(RetrieveAccount).ToList().AsReadOnly();
             var ids = linkOCORequestParameters.OrdersToLink.Select(static x => x.Id).ToList().AsReadOnly();
-            // Calls into the broker connection are serialized on thisLock.
-            lock (thisLock)
-                re.linkOrders(accounts, ids);
+            // Calls into the broker connection are serialized on callbackLock.
+            lock (callbackLock)
+                garmevioEngine.linkOrders(accounts, ids);
         }
     }
 

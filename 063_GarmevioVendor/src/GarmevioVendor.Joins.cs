@@ -99,12 +99,12 @@ namespace GarmevioVendor
         /// <summary>One day's orders, replayed from the order history.</summary>
         private IEnumerable<LineInfo> GetOrders(AccountInfo account, DateTime day, CancellationToken token)
         {
-            var waiter = new ResponseWaiter<OrderReplayInfo>(Interlocked.Increment(ref this.m_RequestId));
-            this.m_Waiters[waiter.RequestId] = waiter;
+            var waiter = new ResponseWaiter<OrderReplayInfo>(Interlocked.Increment(ref this.lastRequestId));
+            this._responseWaiters[waiter.RequestId] = waiter;
             var start = new DateTimeOffset(DateTime.SpecifyKind(day.Date, DateTimeKind.Utc));
-            this.m_MyREngine.replayAllOrders(account, (int)start.ToUnixTimeSeconds(), (int)start.AddDays(1).ToUnixTimeSeconds(), waiter.RequestId);
+            this.garmevioEngine.replayAllOrders(account, (int)start.ToUnixTimeSeconds(), (int)start.AddDays(1).ToUnixTimeSeconds(), waiter.RequestId);
             waiter.WaitForResponse(TimeSpan.FromMinutes(3), token);
-            this.m_Waiters.TryRemove(waiter.RequestId, out _);
+            this._responseWaiters.TryRemove(waiter.RequestId, out _);
             return waiter.Response?.Orders ?? Enumerable.Empty<LineInfo>();
         }
 

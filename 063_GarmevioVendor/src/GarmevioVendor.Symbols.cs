@@ -20,7 +20,7 @@ namespace GarmevioVendor
         /// <summary>
         /// This returns null when the exchange is not supported, when no reply arrives within 15
         /// seconds, or when the reply is empty or carries an error code. A successful result is
-        /// cached in _symbols under "symbol.exchange", and a repeat request overwrites that entry.
+        /// cached in _instrumentMap under "symbol.exchange", and a repeat request overwrites that entry.
         /// </summary>
         private RefDataInfo SymbolRequest(string symbol, string exchange)
         {
@@ -36,16 +36,16 @@ namespace GarmevioVendor
                     Exchange = exchange,
                 };
 
-                _symbols[GetMessageSymbolId(newSymbol)] = newSymbol;
+                _instrumentMap[GetMessageSymbolId(newSymbol)] = newSymbol;
 
                 return newSymbol;
             }
             // The waiter is registered under a new id before the request goes out, so a reply that
             // comes back quickly can still find it. It is removed whether or not the wait
             // finished, so the map does not keep abandoned waiters.
-            var responseWaiter = new ResponseWaiter<RefDataInfo>(Interlocked.Increment(ref _requestId));
+            var responseWaiter = new ResponseWaiter<RefDataInfo>(Interlocked.Increment(ref lastRequestId));
             _responseWaiters[responseWaiter.RequestId] = responseWaiter;
-            _rEngine.getRefData(exchange, symbol, responseWaiter.RequestId);
+            garmevioEngine.getRefData(exchange, symbol, responseWaiter.RequestId);
             bool finished = responseWaiter.WaitForResponse(TimeSpan.FromSeconds(15));
             _responseWaiters.TryRemove(responseWaiter.RequestId, out var waiterBase);
             if (!finished)
@@ -61,7 +61,7 @@ namespace GarmevioVendor
                 return null;
             }
 
-            _symbols[GetMessageSymbolId(responseSymbol)] = responseSymbol;
+            _instrumentMap[GetMessageSymbolId(responseSymbol)] = responseSymbol;
             return responseSymbol;
         }
         private void GetPriceTick(MessageSymbol symbol, RefDataInfo referenceData, PriceIncrInfo rangesData)
@@ -240,7 +240,7 @@ namespace GarmevioVendor
                 });
             }
             // The linked trading symbol is stored as a hidden id in the same "name.exchange" form
-            // used as the _symbols key, so other code can find the order symbol without showing it
+            // used as the _instrumentMap key, so other code can find the order symbol without showing it
             // to the user.
             if (!String.IsNullOrEmpty(referenceData.TradingSymbol) && !String.IsNullOrEmpty(referenceData.TradingExchange))
             {
@@ -262,9 +262,9 @@ namespace GarmevioVendor
         /// </summary>
         private PriceIncrInfo GetRanges(string symbol, string exchange)
         {
-            var responseWaiter = new ResponseWaiter<PriceIncrInfo>(Interlocked.Increment(ref _requestId));
+            var responseWaiter = new ResponseWaiter<PriceIncrInfo>(Interlocked.Increment(ref lastRequestId));
             _responseWaiters[responseWaiter.RequestId] = responseWaiter;
-            _rEngine.getPriceIncrInfo(symbol, exchange, responseWaiter.RequestId);
+            garmevioEngine.getPriceIncrInfo(symbol, exchange, responseWaiter.RequestId);
             bool finished = responseWaiter.WaitForResponse(TimeSpan.FromSeconds(15));
             _responseWaiters.TryRemove(responseWaiter.RequestId, out var waiterBase);
             if (!finished)
@@ -289,7 +289,7 @@ namespace GarmevioVendor
                 return referenceData;   // nothing to return
 
             var orderSymbolId = GetMessageSymbolId(referenceData.TradingSymbol, referenceData.TradingExchange);
-            if (!_symbols.TryGetValue(orderSymbolId, out var exchangeSymbol))
+            if (!_instrumentMap.TryGetValue(orderSymbolId, out var exchangeSymbol))
             {
                 exchangeSymbol = SymbolRequest(referenceData.TradingSymbol, referenceData.TradingExchange);
                 if (exchangeSymbol == null)
@@ -302,9 +302,9 @@ namespace GarmevioVendor
         /// </summary>
         private InstrumentByUnderlyingInfo GetInstrumentsList(string underlyingSymbol, string exchange, string expirationDate)
         {
-            var responseWaiter = new ResponseWaiter<InstrumentByUnderlyingInfo>(Interlocked.Increment(ref _requestId));
+            var responseWaiter = new ResponseWaiter<InstrumentByUnderlyingInfo>(Interlocked.Increment(ref lastRequestId));
                 _responseWaiters[responseWaiter.RequestId] = responseWaiter;
-                _rEngine.getInstrumentByUnderlying(underlyingSymbol, exchange, expirationDate, responseWaiter.RequestId);
+                garmevioEngine.getInstrumentByUnderlying(underlyingSymbol, exchange, expirationDate, responseWaiter.RequestId);
                 bool finished = responseWaiter.WaitForResponse(TimeSpan.FromSeconds(15));
                 _responseWaiters.TryRemove(responseWaiter.RequestId, out var waiterBase);
                 if (!finished)
@@ -316,9 +316,9 @@ namespace GarmevioVendor
         }
         private BinaryContractListInfo GetBinaryList(string productCode, string exchange)
         {
-            var responseWaiter = new ResponseWaiter<BinaryContractListInfo>(Interlocked.Increment(ref _requestId));
+            var responseWaiter = new ResponseWaiter<BinaryContractListInfo>(Interlocked.Increment(ref lastRequestId));
             _responseWaiters[responseWaiter.RequestId] = responseWaiter;
-            _rEngine.listBinaryContracts(productCode, exchange, responseWaiter.RequestId);
+            garmevioEngine.listBinaryContracts(productCode, exchange, responseWaiter.RequestId);
             bool finished = responseWaiter.WaitForResponse(TimeSpan.FromSeconds(15));
             _responseWaiters.TryRemove(responseWaiter.RequestId, out var waiterBase);
             if (!finished)
@@ -332,7 +332,7 @@ namespace GarmevioVendor
             return GetMessageSymbolId(referenceData.Symbol, referenceData.Exchange);
         }
         /// <summary>
-        /// This is the key format for _symbols and for underlier and hidden ids: name, then
+        /// This is the key format for _instrumentMap and for underlier and hidden ids: name, then
         /// Strings.Dot, then exchange.
         /// </summary>
         private static string GetMessageSymbolId(string name, string exchange)
@@ -502,9 +502,9 @@ namespace GarmevioVendor
         }
         public override IList<IHistoryItem> LoadHistory(HistoryRequestParameters requestParameters)
         {
-            // Only symbols already cached in _symbols can load history; any other symbol gets an
+            // Only symbols already cached in _instrumentMap can load history; any other symbol gets an
             // empty list.
-            if (!_symbols.TryGetValue(requestParameters.SymbolId, out var symbol))
+            if (!_instrumentMap.TryGetValue(requestParameters.SymbolId, out var symbol))
             {
                 return new List<IHistoryItem>();
             }

@@ -27,22 +27,22 @@ namespace GarmevioVendor
                 return trades;
             }
 
-            foreach (var account in m_Accounts.Values)
+            foreach (var account in _accountsMap.Values)
             {
                 // Each request takes a fresh id from the shared counter, and the waiter is
                 // registered under that id before the request is sent, so a reply that arrives
                 // quickly still finds its waiter.
-                var waiter = new ResponseWaiter<ExecutionReplayInfo>(Interlocked.Increment(ref m_RequestId));
-                m_Waiters[waiter.RequestId] = waiter;
+                var waiter = new ResponseWaiter<ExecutionReplayInfo>(Interlocked.Increment(ref lastRequestId));
+                _responseWaiters[waiter.RequestId] = waiter;
 
                 // Both time bounds are passed as zero here, and the From/To window is applied
                 // afterwards to each trade's own time.
-                m_MyREngine.replayExecutions(account, 0, 0, waiter.RequestId);
+                garmevioEngine.replayExecutions(account, 0, 0, waiter.RequestId);
                 var result = waiter.WaitForResponse(TimeSpan.FromSeconds(15), parameters.CancellationToken);
 
                 // The waiter is removed whether the wait succeeded, timed out or was cancelled, so
                 // a late reply finds no waiter and is dropped.
-                m_Waiters.TryRemove(waiter.RequestId, out _);
+                _responseWaiters.TryRemove(waiter.RequestId, out _);
 
                 // A timeout or cancellation on any account stops the loop and returns only the
                 // trades gathered from earlier accounts.
@@ -75,7 +75,7 @@ namespace GarmevioVendor
         public override IList<MessageOrderHistory> GetOrdersHistory(OrdersHistoryRequestParameters parameters)
         {
             // Orders that fail to convert, or whose status maps to Unknown, are dropped.
-            return m_Accounts.Values
+            return _accountsMap.Values
                 .SelectMany(x => GetOrders(x, parameters.UtcFrom, parameters.UtcTo, parameters.CancellationToken))
                 .Select(GetMessageOrder)
                 .Where(x => x != null)
@@ -98,17 +98,17 @@ namespace GarmevioVendor
 
             if (period.Contains(today))
             {
-                var waiter = new ResponseWaiter<OrderReplayInfo>(Interlocked.Increment(ref m_RequestId));
-                m_Waiters[waiter.RequestId] = waiter;
+                var waiter = new ResponseWaiter<OrderReplayInfo>(Interlocked.Increment(ref lastRequestId));
+                _responseWaiters[waiter.RequestId] = waiter;
 
                 // Today's orders are replayed in a single request covering the whole from..to
                 // range.
-                m_MyREngine.replayAllOrders(account, (int)new DateTimeOffset(from).ToUnixTimeSeconds(), (int)new DateTimeOffset(to).ToUnixTimeSeconds(), waiter.RequestId);
+                garmevioEngine.replayAllOrders(account, (int)new DateTimeOffset(from).ToUnixTimeSeconds(), (int)new DateTimeOffset(to).ToUnixTimeSeconds(), waiter.RequestId);
                 // The wait result is ignored, so a timeout leaves Response null and today's orders
                 // are left out.
                 waiter.WaitForResponse(TimeSpan.FromMinutes(3), token);
 
-                m_Waiters.TryRemove(waiter.RequestId, out _);
+                _responseWaiters.TryRemove(waiter.RequestId, out _);
 
                 var todayOrders = waiter.Response?.Orders;
                 // Union removes duplicates by LineInfo equality, and it also removes duplicates
@@ -185,10 +185,10 @@ namespace GarmevioVendor
             // report with no columns is returned.
             if (account == null) return report;
 
-            if (!m_Accounts.TryGetValue(account.Id, out var acc)) return report;
+            if (!_accountsMap.TryGetValue(account.Id, out var acc)) return report;
 
-            var waiter = new ResponseWaiter<ExecutionReplayInfo>(Interlocked.Increment(ref m_RequestId));
-            m_Waiters[waiter.RequestId] = waiter;
+            var waiter = new ResponseWaiter<ExecutionReplayInfo>(Interlocked.Increment(ref lastRequestId));
+            _responseWaiters[waiter.RequestId] = waiter;
 
             var from = reportRequestParameters.ReportType.Settings.GetValue<DateTime>(Resources.From);
             var to = reportRequestParameters.ReportType.Settings.GetValue<DateTime>(Resources.To);
@@ -198,10 +198,10 @@ namespace GarmevioVendor
             to = to.SetKind(DateTimeKind.Utc);
 
             // The casts to int truncate the 64-bit Unix seconds.
-            m_MyREngine.replayExecutions(acc, (int)new DateTimeOffset(from).ToUnixTimeSeconds(), (int)new DateTimeOffset(to).ToUnixTimeSeconds(), waiter.RequestId);
+            garmevioEngine.replayExecutions(acc, (int)new DateTimeOffset(from).ToUnixTimeSeconds(), (int)new DateTimeOffset(to).ToUnixTimeSeconds(), waiter.RequestId);
             var status = waiter.WaitForResponse(TimeSpan.FromMinutes(3), reportRequestParameters.CancellationToken);
 
-            m_Waiters.TryRemove(waiter.RequestId, out _);
+            _responseWaiters.TryRemove(waiter.RequestId, out _);
 
             // A timeout or cancellation also returns an empty report with no columns.
             if (!status) return report;
@@ -261,7 +261,7 @@ namespace GarmevioVendor
             var account = reportRequestParameters.ReportType.Settings.GetValue<Account>(Resources.Account);
             if (account == null) return report;
 
-            if (!m_Accounts.TryGetValue(account.Id, out var acc)) return report;
+            if (!_accountsMap.TryGetValue(account.Id, out var acc)) return report;
 
             // Unlike the executions report, these values are not relabelled as UTC before they are
             // passed on.
@@ -333,7 +333,7 @@ namespace GarmevioVendor
 
             // Limits come from the product risk data already stored for the account; no request is
             // sent. With no entry for the account, an empty report is returned.
-            if (!m_ProductRms.TryGetValue(account.Id, out var rms)) return report;
+            if (!openPositions.TryGetValue(account.Id, out var rms)) return report;
 
             report.AddColumn(Resources.ProductCode, ComparingType.String);
             report.AddColumn(Resources.CommissionFillRate, ComparingType.Double);
@@ -372,14 +372,14 @@ namespace GarmevioVendor
         private void handleAlert(AlertInfo alert)
         {
             // Alerts are only queued here and are processed elsewhere.
-            m_AlertsQueue.Enqueue(alert);
+            alertMessages.Enqueue(alert);
         }
 
         private void handleUserProfile(UserProfileInfo userProfile)
         {
             // The reply is matched to its waiter by its Context, which carries the request id. A
             // reply with no waiter, or whose waiter expects a different type, is ignored.
-            if (m_Waiters.TryGetValue(userProfile.Context, out var waiter))
+            if (_responseWaiters.TryGetValue(userProfile.Context, out var waiter))
             {
                 if (waiter is ResponseWaiter<UserProfileInfo> w)
                 {
@@ -393,7 +393,7 @@ namespace GarmevioVendor
 
         private void handleExchange(ExchangeListInfo exchange)
         {
-            if (m_Waiters.TryGetValue(exchange.Context, out var waiter))
+            if (_responseWaiters.TryGetValue(exchange.Context, out var waiter))
             {
                 if (waiter is ResponseWaiter<ExchangeListInfo> w)
                 {
@@ -405,7 +405,7 @@ namespace GarmevioVendor
 
         private void handleSearch(InstrumentSearchInfo search)
         {
-            if (m_Waiters.TryGetValue(search.Context, out var waiter))
+            if (_responseWaiters.TryGetValue(search.Context, out var waiter))
             {
                 if (waiter is ResponseWaiter<InstrumentSearchInfo> w)
                 {
@@ -417,7 +417,7 @@ namespace GarmevioVendor
 
         private void handleRefData(RefDataInfo refData)
         {
-            if (m_Waiters.TryGetValue(refData.Context, out var waiter))
+            if (_responseWaiters.TryGetValue(refData.Context, out var waiter))
             {
                 if (waiter is ResponseWaiter<RefDataInfo> w)
                 {
@@ -429,7 +429,7 @@ namespace GarmevioVendor
 
         private void handleOption(OptionListInfo option)
         {
-            if (m_Waiters.TryGetValue(option.Context, out var waiter))
+            if (_responseWaiters.TryGetValue(option.Context, out var waiter))
             {
                 if (waiter is ResponseWaiter<OptionListInfo> w)
                 {
@@ -441,7 +441,7 @@ namespace GarmevioVendor
 
         private void handleInstrumentByUnderlying(InstrumentByUnderlyingInfo info)
         {
-            if (m_Waiters.TryGetValue(info.Context, out var waiter))
+            if (_responseWaiters.TryGetValue(info.Context, out var waiter))
             {
                 if (waiter is ResponseWaiter<InstrumentByUnderlyingInfo> w)
                 {
@@ -453,7 +453,7 @@ namespace GarmevioVendor
 
         private void handleBinaryContrat(BinaryContractListInfo option)
         {
-            if (m_Waiters.TryGetValue(option.Context, out var waiter))
+            if (_responseWaiters.TryGetValue(option.Context, out var waiter))
             {
                 if (waiter is ResponseWaiter<BinaryContractListInfo> w)
                 {
@@ -465,7 +465,7 @@ namespace GarmevioVendor
 
         private void handlerPriceIncrhandle(PriceIncrInfo priceIncrInfo)
         {
-            if (m_Waiters.TryGetValue(priceIncrInfo.Context, out var waiter))
+            if (_responseWaiters.TryGetValue(priceIncrInfo.Context, out var waiter))
             {
                 if (waiter is ResponseWaiter<PriceIncrInfo> w)
                 {

@@ -14,14 +14,14 @@ public sealed partial class GarmevioVendor : Vendor
 {
     public override void UnSubscribeSymbol(SubscribeQuotesParameters parameters)
     {
-        if(!this._refDataInfos.TryGetValue(parameters.SymbolId, out var refDataInfo))
+        if(!this._instrumentMap.TryGetValue(parameters.SymbolId, out var refDataInfo))
             return;
 
         // For aggregated Level2 this also replaces refDataInfo with the primary instrument, so the
         // engine calls below use that exchange and symbol.
         var id = this.GetId(parameters, ref refDataInfo);
 
-        if (this._subscriptions.TryGetValue(id, out var subscribtion))
+        if (this._subscriptionMap.TryGetValue(id, out var subscribtion))
         {
             var filterFlags = subscribtion.SubscriptionFlags;
 
@@ -38,7 +38,7 @@ public sealed partial class GarmevioVendor : Vendor
                     // Several platform symbols can share one aggregated id. The feed is released
                     // only after the last of them has unsubscribed; subs stays null when the id
                     // was never registered.
-                    if (this._aggregatedLevel2Subscribers.TryGetValue(id, out var subs))
+                    if (this._admQuotesFields.TryGetValue(id, out var subs))
                         subs.Remove(parameters.SymbolId);
 
                     // In aggregated mode only the flag is cleared, and the resubscribe below
@@ -53,7 +53,7 @@ public sealed partial class GarmevioVendor : Vendor
                     {
                         if (subs == null || !subs.Any())
                         {
-                            this.engine.unsubscribeDbo(refDataInfo.Exchange, refDataInfo.Symbol, double.NaN, subscribtion.Context);
+                            this.garmevioEngine.unsubscribeDbo(refDataInfo.Exchange, refDataInfo.Symbol, double.NaN, subscribtion.Context);
                             this._subscribedAggregatedLevel2.Remove(id);
                         }
                     }
@@ -74,16 +74,16 @@ public sealed partial class GarmevioVendor : Vendor
             if (subscribtion.SubscriptionFlags != SubscriptionFlags.None)
             {
                 if (filterFlags != SubscriptionFlags.None)
-                    this.engine.unsubscribe(refDataInfo.Exchange, refDataInfo.Symbol);
+                    this.garmevioEngine.unsubscribe(refDataInfo.Exchange, refDataInfo.Symbol);
 
 
                 // The default flags are always added to the widget flags, so they stay on for as
                 // long as any widget flag is set.
-                var widgetFlags = subscribtion.SubscriptionFlags | this._defaultSubscriptionFlags;
-                this.engine.subscribe(refDataInfo.Exchange, refDataInfo.Symbol, widgetFlags, subscribtion.Context);
+                var widgetFlags = subscribtion.SubscriptionFlags | this.subscriptionFlags;
+                this.garmevioEngine.subscribe(refDataInfo.Exchange, refDataInfo.Symbol, widgetFlags, subscribtion.Context);
             }
             else
-                this.engine.unsubscribe(refDataInfo.Exchange, refDataInfo.Symbol);
+                this.garmevioEngine.unsubscribe(refDataInfo.Exchange, refDataInfo.Symbol);
         }
     }
 
@@ -154,15 +154,15 @@ public sealed partial class GarmevioVendor : Vendor
     {
         var res = new List<MessageAccount>();
 
-        var waiter = new ResponseWaiter<AccountListInfo>(Interlocked.Increment(ref this._requestId));
+        var waiter = new ResponseWaiter<AccountListInfo>(Interlocked.Increment(ref this.lastRequestId));
         // Pending requests are stored under the fixed AccountListInfoRequestId, but removal uses
         // waiter.RequestId, the incremented counter.
-        this._waiters[AccountListInfoRequestId] = waiter;
+        this._responseWaiters[AccountListInfoRequestId] = waiter;
 
-        this.engine.getAccounts(Constants.ACCOUNT_STATUS_ACTIVE);
+        this.garmevioEngine.getAccounts(Constants.ACCOUNT_STATUS_ACTIVE);
 
         var success = waiter.WaitForResponse(TimeSpan.FromSeconds(15), token);
-        this._waiters.TryRemove(waiter.RequestId, out _);
+        this._responseWaiters.TryRemove(waiter.RequestId, out _);
 
         // A timeout or an empty response gives back an empty list instead of throwing.
         if (!success)
@@ -226,7 +226,7 @@ public sealed partial class GarmevioVendor : Vendor
                 this._hitIb = "TMB";
             }
 
-            this._accountInfos[accountInfo.AccountId] = accountInfo;
+            this._accountsMap[accountInfo.AccountId] = accountInfo;
             this.Logger(accountInfo);
             res.Add(this.VendorAccountToPlatform(accountInfo));
         }
