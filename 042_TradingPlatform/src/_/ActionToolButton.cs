@@ -6,7 +6,7 @@ using TradingPlatform.BusinessLayer;
 /// Button for a setting item that runs a delegate, and it keeps a typed copy of the item next to
 /// the base one.
 /// </summary>
-class ActionToolButton : 쓢.쓢쒘
+class ActionToolButton : 쓢.SettingToolButton
 {
     private SettingItemAction actionItem;
     protected override string DefaultText => loc._(((SettingItem) this.actionItem).Text, default, g.pe.쒌쓲());
@@ -14,7 +14,7 @@ class ActionToolButton : 쓢.쓢쒘
 
     public ActionToolButton(SettingItemAction item)
     {
-        this.쓍쒊 = item;
+        this.settingItem = item;
         this.actionItem = item;
     }
 

@@ -7,7 +7,7 @@ using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Drawings;
 /// <summary>
 /// Toggles clone mode on the chart, and it is shown pressed while clone mode is on.
 /// </summary>
-class CloneToolButton : TradingPlatform.PresentationLayer.Renderers.Chart.ToolButton, 쓢쓴
+class CloneToolButton : TradingPlatform.PresentationLayer.Renderers.Chart.ToolButton, IStateToolButton
 {
     /// <summary>
     /// This is int.MaxValue minus 4, which puts it near the end of the toolbar, ahead of the

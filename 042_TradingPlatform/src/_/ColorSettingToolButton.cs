@@ -13,11 +13,11 @@ class ColorSettingToolButton : 쓀.ColorToolButton
     public override Color Color
     {
         get => (Color) this.SettingItem.Value;
-        protected set => this.쒵(this.SettingItem.Name, value);
+        protected set => this.SetSettingValue(this.SettingItem.Name, value);
     }
 
     public ColorSettingToolButton(SettingItemColor item)
     {
-        this.쓍쒊 = item;
+        this.settingItem = item;
     }
 }

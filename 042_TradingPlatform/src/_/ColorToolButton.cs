@@ -9,7 +9,7 @@ using TradingPlatform.PresentationLayer.Renderers.Chart;
 /// Base for buttons that edit one colour, and it paints the current colour as a small square over
 /// the button icon.
 /// </summary>
-abstract class ColorToolButton : 쓢.쓢쒘, 쓢.쓢쓢
+abstract class ColorToolButton : 쓢.SettingToolButton, 쓢.IColorToolButton
 {
     private const int ColorSquareSize = 11;
     private const string IconGlyph = "\uE952";

@@ -124,7 +124,7 @@ namespace 쓢
                             HistoryZones.RemoveRange(0, HistoryZones.Count - MaxHistoryZones);
                     }
 
-                    쓢쒑 zoneBuilder = new(settings);
+                    ImbalanceZoneBuilder zoneBuilder = new(settings);
                     var sortedPriceLevels = item.VolumeAnalysisData!.PriceLevels.Keys.ToList();
                     // Adjacent pairs below must run from the lowest price to the highest, because
                     // bottom and top flags depend on the first and last index.
@@ -235,9 +235,9 @@ namespace 쓢
 
                         // Each lower level is passed once; the top level is never a lower level,
                         // so it is passed separately to avoid skipping it.
-                        zoneBuilder.쒵(lowerLevel, lowerPrice, item.TicksLeft);
+                        zoneBuilder.AddLevel(lowerLevel, lowerPrice, item.TicksLeft);
                         if (upperLevel.IsTopLevel)
-                            zoneBuilder.쒵(upperLevel, upperPrice, item.TicksLeft);
+                            zoneBuilder.AddLevel(upperLevel, upperPrice, item.TicksLeft);
                     }
 
                     barCache.RatioHigh = ratioHigh;

@@ -6,7 +6,7 @@ using TradingPlatform.BusinessLayer.Utils;
 /// <summary>
 /// Menu button that lists every LineStyle value by its description.
 /// </summary>
-class LineStyleToolButton : 쓢.쓢쒘, 쓢.쓢쓀, IComparer<object>
+class LineStyleToolButton : 쓢.SettingToolButton, 쓢.IListToolButton, IComparer<object>
 {
     private const string IconGlyph = "\uE954";
     private readonly string tooltipKey = loc.key(g.pe.쒌쒈());
@@ -27,7 +27,7 @@ class LineStyleToolButton : 쓢.쓢쒘, 쓢.쓢쓀, IComparer<object>
 
     public LineStyleToolButton(SettingItemLineOptions item)
     {
-        this.쓍쒊 = item;
+        this.settingItem = item;
         this.lineOptions = this.SettingItem.Value as LineOptions;
 
         this.lineStyles = Enum
@@ -44,18 +44,18 @@ class LineStyleToolButton : 쓢.쓢쒘, 쓢.쓢쓀, IComparer<object>
         this.lineOptions = this.SettingItem.Value as LineOptions;
     }
 
-    public IEnumerable<쓢.쓢쒇> 쒵() =>
-        this.lineStyles.Select(a => new 쓢.쓢쒇(a.Key, a.Value));
+    public IEnumerable<쓢.MenuListItem> GetItems() =>
+        this.lineStyles.Select(a => new 쓢.MenuListItem(a.Key, a.Value));
 
-    public virtual void 쒵(object value)
+    public virtual void Select(object value)
     {
         // The value must be a LineStyle, which holds for entries built from the lineStyles
         // dictionary.
         this.lineOptions.LineStyle = (LineStyle) value;
-        this.쒵(this.SettingItem.Name, this.lineOptions);
+        this.SetSettingValue(this.SettingItem.Name, this.lineOptions);
     }
 
-    public bool 쒵(쓢.쓢쒇 item) => this.lineOptions.LineStyle == ((LineStyle) item.Value);
+    public bool Contains(쓢.MenuListItem item) => this.lineOptions.LineStyle == ((LineStyle) item.Value);
 
     public int Compare(object x, object y)
     {

@@ -6,7 +6,7 @@ using TradingPlatform.BusinessLayer.Utils;
 /// <summary>
 /// Menu button that picks the line width from a fixed set of 10, 8, 6, 4, 2 and 1 pixels.
 /// </summary>
-class LineWidthToolButton : 쓢.쓢쒘, 쓢.쓢쓀, IComparer<object>
+class LineWidthToolButton : 쓢.SettingToolButton, 쓢.IListToolButton, IComparer<object>
 {
     private const string IconGlyph = "\uE953";
     private readonly string tooltipKey = loc.key(g.pe.쒌쒺());
@@ -34,7 +34,7 @@ class LineWidthToolButton : 쓢.쓢쒘, 쓢.쓢쓀, IComparer<object>
 
     public LineWidthToolButton(SettingItemLineOptions item)
     {
-        this.쓍쒊 = item;
+        this.settingItem = item;
         // This is null if the item value is not LineOptions, and then selecting or comparing
         // throws.
         this.lineOptions = ((SettingItem) item).Value as LineOptions;
@@ -56,18 +56,18 @@ class LineWidthToolButton : 쓢.쓢쒘, 쓢.쓢쓀, IComparer<object>
         set => this.isMenuExpanded = value;
     }
 
-    public IEnumerable<쓢.쓢쒇> 쒵() =>
-        this.widths.Select(a => new 쓢.쓢쒇(a.Key, a.Value));
+    public IEnumerable<쓢.MenuListItem> GetItems() =>
+        this.widths.Select(a => new 쓢.MenuListItem(a.Key, a.Value));
 
-    public virtual void 쒵(object value)
+    public virtual void Select(object value)
     {
         // The LineOptions object is changed in place and then written back under the setting name,
         // so the change goes through the same path as other edits.
         this.lineOptions.Width = (int) value;
-        this.쒵(this.SettingItem.Name, this.lineOptions);
+        this.SetSettingValue(this.SettingItem.Name, this.lineOptions);
     }
 
-    public bool 쒵(쓢.쓢쒇 item) => (int) item.Value == this.lineOptions.Width;
+    public bool Contains(쓢.MenuListItem item) => (int) item.Value == this.lineOptions.Width;
 
     public int Compare(object x, object y)
     {

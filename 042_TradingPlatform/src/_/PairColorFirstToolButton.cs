@@ -20,14 +20,14 @@ class PairColorFirstToolButton : 쓀.ColorToolButton
             // The shared pair object is changed in place before it is written back under the
             // setting name.
             this.pairColor.Color1 = value;
-            this.쒵(this.SettingItem.Name, this.pairColor);
+            this.SetSettingValue(this.SettingItem.Name, this.pairColor);
         }
     }
 
 
     public PairColorFirstToolButton(SettingItemPairColor item)
     {
-        this.쓍쒊 = item;
+        this.settingItem = item;
         this.pairColor = this.SettingItem.Value as PairColor;
     }
 

@@ -20,13 +20,13 @@ class PairColorSecondToolButton : 쓀.ColorToolButton
             // The shared pair object is changed in place before it is written back under the
             // setting name.
             this.pairColor.Color2 = value;
-            this.쒵(this.SettingItem.Name, this.pairColor);
+            this.SetSettingValue(this.SettingItem.Name, this.pairColor);
         }
     }
 
     public PairColorSecondToolButton(SettingItemPairColor item)
     {
-        this.쓍쒊 = item;
+        this.settingItem = item;
         this.pairColor = this.SettingItem.Value as PairColor;
     }
 

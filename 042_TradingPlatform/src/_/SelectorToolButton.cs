@@ -5,7 +5,7 @@ using TradingPlatform.BusinessLayer;
 /// <summary>
 /// Menu button that picks one option of a localized selector setting.
 /// </summary>
-class SelectorToolButton : 쓢.쓢쒘, 쓢.쓢쓀, IComparer<object>
+class SelectorToolButton : 쓢.SettingToolButton, 쓢.IListToolButton, IComparer<object>
 {
     private bool isMenuExpanded;
 
@@ -21,7 +21,7 @@ class SelectorToolButton : 쓢.쓢쒘, 쓢.쓢쓀, IComparer<object>
 
     public SelectorToolButton(SettingItemSelectorLocalized item)
     {
-        this.쓍쒊 = item;
+        this.settingItem = item;
         this.selectorItem = item;
     }
 
@@ -36,9 +36,9 @@ class SelectorToolButton : 쓢.쓢쒘, 쓢.쓢쓀, IComparer<object>
         }
     }
 
-    public void 쒵(object value)
+    public void Select(object value)
     {
-        this.쒵(this.SettingItem.Name, value);
+        this.SetSettingValue(this.SettingItem.Name, value);
     }
 
     public int Compare(object x, object y)
@@ -56,10 +56,10 @@ class SelectorToolButton : 쓢.쓢쒘, 쓢.쓢쓀, IComparer<object>
         return valueX!.Value.CompareTo(valueY!.Value);
     }
 
-    public IEnumerable<쓢.쓢쒇> 쒵() => this.selectorItem.Items.Select(a => new 쓢.쓢쒇(a.Text, a));
+    public IEnumerable<쓢.MenuListItem> GetItems() => this.selectorItem.Items.Select(a => new 쓢.MenuListItem(a.Text, a));
 
     /// <summary>
     /// Equals compares the setting value with the SelectItem carried by each menu entry.
     /// </summary>
-    public bool 쒵(쓢.쓢쒇 item) => ((SettingItem) this.selectorItem).Value.Equals(item.Value);
+    public bool Contains(쓢.MenuListItem item) => ((SettingItem) this.selectorItem).Value.Equals(item.Value);
 }

@@ -5,7 +5,7 @@ using TradingPlatform.BusinessLayer;
 /// <summary>
 /// Toggle button backed by a boolean setting item.
 /// </summary>
-class StateToolButton : 쓢.쓢쒘, 쓢.쓢쓴
+class StateToolButton : 쓢.SettingToolButton, 쓢.IStateToolButton
 {
     private const string FirstGlyph = "\uE902";
     private const string SecondGlyph = "\uE903";
@@ -36,12 +36,12 @@ class StateToolButton : 쓢.쓢쒘, 쓢.쓢쓴
     {
         // The cast throws if the setting value is not a bool.
         get => (bool) this.SettingItem.Value;
-        private set => this.쒵(this.SettingItem.Name, value);
+        private set => this.SetSettingValue(this.SettingItem.Name, value);
     }
 
     public StateToolButton(SettingItem item)
     {
-        this.쓍쒊 = item;
+        this.settingItem = item;
     }
 
     public override void ProcessAction()

@@ -8,7 +8,7 @@ using TradingPlatform.PresentationLayer.Renderers.Chart.Internal;
 /// <summary>
 /// Button that lists saved templates for the drawing's type and applies the one the user picks.
 /// </summary>
-class TemplateToolButton : 쓢.쓢쒘, IContextMenuOwner, 쓢.쓢쓀, IComparer<object>
+class TemplateToolButton : 쓢.SettingToolButton, IContextMenuOwner, 쓢.IListToolButton, IComparer<object>
 {
     internal Chart Chart { get; private set; }
 
@@ -44,17 +44,17 @@ class TemplateToolButton : 쓢.쓢쒘, IContextMenuOwner, 쓢.쓢쓀, IComparer<
         set { }
     }
 
-    public IEnumerable<쓢.쓢쒇> 쒵()
+    public IEnumerable<쓢.MenuListItem> GetItems()
     {
-        var result = new List<쓢.쓢쒇>();
+        var result = new List<쓢.MenuListItem>();
 
-        var presets = global::쓢.쓢쓅.Instance.쒵(ToolView.dataCacheTool.Type);
+        var presets = global::쓢.DrawingTemplatesManager.Instance.GetTemplates(ToolView.dataCacheTool.Type);
         var defaultStrategies = Application.Instance.Settings.GetDefaultSettings(TemplateType.Indicator, ToolView.dataCacheTool.Name);
         // With no presets and no default settings the menu still gets one entry with a default
         // value, so it never opens empty.
         if (presets.Length == 0 && defaultStrategies == null)
         {
-            result.Add(new 쓢.쓢쒇(loc._(g.pe.쒌쒣(), default, g.pe.쒌쓆()), default));
+            result.Add(new 쓢.MenuListItem(loc._(g.pe.쒌쒣(), default, g.pe.쒌쓆()), default));
         }
         else
         {
@@ -62,28 +62,28 @@ class TemplateToolButton : 쓢.쓢쒘, IContextMenuOwner, 쓢.쓢쓀, IComparer<
             {
                 // Default settings come first, and their value is the settings list itself rather
                 // than a name.
-                result.Add(new 쓢.쓢쒇(loc._(g.pe.쓢쒻(), default, g.pe.쒌쓆()), defaultStrategies));
+                result.Add(new 쓢.MenuListItem(loc._(g.pe.쓢쒻(), default, g.pe.쒌쓆()), defaultStrategies));
             }
 
             foreach (var preset in presets)
             {
-                result.Add(new 쓢.쓢쒇(preset.Name, preset.Name));
+                result.Add(new 쓢.MenuListItem(preset.Name, preset.Name));
             }
         }
 
         return result;
     }
 
-    public virtual void 쒵(object value)
+    public virtual void Select(object value)
     {
         // A string value is a preset name, and a name with no matching preset is ignored; a
         // settings list replaces the drawing's settings directly.
         if (value is string templateName)
         {
-            var presetStrategy = global::쓢.쓢쓅.Instance.쒵(ToolView.dataCacheTool.Type).FirstOrDefault(x => x.Name == templateName);
+            var presetStrategy = global::쓢.DrawingTemplatesManager.Instance.GetTemplates(ToolView.dataCacheTool.Type).FirstOrDefault(x => x.Name == templateName);
             if (presetStrategy is not null)
             {
-                global::쓢.쓢쓅.Instance.쒵(presetStrategy, ToolView.dataCacheTool, this.Chart);
+                global::쓢.DrawingTemplatesManager.Instance.ApplyTemplate(presetStrategy, ToolView.dataCacheTool, this.Chart);
             }
         }
         else if (value is IList<SettingItem> items)
@@ -92,16 +92,16 @@ class TemplateToolButton : 쓢.쓢쒘, IContextMenuOwner, 쓢.쓢쓀, IComparer<
         }
     }
 
-    public bool 쒵(쓢.쓢쒇 item)
+    public bool Contains(쓢.MenuListItem item)
     {
         return false;
     }
 
-    IEnumerable<쓢.쓢쒇> IContextMenuItemsProvider.GetItems() => this.쒵();
+    IEnumerable<쓢.MenuListItem> IContextMenuItemsProvider.GetItems() => this.GetItems();
 
-    void IContextMenuItemsProvider.Select(object item) => this.쒵(item);
+    void IContextMenuItemsProvider.Select(object item) => this.Select(item);
 
-    bool IContextMenuItemsProvider.Contains(쓢.쓢쒇 item) => this.쒵(item);
+    bool IContextMenuItemsProvider.Contains(쓢.MenuListItem item) => this.Contains(item);
 
     public int Compare(object x, object y)
     {
@@ -119,7 +119,7 @@ class TemplateToolButton : 쓢.쓢쒘, IContextMenuOwner, 쓢.쓢쓀, IComparer<
         // twice; the flag resets only when the menu closes.
         if (!this.isMenuExpanded)
         {
-            foreach (var item in this.쒵())
+            foreach (var item in this.GetItems())
             {
                 menu.Items.Add(new NativeMenuItem
                 {
@@ -142,6 +142,6 @@ class TemplateToolButton : 쓢.쓢쒘, IContextMenuOwner, 쓢.쓢쓀, IComparer<
 
     void OnMenuItemClicked(NativeMenuItem menuItem)
     {
-        this.쒵(menuItem.Tag);
+        this.Select(menuItem.Tag);
     }
 }

@@ -10,7 +10,7 @@ using TradingPlatform.PresentationLayer.Plugins;
 
 namespace 쓴
 {
-    internal class 쓴쒷 : RectangleToolView, 쓢.쓢쓏 {
+    internal class 쓴쒷 : RectangleToolView, 쓢.IVolumeProfileToolView {
         private string waitingText;
         private string loadingText;
         private string emptyResultText;
@@ -55,7 +55,7 @@ namespace 쓴
             this.stepButton = new 쓀.쓀쓶 { 쓪쓨 = CreateStepSettingItem };
             this.stepButton.쒵(this.OnStepChanged);
             this.statusLabel = new 쓀.쓀쓴();
-            this.totalLabel = new 쓀.쓀쓴 { Alignment = global::쓢.쓢쒥.쑽쑿 };
+            this.totalLabel = new 쓀.쓀쓴 { Alignment = global::쓢.ChartLabelAlignment.쑽쑿 };
             this.Localize();
         }
         protected void DrawHistogram(Graphics graphics, ChartWindow TradingWindow, ChartRendererDrawingAdvancedParams Param) {
@@ -333,17 +333,17 @@ namespace 쓴
             this.UnsubscribeMouse(this.chart);
             base.Dispose();
         }
-        public void 쓢(bool a)
+        public void Recalculate(bool reloadHistory)
         {
             // This requests a recalculation on the next draw. A true argument also forces data to
             // reload.
             this.needRecalculate = true;
-            this.forceReload = a;
+            this.forceReload = reloadHistory;
         }
         private void OnToolSettingsChanged()
         {
             // A settings change recalculates without forcing a reload.
-            this.쓢(false);
+            this.Recalculate(false);
             this.UpdateStepText();
         }
         private void DrawStatusText(Graphics graphics, string text)

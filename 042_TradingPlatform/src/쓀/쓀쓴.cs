@@ -6,7 +6,7 @@ namespace 쓀
 {
     /// <summary>
     /// A text label drawn on the chart beside a drawing (written from the custom profile's view, its caller): its text on
-    /// a plate in the theme's colours, placed at a point (from it, or ending at it with 쓢쒥.쑽쑿).
+    /// a plate in the theme's colours, placed at a point (from it, or ending at it with ChartLabelAlignment.쑽쑿).
     /// </summary>
     internal class 쓀쓴
     {
@@ -17,7 +17,7 @@ namespace 쓀
 
         public string Text { get; set; }
 
-        public 쓢.쓢쒥 Alignment { get; set; }
+        public 쓢.ChartLabelAlignment Alignment { get; set; }
 
         /// <summary>Where it was last drawn.</summary>
         public Rectangle ClientRectangle { get; protected set; }
@@ -35,7 +35,7 @@ namespace 쓀
         {
             var size = graphics.MeasureString(this.Text ?? string.Empty, Control.DefaultFont).ToSize();
             var rectangle = this.Place(size, x, y);
-            if (this.Alignment == 쓢.쓢쒥.쑽쑿)
+            if (this.Alignment == 쓢.ChartLabelAlignment.쑽쑿)
                 rectangle.X -= rectangle.Width;
             this.ClientRectangle = rectangle;
             this.Paint(graphics);

@@ -17,12 +17,12 @@ namespace 쓴
         private readonly Trade trade;
         private readonly Dictionary<int, List<쓴쒙>> buyTools;
         private readonly Dictionary<int, List<쓴쒙>> sellTools;
-        private readonly 쓢.쓢쒯 style;
+        private readonly 쓢.TradeToolStyle style;
         private Action billetClicked;
         private Rectangle billet;
         private int barIndex = -1;
 
-        public 쓴쒙(Trade trade, Dictionary<int, List<쓴쒙>> firstTradeToolsCache, Dictionary<int, List<쓴쒙>> secondTradeToolsCache, ChartTradingToolsRenderer renderer, 쓢.쓢쒯 style)
+        public 쓴쒙(Trade trade, Dictionary<int, List<쓴쒙>> firstTradeToolsCache, Dictionary<int, List<쓴쒙>> secondTradeToolsCache, ChartTradingToolsRenderer renderer, 쓢.TradeToolStyle style)
             : base(trade.Id)
         {
             this.trade = trade;

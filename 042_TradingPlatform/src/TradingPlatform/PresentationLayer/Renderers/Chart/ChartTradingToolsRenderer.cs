@@ -49,7 +49,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
   };
 
   private readonly BracketsTradingToolStyle bracketsStyle;
-  private readonly 쓢.쓢쒯 tradeStyle;
+  private readonly 쓢.TradeToolStyle tradeStyle;
   private Font loadingFont;
   private Brush loadingBackBrush;
   private Brush loadingTextBrush;
@@ -244,8 +244,8 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     orderStyle = new Plugins.LinesPro.OCOOrderLineStyle(Constants.Order);
 
     bracketsStyle = new BracketsTradingToolStyle();
-    tradeStyle = new 쓢.쓢쒯();
-    tradeStyle.쒵(OnTradeStyleChanged);
+    tradeStyle = new 쓢.TradeToolStyle();
+    tradeStyle.AddChangedListener(OnTradeStyleChanged);
     tradeStyle.IsBackground = false;
 
     orderParametersProvider = сhartPanelContext;
@@ -296,7 +296,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
       loadingPlateRectangle.X = window.ClientRectangle.X + 10;
       loadingPlateRectangle.Y = window.ClientRectangle.Bottom - 29;
       loadingPlateRectangle.Width = (int)gr.MeasureString(loadingProgressText, loadingFont).Width + 5;
-      global::쓢.쓢쓨.쒵(gr, loadingPlateRectangle, 9, string.Empty, loadingBackBrush, default(Color), null, false, null, loadingFont, false, false, 2);
+      global::쓢.PlateDrawHelper.DrawPlate(gr, loadingPlateRectangle, 9, string.Empty, loadingBackBrush, default(Color), null, false, null, loadingFont, false, false, 2);
       loadingPlateRectangle.X += 5;
       gr.DrawString(loadingProgressText, loadingFont, loadingTextBrush, loadingPlateRectangle, leftCenterFormat);
     }
@@ -563,7 +563,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     }
 
     dataProvider?.Dispose();
-    tradeStyle?.쓢(OnTradeStyleChanged);
+    tradeStyle?.RemoveChangedListener(OnTradeStyleChanged);
     base.Dispose();
   }
 
@@ -1871,7 +1871,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
           // The background is drawn 3 px larger on each side than the items. The rectangle is then
           // shrunk back so hit testing uses the item area only.
           rect3.Inflate(3, 3);
-          global::쓢.쓢쓨.쒵(gr, rect3, 7, global::글.글온.Coal, groupPanelBrush, Color.Empty, null, false, null, null, RectangleEdgeFilter.All, Point.Empty, 2, 0);
+          global::쓢.PlateDrawHelper.DrawPlate(gr, rect3, 7, global::글.글온.Coal, groupPanelBrush, Color.Empty, null, false, null, null, RectangleEdgeFilter.All, Point.Empty, 2, 0);
           rect3.Inflate(-3, -3);
           // This rectangle is the hit area ProcessMouseDown uses to expand the group and
           // AllowTrackCursor uses to hide the crosshair.
@@ -2230,7 +2230,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     }
 
     GroupInfoItem infoItem = infoItems.Dequeue();
-    global::쓢.쓢쓨.쒵(gr, infoItem.Rectangle, 3, global::글.글온.Coal, groupItemBackBrush, Color.Empty, linearGradientBrushRequired ? groupItemHoverBorderPen : groupItemBorderPen, false, null, null, RectangleEdgeFilter.All, Point.Empty, 2, 0);
+    global::쓢.PlateDrawHelper.DrawPlate(gr, infoItem.Rectangle, 3, global::글.글온.Coal, groupItemBackBrush, Color.Empty, linearGradientBrushRequired ? groupItemHoverBorderPen : groupItemBorderPen, false, null, null, RectangleEdgeFilter.All, Point.Empty, 2, 0);
     int num = infoItem.Rectangle.Left;
     // The icon is drawn only in the first non-empty item of a panel. The ref flag is set
     // afterwards so the later items do not repeat it.

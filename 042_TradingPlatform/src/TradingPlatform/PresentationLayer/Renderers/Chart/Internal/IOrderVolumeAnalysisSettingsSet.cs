@@ -222,9 +222,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.Internal
     /// </summary>
     interface IContextMenuItemsProvider : IComparer<object>
     {
-        IEnumerable<쓢쒇> GetItems();
+        IEnumerable<MenuListItem> GetItems();
         void Select(object item);
-        bool Contains(쓢쒇 item);
+        bool Contains(MenuListItem item);
         bool IsContextMenuExpanded { get; set; }
     }
 

@@ -113,18 +113,18 @@ internal class VwapForwardArea : IDisposable
 		{
 			VwapDeviationForwardLine upperLine = new VwapDeviationForwardLine(item.Id)
 			{
-				Price = 쓢쓳.쒵(vwapItem, item.GetOffset(vwapItem)),
+				Price = VwapBandPrice.GetPrice(vwapItem, item.GetOffset(vwapItem)),
 				StartTimeTicks = vwapItem.TicksLeft,
-				Type = 쓢쓞.쓸쒄,
+				Type = VwapForwardLineType.쓸쒄,
 				PreviousUpperLine = previousUpperLine,
 				PreviousLowerLine = previousLowerLine,
 				IsLimited = (previousUpperLine != null)
 			};
 			VwapForwardLine lowerLine = new VwapForwardLine
 			{
-				Price = 쓢쓳.쒵(vwapItem, -item.GetOffset(vwapItem)),
+				Price = VwapBandPrice.GetPrice(vwapItem, -item.GetOffset(vwapItem)),
 				StartTimeTicks = vwapItem.TicksLeft,
-				Type = 쓢쓞.쓸쒄
+				Type = VwapForwardLineType.쓸쒄
 			};
 			// The lower line is reachable only through its upper line, not on its own through
 			// Lines.
@@ -145,15 +145,15 @@ internal class VwapForwardArea : IDisposable
 		{
 			list.Add(new VwapForwardLine
 			{
-				Price = 쓢쓳.쒵(vwapItem, deviationValue, i + 1),
+				Price = VwapBandPrice.GetPrice(vwapItem, deviationValue, i + 1),
 				StartTimeTicks = vwapItem.TicksLeft,
-				Type = 쓢쓞.쓸쒓
+				Type = VwapForwardLineType.쓸쒓
 			});
 			list2.Add(new VwapForwardLine
 			{
-				Price = 쓢쓳.쒵(vwapItem, -deviationValue, i + 1),
+				Price = VwapBandPrice.GetPrice(vwapItem, -deviationValue, i + 1),
 				StartTimeTicks = vwapItem.TicksLeft,
-				Type = 쓢쓞.쓸쒓
+				Type = VwapForwardLineType.쓸쒓
 			});
 		}
 		UpMpd = list;
@@ -170,10 +170,10 @@ internal class VwapForwardArea : IDisposable
 				// Throws if an enabled deviation has no line with its id, for example when
 				// settings changed since the lines were created.
 				VwapDeviationForwardLine upperLine = DeviationLines.First((VwapDeviationForwardLine s) => s.DeviationId == deviation.Id);
-				upperLine.Price = 쓢쓳.쒵(item, deviation.GetOffset(item));
+				upperLine.Price = VwapBandPrice.GetPrice(item, deviation.GetOffset(item));
 				upperLine.StartTimeTicks = item.TicksLeft;
 				VwapForwardLine lowerLine = upperLine.LowerLine;
-				lowerLine.Price = 쓢쓳.쒵(item, -deviation.GetOffset(item));
+				lowerLine.Price = VwapBandPrice.GetPrice(item, -deviation.GetOffset(item));
 				lowerLine.StartTimeTicks = item.TicksLeft;
 			}
 		}
@@ -184,10 +184,10 @@ internal class VwapForwardArea : IDisposable
 			for (int i = 0; i < count; i++)
 			{
 				VwapForwardLine set = UpMpd[i];
-				set.Price = 쓢쓳.쒵(item, mpdValue, i + 1);
+				set.Price = VwapBandPrice.GetPrice(item, mpdValue, i + 1);
 				set.StartTimeTicks = item.TicksLeft;
 				VwapForwardLine set2 = DownMpd[i];
-				set2.Price = 쓢쓳.쒵(item, -mpdValue, i + 1);
+				set2.Price = VwapBandPrice.GetPrice(item, -mpdValue, i + 1);
 				set2.StartTimeTicks = item.TicksLeft;
 			}
 		}
@@ -200,7 +200,7 @@ internal class VwapForwardArea : IDisposable
 		{
 			VwapForwardLine line = new VwapForwardLine
 			{
-				Type = 쓢쓞.쓸쓸
+				Type = VwapForwardLineType.쓸쓸
 			};
 			VwapLine = line;
 		}

@@ -17,7 +17,7 @@ internal class VwapForwardLine
 
 	private bool isClosed;
 
-	private readonly 쓢쓞 type;
+	private readonly VwapForwardLineType type;
 
 	public long StartTimeTicks
 	{
@@ -74,7 +74,7 @@ internal class VwapForwardLine
 		}
 	}
 
-	public 쓢쓞 Type
+	public VwapForwardLineType Type
 	{
 		get
 		{

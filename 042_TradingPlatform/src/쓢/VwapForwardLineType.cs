@@ -3,7 +3,7 @@ namespace 쓢
 	/// <summary>
 	/// What a VWAP forward line extends: the VWAP itself, a standard deviation band or a permissible deviation band.
 	/// </summary>
-	internal enum 쓢쓞
+	internal enum VwapForwardLineType
 	{
 		쓸쓸,
 		쓸쒄,

@@ -10,14 +10,14 @@ namespace 쓢
     /// drawing kind, as the platform keeps them (its templates manager), and one applied to a drawing on a chart (the
     /// template's settings become the drawing's, and the chart is drawn again).
     /// </summary>
-    internal class 쓢쓅
+    internal class DrawingTemplatesManager
     {
-        internal static 쓢쓅 Instance { get; } = new 쓢쓅();
+        internal static DrawingTemplatesManager Instance { get; } = new DrawingTemplatesManager();
 
-        internal DrawingTemplate[] 쒵(DrawingType type) =>
+        internal DrawingTemplate[] GetTemplates(DrawingType type) =>
             Application.Instance.TemplatesManager.DrawingTemplates.Where(t => t.Type == type).ToArray();
 
-        internal void 쒵(DrawingTemplate template, DataCacheTool tool, Chart chart)
+        internal void ApplyTemplate(DrawingTemplate template, DataCacheTool tool, Chart chart)
         {
             tool.Settings = template.Settings;
             chart.RedrawBuffer();

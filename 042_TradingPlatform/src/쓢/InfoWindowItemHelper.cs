@@ -8,12 +8,12 @@ namespace 쓢
     /// The info window rows' shared checks: whether a bar index has no bar of the series, and a series' price value as
     /// the symbol's price (reverted from the log scale when the series is drawn in it).
     /// </summary>
-    internal static class 쓢쒳
+    internal static class InfoWindowItemHelper
     {
-        internal static bool 쒵(int barIndex, ChartCashItemSeries series) =>
+        internal static bool HasNoBar(int barIndex, ChartCashItemSeries series) =>
             series == null || barIndex < 0 || barIndex >= series.Count;
 
-        internal static string 쒵(double value, ChartCashItemSeries series, Symbol symbol, ChartMvcModel model)
+        internal static string FormatPrice(double value, ChartCashItemSeries series, Symbol symbol, ChartMvcModel model)
         {
             var converter = series.settings.ActiveConverter;
             if (converter != null)

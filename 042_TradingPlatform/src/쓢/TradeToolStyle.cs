@@ -10,7 +10,7 @@ namespace 쓢
     /// with their billets or not, drawn in the background or not, the pen of the lines joining a position's trades; its
     /// listeners are told when its settings are applied (true when that shows it).
     /// </summary>
-    internal class 쓢쒯
+    internal class TradeToolStyle
     {
         private event Action<bool> changed;
 
@@ -41,10 +41,10 @@ namespace 쓢
         }
 
         /// <summary>Adds a listener of the style's changes.</summary>
-        public void 쒵(Action<bool> listener) => this.changed += listener;
+        public void AddChangedListener(Action<bool> listener) => this.changed += listener;
 
         /// <summary>Removes a listener of the style's changes.</summary>
-        public void 쓢(Action<bool> listener) => this.changed -= listener;
+        public void RemoveChangedListener(Action<bool> listener) => this.changed -= listener;
 
         public void OnThemeChanged() => this.LinePen.Color = TradingPlatform.PresentationLayer.Plugins.Application.Instance.Themes.SelectedTheme.SecondaryBackColor;
     }

@@ -3,7 +3,7 @@ namespace 쓢
     /// <summary>
     /// A toolbar button shown pressed while its state is on (written from its implementers, the on/off and clone buttons).
     /// </summary>
-    internal interface 쓢쓴
+    internal interface IStateToolButton
     {
         bool State { get; }
     }

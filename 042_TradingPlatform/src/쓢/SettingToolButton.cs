@@ -9,21 +9,21 @@ namespace 쓢
 {
     /// <summary>
     /// A button of the selected drawing's floating toolbar over one of its settings (written from its subclasses, the
-    /// _/*ToolButton classes): the setting it shows (쓍쒊), refreshed from the drawing's settings (Update), a new value
-    /// written to the drawing under the setting's name (쒵); a click on a list button (쓢쓀) shows its items below it, or
+    /// _/*ToolButton classes): the setting it shows (settingItem), refreshed from the drawing's settings (Update), a new value
+    /// written to the drawing under the setting's name (SetSettingValue); a click on a list button (IListToolButton) shows its items below it, or
     /// the menu that it builds itself (IContextMenuOwner: the template button).
     /// </summary>
-    internal abstract class 쓢쒘 : ToolButton
+    internal abstract class SettingToolButton : ToolButton
     {
-        protected SettingItem 쓍쒊;
+        protected SettingItem settingItem;
 
         public SettingItem SettingItem
         {
-            get => this.쓍쒊;
-            set => this.쓍쒊 = value;
+            get => this.settingItem;
+            set => this.settingItem = value;
         }
 
-        public override int SortIndex => this.쓍쒊.SortIndex;
+        public override int SortIndex => this.settingItem.SortIndex;
 
         public virtual void Update(IList<SettingItem> settings)
         {
@@ -31,7 +31,7 @@ namespace 쓢
                 this.SettingItem = item;
         }
 
-        protected void 쒵(string name, object value)
+        protected void SetSettingValue(string name, object value)
         {
             var settings = this.ToolView.dataCacheTool.Settings;
             if (settings.GetItemByName(name) is not { } item)
@@ -43,7 +43,7 @@ namespace 쓢
 
         public override void ProcessAction()
         {
-            if (this is not 쓢쓀 list || this.Renderer?.Chart?.Owner == null)
+            if (this is not IListToolButton list || this.Renderer?.Chart?.Owner == null)
                 return;
             if (this is IContextMenuOwner owner)
             {
@@ -53,7 +53,7 @@ namespace 쓢
                 this.Renderer.Chart.Owner.ShowContextMenu(menu);
                 return;
             }
-            var items = list.쒵().Select(i => new NativeMenuItem { Text = i.Text, Tag = i.Value, IsCheckable = true, Checked = list.쒵(i), Action = m => list.쒵(m.Tag) });
+            var items = list.GetItems().Select(i => new NativeMenuItem { Text = i.Text, Tag = i.Value, IsCheckable = true, Checked = list.Contains(i), Action = m => list.Select(m.Tag) });
             list.IsContextMenuExpanded = true;
             this.Renderer.Chart.Owner.ShowContextMenu(new NativeContextMenu(items.ToArray())
             {

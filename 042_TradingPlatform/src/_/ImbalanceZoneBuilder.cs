@@ -9,7 +9,7 @@ namespace 쓢
     /// side's imbalance, at the same colouring level, becomes a zone once it is as long as the settings' zones count; a
     /// level without it ends the run.
     /// </summary>
-    internal class 쓢쒑
+    internal class ImbalanceZoneBuilder
     {
         private readonly ImbalancesClusterChart.ImbalancesClusterChartSettings settings;
         private ImbalanceZone currentBuyZone;
@@ -19,13 +19,13 @@ namespace 쓢
 
         public List<ImbalanceZone> Zones { get; } = new List<ImbalanceZone>();
 
-        public 쓢쒑(ImbalancesClusterChart.ImbalancesClusterChartSettings settings)
+        public ImbalanceZoneBuilder(ImbalancesClusterChart.ImbalancesClusterChartSettings settings)
         {
             this.settings = settings;
         }
 
         /// <summary>The next level up of the bar that starts at the time.</summary>
-        public void 쒵(PriceLevelInfo level, double price, long time)
+        public void AddLevel(PriceLevelInfo level, double price, long time)
         {
             if (!level.IsBuyImbalance && !level.IsSellImbalance)
             {

@@ -6,14 +6,14 @@ namespace 쓢
 	/// Prices of a VWAP item's bands: at a deviation from its value, or at a multiple of a percentage of it (the
 	/// permissible deviation, given in % of the price).
 	/// </summary>
-	internal static class 쓢쓳
+	internal static class VwapBandPrice
 	{
-		internal static double 쒵(IVwapHistoryItem item, double deviation)
+		internal static double GetPrice(IVwapHistoryItem item, double deviation)
 		{
 			return item.GetDeviationPrice(deviation);
 		}
 
-		internal static double 쒵(IVwapHistoryItem item, double percent, int multiplier)
+		internal static double GetPrice(IVwapHistoryItem item, double percent, int multiplier)
 		{
 			return item.GetDeviationPrice(item.Value / 100.0 * percent * multiplier);
 		}

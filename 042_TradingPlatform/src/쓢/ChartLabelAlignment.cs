@@ -4,7 +4,7 @@ namespace 쓢
     /// Where a chart label's text stands against the point it is drawn at (written from its one caller, the custom
     /// profile's total label): by default it starts there; 쑽쑿 ends it there (the total stands left of the profile).
     /// </summary>
-    internal enum 쓢쒥
+    internal enum ChartLabelAlignment
     {
         쑽쑿 = 1,
     }

@@ -7,10 +7,10 @@ namespace 쓢
     /// profile's view 쓴.쓴쒷): the volume type its fields are named for, and a request to calculate it again on the next
     /// draw (true: with the history loaded again).
     /// </summary>
-    internal interface 쓢쓏
+    internal interface IVolumeProfileToolView
     {
         SymbolVolumeType SymbolVolumeType { get; set; }
 
-        void 쓢(bool a);
+        void Recalculate(bool reloadHistory);
     }
 }

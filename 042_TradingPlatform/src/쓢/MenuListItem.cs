@@ -3,9 +3,9 @@ namespace 쓢
     /// <summary>
     /// An item of a tool button's or a context menu's list: its text and the value it selects.
     /// </summary>
-    internal class 쓢쒇
+    internal class MenuListItem
     {
-        public 쓢쒇(string text, object value)
+        public MenuListItem(string text, object value)
         {
             this.Text = text;
             this.Value = value;

@@ -6,14 +6,14 @@ namespace 쓢
     /// A toolbar button that picks one value from a list (written from its implementers, the line style, line width and
     /// selector buttons): its items, whether its list is shown, the pick of a value, and whether an item is the current one.
     /// </summary>
-    internal interface 쓢쓀
+    internal interface IListToolButton
     {
         bool IsContextMenuExpanded { get; set; }
 
-        IEnumerable<쓢쒇> 쒵();
+        IEnumerable<MenuListItem> GetItems();
 
-        void 쒵(object value);
+        void Select(object value);
 
-        bool 쒵(쓢쒇 item);
+        bool Contains(MenuListItem item);
     }
 }
