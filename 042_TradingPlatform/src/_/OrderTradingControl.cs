@@ -301,7 +301,7 @@ internal class OrderTradingControl : TradingObjectControl
                         PnL pnL1 = Core.Instance.CalculatePnL(pnLParams);
                         // If the core PnL calculation returns nothing, a locally computed estimate
                         // from the same side, prices and quantity is shown instead.
-                        string text1 = pnL1 is null || pnL1.NetPnL is null ? 쓀쓡.쒵(pnLParams.Symbol, pnLParams.Side, pnLParams.OpenPrice, pnLParams.ClosePrice, pnLParams.Quantity) : pnL1.NetPnL.Format();
+                        string text1 = pnL1 is null || pnL1.NetPnL is null ? ClosePnL.FormatClosePnL(pnLParams.Symbol, pnLParams.Side, pnLParams.OpenPrice, pnLParams.ClosePrice, pnLParams.Quantity) : pnL1.NetPnL.Format();
                         // In TicksAndCurrency mode the currency goes to the Pnl field, because
                         // Description gets the tick count from the second switch. In Currency-only
                         // mode the currency becomes the description.
@@ -330,7 +330,7 @@ internal class OrderTradingControl : TradingObjectControl
                         // The distance from the order price to the SL is converted to ticks and
                         // truncated toward zero by the int cast. For example, 2.7 ticks shows as
                         // 2.
-                        decimal points = 쒅.쓢(order.Symbol, num1, (decimal)(CurrentSLPrice - num1), false, double.NaN);
+                        decimal points = TicksCalculator.GetTicks(order.Symbol, num1, (decimal)(CurrentSLPrice - num1), false, double.NaN);
                         slPreviewController.Description = ((int)points).ToString() + UnitsResource.Ticks;
                         break;
                     case ChartTradingToolsRendererPnlType.None:
@@ -404,7 +404,7 @@ internal class OrderTradingControl : TradingObjectControl
                             ClosePrice = CurrentTPPrice
                         };
                         PnL pnL1 = Core.Instance.CalculatePnL(pnLParams);
-                        string text1 = pnL1 is null || pnL1.NetPnL is null ? 쓀쓡.쒵(pnLParams.Symbol, pnLParams.Side, pnLParams.OpenPrice, pnLParams.ClosePrice, pnLParams.Quantity) : pnL1.NetPnL.Format();
+                        string text1 = pnL1 is null || pnL1.NetPnL is null ? ClosePnL.FormatClosePnL(pnLParams.Symbol, pnLParams.Side, pnLParams.OpenPrice, pnLParams.ClosePrice, pnLParams.Quantity) : pnL1.NetPnL.Format();
                         if (bracketsTradingToolStyle.TakeProfit.PnLType == ChartTradingToolsRendererPnlType.TicksAndCurrency)
                         {
                             tpPreviewController.Pnl = text1;
@@ -427,7 +427,7 @@ internal class OrderTradingControl : TradingObjectControl
                         break;
                     case ChartTradingToolsRendererPnlType.TicksAndCurrency:
                     case ChartTradingToolsRendererPnlType.Ticks:
-                        decimal points = 쒅.쓢(order.Symbol, num1, (decimal)(CurrentTPPrice - num1), false, double.NaN);
+                        decimal points = TicksCalculator.GetTicks(order.Symbol, num1, (decimal)(CurrentTPPrice - num1), false, double.NaN);
                         tpPreviewController.Description = ((int)points).ToString() + UnitsResource.Ticks;
                         break;
                     case ChartTradingToolsRendererPnlType.None:

@@ -7,7 +7,7 @@ namespace 쓀 {
 /// <summary>
 /// Info-window field with the profile's TPO count.
 /// </summary>
-internal class TPOCountInfoWindowItem : 쓀쒌
+internal class TPOCountInfoWindowItem : InfoWindowItemBase
 {
   protected override string LongName
   {

@@ -10,7 +10,7 @@ namespace 쓀 {
 /// Info-window field with the total delta of the profile, shown as a quantity in lots when lot
 /// display is on.
 /// </summary>
-internal class TPODeltaInfoWindowItem : 쓀쒌
+internal class TPODeltaInfoWindowItem : InfoWindowItemBase
 {
   protected override string LongName
   {

@@ -8,7 +8,7 @@ namespace 쓀 {
 /// <summary>
 /// Info-window field with the profile's POC level, formatted as a price.
 /// </summary>
-internal class TPOMidPOCInfoWindowItem : 쓀쒌
+internal class TPOMidPOCInfoWindowItem : InfoWindowItemBase
 {
   protected override string LongName
   {

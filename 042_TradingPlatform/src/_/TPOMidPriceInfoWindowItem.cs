@@ -8,7 +8,7 @@ namespace 쓀 {
 /// <summary>
 /// Info-window field with the profile's mid-point level, formatted by the instrument's price rules.
 /// </summary>
-internal class TPOMidPriceInfoWindowItem : 쓀쒌
+internal class TPOMidPriceInfoWindowItem : InfoWindowItemBase
 {
   protected override string LongName
   {

@@ -6,7 +6,7 @@ namespace 쓀 {
 /// <summary>
 /// Info-window field with the profile's RF value as plain text.
 /// </summary>
-internal class TPORFInfoWindowItem : 쓀쒌
+internal class TPORFInfoWindowItem : InfoWindowItemBase
 {
   protected override string LongName
   {

@@ -8,7 +8,7 @@ namespace 쓀 {
 /// Info-window field with the profile's start date in the current time zone; HeaderSortIndex 0 puts
 /// it before the start time.
 /// </summary>
-internal class TPOStartDateInfoWindowItem : 쓀쒌, TradingPlatform.PresentationLayer.Renderers.Chart.Internal.ISortableHeaderItem
+internal class TPOStartDateInfoWindowItem : InfoWindowItemBase, TradingPlatform.PresentationLayer.Renderers.Chart.Internal.ISortableHeaderItem
 {
   protected override string LongName
   {

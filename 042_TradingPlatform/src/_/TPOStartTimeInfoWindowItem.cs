@@ -9,7 +9,7 @@ namespace 쓀 {
 /// Info-window field with the profile's start time; HeaderSortIndex 10 places it after the start
 /// date.
 /// </summary>
-internal class TPOStartTimeInfoWindowItem : 쓀쒌, TradingPlatform.PresentationLayer.Renderers.Chart.Internal.ISortableHeaderItem
+internal class TPOStartTimeInfoWindowItem : InfoWindowItemBase, TradingPlatform.PresentationLayer.Renderers.Chart.Internal.ISortableHeaderItem
 {
   protected override string LongName
   {

@@ -9,7 +9,7 @@ namespace 쓀 {
 /// <summary>
 /// Info-window field with the profile's trade count.
 /// </summary>
-internal class TPOTradesInfoWindowItem : 쓀쒌
+internal class TPOTradesInfoWindowItem : InfoWindowItemBase
 {
   protected override string LongName
   {

@@ -8,7 +8,7 @@ namespace 쓀 {
 /// <summary>
 /// Info-window field with the value area's lower price.
 /// </summary>
-internal class TPOValueAreaBottomInfoWindowItem : 쓀쒌
+internal class TPOValueAreaBottomInfoWindowItem : InfoWindowItemBase
 {
   protected override string LongName
   {

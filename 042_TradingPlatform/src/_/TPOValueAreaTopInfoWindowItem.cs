@@ -8,7 +8,7 @@ namespace 쓀 {
 /// <summary>
 /// Info-window field with the value area's upper price.
 /// </summary>
-internal class TPOValueAreaTopInfoWindowItem : 쓀쒌
+internal class TPOValueAreaTopInfoWindowItem : InfoWindowItemBase
 {
   protected override string LongName
   {

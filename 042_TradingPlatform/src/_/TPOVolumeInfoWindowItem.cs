@@ -9,7 +9,7 @@ namespace 쓀 {
 /// <summary>
 /// Info-window field with the profile's total volume, shown as a quantity that may be in lots.
 /// </summary>
-internal class TPOVolumeInfoWindowItem : 쓀쒌
+internal class TPOVolumeInfoWindowItem : InfoWindowItemBase
 {
   protected override string LongName
   {

@@ -30,14 +30,14 @@ namespace 쓴
         private bool needRecalculate;
         private bool forceReload;
         private RectangleF histogramRectangle;
-        private readonly 쓀.쓀쒖 fieldButton;
-        private readonly 쓀.쓀쓶 stepButton;
-        private readonly 쓀.쓀쓀 valueAreaButton;
-        private readonly 쓀.쓀쓀 pocRayButton;
-        private readonly 쓀.쓀쓀 vaRaysButton;
+        private readonly 쓀.ChartMenuButton fieldButton;
+        private readonly 쓀.ChartStepButton stepButton;
+        private readonly 쓀.ChartToggleButton valueAreaButton;
+        private readonly 쓀.ChartToggleButton pocRayButton;
+        private readonly 쓀.ChartToggleButton vaRaysButton;
         private Chart chart;
-        private readonly 쓀.쓀쓴 statusLabel;
-        private readonly 쓀.쓀쓴 totalLabel;
+        private readonly 쓀.ChartLabel statusLabel;
+        private readonly 쓀.ChartLabel totalLabel;
         internal 쓴쒷(DataCacheTool mainTool) : base(mainTool)
         {
             this.profileTool = mainTool as CustomProfileDataCacheTool;
@@ -45,17 +45,17 @@ namespace 쓴
             tool.OnSettingsChanged += OnToolSettingsChanged;
             this.histogramRenderer = new VolumeProfileHistogramRenderer();
             this.histogramRectangle = default;
-            this.fieldButton = new 쓀.쓀쒖 { 쓪쓂 = CreateFieldMenuItems };
-            this.valueAreaButton = new 쓀.쓀쓀 { IsActive = this.profileTool.HistogramSettings.ShowValueArea };
-            this.valueAreaButton.쒵(this.OnValueAreaToggled);
-            this.pocRayButton = new 쓀.쓀쓀();
-            this.pocRayButton.쒵(this.OnPocRayToggled);
-            this.vaRaysButton = new 쓀.쓀쓀();
-            this.vaRaysButton.쒵(this.OnVaRaysToggled);
-            this.stepButton = new 쓀.쓀쓶 { 쓪쓨 = CreateStepSettingItem };
-            this.stepButton.쒵(this.OnStepChanged);
-            this.statusLabel = new 쓀.쓀쓴();
-            this.totalLabel = new 쓀.쓀쓴 { Alignment = global::쓢.ChartLabelAlignment.쑽쑿 };
+            this.fieldButton = new 쓀.ChartMenuButton { MenuItemsFactory = CreateFieldMenuItems };
+            this.valueAreaButton = new 쓀.ChartToggleButton { IsActive = this.profileTool.HistogramSettings.ShowValueArea };
+            this.valueAreaButton.AddToggledHandler(this.OnValueAreaToggled);
+            this.pocRayButton = new 쓀.ChartToggleButton();
+            this.pocRayButton.AddToggledHandler(this.OnPocRayToggled);
+            this.vaRaysButton = new 쓀.ChartToggleButton();
+            this.vaRaysButton.AddToggledHandler(this.OnVaRaysToggled);
+            this.stepButton = new 쓀.ChartStepButton { SettingItemFactory = CreateStepSettingItem };
+            this.stepButton.AddValueChangedHandler(this.OnStepChanged);
+            this.statusLabel = new 쓀.ChartLabel();
+            this.totalLabel = new 쓀.ChartLabel { Alignment = global::쓢.ChartLabelAlignment.쑽쑿 };
             this.Localize();
         }
         protected void DrawHistogram(Graphics graphics, ChartWindow TradingWindow, ChartRendererDrawingAdvancedParams Param) {
@@ -104,11 +104,11 @@ namespace 쓴
                     // The buttons are laid out as a chain, each placed 5 px right of the previous
                     // one's rectangle. They must be drawn in this order, because each position
                     // reads the rectangle the previous call just set.
-                    this.fieldButton.쒵(graphics, (int)this.histogramRectangle.X, (int)this.histogramRectangle.Bottom + 8);
-                    this.valueAreaButton.쒵(graphics, this.fieldButton.ClientRectangle.Right + 5, this.fieldButton.ClientRectangle.Y);
-                    this.pocRayButton.쒵(graphics, this.valueAreaButton.ClientRectangle.Right + 5, this.valueAreaButton.ClientRectangle.Y);
-                    this.vaRaysButton.쒵(graphics, this.pocRayButton.ClientRectangle.Right + 5, this.pocRayButton.ClientRectangle.Y);
-                    this.stepButton.쒵(graphics, this.vaRaysButton.ClientRectangle.Right + 5, this.vaRaysButton.ClientRectangle.Y);
+                    this.fieldButton.Draw(graphics, (int)this.histogramRectangle.X, (int)this.histogramRectangle.Bottom + 8);
+                    this.valueAreaButton.Draw(graphics, this.fieldButton.ClientRectangle.Right + 5, this.fieldButton.ClientRectangle.Y);
+                    this.pocRayButton.Draw(graphics, this.valueAreaButton.ClientRectangle.Right + 5, this.valueAreaButton.ClientRectangle.Y);
+                    this.vaRaysButton.Draw(graphics, this.pocRayButton.ClientRectangle.Right + 5, this.pocRayButton.ClientRectangle.Y);
+                    this.stepButton.Draw(graphics, this.vaRaysButton.ClientRectangle.Right + 5, this.vaRaysButton.ClientRectangle.Y);
                 }
                 // Only one status is shown, in this priority: waiting, loading, empty result, and
                 // then the loaded histogram.
@@ -252,7 +252,7 @@ namespace 쓴
                             volumeTotal += pricelevels.Value.GetValue(volumesProfilesHistogramsParameters[0].Settings.Field);
                         }
                         this.totalLabel.Text = VolumeAnalysisUtils.FormatValue(volumeTotal, volumesProfilesHistogramsParameters[0].Settings.Field, Param.Symbol, Param.formattedValueProvider);
-                        this.totalLabel.쒵(graphics, (int)this.histogramRectangle.X - 3, (int)this.histogramRectangle.Bottom + 8);
+                        this.totalLabel.Draw(graphics, (int)this.histogramRectangle.X - 3, (int)this.histogramRectangle.Bottom + 8);
                     }
                 }
             }
@@ -304,13 +304,13 @@ namespace 쓴
         public override void OnThemeChanged()
         {
             base.OnThemeChanged();
-            this.fieldButton.쒵();
-            this.valueAreaButton.쒵();
-            this.stepButton.쒵();
-            this.pocRayButton.쒵();
-            this.vaRaysButton.쒵();
-            this.statusLabel.쒵();
-            this.totalLabel.쒵();
+            this.fieldButton.ApplyTheme();
+            this.valueAreaButton.ApplyTheme();
+            this.stepButton.ApplyTheme();
+            this.pocRayButton.ApplyTheme();
+            this.vaRaysButton.ApplyTheme();
+            this.statusLabel.ApplyTheme();
+            this.totalLabel.ApplyTheme();
         }
         public override void Localize() {
             if (this.valueAreaButton != null) {
@@ -351,11 +351,11 @@ namespace 쓴
             this.statusLabel.Text = text;
             if (this.쓐쓜 != null && this.쓐쓜.CurrentState == SelectionState.Selected)
             {
-                this.statusLabel.쒵(graphics, this.stepButton.ClientRectangle.Right + 5, this.stepButton.ClientRectangle.Y);
+                this.statusLabel.Draw(graphics, this.stepButton.ClientRectangle.Right + 5, this.stepButton.ClientRectangle.Y);
             }
             else
             {
-                this.statusLabel.쒵(graphics, (int)this.histogramRectangle.Right - this.statusLabel.ClientRectangle.Width, (int)this.histogramRectangle.Bottom + 7);
+                this.statusLabel.Draw(graphics, (int)this.histogramRectangle.Right - this.statusLabel.ClientRectangle.Width, (int)this.histogramRectangle.Bottom + 7);
             }
         }
         public override bool IsSelectCheck(int x, int y, Rectangle screenRect)
@@ -432,15 +432,15 @@ namespace 쓴
                 this.profileTool.HistogramSettings.Field = field;
             }
         }
-        private void OnPocRayToggled(쓀.쓀쓀 sender)
+        private void OnPocRayToggled(쓀.ChartToggleButton sender)
         {
             this.profileTool.HistogramSettings.ShowPOCRay = sender.IsActive;
         }
-        private void OnVaRaysToggled(쓀.쓀쓀 sender)
+        private void OnVaRaysToggled(쓀.ChartToggleButton sender)
         {
             this.profileTool.HistogramSettings.ShowVARays = sender.IsActive;
         }
-        private void OnValueAreaToggled(쓀.쓀쓀 sender)
+        private void OnValueAreaToggled(쓀.ChartToggleButton sender)
         {
             this.profileTool.HistogramSettings.ValueAreaView = sender.IsActive ? VolumeProfileValueAreaView.Both : VolumeProfileValueAreaView.None;
         }
@@ -505,11 +505,11 @@ namespace 쓴
             {
                 return;
             }
-            this.fieldButton.쒵(args);
-            this.valueAreaButton.쒵(args);
-            ((쓀.쓀쓀)this.stepButton).쒵(args);
-            this.pocRayButton.쒵(args);
-            this.vaRaysButton.쒵(args);
+            this.fieldButton.OnMouseMove(args);
+            this.valueAreaButton.OnMouseMove(args);
+            this.stepButton.OnMouseMove(args);
+            this.pocRayButton.OnMouseMove(args);
+            this.vaRaysButton.OnMouseMove(args);
         }
         private void OnChartMouseDown(object sender, ChartMouseNativeEventArgs args)
         {
@@ -517,11 +517,11 @@ namespace 쓴
             {
                 return;
             }
-            this.fieldButton.쓀(args);
-            this.valueAreaButton.쓀(args);
-            this.stepButton.쓀(args);
-            this.pocRayButton.쓀(args);
-            this.vaRaysButton.쓀(args);
+            this.fieldButton.OnMouseDown(args);
+            this.valueAreaButton.OnMouseDown(args);
+            this.stepButton.OnMouseDown(args);
+            this.pocRayButton.OnMouseDown(args);
+            this.vaRaysButton.OnMouseDown(args);
         }
         private void OnChartMouseClick(object sender, ChartMouseNativeEventArgs args)
         {
@@ -529,11 +529,11 @@ namespace 쓴
             {
                 return;
             }
-            this.fieldButton.쓢(args);
-            this.valueAreaButton.쓢(args);
-            ((쓀.쓀쓀)this.stepButton).쓢(args);
-            this.pocRayButton.쓢(args);
-            this.vaRaysButton.쓢(args);
+            this.fieldButton.OnMouseUp(args);
+            this.valueAreaButton.OnMouseUp(args);
+            this.stepButton.OnMouseUp(args);
+            this.pocRayButton.OnMouseUp(args);
+            this.vaRaysButton.OnMouseUp(args);
         }
         private bool CanHandleMouse()
         {

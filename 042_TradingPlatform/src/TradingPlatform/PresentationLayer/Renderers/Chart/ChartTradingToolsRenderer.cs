@@ -23,7 +23,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
   private const int PlateLineHeight = 18;
   private const int PlateOffsetY = 24;
 
-  internal readonly 쓀.쓀쒳 positionStyle;
+  internal readonly 쓀.PositionTradingToolStyle positionStyle;
   internal readonly Plugins.LinesPro.OCOOrderLineStyle orderStyle;
   internal readonly IGetOrderParameters orderParametersProvider;
   public bool NotTradingContext;
@@ -240,7 +240,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     IModifierKeys modifierKeys)
     : base(-1L, chart, null, newToolRenderer, modifierKeys)
   {
-    positionStyle = new 쓀.쓀쒳();
+    positionStyle = new 쓀.PositionTradingToolStyle();
     orderStyle = new Plugins.LinesPro.OCOOrderLineStyle(Constants.Order);
 
     bracketsStyle = new BracketsTradingToolStyle();
@@ -1476,10 +1476,10 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
         list.Add(new ChangeToMarketChartCommand(limitOrder).ToNativeMenuItem(Chart.CommandProcessor));
         list.Add(CreateIncreaseMenuItem(limitOrder));
         list.Add(CreateDecreaseMenuItem(limitOrder));
-        NativeMenuItem item3 = new 쓀.쓀쓺(limitOrder, 1, Chart.SendingSource).ToNativeMenuItem(Chart.CommandProcessor);
+        NativeMenuItem item3 = new 쓀.OrderPriceStepChartCommand(limitOrder, 1, Chart.SendingSource).ToNativeMenuItem(Chart.CommandProcessor);
         item3.Text = global::글.글온.Preview;
         list.Add(item3);
-        NativeMenuItem item4 = new 쓀.쓀쓺(limitOrder, -1, Chart.SendingSource).ToNativeMenuItem(Chart.CommandProcessor);
+        NativeMenuItem item4 = new 쓀.OrderPriceStepChartCommand(limitOrder, -1, Chart.SendingSource).ToNativeMenuItem(Chart.CommandProcessor);
         item4.Text = global::글.글온.Hyori;
         list.Add(item4);
       }
@@ -2411,13 +2411,13 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
   }
 
   private NativeMenuItem CreateIncreaseMenuItem(IOrder obj) {
-    NativeMenuItem nativeMenuItem = new 쓀.쓀쒁(obj, 1, Chart.SendingSource).ToNativeMenuItem(Chart.CommandProcessor);
+    NativeMenuItem nativeMenuItem = new 쓀.OrderQuantityStepChartCommand(obj, 1, Chart.SendingSource).ToNativeMenuItem(Chart.CommandProcessor);
     nativeMenuItem.Text = global::글.글온.SheBuiltAHome;
     return nativeMenuItem;
   }
 
   private NativeMenuItem CreateDecreaseMenuItem(IOrder obj) {
-    NativeMenuItem nativeMenuItem = new 쓀.쓀쒁(obj, -1, Chart.SendingSource).ToNativeMenuItem(Chart.CommandProcessor);
+    NativeMenuItem nativeMenuItem = new 쓀.OrderQuantityStepChartCommand(obj, -1, Chart.SendingSource).ToNativeMenuItem(Chart.CommandProcessor);
     nativeMenuItem.Text = global::글.글온.DandelionAndFern;
     return nativeMenuItem;
   }

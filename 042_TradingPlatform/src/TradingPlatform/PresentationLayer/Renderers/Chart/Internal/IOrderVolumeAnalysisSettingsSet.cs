@@ -357,7 +357,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.Internal
         Rectangle Bounds { get; set; }
         bool Hover { get; set; }
         bool ShortMode { get; set; }
-        void Draw(Graphics graphics, TradingPlatform.PresentationLayer.Renderers.Chart.ChartWindow chartWindow, List<쓀.쓀쒌> items);
+        void Draw(Graphics graphics, TradingPlatform.PresentationLayer.Renderers.Chart.ChartWindow chartWindow, List<쓀.InfoWindowItemBase> items);
     }
 
     /// <summary>

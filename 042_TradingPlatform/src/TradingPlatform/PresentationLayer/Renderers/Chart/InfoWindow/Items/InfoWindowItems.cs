@@ -11,7 +11,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
     /// Also acts as a header entry; HeaderSortIndex orders headers, so date 0, time 5, bar number
     /// right 10, bar index 20.
     /// </summary>
-    internal class BarIndexInfoItem : 쓀쒌, Internal.ISortableHeaderItem
+    internal class BarIndexInfoItem : InfoWindowItemBase, Internal.ISortableHeaderItem
     {
         protected override string LongName => loc.key(g.pe.쑾쓔());
         protected override string ShortName => loc.key(g.pe.쑾쓓());
@@ -35,7 +35,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
     #region HistogramLow
 
-    class HistogramLowInfoItem : 쓀쒌
+    class HistogramLowInfoItem : InfoWindowItemBase
     {
         public HistogramLowInfoItem(PresentationLayer.Renderers.Chart.Chart chart) : base(chart)
         {
@@ -65,7 +65,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
     #region BarNumberRight
 
-    class BarNumberRightInfoItem : 쓀쒌, Internal.ISortableHeaderItem
+    class BarNumberRightInfoItem : InfoWindowItemBase, Internal.ISortableHeaderItem
     {
         protected override string LongName => loc.key(g.pe.쓯쒀());
         protected override string ShortName => loc.key(g.pe.쒿쒰());
@@ -90,7 +90,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
     #region HistogramHigh
 
-    class HistogramHighInfoItem : 쓀쒌
+    class HistogramHighInfoItem : InfoWindowItemBase
     {
         public HistogramHighInfoItem(PresentationLayer.Renderers.Chart.Chart chart) : base(chart)
         {
@@ -118,7 +118,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
     #region ChangePercent
 
-    class ChangePercentInfoItem : 쓀쒌
+    class ChangePercentInfoItem : InfoWindowItemBase
     {
         public ChangePercentInfoItem(PresentationLayer.Renderers.Chart.Chart chart) : base(chart)
         {
@@ -167,7 +167,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
     #region Close
 
-    class CloseInfoItem : 쓀쒌
+    class CloseInfoItem : InfoWindowItemBase
     {
         public CloseInfoItem(PresentationLayer.Renderers.Chart.Chart chart) : base(chart)
         {
@@ -188,7 +188,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
     #region Date
 
-    class DateInfoItem : 쓀쒌, Internal.ISortableHeaderItem
+    class DateInfoItem : InfoWindowItemBase, Internal.ISortableHeaderItem
     {
 
         protected override string LongName => loc.key(g.pe.쑾쓤());
@@ -232,7 +232,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
     #region Value
 
-    class ValueInfoItem : 쓀쒌
+    class ValueInfoItem : InfoWindowItemBase
     {
         protected override string ShortName => loc.key(g.pe.쑾쒬());
         protected override string LongName => loc.key(g.pe.쑾쒨());
@@ -259,7 +259,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
     #region High
 
-    class HighInfoItem : 쓀쒌
+    class HighInfoItem : InfoWindowItemBase
     {
         public HighInfoItem(PresentationLayer.Renderers.Chart.Chart chart) : base(chart)
         {
@@ -282,7 +282,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
     #region Range
 
-    class RangeInfoItem : 쓀쒌
+    class RangeInfoItem : InfoWindowItemBase
     {
         public RangeInfoItem(PresentationLayer.Renderers.Chart.Chart chart) : base(chart)
         {
@@ -312,7 +312,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
     #region RangePercent
 
-    class RangePercentInfoItem : 쓀쒌
+    class RangePercentInfoItem : InfoWindowItemBase
     {
         public RangePercentInfoItem(PresentationLayer.Renderers.Chart.Chart chart) : base(chart)
         {
@@ -338,7 +338,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
     #region RangeTicks
 
-    class RangeTicksInfoItem : 쓀쒌
+    class RangeTicksInfoItem : InfoWindowItemBase
     {
         public RangeTicksInfoItem(PresentationLayer.Renderers.Chart.Chart chart) : base(chart)
         {
@@ -365,7 +365,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
     #region HighLow
 
-    class HighLowInfoItem : 쓀쒌
+    class HighLowInfoItem : InfoWindowItemBase
     {
         public HighLowInfoItem(PresentationLayer.Renderers.Chart.Chart chart) : base(chart)
         {
@@ -392,7 +392,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
     #region ClusterLow
 
-    class ClusterLowInfoItem : 쓀쒌
+    class ClusterLowInfoItem : InfoWindowItemBase
     {
         public ClusterLowInfoItem(PresentationLayer.Renderers.Chart.Chart chart) : base(chart)
         {
@@ -415,7 +415,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
     #region Low
 
-    class LowInfoItem : 쓀쒌
+    class LowInfoItem : InfoWindowItemBase
     {
         public LowInfoItem(PresentationLayer.Renderers.Chart.Chart chart) : base(chart)
         {
@@ -438,7 +438,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
     #region Delta
 
-    class DeltaInfoItem : 쓀쒌
+    class DeltaInfoItem : InfoWindowItemBase
     {
         public DeltaInfoItem(PresentationLayer.Renderers.Chart.Chart chart) : base(chart)
         {
@@ -465,7 +465,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
     #region Open
 
-    class OpenInfoItem : 쓀쒌
+    class OpenInfoItem : InfoWindowItemBase
     {
         public OpenInfoItem(PresentationLayer.Renderers.Chart.Chart chart) : base(chart)
         {
@@ -488,7 +488,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
     #region TickCount
 
-    class TickCountInfoItem : 쓀쒌
+    class TickCountInfoItem : InfoWindowItemBase
     {
         protected override string LongName => loc.key(g.pe.쒁쒥());
         protected override string ShortName => loc.key(g.pe.쑾쓥());
@@ -517,7 +517,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
     #region Volume
 
-    class VolumeInfoItem : 쓀쒌
+    class VolumeInfoItem : InfoWindowItemBase
     {
         public VolumeInfoItem(PresentationLayer.Renderers.Chart.Chart chart) : base(chart)
         {
@@ -540,7 +540,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
     #region Time
 
-    class TimeInfoItem : 쓀쒌, Internal.ISortableHeaderItem
+    class TimeInfoItem : InfoWindowItemBase, Internal.ISortableHeaderItem
     {
         public TimeInfoItem(PresentationLayer.Renderers.Chart.Chart chart) : base(chart)
         {
@@ -584,7 +584,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
     #region TicksNumber
 
-    class TicksNumberInfoItem : 쓀쒌
+    class TicksNumberInfoItem : InfoWindowItemBase
     {
         public TicksNumberInfoItem(PresentationLayer.Renderers.Chart.Chart chart) : base(chart)
         {

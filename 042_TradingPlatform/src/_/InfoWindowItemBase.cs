@@ -10,11 +10,11 @@ namespace 쓀
     /// main series (N/A where the row has none). The renderers draw the visible rows with their last value; a row that is
     /// a sortable header item goes into the header.
     /// </summary>
-    internal abstract class 쓀쒌
+    internal abstract class InfoWindowItemBase
     {
         protected readonly Chart context;
 
-        protected 쓀쒌(Chart chart)
+        protected InfoWindowItemBase(Chart chart)
         {
             this.context = chart;
         }

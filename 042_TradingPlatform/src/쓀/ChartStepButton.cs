@@ -7,11 +7,11 @@ namespace 쓀
 {
     /// <summary>
     /// A chart button that edits a number (written from the custom profile's view, its caller): a click opens its
-    /// numeric editor, the setting item that 쓪쓨 makes (its minimum, maximum and increment), drawn as "-" and "+" beside
+    /// numeric editor, the setting item that SettingItemFactory makes (its minimum, maximum and increment), drawn as "-" and "+" beside
     /// it; each of those clicked steps the value within its limits and tells the listeners the new value; a click on the
     /// button again closes the editor.
     /// </summary>
-    internal class 쓀쓶 : 쓀쓀
+    internal class ChartStepButton : ChartToggleButton
     {
         private Action<object> changed;
         private SettingItemInteger item;
@@ -19,13 +19,13 @@ namespace 쓀
         private Rectangle plus;
 
         /// <summary>Makes the item that the editor edits.</summary>
-        public Func<SettingItem> 쓪쓨 { get; set; }
+        public Func<SettingItem> SettingItemFactory { get; set; }
 
         /// <summary>The chart it is drawn on (drawn again after a change).</summary>
         public Chart Chart { get; set; }
 
         /// <summary>Adds a listener of its value's changes (handed the new value).</summary>
-        public void 쒵(Action<object> handler) => this.changed += handler;
+        public void AddValueChangedHandler(Action<object> handler) => this.changed += handler;
 
         protected override void DrawParts(Graphics graphics)
         {
@@ -50,7 +50,7 @@ namespace 쓀
                 this.Chart?.RedrawBuffer();
                 return;
             }
-            this.item = this.item == null ? this.쓪쓨?.Invoke() as SettingItemInteger : null;
+            this.item = this.item == null ? this.SettingItemFactory?.Invoke() as SettingItemInteger : null;
             this.IsActive = this.item != null;
         }
     }

@@ -7,13 +7,13 @@ namespace 쓀
     /// The chart's command that increases (1) or decreases (-1) an order's quantity by one lot step (written from the
     /// trading tools renderer's increase/decrease menu items, its only caller); a decrease never goes below one step.
     /// </summary>
-    internal class 쓀쒁 : IChartCommand
+    internal class OrderQuantityStepChartCommand : IChartCommand
     {
         private readonly IOrder order;
         private readonly int steps;
         private readonly string sendingSource;
 
-        public 쓀쒁(IOrder order, int steps, string sendingSource)
+        public OrderQuantityStepChartCommand(IOrder order, int steps, string sendingSource)
         {
             this.order = order;
             this.steps = steps;
@@ -24,7 +24,7 @@ namespace 쓀
 
         public bool Enabled => this.order?.Symbol != null && this.order.TotalQuantity + this.steps * this.order.Symbol.LotStep > 0;
 
-        public string VisualName => nameof(쓀쒁);
+        public string VisualName => nameof(OrderQuantityStepChartCommand);
 
         public void Execute() => Core.Instance.ModifyOrder(new ModifyOrderRequestParameters(this.order)
         {

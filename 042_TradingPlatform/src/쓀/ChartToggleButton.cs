@@ -10,9 +10,9 @@ namespace 쓀
     /// whose plate shows whether it is on (the accent colour) or under the mouse; a press and release on it switches it
     /// and tells its listeners.
     /// </summary>
-    internal class 쓀쓀 : 쓀쓴
+    internal class ChartToggleButton : ChartLabel
     {
-        private Action<쓀쓀> switched;
+        private Action<ChartToggleButton> switched;
         private Color activeColor;
         private Color hoverColor;
         private bool hovered;
@@ -21,11 +21,11 @@ namespace 쓀
         public bool IsActive { get; set; }
 
         /// <summary>Adds a listener of its switching.</summary>
-        public void 쒵(Action<쓀쓀> handler) => this.switched += handler;
+        public void AddToggledHandler(Action<ChartToggleButton> handler) => this.switched += handler;
 
-        public override void 쒵()
+        public override void ApplyTheme()
         {
-            base.쒵();
+            base.ApplyTheme();
             var theme = Application.Instance.Themes.SelectedTheme;
             this.activeColor = theme.AccentColor;
             this.hoverColor = theme.AccentHoverColor;
@@ -45,13 +45,13 @@ namespace 쓀
         }
 
         /// <summary>The mouse moved over the chart.</summary>
-        public void 쒵(ChartMouseNativeEventArgs args) => this.hovered = this.ClientRectangle.Contains(args.Location);
+        public void OnMouseMove(ChartMouseNativeEventArgs args) => this.hovered = this.ClientRectangle.Contains(args.Location);
 
         /// <summary>A mouse press on the chart.</summary>
-        public void 쓀(ChartMouseNativeEventArgs args) => this.pressed = this.ClientRectangle.Contains(args.Location);
+        public void OnMouseDown(ChartMouseNativeEventArgs args) => this.pressed = this.ClientRectangle.Contains(args.Location);
 
         /// <summary>A click on the chart: the button's when it was pressed and released on it.</summary>
-        public void 쓢(ChartMouseNativeEventArgs args)
+        public void OnMouseUp(ChartMouseNativeEventArgs args)
         {
             if (!this.pressed)
                 return;

@@ -8,12 +8,12 @@ namespace 쓀
     /// A text label drawn on the chart beside a drawing (written from the custom profile's view, its caller): its text on
     /// a plate in the theme's colours, placed at a point (from it, or ending at it with ChartLabelAlignment.쑽쑿).
     /// </summary>
-    internal class 쓀쓴
+    internal class ChartLabel
     {
         protected Color backColor;
         protected Color textColor;
 
-        public 쓀쓴() => this.쒵();
+        public ChartLabel() => this.ApplyTheme();
 
         public string Text { get; set; }
 
@@ -23,7 +23,7 @@ namespace 쓀
         public Rectangle ClientRectangle { get; protected set; }
 
         /// <summary>Takes the colours of the selected theme.</summary>
-        public virtual void 쒵()
+        public virtual void ApplyTheme()
         {
             var theme = Application.Instance.Themes.SelectedTheme;
             this.backColor = theme.SecondaryBackColor;
@@ -31,7 +31,7 @@ namespace 쓀
         }
 
         /// <summary>Draws the label at the point (x, y).</summary>
-        public void 쒵(Graphics graphics, int x, int y)
+        public void Draw(Graphics graphics, int x, int y)
         {
             var size = graphics.MeasureString(this.Text ?? string.Empty, Control.DefaultFont).ToSize();
             var rectangle = this.Place(size, x, y);

@@ -5,9 +5,9 @@ namespace 쓀
     /// <summary>
     /// The positions' trading-tool style (written from the chart trading tools renderer, its only caller).
     /// </summary>
-    internal class 쓀쒳 : TradingToolBaseStyle
+    internal class PositionTradingToolStyle : TradingToolBaseStyle
     {
-        public 쓀쒳(string name = "Position")
+        public PositionTradingToolStyle(string name = "Position")
             : base(name)
         {
         }

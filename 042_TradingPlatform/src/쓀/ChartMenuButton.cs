@@ -8,16 +8,16 @@ namespace 쓀
 {
     /// <summary>
     /// A chart button that opens a menu (written from the custom profile's view, its caller): a click on it asks its
-    /// items (쓪쓂) and shows them below it in the chart's panel.
+    /// items (MenuItemsFactory) and shows them below it in the chart's panel.
     /// </summary>
-    internal class 쓀쒖 : 쓀쓀
+    internal class ChartMenuButton : ChartToggleButton
     {
         /// <summary>Makes the menu's items.</summary>
-        public Func<List<NativeMenuItem>> 쓪쓂 { get; set; }
+        public Func<List<NativeMenuItem>> MenuItemsFactory { get; set; }
 
         protected override void OnClick(ChartMouseNativeEventArgs args)
         {
-            var items = this.쓪쓂?.Invoke();
+            var items = this.MenuItemsFactory?.Invoke();
             if (items == null || args.Window?.Chart?.Owner == null)
                 return;
             args.Window.Chart.Owner.ShowContextMenu(new NativeContextMenu(items.ToArray()) { Position = new Point(this.ClientRectangle.X, this.ClientRectangle.Bottom) });

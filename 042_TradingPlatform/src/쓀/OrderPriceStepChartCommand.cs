@@ -7,13 +7,13 @@ namespace 쓀
     /// The chart's command that moves a pending order by one tick up (1) or down (-1) (written from the trading tools
     /// renderer's order menu, its only caller).
     /// </summary>
-    internal class 쓀쓺 : IChartCommand
+    internal class OrderPriceStepChartCommand : IChartCommand
     {
         private readonly IOrder order;
         private readonly int ticks;
         private readonly string sendingSource;
 
-        public 쓀쓺(IOrder order, int ticks, string sendingSource)
+        public OrderPriceStepChartCommand(IOrder order, int ticks, string sendingSource)
         {
             this.order = order;
             this.ticks = ticks;
@@ -24,7 +24,7 @@ namespace 쓀
 
         public bool Enabled => this.order?.Symbol != null;
 
-        public string VisualName => nameof(쓀쓺);
+        public string VisualName => nameof(OrderPriceStepChartCommand);
 
         public void Execute()
         {
