@@ -49,13 +49,13 @@ internal class OrderTradingControl : TradingObjectControl
             descriptionRectangle.IsVisible = !value;
             if (order.StopLoss is not null)
             {
-                TradingToolViewBase slTool = renderer.FindTool(order.Id + Constants.Stop, typeof(쓴쓞));
+                TradingToolViewBase slTool = renderer.FindTool(order.Id + Constants.Stop, typeof(BracketLineTool));
                 if (slTool is not null)
                     slTool.Collapsed = IsCollapsed;
             }
             if (order.TakeProfit is null)
                 return;
-            TradingToolViewBase tpTool = renderer.FindTool(order.Id + Constants.Take, typeof(쓴쓞));
+            TradingToolViewBase tpTool = renderer.FindTool(order.Id + Constants.Take, typeof(BracketLineTool));
             if (tpTool is null)
                 return;
             tpTool.Collapsed = IsCollapsed;

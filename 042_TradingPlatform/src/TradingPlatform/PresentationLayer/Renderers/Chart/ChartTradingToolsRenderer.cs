@@ -172,8 +172,8 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     set => tradingToolsAlignment = value;
   }
 
-  private readonly Dictionary<int, List<쓴.쓴쒙>> firstTradeToolsCache = new();
-  private readonly Dictionary<int, List<쓴.쓴쒙>> secondTradeToolsCache = new();
+  private readonly Dictionary<int, List<쓴.TradeTool>> firstTradeToolsCache = new();
+  private readonly Dictionary<int, List<쓴.TradeTool>> secondTradeToolsCache = new();
 
   public TradingToolsGroupingMode TradingToolsGroupingMode
   {
@@ -312,12 +312,12 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
         Dictionary<string, List<TradeLinePoint>> dictionary = new Dictionary<string, List<TradeLinePoint>>();
         foreach (ToolView tool in tools)
         {
-          if (tool is not 쓴.쓴쒙 tradeTool || !tradeTool.쒖쓐)
+          if (tool is not 쓴.TradeTool tradeTool || !tradeTool.IsOnScreen)
           {
             continue;
           }
 
-          Trade screen = tradeTool.쒖쓞;
+          Trade screen = tradeTool.Trade;
           // Trades with no PositionId share the empty key and are joined into one line.
           string key = screen.PositionId ?? string.Empty;
           if (!dictionary.TryGetValue(key, out var value))
@@ -327,8 +327,8 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
           value.Add(new TradeLinePoint
           {
-            X = tradeTool.쒖쓄,
-            Y = tradeTool.쒖쒲,
+            X = tradeTool.ScreenX,
+            Y = tradeTool.ScreenY,
             PositionId = key,
             Side = screen.Side,
             DateTime = screen.DateTime,
@@ -488,19 +488,19 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
       var toolType = tradingToolViewBase.GetType();
       // Exact type comparison is used, so subclasses of these types are not filtered out here.
-      if (!ShowPositions && toolType == typeof(쓴.쓴쓚))
+      if (!ShowPositions && toolType == typeof(쓴.PositionLineTool))
       {
         continue;
       }
 
-      if (!ShowOrders && (toolType == typeof(쓴.쓴쓍) || toolType == typeof(쓴.쓴쓞)))
+      if (!ShowOrders && (toolType == typeof(쓴.LimitStopTradingTool) || toolType == typeof(쓴.BracketLineTool)))
       {
         continue;
       }
 
-      // Trades of type 쓴.쓴쒙 count toward the range only when 쒖쓐 is set, the same test used when
+      // Trades of type 쓴.TradeTool count toward the range only when IsOnScreen is set, the same test used when
       // drawing trade lines.
-      if (toolView is 쓴.쓴쒙 tradeTool && !tradeTool.쒖쓐)
+      if (toolView is 쓴.TradeTool tradeTool && !tradeTool.IsOnScreen)
       {
         continue;
       }
@@ -1020,12 +1020,12 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
   /// </summary>
   public void AddOrder(IOrder order)
   {
-    TradingToolViewBase? obj = FindTool(order.Id, typeof(쓴.쓴쓍));
+    TradingToolViewBase? obj = FindTool(order.Id, typeof(쓴.LimitStopTradingTool));
     if (obj == null)
     {
       if (string.IsNullOrEmpty(order.PositionId))
       {
-        tools.Add(new 쓴.쓴쓍(order, orderParametersProvider, this, orderStyle, bracketsStyle));
+        tools.Add(new 쓴.LimitStopTradingTool(order, orderParametersProvider, this, orderStyle, bracketsStyle));
         // The tool list is kept sorted by ToolViewComparer after every insert. DrawAllTools and
         // the hit-testing order depend on this order.
         tools.Sort(new ToolViewComparer());
@@ -1033,7 +1033,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
       }
       else
       {
-        TradingToolViewBase? obj2 = FindTool(order.Id, typeof(쓴.쓴쓞));
+        TradingToolViewBase? obj2 = FindTool(order.Id, typeof(쓴.BracketLineTool));
         if (obj2 == null)
         {
           var obj3 = CreatePositionBracketTool(order);
@@ -1055,14 +1055,14 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
       UpdateBracketTools(order);
     }
 
-    // Every order change refreshes all tools of type 쓴.쓴쓍 through 쒊, because one order can affect
+    // Every order change refreshes all tools of type 쓴.LimitStopTradingTool through Refresh, because one order can affect
     // how the others show.
     RefreshOrderTools();
   }
 
   public void AddNewTrade(Trade trade)
   {
-    TradingToolViewBase? tradingToolViewBase = FindTool(trade.Id, typeof(쓴.쓴쒙));
+    TradingToolViewBase? tradingToolViewBase = FindTool(trade.Id, typeof(쓴.TradeTool));
     if (tradingToolViewBase == null)
     {
       tools.Add(CreateTradeTool(trade));
@@ -1084,10 +1084,10 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     var hasMultipleBrackets = order.StopLossItems.Length > 1 || order.TakeProfitItems.Length > 1;
     if (order.TakeProfit is not null && !hasMultipleBrackets)
     {
-      TradingToolViewBase? obj = FindTool(order.Id + Constants.Take, typeof(쓴.쓴쓞));
+      TradingToolViewBase? obj = FindTool(order.Id + Constants.Take, typeof(쓴.BracketLineTool));
       if (obj == null)
       {
-        tools.Add(new 쓴.쓴쓞(order, null, orderParametersProvider, this, isSl: false, bracketsStyle.TakeProfit));
+        tools.Add(new 쓴.BracketLineTool(order, null, orderParametersProvider, this, isSl: false, bracketsStyle.TakeProfit));
         tools.Sort(new ToolViewComparer());
       }
       else
@@ -1097,7 +1097,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     }
     else
     {
-      TradingToolViewBase? obj2 = FindTool(order.Id + Constants.Take, typeof(쓴.쓴쓞));
+      TradingToolViewBase? obj2 = FindTool(order.Id + Constants.Take, typeof(쓴.BracketLineTool));
       if (obj2 != null)
       {
         list.Add(obj2);
@@ -1106,10 +1106,10 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
     if (order.StopLoss is not null && !hasMultipleBrackets)
     {
-      TradingToolViewBase? obj3 = FindTool(order.Id + Constants.Stop, typeof(쓴.쓴쓞));
+      TradingToolViewBase? obj3 = FindTool(order.Id + Constants.Stop, typeof(쓴.BracketLineTool));
       if (obj3 == null)
       {
-        tools.Add(new 쓴.쓴쓞(order, null, orderParametersProvider, this, isSl: true, bracketsStyle.StopLoss));
+        tools.Add(new 쓴.BracketLineTool(order, null, orderParametersProvider, this, isSl: true, bracketsStyle.StopLoss));
         tools.Sort(new ToolViewComparer());
       }
       else
@@ -1119,7 +1119,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     }
     else
     {
-      TradingToolViewBase? obj4 = FindTool(order.Id + Constants.Stop, typeof(쓴.쓴쓞));
+      TradingToolViewBase? obj4 = FindTool(order.Id + Constants.Stop, typeof(쓴.BracketLineTool));
       if (obj4 != null)
       {
         list.Add(obj4);
@@ -1131,15 +1131,15 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
   public void AddPosition(Position position)
   {
-    TradingToolViewBase? obj = FindTool(position.Id, typeof(쓴.쓴쓚));
+    TradingToolViewBase? obj = FindTool(position.Id, typeof(쓴.PositionLineTool));
     if (obj == null)
     {
-      tools.Add(new 쓴.쓴쓚(position, orderParametersProvider, this, positionStyle, bracketsStyle));
+      tools.Add(new 쓴.PositionLineTool(position, orderParametersProvider, this, positionStyle, bracketsStyle));
       tools.Sort(new ToolViewComparer());
       foreach (ToolView tool in tools)
       {
-        // Adding a position refreshes every tool of type 쓴.쓴쓞 whose 쒖쒣 is null.
-        if (tool is 쓴.쓴쓞 { 쒖쒣: null } riskAndRewardLineTool)
+        // Adding a position refreshes every tool of type 쓴.BracketLineTool whose Position is null.
+        if (tool is 쓴.BracketLineTool { Position: null } riskAndRewardLineTool)
         {
           riskAndRewardLineTool.Updated();
         }
@@ -1154,10 +1154,10 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
   public void RemoveOrder(IOrder order)
   {
     List<TradingToolViewBase> list = new List<TradingToolViewBase>();
-    // Uses the same key rule as AddOrder: with no PositionId the tool type is 쓴.쓴쓍, otherwise
-    // 쓴.쓴쓞.
+    // Uses the same key rule as AddOrder: with no PositionId the tool type is 쓴.LimitStopTradingTool, otherwise
+    // 쓴.BracketLineTool.
     TradingToolViewBase? obj = FindTool(order.Id,
-      string.IsNullOrEmpty(order.PositionId) ? typeof(쓴.쓴쓍) : typeof(쓴.쓴쓞));
+      string.IsNullOrEmpty(order.PositionId) ? typeof(쓴.LimitStopTradingTool) : typeof(쓴.BracketLineTool));
     if (obj != null)
     {
       list.Add(obj);
@@ -1165,7 +1165,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
     if (order.TakeProfit is not null)
     {
-      TradingToolViewBase? tradingToolViewBase = FindTool(order.Id + Constants.Take, typeof(쓴.쓴쓞));
+      TradingToolViewBase? tradingToolViewBase = FindTool(order.Id + Constants.Take, typeof(쓴.BracketLineTool));
       if (tradingToolViewBase != null)
       {
         list.Add(tradingToolViewBase);
@@ -1174,7 +1174,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
     if (order.StopLoss is not null)
     {
-      TradingToolViewBase? tradingToolViewBase2 = FindTool(order.Id + Constants.Stop, typeof(쓴.쓴쓞));
+      TradingToolViewBase? tradingToolViewBase2 = FindTool(order.Id + Constants.Stop, typeof(쓴.BracketLineTool));
       if (tradingToolViewBase2 != null)
       {
         list.Add(tradingToolViewBase2);
@@ -1188,7 +1188,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
   public void RemovePosition(Position position)
   {
     List<TradingToolViewBase> list = new List<TradingToolViewBase>();
-    TradingToolViewBase? item = FindTool(position.Id, typeof(쓴.쓴쓚));
+    TradingToolViewBase? item = FindTool(position.Id, typeof(쓴.PositionLineTool));
     if (item != null)
     {
       list.Add(item);
@@ -1262,9 +1262,9 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
   {
     foreach (ToolView tool in tools)
     {
-      if (tool is 쓴.쓴쓍 limitStopTradingTool)
+      if (tool is 쓴.LimitStopTradingTool limitStopTradingTool)
       {
-        limitStopTradingTool.쒊();
+        limitStopTradingTool.Refresh();
       }
     }
   }
@@ -1324,19 +1324,19 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     {
       if (string.IsNullOrEmpty(item.PositionId))
       {
-        list.Add(new 쓴.쓴쓍(item, orderParametersProvider, this, orderStyle, bracketsStyle));
+        list.Add(new 쓴.LimitStopTradingTool(item, orderParametersProvider, this, orderStyle, bracketsStyle));
         // This follows the same single-bracket rule as UpdateBracketTools, so a rebuild and a live
         // update give the same lines.
         if (item.StopLossItems.Length <= 1 && item.TakeProfitItems.Length <= 1)
         {
           if (item.TakeProfit is not null)
           {
-            list.Add(new 쓴.쓴쓞(item, null, orderParametersProvider, this, isSl: false, bracketsStyle.TakeProfit));
+            list.Add(new 쓴.BracketLineTool(item, null, orderParametersProvider, this, isSl: false, bracketsStyle.TakeProfit));
           }
 
           if (item.StopLoss is not null)
           {
-            list.Add(new 쓴.쓴쓞(item, null, orderParametersProvider, this, isSl: true, bracketsStyle.StopLoss));
+            list.Add(new 쓴.BracketLineTool(item, null, orderParametersProvider, this, isSl: true, bracketsStyle.StopLoss));
           }
         }
       }
@@ -1352,7 +1352,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
     foreach (TradingPlatform.BusinessLayer.Position item2 in positions)
     {
-      list.Add(new 쓴.쓴쓚(item2, orderParametersProvider, this, positionStyle, bracketsStyle));
+      list.Add(new 쓴.PositionLineTool(item2, orderParametersProvider, this, positionStyle, bracketsStyle));
     }
 
     for (int i = 0; i < loadedUserTrades.Count; i++)
@@ -1394,17 +1394,17 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
     // When the hovered tool's kind is hidden, the base menu is returned instead of the trading
     // menu.
-    if (!ShowPositions && HoverTool.GetType() == typeof(쓴.쓴쓚))
+    if (!ShowPositions && HoverTool.GetType() == typeof(쓴.PositionLineTool))
     {
       return base.GetContextMenu(e, chart);
     }
 
-    if (!ShowOrders && HoverTool.GetType() == typeof(쓴.쓴쓍))
+    if (!ShowOrders && HoverTool.GetType() == typeof(쓴.LimitStopTradingTool))
     {
       return base.GetContextMenu(e, chart);
     }
 
-    if (!ShowTrades && HoverTool.GetType() == typeof(쓴.쓴쒙))
+    if (!ShowTrades && HoverTool.GetType() == typeof(쓴.TradeTool))
     {
       return base.GetContextMenu(e, chart);
     }
@@ -1420,9 +1420,9 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
     HoverTool.HandleMouseMove(chart.ImproveArgs(e));
     List<NativeMenuItem> list = new List<NativeMenuItem>();
-    if (HoverTool is 쓴.쓴쓚 hovTool)
+    if (HoverTool is 쓴.PositionLineTool hovTool)
     {
-      Position position = hovTool.쑼쓩;
+      Position position = hovTool.Position;
       list.Add(new ClosePositionChartCommand(position).ToNativeMenuItem(Chart.CommandProcessor));
       list.Add(new ModifyPositionChartCommand(position).ToNativeMenuItem(Chart.CommandProcessor));
       NativeMenuItem item2 = new()
@@ -1442,22 +1442,22 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
       };
       list.Add(item2);
     }
-    else if (HoverTool is 쓴.쓴쓞 riskAndRewardLineTool)
+    else if (HoverTool is 쓴.BracketLineTool riskAndRewardLineTool)
     {
-      // A tool of type 쓴.쓴쓞 with a 쒖쒣 gets the cancel, modify-position and quantity items. One
-      // without 쒖쒣 gets cancel-bracket for its own stop-loss or take-profit side.
-      if (riskAndRewardLineTool.쒖쒣 != null)
+      // A tool of type 쓴.BracketLineTool with a Position gets the cancel, modify-position and quantity items. One
+      // without Position gets cancel-bracket for its own stop-loss or take-profit side.
+      if (riskAndRewardLineTool.Position != null)
       {
-        IOrder order = riskAndRewardLineTool.쒖쓲;
+        IOrder order = riskAndRewardLineTool.CloseOrder;
         list.Add(new CancelOrderChartCommand(Chart, order).ToNativeMenuItem(Chart.CommandProcessor));
-        list.Add(new ModifyPositionChartCommand(riskAndRewardLineTool.쒖쒣).ToNativeMenuItem(Chart
+        list.Add(new ModifyPositionChartCommand(riskAndRewardLineTool.Position).ToNativeMenuItem(Chart
           .CommandProcessor));
         list.Add(CreateIncreaseMenuItem(order));
         list.Add(CreateDecreaseMenuItem(order));
       }
       else
       {
-        IOrder order2 = riskAndRewardLineTool.쒖쓆;
+        IOrder order2 = riskAndRewardLineTool.ParentOrder;
         list.Add(new CancelBracketChartCommand(order2,
           riskAndRewardLineTool.isSl ? CloseOrderType.StopLoss : CloseOrderType.TakeProfit).ToNativeMenuItem(Chart
           .CommandProcessor));
@@ -1466,11 +1466,11 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
         list.Add(CreateDecreaseMenuItem(order2));
       }
     }
-    else if (HoverTool is not 쓴.쓴쒙)
+    else if (HoverTool is not 쓴.TradeTool)
     {
-      if (HoverTool is 쓴.쓴쓍 limitStopTradingTool)
+      if (HoverTool is 쓴.LimitStopTradingTool limitStopTradingTool)
       {
-        IOrder limitOrder = limitStopTradingTool.쒖쒳;
+        IOrder limitOrder = limitStopTradingTool.Order;
         list.Add(new CancelOrderChartCommand(Chart, limitOrder).ToNativeMenuItem(Chart.CommandProcessor));
         list.Add(new ModifyOrderChartCommand(limitOrder).ToNativeMenuItem(Chart.CommandProcessor));
         list.Add(new ChangeToMarketChartCommand(limitOrder).ToNativeMenuItem(Chart.CommandProcessor));
@@ -1678,29 +1678,29 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
   /// Returns a take-profit line for a Limit close order and a stop-loss line for a Stop or
   /// StopLimit close order. Any other order gives null and no tool.
   /// </summary>
-  private 쓴.쓴쓞? CreatePositionBracketTool(IOrder order)
+  private 쓴.BracketLineTool? CreatePositionBracketTool(IOrder order)
   {
-    쓴.쓴쓞? obj = null;
+    쓴.BracketLineTool? obj = null;
     if (order.OrderType.Behavior == OrderTypeBehavior.Limit && order.OrderType.Usage.HasFlag(OrderTypeUsage.CloseOrder))
     {
-      obj = new 쓴.쓴쓞(null, order, orderParametersProvider, this, isSl: false, bracketsStyle.TakeProfit);
+      obj = new 쓴.BracketLineTool(null, order, orderParametersProvider, this, isSl: false, bracketsStyle.TakeProfit);
     }
     else if (order.OrderType.Behavior == OrderTypeBehavior.Stop ||
              order.OrderType.Behavior == OrderTypeBehavior.StopLimit)
     {
       if (order.OrderType.Usage.HasFlag(OrderTypeUsage.CloseOrder))
       {
-        obj = new 쓴.쓴쓞(null, order, orderParametersProvider, this, isSl: true, bracketsStyle.StopLoss);
+        obj = new 쓴.BracketLineTool(null, order, orderParametersProvider, this, isSl: true, bracketsStyle.StopLoss);
       }
     }
 
     return obj;
   }
 
-  private 쓴.쓴쒙 CreateTradeTool(Trade trade)
+  private 쓴.TradeTool CreateTradeTool(Trade trade)
   {
-    쓴.쓴쒙 obj = new 쓴.쓴쒙(trade, firstTradeToolsCache, secondTradeToolsCache, this, tradeStyle);
-    obj.쓀(ToggleTradeBillets);
+    쓴.TradeTool obj = new 쓴.TradeTool(trade, firstTradeToolsCache, secondTradeToolsCache, this, tradeStyle);
+    obj.SetBilletClickHandler(ToggleTradeBillets);
     return obj;
   }
 
@@ -1925,26 +1925,26 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     TradingPlatform.BusinessLayer.Position? currPos = null;
     if (HoverTool != null)
     {
-      if (HoverTool is 쓴.쓴쓚 positionLineTool)
+      if (HoverTool is 쓴.PositionLineTool positionLineTool)
       {
-        currPos = positionLineTool.쑼쓩;
+        currPos = positionLineTool.Position;
         positionLineTool.DrawBindLines = true;
       }
-      else if (HoverTool is 쓴.쓴쓍 limitStopTradingTool)
+      else if (HoverTool is 쓴.LimitStopTradingTool limitStopTradingTool)
       {
-        currOrder = limitStopTradingTool.쒖쒳;
-        currGroupId = limitStopTradingTool.쒖쒳.GroupId;
+        currOrder = limitStopTradingTool.Order;
+        currGroupId = limitStopTradingTool.Order.GroupId;
         limitStopTradingTool.DrawBindLines = true;
       }
-      else if (HoverTool is 쓴.쓴쓞 ocoLineTool)
+      else if (HoverTool is 쓴.BracketLineTool ocoLineTool)
       {
-        if (ocoLineTool.쒖쓆 != null)
+        if (ocoLineTool.ParentOrder != null)
         {
-          currOrder = ocoLineTool.쒖쓆;
+          currOrder = ocoLineTool.ParentOrder;
         }
-        else if (ocoLineTool.쒖쒣 != null)
+        else if (ocoLineTool.Position != null)
         {
-          currPos = ocoLineTool.쒖쒣;
+          currPos = ocoLineTool.Position;
         }
 
         ocoLineTool.DrawBindLines = true;
@@ -1952,28 +1952,28 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
       foreach (TradingToolViewBase item7 in list2)
       {
-        if (item7 is 쓴.쓴쓞 ocoLineTool)
+        if (item7 is 쓴.BracketLineTool ocoLineTool)
         {
-          // A tool of type 쓴.쓴쓞 is highlighted when it belongs to the hovered order (쒖쓆) or the
-          // hovered position (쒖쒣). The null checks stop two unrelated tools from matching on a
+          // A tool of type 쓴.BracketLineTool is highlighted when it belongs to the hovered order (ParentOrder) or the
+          // hovered position (Position). The null checks stop two unrelated tools from matching on a
           // shared null.
-          ocoLineTool.HighlightRequired = ocoLineTool.쒖쓆 == currOrder && currOrder != null || ocoLineTool.쒖쒣 == currPos && currPos != null;
+          ocoLineTool.HighlightRequired = ocoLineTool.ParentOrder == currOrder && currOrder != null || ocoLineTool.Position == currPos && currPos != null;
           ocoLineTool.DrawBindLines = ocoLineTool.HighlightRequired;
         }
-        else if (item7 is 쓴.쓴쓚 positionLineTool2)
+        else if (item7 is 쓴.PositionLineTool positionLineTool2)
         {
-          positionLineTool2.HighlightRequired = positionLineTool2.쑼쓩 == currPos;
+          positionLineTool2.HighlightRequired = positionLineTool2.Position == currPos;
           positionLineTool2.DrawBindLines = positionLineTool2.HighlightRequired;
         }
-        else if (item7 is 쓴.쓴쓍 limitStopTradingTool)
+        else if (item7 is 쓴.LimitStopTradingTool limitStopTradingTool)
         {
-          bool flag3 = limitStopTradingTool.쒖쒳 == currOrder;
+          bool flag3 = limitStopTradingTool.Order == currOrder;
           bool flag4 = false;
           if (currGroupId != null)
           {
             // Orders with the same GroupId as the hovered order are highlighted, but bind lines
             // are drawn only for the hovered order itself.
-            flag4 = limitStopTradingTool.쒖쒳.GroupId == currGroupId;
+            flag4 = limitStopTradingTool.Order.GroupId == currGroupId;
           }
 
           limitStopTradingTool.HighlightRequired = flag3 || flag4;
@@ -2118,19 +2118,19 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
         return;
       }
 
-      Dictionary<string, List<쓴.쓴쓍>> dictionary = new Dictionary<string, List<쓴.쓴쓍>>();
+      Dictionary<string, List<쓴.LimitStopTradingTool>> dictionary = new Dictionary<string, List<쓴.LimitStopTradingTool>>();
       for (int l = 0; l < tools.Count; l++)
       {
-        if (tools[l] is not 쓴.쓴쓍 limitStopTradingTool2 || limitStopTradingTool2.쒖쒳 == null ||
-            string.IsNullOrEmpty(limitStopTradingTool2.쒖쒳.GroupId) ||
-            (currGroupId != null && limitStopTradingTool2.쒖쒳.GroupId != currGroupId) || SkipTool(limitStopTradingTool2, false))
+        if (tools[l] is not 쓴.LimitStopTradingTool limitStopTradingTool2 || limitStopTradingTool2.Order == null ||
+            string.IsNullOrEmpty(limitStopTradingTool2.Order.GroupId) ||
+            (currGroupId != null && limitStopTradingTool2.Order.GroupId != currGroupId) || SkipTool(limitStopTradingTool2, false))
         {
           continue;
         }
 
-        if (!dictionary.TryGetValue(limitStopTradingTool2.쒖쒳.GroupId, out var value))
+        if (!dictionary.TryGetValue(limitStopTradingTool2.Order.GroupId, out var value))
         {
-          dictionary[limitStopTradingTool2.쒖쒳.GroupId] = value = new List<쓴.쓴쓍>();
+          dictionary[limitStopTradingTool2.Order.GroupId] = value = new List<쓴.LimitStopTradingTool>();
         }
 
         value.Add(limitStopTradingTool2);
@@ -2138,7 +2138,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
       // The right edge comes from the clip bounds, which at this point in drawing is the current
       // window area.
       var rightOfWindow = (int)gr.ClipBounds.Right;
-      foreach (KeyValuePair<string, List<쓴.쓴쓍>> item13 in dictionary)
+      foreach (KeyValuePair<string, List<쓴.LimitStopTradingTool>> item13 in dictionary)
       {
         if (item13.Value.Count <= 1)
         {
@@ -2146,7 +2146,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
         }
 
         List<Point> points = new List<Point>();
-        foreach (쓴.쓴쓍 item16 in item13.Value)
+        foreach (쓴.LimitStopTradingTool item16 in item13.Value)
         {
           int num8 = item16.screenPoints[0][1] - 1;
 
@@ -2266,20 +2266,20 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     GroupSummary summary = new GroupSummary();
     foreach (ITradingToolVisualGroupingSupport containerTradingTool in containerTradingTools)
     {
-      if (containerTradingTool is 쓴.쓴쓚 positionLineTool)
+      if (containerTradingTool is 쓴.PositionLineTool positionLineTool)
       {
-        if (positionLineTool.쑼쓩.Side == Side.Buy)
+        if (positionLineTool.Position.Side == Side.Buy)
         {
-          summary.PositionsBuyQuantity += positionLineTool.쑼쓩.Quantity;
+          summary.PositionsBuyQuantity += positionLineTool.Position.Quantity;
         }
         else
         {
-          summary.PositionsSellQuantity += positionLineTool.쑼쓩.Quantity;
+          summary.PositionsSellQuantity += positionLineTool.Position.Quantity;
         }
 
         summary.PositionsCount++;
       }
-      else if (containerTradingTool is 쓴.쓴쓞 riskAndRewardLineTool)
+      else if (containerTradingTool is 쓴.BracketLineTool riskAndRewardLineTool)
       {
         if (riskAndRewardLineTool.isSl)
         {
@@ -2310,40 +2310,40 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
       }
       else
       {
-        // Only tools of type 쓴.쓴쓍 with a non-null 쒖쒳 are counted in the order rows. Other tool
+        // Only tools of type 쓴.LimitStopTradingTool with a non-null Order are counted in the order rows. Other tool
         // types in a group add nothing.
-        if (!(containerTradingTool is 쓴.쓴쓍 limitStopTradingTool) || limitStopTradingTool.쒖쒳 == null)
+        if (!(containerTradingTool is 쓴.LimitStopTradingTool limitStopTradingTool) || limitStopTradingTool.Order == null)
         {
           continue;
         }
 
         // Orders that are LocalOrder are counted in their own rows, apart from orders on the
         // connection.
-        if (limitStopTradingTool.쒖쒳 is LocalOrder)
+        if (limitStopTradingTool.Order is LocalOrder)
         {
           // Any order type id other than Constants.Limit is counted as a stop order.
-          if (limitStopTradingTool.쒖쒳.OrderTypeId == Constants.Limit)
+          if (limitStopTradingTool.Order.OrderTypeId == Constants.Limit)
           {
-            if (((ITradingObject)limitStopTradingTool.쒖쒳).Side == Side.Buy)
+            if (((ITradingObject)limitStopTradingTool.Order).Side == Side.Buy)
             {
-              summary.LocalLimitOrdersBuyQuantity += limitStopTradingTool.쒖쒳.TotalQuantity;
+              summary.LocalLimitOrdersBuyQuantity += limitStopTradingTool.Order.TotalQuantity;
             }
             else
             {
-              summary.LocalLimitOrdersSellQuantity += limitStopTradingTool.쒖쒳.TotalQuantity;
+              summary.LocalLimitOrdersSellQuantity += limitStopTradingTool.Order.TotalQuantity;
             }
 
             summary.LocalLimitOrdersCount++;
           }
           else
           {
-            if (((ITradingObject)limitStopTradingTool.쒖쒳).Side == Side.Buy)
+            if (((ITradingObject)limitStopTradingTool.Order).Side == Side.Buy)
             {
-              summary.LocalStopOrdersBuyQuantity += limitStopTradingTool.쒖쒳.TotalQuantity;
+              summary.LocalStopOrdersBuyQuantity += limitStopTradingTool.Order.TotalQuantity;
             }
             else
             {
-              summary.LocalStopOrdersSellQuantity += limitStopTradingTool.쒖쒳.TotalQuantity;
+              summary.LocalStopOrdersSellQuantity += limitStopTradingTool.Order.TotalQuantity;
             }
 
             summary.LocalStopOrdersCount++;
@@ -2352,28 +2352,28 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
           continue;
         }
 
-        if (limitStopTradingTool.쒖쒳.OrderTypeId == Constants.Limit)
+        if (limitStopTradingTool.Order.OrderTypeId == Constants.Limit)
         {
-          if (((ITradingObject)limitStopTradingTool.쒖쒳).Side == Side.Buy)
+          if (((ITradingObject)limitStopTradingTool.Order).Side == Side.Buy)
           {
-            summary.LimitOrdersBuyQuantity += limitStopTradingTool.쒖쒳.TotalQuantity;
+            summary.LimitOrdersBuyQuantity += limitStopTradingTool.Order.TotalQuantity;
           }
           else
           {
-            summary.LimitOrdersSellQuantity += limitStopTradingTool.쒖쒳.TotalQuantity;
+            summary.LimitOrdersSellQuantity += limitStopTradingTool.Order.TotalQuantity;
           }
 
           summary.LimitOrdersCount++;
         }
         else
         {
-          if (((ITradingObject)limitStopTradingTool.쒖쒳).Side == Side.Buy)
+          if (((ITradingObject)limitStopTradingTool.Order).Side == Side.Buy)
           {
-            summary.StopOrdersBuyQuantity += limitStopTradingTool.쒖쒳.TotalQuantity;
+            summary.StopOrdersBuyQuantity += limitStopTradingTool.Order.TotalQuantity;
           }
           else
           {
-            summary.StopOrdersSellQuantity += limitStopTradingTool.쒖쒳.TotalQuantity;
+            summary.StopOrdersSellQuantity += limitStopTradingTool.Order.TotalQuantity;
           }
 
           summary.StopOrdersCount++;
@@ -2470,7 +2470,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     public Side Side;
     public DateTime DateTime;
     public bool IsSelected;
-    public 쓴.쓴쒙 Tool;
+    public 쓴.TradeTool Tool;
   }
 
   private class TradeLinePointTimeComparer : IComparer<TradeLinePoint>
@@ -2502,8 +2502,8 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
         }
       }
 
-      int num2 = x is 쓴.쓴쓚 ? 0 : 1;
-      int num3 = y is 쓴.쓴쓚 ? 0 : 1;
+      int num2 = x is 쓴.PositionLineTool ? 0 : 1;
+      int num3 = y is 쓴.PositionLineTool ? 0 : 1;
       int num4 = num2 - num3;
       switch (num4)
       {

@@ -12,17 +12,17 @@ namespace 쓴
     /// shows billets; the trades of one bar are kept per side in the renderer's two caches so that their billets stack.
     /// A click on a billet toggles the billets (the renderer's handler).
     /// </summary>
-    internal class 쓴쒙 : TradingToolViewBase
+    internal class TradeTool : TradingToolViewBase
     {
         private readonly Trade trade;
-        private readonly Dictionary<int, List<쓴쒙>> buyTools;
-        private readonly Dictionary<int, List<쓴쒙>> sellTools;
+        private readonly Dictionary<int, List<TradeTool>> buyTools;
+        private readonly Dictionary<int, List<TradeTool>> sellTools;
         private readonly 쓢.TradeToolStyle style;
         private Action billetClicked;
         private Rectangle billet;
         private int barIndex = -1;
 
-        public 쓴쒙(Trade trade, Dictionary<int, List<쓴쒙>> firstTradeToolsCache, Dictionary<int, List<쓴쒙>> secondTradeToolsCache, ChartTradingToolsRenderer renderer, 쓢.TradeToolStyle style)
+        public TradeTool(Trade trade, Dictionary<int, List<TradeTool>> firstTradeToolsCache, Dictionary<int, List<TradeTool>> secondTradeToolsCache, ChartTradingToolsRenderer renderer, 쓢.TradeToolStyle style)
             : base(trade.Id)
         {
             this.trade = trade;
@@ -33,16 +33,16 @@ namespace 쓴
         }
 
         /// <summary>The trade.</summary>
-        public Trade 쒖쓞 => this.trade;
+        public Trade Trade => this.trade;
 
         /// <summary>The trade's bar is on screen (its X and Y are set).</summary>
-        public bool 쒖쓐 { get; private set; }
+        public bool IsOnScreen { get; private set; }
 
         /// <summary>Screen X of the trade's bar.</summary>
-        public int 쒖쓄 { get; private set; }
+        public int ScreenX { get; private set; }
 
         /// <summary>Screen Y of the trade's price.</summary>
-        public int 쒖쒲 { get; private set; }
+        public int ScreenY { get; private set; }
 
         protected override string PlateText => $"{this.trade.Symbol?.FormatQuantity(this.trade.Quantity, Chart.DisplayQuantityInLots)} @ {this.trade.Symbol?.FormatPrice(this.trade.Price)}";
 
@@ -51,7 +51,7 @@ namespace 쓴
         protected override TradingToolBaseStyle Style => null;
 
         /// <summary>Sets the handler of a click on the billet.</summary>
-        public void 쓀(Action handler) => this.billetClicked = handler;
+        public void SetBilletClickHandler(Action handler) => this.billetClicked = handler;
 
         public override void UpdateScreenPoints(ChartWindow window, ChartCashItemSeries series)
         {
@@ -60,36 +60,36 @@ namespace 쓴
                 old.Remove(this);
             double index = window.PointsConverter.GetBarIndex(this.trade.DateTime.Ticks);
             this.barIndex = (int)Math.Floor(index);
-            this.쒖쓐 = this.barIndex >= 0;
-            if (!this.쒖쓐)
+            this.IsOnScreen = this.barIndex >= 0;
+            if (!this.IsOnScreen)
                 return;
             if (!cache.TryGetValue(this.barIndex, out var list))
-                cache[this.barIndex] = list = new List<쓴쒙>();
+                cache[this.barIndex] = list = new List<TradeTool>();
             list.Add(this);
-            this.쒖쓄 = (int)window.PointsConverter.GetScreenX(index);
-            this.쒖쒲 = (int)window.PointsConverter.GetScreenY(this.trade.Price);
+            this.ScreenX = (int)window.PointsConverter.GetScreenX(index);
+            this.ScreenY = (int)window.PointsConverter.GetScreenY(this.trade.Price);
         }
 
         public override void Draw(Graphics gr, ChartWindow window, ChartRendererDrawingAdvancedParams param)
         {
-            if (!this.쒖쓐)
+            if (!this.IsOnScreen)
                 return;
             var theme = TradingPlatform.PresentationLayer.Plugins.Application.Instance.Themes.SelectedTheme;
             using var brush = new SolidBrush(this.IsBuy ? theme.BuyColor : theme.SellColor);
             int dy = this.IsBuy ? 6 : -6;
-            gr.FillPolygon(brush, new[] { new Point(this.쒖쓄, this.쒖쒲), new Point(this.쒖쓄 - 5, this.쒖쒲 + dy), new Point(this.쒖쓄 + 5, this.쒖쒲 + dy) });
+            gr.FillPolygon(brush, new[] { new Point(this.ScreenX, this.ScreenY), new Point(this.ScreenX - 5, this.ScreenY + dy), new Point(this.ScreenX + 5, this.ScreenY + dy) });
             if (!this.style.ShowTradeBillets || this.Collapsed)
                 return;
             var list = (this.IsBuy ? this.buyTools : this.sellTools)[this.barIndex];
             var text = this.PlateText;
             var size = gr.MeasureString(text, tradeFont);
             int row = list.IndexOf(this);
-            this.billet = new Rectangle(this.쒖쓄 + 7, this.쒖쒲 + (this.IsBuy ? 8 : -24) + (this.IsBuy ? row : -row) * 16, (int)size.Width + 6, 16);
+            this.billet = new Rectangle(this.ScreenX + 7, this.ScreenY + (this.IsBuy ? 8 : -24) + (this.IsBuy ? row : -row) * 16, (int)size.Width + 6, 16);
             gr.FillRectangle(brush, this.billet);
             gr.DrawString(text, tradeFont, Brushes.White, this.billet, Utils.StringFormatCenterCenter);
         }
 
-        public override bool IsHit(Point point, ChartWindow window) => this.쒖쓐 && (this.billet.Contains(point) || Math.Abs(point.X - this.쒖쓄) <= 5 && Math.Abs(point.Y - this.쒖쒲) <= 6);
+        public override bool IsHit(Point point, ChartWindow window) => this.IsOnScreen && (this.billet.Contains(point) || Math.Abs(point.X - this.ScreenX) <= 5 && Math.Abs(point.Y - this.ScreenY) <= 6);
 
         public override bool ProcessClick(ChartMouseNativeEventArgs e)
         {

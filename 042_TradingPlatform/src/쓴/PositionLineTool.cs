@@ -8,12 +8,12 @@ namespace 쓴
     /// A position's trading tool (written from the chart trading tools renderer, its only caller): drawn at the position's
     /// open price with its side and quantity.
     /// </summary>
-    internal class 쓴쓚 : TradingToolViewBase, ITradingToolVisualGroupingSupport
+    internal class PositionLineTool : TradingToolViewBase, ITradingToolVisualGroupingSupport
     {
         private readonly Position position;
         private readonly TradingToolBaseStyle style;
 
-        public 쓴쓚(Position position, IGetOrderParameters orderParametersProvider, ChartTradingToolsRenderer renderer, TradingToolBaseStyle style, BracketsTradingToolStyle bracketsStyle)
+        public PositionLineTool(Position position, IGetOrderParameters orderParametersProvider, ChartTradingToolsRenderer renderer, TradingToolBaseStyle style, BracketsTradingToolStyle bracketsStyle)
             : base(position.Id)
         {
             this.position = position;
@@ -22,7 +22,7 @@ namespace 쓴
         }
 
         /// <summary>The position.</summary>
-        public Position 쑼쓩 => this.position;
+        public Position Position => this.position;
 
         protected override string PlateText => $"{this.position.Side} {this.position.Symbol?.FormatQuantity(this.position.Quantity, Chart.DisplayQuantityInLots)}";
 

@@ -11,7 +11,7 @@ namespace 쓴
     /// stop loss or take profit (its parent order given), or a position's closing stop or limit order (that order given);
     /// drawn at the bracket's price; dropped at another price, it modifies the parent order's bracket or the closing order.
     /// </summary>
-    internal class 쓴쓞 : TradingToolViewBase, ITradingToolVisualGroupingSupport
+    internal class BracketLineTool : TradingToolViewBase, ITradingToolVisualGroupingSupport
     {
         private readonly IOrder parentOrder;
         private readonly IOrder closeOrder;
@@ -19,7 +19,7 @@ namespace 쓴
         private readonly TradingToolBaseStyle style;
         public readonly bool isSl;
 
-        public 쓴쓞(IOrder parentOrder, IOrder closeOrder, IGetOrderParameters orderParametersProvider, ChartTradingToolsRenderer renderer, bool isSl, TradingToolBaseStyle style)
+        public BracketLineTool(IOrder parentOrder, IOrder closeOrder, IGetOrderParameters orderParametersProvider, ChartTradingToolsRenderer renderer, bool isSl, TradingToolBaseStyle style)
             : base(parentOrder != null ? parentOrder.Id + (isSl ? Constants.Stop : Constants.Take) : closeOrder.Id)
         {
             this.parentOrder = parentOrder;
@@ -31,13 +31,13 @@ namespace 쓴
         }
 
         /// <summary>The order whose own bracket this is (none for a position's closing order).</summary>
-        public IOrder 쒖쓆 => this.parentOrder;
+        public IOrder ParentOrder => this.parentOrder;
 
         /// <summary>The position's closing order (none for an order's own bracket).</summary>
-        public IOrder 쒖쓲 => this.closeOrder;
+        public IOrder CloseOrder => this.closeOrder;
 
         /// <summary>The position that the closing order closes (found once the position is known).</summary>
-        public Position 쒖쒣 { get; private set; }
+        public Position Position { get; private set; }
 
         /// <summary>The bracket's side: a closing order's own, else against its parent order.</summary>
         public Side Side => this.closeOrder?.Side ?? (this.parentOrder.Side == Side.Buy ? Side.Sell : Side.Buy);
@@ -60,7 +60,7 @@ namespace 쓴
         {
             if (this.closeOrder != null)
             {
-                this.쒖쒣 = Core.Instance.Positions.FirstOrDefault(p => p.Id == this.closeOrder.PositionId);
+                this.Position = Core.Instance.Positions.FirstOrDefault(p => p.Id == this.closeOrder.PositionId);
                 this.Price = this.isSl ? this.closeOrder.TriggerPrice : this.closeOrder.Price;
                 return;
             }

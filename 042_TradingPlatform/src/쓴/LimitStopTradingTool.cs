@@ -15,7 +15,7 @@ namespace 쓴
     /// line, when the style moves orders by line) to another price, it modifies the order to that price; a preview dragged
     /// to a price adds that stop loss or take profit; the plate's close glyph cancels the order.
     /// </summary>
-    internal class 쓴쓍 : TradingToolViewBase, ITradingToolVisualGroupingSupport
+    internal class LimitStopTradingTool : TradingToolViewBase, ITradingToolVisualGroupingSupport
     {
         private readonly IOrder order;
         private readonly IGetOrderParameters orderParametersProvider;
@@ -25,7 +25,7 @@ namespace 쓴
         private readonly OrderTradingControl plate;
         private int plateWidth;
 
-        public 쓴쓍(IOrder order, IGetOrderParameters orderParametersProvider, ChartTradingToolsRenderer renderer, TradingToolBaseStyle style, BracketsTradingToolStyle bracketsStyle)
+        public LimitStopTradingTool(IOrder order, IGetOrderParameters orderParametersProvider, ChartTradingToolsRenderer renderer, TradingToolBaseStyle style, BracketsTradingToolStyle bracketsStyle)
             : base(order.Id)
         {
             this.order = order;
@@ -42,7 +42,7 @@ namespace 쓴
         }
 
         /// <summary>The order.</summary>
-        public IOrder 쒖쒳 => this.order;
+        public IOrder Order => this.order;
 
         public override bool AllowMove => true;
 
@@ -120,7 +120,7 @@ namespace 쓴
         }
 
         /// <summary>Takes the order's state again (one order's change can change how the others show).</summary>
-        public void 쒊() => this.Updated();
+        public void Refresh() => this.Updated();
 
         protected override void ApplyPrice(double price)
         {

@@ -10,7 +10,7 @@ using TradingPlatform.PresentationLayer.Plugins;
 
 namespace 쓴
 {
-    internal class 쓴쒷 : RectangleToolView, 쓢.IVolumeProfileToolView {
+    internal class CustomProfileToolView : RectangleToolView, 쓢.IVolumeProfileToolView {
         private string waitingText;
         private string loadingText;
         private string emptyResultText;
@@ -38,7 +38,7 @@ namespace 쓴
         private Chart chart;
         private readonly 쓀.ChartLabel statusLabel;
         private readonly 쓀.ChartLabel totalLabel;
-        internal 쓴쒷(DataCacheTool mainTool) : base(mainTool)
+        internal CustomProfileToolView(DataCacheTool mainTool) : base(mainTool)
         {
             this.profileTool = mainTool as CustomProfileDataCacheTool;
             CustomProfileDataCacheTool tool = this.profileTool;
