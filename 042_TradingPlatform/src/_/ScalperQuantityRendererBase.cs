@@ -42,17 +42,17 @@ namespace 쒇
         /// Picks which sides this column serves. 쒀쓺 shows both sides, 쒀쓠 hides asks and forces Buy,
         /// 쒀쒤 hides bids and forces Sell. It also decides which colour settings are offered.
         /// </summary>
-        private 쒪 dataType = 쒪.쒀쓺;
+        private QuantityDataType dataType = QuantityDataType.쒀쓺;
 
-        internal 쒪 DataType
+        internal QuantityDataType DataType
         {
             set => dataType = value;
             get => dataType;
         }
 
-        private 쓟 histogramAlignment = 쓟.쒀쓖;
+        private QuantityHistogramAlignment histogramAlignment = QuantityHistogramAlignment.쒀쓖;
 
-        internal 쓟 HistogramAlignment
+        internal QuantityHistogramAlignment HistogramAlignment
         {
             set => histogramAlignment = value;
             get => histogramAlignment;
@@ -256,7 +256,7 @@ namespace 쒇
             {
                 switch (DataType)
                 {
-                    case 쒪.쒀쓺:
+                    case QuantityDataType.쒀쓺:
                         var mouseOnPrice = MouseOnPrice;
                         var orderType = orderTypeProvider.OrderType;
                         // With NaN every comparison is false, so a NaN price lands on the final
@@ -290,10 +290,10 @@ namespace 쒇
 
                         return buyLineColor.Pen;
 
-                    case 쒪.쒀쒤:
+                    case QuantityDataType.쒀쒤:
                         return sellLineColor.Pen;
 
-                    case 쒪.쒀쓠:
+                    case QuantityDataType.쒀쓠:
                     default:
                         return buyLineColor.Pen;
                 }
@@ -316,15 +316,15 @@ namespace 쒇
             IClosableAtPrice positionCloser,
             INativeWindow nativeWindow) : base(generalSettings, level2Model, modifierKeys)
         {
-            dataFillType = 쓃.쒀쓴;
-            displayMode = 쒡.쒀쑻;
+            dataFillType = QuantityFillType.쒀쓴;
+            displayMode = QuantityDisplayMode.쒀쑻;
             ContentAligment = NativeAlignment.Center;
-            HistogramAlignment = 쓟.쒀쓖;
+            HistogramAlignment = QuantityHistogramAlignment.쒀쓖;
             AllowCustomizeForeColor = false;
             FilterValue = 100;
             UseFilter = false;
             AllowTotalFiltration = true;
-            DataType = 쒪.쒀쓺;
+            DataType = QuantityDataType.쒀쓺;
             EnabledMBO = false;
             AllowFormatQuantity = true;
             IsSupportedHighlightingSpread = false;
@@ -378,8 +378,8 @@ namespace 쒇
         public double PriceValue;
         private bool rightButtonPressed;
 
-        private 쓃 dataFillType;
-        private 쒡 displayMode;
+        private QuantityFillType dataFillType;
+        private QuantityDisplayMode displayMode;
         private readonly INativeWindow nativeWindow;
         private readonly StringFormat levelTextFormat;
 
@@ -483,13 +483,13 @@ namespace 쒇
                     continue;
                 }
 
-                if (dataItem.Type == ScalperDataItemType.Bid && DataType == 쒪.쒀쒤)
+                if (dataItem.Type == ScalperDataItemType.Bid && DataType == QuantityDataType.쒀쒤)
                 {
                     DrawNewOrderRectangle(gr, dataItem, y);
                     continue;
                 }
 
-                if (dataItem.Type == ScalperDataItemType.Ask && DataType == 쒪.쒀쓠)
+                if (dataItem.Type == ScalperDataItemType.Ask && DataType == QuantityDataType.쒀쓠)
                 {
                     DrawNewOrderRectangle(gr, dataItem, y);
                     continue;
@@ -532,7 +532,7 @@ namespace 쒇
                 // In mode 쒀쒁 the histogram gives up room equal to the width of the formatted max
                 // plus 3 px, on the side where the text sits, so the bars do not cover the
                 // numbers. With centred text the text is dropped instead.
-                if (displayMode == 쒡.쒀쒁)
+                if (displayMode == QuantityDisplayMode.쒀쒁)
                 {
                     var s4 = GeneralSettings.FormattedValueProvider.FormatQuantity(max, DomModel.Symbol,
                         ScalperRendererBase.DisplayQuantityInLots);
@@ -559,25 +559,25 @@ namespace 쒇
                 // When fill is off (쒀쓢), the histogram is drawn only for rows that pass the
                 // filter. Such a row then falls to the 쒀쓢 case below, so its rectangle is empty
                 // and nothing is visible.
-                if (dataFillType != 쓃.쒀쓢 || needFilter)
+                if (dataFillType != QuantityFillType.쒀쓢 || needFilter)
                 {
                     switch (dataFillType)
                     {
-                        case 쓃.쒀쓴:
+                        case QuantityFillType.쒀쓴:
                         {
                             // Bar length is proportional to value / max. For example, value 30,
                             // max 120 and a 200 px area give a 50 px bar, anchored right for 쒀쓯
                             // and left otherwise.
                             var width = (int)(value / max * histogramRect.Width);
-                            histogramRect = HistogramAlignment == 쓟.쒀쓯
+                            histogramRect = HistogramAlignment == QuantityHistogramAlignment.쒀쓯
                                 ? new Rectangle(histogramRect.Right - width, y, width, DomModel.Tick_HeightPixel)
                                 : new Rectangle(histogramRect.Left, y, width, DomModel.Tick_HeightPixel);
                             break;
                         }
-                        case 쓃.쒀쓢:
+                        case QuantityFillType.쒀쓢:
                             histogramRect = Rectangle.Empty;
                             break;
-                        case 쓃.쒀쓀:
+                        case QuantityFillType.쒀쓀:
                             break;
                     }
 
@@ -588,16 +588,16 @@ namespace 쒇
                     }
                     else
                     {
-                        if (displayMode == 쒡.쒀쒳)
+                        if (displayMode == QuantityDisplayMode.쒀쒳)
                         {
                             fillBrush2 = (SolidBrush)(dataItem.Type == ScalperDataItemType.Bid
                                 ? bidFillColor.Brush
                                 : askFillColor.Brush);
 
-                            if (dataFillType == 쓃.쒀쓀 && cacheColors.CellBrush is not null)
+                            if (dataFillType == QuantityFillType.쒀쓀 && cacheColors.CellBrush is not null)
                                 fillBrush2 = (SolidBrush)cacheColors.CellBrush;
                         }
-                        else if (displayMode == 쒡.쒀쑻)
+                        else if (displayMode == QuantityDisplayMode.쒀쑻)
                         {
                             // Transparency follows the quantity: alpha = 140 * value / (max -
                             // min), capped at 140. With value 50, max 120 and min 20 the alpha is
@@ -613,7 +613,7 @@ namespace 쒇
                                 fillBrush2 = new SolidBrush(Color.FromArgb(value2, color));
                             }
                         }
-                        else if (displayMode == 쒡.쒀쒁)
+                        else if (displayMode == QuantityDisplayMode.쒀쒁)
                         {
                             var color2 = ((SolidBrush)(dataItem.Type == ScalperDataItemType.Bid
                                 ? bidFillColor.Brush
@@ -636,7 +636,7 @@ namespace 쒇
                 // the histogram width. Coordinates are rounded, and each segment is snapped to
                 // start at the previous segment's right edge, so rounding leaves no gaps or
                 // overlaps.
-                if (EnabledMBO && displayMode == 쒡.쒀쒁 && dataItem.DetailedLevels != null)
+                if (EnabledMBO && displayMode == QuantityDisplayMode.쒀쒁 && dataItem.DetailedLevels != null)
                 {
                     double position = histogramRect.Left;
                     var right = (int)Math.Round(position);
@@ -837,7 +837,7 @@ namespace 쒇
 
                         switch (DataType)
                         {
-                            case 쒪.쒀쓺:
+                            case QuantityDataType.쒀쓺:
 
                                 // Same side rules as NewOrderRectanglePen. A click strictly inside
                                 // the spread is refused with an error.
@@ -875,11 +875,11 @@ namespace 쒇
 
                                 break;
 
-                            case 쒪.쒀쓠:
+                            case QuantityDataType.쒀쓠:
                                 orderRequestParameters.Side = Side.Buy;
                                 break;
 
-                            case 쒪.쒀쒤:
+                            case QuantityDataType.쒀쒤:
                                 orderRequestParameters.Side = Side.Sell;
                                 break;
 
@@ -990,7 +990,7 @@ namespace 쒇
 
                 var histogramSeparator = new SettingItemSeparatorGroup(string.Empty, 200);
 
-                if (DataType is 쒪.쒀쓠 or 쒪.쒀쓺)
+                if (DataType is QuantityDataType.쒀쓠 or QuantityDataType.쒀쓺)
                 {
                     settings.Add(new SettingItemPairColor(
                         "FillTextColor",
@@ -1007,7 +1007,7 @@ namespace 쒇
                     { Text = loc._("CellRenderer_LineColor"), SortIndex = 220, SeparatorGroup = histogramSeparator });
                 }
 
-                if (DataType is 쒪.쒀쒤 or 쒪.쒀쓺)
+                if (DataType is QuantityDataType.쒀쒤 or QuantityDataType.쒀쓺)
                 {
                     settings.Add(new SettingItemPairColor(
                         "NegativeFillTextColor",
@@ -1152,7 +1152,7 @@ namespace 쒇
                     Text = loc._("HighlightSpread"), SeparatorGroup = histogramSeparator
                 });
 
-                if (DataType == 쒪.쒀쓺)
+                if (DataType == QuantityDataType.쒀쓺)
                 {
                     SettingItemSeparatorGroup separators = null;
                     if (settings.GetItemByName("FillSpreadColor") is { } item)
@@ -1196,32 +1196,32 @@ namespace 쒇
 
                 if (holder.TryGetValue("DataFillTypeMode", out var setting))
                 {
-                    dataFillType = (쓃)((SelectItem)setting.Value).Value;
+                    dataFillType = (QuantityFillType)((SelectItem)setting.Value).Value;
                 }
 
                 if (holder.TryGetValue("VolumeOrQuantity", out setting))
                 {
-                    displayMode = (쒡)((SelectItem)setting.Value).Value;
+                    displayMode = (QuantityDisplayMode)((SelectItem)setting.Value).Value;
 
                     // Turning on per-order display asks the ladder to request MBO items for this
                     // column's side. The |= means this setter never clears the request.
                     switch (DataType)
                     {
-                        case 쒪.쒀쓠:
-                            Level2Model.GetMBOBidItems |= displayMode == 쒡.쒀쒁;
+                        case QuantityDataType.쒀쓠:
+                            Level2Model.GetMBOBidItems |= displayMode == QuantityDisplayMode.쒀쒁;
                             break;
-                        case 쒪.쒀쒤:
-                            Level2Model.GetMBOAskItems |= displayMode == 쒡.쒀쒁;
+                        case QuantityDataType.쒀쒤:
+                            Level2Model.GetMBOAskItems |= displayMode == QuantityDisplayMode.쒀쒁;
                             break;
-                        case 쒪.쒀쓺:
-                            Level2Model.GetMBOBidAskItems |= displayMode == 쒡.쒀쒁;
+                        case QuantityDataType.쒀쓺:
+                            Level2Model.GetMBOBidAskItems |= displayMode == QuantityDisplayMode.쒀쒁;
                             break;
                     }
                 }
 
                 if (holder.TryGetValue("HistogramAlignment", out setting))
                 {
-                    HistogramAlignment = (쓟)((SelectItem)setting.Value).Value;
+                    HistogramAlignment = (QuantityHistogramAlignment)((SelectItem)setting.Value).Value;
                 }
 
                 if ((value.GetItemByName("FillTextColor") as SettingItemPairColor) is { } pairContentSetting)

@@ -21,7 +21,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Indicators
             : base(settings, model, modifierKeys, orderParameters, orderTypeSource, positionCloser, window)
         {
             this.bids = bids;
-            this.DataType = bids ? 쒪.쒀쓠 : 쒪.쒀쒤;
+            this.DataType = bids ? QuantityDataType.쒀쓠 : QuantityDataType.쒀쒤;
             // The book's orders can be shown one by one (its display setting's third value).
             this.EnabledMBO = true;
         }

@@ -4,7 +4,7 @@ namespace 쒇
     /// Which sides of the book a ladder quantity column serves: both, bids only (orders placed are buys) or asks only
     /// (orders placed are sells).
     /// </summary>
-    internal enum 쒪
+    internal enum QuantityDataType
     {
         쒀쓺,
         쒀쓠,

@@ -4,7 +4,7 @@ namespace 쒇
     /// What a quantity column's histogram shows: shaded by the row's quantity (쒀쑻), a plain fill (쒀쒳), or the row's
     /// orders one by one (쒀쒁, market by order). The values are the ones the column's settings store.
     /// </summary>
-    internal enum 쒡
+    internal enum QuantityDisplayMode
     {
         쒀쑻 = 0,
         쒀쒳 = 1,

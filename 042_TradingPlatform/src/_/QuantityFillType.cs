@@ -4,7 +4,7 @@ namespace 쒇
     /// How a quantity column fills its histogram: a bar as long as the row's share of the maximum (쒀쓴), none (쒀쓢), or the
     /// whole cell (쒀쓀). The values are the ones the column's settings store.
     /// </summary>
-    internal enum 쓃
+    internal enum QuantityFillType
     {
         쒀쓴 = 0,
         쒀쓢 = 1,
