@@ -1,3 +1,5 @@
+using TradingPlatform.PresentationLayer.Renderers.Chart;
+
 namespace 쓢
 {
     /// <summary>
@@ -6,8 +8,8 @@ namespace 쓢
     /// </summary>
     internal class ImbalanceZone
     {
-        private 쓢쓵 type;
-        public 쓢쓵 Type { get => type; set => type = value; }
+        private ImbalanceType type;
+        public ImbalanceType Type { get => type; set => type = value; }
 
         private bool isFinished;
         public bool IsFinished { get => isFinished; set => isFinished = value; }

@@ -254,7 +254,7 @@ namespace 쓢
                     // zone.
                     switch (settings.IntersectionType)
                     {
-                        case 쓢쓒.쒄쒢: // Whole bar range including wicks
+                        case ImbalancesClusterChart.Common.IntersectionType.Rectangle: // Whole bar range including wicks
                             // Low and high are treated as open and close so the whole bar range,
                             // wicks included, is tested against zones.
                             low = openPrice = item[PriceType.Low];

@@ -10,7 +10,7 @@ using TradingPlatform.PresentationLayer.Renderers;
 using TradingPlatform.PresentationLayer.Renderers.Chart;
 using 쓀;
 using 쒵;
-using 쓀쒗 = TradingPlatform.PresentationLayer.Plugins.LinesPro.OCOOrderLineStyle;
+using TradingPlatform.PresentationLayer.Plugins.LinesPro;
 
 namespace 쓴;
 
@@ -21,7 +21,7 @@ internal class OrderTradingControl : TradingObjectControl
     private readonly IOrder order;
     private readonly ChartTradingToolsRenderer renderer;
     private Rectangle clientRectangle;
-    private 쓀쒗 orderStyle;
+    private OCOOrderLineStyle orderStyle;
 
     protected override string Glyph => "";
 
@@ -116,7 +116,7 @@ internal class OrderTradingControl : TradingObjectControl
     {
         get
         {
-            쓀쒗 tradingToolStyle = this.tradingToolStyle as 쓀쒗;
+            OCOOrderLineStyle tradingToolStyle = this.tradingToolStyle as OCOOrderLineStyle;
             if (tradingToolStyle is not null)
             {
                 switch (tradingToolStyle.OCOVisibility)
@@ -173,7 +173,7 @@ internal class OrderTradingControl : TradingObjectControl
         this.order = order;
         this.renderer = renderer;
         IsBuy = flag;
-        orderStyle = style as 쓀쒗;
+        orderStyle = style as OCOOrderLineStyle;
     }
 
     public override void Initialize()

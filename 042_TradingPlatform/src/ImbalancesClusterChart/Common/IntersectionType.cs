@@ -1,12 +1,11 @@
 namespace ImbalancesClusterChart.Common;
 
 /// <summary>
-/// Which part of a later bar ends an imbalance zone that it reaches (missing from the repo): its whole range (the zone
-/// calculator's 쒄쒢), or its body.
+/// Which part of a later bar ends an imbalance zone that it reaches (missing from the repo): its whole range
+/// (Rectangle), or its body.
 /// </summary>
 enum IntersectionType
 {
     Rectangle,
     Circle,
-    쒄쒢 = Rectangle,
 }

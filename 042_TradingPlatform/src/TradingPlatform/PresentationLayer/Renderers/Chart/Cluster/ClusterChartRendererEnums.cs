@@ -54,7 +54,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         PriceLevelAsZero,
     }
 
-    /// <summary>The side of an imbalance zone (missing from the repo; the zone's type, 쓢쓵 in the zone calculator).</summary>
+    /// <summary>The side of an imbalance zone (missing from the repo; the zone's type).</summary>
     internal enum ImbalanceType
     {
         BuyImbalance,
