@@ -3,9 +3,9 @@
 // surface's IHeader the items' header interface, its InfoWindowRenderer the host chart's info window, the renderers'
 // header rows and legend/renderer and docking interfaces are the chart's internal ones, their rounded rectangles the host's DrawHelper, and the three roles of InfoWindowRendererTypes the box
 // at the side (primary) and the lines at the top (secondary) and at the bottom (tertiary).
-global using InfoItem = 쓀.InfoWindowItemBase;
-global using InfoWindowItem = 쓀.InfoWindowItemBase;
-global using TextItemLongShortNames = 쓀.InfoWindowItemBase;
+global using InfoItem = TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.InfoWindowItemBase;
+global using InfoWindowItem = TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.InfoWindowItemBase;
+global using TextItemLongShortNames = TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.InfoWindowItemBase;
 global using IHeader = TradingPlatform.PresentationLayer.Renderers.Chart.Internal.ISortableHeaderItem;
 global using InfoWindowRenderer = TradingPlatform.PresentationLayer.Renderers.Chart.ChartInfoWindowRenderer;
 global using HeaderInfoItem = TradingPlatform.PresentationLayer.Renderers.Chart.Internal.ISortableHeaderItem;

@@ -3,6 +3,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
 {
     public partial class TPOChart
     {
-        protected override ChartTimeScaleRenderer CreateTimeScaleRenderer() => new 쓴.TPOChartTimeScaleRenderer(this, this.timeScaleRendererSettings);
+        protected override ChartTimeScaleRenderer CreateTimeScaleRenderer() => new TPOChartTimeScaleRenderer(this, this.timeScaleRendererSettings);
     }
 }

@@ -3,7 +3,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow;
-using 쓀;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
 {

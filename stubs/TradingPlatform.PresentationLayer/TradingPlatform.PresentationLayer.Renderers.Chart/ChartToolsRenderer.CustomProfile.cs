@@ -19,7 +19,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         /// <summary>The view of a drawing, by its kind.</summary>
         private static ToolView CreateView(DataCacheTool drawing) => drawing switch
         {
-            CustomProfileDataCacheTool profile => new 쓴.CustomProfileToolView(profile),
+            CustomProfileDataCacheTool profile => new CustomProfileToolView(profile),
             AlertHorizontalLineDataCacheTool line => new AlertHorizontalLineToolView(line),
             _ => new ToolView(drawing),
         };

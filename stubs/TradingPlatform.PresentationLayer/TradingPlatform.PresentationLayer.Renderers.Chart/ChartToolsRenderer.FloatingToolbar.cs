@@ -27,17 +27,17 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             {
                 switch (item)
                 {
-                    case SettingItemColor color: this.ToolbarButtons.Add(new 쓴.ColorSettingToolButton(color)); break;
-                    case SettingItemPairColor pair: this.ToolbarButtons.AddRange(new ToolButton[] { new 쓴.PairColorFirstToolButton(pair), new 쓴.PairColorSecondToolButton(pair) }); break;
-                    case SettingItemLineOptions line: this.ToolbarButtons.AddRange(new ToolButton[] { new 쓀.LineStyleToolButton(line), new 쓀.LineWidthToolButton(line) }); break;
-                    case SettingItemSelectorLocalized selector: this.ToolbarButtons.Add(new 쓀.SelectorToolButton(selector)); break;
-                    case SettingItemBoolean state: this.ToolbarButtons.Add(new 쓀.StateToolButton(state)); break;
-                    case SettingItemAction action: this.ToolbarButtons.Add(new 쓀.ActionToolButton(action)); break;
+                    case SettingItemColor color: this.ToolbarButtons.Add(new ColorSettingToolButton(color)); break;
+                    case SettingItemPairColor pair: this.ToolbarButtons.AddRange(new ToolButton[] { new PairColorFirstToolButton(pair), new PairColorSecondToolButton(pair) }); break;
+                    case SettingItemLineOptions line: this.ToolbarButtons.AddRange(new ToolButton[] { new LineStyleToolButton(line), new LineWidthToolButton(line) }); break;
+                    case SettingItemSelectorLocalized selector: this.ToolbarButtons.Add(new SelectorToolButton(selector)); break;
+                    case SettingItemBoolean state: this.ToolbarButtons.Add(new StateToolButton(state)); break;
+                    case SettingItemAction action: this.ToolbarButtons.Add(new ActionToolButton(action)); break;
                 }
             }
             if (view.dataCacheTool.IsTemplateAllowed)
-                this.ToolbarButtons.Add(new 쓀.TemplateToolButton(this.chart));
-            this.ToolbarButtons.AddRange(new ToolButton[] { new 쓢.CloneToolButton(), new 쓢.SettingsToolButton(), new 쓢.RemoveToolButton() });
+                this.ToolbarButtons.Add(new TemplateToolButton(this.chart));
+            this.ToolbarButtons.AddRange(new ToolButton[] { new CloneToolButton(), new SettingsToolButton(), new RemoveToolButton() });
             foreach (var button in this.ToolbarButtons)
             {
                 button.ToolView = view;

@@ -8,7 +8,6 @@ using TradingPlatform.PresentationLayer.Renderers.Internal;
 using TradingPlatform.PresentationLayer.Renderers.LadderView;
 using TradingPlatform.PresentationLayer.Renderers.LadderView.Model;
 using TradingPlatform.PresentationLayer.Renderers.Scalper.Model;
-using 쒇;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Indicators
 {

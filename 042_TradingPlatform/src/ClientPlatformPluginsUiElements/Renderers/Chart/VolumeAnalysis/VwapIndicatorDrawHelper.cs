@@ -75,8 +75,8 @@ namespace ClientPlatformPluginsUiElements.Renderers.Chart.VolumeAnalysis
                 }
                 if (this.settings.ShowPermissibleDeviation)
                 {
-                    gr.DrawLine(this.settings.MPDDeviationLinePen, x1, Y(쓢.VwapBandPrice.GetPrice(previous, this.settings.MPDDeviationsValue, 1)), x2, Y(쓢.VwapBandPrice.GetPrice(current, this.settings.MPDDeviationsValue, 1)));
-                    gr.DrawLine(this.settings.MPDDeviationLinePen, x1, Y(쓢.VwapBandPrice.GetPrice(previous, -this.settings.MPDDeviationsValue, 1)), x2, Y(쓢.VwapBandPrice.GetPrice(current, -this.settings.MPDDeviationsValue, 1)));
+                    gr.DrawLine(this.settings.MPDDeviationLinePen, x1, Y(VwapBandPrice.GetPrice(previous, this.settings.MPDDeviationsValue, 1)), x2, Y(VwapBandPrice.GetPrice(current, this.settings.MPDDeviationsValue, 1)));
+                    gr.DrawLine(this.settings.MPDDeviationLinePen, x1, Y(VwapBandPrice.GetPrice(previous, -this.settings.MPDDeviationsValue, 1)), x2, Y(VwapBandPrice.GetPrice(current, -this.settings.MPDDeviationsValue, 1)));
                 }
                 var pen = this.settings.VwapLineDrawingMode == DvwapDrawingMethod.VwapAverage ? this.settings.VwapLinePen :
                     current.Direction == VwapDirection.Up ? this.settings.VwapPositiveLinePen : this.settings.VwapNegativeLinePen;

@@ -23,7 +23,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
   private const int PlateLineHeight = 18;
   private const int PlateOffsetY = 24;
 
-  internal readonly 쓀.PositionTradingToolStyle positionStyle;
+  internal readonly PositionTradingToolStyle positionStyle;
   internal readonly Plugins.LinesPro.OCOOrderLineStyle orderStyle;
   internal readonly IGetOrderParameters orderParametersProvider;
   public bool NotTradingContext;
@@ -49,7 +49,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
   };
 
   private readonly BracketsTradingToolStyle bracketsStyle;
-  private readonly 쓢.TradeToolStyle tradeStyle;
+  private readonly TradeToolStyle tradeStyle;
   private Font loadingFont;
   private Brush loadingBackBrush;
   private Brush loadingTextBrush;
@@ -172,8 +172,8 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     set => tradingToolsAlignment = value;
   }
 
-  private readonly Dictionary<int, List<쓴.TradeTool>> firstTradeToolsCache = new();
-  private readonly Dictionary<int, List<쓴.TradeTool>> secondTradeToolsCache = new();
+  private readonly Dictionary<int, List<TradeTool>> firstTradeToolsCache = new();
+  private readonly Dictionary<int, List<TradeTool>> secondTradeToolsCache = new();
 
   public TradingToolsGroupingMode TradingToolsGroupingMode
   {
@@ -240,11 +240,11 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     IModifierKeys modifierKeys)
     : base(-1L, chart, null, newToolRenderer, modifierKeys)
   {
-    positionStyle = new 쓀.PositionTradingToolStyle();
+    positionStyle = new PositionTradingToolStyle();
     orderStyle = new Plugins.LinesPro.OCOOrderLineStyle(Constants.Order);
 
     bracketsStyle = new BracketsTradingToolStyle();
-    tradeStyle = new 쓢.TradeToolStyle();
+    tradeStyle = new TradeToolStyle();
     tradeStyle.AddChangedListener(OnTradeStyleChanged);
     tradeStyle.IsBackground = false;
 
@@ -296,7 +296,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
       loadingPlateRectangle.X = window.ClientRectangle.X + 10;
       loadingPlateRectangle.Y = window.ClientRectangle.Bottom - 29;
       loadingPlateRectangle.Width = (int)gr.MeasureString(loadingProgressText, loadingFont).Width + 5;
-      global::쓢.PlateDrawHelper.DrawPlate(gr, loadingPlateRectangle, 9, string.Empty, loadingBackBrush, default(Color), null, false, null, loadingFont, false, false, 2);
+      PlateDrawHelper.DrawPlate(gr, loadingPlateRectangle, 9, string.Empty, loadingBackBrush, default(Color), null, false, null, loadingFont, false, false, 2);
       loadingPlateRectangle.X += 5;
       gr.DrawString(loadingProgressText, loadingFont, loadingTextBrush, loadingPlateRectangle, leftCenterFormat);
     }
@@ -312,7 +312,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
         Dictionary<string, List<TradeLinePoint>> dictionary = new Dictionary<string, List<TradeLinePoint>>();
         foreach (ToolView tool in tools)
         {
-          if (tool is not 쓴.TradeTool tradeTool || !tradeTool.IsOnScreen)
+          if (tool is not TradeTool tradeTool || !tradeTool.IsOnScreen)
           {
             continue;
           }
@@ -488,19 +488,19 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
       var toolType = tradingToolViewBase.GetType();
       // Exact type comparison is used, so subclasses of these types are not filtered out here.
-      if (!ShowPositions && toolType == typeof(쓴.PositionLineTool))
+      if (!ShowPositions && toolType == typeof(PositionLineTool))
       {
         continue;
       }
 
-      if (!ShowOrders && (toolType == typeof(쓴.LimitStopTradingTool) || toolType == typeof(쓴.BracketLineTool)))
+      if (!ShowOrders && (toolType == typeof(LimitStopTradingTool) || toolType == typeof(BracketLineTool)))
       {
         continue;
       }
 
-      // Trades of type 쓴.TradeTool count toward the range only when IsOnScreen is set, the same test used when
+      // Trades of type TradeTool count toward the range only when IsOnScreen is set, the same test used when
       // drawing trade lines.
-      if (toolView is 쓴.TradeTool tradeTool && !tradeTool.IsOnScreen)
+      if (toolView is TradeTool tradeTool && !tradeTool.IsOnScreen)
       {
         continue;
       }
@@ -1020,12 +1020,12 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
   /// </summary>
   public void AddOrder(IOrder order)
   {
-    TradingToolViewBase? obj = FindTool(order.Id, typeof(쓴.LimitStopTradingTool));
+    TradingToolViewBase? obj = FindTool(order.Id, typeof(LimitStopTradingTool));
     if (obj == null)
     {
       if (string.IsNullOrEmpty(order.PositionId))
       {
-        tools.Add(new 쓴.LimitStopTradingTool(order, orderParametersProvider, this, orderStyle, bracketsStyle));
+        tools.Add(new LimitStopTradingTool(order, orderParametersProvider, this, orderStyle, bracketsStyle));
         // The tool list is kept sorted by ToolViewComparer after every insert. DrawAllTools and
         // the hit-testing order depend on this order.
         tools.Sort(new ToolViewComparer());
@@ -1033,7 +1033,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
       }
       else
       {
-        TradingToolViewBase? obj2 = FindTool(order.Id, typeof(쓴.BracketLineTool));
+        TradingToolViewBase? obj2 = FindTool(order.Id, typeof(BracketLineTool));
         if (obj2 == null)
         {
           var obj3 = CreatePositionBracketTool(order);
@@ -1055,14 +1055,14 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
       UpdateBracketTools(order);
     }
 
-    // Every order change refreshes all tools of type 쓴.LimitStopTradingTool through Refresh, because one order can affect
+    // Every order change refreshes all tools of type LimitStopTradingTool through Refresh, because one order can affect
     // how the others show.
     RefreshOrderTools();
   }
 
   public void AddNewTrade(Trade trade)
   {
-    TradingToolViewBase? tradingToolViewBase = FindTool(trade.Id, typeof(쓴.TradeTool));
+    TradingToolViewBase? tradingToolViewBase = FindTool(trade.Id, typeof(TradeTool));
     if (tradingToolViewBase == null)
     {
       tools.Add(CreateTradeTool(trade));
@@ -1084,10 +1084,10 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     var hasMultipleBrackets = order.StopLossItems.Length > 1 || order.TakeProfitItems.Length > 1;
     if (order.TakeProfit is not null && !hasMultipleBrackets)
     {
-      TradingToolViewBase? obj = FindTool(order.Id + Constants.Take, typeof(쓴.BracketLineTool));
+      TradingToolViewBase? obj = FindTool(order.Id + Constants.Take, typeof(BracketLineTool));
       if (obj == null)
       {
-        tools.Add(new 쓴.BracketLineTool(order, null, orderParametersProvider, this, isSl: false, bracketsStyle.TakeProfit));
+        tools.Add(new BracketLineTool(order, null, orderParametersProvider, this, isSl: false, bracketsStyle.TakeProfit));
         tools.Sort(new ToolViewComparer());
       }
       else
@@ -1097,7 +1097,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     }
     else
     {
-      TradingToolViewBase? obj2 = FindTool(order.Id + Constants.Take, typeof(쓴.BracketLineTool));
+      TradingToolViewBase? obj2 = FindTool(order.Id + Constants.Take, typeof(BracketLineTool));
       if (obj2 != null)
       {
         list.Add(obj2);
@@ -1106,10 +1106,10 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
     if (order.StopLoss is not null && !hasMultipleBrackets)
     {
-      TradingToolViewBase? obj3 = FindTool(order.Id + Constants.Stop, typeof(쓴.BracketLineTool));
+      TradingToolViewBase? obj3 = FindTool(order.Id + Constants.Stop, typeof(BracketLineTool));
       if (obj3 == null)
       {
-        tools.Add(new 쓴.BracketLineTool(order, null, orderParametersProvider, this, isSl: true, bracketsStyle.StopLoss));
+        tools.Add(new BracketLineTool(order, null, orderParametersProvider, this, isSl: true, bracketsStyle.StopLoss));
         tools.Sort(new ToolViewComparer());
       }
       else
@@ -1119,7 +1119,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     }
     else
     {
-      TradingToolViewBase? obj4 = FindTool(order.Id + Constants.Stop, typeof(쓴.BracketLineTool));
+      TradingToolViewBase? obj4 = FindTool(order.Id + Constants.Stop, typeof(BracketLineTool));
       if (obj4 != null)
       {
         list.Add(obj4);
@@ -1131,15 +1131,15 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
   public void AddPosition(Position position)
   {
-    TradingToolViewBase? obj = FindTool(position.Id, typeof(쓴.PositionLineTool));
+    TradingToolViewBase? obj = FindTool(position.Id, typeof(PositionLineTool));
     if (obj == null)
     {
-      tools.Add(new 쓴.PositionLineTool(position, orderParametersProvider, this, positionStyle, bracketsStyle));
+      tools.Add(new PositionLineTool(position, orderParametersProvider, this, positionStyle, bracketsStyle));
       tools.Sort(new ToolViewComparer());
       foreach (ToolView tool in tools)
       {
-        // Adding a position refreshes every tool of type 쓴.BracketLineTool whose Position is null.
-        if (tool is 쓴.BracketLineTool { Position: null } riskAndRewardLineTool)
+        // Adding a position refreshes every tool of type BracketLineTool whose Position is null.
+        if (tool is BracketLineTool { Position: null } riskAndRewardLineTool)
         {
           riskAndRewardLineTool.Updated();
         }
@@ -1154,10 +1154,10 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
   public void RemoveOrder(IOrder order)
   {
     List<TradingToolViewBase> list = new List<TradingToolViewBase>();
-    // Uses the same key rule as AddOrder: with no PositionId the tool type is 쓴.LimitStopTradingTool, otherwise
-    // 쓴.BracketLineTool.
+    // Uses the same key rule as AddOrder: with no PositionId the tool type is LimitStopTradingTool, otherwise
+    // BracketLineTool.
     TradingToolViewBase? obj = FindTool(order.Id,
-      string.IsNullOrEmpty(order.PositionId) ? typeof(쓴.LimitStopTradingTool) : typeof(쓴.BracketLineTool));
+      string.IsNullOrEmpty(order.PositionId) ? typeof(LimitStopTradingTool) : typeof(BracketLineTool));
     if (obj != null)
     {
       list.Add(obj);
@@ -1165,7 +1165,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
     if (order.TakeProfit is not null)
     {
-      TradingToolViewBase? tradingToolViewBase = FindTool(order.Id + Constants.Take, typeof(쓴.BracketLineTool));
+      TradingToolViewBase? tradingToolViewBase = FindTool(order.Id + Constants.Take, typeof(BracketLineTool));
       if (tradingToolViewBase != null)
       {
         list.Add(tradingToolViewBase);
@@ -1174,7 +1174,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
     if (order.StopLoss is not null)
     {
-      TradingToolViewBase? tradingToolViewBase2 = FindTool(order.Id + Constants.Stop, typeof(쓴.BracketLineTool));
+      TradingToolViewBase? tradingToolViewBase2 = FindTool(order.Id + Constants.Stop, typeof(BracketLineTool));
       if (tradingToolViewBase2 != null)
       {
         list.Add(tradingToolViewBase2);
@@ -1188,7 +1188,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
   public void RemovePosition(Position position)
   {
     List<TradingToolViewBase> list = new List<TradingToolViewBase>();
-    TradingToolViewBase? item = FindTool(position.Id, typeof(쓴.PositionLineTool));
+    TradingToolViewBase? item = FindTool(position.Id, typeof(PositionLineTool));
     if (item != null)
     {
       list.Add(item);
@@ -1262,7 +1262,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
   {
     foreach (ToolView tool in tools)
     {
-      if (tool is 쓴.LimitStopTradingTool limitStopTradingTool)
+      if (tool is LimitStopTradingTool limitStopTradingTool)
       {
         limitStopTradingTool.Refresh();
       }
@@ -1324,19 +1324,19 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     {
       if (string.IsNullOrEmpty(item.PositionId))
       {
-        list.Add(new 쓴.LimitStopTradingTool(item, orderParametersProvider, this, orderStyle, bracketsStyle));
+        list.Add(new LimitStopTradingTool(item, orderParametersProvider, this, orderStyle, bracketsStyle));
         // This follows the same single-bracket rule as UpdateBracketTools, so a rebuild and a live
         // update give the same lines.
         if (item.StopLossItems.Length <= 1 && item.TakeProfitItems.Length <= 1)
         {
           if (item.TakeProfit is not null)
           {
-            list.Add(new 쓴.BracketLineTool(item, null, orderParametersProvider, this, isSl: false, bracketsStyle.TakeProfit));
+            list.Add(new BracketLineTool(item, null, orderParametersProvider, this, isSl: false, bracketsStyle.TakeProfit));
           }
 
           if (item.StopLoss is not null)
           {
-            list.Add(new 쓴.BracketLineTool(item, null, orderParametersProvider, this, isSl: true, bracketsStyle.StopLoss));
+            list.Add(new BracketLineTool(item, null, orderParametersProvider, this, isSl: true, bracketsStyle.StopLoss));
           }
         }
       }
@@ -1352,7 +1352,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
     foreach (TradingPlatform.BusinessLayer.Position item2 in positions)
     {
-      list.Add(new 쓴.PositionLineTool(item2, orderParametersProvider, this, positionStyle, bracketsStyle));
+      list.Add(new PositionLineTool(item2, orderParametersProvider, this, positionStyle, bracketsStyle));
     }
 
     for (int i = 0; i < loadedUserTrades.Count; i++)
@@ -1394,17 +1394,17 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
     // When the hovered tool's kind is hidden, the base menu is returned instead of the trading
     // menu.
-    if (!ShowPositions && HoverTool.GetType() == typeof(쓴.PositionLineTool))
+    if (!ShowPositions && HoverTool.GetType() == typeof(PositionLineTool))
     {
       return base.GetContextMenu(e, chart);
     }
 
-    if (!ShowOrders && HoverTool.GetType() == typeof(쓴.LimitStopTradingTool))
+    if (!ShowOrders && HoverTool.GetType() == typeof(LimitStopTradingTool))
     {
       return base.GetContextMenu(e, chart);
     }
 
-    if (!ShowTrades && HoverTool.GetType() == typeof(쓴.TradeTool))
+    if (!ShowTrades && HoverTool.GetType() == typeof(TradeTool))
     {
       return base.GetContextMenu(e, chart);
     }
@@ -1420,7 +1420,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
     HoverTool.HandleMouseMove(chart.ImproveArgs(e));
     List<NativeMenuItem> list = new List<NativeMenuItem>();
-    if (HoverTool is 쓴.PositionLineTool hovTool)
+    if (HoverTool is PositionLineTool hovTool)
     {
       Position position = hovTool.Position;
       list.Add(new ClosePositionChartCommand(position).ToNativeMenuItem(Chart.CommandProcessor));
@@ -1442,9 +1442,9 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
       };
       list.Add(item2);
     }
-    else if (HoverTool is 쓴.BracketLineTool riskAndRewardLineTool)
+    else if (HoverTool is BracketLineTool riskAndRewardLineTool)
     {
-      // A tool of type 쓴.BracketLineTool with a Position gets the cancel, modify-position and quantity items. One
+      // A tool of type BracketLineTool with a Position gets the cancel, modify-position and quantity items. One
       // without Position gets cancel-bracket for its own stop-loss or take-profit side.
       if (riskAndRewardLineTool.Position != null)
       {
@@ -1466,9 +1466,9 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
         list.Add(CreateDecreaseMenuItem(order2));
       }
     }
-    else if (HoverTool is not 쓴.TradeTool)
+    else if (HoverTool is not TradeTool)
     {
-      if (HoverTool is 쓴.LimitStopTradingTool limitStopTradingTool)
+      if (HoverTool is LimitStopTradingTool limitStopTradingTool)
       {
         IOrder limitOrder = limitStopTradingTool.Order;
         list.Add(new CancelOrderChartCommand(Chart, limitOrder).ToNativeMenuItem(Chart.CommandProcessor));
@@ -1476,10 +1476,10 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
         list.Add(new ChangeToMarketChartCommand(limitOrder).ToNativeMenuItem(Chart.CommandProcessor));
         list.Add(CreateIncreaseMenuItem(limitOrder));
         list.Add(CreateDecreaseMenuItem(limitOrder));
-        NativeMenuItem item3 = new 쓀.OrderPriceStepChartCommand(limitOrder, 1, Chart.SendingSource).ToNativeMenuItem(Chart.CommandProcessor);
+        NativeMenuItem item3 = new OrderPriceStepChartCommand(limitOrder, 1, Chart.SendingSource).ToNativeMenuItem(Chart.CommandProcessor);
         item3.Text = global::글.글온.Preview;
         list.Add(item3);
-        NativeMenuItem item4 = new 쓀.OrderPriceStepChartCommand(limitOrder, -1, Chart.SendingSource).ToNativeMenuItem(Chart.CommandProcessor);
+        NativeMenuItem item4 = new OrderPriceStepChartCommand(limitOrder, -1, Chart.SendingSource).ToNativeMenuItem(Chart.CommandProcessor);
         item4.Text = global::글.글온.Hyori;
         list.Add(item4);
       }
@@ -1678,28 +1678,28 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
   /// Returns a take-profit line for a Limit close order and a stop-loss line for a Stop or
   /// StopLimit close order. Any other order gives null and no tool.
   /// </summary>
-  private 쓴.BracketLineTool? CreatePositionBracketTool(IOrder order)
+  private BracketLineTool? CreatePositionBracketTool(IOrder order)
   {
-    쓴.BracketLineTool? obj = null;
+    BracketLineTool? obj = null;
     if (order.OrderType.Behavior == OrderTypeBehavior.Limit && order.OrderType.Usage.HasFlag(OrderTypeUsage.CloseOrder))
     {
-      obj = new 쓴.BracketLineTool(null, order, orderParametersProvider, this, isSl: false, bracketsStyle.TakeProfit);
+      obj = new BracketLineTool(null, order, orderParametersProvider, this, isSl: false, bracketsStyle.TakeProfit);
     }
     else if (order.OrderType.Behavior == OrderTypeBehavior.Stop ||
              order.OrderType.Behavior == OrderTypeBehavior.StopLimit)
     {
       if (order.OrderType.Usage.HasFlag(OrderTypeUsage.CloseOrder))
       {
-        obj = new 쓴.BracketLineTool(null, order, orderParametersProvider, this, isSl: true, bracketsStyle.StopLoss);
+        obj = new BracketLineTool(null, order, orderParametersProvider, this, isSl: true, bracketsStyle.StopLoss);
       }
     }
 
     return obj;
   }
 
-  private 쓴.TradeTool CreateTradeTool(Trade trade)
+  private TradeTool CreateTradeTool(Trade trade)
   {
-    쓴.TradeTool obj = new 쓴.TradeTool(trade, firstTradeToolsCache, secondTradeToolsCache, this, tradeStyle);
+    TradeTool obj = new TradeTool(trade, firstTradeToolsCache, secondTradeToolsCache, this, tradeStyle);
     obj.SetBilletClickHandler(ToggleTradeBillets);
     return obj;
   }
@@ -1871,7 +1871,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
           // The background is drawn 3 px larger on each side than the items. The rectangle is then
           // shrunk back so hit testing uses the item area only.
           rect3.Inflate(3, 3);
-          global::쓢.PlateDrawHelper.DrawPlate(gr, rect3, 7, global::글.글온.Coal, groupPanelBrush, Color.Empty, null, false, null, null, RectangleEdgeFilter.All, Point.Empty, 2, 0);
+          PlateDrawHelper.DrawPlate(gr, rect3, 7, global::글.글온.Coal, groupPanelBrush, Color.Empty, null, false, null, null, RectangleEdgeFilter.All, Point.Empty, 2, 0);
           rect3.Inflate(-3, -3);
           // This rectangle is the hit area ProcessMouseDown uses to expand the group and
           // AllowTrackCursor uses to hide the crosshair.
@@ -1925,18 +1925,18 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     TradingPlatform.BusinessLayer.Position? currPos = null;
     if (HoverTool != null)
     {
-      if (HoverTool is 쓴.PositionLineTool positionLineTool)
+      if (HoverTool is PositionLineTool positionLineTool)
       {
         currPos = positionLineTool.Position;
         positionLineTool.DrawBindLines = true;
       }
-      else if (HoverTool is 쓴.LimitStopTradingTool limitStopTradingTool)
+      else if (HoverTool is LimitStopTradingTool limitStopTradingTool)
       {
         currOrder = limitStopTradingTool.Order;
         currGroupId = limitStopTradingTool.Order.GroupId;
         limitStopTradingTool.DrawBindLines = true;
       }
-      else if (HoverTool is 쓴.BracketLineTool ocoLineTool)
+      else if (HoverTool is BracketLineTool ocoLineTool)
       {
         if (ocoLineTool.ParentOrder != null)
         {
@@ -1952,20 +1952,20 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
       foreach (TradingToolViewBase item7 in list2)
       {
-        if (item7 is 쓴.BracketLineTool ocoLineTool)
+        if (item7 is BracketLineTool ocoLineTool)
         {
-          // A tool of type 쓴.BracketLineTool is highlighted when it belongs to the hovered order (ParentOrder) or the
+          // A tool of type BracketLineTool is highlighted when it belongs to the hovered order (ParentOrder) or the
           // hovered position (Position). The null checks stop two unrelated tools from matching on a
           // shared null.
           ocoLineTool.HighlightRequired = ocoLineTool.ParentOrder == currOrder && currOrder != null || ocoLineTool.Position == currPos && currPos != null;
           ocoLineTool.DrawBindLines = ocoLineTool.HighlightRequired;
         }
-        else if (item7 is 쓴.PositionLineTool positionLineTool2)
+        else if (item7 is PositionLineTool positionLineTool2)
         {
           positionLineTool2.HighlightRequired = positionLineTool2.Position == currPos;
           positionLineTool2.DrawBindLines = positionLineTool2.HighlightRequired;
         }
-        else if (item7 is 쓴.LimitStopTradingTool limitStopTradingTool)
+        else if (item7 is LimitStopTradingTool limitStopTradingTool)
         {
           bool flag3 = limitStopTradingTool.Order == currOrder;
           bool flag4 = false;
@@ -2118,10 +2118,10 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
         return;
       }
 
-      Dictionary<string, List<쓴.LimitStopTradingTool>> dictionary = new Dictionary<string, List<쓴.LimitStopTradingTool>>();
+      Dictionary<string, List<LimitStopTradingTool>> dictionary = new Dictionary<string, List<LimitStopTradingTool>>();
       for (int l = 0; l < tools.Count; l++)
       {
-        if (tools[l] is not 쓴.LimitStopTradingTool limitStopTradingTool2 || limitStopTradingTool2.Order == null ||
+        if (tools[l] is not LimitStopTradingTool limitStopTradingTool2 || limitStopTradingTool2.Order == null ||
             string.IsNullOrEmpty(limitStopTradingTool2.Order.GroupId) ||
             (currGroupId != null && limitStopTradingTool2.Order.GroupId != currGroupId) || SkipTool(limitStopTradingTool2, false))
         {
@@ -2130,7 +2130,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
         if (!dictionary.TryGetValue(limitStopTradingTool2.Order.GroupId, out var value))
         {
-          dictionary[limitStopTradingTool2.Order.GroupId] = value = new List<쓴.LimitStopTradingTool>();
+          dictionary[limitStopTradingTool2.Order.GroupId] = value = new List<LimitStopTradingTool>();
         }
 
         value.Add(limitStopTradingTool2);
@@ -2138,7 +2138,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
       // The right edge comes from the clip bounds, which at this point in drawing is the current
       // window area.
       var rightOfWindow = (int)gr.ClipBounds.Right;
-      foreach (KeyValuePair<string, List<쓴.LimitStopTradingTool>> item13 in dictionary)
+      foreach (KeyValuePair<string, List<LimitStopTradingTool>> item13 in dictionary)
       {
         if (item13.Value.Count <= 1)
         {
@@ -2146,7 +2146,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
         }
 
         List<Point> points = new List<Point>();
-        foreach (쓴.LimitStopTradingTool item16 in item13.Value)
+        foreach (LimitStopTradingTool item16 in item13.Value)
         {
           int num8 = item16.screenPoints[0][1] - 1;
 
@@ -2230,7 +2230,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     }
 
     GroupInfoItem infoItem = infoItems.Dequeue();
-    global::쓢.PlateDrawHelper.DrawPlate(gr, infoItem.Rectangle, 3, global::글.글온.Coal, groupItemBackBrush, Color.Empty, linearGradientBrushRequired ? groupItemHoverBorderPen : groupItemBorderPen, false, null, null, RectangleEdgeFilter.All, Point.Empty, 2, 0);
+    PlateDrawHelper.DrawPlate(gr, infoItem.Rectangle, 3, global::글.글온.Coal, groupItemBackBrush, Color.Empty, linearGradientBrushRequired ? groupItemHoverBorderPen : groupItemBorderPen, false, null, null, RectangleEdgeFilter.All, Point.Empty, 2, 0);
     int num = infoItem.Rectangle.Left;
     // The icon is drawn only in the first non-empty item of a panel. The ref flag is set
     // afterwards so the later items do not repeat it.
@@ -2266,7 +2266,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     GroupSummary summary = new GroupSummary();
     foreach (ITradingToolVisualGroupingSupport containerTradingTool in containerTradingTools)
     {
-      if (containerTradingTool is 쓴.PositionLineTool positionLineTool)
+      if (containerTradingTool is PositionLineTool positionLineTool)
       {
         if (positionLineTool.Position.Side == Side.Buy)
         {
@@ -2279,7 +2279,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
         summary.PositionsCount++;
       }
-      else if (containerTradingTool is 쓴.BracketLineTool riskAndRewardLineTool)
+      else if (containerTradingTool is BracketLineTool riskAndRewardLineTool)
       {
         if (riskAndRewardLineTool.isSl)
         {
@@ -2310,9 +2310,9 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
       }
       else
       {
-        // Only tools of type 쓴.LimitStopTradingTool with a non-null Order are counted in the order rows. Other tool
+        // Only tools of type LimitStopTradingTool with a non-null Order are counted in the order rows. Other tool
         // types in a group add nothing.
-        if (!(containerTradingTool is 쓴.LimitStopTradingTool limitStopTradingTool) || limitStopTradingTool.Order == null)
+        if (!(containerTradingTool is LimitStopTradingTool limitStopTradingTool) || limitStopTradingTool.Order == null)
         {
           continue;
         }
@@ -2411,13 +2411,13 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
   }
 
   private NativeMenuItem CreateIncreaseMenuItem(IOrder obj) {
-    NativeMenuItem nativeMenuItem = new 쓀.OrderQuantityStepChartCommand(obj, 1, Chart.SendingSource).ToNativeMenuItem(Chart.CommandProcessor);
+    NativeMenuItem nativeMenuItem = new OrderQuantityStepChartCommand(obj, 1, Chart.SendingSource).ToNativeMenuItem(Chart.CommandProcessor);
     nativeMenuItem.Text = global::글.글온.SheBuiltAHome;
     return nativeMenuItem;
   }
 
   private NativeMenuItem CreateDecreaseMenuItem(IOrder obj) {
-    NativeMenuItem nativeMenuItem = new 쓀.OrderQuantityStepChartCommand(obj, -1, Chart.SendingSource).ToNativeMenuItem(Chart.CommandProcessor);
+    NativeMenuItem nativeMenuItem = new OrderQuantityStepChartCommand(obj, -1, Chart.SendingSource).ToNativeMenuItem(Chart.CommandProcessor);
     nativeMenuItem.Text = global::글.글온.DandelionAndFern;
     return nativeMenuItem;
   }
@@ -2470,7 +2470,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     public Side Side;
     public DateTime DateTime;
     public bool IsSelected;
-    public 쓴.TradeTool Tool;
+    public TradeTool Tool;
   }
 
   private class TradeLinePointTimeComparer : IComparer<TradeLinePoint>
@@ -2502,8 +2502,8 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
         }
       }
 
-      int num2 = x is 쓴.PositionLineTool ? 0 : 1;
-      int num3 = y is 쓴.PositionLineTool ? 0 : 1;
+      int num2 = x is PositionLineTool ? 0 : 1;
+      int num3 = y is PositionLineTool ? 0 : 1;
       int num4 = num2 - num3;
       switch (num4)
       {

@@ -4,7 +4,6 @@ using System.Drawing;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow;
-using 쓢;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart.Internal
 {
@@ -357,7 +356,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.Internal
         Rectangle Bounds { get; set; }
         bool Hover { get; set; }
         bool ShortMode { get; set; }
-        void Draw(Graphics graphics, TradingPlatform.PresentationLayer.Renderers.Chart.ChartWindow chartWindow, List<쓀.InfoWindowItemBase> items);
+        void Draw(Graphics graphics, TradingPlatform.PresentationLayer.Renderers.Chart.ChartWindow chartWindow, List<InfoWindowItemBase> items);
     }
 
     /// <summary>

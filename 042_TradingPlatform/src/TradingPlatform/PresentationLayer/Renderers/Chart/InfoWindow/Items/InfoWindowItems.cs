@@ -1,7 +1,6 @@
 using System;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow;
-using 쓀;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 {
@@ -27,7 +26,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
         protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
+            if (InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
             return infoWindowData.BarIndex.ToString();
         }
     }
@@ -46,7 +45,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
         protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
+            if (InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
 
             // Slot 9 holds the histogram low; a zero, negative or NaN value fails the check below
             // and shows the fallback text.
@@ -79,7 +78,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
         protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
+            if (InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
             // Counts bars from the right edge: with 100 bars, index 99 shows 0 and index 0 shows
             // 99.
             return (Series.Count - 1 - infoWindowData.BarIndex).ToString();
@@ -101,7 +100,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
         protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
+            if (InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
 
             // Slot 7 holds the histogram high; like the low, anything not above zero, NaN
             // included, shows the fallback text.
@@ -131,7 +130,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
         {
             // Both the hovered bar and the one before it must pass the check, because the change
             // is measured against the previous close.
-            if (쓢.InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series) || 쓢.InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex - 1, Series))
+            if (InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series) || InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex - 1, Series))
                 return base.GetText(infoWindowData);
 
             double previousClose = Series.GetValue(infoWindowData.BarIndex - 1, 3);
@@ -178,8 +177,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
         protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
-            return 쓢.InfoWindowItemHelper.FormatPrice(Series.GetValue(infoWindowData.BarIndex,
+            if (InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
+            return InfoWindowItemHelper.FormatPrice(Series.GetValue(infoWindowData.BarIndex,
                     3),
                 Series, Symbol, context.Model);
         }
@@ -203,7 +202,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
         protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
+            if (InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
 
             long dt1 = 0, dt2 = 0;
             // Only the first time value is used; the second one is read and ignored.
@@ -243,7 +242,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
         protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
+            if (InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
 
             double value = Series.GetValue(infoWindowData.BarIndex, 20);
             // NaN and the default value both show the fallback text, so a zero reading is never
@@ -270,9 +269,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
         protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
+            if (InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
 
-            return 쓢.InfoWindowItemHelper.FormatPrice(Series.GetValue(infoWindowData.BarIndex,
+            return InfoWindowItemHelper.FormatPrice(Series.GetValue(infoWindowData.BarIndex,
                     1),
                 Series, Symbol, context.Model);
         }
@@ -294,7 +293,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
         protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
+            if (InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
 
             double high = Series.GetValue(infoWindowData.BarIndex, 1);
             double low = Series.GetValue(infoWindowData.BarIndex, 2);
@@ -324,7 +323,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
         protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
+            if (InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
 
             double high = Series.GetValue(infoWindowData.BarIndex, 1);
             double low = Series.GetValue(infoWindowData.BarIndex, 2);
@@ -350,7 +349,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
         protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
+            if (InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
 
             double high = Series.GetValue(infoWindowData.BarIndex, 1);
             double low = Series.GetValue(infoWindowData.BarIndex, 2);
@@ -377,7 +376,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
         protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
+            if (InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
 
             double high = Series.GetValue(infoWindowData.BarIndex, 1);
             double low = Series.GetValue(infoWindowData.BarIndex, 2);
@@ -403,7 +402,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
         protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
+            if (InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
             // Unlike the histogram items, the slot 11 value is formatted even when it is zero or
             // NaN.
             double value = Series.GetValue(infoWindowData.BarIndex, 11);
@@ -426,9 +425,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
         protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
+            if (InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
 
-            return 쓢.InfoWindowItemHelper.FormatPrice(Series.GetValue(infoWindowData.BarIndex,
+            return InfoWindowItemHelper.FormatPrice(Series.GetValue(infoWindowData.BarIndex,
                     2),
                 Series, Symbol, context.Model);
         }
@@ -449,7 +448,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
         protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
+            if (InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
 
             // Slot 18 holds the delta; NaN and the default value both show the fallback text.
             double value = Series.GetValue(infoWindowData.BarIndex, 18);
@@ -476,9 +475,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
         protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
+            if (InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
 
-            return 쓢.InfoWindowItemHelper.FormatPrice(Series.GetValue(infoWindowData.BarIndex,
+            return InfoWindowItemHelper.FormatPrice(Series.GetValue(infoWindowData.BarIndex,
                     0),
                 Series, Symbol, context.Model);
         }
@@ -499,7 +498,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
         protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
+            if (InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
             double value = Series.GetValue(infoWindowData.BarIndex, 21);
 
             // For futures on range bars both tick counters are forced to zero instead of showing
@@ -528,7 +527,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
         protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
+            if (InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
             // Volume comes from slot 13 with zero decimals, shortened when the panel asks for
             // abbreviated values.
             return Series.GetValue(infoWindowData.BarIndex,
@@ -561,7 +560,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
             if (period?.Period.BasePeriod is BasePeriod.Week or BasePeriod.Month)
                 return g.pe.쒁쒲();
 
-            if (쓢.InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
+            if (InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
 
             var cashPeriod = Series.CashItem?.historicalData.Aggregation.GetPeriod;
 
@@ -595,7 +594,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.InfoWindow.Items
 
         protected override string GetText(InfoWindowData infoWindowData)
         {
-            if (쓢.InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
+            if (InfoWindowItemHelper.HasNoBar(infoWindowData.BarIndex, Series)) return base.GetText(infoWindowData);
             // Slot 12 holds the tick count; slot 21 used by TickCountInfoItem is a separate value.
             double value = Series.GetValue(infoWindowData.BarIndex, 12);
 

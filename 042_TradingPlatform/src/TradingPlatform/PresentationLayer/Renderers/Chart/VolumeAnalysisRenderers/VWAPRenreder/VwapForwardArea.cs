@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using TradingPlatform.BusinessLayer.Abstractions;
 using TradingPlatform.PresentationLayer.Plugins;
-using 쓢;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRenderers.VWAPRenreder;
 

@@ -1,6 +1,5 @@
 using System;
 using TradingPlatform.BusinessLayer.Abstractions;
-using 쓢;
 
 namespace TradingPlatform.PresentationLayer.Renderers.Chart.VolumeAnalysisRenderers.VWAPRenreder;
 
