@@ -11,7 +11,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 {
     public partial class Chart
     {
-        private readonly List<ChartBaseRenderer> 쓔쒛 = new List<ChartBaseRenderer>();
+        private readonly List<ChartBaseRenderer> renderers = new List<ChartBaseRenderer>();
 
         public Chart()
         {

@@ -18,7 +18,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 		public override NativeCursors GetCursor(ChartMouseNativeEventArgs e)
 		{
 			// Get cursor style for the specified renderer
-			foreach (var renderer in 쓔쒛)
+			foreach (var renderer in renderers)
 			{
 				var cursor = renderer.GetCursor(e);
 
@@ -39,7 +39,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 		{
 			string tooltipText = null;
 
-			foreach (var renderer in 쓔쒛)
+			foreach (var renderer in renderers)
 			{
 				tooltipText = renderer.TryShowTooltip(e);
 
