@@ -280,7 +280,7 @@ internal class OrderTradingControl : TradingObjectControl
             // The dragged SL price and the order price are snapped to tick size first, so the PnL,
             // tick and point figures and the shown price all refer to tradable levels.
             CurrentSLPrice = order.Symbol.RoundPriceToTickSize(CurrentSLPrice);
-            double num1 = order.Symbol.RoundPriceToTickSize(OrderPrice);
+            double orderPrice = order.Symbol.RoundPriceToTickSize(OrderPrice);
             if (!ErrorMode)
             {
                 switch (bracketsTradingToolStyle.StopLoss.PnLType)
@@ -296,20 +296,20 @@ internal class OrderTradingControl : TradingObjectControl
                             Quantity = order.TotalQuantity,
                             ClosePrice = CurrentSLPrice
                         };
-                        PnL pnL1 = Core.Instance.CalculatePnL(pnLParams);
+                        PnL pnl = Core.Instance.CalculatePnL(pnLParams);
                         // If the core PnL calculation returns nothing, a locally computed estimate
                         // from the same side, prices and quantity is shown instead.
-                        string text1 = pnL1 is null || pnL1.NetPnL is null ? ClosePnL.FormatClosePnL(pnLParams.Symbol, pnLParams.Side, pnLParams.OpenPrice, pnLParams.ClosePrice, pnLParams.Quantity) : pnL1.NetPnL.Format();
+                        string pnlText = pnl is null || pnl.NetPnL is null ? ClosePnL.FormatClosePnL(pnLParams.Symbol, pnLParams.Side, pnLParams.OpenPrice, pnLParams.ClosePrice, pnLParams.Quantity) : pnl.NetPnL.Format();
                         // In TicksAndCurrency mode the currency goes to the Pnl field, because
                         // Description gets the tick count from the second switch. In Currency-only
                         // mode the currency becomes the description.
                         if (bracketsTradingToolStyle.StopLoss.PnLType == ChartTradingToolsRendererPnlType.TicksAndCurrency)
                         {
-                            slPreviewController.Pnl = text1;
+                            slPreviewController.Pnl = pnlText;
                         }
                         else
                         {
-                            slPreviewController.Description = text1;
+                            slPreviewController.Description = pnlText;
                             slPreviewController.Pnl = null;
                         }
                         break;
@@ -320,7 +320,7 @@ internal class OrderTradingControl : TradingObjectControl
                 switch (bracketsTradingToolStyle.StopLoss.PnLType)
                 {
                     case ChartTradingToolsRendererPnlType.Points:
-                        string formattedPoints = order.Symbol.GetFormattedPoints(order.Side, CurrentSLPrice, num1);
+                        string formattedPoints = order.Symbol.GetFormattedPoints(order.Side, CurrentSLPrice, orderPrice);
                         slPreviewController.Description = formattedPoints + UnitsResource.Points;
                         break;
                     case ChartTradingToolsRendererPnlType.TicksAndCurrency:
@@ -328,7 +328,7 @@ internal class OrderTradingControl : TradingObjectControl
                         // The distance from the order price to the SL is converted to ticks and
                         // truncated toward zero by the int cast. For example, 2.7 ticks shows as
                         // 2.
-                        decimal points = TicksCalculator.GetTicks(order.Symbol, num1, (decimal)(CurrentSLPrice - num1), false, double.NaN);
+                        decimal points = TicksCalculator.GetTicks(order.Symbol, orderPrice, (decimal)(CurrentSLPrice - orderPrice), false, double.NaN);
                         slPreviewController.Description = ((int)points).ToString() + UnitsResource.Ticks;
                         break;
                     case ChartTradingToolsRendererPnlType.None:
@@ -348,8 +348,8 @@ internal class OrderTradingControl : TradingObjectControl
                 // The expanded SL preview goes left of the glyph by its collapsed width plus 5. It
                 // is pulled further left if needed, so its right edge stays 18 px inside the
                 // graphics clip bounds.
-                int num2 = Math.Min(glyphController.Rectangle.Left - slPreviewController.CollpasedWidth - 5, right - 13 - slPreviewController.Rectangle.Width - 5);
-                slPreviewController.Location = new(num2, slPreviewController.Location.Y);
+                int previewX = Math.Min(glyphController.Rectangle.Left - slPreviewController.CollpasedWidth - 5, right - 13 - slPreviewController.Rectangle.Width - 5);
+                slPreviewController.Location = new(previewX, slPreviewController.Location.Y);
             }
             // Left alignment draws a 4x4 marker near the plate's top-left, 5 px right of the
             // preview's X and 6 px below the plate's Y. A line is drawn from it to the expanded
@@ -385,7 +385,7 @@ internal class OrderTradingControl : TradingObjectControl
             // The same tick snapping as for the stop loss, so the take-profit figures refer to
             // tradable prices.
             CurrentTPPrice = order.Symbol.RoundPriceToTickSize(CurrentTPPrice);
-            double num1 = order.Symbol.RoundPriceToTickSize(OrderPrice);
+            double orderPrice = order.Symbol.RoundPriceToTickSize(OrderPrice);
             if (!ErrorMode)
             {
                 switch (bracketsTradingToolStyle.TakeProfit.PnLType)
@@ -401,15 +401,15 @@ internal class OrderTradingControl : TradingObjectControl
                             Quantity = order.TotalQuantity,
                             ClosePrice = CurrentTPPrice
                         };
-                        PnL pnL1 = Core.Instance.CalculatePnL(pnLParams);
-                        string text1 = pnL1 is null || pnL1.NetPnL is null ? ClosePnL.FormatClosePnL(pnLParams.Symbol, pnLParams.Side, pnLParams.OpenPrice, pnLParams.ClosePrice, pnLParams.Quantity) : pnL1.NetPnL.Format();
+                        PnL pnl = Core.Instance.CalculatePnL(pnLParams);
+                        string pnlText = pnl is null || pnl.NetPnL is null ? ClosePnL.FormatClosePnL(pnLParams.Symbol, pnLParams.Side, pnLParams.OpenPrice, pnLParams.ClosePrice, pnLParams.Quantity) : pnl.NetPnL.Format();
                         if (bracketsTradingToolStyle.TakeProfit.PnLType == ChartTradingToolsRendererPnlType.TicksAndCurrency)
                         {
-                            tpPreviewController.Pnl = text1;
+                            tpPreviewController.Pnl = pnlText;
                         }
                         else
                         {
-                            tpPreviewController.Description = text1;
+                            tpPreviewController.Description = pnlText;
                             tpPreviewController.Pnl = null;
                         }
                         break;
@@ -420,12 +420,12 @@ internal class OrderTradingControl : TradingObjectControl
                 switch (bracketsTradingToolStyle.TakeProfit.PnLType)
                 {
                     case ChartTradingToolsRendererPnlType.Points:
-                        string formattedPoints = order.Symbol.GetFormattedPoints(order.Side, CurrentTPPrice, num1);
+                        string formattedPoints = order.Symbol.GetFormattedPoints(order.Side, CurrentTPPrice, orderPrice);
                         tpPreviewController.Description = formattedPoints + UnitsResource.Points;
                         break;
                     case ChartTradingToolsRendererPnlType.TicksAndCurrency:
                     case ChartTradingToolsRendererPnlType.Ticks:
-                        decimal points = TicksCalculator.GetTicks(order.Symbol, num1, (decimal)(CurrentTPPrice - num1), false, double.NaN);
+                        decimal points = TicksCalculator.GetTicks(order.Symbol, orderPrice, (decimal)(CurrentTPPrice - orderPrice), false, double.NaN);
                         tpPreviewController.Description = ((int)points).ToString() + UnitsResource.Ticks;
                         break;
                     case ChartTradingToolsRendererPnlType.None:
@@ -445,8 +445,8 @@ internal class OrderTradingControl : TradingObjectControl
                 // The expanded TP preview is kept left of the plate and past the SL slot. It is
                 // also clamped so its right edge stays 18 px inside the clip area. Math.Min picks
                 // whichever limit is further left.
-                int num2 = Math.Min(glyphController.Location.X - slPreviewController.CollpasedWidth - 5 - (!AlreadyHasSl ? tpPreviewController.CollpasedWidth + 5 : 0), right - 13 - tpPreviewController.Rectangle.Width - 5);
-                tpPreviewController.Location = new(num2, tpPreviewController.Location.Y);
+                int previewX = Math.Min(glyphController.Location.X - slPreviewController.CollpasedWidth - 5 - (!AlreadyHasSl ? tpPreviewController.CollpasedWidth + 5 : 0), right - 13 - tpPreviewController.Rectangle.Width - 5);
+                tpPreviewController.Location = new(previewX, tpPreviewController.Location.Y);
             }
             Rectangle rect = new(tpPreviewController.Rectangle.X - 3 + 8, Location.Y - 2 + 8, 4, 4);
             if (renderer.TradingToolsAlignment == TradingToolsAlignment.Left)
@@ -484,46 +484,44 @@ internal class OrderTradingControl : TradingObjectControl
         // Hover flags are cleared before each hit test, so only the parts under the current point
         // end up hovered.
         this.ResetHoverState();
-        bool flag2 = ShadowController.GetShadowRect(Rectangle).Contains(point) || this.IsPriceLineHit(point);
-        bool flag3 = glyphController.CheckIsMouseIn(point);
-        bool flag4 = closeGlyphController.CheckIsMouseIn(point);
+        bool isHit = ShadowController.GetShadowRect(Rectangle).Contains(point) || this.IsPriceLineHit(point);
+        bool isOverGlyph = glyphController.CheckIsMouseIn(point);
+        bool isOverCloseGlyph = closeGlyphController.CheckIsMouseIn(point);
         // A point far off-screen is passed when that bracket already exists, so its preview never
         // reports a hover.
         slPreviewController.CheckIsMouseIn(AlreadyHasSl ? new Point(-10000, -10000) : point);
         tpPreviewController.CheckIsMouseIn(AlreadyHasTp ? new Point(-10000, -10000) : point);
-        bool flag5 = descriptionRectangle.CheckIsMouseIn(point);
-        bool flag6 = quantityRectangle.CheckIsMouseIn(point);
-        bool flag7 = tradingToolStyle.ShowPriceLabel && priceController.CheckIsMouseIn(point);
-        bool flag8 = ocoGlyphController.CheckIsMouseIn(point);
-        if (flag5 || flag6 || flag7)
+        bool isOverDescription = descriptionRectangle.CheckIsMouseIn(point);
+        bool isOverQuantity = quantityRectangle.CheckIsMouseIn(point);
+        bool isOverPriceLabel = tradingToolStyle.ShowPriceLabel && priceController.CheckIsMouseIn(point);
+        bool isOverOcoGlyph = ocoGlyphController.CheckIsMouseIn(point);
+        if (isOverDescription || isOverQuantity || isOverPriceLabel)
         {
             IsBodyHovered = true;
-            TradingButtonController buttonController = glyphController;
-            bool flag9;
-            quantityRectangle.IsHovered = flag9 = descriptionRectangle.IsHovered = true;
-            buttonController.IsHovered = flag9;
+            descriptionRectangle.IsHovered = true;
+            quantityRectangle.IsHovered = true;
+            glyphController.IsHovered = true;
         }
-        if (flag3)
+        if (isOverGlyph)
         {
             glyphController.Text = IsCollapsed ? "" : "";
             glyphController.Font = Fonts.IconsFont10;
             glyphController.IsHovered = true;
         }
         // Hovering the close glyph clears body hover, so only the close button appears active.
-        if (flag4)
+        if (isOverCloseGlyph)
         {
             closeGlyphController.IsHovered = true;
-            TradingButtonController buttonController = glyphController;
-            bool flag10;
-            quantityRectangle.IsHovered = flag10 = descriptionRectangle.IsHovered = false;
-            buttonController.IsHovered = flag10;
+            descriptionRectangle.IsHovered = false;
+            quantityRectangle.IsHovered = false;
+            glyphController.IsHovered = false;
         }
-        if (flag8)
+        if (isOverOcoGlyph)
             ocoGlyphController.IsHovered = true;
         ProcessSlTpMoving(point.Y);
         // Only a hit on the shadow area or the price line counts as the control being under the
         // mouse.
-        return flag2;
+        return isHit;
     }
 
     private bool IsPriceLineHit(Point point)
