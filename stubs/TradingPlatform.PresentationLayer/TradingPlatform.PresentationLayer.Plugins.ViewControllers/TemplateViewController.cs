@@ -10,7 +10,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
             : base(bindedObject, templateName + "_" + Interlocked.Increment(ref counter))
         {
             this.templateName = templateName;
-            this.rb = parentId;
+            this.parentId = parentId;
         }
     }
 }

@@ -10,7 +10,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 	{
 		private readonly string templateName;
 		protected string TemplateName => templateName;
-		protected readonly string rb;
+		protected readonly string parentId;
 		protected virtual HtmlInsertPosition HtmlInsertPosition => HtmlInsertPosition.BeforeEnd;
 		private static long counter;
 
@@ -18,7 +18,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 		{
 			// The template is inserted before base initialization, so the element exists when
 			// base.OnInitialize runs.
-			BindedObject.InsertTemplate(TemplateName, ElementId, rb, HtmlInsertPosition);
+			BindedObject.InsertTemplate(TemplateName, ElementId, parentId, HtmlInsertPosition);
 
 			base.OnInitialize();
 		}
