@@ -436,16 +436,16 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
   }
 
   /// <summary>
-  /// Which plate is which depends on the system swap-buttons setting. flag2 means the plate belongs
+  /// Which plate is which depends on the system swap-buttons setting. isRightButton means the plate belongs
   /// to the right button, and that plate uses sell colours. The buy plate always sits to the left
   /// of the cursor and the sell plate to the right, 10 px away and 24 px above.
   /// </summary>
   private void DrawQuickOrderPlate(Graphics gr, bool isBuy, OCOMouseClickPosition ocoMouseClickPosition, string quantity)
   {
-    bool flag = Application.Instance.Environment.SystemParameters.SwapButtons;
-    bool flag2 = (flag && isBuy) || (!flag && !isBuy);
+    bool swapButtons = Application.Instance.Environment.SystemParameters.SwapButtons;
+    bool isRightButton = (swapButtons && isBuy) || (!swapButtons && !isBuy);
     OrderType orderType = GetOrderType(
-        flag2 ? NativeMouseButtons.Right : NativeMouseButtons.Left, ocoMouseClickPosition,
+        isRightButton ? NativeMouseButtons.Right : NativeMouseButtons.Left, ocoMouseClickPosition,
         CurrentSymbol.ConnectionId);
     // No plate is drawn when the connection has no matching order type for that button and
     // position.
@@ -454,20 +454,20 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
       return;
     }
 
-    string text = flag2
+    string text = isRightButton
         ? loc._(
             string.Format(loc._(global::글.글온.LifeJournal, null, global::글.글온.BalanceSnapshot),
                 quantity, orderType.Name), null, global::글.글온.BalanceSnapshot)
         : loc._(string.Format(loc._(global::글.글온.WhiteMoss, null, global::글.글온.BalanceSnapshot),
             quantity, orderType.Name), null, global::글.글온.BalanceSnapshot);
     // Plates are at least 50 px wide, with 10 px added around the measured text.
-    int num = (int)Math.Max(gr.MeasureString(text, TradingToolViewBase.tradeFont).Width + 10f, 50f);
-    int x = isBuy ? mouseLocation.X - num - 10 : mouseLocation.X + 10;
-    Rectangle rectangle = new Rectangle(x, mouseLocation.Y - 24, num, 16);
-    Brush brush = (flag2 ? orderStyle.SellPlateStyle.Brush : orderStyle.BuyPlateStyle.Brush);
-    Brush brush2 = (flag2 ? orderStyle.SellPlateTextStyle.Brush : orderStyle.BuyPlateTextStyle.Brush);
+    int plateWidth = (int)Math.Max(gr.MeasureString(text, TradingToolViewBase.tradeFont).Width + 10f, 50f);
+    int x = isBuy ? mouseLocation.X - plateWidth - 10 : mouseLocation.X + 10;
+    Rectangle rectangle = new Rectangle(x, mouseLocation.Y - 24, plateWidth, 16);
+    Brush brush = (isRightButton ? orderStyle.SellPlateStyle.Brush : orderStyle.BuyPlateStyle.Brush);
+    Brush textBrush = (isRightButton ? orderStyle.SellPlateTextStyle.Brush : orderStyle.BuyPlateTextStyle.Brush);
     gr.FillRectangle(brush, rectangle);
-    gr.DrawString(text, TradingToolViewBase.tradeFont, brush2, rectangle, Utils.StringFormatCenterCenter);
+    gr.DrawString(text, TradingToolViewBase.tradeFont, textBrush, rectangle, Utils.StringFormatCenterCenter);
   }
 
   /// <summary>
@@ -617,10 +617,10 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
         {
           if (item.Collapsed && item.Rectangle.Contains(e.Location))
           {
-            foreach (ITradingToolVisualGroupingSupport item3 in item.Tools)
+            foreach (ITradingToolVisualGroupingSupport groupTool in item.Tools)
             {
-              item3.CollapsedByGroup = false;
-              ((TradingToolViewBase)item3).Collapsed = false;
+              groupTool.CollapsedByGroup = false;
+              ((TradingToolViewBase)groupTool).Collapsed = false;
             }
 
             e.NeedRedraw = true;
@@ -1020,8 +1020,8 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
   /// </summary>
   public void AddOrder(IOrder order)
   {
-    TradingToolViewBase? obj = FindTool(order.Id, typeof(LimitStopTradingTool));
-    if (obj == null)
+    TradingToolViewBase? orderTool = FindTool(order.Id, typeof(LimitStopTradingTool));
+    if (orderTool == null)
     {
       if (string.IsNullOrEmpty(order.PositionId))
       {
@@ -1033,25 +1033,25 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
       }
       else
       {
-        TradingToolViewBase? obj2 = FindTool(order.Id, typeof(BracketLineTool));
-        if (obj2 == null)
+        TradingToolViewBase? bracketTool = FindTool(order.Id, typeof(BracketLineTool));
+        if (bracketTool == null)
         {
-          var obj3 = CreatePositionBracketTool(order);
-          if (obj3 != null)
+          var newBracketTool = CreatePositionBracketTool(order);
+          if (newBracketTool != null)
           {
-            tools.Add(obj3);
+            tools.Add(newBracketTool);
             tools.Sort(new ToolViewComparer());
           }
         }
         else
         {
-          obj2.Updated();
+          bracketTool.Updated();
         }
       }
     }
     else
     {
-      obj.Updated();
+      orderTool.Updated();
       UpdateBracketTools(order);
     }
 
@@ -1084,45 +1084,45 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     var hasMultipleBrackets = order.StopLossItems.Length > 1 || order.TakeProfitItems.Length > 1;
     if (order.TakeProfit is not null && !hasMultipleBrackets)
     {
-      TradingToolViewBase? obj = FindTool(order.Id + Constants.Take, typeof(BracketLineTool));
-      if (obj == null)
+      TradingToolViewBase? takeProfitTool = FindTool(order.Id + Constants.Take, typeof(BracketLineTool));
+      if (takeProfitTool == null)
       {
         tools.Add(new BracketLineTool(order, null, orderParametersProvider, this, isSl: false, bracketsStyle.TakeProfit));
         tools.Sort(new ToolViewComparer());
       }
       else
       {
-        obj.Updated();
+        takeProfitTool.Updated();
       }
     }
     else
     {
-      TradingToolViewBase? obj2 = FindTool(order.Id + Constants.Take, typeof(BracketLineTool));
-      if (obj2 != null)
+      TradingToolViewBase? takeProfitTool = FindTool(order.Id + Constants.Take, typeof(BracketLineTool));
+      if (takeProfitTool != null)
       {
-        list.Add(obj2);
+        list.Add(takeProfitTool);
       }
     }
 
     if (order.StopLoss is not null && !hasMultipleBrackets)
     {
-      TradingToolViewBase? obj3 = FindTool(order.Id + Constants.Stop, typeof(BracketLineTool));
-      if (obj3 == null)
+      TradingToolViewBase? stopLossTool = FindTool(order.Id + Constants.Stop, typeof(BracketLineTool));
+      if (stopLossTool == null)
       {
         tools.Add(new BracketLineTool(order, null, orderParametersProvider, this, isSl: true, bracketsStyle.StopLoss));
         tools.Sort(new ToolViewComparer());
       }
       else
       {
-        obj3.Updated();
+        stopLossTool.Updated();
       }
     }
     else
     {
-      TradingToolViewBase? obj4 = FindTool(order.Id + Constants.Stop, typeof(BracketLineTool));
-      if (obj4 != null)
+      TradingToolViewBase? stopLossTool = FindTool(order.Id + Constants.Stop, typeof(BracketLineTool));
+      if (stopLossTool != null)
       {
-        list.Add(obj4);
+        list.Add(stopLossTool);
       }
     }
 
@@ -1350,9 +1350,9 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
       }
     }
 
-    foreach (TradingPlatform.BusinessLayer.Position item2 in positions)
+    foreach (TradingPlatform.BusinessLayer.Position position in positions)
     {
-      list.Add(new PositionLineTool(item2, orderParametersProvider, this, positionStyle, bracketsStyle));
+      list.Add(new PositionLineTool(position, orderParametersProvider, this, positionStyle, bracketsStyle));
     }
 
     for (int i = 0; i < loadedUserTrades.Count; i++)
@@ -1425,7 +1425,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
       Position position = hovTool.Position;
       list.Add(new ClosePositionChartCommand(position).ToNativeMenuItem(Chart.CommandProcessor));
       list.Add(new ModifyPositionChartCommand(position).ToNativeMenuItem(Chart.CommandProcessor));
-      NativeMenuItem item2 = new()
+      NativeMenuItem breakevenMenuItem = new()
       {
         Text = loc._(global::글.글온.ProtectorSpot, null, global::글.글온.BalanceSnapshot),
         Items = new List<NativeMenuItem>
@@ -1440,7 +1440,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
           new ModifySlToBreakevenChartCommand(position, 0, removeSl: true).ToNativeMenuItem(Chart.CommandProcessor)
         }
       };
-      list.Add(item2);
+      list.Add(breakevenMenuItem);
     }
     else if (HoverTool is BracketLineTool riskAndRewardLineTool)
     {
@@ -1476,12 +1476,12 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
         list.Add(new ChangeToMarketChartCommand(limitOrder).ToNativeMenuItem(Chart.CommandProcessor));
         list.Add(CreateIncreaseMenuItem(limitOrder));
         list.Add(CreateDecreaseMenuItem(limitOrder));
-        NativeMenuItem item3 = new OrderPriceStepChartCommand(limitOrder, 1, Chart.SendingSource).ToNativeMenuItem(Chart.CommandProcessor);
-        item3.Text = global::글.글온.Preview;
-        list.Add(item3);
-        NativeMenuItem item4 = new OrderPriceStepChartCommand(limitOrder, -1, Chart.SendingSource).ToNativeMenuItem(Chart.CommandProcessor);
-        item4.Text = global::글.글온.Hyori;
-        list.Add(item4);
+        NativeMenuItem tickUpMenuItem = new OrderPriceStepChartCommand(limitOrder, 1, Chart.SendingSource).ToNativeMenuItem(Chart.CommandProcessor);
+        tickUpMenuItem.Text = global::글.글온.Preview;
+        list.Add(tickUpMenuItem);
+        NativeMenuItem tickDownMenuItem = new OrderPriceStepChartCommand(limitOrder, -1, Chart.SendingSource).ToNativeMenuItem(Chart.CommandProcessor);
+        tickDownMenuItem.Text = global::글.글온.Hyori;
+        list.Add(tickDownMenuItem);
       }
     }
 
@@ -1571,14 +1571,14 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
         settingItemGroup.Add(new SettingItemSelectorLocalized(Constants.TradingToolsAlignment,
           list.First(IsSelectedAlignment), list, 0) { SortIndex = 30, Text = loc._(global::글.글온.BarracksSneeze, null, global::글.글온.BalanceSnapshot) });
 
-        List<SelectItem> list2 = new List<SelectItem>
+        List<SelectItem> groupingModes = new List<SelectItem>
         {
           new(Constants.Stack, 0) { Text = loc._(Constants.Stack, null, global::글.글온.BalanceSnapshot) },
           new(Constants.Combined, 1) { Text = loc._(Constants.Combined, null, global::글.글온.BalanceSnapshot) },
           new(Constants.None, 2) { Text = loc._(Constants.None, null, global::글.글온.BalanceSnapshot) }
         };
         settingItemGroup.Add(new SettingItemSelectorLocalized(Constants.TradingToolsGroupingMode,
-          list2.First(IsSelectedGroupingMode), list2, 0) { SortIndex = 35, Text = loc._(global::글.글온.NeonWords, null, global::글.글온.BalanceSnapshot) });
+          groupingModes.First(IsSelectedGroupingMode), groupingModes, 0) { SortIndex = 35, Text = loc._(global::글.글온.NeonWords, null, global::글.글온.BalanceSnapshot) });
 
         settingItemGroup.Add(new SettingItemGroup(Constants.RendererPosition, positionStyle.Settings));
         settingItemGroup.Add(new SettingItemGroup(Constants.TickSizeFactor, orderStyle.Settings));
@@ -1713,13 +1713,13 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     int numberPanelSize = (int)(offsetFraction * rect.Width);
     // The list is ordered by the first point's price, descending. The grouping pass above depends
     // on this order to compare each tool only with its neighbour.
-    List<ITradingToolVisualGroupingSupport> list2 = tools.ToList()
+    List<ITradingToolVisualGroupingSupport> groupingTools = tools.ToList()
       .Where(t => t is TradingToolViewBase { Visible: true })
       .Where(t => t is ITradingToolVisualGroupingSupport)
       .OrderByDescending(t => t.dataCacheTool.Points[0][1])
       .Cast<ITradingToolVisualGroupingSupport>()
       .ToList();
-    list2.ForEach(delegate (ITradingToolVisualGroupingSupport t)
+    groupingTools.ForEach(delegate (ITradingToolVisualGroupingSupport t)
     {
       // Group state is reset on every frame before regrouping. ShiftedYCoord and group membership
       // from the last frame therefore never carry over.
@@ -1727,21 +1727,21 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     });
     // Tools being dragged (TradeWasModified) are left out of grouping after their state is reset,
     // so a line under the mouse is not pulled into a stack.
-    list2 = list2.Where((ITradingToolVisualGroupingSupport tvb) => !tvb.TradeWasModified).ToList();
+    groupingTools = groupingTools.Where((ITradingToolVisualGroupingSupport tvb) => !tvb.TradeWasModified).ToList();
     // The enum member with value 0 turns grouping off, so no groups are built and every tool draws
     // at its own price row.
     if (TradingToolsGroupingMode != 0)
     {
-      int num = -1;
-      int num2 = 10;
+      int lastTakenRow = -1;
+      int slotHeight = 10;
       if (TradingToolsGroupingMode == TradingToolsGroupingMode.OffsetWithOverlay)
       {
-        num2 = 6;
+        slotHeight = 6;
       }
 
       ITradingToolVisualGroupingSupport? lastShiftTradingTool = null;
       ToolGroup? lastShiftToolGroupInfo = null;
-      foreach (ITradingToolVisualGroupingSupport tradingTool in list2)
+      foreach (ITradingToolVisualGroupingSupport tradingTool in groupingTools)
       {
         var screenY = (int)window.PointsConverter.GetScreenY(tradingTool.OriginalPrice);
         // Tools more than 100 px above or below the window are left out of grouping. They neither
@@ -1752,15 +1752,15 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
         }
 
         // Grouping pass. The tools arrive sorted by price from high to low, so their screen Y
-        // grows down the list. num holds the last pixel row taken by the previous tool, and num2
+        // grows down the list. lastTakenRow holds the last pixel row taken by the previous tool, and slotHeight
         // is the height of one slot (10, or 6 with overlay). If a tool's slot would start above
         // that row, it is pushed down to just below the previous one and joins that tool's group.
-        // For example, with num2 = 10 and a tool at Y 100, num becomes 109. A next tool at Y 105
-        // gives num3 = 95, which is less than 109, so it moves to Y 119 and num becomes 128.
-        int num3 = screenY - num2;
-        // num starts at -1, so the first tool can never be shifted. The num > 0 test also keeps a
+        // For example, with slotHeight = 10 and a tool at Y 100, lastTakenRow becomes 109. A next tool at Y 105
+        // gives slotTop = 95, which is less than 109, so it moves to Y 119 and lastTakenRow becomes 128.
+        int slotTop = screenY - slotHeight;
+        // lastTakenRow starts at -1, so the first tool can never be shifted. The lastTakenRow > 0 test also keeps a
         // previous tool whose slot ends at row 0 or above from pulling the next one into a group.
-        if (num > 0 && num3 < num)
+        if (lastTakenRow > 0 && slotTop < lastTakenRow)
         {
           // A new group is opened only on the first overlap in a run. The tool before it
           // (lastShiftTradingTool) becomes its first member, so a group always holds at least two
@@ -1775,7 +1775,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
           // ShiftedYCoord records the displaced row, while OriginalYCoord keeps the true price
           // row. The connector drawing further down links the two.
-          tradingTool.ShiftedYCoord = screenY = num + num2;
+          tradingTool.ShiftedYCoord = screenY = lastTakenRow + slotHeight;
         }
         else
         {
@@ -1784,22 +1784,22 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
           lastShiftToolGroupInfo = null;
         }
 
-        num = screenY + num2 - 1;
+        lastTakenRow = screenY + slotHeight - 1;
         lastShiftTradingTool = tradingTool;
       }
 
       // When the hovered tool is in a group, only that member draws its pointer, so the stacked
       // labels do not all show one.
-      foreach (ToolGroup item2 in list)
+      foreach (ToolGroup group in list)
       {
-        if (!item2.HasHoverTool)
+        if (!group.HasHoverTool)
         {
           continue;
         }
 
-        foreach (ITradingToolVisualGroupingSupport item3 in item2.Tools)
+        foreach (ITradingToolVisualGroupingSupport groupTool in group.Tools)
         {
-          item3.DrawPointer = item3 == HoverTool;
+          groupTool.DrawPointer = groupTool == HoverTool;
         }
       }
     }
@@ -1812,18 +1812,18 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
       SmoothingMode smoothingMode = gr.SmoothingMode;
       gr.SmoothingMode = SmoothingMode.None;
-      foreach (ToolGroup item4 in list)
+      foreach (ToolGroup group in list)
       {
         // A group is collapsed into a summary panel if any member is collapsed, either on its own
         // or by the group. One collapsed line folds the whole stack.
-        if (item4.Tools.Any(x => x is TradingToolViewBase { Collapsed: true })
-            || item4.Tools.Any(x => x.CollapsedByGroup))
+        if (group.Tools.Any(x => x is TradingToolViewBase { Collapsed: true })
+            || group.Tools.Any(x => x.CollapsedByGroup))
         {
-          item4.Collapsed = true;
+          group.Collapsed = true;
           // The panel is anchored at the member whose price is closest to the last close of the
           // main series, so the panel sits near the current market.
-          var nearestLineTool = item4.Tools.First();
-          foreach (var groupTool in item4.Tools)
+          var nearestLineTool = group.Tools.First();
+          foreach (var groupTool in group.Tools)
           {
             if (Math.Abs(currentPrice - groupTool.OriginalPrice) < Math.Abs(currentPrice - nearestLineTool.OriginalPrice))
             {
@@ -1837,29 +1837,29 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
           // Measure and Draw must be called with the same seven categories in the same order. Each
           // Draw call dequeues the rectangle its matching Measure call enqueued, and both skip the
           // same empty categories, so the queue stays aligned.
-          GroupSummary containerSizeA = CalculateGroupSummary(item4.Tools);
+          GroupSummary containerSizeA = CalculateGroupSummary(group.Tools);
           Queue<GroupInfoItem> infoItems = new Queue<GroupInfoItem>();
           Symbol symbol = Chart.Model.Symbol;
-          // num4 is the left edge and px the running right edge of the panel. Both start past the
+          // panelLeft is the left edge and px the running right edge of the panel. Both start past the
           // left number panel, whose width is OffsetPercentage of the window width.
-          int num4 = rect.Left + 7 + numberPanelSize;
-          int px = num4 + 10;
-          MeasureGroupItem(gr, containerSizeA.PositionsCount + "L", containerSizeA.PositionsBuyQuantity, containerSizeA.PositionsSellQuantity, infoItems, symbol, screenY, ref px, ref num4);
-          MeasureGroupItem(gr, containerSizeA.LimitOrdersCount + "s", containerSizeA.LimitOrdersBuyQuantity, containerSizeA.LimitOrdersSellQuantity, infoItems, symbol, screenY, ref px, ref num4);
-          MeasureGroupItem(gr, containerSizeA.StopOrdersCount + "M", containerSizeA.StopOrdersBuyQuantity, containerSizeA.StopOrdersSellQuantity, infoItems, symbol, screenY, ref px, ref num4);
-          MeasureGroupItem(gr, containerSizeA.LocalLimitOrdersCount + "m", containerSizeA.LocalLimitOrdersBuyQuantity, containerSizeA.LocalLimitOrdersSellQuantity, infoItems, symbol, screenY, ref px, ref num4);
-          MeasureGroupItem(gr, containerSizeA.LocalStopOrdersCount + "p", containerSizeA.LocalStopOrdersBuyQuantity, containerSizeA.LocalStopOrdersSellQuantity, infoItems, symbol, screenY, ref px, ref num4);
-          MeasureGroupItem(gr, containerSizeA.StopLossCount + "S", containerSizeA.StopLossBuyQuantity, containerSizeA.StopLossSellQuantity, infoItems, symbol, screenY, ref px, ref num4);
-          MeasureGroupItem(gr, containerSizeA.TakeProfitCount + "P", containerSizeA.TakeProfitBuyQuantity, containerSizeA.TakeProfitSellQuantity, infoItems, symbol, screenY, ref px, ref num4);
+          int panelLeft = rect.Left + 7 + numberPanelSize;
+          int px = panelLeft + 10;
+          MeasureGroupItem(gr, containerSizeA.PositionsCount + "L", containerSizeA.PositionsBuyQuantity, containerSizeA.PositionsSellQuantity, infoItems, symbol, screenY, ref px, ref panelLeft);
+          MeasureGroupItem(gr, containerSizeA.LimitOrdersCount + "s", containerSizeA.LimitOrdersBuyQuantity, containerSizeA.LimitOrdersSellQuantity, infoItems, symbol, screenY, ref px, ref panelLeft);
+          MeasureGroupItem(gr, containerSizeA.StopOrdersCount + "M", containerSizeA.StopOrdersBuyQuantity, containerSizeA.StopOrdersSellQuantity, infoItems, symbol, screenY, ref px, ref panelLeft);
+          MeasureGroupItem(gr, containerSizeA.LocalLimitOrdersCount + "m", containerSizeA.LocalLimitOrdersBuyQuantity, containerSizeA.LocalLimitOrdersSellQuantity, infoItems, symbol, screenY, ref px, ref panelLeft);
+          MeasureGroupItem(gr, containerSizeA.LocalStopOrdersCount + "p", containerSizeA.LocalStopOrdersBuyQuantity, containerSizeA.LocalStopOrdersSellQuantity, infoItems, symbol, screenY, ref px, ref panelLeft);
+          MeasureGroupItem(gr, containerSizeA.StopLossCount + "S", containerSizeA.StopLossBuyQuantity, containerSizeA.StopLossSellQuantity, infoItems, symbol, screenY, ref px, ref panelLeft);
+          MeasureGroupItem(gr, containerSizeA.TakeProfitCount + "P", containerSizeA.TakeProfitBuyQuantity, containerSizeA.TakeProfitSellQuantity, infoItems, symbol, screenY, ref px, ref panelLeft);
 
           // With right alignment, every item rectangle is moved by the same amount so the panel
           // ends numberPanelSize px from the right edge. With left alignment the offset is 0.
-          int num5 = (TradingToolsAlignment == TradingToolsAlignment.Right) ? (rect.Right - px - numberPanelSize) : 0;
-          foreach (GroupInfoItem item5 in infoItems)
+          int offsetX = (TradingToolsAlignment == TradingToolsAlignment.Right) ? (rect.Right - px - numberPanelSize) : 0;
+          foreach (GroupInfoItem infoItem in infoItems)
           {
-            Rectangle rect2 = item5.Rectangle;
-            rect2.X += num5;
-            item5.Rectangle = rect2;
+            Rectangle itemRectangle = infoItem.Rectangle;
+            itemRectangle.X += offsetX;
+            infoItem.Rectangle = itemRectangle;
           }
 
           // Peek relies on at least one category having a non-zero quantity. If every category is
@@ -1875,8 +1875,8 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
           rect3.Inflate(-3, -3);
           // This rectangle is the hit area ProcessMouseDown uses to expand the group and
           // AllowTrackCursor uses to hide the crosshair.
-          item4.Rectangle = rect3;
-          bool frontPanelHovered = Chart.lastMouseMoveArgs is not null && item4.Rectangle.Contains(Chart.lastMouseMoveArgs.Location);
+          group.Rectangle = rect3;
+          bool frontPanelHovered = Chart.lastMouseMoveArgs is not null && group.Rectangle.Contains(Chart.lastMouseMoveArgs.Location);
           bool includesPanelHoveredTool = false;
           DrawGroupItem(gr, containerSizeA.PositionsCount + "L", containerSizeA.PositionsBuyQuantity, containerSizeA.PositionsSellQuantity, infoItems, symbol, y2, frontPanelHovered, ref includesPanelHoveredTool);
           DrawGroupItem(gr, containerSizeA.LimitOrdersCount + "s", containerSizeA.LimitOrdersBuyQuantity, containerSizeA.LimitOrdersSellQuantity, infoItems, symbol, y2, frontPanelHovered, ref includesPanelHoveredTool);
@@ -1888,24 +1888,24 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
           // After the summary is drawn, the members are marked collapsed by the group and their
           // own Collapsed flag is cleared. SkipTool then hides them, and the group stays collapsed
           // on the next frame through CollapsedByGroup alone.
-          item4.Tools.ForEach(delegate (ITradingToolVisualGroupingSupport t)
+          group.Tools.ForEach(delegate (ITradingToolVisualGroupingSupport t)
           {
             t.CollapsedByGroup = true;
           });
-          item4.Tools.ForEach(delegate (ITradingToolVisualGroupingSupport t)
+          group.Tools.ForEach(delegate (ITradingToolVisualGroupingSupport t)
           {
             ((TradingToolViewBase)t).Collapsed = false;
           });
           // A hover tool hidden inside a collapsed group is dropped, so it is not drawn on top of
           // the panel.
-          if (item4.HasHoverTool)
+          if (group.HasHoverTool)
           {
             HoverTool = null;
           }
         }
         else
         {
-          item4.Collapsed = false;
+          group.Collapsed = false;
         }
       }
 
@@ -1914,10 +1914,10 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
     // By default bind lines are drawn on every tool only when nothing is hovered. With a hover
     // tool, the block below turns them on just for related tools.
-    foreach (TradingToolViewBase item6 in list2)
+    foreach (TradingToolViewBase toolView in groupingTools)
     {
-      item6.HighlightRequired = false;
-      item6.DrawBindLines = HoverTool == null;
+      toolView.HighlightRequired = false;
+      toolView.DrawBindLines = HoverTool == null;
     }
 
     string? currGroupId = null;
@@ -1950,9 +1950,9 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
         ocoLineTool.DrawBindLines = true;
       }
 
-      foreach (TradingToolViewBase item7 in list2)
+      foreach (TradingToolViewBase toolView in groupingTools)
       {
-        if (item7 is BracketLineTool ocoLineTool)
+        if (toolView is BracketLineTool ocoLineTool)
         {
           // A tool of type BracketLineTool is highlighted when it belongs to the hovered order (ParentOrder) or the
           // hovered position (Position). The null checks stop two unrelated tools from matching on a
@@ -1960,30 +1960,30 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
           ocoLineTool.HighlightRequired = ocoLineTool.ParentOrder == currOrder && currOrder != null || ocoLineTool.Position == currPos && currPos != null;
           ocoLineTool.DrawBindLines = ocoLineTool.HighlightRequired;
         }
-        else if (item7 is PositionLineTool positionLineTool2)
+        else if (toolView is PositionLineTool positionLineTool2)
         {
           positionLineTool2.HighlightRequired = positionLineTool2.Position == currPos;
           positionLineTool2.DrawBindLines = positionLineTool2.HighlightRequired;
         }
-        else if (item7 is LimitStopTradingTool limitStopTradingTool)
+        else if (toolView is LimitStopTradingTool limitStopTradingTool)
         {
-          bool flag3 = limitStopTradingTool.Order == currOrder;
-          bool flag4 = false;
+          bool isHoveredOrder = limitStopTradingTool.Order == currOrder;
+          bool isInHoveredGroup = false;
           if (currGroupId != null)
           {
             // Orders with the same GroupId as the hovered order are highlighted, but bind lines
             // are drawn only for the hovered order itself.
-            flag4 = limitStopTradingTool.Order.GroupId == currGroupId;
+            isInHoveredGroup = limitStopTradingTool.Order.GroupId == currGroupId;
           }
 
-          limitStopTradingTool.HighlightRequired = flag3 || flag4;
-          limitStopTradingTool.DrawBindLines = flag3;
+          limitStopTradingTool.HighlightRequired = isHoveredOrder || isInHoveredGroup;
+          limitStopTradingTool.DrawBindLines = isHoveredOrder;
         }
       }
     }
 
     var evnorixChart = param.EvnorixChart;
-    List<ToolView> list3 = new List<ToolView>();
+    List<ToolView> heldBackTools = new List<ToolView>();
     foreach (var tool in tools)
     {
       try
@@ -2005,7 +2005,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
         // covered by the rest.
         if (tool is TradingToolViewBase tradingToolViewBase2 && tradingToolViewBase2.HighlightRequired)
         {
-          list3.Add(tool);
+          heldBackTools.Add(tool);
           continue;
         }
 
@@ -2016,7 +2016,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
             tradingToolViewBase3.HighlightRequired = true;
           }
 
-          list3.Add(tool);
+          heldBackTools.Add(tool);
           continue;
         }
 
@@ -2030,28 +2030,28 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
     // Draw order is plain tools, then highlighted tools, then the hover tool. Changing this order
     // changes which label ends up on top.
-    foreach (ToolView item10 in list3)
+    foreach (ToolView toolView in heldBackTools)
     {
-      item10.Draw(gr, window, param);
+      toolView.Draw(gr, window, param);
     }
 
     HoverTool?.Draw(gr, window, param);
-    foreach (ToolGroup item11 in list)
+    foreach (ToolGroup group in list)
     {
-      if (item11.Collapsed)
+      if (group.Collapsed)
       {
         continue;
       }
 
       // Connectors for expanded groups start 5 px to the right of the widest label in the group,
       // so the vertical segments clear every label.
-      int num6 = 0;
-      foreach (ITradingToolVisualGroupingSupport item12 in item11.Tools)
+      int connectorX = 0;
+      foreach (ITradingToolVisualGroupingSupport groupTool in group.Tools)
       {
-        num6 = Math.Max(num6, item12.MaxX);
+        connectorX = Math.Max(connectorX, groupTool.MaxX);
       }
 
-      num6 += 5;
+      connectorX += 5;
       PointF[] vecs =
       [
         new PointF(0f, 0f),
@@ -2059,43 +2059,43 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
         new PointF(0f, 0f),
         new PointF(0f, 0f)
       ];
-      for (int j = 0; j < item11.Tools.Count; j++)
+      for (int j = 0; j < group.Tools.Count; j++)
       {
         // When the group contains the hover tool, only the hover tool's connector is drawn.
-        if (!item11.HasHoverTool || item11.Tools[j] == HoverTool)
+        if (!group.HasHoverTool || group.Tools[j] == HoverTool)
         {
-          Pen pen = item11.Tools[j].PriceLinePen;
+          Pen pen = group.Tools[j].PriceLinePen;
           if (pen == null)
           {
             continue;
           }
 
-          if (item11.Tools[j].ShiftedYCoord.HasValue)
+          if (group.Tools[j].ShiftedYCoord.HasValue)
           {
             // With left alignment, each member's vertical segment is offset 5 px per index so the
             // lines in a stack do not overlap. With right alignment, all members use a fixed 4 px.
-            int num7 = j * 5;
+            int segmentOffset = j * 5;
             if (TradingToolsAlignment == TradingToolsAlignment.Right)
             {
-              num7 = 4;
+              segmentOffset = 4;
             }
 
             // Polyline: from the label end along the shifted row, down or up to the true price
             // row, then to the window's right edge.
-            vecs[0].X = item11.Tools[j].MaxX + 1;
-            vecs[0].Y = item11.Tools[j].ShiftedYCoord!.Value - 1;
-            vecs[1].X = num6 + num7;
-            vecs[1].Y = item11.Tools[j].ShiftedYCoord!.Value - 1;
-            vecs[2].X = num6 + num7;
-            vecs[2].Y = item11.Tools[j].OriginalYCoord;
+            vecs[0].X = group.Tools[j].MaxX + 1;
+            vecs[0].Y = group.Tools[j].ShiftedYCoord!.Value - 1;
+            vecs[1].X = connectorX + segmentOffset;
+            vecs[1].Y = group.Tools[j].ShiftedYCoord!.Value - 1;
+            vecs[2].X = connectorX + segmentOffset;
+            vecs[2].Y = group.Tools[j].OriginalYCoord;
             vecs[3].X = rect.Right;
-            vecs[3].Y = item11.Tools[j].OriginalYCoord;
+            vecs[3].Y = group.Tools[j].OriginalYCoord;
             gr.DrawLines(pen, vecs);
           }
           else
           {
-            gr.DrawLine(pen, item11.Tools[j].MaxX + 1, item11.Tools[j].OriginalYCoord, rect.Right,
-              item11.Tools[j].OriginalYCoord);
+            gr.DrawLine(pen, group.Tools[j].MaxX + 1, group.Tools[j].OriginalYCoord, rect.Right,
+              group.Tools[j].OriginalYCoord);
           }
         }
       }
@@ -2138,35 +2138,35 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
       // The right edge comes from the clip bounds, which at this point in drawing is the current
       // window area.
       var rightOfWindow = (int)gr.ClipBounds.Right;
-      foreach (KeyValuePair<string, List<LimitStopTradingTool>> item13 in dictionary)
+      foreach (KeyValuePair<string, List<LimitStopTradingTool>> ordersOfGroup in dictionary)
       {
-        if (item13.Value.Count <= 1)
+        if (ordersOfGroup.Value.Count <= 1)
         {
           continue;
         }
 
         List<Point> points = new List<Point>();
-        foreach (LimitStopTradingTool item16 in item13.Value)
+        foreach (LimitStopTradingTool orderTool in ordersOfGroup.Value)
         {
-          int num8 = item16.screenPoints[0][1] - 1;
+          int linkY = orderTool.screenPoints[0][1] - 1;
 
           // The link attaches at the shifted row when the label was moved by grouping, so the line
           // meets the label and not the hidden price row.
-          if (item16 is ITradingToolVisualGroupingSupport tradingTool && tradingTool.ShiftedYCoord.HasValue)
+          if (orderTool is ITradingToolVisualGroupingSupport tradingTool && tradingTool.ShiftedYCoord.HasValue)
           {
-            num8 = tradingTool.ShiftedYCoord!.Value - 1;
+            linkY = tradingTool.ShiftedYCoord!.Value - 1;
           }
 
           if (TradingToolsAlignment == TradingToolsAlignment.Left)
           {
-            points.Add(new Point(2 + numberPanelSize, num8));
-            gr.DrawLine(TradingToolViewBase.bindLinePen, 2 + numberPanelSize, num8, 6 + numberPanelSize, num8);
+            points.Add(new Point(2 + numberPanelSize, linkY));
+            gr.DrawLine(TradingToolViewBase.bindLinePen, 2 + numberPanelSize, linkY, 6 + numberPanelSize, linkY);
           }
           else
           {
-            points.Add(new Point(rightOfWindow - 4 - 5 - numberPanelSize, num8));
-            gr.DrawLine(TradingToolViewBase.bindLinePen, rightOfWindow - 4 - 6 - numberPanelSize, num8,
-                rightOfWindow - 8 - 5 - 4 - numberPanelSize, num8);
+            points.Add(new Point(rightOfWindow - 4 - 5 - numberPanelSize, linkY));
+            gr.DrawLine(TradingToolViewBase.bindLinePen, rightOfWindow - 4 - 6 - numberPanelSize, linkY,
+                rightOfWindow - 8 - 5 - 4 - numberPanelSize, linkY);
           }
         }
 
@@ -2189,35 +2189,32 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
       return;
     }
 
-    var num = itemTextPadding;
-    var num2 = itemRightPadding;
     GroupInfoItem infoItem = new GroupInfoItem();
-    var r = quantityText;
-    SizeF sizeF = gr.MeasureString(r, groupFont);
+    SizeF sizeF = gr.MeasureString(quantityText, groupFont);
     // Each text width is measured less 3 px and followed by itemTextPadding (4). For example, a
     // label measured at 20 px adds 17 + 4 = 21 to rightEdge.
-    rightEdge += (infoItem.LabelWidth = (int)sizeF.Width - 3) + num;
+    rightEdge += (infoItem.LabelWidth = (int)sizeF.Width - 3) + itemTextPadding;
     if (bid > 0.0)
     {
       infoItem.BuyText = symbol.FormatQuantity(bid, TradingPlatform.PresentationLayer.Renderers.Chart.Chart.DisplayQuantityInLots);
       sizeF = gr.MeasureString(infoItem.BuyText, groupFont);
-      rightEdge += (infoItem.BuyWidth = (int)sizeF.Width - 3) + num;
+      rightEdge += (infoItem.BuyWidth = (int)sizeF.Width - 3) + itemTextPadding;
     }
 
     if (ask > 0.0)
     {
       infoItem.SellText = symbol.FormatQuantity(ask, TradingPlatform.PresentationLayer.Renderers.Chart.Chart.DisplayQuantityInLots);
       sizeF = gr.MeasureString(infoItem.SellText, groupFont);
-      rightEdge += (infoItem.SellWidth = (int)sizeF.Width - 3) + num;
+      rightEdge += (infoItem.SellWidth = (int)sizeF.Width - 3) + itemTextPadding;
     }
 
     // One more padding closes the item. itemRightPadding (3) then separates it from the next item,
     // and the next item starts where this one ends.
-    rightEdge = rightEdge + num;
+    rightEdge = rightEdge + itemTextPadding;
     // The item box is 17 px tall and starts 11 px above the anchor row.
     infoItem.Rectangle = new Rectangle(leftEdge, y - 11, rightEdge - leftEdge, 17);
     infoItems.Enqueue(infoItem);
-    rightEdge += num2;
+    rightEdge += itemRightPadding;
     leftEdge = rightEdge;
   }
 
@@ -2231,33 +2228,33 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
     GroupInfoItem infoItem = infoItems.Dequeue();
     PlateDrawHelper.DrawPlate(gr, infoItem.Rectangle, 3, global::글.글온.Coal, groupItemBackBrush, Color.Empty, linearGradientBrushRequired ? groupItemHoverBorderPen : groupItemBorderPen, false, null, null, RectangleEdgeFilter.All, Point.Empty, 2, 0);
-    int num = infoItem.Rectangle.Left;
+    int textX = infoItem.Rectangle.Left;
     // The icon is drawn only in the first non-empty item of a panel. The ref flag is set
     // afterwards so the later items do not repeat it.
     if (!includesFrontPanelHoveredTool)
     {
       string iconText = global::글.글온.HangerCrystalRainbow;
-      gr.DrawString(iconText, global::TradingPlatform.PresentationLayer.Plugins.Resources.Fonts.IconsFont12, Brushes.White, num - 3, y + 3, leftCenterFormat);
-      num += 10;
+      gr.DrawString(iconText, global::TradingPlatform.PresentationLayer.Plugins.Resources.Fonts.IconsFont12, Brushes.White, textX - 3, y + 3, leftCenterFormat);
+      textX += 10;
       includesFrontPanelHoveredTool = true;
     }
 
-    num += itemTextPadding;
-    gr.DrawString(quantityText, groupFont, groupTextBrush, num, y, leftCenterFormat);
-    num += infoItem.LabelWidth;
+    textX += itemTextPadding;
+    gr.DrawString(quantityText, groupFont, groupTextBrush, textX, y, leftCenterFormat);
+    textX += infoItem.LabelWidth;
     if (bid > 0.0)
     {
-      num += itemTextPadding;
-      gr.DrawString(infoItem.BuyText, groupFont, buyBrush, num, y, leftCenterFormat);
-      num += infoItem.BuyWidth;
+      textX += itemTextPadding;
+      gr.DrawString(infoItem.BuyText, groupFont, buyBrush, textX, y, leftCenterFormat);
+      textX += infoItem.BuyWidth;
     }
 
     if (ask > 0.0)
     {
       // The sell text gets 2 px less padding than the buy text in front of it.
-      num += itemTextPadding - 2;
-      gr.DrawString(infoItem.SellText, groupFont, sellBrush, num, y, leftCenterFormat);
-      num += infoItem.SellWidth;
+      textX += itemTextPadding - 2;
+      gr.DrawString(infoItem.SellText, groupFont, sellBrush, textX, y, leftCenterFormat);
+      textX += infoItem.SellWidth;
     }
   }
 
@@ -2492,8 +2489,8 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
     public int Compare(ToolView x, ToolView y) {
       if (x.dataCacheTool != null && y.dataCacheTool != null)
       {
-        double num1 = x.dataCacheTool.Points[0][1] - y.dataCacheTool.Points[0][1];
-        switch (num1)
+        double priceDifference = x.dataCacheTool.Points[0][1] - y.dataCacheTool.Points[0][1];
+        switch (priceDifference)
         {
           case > 0.0:
             return -1;
@@ -2502,10 +2499,10 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
         }
       }
 
-      int num2 = x is PositionLineTool ? 0 : 1;
-      int num3 = y is PositionLineTool ? 0 : 1;
-      int num4 = num2 - num3;
-      switch (num4)
+      int xOrder = x is PositionLineTool ? 0 : 1;
+      int yOrder = y is PositionLineTool ? 0 : 1;
+      int orderDifference = xOrder - yOrder;
+      switch (orderDifference)
       {
         case > 0:
           return 1;
@@ -2513,8 +2510,8 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
           return -1;
       }
 
-      double num5 = x.dataCacheTool.Points[0][0] - y.dataCacheTool.Points[0][0];
-      switch (num5)
+      double timeDifference = x.dataCacheTool.Points[0][0] - y.dataCacheTool.Points[0][0];
+      switch (timeDifference)
       {
         case > 0.0:
           return 1;
