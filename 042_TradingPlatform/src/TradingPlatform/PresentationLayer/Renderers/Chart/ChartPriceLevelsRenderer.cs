@@ -887,22 +887,22 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             double screenY = window.PointsConverter.GetScreenY(value);
             // The custom-label variants collapse to empty strings when no custom label is set, so
             // the combined formats never start or end with a stray separator.
-            string text2 = (string.IsNullOrEmpty(priceLevelItem.CustomLabel) ? "" : priceLevelItem.CustomLabel);
-            string text3 = (string.IsNullOrEmpty(priceLevelItem.CustomLabel) ? "" : (priceLevelItem.CustomLabel + g.pe.쓀쒅()));
-            string text4 = (string.IsNullOrEmpty(priceLevelItem.CustomLabel) ? "" : (g.pe.쒀() + priceLevelItem.CustomLabel));
-            string text5 = priceLevelItem.Label;
-            string text6 = priceLevelItem.LabelDataFormat switch
+            string customLabel = (string.IsNullOrEmpty(priceLevelItem.CustomLabel) ? "" : priceLevelItem.CustomLabel);
+            string customLabelAndSeparator = (string.IsNullOrEmpty(priceLevelItem.CustomLabel) ? "" : (priceLevelItem.CustomLabel + g.pe.쓀쒅()));
+            string separatorAndCustomLabel = (string.IsNullOrEmpty(priceLevelItem.CustomLabel) ? "" : (g.pe.쒀() + priceLevelItem.CustomLabel));
+            string label = priceLevelItem.Label;
+            string labelText = priceLevelItem.LabelDataFormat switch
             {
-                LabelDataFormat.Label => text5,
-                LabelDataFormat.LabelAndValue => text5 + g.pe.쓀쒅() + text,
-                LabelDataFormat.CustomLabel => text2,
-                LabelDataFormat.CustomLabelAndValue => text3 + text,
-                LabelDataFormat.LabelAndCustomLabel => text5 + g.pe.쒀() + text2,
-                LabelDataFormat.LabelAndCustomLabelAndValue => text5 + text4 + g.pe.쓀쒅() + text,
+                LabelDataFormat.Label => label,
+                LabelDataFormat.LabelAndValue => label + g.pe.쓀쒅() + text,
+                LabelDataFormat.CustomLabel => customLabel,
+                LabelDataFormat.CustomLabelAndValue => customLabelAndSeparator + text,
+                LabelDataFormat.LabelAndCustomLabel => label + g.pe.쒀() + customLabel,
+                LabelDataFormat.LabelAndCustomLabelAndValue => label + separatorAndCustomLabel + g.pe.쓀쒅() + text,
                 _ => string.Empty,
             };
 
-            SizeF textSize = gr.MeasureString(text6, labelFont);
+            SizeF textSize = gr.MeasureString(labelText, labelFont);
             int textWidth = (int)textSize.Width;
             int textHeight = (int)textSize.Height;
             // When the active overlay has its own scale, left-aligned labels are shifted right by
@@ -927,7 +927,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
             // The height adds 4 px of padding around the text, and the right border omits the 6 px
             // label padding that DrawBorderFor adds back.
-            this.labelItems.Add(new PriceLevelLabelItem(type, priceLevelItem, x, x + textWidth, textHeight + 4, text6, (int)screenY));
+            this.labelItems.Add(new PriceLevelLabelItem(type, priceLevelItem, x, x + textWidth, textHeight + 4, labelText, (int)screenY));
 
             // Draw is called once per drawing pass. The line is drawn only in the pass that
             // matches MoveToBackground, which prevents drawing it twice, while the label is queued
@@ -1655,13 +1655,13 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             DateTime date = this.history[0, SeekOriginHistory.End].TimeLeft.AddHours(12);
             // Start of the current week, counted back to Monday through GetDayOfWeek. Example: for
             // a Wednesday, GetDayOfWeek returns 2, so two days are subtracted.
-            DateTime from = date.AddDays(-this.GetDayOfWeek(date));
+            DateTime weekStart = date.AddDays(-this.GetDayOfWeek(date));
             // The previous week begins seven days before the current week's Monday.
-            DateTime dateTime = from.AddDays(-7);
+            DateTime previousWeekStart = weekStart.AddDays(-7);
             // Start of the current month. Example: for the 17th, 16 days are subtracted, which
             // gives the 1st.
-            DateTime from2 = date.AddDays(-date.Day + 1);
-            DateTime dateTime2 = from2.AddMonths(-1);
+            DateTime monthStart = date.AddDays(-date.Day + 1);
+            DateTime previousMonthStart = monthStart.AddMonths(-1);
             // Index 0 counted from the end is the latest daily bar, so the day values describe the
             // newest day in the history, not necessarily the server date.
             HistoryItemBar lastBar = this.history[0, SeekOriginHistory.End] as HistoryItemBar;
@@ -1683,15 +1683,15 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
             // Counted from the end, this index is also the number of bars after the week start, so
             // TakeLast(index + 1) yields the bars from the week's first bar to the latest one.
-            int indexByTime = (int)this.history.GetIndexByTime(from.Ticks, SeekOriginHistory.End);
+            int indexByTime = (int)this.history.GetIndexByTime(weekStart.Ticks, SeekOriginHistory.End);
             // The week levels are computed only when the loaded range reaches back to the week
             // start; otherwise they keep their earlier values.
-            if (this.history.FromTime <= from && indexByTime > -1)
+            if (this.history.FromTime <= weekStart && indexByTime > -1)
             {
-                List<HistoryItemBar> list = this.history.TakeLast(indexByTime + 1).Select((IHistoryItem e) => e as HistoryItemBar).ToList();
-                this.weekOpen = list[0].Open;
-                this.weekHigh = list.Max((HistoryItemBar e) => e.High);
-                this.weekLow = list.Min((HistoryItemBar e) => e.Low);
+                List<HistoryItemBar> weekBars = this.history.TakeLast(indexByTime + 1).Select((IHistoryItem e) => e as HistoryItemBar).ToList();
+                this.weekOpen = weekBars[0].Open;
+                this.weekHigh = weekBars.Max((HistoryItemBar e) => e.High);
+                this.weekLow = weekBars.Min((HistoryItemBar e) => e.Low);
                 // Middle here is the midpoint of the range. Example: high 110 and low 100 give
                 // 105. The day middle, by contrast, comes from the bar's Median.
                 this.weekMiddle = (this.weekHigh + this.weekLow) / 2.0;
@@ -1699,40 +1699,40 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
             // Counted from the beginning, this index is the position of the previous week's first
             // bar.
-            indexByTime = (int)this.history.GetIndexByTime(dateTime.Ticks, SeekOriginHistory.Begin);
-            if (this.history.FromTime <= dateTime && indexByTime > -1)
+            indexByTime = (int)this.history.GetIndexByTime(previousWeekStart.Ticks, SeekOriginHistory.Begin);
+            if (this.history.FromTime <= previousWeekStart && indexByTime > -1)
             {
-                int num = (int)this.history.GetIndexByTime(from.Ticks, SeekOriginHistory.Begin);
+                int weekStartIndex = (int)this.history.GetIndexByTime(weekStart.Ticks, SeekOriginHistory.Begin);
                 // Takes the bars from the previous Monday up to, but not including, the current
-                // Monday. If the two indexes are equal, the list is empty and list2[0] throws.
-                var list2 = this.history.Skip(indexByTime).Take(num - indexByTime).Select((IHistoryItem e) => e as HistoryItemBar).ToList();
-                this.prevWeekOpen = list2[0].Open;
-                this.prevWeekHigh = list2.Max((HistoryItemBar e) => e.High);
-                this.prevWeekLow = list2.Min((HistoryItemBar e) => e.Low);
+                // Monday. If the two indexes are equal, the list is empty and previousWeekBars[0] throws.
+                var previousWeekBars = this.history.Skip(indexByTime).Take(weekStartIndex - indexByTime).Select((IHistoryItem e) => e as HistoryItemBar).ToList();
+                this.prevWeekOpen = previousWeekBars[0].Open;
+                this.prevWeekHigh = previousWeekBars.Max((HistoryItemBar e) => e.High);
+                this.prevWeekLow = previousWeekBars.Min((HistoryItemBar e) => e.Low);
                 this.prevWeekMiddle = (this.prevWeekHigh + this.prevWeekLow) / 2.0;
             }
 
             // The same end-relative slicing as for the week, applied from the first day of the
             // month.
-            indexByTime = (int)this.history.GetIndexByTime(from2.Ticks, SeekOriginHistory.End);
-            if (this.history.FromTime <= from2 && indexByTime > -1)
+            indexByTime = (int)this.history.GetIndexByTime(monthStart.Ticks, SeekOriginHistory.End);
+            if (this.history.FromTime <= monthStart && indexByTime > -1)
             {
-                List<HistoryItemBar> list3 = this.history.TakeLast(indexByTime + 1).Select((IHistoryItem e) => e as HistoryItemBar).ToList();
-                this.monthOpen = list3[0].Open;
-                this.monthHigh = list3.Max((HistoryItemBar e) => e.High);
-                this.monthLow = list3.Min((HistoryItemBar e) => e.Low);
+                List<HistoryItemBar> monthBars = this.history.TakeLast(indexByTime + 1).Select((IHistoryItem e) => e as HistoryItemBar).ToList();
+                this.monthOpen = monthBars[0].Open;
+                this.monthHigh = monthBars.Max((HistoryItemBar e) => e.High);
+                this.monthLow = monthBars.Min((HistoryItemBar e) => e.Low);
                 this.monthMiddle = (this.monthHigh + this.monthLow) / 2.0;
             }
 
             // The previous month runs from its first day up to the first bar of the current month.
-            indexByTime = (int)this.history.GetIndexByTime(dateTime2.Ticks, SeekOriginHistory.Begin);
-            if (this.history.FromTime <= dateTime2 && indexByTime > -1)
+            indexByTime = (int)this.history.GetIndexByTime(previousMonthStart.Ticks, SeekOriginHistory.Begin);
+            if (this.history.FromTime <= previousMonthStart && indexByTime > -1)
             {
-                int num2 = (int)this.history.GetIndexByTime(from2.Ticks, SeekOriginHistory.Begin);
-                var list4 = this.history.Skip(indexByTime).Take(num2 - indexByTime).Select((IHistoryItem e) => e as HistoryItemBar).ToList();
-                this.prevMonthOpen = list4[0].Open;
-                this.prevMonthHigh = list4.Max((HistoryItemBar e) => e.High);
-                this.prevMonthLow = list4.Min((HistoryItemBar e) => e.Low);
+                int monthStartIndex = (int)this.history.GetIndexByTime(monthStart.Ticks, SeekOriginHistory.Begin);
+                var previousMonthBars = this.history.Skip(indexByTime).Take(monthStartIndex - indexByTime).Select((IHistoryItem e) => e as HistoryItemBar).ToList();
+                this.prevMonthOpen = previousMonthBars[0].Open;
+                this.prevMonthHigh = previousMonthBars.Max((HistoryItemBar e) => e.High);
+                this.prevMonthLow = previousMonthBars.Min((HistoryItemBar e) => e.Low);
                 this.prevMonthMiddle = (this.prevMonthHigh + this.prevMonthLow) / 2.0;
             }
         }
