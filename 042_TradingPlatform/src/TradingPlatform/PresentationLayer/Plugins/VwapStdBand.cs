@@ -405,13 +405,13 @@ namespace TradingPlatform.PresentationLayer.Plugins
         {
             // The STD product is computed first and then replaced when the type is Percentage, so
             // any type other than Percentage falls back to the STD meaning.
-            double num = Value * item.STDCoefficient;
+            double offset = Value * item.STDCoefficient;
             if (valueType == STDValueType.Percentage)
             {
-                num = item.Value / 100.0 * Value;
+                offset = item.Value / 100.0 * Value;
             }
 
-            return num;
+            return offset;
         }
 
         /// <summary>
@@ -423,11 +423,10 @@ namespace TradingPlatform.PresentationLayer.Plugins
             List<SettingItem> list = new List<SettingItem>();
             // This relation hides the dependent items while this band's Show switch is off.
             SettingItemRelationVisibility relation = new SettingItemRelationVisibility($"{Strings.ShowKey()}{Id}", true);
-            List<SettingItem> obj = list;
-            SettingItemBooleanSwitcher obj2 = new SettingItemBooleanSwitcher($"{Strings.ShowKey()}{Id}", Show);
-            obj2.Text = loc._($"{Strings.ShowText()}{Id}", null, Strings.LocalizationGroup());
-            obj2.ValueChangingBehavior = SettingItemValueChangingBehavior.WithConfirmation;
-            obj.Add(obj2);
+            SettingItemBooleanSwitcher showSwitcher = new SettingItemBooleanSwitcher($"{Strings.ShowKey()}{Id}", Show);
+            showSwitcher.Text = loc._($"{Strings.ShowText()}{Id}", null, Strings.LocalizationGroup());
+            showSwitcher.ValueChangingBehavior = SettingItemValueChangingBehavior.WithConfirmation;
+            list.Add(showSwitcher);
             List<SelectItem> value = new List<SelectItem>
             {
                 new SelectItem(STDValueType.STD.GetDescription(), 0),
@@ -612,12 +611,12 @@ namespace TradingPlatform.PresentationLayer.Plugins
 
             if (settings.TryGetValue($"{Strings.ValueKey()}{Id}", out value))
             {
-                double num = (double)value.Value;
+                double newValue = (double)value.Value;
                 // This is an exact double comparison. Re-applying the same value leaves both flags
                 // untouched.
-                if (num != Value)
+                if (newValue != Value)
                 {
-                    Value = num;
+                    Value = newValue;
                     needsRebuild |= value.ValueChangingReason == SettingItemValueChangingReason.UserInteraction;
                     needsRedraw |= value.ValueChangingReason == SettingItemValueChangingReason.UserInteraction;
                 }
@@ -687,10 +686,10 @@ namespace TradingPlatform.PresentationLayer.Plugins
 
             if (settings.TryGetValue($"{Strings.ForwardExtensionsKey()}{Id}", out value))
             {
-                int num2 = (int)value.Value;
-                if (num2 != ForwardExtensions)
+                int newForwardExtensions = (int)value.Value;
+                if (newForwardExtensions != ForwardExtensions)
                 {
-                    ForwardExtensions = num2;
+                    ForwardExtensions = newForwardExtensions;
                     needsRebuild |= value.ValueChangingReason == SettingItemValueChangingReason.UserInteraction;
                     needsRedraw |= value.ValueChangingReason == SettingItemValueChangingReason.UserInteraction;
                 }

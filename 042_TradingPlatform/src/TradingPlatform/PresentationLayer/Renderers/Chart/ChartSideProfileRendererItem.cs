@@ -223,24 +223,22 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 				{
 					// Other ranges skip the reload while To is still in the future, or when the
 					// session is closed or after a break.
-					bool flag = Range.To > Range.DateTimeProvider.DateTimeUtcNow;
-					if (!flag)
+					bool skipReload = Range.To > Range.DateTimeProvider.DateTimeUtcNow;
+					if (!skipReload)
 					{
 						SessionStatus sessionStatus = sessionTransitionMonitor.SessionStatus;
-						bool flag2;
 						switch (sessionStatus)
 						{
 						case SessionStatus.AfterBreak:
 						case SessionStatus.Closed:
-							flag2 = true;
+							skipReload = true;
 							break;
 						default:
-							flag2 = false;
+							skipReload = false;
 							break;
 						}
-						flag = flag2;
 					}
-					if (flag)
+					if (skipReload)
 					{
 						return;
 					}

@@ -1274,9 +1274,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Indicators
 
                 if (holder.TryGetValue("HighlightSpread", out setting))
                 {
-                    if (setting?.Value is bool flag6)
+                    if (setting?.Value is bool highlight)
                     {
-                        highlightSpread = flag6;
+                        highlightSpread = highlight;
                     }
                 }
 

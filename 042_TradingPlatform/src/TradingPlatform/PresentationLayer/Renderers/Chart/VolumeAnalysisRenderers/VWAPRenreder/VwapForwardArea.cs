@@ -71,25 +71,25 @@ internal class VwapForwardArea : IDisposable
 			}
 			if (DeviationLines != null)
 			{
-				foreach (VwapDeviationForwardLine item in DeviationLines)
+				foreach (VwapDeviationForwardLine line in DeviationLines)
 				{
-					yield return item;
+					yield return line;
 				}
 			}
 			if (UpMpd != null && UpMpd.Count > 0)
 			{
-				foreach (VwapForwardLine item2 in UpMpd)
+				foreach (VwapForwardLine line in UpMpd)
 				{
-					yield return item2;
+					yield return line;
 				}
 			}
 			if (DownMpd == null || DownMpd.Count <= 0)
 			{
 				yield break;
 			}
-			foreach (VwapForwardLine item3 in DownMpd)
+			foreach (VwapForwardLine line in DownMpd)
 			{
-				yield return item3;
+				yield return line;
 			}
 		}
 	}
@@ -137,26 +137,26 @@ internal class VwapForwardArea : IDisposable
 
 	public void CreateMpdLines(int count, double deviationValue)
 	{
-		List<VwapForwardLine> list = new List<VwapForwardLine>();
-		List<VwapForwardLine> list2 = new List<VwapForwardLine>();
+		List<VwapForwardLine> upLines = new List<VwapForwardLine>();
+		List<VwapForwardLine> downLines = new List<VwapForwardLine>();
 		// Band i uses multiplier i + 1; with count 1 there is one band on each side.
 		for (int i = 0; i < count; i++)
 		{
-			list.Add(new VwapForwardLine
+			upLines.Add(new VwapForwardLine
 			{
 				Price = VwapBandPrice.GetPrice(vwapItem, deviationValue, i + 1),
 				StartTimeTicks = vwapItem.TicksLeft,
 				Type = VwapForwardLineType.쓸쒓
 			});
-			list2.Add(new VwapForwardLine
+			downLines.Add(new VwapForwardLine
 			{
 				Price = VwapBandPrice.GetPrice(vwapItem, -deviationValue, i + 1),
 				StartTimeTicks = vwapItem.TicksLeft,
 				Type = VwapForwardLineType.쓸쒓
 			});
 		}
-		UpMpd = list;
-		DownMpd = list2;
+		UpMpd = upLines;
+		DownMpd = downLines;
 	}
 
 	internal void Update(IVwapHistoryItem item, List<VwapStdBand> deviations, double mpdValue)
