@@ -24,7 +24,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.LinesPro
             get => this.ocoVisibility;
             set => this.ocoVisibility = value;
         }
-        public override string LocalizedVisibleSettingText => loc._(g.pe.쓯쒆(), (string)null, g.pe.쒌쒠());
+        public override string LocalizedVisibleSettingText => loc._(g.pe.쓯쒆(), null, g.pe.쒌쒠());
 
         public OCOOrderLineStyle(string name = "Order")
             : base(name)
@@ -39,7 +39,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.LinesPro
                 IList<SettingItem> settings = base.Settings;
                 settings.Add(new SettingItemBooleanSwitcher(g.pe.쓺쓁(), this.MovedByLine, 11)
                 {
-                    Text = loc._(g.pe.쒌쒯(), (string)null, g.pe.쒌쒠()),
+                    Text = loc._(g.pe.쒌쒯(), null, g.pe.쒌쒠()),
                     SeparatorGroup = this.generalSeparatorGroup,
                     Relation = this.visibilityRelation
                 });
@@ -53,11 +53,11 @@ namespace TradingPlatform.PresentationLayer.Plugins.LinesPro
                 CollectionsMarshal.SetCount(span, 3);
                 Span<SelectItem> vals = CollectionsMarshal.AsSpan(span);
                 int index = 0;
-                vals[index] = new SelectItem(loc._(g.pe.쑽(), (string)null, g.pe.쒌쒠()), 0);
+                vals[index] = new SelectItem(loc._(g.pe.쑽(), null, g.pe.쒌쒠()), 0);
                 index++;
-                vals[index] = new SelectItem(loc._(g.pe.쓠쒆(), (string)null, g.pe.쒌쒠()), 1);
+                vals[index] = new SelectItem(loc._(g.pe.쓠쒆(), null, g.pe.쒌쒠()), 1);
                 index++;
-                vals[index] = new SelectItem(loc._(g.pe.쑻쓺(), (string)null, g.pe.쒌쒠()), 2);
+                vals[index] = new SelectItem(loc._(g.pe.쑻쓺(), null, g.pe.쒌쒠()), 2);
                 var l = span;
                 var val = l.GetItemByValue((int)this.OCOVisibility);
 
@@ -66,7 +66,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.LinesPro
                 // find this value again.
                 settings.Add(new SettingItemSelectorLocalized(this.UniqueId + g.pe.쒌쒒(), val, l, 170)
                 {
-                    Text = loc._(g.pe.쒌쓕(), (string)null, g.pe.쒌쒠()),
+                    Text = loc._(g.pe.쒌쓕(), null, g.pe.쒌쒠()),
                     Relation = this.visibilityRelation,
                     SeparatorGroup = settings.First(this.IsVisibilityItem).SeparatorGroup
                 });

@@ -528,7 +528,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             int right2 = left;
             // The item stores the label's left and right edges in pixels and the line's screen Y.
             // Its height is filled in just below, before anything reads it.
-            _items.Add(new DayHighLowItem(type, right2, (int)(right2 + width), valueStr, (int)y));
+            _items.Add(new DayHighLowItem(type, right2, right2 + width, valueStr, (int)y));
 
             sz = gr.MeasureString(valueStr, _params.Font);
             // Height is the measured text height plus 3 px of padding. For example, 14.6 is

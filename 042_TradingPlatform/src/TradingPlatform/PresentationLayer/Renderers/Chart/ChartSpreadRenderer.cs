@@ -488,7 +488,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                         // Bid-type charts it is placed one font height plus 2 pixels above the ask
                         // line. For Ask charts it is placed 2 pixels below the bid line. This
                         // keeps each label on the outer side of the spread.
-                        gr.DrawString(s, this.smallFont, bidAsAask ? this.fillBrush : this.fillBrush2, windowRect.Right - gr.MeasureString(s, this.smallFont).Width, (float)((int)(bidAsAask ? askScreen : bidScreen) + (bidAsAask ? -(this.smallFont.Height + 2) : 2)));
+                        gr.DrawString(s, this.smallFont, bidAsAask ? this.fillBrush : this.fillBrush2, windowRect.Right - gr.MeasureString(s, this.smallFont).Width, (int)(bidAsAask ? askScreen : bidScreen) + (bidAsAask ? -(this.smallFont.Height + 2) : 2));
                         // On Last or Mark charts the first bound has no scale marker of its own,
                         // so its price is also printed as text on the opposite side.
                         if (lastPrice)
@@ -496,7 +496,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                             // Absolute gets price formatting here, and Log is reverted to a price
                             // first. Relative is printed as a percentage of the converted value.
                             s = ((ChartCashItemSeriesDataType)this.chart.cashItemSeriesSettings.DataType == ChartCashItemSeriesDataType.Absolute ? data.Symbol.FormatPrice(bidAsAask ? bid1 : ask1, this.chart.Model) : (ChartCashItemSeriesDataType)this.chart.cashItemSeriesSettings.DataType == ChartCashItemSeriesDataType.Log ? data.Symbol.FormatPrice(data.CashItemSeries.settings.logDataConverter.Revert(bidAsAask ? bid1 : ask1), this.chart.Model) : $"{(bidAsAask ? bid1 : ask1).ToString(Const.doubleToStringWithTwoSigDigits)}{Const.charPercent}");
-                            gr.DrawString(s, this.smallFont, bidAsAask ? this.fillBrush2 : this.fillBrush, windowRect.Right - gr.MeasureString(s, this.smallFont).Width, (float)((int)(bidAsAask ? bidScreen : askScreen) + (bidAsAask ? 2 : -(this.smallFont.Height + 2))));
+                            gr.DrawString(s, this.smallFont, bidAsAask ? this.fillBrush2 : this.fillBrush, windowRect.Right - gr.MeasureString(s, this.smallFont).Width, (int)(bidAsAask ? bidScreen : askScreen) + (bidAsAask ? 2 : -(this.smallFont.Height + 2)));
                         }
                     }
                 }

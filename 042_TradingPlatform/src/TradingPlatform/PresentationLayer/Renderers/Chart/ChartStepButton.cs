@@ -43,8 +43,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         {
             if (this.item != null && (this.minus.Contains(args.Location) || this.plus.Contains(args.Location)))
             {
-                int step = (int)Math.Max(1, this.item.Increment) * (this.plus.Contains(args.Location) ? 1 : -1);
-                int value = Math.Min(Math.Max((int)this.item.Value + step, (int)this.item.Minimum), (int)this.item.Maximum);
+                int step = Math.Max(1, this.item.Increment) * (this.plus.Contains(args.Location) ? 1 : -1);
+                int value = Math.Min(Math.Max((int)this.item.Value + step, this.item.Minimum), this.item.Maximum);
                 this.item.Value = value;
                 this.changed?.Invoke(value);
                 this.Chart?.RedrawBuffer();

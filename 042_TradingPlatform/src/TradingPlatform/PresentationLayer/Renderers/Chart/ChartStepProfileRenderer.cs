@@ -618,7 +618,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                         var rectWidth = (lastRectPosition - screenPosition) * _maxWidthPercent / 100;
                         var rectangle = new RectangleF
                         {
-                            X = (int)this.HistogramSettings.Position == 0 ? lastRectPosition - rectWidth : screenPosition,
+                            X = this.HistogramSettings.Position == 0 ? lastRectPosition - rectWidth : screenPosition,
                             Y = 0,
                             Width = rectWidth,
                             Height = window.ClientRectangle.Bottom

@@ -1602,7 +1602,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
         SettingsHolder settingsHolder = new SettingsHolder(value);
         if (settingsHolder.TryGetValue(Constants.RendererTrading, out var value2))
         {
-          Dictionary<string, SettingItem> dictionary = new SettingsHolder((List<SettingItem>)(object)value2.Value);
+          Dictionary<string, SettingItem> dictionary = new SettingsHolder((List<SettingItem>)value2.Value);
           if (dictionary.TryGetValue(Constants.ShowEditPanel, out var value3))
           {
             ShowOEPanel = (bool)value3.Value;
@@ -2424,11 +2424,11 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
       PopulateConfirmPlugin(plugin);
       plugin.Window.BringToFront();
     } else {
-      Application.Instance.SendCommand((ApplicationCommand) new ApplicationCommandOpenPlugin() {
+      Application.Instance.SendCommand(new ApplicationCommandOpenPlugin() {
         Name = "ConfirmOrderPlacement",
-        CommandCallback = (Action<IPlugin>) (delegate(IPlugin e) {
+        CommandCallback = delegate(IPlugin e) {
           PopulateConfirmPlugin(e);
-        })
+        }
       });
     }
   }

@@ -1027,12 +1027,12 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                                     if (clusterData.VolumeAnalysisData.Total.Delta < 0 && priceOpen < priceClose)
                                     {
                                         textY -= rect3H;
-                                        gr.DrawString(g.pe.쓠쓫(), Plugins.Resources.Fonts.IconsFont10, (Brush)_imbalanceManager.UpArrowBrush, clusterX + barW / 2, textY, Utils.StringFormatCenterCenter);
+                                        gr.DrawString(g.pe.쓠쓫(), Plugins.Resources.Fonts.IconsFont10, _imbalanceManager.UpArrowBrush, clusterX + barW / 2, textY, Utils.StringFormatCenterCenter);
                                     }
                                     else if (clusterData.VolumeAnalysisData.Total.Delta > 0 && priceOpen > priceClose)
                                     {
                                         textY -= rect3H;
-                                        gr.DrawString(g.pe.쓺쓌(), Plugins.Resources.Fonts.IconsFont10, (Brush)_imbalanceManager.DownArrowBrush, clusterX + barW / 2, textY, Utils.StringFormatCenterCenter);
+                                        gr.DrawString(g.pe.쓺쓌(), Plugins.Resources.Fonts.IconsFont10, _imbalanceManager.DownArrowBrush, clusterX + barW / 2, textY, Utils.StringFormatCenterCenter);
                                     }
                                 }
                             }

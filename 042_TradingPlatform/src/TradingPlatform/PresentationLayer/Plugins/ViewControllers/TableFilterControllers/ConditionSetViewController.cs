@@ -43,7 +43,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers.TableFilterC
         do
         {
           action = onAdd;
-          Action comparand = (Action) System.Delegate.Combine((System.Delegate) action, (System.Delegate) value);
+          Action comparand = (Action) System.Delegate.Combine(action, value);
           onAdd = global::System.Threading.Interlocked.CompareExchange<Action>(ref this.onAdd, comparand, action);
         }
         while (onAdd != action);
@@ -55,7 +55,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers.TableFilterC
         do
         {
           action = onAdd;
-          Action comparand = (Action) System.Delegate.Remove((System.Delegate) action, (System.Delegate) value);
+          Action comparand = (Action) System.Delegate.Remove(action, value);
           onAdd = global::System.Threading.Interlocked.CompareExchange<Action>(ref this.onAdd, comparand, action);
         }
         while (onAdd != action);
@@ -71,7 +71,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers.TableFilterC
         do
         {
           action = onRemove;
-          Action comparand = (Action) System.Delegate.Combine((System.Delegate) action, (System.Delegate) value);
+          Action comparand = (Action) System.Delegate.Combine(action, value);
           onRemove = global::System.Threading.Interlocked.CompareExchange<Action>(ref this.onRemove, comparand, action);
         }
         while (onRemove != action);
@@ -83,7 +83,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers.TableFilterC
         do
         {
           action = onRemove;
-          Action comparand = (Action) System.Delegate.Remove((System.Delegate) action, (System.Delegate) value);
+          Action comparand = (Action) System.Delegate.Remove(action, value);
           onRemove = global::System.Threading.Interlocked.CompareExchange<Action>(ref this.onRemove, comparand, action);
         }
         while (onRemove != action);
@@ -141,10 +141,10 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers.TableFilterC
     public override void Localize()
     {
       base.Localize();
-      this.addButton.Text = loc._("Add condition", (string) null, "TableFilterControllers");
-      this.addButton.Tooltip = string.Format(loc._("{0}  group", (string) null, "TableFilterControllers"), (object) loc._("Add", (string) null, "TableFilterControllers"));
-      this.emptyContentLabel.Text = loc._("Please specify conditions or the alert will be triggered. Use + button below.", (string) null, "TableFilterControllers");
-      this.collapserButton.Tooltip = loc._("Show or hide all items", (string) null, "TableFilterControllers");
+      this.addButton.Text = loc._("Add condition", null, "TableFilterControllers");
+      this.addButton.Tooltip = string.Format(loc._("{0}  group", null, "TableFilterControllers"), loc._("Add", null, "TableFilterControllers"));
+      this.emptyContentLabel.Text = loc._("Please specify conditions or the alert will be triggered. Use + button below.", null, "TableFilterControllers");
+      this.collapserButton.Tooltip = loc._("Show or hide all items", null, "TableFilterControllers");
     }
 
     protected override void OnPopulate()
@@ -237,9 +237,9 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers.TableFilterC
         this.BindedObject.InsertTemplate(EmptyContentId, $"{this.ElementId}{"__|__"}{"AddButton"}{"__|__"}{EmptyContentId}", this.ElementId + "items", HtmlInsertPosition.BeforeEnd);
         // The click handler on the hint's button adds a new group, just like the main add button.
         this.BindedObject.AddEventHandler($"{this.ElementId}{"__|__"}{"AddButton"}{"__|__"}{EmptyContentId}{"__|__"}{ToggleItemVisibilityId}", "Alert", new JavaScriptHandler(this.OnAddConditionRequested), true, OpenId);
-        this.BindedObject.UpdateHtml($"{this.ElementId}{"__|__"}{"AddButton"}{"__|__"}{EmptyContentId}{"__|__"}{ToggleItemVisibilityId}", HtmlAction.SetTooltip, loc._("Press this button to add new condition group", (string) null, "TableFilterControllers"));
-        this.BindedObject.UpdateHtml($"{this.ElementId}{"__|__"}{"AddButton"}{"__|__"}{EmptyContentId}{"__|__"}{ToggleItemVisibilityId}", HtmlAction.SetInnerHtml, loc._("Press this button to add new condition group", (string) null, "TableFilterControllers"));
-        this.BindedObject.UpdateHtml($"{this.ElementId}{"__|__"}{"AddButton"}{"__|__"}{EmptyContentId}{LabelId}", HtmlAction.SetInnerHtml, loc._("Add", (string) null, "TableFilterControllers") + " +");
+        this.BindedObject.UpdateHtml($"{this.ElementId}{"__|__"}{"AddButton"}{"__|__"}{EmptyContentId}{"__|__"}{ToggleItemVisibilityId}", HtmlAction.SetTooltip, loc._("Press this button to add new condition group", null, "TableFilterControllers"));
+        this.BindedObject.UpdateHtml($"{this.ElementId}{"__|__"}{"AddButton"}{"__|__"}{EmptyContentId}{"__|__"}{ToggleItemVisibilityId}", HtmlAction.SetInnerHtml, loc._("Press this button to add new condition group", null, "TableFilterControllers"));
+        this.BindedObject.UpdateHtml($"{this.ElementId}{"__|__"}{"AddButton"}{"__|__"}{EmptyContentId}{LabelId}", HtmlAction.SetInnerHtml, loc._("Add", null, "TableFilterControllers") + " +");
       }
       else
       {
@@ -277,7 +277,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers.TableFilterC
     {
       if (!this.groupControllers.Any<ConditionGroupViewController>())
         return;
-      this.groupControllers.ForEach((Action<ConditionGroupViewController>) (controller => controller.ConditionControllerType = ConditionControllerType.OR));
+      this.groupControllers.ForEach(controller => controller.ConditionControllerType = ConditionControllerType.OR);
       this.groupControllers.First<ConditionGroupViewController>().ConditionControllerType = ConditionControllerType.IF;
     }
 

@@ -94,7 +94,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers.TableFilterC
     public override void Localize()
     {
       base.Localize();
-      this.expireCheckBox.Label = loc._("Expire this alert at:", (string) null, "Alert:ExpiryAlertParameters");
+      this.expireCheckBox.Label = loc._("Expire this alert at:", null, "Alert:ExpiryAlertParameters");
     }
   }
 }

@@ -42,7 +42,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers.TableFilterC
       // Zero decimal places and a step of one keep both values whole numbers, so the int casts in
       // the change handlers lose nothing; for example 15 minutes is stored as 15.
       this.maxCountController.Minimum = Decimal.One;
-      this.maxCountController.Maximum = (Decimal) 1000;
+      this.maxCountController.Maximum = 1000;
       this.maxCountController.DecimalPlaces = 0;
       this.maxCountController.Increment = Decimal.One;
       this.maxCountController.ValueChanged += new ViewControllerValueChangedHandler(this.OnMaxCountChanged);
@@ -50,7 +50,7 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers.TableFilterC
       this.maxCountController.Dimension = "times";
       this.periodController.Initialize();
       this.periodController.Minimum = Decimal.One;
-      this.periodController.Maximum = (Decimal) 1000;
+      this.periodController.Maximum = 1000;
       this.periodController.DecimalPlaces = 0;
       this.periodController.Increment = Decimal.One;
       this.periodController.ValueChanged += new ViewControllerValueChangedHandler(this.OnPeriodChanged);
@@ -94,9 +94,9 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers.TableFilterC
       this.maxCountController.Populate();
       // The stored count is loaded as is; whether a value outside 1 to 1000 is clamped depends on
       // NumericViewController.
-      this.maxCountController.Value = (Decimal) this.alertData.RepeatMaxCount;
+      this.maxCountController.Value = this.alertData.RepeatMaxCount;
       this.periodController.Populate();
-      this.periodController.Value = (Decimal) this.alertData.RepeatPeriodMinutes;
+      this.periodController.Value = this.alertData.RepeatPeriodMinutes;
       this.UpdateRepeatControlsEnability();
     }
 
@@ -127,9 +127,9 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers.TableFilterC
     public override void Localize()
     {
       base.Localize();
-      this.repeatCheckBox.Label = loc._("Repeat alert execution", (string) null, "Alert:RepeatActionsParameters");
-      this.maxCountController.Dimension = loc._("times", (string) null, "Alert:RepeatActionsParameters");
-      this.periodController.Dimension = loc._("min.", (string) null, "Alert:RepeatActionsParameters");
+      this.repeatCheckBox.Label = loc._("Repeat alert execution", null, "Alert:RepeatActionsParameters");
+      this.maxCountController.Dimension = loc._("times", null, "Alert:RepeatActionsParameters");
+      this.periodController.Dimension = loc._("min.", null, "Alert:RepeatActionsParameters");
     }
   }
 }

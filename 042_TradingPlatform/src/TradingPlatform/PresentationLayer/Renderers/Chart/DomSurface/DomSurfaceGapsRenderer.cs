@@ -97,7 +97,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.DomSurface
                         // A gap is at least 18 pixels wide and grows with the bar size; it is
                         // right-aligned to its bar, so it can overlap bars to its left.
                         gapWidth = Math.Max(gapWidth, barSize);
-                        var r = new Rectangle((int)(x + barSize - gapWidth), rect.Top, gapWidth, rect.Bottom);
+                        var r = new Rectangle(x + barSize - gapWidth, rect.Top, gapWidth, rect.Bottom);
 
                         gr.FillRectangle(_blackBrush, r);
                         gr.DrawLine(_gredPen, r.Left, r.Top, r.Left, r.Bottom);

@@ -30,7 +30,7 @@ public static class ChartCommandExtensions
       Text = loc._(text ?? command.VisualName),
       Visible = command.Visible,
       Enabled = command.Enabled,
-      Action = (NativeMenuItemHandler) (nmi => commandProcessor.ExecuteCommand(command)),
+      Action = nmi => commandProcessor.ExecuteCommand(command),
       ClickType = clickType
     };
     // Only commands that implement ICheckable become checkable items, with their state read once

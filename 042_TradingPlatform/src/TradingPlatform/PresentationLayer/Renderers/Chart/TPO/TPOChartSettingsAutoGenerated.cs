@@ -962,20 +962,20 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                 // Selector values are SelectItem objects, so the int payload is unwrapped before
                 // casting to the enum. An item with a non-SelectItem value would throw here.
                 if (ValueAreaHistogram_Base_PriceType_SettingItemSelectorLocalized != null)
-                    ValueAreaLinesMode = (TPODrawLinesMode)(int)((SelectItem)(object)ValueAreaHistogram_Base_PriceType_SettingItemSelectorLocalized.Value).Value;
+                    ValueAreaLinesMode = (TPODrawLinesMode)(int)((SelectItem)ValueAreaHistogram_Base_PriceType_SettingItemSelectorLocalized.Value).Value;
                 var ValueAreaHistogram_Show_POC_Extension_Lines_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.POCDrawLinesMode) ) as SettingItemSelectorLocalized;
                 if (ValueAreaHistogram_Show_POC_Extension_Lines_SettingItemSelectorLocalized != null)
-                    POCDrawLinesMode = (TPODrawLinesMode)(int)((SelectItem)(object)ValueAreaHistogram_Show_POC_Extension_Lines_SettingItemSelectorLocalized.Value).Value;
+                    POCDrawLinesMode = (TPODrawLinesMode)(int)((SelectItem)ValueAreaHistogram_Show_POC_Extension_Lines_SettingItemSelectorLocalized.Value).Value;
                 var ValueAreaHistogram_Base_Period_SettingItemInteger = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.Percentage) );
                 // This reverses the percent shown in the getter. For example, 70 becomes 0.7.
                 if (ValueAreaHistogram_Base_Period_SettingItemInteger != null)
                     ValueAreaPercent = (int)ValueAreaHistogram_Base_Period_SettingItemInteger.Value / 100d;
                 var ValueAreaHistogram_BowUpperHigh_DrawLinesMode_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.SinglesDrawLinesMode) ) as SettingItemSelectorLocalized;
                 if (ValueAreaHistogram_BowUpperHigh_DrawLinesMode_SettingItemSelectorLocalized != null)
-                    SinglesDrawLinesMode = (TPODrawLinesMode)(int)((SelectItem)(object)ValueAreaHistogram_BowUpperHigh_DrawLinesMode_SettingItemSelectorLocalized.Value).Value;
+                    SinglesDrawLinesMode = (TPODrawLinesMode)(int)((SelectItem)ValueAreaHistogram_BowUpperHigh_DrawLinesMode_SettingItemSelectorLocalized.Value).Value;
                 var ValueAreaHistogram_Show_TPO_Extension_Lines_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.OutOfValueAreaColoringMode) ) as SettingItemSelectorLocalized;
                 if (ValueAreaHistogram_Show_TPO_Extension_Lines_SettingItemSelectorLocalized != null)
-                    OutOfValueAreaColoringMode = (TPOOutOfValueAreaColoringMode)(int)((SelectItem)(object)ValueAreaHistogram_Show_TPO_Extension_Lines_SettingItemSelectorLocalized.Value).Value;
+                    OutOfValueAreaColoringMode = (TPOOutOfValueAreaColoringMode)(int)((SelectItem)ValueAreaHistogram_Show_TPO_Extension_Lines_SettingItemSelectorLocalized.Value).Value;
                 var ValueAreaHistogram_Low_VA_color_SettingItemPairColor = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.OutOfValueAreaCustomTextColorBackColor) ) as SettingItemPairColor;
                 if (ValueAreaHistogram_Low_VA_color_SettingItemPairColor != null) {
                     OutOfValueAreaCustomTextColor.Color = ((PairColor)(object)ValueAreaHistogram_Low_VA_color_SettingItemPairColor.Value).Color1;
@@ -983,21 +983,21 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                 }
                 var ValueAreaHistogram_HighVAL_POC_Extension_Lines_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.SinglesColor) ) as SettingItemLineOptions;
                 if (ValueAreaHistogram_HighVAL_POC_Extension_Lines_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_941_2058_1 = (LineOptions)(object)ValueAreaHistogram_HighVAL_POC_Extension_Lines_SettingItemLineOptions.Value;
+                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_941_2058_1 = (LineOptions)ValueAreaHistogram_HighVAL_POC_Extension_Lines_SettingItemLineOptions.Value;
                     SinglesColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_941_2058_1.Color;
                     SinglesLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_941_2058_1.LineStyle;
                     SinglesLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_941_2058_1.Width;
                 }
                 var ValueAreaHistogram_BowUpperHigh_HistogramLineColor_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.VAHVALColor) ) as SettingItemLineOptions;
                 if (ValueAreaHistogram_BowUpperHigh_HistogramLineColor_SettingItemLineOptions != null) {
-                    var settingvalue_zjkc4cuzuugr2hxuig7zha09h72_917_25 = (LineOptions)(object)ValueAreaHistogram_BowUpperHigh_HistogramLineColor_SettingItemLineOptions.Value;
+                    var settingvalue_zjkc4cuzuugr2hxuig7zha09h72_917_25 = (LineOptions)ValueAreaHistogram_BowUpperHigh_HistogramLineColor_SettingItemLineOptions.Value;
                     VAHVALColor.Color = settingvalue_zjkc4cuzuugr2hxuig7zha09h72_917_25.Color;
                     VAHVALLineStyle = settingvalue_zjkc4cuzuugr2hxuig7zha09h72_917_25.LineStyle;
                     VAHVALLineWidth = settingvalue_zjkc4cuzuugr2hxuig7zha09h72_917_25.Width;
                 }
                 var ValueAreaHistogram_Base_HistogramLineColor_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.POCColor) ) as SettingItemLineOptions;
                 if (ValueAreaHistogram_Base_HistogramLineColor_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_929_2170_1 = (LineOptions)(object)ValueAreaHistogram_Base_HistogramLineColor_SettingItemLineOptions.Value;
+                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_929_2170_1 = (LineOptions)ValueAreaHistogram_Base_HistogramLineColor_SettingItemLineOptions.Value;
                     POCColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_929_2170_1.Color;
                     POCLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_929_2170_1.LineStyle;
                     POCLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_929_2170_1.Width;
@@ -1007,18 +1007,18 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     ShowBar = (bool)POC_Visible_SettingItemBoolean.Value;
                 var ValueAreaHistogram_Low_VA_LinesType_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.POCType) ) as SettingItemSelectorLocalized;
                 if (ValueAreaHistogram_Low_VA_LinesType_SettingItemSelectorLocalized != null)
-                    POCType = (TPOChartPOCType)(int)((SelectItem)(object)ValueAreaHistogram_Low_VA_LinesType_SettingItemSelectorLocalized.Value).Value;
+                    POCType = (TPOChartPOCType)(int)((SelectItem)ValueAreaHistogram_Low_VA_LinesType_SettingItemSelectorLocalized.Value).Value;
                 var ValueAreaHistogram_Low_VA_LinesStyle_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.ColorMode) ) as SettingItemSelectorLocalized;
                 if (ValueAreaHistogram_Low_VA_LinesStyle_SettingItemSelectorLocalized != null)
-                    ColoringMode = (TPOChartColoringMode)(int)((SelectItem)(object)ValueAreaHistogram_Low_VA_LinesStyle_SettingItemSelectorLocalized.Value).Value;
+                    ColoringMode = (TPOChartColoringMode)(int)((SelectItem)ValueAreaHistogram_Low_VA_LinesStyle_SettingItemSelectorLocalized.Value).Value;
                 var ValueAreaHistogram_Low_VA_LinesVisible_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.DisplayStyle) ) as SettingItemSelectorLocalized;
                 if (ValueAreaHistogram_Low_VA_LinesVisible_SettingItemSelectorLocalized != null)
-                    DisplayStyle = (TPOChartDisplayStyle)(int)((SelectItem)(object)ValueAreaHistogram_Low_VA_LinesVisible_SettingItemSelectorLocalized.Value).Value;
+                    DisplayStyle = (TPOChartDisplayStyle)(int)((SelectItem)ValueAreaHistogram_Low_VA_LinesVisible_SettingItemSelectorLocalized.Value).Value;
                 // VAPositionType and VAWidthPercentage have no item built by the getter in this
                 // file, so they are set only when the incoming list carries them.
                 var ValueAreaHistogram_High_VA_LinesType_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.VAPositionType) ) as SettingItemSelectorLocalized;
                 if (ValueAreaHistogram_High_VA_LinesType_SettingItemSelectorLocalized != null)
-                    VAPositionType = (TPOChartVAProfilePosition)(int)((SelectItem)(object)ValueAreaHistogram_High_VA_LinesType_SettingItemSelectorLocalized.Value).Value;
+                    VAPositionType = (TPOChartVAProfilePosition)(int)((SelectItem)ValueAreaHistogram_High_VA_LinesType_SettingItemSelectorLocalized.Value).Value;
                 var ValueAreaHistogram_High_VA_LinesStyle_SettingItemInteger = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.VAWidthPercentage) );
                 if (ValueAreaHistogram_High_VA_LinesStyle_SettingItemInteger != null)
                     VAWidthPercentage = (int)ValueAreaHistogram_High_VA_LinesStyle_SettingItemInteger.Value;
@@ -1027,7 +1027,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     ShowVolumeAnalysis = (bool)ValueAreaHistogram_High_VA_LinesVisible_SettingItemBoolean.Value;
                 var ValueAreaHistogram_HighVAL_POC_Type_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.ShowMarkerOnEachBar) ) as SettingItemSelectorLocalized;
                 if (ValueAreaHistogram_HighVAL_POC_Type_SettingItemSelectorLocalized != null)
-                    ShowMarkerOnEachBar = (TPOChartBarPriceType)(int)((SelectItem)(object)ValueAreaHistogram_HighVAL_POC_Type_SettingItemSelectorLocalized.Value).Value;
+                    ShowMarkerOnEachBar = (TPOChartBarPriceType)(int)((SelectItem)ValueAreaHistogram_HighVAL_POC_Type_SettingItemSelectorLocalized.Value).Value;
                 var ValueAreaHistogram_HighVAL_POC_Color_SettingsItemColor = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.OpenMarkerColor) ) as SettingItemColor;
                 if (ValueAreaHistogram_HighVAL_POC_Color_SettingsItemColor != null) {
                     // The color and the checkbox come from the same item, and the checkbox maps to
@@ -1041,13 +1041,13 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                 }
                 var ValueAreaHistogram_Low_VA_Shape_Type_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.OpenMarkersType) ) as SettingItemSelectorLocalized;
                 if (ValueAreaHistogram_Low_VA_Shape_Type_SettingItemSelectorLocalized != null)
-                    OpenMarkersType = (TPOChartMarkerType)(int)((SelectItem)(object)ValueAreaHistogram_Low_VA_Shape_Type_SettingItemSelectorLocalized.Value).Value;
+                    OpenMarkersType = (TPOChartMarkerType)(int)((SelectItem)ValueAreaHistogram_Low_VA_Shape_Type_SettingItemSelectorLocalized.Value).Value;
                 var ValueAreaHistogram_High_VA_Shape_DrawLinesType_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.OpenMarkersDrawLinesMode) ) as SettingItemSelectorLocalized;
                 if (ValueAreaHistogram_High_VA_Shape_DrawLinesType_SettingItemSelectorLocalized != null)
-                    OpenMarkersDrawLinesMode = (TPODrawLinesMode)(int)((SelectItem)(object)ValueAreaHistogram_High_VA_Shape_DrawLinesType_SettingItemSelectorLocalized.Value).Value;
+                    OpenMarkersDrawLinesMode = (TPODrawLinesMode)(int)((SelectItem)ValueAreaHistogram_High_VA_Shape_DrawLinesType_SettingItemSelectorLocalized.Value).Value;
                 var ValueAreaHistogram_HighVAL_VA_Lines_Color_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.ExtendOpenMarkersColor) ) as SettingItemLineOptions;
                 if (ValueAreaHistogram_HighVAL_VA_Lines_Color_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_1470_2567_1 = (LineOptions)(object)ValueAreaHistogram_HighVAL_VA_Lines_Color_SettingItemLineOptions.Value;
+                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_1470_2567_1 = (LineOptions)ValueAreaHistogram_HighVAL_VA_Lines_Color_SettingItemLineOptions.Value;
                     ExtendOpenMarkersColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_1470_2567_1.Color;
                     ExtendOpenMarkersLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_1470_2567_1.LineStyle;
                     ExtendOpenMarkersLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_1470_2567_1.Width;
@@ -1063,13 +1063,13 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                 }
                 var ValueAreaHistogram_Low_VA_Shape_Stype_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.CloseMarkersType) ) as SettingItemSelectorLocalized;
                 if (ValueAreaHistogram_Low_VA_Shape_Stype_SettingItemSelectorLocalized != null)
-                    CloseMarkersType = (TPOChartMarkerType)(int)((SelectItem)(object)ValueAreaHistogram_Low_VA_Shape_Stype_SettingItemSelectorLocalized.Value).Value;
+                    CloseMarkersType = (TPOChartMarkerType)(int)((SelectItem)ValueAreaHistogram_Low_VA_Shape_Stype_SettingItemSelectorLocalized.Value).Value;
                 var ValueAreaHistogram_High_VA_Shape_DrawLinesMode_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.CloseMarkersDrawLinesMode) ) as SettingItemSelectorLocalized;
                 if (ValueAreaHistogram_High_VA_Shape_DrawLinesMode_SettingItemSelectorLocalized != null)
-                    CloseMarkersDrawLinesMode = (TPODrawLinesMode)(int)((SelectItem)(object)ValueAreaHistogram_High_VA_Shape_DrawLinesMode_SettingItemSelectorLocalized.Value).Value;
+                    CloseMarkersDrawLinesMode = (TPODrawLinesMode)(int)((SelectItem)ValueAreaHistogram_High_VA_Shape_DrawLinesMode_SettingItemSelectorLocalized.Value).Value;
                 var ValueAreaHistogram_HighVAL_VA_LinesLine_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.ExtendCloseMarkersColor) ) as SettingItemLineOptions;
                 if (ValueAreaHistogram_HighVAL_VA_LinesLine_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_1845_2560_1 = (LineOptions)(object)ValueAreaHistogram_HighVAL_VA_LinesLine_SettingItemLineOptions.Value;
+                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_1845_2560_1 = (LineOptions)ValueAreaHistogram_HighVAL_VA_LinesLine_SettingItemLineOptions.Value;
                     ExtendCloseMarkersColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_1845_2560_1.Color;
                     ExtendCloseMarkersLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_1845_2560_1.LineStyle;
                     ExtendCloseMarkersLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_1845_2560_1.Width;
@@ -1091,7 +1091,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                 }
                 var EachBarMarkersType_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.EachBarMarkersType) ) as SettingItemSelectorLocalized;
                 if (EachBarMarkersType_SettingItemSelectorLocalized != null)
-                    EachBarMarkersType = (TPOChartMarkerType)(int)((SelectItem)(object)EachBarMarkersType_SettingItemSelectorLocalized.Value).Value;
+                    EachBarMarkersType = (TPOChartMarkerType)(int)((SelectItem)EachBarMarkersType_SettingItemSelectorLocalized.Value).Value;
                 var BuildInitialBalance_Visible_SettingItemBoolean = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.ShowInitialBalance) );
                 if (BuildInitialBalance_Visible_SettingItemBoolean != null)
                     ShowInitialBalance = (bool)BuildInitialBalance_Visible_SettingItemBoolean.Value;
@@ -1103,133 +1103,133 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     ShowProfileRowCount = (bool)Profile_Visible_SettingItemBoolean.Value;
                 var BuildFrom_Koeficient_SettingItemInteger = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.BuildFrom_Koeficient) ) as SettingItemInteger;
                 if (BuildFrom_Koeficient_SettingItemInteger != null)
-                    BuildFromKoeficient = (int)((SettingItemInteger)BuildFrom_Koeficient_SettingItemInteger).Value;
+                    BuildFromKoeficient = (int)(BuildFrom_Koeficient_SettingItemInteger).Value;
                 var Profile_Koeficient_SettingItemInteger = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.Profile_Koeficient) ) as SettingItemInteger;
                 if (Profile_Koeficient_SettingItemInteger != null)
-                    ProfileKoeficient = (int)((SettingItemInteger)Profile_Koeficient_SettingItemInteger).Value;
+                    ProfileKoeficient = (int)(Profile_Koeficient_SettingItemInteger).Value;
                 var BuildInitialBalance_Koeficient_SettingItemInteger = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceKoeficient) ) as SettingItemInteger;
                 if (BuildInitialBalance_Koeficient_SettingItemInteger != null)
-                    InitialBalanceKoeficient = (int)((SettingItemInteger)BuildInitialBalance_Koeficient_SettingItemInteger).Value;
+                    InitialBalanceKoeficient = (int)(BuildInitialBalance_Koeficient_SettingItemInteger).Value;
                 var BuildFrom_Period_SettingItemInteger = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.BuildFrom_Period) ) as SettingItemInteger;
                 // The hidden period is stored as a plain integer and cast straight back to
                 // BasePeriod.
                 if (BuildFrom_Period_SettingItemInteger != null)
-                    BuildFromPeriod = (BasePeriod)((SettingItemInteger)BuildFrom_Period_SettingItemInteger).Value;
+                    BuildFromPeriod = (BasePeriod)(BuildFrom_Period_SettingItemInteger).Value;
                 var Profile_Period_SettingItemInteger = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.Profile_Period) ) as SettingItemInteger;
                 if (Profile_Period_SettingItemInteger != null)
-                    ProfilePeriod = (BasePeriod)((SettingItemInteger)Profile_Period_SettingItemInteger).Value;
+                    ProfilePeriod = (BasePeriod)(Profile_Period_SettingItemInteger).Value;
                 var BuildInitialBalance_Period_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalance_Period) ) as SettingItemSelectorLocalized;
                 if (BuildInitialBalance_Period_SettingItemSelectorLocalized != null)
-                    InitialBalancePeriod = (BasePeriod)(int)((SelectItem)(object)((SettingItemSelectorLocalized)BuildInitialBalance_Period_SettingItemSelectorLocalized).Value).Value;
+                    InitialBalancePeriod = (BasePeriod)(int)((SelectItem)(BuildInitialBalance_Period_SettingItemSelectorLocalized).Value).Value;
                 var BuildInitialBalance_Style_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceStyle) ) as SettingItemSelectorLocalized;
                 if (BuildInitialBalance_Style_SettingItemSelectorLocalized != null)
-                    InitialBalanceStyle = (TPOChartInitialBalanceStyle)(int)((SelectItem)(object)((SettingItemSelectorLocalized)BuildInitialBalance_Style_SettingItemSelectorLocalized).Value).Value;
+                    InitialBalanceStyle = (TPOChartInitialBalanceStyle)(int)((SelectItem)(BuildInitialBalance_Style_SettingItemSelectorLocalized).Value).Value;
                 var BuildInitialBalance_High_Drawlines_Mode_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceHighDrawLinesMode) ) as SettingItemSelectorLocalized;
                 if (BuildInitialBalance_High_Drawlines_Mode_SettingItemSelectorLocalized != null)
-                    InitialBalanceHighDrawLinesMode = (TPODrawLinesMode)(int)((SelectItem)(object)((SettingItemSelectorLocalized)BuildInitialBalance_High_Drawlines_Mode_SettingItemSelectorLocalized).Value).Value;
+                    InitialBalanceHighDrawLinesMode = (TPODrawLinesMode)(int)((SelectItem)(BuildInitialBalance_High_Drawlines_Mode_SettingItemSelectorLocalized).Value).Value;
                 var BuildInitialBalance_High_Color_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceHighLineColor) ) as SettingItemLineOptions;
                 if (BuildInitialBalance_High_Color_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_2425_3151_1 = (LineOptions)(object)((SettingItemLineOptions)BuildInitialBalance_High_Color_SettingItemLineOptions).Value;
+                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_2425_3151_1 = (LineOptions)(BuildInitialBalance_High_Color_SettingItemLineOptions).Value;
                     InitialBalanceHighLineColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2425_3151_1.Color;
                     InitialBalanceHighLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2425_3151_1.LineStyle;
                     InitialBalanceHighLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2425_3151_1.Width;
                 }
                 var BuildInitialBalance_Low_Drawlines_Mode_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceLowDrawLinesMode) ) as SettingItemSelectorLocalized;
                 if (BuildInitialBalance_Low_Drawlines_Mode_SettingItemSelectorLocalized != null)
-                    InitialBalanceLowDrawLinesMode = (TPODrawLinesMode)(int)((SelectItem)(object)((SettingItemSelectorLocalized)BuildInitialBalance_Low_Drawlines_Mode_SettingItemSelectorLocalized).Value).Value;
+                    InitialBalanceLowDrawLinesMode = (TPODrawLinesMode)(int)((SelectItem)(BuildInitialBalance_Low_Drawlines_Mode_SettingItemSelectorLocalized).Value).Value;
                 var BuildInitialBalance_Low_Color_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceLowLineColor) ) as SettingItemLineOptions;
                 if (BuildInitialBalance_Low_Color_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_2577_3294_1 = (LineOptions)(object)((SettingItemLineOptions)BuildInitialBalance_Low_Color_SettingItemLineOptions).Value;
+                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_2577_3294_1 = (LineOptions)(BuildInitialBalance_Low_Color_SettingItemLineOptions).Value;
                     InitialBalanceLowLineColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2577_3294_1.Color;
                     InitialBalanceLowLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2577_3294_1.LineStyle;
                     InitialBalanceLowLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2577_3294_1.Width;
                 }
                 var BuildInitialBalance_Mid_Drawlines_Mode_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceMidDrawLinesMode) ) as SettingItemSelectorLocalized;
                 if (BuildInitialBalance_Mid_Drawlines_Mode_SettingItemSelectorLocalized != null)
-                    InitialBalanceMidDrawLinesMode = (TPODrawLinesMode)(int)((SelectItem)(object)((SettingItemSelectorLocalized)BuildInitialBalance_Mid_Drawlines_Mode_SettingItemSelectorLocalized).Value).Value;
+                    InitialBalanceMidDrawLinesMode = (TPODrawLinesMode)(int)((SelectItem)(BuildInitialBalance_Mid_Drawlines_Mode_SettingItemSelectorLocalized).Value).Value;
                 var BuildInitialBalance_Mid_Color_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceMidLineColor) ) as SettingItemLineOptions;
                 if (BuildInitialBalance_Mid_Color_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_2671_3388_1 = (LineOptions)(object)((SettingItemLineOptions)BuildInitialBalance_Mid_Color_SettingItemLineOptions).Value;
+                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_2671_3388_1 = (LineOptions)(BuildInitialBalance_Mid_Color_SettingItemLineOptions).Value;
                     InitialBalanceMidLineColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2671_3388_1.Color;
                     InitialBalanceMidLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2671_3388_1.LineStyle;
                     InitialBalanceMidLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2671_3388_1.Width;
                 }
                 var BuildInitialBalance_Extension1_Visible_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalance_Extension1_Visible) ) as SettingItemSelectorLocalized;
                 if (BuildInitialBalance_Extension1_Visible_SettingItemSelectorLocalized != null)
-                    InitialBalanceExtension1LinesMode = (TPODrawLinesMode)(int)((SelectItem)(object)((SettingItemSelectorLocalized)BuildInitialBalance_Extension1_Visible_SettingItemSelectorLocalized).Value).Value;
+                    InitialBalanceExtension1LinesMode = (TPODrawLinesMode)(int)((SelectItem)(BuildInitialBalance_Extension1_Visible_SettingItemSelectorLocalized).Value).Value;
                 var BuildInitialBalance_Extension2_Visible_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalance_Extension2_Visible) ) as SettingItemSelectorLocalized;
                 if (BuildInitialBalance_Extension2_Visible_SettingItemSelectorLocalized != null)
-                    InitialBalanceExtension2LinesMode = (TPODrawLinesMode)(int)((SelectItem)(object)((SettingItemSelectorLocalized)BuildInitialBalance_Extension2_Visible_SettingItemSelectorLocalized).Value).Value;
+                    InitialBalanceExtension2LinesMode = (TPODrawLinesMode)(int)((SelectItem)(BuildInitialBalance_Extension2_Visible_SettingItemSelectorLocalized).Value).Value;
                 var BuildInitialBalance_Extension3_Visible_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalance_Extension3_Visible) ) as SettingItemSelectorLocalized;
                 if (BuildInitialBalance_Extension3_Visible_SettingItemSelectorLocalized != null)
-                    InitialBalanceExtension3LinesMode = (TPODrawLinesMode)(int)((SelectItem)(object)((SettingItemSelectorLocalized)BuildInitialBalance_Extension3_Visible_SettingItemSelectorLocalized).Value).Value;
+                    InitialBalanceExtension3LinesMode = (TPODrawLinesMode)(int)((SelectItem)(BuildInitialBalance_Extension3_Visible_SettingItemSelectorLocalized).Value).Value;
                 var BuildInitialBalance_Extension4_Visible_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalance_Extension4_Visible) ) as SettingItemSelectorLocalized;
                 if (BuildInitialBalance_Extension4_Visible_SettingItemSelectorLocalized != null)
-                    InitialBalanceExtension4LinesMode = (TPODrawLinesMode)(int)((SelectItem)(object)((SettingItemSelectorLocalized)BuildInitialBalance_Extension4_Visible_SettingItemSelectorLocalized).Value).Value;
+                    InitialBalanceExtension4LinesMode = (TPODrawLinesMode)(int)((SelectItem)(BuildInitialBalance_Extension4_Visible_SettingItemSelectorLocalized).Value).Value;
                 var BuildInitialBalance_Extension1_Koeficient_SettingItemInteger = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalance_Extension1_Koeficient) ) as SettingItemInteger;
                 if (BuildInitialBalance_Extension1_Koeficient_SettingItemInteger != null)
-                    InitialBalanceExtension1Value = (int)((SettingItemInteger)BuildInitialBalance_Extension1_Koeficient_SettingItemInteger).Value;
+                    InitialBalanceExtension1Value = (int)(BuildInitialBalance_Extension1_Koeficient_SettingItemInteger).Value;
                 var BuildInitialBalance_Extension1_BaseColor_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceExtension1UpperLineColor) ) as SettingItemLineOptions;
                 if (BuildInitialBalance_Extension1_BaseColor_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_2831_3713_1 = (LineOptions)(object)((SettingItemLineOptions)BuildInitialBalance_Extension1_BaseColor_SettingItemLineOptions).Value;
+                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_2831_3713_1 = (LineOptions)(BuildInitialBalance_Extension1_BaseColor_SettingItemLineOptions).Value;
                     InitialBalanceExtension1UpperLineColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2831_3713_1.Color;
                     InitialBalanceExtension1UpperLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2831_3713_1.LineStyle;
                     InitialBalanceExtension1UpperLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2831_3713_1.Width;
                 }
                 var BuildInitialBalance_Extension1_High_BaseColor_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceExtension1BottomLineColor) ) as SettingItemLineOptions;
                 if (BuildInitialBalance_Extension1_High_BaseColor_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_2885_3768_1 = (LineOptions)(object)((SettingItemLineOptions)BuildInitialBalance_Extension1_High_BaseColor_SettingItemLineOptions).Value;
+                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_2885_3768_1 = (LineOptions)(BuildInitialBalance_Extension1_High_BaseColor_SettingItemLineOptions).Value;
                     InitialBalanceExtension1BottomLineColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2885_3768_1.Color;
                     InitialBalanceExtension1BottomLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2885_3768_1.LineStyle;
                     InitialBalanceExtension1BottomLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2885_3768_1.Width;
                 }
                 var BuildInitialBalance_Extension2_Koeficient_SettingItemInteger = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalance_Extension2_Koeficient) ) as SettingItemInteger;
                 if (BuildInitialBalance_Extension2_Koeficient_SettingItemInteger != null)
-                    InitialBalanceExtension2Value = (int)((SettingItemInteger)BuildInitialBalance_Extension2_Koeficient_SettingItemInteger).Value;
+                    InitialBalanceExtension2Value = (int)(BuildInitialBalance_Extension2_Koeficient_SettingItemInteger).Value;
                 var BuildInitialBalance_Extension2_BaseColor_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceExtension2UpperLineColor) ) as SettingItemLineOptions;
                 if (BuildInitialBalance_Extension2_BaseColor_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_2998_3887_1 = (LineOptions)(object)((SettingItemLineOptions)BuildInitialBalance_Extension2_BaseColor_SettingItemLineOptions).Value;
+                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_2998_3887_1 = (LineOptions)(BuildInitialBalance_Extension2_BaseColor_SettingItemLineOptions).Value;
                     InitialBalanceExtension2UpperLineColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2998_3887_1.Color;
                     InitialBalanceExtension2UpperLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2998_3887_1.LineStyle;
                     InitialBalanceExtension2UpperLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2998_3887_1.Width;
                 }
                 var BuildInitialBalance_Extension2_High_BaseColor_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceExtension2BottomLineColor) ) as SettingItemLineOptions;
                 if (BuildInitialBalance_Extension2_High_BaseColor_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_3052_3941_1 = (LineOptions)(object)((SettingItemLineOptions)BuildInitialBalance_Extension2_High_BaseColor_SettingItemLineOptions).Value;
+                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_3052_3941_1 = (LineOptions)(BuildInitialBalance_Extension2_High_BaseColor_SettingItemLineOptions).Value;
                     InitialBalanceExtension2BottomLineColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3052_3941_1.Color;
                     InitialBalanceExtension2BottomLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3052_3941_1.LineStyle;
                     InitialBalanceExtension2BottomLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3052_3941_1.Width;
                 }
                 var BuildInitialBalance_Extension3_Koeficient_SettingItemInteger = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalance_Extension3_Koeficient) ) as SettingItemInteger;
                 if (BuildInitialBalance_Extension3_Koeficient_SettingItemInteger != null)
-                    InitialBalanceExtension3Value = (int)((SettingItemInteger)BuildInitialBalance_Extension3_Koeficient_SettingItemInteger).Value;
+                    InitialBalanceExtension3Value = (int)(BuildInitialBalance_Extension3_Koeficient_SettingItemInteger).Value;
                 var BuildInitialBalance_Extension3_BaseColor_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceExtension3UpperLineColor) ) as SettingItemLineOptions;
                 if (BuildInitialBalance_Extension3_BaseColor_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_3165_4060_1 = (LineOptions)(object)((SettingItemLineOptions)BuildInitialBalance_Extension3_BaseColor_SettingItemLineOptions).Value;
+                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_3165_4060_1 = (LineOptions)(BuildInitialBalance_Extension3_BaseColor_SettingItemLineOptions).Value;
                     InitialBalanceExtension3UpperLineColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3165_4060_1.Color;
                     InitialBalanceExtension3UpperLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3165_4060_1.LineStyle;
                     InitialBalanceExtension3UpperLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3165_4060_1.Width;
                 }
                 var BuildInitialBalance_Extension3_High_BaseColor_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceExtension3BottomLineColor) ) as SettingItemLineOptions;
                 if (BuildInitialBalance_Extension3_High_BaseColor_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_3219_4121_1 = (LineOptions)(object)((SettingItemLineOptions)BuildInitialBalance_Extension3_High_BaseColor_SettingItemLineOptions).Value;
+                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_3219_4121_1 = (LineOptions)(BuildInitialBalance_Extension3_High_BaseColor_SettingItemLineOptions).Value;
                     InitialBalanceExtension3BottomLineColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3219_4121_1.Color;
                     InitialBalanceExtension3BottomLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3219_4121_1.LineStyle;
                     InitialBalanceExtension3BottomLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3219_4121_1.Width;
                 }
                 var BuildInitialBalance_Extension4_Koeficient_SettingItemInteger = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalance_Extension4_Koeficient) ) as SettingItemInteger;
                 if (BuildInitialBalance_Extension4_Koeficient_SettingItemInteger != null)
-                    InitialBalanceExtension4Value = (int)((SettingItemInteger)BuildInitialBalance_Extension4_Koeficient_SettingItemInteger).Value;
+                    InitialBalanceExtension4Value = (int)(BuildInitialBalance_Extension4_Koeficient_SettingItemInteger).Value;
                 var BuildInitialBalance_Extension4_BaseColor_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceExtension4UpperLineColor) ) as SettingItemLineOptions;
                 if (BuildInitialBalance_Extension4_BaseColor_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_3332_4232_1 = (LineOptions)(object)((SettingItemLineOptions)BuildInitialBalance_Extension4_BaseColor_SettingItemLineOptions).Value;
+                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_3332_4232_1 = (LineOptions)(BuildInitialBalance_Extension4_BaseColor_SettingItemLineOptions).Value;
                     InitialBalanceExtension4UpperLineColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3332_4232_1.Color;
                     InitialBalanceExtension4UpperLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3332_4232_1.LineStyle;
                     InitialBalanceExtension4UpperLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3332_4232_1.Width;
                 }
                 var BuildInitialBalance_Extension4_High_BaseColor_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceExtension4BottomLineColor) ) as SettingItemLineOptions;
                 if (BuildInitialBalance_Extension4_High_BaseColor_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_3386_4283_1 = (LineOptions)(object)((SettingItemLineOptions)BuildInitialBalance_Extension4_High_BaseColor_SettingItemLineOptions).Value;
+                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_3386_4283_1 = (LineOptions)(BuildInitialBalance_Extension4_High_BaseColor_SettingItemLineOptions).Value;
                     InitialBalanceExtension4BottomLineColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3386_4283_1.Color;
                     InitialBalanceExtension4BottomLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3386_4283_1.LineStyle;
                     InitialBalanceExtension4BottomLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3386_4283_1.Width;
@@ -1255,17 +1255,17 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                 }
                 var ColoringMode_Base_ValueAreaHistogram_DrawLinesType_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.MidPointDrawLinesMode) ) as SettingItemSelectorLocalized;
                 if (ColoringMode_Base_ValueAreaHistogram_DrawLinesType_SettingItemSelectorLocalized != null)
-                    MidPointDrawLinesMode = (TPODrawLinesMode)(int)((SelectItem)(object)((SettingItemSelectorLocalized)ColoringMode_Base_ValueAreaHistogram_DrawLinesType_SettingItemSelectorLocalized).Value).Value;
+                    MidPointDrawLinesMode = (TPODrawLinesMode)(int)((SelectItem)(ColoringMode_Base_ValueAreaHistogram_DrawLinesType_SettingItemSelectorLocalized).Value).Value;
                 var ColoringMode_Base_ValueAreaHistogram_LinesColor_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.ExtendMidPointColor) ) as SettingItemLineOptions;
                 if (ColoringMode_Base_ValueAreaHistogram_LinesColor_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_3611_4536_1 = (LineOptions)(object)((SettingItemLineOptions)ColoringMode_Base_ValueAreaHistogram_LinesColor_SettingItemLineOptions).Value;
+                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_3611_4536_1 = (LineOptions)(ColoringMode_Base_ValueAreaHistogram_LinesColor_SettingItemLineOptions).Value;
                     ExtendMidPointColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3611_4536_1.Color;
                     ExtendMidPointLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3611_4536_1.LineStyle;
                     ExtendMidPointLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3611_4536_1.Width;
                 }
                 var ProfileRowHigh_FrameOnMouseHover_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.SingleBorderColorHovered) ) as SettingItemLineOptions;
                 if (ProfileRowHigh_FrameOnMouseHover_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_3719_4648_1 = (LineOptions)(object)((SettingItemLineOptions)ProfileRowHigh_FrameOnMouseHover_SettingItemLineOptions).Value;
+                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_3719_4648_1 = (LineOptions)(ProfileRowHigh_FrameOnMouseHover_SettingItemLineOptions).Value;
                     // The hovered and selected frame colors are plain colors, so they are assigned
                     // directly rather than through .Color.
                     ProfileFrameColorHovered = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3719_4648_1.Color;
@@ -1274,7 +1274,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                 }
                 var ProfileRowHigh_FrameOnMouseClick_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.SingleBorderColorSelected) ) as SettingItemLineOptions;
                 if (ProfileRowHigh_FrameOnMouseClick_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_3825_4725_1 = (LineOptions)(object)((SettingItemLineOptions)ProfileRowHigh_FrameOnMouseClick_SettingItemLineOptions).Value;
+                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_3825_4725_1 = (LineOptions)(ProfileRowHigh_FrameOnMouseClick_SettingItemLineOptions).Value;
                     ProfileFrameColorSelected = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3825_4725_1.Color;
                     ProfileFrameStyleSelected = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3825_4725_1.LineStyle;
                     ProfileFrameWidthSelected = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3825_4725_1.Width;
@@ -1385,20 +1385,20 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                 }
                 var VolumeAnalysisPOC_VisibleVolumeAnalysisPOCDrawLinesMode_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.VA_VolumeAnalysisPOCDrawLinesMode) ) as SettingItemSelectorLocalized;
                 if (VolumeAnalysisPOC_VisibleVolumeAnalysisPOCDrawLinesMode_SettingItemSelectorLocalized != null)
-                    VolumeAnalysisPOCDrawLinesMode = (TPODrawLinesMode)(int)((SelectItem)(object)((SettingItemSelectorLocalized)VolumeAnalysisPOC_VisibleVolumeAnalysisPOCDrawLinesMode_SettingItemSelectorLocalized).Value).Value;
+                    VolumeAnalysisPOCDrawLinesMode = (TPODrawLinesMode)(int)((SelectItem)(VolumeAnalysisPOC_VisibleVolumeAnalysisPOCDrawLinesMode_SettingItemSelectorLocalized).Value).Value;
                 var VolumeAnalysisPOC_VisiblePOCLineColor_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.VA_VolumeAnalysisPOCLineColor) ) as SettingItemLineOptions;
                 if (VolumeAnalysisPOC_VisiblePOCLineColor_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_4492_5410_1 = (LineOptions)(object)((SettingItemLineOptions)VolumeAnalysisPOC_VisiblePOCLineColor_SettingItemLineOptions).Value;
+                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_4492_5410_1 = (LineOptions)(VolumeAnalysisPOC_VisiblePOCLineColor_SettingItemLineOptions).Value;
                     VolumeAnalysisPOCLineColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_4492_5410_1.Color;
                     VolumeAnalysisPOCLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_4492_5410_1.LineStyle;
                     VolumeAnalysisPOCLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_4492_5410_1.Width;
                 }
                 var volumeAnalysisSettings_VisibleVolumeAnalysisValueAreaDrawLinesMode_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.VA_VolumeAnalysisValueAreaDrawLinesMode) ) as SettingItemSelectorLocalized;
                 if (volumeAnalysisSettings_VisibleVolumeAnalysisValueAreaDrawLinesMode_SettingItemSelectorLocalized != null)
-                    VolumeAnalysisValueAreaDrawLinesMode = (TPODrawLinesMode)(int)((SelectItem)(object)((SettingItemSelectorLocalized)volumeAnalysisSettings_VisibleVolumeAnalysisValueAreaDrawLinesMode_SettingItemSelectorLocalized).Value).Value;
+                    VolumeAnalysisValueAreaDrawLinesMode = (TPODrawLinesMode)(int)((SelectItem)(volumeAnalysisSettings_VisibleVolumeAnalysisValueAreaDrawLinesMode_SettingItemSelectorLocalized).Value).Value;
                 var volumeAnalysisSettings_VisibleVolumeAnalysisValueAreaLineColor_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.VA_VolumeAnalysisValueAreaLineColor) ) as SettingItemLineOptions;
                 if (volumeAnalysisSettings_VisibleVolumeAnalysisValueAreaLineColor_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_4642_5560_1 = (LineOptions)(object)((SettingItemLineOptions)volumeAnalysisSettings_VisibleVolumeAnalysisValueAreaLineColor_SettingItemLineOptions).Value;
+                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_4642_5560_1 = (LineOptions)(volumeAnalysisSettings_VisibleVolumeAnalysisValueAreaLineColor_SettingItemLineOptions).Value;
                     VolumeAnalysisValueAreaLineColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_4642_5560_1.Color;
                     VolumeAnalysisValueAreaLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_4642_5560_1.LineStyle;
                     VolumeAnalysisValueAreaLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_4642_5560_1.Width;

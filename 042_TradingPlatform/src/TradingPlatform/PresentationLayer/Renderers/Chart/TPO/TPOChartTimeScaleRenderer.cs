@@ -46,7 +46,7 @@ internal class TPOChartTimeScaleRenderer : ChartTimeScaleRenderer
               // The scale stops at the right padding; the extra pixel makes the fill reach the
               // padding edge.
               this.Rectangle.Width = window.Rectangle.Width - window.PaddingRight + 1;
-              gr.FillRectangle((Brush) settings.scaleBackBrush, this.Rectangle);
+              gr.FillRectangle(settings.scaleBackBrush, this.Rectangle);
               gr.DrawLine(settings.scaleAxisPen, this.Rectangle.X, this.Rectangle.Y, this.Rectangle.Right - 1, this.Rectangle.Y);
               StringFormat format = new StringFormat()
               {
@@ -87,9 +87,9 @@ internal class TPOChartTimeScaleRenderer : ChartTimeScaleRenderer
                     // The two days added keep a start near a period boundary, moved by the time
                     // zone, inside the intended year or month.
                     if (profilePeriod >= BasePeriod.Year)
-                      text = labelTime.AddDays(2.0).ToString("yyyy", (IFormatProvider) Core.Instance.TimeUtils.CultureInfo);
+                      text = labelTime.AddDays(2.0).ToString("yyyy", Core.Instance.TimeUtils.CultureInfo);
                     else if (profilePeriod >= BasePeriod.Month)
-                      text = labelTime.AddDays(2.0).ToString("yyyy/MM", (IFormatProvider) Core.Instance.TimeUtils.CultureInfo);
+                      text = labelTime.AddDays(2.0).ToString("yyyy/MM", Core.Instance.TimeUtils.CultureInfo);
                     else if (profilePeriod >= BasePeriod.Day)
                       text = Core.Instance.TimeUtils.GetFormatedDate(labelTime);
                     else if (profilePeriod < BasePeriod.Minute)
@@ -97,7 +97,7 @@ internal class TPOChartTimeScaleRenderer : ChartTimeScaleRenderer
                     else
                       text = labelTime.Date <= lastLabelDate ? Core.Instance.TimeUtils.GetFormatedShortTime(labelTime) : Core.Instance.TimeUtils.GetFormatedDateShortTime(labelTime);
                     lastLabelRight = rendereDisplayedProfile.Rectangle.Left + 2 + (int) gr.MeasureString(text, settings.ScaleFont).Width;
-                    gr.DrawString(text, settings.ScaleFont, (Brush) settings.scaleTextBrush, (float) (rendereDisplayedProfile.Rectangle.Left + 2), (float) (this.Rectangle.Y + 4), format);
+                    gr.DrawString(text, settings.ScaleFont, settings.scaleTextBrush, rendereDisplayedProfile.Rectangle.Left + 2, this.Rectangle.Y + 4, format);
                     // Split profiles get extra ticks at each bar whose time of day is a multiple
                     // of the step, e.g. a 900-second step marks 09:00, 09:15 and so on.
                     if (rendereDisplayedProfile.Profile.State == TPOChartItemState.Split || rendereDisplayedProfile.Profile.State == TPOChartItemState.SplitAndStandard)
@@ -117,9 +117,9 @@ internal class TPOChartTimeScaleRenderer : ChartTimeScaleRenderer
                               gr.DrawLine(settings.scaleGridPen, x, windowsContainer.Windows[windowIndex].ClientRectangle.Y, x, windowsContainer.Windows[windowIndex].ClientRectangle.Bottom);
                           }
                           if (period >= Period.YEAR1)
-                            text = labelTime.AddDays(2.0).ToString("yyyy", (IFormatProvider) Core.Instance.TimeUtils.CultureInfo);
+                            text = labelTime.AddDays(2.0).ToString("yyyy", Core.Instance.TimeUtils.CultureInfo);
                           else if (period >= Period.MONTH1)
-                            text = labelTime.AddDays(2.0).ToString("yyyy/MM", (IFormatProvider) Core.Instance.TimeUtils.CultureInfo);
+                            text = labelTime.AddDays(2.0).ToString("yyyy/MM", Core.Instance.TimeUtils.CultureInfo);
                           else if (period >= Period.DAY1)
                             text = Core.Instance.TimeUtils.GetFormatedDate(labelTime);
                           else
@@ -127,7 +127,7 @@ internal class TPOChartTimeScaleRenderer : ChartTimeScaleRenderer
                           // A per-bar label is skipped when it would overlap the profile label,
                           // but it does not move lastLabelRight forward.
                           if (x > lastLabelRight)
-                            gr.DrawString(text, settings.ScaleFont, (Brush) settings.scaleTextBrush, (float) (x + 2), (float) (this.Rectangle.Y + 4), format);
+                            gr.DrawString(text, settings.ScaleFont, settings.scaleTextBrush, x + 2, this.Rectangle.Y + 4, format);
                         }
                       }
                     }
@@ -152,6 +152,6 @@ internal class TPOChartTimeScaleRenderer : ChartTimeScaleRenderer
     }
   }
 
-  public override NativeContextMenu GetContextMenu(NativeMouseEventArgs e, ChartBase chartBase) => (NativeContextMenu) null;
+  public override NativeContextMenu GetContextMenu(NativeMouseEventArgs e, ChartBase chartBase) => null;
 }
 }
