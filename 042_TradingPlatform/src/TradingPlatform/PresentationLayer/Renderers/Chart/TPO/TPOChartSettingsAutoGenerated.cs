@@ -983,24 +983,24 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                 }
                 var ValueAreaHistogram_HighVAL_POC_Extension_Lines_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.SinglesColor) ) as SettingItemLineOptions;
                 if (ValueAreaHistogram_HighVAL_POC_Extension_Lines_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_941_2058_1 = (LineOptions)ValueAreaHistogram_HighVAL_POC_Extension_Lines_SettingItemLineOptions.Value;
-                    SinglesColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_941_2058_1.Color;
-                    SinglesLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_941_2058_1.LineStyle;
-                    SinglesLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_941_2058_1.Width;
+                    var lineOptions = (LineOptions)ValueAreaHistogram_HighVAL_POC_Extension_Lines_SettingItemLineOptions.Value;
+                    SinglesColor.Color = lineOptions.Color;
+                    SinglesLineStyle = lineOptions.LineStyle;
+                    SinglesLineWidth = lineOptions.Width;
                 }
                 var ValueAreaHistogram_BowUpperHigh_HistogramLineColor_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.VAHVALColor) ) as SettingItemLineOptions;
                 if (ValueAreaHistogram_BowUpperHigh_HistogramLineColor_SettingItemLineOptions != null) {
-                    var settingvalue_zjkc4cuzuugr2hxuig7zha09h72_917_25 = (LineOptions)ValueAreaHistogram_BowUpperHigh_HistogramLineColor_SettingItemLineOptions.Value;
-                    VAHVALColor.Color = settingvalue_zjkc4cuzuugr2hxuig7zha09h72_917_25.Color;
-                    VAHVALLineStyle = settingvalue_zjkc4cuzuugr2hxuig7zha09h72_917_25.LineStyle;
-                    VAHVALLineWidth = settingvalue_zjkc4cuzuugr2hxuig7zha09h72_917_25.Width;
+                    var lineOptions = (LineOptions)ValueAreaHistogram_BowUpperHigh_HistogramLineColor_SettingItemLineOptions.Value;
+                    VAHVALColor.Color = lineOptions.Color;
+                    VAHVALLineStyle = lineOptions.LineStyle;
+                    VAHVALLineWidth = lineOptions.Width;
                 }
                 var ValueAreaHistogram_Base_HistogramLineColor_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.POCColor) ) as SettingItemLineOptions;
                 if (ValueAreaHistogram_Base_HistogramLineColor_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_929_2170_1 = (LineOptions)ValueAreaHistogram_Base_HistogramLineColor_SettingItemLineOptions.Value;
-                    POCColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_929_2170_1.Color;
-                    POCLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_929_2170_1.LineStyle;
-                    POCLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_929_2170_1.Width;
+                    var lineOptions = (LineOptions)ValueAreaHistogram_Base_HistogramLineColor_SettingItemLineOptions.Value;
+                    POCColor.Color = lineOptions.Color;
+                    POCLineStyle = lineOptions.LineStyle;
+                    POCLineWidth = lineOptions.Width;
                 }
                 var POC_Visible_SettingItemBoolean = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.ShowBar) );
                 if (POC_Visible_SettingItemBoolean != null)
@@ -1047,10 +1047,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     OpenMarkersDrawLinesMode = (TPODrawLinesMode)(int)((SelectItem)ValueAreaHistogram_High_VA_Shape_DrawLinesType_SettingItemSelectorLocalized.Value).Value;
                 var ValueAreaHistogram_HighVAL_VA_Lines_Color_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.ExtendOpenMarkersColor) ) as SettingItemLineOptions;
                 if (ValueAreaHistogram_HighVAL_VA_Lines_Color_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_1470_2567_1 = (LineOptions)ValueAreaHistogram_HighVAL_VA_Lines_Color_SettingItemLineOptions.Value;
-                    ExtendOpenMarkersColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_1470_2567_1.Color;
-                    ExtendOpenMarkersLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_1470_2567_1.LineStyle;
-                    ExtendOpenMarkersLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_1470_2567_1.Width;
+                    var lineOptions = (LineOptions)ValueAreaHistogram_HighVAL_VA_Lines_Color_SettingItemLineOptions.Value;
+                    ExtendOpenMarkersColor.Color = lineOptions.Color;
+                    ExtendOpenMarkersLineStyle = lineOptions.LineStyle;
+                    ExtendOpenMarkersLineWidth = lineOptions.Width;
                 }
                 var ValueAreaHistogram_Low_VA_Shape_Color_SettingsItemColor = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.CloseMarkerColor) ) as SettingItemColor;
                 if (ValueAreaHistogram_Low_VA_Shape_Color_SettingsItemColor != null) {
@@ -1069,10 +1069,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     CloseMarkersDrawLinesMode = (TPODrawLinesMode)(int)((SelectItem)ValueAreaHistogram_High_VA_Shape_DrawLinesMode_SettingItemSelectorLocalized.Value).Value;
                 var ValueAreaHistogram_HighVAL_VA_LinesLine_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.ExtendCloseMarkersColor) ) as SettingItemLineOptions;
                 if (ValueAreaHistogram_HighVAL_VA_LinesLine_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_1845_2560_1 = (LineOptions)ValueAreaHistogram_HighVAL_VA_LinesLine_SettingItemLineOptions.Value;
-                    ExtendCloseMarkersColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_1845_2560_1.Color;
-                    ExtendCloseMarkersLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_1845_2560_1.LineStyle;
-                    ExtendCloseMarkersLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_1845_2560_1.Width;
+                    var lineOptions = (LineOptions)ValueAreaHistogram_HighVAL_VA_LinesLine_SettingItemLineOptions.Value;
+                    ExtendCloseMarkersColor.Color = lineOptions.Color;
+                    ExtendCloseMarkersLineStyle = lineOptions.LineStyle;
+                    ExtendCloseMarkersLineWidth = lineOptions.Width;
                 }
                 var ValueAreaHistogram_Base_OpenColor_SettingItemPairColor = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.EachBarMarkerOpenColor) ) as SettingItemPairColor;
                 if (ValueAreaHistogram_Base_OpenColor_SettingItemPairColor != null) {
@@ -1129,30 +1129,30 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     InitialBalanceHighDrawLinesMode = (TPODrawLinesMode)(int)((SelectItem)(BuildInitialBalance_High_Drawlines_Mode_SettingItemSelectorLocalized).Value).Value;
                 var BuildInitialBalance_High_Color_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceHighLineColor) ) as SettingItemLineOptions;
                 if (BuildInitialBalance_High_Color_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_2425_3151_1 = (LineOptions)(BuildInitialBalance_High_Color_SettingItemLineOptions).Value;
-                    InitialBalanceHighLineColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2425_3151_1.Color;
-                    InitialBalanceHighLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2425_3151_1.LineStyle;
-                    InitialBalanceHighLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2425_3151_1.Width;
+                    var lineOptions = (LineOptions)(BuildInitialBalance_High_Color_SettingItemLineOptions).Value;
+                    InitialBalanceHighLineColor.Color = lineOptions.Color;
+                    InitialBalanceHighLineStyle = lineOptions.LineStyle;
+                    InitialBalanceHighLineWidth = lineOptions.Width;
                 }
                 var BuildInitialBalance_Low_Drawlines_Mode_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceLowDrawLinesMode) ) as SettingItemSelectorLocalized;
                 if (BuildInitialBalance_Low_Drawlines_Mode_SettingItemSelectorLocalized != null)
                     InitialBalanceLowDrawLinesMode = (TPODrawLinesMode)(int)((SelectItem)(BuildInitialBalance_Low_Drawlines_Mode_SettingItemSelectorLocalized).Value).Value;
                 var BuildInitialBalance_Low_Color_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceLowLineColor) ) as SettingItemLineOptions;
                 if (BuildInitialBalance_Low_Color_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_2577_3294_1 = (LineOptions)(BuildInitialBalance_Low_Color_SettingItemLineOptions).Value;
-                    InitialBalanceLowLineColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2577_3294_1.Color;
-                    InitialBalanceLowLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2577_3294_1.LineStyle;
-                    InitialBalanceLowLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2577_3294_1.Width;
+                    var lineOptions = (LineOptions)(BuildInitialBalance_Low_Color_SettingItemLineOptions).Value;
+                    InitialBalanceLowLineColor.Color = lineOptions.Color;
+                    InitialBalanceLowLineStyle = lineOptions.LineStyle;
+                    InitialBalanceLowLineWidth = lineOptions.Width;
                 }
                 var BuildInitialBalance_Mid_Drawlines_Mode_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceMidDrawLinesMode) ) as SettingItemSelectorLocalized;
                 if (BuildInitialBalance_Mid_Drawlines_Mode_SettingItemSelectorLocalized != null)
                     InitialBalanceMidDrawLinesMode = (TPODrawLinesMode)(int)((SelectItem)(BuildInitialBalance_Mid_Drawlines_Mode_SettingItemSelectorLocalized).Value).Value;
                 var BuildInitialBalance_Mid_Color_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceMidLineColor) ) as SettingItemLineOptions;
                 if (BuildInitialBalance_Mid_Color_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_2671_3388_1 = (LineOptions)(BuildInitialBalance_Mid_Color_SettingItemLineOptions).Value;
-                    InitialBalanceMidLineColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2671_3388_1.Color;
-                    InitialBalanceMidLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2671_3388_1.LineStyle;
-                    InitialBalanceMidLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2671_3388_1.Width;
+                    var lineOptions = (LineOptions)(BuildInitialBalance_Mid_Color_SettingItemLineOptions).Value;
+                    InitialBalanceMidLineColor.Color = lineOptions.Color;
+                    InitialBalanceMidLineStyle = lineOptions.LineStyle;
+                    InitialBalanceMidLineWidth = lineOptions.Width;
                 }
                 var BuildInitialBalance_Extension1_Visible_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalance_Extension1_Visible) ) as SettingItemSelectorLocalized;
                 if (BuildInitialBalance_Extension1_Visible_SettingItemSelectorLocalized != null)
@@ -1171,68 +1171,68 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     InitialBalanceExtension1Value = (int)(BuildInitialBalance_Extension1_Koeficient_SettingItemInteger).Value;
                 var BuildInitialBalance_Extension1_BaseColor_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceExtension1UpperLineColor) ) as SettingItemLineOptions;
                 if (BuildInitialBalance_Extension1_BaseColor_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_2831_3713_1 = (LineOptions)(BuildInitialBalance_Extension1_BaseColor_SettingItemLineOptions).Value;
-                    InitialBalanceExtension1UpperLineColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2831_3713_1.Color;
-                    InitialBalanceExtension1UpperLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2831_3713_1.LineStyle;
-                    InitialBalanceExtension1UpperLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2831_3713_1.Width;
+                    var lineOptions = (LineOptions)(BuildInitialBalance_Extension1_BaseColor_SettingItemLineOptions).Value;
+                    InitialBalanceExtension1UpperLineColor.Color = lineOptions.Color;
+                    InitialBalanceExtension1UpperLineStyle = lineOptions.LineStyle;
+                    InitialBalanceExtension1UpperLineWidth = lineOptions.Width;
                 }
                 var BuildInitialBalance_Extension1_High_BaseColor_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceExtension1BottomLineColor) ) as SettingItemLineOptions;
                 if (BuildInitialBalance_Extension1_High_BaseColor_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_2885_3768_1 = (LineOptions)(BuildInitialBalance_Extension1_High_BaseColor_SettingItemLineOptions).Value;
-                    InitialBalanceExtension1BottomLineColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2885_3768_1.Color;
-                    InitialBalanceExtension1BottomLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2885_3768_1.LineStyle;
-                    InitialBalanceExtension1BottomLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2885_3768_1.Width;
+                    var lineOptions = (LineOptions)(BuildInitialBalance_Extension1_High_BaseColor_SettingItemLineOptions).Value;
+                    InitialBalanceExtension1BottomLineColor.Color = lineOptions.Color;
+                    InitialBalanceExtension1BottomLineStyle = lineOptions.LineStyle;
+                    InitialBalanceExtension1BottomLineWidth = lineOptions.Width;
                 }
                 var BuildInitialBalance_Extension2_Koeficient_SettingItemInteger = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalance_Extension2_Koeficient) ) as SettingItemInteger;
                 if (BuildInitialBalance_Extension2_Koeficient_SettingItemInteger != null)
                     InitialBalanceExtension2Value = (int)(BuildInitialBalance_Extension2_Koeficient_SettingItemInteger).Value;
                 var BuildInitialBalance_Extension2_BaseColor_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceExtension2UpperLineColor) ) as SettingItemLineOptions;
                 if (BuildInitialBalance_Extension2_BaseColor_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_2998_3887_1 = (LineOptions)(BuildInitialBalance_Extension2_BaseColor_SettingItemLineOptions).Value;
-                    InitialBalanceExtension2UpperLineColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2998_3887_1.Color;
-                    InitialBalanceExtension2UpperLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2998_3887_1.LineStyle;
-                    InitialBalanceExtension2UpperLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_2998_3887_1.Width;
+                    var lineOptions = (LineOptions)(BuildInitialBalance_Extension2_BaseColor_SettingItemLineOptions).Value;
+                    InitialBalanceExtension2UpperLineColor.Color = lineOptions.Color;
+                    InitialBalanceExtension2UpperLineStyle = lineOptions.LineStyle;
+                    InitialBalanceExtension2UpperLineWidth = lineOptions.Width;
                 }
                 var BuildInitialBalance_Extension2_High_BaseColor_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceExtension2BottomLineColor) ) as SettingItemLineOptions;
                 if (BuildInitialBalance_Extension2_High_BaseColor_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_3052_3941_1 = (LineOptions)(BuildInitialBalance_Extension2_High_BaseColor_SettingItemLineOptions).Value;
-                    InitialBalanceExtension2BottomLineColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3052_3941_1.Color;
-                    InitialBalanceExtension2BottomLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3052_3941_1.LineStyle;
-                    InitialBalanceExtension2BottomLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3052_3941_1.Width;
+                    var lineOptions = (LineOptions)(BuildInitialBalance_Extension2_High_BaseColor_SettingItemLineOptions).Value;
+                    InitialBalanceExtension2BottomLineColor.Color = lineOptions.Color;
+                    InitialBalanceExtension2BottomLineStyle = lineOptions.LineStyle;
+                    InitialBalanceExtension2BottomLineWidth = lineOptions.Width;
                 }
                 var BuildInitialBalance_Extension3_Koeficient_SettingItemInteger = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalance_Extension3_Koeficient) ) as SettingItemInteger;
                 if (BuildInitialBalance_Extension3_Koeficient_SettingItemInteger != null)
                     InitialBalanceExtension3Value = (int)(BuildInitialBalance_Extension3_Koeficient_SettingItemInteger).Value;
                 var BuildInitialBalance_Extension3_BaseColor_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceExtension3UpperLineColor) ) as SettingItemLineOptions;
                 if (BuildInitialBalance_Extension3_BaseColor_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_3165_4060_1 = (LineOptions)(BuildInitialBalance_Extension3_BaseColor_SettingItemLineOptions).Value;
-                    InitialBalanceExtension3UpperLineColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3165_4060_1.Color;
-                    InitialBalanceExtension3UpperLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3165_4060_1.LineStyle;
-                    InitialBalanceExtension3UpperLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3165_4060_1.Width;
+                    var lineOptions = (LineOptions)(BuildInitialBalance_Extension3_BaseColor_SettingItemLineOptions).Value;
+                    InitialBalanceExtension3UpperLineColor.Color = lineOptions.Color;
+                    InitialBalanceExtension3UpperLineStyle = lineOptions.LineStyle;
+                    InitialBalanceExtension3UpperLineWidth = lineOptions.Width;
                 }
                 var BuildInitialBalance_Extension3_High_BaseColor_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceExtension3BottomLineColor) ) as SettingItemLineOptions;
                 if (BuildInitialBalance_Extension3_High_BaseColor_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_3219_4121_1 = (LineOptions)(BuildInitialBalance_Extension3_High_BaseColor_SettingItemLineOptions).Value;
-                    InitialBalanceExtension3BottomLineColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3219_4121_1.Color;
-                    InitialBalanceExtension3BottomLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3219_4121_1.LineStyle;
-                    InitialBalanceExtension3BottomLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3219_4121_1.Width;
+                    var lineOptions = (LineOptions)(BuildInitialBalance_Extension3_High_BaseColor_SettingItemLineOptions).Value;
+                    InitialBalanceExtension3BottomLineColor.Color = lineOptions.Color;
+                    InitialBalanceExtension3BottomLineStyle = lineOptions.LineStyle;
+                    InitialBalanceExtension3BottomLineWidth = lineOptions.Width;
                 }
                 var BuildInitialBalance_Extension4_Koeficient_SettingItemInteger = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalance_Extension4_Koeficient) ) as SettingItemInteger;
                 if (BuildInitialBalance_Extension4_Koeficient_SettingItemInteger != null)
                     InitialBalanceExtension4Value = (int)(BuildInitialBalance_Extension4_Koeficient_SettingItemInteger).Value;
                 var BuildInitialBalance_Extension4_BaseColor_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceExtension4UpperLineColor) ) as SettingItemLineOptions;
                 if (BuildInitialBalance_Extension4_BaseColor_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_3332_4232_1 = (LineOptions)(BuildInitialBalance_Extension4_BaseColor_SettingItemLineOptions).Value;
-                    InitialBalanceExtension4UpperLineColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3332_4232_1.Color;
-                    InitialBalanceExtension4UpperLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3332_4232_1.LineStyle;
-                    InitialBalanceExtension4UpperLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3332_4232_1.Width;
+                    var lineOptions = (LineOptions)(BuildInitialBalance_Extension4_BaseColor_SettingItemLineOptions).Value;
+                    InitialBalanceExtension4UpperLineColor.Color = lineOptions.Color;
+                    InitialBalanceExtension4UpperLineStyle = lineOptions.LineStyle;
+                    InitialBalanceExtension4UpperLineWidth = lineOptions.Width;
                 }
                 var BuildInitialBalance_Extension4_High_BaseColor_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.InitialBalanceExtension4BottomLineColor) ) as SettingItemLineOptions;
                 if (BuildInitialBalance_Extension4_High_BaseColor_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_3386_4283_1 = (LineOptions)(BuildInitialBalance_Extension4_High_BaseColor_SettingItemLineOptions).Value;
-                    InitialBalanceExtension4BottomLineColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3386_4283_1.Color;
-                    InitialBalanceExtension4BottomLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3386_4283_1.LineStyle;
-                    InitialBalanceExtension4BottomLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3386_4283_1.Width;
+                    var lineOptions = (LineOptions)(BuildInitialBalance_Extension4_High_BaseColor_SettingItemLineOptions).Value;
+                    InitialBalanceExtension4BottomLineColor.Color = lineOptions.Color;
+                    InitialBalanceExtension4BottomLineStyle = lineOptions.LineStyle;
+                    InitialBalanceExtension4BottomLineWidth = lineOptions.Width;
                 }
                 var UseCustomStep_SettingItemRangeSelector = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.HistoryRange) ) as SettingItemRangeSelector;
                 if (UseCustomStep_SettingItemRangeSelector != null) {
@@ -1258,26 +1258,26 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     MidPointDrawLinesMode = (TPODrawLinesMode)(int)((SelectItem)(ColoringMode_Base_ValueAreaHistogram_DrawLinesType_SettingItemSelectorLocalized).Value).Value;
                 var ColoringMode_Base_ValueAreaHistogram_LinesColor_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.ExtendMidPointColor) ) as SettingItemLineOptions;
                 if (ColoringMode_Base_ValueAreaHistogram_LinesColor_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_3611_4536_1 = (LineOptions)(ColoringMode_Base_ValueAreaHistogram_LinesColor_SettingItemLineOptions).Value;
-                    ExtendMidPointColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3611_4536_1.Color;
-                    ExtendMidPointLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3611_4536_1.LineStyle;
-                    ExtendMidPointLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3611_4536_1.Width;
+                    var lineOptions = (LineOptions)(ColoringMode_Base_ValueAreaHistogram_LinesColor_SettingItemLineOptions).Value;
+                    ExtendMidPointColor.Color = lineOptions.Color;
+                    ExtendMidPointLineStyle = lineOptions.LineStyle;
+                    ExtendMidPointLineWidth = lineOptions.Width;
                 }
                 var ProfileRowHigh_FrameOnMouseHover_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.SingleBorderColorHovered) ) as SettingItemLineOptions;
                 if (ProfileRowHigh_FrameOnMouseHover_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_3719_4648_1 = (LineOptions)(ProfileRowHigh_FrameOnMouseHover_SettingItemLineOptions).Value;
+                    var lineOptions = (LineOptions)(ProfileRowHigh_FrameOnMouseHover_SettingItemLineOptions).Value;
                     // The hovered and selected frame colors are plain colors, so they are assigned
                     // directly rather than through .Color.
-                    ProfileFrameColorHovered = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3719_4648_1.Color;
-                    ProfileFrameStyleHovered = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3719_4648_1.LineStyle;
-                    ProfileFrameWidthHovered = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3719_4648_1.Width;
+                    ProfileFrameColorHovered = lineOptions.Color;
+                    ProfileFrameStyleHovered = lineOptions.LineStyle;
+                    ProfileFrameWidthHovered = lineOptions.Width;
                 }
                 var ProfileRowHigh_FrameOnMouseClick_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.SingleBorderColorSelected) ) as SettingItemLineOptions;
                 if (ProfileRowHigh_FrameOnMouseClick_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_3825_4725_1 = (LineOptions)(ProfileRowHigh_FrameOnMouseClick_SettingItemLineOptions).Value;
-                    ProfileFrameColorSelected = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3825_4725_1.Color;
-                    ProfileFrameStyleSelected = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3825_4725_1.LineStyle;
-                    ProfileFrameWidthSelected = settingvalue_ulbfkim4byxqiyia101wg1fnmm_3825_4725_1.Width;
+                    var lineOptions = (LineOptions)(ProfileRowHigh_FrameOnMouseClick_SettingItemLineOptions).Value;
+                    ProfileFrameColorSelected = lineOptions.Color;
+                    ProfileFrameStyleSelected = lineOptions.LineStyle;
+                    ProfileFrameWidthSelected = lineOptions.Width;
                 }
                 var ProfileRowHigh_HoverColor_SettingsItemColor = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.LetterHoveredBackgroundColor) ) as SettingItemColor;
                 if (ProfileRowHigh_HoverColor_SettingsItemColor != null) {
@@ -1388,20 +1388,20 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     VolumeAnalysisPOCDrawLinesMode = (TPODrawLinesMode)(int)((SelectItem)(VolumeAnalysisPOC_VisibleVolumeAnalysisPOCDrawLinesMode_SettingItemSelectorLocalized).Value).Value;
                 var VolumeAnalysisPOC_VisiblePOCLineColor_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.VA_VolumeAnalysisPOCLineColor) ) as SettingItemLineOptions;
                 if (VolumeAnalysisPOC_VisiblePOCLineColor_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_4492_5410_1 = (LineOptions)(VolumeAnalysisPOC_VisiblePOCLineColor_SettingItemLineOptions).Value;
-                    VolumeAnalysisPOCLineColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_4492_5410_1.Color;
-                    VolumeAnalysisPOCLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_4492_5410_1.LineStyle;
-                    VolumeAnalysisPOCLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_4492_5410_1.Width;
+                    var lineOptions = (LineOptions)(VolumeAnalysisPOC_VisiblePOCLineColor_SettingItemLineOptions).Value;
+                    VolumeAnalysisPOCLineColor.Color = lineOptions.Color;
+                    VolumeAnalysisPOCLineStyle = lineOptions.LineStyle;
+                    VolumeAnalysisPOCLineWidth = lineOptions.Width;
                 }
                 var volumeAnalysisSettings_VisibleVolumeAnalysisValueAreaDrawLinesMode_SettingItemSelectorLocalized = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.VA_VolumeAnalysisValueAreaDrawLinesMode) ) as SettingItemSelectorLocalized;
                 if (volumeAnalysisSettings_VisibleVolumeAnalysisValueAreaDrawLinesMode_SettingItemSelectorLocalized != null)
                     VolumeAnalysisValueAreaDrawLinesMode = (TPODrawLinesMode)(int)((SelectItem)(volumeAnalysisSettings_VisibleVolumeAnalysisValueAreaDrawLinesMode_SettingItemSelectorLocalized).Value).Value;
                 var volumeAnalysisSettings_VisibleVolumeAnalysisValueAreaLineColor_SettingItemLineOptions = value.GetItemByName( nameof(Localization.Localization.TPOChartSettings.VA_VolumeAnalysisValueAreaLineColor) ) as SettingItemLineOptions;
                 if (volumeAnalysisSettings_VisibleVolumeAnalysisValueAreaLineColor_SettingItemLineOptions != null) {
-                    var settingvalue_ulbfkim4byxqiyia101wg1fnmm_4642_5560_1 = (LineOptions)(volumeAnalysisSettings_VisibleVolumeAnalysisValueAreaLineColor_SettingItemLineOptions).Value;
-                    VolumeAnalysisValueAreaLineColor.Color = settingvalue_ulbfkim4byxqiyia101wg1fnmm_4642_5560_1.Color;
-                    VolumeAnalysisValueAreaLineStyle = settingvalue_ulbfkim4byxqiyia101wg1fnmm_4642_5560_1.LineStyle;
-                    VolumeAnalysisValueAreaLineWidth = settingvalue_ulbfkim4byxqiyia101wg1fnmm_4642_5560_1.Width;
+                    var lineOptions = (LineOptions)(volumeAnalysisSettings_VisibleVolumeAnalysisValueAreaLineColor_SettingItemLineOptions).Value;
+                    VolumeAnalysisValueAreaLineColor.Color = lineOptions.Color;
+                    VolumeAnalysisValueAreaLineStyle = lineOptions.LineStyle;
+                    VolumeAnalysisValueAreaLineWidth = lineOptions.Width;
                 }
                 // The whole list goes to the histogram settings last. That way they pick up their
                 // own items, which the getter merged in under their original names.
