@@ -34,12 +34,12 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                 // The order of this list matters. Index 0 (volume-based) is what shows the border
                 // color at line 203, so reordering the list changes which style reveals that
                 // option.
-                var def_values_17bbcc4c1d15430a8d1a6761962be56e = new List<SelectItem>
+                var displayStyles = new List<SelectItem>
                 {
                     new SelectItem( enum_localization_1.localization_3, (int)TPOChartDisplayStyle.OnlyVolunes ),
                     new SelectItem( enum_localization_1.localization_2, (int)TPOChartDisplayStyle.OnlyTPO ),
                 };
-                var displaystyle = new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.DisplayStyle ), def_values_17bbcc4c1d15430a8d1a6761962be56e.GetItemByValue(  (int)DisplayStyle ), def_values_17bbcc4c1d15430a8d1a6761962be56e )
+                var displaystyle = new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.DisplayStyle ), displayStyles.GetItemByValue(  (int)DisplayStyle ), displayStyles )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.DisplayStyle ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SortIndex = 50,
@@ -62,7 +62,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                 // The relations below pick modes by their position in this list, not by enum
                 // value. Inserting or reordering entries silently changes which color options
                 // appear.
-                var def_values_f4c4aaf73f984d65ace687a96c177a45 = new List<SelectItem>
+                var colorModes = new List<SelectItem>
                 {
                     new SelectItem( enum_localization_2.localization_7, (int)TPOChartColoringMode.SingleColor ),
                     new SelectItem( enum_localization_2.localization_9, (int)TPOChartColoringMode.TimeBased24H ),
@@ -77,26 +77,26 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                 };
                 // Index 0 is the single-color mode. The single profile color is visible only while
                 // it is selected.
-                var colormode_singlecolor_Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.ColorMode ), new object[]{ def_values_f4c4aaf73f984d65ace687a96c177a45[0] } );
+                var colormode_singlecolor_Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.ColorMode ), new object[]{ colorModes[0] } );
                 // Indices 1 and 2 are the 24h and 12h/4h time modes, which reveal the bar up/down
                 // and none colors.
-                var colormode_bar_Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.ColorMode ), new object[]{ def_values_f4c4aaf73f984d65ace687a96c177a45[1], def_values_f4c4aaf73f984d65ace687a96c177a45[2] } );
+                var colormode_bar_Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.ColorMode ), new object[]{ colorModes[1], colorModes[2] } );
                 // Indices 4 to 6 are the 1h, 30m and 15m time modes. Index 3 (2h) appears in no
                 // relation here, so choosing it reveals none of the bar, delta or volume colors.
-                var colormode_delta_Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.ColorMode ), new object[]{ def_values_f4c4aaf73f984d65ace687a96c177a45[4], def_values_f4c4aaf73f984d65ace687a96c177a45[5], def_values_f4c4aaf73f984d65ace687a96c177a45[6] } );
+                var colormode_delta_Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.ColorMode ), new object[]{ colorModes[4], colorModes[5], colorModes[6] } );
                 // Indices 7 to 9 are direction-based, segments and open/close direction, which
                 // reveal the single volume color.
-                var colormode_volume_Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.ColorMode ), new object[]{ def_values_f4c4aaf73f984d65ace687a96c177a45[7], def_values_f4c4aaf73f984d65ace687a96c177a45[8], def_values_f4c4aaf73f984d65ace687a96c177a45[9] } );
+                var colormode_volume_Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.ColorMode ), new object[]{ colorModes[7], colorModes[8], colorModes[9] } );
                 // If the stored ColoringMode is not in the list, the initial selection comes from
                 // whatever GetItemByValue returns for a missing value.
-                var colormode = new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.ColorMode ), def_values_f4c4aaf73f984d65ace687a96c177a45.GetItemByValue(  (int)ColoringMode ), def_values_f4c4aaf73f984d65ace687a96c177a45 )
+                var colormode = new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.ColorMode ), colorModes.GetItemByValue(  (int)ColoringMode ), colorModes )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.ColorMode ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SortIndex = 60,
                     SeparatorGroup = tpochartcolors_separatorgroup,
                 };
                 settings.Add( colormode );
-                var settingitemcolor_7627d0cc59d94b2bbe16094a14d59217 = new SettingItemColor( nameof( Localization.Localization.TPOChartSettings.SingleProfileColor ), SingleProfileColor.Color )
+                var singleProfileColorItem = new SettingItemColor( nameof( Localization.Localization.TPOChartSettings.SingleProfileColor ), SingleProfileColor.Color )
                 {
                     Text = string.Format( loc._( nameof( Localization.Localization.TPOChartSettings.SECTION0e327989498a456cb9117d4f6b18e05e ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ) ),
                     ColorText = loc._( nameof( Localization.Localization.TPOChartSettings.Color ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
@@ -104,8 +104,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     SortIndex = 62,
                     Relation = colormode_singlecolor_Relation,
                 };
-                settings.Add( settingitemcolor_7627d0cc59d94b2bbe16094a14d59217 );
-                var settingitemcolor_ac7427bd65b4403b9a2931815abc230b = new SettingItemColor( nameof( Localization.Localization.TPOChartSettings.SingleProfileTextColor ), SingleProfileTextColor.Color )
+                settings.Add( singleProfileColorItem );
+                var singleProfileTextColorItem = new SettingItemColor( nameof( Localization.Localization.TPOChartSettings.SingleProfileTextColor ), SingleProfileTextColor.Color )
                 {
                     Text = string.Format( loc._( nameof( Localization.Localization.TPOChartSettings.SECTIONCD37D534250F4B5589FA639F123ED39F ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ) ),
                     ColorText = loc._( nameof( Localization.Localization.TPOChartSettings.TextColor ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
@@ -113,10 +113,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     SortIndex = 63,
                     Relation = new SettingItemRelation( new Dictionary<string, IEnumerable<object>> { { nameof( Localization.Localization.TPOChartSettings.DisplayStyle ), new List<object>() }, { nameof( Localization.Localization.TPOChartSettings.ColorMode ), new List<object>() } }, SingleProfileTextColorRelationEvaluator ),
                 };
-                settings.Add( settingitemcolor_ac7427bd65b4403b9a2931815abc230b );
+                settings.Add( singleProfileTextColorItem );
                 // This item and the single profile color share sort index 62. Their relations make
                 // them mutually exclusive, so only one of them occupies that slot at a time.
-                var settingitemcolor_5d4e1683f86f4ce7a15fd5db3aaad6d0 = new SettingItemColor( nameof( Localization.Localization.TPOChartSettings.SingleVolumeColor ), VolumeColor.Color )
+                var singleVolumeColorItem = new SettingItemColor( nameof( Localization.Localization.TPOChartSettings.SingleVolumeColor ), VolumeColor.Color )
                 {
                     Text = string.Format( loc._( nameof( Localization.Localization.TPOChartSettings.SECTION0e327989498a456cb9117d4f6b18e05e ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ) ),
                     ColorText = loc._( nameof( Localization.Localization.TPOChartSettings.Color ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
@@ -124,8 +124,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     SortIndex = 62,
                     Relation = colormode_volume_Relation,
                 };
-                settings.Add( settingitemcolor_5d4e1683f86f4ce7a15fd5db3aaad6d0 );
-                var settingitemcolor_445b19c0e3e14218965d1b6a569767a8 = new SettingItemColor( nameof( Localization.Localization.TPOChartSettings.VolumeTextControlColor ), VolumeTextColor.Color )
+                settings.Add( singleVolumeColorItem );
+                var volumeTextControlColorItem = new SettingItemColor( nameof( Localization.Localization.TPOChartSettings.VolumeTextControlColor ), VolumeTextColor.Color )
                 {
                     Text = string.Format( loc._( nameof( Localization.Localization.TPOChartSettings.SECTIONafb0ffb3b5b844c7be42cc6f8bf87b33 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ) ),
                     ColorText = loc._( nameof( Localization.Localization.TPOChartSettings.TextColor ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
@@ -133,8 +133,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     SortIndex = 65,
                     Relation = new SettingItemRelation( new Dictionary<string, IEnumerable<object>> { { nameof( Localization.Localization.TPOChartSettings.DisplayStyle ), new List<object>() }, { nameof( Localization.Localization.TPOChartSettings.ColorMode ), new List<object>() } }, VolumeTextColorRelationEvaluator ),
                 };
-                settings.Add( settingitemcolor_445b19c0e3e14218965d1b6a569767a8 );
-                var settingitemcolor_db1ccf45f338418bbd64bdecf1b2abd7 = new SettingItemColor( nameof( Localization.Localization.TPOChartSettings.VolumeHeatMapTextColor ), HeatmapTextColor.Color )
+                settings.Add( volumeTextControlColorItem );
+                var volumeHeatMapTextColorItem = new SettingItemColor( nameof( Localization.Localization.TPOChartSettings.VolumeHeatMapTextColor ), HeatmapTextColor.Color )
                 {
                     Text = string.Format( loc._( nameof( Localization.Localization.TPOChartSettings.SECTIONafb0ffb3b5b844c7be42cc6f8bf87b33 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ) ),
                     ColorText = loc._( nameof( Localization.Localization.TPOChartSettings.TextColor ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
@@ -142,18 +142,18 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     SortIndex = 65,
                     Relation = new SettingItemRelation( new Dictionary<string, IEnumerable<object>> { { nameof( Localization.Localization.TPOChartSettings.DisplayStyle ), new List<object>() }, { nameof( Localization.Localization.TPOChartSettings.ColorMode ), new List<object>() } }, HeatmapTextColorRelationEvaluator ),
                 };
-                settings.Add( settingitemcolor_db1ccf45f338418bbd64bdecf1b2abd7 );
+                settings.Add( volumeHeatMapTextColorItem );
                 // Color1 is the up color and Color2 the down color. The setter unpacks them in the
                 // same order at lines 1200 and 1201.
-                var settingitempaircolor_f606b8aeac4d4426b2dd9fa48aa7b4b7 = new SettingItemPairColor( nameof( Localization.Localization.TPOChartSettings.DeltaBackgroundColor ), new PairColor( DeltaUpColor.Color, DeltaDownColor.Color, nameof( Localization.Localization.TPOChartSettings.Up ), nameof( Localization.Localization.TPOChartSettings.Down ) ) )
+                var deltaBackgroundColorItem = new SettingItemPairColor( nameof( Localization.Localization.TPOChartSettings.DeltaBackgroundColor ), new PairColor( DeltaUpColor.Color, DeltaDownColor.Color, nameof( Localization.Localization.TPOChartSettings.Up ), nameof( Localization.Localization.TPOChartSettings.Down ) ) )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTION26dba2db9cec4fa0805c790b2461e2aa ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SeparatorGroup = tpochartcolors_separatorgroup,
                     SortIndex = 62,
                     Relation = colormode_delta_Relation,
                 };
-                settings.Add( settingitempaircolor_f606b8aeac4d4426b2dd9fa48aa7b4b7 );
-                var settingitemcolor_daa8f9f1f6ac4c4fabfaacb4729cb521 = new SettingItemColor( nameof( Localization.Localization.TPOChartSettings.DeltaNoneColor ), DeltaNoneColor.Color )
+                settings.Add( deltaBackgroundColorItem );
+                var deltaNoneColorItem = new SettingItemColor( nameof( Localization.Localization.TPOChartSettings.DeltaNoneColor ), DeltaNoneColor.Color )
                 {
                     Text = string.Format( loc._( nameof( Localization.Localization.TPOChartSettings.SECTIONa1ba42c01348439d9caba722ad631655 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ) ),
                     ColorText = loc._( nameof( Localization.Localization.TPOChartSettings.Color ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
@@ -161,16 +161,16 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     SortIndex = 63,
                     Relation = colormode_delta_Relation,
                 };
-                settings.Add( settingitemcolor_daa8f9f1f6ac4c4fabfaacb4729cb521 );
-                var settingitempaircolor_7ca0e2a73e4c4552a285034e68dc6d42 = new SettingItemPairColor( nameof( Localization.Localization.TPOChartSettings.DeltaTextColor ), new PairColor( DeltaUpTextColor.Color, DeltaDownTextColor.Color, nameof( Localization.Localization.TPOChartSettings.Up ), nameof( Localization.Localization.TPOChartSettings.Down ) ) )
+                settings.Add( deltaNoneColorItem );
+                var deltaTextColorItem = new SettingItemPairColor( nameof( Localization.Localization.TPOChartSettings.DeltaTextColor ), new PairColor( DeltaUpTextColor.Color, DeltaDownTextColor.Color, nameof( Localization.Localization.TPOChartSettings.Up ), nameof( Localization.Localization.TPOChartSettings.Down ) ) )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTION09c39777185c4b0c847009a33109daf3 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SeparatorGroup = tpochartcolors_separatorgroup,
                     SortIndex = 64,
                     Relation = new SettingItemRelation( new Dictionary<string, IEnumerable<object>> { { nameof( Localization.Localization.TPOChartSettings.DisplayStyle ), new List<object>() }, { nameof( Localization.Localization.TPOChartSettings.ColorMode ), new List<object>() } }, DeltaTextColorRelationEvaluator ),
                 };
-                settings.Add( settingitempaircolor_7ca0e2a73e4c4552a285034e68dc6d42 );
-                var settingitemcolor_70a62d19ac084ac2b8157deba75cf0c0 = new SettingItemColor( nameof( Localization.Localization.TPOChartSettings.DeltaNoneTextColor ), DeltaNoneTextColor.Color )
+                settings.Add( deltaTextColorItem );
+                var deltaNoneTextColorItem = new SettingItemColor( nameof( Localization.Localization.TPOChartSettings.DeltaNoneTextColor ), DeltaNoneTextColor.Color )
                 {
                     Text = string.Format( loc._( nameof( Localization.Localization.TPOChartSettings.SECTION4a62630be71649f1b5da73f87e8a847b ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ) ),
                     ColorText = loc._( nameof( Localization.Localization.TPOChartSettings.Off ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
@@ -178,16 +178,16 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     SortIndex = 65,
                     Relation = new SettingItemRelation( new Dictionary<string, IEnumerable<object>> { { nameof( Localization.Localization.TPOChartSettings.DisplayStyle ), new List<object>() }, { nameof( Localization.Localization.TPOChartSettings.ColorMode ), new List<object>() } }, DeltaNoneTextColorRelationEvaluator ),
                 };
-                settings.Add( settingitemcolor_70a62d19ac084ac2b8157deba75cf0c0 );
-                var settingitempaircolor_b4e91da45069486c9e7a90eaf4c16f4c = new SettingItemPairColor( nameof( Localization.Localization.TPOChartSettings.BarBackgroundColor ), new PairColor( BarUpColor.Color, BarDownColor.Color, nameof( Localization.Localization.TPOChartSettings.Up ), nameof( Localization.Localization.TPOChartSettings.Down ) ) )
+                settings.Add( deltaNoneTextColorItem );
+                var barBackgroundColorItem = new SettingItemPairColor( nameof( Localization.Localization.TPOChartSettings.BarBackgroundColor ), new PairColor( BarUpColor.Color, BarDownColor.Color, nameof( Localization.Localization.TPOChartSettings.Up ), nameof( Localization.Localization.TPOChartSettings.Down ) ) )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTION94dfd4b11d9048309c4bdf6673bacdc9 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SeparatorGroup = tpochartcolors_separatorgroup,
                     SortIndex = 62,
                     Relation = colormode_bar_Relation,
                 };
-                settings.Add( settingitempaircolor_b4e91da45069486c9e7a90eaf4c16f4c );
-                var settingitemcolor_dac5c942817549609252faca0ce11aaa = new SettingItemColor( nameof( Localization.Localization.TPOChartSettings.BarNoneColor ), BarNoneColor.Color )
+                settings.Add( barBackgroundColorItem );
+                var barNoneColorItem = new SettingItemColor( nameof( Localization.Localization.TPOChartSettings.BarNoneColor ), BarNoneColor.Color )
                 {
                     Text = string.Format( loc._( nameof( Localization.Localization.TPOChartSettings.SECTION032e6fe9f48d48758b346714a336235d ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ) ),
                     ColorText = loc._( nameof( Localization.Localization.TPOChartSettings.Color ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
@@ -195,16 +195,16 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     SortIndex = 63,
                     Relation = colormode_bar_Relation,
                 };
-                settings.Add( settingitemcolor_dac5c942817549609252faca0ce11aaa );
-                var settingitempaircolor_6e5f36ed0bf843a49ea8382644a477e2 = new SettingItemPairColor( nameof( Localization.Localization.TPOChartSettings.BarTextColor ), new PairColor( BarUpTextColor.Color, BarDownTextColor.Color, nameof( Localization.Localization.TPOChartSettings.Up ), nameof( Localization.Localization.TPOChartSettings.Down ) ) )
+                settings.Add( barNoneColorItem );
+                var barTextColorItem = new SettingItemPairColor( nameof( Localization.Localization.TPOChartSettings.BarTextColor ), new PairColor( BarUpTextColor.Color, BarDownTextColor.Color, nameof( Localization.Localization.TPOChartSettings.Up ), nameof( Localization.Localization.TPOChartSettings.Down ) ) )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTION09c39777185c4b0c847009a33109daf3 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SeparatorGroup = tpochartcolors_separatorgroup,
                     SortIndex = 64,
                     Relation = new SettingItemRelation( new Dictionary<string, IEnumerable<object>> { { nameof( Localization.Localization.TPOChartSettings.DisplayStyle ), new List<object>() }, { nameof( Localization.Localization.TPOChartSettings.ColorMode ), new List<object>() } }, BarTextColorRelationEvaluator ),
                 };
-                settings.Add( settingitempaircolor_6e5f36ed0bf843a49ea8382644a477e2 );
-                var settingitemcolor_18cf066ca00844d8b2b72b14e53d32c2 = new SettingItemColor( nameof( Localization.Localization.TPOChartSettings.BarNoneTextColor ), BarNoneTextColor.Color )
+                settings.Add( barTextColorItem );
+                var barNoneTextColorItem = new SettingItemColor( nameof( Localization.Localization.TPOChartSettings.BarNoneTextColor ), BarNoneTextColor.Color )
                 {
                     Text = string.Format( loc._( nameof( Localization.Localization.TPOChartSettings.SECTION341baa3f120d4f859676fb776bfc5ebb ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ) ),
                     ColorText = loc._( nameof( Localization.Localization.TPOChartSettings.Off ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
@@ -212,7 +212,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     SortIndex = 65,
                     Relation = new SettingItemRelation( new Dictionary<string, IEnumerable<object>> { { nameof( Localization.Localization.TPOChartSettings.DisplayStyle ), new List<object>() }, { nameof( Localization.Localization.TPOChartSettings.ColorMode ), new List<object>() } }, BarNoneTextColorRelationEvaluator ),
                 };
-                settings.Add( settingitemcolor_18cf066ca00844d8b2b72b14e53d32c2 );
+                settings.Add( barNoneTextColorItem );
                 // This item is visible only for index 0 of the display-style list, the
                 // volume-based entry.
                 settings.Add( new SettingItemColor( nameof( Localization.Localization.TPOChartSettings.SingleBorderColor ), LetterBorderColor.Color )
@@ -221,7 +221,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     ColorText = loc._( nameof( Localization.Localization.TPOChartSettings.BorderColor ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SeparatorGroup = tpochartcolors_separatorgroup,
                     SortIndex = 66,
-                    Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.DisplayStyle ), new object[]{ def_values_17bbcc4c1d15430a8d1a6761962be56e[0] } ),
+                    Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.DisplayStyle ), new object[]{ displayStyles[0] } ),
                 } );
                 // The hovered frame stores a plain color, unlike most items, which wrap it in a
                 // .Color property. The setter at line 1159 assigns it back directly.
@@ -298,13 +298,13 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     SeparatorGroup = valuearea_separatorgroup,
                     Relation = showvaluearea_Relation,
                 } );
-                var def_values_88c26750ea5948e6af9287ee79a5d5f1 = new List<SelectItem>
+                var outOfValueAreaColoringModes = new List<SelectItem>
                 {
                     new SelectItem( nameof( Localization.Localization.TPOChartSettings.Off ), (int)TPOOutOfValueAreaColoringMode.SingleColor ),
                     new SelectItem( nameof( Localization.Localization.TPOChartSettings.SegmentBased ), (int)TPOOutOfValueAreaColoringMode.SegmentBased ),
                     new SelectItem( nameof( Localization.Localization.TPOChartSettings.CustomColor ), (int)TPOOutOfValueAreaColoringMode.CustomColor ),
                 };
-                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.OutOfValueAreaColoringMode ), def_values_88c26750ea5948e6af9287ee79a5d5f1.GetItemByValue(  (int)OutOfValueAreaColoringMode ), def_values_88c26750ea5948e6af9287ee79a5d5f1 )
+                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.OutOfValueAreaColoringMode ), outOfValueAreaColoringModes.GetItemByValue(  (int)OutOfValueAreaColoringMode ), outOfValueAreaColoringModes )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTION055cdeb8cc164060a64e811dd218d58f ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SortIndex = 67,
@@ -318,7 +318,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTION816d876dcb3e454d86d9828c5edb841f ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SeparatorGroup = valuearea_separatorgroup,
                     SortIndex = 68,
-                    Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.OutOfValueAreaColoringMode ), new object[]{def_values_88c26750ea5948e6af9287ee79a5d5f1[2]} ),
+                    Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.OutOfValueAreaColoringMode ), new object[]{outOfValueAreaColoringModes[2]} ),
                 } );
                 var enum_localization_5 = new
                 {
@@ -330,14 +330,14 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                 // This list is shared by every draw-lines selector in the file. Index 0 (value 0)
                 // is off. Relations that list indices 1 to 3 mean "any mode except off", so a new
                 // entry has to be added to each of those relations to behave the same way.
-                var def_values_b1ac1c840dcf439d9773bf82dd92d3fd = new List<SelectItem>
+                var drawLinesModes = new List<SelectItem>
                 {
                     new SelectItem( enum_localization_5.localization_21, 0 ),
                     new SelectItem( enum_localization_5.localization_22, 1 ),
                     new SelectItem( enum_localization_5.localization_23, 2 ),
                     new SelectItem( enum_localization_5.localization_24, 3 ),
                 };
-                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.ValueAreaLinesMode ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd.GetItemByValue(  (int)ValueAreaLinesMode ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd )
+                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.ValueAreaLinesMode ), drawLinesModes.GetItemByValue(  (int)ValueAreaLinesMode ), drawLinesModes )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTION89a53cb676ad42dfa1bfa5569957a2d1 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SortIndex = 69,
@@ -352,7 +352,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTIONf066ef8579b94b7bb23aa9b5bc5c3789 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SeparatorGroup = valuearea_separatorgroup,
                     SortIndex = 70,
-                    Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.ValueAreaLinesMode ), new object[]{def_values_b1ac1c840dcf439d9773bf82dd92d3fd[1], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[2], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[3]} ),
+                    Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.ValueAreaLinesMode ), new object[]{drawLinesModes[1], drawLinesModes[2], drawLinesModes[3]} ),
                 } );
                 var poc_separatorgroup = new SettingItemSeparatorGroup( loc._( nameof( Localization.Localization.TPOChartSettings.SECTION56f89ad54b5747f59eb6304b44cac350 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ), 2 );
                 var enum_localization_6 = new
@@ -363,14 +363,14 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                 };
                 // Index 3 (Highest) is listed in both the floating and the migrating color
                 // relations, so selecting it shows both colors.
-                var def_values_5454ac5d18014bb4b1250ef98eee9f9f = new List<SelectItem>
+                var pocTypes = new List<SelectItem>
                 {
                     new SelectItem( enum_localization_6.localization_25, 0 ),
                     new SelectItem( enum_localization_6.localization_26, 1 ),
                     new SelectItem( enum_localization_6.localization_27, 2 ),
                     new SelectItem( nameof( Localization.Localization.TPOChartSettings.Highest ), 3 ),
                 };
-                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.POCType ), def_values_5454ac5d18014bb4b1250ef98eee9f9f.GetItemByValue(  (int)POCType ), def_values_5454ac5d18014bb4b1250ef98eee9f9f )
+                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.POCType ), pocTypes.GetItemByValue(  (int)POCType ), pocTypes )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTIONeee3cb4a156c4ed9bb5d8132ca8a3666 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SortIndex = 70,
@@ -381,30 +381,30 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     Text = string.Format( loc._( nameof( Localization.Localization.TPOChartSettings.SECTIONe95edc4e50194ca4988bd4c0f529bf46 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ) ),
                     SeparatorGroup = poc_separatorgroup,
                     SortIndex = 76,
-                    Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.POCType ), new object[]{def_values_5454ac5d18014bb4b1250ef98eee9f9f[1], def_values_5454ac5d18014bb4b1250ef98eee9f9f[3]} ),
+                    Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.POCType ), new object[]{pocTypes[1], pocTypes[3]} ),
                 } );
                 settings.Add( new SettingItemColor( nameof( Localization.Localization.TPOChartSettings.MigratingColor ), POCMigratingColor.Color )
                 {
                     Text = string.Format( loc._( nameof( Localization.Localization.TPOChartSettings.SECTION9ab8e98c86484e5797c1c2cfd9b3b64f ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ) ),
                     SeparatorGroup = poc_separatorgroup,
                     SortIndex = 77,
-                    Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.POCType ), new object[]{def_values_5454ac5d18014bb4b1250ef98eee9f9f[2], def_values_5454ac5d18014bb4b1250ef98eee9f9f[3]} ),
+                    Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.POCType ), new object[]{pocTypes[2], pocTypes[3]} ),
                 } );
                 // The POC line mode is hidden while POCType is off (index 0), and reuses the
                 // shared line-mode list.
-                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.POCDrawLinesMode ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd.GetItemByValue(  (int)POCDrawLinesMode ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd )
+                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.POCDrawLinesMode ), drawLinesModes.GetItemByValue(  (int)POCDrawLinesMode ), drawLinesModes )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTION89a53cb676ad42dfa1bfa5569957a2d1 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SortIndex = 78,
                     SeparatorGroup = poc_separatorgroup,
-                    Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.POCType ), new object[]{def_values_5454ac5d18014bb4b1250ef98eee9f9f[1], def_values_5454ac5d18014bb4b1250ef98eee9f9f[2], def_values_5454ac5d18014bb4b1250ef98eee9f9f[3]} ),
+                    Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.POCType ), new object[]{pocTypes[1], pocTypes[2], pocTypes[3]} ),
                 } );
                 settings.Add( new SettingItemLineOptions( nameof( Localization.Localization.TPOChartSettings.POCColor ), new LineOptions { Color = POCColor.Color, LineStyle = POCLineStyle, Width = POCLineWidth, WithCheckBox = false }, 30 )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTIONf066ef8579b94b7bb23aa9b5bc5c3789 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SeparatorGroup = poc_separatorgroup,
                     SortIndex = 80,
-                    Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.POCDrawLinesMode ), new object[]{def_values_b1ac1c840dcf439d9773bf82dd92d3fd[1], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[2], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[3]} ),
+                    Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.POCDrawLinesMode ), new object[]{drawLinesModes[1], drawLinesModes[2], drawLinesModes[3]} ),
                 } );
                 var openmarkers_separatorgroup = new SettingItemSeparatorGroup( loc._( nameof( Localization.Localization.TPOChartSettings.SECTION8e40cb3714e54ea894adc974987fed5b ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ), 3 );
                 // The empty value list means visibility comes only from
@@ -413,14 +413,14 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                 var openmarkers_Relation = new SettingItemRelation( new Dictionary<string, IEnumerable<object>> { { nameof( Localization.Localization.TPOChartSettings.OpenMarkerColor ), new List<object>() } }, OpenMarkersRelationEvaluator );
                 // The checkbox state and the color travel in one item. The setter reads back both
                 // the color and the Checked state at lines 929 and 930.
-                var settingitemcolor_0b65166e44714895968f14ff6ee02f09 = new SettingItemColor( nameof( Localization.Localization.TPOChartSettings.OpenMarkerColor ), OpenMarkerColor.Color, 10 )
+                var openMarkerColorItem = new SettingItemColor( nameof( Localization.Localization.TPOChartSettings.OpenMarkerColor ), OpenMarkerColor.Color, 10 )
                 {
                     WithCheckBox = true,
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTIONef9f360b874649639f3bd4f20ab4ea0b ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     Checked = ShowOpenMarkers,
                     SeparatorGroup = openmarkers_separatorgroup,
                 };
-                settings.Add( settingitemcolor_0b65166e44714895968f14ff6ee02f09 );
+                settings.Add( openMarkerColorItem );
                 var enum_localization_7 = new
                 {
                     localization_28 = nameof( Localization.Localization.TPOChartSettings.OpenMarker ),
@@ -429,13 +429,13 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                 };
                 // Values are deliberately out of display order: index 1 has value 2 and index 2
                 // has value 1. Relations select by index, so [0] and [1] mean values 0 and 2.
-                var def_values_7789eb6acccb4a768620cfba084a34ec = new List<SelectItem>
+                var markerTypes = new List<SelectItem>
                 {
                     new SelectItem( enum_localization_7.localization_28, 0 ),
                     new SelectItem( enum_localization_7.localization_29, 2 ),
                     new SelectItem( enum_localization_7.localization_30, 1 ),
                 };
-                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.OpenMarkersType ), def_values_7789eb6acccb4a768620cfba084a34ec.GetItemByValue(  (int)OpenMarkersType ), def_values_7789eb6acccb4a768620cfba084a34ec )
+                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.OpenMarkersType ), markerTypes.GetItemByValue(  (int)OpenMarkersType ), markerTypes )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTIONb8c16348ae6a4d5a8a4f4064fb03f252 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SortIndex = 11,
@@ -449,9 +449,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTION907eb4ab3f754639a0cbb57dfc21b130 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SeparatorGroup = openmarkers_separatorgroup,
                     SortIndex = 12,
-                    Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.OpenMarkersType ), new object[]{def_values_7789eb6acccb4a768620cfba084a34ec[0], def_values_7789eb6acccb4a768620cfba084a34ec[1]} ),
+                    Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.OpenMarkersType ), new object[]{markerTypes[0], markerTypes[1]} ),
                 } );
-                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.OpenMarkersDrawLinesMode ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd.GetItemByValue(  (int)OpenMarkersDrawLinesMode ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd )
+                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.OpenMarkersDrawLinesMode ), drawLinesModes.GetItemByValue(  (int)OpenMarkersDrawLinesMode ), drawLinesModes )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTION89a53cb676ad42dfa1bfa5569957a2d1 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SortIndex = 13,
@@ -462,23 +462,23 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTIONf066ef8579b94b7bb23aa9b5bc5c3789 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SeparatorGroup = openmarkers_separatorgroup,
-                    Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.OpenMarkersDrawLinesMode ), new object[]{def_values_b1ac1c840dcf439d9773bf82dd92d3fd[1], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[2], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[3]} ),
+                    Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.OpenMarkersDrawLinesMode ), new object[]{drawLinesModes[1], drawLinesModes[2], drawLinesModes[3]} ),
                 } );
                 var closemarkers_separatorgroup = new SettingItemSeparatorGroup( loc._( nameof( Localization.Localization.TPOChartSettings.SECTION8197e653493e473c8482555cebcdb33b ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ), 4 );
                 // Mirrors the open-marker relation: visibility is decided by
                 // CloseMarkersRelationEvaluator, keyed on the close-marker color item.
                 var closemarkers_Relation = new SettingItemRelation( new Dictionary<string, IEnumerable<object>> { { nameof( Localization.Localization.TPOChartSettings.CloseMarkerColor ), new List<object>() } }, CloseMarkersRelationEvaluator );
-                var settingitemcolor_db63f6c8f6ae4c98937aac5fe6927fbb = new SettingItemColor( nameof( Localization.Localization.TPOChartSettings.CloseMarkerColor ), CloseMarkerColor.Color, 20 )
+                var closeMarkerColorItem = new SettingItemColor( nameof( Localization.Localization.TPOChartSettings.CloseMarkerColor ), CloseMarkerColor.Color, 20 )
                 {
                     WithCheckBox = true,
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTIONbd0634790c204b2fa90dc4b6dca5fd56 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     Checked = ShowCloseMarkers,
                     SeparatorGroup = closemarkers_separatorgroup,
                 };
-                settings.Add( settingitemcolor_db63f6c8f6ae4c98937aac5fe6927fbb );
+                settings.Add( closeMarkerColorItem );
                 // This reuses the open-marker type list, so the same index-to-value mapping (0, 2,
                 // 1) applies here.
-                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.CloseMarkersType ), def_values_7789eb6acccb4a768620cfba084a34ec.GetItemByValue(  (int)CloseMarkersType ), def_values_7789eb6acccb4a768620cfba084a34ec )
+                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.CloseMarkersType ), markerTypes.GetItemByValue(  (int)CloseMarkersType ), markerTypes )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTIONb8c16348ae6a4d5a8a4f4064fb03f252 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SortIndex = 22,
@@ -490,9 +490,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTION907eb4ab3f754639a0cbb57dfc21b130 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SeparatorGroup = closemarkers_separatorgroup,
                     SortIndex = 23,
-                    Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.CloseMarkersType ), new object[]{def_values_7789eb6acccb4a768620cfba084a34ec[0], def_values_7789eb6acccb4a768620cfba084a34ec[1]} ),
+                    Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.CloseMarkersType ), new object[]{markerTypes[0], markerTypes[1]} ),
                 } );
-                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.CloseMarkersDrawLinesMode ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd.GetItemByValue(  (int)CloseMarkersDrawLinesMode ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd )
+                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.CloseMarkersDrawLinesMode ), drawLinesModes.GetItemByValue(  (int)CloseMarkersDrawLinesMode ), drawLinesModes )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTION89a53cb676ad42dfa1bfa5569957a2d1 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SortIndex = 24,
@@ -503,13 +503,13 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTIONf066ef8579b94b7bb23aa9b5bc5c3789 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SeparatorGroup = closemarkers_separatorgroup,
-                    Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.CloseMarkersDrawLinesMode ), new object[]{def_values_b1ac1c840dcf439d9773bf82dd92d3fd[1], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[2], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[3]} ),
+                    Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.CloseMarkersDrawLinesMode ), new object[]{drawLinesModes[1], drawLinesModes[2], drawLinesModes[3]} ),
                 } );
                 var eachbar_separatorgroup = new SettingItemSeparatorGroup( loc._( nameof( Localization.Localization.TPOChartSettings.SECTIONd165d679d8cf46e9bcfc44791bf0d511 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ), 5 );
                 // Values do not follow list position: index 3 has value 4 (bar direction) and
                 // index 4 has value 3 (low price). The relations below select by index, so they
                 // are expressed in positions, not values.
-                var def_values_c189f6f728d34f8c97158ce34edcacbf = new List<SelectItem>
+                var barPriceTypes = new List<SelectItem>
                 {
                     new SelectItem( nameof( Localization.Localization.TPOChartSettings.Off ), 0 ),
                     new SelectItem( nameof( Localization.Localization.TPOChartSettings.MarkerOnOpenPrice ), 1 ),
@@ -520,15 +520,15 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                 };
                 // The open-marker colors show for indices 1, 3 and 5: open price, bar direction
                 // and high price.
-                var eachbar_open_Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.ShowMarkerOnEachBar ), new object[]{def_values_c189f6f728d34f8c97158ce34edcacbf[1], def_values_c189f6f728d34f8c97158ce34edcacbf[3], def_values_c189f6f728d34f8c97158ce34edcacbf[5]} );
+                var eachbar_open_Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.ShowMarkerOnEachBar ), new object[]{barPriceTypes[1], barPriceTypes[3], barPriceTypes[5]} );
                 // The close-marker colors show for indices 2, 3 and 5: close price, bar direction
                 // and high price.
-                var eachbar_close_Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.ShowMarkerOnEachBar ), new object[]{def_values_c189f6f728d34f8c97158ce34edcacbf[2], def_values_c189f6f728d34f8c97158ce34edcacbf[3], def_values_c189f6f728d34f8c97158ce34edcacbf[5]} );
+                var eachbar_close_Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.ShowMarkerOnEachBar ), new object[]{barPriceTypes[2], barPriceTypes[3], barPriceTypes[5]} );
                 // The half-back colors show only for indices 4 and 5: low price and high price.
-                var eachbar_halfback_Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.ShowMarkerOnEachBar ), new object[]{def_values_c189f6f728d34f8c97158ce34edcacbf[4], def_values_c189f6f728d34f8c97158ce34edcacbf[5]} );
+                var eachbar_halfback_Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.ShowMarkerOnEachBar ), new object[]{barPriceTypes[4], barPriceTypes[5]} );
                 // The marker type selector shows for every choice except off (index 0).
-                var eachbar_type_Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.ShowMarkerOnEachBar ), new object[]{def_values_c189f6f728d34f8c97158ce34edcacbf[1], def_values_c189f6f728d34f8c97158ce34edcacbf[2], def_values_c189f6f728d34f8c97158ce34edcacbf[3], def_values_c189f6f728d34f8c97158ce34edcacbf[4], def_values_c189f6f728d34f8c97158ce34edcacbf[5]} );
-                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.ShowMarkerOnEachBar ), def_values_c189f6f728d34f8c97158ce34edcacbf.GetItemByValue(  (int)ShowMarkerOnEachBar ), def_values_c189f6f728d34f8c97158ce34edcacbf )
+                var eachbar_type_Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.ShowMarkerOnEachBar ), new object[]{barPriceTypes[1], barPriceTypes[2], barPriceTypes[3], barPriceTypes[4], barPriceTypes[5]} );
+                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.ShowMarkerOnEachBar ), barPriceTypes.GetItemByValue(  (int)ShowMarkerOnEachBar ), barPriceTypes )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTION5ad2567a5e9d4e0fae0e427c6f387b9f ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SortIndex = 30,
@@ -561,12 +561,12 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                 };
                 // The second entry reuses the double-marker label from the open/close type list,
                 // while its value here is 1.
-                var def_values_caeff5c0c6eb4e15a9c051f91522e2a1 = new List<SelectItem>
+                var eachBarMarkerTypes = new List<SelectItem>
                 {
                     new SelectItem( enum_localization_8.localization_31, 0 ),
                     new SelectItem( enum_localization_7.localization_30, 1 ),
                 };
-                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.EachBarMarkersType ), def_values_caeff5c0c6eb4e15a9c051f91522e2a1.GetItemByValue(  (int)EachBarMarkersType ), def_values_caeff5c0c6eb4e15a9c051f91522e2a1 )
+                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.EachBarMarkersType ), eachBarMarkerTypes.GetItemByValue(  (int)EachBarMarkersType ), eachBarMarkerTypes )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTIONb8c16348ae6a4d5a8a4f4064fb03f252 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SortIndex = 43,
@@ -574,7 +574,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     Relation = eachbar_type_Relation,
                 } );
                 var singles_separatorgroup = new SettingItemSeparatorGroup( loc._( nameof( Localization.Localization.TPOChartSettings.SECTION72b9350e213f403b89709ef90823abb0 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ), 6 );
-                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.SinglesDrawLinesMode ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd.GetItemByValue(  (int)SinglesDrawLinesMode ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd )
+                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.SinglesDrawLinesMode ), drawLinesModes.GetItemByValue(  (int)SinglesDrawLinesMode ), drawLinesModes )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTIONab5ff5e3cc7e4efd85312a8ccc9295de ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SortIndex = 25,
@@ -585,7 +585,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTIONf066ef8579b94b7bb23aa9b5bc5c3789 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SeparatorGroup = singles_separatorgroup,
                     SortIndex = 70,
-                    Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.SinglesDrawLinesMode ), new object[]{def_values_b1ac1c840dcf439d9773bf82dd92d3fd[1], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[2], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[3]} ),
+                    Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.SinglesDrawLinesMode ), new object[]{drawLinesModes[1], drawLinesModes[2], drawLinesModes[3]} ),
                 } );
                 // Unlike most groups, the header is the raw resource key rather than a loc._
                 // lookup.
@@ -593,15 +593,15 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                 // Visibility is decided by MidPointRelationEvaluator, keyed on the mid-point color
                 // item, whose checkbox carries ShowMidPoint.
                 var midpoint_Relation = new SettingItemRelation( new Dictionary<string, IEnumerable<object>> { { nameof( Localization.Localization.TPOChartSettings.MidPointColor ), new List<object>() } }, MidPointRelationEvaluator );
-                var settingitemcolor_92b284cede5647b2b40fc070b8aa5224 = new SettingItemColor( nameof( Localization.Localization.TPOChartSettings.MidPointColor ), MidPointColor.Color, 74 )
+                var midPointColorItem = new SettingItemColor( nameof( Localization.Localization.TPOChartSettings.MidPointColor ), MidPointColor.Color, 74 )
                 {
                     WithCheckBox = true,
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTION300239a9e1b740408dd89353b03b819b ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     Checked = ShowMidPoint,
                     SeparatorGroup = midpoint_separatorgroup,
                 };
-                settings.Add( settingitemcolor_92b284cede5647b2b40fc070b8aa5224 );
-                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.MidPointDrawLinesMode ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd.GetItemByValue(  (int)MidPointDrawLinesMode ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd )
+                settings.Add( midPointColorItem );
+                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.MidPointDrawLinesMode ), drawLinesModes.GetItemByValue(  (int)MidPointDrawLinesMode ), drawLinesModes )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTION89a53cb676ad42dfa1bfa5569957a2d1 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SortIndex = 75,
@@ -612,12 +612,12 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTIONf066ef8579b94b7bb23aa9b5bc5c3789 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SeparatorGroup = midpoint_separatorgroup,
-                    Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.MidPointDrawLinesMode ), new object[]{def_values_b1ac1c840dcf439d9773bf82dd92d3fd[1], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[2], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[3]} ),
+                    Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.MidPointDrawLinesMode ), new object[]{drawLinesModes[1], drawLinesModes[2], drawLinesModes[3]} ),
                 } );
                 var profilerowhigh_separatorgroup = new SettingItemSeparatorGroup( nameof( Localization.Localization.TPOChartSettings.SECTION756febb07dac45b4baf57e8de969a683 ), 8 );
                 // The alignment and the row-count colors are visible only while the row count is
                 // shown.
-                var settingitemboolean_4270cc21c8f4414e8ffc34350aa7446b_Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.Profile_Visible ), new object[]{true} );
+                var profileVisibleRelation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.Profile_Visible ), new object[]{true} );
                 settings.Add( new SettingItemBoolean( nameof( Localization.Localization.TPOChartSettings.Profile_Visible ), ShowProfileRowCount )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTION59c3fd05962447a5975122cb619ee0a0 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
@@ -629,14 +629,14 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTIONf0989e062e4e4251b2f52a4f93c9ea12 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SortIndex = 77,
                     SeparatorGroup = profilerowhigh_separatorgroup,
-                    Relation = settingitemboolean_4270cc21c8f4414e8ffc34350aa7446b_Relation,
+                    Relation = profileVisibleRelation,
                 } );
                 settings.Add( new SettingItemPairColor( nameof( Localization.Localization.TPOChartSettings.ProfileRowCountTextColorBackColor ), new PairColor( ProfileRowCountBackColor.Color, ProfileRowCountForeColor.Color, nameof( Localization.Localization.TPOChartSettings.Color ), nameof( Localization.Localization.TPOChartSettings.TextColor ) ) )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTION816d876dcb3e454d86d9828c5edb841f ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SeparatorGroup = profilerowhigh_separatorgroup,
                     SortIndex = 78,
-                    Relation = settingitemboolean_4270cc21c8f4414e8ffc34350aa7446b_Relation,
+                    Relation = profileVisibleRelation,
                 } );
                 var initialbalance_localization_items = GetInitialBalanceStyleItems();
                 var initialbalance_separatorgroup = new SettingItemSeparatorGroup( loc._( nameof( Localization.Localization.TPOChartSettings.SECTIONc55bbe23da6546fdaefe6366b4d96c15 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ), 9 );
@@ -644,13 +644,13 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                 // Index 1 of the initial-balance style list gates the open-price marker option.
                 // Reordering GetInitialBalanceStyleItems changes which style shows it.
                 var initialbalance_Relation2 = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.InitialBalanceStyle ), new object[]{initialbalance_localization_items[1]} );
-                var settingitemboolean_a216906da4d4404995aa01eaef7e28f8 = new SettingItemBoolean( nameof( Localization.Localization.TPOChartSettings.ShowInitialBalance ), ShowInitialBalance )
+                var showInitialBalanceItem = new SettingItemBoolean( nameof( Localization.Localization.TPOChartSettings.ShowInitialBalance ), ShowInitialBalance )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTION00108a8981ad459d9965a122bf62209a ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SortIndex = 78,
                     SeparatorGroup = initialbalance_separatorgroup,
                 };
-                settings.Add( settingitemboolean_a216906da4d4404995aa01eaef7e28f8 );
+                settings.Add( showInitialBalanceItem );
                 settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.InitialBalanceStyle ), initialbalance_localization_items.GetItemByValue( (int)InitialBalanceStyle ), initialbalance_localization_items )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTION28474a24b631462fa728108714b4e765 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
@@ -678,10 +678,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     Relation = initialbalance_Relation1,
                     Visible = ShowInitialBalance,
                 } );
-                var def_values_16b6cab8055644e4a0611e03b56b4a38 = GetInitialBalancePeriods();
+                var initialBalancePeriods = GetInitialBalancePeriods();
                 // The period list comes from GetInitialBalancePeriods and is matched by BasePeriod
                 // value, not by an int cast like the other selectors.
-                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.InitialBalance_Period ), def_values_16b6cab8055644e4a0611e03b56b4a38.GetItemByValue<BasePeriod>( InitialBalancePeriod ), def_values_16b6cab8055644e4a0611e03b56b4a38 )
+                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.InitialBalance_Period ), initialBalancePeriods.GetItemByValue<BasePeriod>( InitialBalancePeriod ), initialBalancePeriods )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTIONb2712972c1b2425caa6eaab2dbfe68b2 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SortIndex = 82,
@@ -698,8 +698,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                 } );
                 // The high line style shows only when the high line mode is not off. The mode
                 // selector itself is gated on ShowInitialBalance.
-                var initialbalance_High_Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.InitialBalanceHighDrawLinesMode ), new object[]{def_values_b1ac1c840dcf439d9773bf82dd92d3fd[1], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[2], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[3]} );
-                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.InitialBalanceHighDrawLinesMode ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd.GetItemByValue(  (int)InitialBalanceHighDrawLinesMode ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd )
+                var initialbalance_High_Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.InitialBalanceHighDrawLinesMode ), new object[]{drawLinesModes[1], drawLinesModes[2], drawLinesModes[3]} );
+                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.InitialBalanceHighDrawLinesMode ), drawLinesModes.GetItemByValue(  (int)InitialBalanceHighDrawLinesMode ), drawLinesModes )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTION45b098e7213a400fb4b5a48f936b3dc2 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SortIndex = 84,
@@ -712,8 +712,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     SeparatorGroup = initialbalance_separatorgroup,
                     Relation = initialbalance_High_Relation,
                 } );
-                var initialbalance_Mid_Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.InitialBalanceMidDrawLinesMode ), new object[]{def_values_b1ac1c840dcf439d9773bf82dd92d3fd[1], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[2], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[3]} );
-                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.InitialBalanceMidDrawLinesMode ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd.GetItemByValue(  (int)InitialBalanceMidDrawLinesMode ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd )
+                var initialbalance_Mid_Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.InitialBalanceMidDrawLinesMode ), new object[]{drawLinesModes[1], drawLinesModes[2], drawLinesModes[3]} );
+                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.InitialBalanceMidDrawLinesMode ), drawLinesModes.GetItemByValue(  (int)InitialBalanceMidDrawLinesMode ), drawLinesModes )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTIONc3aa9e4ca2ee41138f4b542245bdb72c ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SortIndex = 86,
@@ -726,8 +726,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     SeparatorGroup = initialbalance_separatorgroup,
                     Relation = initialbalance_Mid_Relation,
                 } );
-                var initialbalance_Low_Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.InitialBalanceLowDrawLinesMode ), new object[]{def_values_b1ac1c840dcf439d9773bf82dd92d3fd[1], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[2], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[3]} );
-                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.InitialBalanceLowDrawLinesMode ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd.GetItemByValue(  (int)InitialBalanceLowDrawLinesMode ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd )
+                var initialbalance_Low_Relation = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.InitialBalanceLowDrawLinesMode ), new object[]{drawLinesModes[1], drawLinesModes[2], drawLinesModes[3]} );
+                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.InitialBalanceLowDrawLinesMode ), drawLinesModes.GetItemByValue(  (int)InitialBalanceLowDrawLinesMode ), drawLinesModes )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTION4fee039f6ebb4f32a8022fa44d572606 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SortIndex = 88,
@@ -744,8 +744,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                 // The extension 1 multiplier and lines share this relation, visible for any line
                 // mode except off. The four extension groups repeat this pattern with sort indices
                 // 80, 90, 100 and 110.
-                var initialbalance_extension1_Relation1 = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.InitialBalance_Extension1_Visible ), new object[]{def_values_b1ac1c840dcf439d9773bf82dd92d3fd[1], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[2], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[3]} );
-                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.InitialBalance_Extension1_Visible ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd.GetItemByValue( (int)InitialBalanceExtension1LinesMode ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd )
+                var initialbalance_extension1_Relation1 = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.InitialBalance_Extension1_Visible ), new object[]{drawLinesModes[1], drawLinesModes[2], drawLinesModes[3]} );
+                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.InitialBalance_Extension1_Visible ), drawLinesModes.GetItemByValue( (int)InitialBalanceExtension1LinesMode ), drawLinesModes )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTION89a53cb676ad42dfa1bfa5569957a2d1 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SortIndex = 80,
@@ -775,8 +775,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     Relation = initialbalance_extension1_Relation1,
                 } );
                 var initialbalance_extension2_separatorgroup = new SettingItemSeparatorGroup( loc._( nameof( Localization.Localization.TPOChartSettings.SECTIONd69b04b6e9d64306948d1d51b9210867 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ), 11 );
-                var initialbalance_extension2_Relation1 = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.InitialBalance_Extension2_Visible ), new object[]{def_values_b1ac1c840dcf439d9773bf82dd92d3fd[1], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[2], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[3]} );
-                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.InitialBalance_Extension2_Visible ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd.GetItemByValue( (int)InitialBalanceExtension2LinesMode ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd )
+                var initialbalance_extension2_Relation1 = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.InitialBalance_Extension2_Visible ), new object[]{drawLinesModes[1], drawLinesModes[2], drawLinesModes[3]} );
+                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.InitialBalance_Extension2_Visible ), drawLinesModes.GetItemByValue( (int)InitialBalanceExtension2LinesMode ), drawLinesModes )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTION89a53cb676ad42dfa1bfa5569957a2d1 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SortIndex = 80,
@@ -805,8 +805,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     Relation = initialbalance_extension2_Relation1,
                 } );
                 var initialbalance_extension3_separatorgroup = new SettingItemSeparatorGroup( loc._( nameof( Localization.Localization.TPOChartSettings.SECTION61c2ea5aef7f40838c194e424741ba8b ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ), 12 );
-                var initialbalance_extension3_Relation1 = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.InitialBalance_Extension3_Visible ), new object[]{def_values_b1ac1c840dcf439d9773bf82dd92d3fd[1], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[2], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[3]} );
-                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.InitialBalance_Extension3_Visible ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd.GetItemByValue( (int)InitialBalanceExtension3LinesMode ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd )
+                var initialbalance_extension3_Relation1 = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.InitialBalance_Extension3_Visible ), new object[]{drawLinesModes[1], drawLinesModes[2], drawLinesModes[3]} );
+                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.InitialBalance_Extension3_Visible ), drawLinesModes.GetItemByValue( (int)InitialBalanceExtension3LinesMode ), drawLinesModes )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTION89a53cb676ad42dfa1bfa5569957a2d1 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SortIndex = 80,
@@ -835,8 +835,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     Relation = initialbalance_extension3_Relation1,
                 } );
                 var initialbalance_extension4_separatorgroup = new SettingItemSeparatorGroup( loc._( nameof( Localization.Localization.TPOChartSettings.SECTION9ddb8e67e7bd48db810946ffcdbba18f ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ), 13 );
-                var initialbalance_extension4_Relation1 = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.InitialBalance_Extension4_Visible ), new object[]{def_values_b1ac1c840dcf439d9773bf82dd92d3fd[1], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[2], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[3]} );
-                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.InitialBalance_Extension4_Visible ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd.GetItemByValue( (int)InitialBalanceExtension4LinesMode ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd )
+                var initialbalance_extension4_Relation1 = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.InitialBalance_Extension4_Visible ), new object[]{drawLinesModes[1], drawLinesModes[2], drawLinesModes[3]} );
+                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.InitialBalance_Extension4_Visible ), drawLinesModes.GetItemByValue( (int)InitialBalanceExtension4LinesMode ), drawLinesModes )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTION89a53cb676ad42dfa1bfa5569957a2d1 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SortIndex = 80,
@@ -884,8 +884,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     SeparatorGroup = volumeanalysis_separatorgroup,
                     Relation = volumeanalysis_Setings_Relation0,
                 } );
-                var volumeanalysis_Setings_Relation1 = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.VA_VolumeAnalysisPOCDrawLinesMode ), new object[]{def_values_b1ac1c840dcf439d9773bf82dd92d3fd[1], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[2], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[3]} );
-                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.VA_VolumeAnalysisPOCDrawLinesMode ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd.GetItemByValue( (int)VolumeAnalysisPOCDrawLinesMode ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd )
+                var volumeanalysis_Setings_Relation1 = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.VA_VolumeAnalysisPOCDrawLinesMode ), new object[]{drawLinesModes[1], drawLinesModes[2], drawLinesModes[3]} );
+                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.VA_VolumeAnalysisPOCDrawLinesMode ), drawLinesModes.GetItemByValue( (int)VolumeAnalysisPOCDrawLinesMode ), drawLinesModes )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTION89a53cb676ad42dfa1bfa5569957a2d1 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SortIndex = 110,
@@ -899,8 +899,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart.TPO
                     SortIndex = 120,
                     Relation = volumeanalysis_Setings_Relation1,
                 } );
-                var volumeanalysis_Setings_Relation3 = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.VA_VolumeAnalysisValueAreaDrawLinesMode ), new object[]{def_values_b1ac1c840dcf439d9773bf82dd92d3fd[1], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[2], def_values_b1ac1c840dcf439d9773bf82dd92d3fd[3]} );
-                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.VA_VolumeAnalysisValueAreaDrawLinesMode ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd.GetItemByValue( (int)VolumeAnalysisValueAreaDrawLinesMode ), def_values_b1ac1c840dcf439d9773bf82dd92d3fd )
+                var volumeanalysis_Setings_Relation3 = new SettingItemRelationVisibility( nameof( Localization.Localization.TPOChartSettings.VA_VolumeAnalysisValueAreaDrawLinesMode ), new object[]{drawLinesModes[1], drawLinesModes[2], drawLinesModes[3]} );
+                settings.Add( new SettingItemSelectorLocalized( nameof( Localization.Localization.TPOChartSettings.VA_VolumeAnalysisValueAreaDrawLinesMode ), drawLinesModes.GetItemByValue( (int)VolumeAnalysisValueAreaDrawLinesMode ), drawLinesModes )
                 {
                     Text = loc._( nameof( Localization.Localization.TPOChartSettings.SECTION89a53cb676ad42dfa1bfa5569957a2d1 ), null, nameof( Localization.Localization.TPOChartSettings.TPOChartColors ) ),
                     SortIndex = 130,
