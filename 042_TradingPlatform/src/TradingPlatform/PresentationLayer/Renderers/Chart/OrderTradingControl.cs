@@ -142,7 +142,7 @@ internal class OrderTradingControl : TradingObjectControl
             {
                 // When highlighting while the close glyph is hovered, only the close glyph stays
                 // highlighted and the other parts are cleared. This singles out the close action.
-                bool flag = quantityRectangle.HightlightRequired = descriptionRectangle.HightlightRequired = glyphController.HightlightRequired = false;
+                quantityRectangle.HightlightRequired = descriptionRectangle.HightlightRequired = glyphController.HightlightRequired = false;
                 closeGlyphController.HightlightRequired = true;
             }
             else
@@ -165,12 +165,12 @@ internal class OrderTradingControl : TradingObjectControl
       BracketsTradingToolStyle bracketsStyle)
       : base(style, bracketsStyle)
     {
-        bool flag = order.Side == Side.Buy;
-        descriptionRectangle = new TradingTextRectangle(flag);
-        quantityRectangle = new TradingTextRectangle(flag);
+        bool isBuy = order.Side == Side.Buy;
+        descriptionRectangle = new TradingTextRectangle(isBuy);
+        quantityRectangle = new TradingTextRectangle(isBuy);
         this.order = order;
         this.renderer = renderer;
-        IsBuy = flag;
+        IsBuy = isBuy;
         orderStyle = style as OCOOrderLineStyle;
     }
 
@@ -225,8 +225,8 @@ internal class OrderTradingControl : TradingObjectControl
         {
             if (renderer is not null && renderer.TradingToolsAlignment == TradingToolsAlignment.Right)
             {
-                int num = glyphController.Location.X - priceController.Rectangle.Width - 4;
-                priceController.Location = new(num, Location.Y);
+                int priceX = glyphController.Location.X - priceController.Rectangle.Width - 4;
+                priceController.Location = new(priceX, Location.Y);
             }
             else
                 priceController.Location = IsCollapsed ? new(glyphController.Rectangle.Right + 4 + 1, Location.Y) : new(closeGlyphController.Rectangle.Right + 4 + 1, Location.Y);
@@ -251,13 +251,13 @@ internal class OrderTradingControl : TradingObjectControl
             // there is no label), then after any collapsed SL and TP previews, each taking its
             // width plus 4. Finally there is a 4 px gap and a 1 px extra. Example: label right
             // edge 200, SL width 30, TP width 30, no existing brackets gives 200+34+4+34+1 = 273.
-            int num = (tradingToolStyle.ShowPriceLabel ? priceController.Rectangle.Right : closeGlyphController.Rectangle.Right) + (!AlreadyHasSl && AllowSL ? slPreviewController.CollpasedWidth + 4 : 0) + 4 + (!AlreadyHasTp && AllowTP ? tpPreviewController.CollpasedWidth + 4 : 0) + 1;
+            int ocoButtonX = (tradingToolStyle.ShowPriceLabel ? priceController.Rectangle.Right : closeGlyphController.Rectangle.Right) + (!AlreadyHasSl && AllowSL ? slPreviewController.CollpasedWidth + 4 : 0) + 4 + (!AlreadyHasTp && AllowTP ? tpPreviewController.CollpasedWidth + 4 : 0) + 1;
             // Right alignment mirrors the left layout and places the button to the left of the
             // glyph. It steps back over the OCO width, the price label and the collapsed SL/TP
             // widths, matching the offsets added to x in Draw.
             if (renderer is not null && renderer.TradingToolsAlignment == TradingToolsAlignment.Right)
-                num = glyphController.Location.X - ocoGlyphController.Width - 4 - (tradingToolStyle.ShowPriceLabel ? priceController.Rectangle.Width + 4 : 0) - (!AlreadyHasSl && AllowSL ? slPreviewController.CollpasedWidth + 4 : 0) - (!AlreadyHasTp && AllowTP ? tpPreviewController.CollpasedWidth + 4 : 0) - 1;
-            ocoGlyphController.Location = new(num, Location.Y);
+                ocoButtonX = glyphController.Location.X - ocoGlyphController.Width - 4 - (tradingToolStyle.ShowPriceLabel ? priceController.Rectangle.Width + 4 : 0) - (!AlreadyHasSl && AllowSL ? slPreviewController.CollpasedWidth + 4 : 0) - (!AlreadyHasTp && AllowTP ? tpPreviewController.CollpasedWidth + 4 : 0) - 1;
+            ocoGlyphController.Location = new(ocoButtonX, Location.Y);
             ocoGlyphController.Draw(gr);
         }
         base.Draw(gr, window);
@@ -469,13 +469,13 @@ internal class OrderTradingControl : TradingObjectControl
         IsSlCaptureMouse = slPreviewController.CheckIsMouseIn(((NativeMouseEventArgs)e).Location) && !AlreadyHasSl;
         IsTpCaptureMouse = tpPreviewController.CheckIsMouseIn(((NativeMouseEventArgs)e).Location) && !AlreadyHasTp;
         IsOCOCaptureMouse = ocoGlyphController.CheckIsMouseIn(((NativeMouseEventArgs)e).Location) && AllowOCO;
-        int num = closeGlyphController.CheckMouseDown(e) ? 1 : 0;
+        int closeGlyphDown = closeGlyphController.CheckMouseDown(e) ? 1 : 0;
         // The plate captures the mouse on any of its parts, the shadow area or a hit on the price
         // line.
-        IsMouseCaptured = (glyphController.CheckMouseDown(e) || num != 0 || descriptionRectangle.CheckMouseDown(e) || quantityRectangle.CheckMouseDown(e) || tradingToolStyle.ShowPriceLabel && priceController.CheckIsMouseIn(((NativeMouseEventArgs)e).Location)) || ShadowController.GetShadowRect(Rectangle).Contains(((NativeMouseEventArgs)e).Location) || this.IsPriceLineHit(((NativeMouseEventArgs)e).Location);
+        IsMouseCaptured = (glyphController.CheckMouseDown(e) || closeGlyphDown != 0 || descriptionRectangle.CheckMouseDown(e) || quantityRectangle.CheckMouseDown(e) || tradingToolStyle.ShowPriceLabel && priceController.CheckIsMouseIn(((NativeMouseEventArgs)e).Location)) || ShadowController.GetShadowRect(Rectangle).Contains(((NativeMouseEventArgs)e).Location) || this.IsPriceLineHit(((NativeMouseEventArgs)e).Location);
         if (AllowOCO)
             ocoGlyphController.CheckMouseDown(e);
-        ((NativeMouseEventArgs)e).Handled = IsOCOCaptureMouse || num != 0;
+        ((NativeMouseEventArgs)e).Handled = IsOCOCaptureMouse || closeGlyphDown != 0;
         return IsMouseCaptured;
     }
 
@@ -556,10 +556,10 @@ internal class OrderTradingControl : TradingObjectControl
     {
         IsBodyHovered = false;
         glyphController.Text = Glyph;
-        TradingButtonController buttonController = closeGlyphController;
-        bool flag;
-        glyphController.IsHovered = flag = (closeGlyphController.IsHovered = (quantityRectangle.IsHovered = (descriptionRectangle.IsHovered = false)));
-        buttonController.IsHovered = flag;
+        descriptionRectangle.IsHovered = false;
+        quantityRectangle.IsHovered = false;
+        closeGlyphController.IsHovered = false;
+        glyphController.IsHovered = false;
         glyphController.Font = Fonts.IconsFont12;
         ocoGlyphController.IsHovered = false;
     }
