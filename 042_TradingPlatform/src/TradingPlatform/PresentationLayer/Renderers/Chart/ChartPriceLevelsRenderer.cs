@@ -1371,188 +1371,188 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             set
             {
                 SettingsHolder dictionary = new SettingsHolder(value);
-                if (dictionary.TryGetValue(g.pe.쒜쒻(), out SettingItem value2))
+                if (dictionary.TryGetValue(g.pe.쒜쒻(), out SettingItem setting))
                 {
                     // Keys that are missing leave the current values unchanged, so partial
                     // settings lists can be applied.
-                    Dictionary<string, SettingItem> dictionary2 = new SettingsHolder((IList<SettingItem>)value2.Value);
-                    if (dictionary2.TryGetValue(g.pe.쑽(), out value2))
+                    Dictionary<string, SettingItem> rendererSettings = new SettingsHolder((IList<SettingItem>)setting.Value);
+                    if (rendererSettings.TryGetValue(g.pe.쑽(), out setting))
                     {
-                        this.Visible = (bool)value2.Value;
+                        this.Visible = (bool)setting.Value;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쓴쒡(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쓴쒡(), out setting))
                     {
-                        this.MoveToBackground = (bool)value2.Value;
+                        this.MoveToBackground = (bool)setting.Value;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쒜쒓(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쒜쒓(), out setting))
                     {
-                        this.OpenPriceItem.Settings = (IList<SettingItem>)value2.Value;
+                        this.OpenPriceItem.Settings = (IList<SettingItem>)setting.Value;
                         // Visibility follows the item's IsActive after its settings are applied,
                         // so these two assignments must stay in this order.
                         this.OpenPriceVisible = this.OpenPriceItem.IsActive;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쒜쒦(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쒜쒦(), out setting))
                     {
-                        this.PrevOpenPriceItem.Settings = (IList<SettingItem>)value2.Value;
+                        this.PrevOpenPriceItem.Settings = (IList<SettingItem>)setting.Value;
                         this.PrevOpenPriceVisible = this.PrevOpenPriceItem.IsActive;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쒜쓧(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쒜쓧(), out setting))
                     {
-                        this.HighItem.Settings = (IList<SettingItem>)value2.Value;
+                        this.HighItem.Settings = (IList<SettingItem>)setting.Value;
                         this.HighVisible = this.HighItem.IsActive;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쒜쓗(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쒜쓗(), out setting))
                     {
-                        this.LowItem.Settings = (IList<SettingItem>)value2.Value;
+                        this.LowItem.Settings = (IList<SettingItem>)setting.Value;
                         this.LowVisible = this.LowItem.IsActive;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쒜쒷(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쒜쒷(), out setting))
                     {
-                        this.MiddleItem.Settings = (IList<SettingItem>)value2.Value;
+                        this.MiddleItem.Settings = (IList<SettingItem>)setting.Value;
                         this.MiddlePriceVisible = this.MiddleItem.IsActive;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쒜쓝(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쒜쓝(), out setting))
                     {
-                        this.PrevHighItem.Settings = (IList<SettingItem>)value2.Value;
+                        this.PrevHighItem.Settings = (IList<SettingItem>)setting.Value;
                         this.PrevHighVisible = this.PrevHighItem.IsActive;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쒜쒙(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쒜쒙(), out setting))
                     {
-                        this.PrevLowItem.Settings = (IList<SettingItem>)value2.Value;
+                        this.PrevLowItem.Settings = (IList<SettingItem>)setting.Value;
                         this.PrevLowVisible = this.PrevLowItem.IsActive;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쒜쓍(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쒜쓍(), out setting))
                     {
-                        this.PrevMiddleItem.Settings = (IList<SettingItem>)value2.Value;
+                        this.PrevMiddleItem.Settings = (IList<SettingItem>)setting.Value;
                         this.PrevMiddlePriceVisible = this.PrevMiddleItem.IsActive;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쒜쓞(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쒜쓞(), out setting))
                     {
-                        this.WeekOpenItem.Settings = (IList<SettingItem>)value2.Value;
+                        this.WeekOpenItem.Settings = (IList<SettingItem>)setting.Value;
                         this.WeekOpenVisible = this.WeekOpenItem.IsActive;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쒜쓐(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쒜쓐(), out setting))
                     {
-                        this.WeekHighItem.Settings = (IList<SettingItem>)value2.Value;
+                        this.WeekHighItem.Settings = (IList<SettingItem>)setting.Value;
                         this.WeekHighVisible = this.WeekHighItem.IsActive;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쒜쓄(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쒜쓄(), out setting))
                     {
-                        this.WeekMiddleItem.Settings = (IList<SettingItem>)value2.Value;
+                        this.WeekMiddleItem.Settings = (IList<SettingItem>)setting.Value;
                         this.WeekMiddleVisible = this.WeekMiddleItem.IsActive;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쒜쒲(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쒜쒲(), out setting))
                     {
-                        this.WeekLowItem.Settings = (IList<SettingItem>)value2.Value;
+                        this.WeekLowItem.Settings = (IList<SettingItem>)setting.Value;
                         this.WeekLowVisible = this.WeekLowItem.IsActive;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쒜쒟(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쒜쒟(), out setting))
                     {
-                        this.PrevWeekOpenItem.Settings = (IList<SettingItem>)value2.Value;
+                        this.PrevWeekOpenItem.Settings = (IList<SettingItem>)setting.Value;
                         this.PrevWeekOpenVisible = this.PrevWeekOpenItem.IsActive;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쒜쒫(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쒜쒫(), out setting))
                     {
-                        this.PrevWeekHighItem.Settings = (IList<SettingItem>)value2.Value;
+                        this.PrevWeekHighItem.Settings = (IList<SettingItem>)setting.Value;
                         this.PrevWeekHighVisible = this.PrevWeekHighItem.IsActive;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쒜쓳(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쒜쓳(), out setting))
                     {
-                        this.PrevWeekMiddleItem.Settings = (IList<SettingItem>)value2.Value;
+                        this.PrevWeekMiddleItem.Settings = (IList<SettingItem>)setting.Value;
                         this.PrevWeekMiddleVisible = this.PrevWeekMiddleItem.IsActive;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쒜쒑(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쒜쒑(), out setting))
                     {
-                        this.PrevWeekLowItem.Settings = (IList<SettingItem>)value2.Value;
+                        this.PrevWeekLowItem.Settings = (IList<SettingItem>)setting.Value;
                         this.PrevWeekLowVisible = this.PrevWeekLowItem.IsActive;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쒜쓌(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쒜쓌(), out setting))
                     {
-                        this.MonthOpenItem.Settings = (IList<SettingItem>)value2.Value;
+                        this.MonthOpenItem.Settings = (IList<SettingItem>)setting.Value;
                         this.MonthOpenVisible = this.MonthOpenItem.IsActive;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쒜쓑(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쒜쓑(), out setting))
                     {
-                        this.MonthHighItem.Settings = (IList<SettingItem>)value2.Value;
+                        this.MonthHighItem.Settings = (IList<SettingItem>)setting.Value;
                         this.MonthHighVisible = this.MonthHighItem.IsActive;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쒜쒐(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쒜쒐(), out setting))
                     {
-                        this.MonthMiddleItem.Settings = (IList<SettingItem>)value2.Value;
+                        this.MonthMiddleItem.Settings = (IList<SettingItem>)setting.Value;
                         this.MonthMiddleVisible = this.MonthMiddleItem.IsActive;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쒜쓷(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쒜쓷(), out setting))
                     {
-                        this.MonthLowItem.Settings = (IList<SettingItem>)value2.Value;
+                        this.MonthLowItem.Settings = (IList<SettingItem>)setting.Value;
                         this.MonthLowVisible = this.MonthLowItem.IsActive;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쒜쓵(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쒜쓵(), out setting))
                     {
-                        this.PrevMonthOpenItem.Settings = (IList<SettingItem>)value2.Value;
+                        this.PrevMonthOpenItem.Settings = (IList<SettingItem>)setting.Value;
                         this.PrevMonthOpenVisible = this.PrevMonthOpenItem.IsActive;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쒜쒢(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쒜쒢(), out setting))
                     {
-                        this.PrevMonthHighItem.Settings = (IList<SettingItem>)value2.Value;
+                        this.PrevMonthHighItem.Settings = (IList<SettingItem>)setting.Value;
                         this.PrevMonthHighVisible = this.PrevMonthHighItem.IsActive;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쒜쓡(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쒜쓡(), out setting))
                     {
-                        this.PrevMonthMiddleItem.Settings = (IList<SettingItem>)value2.Value;
+                        this.PrevMonthMiddleItem.Settings = (IList<SettingItem>)setting.Value;
                         this.PrevMonthMiddleVisible = this.PrevMonthMiddleItem.IsActive;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쒜쓒(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쒜쓒(), out setting))
                     {
-                        this.PrevMonthLowItem.Settings = (IList<SettingItem>)value2.Value;
+                        this.PrevMonthLowItem.Settings = (IList<SettingItem>)setting.Value;
                         this.PrevMonthLowVisible = this.PrevMonthLowItem.IsActive;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쒜쓹(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쒜쓹(), out setting))
                     {
-                        this.PrevCloseItem.Settings = (IList<SettingItem>)value2.Value;
+                        this.PrevCloseItem.Settings = (IList<SettingItem>)setting.Value;
                         this.PrevCloseVisible = this.PrevCloseItem.IsActive;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쒜쓪(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쒜쓪(), out setting))
                     {
-                        this.PrevSettlementPriceItem.Settings = (IList<SettingItem>)value2.Value;
+                        this.PrevSettlementPriceItem.Settings = (IList<SettingItem>)setting.Value;
                         this.PrevSettlementPriceVisible = this.PrevSettlementPriceItem.IsActive;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쒜쓘(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쒜쓘(), out setting))
                     {
-                        this.PriceLimitHighItem.Settings = (IList<SettingItem>)value2.Value;
+                        this.PriceLimitHighItem.Settings = (IList<SettingItem>)setting.Value;
                         this.PriceLimitHighVisible = this.PriceLimitHighItem.IsActive;
                     }
 
-                    if (dictionary2.TryGetValue(g.pe.쒜쓜(), out value2))
+                    if (rendererSettings.TryGetValue(g.pe.쒜쓜(), out setting))
                     {
-                        this.PriceLimitLowItem.Settings = (IList<SettingItem>)value2.Value;
+                        this.PriceLimitLowItem.Settings = (IList<SettingItem>)setting.Value;
                         this.PriceLimitLowVisible = this.PriceLimitLowItem.IsActive;
                     }
                 }

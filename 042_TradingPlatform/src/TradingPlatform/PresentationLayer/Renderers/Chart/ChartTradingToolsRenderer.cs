@@ -343,23 +343,23 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
         gr.SmoothingMode = SmoothingMode.AntiAlias;
         foreach (KeyValuePair<string, List<TradeLinePoint>> item in dictionary)
         {
-          List<TradeLinePoint> value2 = item.Value;
+          List<TradeLinePoint> tradePoints = item.Value;
           // A line needs at least two trades, and at least one of them must not be collapsed.
-          if (value2.Count <= 1 || !value2.Any(x => !x.Tool.Collapsed))
+          if (tradePoints.Count <= 1 || !tradePoints.Any(x => !x.Tool.Collapsed))
           {
             continue;
           }
 
           // Points are joined in time order, not screen order. The first point is moved 1 px left.
-          value2.Sort(TradeLinePointTimeComparer.Instance);
-          int x2 = value2[0].X - 1;
-          int y = value2[0].Y;
+          tradePoints.Sort(TradeLinePointTimeComparer.Instance);
+          int x2 = tradePoints[0].X - 1;
+          int y = tradePoints[0].Y;
           GraphicsPath graphicsPath = new GraphicsPath();
-          for (int i = 1; i < value2.Count; i++)
+          for (int i = 1; i < tradePoints.Count; i++)
           {
-            graphicsPath.AddLine(x2, y, value2[i].X, value2[i].Y);
-            x2 = value2[i].X;
-            y = value2[i].Y;
+            graphicsPath.AddLine(x2, y, tradePoints[i].X, tradePoints[i].Y);
+            x2 = tradePoints[i].X;
+            y = tradePoints[i].Y;
           }
 
           gr.DrawPath(tradeStyle.LinePen, graphicsPath);
@@ -410,8 +410,8 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
           if (ocoMouseClickPosition == OCOMouseClickPosition.NoQuote)
           {
             string noQuoteText = loc._(global::글.글온.GetBalanceSnapshot, null, global::글.글온.BalanceSnapshot);
-            int num = (int)Math.Max(gr.MeasureString(noQuoteText, TradingToolViewBase.tradeFont).Width + 10f, 50f);
-            Rectangle rc = new Rectangle(mouseLocation.X - num / 2, mouseLocation.Y - 24, num, 16);
+            int plateWidth = (int)Math.Max(gr.MeasureString(noQuoteText, TradingToolViewBase.tradeFont).Width + 10f, 50f);
+            Rectangle rc = new Rectangle(mouseLocation.X - plateWidth / 2, mouseLocation.Y - 24, plateWidth, 16);
             gr.FillRectangle(orderStyle.SellPlateStyle.Brush, rc);
             gr.DrawString(noQuoteText, TradingToolViewBase.tradeFont,
               new SolidBrush(
@@ -1174,10 +1174,10 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
     if (order.StopLoss is not null)
     {
-      TradingToolViewBase? tradingToolViewBase2 = FindTool(order.Id + Constants.Stop, typeof(BracketLineTool));
-      if (tradingToolViewBase2 != null)
+      TradingToolViewBase? stopLossTool = FindTool(order.Id + Constants.Stop, typeof(BracketLineTool));
+      if (stopLossTool != null)
       {
-        list.Add(tradingToolViewBase2);
+        list.Add(stopLossTool);
       }
     }
 
@@ -1457,13 +1457,13 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
       }
       else
       {
-        IOrder order2 = riskAndRewardLineTool.ParentOrder;
-        list.Add(new CancelBracketChartCommand(order2,
+        IOrder parentOrder = riskAndRewardLineTool.ParentOrder;
+        list.Add(new CancelBracketChartCommand(parentOrder,
           riskAndRewardLineTool.isSl ? CloseOrderType.StopLoss : CloseOrderType.TakeProfit).ToNativeMenuItem(Chart
           .CommandProcessor));
-        list.Add(new ModifyOrderChartCommand(order2).ToNativeMenuItem(Chart.CommandProcessor));
-        list.Add(CreateIncreaseMenuItem(order2));
-        list.Add(CreateDecreaseMenuItem(order2));
+        list.Add(new ModifyOrderChartCommand(parentOrder).ToNativeMenuItem(Chart.CommandProcessor));
+        list.Add(CreateIncreaseMenuItem(parentOrder));
+        list.Add(CreateDecreaseMenuItem(parentOrder));
       }
     }
     else if (HoverTool is not TradeTool)
@@ -1626,9 +1626,9 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
               (TradingToolsGroupingMode)(int)((SelectItem)value5.Value).Value;
           }
 
-          if (dictionary.TryGetValue(Constants.RendererPosition, out var value6))
+          if (dictionary.TryGetValue(Constants.RendererPosition, out var setting))
           {
-            if (value6.Value is IList<SettingItem> settings)
+            if (setting.Value is IList<SettingItem> settings)
             {
               positionStyle.Settings = settings;
             }
@@ -1650,9 +1650,9 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
             }
           }
 
-          if (dictionary.TryGetValue(Constants.RendererTrade, out value6))
+          if (dictionary.TryGetValue(Constants.RendererTrade, out setting))
           {
-            if (value6.Value is IList<SettingItem> settings)
+            if (setting.Value is IList<SettingItem> settings)
             {
               tradeStyle.Settings = settings;
             }
@@ -1864,18 +1864,18 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
           // Peek relies on at least one category having a non-zero quantity. If every category is
           // empty, the queue is empty here.
-          GroupInfoItem info1 = infoItems.Peek();
+          GroupInfoItem firstInfoItem = infoItems.Peek();
           // For right alignment the width is px itself, not px minus the left edge. The two
           // alignments therefore give different panel widths for the same items.
-          Rectangle rect3 = new Rectangle(info1.Rectangle.Location, new Size((TradingToolsAlignment == TradingToolsAlignment.Right) ? px : (px - info1.Rectangle.Left), info1.Rectangle.Height));
+          Rectangle panelRectangle = new Rectangle(firstInfoItem.Rectangle.Location, new Size((TradingToolsAlignment == TradingToolsAlignment.Right) ? px : (px - firstInfoItem.Rectangle.Left), firstInfoItem.Rectangle.Height));
           // The background is drawn 3 px larger on each side than the items. The rectangle is then
           // shrunk back so hit testing uses the item area only.
-          rect3.Inflate(3, 3);
-          PlateDrawHelper.DrawPlate(gr, rect3, 7, global::글.글온.Coal, groupPanelBrush, Color.Empty, null, false, null, null, RectangleEdgeFilter.All, Point.Empty, 2, 0);
-          rect3.Inflate(-3, -3);
+          panelRectangle.Inflate(3, 3);
+          PlateDrawHelper.DrawPlate(gr, panelRectangle, 7, global::글.글온.Coal, groupPanelBrush, Color.Empty, null, false, null, null, RectangleEdgeFilter.All, Point.Empty, 2, 0);
+          panelRectangle.Inflate(-3, -3);
           // This rectangle is the hit area ProcessMouseDown uses to expand the group and
           // AllowTrackCursor uses to hide the crosshair.
-          group.Rectangle = rect3;
+          group.Rectangle = panelRectangle;
           bool frontPanelHovered = Chart.lastMouseMoveArgs is not null && group.Rectangle.Contains(Chart.lastMouseMoveArgs.Location);
           bool includesPanelHoveredTool = false;
           DrawGroupItem(gr, containerSizeA.PositionsCount + "L", containerSizeA.PositionsBuyQuantity, containerSizeA.PositionsSellQuantity, infoItems, symbol, y2, frontPanelHovered, ref includesPanelHoveredTool);
@@ -1960,10 +1960,10 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
           ocoLineTool.HighlightRequired = ocoLineTool.ParentOrder == currOrder && currOrder != null || ocoLineTool.Position == currPos && currPos != null;
           ocoLineTool.DrawBindLines = ocoLineTool.HighlightRequired;
         }
-        else if (toolView is PositionLineTool positionLineTool2)
+        else if (toolView is PositionLineTool positionTool)
         {
-          positionLineTool2.HighlightRequired = positionLineTool2.Position == currPos;
-          positionLineTool2.DrawBindLines = positionLineTool2.HighlightRequired;
+          positionTool.HighlightRequired = positionTool.Position == currPos;
+          positionTool.DrawBindLines = positionTool.HighlightRequired;
         }
         else if (toolView is LimitStopTradingTool limitStopTradingTool)
         {
@@ -2003,7 +2003,7 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
         // Highlighted tools are held back and drawn after the plain ones, so related lines are not
         // covered by the rest.
-        if (tool is TradingToolViewBase tradingToolViewBase2 && tradingToolViewBase2.HighlightRequired)
+        if (tool is TradingToolViewBase highlightRequiredTool && highlightRequiredTool.HighlightRequired)
         {
           heldBackTools.Add(tool);
           continue;
@@ -2011,9 +2011,9 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
 
         if (tool == HightlightedTool)
         {
-          if (tool is TradingToolViewBase tradingToolViewBase3)
+          if (tool is TradingToolViewBase highlightedTool)
           {
-            tradingToolViewBase3.HighlightRequired = true;
+            highlightedTool.HighlightRequired = true;
           }
 
           heldBackTools.Add(tool);
