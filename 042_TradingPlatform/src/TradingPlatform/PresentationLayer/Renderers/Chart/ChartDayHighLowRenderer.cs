@@ -41,8 +41,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         private SolidBrush _openPricePen;
         private Pen _openPricePen_pen;
 
-        private bool line1;
-        private bool line2;
+        private bool highLabelHit;
+        private bool lowLabelHit;
         private Point _mousePoint;
         private bool useInAutoScale;
         private Chart _chart;
@@ -247,8 +247,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
             // The hover flags are reset on every frame. IsHighLowLocation sets them again for
             // labels under the mouse.
-            line1 = false;
-            line2 = false;
+            highLabelHit = false;
+            lowLabelHit = false;
 
             ChartMainPriceRenderer chartMainPriceRenderer = _params.MainPriceRenderer;
             ChartCashItemSeries series = _chart.MainCashItemSeries;
@@ -719,23 +719,23 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
         private bool IsHighLowLocation(DayHighLowItem item, int x, int y)
         {
-            // This hit-tests a label's rectangle. High and PrevHigh set line1; Low and PrevLow set
-            // line2. Close and settlement labels never count as hits.
+            // This hit-tests a label's rectangle. High and PrevHigh set highLabelHit; Low and PrevLow set
+            // lowLabelHit. Close and settlement labels never count as hits.
             if (x <= item.RightBorder && x >= item.LeftBorder && y >= item.GetYTop() && y <= item.GetYBottom())
             {
                 switch (item.Type)
                 {
                     case HighLowType.High:
-                        line1 = true;
+                        highLabelHit = true;
                         break;
                     case HighLowType.Low:
-                        line2 = true;
+                        lowLabelHit = true;
                         break;
                     case HighLowType.PrevHigh:
-                        line1 = true;
+                        highLabelHit = true;
                         break;
                     case HighLowType.PrevLow:
-                        line2 = true;
+                        lowLabelHit = true;
                         break;
                     case HighLowType.PrevClose:
                     case HighLowType.SettlementPrice:

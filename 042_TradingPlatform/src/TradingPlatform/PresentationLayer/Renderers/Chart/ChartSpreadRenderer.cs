@@ -20,9 +20,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         #region IndicatorAuxillaryFields
         private SolidBrush bidTextIndicatorBrush;
         private SolidBrush lastTextIndicatorBrush;
-        private SolidBrush fillBrush;
-        private Pen indicatorLinePen2;
-        private SolidBrush fillBrush2;
+        private SolidBrush askFillBrush;
+        private Pen bidLinePen;
+        private SolidBrush bidFillBrush;
         private Pen askLinePen;
         private SolidBrush askTextIndicatorBrush;
         private Pen currentLinePen;
@@ -56,8 +56,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             set
             {
                 this.BidLineOptions.Color = value;
-                this.fillBrush2.Color = value;
-                this.indicatorLinePen2.Color = value;
+                this.bidFillBrush.Color = value;
+                this.bidLinePen.Color = value;
             }
         }
 
@@ -67,9 +67,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             set
             {
                 this.bidLineOptions = value;
-                this.fillBrush2 = new SolidBrush(Color.Empty);
-                this.indicatorLinePen2 = new Pen(Color.Empty, value.Width);
-                Utils.ProcessPen(indicatorLinePen2, value.LineStyle);
+                this.bidFillBrush = new SolidBrush(Color.Empty);
+                this.bidLinePen = new Pen(Color.Empty, value.Width);
+                Utils.ProcessPen(bidLinePen, value.LineStyle);
                 BidIndicatorColor = value.Color;
             }
         }
@@ -80,7 +80,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             set
             {
                 this.AskLineOptions.Color = value;
-                this.fillBrush.Color = value;
+                this.askFillBrush.Color = value;
                 this.askLinePen.Color = value;
             }
         }
@@ -91,7 +91,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             set
             {
                 this.askLineOptions = value;
-                this.fillBrush = new SolidBrush(Color.Empty);
+                this.askFillBrush = new SolidBrush(Color.Empty);
                 this.askLinePen = new Pen(Color.Empty, value.Width);
                 Utils.ProcessPen(this.askLinePen, value.LineStyle);
                 AskIndicatorColor = value.Color;
@@ -353,26 +353,26 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                         // Tick charts always show both bid and ask markers, each with its own
                         // brushes. CorrectMarkerY keeps a marker near the top edge from being
                         // clipped.
-                        param.DrawPointers.Add(new DrawPricePointer(DrawPricePointerTypeEnum.BidAsk, firstBoundPoints, this.fillBrush2, this.bidTextIndicatorBrush, firstFormatted, null, null, null, (int)CorrectMarkerY(firstBoundScreen), -1));
-                        param.DrawPointers.Add(new DrawPricePointer(DrawPricePointerTypeEnum.BidAsk, secondBoundPoints, this.fillBrush, this.askTextIndicatorBrush, secondFormatted, null, null, null, (int)CorrectMarkerY(secondBoundScreen), -1));
+                        param.DrawPointers.Add(new DrawPricePointer(DrawPricePointerTypeEnum.BidAsk, firstBoundPoints, this.bidFillBrush, this.bidTextIndicatorBrush, firstFormatted, null, null, null, (int)CorrectMarkerY(firstBoundScreen), -1));
+                        param.DrawPointers.Add(new DrawPricePointer(DrawPricePointerTypeEnum.BidAsk, secondBoundPoints, this.askFillBrush, this.askTextIndicatorBrush, secondFormatted, null, null, null, (int)CorrectMarkerY(secondBoundScreen), -1));
                     }
                     else
                     {
                         // Non-tick quote charts show one marker, coloured for whichever side is
                         // the first bound: bid colours unless the chart is built from Ask history.
-                        SolidBrush brush2;
-                        SolidBrush brush22;
+                        SolidBrush markerBrush;
+                        SolidBrush markerTextBrush;
                         if (bidAsAask)
                         {
-                            brush2 = this.fillBrush2;
-                            brush22 = this.bidTextIndicatorBrush;
+                            markerBrush = this.bidFillBrush;
+                            markerTextBrush = this.bidTextIndicatorBrush;
                         }
                         else
                         {
-                            brush2 = this.fillBrush;
-                            brush22 = this.askTextIndicatorBrush;
+                            markerBrush = this.askFillBrush;
+                            markerTextBrush = this.askTextIndicatorBrush;
                         }
-                        param.DrawPointers.Add(new DrawPricePointer(DrawPricePointerTypeEnum.BidAsk, firstBoundPoints, brush2, brush22, firstFormatted, null, null, null, (int)CorrectMarkerY(firstBoundScreen), -1));
+                        param.DrawPointers.Add(new DrawPricePointer(DrawPricePointerTypeEnum.BidAsk, firstBoundPoints, markerBrush, markerTextBrush, firstFormatted, null, null, null, (int)CorrectMarkerY(firstBoundScreen), -1));
                     }
                 }
                 else
@@ -413,7 +413,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                 {
                     if (PriceIndicatorDrawingType == ChartPriceIndicatorType.ScaleMarkerWithLine && !double.IsNaN(bidScreen))
                     {
-                        gr.DrawLine(this.indicatorLinePen2, leftBarX, (int)bidScreen, windowRect.Right - 1, (int)bidScreen);
+                        gr.DrawLine(this.bidLinePen, leftBarX, (int)bidScreen, windowRect.Right - 1, (int)bidScreen);
                     }
                     if (PriceIndicatorDrawingType == ChartPriceIndicatorType.ScaleMarkerWithLine && !double.IsNaN(askScreen))
                     {
@@ -426,7 +426,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                     {
                         if (!double.IsNaN(bidScreen))
                         {
-                            gr.DrawLine(this.indicatorLinePen2, windowRect.Left + 2, (int)bidScreen, windowRect.Right - 1, (int)bidScreen);
+                            gr.DrawLine(this.bidLinePen, windowRect.Left + 2, (int)bidScreen, windowRect.Right - 1, (int)bidScreen);
                         }
                     }
                     if ((this.spreadType == ChartSpreadType.Lines || this.spreadType == ChartSpreadType.LinesWithPrices) && !double.IsNaN(askScreen))
@@ -438,7 +438,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                 {
                     if (PriceIndicatorDrawingType == ChartPriceIndicatorType.ScaleMarkerWithLine && !double.IsNaN(bidScreen))
                     {
-                        gr.DrawLine(this.indicatorLinePen2, windowRect.Left + 2, (int)bidScreen, windowRect.Right - 1, (int)bidScreen);
+                        gr.DrawLine(this.bidLinePen, windowRect.Left + 2, (int)bidScreen, windowRect.Right - 1, (int)bidScreen);
                     }
                     if ((this.spreadType == ChartSpreadType.Lines || this.spreadType == ChartSpreadType.LinesWithPrices) && !double.IsNaN(askScreen))
                     {
@@ -455,7 +455,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                     {
                         if (!double.IsNaN(bidScreen))
                         {
-                            gr.DrawLine(this.indicatorLinePen2, windowRect.Left + 2, (int)bidScreen, windowRect.Right - 1, (int)bidScreen);
+                            gr.DrawLine(this.bidLinePen, windowRect.Left + 2, (int)bidScreen, windowRect.Right - 1, (int)bidScreen);
                         }
                     }
                 }
@@ -488,7 +488,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                         // Bid-type charts it is placed one font height plus 2 pixels above the ask
                         // line. For Ask charts it is placed 2 pixels below the bid line. This
                         // keeps each label on the outer side of the spread.
-                        gr.DrawString(s, this.smallFont, bidAsAask ? this.fillBrush : this.fillBrush2, windowRect.Right - gr.MeasureString(s, this.smallFont).Width, (int)(bidAsAask ? askScreen : bidScreen) + (bidAsAask ? -(this.smallFont.Height + 2) : 2));
+                        gr.DrawString(s, this.smallFont, bidAsAask ? this.askFillBrush : this.bidFillBrush, windowRect.Right - gr.MeasureString(s, this.smallFont).Width, (int)(bidAsAask ? askScreen : bidScreen) + (bidAsAask ? -(this.smallFont.Height + 2) : 2));
                         // On Last or Mark charts the first bound has no scale marker of its own,
                         // so its price is also printed as text on the opposite side.
                         if (lastPrice)
@@ -496,7 +496,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                             // Absolute gets price formatting here, and Log is reverted to a price
                             // first. Relative is printed as a percentage of the converted value.
                             s = ((ChartCashItemSeriesDataType)this.chart.cashItemSeriesSettings.DataType == ChartCashItemSeriesDataType.Absolute ? data.Symbol.FormatPrice(bidAsAask ? bid1 : ask1, this.chart.Model) : (ChartCashItemSeriesDataType)this.chart.cashItemSeriesSettings.DataType == ChartCashItemSeriesDataType.Log ? data.Symbol.FormatPrice(data.CashItemSeries.settings.logDataConverter.Revert(bidAsAask ? bid1 : ask1), this.chart.Model) : $"{(bidAsAask ? bid1 : ask1).ToString(Const.doubleToStringWithTwoSigDigits)}{Const.charPercent}");
-                            gr.DrawString(s, this.smallFont, bidAsAask ? this.fillBrush2 : this.fillBrush, windowRect.Right - gr.MeasureString(s, this.smallFont).Width, (int)(bidAsAask ? bidScreen : askScreen) + (bidAsAask ? 2 : -(this.smallFont.Height + 2)));
+                            gr.DrawString(s, this.smallFont, bidAsAask ? this.bidFillBrush : this.askFillBrush, windowRect.Right - gr.MeasureString(s, this.smallFont).Width, (int)(bidAsAask ? bidScreen : askScreen) + (bidAsAask ? 2 : -(this.smallFont.Height + 2)));
                         }
                     }
                 }
