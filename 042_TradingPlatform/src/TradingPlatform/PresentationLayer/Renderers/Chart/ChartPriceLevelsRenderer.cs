@@ -965,25 +965,25 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             {
                 int yTop = item.GetYTop();
                 int yBottom = item.GetYBottom();
-                foreach (PriceLevelLabelItem item2 in this.labelItems)
+                foreach (PriceLevelLabelItem otherItem in this.labelItems)
                 {
-                    int yBottom2 = item2.GetYBottom();
-                    int yTop2 = item2.GetYTop();
+                    int otherYBottom = otherItem.GetYBottom();
+                    int otherYTop = otherItem.GetYTop();
                     // The loop also meets the item itself. Its top and bottom are never strictly
                     // inside its own range, so it causes no shift.
-                    if (item.RightBorder > item2.LeftBorder - 5)
+                    if (item.RightBorder > otherItem.LeftBorder - 5)
                     {
-                        if (yTop > yTop2 && yTop < yBottom2)
+                        if (yTop > otherYTop && yTop < otherYBottom)
                         {
                             // Only the first overlap found is resolved, and the label moves only
                             // once, so it can still overlap a third label.
-                            item.Y += yBottom2 - yTop;
+                            item.Y += otherYBottom - yTop;
                             return true;
                         }
 
-                        if (yBottom > yTop2 && yBottom < yBottom2)
+                        if (yBottom > otherYTop && yBottom < otherYBottom)
                         {
-                            item.Y -= yBottom - yTop2;
+                            item.Y -= yBottom - otherYTop;
                             return true;
                         }
                     }

@@ -189,10 +189,10 @@ internal class OrderTradingControl : TradingObjectControl
     public override void Draw(Graphics gr, ChartWindow window)
     {
         clientRectangle = window.ClientRectangle;
-        ColorResource colorResource1 = IsBuy ? tradingToolStyle.BuyPlateStyle : tradingToolStyle.SellPlateStyle;
-        ColorResource colorResource2 = IsBuy ? tradingToolStyle.BuyPlateHoverStyle : tradingToolStyle.SellPlateHoverStyle;
-        Brush brush1 = IsBuy ? tradingToolStyle.BuyPlateTextStyle.Brush : tradingToolStyle.SellPlateTextStyle.Brush;
-        Brush brush2 = IsBuy ? tradingToolStyle.BuyPlateTextHoverStyle.Brush : tradingToolStyle.SellPlateTextHoverStyle.Brush;
+        ColorResource plateStyle = IsBuy ? tradingToolStyle.BuyPlateStyle : tradingToolStyle.SellPlateStyle;
+        ColorResource plateHoverStyle = IsBuy ? tradingToolStyle.BuyPlateHoverStyle : tradingToolStyle.SellPlateHoverStyle;
+        Brush textBrush = IsBuy ? tradingToolStyle.BuyPlateTextStyle.Brush : tradingToolStyle.SellPlateTextStyle.Brush;
+        Brush textHoverBrush = IsBuy ? tradingToolStyle.BuyPlateTextHoverStyle.Brush : tradingToolStyle.SellPlateTextHoverStyle.Brush;
         int x = Location.X;
         // With right alignment, the plate is shifted right by the widths of every element placed
         // to its left, so those elements end where the plate starts. This applies only when the
@@ -214,13 +214,13 @@ internal class OrderTradingControl : TradingObjectControl
         // only while hovered with the price label enabled.
         if (IsHovered && tradingToolStyle.ShowPriceLabel || !IsCollapsed)
             shadowController.Draw(gr, tradingToolStyle.PlateBackgroundStyle.Brush, Rectangle);
-        glyphController.Draw(gr, colorResource1.Brush, colorResource2.Brush, colorResource1.Pen, colorResource2.Pen, brush1, brush2);
+        glyphController.Draw(gr, plateStyle.Brush, plateHoverStyle.Brush, plateStyle.Pen, plateHoverStyle.Pen, textBrush, textHoverBrush);
         descriptionRectangle.Location = new Point(glyphController.Rectangle.Right, Location.Y);
-        descriptionRectangle.Draw(gr, colorResource1.Brush, colorResource2.Brush, colorResource1.Pen, colorResource2.Pen, brush1, brush2);
+        descriptionRectangle.Draw(gr, plateStyle.Brush, plateHoverStyle.Brush, plateStyle.Pen, plateHoverStyle.Pen, textBrush, textHoverBrush);
         quantityRectangle.Location = new Point(descriptionRectangle.Rectangle.Right, Location.Y);
-        quantityRectangle.Draw(gr, colorResource1.Brush, colorResource2.Brush, colorResource1.Pen, colorResource2.Pen, brush1, brush2);
+        quantityRectangle.Draw(gr, plateStyle.Brush, plateHoverStyle.Brush, plateStyle.Pen, plateHoverStyle.Pen, textBrush, textHoverBrush);
         closeGlyphController.Location = new(quantityRectangle.Rectangle.Right, Location.Y);
-        closeGlyphController.Draw(gr, colorResource1.Brush, colorResource2.Brush, colorResource1.Pen, colorResource2.Pen, brush1, brush2);
+        closeGlyphController.Draw(gr, plateStyle.Brush, plateHoverStyle.Brush, plateStyle.Pen, plateHoverStyle.Pen, textBrush, textHoverBrush);
         if (tradingToolStyle.ShowPriceLabel)
         {
             if (renderer is not null && renderer.TradingToolsAlignment == TradingToolsAlignment.Right)

@@ -580,21 +580,21 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Indicators
                             break;
                     }
 
-                    SolidBrush fillBrush2 = null;
+                    SolidBrush histogramBrush = null;
                     if (needFilter)
                     {
-                        fillBrush2 = filterHistogramBrush;
+                        histogramBrush = filterHistogramBrush;
                     }
                     else
                     {
                         if (displayMode == QuantityDisplayMode.쒀쒳)
                         {
-                            fillBrush2 = (SolidBrush)(dataItem.Type == ScalperDataItemType.Bid
+                            histogramBrush = (SolidBrush)(dataItem.Type == ScalperDataItemType.Bid
                                 ? bidFillColor.Brush
                                 : askFillColor.Brush);
 
                             if (dataFillType == QuantityFillType.쒀쓀 && cacheColors.CellBrush is not null)
-                                fillBrush2 = (SolidBrush)cacheColors.CellBrush;
+                                histogramBrush = (SolidBrush)cacheColors.CellBrush;
                         }
                         else if (displayMode == QuantityDisplayMode.쒀쑻)
                         {
@@ -607,9 +607,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Indicators
 
                             if (max != min)
                             {
-                                var value2 = (int)(140.0 * (value / (max - min)));
-                                value2 = Math.Min(140, value2);
-                                fillBrush2 = new SolidBrush(Color.FromArgb(value2, color));
+                                var alpha = (int)(140.0 * (value / (max - min)));
+                                alpha = Math.Min(140, alpha);
+                                histogramBrush = new SolidBrush(Color.FromArgb(alpha, color));
                             }
                         }
                         else if (displayMode == QuantityDisplayMode.쒀쒁)
@@ -620,14 +620,14 @@ namespace TradingPlatform.PresentationLayer.Renderers.Scalper.Indicators
 
                             if (max != min)
                             {
-                                fillBrush2 = new SolidBrush(Color.FromArgb(50, color2));
+                                histogramBrush = new SolidBrush(Color.FromArgb(50, color2));
                             }
                         }
                     }
 
-                    if (fillBrush2 != null)
+                    if (histogramBrush != null)
                     {
-                        gr.FillRectangle(fillBrush2, histogramRect);
+                        gr.FillRectangle(histogramBrush, histogramRect);
                     }
                 }
 
