@@ -1600,59 +1600,59 @@ public sealed class ChartTradingToolsRenderer : ChartToolRenderer, ICurrentAccou
       try
       {
         SettingsHolder settingsHolder = new SettingsHolder(value);
-        if (settingsHolder.TryGetValue(Constants.RendererTrading, out var value2))
+        if (settingsHolder.TryGetValue(Constants.RendererTrading, out var tradingSetting))
         {
-          Dictionary<string, SettingItem> dictionary = new SettingsHolder((List<SettingItem>)value2.Value);
-          if (dictionary.TryGetValue(Constants.ShowEditPanel, out var value3))
+          Dictionary<string, SettingItem> dictionary = new SettingsHolder((List<SettingItem>)tradingSetting.Value);
+          if (dictionary.TryGetValue(Constants.ShowEditPanel, out var showEditPanelSetting))
           {
-            ShowOEPanel = (bool)value3.Value;
+            ShowOEPanel = (bool)showEditPanelSetting.Value;
           }
 
-          if (dictionary.TryGetValue(Constants.ConfirmOrderPlacement, out var value9))
+          if (dictionary.TryGetValue(Constants.ConfirmOrderPlacement, out var placementSetting))
           {
             // Only the value 1 turns continuous placement on. Any other stored value means quick
             // placement.
-            ContinuousMultiplePlacementMode = (int)((SelectItem)value9.Value).Value == 1;
+            ContinuousMultiplePlacementMode = (int)((SelectItem)placementSetting.Value).Value == 1;
           }
 
-          if (dictionary.TryGetValue(Constants.TradingToolsAlignment, out var value4))
+          if (dictionary.TryGetValue(Constants.TradingToolsAlignment, out var alignmentSetting))
           {
-            TradingToolsAlignment = (TradingToolsAlignment)(int)((SelectItem)value4.Value).Value;
+            TradingToolsAlignment = (TradingToolsAlignment)(int)((SelectItem)alignmentSetting.Value).Value;
           }
 
-          if (dictionary.TryGetValue(Constants.TradingToolsGroupingMode, out var value5))
+          if (dictionary.TryGetValue(Constants.TradingToolsGroupingMode, out var groupingModeSetting))
           {
             TradingToolsGroupingMode =
-              (TradingToolsGroupingMode)(int)((SelectItem)value5.Value).Value;
+              (TradingToolsGroupingMode)(int)((SelectItem)groupingModeSetting.Value).Value;
           }
 
-          if (dictionary.TryGetValue(Constants.RendererPosition, out var setting))
+          if (dictionary.TryGetValue(Constants.RendererPosition, out var styleSetting))
           {
-            if (setting.Value is IList<SettingItem> settings)
+            if (styleSetting.Value is IList<SettingItem> settings)
             {
               positionStyle.Settings = settings;
             }
           }
 
-          if (dictionary.TryGetValue(Constants.TickSizeFactor, out var value7))
+          if (dictionary.TryGetValue(Constants.TickSizeFactor, out var orderStyleSetting))
           {
-            if (value7.Value is IList<SettingItem> settings)
+            if (orderStyleSetting.Value is IList<SettingItem> settings)
             {
               orderStyle.Settings = settings;
             }
           }
 
-          if (dictionary.TryGetValue(Constants.RendererOCO, out var value8))
+          if (dictionary.TryGetValue(Constants.RendererOCO, out var bracketsStyleSetting))
           {
-            if (value8.Value is IList<SettingItem> settings)
+            if (bracketsStyleSetting.Value is IList<SettingItem> settings)
             {
               bracketsStyle.Settings = settings;
             }
           }
 
-          if (dictionary.TryGetValue(Constants.RendererTrade, out setting))
+          if (dictionary.TryGetValue(Constants.RendererTrade, out styleSetting))
           {
-            if (setting.Value is IList<SettingItem> settings)
+            if (styleSetting.Value is IList<SettingItem> settings)
             {
               tradeStyle.Settings = settings;
             }
