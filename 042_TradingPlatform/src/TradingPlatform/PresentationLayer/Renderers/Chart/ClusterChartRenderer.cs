@@ -1673,8 +1673,8 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                     minValue = firstDataSource ? volumeAnalysisData.DeltaMin : volumeAnalysisData.DeltaMinDataSource2;
                     greateValue = firstDataSource ? volumeAnalysisData.DeltaMax : volumeAnalysisData.DeltaMaxDataSource2;
                     calcValue = item.GetValue(field);
-                    double greateValue2 = GetGreateValue(field, calcValue, volumeAnalysisData.UtcTimeTicks);
-                    clr = _customColoring.GetRightColor(volumeAnalysisData.UtcTimeTicks, calcValue, greateValue2, 0);
+                    double rightGreateValue = GetGreateValue(field, calcValue, volumeAnalysisData.UtcTimeTicks);
+                    clr = _customColoring.GetRightColor(volumeAnalysisData.UtcTimeTicks, calcValue, rightGreateValue, 0);
 
                     // Row mode makes the range collapse to the value, which skips shading below,
                     // so the custom colour is used unchanged.
@@ -1972,19 +1972,19 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                     this.DataSourceMode = (ClusterChartRendererDataSourceMode)(int)((SelectItem)settingItem.Value).Value;
                 }
 
-                if (settings.TryGetValue(g.pe.쓠쒧(), out var settingItem2))
+                if (settings.TryGetValue(g.pe.쓠쒧(), out var dataSource1Setting))
                 {
-                    this.DataSource1 = (VolumeAnalysisField)(int)((SelectItem)settingItem2.Value).Value;
+                    this.DataSource1 = (VolumeAnalysisField)(int)((SelectItem)dataSource1Setting.Value).Value;
                 }
 
-                if (settings.TryGetValue(g.pe.쓠쓣(), out var settingItem3))
+                if (settings.TryGetValue(g.pe.쓠쓣(), out var dataSource2Setting))
                 {
-                    this.DataSource2 = (VolumeAnalysisField)(int)((SelectItem)settingItem3.Value).Value;
+                    this.DataSource2 = (VolumeAnalysisField)(int)((SelectItem)dataSource2Setting.Value).Value;
                 }
 
-                if (settings.TryGetValue(g.pe.쓠쓰(), out var settingItem4))
+                if (settings.TryGetValue(g.pe.쓠쓰(), out var backGroundSetting))
                 {
-                    int val = (int)((SelectItem)settingItem4.Value).Value;
+                    int val = (int)((SelectItem)backGroundSetting.Value).Value;
                     // This stored value is mapped to plain volume colouring.
                     if (val == (int)ClusterChartRendererBackGround.ColoringByVolume2Data)
                     {
@@ -2080,9 +2080,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                     this.HistogramSettings.NegativeColor = pair.Color2;
                 }
 
-                if (settings.TryGetValue(g.pe.쒤쒹(), out var settingItemLines5))
+                if (settings.TryGetValue(g.pe.쒤쒹(), out var gridSetting))
                 {
-                    var lines = (LineOptions)settingItemLines5.Value;
+                    var lines = (LineOptions)gridSetting.Value;
 
                     this.GridColor = lines.Color;
                     this.GridStyle = lines.LineStyle;
