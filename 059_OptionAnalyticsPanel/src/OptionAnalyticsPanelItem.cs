@@ -6,7 +6,7 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Options;
 using TradingPlatform.PresentationLayer.Plugins.WatchlistPanel;
 using TradingPlatform.PresentationLayer.Renderers.Table;
-using 쓠;
+using global::OptionAnalyticsPanel.Common;
 using TradingPlatform.BusinessLayer.Utils;
 using global::OptionAnalyticsPanel.Localization;
 

@@ -322,15 +322,15 @@ namespace Program.Tests
             var underlier = Get(connection, "OA");
             var serie = Assert.Single(Core.Instance.GetOptionSeries(underlier));
             var added = new ManualResetEventSlim();
-            (string Name, 쓠.OptionStrategy Strategy, IEnumerable<DateTime> Dates) chosen = default;
+            (string Name, OptionAnalyticsPanel.Common.OptionStrategy Strategy, IEnumerable<DateTime> Dates) chosen = default;
             var window = NativeWindow.Open(typeof(OptionAnalyticsPanel.AdditionalScreens.Strategies.OptionAnalyticsStrategyScreen), new PluginParameters()
-                .Add(SR.AddOptionStrategyAction, new Action<string, 쓠.OptionStrategy, IEnumerable<DateTime>>((name, strategy, dates) => { chosen = (name, strategy, dates); added.Set(); }))
+                .Add(SR.AddOptionStrategyAction, new Action<string, OptionAnalyticsPanel.Common.OptionStrategy, IEnumerable<DateTime>>((name, strategy, dates) => { chosen = (name, strategy, dates); added.Set(); }))
                 .Add(SR.OptionChainExpirationDates, new List<DateTime> { serie.ExpirationDate })
                 .Add(SR.SymbolParam, underlier));
             try
             {
                 // The first template of the first group is shown; the user picks the expiration and presses Add.
-                var first = new 쓠.OptionStrategiesCatalog().DefinedStrategies.First().Value.First();
+                var first = new OptionAnalyticsPanel.Common.OptionStrategiesCatalog().DefinedStrategies.First().Value.First();
                 window.Browser.RaiseEvent("allowed_options_value", "change", "0");
                 window.Browser.RaiseEvent("add_strategy", "click");
                 Assert.True(added.Wait(TimeSpan.FromSeconds(5)));
@@ -404,7 +404,7 @@ namespace Program.Tests
                 var screen = Application.Instance.OpenedWindows.Last(w => w.Plugin is OptionAnalyticsPanel.AdditionalScreens.Strategies.OptionAnalyticsStrategyScreen);
                 screen.Browser.RaiseEvent("allowed_options_value", "change", "0");
                 screen.Browser.RaiseEvent("add_strategy", "click");
-                var legs = new 쓠.OptionStrategiesCatalog().DefinedStrategies.First().Value.First().Structure.Legs.Count;
+                var legs = new OptionAnalyticsPanel.Common.OptionStrategiesCatalog().DefinedStrategies.First().Value.First().Structure.Legs.Count;
                 Assert.True(SpinWait.SpinUntil(() => positionsPanel.PositionsTable.RowsArray.Count(r => r.item is OptionAnalyticsPanel.InnerRenderers.Items.PaperGroupRendererItem) == legs, TimeSpan.FromSeconds(5)));
                 var strategy = Assert.Single(positionsPanel.Processor.StrategyGroupsByIDs.Values);
                 Assert.Equal(legs, strategy.Requests.Count);
@@ -506,7 +506,7 @@ namespace Program.Tests
         {
             var vendor = new TradingOptionsVendor();
             var (connection, _) = Connect("OptionWatchlistBroker", vendor);
-            var processor = new 쓠.WatchlistOptionAnalyticsProcessor(new PaperRequestManager());
+            var processor = new OptionAnalyticsPanel.Common.WatchlistOptionAnalyticsProcessor(new PaperRequestManager());
             try
             {
                 var call = Get(connection, "OA-C100");
@@ -599,7 +599,7 @@ namespace Program.Tests
         public void OptionWatchlistRowsUnrealizedProfitMarksTheOpenPartAtTheClosingQuoteAndBooksTheClosedPart()
         {
             var (connection, vendor) = Connect("OptionWatchlistProfitBroker");
-            var processor = new 쓠.WatchlistOptionAnalyticsProcessor(new PaperRequestManager());
+            var processor = new OptionAnalyticsPanel.Common.WatchlistOptionAnalyticsProcessor(new PaperRequestManager());
             try
             {
                 var call = Get(connection, "OA-C100");

@@ -1,7 +1,7 @@
 using global::OptionAnalyticsPanel.Business;
 using global::OptionAnalyticsPanel.InnerRenderers.Items;
 using global::OptionAnalyticsPanel.Rows;
-using 쓠;
+using global::OptionAnalyticsPanel.Common;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Renderers;

@@ -1,5 +1,5 @@
 using System;
-using 쓠;
+using global::OptionAnalyticsPanel.Common;
 using System.Collections.Generic;
 using System.Linq;
 using TradingPlatform.BusinessLayer;

@@ -6,7 +6,7 @@ using System.Drawing;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Options;
 using TradingPlatform.PresentationLayer.Plugins;
-using 쓠;
+using global::OptionAnalyticsPanel.Common;
 
 namespace OptionAnalyticsPanel.Internal
 {

@@ -15,7 +15,7 @@ using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using TradingPlatform.PresentationLayer.Plugins.WatchlistPanel;
 using TradingPlatform.PresentationLayer.Renderers.Table;
 using TradingPlatform.PresentationLayer.Renderers.Toolbar;
-using 쓠;
+using global::OptionAnalyticsPanel.Common;
 using global::OptionAnalyticsPanel.Columns.AbstractTabularColumns;
 using static global::OptionAnalyticsPanel.Business.OptionAnalyticsConstants;
 

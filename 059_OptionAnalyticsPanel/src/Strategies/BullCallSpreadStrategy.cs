@@ -1,5 +1,5 @@
 using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
-using 쓠;
+using global::OptionAnalyticsPanel.Common;
 using System.Collections.Generic;
 using System.IO;
 using TradingPlatform.BusinessLayer;

@@ -1,4 +1,3 @@
-using 쓠;
 using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
 using System.Collections.Generic;
 using System.IO;

@@ -1,6 +1,6 @@
 namespace OptionAnalyticsPanel.Strategies
 {
-    using 쓠;
+    using global::OptionAnalyticsPanel.Common;
     using global::OptionAnalyticsPanel.Resources;
     using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
     using System.IO;

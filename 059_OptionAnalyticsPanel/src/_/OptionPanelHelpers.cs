@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using TradingPlatform.PresentationLayer.Plugins;
 
-namespace 쓠
+namespace OptionAnalyticsPanel.Common
 {
 	internal class OptionColumnsLayout
 	{

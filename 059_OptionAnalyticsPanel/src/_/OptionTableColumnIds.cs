@@ -1,4 +1,4 @@
-namespace 쓠
+namespace OptionAnalyticsPanel.Common
 {
 	/// <summary>
 	/// Provides column identifiers for an option table.

@@ -4,7 +4,7 @@ using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Utils;
 using TradingPlatform.PresentationLayer.Plugins.WatchlistPanel;
 
-namespace 쓠
+namespace OptionAnalyticsPanel.Common
 {
 	/// <summary>
 	/// Represents a class for storing additional information about watchlist table items.

@@ -8,7 +8,7 @@ using System.Threading;
 using TradingPlatform.BusinessLayer;
 using TradingPlatform.BusinessLayer.Utils;
 
-namespace 쓠
+namespace OptionAnalyticsPanel.Common
 {
 	/// <summary>
 	/// Links executed trades to strategy legs by order comment: each order's Comment is set to its

@@ -1,4 +1,4 @@
-using 쓠;
+using global::OptionAnalyticsPanel.Common;
 using global::OptionAnalyticsPanel.AdditionalScreens.Strategies.Models;
 using global::OptionAnalyticsPanel.Business;
 using System;

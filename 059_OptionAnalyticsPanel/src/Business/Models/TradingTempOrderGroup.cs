@@ -1,7 +1,7 @@
 using global::OptionAnalyticsPanel.Business;
 using System;
 using System.Collections.Generic;
-using 쓠;
+using global::OptionAnalyticsPanel.Common;
 using TradingPlatform.BusinessLayer;
 
 namespace OptionAnalyticsPanel.Business.Models
