@@ -66,7 +66,7 @@ namespace OrderEntryPanel.Integration
 			}
 			set
 			{
-				List<SavedOrder> list = new List<SavedOrder>();
+				List<SavedOrder> restoredOrders = new List<SavedOrder>();
 				// Orders are restored before groups; both replace the whole current contents, so a
 				// missing section clears that collection.
 				IList<SettingItem> ordersSettings = value.GetValue<IList<SettingItem>>(Strings.SavedOrdersKey());
@@ -84,32 +84,30 @@ namespace OrderEntryPanel.Integration
 						{
 							SavedOrder order = new SavedOrder();
 							order.Settings = orderSettings;
-							SavedOrder item2 = order;
-							list.Add(item2);
+							restoredOrders.Add(order);
 						}
 					}
 				}
-				SetOrders(list);
-				List<SavedOrdersGroup> list2 = new List<SavedOrdersGroup>();
+				SetOrders(restoredOrders);
+				List<SavedOrdersGroup> restoredGroups = new List<SavedOrdersGroup>();
 				IList<SettingItem> groupsSettings = value.GetValue<IList<SettingItem>>(Strings.SavedGroupsKey());
 				if (groupsSettings != null)
 				{
-					foreach (SettingItem item3 in groupsSettings)
+					foreach (SettingItem groupItem in groupsSettings)
 					{
-						if (!(item3.Value is IList<SettingItem> groupSettings))
+						if (!(groupItem.Value is IList<SettingItem> groupSettings))
 						{
 							continue;
 						}
-						if (item3.Name.StartsWith(Strings.SavedGroupItemPrefix()))
+						if (groupItem.Name.StartsWith(Strings.SavedGroupItemPrefix()))
 						{
 							SavedOrdersGroup group = new SavedOrdersGroup();
 							group.Settings = groupSettings;
-							SavedOrdersGroup item4 = group;
-							list2.Add(item4);
+							restoredGroups.Add(group);
 						}
 					}
 				}
-				SetGroups(list2);
+				SetGroups(restoredGroups);
 			}
 		}
 
@@ -229,9 +227,9 @@ namespace OrderEntryPanel.Integration
 					savedOrders.Remove(item.UniqueId);
 				}
 			}
-			foreach (SavedOrder item2 in list)
+			foreach (SavedOrder order in list)
 			{
-				OnOrderDeleted(item2);
+				OnOrderDeleted(order);
 			}
 		}
 
@@ -255,7 +253,7 @@ namespace OrderEntryPanel.Integration
 
 		public void MoveToGroup(IEnumerable<SavedOrder> orders, string groupId)
 		{
-			HashSet<string> hashSet = new HashSet<string>();
+			HashSet<string> formerGroupIds = new HashSet<string>();
 			foreach (SavedOrder item in orders)
 			{
 				// Orders already in the target group raise no update event.
@@ -263,7 +261,7 @@ namespace OrderEntryPanel.Integration
 				{
 					if (!string.IsNullOrEmpty(item.SavedGroupId))
 					{
-						hashSet.Add(item.SavedGroupId);
+						formerGroupIds.Add(item.SavedGroupId);
 					}
 					item.SavedGroupId = groupId;
 					OnOrderUpdated(item);
@@ -271,27 +269,27 @@ namespace OrderEntryPanel.Integration
 			}
 			// Former groups are pruned only after every order has moved, so a group emptied by
 			// this call is removed once.
-			foreach (string item2 in hashSet)
+			foreach (string formerGroupId in formerGroupIds)
 			{
-				RemoveGroupIfEmpty(item2);
+				RemoveGroupIfEmpty(formerGroupId);
 			}
 		}
 
 		public void RemoveFromGroup(IEnumerable<SavedOrder> orders)
 		{
-			HashSet<string> hashSet = new HashSet<string>();
+			HashSet<string> formerGroupIds = new HashSet<string>();
 			foreach (SavedOrder item in orders)
 			{
 				if (!string.IsNullOrEmpty(item.SavedGroupId))
 				{
-					hashSet.Add(item.SavedGroupId);
+					formerGroupIds.Add(item.SavedGroupId);
 				}
 				item.SavedGroupId = SavedOrderConstants.NoGroupId;
 				OnOrderUpdated(item);
 			}
-			foreach (string item2 in hashSet)
+			foreach (string formerGroupId in formerGroupIds)
 			{
-				RemoveGroupIfEmpty(item2);
+				RemoveGroupIfEmpty(formerGroupId);
 			}
 		}
 
