@@ -311,7 +311,7 @@ namespace OrderEntryPanel
             menuItemsList.Add(new NativeMenuItem
             {
                 Text = loc.@_(bm.쒀(), null, bm.쒍()),
-                Action = (NativeMenuItemHandler)TaskBarMenuHide
+                Action = TaskBarMenuHide
             });
 
             menuItemsList.Add(new NativeMenuItem
@@ -319,7 +319,7 @@ namespace OrderEntryPanel
                 Text = loc.@_(bm.쑽(), null, bm.쒍()),
                 IsCheckable = true,
                 Checked = orderEntryModel.IsSwitchSidesEnabled,
-                Action = (NativeMenuItemHandler)SwitchSidesApply
+                Action = SwitchSidesApply
             });
 
             menuItemsList.Add(new NativeMenuItem
@@ -327,7 +327,7 @@ namespace OrderEntryPanel
                 Text = loc.@_(bm.쓈(), null, bm.쒍()),
                 IsCheckable = true,
                 Checked = orderEntryModel.IsSlimModeEnabled,
-                Action = (NativeMenuItemHandler)SwitchSlimModeApply
+                Action = SwitchSlimModeApply
             });
 
             menuItemsList.Add(new NativeMenuItem
@@ -335,7 +335,7 @@ namespace OrderEntryPanel
                 Text = loc.@_(bm.쓛(), null, bm.쒍()),
                 IsCheckable = true,
                 Checked = orderEntryModel.IsNoLabelsEnabled,
-                Action = (NativeMenuItemHandler)SwitchNoLabelsModeApply
+                Action = SwitchNoLabelsModeApply
             });
 
             menuItemsList.Add(new NativeMenuItem
@@ -371,7 +371,7 @@ namespace OrderEntryPanel
             menuItemsList.Add(new NativeMenuItem
             {
                 Text = loc.@_(bm.쒓(), null, bm.쒍()),
-                Action = (NativeMenuItemHandler)TaskBarMenuSettings
+                Action = TaskBarMenuSettings
             });
 
             return menuItemsList;

@@ -132,7 +132,7 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 						// taking that item's sort index plus one. If that item is absent, the
 						// quick buttons are not added at all.
 						quickButtonsSettingItem.SortIndex = itemByName2.SortIndex + 1;
-						((IList<SettingItem>)value).Add((SettingItem)((SettingItemQuickButtons)quickButtonsSettingItem));
+						value.Add(quickButtonsSettingItem);
 					}
 				}
 			}
@@ -378,33 +378,33 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 			// A fresh list is built on every read, so editing the returned items does not change
 			// this view model. Changes come back through the setter.
 			IList<SettingItem> list = base.Settings;
-			list.Add((SettingItem)new SettingItemBoolean("switchSides", IsSwitchSidesEnabled, 0)
+			list.Add(new SettingItemBoolean("switchSides", IsSwitchSidesEnabled, 0)
 			{
 				Text = loc._("Switch sides"),
 				SortIndex = 10
 			});
-			list.Add((SettingItem)new SettingItemBoolean("isSlimModeEnabled", IsSlimModeEnabled, 0)
+			list.Add(new SettingItemBoolean("isSlimModeEnabled", IsSlimModeEnabled, 0)
 			{
 				Text = loc._("Slim mode"),
 				SortIndex = 20
 			});
-			list.Add((SettingItem)new SettingItemBoolean("isNoLabelsEnabled", IsNoLabelsEnabled, 0)
+			list.Add(new SettingItemBoolean("isNoLabelsEnabled", IsNoLabelsEnabled, 0)
 			{
 				Text = loc._("No labels"),
 				SortIndex = 30
 			});
-			list.Add((SettingItem)new SettingItemBoolean("isShowOrderParametersEnabled", IsShowOrderParametersChecked, 0)
+			list.Add(new SettingItemBoolean("isShowOrderParametersEnabled", IsShowOrderParametersChecked, 0)
 			{
 				Text = loc._("Show order parameters"),
 				SortIndex = 40
 			});
-			list.Add((SettingItem)new SettingItemBoolean("isShowCommentEnabled", IsShowCommentChecked, 0)
+			list.Add(new SettingItemBoolean("isShowCommentEnabled", IsShowCommentChecked, 0)
 			{
 				Text = loc._("Show comment"),
 				SortIndex = 43,
 				Relation = new SettingItemRelationVisibility("isShowOrderParametersEnabled", true)
 			});
-			list.Add((SettingItem)new SettingItemBoolean("isShowRiskEnabled", IsShowRiskValueChecked, 0)
+			list.Add(new SettingItemBoolean("isShowRiskEnabled", IsShowRiskValueChecked, 0)
 			{
 				Text = loc._("Show risk"),
 				SortIndex = 44,
@@ -412,7 +412,7 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 			});
 			// It shares sort index 44 with "Show risk". Their relative order then depends on how
 			// the list is sorted.
-			list.Add((SettingItem)new SettingItemBoolean("isShowRiskPercentEnabled", isShowRiskPercentChecked, 0)
+			list.Add(new SettingItemBoolean("isShowRiskPercentEnabled", isShowRiskPercentChecked, 0)
 			{
 				Text = loc._("Show risk percent"),
 				SortIndex = 44,
@@ -425,12 +425,12 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 			{
 				itemByName.SortIndex = 45;
 			}
-			list.Add((SettingItem)new SettingItemTextArea("quickButtons", QuickButtons, 0)
+			list.Add(new SettingItemTextArea("quickButtons", QuickButtons, 0)
 			{
 				Text = loc._("Quantity quick buttons"),
 				SortIndex = 50
 			});
-			list.Add((SettingItem)new SettingItemSelectorLocalized("quickButtonsMode", (IComparable)QuickButtonsMode, new List<SelectItem>
+			list.Add(new SettingItemSelectorLocalized("quickButtonsMode", QuickButtonsMode, new List<SelectItem>
 			{
 				new SelectItem(loc._(a.bm.쒢()), a.bm.쒢()),
 				new SelectItem(loc._(a.bm.쓀쒋()), a.bm.쓀쒋()),
@@ -442,7 +442,7 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 			});
 			// Each button action is saved as a nested group keyed by its Id. The setter matches
 			// these groups back by the same Id.
-			list.Add((SettingItem)new SettingItemGroup("buttonActions", (IList<SettingItem>)buttonActions.Select((global::OrderEntryPanel.Business.ButtonActions.ButtonAction action) => (SettingItem)new SettingItemGroup(action.Id, action.Settings, 0)).ToList(), 0));
+			list.Add(new SettingItemGroup("buttonActions", buttonActions.Select((global::OrderEntryPanel.Business.ButtonActions.ButtonAction action) => (SettingItem)new SettingItemGroup(action.Id, action.Settings, 0)).ToList(), 0));
 			return list;
 		}
 		set
@@ -753,7 +753,7 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 		// Unknown ids do nothing. While trading is locked, no action runs.
 		if (buttonAction != null && !IsTradingLocked)
 		{
-			((ICommandBindableEntity)buttonAction).TryExecuteCommand((object)null);
+			buttonAction.TryExecuteCommand(null);
 		}
 	}
 
@@ -1284,8 +1284,8 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 		// not yet present are then appended, and existing items the type does not define are
 		// dropped. For example, {A, B} merged with type {B, C} gives {B, C}, where B is the
 		// existing item.
-		List<SettingItem> list2 = orderParameters.AdditionalParameters.Intersect(list, (IEqualityComparer<SettingItem>)comparer)
-			.Concat(list.Except(orderParameters.AdditionalParameters, (IEqualityComparer<SettingItem>)comparer))
+		List<SettingItem> list2 = orderParameters.AdditionalParameters.Intersect(list, comparer)
+			.Concat(list.Except(orderParameters.AdditionalParameters, comparer))
 			.ToList();
 		orderParameters.AdditionalParameters = list2;
 		return orderParameters;

@@ -35,29 +35,29 @@ public class EmbeddedOrderEntryView : OrderEntryView
     public override void Initialize(INativeWindow window)
     {
         base.Initialize(window);
-        primaryTradeLabel = new LabelViewController((IHtmlBindable)window.Browser, a.bm.쓴쓒());
+        primaryTradeLabel = new LabelViewController(window.Browser, a.bm.쓴쓒());
         primaryTradeLabel.Initialize();
         primaryTradeLabel.Populate();
-        secondaryTradeLabel = new LabelViewController((IHtmlBindable)window.Browser, a.bm.쓴쓹());
+        secondaryTradeLabel = new LabelViewController(window.Browser, a.bm.쓴쓹());
         secondaryTradeLabel.Initialize();
         secondaryTradeLabel.Populate();
-        CreateButton(out buyAskButton, (IHtmlBindable)window.Browser, a.bm.쓀쒕());
-        CreateButton(out sellAskButton, (IHtmlBindable)window.Browser, a.bm.쓴쓪());
-        CreateButton(out buyBidButton, (IHtmlBindable)window.Browser, a.bm.쓀쒃());
-        CreateButton(out sellBidButton, (IHtmlBindable)window.Browser, a.bm.쓴쓘());
-        CreateButton(out buyMarketButton, (IHtmlBindable)window.Browser, a.bm.쓀쓁());
-        CreateButton(out sellMarketButton, (IHtmlBindable)window.Browser, a.bm.쓴쓜());
-        CreateButton(out flattenButton, (IHtmlBindable)window.Browser, a.bm.쓴쓞());
-        CreateButton(out closePositionsButton, (IHtmlBindable)window.Browser, a.bm.쓴쓧());
-        CreateButton(out reverseButton, (IHtmlBindable)window.Browser, a.bm.쓴쓑());
-        CreateButton(out reverseAndCancelButton, (IHtmlBindable)window.Browser, a.bm.쓴쒫());
-        CreateButton(out breakEvenButton, (IHtmlBindable)window.Browser, a.bm.쓀쒼());
-        CreateButton(out adjustSlTpButton, (IHtmlBindable)window.Browser, a.bm.쓀쓇());
-        CreateButton(out cancelAllOrdersButton, (IHtmlBindable)window.Browser, a.bm.쓀쓉());
-        CreateButton(out cancelBuyButton, (IHtmlBindable)window.Browser, a.bm.쓀쓕());
-        CreateButton(out cancelSellButton, (IHtmlBindable)window.Browser, a.bm.쓴쒥());
-        CreateButton(out cancelLimitsButton, (IHtmlBindable)window.Browser, a.bm.쓴쓮());
-        CreateButton(out cancelStopsButton, (IHtmlBindable)window.Browser, a.bm.쓴쓈());
+        CreateButton(out buyAskButton, window.Browser, a.bm.쓀쒕());
+        CreateButton(out sellAskButton, window.Browser, a.bm.쓴쓪());
+        CreateButton(out buyBidButton, window.Browser, a.bm.쓀쒃());
+        CreateButton(out sellBidButton, window.Browser, a.bm.쓴쓘());
+        CreateButton(out buyMarketButton, window.Browser, a.bm.쓀쓁());
+        CreateButton(out sellMarketButton, window.Browser, a.bm.쓴쓜());
+        CreateButton(out flattenButton, window.Browser, a.bm.쓴쓞());
+        CreateButton(out closePositionsButton, window.Browser, a.bm.쓴쓧());
+        CreateButton(out reverseButton, window.Browser, a.bm.쓴쓑());
+        CreateButton(out reverseAndCancelButton, window.Browser, a.bm.쓴쒫());
+        CreateButton(out breakEvenButton, window.Browser, a.bm.쓀쒼());
+        CreateButton(out adjustSlTpButton, window.Browser, a.bm.쓀쓇());
+        CreateButton(out cancelAllOrdersButton, window.Browser, a.bm.쓀쓉());
+        CreateButton(out cancelBuyButton, window.Browser, a.bm.쓀쓕());
+        CreateButton(out cancelSellButton, window.Browser, a.bm.쓴쒥());
+        CreateButton(out cancelLimitsButton, window.Browser, a.bm.쓴쓮());
+        CreateButton(out cancelStopsButton, window.Browser, a.bm.쓴쓈());
         // Position and cancel buttons skip mouse double-clicks, while the six trade buttons do
         // not.
         flattenButton.SkipMouseDoubleClick = true;
@@ -71,13 +71,13 @@ public class EmbeddedOrderEntryView : OrderEntryView
         cancelSellButton.SkipMouseDoubleClick = true;
         cancelLimitsButton.SkipMouseDoubleClick = true;
         cancelStopsButton.SkipMouseDoubleClick = true;
-        tradeSeparator = new SeparatorViewController((IHtmlBindable)window.Browser, a.bm.쓴쒻());
+        tradeSeparator = new SeparatorViewController(window.Browser, a.bm.쓴쒻());
         tradeSeparator.Initialize();
         tradeSeparator.Populate();
-        positionSeparator = new SeparatorViewController((IHtmlBindable)window.Browser, a.bm.쓴쒗());
+        positionSeparator = new SeparatorViewController(window.Browser, a.bm.쓴쒗());
         positionSeparator.Initialize();
         positionSeparator.Populate();
-        cancelSeparator = new SeparatorViewController((IHtmlBindable)window.Browser, a.bm.쓴쒳());
+        cancelSeparator = new SeparatorViewController(window.Browser, a.bm.쓴쒳());
         cancelSeparator.Initialize();
         cancelSeparator.Populate();
         // The factory has to be set before BindContext runs, so that the quick-buttons controller

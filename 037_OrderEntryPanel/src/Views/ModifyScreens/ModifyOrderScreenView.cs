@@ -201,29 +201,29 @@ namespace OrderEntryPanel.Views.ModifyScreens
             // Active only when the account's bracket mode converts to single brackets; the
             // multiple-brackets control is enabled by the same account info with the opposite
             // mode.
-            this.Bind((IBindableEntity)sender, L10n.Strings.IsActive, L10n.Strings.AccountInfo)
+            this.Bind(sender, L10n.Strings.IsActive, L10n.Strings.AccountInfo)
                 .WithConvertor(new BracketModeConverter(BracketsMode.Single))
                 .ApplyValue();
             
-            this.Bind((IBindableEntity)sender, L10n.Strings.SymbolProperty);
-            this.Bind((IBindableEntity)sender, L10n.Strings.AccountProperty);
+            this.Bind(sender, L10n.Strings.SymbolProperty);
+            this.Bind(sender, L10n.Strings.AccountProperty);
             // The bracket value flows only while this controller is visible, which keeps the
             // single and multiple bracket controls from both driving the same order property.
-            this.Bind((IBindableEntity)sender, L10n.Strings.Bracket, propertyName)
+            this.Bind(sender, L10n.Strings.Bracket, propertyName)
                 .WithConvertor(new OrderToBracketConverter())
                 .WithPredicate(m => sender.Visible);
-            this.Bind((IBindableEntity)sender, L10n.Strings.SymbolInfo);
+            this.Bind(sender, L10n.Strings.SymbolInfo);
             
-            this.Bind((IBindableEntity)sender, L10n.Strings.SideProperty, L10n.Strings.OrderSettings)
+            this.Bind(sender, L10n.Strings.SideProperty, L10n.Strings.OrderSettings)
                 .WithConvertor(new ComboBindingConverter<Side>(L10n.Strings.Side));
             
-            this.Bind((IBindableEntity)sender, L10n.Strings.Quantity, L10n.Strings.OrderSettings)
+            this.Bind(sender, L10n.Strings.Quantity, L10n.Strings.OrderSettings)
                 .WithConvertor(new ComboBindingConverter<double>(L10n.Strings.OrderQuantity));
             
-            this.Bind((IBindableEntity)sender, L10n.Strings.OpenPrice, L10n.Strings.OrderSettings)
+            this.Bind(sender, L10n.Strings.OpenPrice, L10n.Strings.OrderSettings)
                 .WithConvertor(new ComboBindingConverter<double>(L10n.Strings.OrderPrice));
             
-            this.Bind((IBindableEntity)sender, L10n.Strings.TriggerPrice, L10n.Strings.OrderSettings)
+            this.Bind(sender, L10n.Strings.TriggerPrice, L10n.Strings.OrderSettings)
                 .WithConvertor(new ComboBindingConverter<double>(L10n.Strings.OrderTriggerPrice));
         }
 

@@ -20,7 +20,7 @@ namespace OrderEntryPanel.Views.ModifyScreens
         private string Product
         {
             get => product;
-            set => SetValue(ref product, value, (IEqualityComparer<string>)null, nameof(Product));
+            set => SetValue(ref product, value, null, nameof(Product));
         }
 
         /// <summary>
