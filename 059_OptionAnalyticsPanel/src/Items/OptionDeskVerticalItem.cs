@@ -712,84 +712,84 @@ class OptionDeskVerticalItem : TableItem
                 // comes from that symbol. NaN means no position.
                 if (!(this.CallSymbol == null) && !Double.IsNaN(CallRealPosQnt))
                 {
-                    obj = (object)CallRealPosQnt;
+                    obj = CallRealPosQnt;
                     formattedValue = CallSymbol.FormatQuantity(CallRealPosQnt, true);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
 
                 break;
             case 1:
                 if (!(CallSymbol == null) && !double.IsNaN(CallSymbol.Bid))
                 {
-                    obj = (object)CallSymbol.Bid;
+                    obj = CallSymbol.Bid;
                     formattedValue = CallSymbol.FormatPrice(CallSymbol.Bid);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
 
                 break;
             case 2:
                 if (!(CallSymbol == null) && !double.IsNaN(CallSymbol.BidSize))
                 {
-                    obj = (object)CallSymbol.BidSize;
+                    obj = CallSymbol.BidSize;
                     formattedValue = CallSymbol.FormatQuantity(CallSymbol.BidSize, true);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
 
                 break;
             case 3:
                 if (!(CallSymbol == null) && !double.IsNaN(CallSymbol.Ask))
                 {
-                    obj = (object)CallSymbol.Ask;
+                    obj = CallSymbol.Ask;
                     formattedValue = CallSymbol.FormatPrice(CallSymbol.Ask);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
 
                 break;
             case 4:
                 if (!(CallSymbol == null) && !double.IsNaN(CallSymbol.AskSize))
                 {
-                    obj = (object)CallSymbol.AskSize;
+                    obj = CallSymbol.AskSize;
                     formattedValue = CallSymbol.FormatQuantity(CallSymbol.AskSize, true);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
 
                 break;
             case 5:
                 if (!(CallSymbol == null) && !double.IsNaN(CallSymbol.Last))
                 {
-                    obj = (object)CallSymbol.Last;
+                    obj = CallSymbol.Last;
                     formattedValue = CallSymbol.FormatPrice(CallSymbol.Last);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
 
                 break;
             case 6:
                 if (!(CallSymbol == null) && !double.IsNaN(CallSymbol.LastSize))
                 {
-                    obj = (object)CallSymbol.LastSize;
+                    obj = CallSymbol.LastSize;
                     formattedValue = CallSymbol.FormatQuantity(CallSymbol.LastSize, true);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
 
                 break;
@@ -798,14 +798,14 @@ class OptionDeskVerticalItem : TableItem
                 // column still sorts, and the text is left empty.
                 if (!(CallSymbol == null) && CallSymbol.LastDateTime != DateTime.MinValue)
                 {
-                    obj = (object)CallSymbol.LastDateTime;
+                    obj = CallSymbol.LastDateTime;
                     // Trade times are stored in UTC and shown in the platform's selected time
                     // zone.
                     formattedValue = Core.Instance.TimeUtils.ConvertFromUTCToSelectedTimeZone(CallSymbol.LastDateTime).ToString();
                 }
                 else
                 {
-                    obj = (object)(CallSymbol?.LastDateTime ?? DateTime.MinValue);
+                    obj = CallSymbol?.LastDateTime ?? DateTime.MinValue;
                     formattedValue = string.Empty;
                 }
 
@@ -813,85 +813,85 @@ class OptionDeskVerticalItem : TableItem
             case 8:
                 // No formatted text is set, so the fallback below prints the number, or an empty
                 // cell for NaN or a default value.
-                obj = (object)CallPaper;
+                obj = CallPaper;
                 break;
             case 9:
                 if (!(CallSymbol == null) && !double.IsNaN(CallIV))
                 {
-                    obj = (object)CallIV;
+                    obj = CallIV;
                     // IV is stored as a fraction and shown as a percentage. For example, 0.2534 is
                     // shown as "25.34" followed by the percent sign.
                     formattedValue = ((double)(100.0 * CallIV)).Format(2, false) + Constants.PercentSymbol;
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 10:
                 if (!(CallSymbol == null) && !double.IsNaN(CallDelta))
                 {
-                    obj = (object)CallDelta;
+                    obj = CallDelta;
                     formattedValue = OptionDeskHelper.FormatGreek(CallDelta);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 11:
                 if (!(CallSymbol == null) && !double.IsNaN(CallGamma))
                 {
-                    obj = (object)CallGamma;
+                    obj = CallGamma;
                     formattedValue = OptionDeskHelper.FormatGreek(CallGamma);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 12:
                 if (!(CallSymbol == null) && !double.IsNaN(CallTheta))
                 {
-                    obj = (object)CallTheta;
+                    obj = CallTheta;
                     formattedValue = OptionDeskHelper.FormatGreek(CallTheta);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 13:
                 if (!(CallSymbol == null) && !double.IsNaN(CallVega))
                 {
-                    obj = (object)CallVega;
+                    obj = CallVega;
                     formattedValue = OptionDeskHelper.FormatGreek(CallVega);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 14:
                 if (!(CallSymbol == null) && !double.IsNaN(CallRho))
                 {
-                    obj = (object)CallRho;
+                    obj = CallRho;
                     formattedValue = OptionDeskHelper.FormatGreek(CallRho);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 15:
                 if (!(CallSymbol == null) && !double.IsNaN(CallSymbol.Volume))
                 {
-                    obj = (object)CallSymbol.Volume;
+                    obj = CallSymbol.Volume;
                     formattedValue = CallSymbol.FormatQuantity(CallSymbol.Volume, true);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 16:
@@ -899,12 +899,12 @@ class OptionDeskVerticalItem : TableItem
                 // for this field.
                 if (!(CallSymbol == null) && CallSymbol.Trades != 0.0)
                 {
-                    obj = (object)CallSymbol.Trades;
+                    obj = CallSymbol.Trades;
                     formattedValue = CallSymbol.Trades.ToString();
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 17:
@@ -913,36 +913,36 @@ class OptionDeskVerticalItem : TableItem
                     // The tick-cost conversion is shown in money terms with two decimals. The raw
                     // value sent for sorting is the converted number, not the price.
                     double v = this.FormatValueByTick(this.CallSymbol.Last, this.CallSymbol);
-                    obj = (object)v;
+                    obj = v;
                     formattedValue = v.Format(2, false);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 18:
                 if (!(CallSymbol == null) && !double.IsNaN(CallSymbol.Bid))
                 {
                     double v = this.FormatValueByTick(this.CallSymbol.Bid, this.CallSymbol);
-                    obj = (object)v;
+                    obj = v;
                     formattedValue = v.Format(2, false);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 19:
                 if (!(CallSymbol == null) && !double.IsNaN(CallSymbol.Ask))
                 {
                     double v = this.FormatValueByTick(this.CallSymbol.Ask, this.CallSymbol);
-                    obj = (object)v;
+                    obj = v;
                     formattedValue = v.Format(2, false);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 20:
@@ -950,59 +950,59 @@ class OptionDeskVerticalItem : TableItem
                 // gets a null value and null text.
                 if (!(CallSymbol == null) && !double.IsNaN(CallSymbol.Change))
                 {
-                    obj = (object)CallSymbol.Change;
+                    obj = CallSymbol.Change;
                     formattedValue = CallSymbol.Change.FormatPriceWithMaxPrecision(null);
                 }
                 break;
             case 21:
                 if (!(CallSymbol == null) && !double.IsNaN(CallSymbol.ChangePercentage))
                 {
-                    obj = (object)CallSymbol.ChangePercentage;
+                    obj = CallSymbol.ChangePercentage;
                     formattedValue = CallSymbol.ChangePercentage.Format(2, false);
                 }
                 break;
             case 22:
                 if (!(CallSymbol == null) && !double.IsNaN(CallSymbol.Open))
                 {
-                    obj = (object)CallSymbol.Open;
+                    obj = CallSymbol.Open;
                     formattedValue = CallSymbol.FormatPrice(CallSymbol.Open);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 23:
                 if (!(CallSymbol == null) && !double.IsNaN(CallSymbol.High))
                 {
-                    obj = (object)CallSymbol.High;
+                    obj = CallSymbol.High;
                     formattedValue = CallSymbol.FormatPrice(CallSymbol.High);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 24:
                 if (!(CallSymbol == null) && !double.IsNaN(CallSymbol.Low))
                 {
-                    obj = (object)CallSymbol.Low;
+                    obj = CallSymbol.Low;
                     formattedValue = CallSymbol.FormatPrice(CallSymbol.Low);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 25:
                 if (!(CallSymbol == null) && !double.IsNaN(CallSymbol.PrevClose))
                 {
-                    obj = (object)CallSymbol.PrevClose;
+                    obj = CallSymbol.PrevClose;
                     formattedValue = CallSymbol.FormatPrice(CallSymbol.PrevClose);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 26:
@@ -1010,23 +1010,23 @@ class OptionDeskVerticalItem : TableItem
                 // and formatted as a price.
                 if (!(CallSymbol == null) && !double.IsNaN(CallSymbol.PrevSettlement))
                 {
-                    obj = (object)CallSymbol.PrevSettlement;
+                    obj = CallSymbol.PrevSettlement;
                     formattedValue = CallSymbol.FormatPrice(CallSymbol.PrevSettlement);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 27:
                 if (!(CallSymbol == null) && !double.IsNaN(CallSymbol.OpenInterest))
                 {
-                    obj = (object)CallSymbol.OpenInterest;
+                    obj = CallSymbol.OpenInterest;
                     formattedValue = CallSymbol.FormatQuantity(CallSymbol.OpenInterest, true);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 28:
@@ -1035,13 +1035,13 @@ class OptionDeskVerticalItem : TableItem
                 if (!Double.IsNaN(ratioOI))
                 {
 
-                    obj = (object)ratioOI;
+                    obj = ratioOI;
                     formattedValue = ratioOI.ToString("F2");
 
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 29:
@@ -1050,12 +1050,12 @@ class OptionDeskVerticalItem : TableItem
                 if (!double.IsNaN(ratioVol))
                 {
 
-                    obj = (object)ratioVol;
+                    obj = ratioVol;
                     formattedValue = ratioVol.ToString("F2");
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 30:
@@ -1063,18 +1063,18 @@ class OptionDeskVerticalItem : TableItem
                 double Strike = OpenInterestToVolumePercent(this.CallSymbol);
                 if (!Double.IsNaN(Strike))
                 {
-                    obj = (object)Strike;
+                    obj = Strike;
                     formattedValue = Strike.ToString("F2");
 
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 31:
                 // Strike
-                obj = (object)this.StrikePrice;
+                obj = this.StrikePrice;
                 // Formatted with the underlier's price format. If there is no underlier, the text
                 // is null and the fallback prints the raw number.
                 formattedValue = this.Underlier?.FormatPrice(this.StrikePrice);
@@ -1085,13 +1085,13 @@ class OptionDeskVerticalItem : TableItem
                 double PutBid = OpenInterestToVolumePercent(this.PutSymbol);
                 if (!Double.IsNaN(PutBid))
                 {
-                    obj = (object)PutBid;
+                    obj = PutBid;
                     formattedValue = PutBid.ToString("F2");
 
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 33:
@@ -1099,13 +1099,13 @@ class OptionDeskVerticalItem : TableItem
                 double PutAskQty = this.RatioVolume(false);
                 if (!Double.IsNaN(PutAskQty))
                 {
-                    obj = (object)PutAskQty;
+                    obj = PutAskQty;
                     formattedValue = PutAskQty.ToString("F2");
 
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 34:
@@ -1113,24 +1113,24 @@ class OptionDeskVerticalItem : TableItem
                 double PutVol = this.RatioOpenInt(false);
                 if (!Double.IsNaN(PutVol))
                 {
-                    obj = (object)PutVol;
+                    obj = PutVol;
                     formattedValue = PutVol.ToString("F2");
 
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 35:
                 if (!(PutSymbol == null) && !double.IsNaN(PutSymbol.OpenInterest))
                 {
-                    obj = (object)PutSymbol.OpenInterest;
+                    obj = PutSymbol.OpenInterest;
                     formattedValue = PutSymbol.FormatQuantity(PutSymbol.OpenInterest, true);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 36:
@@ -1138,303 +1138,303 @@ class OptionDeskVerticalItem : TableItem
                 // price.
                 if (!(PutSymbol == null) && !double.IsNaN(PutSymbol.PrevSettlement))
                 {
-                    obj = (object)PutSymbol.PrevSettlement;
+                    obj = PutSymbol.PrevSettlement;
                     formattedValue = PutSymbol.FormatPrice(PutSymbol.PrevSettlement);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 37:
                 if (!(PutSymbol == null) && !double.IsNaN(PutSymbol.PrevClose))
                 {
-                    obj = (object)PutSymbol.PrevClose;
+                    obj = PutSymbol.PrevClose;
                     formattedValue = PutSymbol.FormatPrice(PutSymbol.PrevClose);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 38:
                 if (!(PutSymbol == null) && !double.IsNaN(PutSymbol.Low))
                 {
-                    obj = (object)PutSymbol.Low;
+                    obj = PutSymbol.Low;
                     formattedValue = PutSymbol.FormatPrice(PutSymbol.Low);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 39:
                 if (!(PutSymbol == null) && !double.IsNaN(PutSymbol.High))
                 {
-                    obj = (object)PutSymbol.High;
+                    obj = PutSymbol.High;
                     formattedValue = PutSymbol.FormatPrice(PutSymbol.High);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 40:
                 if (!(PutSymbol == null) && !double.IsNaN(PutSymbol.Open))
                 {
-                    obj = (object)PutSymbol.Open;
+                    obj = PutSymbol.Open;
                     formattedValue = PutSymbol.FormatPrice(PutSymbol.Open);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 41:
                 if (!(PutSymbol == null) && !double.IsNaN(PutSymbol.ChangePercentage))
                 {
-                    obj = (object)PutSymbol.ChangePercentage;
+                    obj = PutSymbol.ChangePercentage;
                     formattedValue = PutSymbol.ChangePercentage.Format(2);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 42:
                 if (!(PutSymbol == null) && !double.IsNaN(PutSymbol.Change))
                 {
-                    obj = (object)PutSymbol.Change;
+                    obj = PutSymbol.Change;
                     formattedValue = PutSymbol.Change.FormatPriceWithMaxPrecision(null);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 43:
                 if (!(PutSymbol == null) && !double.IsNaN(PutSymbol.Ask))
                 {
                     double v = this.FormatValueByTick(this.PutSymbol.Ask, this.PutSymbol);
-                    obj = (object)v;
+                    obj = v;
                     formattedValue = v.Format(2);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 44:
                 if (!(PutSymbol == null) && !double.IsNaN(PutSymbol.Bid))
                 {
                     double v = this.FormatValueByTick(this.PutSymbol.Bid, this.PutSymbol);
-                    obj = (object)v;
+                    obj = v;
                     formattedValue = v.Format(2);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 45:
                 if (!(PutSymbol == null) && !double.IsNaN(PutSymbol.Last))
                 {
                     double v = this.FormatValueByTick(this.PutSymbol.Last, this.PutSymbol);
-                    obj = (object)v;
+                    obj = v;
                     formattedValue = v.Format(2);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 46:
                 // Zero trades is shown blank, as on the call side.
                 if (!(PutSymbol == null) && PutSymbol.Trades != 0.0)
                 {
-                    obj = (object)PutSymbol.Trades;
+                    obj = PutSymbol.Trades;
                     formattedValue = PutSymbol.Trades.ToString();
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 47:
                 if (!(PutSymbol == null) && !double.IsNaN(PutSymbol.Volume))
                 {
-                    obj = (object)PutSymbol.Volume;
+                    obj = PutSymbol.Volume;
                     formattedValue = PutSymbol.FormatQuantity(PutSymbol.Volume, true);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 48:
                 if (!(PutSymbol == null) && !double.IsNaN(PutRho))
                 {
-                    obj = (object)PutRho;
+                    obj = PutRho;
                     formattedValue = OptionDeskHelper.FormatGreek(PutRho);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 49:
                 if (!(PutSymbol == null) && !double.IsNaN(PutVega))
                 {
-                    obj = (object)PutVega;
+                    obj = PutVega;
                     formattedValue = OptionDeskHelper.FormatGreek(PutVega);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 50:
                 if (!(PutSymbol == null) && !double.IsNaN(PutTheta))
                 {
-                    obj = (object)PutTheta;
+                    obj = PutTheta;
                     formattedValue = OptionDeskHelper.FormatGreek(PutTheta);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 51:
                 if (!(PutSymbol == null) && !double.IsNaN(PutGamma))
                 {
-                    obj = (object)PutGamma;
+                    obj = PutGamma;
                     formattedValue = OptionDeskHelper.FormatGreek(PutGamma);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 52:
                 if (!(PutSymbol == null) && !double.IsNaN(PutDelta))
                 {
-                    obj = (object)PutDelta;
+                    obj = PutDelta;
                     formattedValue = OptionDeskHelper.FormatGreek(PutDelta);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 53:
                 if (!(PutSymbol == null) && !double.IsNaN(PutIV))
                 {
-                    obj = (object)PutIV;
+                    obj = PutIV;
                     formattedValue = ((double)(100.0 * PutIV)).Format(2, false) + Constants.PercentSymbol;
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 54:
-                obj = (object)PutPaper;
+                obj = PutPaper;
                 break;
             case 55:
                 // MinValue means no trade yet. The cell keeps a DateTime value for sorting and
                 // shows empty text.
                 if (!(PutSymbol == null) && PutSymbol.LastDateTime != DateTime.MinValue)
                 {
-                    obj = (object)PutSymbol.LastDateTime;
+                    obj = PutSymbol.LastDateTime;
                     formattedValue = Core.Instance.TimeUtils.ConvertFromUTCToSelectedTimeZone(PutSymbol.LastDateTime).ToString();
                 }
                 else
                 {
-                    obj = (object)(PutSymbol?.LastDateTime ?? DateTime.MinValue);
+                    obj = PutSymbol?.LastDateTime ?? DateTime.MinValue;
                     formattedValue = string.Empty;
                 }
                 break;
             case 56:
                 if (!(PutSymbol == null) && !double.IsNaN(PutSymbol.LastSize))
                 {
-                    obj = (object)PutSymbol.LastSize;
+                    obj = PutSymbol.LastSize;
                     formattedValue = PutSymbol.FormatQuantity(PutSymbol.LastSize, true);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 57:
                 if (!(PutSymbol == null) && !double.IsNaN(PutSymbol.Last))
                 {
-                    obj = (object)PutSymbol.Last;
+                    obj = PutSymbol.Last;
                     formattedValue = PutSymbol.FormatPrice(PutSymbol.Last);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 58:
                 if (!(PutSymbol == null) && !double.IsNaN(PutSymbol.AskSize))
                 {
-                    obj = (object)PutSymbol.AskSize;
+                    obj = PutSymbol.AskSize;
                     formattedValue = PutSymbol.FormatQuantity(PutSymbol.AskSize, true);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 59:
                 if (!(PutSymbol == null) && !double.IsNaN(PutSymbol.Ask))
                 {
-                    obj = (object)PutSymbol.Ask;
+                    obj = PutSymbol.Ask;
                     formattedValue = PutSymbol.FormatPrice(PutSymbol.Ask);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 60:
                 if (!(PutSymbol == null) && !double.IsNaN(PutSymbol.BidSize))
                 {
-                    obj = (object)PutSymbol.BidSize;
+                    obj = PutSymbol.BidSize;
                     formattedValue = PutSymbol.FormatQuantity(PutSymbol.BidSize, true);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 61:
                 if (!(PutSymbol == null) && !double.IsNaN(PutSymbol.Bid))
                 {
-                    obj = (object)PutSymbol.Bid;
+                    obj = PutSymbol.Bid;
                     formattedValue = PutSymbol.FormatPrice(PutSymbol.Bid);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 62:
                 if (!(PutSymbol == null) && !double.IsNaN(PutRealPosQnt))
                 {
-                    obj = (object)PutRealPosQnt;
+                    obj = PutRealPosQnt;
                     formattedValue = PutSymbol.FormatQuantity(PutRealPosQnt, true);
                 }
                 else
                 {
-                    obj = (object)double.NaN;
+                    obj = double.NaN;
                 }
                 break;
             case 63:
                 // Expiration text comes from the helper, matching the string comparison type of
                 // this hidden column.
-                obj = (object)OptionDeskHelper.FormatValueByTick(this.ExpirationDate);
+                obj = OptionDeskHelper.FormatValueByTick(this.ExpirationDate);
                 break;
             default:
                 break;
