@@ -344,40 +344,40 @@ namespace OptionAnalyticsPanel.InnerRenderers
             {
                 base.Settings = value;
 
-                if (value.GetItemByName(a.ax.쑻쑻()) is SettingItemGroup t && t.Value is List<SettingItem> l_)
+                if (value.GetItemByName(a.ax.쑻쑻()) is SettingItemGroup tableGroup && tableGroup.Value is List<SettingItem> tableSettings)
                 {
-                    table.Settings = l_;
+                    table.Settings = tableSettings;
                 }
 
-                if (value.GetItemByName(a.ax.쒇쒯()) is SettingItemColor n)
+                if (value.GetItemByName(a.ax.쒇쒯()) is SettingItemColor inTheMoneyItem)
                 {
-                    table.InTheMoneyColor = (Color) n.Value;
+                    table.InTheMoneyColor = (Color) inTheMoneyItem.Value;
                 }
 
-                if (value.GetItemByName(a.ax.쒇쓋()) is SettingItemPairColor n_)
+                if (value.GetItemByName(a.ax.쒇쓋()) is SettingItemPairColor maxVolumeItem)
                 {
-                    var p = (PairColor) n_.Value;
+                    var p = (PairColor) maxVolumeItem.Value;
                     MaxVolumeForeground = p.Color1;
                     MaxVolumeBackground = p.Color2;
-                    HighlightMaxVolume = n_.Checked;
+                    HighlightMaxVolume = maxVolumeItem.Checked;
                 }
 
-                if (value.GetItemByName(a.ax.쑻쓴()) is SettingItemPairColor n__)
+                if (value.GetItemByName(a.ax.쑻쓴()) is SettingItemPairColor maxOIItem)
                 {
-                    var p = (PairColor) n__.Value;
+                    var p = (PairColor) maxOIItem.Value;
                     MaxOIForeground = p.Color1;
                     MaxOIBackground = p.Color2;
-                    HighlightMaxOI = n__.Checked;
+                    HighlightMaxOI = maxOIItem.Checked;
                 }
 
-                if (value.GetItemByName(a.ax.쒇쓕()) is SettingItemColor n_0)
+                if (value.GetItemByName(a.ax.쒇쓕()) is SettingItemColor outOfMoneyItem)
                 {
-                    table.OutOfMoneyColor = (Color) n_0.Value;
+                    table.OutOfMoneyColor = (Color) outOfMoneyItem.Value;
                 }
 
-                if (value.GetItemByName(a.ax.쑻쒁()) is SettingItemInteger n_1)
+                if (value.GetItemByName(a.ax.쑻쒁()) is SettingItemInteger strikesCountItem)
                 {
-                    StrikesCount = (int) n_1.Value;
+                    StrikesCount = (int) strikesCountItem.Value;
                 }
 
                 table.Settings = value;
