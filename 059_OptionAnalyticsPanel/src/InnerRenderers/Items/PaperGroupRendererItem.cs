@@ -353,13 +353,13 @@ namespace OptionAnalyticsPanel.InnerRenderers.Items
         /// Order matters: detach from the old symbol before swapping it, then attach to the new
         /// one, or events from the old symbol keep firing.
         /// </summary>
-        public void ReplaceSymbol(Symbol r)
+        public void ReplaceSymbol(Symbol symbol)
         {
             Unsubscribe();
-            Request.Symbol = r;
+            Request.Symbol = symbol;
             Subscribe();
         }
-        private void OnSymbolData(Symbol r, MessageQuote x)
+        private void OnSymbolData(Symbol symbol, MessageQuote quote)
         {
             OnUpdate();
         }

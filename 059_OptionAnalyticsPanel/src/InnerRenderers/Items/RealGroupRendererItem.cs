@@ -53,32 +53,32 @@ namespace OptionAnalyticsPanel.InnerRenderers.Items
         /// Subscribes to position updates, quotes of its symbol and all order additions
         /// platform-wide. The Dispose shown in this file does not detach these handlers.
         /// </summary>
-        public RealGroupRendererItem(Position r)
+        public RealGroupRendererItem(Position position)
         {
-            position = r;
-            base.DataObject = r;
-            r.Updated += OnPositionUpdated;
-            r.Symbol.NewQuote += OnNewQuote;
+            this.position = position;
+            base.DataObject = position;
+            position.Updated += OnPositionUpdated;
+            position.Symbol.NewQuote += OnNewQuote;
             // Fires for every new order; the filter in OnOrderAdded keeps only orders attached to
             // this position.
             Core.Instance.OrderAdded += OnOrderAdded;
         }
-        private void OnOrderAdded(Order r)
+        private void OnOrderAdded(Order order)
         {
             {
                 // Both connection and id must match, since position ids may repeat across
                 // connections.
-                if (position.ConnectionId == r.ConnectionId && position.Id == r.PositionId)
+                if (position.ConnectionId == order.ConnectionId && position.Id == order.PositionId)
                 {
                     OnUpdate();
                 }
             }
         }
-        private void OnNewQuote(Symbol r, Quote x)
+        private void OnNewQuote(Symbol symbol, Quote quote)
         {
             OnUpdate();
         }
-        private void OnPositionUpdated(Position r)
+        private void OnPositionUpdated(Position updatedPosition)
         {
             OnUpdate();
         }
