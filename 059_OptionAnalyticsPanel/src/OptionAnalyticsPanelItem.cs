@@ -14,16 +14,16 @@ namespace OptionAnalyticsPanel
 {
     class OptionAnalyticsPanelItem: global::OptionAnalyticsPanel.InnerRenderers.Items.PaperGroupRendererItem
     {
-        public OptionAnalyticsPanelItem(PaperModifyRequest r, TradeStatisticsAdditionalInfo x
-            , WatchlistPanelButtonAction[] y) : base(r)
+        public OptionAnalyticsPanelItem(PaperModifyRequest request, TradeStatisticsAdditionalInfo additionalInfo
+            , WatchlistPanelButtonAction[] buttons) : base(request)
         {
             // Without a symbol the request, position info and buttons are never stored. Every
             // position-based column then falls back to its empty or NaN branch.
             if (CurrentSymbol == null)
                 return;
-            DataObject = r;
-            AdditionalInfo = x;
-            Buttons = y;
+            DataObject = request;
+            AdditionalInfo = additionalInfo;
+            Buttons = buttons;
             // For a futures row the related symbol comes from GetOption. For an option row it
             // comes from the underlier. The second lookup runs only when the first found nothing.
             if (CurrentSymbol.SymbolType is SymbolType.Futures)
@@ -42,378 +42,378 @@ namespace OptionAnalyticsPanel
         public override List<TableColumnDefinition> ColumnsDefinition => OptionAnalyticsPanelDefaultValues.ColumnsDefinition; 
         public override (object, string) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
         {
-            string f = null;
-            object r = null;
+            string formattedValue = null;
+            object value = null;
 
             if (Request == null)
-                return (r, f);
+                return (value, formattedValue);
             switch (columnIndex)
             {
                 case (int)OptionAnalyticsPanelColumnCodes.Symbol:
                     if (Request.Symbol != null)
                     {
-                        r = Request.Symbol.Name;
+                        value = Request.Symbol.Name;
                     }
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.Description:
                     if (Request.Symbol != null)
                     {
-                        r = Request.Symbol.Description;
+                        value = Request.Symbol.Description;
                     }
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.Type:
                     if (Request.Symbol != null)
                     {
-                        r = Request.Symbol.SymbolType;
+                        value = Request.Symbol.SymbolType;
                     }
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.Expiration:
                     if (Request.Symbol != null && Request.Symbol.ExpirationDate != default)
                     {
-                        r = Core.Instance.TimeUtils.GetFormatedDate(Request.Symbol.ExpirationDate);
+                        value = Core.Instance.TimeUtils.GetFormatedDate(Request.Symbol.ExpirationDate);
                     }
                     else
                     {
                         // NaN marks a missing expiration. With no formatted text set, the fallback
                         // turns it into an empty cell.
-                        r = double.NaN;
+                        value = double.NaN;
                     }
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.DTE:
                     if (Request.Symbol != null && Request.Symbol.ExpirationDate != default)
                     {
-                        r = OptionMath.CalculateDaysToExpire(Request.Symbol.ExpirationDate);
+                        value = OptionMath.CalculateDaysToExpire(Request.Symbol.ExpirationDate);
                     }
                     else
                     {
                         // A numeric zero keeps the column sortable as numbers, and the empty text
                         // hides it.
-                        r = 0;
-                        f = string.Empty;
+                        value = 0;
+                        formattedValue = string.Empty;
                     }
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.Strike:
-                    r = Request.Symbol.StrikePrice;
+                    value = Request.Symbol.StrikePrice;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.Side:
-                    r = Request.Side;
+                    value = Request.Side;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.Size:
-                    r = Request.Quantity;
+                    value = Request.Quantity;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.IV:
 
                     // IV is a fraction shown as a percentage. Example: 0.2534 is shown as
                     // "25.34%". NaN keeps no text here and ends up empty.
-                    r = IV;
+                    value = IV;
                     if (!double.IsNaN(IV))
                     {
-                        f =  (100 * IV).Format(2) +"%";
+                        formattedValue =  (100 * IV).Format(2) +"%";
                     }
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.Delta:
 
-                    r = Delta;
+                    value = Delta;
                     if (!double.IsNaN(Delta))
                     {
-                        f = OptionDeskHelper.FormatGreek(Delta);
+                        formattedValue = OptionDeskHelper.FormatGreek(Delta);
                     }
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.Gamma:
-                    r = Gamma;
+                    value = Gamma;
                     if (!double.IsNaN(Gamma))
                     {
-                        f = OptionDeskHelper.FormatGreek(Gamma);
+                        formattedValue = OptionDeskHelper.FormatGreek(Gamma);
                     }
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.Theta:
-                    r = Theta;
+                    value = Theta;
                     if (!double.IsNaN(Theta))
                     {
-                        f = OptionDeskHelper.FormatGreek(Theta);
+                        formattedValue = OptionDeskHelper.FormatGreek(Theta);
                     }
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.Vega:
-                    r = Vega;
+                    value = Vega;
                     if (!double.IsNaN(Vega))
                     {
-                        f = OptionDeskHelper.FormatGreek(Vega);
+                        formattedValue = OptionDeskHelper.FormatGreek(Vega);
                     }
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.Rho:
-                    r = Rho;
+                    value = Rho;
                     if (!double.IsNaN(Rho))
                     {
-                        f = OptionDeskHelper.FormatGreek(Rho);
+                        formattedValue = OptionDeskHelper.FormatGreek(Rho);
                     }
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.Exchange:
-                    r = Request.Symbol?.Exchange?.ExchangeName;
+                    value = Request.Symbol?.Exchange?.ExchangeName;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.Last:
                     if (double.IsNaN(Request.Symbol.Last))
                     {
-                        f = string.Empty;
+                        formattedValue = string.Empty;
                     }
                     else
                     {
-                        f = Request.Symbol.FormatPrice(Request.Symbol.Last);
+                        formattedValue = Request.Symbol.FormatPrice(Request.Symbol.Last);
                     }
 
-                    r = Request.Symbol.Last;
+                    value = Request.Symbol.Last;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.LastSize:
                     if (double.IsNaN(Request.Symbol.LastSize))
                     {
-                        f = string.Empty;
+                        formattedValue = string.Empty;
                     }
                     else
                     {
-                        f = Request.Symbol.FormatQuantity(Request.Symbol.LastSize, DisplayQuantityInLots, AbbreviateVolumes);
+                        formattedValue = Request.Symbol.FormatQuantity(Request.Symbol.LastSize, DisplayQuantityInLots, AbbreviateVolumes);
                     }
 
-                    r = Request.Symbol.LastSize;
+                    value = Request.Symbol.LastSize;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.LastTime:
                     if (Request.Symbol.LastDateTime == default)
                     {
-                        f = string.Empty;
+                        formattedValue = string.Empty;
                     }
                     else
                     {
-                        f = Core.Instance.TimeUtils.ConvertFromUTCToSelectedTimeZone(Request.Symbol.LastDateTime).ToString();
+                        formattedValue = Core.Instance.TimeUtils.ConvertFromUTCToSelectedTimeZone(Request.Symbol.LastDateTime).ToString();
                     }
 
-                    r = Request.Symbol.LastDateTime;
+                    value = Request.Symbol.LastDateTime;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.QuoteTime:
                     // When both times are missing, the raw value stays a DateTime so the column
                     // sorts on one type.
                     if (Request.Symbol == null || (Request.Symbol.LastDateTime == default && Request.Symbol.QuoteDateTime == default))
                     {
-                        f = string.Empty;
-                        r = default(DateTime);
+                        formattedValue = string.Empty;
+                        value = default(DateTime);
                         break;
                     }
                     // Shows whichever came later, the last trade or the last quote, by comparing
                     // ticks. Example: last trade 10:00:05 and quote 10:00:07 give 10:00:07. A
                     // missing one is default, with zero ticks, so it never wins.
-                    r = new DateTime(Math.Max(Request.Symbol.LastDateTime.Ticks,
+                    value = new DateTime(Math.Max(Request.Symbol.LastDateTime.Ticks,
                         Request.Symbol.QuoteDateTime.Ticks));
-                    f = Core.Instance.TimeUtils.ConvertFromUTCToSelectedTimeZone((DateTime)r).ToLongTimeString();
+                    formattedValue = Core.Instance.TimeUtils.ConvertFromUTCToSelectedTimeZone((DateTime)value).ToLongTimeString();
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.Bid:
                     if (double.IsNaN(Request.Symbol.Bid))
                     {
-                        f = string.Empty;
+                        formattedValue = string.Empty;
                     }
                     else
                     {
-                        f = Request.Symbol.FormatPrice(Request.Symbol.Bid);
+                        formattedValue = Request.Symbol.FormatPrice(Request.Symbol.Bid);
                     }
 
-                    r = Request.Symbol.Bid;
+                    value = Request.Symbol.Bid;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.BidSize:
                     if (double.IsNaN(Request.Symbol.BidSize))
                     {
-                        f = string.Empty;
+                        formattedValue = string.Empty;
                     }
                     else
                     {
-                        f = Request.Symbol.FormatQuantity(Request.Symbol.BidSize, DisplayQuantityInLots, AbbreviateVolumes);
+                        formattedValue = Request.Symbol.FormatQuantity(Request.Symbol.BidSize, DisplayQuantityInLots, AbbreviateVolumes);
                     }
 
-                    r = Request.Symbol.BidSize;
+                    value = Request.Symbol.BidSize;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.Ask:
                     if (double.IsNaN(Request.Symbol.Ask))
                     {
-                        f = string.Empty;
+                        formattedValue = string.Empty;
                     }
                     else
                     {
-                        f = Request.Symbol.FormatPrice(Request.Symbol.Ask);
+                        formattedValue = Request.Symbol.FormatPrice(Request.Symbol.Ask);
                     }
 
-                    r = Request.Symbol.Ask;
+                    value = Request.Symbol.Ask;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.AskSize:
                     if (double.IsNaN(Request.Symbol.AskSize))
                     {
-                        f = string.Empty;
+                        formattedValue = string.Empty;
                     }
                     else
                     {
-                        f = Request.Symbol.FormatQuantity(Request.Symbol.AskSize, DisplayQuantityInLots, AbbreviateVolumes);
+                        formattedValue = Request.Symbol.FormatQuantity(Request.Symbol.AskSize, DisplayQuantityInLots, AbbreviateVolumes);
                     }
 
-                    r = Request.Symbol.AskSize;
+                    value = Request.Symbol.AskSize;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.Spread:
                     double d = Request.Symbol.Spread;
                     if (double.IsNaN(d))
                     {
-                        f = string.Empty;
+                        formattedValue = string.Empty;
                     }
                     else
                     {
                         // The spread is shown with no decimals, while the spread percentage below
                         // uses two.
-                        f = d.Format(0);
+                        formattedValue = d.Format(0);
                     }
 
-                    r = d;
+                    value = d;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.SpreadPerc:
                     double d1 = Request.Symbol.SpreadPercentage;
                     if (double.IsNaN(d1))
                     {
-                        f = string.Empty;
+                        formattedValue = string.Empty;
                     }
                     else
                     {
-                        f = d1.Format(2);
+                        formattedValue = d1.Format(2);
                     }
 
-                    r = d1;
+                    value = d1;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.Open:
                     if (double.IsNaN(Request.Symbol.Open))
                     {
-                        f = string.Empty;
+                        formattedValue = string.Empty;
                     }
                     else
                     {
-                        f = Request.Symbol.FormatPrice(Request.Symbol.Open);
+                        formattedValue = Request.Symbol.FormatPrice(Request.Symbol.Open);
                     }
 
-                    r = Request.Symbol.Open;
+                    value = Request.Symbol.Open;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.High:
                     if (double.IsNaN(Request.Symbol.High))
                     {
-                        f = string.Empty;
+                        formattedValue = string.Empty;
                     }
                     else
                     {
-                        f = Request.Symbol.FormatPrice(Request.Symbol.High);
+                        formattedValue = Request.Symbol.FormatPrice(Request.Symbol.High);
                     }
 
-                    r = Request.Symbol.High;
+                    value = Request.Symbol.High;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.Low:
                     if (double.IsNaN(Request.Symbol.Low))
                     {
-                        f = string.Empty;
+                        formattedValue = string.Empty;
                     }
                     else
                     {
-                        f = Request.Symbol.FormatPrice(Request.Symbol.Low);
+                        formattedValue = Request.Symbol.FormatPrice(Request.Symbol.Low);
                     }
 
-                    r = Request.Symbol.Low;
+                    value = Request.Symbol.Low;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.PrevClose:
                     if (double.IsNaN(Request.Symbol.PrevClose))
                     {
-                        f = string.Empty;
+                        formattedValue = string.Empty;
                     }
                     else
                     {
-                        f = Request.Symbol.FormatPrice(Request.Symbol.PrevClose);
+                        formattedValue = Request.Symbol.FormatPrice(Request.Symbol.PrevClose);
                     }
 
-                    r = Request.Symbol.PrevClose;
+                    value = Request.Symbol.PrevClose;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.PrevSettlement:
                     if (double.IsNaN(Request.Symbol.PrevSettlement))
                     {
-                        f = string.Empty;
+                        formattedValue = string.Empty;
                     }
                     else
                     {
-                        f = Request.Symbol.FormatPrice(Request.Symbol.PrevSettlement);
+                        formattedValue = Request.Symbol.FormatPrice(Request.Symbol.PrevSettlement);
                     }
 
-                    r = Request.Symbol.PrevSettlement;
+                    value = Request.Symbol.PrevSettlement;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.Volume:
                     // Zero volume is hidden as well as NaN, unlike the other quantity columns,
                     // which hide only NaN.
                     if (Request.Symbol.Volume.IsNanOrDefault())
                     {
-                        f = string.Empty;
+                        formattedValue = string.Empty;
                     }
                     else
                     {
-                        f = Request.Symbol.FormatQuantity(Request.Symbol.Volume, DisplayQuantityInLots, AbbreviateVolumes);
+                        formattedValue = Request.Symbol.FormatQuantity(Request.Symbol.Volume, DisplayQuantityInLots, AbbreviateVolumes);
                     }
 
-                    r = Request.Symbol.Volume;
+                    value = Request.Symbol.Volume;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.OpenInterest:
                     if (double.IsNaN(Request.Symbol.OpenInterest))
                     {
-                        f = string.Empty;
+                        formattedValue = string.Empty;
                     }
                     else
                     {
-                        f = Request.Symbol.FormatQuantity(Request.Symbol.OpenInterest, DisplayQuantityInLots, AbbreviateVolumes);
+                        formattedValue = Request.Symbol.FormatQuantity(Request.Symbol.OpenInterest, DisplayQuantityInLots, AbbreviateVolumes);
                     }
 
-                    r = Request.Symbol.OpenInterest;
+                    value = Request.Symbol.OpenInterest;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.AverageTradedPrice:
                     if (double.IsNaN(Request.Symbol.AverageTradedPrice))
                     {
-                        f = string.Empty;
+                        formattedValue = string.Empty;
                     }
                     else
                     {
-                        f = Request.Symbol.FormatPrice(Request.Symbol.AverageTradedPrice);
+                        formattedValue = Request.Symbol.FormatPrice(Request.Symbol.AverageTradedPrice);
                     }
 
-                    r = Request.Symbol.AverageTradedPrice;
+                    value = Request.Symbol.AverageTradedPrice;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.Trades:
                     // A count of zero shows as an empty cell while the raw value stays 0 for
                     // sorting.
                     if (Request.Symbol.Trades == 0)
                     {
-                        f = string.Empty;
+                        formattedValue = string.Empty;
                     }
                     else
                     {
-                        f = Request.Symbol.Trades.ToString();
+                        formattedValue = Request.Symbol.Trades.ToString();
                     }
 
-                    r = Request.Symbol.Trades;
+                    value = Request.Symbol.Trades;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.Ticks:
                     if (Request.Symbol.Ticks == 0)
                     {
-                        f = string.Empty;
+                        formattedValue = string.Empty;
                     }
                     else
                     {
-                        f = Request.Symbol.Ticks.ToString();
+                        formattedValue = Request.Symbol.Ticks.ToString();
                     }
 
-                    r = Request.Symbol.Ticks;
+                    value = Request.Symbol.Ticks;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.OpenQuantity:
                     if (AdditionalInfo != null && CurrentSymbol != null)
                     {
-                        r = AdditionalInfo.OpenQuantity;
-                        f = CurrentSymbol.FormatQuantity(AdditionalInfo.OpenQuantity, DisplayQuantityInLots, AbbreviateVolumes);
+                        value = AdditionalInfo.OpenQuantity;
+                        formattedValue = CurrentSymbol.FormatQuantity(AdditionalInfo.OpenQuantity, DisplayQuantityInLots, AbbreviateVolumes);
                     }
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.OpenPrice:
                     if (AdditionalInfo != null)
                     {
-                        r = AdditionalInfo?.OpenPrice;
-                        f = CurrentSymbol.FormatPrice(AdditionalInfo.OpenPrice);
+                        value = AdditionalInfo?.OpenPrice;
+                        formattedValue = CurrentSymbol.FormatPrice(AdditionalInfo.OpenPrice);
                     }
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.UnrealizedPL:
@@ -452,33 +452,33 @@ namespace OptionAnalyticsPanel
                                 res = (AdditionalInfo.SellAveragePrice - CurrentSymbol.Ask) * Math.Abs(net) * CurrentSymbol.LotSize + (AdditionalInfo.SellAveragePrice - AdditionalInfo.BuyAveragePrice) * (AdditionalInfo.TotalSellQuantity - Math.Abs(net)) * CurrentSymbol.LotSize;
                             }
 
-                            r = res;
-                            f = CurrentSymbol.QuotingCurrency.FormatPriceWithCurrency(res, true);
+                            value = res;
+                            formattedValue = CurrentSymbol.QuotingCurrency.FormatPriceWithCurrency(res, true);
                             break;
                         }
                     }
                     // Reached when there is no position info or no quoting currency. NaN makes the
                     // fallback at the end show an empty cell.
-                    r = double.NaN;
+                    value = double.NaN;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.PaperPositionComment:
 
                     if (AdditionalInfo != null && !string.IsNullOrEmpty(AdditionalInfo.Comment))
                     {
-                        r = AdditionalInfo.Comment;
+                        value = AdditionalInfo.Comment;
                     }
                     else
                     {
                         // Without a comment the cell takes the column's default value with empty
                         // text.
-                        f = string.Empty;
-                        r = GetDefaultValueForColumn(columnIndex);
+                        formattedValue = string.Empty;
+                        value = GetDefaultValueForColumn(columnIndex);
                     }
 
                     break;
 
                 case (int)OptionAnalyticsPanelColumnCodes.Connection:
-                    r = Core.Instance.Connections[Request.Symbol.ConnectionId]?.Name;
+                    value = Core.Instance.Connections[Request.Symbol.ConnectionId]?.Name;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.Underlying:
 
@@ -486,19 +486,19 @@ namespace OptionAnalyticsPanel
                     // shown, and an empty root gives empty text.
                     if (_option != null)
                     {
-                        r = _option.Name;
-                        f = _option.Name;
+                        value = _option.Name;
+                        formattedValue = _option.Name;
                     }
                     else
                     {
-                        r = CurrentSymbol.Root;
+                        value = CurrentSymbol.Root;
                         if (string.IsNullOrEmpty(CurrentSymbol.Root))
                         {
-                            f = string.Empty;
+                            formattedValue = string.Empty;
                         }
                         else
                         {
-                            f = CurrentSymbol.Root;
+                            formattedValue = CurrentSymbol.Root;
                         }
                     }
 
@@ -507,73 +507,73 @@ namespace OptionAnalyticsPanel
 
                     // NaN is the raw value when there is no related symbol, and a zero or NaN
                     // price gives empty text.
-                    r = _option?.Last ?? double.NaN;
+                    value = _option?.Last ?? double.NaN;
                     if (_option != null && !_option.Last.IsNanOrDefault())
                     {
-                        f = _option.FormatPrice(_option.Last);
+                        formattedValue = _option.FormatPrice(_option.Last);
                     }
                     else
                     {
-                        f = string.Empty;
+                        formattedValue = string.Empty;
                     }
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.UnderlyingBid:
 
-                    r = _option?.Bid ?? double.NaN;
+                    value = _option?.Bid ?? double.NaN;
                     if (_option !=null && !_option.Bid.IsNanOrDefault())
                     {
-                        f = _option.FormatPrice(_option.Bid);
+                        formattedValue = _option.FormatPrice(_option.Bid);
                     }
                     else
                     {
-                        f = string.Empty;
+                        formattedValue = string.Empty;
                     }
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.UnderlyingAsk:
 
-                    r = _option?.Ask ?? double.NaN;
+                    value = _option?.Ask ?? double.NaN;
                     if (_option != null && !_option.Ask.IsNanOrDefault())
                     {
-                        f = _option.FormatPrice(_option.Ask);
+                        formattedValue = _option.FormatPrice(_option.Ask);
                     }
                     else
                     {
-                        f = string.Empty;
+                        formattedValue = string.Empty;
                     }
                     break;
                 // The button columns read fixed positions, so Buttons is expected to hold at least
                 // three actions in this order.
                 case (int)OptionAnalyticsPanelColumnCodes.ButtonOne:
-                    r = Buttons[0].LocalizedCode;
+                    value = Buttons[0].LocalizedCode;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.ButtonTwo:
-                    r = Buttons[1].LocalizedCode;
+                    value = Buttons[1].LocalizedCode;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.ButtonThree:
-                    r = Buttons[2].LocalizedCode;
+                    value = Buttons[2].LocalizedCode;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.ButtonFour:
                     // The fourth button column has no action behind it and shows an empty string.
-                    r = string.Empty;
+                    value = string.Empty;
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.StrategyID:
                     // A single space is shown for rows that are not strategy items, so the cell is
                     // not empty.
-                    r = IsStrategyItem ? Request.StrategyId : Strings.Space();
+                    value = IsStrategyItem ? Request.StrategyId : Strings.Space();
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.Quantity:
                     if (CurrentSymbol != null)
                     {
-                        r = Request.TradingQuantity;
-                        f = CurrentSymbol.FormatQuantity(Request.TradingQuantity, DisplayQuantityInLots, AbbreviateVolumes);
+                        value = Request.TradingQuantity;
+                        formattedValue = CurrentSymbol.FormatQuantity(Request.TradingQuantity, DisplayQuantityInLots, AbbreviateVolumes);
                     }
                     else
                     {
-                        r = double.NaN;
+                        value = double.NaN;
                     }
                     break;
                 case (int)OptionAnalyticsPanelColumnCodes.ActiveFuturesSymbols:
-                    r = string.Empty;
+                    value = string.Empty;
                     break;
                 // Returns null for both value and text, so the fallback leaves the cell untouched.
                 case (int)OptionAnalyticsPanelColumnCodes.Select:
@@ -582,14 +582,14 @@ namespace OptionAnalyticsPanel
             // This is the shared fallback for cells that set only a raw value. A double that is
             // NaN or zero shows as an empty string, so zero greeks or prices are hidden, not
             // printed as 0.
-            if (RequireFormattedValue && f == null && r != null)
+            if (RequireFormattedValue && formattedValue == null && value != null)
             {
-                if (r is double value && value.IsNanOrDefault())
-                    f = string.Empty;
+                if (value is double number && number.IsNanOrDefault())
+                    formattedValue = string.Empty;
                 else
-                    f = r.ToString();
+                    formattedValue = value.ToString();
             }
-            return (r, f);
+            return (value, formattedValue);
         }
 
 
