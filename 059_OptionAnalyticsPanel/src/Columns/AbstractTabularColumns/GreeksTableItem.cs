@@ -244,19 +244,19 @@ namespace OptionAnalyticsPanel.Columns.AbstractTabularColumns{
         internal void UpdateGreeks(PriceModel pricingModel, OptionPriceType priceType, double interestRate){
             // Stays 0.0 and is passed as the last argument of every Greek call.
             var rate = 0.0;
-            var s = GetSymbolForGreeksCalculation;
-            var l = GetQuontityForGreeksCalculation;
+            var symbol = GetSymbolForGreeksCalculation;
+            var quantity = GetQuontityForGreeksCalculation;
 			
             // Each Greek uses the IV computed just above it, so IV must be assigned first.
-            if(s != null && pricingModel.IsCalculationAllowed(s, priceType)){
+            if(symbol != null && pricingModel.IsCalculationAllowed(symbol, priceType)){
                 var price = GetPriceForGreeksCalculation;
-                IV = pricingModel.IV(s.ExpirationDate, s.StrikePrice, s.OptionType, price, s.Underlier.Last, priceType, interestRate);
+                IV = pricingModel.IV(symbol.ExpirationDate, symbol.StrikePrice, symbol.OptionType, price, symbol.Underlier.Last, priceType, interestRate);
                 // The Greeks are scaled by quantity, but IV is not.
-                Delta = l * pricingModel.Delta(s, IV, interestRate, rate);
-                Gamma = l * pricingModel.Gamma(s, IV, interestRate, rate);
-                Theta = l * pricingModel.Theta(s, IV, interestRate, rate);
-                Vega = l * pricingModel.Vega(s, IV, interestRate, rate);
-                Rho = l * pricingModel.Rho(s, IV, interestRate, rate);
+                Delta = quantity * pricingModel.Delta(symbol, IV, interestRate, rate);
+                Gamma = quantity * pricingModel.Gamma(symbol, IV, interestRate, rate);
+                Theta = quantity * pricingModel.Theta(symbol, IV, interestRate, rate);
+                Vega = quantity * pricingModel.Vega(symbol, IV, interestRate, rate);
+                Rho = quantity * pricingModel.Rho(symbol, IV, interestRate, rate);
             }
             else{
                 // NaN rather than zero, so an unavailable value is not mistaken for a flat
@@ -267,8 +267,8 @@ namespace OptionAnalyticsPanel.Columns.AbstractTabularColumns{
             // Runs after the branch above, so for a symbol that is not an option, or has no
             // underlier, Delta becomes the quantity even when the other values are NaN. This
             // treats such a position as delta-one per unit.
-            if(s != null && (s.SymbolType != SymbolType.Options || s.Underlier == null)){
-                Delta = l;
+            if(symbol != null && (symbol.SymbolType != SymbolType.Options || symbol.Underlier == null)){
+                Delta = quantity;
             }
 			
             // Called on every path, including the NaN path, so stale values are cleared from the
