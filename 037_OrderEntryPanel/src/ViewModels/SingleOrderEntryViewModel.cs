@@ -214,22 +214,19 @@ namespace OrderEntryPanel.ViewModels
 					return;
 				}
 			}
-			IList<SettingItem> additionalParameters = this.AdditionalParameters;
-			SettingItem settingItem = (additionalParameters != null) ? additionalParameters.GetItemByName(this.QuantityDefiningSettingName) : null;
+			SettingItem settingItem = this.AdditionalParameters?.GetItemByName(this.QuantityDefiningSettingName);
 			if (settingItem == null)
 			{
-				IList<SettingItem> additionalParameters2 = this.AdditionalParameters;
-				settingItem = ((additionalParameters2 != null) ? additionalParameters2.GetItemByName(a.bm.쒢()) : null);
+				settingItem = this.AdditionalParameters?.GetItemByName(a.bm.쒢());
 			}
-			SettingItem settingItem2 = settingItem;
-			if (settingItem2 == null || this.Symbol == null)
+			if (settingItem == null || this.Symbol == null)
 			{
 				return;
 			}
 			// Only a single setting is cached for each symbol, and it replaces any earlier entry.
 			SingleOrderEntryViewModel.SettingsForSymbolCache[this.Symbol] = new List<SettingItem>
 			{
-				settingItem2
+				settingItem
 			};
 		}
 
