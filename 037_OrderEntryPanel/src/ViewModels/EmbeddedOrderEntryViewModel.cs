@@ -1333,17 +1333,17 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 	private protected override void UpdateSLTPValues()
 	{
 		OrderRequestParameters orderParameters = GetCalculationOrderParameters();
-		SettingItem settingItem = AdditionalParameters?.GetItemByName("m_trader_custom_risk");
-		SettingItem settingItem2 = AdditionalParameters?.GetItemByName("m_trader_custom_risk_percent");
-		if (settingItem != null)
+		SettingItem riskItem = AdditionalParameters?.GetItemByName("m_trader_custom_risk");
+		SettingItem riskPercentItem = AdditionalParameters?.GetItemByName("m_trader_custom_risk_percent");
+		if (riskItem != null)
 		{
 			// Each risk item is shown only when its option is on and a stop loss is set, because
 			// risk is only given with a stop loss.
-			settingItem.Visible = isShowRiskValueChecked && orderParameters.StopLoss != null;
+			riskItem.Visible = isShowRiskValueChecked && orderParameters.StopLoss != null;
 		}
-		if (settingItem2 != null)
+		if (riskPercentItem != null)
 		{
-			settingItem2.Visible = IsShowRiskPercentChecked && orderParameters.StopLoss != null;
+			riskPercentItem.Visible = IsShowRiskPercentChecked && orderParameters.StopLoss != null;
 		}
 		// The list is copied to an array before it is passed on, so later changes to
 		// AdditionalParameters do not alter the snapshot.
