@@ -1271,11 +1271,11 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 		{
 			return orderParameters;
 		}
-		IList<SettingItem> list = orderParameters.OrderType.GetOrderSettings(orderParameters, new TradingPlatform.BusinessLayer.Utils.FormatSettings
+		IList<SettingItem> typeSettings = orderParameters.OrderType.GetOrderSettings(orderParameters, new TradingPlatform.BusinessLayer.Utils.FormatSettings
 		{
 			DisplayQuantityInLots = DisplayQuantityInLots
 		});
-		if (list == null)
+		if (typeSettings == null)
 		{
 			return orderParameters;
 		}
@@ -1284,10 +1284,10 @@ public class EmbeddedOrderEntryViewModel : OrderEntryViewModel
 		// not yet present are then appended, and existing items the type does not define are
 		// dropped. For example, {A, B} merged with type {B, C} gives {B, C}, where B is the
 		// existing item.
-		List<SettingItem> list2 = orderParameters.AdditionalParameters.Intersect(list, comparer)
-			.Concat(list.Except(orderParameters.AdditionalParameters, comparer))
+		List<SettingItem> mergedSettings = orderParameters.AdditionalParameters.Intersect(typeSettings, comparer)
+			.Concat(typeSettings.Except(orderParameters.AdditionalParameters, comparer))
 			.ToList();
-		orderParameters.AdditionalParameters = list2;
+		orderParameters.AdditionalParameters = mergedSettings;
 		return orderParameters;
 	}
 
