@@ -178,8 +178,8 @@ namespace OrderEntryPanel.Integration
 			{
 				// Chooses the lowest unused index among groups with the same name, so equal names
 				// stay distinguishable.
-				int num = GetFreeNameIndex(name);
-				group = new SavedOrdersGroup(name, num);
+				int nameIndex = GetFreeNameIndex(name);
+				group = new SavedOrdersGroup(name, nameIndex);
 				groups.Add(group.UniqueId, group);
 			}
 			// Orders are reassigned without checking that they belong to this storage.
@@ -200,9 +200,9 @@ namespace OrderEntryPanel.Integration
 				}
 				// Excludes the group itself so that renaming to its current name can keep its
 				// index.
-				int num = GetFreeNameIndex(newName, group.UniqueId);
+				int nameIndex = GetFreeNameIndex(newName, group.UniqueId);
 				group.Name = newName;
-				group.NameIndex = num;
+				group.NameIndex = nameIndex;
 			}
 		}
 

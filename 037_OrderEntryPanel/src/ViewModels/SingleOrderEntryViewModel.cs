@@ -239,8 +239,8 @@ namespace OrderEntryPanel.ViewModels
 			}
 			priceType = (PriceType)settingValue;
 			// Price type 7 takes the bid. Every other price type takes the ask.
-			double num = (priceType == (PriceType)7) ? this.Symbol.Bid : this.Symbol.Ask;
-			if (double.IsNaN(num))
+			double price = (priceType == (PriceType)7) ? this.Symbol.Bid : this.Symbol.Ask;
+			if (double.IsNaN(price))
 			{
 				return;
 			}
@@ -249,7 +249,7 @@ namespace OrderEntryPanel.ViewModels
 			{
 				return;
 			}
-			itemByName.Value = num;
+			itemByName.Value = price;
 		}
 
 		private void RefreshMarginInfo()
