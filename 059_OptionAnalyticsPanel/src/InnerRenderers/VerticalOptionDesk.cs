@@ -596,29 +596,29 @@ namespace OptionAnalyticsPanel.InnerRenderers
         /// </summary>
         public void AddStrikes(IList<Symbol> symbols, OptionSerie serie, Symbol symbolUndSymbol)
         {
-            foreach (var item in symbols.GroupBy(x => x.StrikePrice))
+            foreach (var strike in symbols.GroupBy(x => x.StrikePrice))
             {
                 Symbol putSymbol = null;
                 Symbol callSymbol = null;
 
-                foreach (var item_ in item)
+                foreach (var option in strike)
                 {
-                    if (item_.OptionType == TradingPlatform.BusinessLayer.OptionType.Put)
-                        putSymbol = item_;
-                    else if (item_.OptionType == TradingPlatform.BusinessLayer.OptionType.Call)
-                        callSymbol = item_;
+                    if (option.OptionType == TradingPlatform.BusinessLayer.OptionType.Put)
+                        putSymbol = option;
+                    else if (option.OptionType == TradingPlatform.BusinessLayer.OptionType.Call)
+                        callSymbol = option;
                 }
 
-                var item_0 = new OptionDeskVerticalItem()
+                var deskItem = new OptionDeskVerticalItem()
                 {
-                    StrikePrice = item.Key,
+                    StrikePrice = strike.Key,
                     ExpirationDate = serie.ExpirationDate,
                     Underlier = symbolUndSymbol,
                     PutSymbol = putSymbol,
                     CallSymbol = callSymbol,
                 };
 
-                var row = table.AddItem(item_0);
+                var row = table.AddItem(deskItem);
 
                 // Both quantity cells become editable even when that side has no symbol. The
                 // numeric editor, with its step and precision taken from MinLot, is attached only
@@ -652,8 +652,8 @@ namespace OptionAnalyticsPanel.InnerRenderers
                     };
                 }
 
-                item_0.UpdateQuotesSubscription();
-                item_0.IsUpdated = true;
+                deskItem.UpdateQuotesSubscription();
+                deskItem.IsUpdated = true;
             }
 
             // The table is resorted once after all rows are added, rather than after each row.
