@@ -616,17 +616,14 @@ public sealed class OptionAnalyticsPanel : Plugin, ILinkable, ICurrentSymbol
                     // The ratio stored is the desk height over grid row 3. Any failure, for
                     // example a renderer not yet created, is swallowed so that saving the settings
                     // still works.
-                    var p = OptionDeskPanelRatio;
-                    p = (double)_optionDeskRenderer.Size.Height / gridDef.Rows[3].Size;
-                    settings.Add(new SettingItemDouble("Option desk grid row ratio", p) { VisibilityMode = VisibilityMode.ExceptPlugins });
+                    var rowRatio = (double)_optionDeskRenderer.Size.Height / gridDef.Rows[3].Size;
+                    settings.Add(new SettingItemDouble("Option desk grid row ratio", rowRatio) { VisibilityMode = VisibilityMode.ExceptPlugins });
                 }
-
-                var p2 = AnalyticsPanelRatio;
 
                 // The stored column ratio is the desk width over the analyzer width. Restoring it
                 // sets column 0 relative to the 100 base.
-                p2 = (double)_optionDeskRenderer.Size.Width / _analyticsRenderer.Size.Width;
-                settings.Add(new SettingItemDouble("Analyzer panel column ratio", p2) { VisibilityMode = VisibilityMode.ExceptPlugins });
+                var columnRatio = (double)_optionDeskRenderer.Size.Width / _analyticsRenderer.Size.Width;
+                settings.Add(new SettingItemDouble("Analyzer panel column ratio", columnRatio) { VisibilityMode = VisibilityMode.ExceptPlugins });
             }
             catch
             {
@@ -681,9 +678,9 @@ public sealed class OptionAnalyticsPanel : Plugin, ILinkable, ICurrentSymbol
             _optionDeskRenderer.Settings = value;
             try
             {
-                if (value.GetItemByName("Analyzer panel column ratio") is SettingItemDouble p2 &&
-                    value.GetItemByName("Option desk grid row ratio") is SettingItemDouble p1)
-                    InitGridStructure((double)p1.Value, (double)p2.Value);
+                if (value.GetItemByName("Analyzer panel column ratio") is SettingItemDouble columnRatioItem &&
+                    value.GetItemByName("Option desk grid row ratio") is SettingItemDouble rowRatioItem)
+                    InitGridStructure((double)rowRatioItem.Value, (double)columnRatioItem.Value);
             }
             catch { }
 
