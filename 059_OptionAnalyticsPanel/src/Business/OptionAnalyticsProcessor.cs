@@ -232,68 +232,68 @@ namespace OptionAnalyticsPanel.Business
             StrategyGroups?.Clear();
             StrategyGroupsByIDs?.Clear();
 
-            foreach (var r in PaperManager.Requests)
+            foreach (var request in PaperManager.Requests)
             {
-                if (r.Symbol.State == BusinessObjectState.Fake)
+                if (request.Symbol.State == BusinessObjectState.Fake)
                 {
-                    var s = Core.Instance.GetSymbol(r.Symbol.CreateInfo());
+                    var symbol = Core.Instance.GetSymbol(request.Symbol.CreateInfo());
 
-                    if (s != null)
+                    if (symbol != null)
                     {
-                        r.Symbol = s;
+                        request.Symbol = symbol;
                     }
                 }
 
-                if (!string.IsNullOrEmpty(r.StrategyName) && r.StrategyId != null)
+                if (!string.IsNullOrEmpty(request.StrategyName) && request.StrategyId != null)
                 {
-                    if (!StrategyGroups.ContainsKey(r.StrategyName))
+                    if (!StrategyGroups.ContainsKey(request.StrategyName))
                     {
-                        StrategyGroups[r.StrategyName] = new List<TradingTempOrderGroup>();
+                        StrategyGroups[request.StrategyName] = new List<TradingTempOrderGroup>();
                     }
 
-                    if (!StrategyGroupsByIDs.ContainsKey(r.StrategyId))
+                    if (!StrategyGroupsByIDs.ContainsKey(request.StrategyId))
                     {
                         var definedStrategies = storage.DefinedStrategies
-                            .Select(x => x.Value.FirstOrDefault(d => d.Name == r.StrategyName))
+                            .Select(x => x.Value.FirstOrDefault(d => d.Name == request.StrategyName))
                             .Where(d => d != null);
                         TradingTempOrderGroup strategy = null;
 
                         if (definedStrategies.Count() > 0)
                         {
-                            strategy = new TradingTempOrderGroup(r.StrategyName, r.StrategyId, definedStrategies.First().Clone());
+                            strategy = new TradingTempOrderGroup(request.StrategyName, request.StrategyId, definedStrategies.First().Clone());
                         } 
                         else
                         {
-                            strategy = new TradingTempOrderGroup(r.StrategyName, r.StrategyId);
+                            strategy = new TradingTempOrderGroup(request.StrategyName, request.StrategyId);
                         }
 
-                        if (!string.IsNullOrEmpty(r.StrategyTradingId))
+                        if (!string.IsNullOrEmpty(request.StrategyTradingId))
                         {
-                            strategy.SetTradingTempId(r.StrategyTradingId);
+                            strategy.SetTradingTempId(request.StrategyTradingId);
                         }
 
-                        StrategyGroupsByIDs[r.StrategyId] = strategy;
-                        StrategyGroups[r.StrategyName].Add(strategy);
+                        StrategyGroupsByIDs[request.StrategyId] = strategy;
+                        StrategyGroups[request.StrategyName].Add(strategy);
 
                         // The count is taken after the Add, so the first group under a name gets
                         // index 1. This matches the Count + 1 used in CreateStrategies.
-                        strategy.CurrentIndex = StrategyGroups[r.StrategyName].Count;
+                        strategy.CurrentIndex = StrategyGroups[request.StrategyName].Count;
 
                         // Only numeric ids raise the counter. Non-numeric ids still form groups
                         // but do not affect it.
-                        if (long.TryParse(r.StrategyId, out var id))
+                        if (long.TryParse(request.StrategyId, out var id))
                         {
                             StrategyIncrementID = Math.Max(StrategyIncrementID, id);
                         }
                     }
 
-                    if (!StrategyGroupsByIDs[r.StrategyId].Requests.Contains(r))
+                    if (!StrategyGroupsByIDs[request.StrategyId].Requests.Contains(request))
                     {
-                        StrategyGroupsByIDs[r.StrategyId].Requests.Add(r);
+                        StrategyGroupsByIDs[request.StrategyId].Requests.Add(request);
                     }
                 }
 
-                OnRequestAdded?.Invoke(r);
+                OnRequestAdded?.Invoke(request);
             }
         }
 
