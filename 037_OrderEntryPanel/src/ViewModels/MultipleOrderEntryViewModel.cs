@@ -672,13 +672,13 @@ namespace OrderEntryPanel.ViewModels
                 _selectedOrders.Remove(savedOrder.SavedOrder);
         }
 
-        private void RemoveOrder(OrderRequestParametersItem o)
+        private void RemoveOrder(OrderRequestParametersItem order)
         {
             // Closes the entry form if it holds the order being deleted, so a later save cannot
             // modify an order that no longer exists.
-            if (ModifyingOrder == o)
+            if (ModifyingOrder == order)
                 ModifyingOrder = null;
-            SavedOrdersManager.DeleteOrder(o.UniqueId);
+            SavedOrdersManager.DeleteOrder(order.UniqueId);
         }
 
         #endregion

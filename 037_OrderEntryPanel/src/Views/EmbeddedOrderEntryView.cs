@@ -105,12 +105,12 @@ public class EmbeddedOrderEntryView : OrderEntryView
         button.Populate();
     }
 
-    private SettingItemViewController CreateSettingItemViewController(IHtmlBindable e, SettingItem settingItem, string id)
+    private SettingItemViewController CreateSettingItemViewController(IHtmlBindable browser, SettingItem settingItem, string id)
     {
         // Only quick-buttons setting items get a custom controller, and that instance is kept so
         // the bound index can reach it; returning null for any other item leaves that item to the
         // container's default handling.
-        return settingItem is ViewControllers.QuickButtons.SettingItemQuickButtons settingItemQuickButtons ? quickButtonsController = new QuickButtonsViewController(e, settingItemQuickButtons) : null;
+        return settingItem is ViewControllers.QuickButtons.SettingItemQuickButtons settingItemQuickButtons ? quickButtonsController = new QuickButtonsViewController(browser, settingItemQuickButtons) : null;
     }
 
     protected override void BindContext()

@@ -258,16 +258,16 @@ namespace OrderEntryPanel.ViewControllers.Brackets.Multiple
             }));
         }
 
-        private SlTpHolder CreateStopLossSlTpHolder(Bracket b)
+        private SlTpHolder CreateStopLossSlTpHolder(Bracket bracket)
         {
             // Exactly one of the two quantity fields is filled, the other gets NaN, which is what
             // the setters use to detect the measurement.
-            return SlTpHolder.CreateSL(b.Price, PriceMeasurement.Offset, b.Trailing, mSlMeasurement == QuantityMeasurement.QuoteCurrency ? b.Qty : double.NaN, mSlMeasurement == QuantityMeasurement.Percentage ? b.Qty : double.NaN);
+            return SlTpHolder.CreateSL(bracket.Price, PriceMeasurement.Offset, bracket.Trailing, mSlMeasurement == QuantityMeasurement.QuoteCurrency ? bracket.Qty : double.NaN, mSlMeasurement == QuantityMeasurement.Percentage ? bracket.Qty : double.NaN);
         }
 
-        private SlTpHolder CreateTakeProfitSlTpHolder(Bracket b)
+        private SlTpHolder CreateTakeProfitSlTpHolder(Bracket bracket)
         {
-            return SlTpHolder.CreateTP(b.Price, PriceMeasurement.Offset, mTpMeasurement == QuantityMeasurement.QuoteCurrency ? b.Qty : double.NaN, mTpMeasurement == QuantityMeasurement.Percentage ? b.Qty : double.NaN);
+            return SlTpHolder.CreateTP(bracket.Price, PriceMeasurement.Offset, mTpMeasurement == QuantityMeasurement.QuoteCurrency ? bracket.Qty : double.NaN, mTpMeasurement == QuantityMeasurement.Percentage ? bracket.Qty : double.NaN);
         }
     }
 }
