@@ -139,33 +139,33 @@ namespace OptionAnalyticsPanel.Business
             return price.Format(GetDecimalPlaceFromPrice(price, 2, 5));
         }
 
-        internal static double GetUnderlierPrice(Symbol s)
+        internal static double GetUnderlierPrice(Symbol underlier)
         {
-            if (s == null)
+            if (underlier == null)
             {
                 return default;
             }
 
             // Uses the first usable quote in the order bid, ask, last, previous close; NaN or
             // default values are skipped.
-            if (!s.Bid.IsNanOrDefault())
+            if (!underlier.Bid.IsNanOrDefault())
             {
-                return s.Bid;
+                return underlier.Bid;
             }
 
-            if (!s.Ask.IsNanOrDefault())
+            if (!underlier.Ask.IsNanOrDefault())
             {
-                return s.Ask;
+                return underlier.Ask;
             }
 
-            if (!s.Last.IsNanOrDefault())
+            if (!underlier.Last.IsNanOrDefault())
             {
-                return s.Last;
+                return underlier.Last;
             }
 
-            if (!s.PrevClose.IsNanOrDefault())
+            if (!underlier.PrevClose.IsNanOrDefault())
             {
-                return s.PrevClose;
+                return underlier.PrevClose;
             }
 
             return 0.0;
@@ -175,9 +175,9 @@ namespace OptionAnalyticsPanel.Business
         {
             // Looks for the underlying symbol id in the futures' additional info and resolves it
             // on the same connection; returns null when it is absent or not a string.
-            if (futures.AdditionalInfo != null && futures.AdditionalInfo.TryGetItem("UnderlyingInstrument", out var ai))
+            if (futures.AdditionalInfo != null && futures.AdditionalInfo.TryGetItem("UnderlyingInstrument", out var underlyingItem))
             {
-                if (ai.Value is string underlyingId)
+                if (underlyingItem.Value is string underlyingId)
                 {
                     return Core.Instance.GetSymbol(new()
                     {
