@@ -1560,7 +1560,7 @@ class OptionDeskVerticalItem : TableItem
     /// day-bar event has set IsUpdated since the last pass. Otherwise the call does nothing, so a
     /// caller may run it on every row each cycle.
     /// </summary>
-    public void IVUpdate(TradingPlatform.BusinessLayer.Options.PriceModel optionCalculator, OptionPriceType useTheoreticalPrice, double r)
+    public void IVUpdate(TradingPlatform.BusinessLayer.Options.PriceModel optionCalculator, OptionPriceType useTheoreticalPrice, double interestRatePercent)
     {
         if (IsUpdated)
         {
@@ -1577,12 +1577,12 @@ class OptionDeskVerticalItem : TableItem
                 // IV must be computed first, because every greek below is evaluated at this leg's
                 // own implied volatility. Moving a greek above this line would use the previous
                 // pass's IV.
-                PutIV = optionCalculator.IV(this.PutSymbol, useTheoreticalPrice, r, theorPriceAdjuster);
-                PutDelta = optionCalculator.Delta(this.PutSymbol, this.PutIV, r, theorPriceAdjuster);
-                PutGamma = optionCalculator.Gamma(this.PutSymbol, this.PutIV, r, theorPriceAdjuster);
-                PutTheta = optionCalculator.Theta(this.PutSymbol, this.PutIV, r, theorPriceAdjuster);
-                PutVega = optionCalculator.Vega(this.PutSymbol, this.PutIV, r, theorPriceAdjuster);
-                PutRho = optionCalculator.Rho(this.PutSymbol, this.PutIV, r, theorPriceAdjuster);
+                PutIV = optionCalculator.IV(this.PutSymbol, useTheoreticalPrice, interestRatePercent, theorPriceAdjuster);
+                PutDelta = optionCalculator.Delta(this.PutSymbol, this.PutIV, interestRatePercent, theorPriceAdjuster);
+                PutGamma = optionCalculator.Gamma(this.PutSymbol, this.PutIV, interestRatePercent, theorPriceAdjuster);
+                PutTheta = optionCalculator.Theta(this.PutSymbol, this.PutIV, interestRatePercent, theorPriceAdjuster);
+                PutVega = optionCalculator.Vega(this.PutSymbol, this.PutIV, interestRatePercent, theorPriceAdjuster);
+                PutRho = optionCalculator.Rho(this.PutSymbol, this.PutIV, interestRatePercent, theorPriceAdjuster);
             }
             else
             {
@@ -1593,12 +1593,12 @@ class OptionDeskVerticalItem : TableItem
 
             if (CallSymbol != null && optionCalculator.IsCalculationAllowed(this.CallSymbol, useTheoreticalPrice))
             {
-                CallIV = optionCalculator.IV(this.CallSymbol, useTheoreticalPrice, r, theorPriceAdjuster);
-                CallDelta = optionCalculator.Delta(this.CallSymbol, this.CallIV, r, theorPriceAdjuster);
-                CallGamma = optionCalculator.Gamma(this.CallSymbol, this.CallIV, r, theorPriceAdjuster);
-                CallTheta = optionCalculator.Theta(this.CallSymbol, this.CallIV, r, theorPriceAdjuster);
-                CallVega = optionCalculator.Vega(this.CallSymbol, this.CallIV, r, theorPriceAdjuster);
-                CallRho = optionCalculator.Rho(this.CallSymbol, this.CallIV, r, theorPriceAdjuster);
+                CallIV = optionCalculator.IV(this.CallSymbol, useTheoreticalPrice, interestRatePercent, theorPriceAdjuster);
+                CallDelta = optionCalculator.Delta(this.CallSymbol, this.CallIV, interestRatePercent, theorPriceAdjuster);
+                CallGamma = optionCalculator.Gamma(this.CallSymbol, this.CallIV, interestRatePercent, theorPriceAdjuster);
+                CallTheta = optionCalculator.Theta(this.CallSymbol, this.CallIV, interestRatePercent, theorPriceAdjuster);
+                CallVega = optionCalculator.Vega(this.CallSymbol, this.CallIV, interestRatePercent, theorPriceAdjuster);
+                CallRho = optionCalculator.Rho(this.CallSymbol, this.CallIV, interestRatePercent, theorPriceAdjuster);
             }
             else
             {
