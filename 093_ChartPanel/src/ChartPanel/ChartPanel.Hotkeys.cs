@@ -12,7 +12,7 @@ namespace ChartPanel
         {
             hotkeys = new List<Hotkey>
             {
-                // Keyboard trading (Platform.Plugins.ChartPanel.cs, ChartPanel.8.cs, ChartPanel.9.cs).
+                // Keyboard trading (Platform.Plugins.ChartPanel.cs, ChartPanel.SymbolsAndLinking.cs, ChartPanel.NavigationAndDrawingHotkeys.cs).
                 new KeyBoardAltStopOrderHotkey(),
                 new OnMarketOrderHotkey(),
                 new KeyBoardControlMarketOrderHotkey(),
