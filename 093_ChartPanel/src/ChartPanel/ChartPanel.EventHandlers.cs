@@ -58,7 +58,7 @@ namespace ChartPanel
             // Flipped on every tick; WarnEmptyOptionStrikes reads it to alternate the event
             // trading glyph between the warning and primary text colors, so the button blinks
             // while strikes are in the Ready state.
-            this.쒃쓇 = !this.쒃쓇;
+            this.strikesWarningBlink = !this.strikesWarningBlink;
 
             // Re-applied on each tick only in the Ready state, because that is the only state
             // whose glyph color depends on the blink flag; the other states set a fixed color when
@@ -206,13 +206,13 @@ namespace ChartPanel
                 // The backing field is written before the renderer and the button are updated,
                 // because WarnEmptyOptionStrikes reads EnableEventTrading to set the button's
                 // visibility.
-                this.쒃쒚 = value;
+                this.enableEventTrading = value;
                 this.chart.EventTradingRenderer.Enabled = value;
                 this.WarnEmptyOptionStrikes();
             }
             get
             {
-                return this.쒃쒚;
+                return this.enableEventTrading;
             }
         }
 
@@ -239,7 +239,7 @@ namespace ChartPanel
                     // The warning color is used on alternate ticks only; on the other ticks the
                     // primary text color assigned at the top of the method stays, which produces
                     // the blink.
-                    if (this.쒃쓇)
+                    if (this.strikesWarningBlink)
                         color = Application.Instance.Themes.SelectedTheme.WarningColor;
                     break;
                 default:

@@ -12,23 +12,23 @@ namespace ChartPanel
         private INativeControl secondPanelSeparator;
         private INativeControl firstPanelSeparator;
 
-        private bool 쒃쓥;
-        private bool 쒃쒺 = true;
-        private bool 쒃쒚;
-        private bool 쒃쓇;
+        private bool showSideBar;
+        private bool showToolBar = true;
+        private bool enableEventTrading;
+        private bool strikesWarningBlink;
 
-        private bool 쒃쒂;
-        private double 쒃쒩;
-        private string 쒃쓉;
-        private IList<SettingItem> 쒃쒝;
-        private PluginParameters 쒃쓦;
+        private bool showOe;
+        private double oeQuantity;
+        private string restoreOeId;
+        private IList<SettingItem> pendingOeSettings;
+        private PluginParameters pendingOeParameters;
 
-        private bool 쒃쒼;
-        private IPlugin 쒃쓰;
-        private string 쒃쒶;
+        private bool timeSalesVisible;
+        private IPlugin timeSalesPanel;
+        private string timeSalesRestoreId;
 
-        private bool 쒃쒔;
-        private IPlugin 쒃쓙;
-        private string 쒃쒕;
+        private bool powerTradesPanelVisible;
+        private IPlugin powerTradesPanel;
+        private string powerTradesRestoreId;
     }
 }

@@ -112,7 +112,7 @@ public partial class ChartPanel : Plugin, IGetOrderParameters, IIndicatorSupport
             Height = 20,
             Mode = ToolBarRendererImageButtonItemMode.Transparent,
             Padding = 5,
-            Checked = 쒃쓥,
+            Checked = showSideBar,
             Glyph = ChartPluginResources.SidebarGlyph,
         });
         // Subscribed after AddItem, once the field holds the button instance.

@@ -170,8 +170,8 @@ namespace ChartPanel
             this.auxiliaryPlugin.SubscribeEvent(Constants.OE_Selected_Symbol_Changed, this.OnOESymbolChanged);
             this.auxiliaryPlugin.SubscribeEvent(Constants.OE_Properties_Changed, this.Oe_OnPropertiesChanged);
             this.auxiliaryPlugin.SubscribeEvent(Constants.OE_Open_Invoke, this.Oe_OnOpenInvoke);
-            if (this.쒃쒝 != null)
-                this.auxiliaryPlugin.Settings = this.쒃쒝;
+            if (this.pendingOeSettings != null)
+                this.auxiliaryPlugin.Settings = this.pendingOeSettings;
             Core.Instance.OnTradingStatusChanged += this.Oe_OnTradingStatusChanged;
             this.ToggleOEvisibility();
         }

@@ -288,7 +288,7 @@ namespace ChartPanel
                         // window dispatcher when either of the two listed items is present.
                         if (auxiliaryPlugin == null)
                         {
-                            쒃쒝 = obj;
+                            pendingOeSettings = obj;
                         }
                         else
                         {

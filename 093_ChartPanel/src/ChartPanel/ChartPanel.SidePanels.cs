@@ -237,10 +237,10 @@ namespace ChartPanel
         /// <value><c>true</c> if the panel is visible otherwise, <c>false</c>.</value>
         private bool TimeSalesVisible
         {
-            get { return this.쒃쒼; }
+            get { return this.timeSalesVisible; }
             set
             {
-                this.쒃쒼 = value;
+                this.timeSalesVisible = value;
 
                 // The bar selector on the chart follows Time&Sales visibility, so hiding the panel
                 // also hides bar selection.
@@ -248,7 +248,7 @@ namespace ChartPanel
 
                 if (this.TimeSalesPanel != null)
                 {
-                    this.TimeSalesPanel.Window.Layout.Visible = this.쒃쒼;
+                    this.TimeSalesPanel.Window.Layout.Visible = this.timeSalesVisible;
 
                     // Refreshes only when shown, so the panel is in step with the selected bar as
                     // soon as it appears.
@@ -267,8 +267,8 @@ namespace ChartPanel
         /// </summary>
         private IPlugin TimeSalesPanel
         {
-            get { return this.쒃쓰; }
-            set { this.쒃쓰 = value; }
+            get { return this.timeSalesPanel; }
+            set { this.timeSalesPanel = value; }
         }
 
         /// <summary>
@@ -278,12 +278,12 @@ namespace ChartPanel
         {
             get
             {
-                return this.쒃쒶;
+                return this.timeSalesRestoreId;
             }
 
             set
             {
-                this.쒃쒶 = value;
+                this.timeSalesRestoreId = value;
             }
         }
 
@@ -487,12 +487,12 @@ namespace ChartPanel
         {
             get
             {
-                return this.쒃쒕;
+                return this.powerTradesRestoreId;
             }
 
             set
             {
-                this.쒃쒕 = value;
+                this.powerTradesRestoreId = value;
             }
         }
 
@@ -503,12 +503,12 @@ namespace ChartPanel
         {
             get
             {
-                return this.쒃쓙;
+                return this.powerTradesPanel;
             }
 
             set
             {
-                this.쒃쓙 = value;
+                this.powerTradesPanel = value;
             }
         }
 
@@ -518,10 +518,10 @@ namespace ChartPanel
         /// <value><c>true</c> if the panel is visible otherwise, <c>false</c>.</value>
         public bool PowerTradesPanelVisible
         {
-            get { return this.쒃쒔; }
+            get { return this.powerTradesPanelVisible; }
             set
             {
-                this.쒃쒔 = value;
+                this.powerTradesPanelVisible = value;
 
                 if (this.PowerTradesPanel != null)
                 {
@@ -673,11 +673,11 @@ namespace ChartPanel
         /// <value><c>true</c> if the panel is visible otherwise, <c>false</c>.</value>
         protected internal bool ShowOe
         {
-            get { return this.쒃쒂; }
+            get { return this.showOe; }
             set
             {
-                this.쒃쒂 = value;
-                this.SetOeVisibility(this.쒃쒂);
+                this.showOe = value;
+                this.SetOeVisibility(this.showOe);
             }
         }
 
@@ -714,12 +714,12 @@ namespace ChartPanel
             {
                 // Equal values are skipped, so the shared property is not set again and any
                 // listeners are not re-notified.
-                if (this.쒃쒩 == value)
+                if (this.oeQuantity == value)
                 {
                     return;
                 }
 
-                this.쒃쒩 = value;
+                this.oeQuantity = value;
                 this.auxiliaryPlugin?.SetSharedPropertyValue("quantity", value);
             }
         }
@@ -731,12 +731,12 @@ namespace ChartPanel
         {
             get
             {
-                return this.쒃쓉;
+                return this.restoreOeId;
             }
 
             set
             {
-                this.쒃쓉 = value;
+                this.restoreOeId = value;
             }
         }
 
@@ -858,9 +858,9 @@ namespace ChartPanel
                 this.auxiliaryPlugin = plugin;
                 // Stored parameters are passed to the new OE panel before OeCreated runs on the UI
                 // thread.
-                if (this.쒃쓦 != null)
+                if (this.pendingOeParameters != null)
                 {
-                    this.auxiliaryPlugin.Populate(this.쒃쓦);
+                    this.auxiliaryPlugin.Populate(this.pendingOeParameters);
                 }
 
                 this.Window.Invoke(this.OeCreated);

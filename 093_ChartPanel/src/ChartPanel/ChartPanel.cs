@@ -383,17 +383,17 @@ namespace ChartPanel
 
         internal bool ShowSideBar
         {
-            get => 쒃쓥;
+            get => showSideBar;
             set
             {
                 // An early return on an unchanged value stops repeated UI refreshes when the same
                 // value is assigned again.
-                if (쒃쓥 == value)
+                if (showSideBar == value)
                 {
                     return;
                 }
 
-                쒃쓥 = value;
+                showSideBar = value;
                 if (showSideBarButton != null)
                 {
                     showSideBarButton.Checked = ShowSideBar;
@@ -407,18 +407,18 @@ namespace ChartPanel
 
         internal bool ShowToolBar
         {
-            get => 쒃쒺;
+            get => showToolBar;
             set
             {
-                if (쒃쒺 == value)
+                if (showToolBar == value)
                 {
                     return;
                 }
 
-                쒃쒺 = value;
+                showToolBar = value;
                 if (topToolBarRenderer != null)
                 {
-                    topToolBarRenderer.Visible = 쒃쒺;
+                    topToolBarRenderer.Visible = showToolBar;
                 }
 
                 // Toggling the toolbar reruns Initialize on the window's thread, which rebuilds
