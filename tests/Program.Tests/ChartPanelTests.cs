@@ -266,7 +266,7 @@ namespace Program.Tests
             Application.Instance.RegisterPlugin(typeof(global::ObjectManagerPlugin.ObjectManagerPlugin));
             chart.CommandProcessor.ExecuteCommand(new TradingPlatform.PresentationLayer.Renderers.Chart.Commands.General.ShowObjectsManagerChartCommand(chart));
             var window = Application.Instance.OpenedWindows.Last(w => w.Plugin is global::ObjectManagerPlugin.ObjectManagerPlugin);
-            var rows = window.Browser.ViewControllers.OfType<global::쓺.쓺쓎>().Where(r => r.Tag is ToolView).ToList();
+            var rows = window.Browser.ViewControllers.OfType<global::ObjectManagerPlugin.ObjectManagerItemViewController>().Where(r => r.Tag is ToolView).ToList();
             Assert.Equal(new[] { line, level }, rows.Select(r => ((ToolView)r.Tag).dataCacheTool));
 
             // The row's remove button removes its drawing from the chart.

@@ -28,8 +28,8 @@ namespace ChartPanel
         private DomSurfaceSettings orderFlowRendererSettings;
         private Color textColor;
         private Font font;
-        private 쓺.쓺쒥 maxVolumeMode;
-        private 쓺.쓺쒀 displayMode = 쓺.쓺쒀.쓅쑾;
+        private MaxQuantityScaleMethod maxVolumeMode;
+        private QuantityDisplayMethod displayMode = QuantityDisplayMethod.쓅쑾;
         private double fixedMaxVolume = 1;
         private int levelsCount = 10;
         private bool showVolumeMarkers = true;
@@ -342,10 +342,10 @@ namespace ChartPanel
 
                 // In fixed mode the user's maximum replaces the measured maximum; the drawing
                 // methods then divide volumes by lot size so both are in lots.
-                if (maxVolumeMode == 쓺.쓺쒥.쓅쒿)
+                if (maxVolumeMode == MaxQuantityScaleMethod.쓅쒿)
                     maxVolume = fixedMaxVolume;
 
-                if (displayMode == 쓺.쓺쒀.쓅쑳)
+                if (displayMode == QuantityDisplayMethod.쓅쑳)
                 {
                     // Bars fill 90% of a row's height, leaving a gap between rows.
                     chartStep *= 0.9;
@@ -357,7 +357,7 @@ namespace ChartPanel
                             clientRectangle);
                     }
                 }
-                else if (displayMode == 쓺.쓺쒀.쓅쑾)
+                else if (displayMode == QuantityDisplayMethod.쓅쑾)
                 {
                     // Heat cells are one pixel shorter than a row so rows stay apart, but never
                     // below 2 pixels.
@@ -397,7 +397,7 @@ namespace ChartPanel
 
                 double variableVolume = volume.Value;
 
-                if (maxVolumeMode == 쓺.쓺쒥.쓅쒿)
+                if (maxVolumeMode == MaxQuantityScaleMethod.쓅쒿)
                     variableVolume /= Symbol.LotSize;
 
                 // For example, a volume of 50 against a maximum of 200 gives 0.25 and an alpha of
@@ -550,7 +550,7 @@ namespace ChartPanel
             {
                 var variableVolume = volume.Value;
 
-                if (maxVolumeMode == 쓺.쓺쒥.쓅쒿)
+                if (maxVolumeMode == MaxQuantityScaleMethod.쓅쒿)
                     variableVolume /= Symbol.LotSize;
 
                 k = false;
@@ -925,10 +925,10 @@ namespace ChartPanel
                     levelsCount = (int)sizeStep.Value;
 
                 if (value.GetItemByName(a.bj.쒇쓞()) is SettingItemSelectorLocalized quantityDisplayMethod)
-                    displayMode = (쓺.쓺쒀)((SelectItem)quantityDisplayMethod.Value).Value;
+                    displayMode = (QuantityDisplayMethod)((SelectItem)quantityDisplayMethod.Value).Value;
 
                 if (value.GetItemByName(a.bj.쒇쒟()) is SettingItemSelectorLocalized maxQuantityScaleMethod)
-                    maxVolumeMode = (쓺.쓺쒥)((SelectItem)maxQuantityScaleMethod.Value).Value;
+                    maxVolumeMode = (MaxQuantityScaleMethod)((SelectItem)maxQuantityScaleMethod.Value).Value;
                 // Sets both the bid and ask change pens to the same color.
                 if (value.GetItemByName(a.bj.쓴쒴()) is SettingItemColor levelChangeColor)
                     LevelChangedColor = (Color)levelChangeColor.Value;

@@ -12,7 +12,7 @@ using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Drawings;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Indicators;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Overlays;
 using TradingPlatform.BusinessLayer.DataBinding.Mvvm;
-using BindableProperties = global::쓺.쓺쓎;
+using BindableProperties = ObjectManagerPlugin.ObjectManagerItemViewController;
 
 namespace ObjectManagerPlugin
 {

@@ -26,7 +26,6 @@ using TradingPlatform.PresentationLayer.Renderers.Chart.DomSurface;
 using TradingPlatform.PresentationLayer.Renderers.Chart.TPO;
 using TradingPlatform.PresentationLayer.Renderers.LadderView;
 using TradingPlatform.PresentationLayer.Renderers.Toolbar;
-using 쓺;
 
 namespace TPOChartPanel
 {

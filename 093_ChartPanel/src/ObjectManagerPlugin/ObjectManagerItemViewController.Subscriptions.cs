@@ -1,12 +1,12 @@
 using System;
 
-namespace 쓺;
+namespace ObjectManagerPlugin;
 
 /// <summary>
 /// The object manager's subscriptions to a row's buttons (named by the object manager, defined nowhere): each adds or
 /// removes a handler of the row's events.
 /// </summary>
-internal partial class 쓺쓎
+internal partial class ObjectManagerItemViewController
 {
     internal void SubscribeRemove(Action<object> handler) => this.Removed += handler;
 
@@ -16,7 +16,7 @@ internal partial class 쓺쓎
 
     internal void UnsubscribeSearch(Action<object> handler) => this.SearchRequested -= handler;
 
-    internal void SubscribeActiveState(Action<쓺쓎> handler) => this.ActiveToggleRequested += handler;
+    internal void SubscribeActiveState(Action<ObjectManagerItemViewController> handler) => this.ActiveToggleRequested += handler;
 
-    internal void UnsubscribeActiveState(Action<쓺쓎> handler) => this.ActiveToggleRequested -= handler;
+    internal void UnsubscribeActiveState(Action<ObjectManagerItemViewController> handler) => this.ActiveToggleRequested -= handler;
 }

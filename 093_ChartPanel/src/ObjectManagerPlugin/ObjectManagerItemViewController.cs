@@ -8,9 +8,9 @@ using TradingPlatform.PresentationLayer.Renderers.Chart;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Drawings;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Indicators;
 
-namespace 쓺;
+namespace ObjectManagerPlugin;
 
-internal partial class 쓺쓎 : ViewController
+internal partial class ObjectManagerItemViewController : ViewController
 {
     const string ExtendedGroupClass = "extendedgroup";
     const string ChildsClass = "childs";
@@ -134,16 +134,16 @@ internal partial class 쓺쓎 : ViewController
 
     internal bool AllowChangeActiveState { get; init; }
 
-    internal event Action<쓺쓎> Removed;
+    internal event Action<ObjectManagerItemViewController> Removed;
 
-    internal event Action<쓺쓎> ActiveToggleRequested;
+    internal event Action<ObjectManagerItemViewController> ActiveToggleRequested;
 
     internal event Action<object> SearchRequested;
 
     readonly string elementTemplate;
     readonly Chart chart;
 
-    public 쓺쓎(IHtmlBindable bindedObject, string elementId, string elementTemplate, Chart chart) :
+    public ObjectManagerItemViewController(IHtmlBindable bindedObject, string elementId, string elementTemplate, Chart chart) :
         base(bindedObject, elementId)
     {
         this.elementTemplate = elementTemplate;
