@@ -101,53 +101,50 @@ namespace HistoryProcessorPointsAndFigures
       if (historyHolder.History == null)
         throw new ArgumentNullException(TextTable.HistoryParameter());
 
-      IList<IHistoryItem> historyItemList1 = this.innerProcessor.AggregateHistory(historyHolder);
-      List<IHistoryItem> historyItemList2 = new List<IHistoryItem>();
+      IList<IHistoryItem> sourceItems = this.innerProcessor.AggregateHistory(historyHolder);
+      List<IHistoryItem> columns = new List<IHistoryItem>();
 
       // A column held back from the previous partial load is put first again. That way an update
       // pair from this chunk can overwrite it in place.
       if (this.pendingItem != null)
       {
-        historyItemList2.Add(this.pendingItem);
-        this.pendingItem = (IHistoryItem?)null;
+        columns.Add(this.pendingItem);
+        this.pendingItem = null;
       }
 
       // The last inner item may still be forming, so it is skipped here. It is kept as
       // lastSourceItem and processed when the inner processor reports the next new item.
-      for (int index = 0; index < historyItemList1.Count - 1; ++index)
+      for (int index = 0; index < sourceItems.Count - 1; ++index)
       {
-        IHistoryItem historyItem = historyItemList1[index];
+        IHistoryItem historyItem = sourceItems[index];
 
-        foreach ((IHistoryItem? Item1, IHistoryItem? Item2) in this.GenerateMatrix(historyItem))
+        foreach ((IHistoryItem? newColumn, IHistoryItem? updatedColumn) in this.GenerateMatrix(historyItem))
         {
-          IHistoryItem? a = Item1;
-          IHistoryItem? b = Item2;
-
           // An update refers to the current column object, which is the last column emitted, so it
           // replaces the last entry.
-          if (b != null)
-            historyItemList2[historyItemList2.Count - 1] = b;
+          if (updatedColumn != null)
+            columns[columns.Count - 1] = updatedColumn;
 
           // The update is applied before the new column is added, so on a reversal the old column
           // is finalised before the next one follows it.
-          if (a != null)
-            historyItemList2.Add(a);
+          if (newColumn != null)
+            columns.Add(newColumn);
         }
       }
 
-      this.lastSourceItem = historyItemList1.LastOrDefault<IHistoryItem>();
+      this.lastSourceItem = sourceItems.LastOrDefault<IHistoryItem>();
 
       // While loading is incomplete, the newest column can still grow, so it is held back in
       // pendingItem rather than returned.
       if (historyHolder.ProgressPercent < 100)
       {
-        this.pendingItem = historyItemList2.LastOrDefault<IHistoryItem>();
+        this.pendingItem = columns.LastOrDefault<IHistoryItem>();
 
         if (this.pendingItem != null)
-          historyItemList2.Remove(this.pendingItem);
+          columns.Remove(this.pendingItem);
       }
 
-      return (IList<IHistoryItem>)historyItemList2;
+      return columns;
     }
 
     public override void ProcessQuote(MessageQuote messageQuote) => this.innerProcessor?.ProcessQuote(messageQuote);
@@ -166,19 +163,16 @@ namespace HistoryProcessorPointsAndFigures
     {
       if (this.lastSourceItem != null)
       {
-        foreach ((IHistoryItem? NewHistoryItem, IHistoryItem? HistoryItemUpdated) in this.GenerateMatrix(this.lastSourceItem))
+        foreach ((IHistoryItem? newColumn, IHistoryItem? updatedColumn) in this.GenerateMatrix(this.lastSourceItem))
         {
-          IHistoryItem? a = NewHistoryItem;
-          IHistoryItem? b = HistoryItemUpdated;
-
-          if (b != null)
+          if (updatedColumn != null)
             this.OnHistoryItemUpdated(new HistoryEventArgs()
             {
-              HistoryItem = b
+              HistoryItem = updatedColumn
             });
 
-          if (a != null)
-            this.OnNewHistoryItem(new HistoryEventArgs() { HistoryItem = a });
+          if (newColumn != null)
+            this.OnNewHistoryItem(new HistoryEventArgs() { HistoryItem = newColumn });
         }
       }
 
@@ -196,7 +190,7 @@ namespace HistoryProcessorPointsAndFigures
       if (this.currentBar == (HistoryItemBar)null)
         return;
 
-      args.HistoryItem = (IHistoryItem)null;
+      args.HistoryItem = null;
       this.OnHistoryItemUpdated(args);
     }
 
@@ -207,8 +201,8 @@ namespace HistoryProcessorPointsAndFigures
     private HistoryItemBar CreateBar(long ticksLeft, long ticksRight, double openClose)
     {
       HistoryItemBar historyItemBar = new HistoryItemBar();
-      ((HistoryItem)historyItemBar).TicksLeft = ticksLeft;
-      ((HistoryItem)historyItemBar).TicksRight = Math.Max(ticksLeft + 1L, ticksRight);
+      historyItemBar.TicksLeft = ticksLeft;
+      historyItemBar.TicksRight = Math.Max(ticksLeft + 1L, ticksRight);
       historyItemBar.Open = openClose;
       historyItemBar.High = openClose;
       historyItemBar.Low = openClose;
@@ -224,32 +218,29 @@ namespace HistoryProcessorPointsAndFigures
     private List<(IHistoryItem? NewHistoryItem, IHistoryItem? HistoryItemUpdated)> GenerateMatrix(
       IHistoryItem historyItem)
     {
-      List<(IHistoryItem? NewHistoryItem, IHistoryItem? HistoryItemUpdated)> valueTupleList = new List<(IHistoryItem?, IHistoryItem?)>();
+      List<(IHistoryItem? NewHistoryItem, IHistoryItem? HistoryItemUpdated)> changes = new List<(IHistoryItem?, IHistoryItem?)>();
 
       if (this.aggregation.Style == PointsAndFiguresStyle.Classic)
       {
         if (!HistoryItemExtensions.TryGetBar(historyItem, this.symbol, this.historyType, out PriceBar bar))
-          return valueTupleList;
+          return changes;
 
-        (IHistoryItem? Item1, IHistoryItem? Item2) valueTuple = this.ProcessBar((PricePoint)bar);
-        valueTupleList.Add(valueTuple);
+        changes.Add(this.ProcessBar(bar));
       }
       else
       {
         if (!HistoryItemExtensions.TryGetBar(historyItem, this.symbol, this.historyType, out PriceBar bar))
-          return valueTupleList;
+          return changes;
 
         // A bar with equal high and low is processed once, as a single price.
         if (bar.High == bar.Low)
         {
-          PriceBar bar1 = bar with { Price = bar.High };
-          (IHistoryItem? Item1, IHistoryItem? Item2) valueTuple = this.ProcessBar((PricePoint)bar1);
-          valueTupleList.Add(valueTuple);
+          changes.Add(this.ProcessBar(bar with { Price = bar.High }));
         }
         else
         {
-          // Direction.Up is 0. Before any direction exists, an open below the close counts as Up.
-          int num = !this.direction.HasValue ? (int)(historyItem[PriceType.Open] < historyItem[PriceType.Close] ? Direction.Up : Direction.Down) : (int)this.direction.Value;
+          // Before any direction exists, an open below the close counts as Up.
+          Direction startDirection = !this.direction.HasValue ? (historyItem[PriceType.Open] < historyItem[PriceType.Close] ? Direction.Up : Direction.Down) : this.direction.Value;
 
           PriceBar highBar = bar with { Price = bar.High };
           PriceBar lowBar = bar with { Price = bar.Low };
@@ -257,35 +248,31 @@ namespace HistoryProcessorPointsAndFigures
           // When going up, the high is applied first and the low second, as a possible reversal.
           // When going down, the order is the reverse. The second call is a side effect, so volume
           // is not counted twice.
-          if (num == 0)
+          if (startDirection == Direction.Up)
           {
-            (IHistoryItem? Item1, IHistoryItem? Item2) valueTuple1 = this.ProcessBar((PricePoint)highBar);
-            valueTupleList.Add(valueTuple1);
-            (IHistoryItem? Item1, IHistoryItem? Item2) valueTuple2 = this.ProcessBar((PricePoint)lowBar, true);
-            valueTupleList.Add(valueTuple2);
+            changes.Add(this.ProcessBar(highBar));
+            changes.Add(this.ProcessBar(lowBar, true));
           }
           else
           {
-            (IHistoryItem? Item1, IHistoryItem? Item2) valueTuple1 = this.ProcessBar((PricePoint)lowBar);
-            valueTupleList.Add(valueTuple1);
-            (IHistoryItem? Item1, IHistoryItem? Item2) valueTuple2 = this.ProcessBar((PricePoint)highBar, true);
-            valueTupleList.Add(valueTuple2);
+            changes.Add(this.ProcessBar(lowBar));
+            changes.Add(this.ProcessBar(highBar, true));
           }
         }
       }
 
-      return valueTupleList;
+      return changes;
     }
 
     /// <summary>
     /// Returns the pair as (new column, updated column); either may be null.
     /// </summary>
-    private (IHistoryItem? Item1, IHistoryItem? Item2) ProcessBar(
+    private (IHistoryItem? NewHistoryItem, IHistoryItem? HistoryItemUpdated) ProcessBar(
       PricePoint bar,
       bool isSideEffect = false)
     {
-      HistoryItemBar? historyItemBar1 = (HistoryItemBar?)null;
-      HistoryItemBar? historyItemBar2 = (HistoryItemBar?)null;
+      HistoryItemBar? newColumn = null;
+      HistoryItemBar? updatedColumn = null;
 
       if (this.currentBar is null)
         this.currentBar = this.CreateBar(bar.TicksLeft, bar.TicksRight, bar.Price);
@@ -307,37 +294,37 @@ namespace HistoryProcessorPointsAndFigures
           this.currentBar.Ticks += bar.Ticks;
         }
 
-        double num10 = this.symbol.CalculateTicks(this.currentBar.Close, bar.Price);
+        double movedTicks = this.symbol.CalculateTicks(this.currentBar.Close, bar.Price);
 
         // For example, with BoxSize 5 and Reversal 3, the threshold is 15 ticks. A move of 17
         // ticks passes it, and the close is set 17/5*5 = 15 ticks away, in whole boxes only.
-        if (Math.Abs(num10) >= (double)(this.aggregation.BoxSize * this.aggregation.Reversal))
+        if (Math.Abs(movedTicks) >= this.aggregation.BoxSize * this.aggregation.Reversal)
         {
-          this.currentBar.TicksRight = Math.Max(((HistoryItem)this.currentBar).TicksLeft + 1L, bar.TicksRight);
-          this.currentBar.Close = this.symbol.CalculatePrice(this.currentBar.Close, (double)((int)num10 / this.aggregation.BoxSize * this.aggregation.BoxSize));
+          this.currentBar.TicksRight = Math.Max(this.currentBar.TicksLeft + 1L, bar.TicksRight);
+          this.currentBar.Close = this.symbol.CalculatePrice(this.currentBar.Close, (int)movedTicks / this.aggregation.BoxSize * this.aggregation.BoxSize);
           this.currentBar.Low = Math.Min(this.currentBar.Open, this.currentBar.Close);
           this.currentBar.High = Math.Max(this.currentBar.Open, this.currentBar.Close);
-          ((HistoryItem)this.currentBar).SetData(TextTable.DirectionKey(), (object)(num10 > 0.0 ? TextTable.UpLabel() : TextTable.DownLabel()));
+          this.currentBar.SetData(TextTable.DirectionKey(), movedTicks > 0.0 ? TextTable.UpLabel() : TextTable.DownLabel());
           // The first column is returned as new once it gets a direction. Before that it is never
           // emitted.
-          historyItemBar1 = this.currentBar;
-          this.direction = new Direction?(num10 > 0.0 ? Direction.Up : Direction.Down);
+          newColumn = this.currentBar;
+          this.direction = movedTicks > 0.0 ? Direction.Up : Direction.Down;
         }
       }
       else
       {
         // The ticks are signed so that a positive value always means the move continues the
         // current direction, whether Up or Down.
-        double num11;
-        if (this.direction.GetValueOrDefault() == Direction.Up & this.direction.HasValue)
-          num11 = this.symbol.CalculateTicks(this.currentBar.Close, bar.Price);
+        double ticks;
+        if (this.direction == Direction.Up)
+          ticks = this.symbol.CalculateTicks(this.currentBar.Close, bar.Price);
         else
-          num11 = this.symbol.CalculateTicks(bar.Price, this.currentBar.Close);
+          ticks = this.symbol.CalculateTicks(bar.Price, this.currentBar.Close);
 
-        this.ApplyMove(bar, num11, isSideEffect, out historyItemBar2, out historyItemBar1);
+        this.ApplyMove(bar, ticks, isSideEffect, out updatedColumn, out newColumn);
       }
 
-      return new ValueTuple<IHistoryItem?, IHistoryItem?>((IHistoryItem?)historyItemBar1, (IHistoryItem?)historyItemBar2);
+      return (newColumn, updatedColumn);
     }
 
     /// <summary>
@@ -345,36 +332,36 @@ namespace HistoryProcessorPointsAndFigures
     /// BoxSize*Reversal, or only widen its time span.
     /// </summary>
     private void ApplyMove(
-      PricePoint sideEffectBar,
+      PricePoint point,
       double ticks,
       bool isSideEffect,
       out HistoryItemBar? historyItemBarUpdated,
       out HistoryItemBar? newHistoryItem)
     {
-      historyItemBarUpdated = (HistoryItemBar?)null;
-      newHistoryItem = (HistoryItemBar?)null;
+      historyItemBarUpdated = null;
+      newHistoryItem = null;
 
-      // num1 moves the price with the current direction, and num2 moves it against it.
-      int num1 = this.direction == Direction.Up ? 1 : -1;
-      int num2 = this.direction == Direction.Up ? -1 : 1;
+      // withDirection moves the price with the current direction, and againstDirection moves it against it.
+      int withDirection = this.direction == Direction.Up ? 1 : -1;
+      int againstDirection = this.direction == Direction.Up ? -1 : 1;
 
       if (ticks > 0.0)
       {
         if (!isSideEffect)
         {
-          this.currentBar.TicksRight = Math.Max(((HistoryItem)this.currentBar).TicksLeft + 1L, sideEffectBar.TicksRight);
-          this.currentBar.Volume += sideEffectBar.Volume;
-          this.currentBar.QuoteAssetVolume += sideEffectBar.QuoteAssetVolume;
-          this.currentBar.Ticks += sideEffectBar.Ticks;
+          this.currentBar.TicksRight = Math.Max(this.currentBar.TicksLeft + 1L, point.TicksRight);
+          this.currentBar.Volume += point.Volume;
+          this.currentBar.QuoteAssetVolume += point.QuoteAssetVolume;
+          this.currentBar.Ticks += point.Ticks;
         }
 
         // Integer division drops partial boxes. For example, 12 ticks with BoxSize 5 gives 2
         // boxes, so the close moves 10 ticks and 2 ticks are ignored.
-        int num8 = (int)ticks / this.aggregation.BoxSize;
+        int boxes = (int)ticks / this.aggregation.BoxSize;
 
-        if (num8 > 0)
+        if (boxes > 0)
         {
-          this.currentBar.Close = this.symbol.CalculatePrice(this.currentBar.Close, (double)(num1 * num8 * this.aggregation.BoxSize));
+          this.currentBar.Close = this.symbol.CalculatePrice(this.currentBar.Close, withDirection * boxes * this.aggregation.BoxSize);
           this.currentBar.Low = Math.Min(this.currentBar.Open, this.currentBar.Close);
           this.currentBar.High = Math.Max(this.currentBar.Open, this.currentBar.Close);
         }
@@ -385,27 +372,24 @@ namespace HistoryProcessorPointsAndFigures
       {
         ticks = Math.Abs(ticks);
 
-        if (ticks >= (double)(this.aggregation.BoxSize * this.aggregation.Reversal))
+        if (ticks >= this.aggregation.BoxSize * this.aggregation.Reversal)
         {
           // With Reversal 1, a column that never left its open is turned around in place instead
           // of starting a new one. It is marked annulled and relabelled with the new direction.
           if (this.aggregation.Reversal == 1 && this.IsFlat(this.currentBar, this.aggregation.BoxSize))
           {
-            this.currentBar.TicksRight = Math.Max(((HistoryItem)this.currentBar).TicksLeft + 1L, sideEffectBar.TicksRight);
-            this.currentBar.Close = this.symbol.CalculatePrice(this.currentBar.Open, (double)(num2 * (int)ticks / this.aggregation.BoxSize * this.aggregation.BoxSize));
+            this.currentBar.TicksRight = Math.Max(this.currentBar.TicksLeft + 1L, point.TicksRight);
+            this.currentBar.Close = this.symbol.CalculatePrice(this.currentBar.Open, againstDirection * (int)ticks / this.aggregation.BoxSize * this.aggregation.BoxSize);
             this.currentBar.Low = Math.Min(this.currentBar.Open, this.currentBar.Close);
             this.currentBar.High = Math.Max(this.currentBar.Open, this.currentBar.Close);
-            ((HistoryItem)this.currentBar).SetData(TextTable.AnnulledKey(), (object)true);
-            HistoryItemBar historyItemBar = this.currentBar;
-            string name = TextTable.DirectionKey();
-            string data = this.direction == Direction.Up ? TextTable.DownLabel() : TextTable.UpLabel();
-            ((HistoryItem)historyItemBar).SetData(name, (object)data);
+            this.currentBar.SetData(TextTable.AnnulledKey(), true);
+            this.currentBar.SetData(TextTable.DirectionKey(), this.direction == Direction.Up ? TextTable.DownLabel() : TextTable.UpLabel());
 
             if (!isSideEffect)
             {
-              this.currentBar.Volume += sideEffectBar.Volume;
-              this.currentBar.QuoteAssetVolume += sideEffectBar.QuoteAssetVolume;
-              this.currentBar.Ticks += sideEffectBar.Ticks;
+              this.currentBar.Volume += point.Volume;
+              this.currentBar.QuoteAssetVolume += point.QuoteAssetVolume;
+              this.currentBar.Ticks += point.Ticks;
             }
 
             historyItemBarUpdated = this.currentBar;
@@ -414,34 +398,31 @@ namespace HistoryProcessorPointsAndFigures
           {
             // The old column is made to end one tick before the new one starts, so the two time
             // ranges do not overlap.
-            this.currentBar.TicksRight = Math.Max(((HistoryItem)this.currentBar).TicksLeft + 1L, sideEffectBar.TicksLeft - 1L);
+            this.currentBar.TicksRight = Math.Max(this.currentBar.TicksLeft + 1L, point.TicksLeft - 1L);
             historyItemBarUpdated = this.currentBar;
             // The new column opens one box beyond the old close and closes at the whole-box
             // reversal distance. For example, with BoxSize 5, a 17-tick reversal gives an open 5
             // ticks away and a close 15 ticks away.
             this.currentBar = new HistoryItemBar()
             {
-              TicksLeft = sideEffectBar.TicksLeft,
-              TicksRight = Math.Max(sideEffectBar.TicksLeft + 1L, sideEffectBar.TicksRight),
-              Open = this.symbol.CalculatePrice(historyItemBarUpdated.Close, (double)(num2 * this.aggregation.BoxSize)),
-              Close = this.symbol.CalculatePrice(historyItemBarUpdated.Close, (double)(num2 * (int)ticks / this.aggregation.BoxSize * this.aggregation.BoxSize)),
-              Volume = sideEffectBar.Volume,
-              QuoteAssetVolume = sideEffectBar.QuoteAssetVolume,
-              Ticks = sideEffectBar.Ticks
+              TicksLeft = point.TicksLeft,
+              TicksRight = Math.Max(point.TicksLeft + 1L, point.TicksRight),
+              Open = this.symbol.CalculatePrice(historyItemBarUpdated.Close, againstDirection * this.aggregation.BoxSize),
+              Close = this.symbol.CalculatePrice(historyItemBarUpdated.Close, againstDirection * (int)ticks / this.aggregation.BoxSize * this.aggregation.BoxSize),
+              Volume = point.Volume,
+              QuoteAssetVolume = point.QuoteAssetVolume,
+              Ticks = point.Ticks
             };
 
             // After a reversal from Up, the open is the high. After a reversal from Down, the open
             // is the low.
             this.currentBar.High = this.direction == Direction.Up ? this.currentBar.Open : this.currentBar.Close;
             this.currentBar.Low = this.direction == Direction.Up ? this.currentBar.Close : this.currentBar.Open;
-            HistoryItemBar historyItemBar = this.currentBar;
-            string name = TextTable.DirectionKey();
-            string data = this.direction == Direction.Up ? TextTable.DownLabel() : TextTable.UpLabel();
-            ((HistoryItem)historyItemBar).SetData(name, (object)data);
+            this.currentBar.SetData(TextTable.DirectionKey(), this.direction == Direction.Up ? TextTable.DownLabel() : TextTable.UpLabel());
             newHistoryItem = this.currentBar;
           }
 
-          this.direction = new Direction?(this.direction == Direction.Up ? Direction.Down : Direction.Up);
+          this.direction = this.direction == Direction.Up ? Direction.Down : Direction.Up;
         }
         else
         {
@@ -449,10 +430,10 @@ namespace HistoryProcessorPointsAndFigures
           // only adds its time and volume.
           if (isSideEffect)
             return;
-          this.currentBar.TicksRight = Math.Max(((HistoryItem)this.currentBar).TicksLeft + 1L, sideEffectBar.TicksRight);
-          this.currentBar.Volume += sideEffectBar.Volume;
-          this.currentBar.QuoteAssetVolume += sideEffectBar.QuoteAssetVolume;
-          this.currentBar.Ticks += sideEffectBar.Ticks;
+          this.currentBar.TicksRight = Math.Max(this.currentBar.TicksLeft + 1L, point.TicksRight);
+          this.currentBar.Volume += point.Volume;
+          this.currentBar.QuoteAssetVolume += point.QuoteAssetVolume;
+          this.currentBar.Ticks += point.Ticks;
           historyItemBarUpdated = this.currentBar;
         }
       }
@@ -475,7 +456,7 @@ namespace HistoryProcessorPointsAndFigures
       this.innerProcessor.NewHistoryItem -= new HistoryEventHandler(this.Processor_NewHistoryItem);
       this.innerProcessor.HistoryItemUpdated -= new HistoryEventHandler(this.Processor_HistoryItemUpdated);
       this.innerProcessor.Dispose();
-      this.innerProcessor = (IHistoryProcessor?)null;
+      this.innerProcessor = null;
     }
   }
 }

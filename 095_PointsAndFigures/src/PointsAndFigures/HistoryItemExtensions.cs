@@ -8,15 +8,15 @@ namespace PointsAndFigures
     /// Converts a bar, tick or last-trade item into a PriceBar that keeps the item's time range.
     /// Any other item type gives false.
     /// </summary>
-    public static bool TryGetBar(this IHistoryItem diggerItem, Symbol symbol, HistoryType historyType, out PriceBar bar)
+    public static bool TryGetBar(this IHistoryItem historyItem, Symbol symbol, HistoryType historyType, out PriceBar bar)
     {
       bar = new PriceBar()
       {
-        TicksLeft = diggerItem.TicksLeft,
-        TicksRight = diggerItem.TicksRight
+        TicksLeft = historyItem.TicksLeft,
+        TicksRight = historyItem.TicksRight
       };
 
-      if (diggerItem is HistoryItemBar historyItemBar)
+      if (historyItem is HistoryItemBar historyItemBar)
       {
         // For bars, the close is the price, and the high and low keep the bar's range.
         bar.Price = historyItemBar.Close;
@@ -30,7 +30,7 @@ namespace PointsAndFigures
         return true;
       }
 
-      if (diggerItem is HistoryItemTick historyItemTick)
+      if (historyItem is HistoryItemTick historyItemTick)
       {
         // Tick items use the ask only for Ask history. Every other history type uses the bid and
         // its size.
@@ -51,7 +51,7 @@ namespace PointsAndFigures
         return true;
       }
 
-      if (!(diggerItem is HistoryItemLast historyItemLast))
+      if (!(historyItem is HistoryItemLast historyItemLast))
         return false;
 
       bar.Price = bar.High = bar.Low = historyItemLast.Price;

@@ -1,8 +1,5 @@
 namespace PointsAndFigures
 {
-  /// <summary>
-  /// Up must stay 0, because GenerateMatrix compares the cast value with 0.
-  /// </summary>
   internal enum Direction
   {
     Up = 0,
