@@ -12,7 +12,6 @@ using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Drawings;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Indicators;
 using TradingPlatform.PresentationLayer.Renderers.Chart.Commands.Overlays;
 using TradingPlatform.BusinessLayer.DataBinding.Mvvm;
-using BindableProperties = ObjectManagerPlugin.ObjectManagerItemViewController;
 
 namespace ObjectManagerPlugin
 {
@@ -33,9 +32,9 @@ namespace ObjectManagerPlugin
 
         private Chart chart;
 
-        private List<BindableProperties> histories_drawings;
-        private List<BindableProperties> history_indicators;
-        private List<BindableProperties> history_overlays;
+        private List<ObjectManagerItemViewController> histories_drawings;
+        private List<ObjectManagerItemViewController> history_indicators;
+        private List<ObjectManagerItemViewController> history_overlays;
 
         private DateTime until_date_event = DateTime.MaxValue;
         private bool drawings_is_expanded_childrens;
@@ -309,10 +308,10 @@ namespace ObjectManagerPlugin
         /// Returns a new list of the rows currently visible, which is an empty list before any
         /// drawings were loaded. Callers use its Count for the header.
         /// </summary>
-        private List<BindableProperties> DrawingsWithPassingFilter()
+        private List<ObjectManagerItemViewController> DrawingsWithPassingFilter()
         {
             if (histories_drawings is null)
-                return new List<BindableProperties>();
+                return new List<ObjectManagerItemViewController>();
 
             return histories_drawings
                 .Where(drawing =>
@@ -335,7 +334,7 @@ namespace ObjectManagerPlugin
                 // drawings_index is never reset, so each rebuild gives the rows new unique element
                 // names. For example, with 3 drawings, the second rebuild numbers them 3, 4 and 5.
                 drawings_is_expanded_childrens = false;
-                this.histories_drawings = new List<BindableProperties>();
+                this.histories_drawings = new List<ObjectManagerItemViewController>();
 
                 for (int i = 0; i < tools.Count; i++)
                 {
@@ -356,7 +355,7 @@ namespace ObjectManagerPlugin
             // "(T&S)" removed, and ":" plus the running index appended. For example, "Trend Line"
             // at index 7 becomes "Trend_Line:7".
             var name = new StringBuilder(tool.dataCacheTool.Name).Replace(' ', '_').Replace("(T&S)", string.Empty).Append(":").Append(index).ToString();
-            var model = new BindableProperties(Window.Browser, name, groupDrawings, chart)
+            var model = new ObjectManagerItemViewController(Window.Browser, name, groupDrawings, chart)
             {
                 AllowSearch = true,
                 AllowChangeActiveState = true
@@ -425,7 +424,7 @@ namespace ObjectManagerPlugin
         /// </summary>
         private void DrawingRemoveEvent(object _)
         {
-            if (_ is not BindableProperties model)
+            if (_ is not ObjectManagerItemViewController model)
                 return;
             if (model.Tag is not ToolView chartDrawing)
                 return;
@@ -492,7 +491,7 @@ namespace ObjectManagerPlugin
         /// </summary>
         private void RemoveFilteredDrawings()
         {
-            foreach (var model in histories_drawings ?? new List<BindableProperties>())
+            foreach (var model in histories_drawings ?? new List<ObjectManagerItemViewController>())
             {
                 if (model.Tag is ToolView tool)
                 {
@@ -554,7 +553,7 @@ namespace ObjectManagerPlugin
             if (indicators.Count > 0)
             {
                 indicators_is_expanded_childrens = false;
-                this.history_indicators = new List<BindableProperties>();
+                this.history_indicators = new List<ObjectManagerItemViewController>();
 
                 for (int i = 0; i < indicators.Count; i++)
                 {
@@ -562,7 +561,7 @@ namespace ObjectManagerPlugin
                     // Indicator rows are named from the indicator name plus a counter that is
                     // never reset, so names stay unique across rebuilds.
                     var name = $"{indicator.Indicator.Name}_{indicators_index}";
-                    var model = new BindableProperties(Window.Browser, name, groupIndicators, chart)
+                    var model = new ObjectManagerItemViewController(Window.Browser, name, groupIndicators, chart)
                     {
                         Tag = indicator,
                         AllowChangeActiveState = true
@@ -596,7 +595,7 @@ namespace ObjectManagerPlugin
         /// <summary>
         /// Rows with a null Tag, or a Tag of any other type, are left unchanged.
         /// </summary>
-        private void UpdateItemProperties(BindableProperties model)
+        private void UpdateItemProperties(ObjectManagerItemViewController model)
         {
             if (model.Tag is null)
                 return;
@@ -653,7 +652,7 @@ namespace ObjectManagerPlugin
         /// </summary>
         private void DrawingRemoveEvent_indicator(object _)
         {
-            if (_ is not BindableProperties model)
+            if (_ is not ObjectManagerItemViewController model)
                 return;
 
             if (model.Tag is not ChartIndicatorRenderer indicator)
@@ -668,7 +667,7 @@ namespace ObjectManagerPlugin
         /// Toggles the drawing through a chart command. The row then reads back the drawing's
         /// actual Visible state instead of flipping its own flag.
         /// </summary>
-        private void DrawingChangeActiveStateEvent(BindableProperties _)
+        private void DrawingChangeActiveStateEvent(ObjectManagerItemViewController _)
         {
             if (_.Tag is not ToolView chartDrawing)
                 return;
@@ -680,7 +679,7 @@ namespace ObjectManagerPlugin
             }
         }
 
-        private void DrawingChangeActiveStateEvent_indicator(BindableProperties _)
+        private void DrawingChangeActiveStateEvent_indicator(ObjectManagerItemViewController _)
         {
             if (_.Tag is not ChartIndicatorRenderer indicator)
                 return;
@@ -735,7 +734,7 @@ namespace ObjectManagerPlugin
             if (overlays.Count > 0)
             {
                 overlays_is_expanded_childrens = false;
-                this.history_overlays = new List<BindableProperties>();
+                this.history_overlays = new List<ObjectManagerItemViewController>();
 
                 for (int i = 0; i < overlays.Count; i++)
                 {
@@ -743,7 +742,7 @@ namespace ObjectManagerPlugin
                     // Overlay row names use the group title rather than the symbol, plus a counter
                     // that is never reset.
                     var name = $"{groupOverlays}_{overlays_index}";
-                    var model = new BindableProperties(Window.Browser, name, groupOverlays, chart)
+                    var model = new ObjectManagerItemViewController(Window.Browser, name, groupOverlays, chart)
                     {
                         Tag = overlay,
                         AllowChangeActiveState = true
@@ -786,7 +785,7 @@ namespace ObjectManagerPlugin
 
         private void DrawingRemoveEvent_overlay(object _)
         {
-            if (_ is not BindableProperties model)
+            if (_ is not ObjectManagerItemViewController model)
                 return;
 
             if (model.Tag is not ChartOverlay overlay)
@@ -796,7 +795,7 @@ namespace ObjectManagerPlugin
             UpdateButtonsVisibility();
         }
 
-        private void DrawingChangeActiveStateEvent_overlay(BindableProperties _)
+        private void DrawingChangeActiveStateEvent_overlay(ObjectManagerItemViewController _)
         {
             if (_.Tag is not ChartOverlay overlay)
                 return;

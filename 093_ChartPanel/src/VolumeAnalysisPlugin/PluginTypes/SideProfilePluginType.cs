@@ -197,7 +197,7 @@ namespace VolumeAnalysisPlugin.PluginTypes
             }
         }
 
-        private void cbx_VAWith_Checked(ViewController вид)
+        private void cbx_VAWith_Checked(ViewController owner)
         {
             // The setting is read again on each change rather than cached, and the change is
             // skipped if the renderer no longer exposes it.
@@ -211,7 +211,7 @@ namespace VolumeAnalysisPlugin.PluginTypes
             }
         }
 
-        private void SelectorValueChanged(ViewController вид)
+        private void SelectorValueChanged(ViewController owner)
         {
             // The selected item's value holds a VolumeAnalysisField, as filled by
             // GetVolumeAnalysisFieldItems.
@@ -236,7 +236,7 @@ namespace VolumeAnalysisPlugin.PluginTypes
             }
         }
 
-        private void VAViewDdlViewOnValueChanged(ViewController вид)
+        private void VAViewDdlViewOnValueChanged(ViewController owner)
         {
             if (_vaViewDdlView?.SelectedItem != null)
             {
