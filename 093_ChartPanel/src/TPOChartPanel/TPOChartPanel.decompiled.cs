@@ -437,12 +437,11 @@ namespace TPOChartPanel
 			// From here on, the static timer calls OnTimerTick for this instance. The matching
 			// removal is in Dispose.
 			TimerTicked += OnTimerTick;
-			ToolBarRenderer obj = topToolBarRenderer;
 			// The three quick-settings buttons share one click handler. Tag carries the screen
 			// type that the handler passes on, so every button wired to
 			// QuickSettingsButton_OnMouseClick must have a TPOChartQuickSettingsScreenType tag, or
 			// the cast in the handler throws.
-			ToolBarRendererButtonItem obj2 = new ToolBarRendererButtonItem
+			aggregationButton = new ToolBarRendererButtonItem
 			{
 				ContentType = ToolBarRendererButtonItemContentType.Text,
 				Font = Fonts.UbuntuBold10,
@@ -451,11 +450,9 @@ namespace TPOChartPanel
 				TextCorrectionY = -2,
 				Tag = TPOChartQuickSettingsScreenType.Aggregation
 			};
-			ToolBarRendererButtonItem val = aggregationButton = obj2;
-			obj.AddItem(val);
+			topToolBarRenderer.AddItem(aggregationButton);
 			aggregationButton.OnMouseClick += QuickSettingsButton_OnMouseClick;
-			ToolBarRenderer obj3 = topToolBarRenderer;
-			ToolBarRendererButtonItem obj4 = new ToolBarRendererButtonItem
+			styleButton = new ToolBarRendererButtonItem
 			{
 				ContentType = ToolBarRendererButtonItemContentType.Text,
 				Font = Fonts.UbuntuBold10,
@@ -464,11 +461,9 @@ namespace TPOChartPanel
 				TextCorrectionY = -2,
 				Tag = TPOChartQuickSettingsScreenType.Style
 			};
-			val = (styleButton = obj4);
-			obj3.AddItem(val);
+			topToolBarRenderer.AddItem(styleButton);
 			styleButton.OnMouseClick += QuickSettingsButton_OnMouseClick;
-			ToolBarRenderer obj5 = topToolBarRenderer;
-			ToolBarRendererButtonItem obj6 = new ToolBarRendererButtonItem
+			volumeAnalysisButton = new ToolBarRendererButtonItem
 			{
 				ContentType = ToolBarRendererButtonItemContentType.Glyph,
 				Font = Fonts.UbuntuBold10,
@@ -480,13 +475,11 @@ namespace TPOChartPanel
 				Glyph = a.bj.쒇쑼(),
 				ColorStyle = ToolBarRendererButtonItemColorStyle.ImageColors
 			};
-			val = (volumeAnalysisButton = obj6);
-			obj5.AddItem(val);
+			topToolBarRenderer.AddItem(volumeAnalysisButton);
 			volumeAnalysisButton.OnMouseClick += QuickSettingsButton_OnMouseClick;
-			ToolBarRenderer obj7 = topToolBarRenderer;
 			// The statistics toggle has no Tag and its own handler. It sits at the right edge of
 			// the toolbar.
-			ToolBarRendererButtonItem val2 = new ToolBarRendererButtonItem
+			statisticsButton = new ToolBarRendererButtonItem
 			{
 				Width = 20,
 				Height = 20,
@@ -496,8 +489,7 @@ namespace TPOChartPanel
 				Checked = ShowTPOStatistics,
 				HorizontalAligment = ToolBarRendererBaseItemHorizontalAligment.Right
 			};
-			val = (statisticsButton = val2);
-			obj7.AddItem(val);
+			topToolBarRenderer.AddItem(statisticsButton);
 			statisticsButton.OnMouseClick += StatisticsButton_OnMouseClick;
 		}
 
