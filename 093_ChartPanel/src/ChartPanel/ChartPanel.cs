@@ -32,7 +32,7 @@ namespace ChartPanel
     {
         private const double DefaultZoomBarSpacing = 4d;
         private const double DefaultZoomMaximumBarSpacing = 2d;
-        private const int QuantitiesCount = 0;
+        private const int DefaultSortIndex = 0;
         private const int MaximumQuantityButtons = 2;
 
         private const int MaximumWidth = 4;
@@ -123,15 +123,15 @@ namespace ChartPanel
             // stored state; the setter must be used to apply changes.
             get => new List<SettingItem>
             {
-                new SettingItemGroup(a.bj.쓀쓛(), DrawingToolsRegistry.Settings, QuantitiesCount)
+                new SettingItemGroup(a.bj.쓀쓛(), DrawingToolsRegistry.Settings, DefaultSortIndex)
                 {
                     VisibilityMode = VisibilityMode.Hidden
                 },
-                new SettingItemGroup(a.bj.쓀쓸(), PowerTradesPresetSettingsProvider.Instance.Settings, QuantitiesCount)
+                new SettingItemGroup(a.bj.쓀쓸(), PowerTradesPresetSettingsProvider.Instance.Settings, DefaultSortIndex)
                 {
                     VisibilityMode = VisibilityMode.Hidden
                 },
-                new SettingItemBoolean(a.bj.쓀쒄(),ShowConfirmationOnClosePanel, QuantitiesCount)
+                new SettingItemBoolean(a.bj.쓀쒄(),ShowConfirmationOnClosePanel, DefaultSortIndex)
                 {
                     VisibilityMode = VisibilityMode.Hidden
                 },
