@@ -611,20 +611,20 @@ namespace ChartPanel.AdditionalScreens.TPOChartQuickSettingsScreen
             // Every lookup falls back to the first item when the stored value is not in the list.
             // For history range and style the list comes from the chart and can be empty, in which
             // case First throws.
-            var item1 = getBasePeriodItems().FirstOrDefault(x => x.Value.Equals(this.settings.BuildFromPeriod));
-            if (item1 != null)
+            var buildFromPeriodItem = getBasePeriodItems().FirstOrDefault(x => x.Value.Equals(this.settings.BuildFromPeriod));
+            if (buildFromPeriodItem != null)
             {
-                this._dropDown_buildFromBasePeriod.SelectedItem = item1;
+                this._dropDown_buildFromBasePeriod.SelectedItem = buildFromPeriodItem;
             }
             else
             {
                 this._dropDown_buildFromBasePeriod.SelectedItem = getBasePeriodItems().First();
             }
 
-            var item2 = getBasePeriodItems().FirstOrDefault(x => x.Value.Equals(this.settings.ProfilePeriod));
-            if (item2 != null)
+            var profilePeriodItem = getBasePeriodItems().FirstOrDefault(x => x.Value.Equals(this.settings.ProfilePeriod));
+            if (profilePeriodItem != null)
             {
-                this._dropDown_profileBasePeriod.SelectedItem = item2;
+                this._dropDown_profileBasePeriod.SelectedItem = profilePeriodItem;
             }
             else
             {
@@ -633,50 +633,50 @@ namespace ChartPanel.AdditionalScreens.TPOChartQuickSettingsScreen
 
             // Matched against the drop-down's own items because the range list was just built from
             // the chart.
-            var item3 = this._dropDown_historyRange.Items.FirstOrDefault(x => x.Value.Equals(this.settings.HistoryRange));
-            if (item3 != null)
+            var historyRangeItem = this._dropDown_historyRange.Items.FirstOrDefault(x => x.Value.Equals(this.settings.HistoryRange));
+            if (historyRangeItem != null)
             {
-                this._dropDown_historyRange.SelectedItem = item3;
+                this._dropDown_historyRange.SelectedItem = historyRangeItem;
             }
             else
             {
                 this._dropDown_historyRange.SelectedItem = this._dropDown_historyRange.Items.First();
             }
 
-            var item4 = getStyleItems().FirstOrDefault(x => x.Value.Equals(this.settings.Style));
-            if (item4 != null)
+            var styleItem = getStyleItems().FirstOrDefault(x => x.Value.Equals(this.settings.Style));
+            if (styleItem != null)
             {
-                this._dropDown_style.SelectedItem = item4;
+                this._dropDown_style.SelectedItem = styleItem;
             }
             else
             {
                 this._dropDown_style.SelectedItem = getStyleItems().First();
             }
 
-            var item5 = getDisplayStyleItems().FirstOrDefault(x => x.Value.Equals(this.settings.DisplayStyle));
-            if (item5 != null)
+            var displayStyleItem = getDisplayStyleItems().FirstOrDefault(x => x.Value.Equals(this.settings.DisplayStyle));
+            if (displayStyleItem != null)
             {
-                this._dropDown_displayStyle.SelectedItem = item5;
+                this._dropDown_displayStyle.SelectedItem = displayStyleItem;
             }
             else
             {
                 this._dropDown_displayStyle.SelectedItem = getDisplayStyleItems().First();
             }
 
-            var item6 = getColoringTypeItems().FirstOrDefault(x => x.Value.Equals(this.settings.ColoringMode));
-            if (item6 != null)
+            var coloringModeItem = getColoringTypeItems().FirstOrDefault(x => x.Value.Equals(this.settings.ColoringMode));
+            if (coloringModeItem != null)
             {
-                this._dropDown_coloringMode.SelectedItem = item6;
+                this._dropDown_coloringMode.SelectedItem = coloringModeItem;
             }
             else
             {
                 this._dropDown_coloringMode.SelectedItem = this.getColoringTypeItems().First();
             }
 
-            var item7 = getPOCTypeItems().FirstOrDefault(x => x.Value.Equals(this.settings.POCType));
-            if (item7 != null)
+            var pocTypeItem = getPOCTypeItems().FirstOrDefault(x => x.Value.Equals(this.settings.POCType));
+            if (pocTypeItem != null)
             {
-                this._dropDown_pocType.SelectedItem = item7;
+                this._dropDown_pocType.SelectedItem = pocTypeItem;
             }
             else
             {
@@ -694,10 +694,10 @@ namespace ChartPanel.AdditionalScreens.TPOChartQuickSettingsScreen
             // Rebuilt now that the host chart is known, so field labels use the symbol's volume
             // type.
             this._dropDown_vaField.Items = VaFieldTypeItems;
-            var item8 = this.VaFieldTypeItems.FirstOrDefault(x => x.Value.Equals(this.settings.VAHistogramSettings.Field));
-            if (item8 != null)
+            var vaFieldItem = this.VaFieldTypeItems.FirstOrDefault(x => x.Value.Equals(this.settings.VAHistogramSettings.Field));
+            if (vaFieldItem != null)
             {
-                this._dropDown_vaField.SelectedItem = item8;
+                this._dropDown_vaField.SelectedItem = vaFieldItem;
             }
             else
             {
