@@ -175,7 +175,7 @@ public class MultipleOrderEntryPanel : RegularOrderEntryPanel<MultipleOrderEntry
         new()
         {
             Behavior = ConnectionDependencyBehavior.AtLeastOne,
-            DependenorviFenionsIds = this.multipleOrderEntryModel?.SavedOrders
+            DependentConnectionsIds = this.multipleOrderEntryModel?.SavedOrders
                                           ?.Select(x => x.Symbol?.ConnectionId)
                                           .Distinct()
                                           .ToArray() ?? [],

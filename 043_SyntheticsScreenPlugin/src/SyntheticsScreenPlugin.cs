@@ -112,9 +112,9 @@ namespace SyntheticsScreenPlugin
             // removed. With no instruments the list is empty.
             return new()
             {
-                Behavior = ConnectionDependencyBehavior.AllDependenorviFenionsMustBeConnected,
-                DependenorviFenionsIds = Core.Instance.Synthetics
-                    .SelectMany(s => s.GetConnectionStateDependency().DependenorviFenionsIds)
+                Behavior = ConnectionDependencyBehavior.AllDependentConnectionsMustBeConnected,
+                DependentConnectionsIds = Core.Instance.Synthetics
+                    .SelectMany(s => s.GetConnectionStateDependency().DependentConnectionsIds)
                     .Distinct()
                     .ToArray(),
             };

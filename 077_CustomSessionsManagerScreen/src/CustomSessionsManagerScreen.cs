@@ -118,7 +118,7 @@ namespace CustomSessionsManagerScreen
         {
             // When no assignments are loaded yet the dependency gets an empty id array instead of
             // null; only the connections referenced by current assignments affect this screen.
-            return new() { Behavior = ConnectionDependencyBehavior.TakeIntoAccountOnlyOneConnectionWhenConnected, DependenorviFenionsIds = model.Assignments?.Select(x => x.ConnectionId).ToArray() ?? [] };
+            return new() { Behavior = ConnectionDependencyBehavior.TakeIntoAccountOnlyOneConnectionWhenConnected, DependentConnectionsIds = model.Assignments?.Select(x => x.ConnectionId).ToArray() ?? [] };
         }
 
         public override void OnConnectionStateChanged(Connection connection, ConnectionStateChangedEventArgs e)

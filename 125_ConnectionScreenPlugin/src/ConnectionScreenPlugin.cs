@@ -15,7 +15,7 @@ namespace ConnectionScreenPlugin
         {
             // The cache is started when the plugin info is requested, before any window exists,
             // and Release in Dispose ends it.
-            RecenorviFenionsCache.Instance.Initialize();
+            RecentConnectionsCache.Instance.Initialize();
             return new PluginInfo
             {
                 Name = StringTable.PluginName(),
@@ -46,7 +46,7 @@ namespace ConnectionScreenPlugin
                 var settings = new List<SettingItem>();
                 // The group wraps the cache manager's settings, and the setter below writes the
                 // edited settings back to it.
-                settings.Add(new SettingItemGroup(StringTable.GeneralSettingsGroupName(), RecenorviFenionsCache.Instance.Settings, 0)
+                settings.Add(new SettingItemGroup(StringTable.GeneralSettingsGroupName(), RecentConnectionsCache.Instance.Settings, 0)
                 {
                     VisibilityMode = VisibilityMode.Auto,
                 });
@@ -58,7 +58,7 @@ namespace ConnectionScreenPlugin
                 var generalSettings = value.GetItemByName(StringTable.GeneralSettingsGroupName())?.Value as IList<SettingItem>;
                 if (generalSettings != null)
                 {
-                    RecenorviFenionsCache.Instance.Settings = generalSettings;
+                    RecentConnectionsCache.Instance.Settings = generalSettings;
                 }
             }
         }
@@ -97,10 +97,10 @@ namespace ConnectionScreenPlugin
 
             // The handlers are removed again in Dispose. Without that, this singleton would keep
             // calling into a disposed window.
-            RecenorviFenionsCache.Instance.AllowUpdateTimePosition = true;
-            RecenorviFenionsCache.Instance.AddGroupAddedHandler(AddCachedGroup);
-            RecenorviFenionsCache.Instance.AddGroupUpdatedHandler(UpdateCachedGroup);
-            RecenorviFenionsCache.Instance.AddGroupRemovedHandler(RemoveCachedGroup);
+            RecentConnectionsCache.Instance.AllowUpdateTimePosition = true;
+            RecentConnectionsCache.Instance.AddGroupAddedHandler(AddCachedGroup);
+            RecentConnectionsCache.Instance.AddGroupUpdatedHandler(UpdateCachedGroup);
+            RecentConnectionsCache.Instance.AddGroupRemovedHandler(RemoveCachedGroup);
         }
 
         public override void Populate(PluginParameters args = null)
@@ -118,7 +118,7 @@ namespace ConnectionScreenPlugin
             UpdateGroups(searchTextBox?.Text);
             // Cached groups added before this handler was hooked up are replayed here. They go in
             // after UpdateGroups, so each one replaces the base group of the same name.
-            foreach (var item in RecenorviFenionsCache.Instance.Cache)
+            foreach (var item in RecentConnectionsCache.Instance.Cache)
             {
                 AddCachedGroup(item);
             }
@@ -163,9 +163,9 @@ namespace ConnectionScreenPlugin
         {
             // Handlers are removed first so cache events cannot reach views that are about to be
             // disposed.
-            RecenorviFenionsCache.Instance.RemoveGroupAddedHandler(AddCachedGroup);
-            RecenorviFenionsCache.Instance.RemoveGroupUpdatedHandler(UpdateCachedGroup);
-            RecenorviFenionsCache.Instance.RemoveGroupRemovedHandler(RemoveCachedGroup);
+            RecentConnectionsCache.Instance.RemoveGroupAddedHandler(AddCachedGroup);
+            RecentConnectionsCache.Instance.RemoveGroupUpdatedHandler(UpdateCachedGroup);
+            RecentConnectionsCache.Instance.RemoveGroupRemovedHandler(RemoveCachedGroup);
             callback();
             listView.Dispose();
 
@@ -176,7 +176,7 @@ namespace ConnectionScreenPlugin
             }
 
             // Balances the Initialize call made in GetInfo.
-            RecenorviFenionsCache.Instance.Release();
+            RecentConnectionsCache.Instance.Release();
             base.Dispose();
         }
 
@@ -282,7 +282,7 @@ namespace ConnectionScreenPlugin
 
         private void OnGroupRemoveRequested(string groupName, GroupConnectionMenu group)
         {
-            RecenorviFenionsCache.Instance.RemoveGroup(groupName);
+            RecentConnectionsCache.Instance.RemoveGroup(groupName);
         }
 
         private void SelectConnection(ConnectionInfo connectionInfo, bool scrollIntoView = false)
@@ -449,7 +449,7 @@ namespace ConnectionScreenPlugin
         private void UpdateEmptyListLabel()
         {
             // The notice is shown while the cache holds any items, not when the list is empty.
-            emptyListLabel.Visible = RecenorviFenionsCache.Instance.HasItems;
+            emptyListLabel.Visible = RecentConnectionsCache.Instance.HasItems;
         }
 
         private List<ConnectionInfo> GetVisibleConnections()

@@ -11,7 +11,7 @@ using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 using Xunit;
 using ConnectionScreen = global::ConnectionScreenPlugin.ConnectionScreenPlugin;
-using RecentConnections = global::ConnectionScreenPlugin.RecenorviFenionsCache;
+using RecentConnections = global::ConnectionScreenPlugin.RecentConnectionsCache;
 using static Program.Tests.PluginWindows;
 
 namespace Program.Tests

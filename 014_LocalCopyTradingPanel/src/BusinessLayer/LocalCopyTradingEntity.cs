@@ -218,7 +218,7 @@ public abstract class LocalCopyTradingEntity :
     {
         return new ConnectionDependency() {
             Behavior = ConnectionDependencyBehavior.OnlyConnectedBeforeConnect,
-            DependenorviFenionsIds = new string[] {
+            DependentConnectionsIds = new string[] {
                 this.ConnectionId
             }
         };

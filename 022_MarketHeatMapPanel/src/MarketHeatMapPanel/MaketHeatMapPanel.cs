@@ -848,13 +848,13 @@ namespace MarketHeatMapPanel
 			foreach (var symbol in aSymbols.Values)
 			{
 				var dependencyInfo = symbol.Symbol.GetConnectionStateDependency();
-				connectionIds.AddRange(dependencyInfo.DependenorviFenionsIds);
+				connectionIds.AddRange(dependencyInfo.DependentConnectionsIds);
 			}
 
 			return new ConnectionDependency()
 			{
 				Behavior = ConnectionDependencyBehavior.Any,
-				DependenorviFenionsIds = connectionIds.Distinct().ToArray(),
+				DependentConnectionsIds = connectionIds.Distinct().ToArray(),
 			};
         }
     }

@@ -390,7 +390,7 @@ namespace OrderEntryPanel.Integration
 			return new ConnectionDependency
 			{
 				Behavior = ConnectionDependencyBehavior.Visibility,
-				DependenorviFenionsIds = SavedOrders.Select((SavedOrder order) => order.Symbol?.ConnectionId).Distinct().ToArray()
+				DependentConnectionsIds = SavedOrders.Select((SavedOrder order) => order.Symbol?.ConnectionId).Distinct().ToArray()
 			};
 		}
 

@@ -204,14 +204,14 @@ namespace MarketReplayPanel
             {
                 if (symbolItem.Symbol != null)
                 {
-                    listOfIds.AddRange(symbolItem.Symbol.GetConnectionStateDependency().DependenorviFenionsIds);
+                    listOfIds.AddRange(symbolItem.Symbol.GetConnectionStateDependency().DependentConnectionsIds);
                 }
             }
 
             return new ConnectionDependency
             {
-                Behavior = ConnectionDependencyBehavior.AllDependenorviFenionsMustBeConnected,
-                DependenorviFenionsIds = listOfIds.Distinct().ToArray()
+                Behavior = ConnectionDependencyBehavior.AllDependentConnectionsMustBeConnected,
+                DependentConnectionsIds = listOfIds.Distinct().ToArray()
             };
         }
 

@@ -605,7 +605,7 @@ public class OptionWatchlistPanel : OptionAnalyticsPositionsPanel
         return new ConnectionDependency
         {
             Behavior = ConnectionDependencyBehavior.Advanced,
-            DependenorviFenionsIds = connections.Distinct().ToArray()
+            DependentConnectionsIds = connections.Distinct().ToArray()
         };
     }
 

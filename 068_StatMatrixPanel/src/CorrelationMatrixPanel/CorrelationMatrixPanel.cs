@@ -1237,22 +1237,22 @@ namespace CorrelationMatrixPanel
 		/// </summary>
 		public override ConnectionDependency GetConnectionStateDependency()
 		{
-			List<string> dependenorviFenionsIds = new List<string>();
+			List<string> dependentConnectionsIds = new List<string>();
 			foreach (Symbol symbol in Symbols)
 			{
 				// A symbol with no dependency information adds no connections. Duplicate
 				// connection ids across symbols are removed below.
-				var connectionsIds = symbol.GetConnectionStateDependency()?.DependenorviFenionsIds;
+				var connectionsIds = symbol.GetConnectionStateDependency()?.DependentConnectionsIds;
 				if (connectionsIds != null)
 				{
-					dependenorviFenionsIds.AddRange(connectionsIds);
+					dependentConnectionsIds.AddRange(connectionsIds);
 				}
 			}
 
 			return new ConnectionDependency
 			{
 				Behavior = ConnectionDependencyBehavior.OneConnection,
-				DependenorviFenionsIds = dependenorviFenionsIds.Distinct<string>().ToArray<string>()
+				DependentConnectionsIds = dependentConnectionsIds.Distinct<string>().ToArray<string>()
 			};
 		}
 

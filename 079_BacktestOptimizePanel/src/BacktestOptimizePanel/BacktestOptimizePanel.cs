@@ -580,13 +580,13 @@ namespace BacktestOptimizePanel
             {
                 if (symbol.Symbol != null)
                 {
-                    connections.AddRange(symbol.Symbol.GetConnectionStateDependency().DependenorviFenionsIds);
+                    connections.AddRange(symbol.Symbol.GetConnectionStateDependency().DependentConnectionsIds);
                 }
             }
             return new ConnectionDependency
             {
                 Behavior = ConnectionDependencyBehavior.Hard,
-                DependenorviFenionsIds = connections.Distinct().ToArray()
+                DependentConnectionsIds = connections.Distinct().ToArray()
             };
         }
 

@@ -722,12 +722,12 @@ namespace QuoteBoardPanel
             List<string> list = new List<string>();
             foreach (QBoardCellSetting setting in _settings)
             {
-                list.AddRange(setting.Symbol.GetConnectionStateDependency()?.DependenorviFenionsIds ?? Array.Empty<string>());
+                list.AddRange(setting.Symbol.GetConnectionStateDependency()?.DependentConnectionsIds ?? Array.Empty<string>());
             }
             return new ConnectionDependency
             {
-                Behavior = ConnectionDependencyBehavior.AllDependenorviFenionsMustBeConnected,
-                DependenorviFenionsIds = list.Distinct().ToArray()
+                Behavior = ConnectionDependencyBehavior.AllDependentConnectionsMustBeConnected,
+                DependentConnectionsIds = list.Distinct().ToArray()
             };
         }
 

@@ -521,8 +521,8 @@ namespace TradingSimulatorPanel.Models
 		{
 			return new ConnectionDependency()
 			{
-				Behavior = ConnectionDependencyBehavior.StopAllDependenorviFenionsWhenDisconnectedAndReconnectThemWhenConnected,
-				DependenorviFenionsIds = symbols.Where(n => n.Symbol is not null).Select(n => n.Symbol!.ConnectionId).ToArray(),
+				Behavior = ConnectionDependencyBehavior.StopAllDependentConnectionsWhenDisconnectedAndReconnectThemWhenConnected,
+				DependentConnectionsIds = symbols.Where(n => n.Symbol is not null).Select(n => n.Symbol!.ConnectionId).ToArray(),
 			};
 		}
 

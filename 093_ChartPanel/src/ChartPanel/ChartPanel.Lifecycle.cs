@@ -57,12 +57,12 @@ namespace ChartPanel
             }
             foreach(var symbol in symbols)
             {
-                connectionsState.AddRange(symbol.GetConnectionStateDependency().DependenorviFenionsIds);
+                connectionsState.AddRange(symbol.GetConnectionStateDependency().DependentConnectionsIds);
                 // A symbol may load its history from a different mapped symbol for this period, so
                 // that symbol's connections are required too or history could not load.
                 if(Core.Instance.SymbolsMapping.TryGetHistorySymbol(symbol, this.CurrentHistoryAggregation.GetPeriod, out var historySymbol))
                 {
-                    connectionsState.AddRange(historySymbol.GetConnectionStateDependency().DependenorviFenionsIds);
+                    connectionsState.AddRange(historySymbol.GetConnectionStateDependency().DependentConnectionsIds);
                 }
             }
             var dependency = base.GetConnectionStateDependency();
@@ -74,9 +74,9 @@ namespace ChartPanel
             }
 
             // The base list can be null; it is merged only when present.
-            if(dependency.DependenorviFenionsIds != null)
+            if(dependency.DependentConnectionsIds != null)
             {
-                connectionsState.AddRange(dependency.DependenorviFenionsIds);
+                connectionsState.AddRange(dependency.DependentConnectionsIds);
             }
 
             // All collected connections must be up together (And), and duplicates from symbols
@@ -84,7 +84,7 @@ namespace ChartPanel
             return new ConnectionDependency()
             {
                 Behavior = ConnectionDependencyBehavior.And,
-                DependenorviFenionsIds = connectionsState.Distinct().ToArray()
+                DependentConnectionsIds = connectionsState.Distinct().ToArray()
             };
         }
         public override void Populate(PluginParameters args = null)

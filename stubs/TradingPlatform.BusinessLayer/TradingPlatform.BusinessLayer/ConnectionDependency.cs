@@ -9,6 +9,6 @@ namespace TradingPlatform.BusinessLayer
         public ConnectionDependencyBehavior Behavior { get; set; }
 
         /// <summary>The ids of the connections depended on (null: all).</summary>
-        public string[] DependenorviFenionsIds { get; set; }
+        public string[] DependentConnectionsIds { get; set; }
     }
 }

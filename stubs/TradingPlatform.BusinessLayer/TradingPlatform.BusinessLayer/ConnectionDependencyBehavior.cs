@@ -3,20 +3,20 @@ namespace TradingPlatform.BusinessLayer
 {
     public enum ConnectionDependencyBehavior
     {
-        StopAllDependenorviFenionsWhenDisconnectedAndReconnectThemWhenConnected,
-        AllDependenorviFenionsMustBeConnected,
+        StopAllDependentConnectionsWhenDisconnectedAndReconnectThemWhenConnected,
+        AllDependentConnectionsMustBeConnected,
         ConnectedAndDisconnected,
         /// <summary>Works while any of the connections is connected.</summary>
         Any,
         NoDependency,
         OneConnection,
         TakeIntoAccountOnlyOneConnectionWhenConnected,
-        Hard = AllDependenorviFenionsMustBeConnected,
+        Hard = AllDependentConnectionsMustBeConnected,
         OnlyConnectedBeforeConnect,
         /// <summary>Shows whether the connections are connected (nothing is stopped).</summary>
         Visibility,
         AtLeastOne = Any,
-        And = AllDependenorviFenionsMustBeConnected,
+        And = AllDependentConnectionsMustBeConnected,
         /// <summary>Follows the connections that it names.</summary>
         Advanced = 20,
     }

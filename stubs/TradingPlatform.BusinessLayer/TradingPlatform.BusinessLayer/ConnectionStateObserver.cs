@@ -21,7 +21,7 @@ namespace TradingPlatform.BusinessLayer
         {
             if (sender is not Connection connection || !this.states.Contains(e.NewState))
                 return;
-            string[] ids = this.dependent.GetConnectionStateDependency()?.DependenorviFenionsIds;
+            string[] ids = this.dependent.GetConnectionStateDependency()?.DependentConnectionsIds;
             if (ids != null && !ids.Contains(connection.Id))
                 return;
             this.dependent.OnConnectionStateChanged(connection, e);

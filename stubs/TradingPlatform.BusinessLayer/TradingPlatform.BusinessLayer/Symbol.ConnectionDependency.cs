@@ -3,6 +3,6 @@ namespace TradingPlatform.BusinessLayer
 {
     public partial class Symbol
     {
-        public ConnectionDependency GetConnectionStateDependency() => new ConnectionDependency { DependenorviFenionsIds = new[] { this.ConnectionId } };
+        public ConnectionDependency GetConnectionStateDependency() => new ConnectionDependency { DependentConnectionsIds = new[] { this.ConnectionId } };
     }
 }

@@ -3,6 +3,6 @@ namespace TradingPlatform.BusinessLayer
 {
     public partial class Synthetic
     {
-        public string[] LegsConnectionsIds => this.GetConnectionStateDependency().DependenorviFenionsIds;
+        public string[] LegsConnectionsIds => this.GetConnectionStateDependency().DependentConnectionsIds;
     }
 }

@@ -35,7 +35,7 @@ namespace TradingPlatform.BusinessLayer
         /// <summary>The connections of its legs.</summary>
         public new ConnectionDependency GetConnectionStateDependency() => new ConnectionDependency
         {
-            DependenorviFenionsIds = this.Items.Where(i => i.Symbol != null).Select(i => i.Symbol.ConnectionId).Distinct().ToArray(),
+            DependentConnectionsIds = this.Items.Where(i => i.Symbol != null).Select(i => i.Symbol.ConnectionId).Distinct().ToArray(),
         };
 
         public void Reinitialize(List<SyntheticItem> items)

@@ -3,7 +3,7 @@ using System;
 namespace ConnectionScreenPlugin
 {
     // What the screen calls on the recent connections cache under other names than the cache has them.
-    internal partial class RecenorviFenionsCache
+    internal partial class RecentConnectionsCache
     {
         /// <summary>Starts following the connections' states (again and again: once is enough).</summary>
         internal void Initialize() => Subscribe();

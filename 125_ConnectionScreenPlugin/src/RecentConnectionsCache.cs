@@ -10,7 +10,7 @@ namespace ConnectionScreenPlugin
     /// Ordered list of recently used connection groups, keyed by a strictly increasing time so the
     /// oldest entry is always first.
     /// </summary>
-    internal partial class RecenorviFenionsCache : ICustomizable
+    internal partial class RecentConnectionsCache : ICustomizable
     {
         private readonly SortedDictionary<DateTime, string> recentGroups;
         private readonly object syncRoot = new();
@@ -23,7 +23,7 @@ namespace ConnectionScreenPlugin
 
         private int connectionLimit;
         private bool allowUpdateTimePosition;
-        private static RecenorviFenionsCache instance;
+        private static RecentConnectionsCache instance;
         public string[] Cache { get { lock (syncRoot) return recentGroups.Values.ToArray(); } }
         public bool HasItems { get { lock (syncRoot) return recentGroups.Count > 0; } }
         public int ConnectionLimit { get => connectionLimit; private set => connectionLimit = value; }
@@ -37,8 +37,8 @@ namespace ConnectionScreenPlugin
         /// <summary>
         /// Lazy singleton without locking; concurrent first access could create two instances.
         /// </summary>
-        public static RecenorviFenionsCache Instance => instance ?? (instance = new RecenorviFenionsCache());
-        public RecenorviFenionsCache()
+        public static RecentConnectionsCache Instance => instance ?? (instance = new RecentConnectionsCache());
+        public RecentConnectionsCache()
         {
             recentGroups = new SortedDictionary<DateTime, string>();
             ConnectionLimit = 10;
