@@ -112,10 +112,10 @@ namespace TPOChartPanel
 			}
 			set
 			{
-				SettingsHolder val = new SettingsHolder(value);
-				if (val.TryGetValue(a.bj.쓀쒄(), out SettingItem val2))
+				SettingsHolder holder = new SettingsHolder(value);
+				if (holder.TryGetValue(a.bj.쓀쒄(), out SettingItem confirmItem))
 				{
-					ShowConfirmationOnClosePanel = (bool)val2.Value;
+					ShowConfirmationOnClosePanel = (bool)confirmItem.Value;
 				}
 			}
 		}
@@ -502,84 +502,81 @@ namespace TPOChartPanel
 		{
 			get
 			{
-				// If base.Settings is not a List, val is null, and the val.Add calls below throw.
-				List<SettingItem> val = base.Settings as List<SettingItem>;
-				if (val != null)
+				// If base.Settings is not a List, settings is null, and the settings.Add calls below throw.
+				List<SettingItem> settings = base.Settings as List<SettingItem>;
+				if (settings != null)
 				{
-					foreach (SettingItem item in val)
+					foreach (SettingItem group in settings)
 					{
-						if (item.Name == a.bj.쓴쓖())
+						if (group.Name == a.bj.쓴쓖())
 						{
-							if (!(item.Value is List<SettingItem> val2))
+							if (!(group.Value is List<SettingItem> groupItems))
 							{
 								continue;
 							}
-							foreach (SettingItem current2 in val2)
+							foreach (SettingItem child in groupItems)
 							{
-								string name = current2.Name;
+								string name = child.Name;
 								if (name == a.bj.쓴쓓() || name == a.bj.쓴쒆() || name == a.bj.쒁쓂() || name == a.bj.쒁쒽() || name == a.bj.쒁쓨() || name == a.bj.쒁쒎() || name == a.bj.쒁쓔() || name == a.bj.쓴쓳() || name == a.bj.쒁쓓())
 								{
-									current2.VisibilityMode = VisibilityMode.Simple;
+									child.VisibilityMode = VisibilityMode.Simple;
 								}
-								if (!(current2.Name == a.bj.쓴쒑()))
+								if (!(child.Name == a.bj.쓴쒑()))
 								{
 									continue;
 								}
-								List<SettingItem> obj = current2.Value as List<SettingItem>;
-								if (obj == null)
+								List<SettingItem> childItems = child.Value as List<SettingItem>;
+								if (childItems == null)
 								{
 									continue;
 								}
-								foreach (SettingItem item2 in obj)
+								foreach (SettingItem childItem in childItems)
 								{
-									string text = item2.Name;
-									if (text == a.bj.쒁쑼() || text == a.bj.쒁쒬() || text == a.bj.쒁쒨() || text == a.bj.쒁쓫() || text == a.bj.쒁쓱() || text == a.bj.쒁쓃() || text == a.bj.쒁쒡())
+									string childName = childItem.Name;
+									if (childName == a.bj.쒁쑼() || childName == a.bj.쒁쒬() || childName == a.bj.쒁쒨() || childName == a.bj.쒁쓫() || childName == a.bj.쒁쓱() || childName == a.bj.쒁쓃() || childName == a.bj.쒁쒡())
 									{
-										item2.VisibilityMode = VisibilityMode.Simple;
+										childItem.VisibilityMode = VisibilityMode.Simple;
 									}
 								}
 							}
 						}
 					}
 				}
-				SettingItemGroup val3 = new SettingItemGroup(a.bj.쒁쒪(), ((TPOChart)base.chart).TPOChartSettings.Settings, 0);
-				val.Add(val3);
-				SettingItemGroup val4 = new SettingItemGroup(a.bj.쒁쓟(), ((ChartBaseRenderer)((TPOChart)base.chart).tpoChartStatisticrender).Settings, 0);
-				val.Add(val4);
+				settings.Add(new SettingItemGroup(a.bj.쒁쒪(), ((TPOChart)base.chart).TPOChartSettings.Settings, 0));
+				settings.Add(new SettingItemGroup(a.bj.쒁쓟(), ((TPOChart)base.chart).tpoChartStatisticrender.Settings, 0));
 				// The cache-item group is optional. When the chart has no usable cache item, the
 				// failure is logged and the rest of the settings are still returned.
 				try
 				{
-					SettingItemGroup val5 = new SettingItemGroup(a.bj.쒁쒣(), ((ICustomizable)((TPOChart)base.chart).CashItem).Settings, 0);
-					val.Add(val5);
+					settings.Add(new SettingItemGroup(a.bj.쒁쒣(), ((ICustomizable)((TPOChart)base.chart).CashItem).Settings, 0));
 				}
 				catch (Exception ex)
 				{
 					Core.Instance.Loggers.Log(ex, null, LoggingLevel.Error, null);
 				}
-				val.Add(new SettingItemGroup(a.bj.쒁쓆(), TPOViewState.Settings, 0)
+				settings.Add(new SettingItemGroup(a.bj.쒁쓆(), TPOViewState.Settings, 0)
 				{
 					VisibilityMode = VisibilityMode.Simple
 				});
-				return val;
+				return settings;
 			}
 			// Before handing values to the base class, a copy of the named pair-colour item is
 			// appended under a new group name inside the matching group. This mutates the incoming
 			// list.
 			set
 			{
-				SettingItemGroup val = value.GetItemByName(a.bj.쓴쓖()) as SettingItemGroup;
-				if (val != null)
+				SettingItemGroup group = value.GetItemByName(a.bj.쓴쓖()) as SettingItemGroup;
+				if (group != null)
 				{
-					List<SettingItem> obj = val.Value as List<SettingItem>;
-					if (obj != null)
+					List<SettingItem> groupItems = group.Value as List<SettingItem>;
+					if (groupItems != null)
 					{
-						SettingItemPairColor val2 = obj.GetItemByName(a.bj.쓴쒳()) as SettingItemPairColor;
-						if (val2 != null)
+						SettingItemPairColor pairColor = groupItems.GetItemByName(a.bj.쓴쒳()) as SettingItemPairColor;
+						if (pairColor != null)
 						{
-							SettingItem copy = val2.GetCopy();
+							SettingItem copy = pairColor.GetCopy();
 							copy.Name = a.bj.쒁쓲();
-							obj.Add(new SettingItemGroup(a.bj.쓴쓳(), new List<SettingItem> { copy }, 0));
+							groupItems.Add(new SettingItemGroup(a.bj.쓴쓳(), new List<SettingItem> { copy }, 0));
 						}
 					}
 				}
@@ -587,18 +584,18 @@ namespace TPOChartPanel
 				// and cache item then take their groups from the same list, and each is skipped if
 				// its group is absent or has an unexpected type.
 				base.Settings = value;
-				SettingItemGroup val3 = value.GetItemByName(a.bj.쒁쒪()) as SettingItemGroup;
-				if (val3 != null && val3.Value is List<SettingItem> list)
+				SettingItemGroup tpoGroup = value.GetItemByName(a.bj.쒁쒪()) as SettingItemGroup;
+				if (tpoGroup != null && tpoGroup.Value is List<SettingItem> tpoSettings)
 				{
-					((TPOChart)base.chart).TPOChartSettings.Settings = list;
+					((TPOChart)base.chart).TPOChartSettings.Settings = tpoSettings;
 				}
-				SettingItemGroup val4 = value.GetItemByName(a.bj.쒁쓟()) as SettingItemGroup;
-				if (val4 != null && val4.Value is List<SettingItem> list2)
+				SettingItemGroup statisticsGroup = value.GetItemByName(a.bj.쒁쓟()) as SettingItemGroup;
+				if (statisticsGroup != null && statisticsGroup.Value is List<SettingItem> statisticsSettings)
 				{
-					((ChartBaseRenderer)((TPOChart)base.chart).tpoChartStatisticrender).Settings = list2;
+					((TPOChart)base.chart).tpoChartStatisticrender.Settings = statisticsSettings;
 				}
-				SettingItemGroup val5 = value.GetItemByName(a.bj.쒁쓆()) as SettingItemGroup;
-				if (val5 != null && val5.Value is IList<SettingItem> settings)
+				SettingItemGroup viewStateGroup = value.GetItemByName(a.bj.쒁쓆()) as SettingItemGroup;
+				if (viewStateGroup != null && viewStateGroup.Value is IList<SettingItem> settings)
 				{
 					TPOViewState.Settings = settings;
 				}
@@ -606,10 +603,10 @@ namespace TPOChartPanel
 				// failure is logged so it does not abort the rest of the settings load.
 				try
 				{
-					SettingItemGroup val6 = value.GetItemByName(a.bj.쒁쒣()) as SettingItemGroup;
-					if (val6 != null && val6.Value is List<SettingItem> list3)
+					SettingItemGroup cacheItemGroup = value.GetItemByName(a.bj.쒁쒣()) as SettingItemGroup;
+					if (cacheItemGroup != null && cacheItemGroup.Value is List<SettingItem> cacheItemSettings)
 					{
-						((ICustomizable)((TPOChart)base.chart).CashItem).Settings = list3;
+						((ICustomizable)((TPOChart)base.chart).CashItem).Settings = cacheItemSettings;
 					}
 				}
 				catch (Exception ex)
@@ -648,17 +645,17 @@ namespace TPOChartPanel
 			{
 				try
 				{
-					List<SettingItem> val = new List<SettingItem>();
-					SettingItemGroup val2 = Settings.GetItemByName(a.bj.쒁쒪()) as SettingItemGroup;
-					if (val2 != null)
+					List<SettingItem> result = new List<SettingItem>();
+					SettingItemGroup tpoGroup = Settings.GetItemByName(a.bj.쒁쒪()) as SettingItemGroup;
+					if (tpoGroup != null)
 					{
 						// This narrows the group's list in place. That is acceptable because
 						// Settings builds a fresh group on each get.
-						val2.Value = ((List<SettingItem>)val2.Value).Where((SettingItem s) => s.Name == a.bj.쓠쒻() || s.Name == a.bj.쒇쑽()).ToList();
-						val.Add(val2);
+						tpoGroup.Value = ((List<SettingItem>)tpoGroup.Value).Where((SettingItem s) => s.Name == a.bj.쓠쒻() || s.Name == a.bj.쒇쑽()).ToList();
+						result.Add(tpoGroup);
 					}
-					val.AddRange(base.SettingsForSymbol);
-					return val;
+					result.AddRange(base.SettingsForSymbol);
+					return result;
 				}
 				catch (Exception ex)
 				{
@@ -688,46 +685,44 @@ namespace TPOChartPanel
 		public override void ProcessSettingsVisualGroups(IList<SettingItem> settings)
 		{
 			base.ProcessSettingsVisualGroups(settings);
-			SettingItemVisualGroup val = new SettingItemVisualGroup(loc.@_(a.bj.쒇쒍(), null, a.bj.쒁쒺()), 5, null);
-			settings.ApplyVisualGroup(val, new string[1] { a.bj.쒁쒪() });
-			SettingItemVisualGroup val2 = new SettingItemVisualGroup(loc.@_(a.bj.쓢쓑(), null, a.bj.쒁쒺()), 23, null);
-			SettingItemGroup val3 = settings.GetItemByName(a.bj.쒁쒪()) as SettingItemGroup;
-			if (val3 != null)
+			settings.ApplyVisualGroup(new SettingItemVisualGroup(loc.@_(a.bj.쒇쒍(), null, a.bj.쒁쒺()), 5, null), new string[1] { a.bj.쒁쒪() });
+			SettingItemVisualGroup sectionsVisualGroup = new SettingItemVisualGroup(loc.@_(a.bj.쓢쓑(), null, a.bj.쒁쒺()), 23, null);
+			SettingItemGroup tpoGroup = settings.GetItemByName(a.bj.쒁쒪()) as SettingItemGroup;
+			if (tpoGroup != null)
 			{
-				SettingItemSeparatorGroup separatorGroup = ((List<SettingItem>)val3.Value).GetItemByName(a.bj.쒁쒭()).SeparatorGroup;
-				foreach (SettingItem item in ((List<SettingItem>)val3.Value).Where((SettingItem s) => s.SeparatorGroup == separatorGroup))
+				SettingItemSeparatorGroup separatorGroup = ((List<SettingItem>)tpoGroup.Value).GetItemByName(a.bj.쒁쒭()).SeparatorGroup;
+				foreach (SettingItem item in ((List<SettingItem>)tpoGroup.Value).Where((SettingItem s) => s.SeparatorGroup == separatorGroup))
 				{
-					settings.ApplyVisualGroup(val2, new string[2] { a.bj.쒁쒪(), item.Name });
+					settings.ApplyVisualGroup(sectionsVisualGroup, new string[2] { a.bj.쒁쒪(), item.Name });
 				}
-				separatorGroup = ((List<SettingItem>)val3.Value).GetItemByName(a.bj.쒁쓇()).SeparatorGroup;
-				foreach (SettingItem item2 in ((List<SettingItem>)val3.Value).Where((SettingItem s) => s.SeparatorGroup == separatorGroup))
+				separatorGroup = ((List<SettingItem>)tpoGroup.Value).GetItemByName(a.bj.쒁쓇()).SeparatorGroup;
+				foreach (SettingItem item in ((List<SettingItem>)tpoGroup.Value).Where((SettingItem s) => s.SeparatorGroup == separatorGroup))
 				{
-					settings.ApplyVisualGroup(val2, new string[2] { a.bj.쒁쒪(), item2.Name });
+					settings.ApplyVisualGroup(sectionsVisualGroup, new string[2] { a.bj.쒁쒪(), item.Name });
 				}
-				separatorGroup = ((List<SettingItem>)val3.Value).GetItemByName(a.bj.쒁쒚()).SeparatorGroup;
-				foreach (SettingItem item3 in ((List<SettingItem>)val3.Value).Where((SettingItem s) => s.SeparatorGroup == separatorGroup))
+				separatorGroup = ((List<SettingItem>)tpoGroup.Value).GetItemByName(a.bj.쒁쒚()).SeparatorGroup;
+				foreach (SettingItem item in ((List<SettingItem>)tpoGroup.Value).Where((SettingItem s) => s.SeparatorGroup == separatorGroup))
 				{
-					settings.ApplyVisualGroup(val2, new string[2] { a.bj.쒁쒪(), item3.Name });
+					settings.ApplyVisualGroup(sectionsVisualGroup, new string[2] { a.bj.쒁쒪(), item.Name });
 				}
-				separatorGroup = ((List<SettingItem>)val3.Value).GetItemByName(a.bj.쒁쓊()).SeparatorGroup;
-				foreach (SettingItem item4 in ((List<SettingItem>)val3.Value).Where((SettingItem s) => s.SeparatorGroup == separatorGroup))
+				separatorGroup = ((List<SettingItem>)tpoGroup.Value).GetItemByName(a.bj.쒁쓊()).SeparatorGroup;
+				foreach (SettingItem item in ((List<SettingItem>)tpoGroup.Value).Where((SettingItem s) => s.SeparatorGroup == separatorGroup))
 				{
-					settings.ApplyVisualGroup(val2, new string[2] { a.bj.쒁쒪(), item4.Name });
+					settings.ApplyVisualGroup(sectionsVisualGroup, new string[2] { a.bj.쒁쒪(), item.Name });
 				}
 			}
-			SettingItemVisualGroup val4 = new SettingItemVisualGroup(loc.@_(a.bj.쒁쒈(), null, a.bj.쒁쒺()), 25, null);
-			SettingItemGroup val5 = settings.GetItemByName(a.bj.쒁쒪()) as SettingItemGroup;
-			if (val5 != null)
+			SettingItemVisualGroup nameVisualGroup = new SettingItemVisualGroup(loc.@_(a.bj.쒁쒈(), null, a.bj.쒁쒺()), 25, null);
+			SettingItemGroup tpoGroupForNames = settings.GetItemByName(a.bj.쒁쒪()) as SettingItemGroup;
+			if (tpoGroupForNames != null)
 			{
 				// Items are matched by a lower-cased substring of their name, so renaming a
 				// setting can move it into or out of this visual group.
-				foreach (SettingItem item5 in ((List<SettingItem>)val5.Value).Where((SettingItem s) => s.Name.ToLower().Contains(a.bj.쑻쓆())))
+				foreach (SettingItem item in ((List<SettingItem>)tpoGroupForNames.Value).Where((SettingItem s) => s.Name.ToLower().Contains(a.bj.쑻쓆())))
 				{
-					settings.ApplyVisualGroup(val4, new string[2] { a.bj.쒁쒪(), item5.Name });
+					settings.ApplyVisualGroup(nameVisualGroup, new string[2] { a.bj.쒁쒪(), item.Name });
 				}
 			}
-			SettingItemVisualGroup val6 = new SettingItemVisualGroup(loc.@_(a.bj.쒁쒼(), null, a.bj.쒁쒺()), 26, null);
-			settings.ApplyVisualGroup(val6, new string[1] { a.bj.쒁쓟() });
+			settings.ApplyVisualGroup(new SettingItemVisualGroup(loc.@_(a.bj.쒁쒼(), null, a.bj.쒁쒺()), 26, null), new string[1] { a.bj.쒁쓟() });
 		}
 
 		public override void Dispose()
@@ -837,10 +832,10 @@ namespace TPOChartPanel
 				// The null-conditional chain covers a chart with no main series or no cache item
 				// yet, and cache items whose history is not a DomSurfaceHistoricalData. In those
 				// cases only the redraw happens.
-				DomSurfaceHistoricalData obj = base.chart.MainCashItemSeries?.CashItem?.historicalData as DomSurfaceHistoricalData;
-				if (obj != null)
+				DomSurfaceHistoricalData domHistory = base.chart.MainCashItemSeries?.CashItem?.historicalData as DomSurfaceHistoricalData;
+				if (domHistory != null)
 				{
-					obj.OnTimerTick();
+					domHistory.OnTimerTick();
 				}
 				base.chart.RedrawBuffer();
 			}
@@ -886,17 +881,17 @@ namespace TPOChartPanel
 			}
 			// New brushes are built on every call so the button follows the currently selected
 			// theme's success and warning colours.
-			SolidBrush val = new SolidBrush(Application.Instance.Themes.SelectedTheme.SuccessColor);
-			SolidBrush val2 = new SolidBrush(Application.Instance.Themes.SelectedTheme.WarningColor);
+			SolidBrush successBrush = new SolidBrush(Application.Instance.Themes.SelectedTheme.SuccessColor);
+			SolidBrush warningBrush = new SolidBrush(Application.Instance.Themes.SelectedTheme.WarningColor);
 			if (base.chart.VolumeAnalysisRenderersSet.ExternalVolumeAnalysisIsLoading)
 			{
 				volumeAnalysisButton.Glyph = (blinkState ? null : a.bj.쒇쑼());
-				volumeAnalysisButton.FontBrushActive = val2;
+				volumeAnalysisButton.FontBrushActive = warningBrush;
 			}
 			else
 			{
 				volumeAnalysisButton.Glyph = a.bj.쒇쑼();
-				volumeAnalysisButton.FontBrushActive = val;
+				volumeAnalysisButton.FontBrushActive = successBrush;
 			}
 			// Active reflects the chart setting, independent of the loading blink above.
 			volumeAnalysisButton.Active = ((TPOChart)base.chart).TPOChartSettings.ShowVolumeAnalysis;
