@@ -218,34 +218,34 @@ namespace ChartPanel
                 var minPrice = RoundToStep(step, window.FminFloatY);
 
                 var prices = new List<decimal>();
-                var volumes = new List<decimal>();
+                var axisValues = new List<decimal>();
                 // Walks upward from the rounded low price one aggregation step at a time, three
                 // steps past the top so the last partly visible levels still get a row.
-                for (decimal p = minPrice; p <= (decimal)window.FmaxFloatY + 3 * step; p += step)
+                for (decimal axisValue = minPrice; axisValue <= (decimal)window.FmaxFloatY + 3 * step; axisValue += step)
                 {
-                    var y0 = Math.Round(window.PointsConverter.GetScreenY((double)p)) - clip.Bottom;
+                    var yFromBottom = Math.Round(window.PointsConverter.GetScreenY((double)axisValue)) - clip.Bottom;
 
-                    // y0 is measured from the bottom edge, so it lies in (-Height, 0) only for
+                    // yFromBottom is measured from the bottom edge, so it lies in (-Height, 0) only for
                     // prices whose row falls inside the clip.
-                    if (clip.Height + y0 > 0 && y0 < 0)
+                    if (clip.Height + yFromBottom > 0 && yFromBottom < 0)
                     {
                         // For relative or logagarmevio series the axis value is converted back to a
                         // real price for matching against book levels, while the axis value is
                         // kept for placing the row on screen.
-                        decimal v = p;
+                        decimal realPrice = axisValue;
                         switch (series.settings.DataType)
                         {
                             case ChartCashItemSeriesDataType.Relative:
-                                v = (decimal)((ChartSeriesDataConverter)advancedParams.MainPriceRenderer.cashSettings.relativeDataConverter).Revert((double)p);
+                                realPrice = (decimal)advancedParams.MainPriceRenderer.cashSettings.relativeDataConverter.Revert((double)axisValue);
                                 break;
                             case ChartCashItemSeriesDataType.Log:
-                                v = (decimal)((ChartSeriesDataConverter)advancedParams.MainPriceRenderer.cashSettings.logDataConverter).Revert((double)p);
+                                realPrice = (decimal)advancedParams.MainPriceRenderer.cashSettings.logDataConverter.Revert((double)axisValue);
                                 break;
                         }
-                        // prices and volumes stay index-aligned: prices holds real prices for
-                        // matching, volumes holds axis values used as screen keys.
-                        prices.Add(v);
-                        volumes.Add(p);
+                        // prices and axisValues stay index-aligned: prices holds real prices for
+                        // matching, axisValues holds axis values used as screen keys.
+                        prices.Add(realPrice);
+                        axisValues.Add(axisValue);
                     }
                 }
                 var maxVolume = 0d;
@@ -267,29 +267,29 @@ namespace ChartPanel
 
                     // Snapshots are keyed by the bar's TicksLeft, so a bar with no stored snapshot
                     // draws nothing.
-                    var ci = cashItem.historicalData[screenData[i].BaseIntervalIndex, SeekOriginHistory.Begin] as HistoryItem;
+                    var historyItem = cashItem.historicalData[screenData[i].BaseIntervalIndex, SeekOriginHistory.Begin] as HistoryItem;
 
-                    if (ci != null && levelsByTime.TryGetValue(ci.TicksLeft, out var j))
+                    if (historyItem != null && levelsByTime.TryGetValue(historyItem.TicksLeft, out var snapshot))
                     {
                         var barLine = new Level2VolumeAccumulator();
 
-                        var k = 0;
+                        var levelIndex = 0;
 
                         // Skips book levels below the lowest visible row; they are sorted by
-                        // price, so k only moves forward.
-                        while (k < j.Items.Count && (decimal)j.Items[k].Price < prices[0])
+                        // price, so levelIndex only moves forward.
+                        while (levelIndex < snapshot.Items.Count && (decimal)snapshot.Items[levelIndex].Price < prices[0])
                         {
-                            ++k;
+                            ++levelIndex;
                         }
                         
-                        for (var m = 0; m < prices.Count; m++)
+                        for (var row = 0; row < prices.Count; row++)
                         {
-                            if (k >= j.Items.Count)
+                            if (levelIndex >= snapshot.Items.Count)
                                 break;
 
                             // Rows below the lowest book level are skipped; this compares against
                             // the first level, not the current cursor.
-                            if ((decimal)j.Items[0].Price > prices[m]) 
+                            if ((decimal)snapshot.Items[0].Price > prices[row]) 
                                 continue;
 
                             var volume = 0d;
@@ -298,10 +298,10 @@ namespace ChartPanel
                             // Every level up to the row price is summed into that row, so with a
                             // step of 4 ticks each row sums the levels in its step. The side
                             // reported is the last level's side.
-                            for (; k < j.Items.Count && (decimal)j.Items[k].Price <= prices[m]; k++)
+                            for (; levelIndex < snapshot.Items.Count && (decimal)snapshot.Items[levelIndex].Price <= prices[row]; levelIndex++)
                             {
-                                volume += j.Items[k].Volume;
-                                side = j.Items[k].Side;
+                                volume += snapshot.Items[levelIndex].Volume;
+                                side = snapshot.Items[levelIndex].Side;
                             }
 
                             // maxVolume and minVolume are taken over every visible bar, not per
@@ -318,9 +318,9 @@ namespace ChartPanel
                                 continue;
 
                             if (side == 1)
-                                barLine.BuyVolumes.Add((double)volumes[m], volume);
+                                barLine.BuyVolumes.Add((double)axisValues[row], volume);
                             else
-                                barLine.SellVolumes.Add((double)volumes[m], volume);
+                                barLine.SellVolumes.Add((double)axisValues[row], volume);
                         }
 
                         // Bars with no levels in view are left out, so list indexes do not match
@@ -623,10 +623,10 @@ namespace ChartPanel
             var minFloatY = window.FminFloatY;
             var maxC = priceScaleRenderer.MaxC;
             var minC = priceScaleRenderer.MinC;
-            var text = size + 18;
+            var labelHeight = size + 18;
             var tickSize = p.Symbol?.TickSize;
-            decimal? tickSizeDecimal = tickSize.HasValue ? new decimal?((decimal)tickSize.GetValueOrDefault()) : new decimal?();
-            var scaleStep = priceScaleRenderer.CalcScaleStep(maxFloatY, minFloatY, maxC, minC, text, tickSizeDecimal);
+            decimal? tickSizeDecimal = (decimal?)tickSize;
+            var scaleStep = priceScaleRenderer.CalcScaleStep(maxFloatY, minFloatY, maxC, minC, labelHeight, tickSizeDecimal);
             scaleStep = priceScaleRenderer.CorrectStep(yStep: scaleStep, symbol: p.Symbol, tickSizeValue: p.Symbol != null ? (double)p.Symbol.TickSize : 0d,
                 cashItemDataType: p.MainPriceRenderer.Series != null
                     ? ((ChartCashItemSeries)p.MainPriceRenderer.Series).settings.DataType
@@ -858,25 +858,25 @@ namespace ChartPanel
                     SortIndex = 30
                 });
 
-                var list = new List<SelectItem> { new SelectItem(a.bj.쒇쒙(), 0), new SelectItem(a.bj.쒇쓍(), 1) };
+                var displayModeItems = new List<SelectItem> { new SelectItem(a.bj.쒇쒙(), 0), new SelectItem(a.bj.쒇쓍(), 1) };
 
                 settings.Add(new SettingItemSelectorLocalized(a.bj.쒇쓞(),
-                    list.GetItemByValue((int)displayMode), list)
+                    displayModeItems.GetItemByValue((int)displayMode), displayModeItems)
                 {
                     Text = a.bj.쒇쓐(),
                     SortIndex = 40
                 });
 
-                var list2 = new List<SelectItem> { new SelectItem(a.bj.쒇쓄(), 0), new SelectItem(a.bj.쒇쒲(), 1) };
+                var maxVolumeModeItems = new List<SelectItem> { new SelectItem(a.bj.쒇쓄(), 0), new SelectItem(a.bj.쒇쒲(), 1) };
 
                 // First throws if maxVolumeMode has a value not in the list.
-                var item1 = list2.First(x => (int)x.Value == (int)maxVolumeMode);
+                var selectedMaxVolumeMode = maxVolumeModeItems.First(x => (int)x.Value == (int)maxVolumeMode);
 
                 // Ties the fixed maximum setting to the selector; it is enabled only when the item
                 // with value 1 is chosen.
-                var e = new SettingItemRelationEnability(a.bj.쒇쒟(),
-                    new object[] { list2.First(x => (int)x.Value == 1) });
-                settings.Add(new SettingItemSelectorLocalized(a.bj.쒇쒟(), item1, list2)
+                var fixedMaxRelation = new SettingItemRelationEnability(a.bj.쒇쒟(),
+                    new object[] { maxVolumeModeItems.First(x => (int)x.Value == 1) });
+                settings.Add(new SettingItemSelectorLocalized(a.bj.쒇쒟(), selectedMaxVolumeMode, maxVolumeModeItems)
                 {
                     Text = a.bj.쒇쒫(),
                     SortIndex = 10
@@ -892,7 +892,7 @@ namespace ChartPanel
                     Increment = minVolume,
                     DecimalPlaces = TradingPlatform.BusinessLayer.Utils.CoreMath.GetValuePrecision((decimal)minVolume),
                     Text = a.bj.쒇쒑(),
-                    Relation = e,
+                    Relation = fixedMaxRelation,
                     SortIndex = 20
                 });
 
