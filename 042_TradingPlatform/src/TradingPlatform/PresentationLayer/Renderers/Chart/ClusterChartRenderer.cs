@@ -501,7 +501,6 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
             var mintick = _chart.Model.CurrentSymbolTickSize;
             var cashItem = cashItemSeries.ChartScreenData;
-            var dta = cashItem;
             float heightV = 10f;
 
             int heightConstant = window.ClientRectangle.Bottom, barWidth, boxHeight;
@@ -531,10 +530,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                     // avg bar height. Algo: find first normal bar working from the right side.
                     // Then calc number of levels on id bar enclosing from high, cosing to low.
                     // Smooth calc of txt size for different zooms.
-                    for (int i = dta.Count - 1; i >= 0; i--)
+                    for (int i = cashItem.Count - 1; i >= 0; i--)
                     {
                         // A hole or a bar whose open equals its close gives no body to measure.
-                        if (!dta[i].Hole && dta[i].Close != dta[i].Open)
+                        if (!cashItem[i].Hole && cashItem[i].Close != cashItem[i].Open)
                         {
                             ChartSeriesDataConverter converter = _chart.cashItemSeriesSettings.relativeDataConverter;
 
@@ -545,22 +544,22 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
                             // Close and Open here are scaled values. Revert maps them back to
                             // prices so the tick count is exact.
-                            double vvc = converter.Revert(dta[i].Close);
-                            double vvo = converter.Revert(dta[i].Open);
+                            double closePrice = converter.Revert(cashItem[i].Close);
+                            double openPrice = converter.Revert(cashItem[i].Open);
 
                             // Number of ticks in the body. For example, a 1.25 body with a 0.25
                             // tick gives 5.
-                            int l0 = (int)Math.Round((Math.Abs(vvc - vvo)) / mintick);
-                            int vp = (int)window.PointsConverter.GetScreenYFast(dta[i].Close, heightConstant);
-                            int vp1 = (int)window.PointsConverter.GetScreenYFast(dta[i].Open, heightConstant);
+                            int tickCount = (int)Math.Round((Math.Abs(closePrice - openPrice)) / mintick);
+                            int closeY = (int)window.PointsConverter.GetScreenYFast(cashItem[i].Close, heightConstant);
+                            int openY = (int)window.PointsConverter.GetScreenYFast(cashItem[i].Open, heightConstant);
 
                             // A body shorter than half a tick rounds to 0 and would divide by
                             // zero, so the search moves on to an older bar.
-                            if (l0 > 0)
+                            if (tickCount > 0)
                             {
                                 // Integer division: a 47 px body over 5 ticks gives 9, not 9.4. If
                                 // no bar qualifies, heightV keeps its default of 10.
-                                heightV = Math.Abs(vp - vp1) / l0;
+                                heightV = Math.Abs(closeY - openY) / tickCount;
                                 break;
                             }
                         }
@@ -574,11 +573,11 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             boxHeight = (int)Math.Round(heightV);
             // The font is sized to fit one cell, so it shrinks when zoomed out.
             var clusterFont = VolumeAnalysisUtils.CreateFontBasedOnSize(barWidth, boxHeight, false);
-            int rect3H = clusterFont.Height;
+            int textHeight = clusterFont.Height;
 
-            CashItem trTemp = cashItemSeries.CashItem;
+            CashItem seriesCashItem = cashItemSeries.CashItem;
             // In this aggregation mode the bar lines are not collected at all.
-            bool decimationMode = trTemp != null && trTemp.historicalData.Aggregation.Name == g.pe.쓢쓗() && trTemp.historicalData.Aggregation.GetPeriod == Period.TICK1;
+            bool decimationMode = seriesCashItem != null && seriesCashItem.historicalData.Aggregation.Name == g.pe.쓢쓗() && seriesCashItem.historicalData.Aggregation.GetPeriod == Period.TICK1;
             var cRectangles = new List<ClusterRectangle>();
 
             if (DataSourceMode == ClusterChartRendererDataSourceMode.ImbalanceView)
@@ -593,11 +592,11 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                 if (_storage.IsFullUpdated && _isSwitchedImbalanceView && _imbalanceManager.ShowImbalanceZones)
                 {
                     // Zones outside the time span of the on-screen items are skipped.
-                    var firstTime = dta[0].Time;
-                    var lastTime = dta[dta.Count - 1].Time;
+                    var firstTime = cashItem[0].Time;
+                    var lastTime = cashItem[cashItem.Count - 1].Time;
                     // Half a row in pixels. Zone edges are extended by this much, so they cover
                     // whole rows and not just the price centres.
-                    var d180 = boxHeight / 2;
+                    var halfRowHeight = boxHeight / 2;
 
                     foreach (var value in _storage.HistoryZones)
                     {
@@ -605,7 +604,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                         // time span.
                         if (value.BottomPrice <= window.FmaxFloatY && value.TopPrice >= window.FminFloatY && value.RightTime >= firstTime && value.LeftTime <= lastTime)
                         {
-                            DrawImbalanceZone(gr, window, value, barW, d180, heightConstant);
+                            DrawImbalanceZone(gr, window, value, barW, halfRowHeight, heightConstant);
                         }
                     }
 
@@ -615,7 +614,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                     {
                         if (value.BottomPrice <= window.FmaxFloatY && value.TopPrice >= window.FminFloatY && value.RightTime >= firstTime && value.LeftTime <= lastTime)
                         {
-                            DrawImbalanceZone(gr, window, value, barW, d180, heightConstant);
+                            DrawImbalanceZone(gr, window, value, barW, halfRowHeight, heightConstant);
                         }
                     }
                 }
@@ -623,10 +622,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
             for (var i = cashItem.Count - 1; i >= 0; i--)
             {
-                var ci = cashItem[i];
+                var bar = cashItem[i];
                 // A hole still takes a slot, so X keeps moving and later bars stay aligned with
                 // their time.
-                if (ci.Hole)
+                if (bar.Hole)
                 {
                     curX -= scX;
                     continue;
@@ -634,10 +633,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
                 // Prices are snapped to the tick, so open and close land on the same rows as the
                 // cluster levels.
-                double priceClose = Utils.RoundToIncrement(ci.Close, mintick);
-                double priceOpen = Utils.RoundToIncrement(ci.Open, mintick);
-                int p = (int)window.PointsConverter.GetScreenYFast(priceClose, heightConstant);
-                int p1 = (int)window.PointsConverter.GetScreenYFast(priceOpen, heightConstant);
+                double priceClose = Utils.RoundToIncrement(bar.Close, mintick);
+                double priceOpen = Utils.RoundToIncrement(bar.Open, mintick);
+                int closeY = (int)window.PointsConverter.GetScreenYFast(priceClose, heightConstant);
+                int openY = (int)window.PointsConverter.GetScreenYFast(priceOpen, heightConstant);
 
                 // barUp here means open above close. It is stored as FallenBar and drawn with
                 // barDownPen.
@@ -663,13 +662,13 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                     barW,
                     heightV,
                     clusterX,
-                    ci.SumDictVolumeAnalysisKeys,
+                    bar.SumDictVolumeAnalysisKeys,
                     clusterFont,
                     cashItemSeries,
                     imbalanceData,
                     priceClose,
                     priceOpen,
-                    rect3H);
+                    textHeight);
                 }
 
                 // draw bar histogram
@@ -688,9 +687,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                         {
                             FallenBar = true,
                             x = tempCurX,
-                            y = p1,
+                            y = openY,
                             x1 = tempCurX,
-                            y1 = p,
+                            y1 = closeY,
                         }
                         );
                     }
@@ -700,9 +699,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                         {
                             GownBar = true,
                             x = tempCurX,
-                            y = p1,
+                            y = openY,
                             x1 = tempCurX,
-                            y1 = p,
+                            y1 = closeY,
                         }
                         );
                     }
@@ -712,9 +711,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                         {
                             WickBar = true,
                             x = tempCurX,
-                            y = p - (heightV / 2),
+                            y = closeY - (heightV / 2),
                             x1 = tempCurX,
-                            y1 = p + (heightV / 2),
+                            y1 = closeY + (heightV / 2),
                         }
                         );
                     }
@@ -725,19 +724,19 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
             }
 
             // Drawn after every cluster so that backgrounds never cover the bar lines.
-            foreach (var cR in cRectangles)
+            foreach (var barLine in cRectangles)
             {
-                if (cR.FallenBar)
+                if (barLine.FallenBar)
                 {
-                    gr.DrawLine(barDownPen, cR.x, cR.y, cR.x1, cR.y1);
+                    gr.DrawLine(barDownPen, barLine.x, barLine.y, barLine.x1, barLine.y1);
                 }
-                else if (cR.GownBar)
+                else if (barLine.GownBar)
                 {
-                    gr.DrawLine(barUpPen, cR.x, cR.y, cR.x1, cR.y1);
+                    gr.DrawLine(barUpPen, barLine.x, barLine.y, barLine.x1, barLine.y1);
                 }
-                else if (cR.WickBar)
+                else if (barLine.WickBar)
                 {
-                    gr.DrawLine(dojiPen, cR.x, cR.y, cR.x1, cR.y1);
+                    gr.DrawLine(dojiPen, barLine.x, barLine.y, barLine.x1, barLine.y1);
                 }
             }
         }
@@ -747,7 +746,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         /// merged in compressed mode), maximum highlights, grid, texts, and in imbalance view the
         /// summary labels above and below the bar.
         /// </summary>
-        private void DrawCluster(Graphics gr, ChartWindow window, int barW, float heightV, float clusterX, IVolumeAnalysisResult clusterData, Font clusterFont, ChartCashItemSeries cashItemSeries, ImbalanceData imbalanceData, double priceClose, double priceOpen, int rect3H)
+        private void DrawCluster(Graphics gr, ChartWindow window, int barW, float heightV, float clusterX, IVolumeAnalysisResult clusterData, Font clusterFont, ChartCashItemSeries cashItemSeries, ImbalanceData imbalanceData, double priceClose, double priceOpen, int textHeight)
         {
             int boxHeight = (int)Math.Round(heightV);
             Rectangle clientRectangle = window.ClientRectangle;
@@ -932,17 +931,17 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                         // Below this width the summary labels are skipped, but textY still moves,
                         // so rows keep their places.
                         int minTextWidth = 20;
-                        var textRect = new Rectangle((int)clusterX, 0, barW, rect3H);
+                        var textRect = new Rectangle((int)clusterX, 0, barW, textHeight);
 
                         if (isLastLevel)
                         {
                             // Labels stack upward from two rows above the top level. Each enabled
                             // label moves up one text row before it is drawn.
-                            int textY = levelY - 2 * rect3H + 5;
+                            int textY = levelY - 2 * textHeight + 5;
 
                             if (_imbalanceManager.ShowDeltaChange)
                             {
-                                textY -= rect3H;
+                                textY -= textHeight;
 
                                 if (barW > minTextWidth)
                                 {
@@ -968,7 +967,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                             // A zero ratio is treated as absent, so no row is spent on it.
                             if (_imbalanceManager.ShowHighLowRatio && imbalanceData.RatioHigh != 0)
                             {
-                                textY -= rect3H;
+                                textY -= textHeight;
 
                                 if (barW > minTextWidth)
                                 {
@@ -980,7 +979,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
                             if (_imbalanceManager.ShowClusterDelta)
                             {
-                                textY -= rect3H;
+                                textY -= textHeight;
 
                                 if (barW > minTextWidth)
                                 {
@@ -1003,7 +1002,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
                             if (_imbalanceManager.ShowClusterVolume)
                             {
-                                textY -= rect3H;
+                                textY -= textHeight;
 
                                 if (barW > minTextWidth)
                                 {
@@ -1026,12 +1025,12 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                                     // or the reverse.
                                     if (clusterData.VolumeAnalysisData.Total.Delta < 0 && priceOpen < priceClose)
                                     {
-                                        textY -= rect3H;
+                                        textY -= textHeight;
                                         gr.DrawString(g.pe.쓠쓫(), Plugins.Resources.Fonts.IconsFont10, _imbalanceManager.UpArrowBrush, clusterX + barW / 2, textY, Utils.StringFormatCenterCenter);
                                     }
                                     else if (clusterData.VolumeAnalysisData.Total.Delta > 0 && priceOpen > priceClose)
                                     {
-                                        textY -= rect3H;
+                                        textY -= textHeight;
                                         gr.DrawString(g.pe.쓺쓌(), Plugins.Resources.Fonts.IconsFont10, _imbalanceManager.DownArrowBrush, clusterX + barW / 2, textY, Utils.StringFormatCenterCenter);
                                     }
                                 }
@@ -1042,7 +1041,7 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
                         {
                             // The low ratio goes below the bottom level, mirroring the labels
                             // above the top.
-                            float bottomTextY = levelY + heightV + 2 * rect3H - 5f;
+                            float bottomTextY = levelY + heightV + 2 * textHeight - 5f;
 
                             if (_imbalanceManager.ShowHighLowRatio && imbalanceData.RatioLow != 0 && barW > minTextWidth)
                             {
@@ -1303,10 +1302,10 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         /// Fills one imbalance zone from just after its start bar to just after its end bar,
         /// extended by half a row above and below.
         /// </summary>
-        private void DrawImbalanceZone(Graphics g, ChartWindow window, ImbalanceZone zone, double barW, int d180, int heightConstant)
+        private void DrawImbalanceZone(Graphics g, ChartWindow window, ImbalanceZone zone, double barW, int halfRowHeight, int heightConstant)
         {
-            var topY = (int)window.PointsConverter.GetScreenYFast(zone.TopPrice, heightConstant) - d180 + 1;
-            var bottomY = (int)window.PointsConverter.GetScreenYFast(zone.BottomPrice, heightConstant) + d180;
+            var topY = (int)window.PointsConverter.GetScreenYFast(zone.TopPrice, heightConstant) - halfRowHeight + 1;
+            var bottomY = (int)window.PointsConverter.GetScreenYFast(zone.BottomPrice, heightConstant) + halfRowHeight;
 
             var left = (int)(window.PointsConverter.GetScreenX(zone.LeftTime, null) + barW + 6);
 
@@ -1817,23 +1816,23 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
                 // Custom colouring shows different options for delta sources and for other
                 // sources; each set is visible only together with the custom background.
-                var relationCustom = new SettingItemRelationVisibility(new Dictionary<string, IEnumerable<object>>
+                var deltaCustomRelation = new SettingItemRelationVisibility(new Dictionary<string, IEnumerable<object>>
                 { { g.pe.쓠쒧(), volumeTypes.Where(a => VolumeAnalysisUtils.DeltaGroup.Contains((VolumeAnalysisField)a.Value)).ToList() },
                     { g.pe.쓠쓰(), new List<object>() { customBackGround }}
                 })
                 { MultipleRelationCondition = MultipleRelationCondition.AND };
 
-                var relationCustom2 = new SettingItemRelationVisibility(new Dictionary<string, IEnumerable<object>>
+                var simpleCustomRelation = new SettingItemRelationVisibility(new Dictionary<string, IEnumerable<object>>
                 { { g.pe.쓠쒧(), volumeTypes.Where(a => !VolumeAnalysisUtils.DeltaGroup.Contains((VolumeAnalysisField)a.Value)).ToList() },
                     { g.pe.쓠쓰(), new List<object>() { customBackGround }}
                 })
                 { MultipleRelationCondition = MultipleRelationCondition.AND };
 
-                var relationCustom3 = new SettingItemRelationVisibility(g.pe.쓠쓰(), customBackGround);
+                var customRelation = new SettingItemRelationVisibility(g.pe.쓠쓰(), customBackGround);
 
-                settingItems.AddRange(_realTimeCalculation.GetFirstColoringModesSettings(relationCustom3, backGroundGroup));
+                settingItems.AddRange(_realTimeCalculation.GetFirstColoringModesSettings(customRelation, backGroundGroup));
 
-                settingItems.AddRange(_customColoring.GetSettings(relationCustom2, relationCustom, relationCustom3, backGroundGroup));
+                settingItems.AddRange(_customColoring.GetSettings(simpleCustomRelation, deltaCustomRelation, customRelation, backGroundGroup));
 
                 // Fresh separator groups on each read place the imbalance settings between the
                 // background group (20) and the maximum group (30).
@@ -1967,9 +1966,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
                 // The mode is applied first, because switching to imbalance view overwrites both
                 // sources. The source values read next then override them.
-                if (settings.TryGetValue(g.pe.쓠쒺(), out var settingItem))
+                if (settings.TryGetValue(g.pe.쓠쒺(), out var dataSourceModeSetting))
                 {
-                    this.DataSourceMode = (ClusterChartRendererDataSourceMode)(int)((SelectItem)settingItem.Value).Value;
+                    this.DataSourceMode = (ClusterChartRendererDataSourceMode)(int)((SelectItem)dataSourceModeSetting.Value).Value;
                 }
 
                 if (settings.TryGetValue(g.pe.쓠쒧(), out var dataSource1Setting))
@@ -1984,71 +1983,71 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
                 if (settings.TryGetValue(g.pe.쓠쓰(), out var backGroundSetting))
                 {
-                    int val = (int)((SelectItem)backGroundSetting.Value).Value;
+                    int backGroundValue = (int)((SelectItem)backGroundSetting.Value).Value;
                     // This stored value is mapped to plain volume colouring.
-                    if (val == (int)ClusterChartRendererBackGround.ColoringByVolume2Data)
+                    if (backGroundValue == (int)ClusterChartRendererBackGround.ColoringByVolume2Data)
                     {
                         this.BackGround = ClusterChartRendererBackGround.ColoringByVolume;
                     }
                     else
                     {
-                        this.BackGround = (ClusterChartRendererBackGround)val;
+                        this.BackGround = (ClusterChartRendererBackGround)backGroundValue;
                     }
                 }
 
-                if (settings.TryGetValue(g.pe.쓠쓊(), out var settingItem14))
+                if (settings.TryGetValue(g.pe.쓠쓊(), out var visualizationSetting))
                 {
-                    this.Visualization = (ClusterChartRendererVisualization)(int)((SelectItem)settingItem14.Value).Value;
+                    this.Visualization = (ClusterChartRendererVisualization)(int)((SelectItem)visualizationSetting.Value).Value;
                 }
 
-                if (settings.TryGetValue(g.pe.쓠쓬(), out var settingItem16))
+                if (settings.TryGetValue(g.pe.쓠쓬(), out var highlightMaxSetting))
                 {
-                    this.HightLightMaxi = (bool)settingItem16.Value;
+                    this.HightLightMaxi = (bool)highlightMaxSetting.Value;
                     HistogramSettings.HighlightMaxValue = HightLightMaxi;
                 }
 
-                if (settings.TryGetValue(g.pe.쓠쒩(), out var settingItem32))
+                if (settings.TryGetValue(g.pe.쓠쒩(), out var imbalancePocTypeSetting))
                 {
-                    this.ImbalancePOCType = (ImbalancePOCType)(int)((SelectItem)settingItem32.Value).Value;
+                    this.ImbalancePOCType = (ImbalancePOCType)(int)((SelectItem)imbalancePocTypeSetting.Value).Value;
                 }
 
-                if (settings.TryGetValue(g.pe.쓠쒶(), out var settingItem33))
+                if (settings.TryGetValue(g.pe.쓠쒶(), out var regularColorSetting))
                 {
-                    ClusterRegularColor = (Color)settingItem33.Value;
+                    ClusterRegularColor = (Color)regularColorSetting.Value;
                 }
 
-                if (settings.TryGetValue(g.pe.쓠쓁(), out var settingItem34))
+                if (settings.TryGetValue(g.pe.쓠쓁(), out var maxColorsSetting))
                 {
-                    PairColor pair = (PairColor)settingItem34.Value;
+                    PairColor pair = (PairColor)maxColorsSetting.Value;
                     this.ClusterMaxTextColor = pair.Color1;
                     this.ClusterMaxBackColor = pair.Color2;
 
                     // With its checkbox, the max-colour pair also overrides the separate highlight
                     // switch read above.
-                    if (settingItem34 is SettingItemPairColor settingItemClMax && settingItemClMax.WithCheckBox)
+                    if (maxColorsSetting is SettingItemPairColor settingItemClMax && settingItemClMax.WithCheckBox)
                     {
                         this.HightLightMaxi = settingItemClMax.Checked;
                     }
                 }
 
-                if (settings.TryGetValue(g.pe.쓠쓦(), out var settingItem35))
+                if (settings.TryGetValue(g.pe.쓠쓦(), out var maxBorderColorSetting))
                 {
-                    ClusterMaxBorderColor = (Color)settingItem35.Value;
+                    ClusterMaxBorderColor = (Color)maxBorderColorSetting.Value;
                 }
 
-                if (settings.TryGetValue(g.pe.쒤쒤(), out var settingItem36))
+                if (settings.TryGetValue(g.pe.쒤쒤(), out var oldVolumeColorSetting))
                 {
-                    ClusterVolumeSchemeSourceColor = (Color)settingItem36.Value;
+                    ClusterVolumeSchemeSourceColor = (Color)oldVolumeColorSetting.Value;
                 }
 
-                if (settings.TryGetValue(g.pe.쒤쑻(), out var settingItem37))
+                if (settings.TryGetValue(g.pe.쒤쑻(), out var oldTradesColorSetting))
                 {
-                    ClusterTradesSchemeSourceColor = (Color)settingItem37.Value;
+                    ClusterTradesSchemeSourceColor = (Color)oldTradesColorSetting.Value;
                 }
 
-                if (settings.TryGetValue(g.pe.쓠쒠(), out var settingItem38))
+                if (settings.TryGetValue(g.pe.쓠쒠(), out var oldDeltaColorsSetting))
                 {
-                    PairColor pair = (PairColor)settingItem38.Value;
+                    PairColor pair = (PairColor)oldDeltaColorsSetting.Value;
                     this.HistogramSettings.PositiveColor = pair.Color1;
                     this.HistogramSettings.NegativeColor = pair.Color2;
 
@@ -2058,21 +2057,21 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
                 // Read after the earlier colour keys, so these values win when several are
                 // present.
-                if (settings.TryGetValue(g.pe.쓠쓙(), out var settingItem370))
+                if (settings.TryGetValue(g.pe.쓠쓙(), out var volumeColorSetting))
                 {
-                    this.ClusterVolumeSchemeSourceColor = (Color)settingItem370.Value;
-                    HistogramSettings.VolumeColor = (Color)settingItem370.Value;
+                    this.ClusterVolumeSchemeSourceColor = (Color)volumeColorSetting.Value;
+                    HistogramSettings.VolumeColor = (Color)volumeColorSetting.Value;
                 }
 
-                if (settings.TryGetValue(g.pe.쓠쒾(), out var settingItem38340))
+                if (settings.TryGetValue(g.pe.쓠쒾(), out var tradesColorSetting))
                 {
-                    this.ClusterTradesSchemeSourceColor = (Color)settingItem38340.Value;
-                    HistogramSettings.TradeColor = (Color)settingItem38340.Value;
+                    this.ClusterTradesSchemeSourceColor = (Color)tradesColorSetting.Value;
+                    HistogramSettings.TradeColor = (Color)tradesColorSetting.Value;
                 }
 
-                if (settings.TryGetValue(g.pe.쓠쒃(), out var settingItem39))
+                if (settings.TryGetValue(g.pe.쓠쒃(), out var deltaColorsSetting))
                 {
-                    var pair = (PairColor)settingItem39.Value;
+                    var pair = (PairColor)deltaColorsSetting.Value;
                     this.ClusterColorSchemeDeltaBuySourceColor = pair.Color1;
                     this.ClusterColorSchemeDeltaSellSourceColor = pair.Color2;
 
@@ -2099,14 +2098,14 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
 
                 // Visibility goes through the chart command processor instead of being set
                 // directly.
-                if (settings.TryGetValue(g.pe.쓠쓆(), out var settingItem400))
+                if (settings.TryGetValue(g.pe.쓠쓆(), out var visibleSetting))
                 {
-                    _chart.CommandProcessor.ExecuteCommand(new SetClusterVisibilityChartCommand(_chart, (bool)settingItem400.Value));
+                    _chart.CommandProcessor.ExecuteCommand(new SetClusterVisibilityChartCommand(_chart, (bool)visibleSetting.Value));
                 }
 
-                if (settings.TryGetValue(g.pe.쓠쓇(), out var settingItem4000))
+                if (settings.TryGetValue(g.pe.쓠쓇(), out var forcedAggregationSetting))
                 {
-                    _chart.cashItemSeriesSettings.AllowVolumeAnalysisForcedAggregationLevel = (bool)settingItem4000.Value;
+                    _chart.cashItemSeriesSettings.AllowVolumeAnalysisForcedAggregationLevel = (bool)forcedAggregationSetting.Value;
                 }
             }
         }
