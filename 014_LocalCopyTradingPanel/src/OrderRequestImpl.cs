@@ -41,12 +41,12 @@ namespace LocalCopyTradingPanel
                 if (balanceCalculator == null)
                     return quantity;
                 // The maximum quantity comes from the source account, not the target.
-                ulong num1 = e.GetMaxQuantity();
+                ulong maxQuantity = e.GetMaxQuantity();
                 IList<SettingItem> source = that.CreateOrderSettings();
                 balanceCalculator.Populate(source.ToArray(), that);
                 // Quantity is set after Populate so that value is the one the calculator's change
                 // handler receives.
-                source.UpdateItemValue("Quantity", num1);
+                source.UpdateItemValue("Quantity", maxQuantity);
                 balanceCalculator.CurrentFillPrice = currentFillPrice;
                 balanceCalculator.OnOrderSettingChanged("Quantity", that);
                 that.AdditionalParameters = source;
@@ -57,8 +57,8 @@ namespace LocalCopyTradingPanel
                 return quantity;
             // Balance ratio scaling, e.g. quantity 2, target balance 5000, source 10000 gives 1,
             // rounded to LotStep.
-            double num2 = account.Balance / e.Account.Balance;
-            return CoreMath.RoundToIncrement(quantity * num2, symbol.LotStep);
+            double balanceRatio = account.Balance / e.Account.Balance;
+            return CoreMath.RoundToIncrement(quantity * balanceRatio, symbol.LotStep);
         }
         private static ulong GetMaxQuantity(this OrderRequestParameters e)
         {

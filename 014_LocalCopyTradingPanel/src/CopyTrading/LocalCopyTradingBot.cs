@@ -307,18 +307,17 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 
 	public void ResetConflictingDependencies()
 	{
-		CopyTradersReversePosition[] array = Dependencies.Where(IsSameAccount).ToArray();
-		if (!array.Any())
+		CopyTradersReversePosition[] conflicting = Dependencies.Where(IsSameAccount).ToArray();
+		if (!conflicting.Any())
 		{
 			return;
 		}
-		CopyTradersReversePosition[] array2 = array;
-		foreach (CopyTradersReversePosition obj in array2)
+		foreach (CopyTradersReversePosition dependency in conflicting)
 		{
 			// Clearing the account drops the dependency from ActiveDependencies, which requires a
 			// non-null account in Real state.
-			obj.Account = null;
-			Logger?.LogError(obj.ToString(), a.bd.쒇쓆(), null, a.bd.쒇쓲());
+			dependency.Account = null;
+			Logger?.LogError(dependency.ToString(), a.bd.쒇쓆(), null, a.bd.쒇쓲());
 		}
 	}
 
@@ -435,11 +434,11 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 			UniqueId = value.GetValueOrDefault(UniqueId, a.bd.쒇쓣());
 			Name = value.GetValueOrDefault(Name, a.bd.쒴());
 			Description = value.GetValueOrDefault(Description, a.bd.쒆());
-			IList<TradingPlatform.BusinessLayer.SettingItem> value2;
+			IList<TradingPlatform.BusinessLayer.SettingItem> symbolsMapperSettings;
 			// A settings list with more than one item but no algorithm entry selects
 			// RequestCopying; otherwise the stored value is read, falling back to 1 when it is
 			// absent.
-			if (value.Count > 1 && !value.TryGetValue(a.bd.쓀쑻(), out int value3))
+			if (value.Count > 1 && !value.TryGetValue(a.bd.쓀쑻(), out int _))
 			{
 				AlgorithmType = CopyTradingAlgorithmType.RequestCopying;
 			}
@@ -448,33 +447,33 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 				AlgorithmType = (CopyTradingAlgorithmType)value.GetValueOrDefault(1, a.bd.쓀쑻());
 			}
 			_botSettings.Settings = value;
-			if (value.TryGetValue(a.bd.쒇쒭(), out value2))
+			if (value.TryGetValue(a.bd.쒇쒭(), out symbolsMapperSettings))
 			{
-				SymbolsMapper.Settings = value2;
+				SymbolsMapper.Settings = symbolsMapperSettings;
 			}
-			if (value.TryGetItemByName(a.bd.쒇쓇(), out TradingPlatform.BusinessLayer.SettingItem value4))
+			if (value.TryGetItemByName(a.bd.쒇쓇(), out TradingPlatform.BusinessLayer.SettingItem dependenciesItem))
 			{
-				IList<TradingPlatform.BusinessLayer.SettingItem> list = value4.Value as IList<TradingPlatform.BusinessLayer.SettingItem>;
-				if (list != null)
+				IList<TradingPlatform.BusinessLayer.SettingItem> dependencyItems = dependenciesItem.Value as IList<TradingPlatform.BusinessLayer.SettingItem>;
+				if (dependencyItems != null)
 				{
-					List<CopyTradersReversePosition> list2 = new List<CopyTradersReversePosition>();
-					foreach (TradingPlatform.BusinessLayer.SettingItem item in list)
+					List<CopyTradersReversePosition> dependencies = new List<CopyTradersReversePosition>();
+					foreach (TradingPlatform.BusinessLayer.SettingItem dependencyItem in dependencyItems)
 					{
 						// Entries that do not hold a nested settings list are skipped rather than
 						// turned into empty dependencies.
-						if (!(item.Value is IList<TradingPlatform.BusinessLayer.SettingItem> value5))
+						if (!(dependencyItem.Value is IList<TradingPlatform.BusinessLayer.SettingItem> dependencySettings))
 						{
 							continue;
 						}
-						CopyTradersReversePosition e = new CopyTradersReversePosition(this)
+						CopyTradersReversePosition dependency = new CopyTradersReversePosition(this)
 						{
-							Settings = value5
+							Settings = dependencySettings
 						};
-						list2.Add(e);
+						dependencies.Add(dependency);
 					}
 					// Dependencies are replaced only when a dependency group is present; otherwise
 					// the existing ones are kept.
-					Dependencies = list2.ToArray();
+					Dependencies = dependencies.ToArray();
 				}
 			}
 		}

@@ -157,23 +157,23 @@ public class LocalCopyTradingBotSettings : ICustomizable
 		{
 			// Separate flag and delay keys are read first; a combined toggled item read afterwards
 			// overrides them when present.
-			if (value.TryGetValue(a.bd.쓀쒜(), out bool value2))
+			if (value.TryGetValue(a.bd.쓀쒜(), out bool postSynchronizationEnabled))
 			{
-				PostSynchronizationEnabled = value2;
+				PostSynchronizationEnabled = postSynchronizationEnabled;
 			}
-			if (value.TryGetValue(a.bd.쓀쒌(), out int value3))
+			if (value.TryGetValue(a.bd.쓀쒌(), out int postSynchronizationDelayMs))
 			{
-				PostSynchronizationDelayMs = value3;
+				PostSynchronizationDelayMs = postSynchronizationDelayMs;
 			}
-			if (value.TryGetItemByName(a.bd.쓀쒁(), out var item))
+			if (value.TryGetItemByName(a.bd.쓀쒁(), out var postSynchronizationItem))
 			{
-				PostSynchronizationEnabled = item.Enabled;
-				PostSynchronizationDelayMs = item.GetValue<int>();
+				PostSynchronizationEnabled = postSynchronizationItem.Enabled;
+				PostSynchronizationDelayMs = postSynchronizationItem.GetValue<int>();
 			}
-			if (value.TryGetItemByName(a.bd.쓀쒉(), out var item2))
+			if (value.TryGetItemByName(a.bd.쓀쒉(), out var forceExecutingItem))
 			{
-				ForceExecutingEnabled = item2.Enabled;
-				ForceExecutingDelayMs = item2.GetValue<int>();
+				ForceExecutingEnabled = forceExecutingItem.Enabled;
+				ForceExecutingDelayMs = forceExecutingItem.GetValue<int>();
 			}
 			IncludeExistingPositionsEnabled = value.GetValueOrDefault(IncludeExistingPositionsEnabled, new string[1] { a.bd.쓀쓖() });
 			DebugLogsEnabled = value.GetValueOrDefault(DebugLogsEnabled, new string[1] { a.bd.쓀쓏() });

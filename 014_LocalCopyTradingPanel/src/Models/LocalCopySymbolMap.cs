@@ -61,20 +61,17 @@ public class LocalCopySymbolMap : ICustomizable, ICloneable
 	{
 		get
 		{
-			List<SettingItem> list = new List<SettingItem>();
-			List<SettingItem> list2 = list;
-			SettingItemBoolean settingItemBoolean = new SettingItemBoolean(a.bd.쒷(), Enabled);
-			settingItemBoolean.VisibilityMode = VisibilityMode.Static;
-			list2.Add(settingItemBoolean);
-			List<SettingItem> list3 = list;
-			SettingItemSymbol settingItemSymbol = new SettingItemSymbol(a.bd.쓢쑿(), ParentSymbol);
-			settingItemSymbol.VisibilityMode = VisibilityMode.Static;
-			list3.Add(settingItemSymbol);
-			List<SettingItem> list4 = list;
-			SettingItemSymbol settingItemSymbol2 = new SettingItemSymbol(a.bd.쓢쓦(), ChildSymbol);
-			settingItemSymbol2.VisibilityMode = VisibilityMode.Static;
-			list4.Add(settingItemSymbol2);
-			return list;
+			List<SettingItem> settings = new List<SettingItem>();
+			SettingItemBoolean enabledItem = new SettingItemBoolean(a.bd.쒷(), Enabled);
+			enabledItem.VisibilityMode = VisibilityMode.Static;
+			settings.Add(enabledItem);
+			SettingItemSymbol parentSymbolItem = new SettingItemSymbol(a.bd.쓢쑿(), ParentSymbol);
+			parentSymbolItem.VisibilityMode = VisibilityMode.Static;
+			settings.Add(parentSymbolItem);
+			SettingItemSymbol childSymbolItem = new SettingItemSymbol(a.bd.쓢쓦(), ChildSymbol);
+			childSymbolItem.VisibilityMode = VisibilityMode.Static;
+			settings.Add(childSymbolItem);
+			return settings;
 		}
 		// Keys missing from the input keep the current value, so a partial settings list leaves
 		// the other fields unchanged.
