@@ -8,15 +8,15 @@ namespace OptionAnalyticsPanel.Business.Models
 {
 	internal class TradingTempOrderGroup
 	{
-		public TradingTempOrderGroup(string str, string str2, OptionStrategy strategy) : this(str, str2)
+		public TradingTempOrderGroup(string strategyName, string groupId, OptionStrategy strategy) : this(strategyName, groupId)
 		{
 			Strategy = strategy;
 		}
 
-		public TradingTempOrderGroup(string str, string str2)
+		public TradingTempOrderGroup(string strategyName, string groupId)
 		{
-			StrategyName = str;
-			GroupId = str2;
+			StrategyName = strategyName;
+			GroupId = groupId;
 			Requests = new List<PaperModifyRequest>();
 			// A GUID string is 36 characters, so this keeps the first 20, including the first
 			// hyphens; uniqueness rests on that prefix.
@@ -59,18 +59,18 @@ namespace OptionAnalyticsPanel.Business.Models
 		/// Keeps every request's StrategyId in step with the group id; requests added later are not
 		/// updated.
 		/// </summary>
-		internal void SetGroupId(string str)
+		internal void SetGroupId(string groupId)
 		{
-			GroupId = str;
+			GroupId = groupId;
 			foreach (PaperModifyRequest paperModifyRequest in Requests)
 			{
-				paperModifyRequest.StrategyId = str;
+				paperModifyRequest.StrategyId = groupId;
 			}
 		}
 
-		internal void SetTradingTempId(string str)
+		internal void SetTradingTempId(string tradingTempId)
 		{
-			TradingTempId = str;
+			TradingTempId = tradingTempId;
 		}
 	}
 }
