@@ -34,7 +34,7 @@ namespace BacktestOptimizePanel.Controllers
 				if (this.currentBacktestResult != null)
 				{
 					this.currentBacktestResult.Updated -= new Action(this.UpdateProgress);
-					this.currentBacktestResult.StateChanged -= new Action<BacktestResult, BacktestingState>(this.CurrentBacktestResult_StateChanged);
+					this.currentBacktestResult.StateChanged -= this.CurrentBacktestResult_StateChanged;
 				}
 				this.currentBacktestResult = value;
 				// UpdateState runs before the new handlers are attached, so the panel reflects the
@@ -42,7 +42,7 @@ namespace BacktestOptimizePanel.Controllers
 				this.UpdateState();
 				if (this.currentBacktestResult != null)
 				{
-					this.currentBacktestResult.StateChanged += new Action<BacktestResult, BacktestingState>(this.CurrentBacktestResult_StateChanged);
+					this.currentBacktestResult.StateChanged += this.CurrentBacktestResult_StateChanged;
 					this.currentBacktestResult.Updated += new Action(this.UpdateProgress);
 				}
 			}
@@ -57,7 +57,7 @@ namespace BacktestOptimizePanel.Controllers
 			if (this.currentBacktestResult != null)
 			{
 				this.currentBacktestResult.Updated -= new Action(this.UpdateProgress);
-				this.currentBacktestResult.StateChanged -= new Action<BacktestResult, BacktestingState>(this.CurrentBacktestResult_StateChanged);
+				this.currentBacktestResult.StateChanged -= this.CurrentBacktestResult_StateChanged;
 			}
 			this.progressBar.Dispose();
 			this.fromLabel.Dispose();
@@ -136,8 +136,7 @@ namespace BacktestOptimizePanel.Controllers
 		{
 			// Without a result or its interaction object there is nothing to control, so every
 			// control is disabled and the interaction block is hidden.
-			bool flag = this.currentBacktestResult == null || this.currentBacktestResult.interaction == null;
-			if (flag)
+			if (this.currentBacktestResult == null || this.currentBacktestResult.interaction == null)
 			{
 				this.speedSlider.Enabled = false;
 				this.nextStepButton.Enabled = false;
@@ -156,8 +155,7 @@ namespace BacktestOptimizePanel.Controllers
 				this.UpdateProgressBarStyle();
 				// Interaction options can be absent even when interaction exists; then only the
 				// report button and the labels are live.
-				bool flag2 = this.currentBacktestResult.interaction.bactestingIteractionOptions == null;
-				if (flag2)
+				if (this.currentBacktestResult.interaction.bactestingIteractionOptions == null)
 				{
 					this.speedSlider.Enabled = false;
 					this.nextStepButton.Enabled = false;
@@ -207,8 +205,7 @@ namespace BacktestOptimizePanel.Controllers
 			{
 				// Options may be null, in which case a Processing run shows neither class; the
 				// caller from UpdateState reaches here only when interaction is non-null.
-				bool flag = this.currentBacktestResult.interaction.bactestingIteractionOptions?.Speed.HistoryPlayerSpeed != HistoryPlayerSpeed.DoNot;
-				if (flag)
+				if (this.currentBacktestResult.interaction.bactestingIteractionOptions?.Speed.HistoryPlayerSpeed != HistoryPlayerSpeed.DoNot)
 				{
 					this.progressBar.RemoveClass(UiStrings.PausedClass());
 					this.progressBar.RemoveClass(UiStrings.FinishedClass());
@@ -223,8 +220,7 @@ namespace BacktestOptimizePanel.Controllers
 
 		private void ReportButton_Click(object sender, EventArgs e)
 		{
-			bool flag = this.CurrentBacktestResult == null;
-			if (!flag)
+			if (this.CurrentBacktestResult != null)
 			{
 				Rectangle bounds = this.reportButton.Bounds;
 				// The report window opens at the centre of the report button, e.g. bounds
@@ -251,8 +247,7 @@ namespace BacktestOptimizePanel.Controllers
 		{
 			// Pausing means moving the slider to step 0 (DoNot). The ValueChanged handler then
 			// sends the speed request, so the pause button never calls the interaction itself.
-			bool flag = this.speedSlider.CurrentStep > 0UL;
-			if (flag)
+			if (this.speedSlider.CurrentStep > 0UL)
 			{
 				this.speedSlider.CurrentStep = 0UL;
 			}
@@ -298,36 +293,31 @@ namespace BacktestOptimizePanel.Controllers
 				double totalMilliseconds = request.Delay.TotalMilliseconds;
 				// Exact double comparison works because CreateSpeedRequest builds these delays
 				// from the same whole-millisecond literals.
-				bool flag = totalMilliseconds == 500.0;
-				if (flag)
+				if (totalMilliseconds == 500.0)
 				{
 					result = 1UL;
 				}
 				else
 				{
-					bool flag2 = totalMilliseconds == 300.0;
-					if (flag2)
+					if (totalMilliseconds == 300.0)
 					{
 						result = 2UL;
 					}
 					else
 					{
-						bool flag3 = totalMilliseconds == 150.0;
-						if (flag3)
+						if (totalMilliseconds == 150.0)
 						{
 							result = 3UL;
 						}
 						else
 						{
-							bool flag4 = totalMilliseconds == 50.0;
-							if (flag4)
+							if (totalMilliseconds == 50.0)
 							{
 								result = 4UL;
 							}
 							else
 							{
-								bool flag5 = totalMilliseconds == 10.0;
-								if (flag5)
+								if (totalMilliseconds == 10.0)
 								{
 									result = 5UL;
 								}
@@ -360,19 +350,18 @@ namespace BacktestOptimizePanel.Controllers
 		/// </summary>
 		internal static SetHistoryPlayerSpeedRequest CreateSpeedRequest(ulong step)
 		{
-			ulong num = step;
 			SetHistoryPlayerSpeedRequest result;
-			if (num != 1UL)
+			if (step != 1UL)
 			{
-				if (num != 2UL)
+				if (step != 2UL)
 				{
-					if (num != 3UL)
+					if (step != 3UL)
 					{
-						if (num != 4UL)
+						if (step != 4UL)
 						{
-							if (num != 5UL)
+							if (step != 5UL)
 							{
-								if (num != 6UL)
+								if (step != 6UL)
 								{
 									result = new SetHistoryPlayerSpeedRequest
 									{

@@ -27,16 +27,14 @@ namespace BacktestOptimizePanel.Controllers
 			{
 				// The old manager's handler is removed so a replaced manager no longer drives
 				// these buttons.
-				bool flag = this.optimizationManager != null;
-				if (flag)
+				if (this.optimizationManager != null)
 				{
-					this.optimizationManager.StateChanged -= new Action<OptimizationState>(this.OptimizationManager_StateChanged);
+					this.optimizationManager.StateChanged -= this.OptimizationManager_StateChanged;
 				}
 				this.optimizationManager = value;
-				bool flag2 = this.optimizationManager != null;
-				if (flag2)
+				if (this.optimizationManager != null)
 				{
-					this.optimizationManager.StateChanged += new Action<OptimizationState>(this.OptimizationManager_StateChanged);
+					this.optimizationManager.StateChanged += this.OptimizationManager_StateChanged;
 				}
 				// Repopulating refreshes the buttons immediately for the new manager, or leaves
 				// them untouched when set to null.
@@ -86,8 +84,7 @@ namespace BacktestOptimizePanel.Controllers
 			base.UpdateVisibility();
 			if (base.Visible)
 			{
-				bool flag = OptimizationManager != null;
-				if (flag)
+				if (OptimizationManager != null)
 				{
 					this.UpdateButtons(OptimizationManager.State);
 				}
