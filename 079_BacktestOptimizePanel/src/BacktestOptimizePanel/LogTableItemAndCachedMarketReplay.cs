@@ -46,30 +46,30 @@ namespace BacktestOptimizePanel
 
 		public override (object, string) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
 		{
-			string text = null;
-			object item = null;
+			string formattedValue = null;
+			object value = null;
 			switch (columnIndex)
 			{
 			case 0:
-				item = loggerEvent.Date;
+				value = loggerEvent.Date;
 				// The raw UTC value stays as the cell value for sorting, and only the shown text
 				// is converted to the selected time zone.
-				text = Core.Instance.TimeUtils.GetFormatedDateTime(Core.Instance.TimeUtils.ConvertFromUTCToSelectedTimeZone(loggerEvent.Date));
+				formattedValue = Core.Instance.TimeUtils.GetFormatedDateTime(Core.Instance.TimeUtils.ConvertFromUTCToSelectedTimeZone(loggerEvent.Date));
 				break;
 			case 1:
-				item = loggerEvent.Type;
+				value = loggerEvent.Type;
 				break;
 			case 2:
-				item = loggerEvent.Event;
+				value = loggerEvent.Event;
 				break;
 			}
 			// The Type and Event columns have no preformatted text, so their values are shown with
 			// ToString. A null value gives null text.
-			if (RequireFormattedValue && text == null && item != null)
+			if (RequireFormattedValue && formattedValue == null && value != null)
 			{
-				text = item.ToString();
+				formattedValue = value.ToString();
 			}
-			return (item, text);
+			return (value, formattedValue);
 		}
 	}
 
@@ -123,32 +123,31 @@ namespace BacktestOptimizePanel
 			progress?.Report("Check existing history cache...");
 			// Entries are keyed only by this hash, so two environments with equal hashes share one
 			// cached directory.
-			int num = bt.CalculateHashForHistoryCache();
+			int hash = bt.CalculateHashForHistoryCache();
 			// The check and the insert below are separate steps, so two callers with a new hash
 			// can each build an entry. The indexer keeps only the last one, and the other entry's
 			// directory is no longer tracked.
-			if (!cachedHistories.TryGetValue(num, out var value))
+			if (!cachedHistories.TryGetValue(hash, out var history))
 			{
-				CachedMarketHistory obj = new CachedMarketHistory
+				history = new CachedMarketHistory
 				{
-					Hash = num
+					Hash = hash
 				};
 				Guid guid = Guid.NewGuid();
 				// A fresh GUID gives every entry its own directory, so entries never share files
 				// even if they are built at the same time.
-				obj.Path = Path.Combine(cacheRootPath, guid.ToString());
-				value = obj;
-				cachedHistories[value.Hash] = value;
+				history.Path = Path.Combine(cacheRootPath, guid.ToString());
+				cachedHistories[history.Hash] = history;
 			}
 			// Remember the previous current entry before replacing it, so that it can be cleaned
 			// up after the new history is ready.
-			CachedMarketHistory obj2 = currentHistory;
-			currentHistory = value;
+			CachedMarketHistory previousHistory = currentHistory;
+			currentHistory = history;
 			// Locking the entry serialises callers that share a hash, so a second caller waits
 			// until the first has finished writing the directory and then finds it in place.
-			lock (value)
+			lock (history)
 			{
-				value.Usages.Add(strategyName);
+				history.Usages.Add(strategyName);
 				// The strategy stays registered even when this returns null, so the caller is
 				// still expected to call Release for it.
 				if (ct.IsCancellationRequested)
@@ -157,16 +156,16 @@ namespace BacktestOptimizePanel
 				}
 				// An existing directory is the only sign of a finished cache. A failed copy that
 				// leaves no directory is retried on the next load.
-				if (!Directory.Exists(value.Path))
+				if (!Directory.Exists(history.Path))
 				{
 					progress?.Report("Caching specified history...");
-					MarketReplayUtils.CacheHistorySingleFile(bt.SymbolItems.OfType<SymboltemMarketReplay>(), value.Path, bt.From, bt.To, ct, progress);
+					MarketReplayUtils.CacheHistorySingleFile(bt.SymbolItems.OfType<SymboltemMarketReplay>(), history.Path, bt.From, bt.To, ct, progress);
 					if (ct.IsCancellationRequested)
 					{
 						// A cancelled copy can leave a partial directory. Deleting it means the
 						// next load with the same hash writes the history again instead of reusing
 						// incomplete data.
-						value.Delete();
+						history.Delete();
 						return null;
 					}
 				}
@@ -178,18 +177,18 @@ namespace BacktestOptimizePanel
 			// Runs outside the lock and after the switch to the new entry, so an entry that was
 			// current until this call and has no users left is removed here. Release skips the
 			// current entry; without this step it would stay on disk until Dispose.
-			if (obj2 != null)
+			if (previousHistory != null)
 			{
-				lock (obj2)
+				lock (previousHistory)
 				{
-					if (!obj2.Usages.Any() && obj2.Hash != currentHistory.Hash)
+					if (!previousHistory.Usages.Any() && previousHistory.Hash != currentHistory.Hash)
 					{
-						cachedHistories.TryRemove(obj2.Hash, out var _);
-						obj2.Delete();
+						cachedHistories.TryRemove(previousHistory.Hash, out var _);
+						previousHistory.Delete();
 					}
 				}
 			}
-			return value.Path;
+			return history.Path;
 		}
 
 		/// <summary>

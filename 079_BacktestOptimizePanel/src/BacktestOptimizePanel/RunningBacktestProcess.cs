@@ -159,27 +159,27 @@ namespace BacktestOptimizePanel
                     testIdSettingItemInteger.Value = 0;
                 }
 
-                if (connectionSettings.GetItemByName(a.ai.쓢쓔()) is SettingItemDateTime settingItemDateTime1)
+                if (connectionSettings.GetItemByName(a.ai.쓢쓔()) is SettingItemDateTime fromItem)
                 {
-                    settingItemDateTime1.Value = architecture.backtestingEnvironment.From;
+                    fromItem.Value = architecture.backtestingEnvironment.From;
                 }
 
-                if (connectionSettings.GetItemByName(a.ai.쓢쓓()) is SettingItemDateTime settingItemDateTime2)
+                if (connectionSettings.GetItemByName(a.ai.쓢쓓()) is SettingItemDateTime toItem)
                 {
-                    settingItemDateTime2.Value = architecture.backtestingEnvironment.To;
+                    toItem.Value = architecture.backtestingEnvironment.To;
                 }
 
-                if (connectionSettings.GetItemByName(a.ai.쓢쓫()) is SettingItemDateTime settingItemDateTime3)
+                if (connectionSettings.GetItemByName(a.ai.쓢쓫()) is SettingItemDateTime quoteGenerationStartItem)
                 {
                     // Get start quote generation time or default
-                    settingItemDateTime3.Value = architecture.backtestingEnvironment.UseSepareteQuoteGenerationStartDateTime
+                    quoteGenerationStartItem.Value = architecture.backtestingEnvironment.UseSepareteQuoteGenerationStartDateTime
                         ? architecture.backtestingEnvironment.QuoteGenerationStartDateTime
                         : architecture.backtestingEnvironment.From;
                 }
 
-                if (connectionSettings.GetItemByName(a.ai.쓢쑼()) is SettingItemObject settingItemObject0)
+                if (connectionSettings.GetItemByName(a.ai.쓢쑼()) is SettingItemObject speedRequestItem)
                 {
-                    settingItemObject0.Value = new EmulatorBasedHelper.CustomRequests.SetHistoryPlayerSpeedRequest() { HistoryPlayerSpeed = bactestingIteractionOptions.Speed.HistoryPlayerSpeed, Delay = bactestingIteractionOptions.Speed.Delay };
+                    speedRequestItem.Value = new EmulatorBasedHelper.CustomRequests.SetHistoryPlayerSpeedRequest() { HistoryPlayerSpeed = bactestingIteractionOptions.Speed.HistoryPlayerSpeed, Delay = bactestingIteractionOptions.Speed.Delay };
                 }
 
                 if (connectionSettings.GetItemByName(a.ai.쓢쒬()) is SettingItemBoolean isOptimizationItemBoolean)
@@ -187,16 +187,16 @@ namespace BacktestOptimizePanel
                     isOptimizationItemBoolean.Value = is_optimization;
                 }
 
-                if (connectionSettings.GetItemByName(a.ai.쓢쒨()) is SettingItemObject settingItemObject1)
+                if (connectionSettings.GetItemByName(a.ai.쓢쒨()) is SettingItemObject symbolParametersItem)
                 {
                     // Only symbols in the Fair state and of the market-replay item type are sent.
                     // Others get no fee or clearing parameters.
-                    settingItemObject1.Value = this.architecture.backtestingEnvironment.SymbolItems.Where(item => item.Symbol is Symbol symbol && symbol.State == BusinessObjectState.Fair).OfType<SymboltemMarketReplay>().Select(item => new EmulatorBasedHelper.SymbolAdditionalParametersParameters() { UniqueId = item.UniqueId, Fee = new EmulatorBasedHelper.FeeCalculationSettings(item.Fee), ClearingParameters = new EmulatorBasedHelper.ClearingParameters(item.ClearingParameters) }).ToList();
+                    symbolParametersItem.Value = this.architecture.backtestingEnvironment.SymbolItems.Where(item => item.Symbol is Symbol symbol && symbol.State == BusinessObjectState.Fair).OfType<SymboltemMarketReplay>().Select(item => new EmulatorBasedHelper.SymbolAdditionalParametersParameters() { UniqueId = item.UniqueId, Fee = new EmulatorBasedHelper.FeeCalculationSettings(item.Fee), ClearingParameters = new EmulatorBasedHelper.ClearingParameters(item.ClearingParameters) }).ToList();
                 }
 
-                if (connectionSettings.GetItemByName(a.ai.쓢쓱()) is SettingItemObject settingItemObject2)
+                if (connectionSettings.GetItemByName(a.ai.쓢쓱()) is SettingItemObject snapshotItem)
                 {
-                    settingItemObject2.Value = snapshotData;
+                    snapshotItem.Value = snapshotData;
                 }
 
                 if (connectionSettings.GetItemByName(a.ai.쓢쓃()) is SettingItemString settingItemString1)
