@@ -78,7 +78,7 @@ public class HistoryProcessorSpyMoneyBars : HistoryProcessor
 		{
 			throw new InvalidOperationException(StringTable.LastHistoryTypeRequiredMessage());
 		}
-		List<IHistoryItem> list = new List<IHistoryItem>();
+		List<IHistoryItem> bars = new List<IHistoryItem>();
 		IList<IHistoryItem> history = historyHolder.History;
 		CancellationToken cancellationToken = historyHolder.RequestParameters.CancellationToken;
 		for (int k = 0; k < history.Count; k++)
@@ -86,7 +86,7 @@ public class HistoryProcessorSpyMoneyBars : HistoryProcessor
 			if (cancellationToken.IsCancellationRequested)
 			{
 				// On cancellation, the bars built so far are returned instead of throwing.
-				return list;
+				return bars;
 			}
 			IHistoryItem initHistoryItem = history[k];
 			long ticksLeft = initHistoryItem.TicksLeft;
@@ -102,10 +102,10 @@ public class HistoryProcessorSpyMoneyBars : HistoryProcessor
 			// already in the list still reflect them.
 			if (!object.Equals(newItem, null))
 			{
-				list.Add(newItem);
+				bars.Add(newItem);
 			}
 		}
-		return list;
+		return bars;
 	}
 
 	public override void ProcessQuote(MessageQuote messageQuote)
@@ -164,26 +164,26 @@ public class HistoryProcessorSpyMoneyBars : HistoryProcessor
 			newItem = currentBar;
 			return;
 		}
-		bool flag = price > upperThreshold;
-		bool flag2 = price < lowerThreshold;
+		bool isAboveUpper = price > upperThreshold;
+		bool isBelowLower = price < lowerThreshold;
 		double high = currentBar.High;
 		double low = currentBar.Low;
-		if (flag || flag2)
+		if (isAboveUpper || isBelowLower)
 		{
 			// The close is clamped to the threshold it crossed, so a price gap never enlarges a
 			// bar beyond its size.
-			double num = (flag ? Math.Min(price, upperThreshold) : (flag2 ? Math.Max(price, lowerThreshold) : price));
-			direction = (flag ? 1 : (flag2 ? (-1) : 0));
+			double closePrice = (isAboveUpper ? Math.Min(price, upperThreshold) : (isBelowLower ? Math.Max(price, lowerThreshold) : price));
+			direction = (isAboveUpper ? 1 : (isBelowLower ? (-1) : 0));
 			// The next bar opens openOffset back from the close, against the new direction.
-			double openPrice = num - openOffset * direction;
+			double openPrice = closePrice - openOffset * direction;
 			// The closing update passes a null time, so TicksRight keeps its last value.
-			UpdateBar(null, flag ? num : high, flag2 ? num : low, num, 0.0, 0.0, openInterest, fundingRate);
+			UpdateBar(null, isAboveUpper ? closePrice : high, isBelowLower ? closePrice : low, closePrice, 0.0, 0.0, openInterest, fundingRate);
 			updatedItem = currentBar;
 			// Continuing in the same direction needs trendSize more, while a reversal needs
 			// reversalSize, which is the larger amount.
-			upperThreshold = num + ((direction > 0) ? trendSize : reversalSize);
-			lowerThreshold = num - ((direction > 0) ? reversalSize : trendSize);
-			StartBar(time, openPrice, flag ? num : openPrice, flag2 ? num : openPrice, num, size, quoteAssetVolume, openInterest, fundingRate);
+			upperThreshold = closePrice + ((direction > 0) ? trendSize : reversalSize);
+			lowerThreshold = closePrice - ((direction > 0) ? reversalSize : trendSize);
+			StartBar(time, openPrice, isAboveUpper ? closePrice : openPrice, isBelowLower ? closePrice : openPrice, closePrice, size, quoteAssetVolume, openInterest, fundingRate);
 			newItem = currentBar;
 		}
 		else
@@ -196,18 +196,18 @@ public class HistoryProcessorSpyMoneyBars : HistoryProcessor
 
 	private void StartBar(long time, double open, double high, double low, double close, double volume, double quoteAssetVolume, double openInterest, double fundingRate)
 	{
-		long num = 0L;
+		long previousTicksRight = 0L;
 		if (currentBar != null)
 		{
-			num = currentBar.TicksRight;
+			previousTicksRight = currentBar.TicksRight;
 		}
 		// The new bar always starts after the previous bar's right edge, which keeps bar times
 		// strictly increasing even when ticks share a timestamp.
-		long num2 = Math.Max(num + 1, time);
+		long ticksLeft = Math.Max(previousTicksRight + 1, time);
 		currentBar = new HistoryItemBar
 		{
-			TicksLeft = num2,
-			TicksRight = num2 + 1,
+			TicksLeft = ticksLeft,
+			TicksRight = ticksLeft + 1,
 			Open = open,
 			High = high,
 			Low = low,
