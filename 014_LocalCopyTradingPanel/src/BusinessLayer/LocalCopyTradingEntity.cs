@@ -201,7 +201,7 @@ public abstract class LocalCopyTradingEntity :
                     VisibilityMode = VisibilityMode.Hidden
                 }
             };
-            return (IList<SettingItem>) list;
+            return list;
         }
         // Order matters: the ConnectionId assignment resets Connection and re-resolves the account
         // before the saved account is applied. IsActive is set last, so the cache is built against

@@ -86,8 +86,7 @@ namespace LocalCopyTradingPanel.CopyTrading
 			{
 				if (this.SetValue<Account[]>(ref this.accounts, value, null, bd.쓢쓺()))
 				{
-					Account[] array = this.Accounts;
-					this.SelectedAccount = ((array != null) ? array.FirstOrDefault<Account>() : null);
+					this.SelectedAccount = this.Accounts?.FirstOrDefault<Account>();
 				}
 			}
 		}
@@ -256,40 +255,39 @@ namespace LocalCopyTradingPanel.CopyTrading
 		{
 			this.isLoading = true;
 			// True when the bot is already in LocalCopyTradingBotRepository.Instance. An unregistered bot starts as changed
-			// (WasChanged = !flag), so Save is allowed as soon as the input is valid.
-			bool flag = LocalCopyTradingBotRepository.Instance.Any((LocalCopyTradingBot e) => e.UniqueId == bot.UniqueId);
+			// (WasChanged = !isRegistered), so Save is allowed as soon as the input is valid.
+			bool isRegistered = LocalCopyTradingBotRepository.Instance.Any((LocalCopyTradingBot e) => e.UniqueId == bot.UniqueId);
 			this.editedBot = bot;
 			this.Name = bot?.Name;
 			this.Description = bot?.Description;
-			LocalCopyTradingBot source = bot;
-			List<SettingItem> list;
-			if (source == null)
+			List<SettingItem> editedSettings;
+			if (bot == null)
 			{
-				list = null;
+				editedSettings = null;
 			}
 			else
 			{
-				IEnumerable<SettingItem> settings = source.Settings;
+				IEnumerable<SettingItem> settings = bot.Settings;
 				if (settings == null)
 				{
-					list = null;
+					editedSettings = null;
 				}
 				else
 				{
 					// Only visible settings are kept, deep-copied so edits stay off the bot until
 					// Save.
-					IEnumerable<SettingItem> enumerable = from e in settings
+					IEnumerable<SettingItem> visibleSettings = from e in settings
 					where e.VisibilityMode == VisibilityMode.Visible
 					select e;
-					IEnumerable<SettingItem> enumerable2 = ((enumerable != null) ? enumerable.DeepCopy() : null);
-					list = ((enumerable2 != null) ? enumerable2.ToList<SettingItem>() : null);
+					IEnumerable<SettingItem> copiedSettings = ((visibleSettings != null) ? visibleSettings.DeepCopy() : null);
+					editedSettings = ((copiedSettings != null) ? copiedSettings.ToList<SettingItem>() : null);
 				}
 			}
-			this.settings = (list ?? new List<SettingItem>());
+			this.settings = (editedSettings ?? new List<SettingItem>());
 			this.Connections = Core.Instance.Connections.ConnectionsInfo.Where((ConnectionInfo e) => e.ConnectionState == ConnectionState.Connected).ToArray<ConnectionInfo>();
 			// A registered bot without a connection stays without one; only an unregistered bot
 			// gets the first connected connection by default.
-			this.SelectedConnection = bot?.Connection?.Info ?? (flag ? null : this.Connections.FirstOrDefault<ConnectionInfo>());
+			this.SelectedConnection = bot?.Connection?.Info ?? (isRegistered ? null : this.Connections.FirstOrDefault<ConnectionInfo>());
 			// Setting SelectedConnection already filled Accounts and picked its first entry; this
 			// line overrides that with the bot's own account when it has one.
 			this.SelectedAccount = bot?.Account ?? this.Accounts?.FirstOrDefault<Account>();
@@ -297,20 +295,16 @@ namespace LocalCopyTradingPanel.CopyTrading
 			// The mapper is cloned so symbol-map edits reach the bot only through Save, which
 			// clones it again.
 			this.SymbolsMap = ((bot?.SymbolsMapper?.Clone() as ICopyTradingSymbolsMapper) ?? new CopyTradingSymbolsMapper(null));
-			using (IEnumerator<DependencyAccountModel> enumerator = this.Dependencies.GetEnumerator())
+			foreach (DependencyAccountModel dependency in this.Dependencies)
 			{
-				while (enumerator.MoveNext())
-				{
-					DependencyAccountModel dependency = enumerator.Current;
-					dependency.PropertyChanged += this.OnDependencyPropertyChanged;
-				}
+				dependency.PropertyChanged += this.OnDependencyPropertyChanged;
 			}
 			this.UpdateMapsButtonText();
 			this.isLoading = false;
 			this.Validate();
 			// Set after Validate, because Validate runs with WasChanged still holding its previous
 			// value; assigning it here recomputes IsSaveAllowed.
-			this.WasChanged = !flag;
+			this.WasChanged = !isRegistered;
 			LocalCopyTradingBot currentBot = this.editedBot;
 			if (currentBot != null)
 			{
@@ -452,10 +446,10 @@ namespace LocalCopyTradingPanel.CopyTrading
 			char[] invalidFileNameChars = Path.GetInvalidFileNameChars();
 			// The name must be usable as a file name. For example, "a/b" fails on '/' on every
 			// platform, and the offending characters are listed in BotNameError.
-			char[] array = this.Name.Where((char e) => invalidFileNameChars.Contains(e)).ToArray<char>();
-			if (array.Length != 0)
+			char[] invalidChars = this.Name.Where((char e) => invalidFileNameChars.Contains(e)).ToArray<char>();
+			if (invalidChars.Length != 0)
 			{
-				this.BotNameError = loc._(bd.쓢쓗(), null, bd.쓢쓧()) + bd.쒁() + string.Join<char>(bd.쓢쒷(), array).TrimEnd(new char[]
+				this.BotNameError = loc._(bd.쓢쓗(), null, bd.쓢쓧()) + bd.쒁() + string.Join<char>(bd.쓢쒷(), invalidChars).TrimEnd(new char[]
 				{
 					',',
 					' '
@@ -601,14 +595,9 @@ namespace LocalCopyTradingPanel.CopyTrading
 		{
 			if (this.Dependencies != null)
 			{
-				using (IEnumerator<DependencyAccountModel> enumerator = this.Dependencies.GetEnumerator())
+				foreach (DependencyAccountModel dependency in this.Dependencies)
 				{
-					while (enumerator.MoveNext())
-					{
-						DependencyAccountModel dependency = enumerator.Current;
-						dependency.PropertyChanged -= this.OnDependencyPropertyChanged;
-					}
-					return;
+					dependency.PropertyChanged -= this.OnDependencyPropertyChanged;
 				}
 			}
 		}

@@ -194,10 +194,9 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 
 	protected internal override void ReinitializeCache()
 	{
-		CopyTradersReversePosition[] array = Dependencies;
-		foreach (CopyTradersReversePosition obj in array)
+		foreach (CopyTradersReversePosition dependency in Dependencies)
 		{
-			obj.ReinitializeCache();
+			dependency.ReinitializeCache();
 		}
 		base.ReinitializeCache();
 	}
@@ -274,10 +273,9 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 			Logger.Dispose();
 		}
 		Connection = null;
-		CopyTradersReversePosition[] array = Dependencies;
-		foreach (CopyTradersReversePosition obj in array)
+		foreach (CopyTradersReversePosition dependency in Dependencies)
 		{
-			obj.Dispose();
+			dependency.Dispose();
 		}
 	}
 
@@ -346,10 +344,9 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 		else
 		{
 			Logger.LogSystem(ToString(), TradingPlatform.BusinessLayer.loc._(a.bd.쒇쒧()), a.bd.쒇쒺());
-			CopyTradersReversePosition[] array = Dependencies;
-			foreach (CopyTradersReversePosition obj in array)
+			foreach (CopyTradersReversePosition dependency in Dependencies)
 			{
-				obj.ClearLinkedOrders();
+				dependency.ClearLinkedOrders();
 			}
 		}
 		// Runs on every activity change, after inactive dependencies have been handled.
@@ -358,24 +355,24 @@ internal partial class LocalCopyTradingBot : LocalCopyTradingEntity, TradingPlat
 
 	private void UpdateLogsFolder()
 	{
-		string text = GetLogsFolderPath();
-		if (_logsFolderPath == text)
+		string logsFolderPath = GetLogsFolderPath();
+		if (_logsFolderPath == logsFolderPath)
 		{
 			return;
 		}
 		// The logger moves to the new folder first; a failed copy or delete is logged and the new
 		// path is still kept.
-		Logger.ChangeFolderPath(System.IO.Path.Combine(text, a.bd.쓙()));
+		Logger.ChangeFolderPath(System.IO.Path.Combine(logsFolderPath, a.bd.쓙()));
 		try
 		{
-			TradingPlatform.BusinessLayer.FilesHelper.CopyFolder(_logsFolderPath, text);
+			TradingPlatform.BusinessLayer.FilesHelper.CopyFolder(_logsFolderPath, logsFolderPath);
 			System.IO.Directory.Delete(_logsFolderPath, recursive: true);
 		}
 		catch (Exception ex)
 		{
 			TradingPlatform.BusinessLayer.Core.Instance.Loggers.Log(ex);
 		}
-		_logsFolderPath = text;
+		_logsFolderPath = logsFolderPath;
 	}
 
 	private string GetLogsFolderPath()
