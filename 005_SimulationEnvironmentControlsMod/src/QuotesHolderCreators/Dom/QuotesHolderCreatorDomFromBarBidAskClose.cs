@@ -14,11 +14,11 @@ internal sealed class QuotesHolderCreatorDomFromBarBidAskClose(
 {
 	public override IEnumerable<QuotesHolder> GenerateQuotesMsgs(IHistoryItem[] quoteGeneratorCacheItem)
 	{
-		if (quoteGeneratorCacheItem[0] is not HistoryItemBar bar)
+		if (quoteGeneratorCacheItem[0] is not HistoryItemBar bidBar)
 			return [];
 		// The first item supplies the bid and the second supplies the ask. Both must be bars or
 		// nothing is emitted.
-		if (quoteGeneratorCacheItem[1] is not HistoryItemBar bar2)
+		if (quoteGeneratorCacheItem[1] is not HistoryItemBar askBar)
 			return [];
 
 		return
@@ -28,21 +28,21 @@ internal sealed class QuotesHolderCreatorDomFromBarBidAskClose(
 				Dom = new DomWrapper
 				{
 					SymbolId = messageSymbol.Id,
-					QuoteTime = bar.TimeLeft,
+					QuoteTime = bidBar.TimeLeft,
 					Bids = [
 						new PriceLevelItem
 						{
 							Id = "0",
-							Price = bar.Close,
-							Size = CorrectSize(double.IsNaN(bar.Volume) ? bar.Ticks : bar.Volume)
+							Price = bidBar.Close,
+							Size = CorrectSize(double.IsNaN(bidBar.Volume) ? bidBar.Ticks : bidBar.Volume)
 						}
 					],
 					Asks = [
 						new PriceLevelItem
 						{
 							Id = "0",
-							Price = bar2.Close,
-							Size = CorrectSize(double.IsNaN(bar2.Volume) ? bar2.Ticks : bar2.Volume)
+							Price = askBar.Close,
+							Size = CorrectSize(double.IsNaN(askBar.Volume) ? askBar.Ticks : askBar.Volume)
 						}
 					],
 				}

@@ -28,11 +28,11 @@ internal sealed class QuotesHolderCreatorDomFromBarBidAskEveryPriceInside : Quot
     public override IEnumerable<QuotesHolder> GenerateQuotesMsgs(IHistoryItem[] quoteGeneratorCacheItem)
     {
         // Both slots must hold bars; if either does not, nothing is emitted for this pair.
-        if (quoteGeneratorCacheItem[0] is not HistoryItemBar item1)
+        if (quoteGeneratorCacheItem[0] is not HistoryItemBar bidBar)
         {
             return Array.Empty<QuotesHolder>();
         }
-        if (quoteGeneratorCacheItem[1] is not HistoryItemBar item2)
+        if (quoteGeneratorCacheItem[1] is not HistoryItemBar askBar)
         {
             return Array.Empty<QuotesHolder>();
         }
@@ -41,25 +41,25 @@ internal sealed class QuotesHolderCreatorDomFromBarBidAskEveryPriceInside : Quot
 
         //insideBarDirection
         var insideDirection1 = direction == EveryPriceInsideBarDirection.BasedOnBarDirection
-            ? item1.Close > item1.Open ? EveryPriceInsideBarDirection.LowHigh : EveryPriceInsideBarDirection.HighLow
+            ? bidBar.Close > bidBar.Open ? EveryPriceInsideBarDirection.LowHigh : EveryPriceInsideBarDirection.HighLow
             : direction;
         // A bar with Close equal to Open counts as falling and is walked High to Low.
         var insideDirection2 = direction == EveryPriceInsideBarDirection.BasedOnBarDirection
-            ? item2.Close > item2.Open ? EveryPriceInsideBarDirection.LowHigh : EveryPriceInsideBarDirection.HighLow
+            ? askBar.Close > askBar.Open ? EveryPriceInsideBarDirection.LowHigh : EveryPriceInsideBarDirection.HighLow
             : direction;
 
         var tickSizeForSymbol = messageSymbol.VariableTickList.First().TickSize;
         // Price levels visited, inclusive of both ends. Example: High 101.0, Low 100.0, tick 0.25,
         // step 2 gives (int)(4 / 2) + 1 = 3 levels. A range that is not a whole number of steps is
         // truncated.
-        var barSpace1 = PriceLevelsCount(item1, tickSizeForSymbol, tickSizeStep);
-        var barSpace2 = PriceLevelsCount(item2, tickSizeForSymbol, tickSizeStep);
+        var barSpace1 = PriceLevelsCount(bidBar, tickSizeForSymbol, tickSizeStep);
+        var barSpace2 = PriceLevelsCount(askBar, tickSizeForSymbol, tickSizeStep);
         // The longer bar sets the step count so both sides stay aligned on the same timestamps.
         var insideBarCount = Math.Max(barSpace1, barSpace2);
         // Volume is shared across start, inside and end quotes; the Ticks count stands in when
         // Volume is NaN.
-        var size1 = CorrectSize((double.IsNaN(item1.Volume) ? item1.Ticks : item1.Volume) / (insideBarCount + 2));
-        var size2 = CorrectSize((double.IsNaN(item2.Volume) ? item2.Ticks : item2.Volume) / (insideBarCount + 2));
+        var size1 = CorrectSize((double.IsNaN(bidBar.Volume) ? bidBar.Ticks : bidBar.Volume) / (insideBarCount + 2));
+        var size2 = CorrectSize((double.IsNaN(askBar.Volume) ? askBar.Ticks : askBar.Volume) / (insideBarCount + 2));
 
         //start
         list.Add(new QuotesHolder
@@ -67,9 +67,9 @@ internal sealed class QuotesHolderCreatorDomFromBarBidAskEveryPriceInside : Quot
             Dom = new DomWrapper
             {
                 SymbolId = messageSymbol.Id,
-                QuoteTime = item1.TimeLeft,
-                Bids = [new PriceLevelItem { Id = "0", Price = item1.Open, Size = size1 }],
-                Asks = [new PriceLevelItem { Id = "0", Price = item2.Open, Size = size2 }]
+                QuoteTime = bidBar.TimeLeft,
+                Bids = [new PriceLevelItem { Id = "0", Price = bidBar.Open, Size = size1 }],
+                Asks = [new PriceLevelItem { Id = "0", Price = askBar.Open, Size = size2 }]
             }
         });
 
@@ -78,11 +78,11 @@ internal sealed class QuotesHolderCreatorDomFromBarBidAskEveryPriceInside : Quot
         switch (insideDirection1)
         {
             case EveryPriceInsideBarDirection.HighLow:
-                price1 = item1.High;
+                price1 = bidBar.High;
                 priceStep1 = -tickSizeForSymbol * tickSizeStep;
                 break;
             case EveryPriceInsideBarDirection.LowHigh:
-                price1 = item1.Low;
+                price1 = bidBar.Low;
                 priceStep1 = tickSizeForSymbol * tickSizeStep;
                 break;
             // Not reached here, since BasedOnBarDirection was already resolved to LowHigh or
@@ -97,11 +97,11 @@ internal sealed class QuotesHolderCreatorDomFromBarBidAskEveryPriceInside : Quot
         switch (insideDirection2)
         {
             case EveryPriceInsideBarDirection.HighLow:
-                price2 = item2.High;
+                price2 = askBar.High;
                 priceStep2 = -tickSizeForSymbol * tickSizeStep;
                 break;
             case EveryPriceInsideBarDirection.LowHigh:
-                price2 = item2.Low;
+                price2 = askBar.Low;
                 priceStep2 = tickSizeForSymbol * tickSizeStep;
                 break;
             case EveryPriceInsideBarDirection.BasedOnBarDirection:
@@ -121,7 +121,7 @@ internal sealed class QuotesHolderCreatorDomFromBarBidAskEveryPriceInside : Quot
                 {
                     SymbolId = messageSymbol.Id,
 
-                    QuoteTime = item1.TimeLeft.AddTicks(ii + 1),
+                    QuoteTime = bidBar.TimeLeft.AddTicks(ii + 1),
                     Bids = [new PriceLevelItem { Id = "0", Price = price1, Size = size1 }],
                     Asks = [new PriceLevelItem { Id = "0", Price = price2, Size = size2 }]
                 }
@@ -144,9 +144,9 @@ internal sealed class QuotesHolderCreatorDomFromBarBidAskEveryPriceInside : Quot
             Dom = new DomWrapper
             {
                 SymbolId = messageSymbol.Id,
-                QuoteTime = item1.TimeLeft.AddTicks(insideBarCount + 1),
-                Bids = [new PriceLevelItem { Id = "0", Price = item1.Close, Size = size1 }],
-                Asks = [new PriceLevelItem { Id = "0", Price = item2.Close, Size = size2 }]
+                QuoteTime = bidBar.TimeLeft.AddTicks(insideBarCount + 1),
+                Bids = [new PriceLevelItem { Id = "0", Price = bidBar.Close, Size = size1 }],
+                Asks = [new PriceLevelItem { Id = "0", Price = askBar.Close, Size = size2 }]
             }
         });
 

@@ -21,19 +21,19 @@ internal sealed class QuotesHolderCreatorDomFromBarBidAskOhlc : QuotesHolderCrea
     public override IEnumerable<QuotesHolder> GenerateQuotesMsgs(IHistoryItem[] quoteGeneratorCacheItem)
     {
         // Each slot must hold a bar; otherwise no quotes are produced.
-        if (quoteGeneratorCacheItem[0] is not HistoryItemBar item1)
+        if (quoteGeneratorCacheItem[0] is not HistoryItemBar bidBar)
         {
             return Array.Empty<QuotesHolder>();
         }
-        if (quoteGeneratorCacheItem[1] is not HistoryItemBar item2)
+        if (quoteGeneratorCacheItem[1] is not HistoryItemBar askBar)
         {
             return Array.Empty<QuotesHolder>();
         }
 
         // A quarter of the volume per quote, so the four quotes together carry the bar's volume;
         // Ticks is used when Volume is NaN.
-        var size1 = CorrectSize((double.IsNaN(item1.Volume) ? item1.Ticks : item1.Volume) * 0.25);
-        var size2 = CorrectSize((double.IsNaN(item2.Volume) ? item2.Ticks : item2.Volume) * 0.25);
+        var size1 = CorrectSize((double.IsNaN(bidBar.Volume) ? bidBar.Ticks : bidBar.Volume) * 0.25);
+        var size2 = CorrectSize((double.IsNaN(askBar.Volume) ? askBar.Ticks : askBar.Volume) * 0.25);
 
         return
         [
@@ -44,9 +44,9 @@ internal sealed class QuotesHolderCreatorDomFromBarBidAskOhlc : QuotesHolderCrea
                 Dom = new DomWrapper
                 {
                     SymbolId = messageSymbol.Id,
-                    QuoteTime = item1.TimeLeft,
-                    Bids = [new PriceLevelItem { Id = "0", Price = item1.Open, Size = size1 }],
-                    Asks = [new PriceLevelItem { Id = "0", Price = item2.Open, Size = size2 }]
+                    QuoteTime = bidBar.TimeLeft,
+                    Bids = [new PriceLevelItem { Id = "0", Price = bidBar.Open, Size = size1 }],
+                    Asks = [new PriceLevelItem { Id = "0", Price = askBar.Open, Size = size2 }]
                 }
             },
 
@@ -55,10 +55,10 @@ internal sealed class QuotesHolderCreatorDomFromBarBidAskOhlc : QuotesHolderCrea
                 Dom = new DomWrapper
                 {
                     SymbolId = messageSymbol.Id,
-                    QuoteTime = item1.TimeLeft.AddTicks(1),
+                    QuoteTime = bidBar.TimeLeft.AddTicks(1),
 
-                    Bids = [new PriceLevelItem { Id = "0", Price = item1.High, Size = size1 }],
-                    Asks = [new PriceLevelItem { Id = "0", Price = item2.High, Size = size2 }]
+                    Bids = [new PriceLevelItem { Id = "0", Price = bidBar.High, Size = size1 }],
+                    Asks = [new PriceLevelItem { Id = "0", Price = askBar.High, Size = size2 }]
                 }
             },
 
@@ -67,10 +67,10 @@ internal sealed class QuotesHolderCreatorDomFromBarBidAskOhlc : QuotesHolderCrea
                 Dom = new DomWrapper
                 {
                     SymbolId = messageSymbol.Id,
-                    QuoteTime = item1.TimeLeft.AddTicks(2),
+                    QuoteTime = bidBar.TimeLeft.AddTicks(2),
 
-                    Bids = [new PriceLevelItem { Id = "0", Price = item1.Low, Size = size1 }],
-                    Asks = [new PriceLevelItem { Id = "0", Price = item2.Low, Size = size2 }]
+                    Bids = [new PriceLevelItem { Id = "0", Price = bidBar.Low, Size = size1 }],
+                    Asks = [new PriceLevelItem { Id = "0", Price = askBar.Low, Size = size2 }]
                 }
             },
 
@@ -79,10 +79,10 @@ internal sealed class QuotesHolderCreatorDomFromBarBidAskOhlc : QuotesHolderCrea
                 Dom = new DomWrapper
                 {
                     SymbolId = messageSymbol.Id,
-                    QuoteTime = item1.TimeLeft.AddTicks(3),
+                    QuoteTime = bidBar.TimeLeft.AddTicks(3),
 
-                    Bids = [new PriceLevelItem { Id = "0", Price = item1.Close, Size = size1 }],
-                    Asks = [new PriceLevelItem { Id = "0", Price = item2.Close, Size = size2 }]
+                    Bids = [new PriceLevelItem { Id = "0", Price = bidBar.Close, Size = size1 }],
+                    Asks = [new PriceLevelItem { Id = "0", Price = askBar.Close, Size = size2 }]
                 }
             }
         ];

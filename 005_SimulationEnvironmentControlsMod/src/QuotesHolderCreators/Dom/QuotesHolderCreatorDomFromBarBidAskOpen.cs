@@ -22,11 +22,11 @@ internal sealed class QuotesHolderCreatorDomFromBarBidAskOpen : QuotesHolderCrea
     public override IEnumerable<QuotesHolder> GenerateQuotesMsgs(IHistoryItem[] quoteGeneratorCacheItem)
     {
         // Both slots must be bars, otherwise nothing is produced.
-        if (quoteGeneratorCacheItem[0] is not HistoryItemBar item1)
+        if (quoteGeneratorCacheItem[0] is not HistoryItemBar bidBar)
         {
             return Array.Empty<QuotesHolder>();
         }
-        if (quoteGeneratorCacheItem[1] is not HistoryItemBar item2)
+        if (quoteGeneratorCacheItem[1] is not HistoryItemBar askBar)
         {
             return Array.Empty<QuotesHolder>();
         }
@@ -38,9 +38,9 @@ internal sealed class QuotesHolderCreatorDomFromBarBidAskOpen : QuotesHolderCrea
                 Dom = new DomWrapper
                 {
                     SymbolId = messageSymbol.Id,
-                    QuoteTime = item1.TimeLeft,
-                    Bids = [new PriceLevelItem { Id = "0", Price = item1.Open, Size = CorrectSize(double.IsNaN(item1.Volume) ? item1.Ticks : item1.Volume) }],
-                    Asks = [new PriceLevelItem { Id = "0", Price = item2.Open, Size = CorrectSize(double.IsNaN(item2.Volume) ? item2.Ticks : item2.Volume) }]
+                    QuoteTime = bidBar.TimeLeft,
+                    Bids = [new PriceLevelItem { Id = "0", Price = bidBar.Open, Size = CorrectSize(double.IsNaN(bidBar.Volume) ? bidBar.Ticks : bidBar.Volume) }],
+                    Asks = [new PriceLevelItem { Id = "0", Price = askBar.Open, Size = CorrectSize(double.IsNaN(askBar.Volume) ? askBar.Ticks : askBar.Volume) }]
                 }
             }
         ];
