@@ -66,30 +66,30 @@ public sealed partial class SymboltemMarketReplay : SymbolItem, IValidtaeParamet
 		get
 		{
 			IList<SettingItem> settings = base.Settings;
-			IList<SettingItem> settings2 = DomQuoteGenerationParameters.Settings;
+			IList<SettingItem> domSettings = DomQuoteGenerationParameters.Settings;
 			// The separator sort indexes 10, 20, 30 and 1000 fix the group order: DOM, last, mark,
 			// then clearing.
-			SettingItemSeparatorGroup separatorGroup = new SettingItemSeparatorGroup("DOM generation parameters", 10);
-			foreach (SettingItem item in settings2)
+			SettingItemSeparatorGroup domSeparatorGroup = new SettingItemSeparatorGroup("DOM generation parameters", 10);
+			foreach (SettingItem item in domSettings)
 			{
-				item.SeparatorGroup = separatorGroup;
+				item.SeparatorGroup = domSeparatorGroup;
 			}
-			settings.Add(new SettingItemGroup("DomQuoteGenerationParameters", settings2));
-			IList<SettingItem> settings3 = LastQuoteGenerationParameters.Settings;
-			SettingItemSeparatorGroup separatorGroup2 = new SettingItemSeparatorGroup("", 20);
-			foreach (SettingItem item2 in settings3)
+			settings.Add(new SettingItemGroup("DomQuoteGenerationParameters", domSettings));
+			IList<SettingItem> lastSettings = LastQuoteGenerationParameters.Settings;
+			SettingItemSeparatorGroup lastSeparatorGroup = new SettingItemSeparatorGroup("", 20);
+			foreach (SettingItem item in lastSettings)
 			{
-				item2.SeparatorGroup = separatorGroup2;
+				item.SeparatorGroup = lastSeparatorGroup;
 			}
-			settings.Add(new SettingItemGroup("LastQuoteGenerationParameters", settings3));
-			IList<SettingItem> settings4 = MarkQuoteGenerationParameters.Settings;
-			SettingItemSeparatorGroup separatorGroup3 = new SettingItemSeparatorGroup("", 30);
-			foreach (SettingItem item3 in settings4)
+			settings.Add(new SettingItemGroup("LastQuoteGenerationParameters", lastSettings));
+			IList<SettingItem> markSettings = MarkQuoteGenerationParameters.Settings;
+			SettingItemSeparatorGroup markSeparatorGroup = new SettingItemSeparatorGroup("", 30);
+			foreach (SettingItem item in markSettings)
 			{
-				item3.SeparatorGroup = separatorGroup3;
+				item.SeparatorGroup = markSeparatorGroup;
 			}
-			settings.Add(new SettingItemGroup("MarkQuoteGenerationParameters", settings4));
-			SettingItemSeparatorGroup separatorGroup4 = new SettingItemSeparatorGroup("Clearing", 1000);
+			settings.Add(new SettingItemGroup("MarkQuoteGenerationParameters", markSettings));
+			SettingItemSeparatorGroup clearingSeparatorGroup = new SettingItemSeparatorGroup("Clearing", 1000);
 			List<SelectItem> clearingTypeSelectList = new List<SelectItem>
 			{
 				new SelectItem(TradingPlatform.BusinessLayer.loc._("None"), (int)ClearingType.None),
@@ -103,7 +103,7 @@ public sealed partial class SymboltemMarketReplay : SymbolItem, IValidtaeParamet
 			{
 				SortIndex = 110,
 				Text = TradingPlatform.BusinessLayer.loc._("Clearing type"),
-				SeparatorGroup = separatorGroup4
+				SeparatorGroup = clearingSeparatorGroup
 			});
 			// Shown only when the clearing type is Close; the relation matches the select item
 			// whose value is 1.
@@ -112,7 +112,7 @@ public sealed partial class SymboltemMarketReplay : SymbolItem, IValidtaeParamet
 				SortIndex = 120,
 				Text = TradingPlatform.BusinessLayer.loc._("Generate additional quotes for clearing"),
 				Relation = new SettingItemRelationVisibility("ClearingType", clearingTypeSelectList.First((SelectItem m) => (int)m.Value == 1)),
-				SeparatorGroup = separatorGroup4
+				SeparatorGroup = clearingSeparatorGroup
 			});
 			// One visibility relation shared by both swap settings, so they appear together only
 			// when the clearing type is Swap (value 2).
@@ -124,7 +124,7 @@ public sealed partial class SymboltemMarketReplay : SymbolItem, IValidtaeParamet
 				SortIndex = 130,
 				DecimalPlaces = (Symbol?.QuotingCurrency?.Precision ?? 2),
 				Relation = swapVisabilityRelation,
-				SeparatorGroup = separatorGroup4
+				SeparatorGroup = clearingSeparatorGroup
 			});
 			SelectItem[] swapMeasurmentsOrigin = new SelectItem[4]
 			{
@@ -138,7 +138,7 @@ public sealed partial class SymboltemMarketReplay : SymbolItem, IValidtaeParamet
 				Text = TradingPlatform.BusinessLayer.loc._("SwapMeasurement"),
 				SortIndex = 140,
 				Relation = swapVisabilityRelation,
-				SeparatorGroup = separatorGroup4
+				SeparatorGroup = clearingSeparatorGroup
 			});
 			// Shown only for Delivery clearing (value 3), with the editor limited to 1 to 100
 			// days.
@@ -149,7 +149,7 @@ public sealed partial class SymboltemMarketReplay : SymbolItem, IValidtaeParamet
 				Minimum = 1,
 				Maximum = 100,
 				Relation = new SettingItemRelationVisibility("ClearingType", clearingTypeSelectList.First((SelectItem m) => (int)m.Value == 3)),
-				SeparatorGroup = separatorGroup4
+				SeparatorGroup = clearingSeparatorGroup
 			});
 			return settings;
 		}
