@@ -145,9 +145,9 @@ public sealed partial class MarketReplayVendor : TradeServerEmulatorVendorSelfQu
 				base.CreateFeeCalculator(item.UniqueId, item.Fee);
 				// A clearing manager is created only for symbols that have a sessions container;
 				// the fee calculator is created for every listed symbol.
-				if (dataSource.MessageSymbolDictionary.TryGetValue(item.UniqueId, out var value2) && !string.IsNullOrEmpty(value2.SessionsContainerId))
+				if (dataSource.MessageSymbolDictionary.TryGetValue(item.UniqueId, out var messageSymbol) && !string.IsNullOrEmpty(messageSymbol.SessionsContainerId))
 				{
-					MessageSessionsContainer sessionsContainer = dataSource.SnapshotData.SessionsContainers.FirstOrDefault((MessageSessionsContainer x) => x.Id == value2.SessionsContainerId);
+					MessageSessionsContainer sessionsContainer = dataSource.SnapshotData.SessionsContainers.FirstOrDefault((MessageSessionsContainer x) => x.Id == messageSymbol.SessionsContainerId);
 					clearingManagers[item.UniqueId] = ClearingManagerBase.Create(item.ClearingParameters, sessionsContainer);
 				}
 			}
@@ -281,12 +281,12 @@ public sealed partial class MarketReplayVendor : TradeServerEmulatorVendorSelfQu
 			// the same range, so history includes the latest unsaved ticks. ForceReload is cleared
 			// on a copy so the caller's request is not changed.
 			IQuotesSaveManagerGetHistory saveManagerGetHistory = markSaver;
-			HistoryRequestParameters copy3 = requestParameters.Copy;
-			copy3.ForceReload = false;
-			List<HistoryRequestParameters> missingRequests3;
-			IList<HistoryInterval> list3 = historyStorage.Load(copy3, out missingRequests3);
-			list3.Add(saveManagerGetHistory.GetNotSavedQuotesAsHistory(copy3.FromTime, copy3.ToTime));
-			return list3.SelectMany((HistoryInterval x) => x.History).ToList();
+			HistoryRequestParameters copy = requestParameters.Copy;
+			copy.ForceReload = false;
+			List<HistoryRequestParameters> missingRequests;
+			IList<HistoryInterval> intervals = historyStorage.Load(copy, out missingRequests);
+			intervals.Add(saveManagerGetHistory.GetNotSavedQuotesAsHistory(copy.FromTime, copy.ToTime));
+			return intervals.SelectMany((HistoryInterval x) => x.History).ToList();
 		}
 		case HistoryType.Last:
 		{
@@ -295,12 +295,12 @@ public sealed partial class MarketReplayVendor : TradeServerEmulatorVendorSelfQu
 				return null;
 			}
 			IQuotesSaveManagerGetHistory saveManagerGetHistory = lastSaver;
-			HistoryRequestParameters copy2 = requestParameters.Copy;
-			copy2.ForceReload = false;
-			List<HistoryRequestParameters> missingRequests2;
-			IList<HistoryInterval> list2 = historyStorage.Load(copy2, out missingRequests2);
-			list2.Add(saveManagerGetHistory.GetNotSavedQuotesAsHistory(copy2.FromTime, copy2.ToTime));
-			return list2.SelectMany((HistoryInterval x) => x.History).ToList();
+			HistoryRequestParameters copy = requestParameters.Copy;
+			copy.ForceReload = false;
+			List<HistoryRequestParameters> missingRequests;
+			IList<HistoryInterval> intervals = historyStorage.Load(copy, out missingRequests);
+			intervals.Add(saveManagerGetHistory.GetNotSavedQuotesAsHistory(copy.FromTime, copy.ToTime));
+			return intervals.SelectMany((HistoryInterval x) => x.History).ToList();
 		}
 		case HistoryType.BidAsk:
 		{
@@ -312,9 +312,9 @@ public sealed partial class MarketReplayVendor : TradeServerEmulatorVendorSelfQu
 			HistoryRequestParameters copy = requestParameters.Copy;
 			copy.ForceReload = false;
 			List<HistoryRequestParameters> missingRequests;
-			IList<HistoryInterval> list = historyStorage.Load(copy, out missingRequests);
-			list.Add(saveManagerGetHistory.GetNotSavedQuotesAsHistory(copy.FromTime, copy.ToTime));
-			return list.SelectMany((HistoryInterval x) => x.History).ToList();
+			IList<HistoryInterval> intervals = historyStorage.Load(copy, out missingRequests);
+			intervals.Add(saveManagerGetHistory.GetNotSavedQuotesAsHistory(copy.FromTime, copy.ToTime));
+			return intervals.SelectMany((HistoryInterval x) => x.History).ToList();
 		}
 		}
 	}
