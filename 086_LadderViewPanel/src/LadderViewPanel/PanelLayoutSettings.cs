@@ -167,46 +167,46 @@ internal class PanelLayoutSettings : ICustomizable
         set
         {
             var dictionary = new SettingsHolder(value);
-            if (dictionary.TryGetValue(a.k.쓑(), out var showOE) && showOE.Value is bool showOE2)
+            if (dictionary.TryGetValue(a.k.쓑(), out var showOESetting) && showOESetting.Value is bool showOE)
             {
-                ShowOE = showOE2;
+                ShowOE = showOE;
             }
 
-            if (dictionary.TryGetValue(a.k.쒐(), out var showBottomTotalBar) && showBottomTotalBar.Value is bool showBottomTotalBar2)
+            if (dictionary.TryGetValue(a.k.쒐(), out var showBottomTotalBarSetting) && showBottomTotalBarSetting.Value is bool showBottomTotalBar)
             {
-                ShowBottomTotalBar = showBottomTotalBar2;
+                ShowBottomTotalBar = showBottomTotalBar;
             }
 
-            if (dictionary.TryGetValue(a.k.쓷(), out var showLevel1ToolBar) && showLevel1ToolBar.Value is bool showLevel1ToolBar2)
+            if (dictionary.TryGetValue(a.k.쓷(), out var showLevel1ToolBarSetting) && showLevel1ToolBarSetting.Value is bool showLevel1ToolBar)
             {
-                ShowLevel1ToolBar = showLevel1ToolBar2;
+                ShowLevel1ToolBar = showLevel1ToolBar;
             }
 
-            if (dictionary.TryGetValue(a.k.쓵(), out var showTableHeader) && showTableHeader.Value is bool showTableHeader2)
+            if (dictionary.TryGetValue(a.k.쓵(), out var showTableHeaderSetting) && showTableHeaderSetting.Value is bool showTableHeader)
             {
-                ShowTableHeader = showTableHeader2;
+                ShowTableHeader = showTableHeader;
             }
 
-            if (dictionary.TryGetValue(a.k.쒢(), out var showTopToolBar) && showTopToolBar.Value is bool showTopToolBar2)
+            if (dictionary.TryGetValue(a.k.쒢(), out var showTopToolBarSetting) && showTopToolBarSetting.Value is bool showTopToolBar)
             {
-                ShowTopToolBar = showTopToolBar2;
+                ShowTopToolBar = showTopToolBar;
             }
 
-            if (dictionary.TryGetValue(a.k.쓡(), out var showPositionBar) && showPositionBar.Value is bool showPositionBar2)
+            if (dictionary.TryGetValue(a.k.쓡(), out var showPositionBarSetting) && showPositionBarSetting.Value is bool showPositionBar)
             {
-                ShowPositionBar = showPositionBar2;
+                ShowPositionBar = showPositionBar;
             }
 
-            if (dictionary.TryGetValue(a.k.쓒(), out var dayMapVisible) && dayMapVisible.Value is bool dayMapVisible2)
+            if (dictionary.TryGetValue(a.k.쓒(), out var dayMapVisibleSetting) && dayMapVisibleSetting.Value is bool dayMapVisible)
             {
-                DayMapVisible = dayMapVisible2;
+                DayMapVisible = dayMapVisible;
             }
 
             // HasSavedState is taken from storage as it stands and is not derived from the other
             // flags. A stored true therefore stays true even when some fields were skipped above.
-            if (dictionary.TryGetValue(a.k.쓹(), out var hasSavedState) && hasSavedState.Value is bool hasSavedState2)
+            if (dictionary.TryGetValue(a.k.쓹(), out var hasSavedStateSetting) && hasSavedStateSetting.Value is bool hasSavedState)
             {
-                HasSavedState = hasSavedState2;
+                HasSavedState = hasSavedState;
             }
         }
     }

@@ -1000,14 +1000,14 @@ namespace LadderViewPanelPlugins
 		{
 			base.ReplaceGUID(guidMaps);
 
-			if (!string.IsNullOrEmpty(RestoreOeId) && guidMaps.TryGetValue(RestoreOeId, out string val1))
+			if (!string.IsNullOrEmpty(RestoreOeId) && guidMaps.TryGetValue(RestoreOeId, out string newOeRestoreId))
 			{
-				RestoreOeId = val1;
+				RestoreOeId = newOeRestoreId;
 			}
 
-			if (!string.IsNullOrEmpty(TSPluginRestoreId) && guidMaps.TryGetValue(TSPluginRestoreId, out string val2))
+			if (!string.IsNullOrEmpty(TSPluginRestoreId) && guidMaps.TryGetValue(TSPluginRestoreId, out string newTsPluginRestoreId))
 			{
-				TSPluginRestoreId = val2;
+				TSPluginRestoreId = newTsPluginRestoreId;
 			}
 		}
 
