@@ -177,65 +177,65 @@ internal class AccountOverviewItem : TableItem
     {
         Account account = CurrentAccount;
         string text = null;
-        object obj = null;
+        object cellValue = null;
         switch (columnIndex)
         {
             case 0:
-                obj = account.Connection.Name;
+                cellValue = account.Connection.Name;
                 break;
             case 1:
                 if (Application.Instance.PrivacySettings.HideAccountName)
                 {
                     // When account names are hidden, both the id and the display name go through
                     // the privacy processor, so neither shows raw.
-                    obj = Application.Instance.PrivacySettings.ProcessAccountName(account.Id);
+                    cellValue = Application.Instance.PrivacySettings.ProcessAccountName(account.Id);
                     break;
                 }
-                obj = account.Id;
+                cellValue = account.Id;
                 break;
             case 2:
                 if (Application.Instance.PrivacySettings.HideAccountName)
                 {
-                    obj = Application.Instance.PrivacySettings.ProcessAccountName(account.GetCurrentName());
+                    cellValue = Application.Instance.PrivacySettings.ProcessAccountName(account.GetCurrentName());
                     break;
                 }
-                obj = account.GetCurrentName();
+                cellValue = account.GetCurrentName();
                 break;
             case 3:
-                obj = account.Balance;
+                cellValue = account.Balance;
                 // Stays null when the account has no currency, and the raw balance's ToString is
                 // used below.
                 text = account.AccountCurrency?.FormatPriceWithCurrency(account.Balance);
                 break;
             case 4:
-                obj = account.NettingType;
+                cellValue = account.NettingType;
                 break;
             case 5:
                 // Reads the same "Comments" property that UpdateAditionalValue writes.
-                obj = Core.Instance.CustomAccountPropertiesProvider.GetProperty(account, "Comments");
+                cellValue = Core.Instance.CustomAccountPropertiesProvider.GetProperty(account, "Comments");
                 break;
             case 6:
-                obj = account.IsLocked();
+                cellValue = account.IsLocked();
                 break;
             case 7:
-                obj = account.AccountCurrency;
+                cellValue = account.AccountCurrency;
                 break;
             default:
                 if (m_atch_cust_pos != null && m_atch_cust_pos.TryGetValue(columnIndex, out string value))
                 {
                     AdditionalInfoItem additionalInfoItem = account.AdditionalInfo[value];
-                    obj = additionalInfoItem.Value;
+                    cellValue = additionalInfoItem.Value;
                     text = OnCustomFieldGetFormattedText(additionalInfoItem, account);
                 }
                 break;
         }
         // A formatter that returns null or an empty string falls back to the raw value's ToString.
         // A null value gives null text.
-        if (RequireFormattedValue && string.IsNullOrEmpty(text) && obj != null)
+        if (RequireFormattedValue && string.IsNullOrEmpty(text) && cellValue != null)
         {
-            text = obj.ToString();
+            text = cellValue.ToString();
         }
-        return (obj, text);
+        return (cellValue, text);
     }
 
     private void InitializeCommentCell()
@@ -342,26 +342,26 @@ internal class AccountOverviewItem : TableItem
                 if (item.DataType == ComparingType.Double)
                 {
                     // The cast assumes a Double data type always carries a boxed double value.
-                    double num = (double)item.Value;
+                    double amount = (double)item.Value;
                     if (!string.IsNullOrEmpty(item.CustomAssetID))
                     {
                         // Formats with the matching asset when one is found on the account's
                         // connection. Otherwise it falls back to maximum precision, for example
                         // when the connection or asset is absent.
                         Asset asset = Core.Instance.Connections[account.ConnectionId]?.BusinessObjects.Assets.FirstOrDefault((Asset a) => a.Id == item.CustomAssetID);
-                        text = ((asset == null) ? num.FormatPriceWithMaxPrecision() : asset.FormatPriceWithCurrency(num));
+                        text = ((asset == null) ? amount.FormatPriceWithMaxPrecision() : asset.FormatPriceWithCurrency(amount));
                     }
                     else
                     {
-                        text = num.FormatPriceWithMaxPrecision();
+                        text = amount.FormatPriceWithMaxPrecision();
                     }
                 }
                 break;
             case AdditionalInfoItemFormatingType.FractionalNumber:
-                if (item.Value is double num2)
+                if (item.Value is double number)
                 {
                     // NaN is shown as "(N/A)" instead of the "NaN" that ToString gives.
-                    text = (double.IsNaN(num2) ? "(N/A)" : num2.FormatPriceWithMaxPrecision());
+                    text = (double.IsNaN(number) ? "(N/A)" : number.FormatPriceWithMaxPrecision());
                 }
                 break;
         }
@@ -481,11 +481,10 @@ internal partial class ConnectionFilterToolbarRendererItem : ToolBarRendererButt
     public void SetFilters()
     {
         int count = ToolbarItem.Items.Count;
-        int num = ToolbarItem.Items.Where((TableStringFilterMenuItem i) => i.IsChecked).Count();
+        int checkedCount = ToolbarItem.Items.Where((TableStringFilterMenuItem i) => i.IsChecked).Count();
         // With none or all items checked, the button shows only the column name; for example, 2 of
         // 5 checked gives "(2/5) name". The count form shows the unlocalized column name.
-        string text = ((num == count || num == 0) ? loc._(m_column_name) : string.Format(loc._("({0}/{1}) {2}"), num.ToString(), count.ToString(), m_column_name));
-        base.Text = text;
+        base.Text = ((checkedCount == count || checkedCount == 0) ? loc._(m_column_name) : string.Format(loc._("({0}/{1}) {2}"), checkedCount.ToString(), count.ToString(), m_column_name));
         // The toolbar is marked for redraw because a text change alone does not repaint it.
         parentToolbar.BGisDirty();
     }
