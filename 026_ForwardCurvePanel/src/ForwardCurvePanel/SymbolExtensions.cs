@@ -12,19 +12,19 @@ namespace ForwardCurvePanel
         /// </summary>
         public static double GetFairPrice(this Symbol symbol, Symbol spotSymbol, int daysToExpire)
         {
-            if (symbol != null && symbol.AdditionalInfo != null && symbol.AdditionalInfo.TryGetItem(ADDITIONAL_INFO_FUTURE_ARBITRAGEINTEREST, out var item) && item.DataType == ComparingType.Double)
+            if (symbol != null && symbol.AdditionalInfo != null && symbol.AdditionalInfo.TryGetItem(ADDITIONAL_INFO_FUTURE_ARBITRAGEINTEREST, out var interestItem) && interestItem.DataType == ComparingType.Double)
             {
                 if (spotSymbol == null)
                     return double.NaN;
 
                 // Simple, non-compounded interest on a 365-day year: spot 100, rate 5, 73 days
                 // gives 100 + 100 * 0.05 * 0.2 = 101.
-                return spotSymbol.Last + spotSymbol.Last * (double)item.Value / 100.0 * (daysToExpire / 365.0);
+                return spotSymbol.Last + spotSymbol.Last * (double)interestItem.Value / 100.0 * (daysToExpire / 365.0);
             }
-            else if (symbol != null && symbol.AdditionalInfo != null && symbol.AdditionalInfo.TryGetItem(ADDITIONAL_INFO_FAIRPRICE, out var item2) && item2.DataType == ComparingType.Double)
+            else if (symbol != null && symbol.AdditionalInfo != null && symbol.AdditionalInfo.TryGetItem(ADDITIONAL_INFO_FAIRPRICE, out var fairPriceItem) && fairPriceItem.DataType == ComparingType.Double)
             {
                 // A published fair price is used as given, with no spot and no day count involved.
-                return (double)item2.Value;
+                return (double)fairPriceItem.Value;
             }
 
             return double.NaN;
