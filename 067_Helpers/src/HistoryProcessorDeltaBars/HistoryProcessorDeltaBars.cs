@@ -101,11 +101,11 @@ namespace HistoryProcessorDeltaBars
                 var remainder = volume % deltaValue;
                 if (remainder != 0)
                 {
-                    var item1 = UpdateBar(history[j].TicksLeft, price, remainder, aggressorFlag, tickDirection, openInterest, fundingRate);
+                    var completedRemainderBar = UpdateBar(history[j].TicksLeft, price, remainder, aggressorFlag, tickDirection, openInterest, fundingRate);
 
-                    if (item1 is not null)
+                    if (completedRemainderBar is not null)
                         if (hasUpdates)
-                            result.Add(item1);
+                            result.Add(completedRemainderBar);
                         else
                             hasUpdates = true;
                 }
