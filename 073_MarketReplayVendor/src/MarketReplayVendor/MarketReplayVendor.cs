@@ -280,12 +280,10 @@ public sealed partial class MarketReplayVendor : TradeServerEmulatorVendorSelfQu
 			// Result is the stored intervals plus the quotes still held by the save manager for
 			// the same range, so history includes the latest unsaved ticks. ForceReload is cleared
 			// on a copy so the caller's request is not changed.
-			IQuotesSaveManagerGetHistory saveManagerGetHistory = markSaver;
 			HistoryRequestParameters copy = requestParameters.Copy;
 			copy.ForceReload = false;
-			List<HistoryRequestParameters> missingRequests;
-			IList<HistoryInterval> intervals = historyStorage.Load(copy, out missingRequests);
-			intervals.Add(saveManagerGetHistory.GetNotSavedQuotesAsHistory(copy.FromTime, copy.ToTime));
+			IList<HistoryInterval> intervals = historyStorage.Load(copy, out _);
+			intervals.Add(markSaver.GetNotSavedQuotesAsHistory(copy.FromTime, copy.ToTime));
 			return intervals.SelectMany((HistoryInterval x) => x.History).ToList();
 		}
 		case HistoryType.Last:
@@ -294,12 +292,10 @@ public sealed partial class MarketReplayVendor : TradeServerEmulatorVendorSelfQu
 			{
 				return null;
 			}
-			IQuotesSaveManagerGetHistory saveManagerGetHistory = lastSaver;
 			HistoryRequestParameters copy = requestParameters.Copy;
 			copy.ForceReload = false;
-			List<HistoryRequestParameters> missingRequests;
-			IList<HistoryInterval> intervals = historyStorage.Load(copy, out missingRequests);
-			intervals.Add(saveManagerGetHistory.GetNotSavedQuotesAsHistory(copy.FromTime, copy.ToTime));
+			IList<HistoryInterval> intervals = historyStorage.Load(copy, out _);
+			intervals.Add(lastSaver.GetNotSavedQuotesAsHistory(copy.FromTime, copy.ToTime));
 			return intervals.SelectMany((HistoryInterval x) => x.History).ToList();
 		}
 		case HistoryType.BidAsk:
@@ -308,12 +304,10 @@ public sealed partial class MarketReplayVendor : TradeServerEmulatorVendorSelfQu
 			{
 				return null;
 			}
-			IQuotesSaveManagerGetHistory saveManagerGetHistory = tickSaver;
 			HistoryRequestParameters copy = requestParameters.Copy;
 			copy.ForceReload = false;
-			List<HistoryRequestParameters> missingRequests;
-			IList<HistoryInterval> intervals = historyStorage.Load(copy, out missingRequests);
-			intervals.Add(saveManagerGetHistory.GetNotSavedQuotesAsHistory(copy.FromTime, copy.ToTime));
+			IList<HistoryInterval> intervals = historyStorage.Load(copy, out _);
+			intervals.Add(tickSaver.GetNotSavedQuotesAsHistory(copy.FromTime, copy.ToTime));
 			return intervals.SelectMany((HistoryInterval x) => x.History).ToList();
 		}
 		}
