@@ -1324,13 +1324,13 @@ namespace LadderViewPanelPlugins
 			this.PublishLinking(LinkingScope.Symbol, m_CurrentSymbol);
 
 			// Update OE plugin symbol
-			if (m_plugin is ICurrentSymbol plugin1)
-				plugin1.CurrentSymbol = SymbolController.CurrentSymbol;
+			if (m_plugin is ICurrentSymbol symbolPlugin)
+				symbolPlugin.CurrentSymbol = SymbolController.CurrentSymbol;
 
 			// Account precedence: the order table's account first, then this panel's account, then
 			// the default account for the symbol.
-			if (m_plugin is ICurrentAccount plugin)
-				ScalperControlBase.Account = plugin.CurrentAccount;
+			if (m_plugin is ICurrentAccount accountPlugin)
+				ScalperControlBase.Account = accountPlugin.CurrentAccount;
 			else if (CurrentAccount != null)
 				ScalperControlBase.Account = CurrentAccount;
 			else if (CurrentSymbol != null)
