@@ -176,8 +176,8 @@ namespace EventTradingPanel
 		/// Net signed quantity, with buys counted positive and sells negative. For example, a buy
 		/// of 3 and a sell of 1 give 2, and equal opposite positions net to 0.
 		/// </summary>
-		private double PutQty => Core.Instance.Positions.Where(l => l.Symbol == putSymbol).Where(l => l.Account == panel.CurrentAccount).Select(l => l.Quantity * (l.Side == Side.Buy ? 1 : -1)).Sum();
-		private double CallQty => Core.Instance.Positions.Where(l => l.Symbol == callSymbol).Where(l => l.Account == panel.CurrentAccount).Select(l => l.Quantity * (l.Side == Side.Buy ? 1 : -1)).Sum();
+		private double PutQty => Core.Instance.Positions.Where(position => position.Symbol == putSymbol).Where(position => position.Account == panel.CurrentAccount).Select(position => position.Quantity * (position.Side == Side.Buy ? 1 : -1)).Sum();
+		private double CallQty => Core.Instance.Positions.Where(position => position.Symbol == callSymbol).Where(position => position.Account == panel.CurrentAccount).Select(position => position.Quantity * (position.Side == Side.Buy ? 1 : -1)).Sum();
 		public override ValueTuple<object, string> GetCellValue(int columnIndex, bool RequireFormattedValue = true)
 		{
 			string formatted = null;
@@ -231,8 +231,8 @@ namespace EventTradingPanel
 					{
 						// Sums only positions that report a gross PnL, so positions with a null
 						// value are skipped rather than counted as zero.
-						var items = Core.Instance.Positions.Where(l => l.Symbol == callSymbol).Where(l => l.Account == panel.CurrentAccount).Where(l => l.GrossPnL != null).Select(l => l.GrossPnL);
-						var total = items.Select(l => l.Value).Sum();
+						var items = Core.Instance.Positions.Where(position => position.Symbol == callSymbol).Where(position => position.Account == panel.CurrentAccount).Where(position => position.GrossPnL != null).Select(position => position.GrossPnL);
+						var total = items.Select(pnl => pnl.Value).Sum();
 						// The cell is blank whenever the net quantity is zero, even if the summed
 						// total is nonzero (for example after offsetting trades). The returned
 						// value still carries that total.
@@ -252,8 +252,8 @@ namespace EventTradingPanel
 				case 4:
 					if (callSymbol != null)
 					{
-						var items = Core.Instance.Positions.Where(l => l.Symbol == callSymbol).Where(l => l.Account == panel.CurrentAccount).Where(l => l.Fee != null).Select(l => l.Fee);
-						var total = items.Select(l => l.Value).Sum();
+						var items = Core.Instance.Positions.Where(position => position.Symbol == callSymbol).Where(position => position.Account == panel.CurrentAccount).Where(position => position.Fee != null).Select(position => position.Fee);
+						var total = items.Select(pnl => pnl.Value).Sum();
 						if (CallQty == 0)
 						{
 							formatted = string.Empty;
@@ -268,8 +268,8 @@ namespace EventTradingPanel
 				case 5:
 					if (callSymbol != null)
 					{
-						var items = Core.Instance.Positions.Where(l => l.Symbol == callSymbol).Where(l => l.Account == panel.CurrentAccount).Where(l => l.NetPnL != null).Select(l => l.NetPnL);
-						var total = items.Select(l => l.Value).Sum();
+						var items = Core.Instance.Positions.Where(position => position.Symbol == callSymbol).Where(position => position.Account == panel.CurrentAccount).Where(position => position.NetPnL != null).Select(position => position.NetPnL);
+						var total = items.Select(pnl => pnl.Value).Sum();
 						if (CallQty == 0)
 						{
 							formatted = string.Empty;
@@ -319,8 +319,8 @@ namespace EventTradingPanel
 				case 9:
 					if (putSymbol != null)
 					{
-						var items = Core.Instance.Positions.Where(l => l.Symbol == putSymbol).Where(l => l.Account == panel.CurrentAccount).Where(l => l.GrossPnL != null).Select(l => l.GrossPnL);
-						var total = items.Select(l => l.Value).Sum();
+						var items = Core.Instance.Positions.Where(position => position.Symbol == putSymbol).Where(position => position.Account == panel.CurrentAccount).Where(position => position.GrossPnL != null).Select(position => position.GrossPnL);
+						var total = items.Select(pnl => pnl.Value).Sum();
 						if (PutQty == 0)
 						{
 							formatted = string.Empty;
@@ -335,8 +335,8 @@ namespace EventTradingPanel
 				case 10:
 					if (putSymbol != null)
 					{
-						var items = Core.Instance.Positions.Where(l => l.Symbol == putSymbol).Where(l => l.Account == panel.CurrentAccount).Where(l => l.Fee != null).Select(l => l.Fee);
-						var total = items.Select(l => l.Value).Sum();
+						var items = Core.Instance.Positions.Where(position => position.Symbol == putSymbol).Where(position => position.Account == panel.CurrentAccount).Where(position => position.Fee != null).Select(position => position.Fee);
+						var total = items.Select(pnl => pnl.Value).Sum();
 						if (PutQty == 0)
 						{
 							formatted = string.Empty;
@@ -351,8 +351,8 @@ namespace EventTradingPanel
 				case 11:
 					if (putSymbol != null)
 					{
-						var items = Core.Instance.Positions.Where(l => l.Symbol == putSymbol).Where(l => l.Account == panel.CurrentAccount).Where(l => l.NetPnL != null).Select(l => l.NetPnL);
-						var total = items.Select(l => l.Value).Sum();
+						var items = Core.Instance.Positions.Where(position => position.Symbol == putSymbol).Where(position => position.Account == panel.CurrentAccount).Where(position => position.NetPnL != null).Select(position => position.NetPnL);
+						var total = items.Select(pnl => pnl.Value).Sum();
 						if (PutQty == 0)
 						{
 							formatted = string.Empty;
@@ -381,10 +381,10 @@ namespace EventTradingPanel
 		/// </summary>
 		public void RefreshCloseButtons() 
 		{
-			var hasCallPosition = Core.Instance.Positions.Any(l => l.Symbol == callSymbol && l.Account == panel.CurrentAccount);
+			var hasCallPosition = Core.Instance.Positions.Any(position => position.Symbol == callSymbol && position.Account == panel.CurrentAccount);
 			QuickTableRow.cells[CallCloseColumn].QuickTableEditingInfo.IsDisabled = !hasCallPosition;
 			QuickTableRow.cells[CallCloseColumn].QuickTableEditingInfo.IsDrawControl = hasCallPosition;
-			var hasPutPosition = Core.Instance.Positions.Any(l => l.Symbol == putSymbol && l.Account == panel.CurrentAccount);
+			var hasPutPosition = Core.Instance.Positions.Any(position => position.Symbol == putSymbol && position.Account == panel.CurrentAccount);
 			QuickTableRow.cells[PutCloseColumn].QuickTableEditingInfo.IsDisabled = !hasPutPosition;
 			QuickTableRow.cells[PutCloseColumn].QuickTableEditingInfo.IsDrawControl = hasPutPosition;
 		}

@@ -124,31 +124,31 @@ namespace EventTradingPanel
                 }
 
                 //  Level1Panel
-                if (val.TryGetValue(TextResources.n_showLevel1Panel, out SettingItem result3))
+                if (val.TryGetValue(TextResources.n_showLevel1Panel, out SettingItem showLevel1PanelItem))
                 {
-                    Level1panelVisible = (bool)result3.Value;
+                    Level1panelVisible = (bool)showLevel1PanelItem.Value;
                 }
 
-                if (val.TryGetValue(TextResources.na_quantity, out SettingItem fa))
+                if (val.TryGetValue(TextResources.na_quantity, out SettingItem quantityItem))
                 {
-                    _defaultQuantity = (double)fa.Value;
+                    _defaultQuantity = (double)quantityItem.Value;
                 }
 
                 //  FormatSettings
-                if (val.TryGetValue(TextResources.g_formatSettings, out SettingItem result2))
+                if (val.TryGetValue(TextResources.g_formatSettings, out SettingItem formatSettingsItem))
                 {
-                    if (result2?.Value is IList<SettingItem> settings)
+                    if (formatSettingsItem?.Value is IList<SettingItem> settings)
                     {
                         FormattedValueProvider.Settings = settings;
                     }
                 }
 
                 //  Level1Panel
-                if (val.TryGetValue(TextResources.g_level1Panel, out SettingItem result4))
+                if (val.TryGetValue(TextResources.g_level1Panel, out SettingItem level1PanelItem))
                 {
-                    if (result4.Value is IList<SettingItem> settings2)
+                    if (level1PanelItem.Value is IList<SettingItem> level1Settings)
                     {
-                        _level1BarManager.Settings = settings2;
+                        _level1BarManager.Settings = level1Settings;
                         // The layout is recomputed on the window thread, because the Level1 bar's
                         // height may change with its settings.
                         Window.Invoke(OnLayoutUpdated);
@@ -430,8 +430,8 @@ namespace EventTradingPanel
                 Label1("Filtering option series...");
                 // Only regular series are considered, and the one with the latest expiration date
                 // is taken. If none qualifies, the method returns with the table already cleared.
-                OptionSerie optionSerie = optionSeries.Where((OptionSerie l) => l.SerieType == OptionSerieType.Regular)
-                                                      .OrderByDescending((OptionSerie l) => l.ExpirationDate)
+                OptionSerie optionSerie = optionSeries.Where((OptionSerie serie) => serie.SerieType == OptionSerieType.Regular)
+                                                      .OrderByDescending((OptionSerie serie) => serie.ExpirationDate)
                                                       .FirstOrDefault();
                 if (optionSerie == null)
                 {
@@ -446,8 +446,8 @@ namespace EventTradingPanel
                 Label1("Filtering strikes and matching CALL and PUT for serie - " + optionSerie.VisualName + "...");
                 // Calls are keyed by strike price; two calls with the same strike in one serie
                 // make ToDictionary throw, which the catch below logs and the chain stays empty.
-                Dictionary<double, Symbol> calls = strikes.Where((Symbol l) => l.OptionType == OptionType.Call).ToDictionary((Symbol l) => l.StrikePrice, (Symbol l) => l);
-                Dictionary<double, Symbol> puts = strikes.Where((Symbol l) => l.OptionType == OptionType.Put).ToDictionary((Symbol l) => l.StrikePrice, (Symbol l) => l);
+                Dictionary<double, Symbol> calls = strikes.Where((Symbol strike) => strike.OptionType == OptionType.Call).ToDictionary((Symbol strike) => strike.StrikePrice, (Symbol strike) => strike);
+                Dictionary<double, Symbol> puts = strikes.Where((Symbol strike) => strike.OptionType == OptionType.Put).ToDictionary((Symbol strike) => strike.StrikePrice, (Symbol strike) => strike);
                 // Drawing stays suspended while rows are added. If an exception is thrown inside
                 // the loop, the catch and finally below do not turn drawing back on.
                 _table.SuspendDrawing = true;
@@ -455,7 +455,7 @@ namespace EventTradingPanel
                 // gets a row; the missing side's TryGetValue leaves that symbol null. Rows run
                 // from highest strike to lowest, e.g. strikes {100, 105} for calls and {95, 100}
                 // for puts give rows 105, 100, 95.
-                double[] strikePrices = Enumerable.OrderByDescending(Enumerable.Union(calls.Keys, puts.Keys), (double l) => l).ToArray();
+                double[] strikePrices = Enumerable.OrderByDescending(Enumerable.Union(calls.Keys, puts.Keys), (double price) => price).ToArray();
                 foreach (double strike in strikePrices)
                 {
                     calls.TryGetValue(strike, out Symbol call);
@@ -558,7 +558,7 @@ namespace EventTradingPanel
             }
             // Only a limit-type order is placed. If the symbol allows no limit order type, the
             // click does nothing and shows no message.
-            OrderType orderType = clickedSymbol.GetAlowedOrderTypes(OrderTypeUsage.Order).FirstOrDefault((OrderType l) => l.Behavior == OrderTypeBehavior.Limit);
+            OrderType orderType = clickedSymbol.GetAlowedOrderTypes(OrderTypeUsage.Order).FirstOrDefault((OrderType type) => type.Behavior == OrderTypeBehavior.Limit);
             if (orderType == null)
             {
                 return;
@@ -634,7 +634,7 @@ namespace EventTradingPanel
         {
             // Only positions on this exact symbol and the given account are collected. If there
             // are none, no confirmation is shown.
-            Position[] items = Enumerable.Where(Core.Instance.Positions.Where((Position l) => l.Symbol == clickedSymbol), (Position l) => l.Account == selectedAccount).ToArray();
+            Position[] items = Enumerable.Where(Core.Instance.Positions.Where((Position position) => position.Symbol == clickedSymbol), (Position position) => position.Account == selectedAccount).ToArray();
             if (!items.Any())
             {
                 return;
