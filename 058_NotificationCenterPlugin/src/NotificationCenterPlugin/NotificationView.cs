@@ -44,10 +44,10 @@ namespace NotificationCenterPlugin
             var timeFormat = TimeExtension.DefaultTimeFormat();
             BindedObject.UpdateHtml(_timeId, HtmlAction.SetHtml, Core.Instance.TimeUtils.ConvertFromUTCToSelectedTimeZone(notificationViewState.Time).ToString(timeFormat, CultureInfo.CurrentUICulture));
             BindedObject.UpdateHtml(_categoryId, HtmlAction.SetHtml, notificationViewState.CategoryName);
-            var bc = notificationViewState.BackgroundColour;
-            BindedObject.UpdateHtml(ElementId, HtmlAction.SetBackgroundColor, $"{a.j.쒷()}{bc.R}{a.j.쓝()}{bc.G}{a.j.쓝()}{bc.B}{a.j.쓝()}{(bc.A / 255m).ToString(CultureInfo.InvariantCulture)}{a.j.쒙()}");
-            var tc = notificationViewState.TextColour;
-            BindedObject.UpdateHtml(ElementId, HtmlAction.SetColor, $"{a.j.쒷()}{tc.R}{a.j.쓝()}{tc.G}{a.j.쓝()}{tc.B}{a.j.쓝()}{(tc.A / 255m).ToString(CultureInfo.InvariantCulture)}{a.j.쒙()}");
+            var backgroundColour = notificationViewState.BackgroundColour;
+            BindedObject.UpdateHtml(ElementId, HtmlAction.SetBackgroundColor, $"{a.j.쒷()}{backgroundColour.R}{a.j.쓝()}{backgroundColour.G}{a.j.쓝()}{backgroundColour.B}{a.j.쓝()}{(backgroundColour.A / 255m).ToString(CultureInfo.InvariantCulture)}{a.j.쒙()}");
+            var textColour = notificationViewState.TextColour;
+            BindedObject.UpdateHtml(ElementId, HtmlAction.SetColor, $"{a.j.쒷()}{textColour.R}{a.j.쓝()}{textColour.G}{a.j.쓝()}{textColour.B}{a.j.쓝()}{(textColour.A / 255m).ToString(CultureInfo.InvariantCulture)}{a.j.쒙()}");
         }
 
         protected override void SubscribeEvents()
