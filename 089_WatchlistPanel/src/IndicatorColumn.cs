@@ -96,30 +96,30 @@ namespace WatchlistPanel
             {
                 get
                 {
-                    IList<SettingItem> r = new List<SettingItem>();
+                    IList<SettingItem> settings = new List<SettingItem>();
 
                     // Offset counts bars back from the last one and cannot go below zero.
-                    r.Add(new SettingItemInteger(a.z.쓀쓢(), Column.Offset, 0)
+                    settings.Add(new SettingItemInteger(a.z.쓀쓢(), Column.Offset, 0)
                     {
                         Minimum = 0,
                         Text = loc._(a.z.쓀쓀(), null, a.z.쓀쓴()),
                     });
 
-                    r.Add(new SettingItemBoolean(a.z.쓀쒇(), Column.RoundValue, 2)
+                    settings.Add(new SettingItemBoolean(a.z.쓀쒇(), Column.RoundValue, 2)
                     {
                         Text = loc._(a.z.쓀쑻(), null, a.z.쓀쓴()),
                     });
 
-                    return r;
+                    return settings;
                 }
                 set
                 {
                     // Items are looked up by path and applied only when present with the expected
                     // type, so a partial list leaves the other value unchanged.
-                    if (value.GetItemByPath(a.z.쓀쓢()) is SettingItemInteger parameterNumber)
-                        Column.Offset = (int)parameterNumber.Value;
-                    if (value.GetItemByPath(a.z.쓀쒇()) is SettingItemBoolean b)
-                        Column.RoundValue = (bool)b.Value;
+                    if (value.GetItemByPath(a.z.쓀쓢()) is SettingItemInteger offsetItem)
+                        Column.Offset = (int)offsetItem.Value;
+                    if (value.GetItemByPath(a.z.쓀쒇()) is SettingItemBoolean roundValueItem)
+                        Column.RoundValue = (bool)roundValueItem.Value;
                 }
             }
             #endregion

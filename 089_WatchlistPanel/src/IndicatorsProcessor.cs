@@ -51,13 +51,13 @@ namespace WatchlistPanel
 
             subject.DetachHistory();
 
-            var p = new 쓖쒸
+            var process = new 쓖쒸
             {
                 IsCanceled = false,
                 Process = subject,
             };
 
-            processes.쒵(p);
+            processes.쒵(process);
             base.Push(subject);
         }
 
@@ -67,12 +67,12 @@ namespace WatchlistPanel
 
         protected override void Process(IndicatorCell subject)
         {
-            if (subject?.Indicator is not IWatchlistIndicator wi)
+            if (subject?.Indicator is not IWatchlistIndicator indicator)
                 return;
 
-            var p = FindProcess(subject);
+            var process = FindProcess(subject);
 
-            if (p == null)
+            if (process == null)
                 return;
 
             try
@@ -82,46 +82,46 @@ namespace WatchlistPanel
                 if (subject.Symbol.Connection == null)
                 {
                     subject.ProcessStatus = 쓖쒻.쓢쓸쒠;
-                    p.IsCanceled = true;
+                    process.IsCanceled = true;
                     return;
                 }
 
                 if (!IsSymbolSupported(subject.Symbol))
                 {
                     subject.ProcessStatus = 쓖쒻.쓢쓸쒯;
-                    p.IsCanceled = true;
+                    process.IsCanceled = true;
                     return;
                 }
 
                 // Twice the minimum depth is requested, e.g. a depth of 14 loads 28 bars.
-                var neededBars = wi.MinHistoryDepths * 2;
+                var neededBars = indicator.MinHistoryDepths * 2;
 
                 // For time-based periods a range indicator needs the range divided by the bar
                 // length, e.g. a 1-day range on 1-minute bars gives 1440 bars; tick periods keep
                 // the depth-based count.
-                if (wi is IRangeWatchlistIndicator ri)
+                if (indicator is IRangeWatchlistIndicator rangeIndicator)
                     if (subject.TimeAggregation.BasePeriod != BasePeriod.Tick)
-                        neededBars = (int)(ri.MinHistoryRange.Ticks / subject.TimeAggregation.Ticks);
+                        neededBars = (int)(rangeIndicator.MinHistoryRange.Ticks / subject.TimeAggregation.Ticks);
 
-                var settings = subject.Symbol.GetHistory(subject.TimeAggregation, subject.Symbol.HistoryType, neededBars);
+                var history = subject.Symbol.GetHistory(subject.TimeAggregation, subject.Symbol.HistoryType, neededBars);
 
                 // A cancel during the blocking history load leaves the history unattached.
-                if (p.IsCanceled)
+                if (process.IsCanceled)
                     return;
 
                 // A count no greater than the request is reported with a separate status from one
                 // that exceeds it.
-                subject.ProcessStatus = settings.Count <= neededBars
+                subject.ProcessStatus = history.Count <= neededBars
                     ? 쓖쒻.쓢쓸쒺
                     : 쓖쒻.쓢쒀;
 
-                subject.AttachHistory(settings);
-                if (subject.Indicator is IVolumeAnalysisIndicator vi)
+                subject.AttachHistory(history);
+                if (subject.Indicator is IVolumeAnalysisIndicator volumeIndicator)
                 {
                     var loadingProgress = subject.Indicator.HistoricalData.CalculateVolumeProfile(new VolumeAnalysisCalculationParameters
                     {
                         DeltaCalculationType = subject.Indicator.Symbol.GetDeltaCalculationTypeForVolumeAnalysis(),
-                        CalculatePriceLevels = vi.IsRequirePriceLevelsCalculation
+                        CalculatePriceLevels = volumeIndicator.IsRequirePriceLevelsCalculation
                     });
                     // Blocks this worker thread, polling each second, until volume analysis
                     // finishes; it never gives up on its own.
@@ -130,7 +130,7 @@ namespace WatchlistPanel
                         Thread.Sleep(1000);
                     }
 
-                    vi.VolumeAnalysisData_Loaded();
+                    volumeIndicator.VolumeAnalysisData_Loaded();
                 }
             }
             catch (Exception ex)
@@ -141,7 +141,7 @@ namespace WatchlistPanel
             finally
             {
                 // The process entry is always removed, even after an exception or early return.
-                processes.쓢(p);
+                processes.쓢(process);
             }
         }
 
