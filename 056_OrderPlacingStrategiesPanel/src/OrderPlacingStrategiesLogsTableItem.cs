@@ -33,31 +33,31 @@ namespace OrderPlacingStrategiesPanel
 
         public override (object, string) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
         {
-            string nfv = null;
-            object nv = null;
+            string formattedValue = null;
+            object value = null;
 
             switch (columnIndex)
             {
                 case 0:
                     // The raw date is kept as value for DateTime sorting; only the displayed text
                     // is converted from UTC to the selected time zone.
-                    nv = this.loggerEvent.Date;
-                    nfv = Core.Instance.TimeUtils.ConvertFromUTCToSelectedTimeZone(this.loggerEvent.Date).ToString(Strings.SHORT_DATE_LONG_TIME_WITH_MS, CultureInfo.DefaultThreadCurrentUICulture);
+                    value = this.loggerEvent.Date;
+                    formattedValue = Core.Instance.TimeUtils.ConvertFromUTCToSelectedTimeZone(this.loggerEvent.Date).ToString(Strings.SHORT_DATE_LONG_TIME_WITH_MS, CultureInfo.DefaultThreadCurrentUICulture);
                     break;
                 case 1:
-                    nv = this.loggerEvent.Type;
+                    value = this.loggerEvent.Type;
                     break;
                 case 2:
-                    nv = this.loggerEvent.Event;
+                    value = this.loggerEvent.Event;
                     break;
             }
 
             // Other columns fall back to ToString; an unknown column index returns null for both
             // value and text.
-            if (RequireFormattedValue && nfv == null && nv != null)
-                nfv = nv.ToString();
+            if (RequireFormattedValue && formattedValue == null && value != null)
+                formattedValue = value.ToString();
 
-            return new(nv, nfv);
+            return new(value, formattedValue);
         }
     }
 }

@@ -240,8 +240,8 @@ namespace OrderPlacingStrategiesPanel
             {
                 // Existing history up to now is loaded first. Only after that is the handler
                 // attached for new entries.
-                foreach (var l in strategy.GetLogs(default, Core.Instance.TimeUtils.DateTimeUtcNow))
-                    logs.AddItem(new LoggerEventTableItem(l));
+                foreach (var logEvent in strategy.GetLogs(default, Core.Instance.TimeUtils.DateTimeUtcNow))
+                    logs.AddItem(new LoggerEventTableItem(logEvent));
                 selectedOrderPlacingStrategy = strategy;
                 strategy.NewLog += SelectedStrategyLog;
             }
@@ -335,21 +335,21 @@ namespace OrderPlacingStrategiesPanel
             // A factor that is NaN or default is replaced by 1, so the second grid row never gets
             // a zero height from a missing or empty setting.
             factor = factor.IsNanOrDefault() ? 1 : factor;
-            const int h = 100;
+            const int baseSize = 100;
             // The grid has four rows and one column, all based on 100. Only the second row scales
             // with the factor: 1.5 gives 150.
             base.Window.ReinitializeGridStructure(new NativeGridDefinition()
             {
                 Rows = new List<NativeGridItemDefinitionDefinition>
                 {
-                    new NativeGridItemDefinitionDefinition(true, h),
-                    new NativeGridItemDefinitionDefinition(false, (int)(h * factor)),
-                    new NativeGridItemDefinitionDefinition(true, h),
-                    new NativeGridItemDefinitionDefinition(false, h),
+                    new NativeGridItemDefinitionDefinition(true, baseSize),
+                    new NativeGridItemDefinitionDefinition(false, (int)(baseSize * factor)),
+                    new NativeGridItemDefinitionDefinition(true, baseSize),
+                    new NativeGridItemDefinitionDefinition(false, baseSize),
                 },
                 Columns = new List<NativeGridItemDefinitionDefinition>
                 {
-                    new NativeGridItemDefinitionDefinition(false, h),
+                    new NativeGridItemDefinitionDefinition(false, baseSize),
                 }
             });
         }
