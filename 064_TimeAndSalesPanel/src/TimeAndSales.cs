@@ -315,9 +315,9 @@ namespace TimeAndSalesPanel
                     this.coloringScheme = (ColoringScheme)selectItem.Value;
                 }
 
-                if (sh.TryGetValue(nameof(this.AggresorCalculationType), out si) && si.Value is SelectItem selectItem1)
+                if (sh.TryGetValue(nameof(this.AggresorCalculationType), out si) && si.Value is SelectItem aggressorItem)
                 {
-                    this.AggresorCalculationType = (AggCalcType)selectItem1.Value;
+                    this.AggresorCalculationType = (AggCalcType)aggressorItem.Value;
                 }
 
                 if (sh.TryGetValue(nameof(this.table.HeaderVisible), out si))
