@@ -256,17 +256,17 @@ namespace ExchangeTimesPanel
         /// </summary>
         private void OnExchangeContextMenu(string _, object obj)
         {
-            if (obj is not ExpandoObject eobj)
+            if (obj is not ExpandoObject expando)
             {
                 return;
             }
 
-            var wobj = (IDictionary<string, object>)eobj;
+            var values = (IDictionary<string, object>)expando;
 
-            string cm = (string)wobj[Strings.ContextMenuKey()];
-            string exchange = (string)wobj[Strings.ExchangeKey()];
+            string group = (string)values[Strings.ContextMenuKey()];
+            string exchange = (string)values[Strings.ExchangeKey()];
 
-            var menu = this.exchangeService.ContextMenuService.CreateMenu(cm, exchange);
+            var menu = this.exchangeService.ContextMenuService.CreateMenu(group, exchange);
 
             Application.Instance.SendCommand(new ApplicationCommandOpenPlugin()
             {
@@ -305,8 +305,8 @@ namespace ExchangeTimesPanel
                 // current terminal time of day. For example, begin 09:30 plus 6:30 working, at
                 // 14:00, gives 16:00 - 14:00 = 2:00. Duration() keeps the shown value positive
                 // even if the difference goes negative.
-                var ws = exchangeObject.ConvertedBeginTime + exchangeObject.WorkingTime - now.TimeOfDay;
-                var time = ws.Duration();
+                var remaining = exchangeObject.ConvertedBeginTime + exchangeObject.WorkingTime - now.TimeOfDay;
+                var time = remaining.Duration();
 
                 this.Window.Browser.UpdateHtml(Strings.ContainerId(), HtmlAction.Inner,
                     $"{Strings.CountdownScriptStart()}{JsonConvert.SerializeObject(exchangeJson)}{Strings.CountdownSeparator()}{time.ToString(Strings.CountdownFormat())}{Strings.CountdownScriptEnd()}");
