@@ -35,8 +35,8 @@ namespace StrategyManagerPanel
             get => (StrategyWrapper?.Strategy as ICurrentSymbol)?.CurrentSymbol;
             set
             {
-                if ((StrategyWrapper?.Strategy as ICurrentSymbol) is ICurrentSymbol cs)
-                    cs.CurrentSymbol = value;
+                if (StrategyWrapper?.Strategy is ICurrentSymbol symbolStrategy)
+                    symbolStrategy.CurrentSymbol = value;
             }
         }
 
@@ -49,8 +49,8 @@ namespace StrategyManagerPanel
             get => (StrategyWrapper?.Strategy as ICurrentAccount)?.CurrentAccount;
             set
             {
-                if ((StrategyWrapper?.Strategy as ICurrentAccount) is ICurrentAccount ca)
-                    ca.CurrentAccount = value;
+                if (StrategyWrapper?.Strategy is ICurrentAccount accountStrategy)
+                    accountStrategy.CurrentAccount = value;
             }
         }
 

@@ -68,9 +68,9 @@ namespace StrategyManagerPanel.AdditionalScreens
             
             // If the parameters carry no mode control, the one stored by an earlier Populate is
             // kept. This matters because the cached screen is reused.
-            if (args?.GetParam("쓷") is StrategyManagerModeControl t)
+            if (args?.GetParam("쓷") is StrategyManagerModeControl control)
             {
-                modeControl = t;
+                modeControl = control;
             }
 
             if (modeControl != null)
