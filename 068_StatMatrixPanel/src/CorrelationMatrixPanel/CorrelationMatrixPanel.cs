@@ -936,74 +936,74 @@ namespace CorrelationMatrixPanel
 				}
 
 				Dictionary<string, SettingItem> dictionary = new SettingsHolder(value);
-				SettingItem d;
-				if (dictionary.TryGetValue("ValuesPosition", out d))
+				SettingItem setting;
+				if (dictionary.TryGetValue("ValuesPosition", out setting))
 				{
-					MainWindow.TableView.MatrixValuesPosition = d.Value as string;
+					MainWindow.TableView.MatrixValuesPosition = setting.Value as string;
 				}
 
 				// The flag is static and shared by all panels, so it is changed only when the user
 				// sets it by hand. Restoring a saved layout therefore does not overwrite the
 				// choice made in other panels.
-				if (dictionary.TryGetValue("ShowCloseConfirmation", out d) && d.ValueChangingReason == SettingItemValueChangingReason.Manually)
+				if (dictionary.TryGetValue("ShowCloseConfirmation", out setting) && setting.ValueChangingReason == SettingItemValueChangingReason.Manually)
 				{
-					UseCloseConfirmation = (bool)d.Value;
+					UseCloseConfirmation = (bool)setting.Value;
 				}
 
-				if (dictionary.TryGetValue("ShowToolbar", out d))
+				if (dictionary.TryGetValue("ShowToolbar", out setting))
 				{
-					IsToolbarShown = (bool)d.Value;
+					IsToolbarShown = (bool)setting.Value;
 				}
 
-				if (dictionary.TryGetValue("HeaderFontSetting", out d))
+				if (dictionary.TryGetValue("HeaderFontSetting", out setting))
 				{
 					// A value that is not a Font sets the font to null.
-					Colors.HeaderFont = d.Value as Font;
+					Colors.HeaderFont = setting.Value as Font;
 				}
 
-				if (dictionary.TryGetValue("HeaderColorSetting", out d) && d.Value is PairColor)
+				if (dictionary.TryGetValue("HeaderColorSetting", out setting) && setting.Value is PairColor)
 				{
-					Colors.HeaderCellColor = new CellColor((d.Value as PairColor).Color1, (d.Value as PairColor).Color2);
+					Colors.HeaderCellColor = new CellColor((setting.Value as PairColor).Color1, (setting.Value as PairColor).Color2);
 				}
 
-				if (dictionary.TryGetValue("ActiveCellColorSetting", out d) && d.Value is PairColor)
+				if (dictionary.TryGetValue("ActiveCellColorSetting", out setting) && setting.Value is PairColor)
 				{
-					Colors.ActiveCellColor = new CellColor((d.Value as PairColor).Color1, (d.Value as PairColor).Color2);
+					Colors.ActiveCellColor = new CellColor((setting.Value as PairColor).Color1, (setting.Value as PairColor).Color2);
 				}
 
-				if (dictionary.TryGetValue("DeleteCellColorSetting", out d) && d.Value is PairColor)
+				if (dictionary.TryGetValue("DeleteCellColorSetting", out setting) && setting.Value is PairColor)
 				{
-					Colors.DeleteCellColor = new CellColor((d.Value as PairColor).Color1, (d.Value as PairColor).Color2);
+					Colors.DeleteCellColor = new CellColor((setting.Value as PairColor).Color1, (setting.Value as PairColor).Color2);
 				}
 
-				if (dictionary.TryGetValue("HeatmapFontSetting", out d))
+				if (dictionary.TryGetValue("HeatmapFontSetting", out setting))
 				{
-					Colors.HeatmapFont = d.Value as Font;
+					Colors.HeatmapFont = setting.Value as Font;
 				}
 
-				if (dictionary.TryGetValue("FirstLevelColorSetting", out d) && d.Value is PairColor)
+				if (dictionary.TryGetValue("FirstLevelColorSetting", out setting) && setting.Value is PairColor)
 				{
-					Colors.Level1_CellColor = new CellColor((d.Value as PairColor).Color1, (d.Value as PairColor).Color2);
+					Colors.Level1_CellColor = new CellColor((setting.Value as PairColor).Color1, (setting.Value as PairColor).Color2);
 				}
 
-				if (dictionary.TryGetValue("SecondLevelColorSetting", out d) && d.Value is PairColor)
+				if (dictionary.TryGetValue("SecondLevelColorSetting", out setting) && setting.Value is PairColor)
 				{
-					Colors.Level2_CellColor = new CellColor((d.Value as PairColor).Color1, (d.Value as PairColor).Color2);
+					Colors.Level2_CellColor = new CellColor((setting.Value as PairColor).Color1, (setting.Value as PairColor).Color2);
 				}
 
-				if (dictionary.TryGetValue("ThirdLevelColorSetting", out d) && d.Value is PairColor)
+				if (dictionary.TryGetValue("ThirdLevelColorSetting", out setting) && setting.Value is PairColor)
 				{
-					Colors.Level3_CellColor = new CellColor((d.Value as PairColor).Color1, (d.Value as PairColor).Color2);
+					Colors.Level3_CellColor = new CellColor((setting.Value as PairColor).Color1, (setting.Value as PairColor).Color2);
 				}
 
-				if (dictionary.TryGetValue("FourthLevelColorSetting", out d) && d.Value is PairColor)
+				if (dictionary.TryGetValue("FourthLevelColorSetting", out setting) && setting.Value is PairColor)
 				{
-					Colors.Level4_CellColor = new CellColor((d.Value as PairColor).Color1, (d.Value as PairColor).Color2);
+					Colors.Level4_CellColor = new CellColor((setting.Value as PairColor).Color1, (setting.Value as PairColor).Color2);
 				}
 
-				if (dictionary.TryGetValue("FifthLevelColorSetting", out d) && d.Value is PairColor)
+				if (dictionary.TryGetValue("FifthLevelColorSetting", out setting) && setting.Value is PairColor)
 				{
-					Colors.Level5_CellColor = new CellColor((d.Value as PairColor).Color1, (d.Value as PairColor).Color2);
+					Colors.Level5_CellColor = new CellColor((setting.Value as PairColor).Color1, (setting.Value as PairColor).Color2);
 				}
 			}
 		}
