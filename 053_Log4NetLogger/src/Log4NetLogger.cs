@@ -296,9 +296,9 @@ namespace Log4NetLogger
                     File.Delete(logFile);
                 }
             }
-            catch (Exception Ex)
+            catch (Exception ex)
             {
-                Core.Instance.Loggers.Log(Ex, Resources.ErrorClearingLogFiles, LoggingLevel.Error);
+                Core.Instance.Loggers.Log(ex, Resources.ErrorClearingLogFiles, LoggingLevel.Error);
             }
         }
 
