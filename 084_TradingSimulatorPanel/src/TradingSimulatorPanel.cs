@@ -170,7 +170,7 @@ namespace TradingSimulatorPanel
             startButton.Populate();
             stopButton.Populate();
 
-            foreach (var uniqueId in symbolRows.Keys.Except(simulationService.SymbolItems.Select(n => n.UniqueId)))
+            foreach (var uniqueId in symbolRows.Keys.Except(simulationService.SymbolItems.Select(item => item.UniqueId)))
             {
                 RemoveSymbolRow(uniqueId);
             }
@@ -393,13 +393,13 @@ namespace TradingSimulatorPanel
             // Null symbols are dropped by the Where that follows Distinct; Distinct keeps one null
             // entry.
             _ = simulationService.SymbolItems
-                .Select(n => n.Symbol)
+                .Select(item => item.Symbol)
                 .Distinct()
-                .Where(n => n is not null)
-                .Where(n => n.State == BusinessObjectState.Fully)
-                .Where(n => n.Connection.VendorName != BriraRixGlobal.BrokerNamesMap.OFFLINE_NAME)
-                .Where(n => Core.Instance.RulesManager.IsAllowed(TradingOperation.Buy, n).Status != TradingOperationStatus.Disallowed &&
-                    Core.Instance.RulesManager.IsAllowed(TradingOperation.Sell, n).Status != TradingOperationStatus.Disallowed)
+                .Where(symbol => symbol is not null)
+                .Where(symbol => symbol.State == BusinessObjectState.Fully)
+                .Where(symbol => symbol.Connection.VendorName != BriraRixGlobal.BrokerNamesMap.OFFLINE_NAME)
+                .Where(symbol => Core.Instance.RulesManager.IsAllowed(TradingOperation.Buy, symbol).Status != TradingOperationStatus.Disallowed &&
+                    Core.Instance.RulesManager.IsAllowed(TradingOperation.Sell, symbol).Status != TradingOperationStatus.Disallowed)
                 .Count();
 
             return true;

@@ -199,7 +199,7 @@ namespace TradingSimulatorPanel.Models
 
 						// Saved groups are matched to existing items by UniqueId; an unmatched
 						// group creates a new item, which is subscribed but raises no SymbolAdded.
-						var symbol = SymbolItems.FirstOrDefault(n => n?.UniqueId == group.Name);
+						var symbol = SymbolItems.FirstOrDefault(item => item?.UniqueId == group.Name);
 
 						if (symbol is null)
 						{
@@ -220,7 +220,7 @@ namespace TradingSimulatorPanel.Models
 		/// <summary>
 		/// <see langword="true"/> if any symbol item has no symbol or any not loaded symbol item has no connected connection. Otherwise, <see langword="false"/>.
 		/// </summary>
-		private bool NotAllConnectionsIsConnected => symbols.Any(n => n.Symbol is null || (n.Symbol.State == BusinessObjectState.Fake && (n.Symbol.Connection is null || n.Symbol.Connection.State != ConnectionState.Connected)));
+		private bool NotAllConnectionsIsConnected => symbols.Any(item => item.Symbol is null || (item.Symbol.State == BusinessObjectState.Fake && (item.Symbol.Connection is null || item.Symbol.Connection.State != ConnectionState.Connected)));
 		#endregion Properties
 
 		#region Private methods
@@ -278,7 +278,7 @@ namespace TradingSimulatorPanel.Models
 				{
 					// Throws if an item has no symbol or two items share a UniqueId; the catch
 					// then stops the emulation.
-					symbolsSetting.Value = SymbolItems.ToDictionary(n => n.UniqueId, n => n.Symbol!);
+					symbolsSetting.Value = SymbolItems.ToDictionary(item => item.UniqueId, item => item.Symbol!);
 				}
 
 				if (token.IsCancellationRequested)
@@ -289,7 +289,7 @@ namespace TradingSimulatorPanel.Models
 				// Apply additional parameters.
 				if (settings.GetItemByName(DateConstants.AdditionalParameters) is SettingItemObject parameters)
 				{
-					parameters.Value = SymbolItems.Select(n => new SymbolAdditionalParametersParameters() { UniqueId = n.UniqueId, Fee = new FeeCalculationSettings(fullCommission: n.Fee) }).ToList();
+					parameters.Value = SymbolItems.Select(item => new SymbolAdditionalParametersParameters() { UniqueId = item.UniqueId, Fee = new FeeCalculationSettings(fullCommission: item.Fee) }).ToList();
 				}
 
 				if (token.IsCancellationRequested)
@@ -461,7 +461,7 @@ namespace TradingSimulatorPanel.Models
 
 			// Emulated symbols carry the item's UniqueId as their Id, as set by the symbols
 			// dictionary in RunEmulation.
-			return connection.BusinessObjects.Symbols.FirstOrDefault(n => n.Id == symbol.UniqueId);
+			return connection.BusinessObjects.Symbols.FirstOrDefault(candidate => candidate.Id == symbol.UniqueId);
 		}
 
 		void UpdateState()
@@ -485,7 +485,7 @@ namespace TradingSimulatorPanel.Models
 				return;
 			}
 
-			if (symbols.Any(n => n.Symbol is null))
+			if (symbols.Any(item => item.Symbol is null))
 			{
 				LastError = ErrorStrings.InvalidSymbol;
 				State = State.Error;
@@ -494,10 +494,10 @@ namespace TradingSimulatorPanel.Models
 
 			// An unloaded (Fake) symbol blocks the run; the message depends on whether any such
 			// symbol already has a connected connection.
-			if (symbols.Any(n => n.Symbol?.State is BusinessObjectState.Fake))
+			if (symbols.Any(item => item.Symbol?.State is BusinessObjectState.Fake))
 			{
-				if (symbols.Where(n => n.Symbol?.State is BusinessObjectState.Fake)
-					.Any(n => n.Symbol?.Connection is not null && n.Symbol.Connection.State == ConnectionState.Connected))
+				if (symbols.Where(item => item.Symbol?.State is BusinessObjectState.Fake)
+					.Any(item => item.Symbol?.Connection is not null && item.Symbol.Connection.State == ConnectionState.Connected))
 				{
 					LastError = ErrorStrings.ConnectionIsNotEstablished;
 				}
@@ -522,7 +522,7 @@ namespace TradingSimulatorPanel.Models
 			return new ConnectionDependency()
 			{
 				Behavior = ConnectionDependencyBehavior.StopAllDependentConnectionsWhenDisconnectedAndReconnectThemWhenConnected,
-				DependentConnectionsIds = symbols.Where(n => n.Symbol is not null).Select(n => n.Symbol!.ConnectionId).ToArray(),
+				DependentConnectionsIds = symbols.Where(item => item.Symbol is not null).Select(item => item.Symbol!.ConnectionId).ToArray(),
 			};
 		}
 
@@ -535,7 +535,7 @@ namespace TradingSimulatorPanel.Models
 				// On reconnect each item's symbol is looked up again from its create info, so
 				// items that held a not-yet-loaded symbol get the loaded one before readiness is
 				// checked.
-				foreach (var symbol in SymbolItems.Where(n => n.Symbol is not null).Where(n => n.Symbol!.ConnectionId == source.Id))
+				foreach (var symbol in SymbolItems.Where(item => item.Symbol is not null).Where(item => item.Symbol!.ConnectionId == source.Id))
 				{
 					symbol.Symbol = Core.Instance.GetSymbol(symbol.Symbol!.CreateInfo());
 				}
