@@ -81,19 +81,19 @@ internal sealed class StrategyManager : IDisposable
 	{
 		strategy.NewLog += OnStrategyNewLog;
 		strategy.SettingsChanged += OnStrategySettingsChanged;
-		var num = GetNextIndex(strategy);
-		var value = new StrategyManagerItem(strategy, num);
-		strategies[strategy] = value;
+		var index = GetNextIndex(strategy);
+		var item = new StrategyManagerItem(strategy, index);
+		strategies[strategy] = item;
 		// Written after the item is stored and before StrategyAdded fires, so handlers already
 		// find the item in the dictionary.
 		Core.Instance.Loggers.Log(a.m.쒓(), a.m.쒦() + strategy.Name + a.m.쓧(), LoggingLevel.Trace, null);
-		StrategyAdded?.Invoke(value);
+		StrategyAdded?.Invoke(item);
 	}
 
 	internal void CreateStrategy(StrategyInfo strategyInfo)
 	{
-		var obj = Core.Instance.Strategies.CreateStrategy(strategyInfo);
-		StrategyCreated?.Invoke(obj);
+		var createdStrategy = Core.Instance.Strategies.CreateStrategy(strategyInfo);
+		StrategyCreated?.Invoke(createdStrategy);
 	}
 
 	internal static void DeleteStrategy(Strategy strategy)
