@@ -379,16 +379,16 @@ namespace SyntheticsScreenPlugin
 
         private string GetUniqueName(string baseName = DefaultSyntheticName)
         {
-            var num = 1;
+            var suffix = 1;
             // The probe starts at 1, so the first name tried is the base plus "1". Only names held
             // by panels on this screen are checked; each taken suffix moves the probe up by one.
             // For example, if "X1" and "X2" are taken, the loop runs twice and returns "X3".
-            while (this.viewControllers.FirstOrDefault(x => x.Value.Synthetic.Name == baseName + num).Value is not null)
+            while (this.viewControllers.FirstOrDefault(x => x.Value.Synthetic.Name == baseName + suffix).Value is not null)
             {
-                num++;
+                suffix++;
             }
 
-            return baseName + num;
+            return baseName + suffix;
         }
 
         /// <summary>
