@@ -131,12 +131,12 @@ public sealed class CurrencyExposurePanel : TablePlugin, ICustomizable, ILocaliz
             {
                 // Copying the values lets rows be added or removed during the recalculation pass
                 // without affecting the loop.
-                CurrencyExposureItem[] array = new CurrencyExposureItem[exposureManager.Items.Count];
-                exposureManager.Items.Values.CopyTo(array, 0);
-                for (int i = 0; i < array.Length; i++)
+                CurrencyExposureItem[] items = new CurrencyExposureItem[exposureManager.Items.Count];
+                exposureManager.Items.Values.CopyTo(items, 0);
+                for (int i = 0; i < items.Length; i++)
                 {
-                    ((CurrencyExposure)array[i].DataObject).Recalculate();
-                    array[i].OnUpdate();
+                    ((CurrencyExposure)items[i].DataObject).Recalculate();
+                    items[i].OnUpdate();
                 }
             }
         }
