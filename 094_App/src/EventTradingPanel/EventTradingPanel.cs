@@ -117,25 +117,25 @@ namespace EventTradingPanel
                 // Every key is optional. A missing group leaves the current value of that part
                 // unchanged.
                 base.Settings = value;
-                SettingsHolder val = new(value);
-                if (val.TryGetValue(TextResources.g_panelSettings, out SettingItem result))
+                SettingsHolder holder = new(value);
+                if (holder.TryGetValue(TextResources.g_panelSettings, out SettingItem panelSettingsItem))
                 {
-                    _table.Settings = result.Value as IList<SettingItem>;
+                    _table.Settings = panelSettingsItem.Value as IList<SettingItem>;
                 }
 
                 //  Level1Panel
-                if (val.TryGetValue(TextResources.n_showLevel1Panel, out SettingItem showLevel1PanelItem))
+                if (holder.TryGetValue(TextResources.n_showLevel1Panel, out SettingItem showLevel1PanelItem))
                 {
                     Level1panelVisible = (bool)showLevel1PanelItem.Value;
                 }
 
-                if (val.TryGetValue(TextResources.na_quantity, out SettingItem quantityItem))
+                if (holder.TryGetValue(TextResources.na_quantity, out SettingItem quantityItem))
                 {
                     _defaultQuantity = (double)quantityItem.Value;
                 }
 
                 //  FormatSettings
-                if (val.TryGetValue(TextResources.g_formatSettings, out SettingItem formatSettingsItem))
+                if (holder.TryGetValue(TextResources.g_formatSettings, out SettingItem formatSettingsItem))
                 {
                     if (formatSettingsItem?.Value is IList<SettingItem> settings)
                     {
@@ -144,7 +144,7 @@ namespace EventTradingPanel
                 }
 
                 //  Level1Panel
-                if (val.TryGetValue(TextResources.g_level1Panel, out SettingItem level1PanelItem))
+                if (holder.TryGetValue(TextResources.g_level1Panel, out SettingItem level1PanelItem))
                 {
                     if (level1PanelItem.Value is IList<SettingItem> level1Settings)
                     {
