@@ -247,11 +247,11 @@ public sealed partial class NotificationCenterPlugin : Plugin
         // The panel is docked to the right edge of the parent window. It is 238 wide and starts 51
         // below the parent's top. For example, with a parent at Y=0, Height=900 and Right=1600,
         // the bounds are (1362, 51, 238, 849).
-        var w = 238;
-        var h = parentWindowRectangle.Height - 51;
+        var width = 238;
+        var height = parentWindowRectangle.Height - 51;
 
-        var size = new Size(w, h);
-        var location = new Point(parentWindowRectangle.Right - w, parentWindowRectangle.Y + 51);
+        var size = new Size(width, height);
+        var location = new Point(parentWindowRectangle.Right - width, parentWindowRectangle.Y + 51);
 
         Window.Bounds = new Rectangle(location, size);
 
