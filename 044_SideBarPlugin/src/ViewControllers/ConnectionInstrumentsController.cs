@@ -110,14 +110,14 @@ namespace SideBarPlugin.ViewControllers
             this.BindedObject.UpdateHtml(this.ElementId + a.h.쓷(), HtmlAction.SetInnerHtml, string.Empty);
             // A null list from SearchSymbols throws in the List constructor, so the null check
             // below never sees null.
-            List<Symbol> list = new List<Symbol>((IEnumerable<Symbol>)this.Connection.SearchSymbols(this.FilterName));
+            List<Symbol> list = new List<Symbol>(this.Connection.SearchSymbols(this.FilterName));
             if (list == null || list.Count == 0)
                 this.BindedObject.UpdateHtml(this.ElementId + a.h.쓌(), HtmlAction.SetInnerHtml, loc._(a.h.쓵(), null, a.h.쒐()));
             else
             {
                 // The first 50 results are taken before sorting, so the list is the sorted subset
                 // of whatever order the search returned, not the top 50 overall.
-                list = list.Take(MaxInstrumentsCount).ToList<Symbol>();
+                list = list.Take(MaxInstrumentsCount).ToList();
                 list.Sort();
                 foreach (Symbol symbol in list)
                 {

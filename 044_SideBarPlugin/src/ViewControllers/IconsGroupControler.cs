@@ -105,10 +105,10 @@ namespace SideBarPlugin.ViewControllers
             foreach (IPluginInfoBase pluginInfoBase in this.CurrentGroupPlugins)
             {
                 HidableIconControler controler = new HidableIconControler(this.BindedObject, pluginInfoBase, a.h.쒟(), this.iconsContainerId);
-                controler.PluginClick += new EventHandler(this.OnPluginClick);
+                controler.PluginClick += this.OnPluginClick;
                 // Renamable plugins get no hide or show menu items.
                 if (!(pluginInfoBase is IPluginInfoBaseRenamable))
-                    controler.GetExternalMenuItems = new Func<PluginIconSmallViewController, List<NativeMenuItem>>((Func<PluginIconSmallViewController, List<NativeMenuItem>>)(n =>
+                    controler.GetExternalMenuItems = _ =>
                     {
                         return new List<NativeMenuItem>()
             {
@@ -148,13 +148,13 @@ namespace SideBarPlugin.ViewControllers
                 Visible = controler.IsHidden
               }
             };
-                    }));
+                    };
                 // Each icon is initialized and populated before it is tracked, so ClearPanels only
                 // disposes built controllers.
                 controler.Initialize();
                 controler.Populate();
                 controler.UpdateFavoritePlugins += this.updateFavoritePlugins;
-                controler.OnRemoveRequested += new Action(this.OnRemoveRequested);
+                controler.OnRemoveRequested += this.OnRemoveRequested;
                 this.PanelControllers.Add(controler);
             }
         }
@@ -191,7 +191,7 @@ namespace SideBarPlugin.ViewControllers
         {
             // Once every icon has been removed, the whole group element is disposed so no empty
             // group is left.
-            if (!this.PanelControllers.Any<HidableIconControler>((Func<HidableIconControler, bool>)(n => !n.IsRemoved)))
+            if (!this.PanelControllers.Any(icon => !icon.IsRemoved))
                 this.DisposeElement();
         }
     }
