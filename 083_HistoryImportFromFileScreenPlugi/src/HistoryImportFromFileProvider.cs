@@ -355,9 +355,7 @@ internal sealed class ImportHistoryCSVFileParser : IHistoryDataProvider, ICustom
             requestParameters.Aggregation = new HistoryAggregationTime(ResultPeriod, ResultHistoryType);
 
         // The constant 100 is passed through unchanged to the HistoryHolder constructor.
-        var holder = new HistoryHolder(items, requestParameters, 100);
-
-        return holder;
+        return new HistoryHolder(items, requestParameters, 100);
     }
 
     public IList<SettingItem> Settings
