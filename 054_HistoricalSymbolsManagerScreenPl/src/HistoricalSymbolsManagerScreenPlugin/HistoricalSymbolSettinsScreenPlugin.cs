@@ -133,13 +133,13 @@ namespace HistoricalSymbolsManagerScreenPlugin
         // An existing symbol is updated in place from the same XML that a new one would be built
         // from. Only a new symbol is registered with Core.
         this.historicalSymbol.FromXElement(this.settings.ToXElement(),
-          new DeserializationInfo((Func<XElement, IXElementSerialization>) (x => (IXElementSerialization) new HistoricalSymbol())));
+          new DeserializationInfo(x => new HistoricalSymbol()));
       }
       else
       {
         HistoricalSymbol historicalSymbol = new HistoricalSymbol();
         historicalSymbol.FromXElement(this.settings.ToXElement(),
-          new DeserializationInfo((Func<XElement, IXElementSerialization>) (x => (IXElementSerialization) new HistoricalSymbol())));
+          new DeserializationInfo(x => new HistoricalSymbol()));
         this.historicalSymbol = historicalSymbol;
         Core.Instance.AddHistoricalSymbol(this.historicalSymbol);
       }
