@@ -62,19 +62,19 @@ namespace HistoricalSymbolsManagerScreenPlugin
       };
       this.selectSymbolButton = new ButtonViewController((IHtmlBindable) this.Window.Browser, StringTable.SelectSymbolButtonId());
       ((ViewController) this.selectSymbolButton).Initialize();
-      this.selectSymbolButton.Click += new EventHandler(this.OnSelectSymbolClick);
+      this.selectSymbolButton.Click += this.OnSelectSymbolClick;
       this.settingsContainer = new SettingItemContainerViewController((IHtmlBindable) this.Window.Browser, StringTable.SettingsContainerId());
       // Apply is enabled only while the container reports pending items. This handler can override
       // the state Populate sets.
-      this.settingsContainer.PendingForApplyingItemsChanged += new Action(this.OnPendingItemsChanged);
+      this.settingsContainer.PendingForApplyingItemsChanged += this.OnPendingItemsChanged;
       ((ViewController) this.settingsContainer).ValueChanged += new ViewControllerValueChangedHandler(this.OnSettingValueChanged);
       ((ViewController) this.settingsContainer).OwnerPlugin = (IPlugin) this;
       this.applyButton = new ButtonViewController((IHtmlBindable) this.Window.Browser, StringTable.ApplyButtonId());
       ((ViewController) this.applyButton).Initialize();
-      this.applyButton.Click += new EventHandler(this.OnApplyClick);
+      this.applyButton.Click += this.OnApplyClick;
       this.cancelButton = new ButtonViewController((IHtmlBindable) this.Window.Browser, StringTable.CancelButtonId());
       ((ViewController) this.cancelButton).Initialize();
-      this.cancelButton.Click += new EventHandler(this.OnCancelClick);
+      this.cancelButton.Click += this.OnCancelClick;
     }
 
     public override void Populate(PluginParameters pluginParams = null)
@@ -160,11 +160,11 @@ namespace HistoricalSymbolsManagerScreenPlugin
       location.Y -= 205;
 
       PluginParameters parameters = new PluginParameters()
-        .Add(StringTable.CallbackParam(), (object) action)
-        .Add(StringTable.PositionTypeParam(), (object) (NativeWindowDefaultPositionType) 4)
-        .Add(StringTable.LocationParam(), (object) location)
-        .Add(StringTable.SearchTextParam(), (object) string.Empty)
-        .Add(StringTable.FiltrationParam(), (object) this.symbolFiltration);
+        .Add(StringTable.CallbackParam(), action)
+        .Add(StringTable.PositionTypeParam(), (NativeWindowDefaultPositionType) 4)
+        .Add(StringTable.LocationParam(), location)
+        .Add(StringTable.SearchTextParam(), string.Empty)
+        .Add(StringTable.FiltrationParam(), this.symbolFiltration);
       // The lookup opens as a separate plugin. The choice comes back asynchronously through the
       // callback passed above.
       Application.Instance.SendCommand((ApplicationCommand) new ApplicationCommandOpenPlugin()
