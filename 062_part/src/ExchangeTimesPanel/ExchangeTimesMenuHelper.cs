@@ -91,18 +91,18 @@ namespace ExchangeTimesPanel
             // exchanges keep their list order within a group.
             IEnumerable<IGrouping<string, ExchangeTime>> source = exchangeTimes.GroupBy(_ => _.Info.Group);
 
-            var nativeMenuItemList = new List<TradingPlatform.PresentationLayer.Plugins.NativeMenuItem>();
+            var groupItems = new List<TradingPlatform.PresentationLayer.Plugins.NativeMenuItem>();
 
             foreach (var grouping in source)
             {
-                TradingPlatform.PresentationLayer.Plugins.NativeMenuItem nativeMenuItem1 = new TradingPlatform.PresentationLayer.Plugins.NativeMenuItem()
+                TradingPlatform.PresentationLayer.Plugins.NativeMenuItem groupItem = new TradingPlatform.PresentationLayer.Plugins.NativeMenuItem()
                 {
                     Text = loc._(grouping.Key, null, a.k.쒄()),
                     Items = new List<TradingPlatform.PresentationLayer.Plugins.NativeMenuItem>(),
-                    Tag = (object)grouping.Key
+                    Tag = grouping.Key
                 };
 
-                var list = new List<TradingPlatform.PresentationLayer.Plugins.NativeMenuItem>()
+                var childItems = new List<TradingPlatform.PresentationLayer.Plugins.NativeMenuItem>()
                 {
                     new TradingPlatform.PresentationLayer.Plugins.NativeMenuItem()
                     {
@@ -111,7 +111,7 @@ namespace ExchangeTimesPanel
                         Text = AllMenuItemName,
                         IsCheckable = true,
                         Checked = grouping.All(_ => _.IsChecked),
-                        Tag = nativeMenuItem1,
+                        Tag = groupItem,
                         Action = OnAllClick,
                         ClickType = TradingPlatform.PresentationLayer.Plugins.NativeMenuClickType.Underlying
                     },
@@ -120,27 +120,27 @@ namespace ExchangeTimesPanel
 
                 foreach (var exchangeTime in grouping)
                 {
-                    list.Add(new TradingPlatform.PresentationLayer.Plugins.NativeMenuItem()
+                    childItems.Add(new TradingPlatform.PresentationLayer.Plugins.NativeMenuItem()
                     {
                         Text = exchangeTime.Info.Name,
                         Action = OnItemClick,
                         IsCheckable = true,
                         Checked = exchangeTime.IsChecked,
-                        Tag = nativeMenuItem1,
+                        Tag = groupItem,
                         ClickType = TradingPlatform.PresentationLayer.Plugins.NativeMenuClickType.Underlying
                     });
                 }
 
                 // Replaces the empty list set above, so Items on the group item is filled only
                 // after the child items have been built.
-                nativeMenuItem1.Items = list;
+                groupItem.Items = childItems;
 
-                nativeMenuItemList.Add(nativeMenuItem1);
+                groupItems.Add(groupItem);
             }
 
             return new TradingPlatform.PresentationLayer.Plugins.NativeContextMenu(Array.Empty<TradingPlatform.PresentationLayer.Plugins.NativeMenuItem>())
             {
-                Items = nativeMenuItemList
+                Items = groupItems
             };
         }
 
