@@ -31,9 +31,9 @@ namespace TradingSimulatorPanel
 
         public static PluginInfo GetInfo()
         {
-            var war = NativeWindowParameters.Panel;
-            war.AllowDrop = true;
-            war.AllowFullScreenButton = false;
+            var windowParameters = NativeWindowParameters.Panel;
+            windowParameters.AllowDrop = true;
+            windowParameters.AllowFullScreenButton = false;
 
             return new PluginInfo()
             {
@@ -42,11 +42,11 @@ namespace TradingSimulatorPanel
                 Group = PluginGroup.Utility,
                 ShortName = HtmPage.ShortName,
                 SortIndex = 50,
-                WindowParameters = war,
+                WindowParameters = windowParameters,
                 HelpURL = HtmPage.LinkToWiki,
                 CustomProperties = new Dictionary<string, object>
                 {
-                    { "WindowResizingState", (object)true },
+                    { "WindowResizingState", true },
                 }
             };
         }
