@@ -205,7 +205,7 @@ internal sealed class ImportHistoryCSVFileParser : IHistoryDataProvider, ICustom
         CurDateTimeFormat = AllDateTimeFormants.First();
         // By default prices are shown with the current thread culture. Callers may replace this to
         // format prices for the symbol.
-        doubleToString = l => l.ToString();
+        doubleToString = price => price.ToString();
     }
 
     #endregion Constructor
