@@ -461,11 +461,11 @@ namespace CustomSessionsManagerScreen.Screen
         /// </summary>
         private NativeMenuItem[] GetSelectCustomSessionsContainerItems()
         {
-            return Core.Instance.CustomSessions.Select(v =>
+            return Core.Instance.CustomSessions.Select(container =>
             {
                 NativeMenuItem nativeMenuItem = new()
                 {
-                    Text = v.Name, CommandParameter = v
+                    Text = container.Name, CommandParameter = container
                 };
 
                 Bind(nativeMenuItem, Strings.CommandProperty(), Strings.SelectContainerCommandProperty()).ApplyValue();
