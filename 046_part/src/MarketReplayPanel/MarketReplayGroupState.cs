@@ -22,7 +22,7 @@ namespace MarketReplayPanel
     /// cache hash. It drives the backtesting connection through Idle, Initialization and
     /// StartedAndAvailable.
     /// </summary>
-    internal sealed partial class MarketReplayGroupState : MarketReplayGroupBase, ICustomizable, IValidtaeParametrs
+    internal sealed class MarketReplayGroupState : MarketReplayGroupBase, ICustomizable, IValidtaeParametrs
     {
         public event Action StateChanged;
 
