@@ -424,9 +424,9 @@ namespace HistoricalSymbolsManagerScreenPlugin
 
                 try
                 {
-                    // This runs on a worker thread started below. The table is cleared first, so
-                    // rows from the previous symbol disappear even if this load is cancelled
-                    // before adding anything.
+                    // This runs on a worker thread started below. The table is cleared first, unless a
+                    // newer load has already replaced this one, so rows from the previous symbol
+                    // disappear even if this load is cancelled before adding anything.
                     table.NoDataComment = StringTable.StatisticsLoading();
 
                     lock (table)
