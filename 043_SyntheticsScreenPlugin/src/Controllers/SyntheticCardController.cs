@@ -6,8 +6,8 @@ using TradingPlatform.PresentationLayer.Plugins;
 using TradingPlatform.PresentationLayer.Plugins.ViewControllers;
 
 /// <summary>
-/// The screen's card of one synthetic: the card controller (SyntheticController) under the name the screen calls, with
-/// the screen's subscriptions (remove, rename, collapse, context menu on the card's right click, clone button).
+/// The screen's card of one synthetic: the card controller (SyntheticController) with the screen's subscriptions
+/// (remove, rename, collapse, context menu on the card's right click, clone button).
 /// </summary>
 internal sealed class SyntheticCardController : SyntheticController
 {
