@@ -649,21 +649,4 @@ public class ContextMenuManager : IContextMenuManager
         // Prompt reuses type 0 with the multiple flag set, the same code as the Selected entry.
         CloseByOrderType(NativeClosePartiallyOrder, 0, multiple: true);
     }
-
-    private void cancelSelectedConfirmed(MessageBoxResult result)
-    {
-        if (result == MessageBoxResult.Yes)
-        {
-            PositionActions.CancelOrders(_posTable.GetSelectedPositions());
-        }
-    }
-
-    private void cancelAccountConfirmed(MessageBoxResult result)
-    {
-        if (result == MessageBoxResult.Yes)
-        {
-            // Reads the selection at confirmation time; if it is empty by then, First() throws.
-            PositionActions.CancelOrders(_posTable.GetSelectedPositions().First().Account);
-        }
-    }
 }
