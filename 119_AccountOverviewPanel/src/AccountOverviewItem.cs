@@ -71,13 +71,15 @@ internal class AccountOverviewItem : TableItem
         // GetColumnDefinition extends the list when a mapped index lies beyond it.
         for (int i = 0; i < 500; i++)
         {
-            columnsDefinition.Add(new TableColumnDefinition(loc.key(1214u), TableComparingType.String, 70)
-            {
-                Visible = false,
-                Hidden = true
-            });
+            columnsDefinition.Add(CreatePlaceholderColumn());
         }
     }
+
+    private static TableColumnDefinition CreatePlaceholderColumn() => new TableColumnDefinition(loc.key(1214u), TableComparingType.String, 70)
+    {
+        Visible = false,
+        Hidden = true
+    };
 
     public override TableColumnDefinition GetColumnDefinition(int columnIndex)
     {
@@ -91,11 +93,7 @@ internal class AccountOverviewItem : TableItem
             AdditionalInfoItem additionalInfoItem = CurrentAccount.AdditionalInfo[value];
             while (columnsDefinition.Count <= columnIndex)
             {
-                columnsDefinition.Add(new TableColumnDefinition(loc.key(1214u), TableComparingType.String, 70)
-                {
-                    Visible = false,
-                    Hidden = true
-                });
+                columnsDefinition.Add(CreatePlaceholderColumn());
             }
             TableColumnDefinition tableColumnDefinition = ColumnsDefinition[columnIndex];
             tableColumnDefinition.HeaderKey = loc.key(additionalInfoItem.Id);
