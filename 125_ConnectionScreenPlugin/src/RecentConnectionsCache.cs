@@ -115,15 +115,9 @@ namespace ConnectionScreenPlugin
                     groupKnown = recentGroups.ContainsValue(connectionInfo.Group);
                 if (AllowUpdateTimePosition || !groupKnown)
                 {
-                    // AddGroup runs on a worker thread under the lock; other accesses to the
-                    // cache take it as well.
-                    Task.Factory.StartNew(() =>
-                    {
-                        lock (syncRoot)
-                        {
-                            AddGroup(connectionInfo.Group);
-                        }
-                    });
+                    // AddGroup runs on a worker thread and takes the lock itself, like the other
+                    // accesses to the cache.
+                    Task.Factory.StartNew(() => AddGroup(connectionInfo.Group));
                 }
             }
         }
