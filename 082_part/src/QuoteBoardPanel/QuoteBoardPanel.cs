@@ -158,13 +158,18 @@ namespace QuoteBoardPanel
         private void OnCellAdded(QBoardCell cell)
         {
             QBoardCellSetting added = QBoardCellSetting.Create(cell);
-            if (_settings.Any((QBoardCellSetting x) => x.Symbol.CompareTo(added.Symbol) == 0
-                                                       && x.Range.CompareTo(added.Range) == 0
-                                                       && x.Symbol.ConnectionId == added.Symbol.ConnectionId))
+            if (HasSameCell(added))
             {
                 return;
             }
             _settings.Add(added);
+        }
+
+        private bool HasSameCell(QBoardCellSetting setting)
+        {
+            return _settings.Any((QBoardCellSetting x) => x.Symbol.CompareTo(setting.Symbol) == 0
+                                                          && x.Range.CompareTo(setting.Range) == 0
+                                                          && x.Symbol.ConnectionId == setting.Symbol?.ConnectionId);
         }
 
         /// <summary>
@@ -484,9 +489,7 @@ namespace QuoteBoardPanel
                             {
                                 qBoardCellSetting.Style = QBoardCellStyle.Create(styleItem.Value.ToString()) ?? qBoardCellSetting.Style;
                             }
-                            if (!_settings.Any((QBoardCellSetting x) => x.Symbol.CompareTo(qBoardCellSetting.Symbol) == 0
-                                                                        && x.Range.CompareTo(qBoardCellSetting.Range) == 0
-                                                                        && x.Symbol.ConnectionId == qBoardCellSetting.Symbol?.ConnectionId))
+                            if (!HasSameCell(qBoardCellSetting))
                             {
                                 _settings.Add(qBoardCellSetting);
                             }
