@@ -2,8 +2,6 @@ using System.Collections.Concurrent;
 using com.omnesys.rapi;
 using GarmevioVendor.Properties;
 using TradingPlatform.BusinessLayer;
-using TradingPlatform.BusinessLayer.Integration;
-using TradingPlatform.BusinessLayer.Utils.Storage.InMemory;
 
 namespace GarmevioVendor
 {
