@@ -1,4 +1,3 @@
-using BacktestOptimizePanel;
 using EmulatorBasedHelper;
 using EmulatorBasedHelper.CustomRequests;
 using System;
