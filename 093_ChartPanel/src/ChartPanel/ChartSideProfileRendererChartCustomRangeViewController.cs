@@ -106,14 +106,15 @@ internal sealed class ChartSideProfileRendererChartCustomRangeViewController
   {
     // A cleared "from" date becomes DateTime.MinValue before conversion, so the range opens at the
     // start.
-    DateTime from = Core.Instance.TimeUtils.ConvertFromSelectedTimeZoneToUTC((viewController as DateTimeViewController).SelectedDate ?? DateTime.MinValue);
+    DateTime selectedFrom = (viewController as DateTimeViewController).SelectedDate ?? DateTime.MinValue;
+    DateTime from = Core.Instance.TimeUtils.ConvertFromSelectedTimeZoneToUTC(selectedFrom);
     DateTime to = this._customRangeItem.Range.To;
     // Skips the reload when the converted value equals the stored bound, for example when setting
     // SelectedDate during populate raises ValueChanged.
     if (this._customRangeItem.Range.From == from)
       return;
     // Keeps the "to" picker's lower bound in step with the new start.
-    this._toDateController.MinDate = (viewController as DateTimeViewController).SelectedDate ?? DateTime.MinValue;
+    this._toDateController.MinDate = selectedFrom;
     this._customRangeItem.Range.SetRange(from, to);
     this._customRangeItem.Reload(false);
   }
@@ -121,11 +122,12 @@ internal sealed class ChartSideProfileRendererChartCustomRangeViewController
   private void OnToDateChanged(ViewController viewController)
   {
     // A cleared "to" date becomes DateTime.MaxValue, leaving the range open at the end.
-    DateTime to = Core.Instance.TimeUtils.ConvertFromSelectedTimeZoneToUTC((viewController as DateTimeViewController).SelectedDate ?? DateTime.MaxValue);
+    DateTime selectedTo = (viewController as DateTimeViewController).SelectedDate ?? DateTime.MaxValue;
+    DateTime to = Core.Instance.TimeUtils.ConvertFromSelectedTimeZoneToUTC(selectedTo);
     DateTime from = this._customRangeItem.Range.From;
     if (this._customRangeItem.Range.To == to)
       return;
-    this._fromDateController.MaxDate = (viewController as DateTimeViewController).SelectedDate ?? DateTime.MaxValue;
+    this._fromDateController.MaxDate = selectedTo;
     this._customRangeItem.Range.SetRange(from, to);
     this._customRangeItem.Reload(false);
   }
