@@ -231,5 +231,27 @@ namespace Program.Tests
                 window.Close();
             }
         }
+
+        [Fact]
+        public void RenamingASavedSetToAnotherSetsNameKeepsBoth()
+        {
+            var settings = Settings.Instance;
+            var key = ScriptKey.CreateScriptKeyFromString(nameof(RenamingASavedSetToAnotherSetsNameKeepsBoth));
+            settings.AddCategory(key, "Fast", new List<SettingItem> { new SettingItemObject("Period", 5) });
+            settings.AddCategory(key, "Slow", new List<SettingItem> { new SettingItemObject("Period", 50) });
+            try
+            {
+                Assert.False(settings.RenameCategory(key, "Fast", "Slow"));
+                Assert.Equal(new[] { "Fast", "Slow" }, settings.GetCategories(key).Select(c => c.Name));
+                Assert.True(settings.RenameCategory(key, "Fast", "Quick"));
+                Assert.Equal(new[] { "Quick", "Slow" }, settings.GetCategories(key).Select(c => c.Name));
+            }
+            finally
+            {
+                settings.RemoveCategory(key, "Quick");
+                settings.RemoveCategory(key, "Fast");
+                settings.RemoveCategory(key, "Slow");
+            }
+        }
     }
 }

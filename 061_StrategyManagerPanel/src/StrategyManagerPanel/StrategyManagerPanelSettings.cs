@@ -130,14 +130,16 @@ namespace StrategyManagerPanel
         }
 
         /// <summary>
-        /// Only the old name is checked. If newCategoryName already exists, Add throws after the
-        /// old entry has been removed.
+        /// Returns false without changing anything if the old name is unknown or another category
+        /// of this strategy already has the new name.
         /// </summary>
         internal bool RenameCategory(ScriptKey key, string currentCategoryName, string newCategoryName)
         {
             if (!strategiesCategories.TryGetValue(key, out var value))
                 return false;
             if (!value.TryGetValue(currentCategoryName, out var category))
+                return false;
+            if (newCategoryName != currentCategoryName && value.ContainsKey(newCategoryName))
                 return false;
             // Removing before adding lets a rename to the same name succeed.
             value.Remove(currentCategoryName);
