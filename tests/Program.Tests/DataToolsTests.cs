@@ -249,6 +249,30 @@ namespace Program.Tests
             Assert.Same(first, saved.SessionsContainer);
         }
 
+        [Fact]
+        public void AssignmentEditorsCancelClosesWithoutSaving()
+        {
+            var first = Template("cancel " + Guid.NewGuid().ToString("N"));
+            var assignment = new CustomSessionsAssignment(first.Id, null, null, null);
+            Core.Instance.CustomSessions.Assignments.Add(assignment);
+            CustomSessionsAssignment saved = null;
+            string R(string name) => PlatformHost.DialogCommands.Resolve(typeof(AssignmentEditor), "@" + name);
+            try
+            {
+                var window = Open<AssignmentEditor>(new PluginParameters()
+                    .Add(R("CustomSessionsAssignmentArgsTitleKey"), "Edit")
+                    .Add(R("CustomSessionsAssignmentArgsActionKey"), new Action<CustomSessionsAssignment>(a => saved = a))
+                    .Add(R("CustomSessionsAssignmentArgsAssignmentKey"), assignment));
+                Click(window, "CancelButton");
+                Assert.True(window.IsClosed);
+                Assert.Null(saved);
+            }
+            finally
+            {
+                Core.Instance.CustomSessions.Assignments.Delete(assignment.UniqueId);
+            }
+        }
+
         /// <summary>Panels opened through the platform at the bounds given.</summary>
         private static List<IPlugin> Panels(params Rectangle[] bounds) => bounds.Select(b =>
         {

@@ -173,7 +173,7 @@ namespace CustomSessionsManagerScreen.CustomSessionsAssignmentScreen
 
             //Bind cancel button
 
-            Bind(_cancelButton, CustomSessionsAssignmentViewModel.Id.Command).
+            Bind(_cancelButton, CustomSessionsAssignmentViewModel.Id.Command, CustomSessionsAssignmentViewModel.Id.CancelCommand).
                 ApplyValue();
 
             // Cancel is usable only while IsEditing is true.
