@@ -165,6 +165,25 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void SessionsManagerTableAddsAndRemovesTheRowOfAnAssignmentItsListGainsOrLoses()
+        {
+            var template = Template("rows " + Guid.NewGuid().ToString("N"));
+            var window = Open<SessionsManager>();
+            var view = Member(window.Plugin, "view");
+            var table = (Table)typeof(TablePlugin).GetField("table", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window.Plugin);
+            var assignments = new ObservableCollection<CustomSessionsAssignment>();
+            view.GetType().GetProperty("Assignments", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(view, assignments);
+            int before = table.RowsArray.Count;
+
+            var assignment = new CustomSessionsAssignment(template.Id, null, null, null);
+            assignments.Add(assignment);
+            Assert.Equal(before + 1, table.RowsArray.Count);
+            assignments.Remove(assignment);
+            Assert.Equal(before, table.RowsArray.Count);
+            window.Close();
+        }
+
+        [Fact]
         public void TemplateEditorHandsTheEditedTemplateToItsCallerOnSave()
         {
             CustomSessionsContainer saved = null;

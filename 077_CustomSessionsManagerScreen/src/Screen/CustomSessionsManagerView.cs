@@ -37,13 +37,13 @@ namespace CustomSessionsManagerScreen.Screen
             {
                 ObservableCollection<CustomSessionsAssignment> oldItems = _assignments;
 
-                // The incoming collection is copied, so later changes to the caller's collection
-                // don't reach the table. The copy is stored only when BindingComparer reports a
+                // The incoming collection itself is kept, so later changes to the caller's
+                // collection reach the table. It is stored only when AssignmentsComparer reports a
                 // difference, and only then do handlers move and the table get rebuilt.
                 if (SetValue(ref _assignments,
-                        new ObservableCollection<CustomSessionsAssignment>(value), CustomSessionsManagerScreen.AssignmentsComparer))
+                        value, CustomSessionsManagerScreen.AssignmentsComparer))
                 {
-                    // The change handler moves from the old collection to the copy, so edits to a
+                    // The change handler moves from the old collection to the new one, so edits to a
                     // replaced collection no longer touch the table.
                     if (oldItems is not null)
                     {
