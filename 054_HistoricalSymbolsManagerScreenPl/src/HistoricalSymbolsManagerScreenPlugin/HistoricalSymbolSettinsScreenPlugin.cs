@@ -115,8 +115,8 @@ namespace HistoricalSymbolsManagerScreenPlugin
     {
       if (!(changed is SettingItemViewController viewController))
         return;
-      // Replaces the whole list with only the changed item, so each change keeps just the last
-      // edited setting.
+      // Hands over only the changed item: the settings update the items they are given, by name,
+      // and keep the others.
       this.settings.Settings = new List<SettingItem>()
       {
         viewController.SettingItem
