@@ -211,9 +211,9 @@ namespace ScriptsLookupPlugin
                 if (token.IsCancellationRequested)
                     return;
 
-                // PopulateScripts runs on a worker thread and gets the token, so an implementation
-                // must check the token and must not touch the UI from this thread.
-                this.PopulateScripts(filterReq, token);
+                // PopulateScripts fills the tree, so it runs on the window's thread; it gets the token,
+                // so a search cancelled while it waits there stops early.
+                this.Window.InvokeAsync(() => this.PopulateScripts(filterReq, token));
 
             }, token);
         }

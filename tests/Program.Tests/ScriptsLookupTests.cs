@@ -213,5 +213,29 @@ namespace Program.Tests
             window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Enter));
             Assert.Same(operands[3], picked);
         }
+
+        [Fact]
+        public void ScreenerOperandSearchFillsTheTreeOnTheWindowsThread()
+        {
+            var operands = new[] { new Operand(null, "Volume"), new Operand(null, "Change") };
+            var threads = new List<int>();
+            var parameters = new PluginParameters(S("OperandsParam"), operands)
+                .Add(S("OperandsFilterParam"), new PluginDataObjectFilterHandler(o =>
+                {
+                    lock (threads)
+                        threads.Add(Environment.CurrentManagedThreadId);
+                    return true;
+                }));
+            var window = Open<OperandsLookup>(parameters);
+            var tree = TreeOf(window);
+
+            // The search waits in the background after the typing stops, then the tree is filled where the window
+            // runs (here, the thread that pumps it), as was the first list.
+            window.Browser.RaiseEvent("indicator_search", "SerchValueChanged", "vol");
+            WaitForTree(window, () => tree.Nodes.Count == 1 && tree.Nodes[0].Nodes.Count == 1);
+            Assert.Equal("Volume", tree.Nodes[0].Nodes[0].Text);
+            lock (threads)
+                Assert.All(threads, thread => Assert.Equal(Environment.CurrentManagedThreadId, thread));
+        }
     }
 }
