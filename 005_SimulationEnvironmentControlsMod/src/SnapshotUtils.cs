@@ -2,6 +2,7 @@ namespace SimulationEnvironmentControls.Models
 {
     using System.Collections.Generic;
     using System.Linq;
+    using System.Reflection;
     using TradingPlatform.BusinessLayer;
     using TradingPlatform.BusinessLayer.Integration;
     using TradingPlatform.BusinessLayer.Serialization;
@@ -111,12 +112,12 @@ namespace SimulationEnvironmentControls.Models
                 }
                 else
                 {
-                    // Non-replayed instruments reuse the symbol's own history and volume metadata
-                    // objects, so turning off uncompleted bars here also changes them on
-                    // item.Symbol.
-                    messageSymbol.HistoryMetadata = item.Symbol.HistoryMetadata;
+                    // Non-replayed instruments take copies of the symbol's own history and volume
+                    // metadata, so turning off uncompleted bars here leaves item.Symbol's (and its
+                    // connection's) as they are.
+                    messageSymbol.HistoryMetadata = ShallowCopy(item.Symbol.HistoryMetadata);
                     messageSymbol.HistoryMetadata.BuildUncompletedBars = false;
-                    messageSymbol.VolumeAnalysisMetadata = item.Symbol.VolumeAnalysisMetadata;
+                    messageSymbol.VolumeAnalysisMetadata = ShallowCopy(item.Symbol.VolumeAnalysisMetadata);
                     messageSymbol.VolumeAnalysisMetadata.BuildUncompletedBars = false;
                 }
 
@@ -204,5 +205,11 @@ namespace SimulationEnvironmentControls.Models
                 symbolMessageByUid,
                 dayBarsByUid);
         }
+
+        /// <summary>
+        /// A member-by-member copy of the value; the arrays and collections it holds are shared.
+        /// </summary>
+        private static T ShallowCopy<T>(T value) =>
+            (T)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
     }
 }

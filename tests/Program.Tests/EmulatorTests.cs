@@ -224,6 +224,22 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void SnapshotTurnsOffUncompletedBarsForItsSymbolAndNotForTheLiveOne()
+        {
+            var symbol = SourceSymbol();
+            symbol.HistoryMetadata.BuildUncompletedBars = true;
+            symbol.VolumeAnalysisMetadata.BuildUncompletedBars = true;
+            var item = new SymbolItem { Symbol = symbol };
+
+            var message = SnapshotUtils.PrepareSnapshot(new[] { item }, 1000, 1).SymbolMessageByUid[item.UniqueId];
+
+            Assert.False(message.HistoryMetadata.BuildUncompletedBars);
+            Assert.False(message.VolumeAnalysisMetadata.BuildUncompletedBars);
+            Assert.True(symbol.HistoryMetadata.BuildUncompletedBars);
+            Assert.True(symbol.VolumeAnalysisMetadata.BuildUncompletedBars);
+        }
+
+        [Fact]
         public void EmulatorFillsOrdersAgainstQuotesAndKeepsPositionsBalancesAndFees()
         {
             var item = new SymbolItem { Symbol = SourceSymbol() };
