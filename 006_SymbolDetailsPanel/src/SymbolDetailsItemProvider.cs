@@ -710,9 +710,9 @@ namespace SymbolDetailsPanel
 
         private void SetAssetAndDerivativesOptions(Symbol symbol, VerticalTableInfoItem itemToDisplay)
         {
-            // Stocks and bonds keep the date rows but hide the other derivative rows; options hide
-            // derivative, date and trading info rows; futures hide nothing; every other type hides
-            // all derivative rows.
+            // Stocks and bonds keep the date rows but hide the other derivative rows; options show
+            // their derivative, date and trading info rows; futures hide nothing; every other type
+            // hides all derivative rows.
             switch (symbol.SymbolType)
             {
                 case SymbolType.Stocks or SymbolType.Bonds:
@@ -724,7 +724,7 @@ namespace SymbolDetailsPanel
                 case SymbolType.Options:
                     if (derivativeDateKeys.Contains(itemToDisplay.Key) || derivativeKeys.Contains(itemToDisplay.Key) || tradingInfoKeys.Contains(itemToDisplay.Key))
                     {
-                        itemToDisplay.Hidden = true;
+                        itemToDisplay.Hidden = false;
                     }
                     break;
                 case SymbolType.Futures:

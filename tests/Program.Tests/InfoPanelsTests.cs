@@ -216,7 +216,7 @@ namespace Program.Tests
         }
 
         /// <summary>Which rows a symbol gets follows its type, netting and quote delay: a future has the derivative rows,
-        /// a stock only their dates, an option none of them nor the trading rows; hedging netting drops the netting row, a
+        /// a stock only their dates, an option them and the trading rows; hedging netting drops the netting row, a
         /// quote without delay the delay row.</summary>
         [Fact]
         public void SymbolDetailsLeavesOutTheRowsThatDontApplyToTheSymbol()
@@ -241,9 +241,9 @@ namespace Program.Tests
             Assert.Contains(netting, stock);
 
             var option = RowKeys(window, symbols[2]);
-            Assert.DoesNotContain(expiration, option);
-            Assert.DoesNotContain(strike, option);
-            Assert.DoesNotContain(netting, option);
+            Assert.Contains(expiration, option);
+            Assert.Contains(strike, option);
+            Assert.Contains(netting, option);
             window.Close();
         }
 
