@@ -128,10 +128,22 @@ namespace SQLiteVolumeAnalysisLocalStorage
                 {
                     throw new SQLiteStorageException($"Can't find description {description}");
                 }
-                // Only data inside the range is removed, but every stored interval for this
-                // description and price-level flag is dropped, not just the overlapping ones.
+                // Only data inside the range is removed, and the stored intervals for this
+                // description and price-level flag keep their parts outside it, e.g. stored [10,30]
+                // less [15,20] gives [10,15] and [20,30].
+                var intervalsLeft = connection
+                    .LoadIntervals(transaction, descriptionId.Value, description.IncludePriceLevels)
+                    .SelectMany(stored => new[]
+                    {
+                        new Interval<DateTime>(stored.From, stored.To < interval.From ? stored.To : interval.From),
+                        new Interval<DateTime>(stored.From > interval.To ? stored.From : interval.To, stored.To),
+                    })
+                    .Where(part => part.From < part.To)
+                    .ToList();
+
                 connection.DeleteData(transaction, descriptionId.Value, interval.From.Ticks, interval.To.Ticks);
                 connection.DeleteIntervals(transaction, descriptionId.Value, description.IncludePriceLevels);
+                connection.SaveIntervals(transaction, intervalsLeft, descriptionId.Value, description.IncludePriceLevels);
             });
         }
 

@@ -130,7 +130,7 @@ namespace Program.Tests
             storage.Delete(Levels, Minutes(1, 2));
 
             Assert.Equal(new[] { 1.0, 3.0 }, storage.Load(Levels, Minutes(0, 3)).VolumeAnalysis.Select(b => b.Total.Volume));
-            Assert.Empty(storage.GetInfo(Levels).StoredIntervals);
+            Assert.Equal(new[] { Minutes(0, 1), Minutes(2, 3) }, storage.GetInfo(Levels).StoredIntervals);
             var unknown = new VolumeAnalysisDescription { SymbolId = "NQ", Period = new Period(BasePeriod.Minute, 1) };
             Assert.Throws<SQLiteStorageException>(() => storage.Load(unknown, Minutes(0, 3)));
             Assert.Empty(storage.GetInfo(unknown).StoredIntervals);
