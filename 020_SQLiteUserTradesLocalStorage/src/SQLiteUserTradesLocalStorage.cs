@@ -176,10 +176,20 @@ namespace SQLiteUserTradesLocalStorage
         {
             ExecuteTransaction((connection, transaction) =>
             {
+                // The stored spans keep their parts outside the deleted range, e.g. stored [10,30]
+                // less [15,20] gives [10,15] and [20,30].
+                var intervalsLeft = LoadIntervals(connection, transaction)
+                    .SelectMany(stored => new[]
+                    {
+                        new Interval<DateTime>(stored.From, stored.To < interval.From ? stored.To : interval.From),
+                        new Interval<DateTime>(stored.From > interval.To ? stored.From : interval.To, stored.To),
+                    })
+                    .Where(part => part.From < part.To)
+                    .ToList();
+
                 DeleteHistory(connection, transaction, interval.From.Ticks, interval.To.Ticks);
-                // This clears every stored span, not only the deleted one, so after any delete no
-                // span is reported as stored.
                 DeleteIntervals(connection, transaction);
+                SaveIntervals(connection, transaction, intervalsLeft);
             });
         }
 

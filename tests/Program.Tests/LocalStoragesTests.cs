@@ -208,7 +208,7 @@ namespace Program.Tests
             storage.Delete(Minutes(0, 15));
 
             Assert.Equal(new[] { "T15" }, storage.Load(Minutes(0, 20)).Trades.Select(t => t.TradeId));
-            Assert.Empty(storage.GetInfo().StoredIntervals);
+            Assert.Equal(new[] { Minutes(15, 20) }, storage.GetInfo().StoredIntervals);
         }
 
         [Fact]
@@ -288,7 +288,7 @@ namespace Program.Tests
             storage.Delete(Minutes(0, 20));
 
             Assert.Equal(new[] { "O25" }, storage.Load(Minutes(0, 30)).OrdersHistory.Select(o => o.OrderId));
-            Assert.Empty(storage.GetInfo().StoredIntervals);
+            Assert.Equal(new[] { Minutes(20, 30) }, storage.GetInfo().StoredIntervals);
         }
 
         #endregion
