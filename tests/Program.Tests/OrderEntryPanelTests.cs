@@ -54,13 +54,24 @@ namespace Program.Tests
 
             public override IList<MessageAccount> GetAccounts(CancellationToken token) => new List<MessageAccount> { new MessageAccount { AccountId = "A1", AccountName = "A1", AssetId = "USD", Balance = 1000 } };
 
-            public override IList<OrderType> GetAllowedOrderTypes(CancellationToken token) => new List<OrderType> { new MarketOrderType(TimeInForce.GTC), new StopOrderType(TimeInForce.GTC) };
+            public List<OrderType> OrderTypes = new List<OrderType> { new MarketOrderType(TimeInForce.GTC), new StopOrderType(TimeInForce.GTC) };
+
+            public override IList<OrderType> GetAllowedOrderTypes(CancellationToken token) => this.OrderTypes;
 
             public override TradingOperationResult PlaceOrder(PlaceOrderRequestParameters parameters)
             {
                 lock (this.Placed)
                     this.Placed.Add(parameters);
                 return TradingOperationResult.CreateSuccess(parameters.RequestId, "O" + this.Placed.Count);
+            }
+
+            public readonly List<PlaceMultiOrderOrderRequestParameters> Groups = new List<PlaceMultiOrderOrderRequestParameters>();
+
+            public override TradingOperationResult PlaceMultiOrder(PlaceMultiOrderOrderRequestParameters parameters)
+            {
+                lock (this.Groups)
+                    this.Groups.Add(parameters);
+                return TradingOperationResult.CreateSuccess(parameters.RequestId, "G" + this.Groups.Count);
             }
         }
 
@@ -229,6 +240,41 @@ namespace Program.Tests
                 foreach (var item in Menu().Where(i => i.Text is "Kept" or "Renamed"))
                     item.Items.Single(i => i.Text == "Remove").Click();
                 Application.Instance.CommandSent -= sent;
+                connection.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void MultipleOrderEntryPanelSendsTheSelectedLimitOrdersAsOneOcoGroup()
+        {
+            var vendor = new BrokerVendor { OrderTypes = new List<OrderType> { new LimitOrderType(TimeInForce.GTC), new StopOrderType(TimeInForce.GTC) } };
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = "OrderEntryPanelOco" }, () => vendor);
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = "OrderEntryPanelOco", VendorName = "OrderEntryPanelOco" });
+            Assert.True(connection.Connect().Success);
+            try
+            {
+                Application.Instance.Settings.SetSettingValue("DisplayQuantityInLots", false);
+                var window = Open<MultipleOrderEntryPanel>(new PluginParameters { [Plugin.SymbolLinkingKey] = Core.Instance.Symbols.Single(s => s.Connection == connection), [Plugin.AccountLinkingKey] = Core.Instance.Accounts.Single(a => a.Connection == connection) });
+                window.Pump();
+                // Two limit orders saved from the form (a buy below and a sell above the market) are selected as they are saved.
+                window.Browser.RaiseEvent("Quantity_value", "change", "100");
+                window.Browser.RaiseEvent("Price_value", "change", "99");
+                Assert.True(window.Browser.RaiseEvent("placeOrderButton", "click"));
+                window.Browser.RaiseEvent("Side_value", "change", "Sell");
+                window.Browser.RaiseEvent("Price_value", "change", "101");
+                Assert.True(window.Browser.RaiseEvent("placeOrderButton", "click"));
+                // Sending them as one-cancels-other places both in one OCO group.
+                var owner = window.Plugin.GetType();
+                while (owner.GetField("orderEntryModel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance) == null)
+                    owner = owner.BaseType;
+                var model = owner.GetField("orderEntryModel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(window.Plugin);
+                ((System.Windows.Input.ICommand)model.GetType().GetProperty("SubmitAsOcoCommand", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(model)).Execute(null);
+                var group = Assert.Single(vendor.Groups);
+                Assert.Equal(GroupOrderType.OCO, group.GroupOrderType);
+                Assert.Equal(new[] { (Side.Buy, 99.0), (Side.Sell, 101.0) }, group.OrderParameters.Select(o => (o.Side, o.Price)).OrderBy(o => o.Price));
+            }
+            finally
+            {
                 connection.Disconnect();
             }
         }

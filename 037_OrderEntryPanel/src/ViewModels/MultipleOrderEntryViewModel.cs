@@ -342,9 +342,9 @@ namespace OrderEntryPanel.ViewModels
 
         private void SubmitAsOco(object obj)
         {
-            // Orders whose type behaves as Limit are left out. An OCO is placed only when at least
+            // Orders whose type behaves as Market are left out. An OCO is placed only when at least
             // two orders remain; with fewer nothing happens.
-            var savedOrders = SelectedOrders.Where(so => so.OrderType.Behavior != OrderTypeBehavior.Limit).ToList();
+            var savedOrders = SelectedOrders.Where(so => so.OrderType.Behavior != OrderTypeBehavior.Market).ToList();
             if (savedOrders.Count > 1)
                 PlaceOrder(savedOrders, GroupOrderType.OCO);
         }
