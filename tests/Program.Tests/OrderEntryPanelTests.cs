@@ -333,6 +333,32 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ContextMenuOfTheSelectedSavedOrdersOffersToDeleteThemUnderThatName()
+        {
+            Application.Instance.Settings.SetSettingValue("DisplayQuantityInLots", false);
+            var window = Open<MultipleOrderEntryPanel>(new PluginParameters { [Plugin.SymbolLinkingKey] = this.f.Symbol, [Plugin.AccountLinkingKey] = this.f.Account });
+            window.Pump();
+            foreach (var quantity in new[] { "1", "2" })
+            {
+                window.Browser.RaiseEvent("Quantity_value", "change", quantity);
+                Assert.True(window.Browser.RaiseEvent("placeOrderButton", "click"));
+            }
+            // The user selects both saved orders and right-clicks one: the item that deletes them says so.
+            var table = ((MultipleOrderEntryPanel)window.Plugin).Table;
+            var rows = table.RowsArray.Where(r => r.item?.DataObject != null && r is not TradingPlatform.PresentationLayer.Renderers.Table.TableGroupRow).ToList();
+            Assert.Equal(2, rows.Count);
+            table.SelectRow(rows[0]);
+            table.SelectRow(rows[1], true);
+            var at = table.PointOf(rows[0]);
+            var control = window.RenderingControls.Single(c => c.Renderer == table);
+            control.RaiseMouseDown(new TradingPlatform.BusinessLayer.Native.NativeMouseEventArgs(TradingPlatform.BusinessLayer.Native.NativeMouseButtons.Right, 1, at.X, at.Y, 0));
+            control.RaiseMouseUp(new TradingPlatform.BusinessLayer.Native.NativeMouseEventArgs(TradingPlatform.BusinessLayer.Native.NativeMouseButtons.Right, 1, at.X, at.Y, 0));
+            // The menu's items are the table's own, filled as the menu opens.
+            table.ContextMenuItems.Single(i => i.Text == "Delete (2)").Click();
+            Assert.Empty(table.GetTableItems<TradingPlatform.PresentationLayer.Renderers.Table.TableItem>());
+        }
+
+        [Fact]
         public void MultipleOrderEntryPanelKeepsItsSavedOrdersInItsSettings()
         {
             Application.Instance.Settings.SetSettingValue("DisplayQuantityInLots", false);

@@ -264,13 +264,13 @@ public class MultipleOrderEntryView : RegularOrderEntryView
         placeOrderButtonViewController.Text = loc._("Send All", null, "OrderEntry");
         addBtnController.Tooltip = loc._("Add Row", null, "OrderEntry");
         deleteBtnController.Text = loc._("Delete Row", null, "OrderEntry");
-        sendOrderItem.Text = loc._("Copy cell", null, "OrderEntry");
-        groupsItem.Text = loc._("Copy row", null, "OrderEntry");
-        createGroupItem.Text = loc._("Copy row (unsent only)", null, "OrderEntry");
-        removeFromGroupItem.Text = loc._("Copy column", null, "OrderEntry");
+        sendOrderItem.Text = loc._("Send order", null, "OrderEntry");
+        groupsItem.Text = loc._("Groups", null, "OrderEntry");
+        createGroupItem.Text = loc._("Create group", null, "OrderEntry");
+        removeFromGroupItem.Text = loc._("Exclude from group", null, "OrderEntry");
         moveToGroupItem.Text = loc._("Move to group", null, "OrderEntry");
-        renameGroupItem.Text = loc._("Clear in row", null, "OrderEntry");
-        ungroupItem.Text = loc._("Clear everywhere", null, "OrderEntry");
+        renameGroupItem.Text = loc._("Rename group", null, "OrderEntry");
+        ungroupItem.Text = loc._("Ungroup", null, "OrderEntry");
         unspecifiedGroupText = loc._("Unspecified", null, "OrderEntry");
         OrdersTable.NoDataMessage = loc._("Empty Saved Orders", null, "OrderEntry");
         OrdersTable.NoDataComment = loc._("Add Order using '+' button", null, "OrderEntry");
@@ -467,7 +467,7 @@ public class MultipleOrderEntryView : RegularOrderEntryView
 
         deleteOrdersItem.Enabled = selectedOrders.Count > 0;
         deleteOrdersItem.CommandParameter = new TableCommandParameters(OrdersTable, null, selectedOrders);
-        deleteOrdersItem.Text = loc._("Send all", null, "OrderEntry");
+        deleteOrdersItem.Text = loc._("Delete", null, "OrderEntry");
         if (selectedOrders.Count > 1)
             deleteOrdersItem.Text += $" ({selectedOrders.Count})";
 
@@ -511,7 +511,7 @@ public class MultipleOrderEntryView : RegularOrderEntryView
 
         deleteGroupsItem.Enabled = groupedOrders.Count > 0;
         deleteGroupsItem.CommandParameter = new TableCommandParameters(OrdersTable, null, distinctSavedGroupIds);
-        deleteGroupsItem.Text = loc._("Send all", null, "OrderEntry");
+        deleteGroupsItem.Text = loc._("Delete groups", null, "OrderEntry");
         // The suffix is added only when more than one group is involved, but it shows the number
         // of selected orders, not the number of groups.
         if (distinctSavedGroupIds.Count > 1)
