@@ -91,5 +91,38 @@ namespace Program.Tests
                 Application.Instance.TemplatesManager.DrawingTemplates.Remove(template);
             }
         }
+
+        [Fact]
+        public void FloatingToolbarsTemplateButtonOffersTheDefaultSettingsSavedForTheSelectedDrawing()
+        {
+            // An alert line drawn on the chart panel and pressed on; the user saved green as the default of alert lines.
+            var (chart, At, last) = ChartPanelWithCustomProfileDrawn();
+            var window = chart.MainWindow;
+            chart.CommandProcessor.ExecuteCommand(new CreationDrawingChartCommand(chart, DrawingType.HorizontalLineAlert));
+            chart.ProcessMouseDown(At(last - 20, 101));
+            var line = chart.Drawings.GetAll(chart.Instrument).OfType<AlertHorizontalLineDataCacheTool>().Single();
+            var settings = line.Settings;
+            settings.GetItemByName(nameof(line.Color)).Value = Color.Green;
+            Application.Instance.Settings.SetSettingValue($"{TemplateType.LineTool}.{line.Name}", settings);
+            try
+            {
+                using var bitmap = new Bitmap(window.Width, window.Height);
+                using var graphics = Graphics.FromImage(bitmap);
+                chart.ToolsRenderer.Draw(graphics, window, chart.windowsContainer);
+                chart.ProcessMouseDown(new ChartMouseNativeEventArgs { Location = new Point(window.ClientRectangle.Left, (int)window.PointsConverter.GetScreenY(101)), Button = NativeMouseButtons.Left, Window = window });
+                chart.ToolsRenderer.Draw(graphics, window, chart.windowsContainer);
+
+                // Its template button lists those defaults first; picking them gives the line its colour.
+                var button = chart.ToolsRenderer.ToolbarButtons.Single(b => b.GetType().Name == "TemplateToolButton");
+                chart.ProcessMouseDown(new ChartMouseNativeEventArgs { Location = new Point(button.Bounds.X + 2, button.Bounds.Y + 2), Button = NativeMouseButtons.Left, Window = window });
+                Assert.NotEqual(Color.Green.ToArgb(), line.Color.ToArgb());
+                ((NativeWindow)chart.Owner.Window).ContextMenu.Items.Single(i => i.Tag == settings).Click();
+                Assert.Equal(Color.Green.ToArgb(), line.Color.ToArgb());
+            }
+            finally
+            {
+                Application.Instance.Settings.SetSettingValue($"{TemplateType.LineTool}.{line.Name}", null);
+            }
+        }
     }
 }

@@ -49,7 +49,7 @@ class TemplateToolButton : SettingToolButton, IContextMenuOwner, IListToolButton
         var result = new List<MenuListItem>();
 
         var presets = DrawingTemplatesManager.Instance.GetTemplates(ToolView.dataCacheTool.Type);
-        var defaultStrategies = Application.Instance.Settings.GetDefaultSettings(TemplateType.Indicator, ToolView.dataCacheTool.Name);
+        var defaultStrategies = Application.Instance.Settings.GetDefaultSettings(TemplateType.LineTool, ToolView.dataCacheTool.Name);
         // With no presets and no default settings the menu still gets one entry with a default
         // value, so it never opens empty.
         if (presets.Length == 0 && defaultStrategies == null)
