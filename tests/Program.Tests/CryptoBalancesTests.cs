@@ -117,6 +117,31 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void AGroupsShareIsZeroWhileNoBalanceHasAValueInUsd()
+        {
+            var (connection, vendor) = Connect("CryptoBalancesD");
+            var window = PluginWindows.Open<Panel>();
+            try
+            {
+                var table = TableOf(window);
+                var combos = window.RenderingControls.Select(c => c.Renderer).OfType<ToolBarRenderer>().Single().Items.OfType<ToolbarRendererComboBoxItem>().ToList();
+                combos[0].SelectedItem = combos[0].Items[1];
+                // The exchange reports no USD values yet (the only crypto account connected): shares of 0, as the rows show.
+                vendor.Push(Balance("XBT", 2, 0));
+                vendor.Push(Balance("XUS", 100, 0));
+                Assert.Equal(0, Core.Instance.Accounts.OfType<CryptoAccount>().SelectMany(a => a.Balances).Sum(b => b.TotalInUSD));
+                window.Plugin.OnAsyncTimer();
+                var group = table.RowsArray.OfType<TableGroupRow>().Single(g => g.GroupValue == "XBT");
+                Assert.Equal(0.0.ToString("P2"), group.Cells[9].FormattedValue);
+            }
+            finally
+            {
+                window.Close();
+                connection.Disconnect();
+            }
+        }
+
+        [Fact]
         public void SymbolsOfTheSelectedAssetAreOfferedAndTheChosenOneIsPublishedToLinkedPanels()
         {
             var (connection, _) = Connect("CryptoBalancesC");

@@ -686,9 +686,9 @@ namespace CryptoBalancesPanel
                     var value = balances.Sum(x => x.TotalInUSD);
 
                     // Share of the group in the USD total of every tracked balance, e.g. 250 of
-                    // 1000 gives 0.25 before formatting. A zero overall total divides to NaN or
-                    // infinity, because the double division does not throw.
-                    return (value / totalUSD).ToString(text.BalancingFormat);
+                    // 1000 gives 0.25 before formatting. A zero overall total gives a share of 0,
+                    // as a row's share does.
+                    return (totalUSD == 0 ? 0 : value / totalUSD).ToString(text.BalancingFormat);
             }
 
             return total.FormatPriceWithMaxPrecision();
