@@ -30,11 +30,14 @@ internal class OcoGroupLinker : IDisposable
 
     public void Register(string parentGroupId)
     {
-        // The id set keeps a group from being queued twice; it is checked outside the lock, so
-        // Register is assumed to run on one thread.
-        if (!this.pendingGroupIds.Add(parentGroupId))
+        // The id set keeps a group from being queued twice; it is checked under the lock, as
+        // Process removes completed ids from it on the timer thread.
+        lock (this.syncRoot)
         {
-            return;
+            if (!this.pendingGroupIds.Add(parentGroupId))
+            {
+                return;
+            }
         }
 
         OcoGroupLinker.PendingGroup group = new OcoGroupLinker.PendingGroup { ParentGroupId = parentGroupId, };
