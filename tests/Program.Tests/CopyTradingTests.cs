@@ -44,11 +44,11 @@ namespace Program.Tests
 
             public override IList<OrderType> GetAllowedOrderTypes(CancellationToken token) => new OrderType[] { new MarketOrderType(TimeInForce.GTC), new LimitOrderType(TimeInForce.GTC) };
 
-            public void Report(string orderId, OrderStatus status, double price, double quantity = 2, string groupId = null, double filled = 0, double stopLoss = double.NaN) =>
+            public void Report(string orderId, OrderStatus status, double price, double quantity = 2, string groupId = null, double filled = 0, double stopLoss = double.NaN, DateTime? time = null) =>
                 this.PushMessage(new MessageOrderHistory("CPY")
                 {
                     OrderId = orderId, AccountId = "MASTER", Side = Side.Buy, OrderTypeId = OrderType.Limit, Price = price, TotalQuantity = quantity,
-                    FilledQuantity = filled, Status = status, GroupId = groupId, TimeInForce = TimeInForce.GTC, LastUpdateTime = DateTime.UtcNow,
+                    FilledQuantity = filled, Status = status, GroupId = groupId, TimeInForce = TimeInForce.GTC, LastUpdateTime = time ?? DateTime.UtcNow,
                     StopLossItems = double.IsNaN(stopLoss) ? new List<SlTpHolder>() : new List<SlTpHolder> { SlTpHolder.CreateSL(stopLoss) },
                 });
         }
@@ -82,6 +82,10 @@ namespace Program.Tests
                 vendor.Report("O2", OrderStatus.PartiallyFilled, 101, 4, null, 2); // same execution price: nothing to move
                 vendor.Report("O3", OrderStatus.Opened, 98);
                 vendor.Report("O3", OrderStatus.Cancelled, 98);            // a cancelled master order is cancelled on the followers
+                // part filled two minutes ago and still working: the clean-up keeps it, so its next fill is no new order
+                vendor.Report("O4", OrderStatus.PartiallyFilled, 101, 4, null, 1, double.NaN, DateTime.UtcNow.AddMinutes(-2));
+                manager.CleanUpProcessedOrders();
+                vendor.Report("O4", OrderStatus.PartiallyFilled, 101, 4, null, 2);
                 Assert.Equal(new[]
                 {
                     ("O1", RequiredOperation.PlaceOrder), ("O1", RequiredOperation.None), ("O1", RequiredOperation.ModifyOrder),
@@ -89,6 +93,7 @@ namespace Program.Tests
                     ("O1", RequiredOperation.ClosePosition), ("O1", RequiredOperation.None),
                     ("O2", RequiredOperation.PlaceOrderAggressive), ("O2", RequiredOperation.None),
                     ("O3", RequiredOperation.PlaceOrder), ("O3", RequiredOperation.CancelOrder),
+                    ("O4", RequiredOperation.PlaceOrderAggressive), ("O4", RequiredOperation.None),
                 }, operations);
             }
             finally

@@ -66,9 +66,9 @@ internal class LocalCopyTradingRequestManager : Dictionary<string, List<OrderHis
     }
 
     /// <summary>
-    /// Drops a history once its last update is Filled, PartiallyFilled or Canceled and at least a
-    /// minute old. The minute leaves room for late duplicate updates to still be treated as
-    /// repeats.
+    /// Drops a history once its last update is Filled or Canceled and at least a minute old (a
+    /// partially filled order still works, so its history stays). The minute leaves room for late
+    /// duplicate updates to still be treated as repeats.
     /// </summary>
     public void CleanUpProcessedOrders()
     {
@@ -88,7 +88,6 @@ internal class LocalCopyTradingRequestManager : Dictionary<string, List<OrderHis
                 var lastOrder = value.Last();
 
                 if (lastOrder.Status != OrderStatus.Filled 
-                    && lastOrder.Status != OrderStatus.PartiallyFilled
                     && lastOrder.Status != OrderStatus.Cancelled)
                 {
                     continue;
