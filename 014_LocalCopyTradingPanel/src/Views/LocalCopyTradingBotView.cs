@@ -210,7 +210,7 @@ public class LocalCopyTradingBotView : BindableView, ILocalizable
             .ApplyValue();
 
         // Dependencies: view controllers for each item
-        Bind(Model.Connected)
+        Bind(this, nameof(DependencyViewControllers), Model.Dependencies)
             .WithConvertor(new ValueConverter<ObservableCollection<Models.DependencyAccountModel>>(OnModelDependenciesConvert))
             .WithItemsFactory(OnModelDependencyExpectControllerValue)
             .WithRemoveItemCallback(OnModelDependenciesCleanup);
