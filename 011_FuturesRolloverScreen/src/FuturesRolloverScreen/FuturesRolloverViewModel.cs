@@ -268,9 +268,9 @@ namespace FuturesRolloverScreen
                         return;
                     }
 
-                    // This cast throws InvalidCastException for a plugin that does not implement
-                    // IAbleToRollover, and the catch below turns that into the result message.
-                    var usedSymbols = ((IAbleToRollover) plugin).GetUsedSymbols()?
+                    // A plugin that does not implement IAbleToRollover has no symbols to roll and
+                    // is skipped like one without eligible symbols.
+                    var usedSymbols = (plugin as IAbleToRollover)?.GetUsedSymbols()?
                         .Where(IsSymbolEligible).ToArray();
 
                     if (usedSymbols == null || !usedSymbols.Any())
