@@ -133,12 +133,7 @@ namespace SQLiteVolumeAnalysisLocalStorage
                 // less [15,20] gives [10,15] and [20,30].
                 var intervalsLeft = connection
                     .LoadIntervals(transaction, descriptionId.Value, description.IncludePriceLevels)
-                    .SelectMany(stored => new[]
-                    {
-                        new Interval<DateTime>(stored.From, stored.To < interval.From ? stored.To : interval.From),
-                        new Interval<DateTime>(stored.From > interval.To ? stored.From : interval.To, stored.To),
-                    })
-                    .Where(part => part.From < part.To)
+                    .SelectMany(stored => stored.Missing(new[] { interval }))
                     .ToList();
 
                 connection.DeleteData(transaction, descriptionId.Value, interval.From.Ticks, interval.To.Ticks);

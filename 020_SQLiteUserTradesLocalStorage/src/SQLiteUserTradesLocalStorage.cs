@@ -179,12 +179,7 @@ namespace SQLiteUserTradesLocalStorage
                 // The stored spans keep their parts outside the deleted range, e.g. stored [10,30]
                 // less [15,20] gives [10,15] and [20,30].
                 var intervalsLeft = LoadIntervals(connection, transaction)
-                    .SelectMany(stored => new[]
-                    {
-                        new Interval<DateTime>(stored.From, stored.To < interval.From ? stored.To : interval.From),
-                        new Interval<DateTime>(stored.From > interval.To ? stored.From : interval.To, stored.To),
-                    })
-                    .Where(part => part.From < part.To)
+                    .SelectMany(stored => stored.Missing(new[] { interval }))
                     .ToList();
 
                 DeleteHistory(connection, transaction, interval.From.Ticks, interval.To.Ticks);
