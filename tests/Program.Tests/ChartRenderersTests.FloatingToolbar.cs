@@ -57,10 +57,10 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void FloatingToolbarsTemplateButtonAppliesASavedTemplateToTheSelectedDrawing()
+        public void FloatingToolbarsTemplateButtonAppliesASavedTemplateOrTheDefaultSettingsToTheSelectedDrawing()
         {
             // An alert line drawn on the chart panel (its sidebar's command), then pressed on at the window's left edge: its
-            // toolbar shows. The user saved a blue template of alert lines.
+            // toolbar shows. The user saved a blue template of alert lines, and green as their default.
             var (chart, At, last) = ChartPanelWithCustomProfileDrawn();
             var window = chart.MainWindow;
             chart.CommandProcessor.ExecuteCommand(new CreationDrawingChartCommand(chart, DrawingType.HorizontalLineAlert));
@@ -70,6 +70,9 @@ namespace Program.Tests
             settings.GetItemByName(nameof(line.Color)).Value = Color.Blue;
             var template = new DrawingTemplate { Name = "Blue", Type = line.Type, Settings = settings };
             Application.Instance.TemplatesManager.DrawingTemplates.Add(template);
+            var defaults = line.Settings;
+            defaults.GetItemByName(nameof(line.Color)).Value = Color.Green;
+            Application.Instance.Settings.SetSettingValue($"{TemplateType.LineTool}.{line.Name}", defaults);
             try
             {
                 using var bitmap = new Bitmap(window.Width, window.Height);
@@ -85,44 +88,17 @@ namespace Program.Tests
                 Assert.NotEqual(Color.Blue.ToArgb(), line.Color.ToArgb());
                 ((NativeWindow)chart.Owner.Window).ContextMenu.Items.Single(i => i.Text == "Blue").Click();
                 Assert.Equal(Color.Blue.ToArgb(), line.Color.ToArgb());
-            }
-            finally
-            {
-                Application.Instance.TemplatesManager.DrawingTemplates.Remove(template);
-            }
-        }
-
-        [Fact]
-        public void FloatingToolbarsTemplateButtonOffersTheDefaultSettingsSavedForTheSelectedDrawing()
-        {
-            // An alert line drawn on the chart panel and pressed on; the user saved green as the default of alert lines.
-            var (chart, At, last) = ChartPanelWithCustomProfileDrawn();
-            var window = chart.MainWindow;
-            chart.CommandProcessor.ExecuteCommand(new CreationDrawingChartCommand(chart, DrawingType.HorizontalLineAlert));
-            chart.ProcessMouseDown(At(last - 20, 101));
-            var line = chart.Drawings.GetAll(chart.Instrument).OfType<AlertHorizontalLineDataCacheTool>().Single();
-            var settings = line.Settings;
-            settings.GetItemByName(nameof(line.Color)).Value = Color.Green;
-            Application.Instance.Settings.SetSettingValue($"{TemplateType.LineTool}.{line.Name}", settings);
-            try
-            {
-                using var bitmap = new Bitmap(window.Width, window.Height);
-                using var graphics = Graphics.FromImage(bitmap);
-                chart.ToolsRenderer.Draw(graphics, window, chart.windowsContainer);
-                chart.ProcessMouseDown(new ChartMouseNativeEventArgs { Location = new Point(window.ClientRectangle.Left, (int)window.PointsConverter.GetScreenY(101)), Button = NativeMouseButtons.Left, Window = window });
-                chart.ToolsRenderer.Draw(graphics, window, chart.windowsContainer);
-
-                // Its template button lists those defaults first; picking them gives the line its colour.
-                var button = chart.ToolsRenderer.ToolbarButtons.Single(b => b.GetType().Name == "TemplateToolButton");
-                chart.ProcessMouseDown(new ChartMouseNativeEventArgs { Location = new Point(button.Bounds.X + 2, button.Bounds.Y + 2), Button = NativeMouseButtons.Left, Window = window });
-                Assert.NotEqual(Color.Green.ToArgb(), line.Color.ToArgb());
-                ((NativeWindow)chart.Owner.Window).ContextMenu.Items.Single(i => i.Tag == settings).Click();
+                // The same menu lists the defaults saved for the drawing first; picking them gives the line their colour.
+                Assert.Same(defaults, ((NativeWindow)chart.Owner.Window).ContextMenu.Items[0].Tag);
+                ((NativeWindow)chart.Owner.Window).ContextMenu.Items[0].Click();
                 Assert.Equal(Color.Green.ToArgb(), line.Color.ToArgb());
             }
             finally
             {
+                Application.Instance.TemplatesManager.DrawingTemplates.Remove(template);
                 Application.Instance.Settings.SetSettingValue($"{TemplateType.LineTool}.{line.Name}", null);
             }
         }
+
     }
 }
