@@ -184,6 +184,33 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void EmbeddedOrderEntryPanelKeepsItsStopLossButtonHiddenWhereBracketsAreNotAllowed()
+        {
+            // A broker that takes market orders only: no stop loss can be attached.
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = "OrderEntryEmbeddedNoSl" }, () => new BrokerVendor { OrderTypes = new List<OrderType> { new MarketOrderType(TimeInForce.GTC) } });
+            var connection = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = "OrderEntryEmbeddedNoSl", VendorName = "OrderEntryEmbeddedNoSl" });
+            Assert.True(connection.Connect().Success);
+            try
+            {
+                var symbol = Core.Instance.Symbols.Single(s => s.Connection == connection);
+                var account = Core.Instance.Accounts.Single(a => a.Connection == connection);
+                Application.Instance.Settings.SetSettingValue("DisplayQuantityInLots", false);
+                var window = Open<EmbeddedOrderEntryPanel>(new PluginParameters { [Plugin.SymbolLinkingKey] = symbol, [Plugin.AccountLinkingKey] = account });
+                window.Pump();
+                var button = window.Browser.ViewControllers.OfType<OrderEntryPanel.ViewControllers.Brackets.Single.BracketButtonViewController>().First();
+                Assert.False(button.Visible);
+                // The user switches to multiple brackets and back: the button stays hidden.
+                window.Browser.RaiseEvent("brackets_mode", "change", "1");
+                window.Browser.RaiseEvent("brackets_mode", "change", "0");
+                Assert.False(button.Visible);
+            }
+            finally
+            {
+                connection.Disconnect();
+            }
+        }
+
+        [Fact]
         public void SingleOrderEntryPanelSavesATemplateThatAnotherPanelLoads()
         {
             var (connection, vendor, window) = OpenOnBroker("OrderEntryPanelTemplate");

@@ -72,10 +72,10 @@ namespace OrderEntryPanel.ViewControllers.Brackets.Single
             get => _show;
             set
             {
-                // Visible is reassigned even when Show is unchanged; it is not combined with the
-                // symbol and account check until UpdateView runs again.
+                // Visible is recomputed even when Show is unchanged, combined with the symbol,
+                // account and permission check.
                 SetValue(ref _show, value);
-                Visible = Show;
+                UpdateView();
             }
         }
 
