@@ -119,6 +119,41 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void SingleOrderEntryPanelShowsTheStopLossOnASymbolWhereOnlyATrailingStopIsRefused()
+        {
+            // One broker also takes trailing stops, the other stop orders only.
+            Core.Instance.Connections.RegisterVendor(new VendorMetaData { VendorName = "OrderEntryPanelTrailing" }, () => new BrokerVendor { OrderTypes = new List<OrderType> { new MarketOrderType(TimeInForce.GTC), new StopOrderType(TimeInForce.GTC), new TrailingStopOrderType(TimeInForce.GTC) } });
+            var trailing = Core.Instance.Connections.CreateConnection(new ConnectionInfo { Name = "OrderEntryPanelTrailing", VendorName = "OrderEntryPanelTrailing" });
+            Assert.True(trailing.Connect().Success);
+            var (plain, _, window) = OpenOnBroker("OrderEntryPanelNoTrailing");
+            try
+            {
+                window.Plugin.CurrentSymbol = Core.Instance.Symbols.Single(s => s.Connection == trailing);
+                window.Pump();
+                // The panel's stop loss is a trailing one; the user then turns to the symbol of the other broker.
+                object Field(object o, string name)
+                {
+                    var type = o.GetType();
+                    while (type.GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance) == null)
+                        type = type.BaseType;
+                    return type.GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
+                }
+                var stopLoss = (OrderEntryPanel.ViewControllers.Brackets.Single.BracketViewController.BracketViewController)Field(Field(window.Plugin, "orderEntry"), "StopLossController");
+                stopLoss.Bracket = SlTpHolder.CreateSL(4, PriceMeasurement.Offset, true);
+                Assert.True(stopLoss.IsTrailing && stopLoss.Visible);
+                window.Plugin.CurrentSymbol = Core.Instance.Symbols.Single(s => s.Connection == plain);
+                window.Pump();
+                Assert.False(stopLoss.IsTrailing);
+                Assert.True(stopLoss.Visible);
+            }
+            finally
+            {
+                trailing.Disconnect();
+                plain.Disconnect();
+            }
+        }
+
+        [Fact]
         public void MultipleBracketsScreenSetsTheOrdersStopLossLevels()
         {
             Application.Instance.RegisterPlugin(typeof(MultipleBracketsScreen));

@@ -570,16 +570,17 @@ public class BracketViewController : BindableEntity, IBracketViewController
             }
 
             this.IsTrailingAllowed = this.behavior.IsTrailingAllowed(this.Symbol, this.Account, this.OrderType);
-            visible = this.IsTrailing
-                ? this.IsTrailingAllowed
-                : this.behavior.IsAllowed(this.Symbol, this.Account, this.OrderType);
-
-            // Trailing is cleared when rules forbid it, so a later bracket is never built as
+            // Trailing is cleared when rules forbid it, before visibility is taken from it, so
+            // the field follows the normal bracket rule and a later bracket is never built as
             // trailing.
             if (!this.IsTrailingAllowed)
             {
                 this.IsTrailing = false;
             }
+
+            visible = this.IsTrailing
+                ? this.IsTrailingAllowed
+                : this.behavior.IsAllowed(this.Symbol, this.Account, this.OrderType);
         }
         catch
         {
