@@ -421,6 +421,29 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void MultipleOrderEntryPanelKeepsTheSavedOrderWhenItsEditHasNoQuantity()
+        {
+            Application.Instance.Settings.SetSettingValue("DisplayQuantityInLots", false);
+            var window = Open<MultipleOrderEntryPanel>(new PluginParameters { [Plugin.SymbolLinkingKey] = this.f.Symbol, [Plugin.AccountLinkingKey] = this.f.Account });
+            window.Pump();
+            window.Browser.RaiseEvent("Quantity_value", "change", "4");
+            Assert.True(window.Browser.RaiseEvent("placeOrderButton", "click"));
+            // The user opens the saved order in the form, clears its quantity and saves it.
+            var table = ((MultipleOrderEntryPanel)window.Plugin).Table;
+            var saved = table.RowsArray.Single(r => r.item?.DataObject != null && r is not TradingPlatform.PresentationLayer.Renderers.Table.TableGroupRow).item.DataObject;
+            var owner = window.Plugin.GetType();
+            while (owner.GetField("orderEntryModel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance) == null)
+                owner = owner.BaseType;
+            var model = owner.GetField("orderEntryModel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(window.Plugin);
+            ((System.Windows.Input.ICommand)model.GetType().GetProperty("ModifyOrderCommand", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(model)).Execute(new TradingPlatform.PresentationLayer.Renderers.Table.TableCommandParameters(table, null, saved));
+            window.Browser.RaiseEvent("Quantity_value", "change", "0");
+            window.Browser.RaiseEvent("placeOrderButton", "click");
+            // The refused edit leaves the stored order as it was.
+            var row = Assert.Single(table.GetTableItems<TradingPlatform.PresentationLayer.Renderers.Table.TableItem>());
+            Assert.Equal(4.0, (double)row.GetCellValue(5).Item1);
+        }
+
+        [Fact]
         public void MultipleOrderEntryPanelKeepsItsSavedOrdersInItsSettings()
         {
             Application.Instance.Settings.SetSettingValue("DisplayQuantityInLots", false);

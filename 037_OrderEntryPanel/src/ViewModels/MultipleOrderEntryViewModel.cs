@@ -272,15 +272,15 @@ namespace OrderEntryPanel.ViewModels
         }
 
         /// <summary>
-        /// Stores the order instead of placing it. A new order is added only if IsValid passes. An
-        /// order being edited is passed to ModifyOrder under its own UniqueId without that check.
+        /// Stores the order instead of placing it, only if IsValid passes: a new order is added, an
+        /// order being edited is updated under its own UniqueId.
         /// </summary>
         internal override bool PlaceOrder(OrderRequestParameters e, System.Action validAction = null)
         {
+            if (!e.IsValid())
+                return false;
             if (ModifyingOrder == null)
             {
-                if (!e.IsValid())
-                    return false;
                 SavedOrdersManager.SaveOrder(e);
             }
             else
