@@ -383,6 +383,10 @@ namespace Program.Tests
             Assert.DoesNotContain("hasError", window.Browser["range_to"].Classes);
             Assert.Equal((3m, 8m), (range.Value.From, range.Value.To));
             Assert.Equal(2, changes);
+            // With no step (increment 0) any value in bounds is taken.
+            range.Increment = 0;
+            window.Browser.RaiseEvent("range_to", "change", "9");
+            Assert.Equal((3m, 9m), (range.Value.From, range.Value.To));
         }
 
         private sealed class PeriodCondition : ICustomizable

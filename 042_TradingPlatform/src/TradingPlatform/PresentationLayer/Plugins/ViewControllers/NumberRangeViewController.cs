@@ -363,13 +363,13 @@ namespace TradingPlatform.PresentationLayer.Plugins.ViewControllers
 					State = ValidateState.Fail,
 					Reason = "Ending value should not be less than starting value"
 				};
-			if (from % this.Increment != Decimal.Zero)
+			if (this.Increment != Decimal.Zero && from % this.Increment != Decimal.Zero)
 				return new ValidateResult
 				{
 					State = ValidateState.Fail,
 					Reason = $"Starting value should be increment of {this.Increment}"
 				};
-			if (to % this.Increment != Decimal.Zero)
+			if (this.Increment != Decimal.Zero && to % this.Increment != Decimal.Zero)
 				return new ValidateResult
 				{
 					State = ValidateState.Fail,
