@@ -293,6 +293,11 @@ namespace Program.Tests
             SyteNoFixture.WaitFor(() => Open() != null);
             var position = Open();
             Assert.Contains(SyteNoFixture.Es, Rows(window).Single(r => r.item.DataObject == position).Cells.Select(c => c.ToString()));
+            // The current quote column values the position at its current price, the open quote column at its open price.
+            var item = Rows(window).Single(r => r.item.DataObject == position).item;
+            Assert.NotEqual(position.OpenPrice, position.CurrentPrice);
+            Assert.Equal(Math.Abs(position.Symbol.CalculateValue(position.Side, position.CurrentPrice, position.Quantity)), (double)item.GetCellValue(17).Item1);
+            Assert.Equal(Math.Abs(position.Symbol.CalculateValue(position.Side, position.OpenPrice, position.Quantity)), (double)item.GetCellValue(18).Item1);
 
             // Shift+1 closes the selected position; the panel then shows it among the closed ones.
             TableOf(window).SelectRow(Rows(window).Single(r => r.item.DataObject == position));

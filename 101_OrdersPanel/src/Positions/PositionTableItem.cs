@@ -392,7 +392,7 @@ namespace OrdersPanel.Positions
                 {
                     // The value is made positive so short positions do not show a negative value;
                     // a NaN passes through unchanged.
-                    double profit = position.Symbol.CalculateValue(position.Side, position.OpenPrice, position.Quantity);
+                    double profit = position.Symbol.CalculateValue(position.Side, position.CurrentPrice, position.Quantity);
                     if (!double.IsNaN(profit))
                     {
                         profit = Math.Abs(profit);
@@ -403,7 +403,7 @@ namespace OrdersPanel.Positions
                 }
                 case 18: // "Open Quote, qc"
                 {
-                    double profit = position.Symbol.CalculateValue(position.Side, position.CurrentPrice, position.Quantity);
+                    double profit = position.Symbol.CalculateValue(position.Side, position.OpenPrice, position.Quantity);
                     if (!double.IsNaN(profit))
                     {
                         profit = Math.Abs(profit);
