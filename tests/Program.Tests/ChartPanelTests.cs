@@ -272,6 +272,19 @@ namespace Program.Tests
             // The row's remove button removes its drawing from the chart.
             window.Browser.RaiseEvent(rows[0].ElementId + "removeButton", "click");
             Assert.Equal(new[] { level }, chart.Drawings.GetAll(panel.CurrentSymbol));
+
+            // With trend lines checked in the type filter, the remove button's first menu item says that it removes the
+            // drawings that pass the filter, and it removes those.
+            chart.Drawings.Add(line);
+            var types = window.Browser.ViewControllers.OfType<global::ObjectManagerPlugin.FilterDrawingTypesButtonViewController>().Single();
+            var trendLines = types.filterMenu.Items.Single(i => (DrawingType)i.Tag == DrawingType.TrendLine);
+            trendLines.IsChecked = true;
+            types.filterMenu.ItemCheckedChanged(trendLines);
+            window.Browser.RaiseEvent("all_objects", "click");
+            var filtered = window.ContextMenu.Items[0];
+            Assert.Equal(loc._("Remove filtered drawings", overrideCulture: LanguageName.EN), filtered.Text);
+            filtered.Click();
+            Assert.Equal(new[] { level }, chart.Drawings.GetAll(panel.CurrentSymbol));
         }
 
         [Fact]

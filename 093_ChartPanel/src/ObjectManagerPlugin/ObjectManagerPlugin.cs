@@ -912,10 +912,9 @@ namespace ObjectManagerPlugin
                 {
                     new NativeMenuItem
                     {
-                        // "Reset filter" is enabled only while a date is set or some drawing type
-                        // is checked. Its action removes the drawings that pass the filter rather
-                        // than clearing the filter.
-                        Text = loc._("Reset filter", overrideCulture: LanguageName.EN),
+                        // "Remove filtered drawings" is enabled only while a date is set or some
+                        // drawing type is checked. Its action removes the drawings that pass the filter.
+                        Text = loc._("Remove filtered drawings", overrideCulture: LanguageName.EN),
                         Action = new NativeMenuItemHandler(RemoveFilteredDrawingsMenu),
                         Enabled = until_date_event != DateTime.MaxValue || drawingTypesSelector.filterMenu.Items.Any(item => item.IsChecked)
                     },
