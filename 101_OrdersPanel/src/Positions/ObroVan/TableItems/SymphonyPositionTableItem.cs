@@ -33,7 +33,7 @@ namespace OrdersPanel.Positions.ObroVan.TableItems
                 columnsDefinition[14].Hidden = true;
                 columnsDefinition[15].Hidden = true;
                 // Appending after the base list gives these columns indexes that follow the base
-                // count; GetCellValue cases 27 to 35 depend on that count.
+                // count; GetCellValue cases 28 to 36 depend on that count.
                 columnsDefinition.AddRange(s_symphonyColumns);
 
                 return columnsDefinition;
@@ -130,7 +130,7 @@ namespace OrdersPanel.Positions.ObroVan.TableItems
                     sortingValue = last;
                     displayingValue = position.Symbol.FormatPrice(last);
                     break;
-                case 27:
+                case 28:
                     if (position.AdditionalInfo?.TryGetItem(AdditionalInfoKeys.ProductCode, out item) == true)
                     {
                         sortingValue = item.Value;
@@ -144,7 +144,7 @@ namespace OrdersPanel.Positions.ObroVan.TableItems
                         sortingValue = 0;
                     }
                     break;
-                case 28:
+                case 29:
                     if (position.AdditionalInfo?.TryGetItem(AdditionalInfoKeys.OpenQty, out item) == true)
                     {
                         sortingValue = item.Value;
@@ -158,7 +158,7 @@ namespace OrdersPanel.Positions.ObroVan.TableItems
                         sortingValue = 0;
                     }
                     break;
-                case 29:
+                case 36:
                     if (position.AdditionalInfo?.TryGetItem(AdditionalInfoKeys.OpenQty, out item) == true)
                     {
                         // This value is the open-quantity entry plus gross PnL, with a missing PnL
