@@ -49,7 +49,8 @@ public sealed class RTDConnectionManager : IDisposable
                         SyncSocketStream<ProtobufPacketSeparator> socketStream = new() { Socket = clientSocket };
                         var connection = new RtdClientConnection(socketStream);
                         connection.RecvDataFailed += OnRecvDataFailed;
-                        connections.Add(connection);
+                        lock (connections)
+                            connections.Add(connection);
                     }
                     catch (Exception e)
                     {
@@ -66,7 +67,8 @@ public sealed class RTDConnectionManager : IDisposable
 
     void OnRecvDataFailed(RtdClientConnection connection)
     {
-        connections.Remove(connection);
+        lock (connections)
+            connections.Remove(connection);
         connection.RecvDataFailed -= OnRecvDataFailed;
         connection.Dispose();
     }
@@ -94,11 +96,15 @@ public sealed class RTDConnectionManager : IDisposable
             }
         }
         // A client that drops while the server shuts down removes itself from the list on its receive thread.
-        foreach (var connection in connections.ToArray())
+        RtdClientConnection[] current;
+        lock (connections)
+            current = connections.ToArray();
+        foreach (var connection in current)
         {
             connection.RecvDataFailed -= OnRecvDataFailed;
             connection.Dispose();
         }
-        connections.Clear();
+        lock (connections)
+            connections.Clear();
     }
 }
