@@ -13,8 +13,8 @@ namespace ConnectionScreenPlugin
     {
         public static PluginInfo GetInfo()
         {
-            // The cache is started when the plugin info is requested, before any window exists,
-            // and Release in Dispose ends it.
+            // The cache is started when the plugin info is requested, before any window exists;
+            // each window holds it as well, so closing one window does not end it.
             RecentConnectionsCache.Instance.Initialize();
             return new PluginInfo
             {
@@ -95,6 +95,7 @@ namespace ConnectionScreenPlugin
             searchTextBox.Initialize();
             searchTextBox.OnTextChanged += OnSearchTextChanged;
 
+            RecentConnectionsCache.Instance.Initialize();
             // The handlers are removed again in Dispose. Without that, this singleton would keep
             // calling into a disposed window.
             RecentConnectionsCache.Instance.AllowUpdateTimePosition = true;
@@ -175,7 +176,7 @@ namespace ConnectionScreenPlugin
                 searchTextBox.Dispose();
             }
 
-            // Balances the Initialize call made in GetInfo.
+            // Balances the Initialize call made in Initialize.
             RecentConnectionsCache.Instance.Release();
             base.Dispose();
         }

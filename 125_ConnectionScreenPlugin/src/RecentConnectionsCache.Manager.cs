@@ -5,11 +5,13 @@ namespace ConnectionScreenPlugin
     // What the screen calls on the recent connections cache under other names than the cache has them.
     internal partial class RecentConnectionsCache
     {
-        /// <summary>Starts following the connections' states (again and again: once is enough).</summary>
-        internal void Initialize() => Subscribe();
+        private int users;
 
-        /// <summary>Stops following them and forgets the groups.</summary>
-        internal void Release() => Reset();
+        /// <summary>Starts following the connections' states for one more user (again and again: once is enough).</summary>
+        internal void Initialize() { users++; Subscribe(); }
+
+        /// <summary>One user less: the last one stops following them and forgets the groups.</summary>
+        internal void Release() { if (--users == 0) Reset(); }
 
         internal void AddGroupAddedHandler(Action<string> handler) => GroupAdded += handler;
 

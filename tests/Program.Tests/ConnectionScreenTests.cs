@@ -95,6 +95,24 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ClosingOneOfTwoScreensLeavesTheOtherItsRecentGroups()
+        {
+            var first = Vendor("First screen")[0];
+            var second = Vendor("Second screen")[0];
+            var window = Open<ConnectionScreen>(new PluginParameters("ConnectionInfoParam", first));
+            var other = Open<ConnectionScreen>(new PluginParameters("ConnectionInfoParam", first));
+            Core.Instance.Connections.CreateConnection(first).Connect();
+            SyteNoFixture.WaitFor(() => RecentConnections.Instance.Cache.Contains(first.Group));
+
+            // One screen closed: the one still open keeps the group remembered and remembers the next one connected.
+            window.Close();
+            Assert.Contains(first.Group, RecentConnections.Instance.Cache);
+            Core.Instance.Connections.CreateConnection(second).Connect();
+            SyteNoFixture.WaitFor(() => Controllers(other, "GroupConnectionMenu").Any(c => ((global::ConnectionScreenPlugin.ConnectionMenu)c).GetConnectionInfos().Contains(second)));
+            other.Close();
+        }
+
+        [Fact]
         public void RecentGroupsKeepTheNewestTenAndTheirOrderThroughTheSettings()
         {
             var infos = Enumerable.Range(0, 11).Select(i => Vendor("Recent " + i)[0]).ToList();
