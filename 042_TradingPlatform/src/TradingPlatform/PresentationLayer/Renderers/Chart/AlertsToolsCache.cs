@@ -188,9 +188,9 @@ namespace TradingPlatform.PresentationLayer.Renderers.Chart
         {
             try
             {
-                // Only horizontal lines are cleared; vertical lines are re-added and the Contains
-                // check keeps them from doubling.
+                // Both kinds are cleared and rebuilt from the drawings now on the chart.
                 this.alertsHorizontalLines.Clear();
+                this.alertsVerticalLines.Clear();
                 
                 // The snapshot lets the drawings change while it is being replayed.
                 foreach (IDrawing drawing in this.chart.Drawings.GetAll().Where(drawing => drawing is AlertHorizontalLineDataCacheTool or AlertVerticalLineDataCacheTool).Cast<IDrawing>().ToArray())
