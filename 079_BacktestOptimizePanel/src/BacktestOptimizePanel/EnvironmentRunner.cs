@@ -345,7 +345,7 @@ namespace BacktestOptimizePanel
             {
                 d.interaction.SetHistoryPlayerSpeed(new SetHistoryPlayerSpeedRequest
                 {
-                    HistoryPlayerSpeed = HistoryPlayerSpeed.Pause
+                    HistoryPlayerSpeed = HistoryPlayerSpeed.AsFastAsPossible
                 });
             }
         }
