@@ -109,6 +109,7 @@ namespace Program.Tests
 
                 browser.RaiseEvent(row.ElementId + "SymbolLookupSuffix_value", "change", "CLF7-CLG7");
                 Assert.Equal("False", browser["SessionStartButtonId"].Values["SetDisabled"]);
+                Assert.Equal("StateActive", browser["SessionStateId"].Classes.Single());
                 browser.RaiseEvent("SessionStartButtonId", "click");
 
                 WaitFor(() => Core.Instance.Connections.All.Any(c => c.Name == Simulator && c.Connected) && browser["StopButtonId"].Visible);

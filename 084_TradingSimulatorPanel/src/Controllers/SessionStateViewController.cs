@@ -30,14 +30,14 @@ namespace TradingSimulatorPanel.Controllers
 
                 switch (state)
                 {
-                    // Initial and ExpireAccount share the same style.
+                    // Initial and Starting share the same style.
                     case SimulationState.Initial:
-                    case SimulationState.ExpireAccount:
+                    case SimulationState.Starting:
                         {
                             AddClass(HtmPage.StateActive);
                             break;
                         }
-                    case SimulationState.Starting:
+                    case SimulationState.ExpireAccount:
                         {
                             AddClass(HtmPage.StateExpired);
                             break;
