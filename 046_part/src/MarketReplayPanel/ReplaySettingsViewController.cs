@@ -47,8 +47,7 @@ namespace MarketReplayPanel {
         protected override void OnInitialize() {
             base.OnInitialize();
 
-            // Both model callbacks are subscribed here, but only the symbol callback is released
-            // in Dispose.
+            // Both model callbacks are subscribed here and released in Dispose.
             model.SymbolItemsChanged += OnSymbolItemsChanged;
             model.SettingsChanged += OnModelChanged;
 
@@ -89,6 +88,7 @@ namespace MarketReplayPanel {
 
         public override void Dispose() {
             model.SymbolItemsChanged -= OnSymbolItemsChanged;
+            model.SettingsChanged -= OnModelChanged;
 
             base.Dispose();
         }
