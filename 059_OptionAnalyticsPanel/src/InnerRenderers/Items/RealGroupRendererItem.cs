@@ -51,7 +51,7 @@ namespace OptionAnalyticsPanel.InnerRenderers.Items
         protected override double GetPriceForGreeksCalculation { get => position.OpenPrice; }
         /// <summary>
         /// Subscribes to position updates, quotes of its symbol and all order additions
-        /// platform-wide. The Dispose shown in this file does not detach these handlers.
+        /// platform-wide; Dispose detaches these handlers.
         /// </summary>
         public RealGroupRendererItem(Position position)
         {
@@ -81,6 +81,13 @@ namespace OptionAnalyticsPanel.InnerRenderers.Items
         private void OnPositionUpdated(Position updatedPosition)
         {
             OnUpdate();
+        }
+        public override void Dispose()
+        {
+            position.Updated -= OnPositionUpdated;
+            position.Symbol.NewQuote -= OnNewQuote;
+            Core.Instance.OrderAdded -= OnOrderAdded;
+            base.Dispose();
         }
 
         public override (object, string) GetCellValue(int columnIndex, bool RequireFormattedValue = true)
