@@ -1002,9 +1002,9 @@ namespace LocalCopyTradingPanel.Synchronizers
                     if (dependency.IsRelatedTradingObject(order) is false)
                         continue;
 
-                    // Follower order states are recorded in the transit account's state table,
-                    // once for each dependency that owns the order.
-                    TransitAccount.UpdateOrderState(order.Id, order.Status);
+                    // Follower order states are recorded in the state table of each dependency
+                    // that owns the order.
+                    dependency.UpdateOrderState(order.Id, order.Status);
                 }
             }
         }
