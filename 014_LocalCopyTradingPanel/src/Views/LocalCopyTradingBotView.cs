@@ -177,14 +177,16 @@ public class LocalCopyTradingBotView : BindableView, ILocalizable
         // Source account connection element: Items and value and visibility
         Bind(nativeAccount, nameof(DropDownViewController.Items), Model.Connections)
             .WithConvertor(new ConnectionInfosToComboItemsConverter());
-        Bind(nativeAccount, nameof(DropDownViewController.Visible), Model.Enabled)
+        Bind(nativeAccount, nameof(DropDownViewController.SelectedItem), Keys.SelectedConnection)
             .WithConvertor(new ConnectionInfoToComboItemConverter());
+        Bind(nativeAccount, nameof(DropDownViewController.Visible), Model.Enabled);
 
         // Target account connection element: Items and value and visibility
         Bind(dependAccount, nameof(DropDownViewController.Items), Model.Connections)
             .WithConvertor(new AccountsToComboItemsConverter());
-        Bind(dependAccount, nameof(DropDownViewController.Visible), Model.Enabled)
+        Bind(dependAccount, nameof(DropDownViewController.SelectedItem), Keys.SelectedAccount)
             .WithConvertor(new AccountToComboItemConverter());
+        Bind(dependAccount, nameof(DropDownViewController.Visible), Model.Enabled);
 
         // Connect element: Value and visibility
         Bind(connect, nameof(BindableView.Enabled), Model.NotConnected)
