@@ -301,6 +301,7 @@ namespace Program.Tests
 
                 // the user selects the bot (its log shows) and starts it with its row's button: the lead's trade is copied
                 bots.SelectRow(row);
+                Assert.Single(bots.ContextMenuItems, i => i.Text == "COPY_XP_CODE");
                 Assert.True(bots.ClickCellButton(row, LocalCopyTradingTableItem.COLUMN_INSTANCE_IS_ACTIVATED));
                 Assert.True(bot.IsActive);
                 WaitUntilCopying(bot);

@@ -244,9 +244,8 @@ public class LocalCopyTradingView : BindableView, ILocalizable, IThemeChanged
     public void Localize()
     {
         _editXPInDashboardMenuItem.Text = loc._("EDIT_XP_COPYING_IN_DASHBOARD", null, LocalizationGroup);
-        // This item gets the switch-to label under its own key, while the enable or disable label
-        // for the other item is set in OnBotItemSelected.
-        _copyXPCodeMenuItem.Text = loc._("SWITCH_TO_THIS_COPY_TRADING", null, LocalizationGroup);
+        // The enable or disable label of the switch item is set in OnBotItemSelected.
+        _copyXPCodeMenuItem.Text = loc._("COPY_XP_CODE", null, LocalizationGroup);
         _deleteXPCopyTradingMenuItem.Text = loc._("DELETE_XP_COPYING", null, LocalizationGroup);
         _logsTable.NoDataMessage = loc._("NO_LOGS", null, LocalizationGroup);
         _logsTable.Localize();
