@@ -98,13 +98,14 @@ public sealed class RTDConnectionManager : IDisposable
         // A client that drops while the server shuts down removes itself from the list on its receive thread.
         RtdClientConnection[] current;
         lock (connections)
+        {
             current = connections.ToArray();
+            connections.Clear();
+        }
         foreach (var connection in current)
         {
             connection.RecvDataFailed -= OnRecvDataFailed;
             connection.Dispose();
         }
-        lock (connections)
-            connections.Clear();
     }
 }
