@@ -88,6 +88,15 @@ namespace Program.Tests
             return (connection, vendor, window);
         }
 
+        /// <summary>A private field of the object, declared on its type or a base type (the panels keep their controllers and models to themselves).</summary>
+        internal static object Field(object owner, string name)
+        {
+            var type = owner.GetType();
+            while (type.GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance) == null)
+                type = type.BaseType;
+            return type.GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(owner);
+        }
+
         private static void PlaceAndConfirm(NativeWindow window, string question)
         {
             Assert.True(window.Browser.RaiseEvent("placeOrderButton", "click"));
@@ -131,13 +140,6 @@ namespace Program.Tests
                 window.Plugin.CurrentSymbol = Core.Instance.Symbols.Single(s => s.Connection == trailing);
                 window.Pump();
                 // The panel's stop loss is a trailing one; the user then turns to the symbol of the other broker.
-                object Field(object o, string name)
-                {
-                    var type = o.GetType();
-                    while (type.GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance) == null)
-                        type = type.BaseType;
-                    return type.GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
-                }
                 var stopLoss = (OrderEntryPanel.ViewControllers.Brackets.Single.BracketViewController.BracketViewController)Field(Field(window.Plugin, "orderEntry"), "StopLossController");
                 stopLoss.Bracket = SlTpHolder.CreateSL(4, PriceMeasurement.Offset, true);
                 Assert.True(stopLoss.IsTrailing && stopLoss.Visible);
@@ -326,10 +328,7 @@ namespace Program.Tests
                 window.Browser.RaiseEvent("Price_value", "change", "101");
                 Assert.True(window.Browser.RaiseEvent("placeOrderButton", "click"));
                 // Sending them as one-cancels-other places both in one OCO group.
-                var owner = window.Plugin.GetType();
-                while (owner.GetField("orderEntryModel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance) == null)
-                    owner = owner.BaseType;
-                var model = owner.GetField("orderEntryModel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(window.Plugin);
+                var model = Field(window.Plugin, "orderEntryModel");
                 ((System.Windows.Input.ICommand)model.GetType().GetProperty("SubmitAsOcoCommand", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(model)).Execute(null);
                 var group = Assert.Single(vendor.Groups);
                 Assert.Equal(GroupOrderType.OCO, group.GroupOrderType);
@@ -431,10 +430,7 @@ namespace Program.Tests
             // The user opens the saved order in the form, clears its quantity and saves it.
             var table = ((MultipleOrderEntryPanel)window.Plugin).Table;
             var saved = table.RowsArray.Single(r => r.item?.DataObject != null && r is not TradingPlatform.PresentationLayer.Renderers.Table.TableGroupRow).item.DataObject;
-            var owner = window.Plugin.GetType();
-            while (owner.GetField("orderEntryModel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance) == null)
-                owner = owner.BaseType;
-            var model = owner.GetField("orderEntryModel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(window.Plugin);
+            var model = OrderEntryPanelBrokerTests.Field(window.Plugin, "orderEntryModel");
             ((System.Windows.Input.ICommand)model.GetType().GetProperty("ModifyOrderCommand", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(model)).Execute(new TradingPlatform.PresentationLayer.Renderers.Table.TableCommandParameters(table, null, saved));
             window.Browser.RaiseEvent("Quantity_value", "change", "0");
             window.Browser.RaiseEvent("placeOrderButton", "click");
