@@ -272,7 +272,8 @@ namespace HistoryExporterPlugin
 		{
 			pauseAllButton.Enabled = Tasks.Any(static task => task.TaskState == HistoryTaskStateEnum.Running);
 			startAllButton.Enabled = Tasks.Any(static task => task.TaskState == HistoryTaskStateEnum.Pauses);
-			removeCompletedButton.Enabled = Tasks.Count(static task => task.TaskState == HistoryTaskStateEnum.Pauses) < TaskLimit;
+			removeCompletedButton.Enabled = Tasks.Any(static task => task.TaskState == HistoryTaskStateEnum.Ended);
+			newTaskButton.Enabled = Tasks.Count < TaskLimit;
 			// The label reads ended:total, e.g. 3 ended out of 5 tasks shows "3:5"; it is hidden
 			// when there are no tasks.
 			int taskCount = Tasks.Count;
@@ -286,7 +287,7 @@ namespace HistoryExporterPlugin
 			{
 				countTasksLabel.Visible = false;
 			}
-			Window.Browser.UpdateHtml("pExportExpandEndedTaskBlock", Tasks.Any(static task => task.TaskState == HistoryTaskStateEnum.Pauses) ? HtmlAction.Show : HtmlAction.Hide);
+			Window.Browser.UpdateHtml("pExportExpandEndedTaskBlock", Tasks.Any(static task => task.TaskState == HistoryTaskStateEnum.Ended) ? HtmlAction.Show : HtmlAction.Hide);
 		}
 
 		/// <summary>

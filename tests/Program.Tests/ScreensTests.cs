@@ -395,15 +395,20 @@ namespace Program.Tests
             var request = WaitForCommand<ApplicationCommandOpenPlugin>(() => Click(window, "pExportButtonNewTask"), 1);
             Assert.Equal("history", request.Name);
             var from = new DateTime(2026, 12, 10, 14, 30, 0, DateTimeKind.Utc);
-            ((Action<HistoryRequestParameters>)request.Parameters.GetParam("HistoryExportProcessor"))(new HistoryRequestParameters
+            var export = (Action<HistoryRequestParameters>)request.Parameters.GetParam("HistoryExportProcessor");
+            var parameters = new HistoryRequestParameters
             {
                 Symbol = symbol,
                 Aggregation = new HistoryAggregationTime(Period.MIN1, HistoryType.Last),
                 FromTime = from,
                 ToTime = from.AddHours(1),
-            });
+            };
+            export(parameters);
             var row = window.Browser.ViewControllers.OfType<TemplateViewController>().Single();
             Assert.True(window.Browser["pExportListTasks"].Visible);
+            // Nothing has ended yet, so there is nothing for "Remove completed" to remove.
+            Assert.Equal("True", window.Browser["pExportButtonRemoveCompletedTask"].Values["SetDisabled"]);
+            Assert.False(window.Browser["pExportExpandEndedTaskBlock"].Visible);
 
             // The row's start runs the task: the symbol's history is written to a CSV file in the export folder.
             Click(window, row.ElementId + S<HistoryExport>("쓩"));
@@ -415,9 +420,18 @@ namespace Program.Tests
             Assert.Equal(new[] { "100", "101", "102" }, lines.Skip(1).Select(l => l.Split(S<HistoryExport>("Separator"))[0]));
 
             // "Remove completed" drops the ended task and its row.
+            Assert.True(window.Browser["pExportExpandEndedTaskBlock"].Visible);
             Click(window, "pExportButtonRemoveCompletedTask");
             Assert.Empty(window.Browser.ViewControllers.OfType<TemplateViewController>());
             Assert.True(window.Browser["pExportListNoTasks"].Visible);
+
+            // The list holds at most 150 tasks: at the limit "New download" is disabled.
+            for (int i = 0; i < 150; i++)
+            {
+                Assert.Equal("False", window.Browser["pExportButtonNewTask"].Values["SetDisabled"]);
+                export(parameters);
+            }
+            Assert.Equal("True", window.Browser["pExportButtonNewTask"].Values["SetDisabled"]);
         }
 
         /// <summary>An object with settings in visual groups (and one outside them).</summary>
