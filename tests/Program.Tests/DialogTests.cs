@@ -355,6 +355,12 @@ namespace Program.Tests
 
             Assert.Equal(new[] { "List1" }, chosen);
             Assert.True(window.IsClosed);
+
+            // Enter does what OK does.
+            window = NativeWindow.Open(typeof(ListItemCreator), ListItemParameters(new List<string>(), chosen, max: 2));
+            window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Enter));
+            Assert.Equal(new[] { "List1", "List1" }, chosen);
+            Assert.True(window.IsClosed);
         }
 
         [Fact]

@@ -171,11 +171,11 @@ namespace ListItemCreatorPlugin
         }
         public override void OnKeyDown(NativeKeyEventArgs ev)
         {
-            // Enter always creates a new list, whichever box is checked, and only when the typed
-            // name passes validation.
-            if (ev.Key == NativeKey.Return && IsValuesCorrect())
+            // Enter does what OK does for the checked box: a new list only when the typed name
+            // passes validation, an existing list only while OK is enabled.
+            if (ev.Key == NativeKey.Return && (addToList == NameMode.ExistingList ? okButton.Enabled : IsValuesCorrect()))
             {
-                CreateNewList();
+                okButton_Click(this, EventArgs.Empty);
                 ev.Handled = true;
             }
             base.OnKeyDown(ev);
