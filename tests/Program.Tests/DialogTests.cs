@@ -319,10 +319,10 @@ namespace Program.Tests
             Assert.Null(window.HtmlControls.Single().Url);
         }
 
-        private static PluginParameters ListItemParameters(List<string> created, List<string> chosen, int max = 1000) => new PluginParameters()
+        private static PluginParameters ListItemParameters(List<string> created, List<string> chosen, int max = 1000, List<string> names = null) => new PluginParameters()
             .Add(Id<ListItemCreator>("newListAlert"), new Action<string>(created.Add))
             .Add(Id<ListItemCreator>("existingListAlert"), new Action<string>(chosen.Add))
-            .Add(Id<ListItemCreator>("listNames"), new List<string> { "List1", "List2" })
+            .Add(Id<ListItemCreator>("listNames"), names ?? new List<string> { "List1", "List2" })
             .Add(Id<ListItemCreator>("entityPluginName"), "List")
             .Add(Id<ListItemCreator>("maxAllowedItemsAmount"), max);
 
@@ -361,6 +361,20 @@ namespace Program.Tests
             window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Enter));
             Assert.Equal(new[] { "List1", "List1" }, chosen);
             Assert.True(window.IsClosed);
+        }
+
+        [Fact]
+        public void ListNameDialogWithNoListsOffersNoExistingListToAddTo()
+        {
+            var chosen = new List<string>();
+            var window = NativeWindow.Open(typeof(ListItemCreator), ListItemParameters(new List<string>(), chosen, names: new List<string>()));
+
+            window.Browser.RaiseEvent(Id<ListItemCreator>("listItemPluginAddToExistingList") + "_value", "change", true);
+            window.Browser.RaiseEvent(Id<ListItemCreator>("ok"), "click");
+            window.Plugin.OnKeyDown(new NativeKeyEventArgs(NativeKey.Enter));
+
+            Assert.Empty(chosen);
+            Assert.False(window.IsClosed);
         }
 
         [Fact]

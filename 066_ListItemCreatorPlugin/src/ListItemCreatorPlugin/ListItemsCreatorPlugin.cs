@@ -222,8 +222,8 @@ namespace ListItemCreatorPlugin
             {
                 checkBoxAddToNewList.Checked = !checkBoxAddToExistingList.Checked;
             }
-            // The existing-list path has no name to check, so OK is enabled without validation.
-            okButton.Enabled = true;
+            // The existing-list path has no name to check, so OK is enabled once a list is selected.
+            okButton.Enabled = comboExistingListNames.SelectedItem != null;
         }
         private void checkBoxAddToNewList_ValueChanged(ViewController sender)
         {
@@ -246,8 +246,8 @@ namespace ListItemCreatorPlugin
         {
             try
             {
-                // Throws if nothing is selected, for example when no list names were passed; only
-                // ArgumentException is caught and logged.
+                // OK and Enter reach this only with a list selected; only ArgumentException is
+                // caught and logged.
                 existingListAction?.Invoke(comboExistingListNames.SelectedItem.Value.ToString());
             }
             catch (ArgumentException ex)
