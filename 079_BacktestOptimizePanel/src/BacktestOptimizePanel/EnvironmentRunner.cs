@@ -44,7 +44,7 @@ namespace BacktestOptimizePanel
         /// Maps a backtest's Metadata.Id to the argument hash the algorithm returned, so a finished
         /// result can be reported back under the hash it was proposed with.
         /// </summary>
-        private readonly Dictionary<string, string> resultIdToArgumentsHash;
+        private readonly ConcurrentDictionary<string, string> resultIdToArgumentsHash;
 
         /// <summary>
         /// Set means running and Reset means paused. The proposal loop blocks on it before asking
@@ -78,7 +78,7 @@ namespace BacktestOptimizePanel
 
         public EnvironmentRunner()
         {
-            this.resultIdToArgumentsHash = new Dictionary<string, string>();
+            this.resultIdToArgumentsHash = new ConcurrentDictionary<string, string>();
             this.pauseAndContinueOptimizationEvent = new ManualResetEventSlim();
         }
 
