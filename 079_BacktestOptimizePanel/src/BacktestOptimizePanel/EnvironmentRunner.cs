@@ -415,9 +415,9 @@ namespace BacktestOptimizePanel
         }
 
         /// <summary>
-        /// Blocks, checking once a second, until no symbol in the saved environment is still Fake.
-        /// It then rebuilds the algorithm with the saved settings and runs the proposal loop on the
-        /// calling thread.
+        /// Blocks, checking once a second, until no symbol in the saved environment is still Fake,
+        /// or returns once an abort has cleared the resume session. It then rebuilds the algorithm
+        /// with the saved settings and runs the proposal loop on the calling thread.
         /// </summary>
         public void ResumeInterruptedBacktesting()
         {
@@ -431,16 +431,23 @@ namespace BacktestOptimizePanel
             CancellationToken cancellationToken;
             while (true)
             {
+                // An abort clears the resume session, which ends the wait.
+                var session = this.resumeSession;
+                if (session == null)
+                {
+                    return;
+                }
+
                 // Counts distinct connections rather than symbols, so the title shows how many
                 // connections still need attention.
-                var connectionMessages = (from v in this.resumeSession.Environment.SymbolItems where v.Symbol != null && v.Symbol.State == BusinessObjectState.Fake select v.Symbol.Connection).Distinct().ToArray();
+                var connectionMessages = (from v in session.Environment.SymbolItems where v.Symbol != null && v.Symbol.State == BusinessObjectState.Fake select v.Symbol.Connection).Distinct().ToArray();
                 if (!connectionMessages.Any())
                 {
                     break;
                 }
 
                 this.DataForTitleChanged?.Invoke(Languages.表().unsolvedConnectionsProblems+ connectionMessages.Count() + Languages.表().unsolvedConnectionsProblemsB);
-                this.resumeSession.Environment.RefreshSymbols();
+                session.Environment.RefreshSymbols();
                 Thread.Sleep(TimeSpan.FromSeconds(1));
             }
 
