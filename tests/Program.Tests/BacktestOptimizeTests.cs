@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using BacktestOptimizePanel.Backtests;
 using ConsoleTransportProtocol;
@@ -168,10 +169,15 @@ namespace Program.Tests
                 Assert.True(File.Exists(Path.Combine(record.FolderPath, "MetadataFileName")));
                 Assert.True(File.Exists(Path.Combine(record.FolderPath, "MetricsFileName")));
 
-                // Stopping the finished run removes its connection; the record reads its files from then on.
+                // Stopping the finished run removes its connection and its custom message handler; the record reads its
+                // files from then on.
                 var connection = Core.Instance.Connections.All.Single(c => c.VendorName == "쓢쓂");
+                var running = record.interaction;
                 browser.RaiseEvent("BacktestStopButtonId", "click");
                 Assert.DoesNotContain(connection, Core.Instance.Connections.All);
+                var subscribers = (List<(Action<CustomMessage> Handler, int[] Types)>)typeof(Core).GetField("customMessageSubscribers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Core.Instance);
+                lock (subscribers)
+                    Assert.DoesNotContain(subscribers, s => s.Handler.Target == running);
                 Assert.IsType<BacktestOptimizePanel.CompletedBacktestProcess>(record.interaction);
             }
             finally

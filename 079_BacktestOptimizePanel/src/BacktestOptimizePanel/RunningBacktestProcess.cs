@@ -62,8 +62,8 @@ namespace BacktestOptimizePanel
         /// </summary>
         public RunningBacktestProcess(Backtests.BacktestRecord architecture, BacktestingIterationOptions backtestingIteractionOptions, ConsoleStartupOptions startupOptions, SnapshotData snapshotData) : base(architecture)
         {
-            // The subscription is made once per instance and is never removed in the code shown.
-            // OnCustomMessage filters on the visualizationConnection id instead.
+            // The subscription is made once per instance and is removed by Stop. OnCustomMessage
+            // filters on the visualizationConnection id.
             Core.Instance.SubscribeToCustomMessages(
 				this.OnCustomMessage,
                 new[] { 667, 666, 5, 6, 17 });
@@ -279,6 +279,7 @@ namespace BacktestOptimizePanel
             }
 
             environmentManager.Release(architecture.Metadata.Id, architecture.backtestingEnvironment);
+            Core.Instance.UnsubscribeFromCustomMessages(this.OnCustomMessage);
 
             // Only a run that was stopped while processing ends as Cancelled. A finished run keeps
             // its Finished state.
