@@ -162,7 +162,7 @@ namespace StrategySimpleMovingAverageCross
                 // state.
                 this.historicalData.NewHistoryItem += this.onHistoryNewBar;
 
-                // Resets the short-entry gate on each start.
+                // Cleared on each start; set once an entry has been sent.
                 run = false;
                 startstrategy = true;
             }
@@ -386,10 +386,7 @@ namespace StrategySimpleMovingAverageCross
                     _lastExitTime = timeCurrent;
                 }
                
-                // A short entry also needs run to be true, and run starts false in OnRun and is
-                // only set inside the entry branches, so no short is placed in a run before a long
-                // entry has been sent.
-                if (!waitDayTpReset && run && workingTime() && _lastExitTime < timeCurrent.AddSeconds(-60) && shortCondition && numPos == 0)
+                if (!waitDayTpReset && workingTime() && _lastExitTime < timeCurrent.AddSeconds(-60) && shortCondition && numPos == 0)
                 {
                     run = true;
                     var parameters = new PlaceOrderRequestParameters();

@@ -69,6 +69,43 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ACloseBelowTheLowerBandSellsAtMarketWithoutAnEarlierBuy()
+        {
+            // Its own connection, so the position that the buy test leaves open does not hold this entry back.
+            using var f = new StrategyFixture();
+            var registry = new ModuleRegistry();
+            registry.Register(typeof(StrategySimpleMovingAverageCross.BolingerBandStrategy).Assembly);
+            var strategy = ConnectionCommands.CreateStrategy(registry, "BolingerBandStrategy", new Dictionary<string, string>
+            {
+                ["Symbol"] = SyteNoFixture.Es,
+                ["Account"] = "DEMO-7",
+                ["Period"] = nameof(Period.SECOND1),
+                ["Start Time"] = "00:00:00",
+                ["Stop Time"] = "23:59:59.999",
+            }, f.Connection);
+            strategy.Run();
+            try
+            {
+                int prints = 0;
+                SymbolLastHandler onLast = (s, l) => Interlocked.Increment(ref prints);
+                f.Symbol.NewLast += onLast;
+                SyteNoFixture.WaitFor(() =>
+                {
+                    f.Exchange.SetQuote("CON.ES.Z26", new QuoteData { Bid = 95, Ask = 95.25, Last = 95 });
+                    return prints > 0;
+                });
+                f.Symbol.NewLast -= onLast;
+                Thread.Sleep(1100);
+                f.Exchange.SetQuote("CON.ES.Z26", new QuoteData { Bid = 95, Ask = 95.25, Last = 95 });
+                SyteNoFixture.WaitFor(() => Core.Instance.Positions.Any(p => p.Symbol == f.Symbol && p.Side == Side.Sell && p.Quantity == 1));
+            }
+            finally
+            {
+                strategy.Stop();
+            }
+        }
+
+        [Fact]
         public void WithoutItsAccountItLogsAnErrorAndItsStopThrowsNothing()
         {
             var strategy = this.Create(new() { ["Symbol"] = SyteNoFixture.Es, ["Period"] = nameof(Period.SECOND1) });
