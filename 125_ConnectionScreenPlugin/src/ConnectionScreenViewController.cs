@@ -438,7 +438,7 @@ namespace ConnectionScreenPlugin
 
         private void OnCancelClick(object sender, EventArgs e)
         {
-            Core.Instance.Loggers.Log("Cancel " + this.connection.Name + " connection request.", LoggingLevel.System, null!);
+            Core.Instance.Loggers.Log("Cancel " + this.connection?.Name + " connection request.", LoggingLevel.System, null!);
             this.DisconnectConnection();
             Action<ConnectionScreenViewController> action = this.CancelClicked;
             if (action == null)

@@ -71,6 +71,9 @@ namespace Program.Tests
             global::ConnectionScreenPlugin.ConnectionScreenViewController.VendorsSite = ServeNotice("Read this first");
             var window = Open<ConnectionScreen>(new PluginParameters("ConnectionInfoParam", info));
 
+            // Cancel before any connection exists is taken quietly.
+            Assert.True(window.Browser.RaiseEvent("setting_button_cancel", "click"));
+
             // The connection's group is listed, holding the connection (selected: the one the screen was opened for).
             var group = Controllers(window, "ConnectionMenu").Single(c => ((global::ConnectionScreenPlugin.ConnectionMenu)c).GetConnectionInfos().Contains(info));
             Assert.Contains("쓏", window.Browser.Elements[group.ElementId + "쓅"].Classes);
