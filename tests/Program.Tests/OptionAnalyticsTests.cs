@@ -229,6 +229,13 @@ namespace Program.Tests
                 processor.RemoveStrategy(group.GroupId);
                 Assert.Empty(processor.PaperManager.Requests);
                 Assert.False(processor.StrategyGroups.ContainsKey("Spread"));
+
+                // A processor that rebuilds its groups from the saved legs goes on past their ids: a new group is a group of its own.
+                processor.CreateStrategies("Spread", new OptionAnalyticsPanel.Strategies.BullCallSpreadStrategy(), new[] { serie.ExpirationDate });
+                var reopened = new OptionAnalyticsProcessor(processor.PaperManager) { ActiveSymbol = underlier, SelectedOptions = processor.SelectedOptions };
+                reopened.ClearStrategyGroups();
+                reopened.CreateStrategies("Spread", new OptionAnalyticsPanel.Strategies.BullCallSpreadStrategy(), new[] { serie.ExpirationDate });
+                Assert.Equal(2, reopened.StrategyGroupsByIDs.Count);
             }
             finally
             {

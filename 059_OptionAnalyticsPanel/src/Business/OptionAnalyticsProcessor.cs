@@ -283,7 +283,7 @@ namespace OptionAnalyticsPanel.Business
                         // but do not affect it.
                         if (long.TryParse(request.StrategyId, out var id))
                         {
-                            StrategyIncrementID = Math.Max(StrategyIncrementID, id);
+                            StrategyIncrementID = Math.Max(StrategyIncrementID, id + 1);
                         }
                     }
 
