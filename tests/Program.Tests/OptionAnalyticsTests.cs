@@ -236,6 +236,10 @@ namespace Program.Tests
                 reopened.ClearStrategyGroups();
                 reopened.CreateStrategies("Spread", new OptionAnalyticsPanel.Strategies.BullCallSpreadStrategy(), new[] { serie.ExpirationDate });
                 Assert.Equal(2, reopened.StrategyGroupsByIDs.Count);
+
+                // The underlier put ratio template sells its two puts below the bought at-the-money put.
+                var ratio = new OptionAnalyticsPanel.Strategies.LongUnderlierPutRatioStrategy().Structure.Legs;
+                Assert.True(ratio[2].ATMPriceOffset < ratio[1].ATMPriceOffset);
             }
             finally
             {

@@ -23,7 +23,7 @@ internal class LongUnderlierPutRatioStrategy : OptionStrategy
         {
             new() { Quantity = 1, Side = Side.Buy, OptionType = OptionStrategyRuleLegType.Underlier },
             new() { Quantity = 1, Side = Side.Buy, OptionType = OptionStrategyRuleLegType.Put, ATMPriceOffset = 0 },
-            new() { Quantity = 2, Side = Side.Sell, OptionType = OptionStrategyRuleLegType.Put, ATMPriceOffset = 5 }
+            new() { Quantity = 2, Side = Side.Sell, OptionType = OptionStrategyRuleLegType.Put, ATMPriceOffset = -5 }
         },
         Rule = new StrategyRule
         {
