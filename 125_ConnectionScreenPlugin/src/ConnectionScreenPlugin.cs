@@ -449,8 +449,8 @@ namespace ConnectionScreenPlugin
 
         private void UpdateEmptyListLabel()
         {
-            // The notice is shown while the cache holds any items, not when the list is empty.
-            emptyListLabel.Visible = RecentConnectionsCache.Instance.HasItems;
+            // The notice is shown while the cache holds no items, and hidden once it holds any.
+            emptyListLabel.Visible = !RecentConnectionsCache.Instance.HasItems;
         }
 
         private List<ConnectionInfo> GetVisibleConnections()

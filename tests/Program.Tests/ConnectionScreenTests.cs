@@ -87,9 +87,10 @@ namespace Program.Tests
             SyteNoFixture.WaitFor(() => connection.State == ConnectionState.Connected);
             SyteNoFixture.WaitFor(() => { lock (window.Browser.ViewControllers) return window.Browser.ViewControllers.OfType<LabelViewController>().Any(l => l.ElementId == "ping" && l.Text?.EndsWith("ms") == true); });
 
-            // The group is remembered among the recent ones and listed first, as a cached group.
+            // The group is remembered among the recent ones and listed first, as a cached group; the empty-list notice goes.
             SyteNoFixture.WaitFor(() => Controllers(window, "GroupConnectionMenu").Any(c => ((global::ConnectionScreenPlugin.ConnectionMenu)c).GetConnectionInfos().Contains(info)));
             Assert.Contains(info.Group, RecentConnections.Instance.Cache);
+            SyteNoFixture.WaitFor(() => { lock (window.Browser.ViewControllers) return !window.Browser.ViewControllers.OfType<LabelViewController>().Single(l => l.ElementId == "EmptyListLabelId").Visible; });
 
             // Cancel disconnects it.
             Assert.True(window.Browser.RaiseEvent("setting_button_cancel", "click"));
