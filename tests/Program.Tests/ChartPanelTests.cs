@@ -225,8 +225,12 @@ namespace Program.Tests
             window.Browser.RaiseEvent(star.ElementId, "click");
             Assert.Equal(wasFavourite, global::ChartPanel.DrawingToolsRegistry.FavoriteTools.Contains(tool));
 
-            // A click on the tool starts drawing it on the chart and closes the screen.
+            // The first tool's item has its icon element filled with the tool's icon markup, and left shown.
             var item = window.Browser.ViewControllers.OfType<global::ChartPanel.Drawings.DrawingItemViewController>().First();
+            var icon = window.Browser[item.ElementId + global::a.bj.쒁쓞()];
+            Assert.Equal(global::ChartPanel.DrawingToolsRegistry.GetGlyph(tool), icon.Values["InnerHTML"]);
+            Assert.True(icon.Visible);
+            // A click on the tool starts drawing it on the chart and closes the screen.
             window.Browser.RaiseEvent(item.ElementId, global::a.bj.쒠());
             Assert.Equal(tool, chart.NewToolStrategy.DrawingType);
             Assert.True(window.IsClosed);

@@ -52,7 +52,7 @@ namespace ChartPanel.Drawings
             this.favoriteToggle.IsSelected = DrawingToolsRegistry.FavoriteTools.Contains(this.drawingType);
 
             // The icon element is updated with the icon markup for this drawing type.
-            this.BindedObject.UpdateHtml(this.ElementId + a.bj.쒁쓞(), HtmlAction.Hide, DrawingToolsRegistry.GetGlyph(this.drawingType));
+            this.BindedObject.UpdateHtml(this.ElementId + a.bj.쒁쓞(), HtmlAction.InnerHTML, DrawingToolsRegistry.GetGlyph(this.drawingType));
         }
 
         protected override void OnPopulate()
