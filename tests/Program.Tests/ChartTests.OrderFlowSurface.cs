@@ -54,6 +54,24 @@ namespace Program.Tests
             var history = chart.MainCashItemSeries.CashItem.historicalData;
             var snapshot = (global::ChartPanel.Level2Snapshot)levels[history[history.Count - 1, SeekOriginHistory.Begin].TicksLeft];
             Assert.Equal(new[] { (100d, 5d, 1), (101d, 3d, 0) }, snapshot.Items.OrderBy(i => i.Price).Select(i => (i.Price, i.Volume, i.Side)));
+
+            // A book of two equal levels, drawn as a heat map by the surface's settings (a row a tick, prices 98 to 103, both
+            // bars shown): no band lies between the lowest and the highest volume, and the cells take the highest band's colour.
+            vendor.Book((QuotePriceType.Bid, 100, 5), (QuotePriceType.Ask, 101, 5));
+            Assert.True(SpinWait.SpinUntil(() => { panel.OnAsyncTimer(); return ((global::ChartPanel.Level2Snapshot)levels[snapshot.Time]).Items.All(i => i.Volume == 5); }, TimeSpan.FromSeconds(5)));
+            var settings = new TradingPlatform.PresentationLayer.Renderers.Chart.DomSurface.DomSurfaceSettings();
+            panel.orderFlowSurfaceRenderer.OrderFlowRendererSettings = settings;
+            panel.orderFlowSurfaceRenderer.AllowAggregation = false;
+            (chart.MainWindow.FminFloatY, chart.MainWindow.FmaxFloatY, chart.MainWindow.Width) = (98, 103, 800);
+            chart.CheckAndSeti1(1);
+            using var bitmap = new System.Drawing.Bitmap(800, 400);
+            using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
+            {
+                graphics.Clear(System.Drawing.Color.White);
+                panel.orderFlowSurfaceRenderer.Draw(graphics, chart.MainWindow, chart.windowsContainer,
+                    new ChartRendererDrawingAdvancedParams { TerceraChart = chart, MainPriceRenderer = chart.mainPriceRenderer, Symbol = panel.CurrentSymbol });
+            }
+            Assert.Contains(Enumerable.Range(0, 800 * 400), p => bitmap.GetPixel(p % 800, p / 800).ToArgb() == settings.HeatmapColor5.ToArgb());
             window.Close();
             connection.Disconnect();
         }

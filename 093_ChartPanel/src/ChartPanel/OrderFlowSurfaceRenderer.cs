@@ -520,11 +520,13 @@ namespace ChartPanel
         }
 
         /// <summary>
-        /// Linear blend from colorB at den 0 to colorA at den 1. Values of den outside 0..1 give
-        /// channels outside 0..255.
+        /// Linear blend from colorB at den 0 to colorA at den 1. den is kept to 0..1 (a volume above a
+        /// fixed maximum gives more than 1), and a band of no width (every volume equal, so den is
+        /// NaN) gives colorA.
         /// </summary>
         private static Color InterpolateColor(Color colorB, Color colorA, double den)
         {
+            den = double.IsNaN(den) ? 1 : Math.Min(1, Math.Max(0, den));
             var alfa = colorB.A + den * (colorA.A - colorB.A);
             var r = colorB.R + den * (colorA.R - colorB.R);
             var g = colorB.G + den * (colorA.G - colorB.G);
