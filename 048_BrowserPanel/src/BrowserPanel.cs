@@ -387,8 +387,8 @@ namespace BrowserPanel
         public event BrowserEventHandler Closed;
 
         /// <summary>
-        /// This field hides BrowserPanel.StartUrl. Navigate and Initialize use this copy, while the
-        /// inherited Populate and Settings keep using the base field.
+        /// This field hides BrowserPanel.StartUrl. Navigate, Initialize and this Populate use this copy,
+        /// while the inherited Populate and Settings keep using the base field.
         /// </summary>
         private string StartUrl;
 
@@ -481,6 +481,14 @@ namespace BrowserPanel
             if (args?.GetParam(StringTable.ExternalBrowserParam()) is bool isExternal && isExternal)
                 contentBrowser.ProcessLinkByExternalBrowser = true;
 
+            // An address queued by an early Navigate is handed on as the url, so the first load that base.Populate
+            // posts opens it again rather than the start page; then it is cleared.
+            if (!string.IsNullOrEmpty(StartUrl))
+            {
+                args = (args ?? new PluginParameters()).Add(StringTable.UrlParam(), StartUrl);
+                StartUrl = null;
+            }
+
             base.Populate(args);
         }
 
@@ -494,7 +502,7 @@ namespace BrowserPanel
         }
         /// <summary>
         /// Before Initialize has created the control, the address is only stored. Initialize then
-        /// loads it once and clears it.
+        /// loads it, and Populate hands it on to its own first load and clears it.
         /// </summary>
         public void Navigate(string address)
         {
@@ -509,12 +517,11 @@ namespace BrowserPanel
 
             contentBrowser.AllowOpenNewWindow = true;
 
-            // Loads an address queued by an early Navigate, then clears it so it is not loaded a
-            // second time.
+            // Loads an address queued by an early Navigate; it is kept for Populate, whose first load
+            // would otherwise open the start page over it.
             if (!string.IsNullOrEmpty(StartUrl))
             {
                 contentBrowser.LoadHTML(StartUrl);
-                StartUrl = null;
             }
         }
 

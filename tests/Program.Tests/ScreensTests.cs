@@ -303,6 +303,18 @@ namespace Program.Tests
 
             Assert.Equal(new[] { "navigated http://127.0.0.1:9/login", "closed" }, events.Skip(events.Count - 2));
             Assert.True(window.IsClosed);
+
+            // A caller that navigates before the window is opened gets that page (loaded as the control is made, and by the
+            // load that opening posts), not the start page over it.
+            var early = new TechnicalBrowser();
+            events.Clear();
+            early.Navigated += (_, e) => { lock (events) events.Add(e.Url); };
+            early.Navigate("http://127.0.0.1:9/early");
+            window = NativeWindow.Open(early, TechnicalBrowser.GetInfo());
+            Assert.True(SpinWait.SpinUntil(() => { lock (events) return events.Count == 2; }, 5000));
+            Assert.Equal(new[] { "http://127.0.0.1:9/early", "http://127.0.0.1:9/early" }, events);
+            Assert.Equal("http://127.0.0.1:9/early", Assert.Single(window.HtmlControls).Url);
+            window.Close();
         }
     
         /// <summary>Waits (polling) until the platform is sent a command of that type.</summary>
