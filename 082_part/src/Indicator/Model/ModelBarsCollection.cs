@@ -302,11 +302,11 @@ namespace Indicator.Model
 					case SubitemTypes.VOLUME:
 						// Falls back to tick count when the bar has no volume.
 						value = bar1.Volume == 0 ? bar1.Ticks : bar1.Volume;
-						// Without abbreviation the raw number is shown without lots conversion.
+						// Without abbreviation the full number is shown, converted as the lots setting says.
 						if (_Settings.AbbreviateVolumes)
 							text = bar.HistoricalData.Symbol.FormatQuantity(value, _Settings.DisplayQuantityInLots, _Settings.AbbreviateVolumes);
 						else
-							text = value.ToString();
+							text = bar.HistoricalData.Symbol.FormatQuantity(value, _Settings.DisplayQuantityInLots, false);
 						break;
 					case SubitemTypes.ASK:
 						value = bar.HistoricalData.Symbol.Ask;
@@ -353,7 +353,7 @@ namespace Indicator.Model
 						break;
 					case SubitemTypes.VOLUME_UP:
 						value = bar1[PriceType.UpVolume];
-						text = symbol.FormatQuantity(value);
+						text = symbol.FormatQuantity(value, _Settings.DisplayQuantityInLots);
 						break;
 					case SubitemTypes.VAL:
 						value = bar1[PriceType.ProfileValueArea];
