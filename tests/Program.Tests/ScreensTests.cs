@@ -453,7 +453,7 @@ namespace Program.Tests
 
             public Customizable()
             {
-                var lines = new SettingItemVisualGroup("Lines", 10);
+                var lines = new SettingItemVisualGroup("Lines", 10) { FirstActionInfo = new GroupActionInfo(_ => { this.Calls.Add("Lines action"); return "Lines"; }) };
                 var colors = new SettingItemVisualGroup("Colors", 5);
                 this.settings = new List<SettingItem>
                 {
@@ -498,6 +498,10 @@ namespace Program.Tests
             Assert.Equal("Solid", style.Value);
             Click(window, S<SettingsEditor>("ApplyButtonId"));
             Assert.Equal("Dash", style.Value);
+
+            // A group's action button runs its action.
+            Click(window, groups[2].ElementId + "_firstActionButton");
+            Assert.Equal(new[] { "Lines action" }, customizable.Calls.Skip(1));
 
             // Closing with an edit still waiting asks first; "Yes" applies it and closes.
             window.Browser.RaiseEvent("Style_value", "change", "Dot");

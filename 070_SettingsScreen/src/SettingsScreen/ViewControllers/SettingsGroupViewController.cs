@@ -144,9 +144,9 @@ namespace SettingsScreen.ViewControllers
             // Action button handlers are only attached for actions that exist, while unsubscribe
             // removes all of them regardless.
             if (SettingsGroup.FirstActionInfo != null)
-                BindedObject.AddEventHandler(firstActionButtonId, "drag_drop", OnFirstActionButtonEvent, true, StringTable.EventHandlerScope());
+                BindedObject.AddEventHandler(firstActionButtonId, "click", OnFirstActionButtonEvent, true, StringTable.EventHandlerScope());
             if (SettingsGroup.SecondActionInfo != null)
-                BindedObject.AddEventHandler(secondActionButtonId, "drag_drop", OnSecondActionButtonEvent, true, StringTable.EventHandlerScope());
+                BindedObject.AddEventHandler(secondActionButtonId, "click", OnSecondActionButtonEvent, true, StringTable.EventHandlerScope());
         }
 
         protected override void UnsubscribeEvents()
@@ -155,8 +155,8 @@ namespace SettingsScreen.ViewControllers
             BindedObject.RemoveEventHandler(ElementId, "drag_drop_order", OnCollapsingEvent);
             BindedObject.RemoveEventHandler(ElementId, "drag_drop", OnDroppingEvent);
             BindedObject.RemoveEventHandler(collapseElementId, "click", OnCollapseButtonEvent);
-            BindedObject.RemoveEventHandler(firstActionButtonId, "drag_drop", OnFirstActionButtonEvent);
-            BindedObject.RemoveEventHandler(secondActionButtonId, "drag_drop", OnSecondActionButtonEvent);
+            BindedObject.RemoveEventHandler(firstActionButtonId, "click", OnFirstActionButtonEvent);
+            BindedObject.RemoveEventHandler(secondActionButtonId, "click", OnSecondActionButtonEvent);
         }
 
         public override void Localize()
