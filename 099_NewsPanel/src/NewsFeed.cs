@@ -125,7 +125,7 @@ internal sealed partial class NewsFeed : ICustomizable, IDisposable
             if (value == null) throw new ArgumentNullException(Strings.InvalidValueMessage);
 
             // Unsubscribe runs with the old values so it matches the subscription made with them;
-            // Subscribe then runs with the new ones.
+            // Subscribe then runs with the new ones, while the feed is allowed and enabled.
             Unsubscribe();
 
             foreach (var item in value)
@@ -147,7 +147,8 @@ internal sealed partial class NewsFeed : ICustomizable, IDisposable
                 }
             }
 
-            Subscribe();
+            if (Allowed && Enabled)
+                Subscribe();
 
             _feedUpdate?.Invoke(this);
         }

@@ -206,6 +206,8 @@ namespace Program.Tests
                 restored.Manager.Settings = saved;
                 Assert.Equal(TimeSpan.FromDays(1), restored.Manager.RequestsRange.To - restored.Manager.RequestsRange.From);
                 Assert.False(restored.Feed.Enabled);
+                vendor.Push(Article("L2", "Energy", "Gas falls", DateTime.UtcNow));
+                Assert.Empty(restored.Titles());
 
                 // Turned on, it loads with its filter: only the energy news.
                 restored.Feed.Enabled = true;
