@@ -136,6 +136,7 @@ namespace AlertsManagerPanel
         public override void Dispose()
         {
             _view.Dispose();
+            _viewModel.Dispose();
             base.Dispose();
         }
     }

@@ -37,6 +37,8 @@ namespace Program.Tests
             var before = NewMonitor(AlertMonitorType.Indicator, "ESZ6 above 6000");
             var window = PluginWindows.Open<Manager>();
             var table = ((TablePlugin)window.Plugin).Table;
+            var viewModel = typeof(Manager).GetField("_viewModel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(window.Plugin);
+            var items = (ICollection<IAlertMonitor>)Binding.Find(viewModel, "items").GetValue(viewModel);
             IAlertMonitor added = null;
             try
             {
@@ -63,6 +65,17 @@ namespace Program.Tests
             {
                 window.Close();
                 Application.Instance.Alerts.Delete(before.UniqueId);
+            }
+
+            // Closed, the panel's list no longer follows the platform's monitors.
+            var late = NewMonitor(AlertMonitorType.Indicator, "after close");
+            try
+            {
+                Assert.DoesNotContain(late, items);
+            }
+            finally
+            {
+                Application.Instance.Alerts.Delete(late.UniqueId);
             }
         }
 

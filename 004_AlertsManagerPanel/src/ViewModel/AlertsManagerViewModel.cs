@@ -1,3 +1,4 @@
+using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using TradingPlatform.BusinessLayer;
@@ -16,9 +17,9 @@ namespace AlertsManagerPanel.ViewModel
 {
     /// <summary>
     /// View model for the alerts list, kept in step with Application.Instance.Alerts through its
-    /// Updated event once Populate has run.
+    /// Updated event once Populate has run, until Dispose.
     /// </summary>
-    public class AlertsManagerViewModel : BindableEntity
+    public class AlertsManagerViewModel : BindableEntity, IDisposable
     {
         // Fields
         private ObservableCollection<IAlertMonitor> alertMonitors;
@@ -61,6 +62,11 @@ namespace AlertsManagerPanel.ViewModel
             // Takes a snapshot of the current monitors; later additions and removals arrive only
             // through UpdateHandler.
             AlertMonitors = new ObservableCollection<IAlertMonitor>(Application.Instance.Alerts);
+        }
+
+        public void Dispose()
+        {
+            Application.Instance.Alerts.Updated -= UpdateHandler;
         }
 
         // Event Handlers
