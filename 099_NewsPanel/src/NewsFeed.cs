@@ -31,11 +31,9 @@ internal sealed partial class NewsFeed : ICustomizable, IDisposable
                 Settings = oldSettings;
             }
 
-            // A live subscription exists only while the feed is both allowed and enabled; either
-            // flag turning off drops it.
-            if (Allowed && Enabled)
-                Subscribe();
-            else
+            // A live subscription exists only while the feed is both allowed and enabled: writing the
+            // settings back above makes it for an enabled feed, and Allowed turning off drops it.
+            if (!Allowed)
                 Unsubscribe();
 
             _feedUpdate?.Invoke(this);

@@ -174,6 +174,11 @@ namespace Program.Tests
                 Assert.Null(feeds.Feed);
                 feeds.Wait(() => feeds.Removed.Contains(connection.Id));
                 Assert.Null(browser[box.ElementId]);
+
+                // It comes back: the feed is allowed again and takes each live article once.
+                Assert.True(connection.Connect().Success);
+                vendor.Push(Article("L2", "Macro", "Back", DateTime.UtcNow));
+                Assert.Single(feeds.Titles(), "Back");
             }
             finally
             {
