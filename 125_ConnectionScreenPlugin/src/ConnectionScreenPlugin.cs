@@ -95,7 +95,7 @@ namespace ConnectionScreenPlugin
             searchTextBox.Initialize();
             searchTextBox.OnTextChanged += OnSearchTextChanged;
 
-            RecentConnectionsCache.Instance.Initialize();
+            RecentConnectionsCache.Instance.Hold();
             // The handlers are removed again in Dispose. Without that, this singleton would keep
             // calling into a disposed window.
             RecentConnectionsCache.Instance.AllowUpdateTimePosition = true;
@@ -176,7 +176,7 @@ namespace ConnectionScreenPlugin
                 searchTextBox.Dispose();
             }
 
-            // Balances the Initialize call made in Initialize.
+            // Balances the Hold call made in Initialize.
             RecentConnectionsCache.Instance.Release();
             base.Dispose();
         }

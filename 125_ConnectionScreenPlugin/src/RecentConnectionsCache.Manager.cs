@@ -7,10 +7,13 @@ namespace ConnectionScreenPlugin
     {
         private int users;
 
-        /// <summary>Starts following the connections' states for one more user (again and again: once is enough).</summary>
-        internal void Initialize() { users++; Subscribe(); }
+        /// <summary>Starts following the connections' states (again and again: once is enough).</summary>
+        internal void Initialize() => Subscribe();
 
-        /// <summary>One user less: the last one stops following them and forgets the groups.</summary>
+        /// <summary>One screen more holds the cache: it follows the connections' states until the last screen lets go.</summary>
+        internal void Hold() { users++; Subscribe(); }
+
+        /// <summary>One screen less: the last one stops following them and forgets the groups.</summary>
         internal void Release() { if (--users == 0) Reset(); }
 
         internal void AddGroupAddedHandler(Action<string> handler) => GroupAdded += handler;

@@ -113,7 +113,10 @@ namespace Program.Tests
             Assert.Contains(first.Group, RecentConnections.Instance.Cache);
             Core.Instance.Connections.CreateConnection(second).Connect();
             SyteNoFixture.WaitFor(() => Controllers(other, "GroupConnectionMenu").Any(c => ((global::ConnectionScreenPlugin.ConnectionMenu)c).GetConnectionInfos().Contains(second)));
+
+            // The last screen closed lets the cache go: it forgets the groups.
             other.Close();
+            Assert.Empty(RecentConnections.Instance.Cache);
         }
 
         [Fact]
