@@ -573,7 +573,7 @@ namespace ConnectionScreenPlugin
 
         private void SetPlaceholderVisible(string placeholder, bool visible)
         {
-            base.BindedObject.UpdateHtml(placeholder, HtmlAction.StyleVisibility, visible ? string.Empty : "is-hidden");
+            base.BindedObject.UpdateHtml(placeholder, HtmlAction.StyleVisibility, visible ? string.Empty : "hidden");
             if (placeholder == "loginPlaceholder")
             {
                 IList<SettingItem> settings = this.Settings;

@@ -86,6 +86,9 @@ namespace Program.Tests
             var connection = Core.Instance.Connections.All.Single(c => c.Info == info);
             SyteNoFixture.WaitFor(() => connection.State == ConnectionState.Connected);
             SyteNoFixture.WaitFor(() => { lock (window.Browser.ViewControllers) return window.Browser.ViewControllers.OfType<LabelViewController>().Any(l => l.ElementId == "ping" && l.Text?.EndsWith("ms") == true); });
+            // Connected: the login and error panels are hidden (CSS visibility "hidden").
+            Assert.Equal("hidden", window.Browser["loginPlaceholder"].Values["StyleVisibility"]);
+            Assert.Equal("hidden", window.Browser["errorPlaceholder"].Values["StyleVisibility"]);
 
             // The group is remembered among the recent ones and listed first, as a cached group; the empty-list notice goes.
             SyteNoFixture.WaitFor(() => Controllers(window, "GroupConnectionMenu").Any(c => ((global::ConnectionScreenPlugin.ConnectionMenu)c).GetConnectionInfos().Contains(info)));
