@@ -267,8 +267,8 @@ namespace ConnectionScreenPlugin
                     return;
                 case ConnectionState.Connected:
                     this.SetPlaceholderVisible("loginPlaceholder", false);
-                    this.SetPlaceholderVisible("connectingPlaceholder", true);
-                    this.SetPlaceholderVisible("connectedPlaceholder", false);
+                    this.SetPlaceholderVisible("connectingPlaceholder", false);
+                    this.SetPlaceholderVisible("connectedPlaceholder", true);
                     this.SetPlaceholderVisible("errorPlaceholder", false);
                     this.UpdateStatistics();
                     return;

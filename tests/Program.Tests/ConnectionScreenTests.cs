@@ -86,7 +86,9 @@ namespace Program.Tests
             var connection = Core.Instance.Connections.All.Single(c => c.Info == info);
             SyteNoFixture.WaitFor(() => connection.State == ConnectionState.Connected);
             SyteNoFixture.WaitFor(() => { lock (window.Browser.ViewControllers) return window.Browser.ViewControllers.OfType<LabelViewController>().Any(l => l.ElementId == "ping" && l.Text?.EndsWith("ms") == true); });
-            // Connected: the login and error panels are hidden (CSS visibility "hidden").
+            // Connected: the statistics panel shows; the login, connecting and error panels are hidden (CSS visibility "hidden").
+            Assert.Equal("", window.Browser["connectedPlaceholder"].Values["StyleVisibility"]);
+            Assert.Equal("hidden", window.Browser["connectingPlaceholder"].Values["StyleVisibility"]);
             Assert.Equal("hidden", window.Browser["loginPlaceholder"].Values["StyleVisibility"]);
             Assert.Equal("hidden", window.Browser["errorPlaceholder"].Values["StyleVisibility"]);
 
