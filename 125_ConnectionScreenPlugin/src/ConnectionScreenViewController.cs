@@ -252,8 +252,8 @@ namespace ConnectionScreenPlugin
                         base.BindedObject.UpdateHtml("text_connecting", HtmlAction.InnerHtml, text);
                         this.abortButton.Visible = true;
                         this.SetPlaceholderVisible("loginPlaceholder", false);
-                        this.SetPlaceholderVisible("connectingPlaceholder", false);
-                        this.SetPlaceholderVisible("connectedPlaceholder", true);
+                        this.SetPlaceholderVisible("connectingPlaceholder", true);
+                        this.SetPlaceholderVisible("connectedPlaceholder", false);
                         this.SetPlaceholderVisible("errorPlaceholder", false);
                         return;
                     }

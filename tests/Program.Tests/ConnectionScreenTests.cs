@@ -79,6 +79,9 @@ namespace Program.Tests
             Assert.Contains("쓏", window.Browser.Elements[group.ElementId + "쓅"].Classes);
 
             // Connect: the vendor's notice is shown first, then the connection connects on a worker thread.
+            string[] connecting = null;
+            EventHandler<ConnectionStateChangedEventArgs> seen = (s, e) => { if (e.NewState == ConnectionState.Connecting && ((Connection)s).Info == info) lock (window.Browser.Elements) connecting = new[] { "connectingPlaceholder", "connectedPlaceholder" }.Select(id => window.Browser[id].Values["StyleVisibility"]).ToArray(); };
+            Core.Instance.Connections.ConnectionStateChanged += seen;
             Assert.True(window.Browser.RaiseEvent("setting_button_connect", "click"));
             var notice = Application.Instance.Notifications.MessageBoxes.Single(b => b.Message == "Read this first");
             Assert.Equal(MessageBoxIconType.Warning, notice.IconType);
@@ -86,6 +89,9 @@ namespace Program.Tests
             var connection = Core.Instance.Connections.All.Single(c => c.Info == info);
             SyteNoFixture.WaitFor(() => connection.State == ConnectionState.Connected);
             SyteNoFixture.WaitFor(() => { lock (window.Browser.ViewControllers) return window.Browser.ViewControllers.OfType<LabelViewController>().Any(l => l.ElementId == "ping" && l.Text?.EndsWith("ms") == true); });
+            // Connecting, the connecting panel showed, not the statistics one.
+            Core.Instance.Connections.ConnectionStateChanged -= seen;
+            Assert.Equal(new[] { "", "hidden" }, connecting);
             // Connected: the statistics panel shows; the login, connecting and error panels are hidden (CSS visibility "hidden").
             Assert.Equal("", window.Browser["connectedPlaceholder"].Values["StyleVisibility"]);
             Assert.Equal("hidden", window.Browser["connectingPlaceholder"].Values["StyleVisibility"]);
