@@ -202,16 +202,16 @@ namespace ConnectionScreenPlugin
             if (advancedSetting is bool && (bool)advancedSetting)
             {
                 base.BindedObject.UpdateHtml("ping_label", HtmlAction.StyleDisplay, "block");
-                this.pingLabel.Visible = false;
+                this.pingLabel.Visible = true;
                 base.BindedObject.UpdateHtml("round_trip_placeholder", HtmlAction.StyleDisplay, "block");
-                this.roundTripLabel.Visible = false;
+                this.roundTripLabel.Visible = true;
             }
             else
             {
                 base.BindedObject.UpdateHtml("ping_label", HtmlAction.StyleDisplay, "none");
-                this.pingLabel.Visible = true;
+                this.pingLabel.Visible = false;
                 base.BindedObject.UpdateHtml("round_trip_placeholder", HtmlAction.StyleDisplay, "none");
-                this.roundTripLabel.Visible = true;
+                this.roundTripLabel.Visible = false;
             }
             if (this.connectionInfo.Links != null)
             {

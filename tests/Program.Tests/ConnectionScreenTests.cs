@@ -115,7 +115,12 @@ namespace Program.Tests
             var first = Vendor("First screen")[0];
             var second = Vendor("Second screen")[0];
             var window = Open<ConnectionScreen>(new PluginParameters("ConnectionInfoParam", first));
+            Application.Instance.Settings.SetSettingValue("connection_settings_advanced", true);
             var other = Open<ConnectionScreen>(new PluginParameters("ConnectionInfoParam", first));
+            Application.Instance.Settings.SetSettingValue("connection_settings_advanced", null);
+
+            // Ping and round-trip times show only with the advanced connection settings on (the second screen).
+            Assert.Equal(new[] { false, false, true, true }, new[] { window, other }.SelectMany(w => Controllers(w, "LabelViewController").Cast<LabelViewController>().Where(l => l.ElementId is "ping" or "round_trip")).Select(l => l.Visible));
             Core.Instance.Connections.CreateConnection(first).Connect();
             SyteNoFixture.WaitFor(() => RecentConnections.Instance.Cache.Contains(first.Group));
 
