@@ -240,6 +240,17 @@ namespace Program.Tests
                 // The underlier put ratio template sells its two puts below the bought at-the-money put.
                 var ratio = new OptionAnalyticsPanel.Strategies.LongUnderlierPutRatioStrategy().Structure.Legs;
                 Assert.True(ratio[2].ATMPriceOffset < ratio[1].ATMPriceOffset);
+
+                // Above every strike a synthetic long sits at the highest strike.
+                string[] Legs(double price, OptionAnalyticsPanel.Common.OptionStrategy template)
+                {
+                    processor.NewPaperRequests();
+                    vendor.Push(new Last("OA", price, 1, DateTime.UtcNow));
+                    Assert.True(SpinWait.SpinUntil(() => underlier.Last == price, TimeSpan.FromSeconds(5)));
+                    processor.CreateStrategies("S", template, new[] { serie.ExpirationDate });
+                    return processor.PaperManager.Requests.Select(r => r.Symbol.Id).ToArray();
+                }
+                Assert.Equal(new[] { "OA-C105", "OA-P105" }, Legs(110, new OptionAnalyticsPanel.Strategies.SyntheticLongStrategy()));
             }
             finally
             {

@@ -332,7 +332,8 @@ namespace OptionAnalyticsPanel.Business
                     var actualDefinedStrategy = stg.Clone();
                     var rows = s.Value.GroupBy(x => x.StrikePrice).OrderBy(x => x.Key).ToArray();
 
-                    int OTMStrikeRowIndex = 0, ITMStrikeRowIndex = 0;
+                    // A price above every strike keeps both indexes on the highest strike.
+                    int OTMStrikeRowIndex = rows.Length - 1, ITMStrikeRowIndex = rows.Length - 1;
 
                     // Поиск где кончаються и начинаються опционы в деньгах в цепочке опционов
                     for (int i = 0; i < rows.Length; i++)
