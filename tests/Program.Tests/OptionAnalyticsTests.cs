@@ -241,7 +241,7 @@ namespace Program.Tests
                 var ratio = new OptionAnalyticsPanel.Strategies.LongUnderlierPutRatioStrategy().Structure.Legs;
                 Assert.True(ratio[2].ATMPriceOffset < ratio[1].ATMPriceOffset);
 
-                // Above every strike a synthetic long sits at the highest strike.
+                // Above every strike a synthetic long sits at the highest strike, below every strike at the lowest.
                 string[] Legs(double price, OptionAnalyticsPanel.Common.OptionStrategy template)
                 {
                     processor.NewPaperRequests();
@@ -251,6 +251,12 @@ namespace Program.Tests
                     return processor.PaperManager.Requests.Select(r => r.Symbol.Id).ToArray();
                 }
                 Assert.Equal(new[] { "OA-C105", "OA-P105" }, Legs(110, new OptionAnalyticsPanel.Strategies.SyntheticLongStrategy()));
+                Assert.Equal(new[] { "OA-C95", "OA-P95" }, Legs(90, new OptionAnalyticsPanel.Strategies.SyntheticLongStrategy()));
+
+                // A leg past the chain, or a strike without its put, is not placed.
+                Assert.Equal(new[] { "OA-C105" }, Legs(110, new OptionAnalyticsPanel.Strategies.BullCallSpreadStrategy()));
+                processor.SelectedOptions[serie] = Core.Instance.GetStrikes(serie).Where(o => o.OptionType == OptionType.Call).ToList();
+                Assert.Equal(new[] { "OA-C100" }, Legs(100, new OptionAnalyticsPanel.Strategies.SyntheticLongStrategy()));
             }
             finally
             {

@@ -341,7 +341,7 @@ namespace OptionAnalyticsPanel.Business
                         if (rows[i].Key >= activeSymbolLastPrice)
                         {
                             ITMStrikeRowIndex = i;
-                            OTMStrikeRowIndex = rows[i].Key == activeSymbolLastPrice ? i : i - 1;
+                            OTMStrikeRowIndex = rows[i].Key == activeSymbolLastPrice ? i : Math.Max(i - 1, 0);
                             break;
                         }
                     }
@@ -366,7 +366,8 @@ namespace OptionAnalyticsPanel.Business
 
                         // ATMPriceOffset shifts a leg by whole strike rows from the row found
                         // above. Calls use the ITM row and puts use the OTM row, unless
-                        // UseSameATMPrice forces both onto the ITM row.
+                        // UseSameATMPrice forces both onto the ITM row. A leg whose row lies
+                        // outside the chain, or whose row lacks its option, is not placed.
                         int rowIndex1 = ITMStrikeRowIndex + leg.ATMPriceOffset;
                         int rowIndex2 = OTMStrikeRowIndex + leg.ATMPriceOffset;
 
@@ -381,11 +382,16 @@ namespace OptionAnalyticsPanel.Business
                         }
                         else if (leg.OptionType == OptionStrategyRuleLegType.Call)
                         {
-                            instrument = rows[rowIndex1].FirstOrDefault(opt => opt.OptionType == OptionType.Call);
+                            instrument = rows.ElementAtOrDefault(rowIndex1)?.FirstOrDefault(opt => opt.OptionType == OptionType.Call);
                         }
                         else if (leg.OptionType == OptionStrategyRuleLegType.Put)
                         {
-                            instrument = rows[rowIndex2].FirstOrDefault(opt => opt.OptionType == OptionType.Put);
+                            instrument = rows.ElementAtOrDefault(rowIndex2)?.FirstOrDefault(opt => opt.OptionType == OptionType.Put);
+                        }
+
+                        if (instrument == null)
+                        {
+                            continue;
                         }
 
                         // Quantity is signed, positive for a buy and negative for a sell. The
