@@ -97,6 +97,15 @@ namespace Program.Tests
             Assert.Equal("ESH7", panel.CurrentSymbol.Name);
             Assert.Contains($"{S("RolloverResultTitle")}{S("ResultSeparator")}1 {S("SymbolsRolledMessage")}",
                 Application.Instance.Notifications.MessageBoxes.Except(shown).Select(b => b.Message));
+
+            // "All connections", then this one unchecked: a later connection's change leaves it out.
+            var button = window.Browser.ViewControllers.OfType<TradingPlatform.PresentationLayer.Plugins.ViewControllers.ButtonViewController>().First(c => c.ElementId == "selectedConnections");
+            Click(window, "selectedConnections");
+            window.ContextMenu.Items.Single(i => i.Tag == null).Click();
+            Click(window, "selectedConnections");
+            window.ContextMenu.Items.Single(i => i.Tag == connection).Click();
+            Futures(("ESH7", new DateTime(2027, 3, 19)));
+            Assert.DoesNotContain(connection.Name, button.Text);
         }
 
         [Fact]

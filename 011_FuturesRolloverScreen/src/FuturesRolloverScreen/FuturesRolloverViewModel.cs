@@ -226,6 +226,7 @@ namespace FuturesRolloverScreen
                     break;
                 case false:
                     SelectedConnections.Remove(connection);
+                    IsAllConnectionsSelected = false;
                     break;
             }
             UpdateErrorText();
