@@ -417,6 +417,11 @@ namespace Program.Tests
             Assert.Equal(new[] { MessageBoxResult.Cancel, MessageBoxResult.Cancel }, results);
             Assert.True(box.NotShowNextTime);
             Assert.True(window.IsClosed);
+
+            // The OK button of an OK/Cancel box answers OK.
+            var okCancel = NativeWindow.Open(typeof(MessageBox), new MessageBoxParameters { Message = "Close?", Buttons = MessageBoxButton.OKCancel, Callback = results.Add });
+            okCancel.Browser.RaiseEvent(Id<MessageBox>("MESSAGE_BOX_SUCCESS_BUTTON_ID"), Id<MessageBox>("ON_CLICK_EVENT"));
+            Assert.Equal(MessageBoxResult.OK, results.Last());
         }
 
         private static NativeWindow OpenEditor(SettingItem item, List<object> applied, bool applyOnEachInput = false)

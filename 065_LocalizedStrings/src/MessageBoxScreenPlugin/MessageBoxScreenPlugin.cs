@@ -292,8 +292,8 @@ namespace MessageBoxScreenPlugin
         }
 
         /// <summary>
-        /// Shared by every button and key. The element id picks the result, and any unknown id
-        /// yields Cancel.
+        /// Shared by every button and key. The element id picks the result (the success button
+        /// answers OK on an OK or OK/Cancel dialog), and any unknown id yields Cancel.
         /// </summary>
         private void OnDialogCanceledByUserButtonClicked(string id, object arg)
         {
@@ -312,7 +312,7 @@ namespace MessageBoxScreenPlugin
                 switch (id)
                 {
                     case var _ when id == StringTable.MESSAGE_BOX_SUCCESS_BUTTON_ID():
-                        this.MessageBoxData.Callback?.Invoke(MessageBoxResult.Yes);
+                        this.MessageBoxData.Callback?.Invoke(this.MessageBoxData.Buttons is MessageBoxButton.OK or MessageBoxButton.OKCancel ? MessageBoxResult.OK : MessageBoxResult.Yes);
                         break;
                     case var _ when id == StringTable.MESSAGE_BOX_OK_BUTTON_ID():
                         this.MessageBoxData.Callback?.Invoke(MessageBoxResult.OK);
