@@ -339,6 +339,13 @@ namespace Program.Tests
             Assert.Empty(created);
             Assert.False(window.IsClosed);
 
+            // Existing list checked, then unchecked: back to the new list, whose taken name keeps OK off.
+            string existing = Id<ListItemCreator>("listItemPluginAddToExistingList") + "_value";
+            window.Browser.RaiseEvent(existing, "change", true);
+            window.Browser.RaiseEvent(existing, "change", false);
+            window.Browser.RaiseEvent(ok, "click");
+            Assert.Empty(created);
+
             Type(window, textBox, "Mine");
             window.Browser.RaiseEvent(ok, "click");
             Assert.Equal(new[] { "Mine" }, created);

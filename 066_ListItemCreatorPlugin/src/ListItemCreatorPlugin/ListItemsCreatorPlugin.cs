@@ -222,8 +222,10 @@ namespace ListItemCreatorPlugin
             {
                 checkBoxAddToNewList.Checked = !checkBoxAddToExistingList.Checked;
             }
-            // The existing-list path has no name to check, so OK is enabled once a list is selected.
-            okButton.Enabled = comboExistingListNames.SelectedItem != null;
+            // The existing-list path has no name to check, so OK is enabled once a list is selected;
+            // unchecked, the new-list box's handler has already checked the typed name for OK.
+            if (checkBoxAddToExistingList.Checked)
+                okButton.Enabled = comboExistingListNames.SelectedItem != null;
         }
         private void checkBoxAddToNewList_ValueChanged(ViewController sender)
         {
