@@ -382,6 +382,13 @@ namespace Program.Tests
 
             Assert.Empty(chosen);
             Assert.False(window.IsClosed);
+
+            // The new-list box checked, then unchecked: again no list to add to, so OK stays off.
+            string newList = Id<ListItemCreator>("addToNewList") + "_value";
+            window.Browser.RaiseEvent(newList, "change", true);
+            window.Browser.RaiseEvent(newList, "change", false);
+            window.Browser.RaiseEvent(Id<ListItemCreator>("ok"), "click");
+            Assert.False(window.IsClosed);
         }
 
         [Fact]

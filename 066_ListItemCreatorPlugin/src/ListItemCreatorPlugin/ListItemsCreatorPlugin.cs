@@ -238,7 +238,8 @@ namespace ListItemCreatorPlugin
                 checkBoxAddToExistingList.Checked = !checkBoxAddToNewList.Checked;
             }
             // Returning to the new-list path re-checks the typed name so OK reflects its validity.
-            IsValuesCorrect();
+            if (checkBoxAddToNewList.Checked)
+                IsValuesCorrect();
         }
         private void textBoxNewListName_ValueChanged(ViewController sender)
         {
