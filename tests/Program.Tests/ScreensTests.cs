@@ -496,8 +496,11 @@ namespace Program.Tests
             window.Browser.RaiseEvent("Style_value", "change", "Dash");
             Assert.Equal(new[] { "Width=2" }, customizable.Calls);
             Assert.Equal("Solid", style.Value);
+            Assert.True(window.Browser[S<SettingsEditor>("ApplyPanelId")].Visible);
             Click(window, S<SettingsEditor>("ApplyButtonId"));
             Assert.Equal("Dash", style.Value);
+            // Nothing is left to apply: the settings list is shown again, the apply panel hidden.
+            Assert.Equal((true, false), (window.Browser[S<SettingsEditor>("SettingsContainerId")].Visible, window.Browser[S<SettingsEditor>("ApplyPanelId")].Visible));
 
             // A group's action button runs its action.
             Click(window, groups[2].ElementId + "_firstActionButton");

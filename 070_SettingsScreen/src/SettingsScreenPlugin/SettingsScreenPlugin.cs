@@ -514,19 +514,19 @@ namespace SettingsScreenPlugin
 
         private void PendingForApplyingItemsChanged()
         {
-            // While edits are pending, the settings list is shown and the apply panel and footer
-            // are hidden. With nothing pending the apply panel is shown instead. The footer is not
-            // shown again from here; the apply and cancel buttons do that.
+            // While edits are pending, the apply panel is shown in place of the settings list, and
+            // the footer is hidden. With nothing pending the settings list is shown again. The
+            // footer is not shown again from here; the apply and cancel buttons do that.
             if (this.containerViewController.PendingForApplyingItems.Count > 0)
             {
-                this.Window.Browser.UpdateHtml(StringTable.SettingsContainerId(), HtmlAction.Show, StringTable.SettingsListSelector());
-                this.Window.Browser.UpdateHtml(StringTable.ApplyPanelId(), HtmlAction.Hide, StringTable.ApplyPanelSelector());
+                this.Window.Browser.UpdateHtml(StringTable.SettingsContainerId(), HtmlAction.Hide, StringTable.SettingsListSelector());
+                this.Window.Browser.UpdateHtml(StringTable.ApplyPanelId(), HtmlAction.Show, StringTable.ApplyPanelSelector());
                 this.ScreenFooterVisibility = false;
             }
             else
             {
-                this.Window.Browser.UpdateHtml(StringTable.ApplyPanelId(), HtmlAction.Show, StringTable.ApplyPanelSelector());
-                this.Window.Browser.UpdateHtml(StringTable.SettingsContainerId(), HtmlAction.Hide, StringTable.SettingsListSelector());
+                this.Window.Browser.UpdateHtml(StringTable.ApplyPanelId(), HtmlAction.Hide, StringTable.ApplyPanelSelector());
+                this.Window.Browser.UpdateHtml(StringTable.SettingsContainerId(), HtmlAction.Show, StringTable.SettingsListSelector());
             }
         }
 
