@@ -65,12 +65,20 @@ namespace Program.Tests
             (chart.MainWindow.FminFloatY, chart.MainWindow.FmaxFloatY, chart.MainWindow.Width) = (98, 103, 800);
             chart.CheckAndSeti1(1);
             using var bitmap = new System.Drawing.Bitmap(800, 400);
-            using (var graphics = System.Drawing.Graphics.FromImage(bitmap))
+            void Draw()
             {
+                using var graphics = System.Drawing.Graphics.FromImage(bitmap);
                 graphics.Clear(System.Drawing.Color.White);
                 panel.orderFlowSurfaceRenderer.Draw(graphics, chart.MainWindow, chart.windowsContainer,
                     new ChartRendererDrawingAdvancedParams { TerceraChart = chart, MainPriceRenderer = chart.mainPriceRenderer, Symbol = panel.CurrentSymbol });
             }
+            Draw();
+            Assert.Contains(Enumerable.Range(0, 800 * 400), p => bitmap.GetPixel(p % 800, p / 800).ToArgb() == settings.HeatmapColor5.ToArgb());
+
+            // A fixed maximum of 1 lot, on a symbol of 5 a lot: each level of 5 is that maximum, and takes the highest band.
+            typeof(Symbol).GetProperty("LotSize").SetValue(panel.CurrentSymbol, 5d);
+            typeof(global::ChartPanel.OrderFlowSurfaceRenderer).GetField("maxVolumeMode", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(panel.orderFlowSurfaceRenderer, global::ChartPanel.MaxQuantityScaleMethod.쓅쒿);
+            Draw();
             Assert.Contains(Enumerable.Range(0, 800 * 400), p => bitmap.GetPixel(p % 800, p / 800).ToArgb() == settings.HeatmapColor5.ToArgb());
             window.Close();
             connection.Disconnect();

@@ -340,10 +340,14 @@ namespace ChartPanel
 
                 var chartStep = (double)step * window.YScale;
 
-                // In fixed mode the user's maximum replaces the measured maximum; the drawing
-                // methods then divide volumes by lot size so both are in lots.
+                // In fixed mode the user's maximum replaces the measured maximum and the measured
+                // minimum is taken in lots; the drawing methods then divide volumes by lot size so
+                // all are in lots.
                 if (maxVolumeMode == MaxQuantityScaleMethod.쓅쒿)
+                {
                     maxVolume = fixedMaxVolume;
+                    minVolume /= Symbol.LotSize;
+                }
 
                 if (displayMode == QuantityDisplayMethod.쓅쑳)
                 {
