@@ -437,6 +437,10 @@ namespace Program.Tests
             // The refused edit leaves the stored order as it was.
             var row = Assert.Single(table.GetTableItems<TradingPlatform.PresentationLayer.Renderers.Table.TableItem>());
             Assert.Equal(4.0, (double)row.GetCellValue(5).Item1);
+            // A saved order whose symbol is not resolved still gets its whole row (its delete button too) when the table is filled again.
+            row.DataObject.GetType().GetProperty("Symbol").SetValue(row.DataObject, null);
+            window.Plugin.Populate();
+            Assert.NotNull(table.RowsArray.Single(r => r.item?.DataObject != null && r is not TradingPlatform.PresentationLayer.Renderers.Table.TableGroupRow).cells[14].QuickTableEditingInfo);
         }
 
         [Fact]

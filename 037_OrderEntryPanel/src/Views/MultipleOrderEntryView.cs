@@ -325,20 +325,24 @@ public class MultipleOrderEntryView : RegularOrderEntryView
         };
         Bind(row.cells[3].QuickTableEditingInfo, "Command", "ChangeSideCommand").ApplyValue();
 
-        row.cells[5].ReadOnly = false;
-        // The quantity step is the symbol's MinLot, and the decimal places follow from it. For
-        // example, a MinLot of 0.01 gives a step of 0.01 shown with 2 decimals.
-        row.cells[5].QuickTableEditingInfo = new TableEditingInfo()
+        // The quantity editor is attached only when the symbol is known. Its step is the symbol's
+        // MinLot, and the decimal places follow from it. For example, a MinLot of 0.01 gives a
+        // step of 0.01 shown with 2 decimals.
+        if (savedOrder.Symbol is not null)
         {
-            ControlType = ControlType.CustomSettingItem,
-            Settings = new SettingItemDouble(string.Empty, default, 0)
+            row.cells[5].ReadOnly = false;
+            row.cells[5].QuickTableEditingInfo = new TableEditingInfo()
             {
-                Increment = savedOrder.Symbol.MinLot,
-                DecimalPlaces = CoreMath.GetValuePrecision((decimal)savedOrder.Symbol.MinLot),
-                UseTradingNumeric = true,
-            }
-        };
-        Bind(row.cells[5].QuickTableEditingInfo, "Command", "ChangeQuantityCommand").ApplyValue();
+                ControlType = ControlType.CustomSettingItem,
+                Settings = new SettingItemDouble(string.Empty, default, 0)
+                {
+                    Increment = savedOrder.Symbol.MinLot,
+                    DecimalPlaces = CoreMath.GetValuePrecision((decimal)savedOrder.Symbol.MinLot),
+                    UseTradingNumeric = true,
+                }
+            };
+            Bind(row.cells[5].QuickTableEditingInfo, "Command", "ChangeQuantityCommand").ApplyValue();
+        }
 
         // Price and trigger price editors are attached only when the symbol's tick size is known.
         // The step and decimals come from the tick size, the same way quantity uses MinLot.
