@@ -441,6 +441,9 @@ namespace Program.Tests
             row.DataObject.GetType().GetProperty("Symbol").SetValue(row.DataObject, null);
             window.Plugin.Populate();
             Assert.NotNull(table.RowsArray.Single(r => r.item?.DataObject != null && r is not TradingPlatform.PresentationLayer.Renderers.Table.TableGroupRow).cells[14].QuickTableEditingInfo);
+            // Nor does its account cell fail when the account is not resolved.
+            row.DataObject.GetType().GetProperty("Account").SetValue(row.DataObject, null);
+            Assert.Null(row.GetCellValue(0).Item2);
         }
 
         [Fact]

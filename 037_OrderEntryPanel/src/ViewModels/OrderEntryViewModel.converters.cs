@@ -100,9 +100,8 @@ namespace OrderEntryPanel.ViewModels
             {
                 case AccountColumn:
                     value = CurrentAccount;
-                    // This case dereferences CurrentAccount without a null check, so a row with no
-                    // saved order or no account fails here.
-                    formattedValue=CurrentAccount.GetCurrentName();
+                    // A row with no saved order or no resolved account shows an empty name.
+                    formattedValue=CurrentAccount?.GetCurrentName();
                     break;
                 case SymbolColumn:
                     value = CurrentSymbol;
